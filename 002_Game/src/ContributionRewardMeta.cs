@@ -1,0 +1,25 @@
+using LitJson;
+
+/// <summary>
+/// Reward group for one band of contribution ranks.
+/// </summary>
+public class ContributionRewardMeta : IMeta
+{
+    /// 排行奖励物品分组
+    public int RewardId { get; private set; }
+
+    /// 奖励排名
+    public int[] Rank { get; private set; }
+
+    /// 排名奖励叠加奖励配置
+    public string Reward { get; private set; }
+
+    public void Init(JsonData jsonData)
+    {
+        RewardId = (int)(jsonData["RewardId"]);
+        // Rank is "from,to". For example, "1,3" gives {1, 3}. Fewer than two parts throws.
+        string[] rankStr = ((string)(jsonData["Rank"])).Split(',');
+        Rank = new int[] { int.Parse(rankStr[0]), int.Parse(rankStr[1]) };
+        Reward = (string)(jsonData["Reward"]);
+    }
+}

@@ -1,0 +1,10 @@
+namespace CustomDataStruct
+{
+    /// <summary>
+    /// This is internal, with a single Release method.
+    /// </summary>
+    internal interface IRelease
+    {
+        void Release();
+    }
+}

@@ -1,0 +1,71 @@
+using Fairy;
+using Fairy.Time;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using static Fairy.RedManager;
+
+public class GrowthFundModel : Singleton<GrowthFundModel>
+{
+    public override void Dispose()
+    {
+    }
+    public override void Init()
+    {
+    }
+
+    //----------------------------------------------------------------------
+
+    // 拿到所有类型的 List
+    public List<List<GrowthFundMeta>> GetGrowthFundMetaListAllType()
+    {
+        // Groups rows by TypeID, keeping only rows whose Title is not past the current season.
+        // Each group is sorted by Idx. The order of groups follows the dictionary's enumeration,
+        // not TypeID.
+        List<IMeta> all = Singleton<DaoManager>.Instance.QueryAll(DBName.GrowthFundDB);
+
+        Dictionary<int, List<GrowthFundMeta>> dic = new Dictionary<int, List<GrowthFundMeta>>();
+        foreach (IMeta meta in all)
+        {
+
+            GrowthFundMeta m = meta as GrowthFundMeta;
+            if (m != null && ((meta as GrowthFundMeta).Title <= Singleton<SeasonModel>.Instance.GetCurSeason()))
+            {
+                if (!dic.ContainsKey(m.TypeID))
+                {
+                    dic[m.TypeID] = new List<GrowthFundMeta>();
+                }
+                dic[m.TypeID].Add(m);
+            }
+        }
+
+        List<List<GrowthFundMeta>> retList = new List<List<GrowthFundMeta>>();
+
+        foreach (var list in dic.Values)
+        {
+            // 对每个列表进行排序
+            list.Sort((GrowthFundMeta a, GrowthFundMeta b) => { return a.Idx.CompareTo(b.Idx); });
+            // 将排序后的列表添加到 List<List<GrowthFundMeta>> 中
+            retList.Add(list);
+        }
+
+        return retList;
+    }
+
+    // 获取特定类型的 List
+    public List<GrowthFundMeta> GetGrowthFundMetaListForType(int typeID)
+    {
+        // Unlike the all-type query, this applies no season filter. It returns an empty list when
+        // the type has no rows.
+        List<IMeta> allMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.GrowthFundDB);
+
+        var retMetas = allMetas.OfType<GrowthFundMeta>()
+            .Where(meta => typeID == meta.TypeID)
+            .OrderBy(meta => meta.Idx)
+            .ToList();
+
+        return retMetas;
+    }
+
+    private Dictionary<int, NetCmd.GrowthFundBatch> GrowthFundList = new Dictionary<int, NetCmd.GrowthFundBatch>();
+}

@@ -1,0 +1,70 @@
+using LitJson;
+/// <summary>
+/// 皇城商店
+/// </summary>
+public class GuildShopMeta : IMeta
+{
+	/// <summary>
+	/// 真实ID  Level10000 + idx
+	/// </summary>
+	public int idx { get; private set; }
+	/// <summary>
+	/// 建筑等级
+	/// </summary>
+	public int Level { get; private set; }
+	/// <summary>
+	/// 开启建设度
+	/// </summary>
+	public int NeedBuildDegree { get; private set; }
+	/// <summary>
+	/// 消耗拉格王冠
+	/// </summary>
+	public int CostKing { get; private set; }
+	/// <summary>
+	/// 消耗皇城资金
+	/// </summary>
+	public int CostFund { get; private set; }
+	/// <summary>
+	/// 建造用时
+	/// </summary>
+	public int Time { get; private set; }
+	/// <summary>
+	/// 建筑名称
+	/// </summary>
+	public string Descirbe { get; private set; }
+	/// <summary>
+	/// 建筑简介
+	/// </summary>
+	public string Information { get; private set; }
+	/// <summary>
+	/// 建筑图片
+	/// </summary>
+	public string Preview { get; private set; }
+	/// <summary>
+	/// 开放商品ID组
+	/// </summary>
+	public string Shop { get; private set; }
+	/// <summary>
+	/// 升级需要的皇城大厅等级
+	/// </summary>
+	public int NeedGuildHallLv { get; private set; }
+
+	/// <summary>
+	/// Shop is stored as the raw string of product IDs and is not split here. Every column,
+	/// including NeedGuildHallLv, must be present.
+	/// </summary>
+	public void Init(JsonData jsonData)
+	{
+		idx = (int)(jsonData["idx"]);
+		Level = (int)(jsonData["Level"]);
+		NeedBuildDegree = (int)(jsonData["NeedBuildDegree"]);
+		CostKing = (int)(jsonData["CostKing"]);
+		CostFund = (int)(jsonData["CostFund"]);
+		Time = (int)(jsonData["Time"]);
+		Descirbe = (string)(jsonData["Descirbe"]);
+		Information = (string)(jsonData["Information"]);
+		Preview = (string)(jsonData["Preview"]);
+		Shop = (string)(jsonData["Shop"]);
+		NeedGuildHallLv = (int)(jsonData["NeedGuildHallLv"]);
+	}
+}

@@ -1,0 +1,18 @@
+using FairyGUI;
+
+namespace HotUpdate;
+
+using Client.Proto;
+using EntityCtl;
+using DG.Tweening;
+using FairyGUI;
+using UnityEngine;
+
+/// <summary>
+/// Reuses SkillFactionListCom unchanged. URL names the Skill package component it binds.
+/// </summary>
+public class SkillFactionBListCom : SkillFactionListCom
+{
+	public const string URL = "ui://Skill/SkillFactionBListCom";
+	
+}

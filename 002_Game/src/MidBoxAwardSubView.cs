@@ -1,0 +1,24 @@
+using Proto;
+using System.Timers;
+
+using UnityEngine;
+using UnityEngine.UI;
+using FairyGUI;
+using DG.Tweening;
+
+using GameProto;
+
+using FairyStock.ImageDrawing;
+using FairyStock.Utils;
+
+public class MidBoxAwardSubView
+{
+	public FairyGUI.GList list;
+	/// <summary>
+	/// root must contain a list named "list", or construction throws.
+	/// </summary>
+	public MidBoxAwardSubView(FairyGUI.GComponent root)
+	{
+		list = root.GetChild("list").asList;
+	}
+}

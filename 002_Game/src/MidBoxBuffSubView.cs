@@ -1,0 +1,24 @@
+using Proto;
+using System.Timers;
+
+using UnityEngine;
+using UnityEngine.UI;
+using FairyGUI;
+using DG.Tweening;
+
+using GameProto;
+
+using FairyStock.ImageDrawing;
+using FairyStock.Utils;
+
+public class MidBoxBuffSubView
+{
+	public FairyGUI.GTextField buffDes;
+	/// <summary>
+	/// buffDes must be a text field, because any other element type leaves the field null.
+	/// </summary>
+	public MidBoxBuffSubView(FairyGUI.GComponent root)
+	{
+		buffDes = root.GetChild("buffDes").asTextField;
+	}
+}

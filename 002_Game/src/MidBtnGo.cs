@@ -1,0 +1,26 @@
+using Proto;
+using System.Timers;
+
+using UnityEngine;
+using UnityEngine.UI;
+using FairyGUI;
+using DG.Tweening;
+
+using GameProto;
+
+using FairyStock.ImageDrawing;
+using FairyStock.Utils;
+
+public class MidBtnGo
+{
+	/// <summary>
+	/// A button component's state controller is named "button", so the name must stay exactly this.
+	/// </summary>
+	public FairyGUI.Controller button;
+	public FairyGUI.GTextField title;
+	public MidBtnGo(FairyGUI.GComponent root)
+	{
+		button = root.GetController("button");
+		title = root.GetChild("title").asTextField;
+	}
+}

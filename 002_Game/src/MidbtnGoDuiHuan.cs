@@ -1,0 +1,24 @@
+using Proto;
+using System.Timers;
+
+using UnityEngine;
+using UnityEngine.UI;
+using FairyGUI;
+using DG.Tweening;
+
+using GameProto;
+
+using FairyStock.ImageDrawing;
+using FairyStock.Utils;
+
+public class MidbtnGoDuiHuan
+{
+	public FairyGUI.Controller button;
+	/// <summary>
+	/// Only the state controller is bound, and the field is null if root has none.
+	/// </summary>
+	public MidbtnGoDuiHuan(FairyGUI.GComponent root)
+	{
+		button = root.GetController("button");
+	}
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+
+public enum EnumTimeType
+{
+    EnumServerOpenShopShow = 1, //开服之后，前X天商店中隐藏 值为隐藏的天数
+
+    EnumServerOpenShopHide = 2, //开服之后，前X天商店中显示 值为显示的天数
+
+    EnumDataShow = 3, //指定日期使商店中显示 格式 x日 2019-5-28,2019-5-29,2019-5-30
+
+    EnumDateOpenHideShop = 4,
+    EnumReturnServerShow = 5 ,  //回归服  开服前其他时间段，商店显示 值开去时间 格式2019-5-28
+}
+
+/// <summary>
+/// 拼多多 - 刷新机制 PDD.json
+/// </summary>
+public class PDDMeta : IMeta
+{
+    /// <summary>
+    /// 序列号
+    /// </summary>
+    public int ID { get; private set; }
+    /// <summary>
+    /// 充值节点
+    /// </summary>
+    public List<int> RechargeNum { get; private set; }
+    /// <summary>
+    /// 对应拼多多商店ID
+    /// </summary>
+    public int ShopId { get; private set; }
+    /// <summary>
+    /// 对应优惠券ID
+    /// </summary>
+    public int TurntableId { get; private set; }
+
+    public EnumTimeType timetype { get; private set; }
+
+    public string timevalue { get; private set; }
+    /// <summary>
+    /// 开服隐藏时间类型为指定时间时候使用
+    /// </summary>
+    public string OpenTimevalue { get; private set; }
+
+    /// <summary>
+    /// RechargeNum is ':'-separated and sorted ascending after parsing, so "300:100:200" gives
+    /// [100, 200, 300] whatever the table order.
+    /// </summary>
+    public void Init(LitJson.JsonData jsonData)
+    {
+        ID = (int)jsonData["ID"];
+        string str = (string)jsonData["RechargeNum"];
+        RechargeNum = new List<int>();
+        ShopId = (int)jsonData["ShopId"];
+        TurntableId = (int)jsonData["TurntableId"];
+        // Split never returns zero parts; an empty cell becomes one empty string and int.Parse
+        // throws.
+        string[] NumArr = str.Split(':');
+        foreach (string str1 in NumArr)
+        {
+            RechargeNum.Add(int.Parse(str1));
+        }
+
+        RechargeNum.Sort();
+        // The cast keeps any number, so a table value outside EnumTimeType still loads as that raw
+        // number.
+        timetype = (EnumTimeType) ((int) jsonData["timetype"]);
+        timevalue = (string) jsonData["timevalue"];
+        OpenTimevalue = (string) jsonData["OpenTimevalue"];
+    }
+}

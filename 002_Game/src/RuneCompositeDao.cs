@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Rune composite rows keyed by Level. A missing table leaves the dictionary empty.
+/// </summary>
+public class RuneCompositeDao : DaoBase
+{
+    public Dictionary<int, RuneCompositeMeta> _dictData = new Dictionary<int, RuneCompositeMeta>();
+
+    public RuneCompositeDao()
+    {
+        var jsonData = Singleton<DaoManager>.Instance.GetDB(DBName.RuneCompositeDB);
+        if (jsonData != null)
+        {
+            for (int i = 0, iMax = jsonData.Count; i < iMax; i++)
+            {
+                var meta = new RuneCompositeMeta();
+                meta.Init(jsonData[i]);
+                // Add throws on a repeated Level.
+                _dictData.Add(meta.Level, meta);
+            }
+        }
+    }
+
+
+    public override IMeta Query(int key) //@
+    {
+        // A missing level gives null.
+        RuneCompositeMeta meta = null;
+        _dictData.TryGetValue(key, out meta);
+        return meta;
+    }
+
+    public override List<IMeta> QueryAll() //@
+    {
+        var list = new List<IMeta>();
+        foreach (IMeta meta in _dictData.Values)
+        {
+            list.Add(meta);
+        }
+        return list;
+    }
+}

@@ -1,0 +1,205 @@
+using Google.Protobuf.Collections;
+using NetCmd;
+using System.Collections.Generic;
+using GameMain;
+/// <summary>
+/// Keeps the server's entries both in received order and keyed by Day. Both are replaced together
+/// in UpdateNewSevenDayData.
+/// </summary>
+public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
+{
+    private Dictionary<int, NewSevenDayRecharge> newSevenDayRechargeDic = new Dictionary<int, NewSevenDayRecharge>();
+    private RepeatedField<NewSevenDayRecharge> newSevenDayRechargeList = new RepeatedField<NewSevenDayRecharge>();
+    /// <summary>
+    /// The red dot shows only when an activity row is open and the entry whose Day equals the
+    /// current day has State 1.
+    /// </summary>
+    public  bool CheckNewSevenDayRedDot() {
+        bool res = false;
+        if (!IsNewSevenDayOpen()) return res;
+
+        int day = GetNewSevenRechargeCurDay();
+        // Day 0 means no entries have been received yet.
+        if (day == 0) return res;
+
+        for (int i = 0; i < newSevenDayRechargeList.Count; i++)
+        {
+            NewSevenDayRecharge s = newSevenDayRechargeList[i];
+            if (s.Day == day && s.State == 1)
+            {
+                res = true;
+                break;
+            }
+        }
+        return res;
+    }
+    public override void Dispose()
+    {
+
+    }
+
+    /// <summary>
+    /// Returns the latest end time among the currently open rows, or 0 when none is open.
+    /// </summary>
+    public int GetNewSevenDayCloseTime()
+    {
+        var res = 0;
+        
+        var metas = GetNewTimeTypeDaoList();
+        if (metas.Count > 0) {
+            for (int i = 0; i < metas.Count; ++i) {
+                var newTimeMeta = metas[i] as NewTimetypeConChargeMeta;
+                int s = 0, e = 0;
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)newTimeMeta.TimeType, newTimeMeta.TimeValue, ref s, ref e);
+                if (e > res) {
+                    res = e;
+                }
+            }
+        }
+        return res;
+    }
+
+    public NewSevenDayRecharge GetNewSevenDayRecharge(int _day)
+    {
+        if (newSevenDayRechargeDic.TryGetValue(_day, out NewSevenDayRecharge value))
+        {
+            return value;
+        }
+        return null; 
+    }
+
+    /// <summary>
+    /// Counts the received entries, so the result always equals newSevenDayRechargeList.Count.
+    /// </summary>
+    public int GetNewSevenRechargeCurDay() {
+        var res = 0;
+
+        for (int i = 0; i < newSevenDayRechargeList.Count; i++)
+        {
+            res++;
+        }
+        return res;
+    }
+
+    /// <summary>
+    /// Keeps the config rows that pass the season rule, match this server and are open now, sorted
+    /// by Day.
+    /// </summary>
+    public List<IMeta> GetNewTimeTypeDaoList() {
+        var dao = Singleton<DaoManager>.Instance.GetDao<NewTimetypeConChargeDao>(DBName.NewTimetypeConChargeDB);
+        var ruleMetas = dao.QueryAll();
+        List<IMeta> metas = new List<IMeta>();
+
+        for (int i = 0; i < ruleMetas.Count; i++) {
+            var ruleMeta = ruleMetas[i] as NewTimetypeConChargeMeta;
+            int start = 0;
+            int end = 0;
+            bool bIsSendRefresh = true;
+            int _curseason = Singleton<SeasonModel>.Instance.GetCurSeason();
+            // Rows of the Server or Season time type are dropped once the current season is past
+            // 1.
+            if (ruleMeta.TimeType == (int)EnumTimeType.Server || ruleMeta.TimeType == (int)EnumTimeType.Season)
+            {
+                if (_curseason > 1)
+                {
+                    bIsSendRefresh = false;
+                }
+            }
+            bool bIsJudgeServerId = false;
+            if (bIsSendRefresh)
+            {
+                // An empty ServerId matches every server. Otherwise it holds '|'-separated ids or
+                // inclusive "min~max" ranges. For example, "3|10~20" matches 3 and 10 through 20.
+                // A non-numeric part makes int.Parse throw.
+                if (string.IsNullOrEmpty(ruleMeta.ServerId))
+                {
+                    bIsJudgeServerId = true;
+                }
+                else
+                {
+                    string[] serverIds = ruleMeta.ServerId.Split('|');
+                    int curServerId = GlobalVar.serverInfo.serverId;
+                    for (int s = 0; s < serverIds.Length; s++)
+                    {
+                        if (serverIds[s].Contains('~'))
+                        {
+                            string[] serverInfo = serverIds[s].Split("~");
+                            int minServerId = int.Parse(serverInfo[0]);
+                            int maxServerId = int.Parse(serverInfo[1]);
+                            if (curServerId < minServerId || curServerId > maxServerId)
+                            {
+                                continue;
+                            }
+                            else
+                            {
+                                bIsJudgeServerId = true;
+                                break;
+                            }
+                        }
+                        else
+                        {
+                            if (int.Parse(serverIds[s]) == curServerId)
+                            {
+                                bIsJudgeServerId = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            if (bIsJudgeServerId)
+            {
+                Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)ruleMeta.TimeType, ruleMeta.TimeValue, ref start, ref end);
+                if (Singleton<TimeManager>.Instance.CheckActivityIsOpen(start, end))
+                {
+                    metas.Add(ruleMeta);
+                }
+            }
+        }
+        // List.Sort is not stable, so rows with the same Day may come in any order.
+        metas.Sort((a, b) => {
+            var sourceMeta = a as NewTimetypeConChargeMeta;
+            var tempMeta = b as NewTimetypeConChargeMeta;
+            return sourceMeta.Day.CompareTo(tempMeta.Day);
+        });
+        return metas;
+    }
+
+    public override void Init()
+    {
+        // Rechecks the red dot whenever the player's Attr_DrawCntLimit property changes.
+        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)EnumPropertyFont.Attr_DrawCntLimit, OnUpdateDailyRecharge);
+    }
+
+    public bool IsNewSevenDayOpen() {
+        var metas = GetNewTimeTypeDaoList();
+        if (metas.Count > 0) {
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Dictionary.Add throws if the message holds two entries with the same Day.
+    /// </summary>
+    public void UpdateNewSevenDayData(NewSevenDayRechargeInfo _proto)
+    {
+        newSevenDayRechargeDic = new Dictionary<int, NewSevenDayRecharge>();
+        newSevenDayRechargeList = new RepeatedField<NewSevenDayRecharge>();
+
+        newSevenDayRechargeList = _proto.List;
+        for (int i = 0; i < newSevenDayRechargeList.Count; i++)
+        {
+            NewSevenDayRecharge newdata = newSevenDayRechargeList[i];
+            newSevenDayRechargeDic.Add(newdata.Day, newdata);
+        }
+
+        MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NewSevenDayRechargeChange);
+        Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.NewSevenDayRecharge);
+    }
+
+    private void OnUpdateDailyRecharge(PropertyData.Property property)
+    {
+        Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.NewSevenDayRecharge);
+    }
+}
