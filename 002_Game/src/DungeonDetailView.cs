@@ -4,6 +4,7 @@ using Config;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using TALNEZOGame;
 
 // 副本详情界面
 public class DungeonDetailView : UIPanelBase

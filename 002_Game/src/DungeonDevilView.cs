@@ -7,6 +7,7 @@ using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
 
 /// <summary>
 /// Lists the epic dungeons. Picking one fills in its description, rewards, entry cost and remaining

@@ -5,6 +5,7 @@ using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
 
 /// <summary>
 /// Ready check before a team run. obj is unboxed straight to a (uint, List&lt;TeamMemberInfo&gt;)

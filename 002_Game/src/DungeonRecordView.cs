@@ -3,6 +3,7 @@ using System.Collections;
 using Client;
 using NetCmd;
 using Proto;
+using TALNEZOGame;
 
 /// <summary>
 /// Post-run damage report. obj is a Hashtable holding "proto", the three "maxIndex*" row indices,

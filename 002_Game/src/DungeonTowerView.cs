@@ -5,6 +5,7 @@ using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
 
 /// <summary>
 /// Tower dungeon panel. The season stage picks the dungeon. It shows the boss model, costs, three

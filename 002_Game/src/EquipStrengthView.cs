@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Screen with the equipment list on the left and four improvement tabs in the middle. The list is

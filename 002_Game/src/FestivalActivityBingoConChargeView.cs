@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Panel of Bingo spending goals. A row can be claimed once the shared current value reaches its

@@ -4,6 +4,7 @@ using FairyGUI;
 using NetCmd;
 using Proto;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Panel for consecutive-day recharge. It has a header reward, a day label, today's recharge total

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Daily recharge tiers, rebuilt from the DailyChargeV2 table on each refresh.

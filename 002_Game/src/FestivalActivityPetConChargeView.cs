@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Panel of TaoTaoLe spending goals. A row is claimable once the shared current value reaches its

@@ -1,6 +1,7 @@
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Tabbed host for festival events. A tab exists only for a function that the model lists and that

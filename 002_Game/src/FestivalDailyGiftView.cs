@@ -1,6 +1,7 @@
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Lists every FestivalDailyGiftDB row. A FestivalDailyGiftChange event re-queries all rows and

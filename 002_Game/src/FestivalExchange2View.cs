@@ -1,6 +1,7 @@
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
+using TALNEZOGame;
 
 /// <summary>
 /// Exchange shop for TYPE_2 entries. Each row trades up to four material stacks for one reward, at

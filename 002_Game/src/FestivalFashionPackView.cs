@@ -3,6 +3,7 @@ using UnityEngine;
 using FairyGUI;
 using System.Collections.Generic;
 using Google.Protobuf.Collections;
+using TALNEZOGame;
 
 
 /// <summary>

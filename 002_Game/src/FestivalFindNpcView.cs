@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
+using TALNEZOGame;
 /// <summary>
 /// Lists the NPCs to find for the current find-NPC activity, with rewards, a countdown and an
 /// optional teleport.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
+using TALNEZOGame;
 
 /// <summary>
 /// Panel listing the festival's discounted gift packs, with a countdown to the event's end that

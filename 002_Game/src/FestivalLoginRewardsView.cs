@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
+using TALNEZOGame;
 
 /// <summary>
 /// Panel listing login-count milestones with progress bars and claim buttons, with a countdown to

@@ -7,6 +7,7 @@ using FairyGUI;
 using NetCmd;
 using UnityEngine;
 using UnityEngine.UI;
+using TALNEZOGame;
 
 public class FestivalRechargeDrawView : UIPanelBase
 {

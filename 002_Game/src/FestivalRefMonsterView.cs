@@ -3,6 +3,7 @@ using FairyGUI;
 using NetCmd;
 using System;
 using System.Collections.Generic;
+using TALNEZOGame;
 
 public class FestivalRefMonsterView : UIPanelBase
 {

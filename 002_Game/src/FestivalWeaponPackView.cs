@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
+using TALNEZOGame;
 
 /// <summary>
 /// 节日限时时装界面

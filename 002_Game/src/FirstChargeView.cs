@@ -4,6 +4,7 @@ using FairyGUI;
 using NetCmd;
 using Newtonsoft.Json;
 using UnityEngine;
+using TALNEZOGame;
 
 public class FirstChargeView : UIPanelBase
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using LitJson;
 using Object = UnityEngine.Object;
+using TALNEZOGame;
 
 /// <summary>
 /// Sub view for setting fragments into the holes of one gear page, either equip or accessory,

@@ -2,6 +2,7 @@ using FairyGUI;
 using Proto;
 using ScriptHotfix.Mounts;
 using System.Collections.Generic;
+using Game;
 
 /// <summary>
 /// Bag tab that lists owned fragments. The list is filtered by slot type (ctrlType page) and by

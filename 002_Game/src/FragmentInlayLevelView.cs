@@ -1,4 +1,5 @@
 using FairyGUI;
+using Game;
 
 /// <summary>
 /// Popup showing current and next refining values for one slot type, placed near the finger.

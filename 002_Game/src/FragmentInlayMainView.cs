@@ -1,5 +1,6 @@
 using FairyGUI;
 using System.Collections.Generic;
+using Game;
 
 /// <summary>
 /// Tabbed main window. The dictPage keys match the ctrlPage indexes that OnClickBtnTips switches

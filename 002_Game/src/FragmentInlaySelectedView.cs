@@ -1,6 +1,7 @@
 using FairyGUI;
 using ScriptHotfix.Mounts;
 using System.Collections.Generic;
+using Game;
 
 /// <summary>
 /// Picker for one hole of one equipment slot. In check mode (_check) the list is view-only: no

@@ -2,6 +2,7 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Game;
 
 public class FragmentInlaySynInfoView : UIPanelBase
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using LGame;
+using Game;
 
 public class FragmentInlayUnlockView : UIPanelBase
 {

@@ -1,6 +1,7 @@
 using FairyGUI;
 using System;
 using System.Collections.Generic;
+using Game;
 
 public class FriendBestFriendSubView : UISubViewBase
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using FairyGUI;
 using System.Collections.Generic;
 using LitJson;
+using Game;
 
 public class FriendChatView : UIViewBase
 {

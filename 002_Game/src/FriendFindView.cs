@@ -4,6 +4,7 @@ using cfg;
 using FairyGUI;
 using SDK;
 using LGame;
+using Game;
 
 /// <summary>
 /// Two pages on cUi: 0 lists incoming friend applications, 1 shows search results. Each refresh

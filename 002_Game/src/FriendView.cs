@@ -5,6 +5,7 @@ using UnityEngine;
 using DG.Tweening;
 using cfg;
 using LGame;
+using Game;
 
 /// <summary>
 /// Friend panel: page 0 is recent contacts and strangers, page 1 is best friends, with a chat view

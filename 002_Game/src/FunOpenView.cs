@@ -3,6 +3,7 @@ using cfg;
 using FairyGUI;
 using Framework;
 using LGame;
+using Game;
 
 public class FunOpenView : UIPanelBase
 {

@@ -2,6 +2,7 @@
 
 using FairyGUI;
 using UnityEngine;
+using Game;
 
 public class GMFPSView : UIPanelBase
 {

@@ -1,6 +1,7 @@
 using System;
 using FairyGUI;
 using UnityEngine;
+using Game;
 
 public class GMLogView : UIPanelBase
 {

@@ -6,6 +6,7 @@ using System;
 using Proto;
 using System.Text;
 using System.Linq;
+using Game;
 
 public class GodMoonView : UIPanelBase {
     #region Base

@@ -4,6 +4,7 @@ using FairyGUI;
 using FairyGUI.Dynamic;
 using FairyGUI.Utils;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Result screen after an evolution. obj must be the new ItemPropertyData; null hides the screen at

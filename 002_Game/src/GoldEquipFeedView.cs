@@ -1,5 +1,6 @@
 using UnityEngine;
 using FairyGUI;
+using Game;
 
 public class GoldEquipFeedView : UIPanelBase
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
+using Game;
 
 /// <summary>
 /// Lets the player pick a growth fund type, buy it, and claim each level reward. GrowthFundList

@@ -1,4 +1,5 @@
 using FairyGUI;
+using Game;
 
 /// <summary>
 /// Combines an ornament of the slot's type with a cost item into the next item. The recipe is

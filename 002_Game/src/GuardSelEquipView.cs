@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
+using Game;
 
 /// <summary>
 /// Popup that lists ornaments for one slot. Row 0 unequips, and the other rows equip.

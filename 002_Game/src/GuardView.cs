@@ -3,6 +3,7 @@ using LGame.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// One list cell per guard item plus a trailing empty cell. List index i maps to slot i + 1.

@@ -1,6 +1,7 @@
 using FairyGUI;
 using System;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Donation screen: cost, progress and three reward previews from the donation config. It needs

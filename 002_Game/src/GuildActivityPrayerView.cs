@@ -2,6 +2,7 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Prayer screen with two tiers, each drawn by a GuildPrayerItem. The second item uses controller

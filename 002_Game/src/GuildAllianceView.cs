@@ -4,6 +4,7 @@ using System.Text;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Alliance tab with three ally slots, a rule list, a removal cooldown countdown and a note on

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using System.Linq;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// 工会-召唤挑战世界Boss界面

@@ -1,4 +1,5 @@
 using FairyGUI;
+using Game;
 
 /// <summary>
 /// 军团资源兑换UI

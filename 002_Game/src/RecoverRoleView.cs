@@ -1,5 +1,6 @@
 using LGame;
 using System.Collections.Generic;
+using FairyGUI;
 
 /// <summary>
 /// 恢复角色界面
