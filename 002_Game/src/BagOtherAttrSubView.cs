@@ -10,6 +10,7 @@ using LGFairyGUI;
 using MidGUI;
 using PROTO.COMMON;
 using UnityEngine;
+using Module.Info;
 
 public class BagOtherAttrSubView : UISubViewBase
 {

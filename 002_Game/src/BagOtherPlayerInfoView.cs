@@ -3,6 +3,7 @@ using GameData;
 using MidGUI;
 using PROTO.COMMON;
 using UnityEngine;
+using Module.Info;
 
 public class BagOtherPlayerInfoView : UIPanelBase
 {

@@ -8,6 +8,7 @@ using UnityEngine;
 using Snapshot;
 using DATA;
 using UnityEngine.AI;
+using Module.Guild;
 
 public class CandyHouseView : UIPanelBase
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using Google.Protobuf;
 using System.Collections.Generic;
 using NetCmd;
+using Module.Info;
 
 /// <summary>
 /// Handles character and scene messages from the game server and sends the matching client

@@ -10,6 +10,7 @@ using LGame;
 using GameFramework;
 using OccListData;
 using BezierSolution;
+using Module.Relation;
 using static IO;
 
 public class ChatModule : Singleton<ChatModule>

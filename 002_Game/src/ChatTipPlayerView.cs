@@ -1,5 +1,6 @@
 using FairyGUI;
 using System.Collections.Generic;
+using Module.Info;
 public class ChatTipPlayerView : UIPanelBase {
 	private MidChatTipPlayerView _uiMid;
 	private CommonPlayerHeadCom _comPlayerHead;

@@ -1,5 +1,6 @@
 using FairyGUI;
 using GameFramework;
+using Module.Info;
 
 /// <summary>
 /// Equipment slot that wraps a CommonItemCom and shows a slot background and label. A click shows

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using Framework;
 using Sproto;
+using Module.Guild;
 
 public class CommonItemBuyView : UIPanelBase
 {

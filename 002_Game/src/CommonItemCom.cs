@@ -6,6 +6,7 @@ using LGame;
 using NetCmd;
 using static Constant;
 using DG.Tweening;
+using Module.Info;
 
 #region 通用物品icon
 /// <summary>

@@ -6,6 +6,7 @@ using NetCmd;
 using NetMsg;
 using UnityEngine;
 using FairyGUI;
+using Module;
 
 /// <summary>
 /// npc对话界面

@@ -5,6 +5,7 @@ using NetCmd;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Dungeon protocol handler. Init subscribes to the server messages, and most replies are passed on

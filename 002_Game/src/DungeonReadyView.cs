@@ -6,6 +6,7 @@ using Proto;
 using UnityEngine;
 using LGame;
 using TALNEZOGame;
+using Module.Team;
 
 /// <summary>
 /// Ready check before a team run. obj is unboxed straight to a (uint, List&lt;TeamMemberInfo&gt;)

@@ -4,6 +4,7 @@ using Client;
 using NetCmd;
 using Proto;
 using TALNEZOGame;
+using Module.Team;
 
 /// <summary>
 /// Post-run damage report. obj is a Hashtable holding "proto", the three "maxIndex*" row indices,

@@ -3,6 +3,7 @@ using Framework.Extensions;
 using FairyGUI;
 using LitJson;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Officer page listing pending join requests; the selected requests can be approved together, and

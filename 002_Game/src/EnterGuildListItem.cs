@@ -1,4 +1,5 @@
 using UnityEngine;
+using Module.Guild;
 
 /// <summary>
 /// Row for one guild join applicant. The parent page must be an EnterConformPage for the refuse

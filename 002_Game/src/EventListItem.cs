@@ -1,3 +1,4 @@
+using Module.Guild;
 public class EventListItem : UIViewBase {
     FairyGUI.GTextField _timeText;
     FairyGUI.GTextField _eventDesText;

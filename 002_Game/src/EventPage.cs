@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Framework.Extensions;
 using FairyGUI;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Member page showing the guild event log, with each event formatted from its configured template.

@@ -3,6 +3,7 @@ using cfg;
 using FairyGUI;
 using Framework;
 using LGame;
+using Module.Relation;
 
 //新的
 public class FriendAddItem : UIViewBase

@@ -2,6 +2,7 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using Game;
+using Module.Relation;
 
 public class FriendBestFriendSubView : UISubViewBase
 {

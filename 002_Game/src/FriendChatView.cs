@@ -3,6 +3,7 @@ using FairyGUI;
 using System.Collections.Generic;
 using LitJson;
 using Game;
+using Module.Relation;
 
 public class FriendChatView : UIViewBase
 {

@@ -1,6 +1,7 @@
 using cfg;
 using FairyGUI;
 using LGame;
+using Module.Relation;
 
 /// <summary>
 /// One row of search results with an add button.

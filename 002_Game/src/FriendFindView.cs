@@ -5,6 +5,7 @@ using FairyGUI;
 using SDK;
 using LGame;
 using Game;
+using Module.Relation;
 
 /// <summary>
 /// Two pages on cUi: 0 lists incoming friend applications, 1 shows search results. Each refresh

@@ -5,6 +5,8 @@ using FairyGUI;
 using LEngine;
 using LitJson;
 using NetCmd;
+using Module.Relation;
+using Module.Info;
 
 public class FriendModel : Singleton<FriendModel>
 {

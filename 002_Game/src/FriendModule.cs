@@ -1,6 +1,7 @@
 using Google.Protobuf;
 using NetCmd;
 using System.Collections.Generic;
+using Module.Relation;
 
 /// <summary>
 /// Sends friend-list requests and forwards each server reply to FriendModel. Error codes are shown

@@ -4,6 +4,7 @@ using Framework;
 using FairyGUI;
 using LGame;
 using Game;
+using Module.Relation;
 
 //最近密友
 public class FriendRecentlySubView : UISubViewBase

@@ -3,6 +3,7 @@ using FairyGUI;
 using Google.Protobuf.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Module.Guild;
 
 /// <summary>
 /// 公会建筑界面

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Callback = FairyGUI.EventCallback0;
+using Module.Guild;
 
 
 /// <summary>

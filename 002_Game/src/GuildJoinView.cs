@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Guild browse sub-view with a list, name search, the checkFull filter, and quick join behind a

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Panel form of the guild list, with the same list and search as GuildJoinView plus a close

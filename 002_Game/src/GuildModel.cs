@@ -5,6 +5,7 @@ using UnityEngine;
 using LitJson;
 using System.Linq;
 using NetCmd;
+using Module.Guild;
 
 public class GuildModel : Singleton<GuildModel>
 {

@@ -4,6 +4,8 @@ using System.Linq;
 using Google.Protobuf;
 using NetCmd;
 using UnityEngine;
+using Module.Guild;
+using GameCmd.Guild;
 
 /// <summary>
 /// Singleton that registers the guild reply handlers on the hall connector, builds and sends guild

@@ -4,6 +4,7 @@ using FairyGUI;
 using LitJson;
 using NetCmd;
 using UnityEngine;
+using Module.Guild;
 
 /// <summary>
 /// Guild shop list. Items unlocked at the current museum level come first, and items that appear

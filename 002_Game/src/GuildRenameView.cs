@@ -1,4 +1,5 @@
 using FairyGUI;
+using Module.Guild;
 
 /// <summary>
 /// Renames the guild and changes its flag and colour, at a cost of one of item 995.

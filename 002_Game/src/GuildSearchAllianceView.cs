@@ -1,4 +1,5 @@
 using System;
+using GameCmd.Guild;
 
 /// <summary>
 /// Searches a guild by numeric id and offers an invite. ctResult is 0 for input, 1 for not found

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using LitJson;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Tabbed guild store. Items of the current museum level are grouped by TagIndex, and tab index i

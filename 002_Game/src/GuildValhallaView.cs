@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using FairyGUI;
 using LitJson;
+using Module.Guild;
 
 /// <summary>
 /// Lists the guild skills configured for the current ValhallaGate building level, keeps only those

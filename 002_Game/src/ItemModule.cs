@@ -1,6 +1,7 @@
 using Google.Protobuf;
 using LGame;
 using UnityEngine;
+using Module;
 
 /// <summary>
 /// Routes item-store server messages to the models and sends item requests. It also holds the last

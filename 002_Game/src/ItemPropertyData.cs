@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using Google.Protobuf.Collections;
 using UnityEngine;
+using Module.Info;
 
 /// <summary>
 /// 道具属性类

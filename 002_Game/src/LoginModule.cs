@@ -15,6 +15,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Scripting;
 using Logger = LGame.Logger;
+using Module.Info;
 
 //登录,选服,连接服务器,创角,选角,删除角色等
 public class LoginModule : MonoSingleton<LoginModule>

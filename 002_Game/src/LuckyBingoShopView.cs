@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NetCmd;
+using Module.Guild;
 //=============================================================================
 // Module Name: LuckyBingoShopView
 // Description: 幸运Bingo商店

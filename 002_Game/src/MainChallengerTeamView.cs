@@ -3,6 +3,7 @@ using NetCmd;
 using Script.subsystem;
 using UnityEngine;
 using FairyGUI;
+using Module.Team;
 using static PropertyData;
 
 public partial class MainChallengerTeamView : UIViewBase

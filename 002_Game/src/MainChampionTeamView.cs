@@ -4,6 +4,7 @@ using LitJson;
 using NetCmd;
 using System.Collections.Generic;
 using System;
+using Module.Team;
 
 /// <summary>
 /// 竞技赛队伍界面

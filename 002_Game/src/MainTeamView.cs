@@ -14,6 +14,8 @@ using LMFramework.UI;
 using LMFramework.UI.Loader;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Module.Team;
+using Module.Info;
 
 public class MainTeamView : UIViewBase
 {

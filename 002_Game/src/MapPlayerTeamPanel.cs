@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using FairyGUI;
 using System.Linq;
+using Module.Team;
 
 /// <summary>
 /// Team member markers. Unlike the guild panel, these are keyed by the member's index in the team

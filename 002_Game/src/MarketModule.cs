@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Google.Protobuf;
 using NetCmd = ClientServer;
+using Module.Guild;
 
 /// <summary>
 /// Caches per-shop bought counts for the daily system shop, keyed by shop id.

@@ -4,6 +4,7 @@ using System.Linq;
 using DG.Tweening;
 using Proto;
 using UnityEngine;
+using Module.Guild;
 
 public class MarketView : UIPanelBase
 {

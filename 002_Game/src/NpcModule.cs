@@ -4,6 +4,8 @@ using System.Text;
 using Google.Protobuf;
 using UnityEngine;
 using NetCmd = ClientServer;
+using Module;
+using Module.Guild;
 
 public class ParamClientNpcTell
 {

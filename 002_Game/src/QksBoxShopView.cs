@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
+using Module.Guild;
 
 /// <summary>
 /// Exchange shop for the event's points. Rows come from QksBoxModel market metas by tab index. The

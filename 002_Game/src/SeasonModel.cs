@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Module.Guild;
 
 /// <summary>
 /// 赛季活动数据

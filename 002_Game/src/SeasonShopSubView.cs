@@ -7,6 +7,7 @@ using UnityEngine;
 using static Config;
 using static Constant;
 using System.Linq;
+using Module.Guild;
 using static PropertyData;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
+using Module.Guild;
 
 /// <summary>
 /// Shop grid cell for one ShoppingMeta. Virtual lists reuse cells, so SetData runs again for each

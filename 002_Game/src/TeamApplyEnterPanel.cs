@@ -1,4 +1,5 @@
 using FairyGUI;
+using Module.Team;
 
 /// <summary>
 /// Password prompt for joining one team. It expects a TeamSampleInfo as the show argument.

@@ -1,6 +1,7 @@
 using FairyGUI;
 using NetCmd;
 using Table;
+using Module.Team;
 
 /// <summary>
 /// Row for an invitation received. _data describes the inviting player and _teamInfo the team that

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Module.Team;
 
 public class TeamInfo
 {

@@ -2,6 +2,7 @@ using System;
 using FairyGUI;
 using Table;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Row for a player who can be invited. cInviteText switches the text for offline players, and

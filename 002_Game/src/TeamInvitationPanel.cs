@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
+using Module.Team;
 
 /// <summary>
 /// Invite panel. The tab list picks the candidate source (nearby, friends, recent teammates, guild)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using Proto;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Row for an open team: level limit, apply button, leader name, member count and five member

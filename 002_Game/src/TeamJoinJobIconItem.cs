@@ -1,6 +1,7 @@
 using FairyGUI;
 using NetCmd;
 using Proto;
+using Module.Team;
 
 /// <summary>
 /// One member slot. cUi page 2 is the empty slot, and otherwise IsCaption picks the page.

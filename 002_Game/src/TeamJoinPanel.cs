@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Team finder panel. The left tree lists activity categories with their level and team count, the

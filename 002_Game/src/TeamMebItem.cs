@@ -1,5 +1,6 @@
 using FairyGUI;
 using LExport.Proto;
+using Module.Team;
 
 /// <summary>
 /// One team slot bound to a member index. It shows either the empty "add" state or that member's

@@ -6,6 +6,8 @@ using NetCmd;
 using GameFramework;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
+using Module.Team;
+using Module.Relation;
 
 public class TeamModel : Singleton<TeamModel>
 {

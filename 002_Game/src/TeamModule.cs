@@ -6,6 +6,7 @@ using NetCmd;
 using Object = UnityEngine.Object;
 using Ps;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Sends party requests to the hall server and handles its replies and notices. Most senders refuse

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
+using Module.Team;
 
 /// <summary>
 /// Popup that counts nearby players and can create a team that invites them all.

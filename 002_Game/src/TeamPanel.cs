@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
+using Module.Team;
 /// <summary>
 /// Party screen. It lists members and handles kick, inspect, recruit cooldown, and dungeon or tower
 /// entry. It redraws on team, apply-list, recruit and bag events.

@@ -16,6 +16,9 @@ using LitJson;
 using NetCmd;
 using SDK;
 using UnityEngine;
+using Module.Relation;
+using Module.Info;
+using Module.GuildAct;
 
 public class ToolManager : Singleton<ToolManager>
 {
