@@ -7,6 +7,7 @@ using static UnityEngine.GraphicsBuffer;
 using Logger = UnityEngine.Logger;
 using Plugins;
 using LGame;
+using HotUpdate.Scripts.Modules;
 /// <summary>
 /// 游戏相关管理类
 /// </summary>

@@ -3,6 +3,7 @@ using Logic.Core;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using HotUpdate.Scripts.Modules;
 
 public class RewardsStateInfo
 {

@@ -4,6 +4,7 @@ using LEngine;
 using LGame;
 using SDK;
 using UnityEngine;
+using HotUpdate.Scripts.Modules;
 
 // 基础设置
 public class SettingBaseSubView : UISubViewBase

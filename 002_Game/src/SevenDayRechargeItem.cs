@@ -3,6 +3,7 @@ using FairyGUI.Utils;
 using NetCmd;
 using System;
 using System.Collections.Generic;
+using HotUpdate.Scripts.Modules;
 
 /// <summary>
 /// Wrapper for one day of the consecutive-day top-up event, built around a list cell on each

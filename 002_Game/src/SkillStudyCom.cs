@@ -4,6 +4,7 @@ using FairyGUI.Utils;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using HotUpdate;
 using static PropertyData;
 
 public class SkillStudyCom : GComponent

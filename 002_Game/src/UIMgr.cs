@@ -8,6 +8,7 @@ using Slate;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using HotUpdate;
 
 public class UIMgr : MonoSingleton<UIMgr>
 {
