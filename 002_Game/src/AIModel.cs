@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using FairyGUI;
 using Framework;
-using Bratalix;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Skynet;
 using LitJson;
 /************************************************************************************/
 // 类型：属性显示数据库访问对象类

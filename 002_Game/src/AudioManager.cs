@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Global;
-using Tutorial2;
 
 /// <summary>
 /// 音频管理类 用于 背景音乐播放 短暂音效播放 长音频播放

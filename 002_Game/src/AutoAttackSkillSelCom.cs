@@ -1,5 +1,4 @@
 using FairyGUI;
-using Logic.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using DBDefine;
-using EnumNameDefine;
 using FairyGUI;
-using GameData;
 using GameFramework;
 using LGame;
-using LGFairyGUI;
-using MidGUI;
-using PROTO.COMMON;
 using UnityEngine;
 using Module.Info;
 

@@ -1,7 +1,4 @@
 using FairyGUI;
-using GameData;
-using MidGUI;
-using PROTO.COMMON;
 using UnityEngine;
 using Module.Info;
 

@@ -1,4 +1,3 @@
-using EnumNameDefine;
 using FairyGUI;
 using FairyGUI.Utils;
 

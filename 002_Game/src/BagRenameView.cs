@@ -1,5 +1,4 @@
 using FairyGUI;
-using Client;
 using System;
 
 public class BagRenameView : UIPanelBase

@@ -1,5 +1,4 @@
 using System;
-using Client;
 using FairyGUI;
 using UnityEngine;
 

@@ -6,10 +6,7 @@ using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
 
-using GameProto;
 
-using FairyStock.ImageDrawing;
-using FairyStock.Utils;
 
 /// <summary>
 /// Wraps the score page. Each lookup runs once, in the constructor, so children added to root later

@@ -1,6 +1,5 @@
 using FairyGUI;
 using System.Collections.Generic;
-using Client;
 
 /// <summary>
 /// Bag panel with three tabs. BagEquipInfo and BagStorageItemCom share one area, and isStorageMode

@@ -1,5 +1,4 @@
 using FairyGUI;
-using Client;
 
 public class BagWorldLevelTipView : UIPanelBase
 {

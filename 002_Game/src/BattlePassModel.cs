@@ -1,6 +1,5 @@
 using Constant;
 using Google.Protobuf.Collections;
-using HotUpdate.UI;
 using NetCmd;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Google.Protobuf;
-using LGame.Event;
 using LGame.Util;
 using UnityEngine;
 using Logger = LGame.Util.Logger;

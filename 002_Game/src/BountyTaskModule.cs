@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using LGame.Event;
 using UnityEngine;
 using Logger = LGame.Util.Logger;
 

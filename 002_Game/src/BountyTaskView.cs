@@ -1,14 +1,10 @@
 using Google.Protobuf.Protocol;
-using Snapshot;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Profiling;
 using System;
 using Fairy = FairyGUI;
-using DATA;
-using Battle;
-using Cysharp.Threading.Tasks.Triggers;
 
 //任务
 public class BountyTaskView : UIPanelBase

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Database;
 using FairyGUI;
 using UnityEngine;
 

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine.UI;
 using UnityEngine;
-using Snapshot;
-using DATA;
 using UnityEngine.AI;
 using Module.Guild;
 

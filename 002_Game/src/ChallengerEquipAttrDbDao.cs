@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Skynet;
 using LitJson;
 /************************************************************************************/
 // 类型：数据库Id属性数据数据库访问对象类

@@ -3,7 +3,6 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using Proto;
-using Singleton;
 using UnityEngine;
 /// <summary>
 /// Popup shown after evolving. It lists the new item's awaken affixes, the retained awaken star and

@@ -1,6 +1,5 @@
 using FairyGUI;
 using Proto;
-using Singleton;
 using System;
 using System.Collections.Generic;
 using System.Linq;

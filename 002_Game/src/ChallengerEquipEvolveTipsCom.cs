@@ -1,6 +1,5 @@
 using FairyGUI;
 using Proto;
-using Singleton;
 
 
 /// <summary>

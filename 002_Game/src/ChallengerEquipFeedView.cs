@@ -1,4 +1,3 @@
-using Config;
 using DBDataStruct;
 using FairyGUI;
 using DBUtil;

@@ -1,4 +1,3 @@
-using DBDataStruct;
 using FairyGUI;
 
 /// <summary>

@@ -4,7 +4,6 @@ using FairyGUI;
 using UnityEngine;
 using NetCmd;
 using System.Linq;
-using com.proto;
 
 /// <summary>
 /// Strengthening page for the selected challenger equipment. It shows current and next stats,

@@ -1,6 +1,5 @@
 using System;
 using Google.Protobuf;
-using MuGame;
 using NetCmd;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using FairyGUI;
 using System.Collections.Generic;
-using Priveza;
-using LM;
-using Data;
 using FairyGUI.Utils;
 
 /// <summary>

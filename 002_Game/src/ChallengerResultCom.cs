@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using FairyGUI;
-using Priveza;
-using LM;
-using Data;
 using FairyGUI.Utils;
 
 /// <summary>

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using FairyGUI;
-using Priveza;
-using LM;
 using System.Collections.Generic;
-using Data;
 using FairyGUI.Utils;
 
 /// <summary>

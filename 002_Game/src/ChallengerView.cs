@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using Priveza;
-using LM;
-using Data;
 
 /// <summary>
 /// Entry screen with the weekly schedule, server group text and a countdown to the next session

@@ -1,12 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using Google.Protobuf;
-using MuGame;
-using Net;
 using NetCmd;
-using qmga;
-using Net.Event;
-using Network.ProtoData;
 using UnityEngine;
 /// <summary>
 /// Network front end for the championship event. It forwards server updates to ChampionshipsModel.

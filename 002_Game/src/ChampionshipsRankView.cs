@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
 using Framework;
-using HotUpdate.UI.JinYin.Sl;
 using NetCmd;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
-using Config;
 using FairyGUI;
-using LocalMeta;
 using System.Collections.Generic;
 
 public class ChampionshipsView : UIPanelBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Demo;
 
 public class CharInfo : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetCmd;
 using PropertyData;
-using EventDispatch;
-using LPEffect;
 using System;
 using LGame;
 

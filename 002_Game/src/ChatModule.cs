@@ -8,7 +8,6 @@ using System.Text;
 using UnityEngine.UI;
 using LGame;
 using GameFramework;
-using OccListData;
 using BezierSolution;
 using Module.Relation;
 using static IO;

@@ -1,7 +1,6 @@
 using Framework;
 using FairyGUI;
 using Game;
-using Misc;
 using UnityEngine;
 
 /// <summary>

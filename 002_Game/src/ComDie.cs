@@ -1,7 +1,4 @@
-using GameData;
 using UnityEngine;
-using liberty.Runtime;
-using Database;
 using Proto;
 
 /// <summary>

@@ -1,9 +1,6 @@
-using GameData;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using liberty.Runtime;
-using Database;
 using Proto;
 
 /// <summary>

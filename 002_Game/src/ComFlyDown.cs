@@ -1,8 +1,5 @@
-using GameData;
 using Newtonsoft.Json;
 using UnityEngine;
-using liberty.Runtime;
-using Database;
 using Proto;
 
 public class ComFlyDown : ComBase

@@ -1,6 +1,4 @@
 using UnityEngine;
-using liberty.Runtime;
-using Database;
 
 /// <summary>
 /// Wraps one head bar obtained from HeadBarManager. Every call does nothing while the bar is null,

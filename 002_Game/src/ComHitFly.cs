@@ -1,7 +1,5 @@
 using System;
-using liberty.Runtime;
 using UnityEngine;
-using Database;
 using Proto;
 
 /// <summary>

@@ -1,11 +1,7 @@
 using UnityEngine;
 using FairyGUI;
-using liberty.Runtime;
-using DRATELOR.Res.Online;
 using Newtonsoft.Json;
-using GameData;
 using System;
-using Database;
 using Proto;
 
 /// <summary>

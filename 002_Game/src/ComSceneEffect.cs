@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LanleRio;
 using UnityEngine;
 
 public class ComSceneEffect:ComChar

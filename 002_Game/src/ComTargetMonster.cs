@@ -1,4 +1,3 @@
-using Data;
 using FairyGUI;
 using System;
 using System.Collections.Generic;

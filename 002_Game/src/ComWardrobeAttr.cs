@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
 using Game;
-using Misc;
 using Newtonsoft.Json;
 using UnityEngine;
 

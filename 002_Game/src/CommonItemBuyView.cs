@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using Framework;
-using Sproto;
 using Module.Guild;
 
 public class CommonItemBuyView : UIPanelBase

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using FairyGUI;
 using Framework;
 using Spine.Unity;
-using Sproto;
 
 public class UIParamNotice
 {

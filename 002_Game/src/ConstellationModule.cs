@@ -1,4 +1,3 @@
-using Battle;
 using Google.Protobuf;
 using NetCmd;
 using System;

@@ -1,6 +1,4 @@
 using FairyGUI;
-using Framework.Data;
-using Framework.Managers;
 using System;
 using System.Collections.Generic;
 

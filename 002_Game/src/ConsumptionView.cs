@@ -1,5 +1,4 @@
 using FairyGUI;
-using Framework.Data;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Google.Protobuf.Collections;
 using System.Numerics;
-using Framework.Data;
 using NetCmd;
 using Random = System.Random;
 

@@ -1,6 +1,4 @@
 using FairyGUI;
-using Framework.Data;
-using Framework.Managers;
 
 /// <summary>
 /// Activities window with a daily tab and a weekly tab, each backed by a sub-view bound to a tab

@@ -1,7 +1,5 @@
 using FairyGUI;
-using UI.Mid;
 using UnityEngine;
-using Msg.ClientMessage;
 
 public class ParamDeleteRoleView
 {

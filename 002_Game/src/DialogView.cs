@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Google.Protobuf.Collections;
 using NetCmd;
-using NetMsg;
 using UnityEngine;
 using FairyGUI;
 using Module;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Config;
 using FairyGUI;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Config;
 using FairyGUI;
 
 public class DungeonAddTimesView : UIPanelBase

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Config;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;

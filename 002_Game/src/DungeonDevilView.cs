@@ -2,7 +2,6 @@ using DG.Tweening;
 using FairyGUI;
 using System.Collections.Generic;
 using System.Text;
-using Client;
 using NetCmd;
 using Proto;
 using UnityEngine;

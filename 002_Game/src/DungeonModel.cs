@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameFramework;
 using Google.Protobuf;
-using GoogleLib;
 using NetCmd;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using FairyGUI;
 using System.Collections;
-using Client;
 using NetCmd;
 using Proto;
 using TALNEZOGame;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FairyGUI;
-using Client;
 using NetCmd;
 using Proto;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LoGame;
-using LoGame.Util;
 using UnityEngine;
 
 public class EMailData

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework.Extensions;
 using FairyGUI;
 using LitJson;
 using NetCmd;

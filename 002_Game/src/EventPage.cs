@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Framework.Extensions;
 using FairyGUI;
 using NetCmd;
 using Module.Guild;

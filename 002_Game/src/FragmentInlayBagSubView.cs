@@ -1,6 +1,5 @@
 using FairyGUI;
 using Proto;
-using ScriptHotfix.Mounts;
 using System.Collections.Generic;
 using Game;
 

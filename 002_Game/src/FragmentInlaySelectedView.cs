@@ -1,5 +1,4 @@
 using FairyGUI;
-using ScriptHotfix.Mounts;
 using System.Collections.Generic;
 using Game;
 

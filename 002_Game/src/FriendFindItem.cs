@@ -1,4 +1,3 @@
-using cfg;
 using FairyGUI;
 using LGame;
 using Module.Relation;

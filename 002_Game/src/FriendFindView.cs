@@ -1,6 +1,5 @@
 using Framework;
 using System.Collections.Generic;
-using cfg;
 using FairyGUI;
 using SDK;
 using LGame;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using cfg;
 using Framework;
 using FairyGUI;
 using LGame;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;
-using cfg;
 using LGame;
 using Game;
 

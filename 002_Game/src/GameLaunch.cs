@@ -8,7 +8,6 @@ using FairyGUI;
 using FairyGUI.Utils;
 using GameChannel;
 using GameFramework;
-using GameTools;
 using LGame;
 using LitJson;
 using Proto;

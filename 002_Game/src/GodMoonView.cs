@@ -1,4 +1,3 @@
-using MyGame;
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;

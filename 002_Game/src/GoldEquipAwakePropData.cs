@@ -1,4 +1,3 @@
-using Fairy;
 
 /// <summary>
 /// Holder for one awakening property row. PropNow is text, while the next, current and max values

@@ -1,5 +1,3 @@
-using Fairy;
-using Fairy.Time;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using DaoTable;
 using FairyGUI;
 using FairyGUI.Utils;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Proto3;
 using FairyGUI;
 
 public class GoldEquipListCom : GComponent

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using Google.Protobuf.Collections;
-using NetHandler;
 using NetCmd;
 
 public class GoldEquipRefineView : UISubViewBase

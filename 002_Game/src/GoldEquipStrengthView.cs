@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using Proto;
-using ResRefDB;
 using UnityEngine;
 
 /// <summary>

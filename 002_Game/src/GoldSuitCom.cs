@@ -4,7 +4,6 @@ using FairyGUI;
 using FairyGUI.Utils;
 using LitJson;
 using Proto;
-using ResRefDB;
 using UnityEngine;
 
 /// <summary>

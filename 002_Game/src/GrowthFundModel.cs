@@ -1,9 +1,6 @@
-using Fairy;
-using Fairy.Time;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Fairy.RedManager;
 
 public class GrowthFundModel : Singleton<GrowthFundModel>
 {

@@ -1,4 +1,3 @@
-using Fairy;
 using System.Collections.Generic;
 using System.Linq;
 

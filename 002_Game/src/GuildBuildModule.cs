@@ -1,6 +1,5 @@
 using System;
 using Google.Protobuf;
-using LGame.Struct;
 
 /// <summary>
 /// Client side of guild building requests. Each Send method posts a request, and the ack handler

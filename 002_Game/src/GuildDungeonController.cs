@@ -1,14 +1,11 @@
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
-using Fairy;
-using Fairy.Time;
 using FairyGUI;
 using LitJson;
 using System.Collections.Generic;
 using System.Drawing;
 using UnityEngine;
 using UnityEngine.Rendering;
-using static Fairy.RedManager;
 using static MajorRoleView;
 using Color = UnityEngine.Color;
 

@@ -1,8 +1,6 @@
-using Fairy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Fairy.RedManager;
 
 /// <summary>
 /// Client view of the guild dungeon. State, times and counters are read from guild base-data

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using LGame.Struct;
 
 /// <summary>
 /// Guild dungeon requests and replies: entry checks and confirmations, season dungeon operations,

@@ -1,4 +1,3 @@
-using cfg;
 using FairyGUI;
 using Google.Protobuf.Collections;
 using UnityEngine;

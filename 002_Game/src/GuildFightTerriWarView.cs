@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using GameFramework;
-using ExcelConfig;
 using FairyGUI;
 using DG.Tweening;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using PBProto.Guild;
-using PBProto.MSG;
-using PBProto.Ranking;
 
 public class GuildInfoPage : UISubViewBase
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using FairyGUI;
 
-using PBProto.Guild;
 
 /// <summary>
 /// Management page with three sub-pages switched by GuildManageIndex; the tabs offered depend on

@@ -1,6 +1,3 @@
-using Framework.Data;
-using Framework.Managers;
-using Framework.UI;
 using FairyGUI;
 using Proto;
 using System;

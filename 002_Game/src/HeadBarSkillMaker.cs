@@ -1,5 +1,3 @@
-using Framework.Managers;
-using Framework.UI;
 
 /// <summary>
 /// Skill editor bar whose HP is refreshed by a repeating 0.15-second timer while enabled.

@@ -1,4 +1,3 @@
-using CampNetCmd;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using GameEngine.Base;
 using UnityEngine;
 
 /// <summary>

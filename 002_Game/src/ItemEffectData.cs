@@ -1,6 +1,5 @@
 using UnityEngine;
 using FairyGUI;
-using GameDefine;
 
 class ItemEffectData
 {

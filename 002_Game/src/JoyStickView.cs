@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using GameFramework;
-using ExcelConfig;
 using FairyGUI;
 
 public class JoyStickView : UIViewBase

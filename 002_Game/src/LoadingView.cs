@@ -1,6 +1,5 @@
 using FairyGUI;
 using UnityEngine;
-using com.game.module.core;
 using SDK;
 /// <summary>
 /// 加载界面

@@ -1,6 +1,4 @@
-using Libs.SeqTask;
 using NetCmd;
-using Script.subsystem;
 using UnityEngine;
 using FairyGUI;
 using Module.Team;

@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BalanceData;
-using Battle.Component;
-using BBLogic;
 using Cfg;
-using Config;
-using DNLegacy.Common;
 using FairyGUI;
 using Game;
 using LGame;
-using LMFramework.UI;
-using LMFramework.UI.Loader;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Module.Team;

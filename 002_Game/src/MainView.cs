@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DbNonSavedInfoDto;
 using FairyGUI;
 using PropertyData;
 using System;

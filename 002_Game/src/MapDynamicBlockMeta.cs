@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using Priveza;
 using UnityEngine;
 
 public class MapDynamicBlockMeta : IMeta

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LitJson;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using Priveza;
 
 public class MapMeta : IMeta
 {

@@ -5,7 +5,6 @@ using DG.Tweening;
 using PropertyData;
 using Proto;
 using FairyGUI;
-using SlateCurve;
 
 /// <summary>
 /// 数据层-地图

@@ -1,4 +1,3 @@
-using EventEnum;
 using FairyGUI;
 using NetCmd;
 using System;

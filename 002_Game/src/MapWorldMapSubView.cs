@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using LGame;
 using NetCmd;
 using GameFramework;
-using ProtoBuf;
 using LitJson;
-using ObviLia;
-using Framework.Log;
-using FenvoVan;
 
 /// <summary>
 /// Sub view of the world map. ctState picks the panel: 0 normal map, 1 territory info, 2

@@ -1,10 +1,6 @@
-using FenvoVan;
-using FenvoVan.Config.Map;
 using FairyGUI;
 using UnityEngine;
-using ObviLia.Asset;
 using System;
-using FenvoVan.Config.Channel;
 using NetCmd;
 
 /// <summary>

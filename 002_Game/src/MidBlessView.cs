@@ -6,10 +6,7 @@ using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
 
-using GameProto;
 
-using FairyStock.ImageDrawing;
-using FairyStock.Utils;
 
 /// <summary>
 /// Binds the blessing screen. Each of the four controllers is found by name and stays null if root

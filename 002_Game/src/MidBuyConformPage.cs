@@ -6,10 +6,7 @@ using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
 
-using GameProto;
 
-using FairyStock.ImageDrawing;
-using FairyStock.Utils;
 
 /// <summary>
 /// Binds the purchase confirmation dialog. The names here start with an upper-case letter and must

@@ -6,10 +6,7 @@ using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
 
-using GameProto;
 
-using FairyStock.ImageDrawing;
-using FairyStock.Utils;
 
 /// <summary>
 /// Binds the championship ranking screen. bg is cast as an image and imgBg as a loader, and each

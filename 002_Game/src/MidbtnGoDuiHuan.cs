@@ -6,10 +6,7 @@ using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
 
-using GameProto;
 
-using FairyStock.ImageDrawing;
-using FairyStock.Utils;
 
 public class MidbtnGoDuiHuan
 {

@@ -5,8 +5,6 @@ using FairyGUI;
 using FairyGUI.Utils;
 using Framework;
 using GameFramework;
-using MonsterLove.StateMachine;
-using Net;
 using Proto;
 using UnityEngine;
 

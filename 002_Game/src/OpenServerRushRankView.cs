@@ -1,4 +1,3 @@
-using dropPositionMeta;
 using Google.Protobuf.Collections;
 using NetCmd;
 using System;

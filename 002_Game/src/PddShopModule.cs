@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using LGame.Lib;
 using NetCmd = Proto.NET_SUBCMD_Hall;
 
 /// <summary>

@@ -3,11 +3,7 @@ using System.Linq;
 using NetCmd;
 using UnityEngine;
 using PropertyData;
-using UICommon;
 
-using Main.View;
-using TableDao;
-using TableMeta;
 
 public class PetModel : Singleton<PetModel> {
     public override void Init() {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
-using Logic.Core;
 using Proto;
 using UnityEngine;
-using ProtoInterface;
 
 public class PointGiftView : UIPanelBase
 {

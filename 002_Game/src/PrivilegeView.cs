@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
 using NetCmd;
-using PROTOCMD;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using PROTOCMD;
 
 /// <summary>
 /// Ranking board. Requests go out through RankingModule, and results arrive as UPDATE_RANK_RESULT,

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IxreTro;
 using Google.Protobuf;
 using NetCmd;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pb_Game.Player;
 using UnityEngine;
 using FairyGUI;
 using Google.Protobuf.Collections;

@@ -5,7 +5,6 @@ using NetCmd;
 using UnityEngine;
 using FairyGUI;
 using UnityEngine.Events;
-using SPacket;
 
 /// <summary>
 /// Tooltip for a single rune. One instance is reused: every ShowInfo call overwrites all state and

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
 using NetCmd;
-using UJSON;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using LGame.UI;
 using System.Linq;
 using System.Text;
 

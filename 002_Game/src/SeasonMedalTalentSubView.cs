@@ -5,7 +5,6 @@ using DG.Tweening;
 using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Core.PathCore;
 using FairyGUI;
-using Log;
 using Spine;
 using UnityEngine;
 using Random = UnityEngine.Random;

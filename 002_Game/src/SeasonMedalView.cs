@@ -1,5 +1,4 @@
 using FairyGUI;
-using Role;
 using UnityEngine;
 
 public class SeasonMedalView : UIPanelBase

@@ -1,9 +1,6 @@
 using UnityEngine;
-using UI.Mid;
-using View;
 using FairyGUI;
 using System.Collections.Generic;
-using Meta;
 
 /// <summary>
 /// Panel for picking one resource item and claiming it. ctState 0 means nothing picked yet, 1 means

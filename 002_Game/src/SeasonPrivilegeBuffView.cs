@@ -1,8 +1,6 @@
 using FairyGUI;
-using Meta;
 using System.Collections.Generic;
 using UnityEngine;
-using UI.Mid;
 using LitJson;
 using System.Linq;
 using System;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using FairyGUI;
-using UI.Mid;
 using System.Collections.Generic;
-using Meta;
 
 /// <summary>
 /// Season pass screen that pages through the current and earlier seasons. The current season shows

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using LEngine;
 using LGame;
 using SDK;
 using UnityEngine;

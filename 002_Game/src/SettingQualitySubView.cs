@@ -1,5 +1,4 @@
 using FairyGUI;
-using LEngine;
 using LGame;
 using UnityEngine;
 using UnityEngine.Rendering;

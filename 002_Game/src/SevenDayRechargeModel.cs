@@ -1,7 +1,6 @@
 using Google.Protobuf.Collections;
 using NetCmd;
 using System.Collections.Generic;
-using GameMain;
 /// <summary>
 /// Keeps the server's entries both in received order and keyed by Day. Both are replaced together
 /// in UpdateNewSevenDayData.

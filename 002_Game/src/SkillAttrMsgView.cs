@@ -1,7 +1,6 @@
 using FairyGUI;
 using System.Collections.Generic;
 using static Cfg.SkillMeta.EnumSkillSpecialType;
-using static Cfg.SkillMeta;
 using System;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Data;
 using FairyGUI;
 using FairyGUI.Utils;
 using UnityEngine;

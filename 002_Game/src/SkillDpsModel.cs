@@ -1,4 +1,3 @@
-using GameMain;
 using System;
 using System.Collections.Generic;
 

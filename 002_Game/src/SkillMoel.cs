@@ -1,5 +1,4 @@
 using GameLogic;
-using GameMain;
 using PropertyData;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using LT.ClientDBOP.DesignDefine;
-using ZalsaBex;
 using UnityEngine;
 using static UnityEngine.UI.GridLayoutGroup;
 

@@ -1,6 +1,5 @@
 using System;
 using FairyGUI;
-using Data;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
-using Data;
 using FairyGUI;
 using FairyGUI.Utils;
-using Logic;
 using static PropertyData;
 
 public class SkillStyleSubView : UISubViewBase

@@ -1,5 +1,4 @@
 using FairyGUI;
-using Config;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// 皮肤配置

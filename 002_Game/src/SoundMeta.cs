@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// 怪物触发声音配置

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// 活动表（招财神、特惠组合礼包）

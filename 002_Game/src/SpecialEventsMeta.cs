@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// 活动总表

@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 public class SpecialGiftMeta : IMeta
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// One row per stage level. List-valued columns stay raw strings and are split by the Get methods,

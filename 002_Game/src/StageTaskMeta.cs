@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// Row of the stage task table. Apart from the cost item, every text column is kept as read.

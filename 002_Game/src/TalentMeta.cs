@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// One talent point row per season. List columns are parsed once at load into lists and sets.

@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /// <summary>
 /// 任务配置

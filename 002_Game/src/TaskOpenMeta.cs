@@ -1,5 +1,4 @@
 using LitJson;
-using ZalsaBex;
 
 /*功能开放*/
 

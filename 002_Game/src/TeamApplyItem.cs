@@ -1,6 +1,5 @@
 using FairyGUI;
 using NetCmd;
-using Table;
 using UnityEngine;
 
 /// <summary>

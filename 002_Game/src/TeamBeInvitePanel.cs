@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using LExport.Proto;
 
 /// <summary>
 /// Shows received invitations, reusing the join-request panel layout.

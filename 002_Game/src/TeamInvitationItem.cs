@@ -1,6 +1,5 @@
 using System;
 using FairyGUI;
-using Table;
 using UnityEngine;
 using Module.Team;
 

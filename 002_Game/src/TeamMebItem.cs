@@ -1,5 +1,4 @@
 using FairyGUI;
-using LExport.Proto;
 using Module.Team;
 
 /// <summary>

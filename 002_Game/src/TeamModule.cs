@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Network;
 using Google.Protobuf;
 using NetCmd;
 using Object = UnityEngine.Object;
-using Ps;
 using UnityEngine;
 using Module.Team;
 

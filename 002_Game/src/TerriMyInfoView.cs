@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
-using LG;
 using NetCmd;
-using NetPacket;
 using UnityEngine;
 
 public class TerriMyInfoView : UIViewBase

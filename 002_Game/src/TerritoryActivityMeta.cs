@@ -1,4 +1,3 @@
-using ZalsaBex;
 
 /// <summary>
 /// 领土活动时间表

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using NetCmd;
-using PBMsg;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 

@@ -1,5 +1,4 @@
 using GameFramework;
-using ST.Common.Framework.NetProxy.Proto.cs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

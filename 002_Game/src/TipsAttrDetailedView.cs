@@ -1,4 +1,3 @@
-using GameData;
 using GameFramework;
 using HotUpdate;
 using UnityEngine;

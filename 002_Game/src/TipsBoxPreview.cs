@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
 using System;
-using GameData;
 
 /// <summary>
 /// TipsBoxPreview参数

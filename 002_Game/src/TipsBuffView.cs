@@ -2,7 +2,6 @@ using FairyGUI;
 using HotUpdate;
 using System.Collections.Generic;
 using UnityEngine;
-using ILRuntimeUIRenderHelper;
 
 public class TipsBuffView : UIPanelBase
 {

@@ -3,7 +3,6 @@ using FairyGUI;
 using FairyGUI.Utils;
 using HotUpdate;
 using DG.Tweening;
-using GameData;
 using GameFramework;
 
 public class TipsDesView : UIPanelBase

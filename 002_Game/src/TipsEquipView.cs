@@ -1,9 +1,7 @@
 using FairyGUI;
 using System.Collections.Generic;
-using Framework.Logger;
 using UnityEngine;
 using Proto;
-using Framework.Extra;
 using static Proto.NetCmd;
 
 /// <summary>

@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 
 using FairyGUI;
-using Main;
 using NetCmd;
 
 

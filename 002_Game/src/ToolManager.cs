@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
-using Common;
 using DG.Tweening;
 using FairyGUI;
 using GameFramework;

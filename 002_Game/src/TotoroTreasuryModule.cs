@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NetCmd;
 using LitJson;
-using PBMsg;
 using System;
 using Google.Protobuf;
 

@@ -1,5 +1,4 @@
 using System.Text;
-using cfg.data;
 using FairyGUI;
 using static HotUpdate.IModel;
 using static HotUpdate.Timer;
@@ -9,7 +8,6 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using HotUpdate;
 using Object = UnityEngine.Object;
-using UIExtension;
 using static PropertyData;
 using Application = UnityEngine.Application;
 using DG.Tweening;

@@ -1,7 +1,6 @@
 using FairyGUI;
 using GameDefine;
 using NetCmd;
-using Protocol;
 using System.Collections.Generic;
 
 public class TreasureBoxView : UIPanelBase

@@ -3,7 +3,6 @@ using UnityEngine;
 using FairyGUI;
 using GameFramework;
 using NetCmd;
-using Proto.HGame;
 using System;
 
 /// <summary>

@@ -3,7 +3,6 @@ using DG.Tweening;
 using FairyGUI;
 using FairyGUI.Utils;
 using GameFramework;
-using ProtoData.P7;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Framework;
 using FairyGUI;
-using Misc;
 using UnityEngine;
 
 public class ViewPointView : UIPanelBase

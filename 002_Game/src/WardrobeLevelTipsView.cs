@@ -2,7 +2,6 @@ using FairyGUI;
 using Game;
 using Framework;
 using System.Collections.Generic;
-using Misc;
 
 /// <summary>
 /// Compares the rewards of the current tier (item1) with those of the next tier (item2).

@@ -5,7 +5,6 @@ using LitJson;
 using Newtonsoft.Json;
 using Proto;
 using UnityEngine;
-using ProtoInterface;
 using ErrorCode = NetCmd.ErrorCode;
 
 //衣柜

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
 using UnityEngine;
-using ProtoInterface;
 
 public class WeChatView : UIPanelBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 using FairyGUI;
 using System.Collections.Generic;
 

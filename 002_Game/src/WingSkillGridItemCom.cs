@@ -1,5 +1,4 @@
 using FairyGUI;
-using EvmeVex.serial;
 
 /// <summary>
 /// One cell of the wing skill tree grid. cRight, cDowm, cLDowm and cRDowm select the connector

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using EvmeVex.serial;
 using System.Text;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using EvmeVex.serial;
 
 //翅膀培养
 public class WingTrainingView : UIPanelBase {

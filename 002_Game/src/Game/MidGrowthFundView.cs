@@ -1,4 +1,3 @@
-using FenvoVan;
 using FairyGUI;
 namespace Game
 {

@@ -2,14 +2,10 @@ namespace HotUpdate;
 
 using System;
 using System.Collections.Generic;
-using Engine;
-using Skill.Scheme;
 using FairyGUI;
 using FairyGUI.Utils;
 using UnityEngine;
 using DG.Tweening;
-using EntityCtl;
-using KnightStory.Net;
 
 /// <summary>
 /// Header row placed inside a faction's skill list. It shows the faction's mastery and, when that

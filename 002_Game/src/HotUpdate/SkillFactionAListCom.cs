@@ -3,8 +3,6 @@ using FairyGUI;
 
 namespace HotUpdate;
 
-using Client.Proto;
-using EntityCtl;
 using DG.Tweening;
 using FairyGUI;
 using UnityEngine;

@@ -2,8 +2,6 @@ using FairyGUI;
 
 namespace HotUpdate;
 
-using Client.Proto;
-using EntityCtl;
 using DG.Tweening;
 using FairyGUI;
 using UnityEngine;

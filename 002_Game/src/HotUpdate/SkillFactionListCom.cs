@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System;
-using Engine;
-using Skill.Scheme;
 using FairyGUI;
 using UnityEngine;
-using EntityCtl;
-using KnightStory.Net;
 
 namespace HotUpdate;
 

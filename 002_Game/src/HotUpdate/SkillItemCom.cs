@@ -5,9 +5,6 @@ namespace HotUpdate;
 
 using FairyGUI;
 using UnityEngine;
-using Engine;
-using Skill.Scheme;
-using KnightStory.Net;
 
 /// <summary>
 /// One skill row: icon, name, level, lock mask and upgrade mark.
