@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DBDefine;
 using EnumNameDefine;
 using FairyGUI;
 using GameData;

@@ -227,6 +227,21 @@ public class DaoManager : Singleton<DaoManager>
         return _dictDao[name];
     }
 
+    public T GetDao<T>(DBName name) where T : DaoBase
+    {
+        return GetDao(name) as T;
+    }
+
+    public T Query<T>(DBName name, Int32 key, bool isLogError = true) where T : class, IMeta
+    {
+        return Query(name, key, isLogError) as T;
+    }
+
+    public T Query<T>(DBName name, long key, bool isLogError = true) where T : class, IMeta
+    {
+        return Query(name, key, isLogError) as T;
+    }
+
     public IMeta Query(DBName name, Int32 key, bool isLogError = true)
     {
         // The first GlobalDB result is cached and returned for every later GlobalDB query,

@@ -1,4 +1,3 @@
-using DBDefine;
 using FairyGUI;
 using System.Collections.Generic;
 using System.Linq;

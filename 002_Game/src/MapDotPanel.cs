@@ -1,4 +1,3 @@
-using DBDefine;
 using FairyGUI;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DBDefine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

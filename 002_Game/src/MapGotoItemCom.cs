@@ -34,7 +34,7 @@ public class MapGotoItemCom : GLabel
 		_worldMeta = worldMapMeta;
 		// The map table is keyed by the map code as a string. LevelInterval fills the "level"
 		// variable in the tips template.
-		_mapMeta = Singleton<DaoManager>.Instance.Query(DBDefine.DBName.MapDB, _worldMeta.MapCode.ToString()) as MapMeta;
+		_mapMeta = Singleton<DaoManager>.Instance.Query(DBName.MapDB, _worldMeta.MapCode.ToString()) as MapMeta;
 		_tips.SetVar("level", _mapMeta.LevelInterval);
 		_tips.FlushVars();
 		_title.text = _mapMeta.MapName;

@@ -1,4 +1,3 @@
-using DBDefine;
 using FairyGUI;
 using UnityEngine;
 using LitJson;
