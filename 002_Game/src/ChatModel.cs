@@ -30,7 +30,7 @@ public class ChatModel : Singleton<ChatModel>
     public const int WorldMsgInterval = 10; //发言间隔
     public const int SystemGuildMsgCD = 30; 
 
-    public static int ChatLevel => (Singleton<DaoManager>.Instance.Query(DBName.GlobalDB) as GlobalMeta).ChatLevel;
+    public static int ChatLevel => (Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta).ChatLevel;
     
     public const int PrivateLevel = 29;
 

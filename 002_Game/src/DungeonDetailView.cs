@@ -328,7 +328,7 @@ public class DungeonDetailView : UIPanelBase
 
         var isFunOpen = Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.DupSweeping);
         var curLv = Singleton<HeroModel>.Instance.GetLevel();
-        var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB) as GlobalMeta;
+        var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
         if (isFunOpen && curLv - _curDuplicateMeta.LimitLevel >= globalMeta.MoppingLevel && Singleton<DungeonModel>.Instance.GetBestTimeById(_curDuplicateMeta.DuplicateId) > 0)
         {
             _uiMid.ctTeam.selectedIndex = 2;
@@ -508,7 +508,7 @@ public class DungeonDetailView : UIPanelBase
 
         var isFunOpen = Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.DupSweeping);
         var curLv = Singleton<HeroModel>.Instance.GetLevel();
-        var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB) as GlobalMeta;
+        var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
 
         if (isFunOpen && curLv - dupMeta.LimitLevel >= globalMeta.MoppingLevel && Singleton<DungeonModel>.Instance.GetBestTimeById(dupMeta.DuplicateId) > 0)
         {
