@@ -1,6 +1,6 @@
 /// <summary>
 /// 配置表名。DaoManager按声明顺序加载 Config/ConfigCN/{名字}.json，并按名字找对应的Dao（名字中的DB换成Dao）。
-/// ItemDao、SkillDao在构造时读取ItemEquipDB、SkillMonsterDB、PetSkillDB，这几张表排在它们前面。
+/// 构造时要读别的表的排在被读的表后面：ItemDB在ItemEquipDB后，SkillDB在SkillMonsterDB、PetSkillDB后，ChallengerFortressDB在ChallengerFortressRewardDB后。
 /// </summary>
 public enum DBName
 {
@@ -39,9 +39,9 @@ public enum DBName
     ChallengerEquipSuitDB,
     ChallengerFortressCircleDB,
     ChallengerFortressControlDB,
+    ChallengerFortressRewardDB,
     ChallengerFortressDB,
     ChallengerFortressEventDB,
-    ChallengerFortressRewardDB,
     ChallengerFortressTeamDB,
     ChampionshipCtrlDB,
     ChampionshipDB,
