@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.AsyncOperation: an operation a coroutine can wait on; done when its work ends.
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        private bool _isDone;
+
+        public virtual bool isDone { get { return _isDone; } }
+
+        public virtual float progress { get { return isDone ? 1f : 0f; } }
+
+        /// <summary>Ends the operation (the work behind it is finished).</summary>
+        public void Complete()
+        {
+            _isDone = true;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.ParticleSystemRenderer (values only).
+namespace UnityEngine
+{
+    public sealed class ParticleSystemRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for UnityEngine.Texture, Texture2D and RenderTexture: sizes and formats are kept; no pixels.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+
+        public virtual int height { get; set; }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        private bool _created;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public RenderTextureFormat format { get; set; }
+
+        public bool Create()
+        {
+            _created = true;
+            return true;
+        }
+
+        public bool IsCreated() { return _created; }
+
+        public void Release()
+        {
+            _created = false;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.WaitUntil: a coroutine waits until the predicate is true.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            _predicate = predicate;
+        }
+
+        public override bool keepWaiting { get { return !_predicate(); } }
+    }
+}
