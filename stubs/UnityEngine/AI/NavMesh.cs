@@ -1,0 +1,70 @@
+// Stand-in for UnityEngine.AI: navigation meshes are baked art, none is loaded here, so no point lies on
+// one and no path is found; the agent and obstacle keep their values.
+namespace UnityEngine.AI
+{
+    public static class NavMesh
+    {
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit();
+            return false;
+        }
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+    }
+
+    public sealed class NavMeshAgent : Behaviour
+    {
+        public float acceleration { get; set; } = 8f;
+        public float angularSpeed { get; set; } = 120f;
+        public int areaMask { get; set; } = -1;
+        public bool autoBraking { get; set; } = true;
+        public bool autoRepath { get; set; } = true;
+        public bool autoTraverseOffMeshLink { get; set; } = true;
+        public float speed { get; set; } = 3.5f;
+
+        public bool isOnNavMesh { get { return false; } }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
+        {
+            path.Clear();
+            return false;
+        }
+    }
+
+    public sealed class NavMeshObstacle : Behaviour
+    {
+        public bool carving { get; set; }
+
+        public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
+    }
+
+    public enum NavMeshObstacleShape
+    {
+        Capsule = 0,
+        Box = 1,
+    }
+
+    public sealed class NavMeshPath
+    {
+        public Vector3[] corners { get; private set; } = new Vector3[0];
+
+        public NavMeshPathStatus status { get; private set; } = NavMeshPathStatus.PathInvalid;
+
+        internal void Clear()
+        {
+            corners = new Vector3[0];
+            status = NavMeshPathStatus.PathInvalid;
+        }
+    }
+
+    public enum NavMeshPathStatus
+    {
+        PathComplete = 0,
+        PathPartial = 1,
+        PathInvalid = 2,
+    }
+}

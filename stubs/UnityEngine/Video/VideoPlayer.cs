@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.Video.VideoPlayer: play state, audio track settings and target texture are
+// kept; no video is decoded, so no frame is drawn and no end point is reached.
+using System.Collections.Generic;
+
+namespace UnityEngine.Video
+{
+    public sealed class VideoPlayer : Behaviour
+    {
+        private readonly Dictionary<ushort, bool> _audioTracks = new Dictionary<ushort, bool>();
+        private readonly Dictionary<ushort, float> _volumes = new Dictionary<ushort, float>();
+
+        public delegate void EventHandler(VideoPlayer source);
+
+        public event EventHandler loopPointReached;
+
+        public RenderTexture targetTexture { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public void EnableAudioTrack(ushort trackIndex, bool enabled)
+        {
+            _audioTracks[trackIndex] = enabled;
+        }
+
+        public void SetDirectAudioVolume(ushort trackIndex, float volume)
+        {
+            _volumes[trackIndex] = volume;
+        }
+    }
+}
