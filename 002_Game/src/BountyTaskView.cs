@@ -3,7 +3,6 @@ using Snapshot;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Profiling;
 using System;
 using Fairy = FairyGUI;
 using DATA;

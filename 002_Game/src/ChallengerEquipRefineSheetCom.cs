@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Button = FairyGUI.GButton;
 

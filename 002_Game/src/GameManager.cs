@@ -3,8 +3,6 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using static UnityEngine.GraphicsBuffer;
-using Logger = UnityEngine.Logger;
 using Plugins;
 using LGame;
 /// <summary>

@@ -1,7 +1,6 @@
 using FairyGUI;
 using System;
 using UnityEngine;
-using Application = UnityEngine.Device.Application;
 
 
 public class GuildCreateView : UISubViewBase

@@ -3,7 +3,6 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 
 public class SkillPadView : UIViewBase
 {

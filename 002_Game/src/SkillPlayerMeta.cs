@@ -5,7 +5,6 @@ using LitJson;
 using LT.ClientDBOP.DesignDefine;
 using ZalsaBex;
 using UnityEngine;
-using static UnityEngine.UI.GridLayoutGroup;
 
 /// <summary>
 /// 技能配置
