@@ -2,7 +2,6 @@ using Google.Protobuf.Protocol;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Profiling;
 using System;
 using Fairy = FairyGUI;
 

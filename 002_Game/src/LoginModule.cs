@@ -11,7 +11,6 @@ using Proto;
 using SDK;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Scripting;
 using Logger = LGame.Logger;
 using Module.Info;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using UnityEngine;
-using static UnityEngine.UI.GridLayoutGroup;
 
 /// <summary>
 /// 技能配置
