@@ -21,6 +21,11 @@ public class ResLoadManager
         Logger.LogDebug("卸载所有AssetBundle");
         LGame.ResLoadManager.UnloadAll();
     }
+
+    public static void LoadAsync<T>(string path, Action<T> callback) where T : UnityEngine.Object
+    {
+        LGame.ResLoadManager.LoadAsync(path, callback);
+    }
 }
 
 /// <summary>
