@@ -1,0 +1,11 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EComposeRedState
+{
+    None = 0,
+    Add = 1,
+    Make = 2,
+    Read = 3,
+}

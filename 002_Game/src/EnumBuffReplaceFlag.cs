@@ -1,0 +1,10 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumBuffReplaceFlag
+{
+    None = 0,
+    Overlap = 1,
+    OverlapPartTime = 2,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumChallengerRewardsType
+{
+    PlayerWeekRank = 0,
+    TeamRank = 1,
+    PlayerRank = 2,
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumChampionshipsOpt
+{
+    EnterWatchMap = 0,
+    ReqStageInfo = 1,
+    ObOpt = 2,
+    CheckTeamInfo = 3,
+    SupportOpt = 4,
+    Support = 5,
+    Observe = 6,
+    ReqTeamInfo = 7,
+    EnterPrepare = 8,
+    LeavePrepare = 9,
+    ExitWatch = 10,
+}

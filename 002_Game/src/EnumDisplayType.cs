@@ -1,0 +1,14 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumDisplayType
+{
+    None = 0,
+    EnemySerialKill = 1,
+    FriendSerialKil = 2,
+    ShiRuPoZhu = 3,
+    HengSaoQianJun = 4,
+    ZhanShenJiangLin = 5,
+    TianXiaWuShuang = 6,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumDpsState
+{
+    None = 0,
+    PlayIng = 1,
+    Start = 2,
+    End = 3,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumDrugType
+{
+    None = 0,
+    HP = 1,
+    HPContinuous = 2,
+    MP = 3,
+    MPContinuous = 4,
+    HPMP = 5,
+    HPMPContinuous = 6,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumEnvironmentType
+{
+    Water = 0,
+    Ground = 1,
+    Sky = 2,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumEventState
+{
+    None = 0,
+    During = 1,
+    Next = 2,
+    Tomorrow = 3,
+    Close = 4,
+    UnOpen = 5,
+    Open = 6,
+}

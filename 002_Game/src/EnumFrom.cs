@@ -1,0 +1,10 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumFrom
+{
+    unknown = 0,
+    Enemy = 1,
+    Hero = 2,
+}

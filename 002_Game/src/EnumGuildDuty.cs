@@ -1,0 +1,9 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumGuildDuty
+{
+    Default = 0,
+    CopilotMax = 1,
+}

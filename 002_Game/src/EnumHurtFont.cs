@@ -1,0 +1,14 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumHurtFont
+{
+    None = 0,
+    Ele = 1,
+    Com = 2,
+    Miss = 3,
+    Critical = 4,
+    shield = 5,
+    Skill = 6,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumModuleUnlock
+{
+    UnOpenFuncBtn = 0,
+    FailEgg = 1,
+    TopAreaMin = 2,
+    TopAreaMax = 3,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// </summary>
+public static class EnumRedPointType
+{
+    public const int MonthCard = 248;
+    public const int WeekCard = 249;
+    public const int SecondChargeTab = 250;
+}

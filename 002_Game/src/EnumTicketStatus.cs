@@ -1,0 +1,9 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumTicketStatus
+{
+    Ticket_Agree = 0,
+    Ticket_Refused = 1,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
+/// the names.
+/// </summary>
+public enum EnumTreasureType
+{
+    Material = 0,
+    Gift = 1,
+    GiftBox = 2,
+}

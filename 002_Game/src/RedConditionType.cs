@@ -1,0 +1,11 @@
+/// <summary>
+/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// </summary>
+public enum RedConditionType
+{
+    GoldEquipStrengthen = 243,
+    GoldEquipAwaken = 244,
+    GoldEquipRefine = 245,
+    GoldEquipEvolve = 246,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// </summary>
+public static class RedPointFunType
+{
+    public const int RewardRecovery = 194;
+    public const int Riding = 195;
+    public const int RidingTraining = 196;
+    public const int RidingBook = 197;
+}

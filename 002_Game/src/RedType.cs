@@ -1,0 +1,34 @@
+/// <summary>
+/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// </summary>
+public static class RedType
+{
+    public const int BagAttr = 122;
+    public const int Bless = 123;
+    public const int LimitConsumption = 124;
+    public const int FragmentInlay = 125;
+    public const int FragmentInlayAdd = 126;
+    public const int GoldEquipUpGrade = 127;
+    public const int GoldEquipGetAttribute = 128;
+    public const int GoldEquipAwakenUp = 129;
+    public const int GoldEquipIllusionUp = 130;
+    public const int GoldEquipRefine = 131;
+    public const int GoldEquipEvolution = 132;
+    public const int MagicBox = 133;
+    public const int AliceGift = 134;
+    public const int PetLevelUp = 135;
+    public const int PetNoneFormations = 136;
+    public const int PetUpFormation = 137;
+    public const int Type_Privilege = 138;
+    public const int Type_GrowthFund = 139;
+    public const int Type_DailyRecharge = 140;
+    public const int Type_Month = 141;
+    public const int Type_BigMonth = 142;
+    public const int Type_TimeLimit = 143;
+    public const int Type_WeekExtract = 144;
+    public const int Type_WeedddRech = 145;
+    public const int TerritoryWar = 146;
+    public const int TowerColse = 147;
+    public const int TowerBoxLvUp = 148;
+}
