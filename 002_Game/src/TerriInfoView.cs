@@ -355,10 +355,10 @@ public class TerriInfoView : UIViewBase
             var terri = terries[i];
             var isAttacker = mGuildIds == terri.AttackerId;
             var isOwner = mGuildIds == terri.OwnerId;
-            var att = isAttacker
+            zstring att = isAttacker
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.AttackerName)
                 : (zstring)terri.AttackerName;
-            var own = isOwner
+            zstring own = isOwner
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.OwnerName)
                 : (zstring)terri.OwnerName;
             var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int) terri.Id);
@@ -433,10 +433,10 @@ public class TerriInfoView : UIViewBase
             var terri = terries[i];
             var isAttacker = mGuildIds == terri.AttackerId;
             var isOwner = mGuildIds == terri.OwnerId;
-            var att = isAttacker
+            zstring att = isAttacker
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.AttackerName)
                 : (zstring)terri.AttackerName;
-            var own = isOwner
+            zstring own = isOwner
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.OwnerName)
                 : (zstring)terri.OwnerName;
             var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int) terri.Id);
