@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DG.Tweening.Core;
 using FairyGUI;
 using Game;
 using Newtonsoft.Json.Linq;

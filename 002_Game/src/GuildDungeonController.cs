@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using Fairy;
 using Fairy.Time;
 using FairyGUI;
