@@ -1,0 +1,10 @@
+// Stand-in for FairyGUI's AlignType: horizontal alignment.
+namespace FairyGUI
+{
+    public enum AlignType
+    {
+        Left,
+        Center,
+        Right
+    }
+}

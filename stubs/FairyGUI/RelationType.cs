@@ -1,0 +1,8 @@
+// Stand-in for FairyGUI's RelationType: how an object follows another (only Size is used).
+namespace FairyGUI
+{
+    public enum RelationType
+    {
+        Size = 24
+    }
+}

@@ -1,0 +1,236 @@
+// Stand-in for FairyGUI's Stage: the top display node; takes touches (simulated here) and sends them to the UI.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FairyGUI
+{
+    public class Stage : Container
+    {
+        private static Stage _inst;
+
+        private DisplayObject _touchTarget;
+        private DisplayObject _focus;
+        private GObject _touchBeginTarget;
+        private bool _touchDown;
+        private Vector2 _touchPosition;
+        private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
+
+        public float soundVolume { get; set; } = 1;
+
+        public static Stage inst
+        {
+            get { return _inst; }
+        }
+
+        /// <summary>Makes the stage, its camera and GRoot (once); Timers run from then on.</summary>
+        public static void Instantiate()
+        {
+            if (_inst != null)
+                return;
+            _inst = new Stage();
+            _inst.name = "Stage";
+            _inst.width = Screen.width;
+            _inst.height = Screen.height;
+            Object.DontDestroyOnLoad(_inst.gameObject);
+            StageCamera.CheckMainCamera();
+            GRoot root = new GRoot();
+            root.SetSize(Screen.width, Screen.height);
+            _inst.AddChild(root.displayObject);
+            GRoot._inst = root;
+            Timers timers = Timers.inst;
+        }
+
+        /// <summary>True while the touch that is down hit a UI object.</summary>
+        public static bool isTouchOnUI
+        {
+            get { return _inst != null && _inst._touchDown && _inst._touchTarget != null; }
+        }
+
+        public DisplayObject touchTarget
+        {
+            get { return _touchTarget; }
+        }
+
+        public Vector2 touchPosition
+        {
+            get { return _touchPosition; }
+        }
+
+        public int touchCount
+        {
+            get { return _touchDown ? 1 : 0; }
+        }
+
+        public int[] GetAllTouch(int[] result)
+        {
+            if (result == null || result.Length < touchCount)
+                result = new int[touchCount];
+            if (_touchDown)
+                result[0] = 0;
+            return result;
+        }
+
+        /// <summary>The node that has the keyboard; changing it calls onFocusOut and onFocusIn on the owners.</summary>
+        public DisplayObject focus
+        {
+            get { return _focus; }
+            set
+            {
+                if (_focus == value)
+                    return;
+                DisplayObject old = _focus;
+                _focus = value;
+                if (old != null && old.gOwner != null)
+                    old.gOwner.DispatchEvent("onFocusOut", null);
+                if (value != null && value.gOwner != null)
+                    value.gOwner.DispatchEvent("onFocusIn", null);
+            }
+        }
+
+        #region touches
+
+        /// <summary>
+        /// What a player's tap on the object does: touch begin, touch end and click on it, each bubbling
+        /// to its parents and the stage. False (and nothing happens) when the object or a parent is
+        /// hidden or not touchable.
+        /// </summary>
+        public bool SimulateClick(GObject target)
+        {
+            if (!SimulatePress(target))
+                return false;
+            SimulateRelease();
+            return true;
+        }
+
+        /// <summary>Puts a finger down on the object (touch begin; a long press runs while frames pass). False when it can't be touched.</summary>
+        public bool SimulatePress(GObject target)
+        {
+            if (target == null || !target.touchReachable || _touchDown)
+                return false;
+            TouchBegin(target, target.LocalToGlobal(new Vector2(target.width / 2, target.height / 2)));
+            return true;
+        }
+
+        /// <summary>Lifts the finger put down by SimulatePress: touch end, then click on the pressed object.</summary>
+        public void SimulateRelease()
+        {
+            if (_touchDown)
+                TouchEnd(_touchPosition);
+        }
+
+        public void SetCustomInput(Vector2 screenPos, bool buttonDown)
+        {
+            SetCustomInput(screenPos, buttonDown, false);
+        }
+
+        /// <summary>Feeds a touch at a screen point: down begins it on the object there, moving moves it, up ends it (a click when on the same object).</summary>
+        public void SetCustomInput(Vector2 screenPos, bool buttonDown, bool buttonUp)
+        {
+            Vector2 pos = new Vector2(screenPos.x, height - screenPos.y);
+            if (buttonDown && !_touchDown)
+                TouchBegin(HitTest(pos), pos);
+            else if (_touchDown && (buttonUp || !buttonDown))
+                TouchEnd(pos);
+            else if (_touchDown)
+                TouchMove(pos);
+            else
+                _touchPosition = pos;
+        }
+
+        private void TouchBegin(GObject target, Vector2 pos)
+        {
+            _touchDown = true;
+            _touchPosition = pos;
+            _touchBeginTarget = target;
+            _touchTarget = target != null ? target.displayObject : null;
+            _touchCapturers.Clear();
+            focus = target is GTextInput ? target.displayObject : null;
+            if (target != null)
+                GRoot.inst.CheckPopups(target);
+            InputEvent evt = NewInputEvent(pos);
+            if (target != null)
+                target.BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
+            else
+                BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
+        }
+
+        private void TouchMove(Vector2 pos)
+        {
+            _touchPosition = pos;
+            InputEvent evt = NewInputEvent(pos);
+            foreach (EventDispatcher d in _touchCapturers.ToArray())
+                d.DispatchEvent("onTouchMove", null, evt);
+        }
+
+        private void TouchEnd(Vector2 pos)
+        {
+            _touchPosition = pos;
+            InputEvent evt = NewInputEvent(pos);
+            GObject target = _touchBeginTarget;
+            List<EventDispatcher> chain = new List<EventDispatcher>();
+            for (EventDispatcher d = target != null ? (EventDispatcher)target : this; d != null; d = d.bubbleParent)
+                chain.Add(d);
+            if (target != null)
+                target.BubbleEvent("onTouchEnd", null, evt, null);
+            else
+                BubbleEvent("onTouchEnd", null, evt, null);
+            foreach (EventDispatcher d in _touchCapturers.ToArray())
+            {
+                if (!chain.Contains(d))
+                    d.DispatchEvent("onTouchEnd", null, evt);
+            }
+            _touchDown = false;
+            _touchCapturers.Clear();
+            if (target == null)
+                BubbleEvent("onClick", null, evt, null);
+            else if (!target.isDisposed)
+                target.BubbleEvent("onClick", null, evt, null);
+            _touchBeginTarget = null;
+        }
+
+        private InputEvent NewInputEvent(Vector2 pos)
+        {
+            InputEvent evt = new InputEvent();
+            evt.position = pos;
+            evt.touchId = 0;
+            return evt;
+        }
+
+        /// <summary>The top-most visible, touchable object under a stage point, or null.</summary>
+        private GObject HitTest(Vector2 pos)
+        {
+            return GRoot.inst != null ? HitTest(GRoot.inst, pos) : null;
+        }
+
+        private GObject HitTest(GObject obj, Vector2 pos)
+        {
+            if (!obj.visible || !obj.touchable)
+                return null;
+            GComponent com = obj as GComponent;
+            if (com != null)
+            {
+                for (int i = com.numChildren - 1; i >= 0; i--)
+                {
+                    GObject hit = HitTest(com.GetChildAt(i), pos);
+                    if (hit != null)
+                        return hit;
+                }
+            }
+            if (obj is GRoot)
+                return null;
+            Vector2 local = obj.GlobalToLocal(pos);
+            if (local.x >= 0 && local.y >= 0 && local.x < obj.width && local.y < obj.height)
+                return obj;
+            return null;
+        }
+
+        #endregion
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            if (_inst == this)
+                _inst = null;
+        }
+    }
+}

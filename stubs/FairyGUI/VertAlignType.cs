@@ -1,0 +1,10 @@
+// Stand-in for FairyGUI's VertAlignType: vertical alignment.
+namespace FairyGUI
+{
+    public enum VertAlignType
+    {
+        Top,
+        Middle,
+        Bottom
+    }
+}
