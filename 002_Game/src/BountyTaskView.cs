@@ -1,4 +1,3 @@
-using Google.Protobuf.Protocol;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Google.Protobuf.Protocol;
 using Google.Protobuf.Collections;
 using System;
 using System.Collections.Generic;

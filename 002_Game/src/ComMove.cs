@@ -2,7 +2,6 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Google.Protobuf.Protocol;
 using UnityEngine;
 using UnityEngine.AI;
 

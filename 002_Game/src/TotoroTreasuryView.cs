@@ -1,7 +1,5 @@
 using System.Text;
 using FairyGUI;
-using static HotUpdate.IModel;
-using static HotUpdate.Timer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
