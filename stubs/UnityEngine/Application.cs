@@ -20,6 +20,11 @@ namespace UnityEngine
             get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets").Replace('\\', '/'); }
         }
 
+        public static string streamingAssetsPath
+        {
+            get { return dataPath + "/StreamingAssets"; }
+        }
+
         /// <summary>Where the editor keeps a project's saved data: ~/.config/unity3d/&lt;project folder name&gt;.</summary>
         public static string persistentDataPath
         {

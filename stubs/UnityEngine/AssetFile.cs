@@ -10,12 +10,23 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (!File.Exists(path)) return null;
+            string name = Path.GetFileNameWithoutExtension(path);
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                return new TextAsset(File.ReadAllBytes(path)) { name = name };
+            }
+            return EmptyAsset(name, type);
+        }
+
+        /// <summary>An art asset of the asked type with nothing in it (a prefab is an object outside the scene).</summary>
+        internal static Object EmptyAsset(string name, Type type)
+        {
             Object o;
-            if (type == typeof(Object) || type == typeof(TextAsset)) o = new TextAsset(File.ReadAllBytes(path));
-            else if (type == typeof(GameObject)) o = new GameObject(Path.GetFileNameWithoutExtension(path)).AsPrefab();
-            else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) o = (Object)Activator.CreateInstance(type, true);
+            if (type == typeof(GameObject)) o = new GameObject(name).AsPrefab();
+            else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name).AsPrefab().AddComponent(type);
+            else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract) o = (Object)Activator.CreateInstance(type, true);
             else return null;
-            o.name = Path.GetFileNameWithoutExtension(path);
+            o.name = name;
             return o;
         }
     }

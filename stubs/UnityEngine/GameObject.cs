@@ -220,6 +220,8 @@ namespace UnityEngine
             return go;
         }
 
+        internal bool IsAsset { get { return _isAsset; } }
+
         /// <summary>Makes this object a loaded asset (a prefab): outside the scene until it is instantiated.</summary>
         internal GameObject AsPrefab()
         {

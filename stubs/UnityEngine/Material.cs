@@ -9,6 +9,10 @@ namespace UnityEngine
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         private readonly HashSet<string> _keywords = new HashSet<string>();
 
+        private Material()
+        {
+        }
+
         public Material(Shader shader)
         {
             this.shader = shader;

@@ -66,7 +66,9 @@ namespace UnityEngine
         {
             MethodInfo m = FindMessage(GetType(), message);
             if (m == null) return null;
-            object[] callArgs = m.GetParameters().Length == 0 ? null : args;
+            int count = m.GetParameters().Length;
+            if (count != 0 && count != args.Length) return null;
+            object[] callArgs = count == 0 ? null : args;
             try
             {
                 object result = m.Invoke(this, callArgs);
@@ -88,6 +90,7 @@ namespace UnityEngine
         /// <summary>AddComponent: Awake and OnEnable at once when the object is active.</summary>
         internal void OnAdded()
         {
+            if (gameObject.IsAsset) return;
             PlayerLoopRunner.Register(this);
             if (gameObject.activeInHierarchy) Activate();
         }

@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly List<Object> _destroyQueue = new List<Object>();
         private static readonly List<KeyValuePair<float, Action>> _delayed = new List<KeyValuePair<float, Action>>();
         private static readonly Stopwatch _clock = Stopwatch.StartNew();
+        private static double _lastFrameClock = -1;
 
         /// <summary>When true, each frame waits until its time has come on the clock (the player runs in real time).</summary>
         public static bool RealTime { get; set; }
@@ -52,10 +53,17 @@ namespace UnityEngine
             float step = Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 60f;
             if (RealTime)
             {
-                double due = Time.UnscaledTimeInternal + step;
+                // Waits out the rest of the frame; a frame that took longer counts its real length
+                // (at most a third of a second, as Unity's maximumDeltaTime).
                 double now = _clock.Elapsed.TotalSeconds;
-                if (now < due) Thread.Sleep(TimeSpan.FromSeconds(due - now));
-                step = Math.Max(step, (float)(_clock.Elapsed.TotalSeconds - Time.UnscaledTimeInternal));
+                if (_lastFrameClock >= 0)
+                {
+                    double due = _lastFrameClock + step;
+                    if (now < due) Thread.Sleep(TimeSpan.FromSeconds(due - now));
+                    now = _clock.Elapsed.TotalSeconds;
+                    step = (float)Math.Min(Math.Max(step, now - _lastFrameClock), 1.0 / 3.0);
+                }
+                _lastFrameClock = now;
             }
             Time.Advance(step);
 
@@ -108,6 +116,7 @@ namespace UnityEngine
         public static void Shutdown()
         {
             Broadcast("OnApplicationQuit");
+            PlayerPrefs.SaveLoaded();
             GameObject.DestroyAll();
             _coroutines.Clear();
             _destroyQueue.Clear();
@@ -123,10 +132,9 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _delayed.Clear();
             QuitRequested = false;
+            _lastFrameClock = -1;
             Time.ResetClock();
         }
-
-        internal static double ClockSeconds { get { return _clock.Elapsed.TotalSeconds; } }
 
         internal static void RequestQuit()
         {

@@ -73,5 +73,11 @@ namespace UnityEngine
         {
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
+
+        /// <summary>Unity writes the keys out when play ends.</summary>
+        internal static void SaveLoaded()
+        {
+            if (_values != null) Save();
+        }
     }
 }

@@ -10,6 +10,10 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        private Texture2D()
+        {
+        }
+
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -20,6 +24,10 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         private bool _created;
+
+        private RenderTexture()
+        {
+        }
 
         public RenderTexture(int width, int height, int depth)
         {

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        internal static double UnscaledTimeInternal { get { return _unscaledTime; } }
-
         internal static void Advance(float step)
         {
             frameCount++;
