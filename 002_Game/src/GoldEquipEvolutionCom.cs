@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FairyGUI;
-using FairyGUI.Dynamic;
 using FairyGUI.Utils;
 using UnityEngine;
 

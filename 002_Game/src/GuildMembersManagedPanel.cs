@@ -1,4 +1,5 @@
 using DG.Tweening;
+using FairyGUI;
 
 //公会详情
 public class GuildMembersManagedPanel : UIPanelBase

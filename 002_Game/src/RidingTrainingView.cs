@@ -3,7 +3,6 @@ using UnityEngine;
 using FairyGUI;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using static FairyGUI.Relations;
 
 /// <summary>
 /// 坐骑培养界面

@@ -1,4 +1,5 @@
 using System;
+using FairyGUI;
 using NetCmd;
 using UnityEngine;
 

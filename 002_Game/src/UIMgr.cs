@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
-using FairyGUI.Text;
 using LGame;
 using Slate;
 using UnityEngine;
