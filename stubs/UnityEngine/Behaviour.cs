@@ -16,7 +16,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
+        internal bool isActiveAndEnabled
         {
             get { return _enabled && gameObject != null && gameObject.activeInHierarchy; }
         }

@@ -43,11 +43,6 @@ namespace UnityEngine
             return _gameObject.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return _gameObject.GetComponentInChildren<T>();
@@ -66,11 +61,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
         }
 
         /// <summary>A copy of this component's values for a cloned object.</summary>

@@ -24,11 +24,6 @@ namespace UnityEngine
             AddComponentInternal(typeof(Transform));
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal List<Component> ComponentList { get { return _components; } }
 
         internal static List<GameObject> AllObjects()
@@ -109,16 +104,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in _components)
-            {
-                if (!c._destroyed && c is T t) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -155,16 +140,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -196,11 +171,6 @@ namespace UnityEngine
                 if (!go._destroyed && go.tag == tag && go.activeInHierarchy) return go;
             }
             return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
 
         /// <summary>An object with the primitive's mesh parts (values only: nothing is drawn).</summary>

@@ -33,7 +33,6 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) { _keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { _keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return _keywords.Contains(keyword); }
 
         private T Get<T>(string name)
         {

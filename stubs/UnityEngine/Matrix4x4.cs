@@ -11,7 +11,7 @@ namespace UnityEngine
         public float m30, m31, m32, m33;
 
         /// <summary>The projection Unity builds for a perspective camera (OpenGL conventions).</summary>
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
+        internal static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
         {
             float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
             Matrix4x4 m = new Matrix4x4();

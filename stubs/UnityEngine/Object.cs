@@ -70,14 +70,6 @@ namespace UnityEngine
             PlayerLoopRunner.QueueDestroy(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            if (!IsAlive(obj)) return;
-            if (t <= 0f) { Destroy(obj); return; }
-            float at = Time.time + t;
-            PlayerLoopRunner.AddDelayed(at, () => Destroy(obj));
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             if (!IsAlive(obj)) return;

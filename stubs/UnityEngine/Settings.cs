@@ -38,14 +38,13 @@ namespace UnityEngine
 
     public static class ScalableBufferManager
     {
-        public static float widthScaleFactor { get; private set; } = 1f;
-
-        public static float heightScaleFactor { get; private set; } = 1f;
+        private static float _widthScale = 1f;
+        private static float _heightScale = 1f;
 
         public static void ResizeBuffers(float widthScale, float heightScale)
         {
-            widthScaleFactor = widthScale;
-            heightScaleFactor = heightScale;
+            _widthScale = widthScale;
+            _heightScale = heightScale;
         }
     }
 

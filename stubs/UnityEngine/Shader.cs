@@ -24,14 +24,8 @@ namespace UnityEngine
             return id >= 0 && id < _names.Count ? _names[id] : "";
         }
 
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
         public static void EnableKeyword(string keyword) { _globalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { _globalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return _globalKeywords.Contains(keyword); }
 
         public static void SetKeyword(in GlobalKeyword keyword, bool value)
         {

@@ -43,8 +43,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool IsCreated() { return _created; }
-
         public void Release()
         {
             _created = false;

@@ -12,11 +12,6 @@ namespace UnityEngine.Events
             _listeners += call;
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _listeners -= call;
-        }
-
         public void Invoke()
         {
             if (_listeners != null) _listeners();

@@ -27,8 +27,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-
-        public bool isLoaded { get { return name != null; } }
     }
 
     public class SceneManager

@@ -15,16 +15,16 @@ namespace UnityEngine.Video
 
         public RenderTexture targetTexture { get; set; }
 
-        public bool isPlaying { get; private set; }
+        private bool _playing;
 
         public void Play()
         {
-            isPlaying = true;
+            _playing = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
+            _playing = false;
         }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled)
