@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Google.Protobuf;
-using LGame.Event;
-using LGame.Util;
 using UnityEngine;
-using Logger = LGame.Util.Logger;
 
 /// <summary>
 /// Daily blessing value: the current value comes from a hero property, the cap from the current

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using LGame.Event;
 using UnityEngine;
-using Logger = LGame.Util.Logger;
 
 /// <summary>
 /// Bounty task list in display order, plus the completion, purchase and free-refresh counters the

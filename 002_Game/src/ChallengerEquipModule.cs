@@ -1,5 +1,4 @@
 using Google.Protobuf;
-using LGame.Util;
 
 /// <summary>
 /// Challenger equipment requests and their replies. Ret 0 means success. Other values usually show

@@ -19,6 +19,6 @@ public class ChannelManager : Singleton<ChannelManager>
     public void Init(string packageName)
     {
         _packageName = packageName ?? "";
-        Logger.Log("包配置:" + _packageName);
+        LGame.Logger.Log("包配置:" + _packageName);
     }
 }

@@ -136,7 +136,7 @@ public class ComposeMeta : IMeta
                         // entries.
                         if (Singleton<RuneModel>.Instance.GetRuneUpLvMeta(item.itemId, verifyItem.runeLevel) == null)
                         {
-                            HotUpdate.Logger.LogError($"Compose 配置错误  ComposeID == {ComposeID} ===> 配置了 不存在 符文配置 itemId == {item.itemId} runeLevel == {verifyItem.runeLevel}");
+                            Logger.LogError($"Compose 配置错误  ComposeID == {ComposeID} ===> 配置了 不存在 符文配置 itemId == {item.itemId} runeLevel == {verifyItem.runeLevel}");
                             continue;
                         }
                     }
@@ -188,7 +188,7 @@ public class ComposeMeta : IMeta
                         // it can never be rolled.
                         if (Singleton<RuneModel>.Instance.GetRuneUpLvMeta(probabilitiesItem.itemId, composeProItem.runeLevel) == null)
                         {
-                            HotUpdate.Logger.LogError($"Compose 配置错误  ComposeID == {ComposeID} ===> 配置了 不存在 符文配置 itemId == {probabilitiesItem.itemId} runeLevel == {composeProItem.runeLevel}");
+                            Logger.LogError($"Compose 配置错误  ComposeID == {ComposeID} ===> 配置了 不存在 符文配置 itemId == {probabilitiesItem.itemId} runeLevel == {composeProItem.runeLevel}");
                             continue;
                         }
                     }

@@ -3,7 +3,6 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using Plugins;
 using LGame;
 /// <summary>
 /// 游戏相关管理类

@@ -1,5 +1,4 @@
 using FairyGUI;
-using LGame.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

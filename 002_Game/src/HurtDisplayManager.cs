@@ -1,4 +1,3 @@
-using Plugins;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
@@ -252,7 +251,7 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
                 }
 
             default:
-                Plugins.Logger.LogError(string.Format("未处理的伤害类型:{0}", type));
+                Logger.LogError(string.Format("未处理的伤害类型:{0}", type));
                 break;
         }
 

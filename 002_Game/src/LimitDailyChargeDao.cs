@@ -61,8 +61,8 @@ public class LimitDailyChargeDao : DaoBase
             if (!isIgore)
             {
                 // startTime and endTime are refilled by ref for each offer before the open check.
-                Framework.Manager.TimeManager.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref startTime, ref endTime);
-                if (Framework.Manager.TimeManager.Instance.CheckActivityIsOpen(startTime, endTime))
+                TimeManager.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref startTime, ref endTime);
+                if (TimeManager.Instance.CheckActivityIsOpen(startTime, endTime))
                 {
                     list.Add(meta);
                 }

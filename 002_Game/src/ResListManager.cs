@@ -23,7 +23,7 @@ public static class ResListManager
         }
         catch (Exception e)
         {
-            Logger.LogError("本地资源清单损坏，已删除:" + e.Message);
+            LGame.Logger.LogError("本地资源清单损坏，已删除:" + e.Message);
             File.Delete(path);
         }
     }

@@ -62,7 +62,7 @@ public class ResUpdateManager : MonoSingleton<ResUpdateManager>
         VersionConfig serverVersion = GameVersionManager.serverVersion;
         if (string.IsNullOrEmpty(serverVersion.version))
         {
-            onError(EnumResUpdateError.ERROR_1);
+            onError(EnumResUpdateError.ERROR_4);
             return;
         }
         if (serverVersion.version.Split('.')[0] != localVersion.version.Split('.')[0])
@@ -119,14 +119,14 @@ public class ResUpdateManager : MonoSingleton<ResUpdateManager>
             yield return new WaitUntil(() => task.IsCompleted);
             if (task.IsFaulted || task.IsCanceled)
             {
-                Logger.LogError($"下载失败:{item.name}");
-                _onError?.Invoke(EnumResUpdateError.ERROR_1);
+                LGame.Logger.LogError($"下载失败:{item.name}");
+                _onError?.Invoke(EnumResUpdateError.ERROR_4);
                 yield break;
             }
             byte[] bytes = task.Result;
             if (MD5Util.GetMD5HashFromBytes(bytes) != item.md5)
             {
-                Logger.LogError($"文件校验失败:{item.name}");
+                LGame.Logger.LogError($"文件校验失败:{item.name}");
                 _onVerifyFail?.Invoke();
                 yield break;
             }
@@ -147,7 +147,7 @@ public class ResUpdateManager : MonoSingleton<ResUpdateManager>
             }
             catch (Exception e)
             {
-                Logger.LogError($"写入失败:{item.name} {e.Message}");
+                LGame.Logger.LogError($"写入失败:{item.name} {e.Message}");
                 _onError?.Invoke(EnumResUpdateError.ERROR_4);
                 yield break;
             }
@@ -158,7 +158,7 @@ public class ResUpdateManager : MonoSingleton<ResUpdateManager>
 
         serverVersion.packageVersion = GlobalVar.Package_Version;
         GameVersionManager.SaveUpdateVersion(serverVersion);
-        Logger.Log("资源更新完成，重启客户端");
+        LGame.Logger.Log("资源更新完成，重启客户端");
         SDK.SDKManager.Instance.RestartClient();
     }
 }

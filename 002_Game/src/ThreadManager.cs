@@ -23,7 +23,7 @@ public class ThreadManager : MonoSingleton<ThreadManager>
             }
             catch (Exception e)
             {
-                Logger.LogError("线程执行异常:" + e);
+                LGame.Logger.LogError("线程执行异常:" + e);
             }
         });
     }

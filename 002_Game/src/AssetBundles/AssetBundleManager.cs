@@ -8,7 +8,7 @@ using UnityEngine;
 namespace AssetBundles
 {
     /// <summary>
-    /// AssetBundle 管理：编辑器下资源直接从 Assets/AssetsPackage 读取，设备上从热更目录或包内加载 AssetBundle 并缓存
+    /// AssetBundle 管理：资源从 Assets/AssetsPackage 读取，AssetBundle 从热更目录或包内读取，都经 Entry.LoadAssetAtPath，并缓存
     /// </summary>
     public class AssetBundleManager : MonoSingleton<AssetBundleManager>
     {
@@ -55,7 +55,7 @@ namespace AssetBundles
         public ResourceWebRequester RequestAssetFileAsync(string fileName, bool checkPersistent)
         {
             string path = checkPersistent ? AssetBundleUtility.GetResFilePath(fileName) : $"{CommonPathUtils.STREAMING_ASSETS_PATH}/{fileName}";
-            if (Application.platform != RuntimePlatform.Android || !path.StartsWith(Application.streamingAssetsPath))
+            if (!path.Contains("://"))
             {
                 path = "file://" + path;
             }
@@ -143,9 +143,16 @@ namespace AssetBundles
                 return false;
             }
             _assetbundlesCaching.Remove(assetbundleName);
-            if (assetbundle != null)
+            if (unloadAllLoadedObjects)
             {
-                assetbundle.Unload(unloadAllLoadedObjects);
+                List<string> assetPaths = new List<string>(_assetsCaching.Keys);
+                for (int i = 0; i < assetPaths.Count; i++)
+                {
+                    if (AssetBundleUtility.AssetBundlePathToAssetBundleName(assetPaths[i]) == assetbundleName)
+                    {
+                        _assetsCaching.Remove(assetPaths[i]);
+                    }
+                }
             }
             return true;
         }
@@ -199,15 +206,10 @@ namespace AssetBundles
             string filePath = AssetBundleUtility.GetResFilePath(assetbundleName.ConvertAssetBundleMd5Name());
             if (!File.Exists(filePath))
             {
-                Logger.LogError("AssetBundle 不存在:" + assetbundleName);
+                LGame.Logger.LogError("AssetBundle 不存在:" + assetbundleName);
                 return null;
             }
-            byte[] bytes = File.ReadAllBytes(filePath);
-            if (LGame.ResLoadManager.DecryptAssetBundle != null)
-            {
-                bytes = LGame.ResLoadManager.DecryptAssetBundle(bytes);
-            }
-            assetbundle = AssetBundle.LoadFromMemory(bytes);
+            assetbundle = Entry.LoadAssetAtPath(filePath, typeof(AssetBundle)) as AssetBundle;
             if (assetbundle != null && isAllowCache)
             {
                 _assetbundlesCaching[assetbundleName] = assetbundle;
@@ -217,19 +219,7 @@ namespace AssetBundles
 
         private UnityEngine.Object LoadAsset(string assetPath, Type assetType)
         {
-            if (Application.isEditor)
-            {
-                return Entry.LoadAssetAtPath($"{ASSETS_PACKAGE_PATH}/{assetPath}", assetType);
-            }
-            string assetbundleName;
-            string assetName;
-            MapAssetPath(assetPath, out assetbundleName, out assetName);
-            AssetBundle assetbundle = LoadAssetBundle(assetbundleName, true);
-            if (assetbundle == null)
-            {
-                return null;
-            }
-            return assetbundle.LoadAsset(assetName, assetType);
+            return Entry.LoadAssetAtPath($"{ASSETS_PACKAGE_PATH}/{assetPath}", assetType);
         }
     }
 }

@@ -63,8 +63,8 @@ namespace AssetBundles
         /// </summary>
         public static string GetAssetsFilePath(string fileName)
         {
-            string path = $"{Application.streamingAssetsPath}/{fileName}";
-            if (Application.platform == RuntimePlatform.Android)
+            string path = $"{CommonPathUtils.STREAMING_ASSETS_ROOT_PATH}/{fileName}";
+            if (path.Contains("://"))
             {
                 return path;
             }

@@ -68,7 +68,7 @@ namespace LGame
             }
 
             string path = $"{CommonPathUtils.STREAMING_ASSETS_PATH}/{VERSION_FILE_NAME}";
-            UnityWebRequest request = UnityWebRequest.Get(Application.platform == RuntimePlatform.Android ? path : "file://" + path);
+            UnityWebRequest request = UnityWebRequest.Get(path.Contains("://") ? path : "file://" + path);
             request.SendWebRequest();
             yield return new WaitUntil(() => request.isDone);
             bool isSuccess = false;

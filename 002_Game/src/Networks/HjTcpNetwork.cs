@@ -131,13 +131,13 @@ namespace Networks
         }
 
         /// <summary>
-        /// 放入发送队列，下次 UpdateNetwork 时发出
+        /// 放入发送队列，下次 UpdateNetwork 时发出；isLog 为 true 时记一条调试日志
         /// </summary>
         public void SendMessage(byte[] data, bool isLog)
         {
-            if (isLog && DeveloperMode.isPrintAllProtoLog)
+            if (isLog)
             {
-                Logger.LogDebug($"[HjTcpNetwork]发送 {data.Length} 字节");
+                LGame.Logger.LogDebug($"[HjTcpNetwork]发送 {data.Length} 字节");
             }
             _sendQueue.Add(data);
         }

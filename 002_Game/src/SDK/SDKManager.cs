@@ -66,7 +66,7 @@ namespace SDK
         public void Payment(string productName, string productId, string orderId, string price, string extra, string roleId, string roleName, string roleLevel, string serverId, string serverName)
         {
             PaymentResult result = Platform.Pay(productId, orderId, price);
-            Logger.Log($"支付结果:{result} productId:{productId} orderId:{orderId}");
+            LGame.Logger.Log($"支付结果:{result} productId:{productId} orderId:{orderId}");
         }
 
         /// <summary>
