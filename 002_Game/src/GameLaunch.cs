@@ -8,7 +8,6 @@ using FairyGUI;
 using FairyGUI.Utils;
 using GameChannel;
 using GameFramework;
-using GameTools;
 using LGame;
 using LitJson;
 using Proto;
@@ -17,8 +16,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Rendering;
 using Debug = UnityEngine.Debug;
-using Logger = LGame.Logger;
-using PackageInfo = LGame.PackageInfo;
 using Random = System.Random;
 using Object = UnityEngine.Object;
 

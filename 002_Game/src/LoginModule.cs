@@ -13,7 +13,6 @@ using Proto;
 using SDK;
 using UnityEngine;
 using UnityEngine.Networking;
-using Logger = LGame.Logger;
 
 //登录,选服,连接服务器,创角,选角,删除角色等
 public class LoginModule : MonoSingleton<LoginModule>
