@@ -16,8 +16,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Rendering;
 using Debug = UnityEngine.Debug;
-using Logger = LGame.Logger;
-using PackageInfo = LGame.PackageInfo;
 using Random = System.Random;
 using Object = UnityEngine.Object;
 

@@ -11,7 +11,6 @@ using Proto;
 using SDK;
 using UnityEngine;
 using UnityEngine.Networking;
-using Logger = LGame.Logger;
 using Module.Info;
 
 //登录,选服,连接服务器,创角,选角,删除角色等
