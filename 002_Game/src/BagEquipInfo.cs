@@ -2,6 +2,7 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using Client;
+using static Constant;
 
 /// <summary>
 /// Shows worn, gold and challenger gear for the local player (Mine) or a snapshot of another player

@@ -1,4 +1,4 @@
-using Constant;
+using static Constant;
 using Google.Protobuf.Collections;
 using System.Collections.Generic;
 

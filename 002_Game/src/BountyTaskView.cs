@@ -361,7 +361,7 @@ public class BountyTaskView : UIPanelBase
             ToolManager.Instance.ShowTipLineByLanguageId("BountyView_1");
             return false;
         }
-        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskType.BountyTask, false);
+        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskTypes.Bounty, false);
         //任务上限
         if (Singleton<BountyTaskModule>.Instance.CurCompleteNum + taskDatas.Count > Singleton<BountyTaskModule>.Instance.MaxCompleteNum)
         {

@@ -361,7 +361,7 @@ public class ChatModule : Singleton<ChatModule>
     info.ChatMsg = chatMsg;
     OnChatMsg(info);
   }
-  private PrivateChatInfo NewPrivateChat(string targetName, int chatInfoSendLevel, LGame.EnumJob parseInfoJob,  LGame.EnumSex parseInfoSex, int parseInfoIconId, int parseInfoFrameId, PrivateChatState chatting, int parseInfoHairId, int parseInfoSendTitleId) {
+  private PrivateChatInfo NewPrivateChat(string targetName, int chatInfoSendLevel, EnumJob parseInfoJob,  EnumSex parseInfoSex, int parseInfoIconId, int parseInfoFrameId, PrivateChatState chatting, int parseInfoHairId, int parseInfoSendTitleId) {
     return new PrivateChatInfo {
       PlayerName = targetName,
       Level = chatInfoSendLevel,

@@ -263,7 +263,7 @@ public class ComActionPlayer : ComAction
         {
             ComPlayer comPlayer = comChar as ComPlayer;
             // The trajectory flag counts only for the local agent.
-            ComTrajectory comTrajectory = _agent.type == AgentType.Local ? _agent.GetComponent<ComTrajectory>(false) : null;
+            ComTrajectory comTrajectory = _agent.type == EnumEntityType.Local ? _agent.GetComponent<ComTrajectory>(false) : null;
             RidingMeta ridingMeta = comPlayer.GetRidingMeta();
             if (ridingMeta != null)
             {
@@ -417,7 +417,7 @@ public class ComActionPlayer : ComAction
         if (_agent.isHero)
         {
             _agent.GetComponent<ComAudioPlayer>(true).PlayActionAudio(actionInfo.actionType,actionInfo.step);
-        }else if (_agent.type == AgentType.Local&&Singleton<ToolManager>.Instance.
+        }else if (_agent.type == EnumEntityType.Local&&Singleton<ToolManager>.Instance.
 	                  IsTargetInDistance(_agent.GetPos(), MonoSingleton<AudioManager>.Instance.MaxDistance))
         {
 	        _agent.GetComponent<ComAudioPlayer>(true).PlayActionAudio(actionInfo.actionType,actionInfo.step);

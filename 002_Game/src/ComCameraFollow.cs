@@ -229,7 +229,7 @@ public class ComCameraFollow : ComBase
 
     public override void OnInitGetComponent()
     {
-        _comTrajectory = _agent.type == EntityType.Hero ? _agent.GetComponent<ComTrajectory>() : null;
+        _comTrajectory = _agent.type == EnumEntityType.Hero ? _agent.GetComponent<ComTrajectory>() : null;
         _comMove = _agent.GetComponent<ComMove>();
     }
 

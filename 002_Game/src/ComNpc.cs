@@ -38,7 +38,7 @@ public class ComNpc : ComChar
         // row throws there.
         _npcListMeta = Singleton<DaoManager>.Instance.Query(DBName.NpcListDB, GetNpcId()) as NpcListMeta;
 
-        if (_agent.type == CharType.Player)
+        if (_agent.type == EnumEntityType.Player)
         {
             _comHeadBar = _agent.GetComponent<ComHeadBar>();
         }

@@ -19,7 +19,7 @@ public class ComPet : ComChar
             _agent.SetGameObjectName(name);
         }
 
-        if (_agent.type == CharType.Player)
+        if (_agent.type == EnumEntityType.Player)
         {
             _comHeadBar = _agent.GetComponent<ComHeadBar>();
         }

@@ -50,7 +50,7 @@ public class ComPlayer : ComChar
     protected override void OnInit(object data)
     {
         base.OnInit(data);
-        if (_agent.type == EnumAgentType.HERO)
+        if (_agent.type == EnumEntityType.Hero)
         {
             _comHeadBar = _agent.GetComponent<ComHeadBar>(true);
         }
@@ -959,7 +959,7 @@ public class ComPlayer : ComChar
             LoadEffectOnCharInitFinish();
 
             _comAction.PlayActionByPriority(EnumActionType.Idle, WrapMode.Loop);
-            if (_agent.type == EnumAgentType.HERO)
+            if (_agent.type == EnumEntityType.Hero)
             {
                 if ((comProp.propertyData as PlayerPropertyData).GetIsDie())
                 {
@@ -1017,7 +1017,7 @@ public class ComPlayer : ComChar
         }
 
         //重设模型大小
-        if (_agent.type == EnumAgentType.HERO)
+        if (_agent.type == EnumEntityType.Hero)
         {
             _agent.UpdataModelSize();
         }
@@ -1033,7 +1033,7 @@ public class ComPlayer : ComChar
         BindFishingRod();
 
         //英雄
-        if (_agent.isHero && _agent.type == EnumAgentType.HERO)
+        if (_agent.isHero && _agent.type == EnumEntityType.Hero)
         {
             MonoSingleton<AudioManager>.Instance.AdListener.SetParent(_agent.tfRoot);
             MonoSingleton<AudioManager>.Instance.SetListenerPos(Vector3.zero);
@@ -1044,7 +1044,7 @@ public class ComPlayer : ComChar
             _agent.uiModelInfo.OnLoadAllAppr();
         }
 
-        if (_agent.objType == EnumObjType.Player)
+        if (_agent.objType == ObjType.Player)
         {
             _agent.GetComponent<ComHeadBar>(true)?.OnModelVisibleChange();
         }

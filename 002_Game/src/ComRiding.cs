@@ -25,7 +25,7 @@ public class ComRiding : ComChar
             _agent.SetGameObjectName(gameObjectName);
         }
 
-        if (_agent.type == EnumAgentType.Player)
+        if (_agent.type == EnumEntityType.Player)
         {
             _comHeadBar = _agent.GetComponent<ComHeadBar>(true);
         }

@@ -66,7 +66,7 @@ public class CommonItemBuyView : UIPanelBase
         {
             _curBuyNum = Convert.ToInt32(_txtBuyNum.text);
             if (_curBuyNum < 1) _curBuyNum = 1;
-            if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != LimitType.LT_NO_LIMIT)
+            if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != EnumLimitBuyType.NoLimit)
             {
                 _curBuyNum = _goodsInfo.maxNum - _goodsInfo.hasBuyNum;
             }
@@ -79,7 +79,7 @@ public class CommonItemBuyView : UIPanelBase
     {
         _curBuyNum += num;
         if (_curBuyNum < 1) _curBuyNum = 1;
-        if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != LimitType.LT_NO_LIMIT)
+        if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != EnumLimitBuyType.NoLimit)
         {
             _curBuyNum = _goodsInfo.maxNum - _goodsInfo.hasBuyNum;
         }
@@ -94,7 +94,7 @@ public class CommonItemBuyView : UIPanelBase
         {
             return;
         }
-        if(_goodsInfo.limitType != LimitType.LT_NO_LIMIT && _goodsInfo.maxNum - _goodsInfo.hasBuyNum < 1)
+        if(_goodsInfo.limitType != EnumLimitBuyType.NoLimit && _goodsInfo.maxNum - _goodsInfo.hasBuyNum < 1)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("NpcShopBuyError_3");
             return;
@@ -289,7 +289,7 @@ public class CommonItemBuyView : UIPanelBase
 
     void IintLimitNum()
     {
-        if(_goodsInfo.limitType == LimitType.LT_NO_LIMIT)
+        if(_goodsInfo.limitType == EnumLimitBuyType.NoLimit)
         {
             _uiMid.labLimitCount.text = "";
             return;

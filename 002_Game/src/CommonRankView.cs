@@ -4,6 +4,7 @@ using FairyGUI;
 using NetCmd;
 using Proto;
 using UnityEngine;
+using HotUpdate;
 using static Proto.GMAlterHeroMsg.Types;
 
 /// <summary>

@@ -88,7 +88,7 @@ public class EffectBase
         // The load can complete after OnDestroy, so OnEffCreate checks the step first.
         MonoSingleton<GameObjectMgr>.Instance.LoadGameObjectAsync(_meta.Path, OnEffCreate);
 
-        if (_owner != null && _owner.objType == EnumEntityObjType.Char)
+        if (_owner != null && _owner.objType == ObjType.Char)
         {
             _ownerObjId = _owner.objId;
             // Character owners re-find the bone whenever their appearance changes. Destroy removes

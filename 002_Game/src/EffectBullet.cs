@@ -83,7 +83,7 @@ public class EffectBullet : EffectBase
 
                 var appType = (EnumApprType)int.Parse(strs[0]);
                 string boneName = strs[1];
-                if (appType == EnumApprType.Weapon && _agentFrom.objType == EnumObjType.Player)
+                if (appType == EnumApprType.Weapon && _agentFrom.objType == ObjType.Player)
                 {
                     dot = 3;
                     if (_agentFrom.GetComponent<ComPlayer>().GetJob() == EnumJob.Valkyrie && 

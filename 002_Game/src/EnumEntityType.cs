@@ -1,6 +1,6 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Kind of an Entity (Entity.type): scene, UI, login-screen and the local hero. No code, table or
+/// message fixes the numbers; they follow the order the code first uses the names.
 /// </summary>
 public enum EnumEntityType
 {
@@ -10,4 +10,8 @@ public enum EnumEntityType
     CreateRole = 3,
     UI = 4,
     SelectRole = 5,
+    Hero = 6,
+    Player = 7,
+    Map = 8,
+    Local = 9,
 }

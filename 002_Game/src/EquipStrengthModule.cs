@@ -113,7 +113,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             // Material, gold and a level below StrengthenLevelMax must all hold. The first
             // equipped item that passes ends the scan.
             if (Singleton<ItemModel>.Instance.CheckItemCount(materialId, materialNum) &&
-                Singleton<ItemModel>.Instance.CheckItemCount((int)MoneyType.Gold, readMaterial.ExpendMoney) &&
+                Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, readMaterial.ExpendMoney) &&
                 campEquip[i].GetEquipStrengthenLv() < campEquip[i].GetEquipMeta().StrengthenLevelMax)
             {
                 return true;
@@ -155,7 +155,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             {
                 // Once an item has enough material but too little gold, the whole check returns
                 // false without looking at the remaining items.
-                if (!Singleton<ItemModel>.Instance.CheckItemCount((int)MoneyType.Gold, readMaterial.AdditionalExpendMoney))
+                if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, readMaterial.AdditionalExpendMoney))
                 {
                     return false;
                 }
@@ -231,7 +231,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
                 }
             }
 
-            if (materialsList.Count >= conditions && Singleton<ItemModel>.Instance.CheckItemCount((int)MoneyType.Gold, metaStarLv.ExpendMoney))
+            if (materialsList.Count >= conditions && Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, metaStarLv.ExpendMoney))
             {
                 return true;
             }
@@ -279,7 +279,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             }
         }
 
-        if (materialsList.Count >= conditions && Singleton<ItemModel>.Instance.CheckItemCount((int)MoneyType.Gold, metaStarLv.ExpendMoney))
+        if (materialsList.Count >= conditions && Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, metaStarLv.ExpendMoney))
         {
             return true;
         }

@@ -470,7 +470,7 @@ public  class HeadBarPlayer : HeadBarChar
         if (prop == null) return;
         // Controller index 1 shows the close icon and index 0 the open icon. Any other action
         // hides the door widget.
-        var act = (Proto.EnumAttrActionType)prop.intVal;
+        var act = (EnumAttrActionType)prop.intVal;
         if (act == EnumAttrActionType.CloseDoor)
         {
             objDoor.visible = true;

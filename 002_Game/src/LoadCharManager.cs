@@ -39,7 +39,7 @@ public class LoadCharManager:MonoSingleton<LoadCharManager>
     /// </summary>
     public void AddChar(Entity agent)
     {
-        if (agent.type != EntityType.Map)
+        if (agent.type != EnumEntityType.Map)
             return;
         if (_loadingEntity == agent)
             return;
@@ -67,7 +67,7 @@ public class LoadCharManager:MonoSingleton<LoadCharManager>
 
     public void RemoveChar(Entity agent)
     {
-        if (agent.type != EntityType.Map)
+        if (agent.type != EnumEntityType.Map)
             return;
         // Removing the entity that is loading frees the slot and starts the next load at once.
         if (_loadingEntity == agent)

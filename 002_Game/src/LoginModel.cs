@@ -351,7 +351,7 @@ public class LoginModel : Singleton<LoginModel>
                     // Incremented before Attr_CharOnUIClient is set, so that value starts at 1.
                     cameraCharNum++;
                     objAppper.ObjID = monsterId;
-                    objAppper.ObjType = (int)EnumObjType.Player;
+                    objAppper.ObjType = (int)ObjType.Player;
                     objAppper.Rotation = 1;
                     var list = new RepeatedField<PerProperty>();
                     var playerWrap = new PlayerPropertyData(list, monsterId);

@@ -6,6 +6,7 @@ using PropertyData;
 using System;
 using GameFramework;
 using UnityEngine;
+using HotUpdate;
 
 public class MainView : UIPanelBase {
 	#region 基本UI ---------------------------------------------------------

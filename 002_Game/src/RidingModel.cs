@@ -400,7 +400,7 @@ public class RidingModel : Singleton<RidingModel>
             }
             return;
         }
-        if (agent.GetComponent<ComChar>().specialType != EnumSpecialType.SPECIALT_NONE)
+        if (agent.GetComponent<ComChar>().specialType != EnumApprType.None)
         {
             if (isShowErrorTips)
             {

@@ -340,7 +340,7 @@ public class RoleInfoView : UIViewBase
     private void OnCharUpdate(object obj)
     {
         UIEventParm.CharUpdate updata = (UIEventParm.CharUpdate)obj;
-        if (updata.objId == Singleton<HeroModel>.Instance.GetHeroObjId() && updata.optType == EnumOptType.Add)
+        if (updata.objId == Singleton<HeroModel>.Instance.GetHeroObjId() && updata.optType == UIEventParm.CharUpdate.OptType.Add)
         {//地图加角色才刷新
             myBuff.Agent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
         }

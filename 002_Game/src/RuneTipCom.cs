@@ -369,7 +369,7 @@ public class RuneTipCom
         }
 
         item.SetRuneLevel(_runeLevel);
-        _txtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, (ItemQuality)_itemMeta.Quality);
+        _txtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, _itemMeta.Quality);
         _txtLevel.text = LanguageManager.GetFormat("TipsItem_1", _itemMeta.NeedLv.ToString());
 
         _txtDes.text = "";
@@ -413,7 +413,7 @@ public class RuneTipCom
         int[] runeLvRange = (Singleton<DaoManager>.Instance.GetDao(DBName.RuneUpLvDB) as RuneUpLvDao)
             .GetRuneLvRange(_itemId);
 
-        _pretxtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, (ItemQuality)_itemMeta.Quality);
+        _pretxtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, _itemMeta.Quality);
 
         _pretxtType.text = string.Format(LanguageManager.Get("RuneTypeStr"), RuneTypeStr[_itemMeta.Type - 1]);
         _prequalityLoader.url = UIHelper.Instance.GetItemQualityFontUrl(_itemMeta.Quality);

@@ -62,7 +62,7 @@ public class SkillBase
 
                 // If a player skill lists allowed weapons and the current weapon is not among
                 // them, the first listed weapon picks the animation.
-                if(_meta.Type == SkillType.Player)
+                if(_meta.Type == EnumSkillType.Player)
                 {
                     var playerSkillMeta = _meta as SkillPlayerMeta;
                     if(playerSkillMeta.WeaponType.Count > 0 && !playerSkillMeta.WeaponType.Contains(_curWeaponType))
@@ -630,7 +630,7 @@ public class SkillBase
                 _meta.SpecialType != EnumSkillSpecialType.Charge &&
                 _meta.SpecialType != EnumSkillSpecialType.DragonCharge)
             {
-                if (_meta.Type != SkillType.Player || ((SkillPlayerMeta)_meta).WingSubType != EnumSkillSpecialWingSubType.Charge)
+                if (_meta.Type != EnumSkillType.Player || ((SkillPlayerMeta)_meta).WingSubType != EnumSkillSpecialWingSubType.Charge)
                 {
                     long animId = _owner.GetComponent<ComActionPlayer>(false).GetAnimIdByActionType(EnumActionType.Skill, _meta.SkillID, 1, _curWeaponType);
                     int actionType;
@@ -646,7 +646,7 @@ public class SkillBase
                         actionType = (int)_owner.GetComponent<ComPlayer>(true).comProp.propertyData.GetSex();
                     }
 
-                    if (_meta.Type == SkillType.Player && ((SkillPlayerMeta)_meta).IsDragonSkill() && actionType != (int)EnumActionShowType.Dragon)
+                    if (_meta.Type == EnumSkillType.Player && ((SkillPlayerMeta)_meta).IsDragonSkill() && actionType != (int)EnumActionShowType.Dragon)
                     {
                         actionType = (int)EnumActionShowType.Dragon;
                     }

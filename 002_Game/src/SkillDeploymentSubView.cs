@@ -473,7 +473,7 @@ public class SkillDeploymentSubView : UISubViewBase
             if (config.Faction == faction)
             {
                 // Derivant skills are listed only when SpecialTypeArg is set.
-                if(config.SpecialType != XmlConfig.EnumSkillSpecialType.Derivant || config.SpecialTypeArg != null)
+                if(config.SpecialType != EnumSkillSpecialType.Derivant || config.SpecialTypeArg != null)
                     skillIds.Add(config);
             }
         }
@@ -892,7 +892,7 @@ public class SkillDeploymentSubView : UISubViewBase
             var config = (SkillPlayerMeta)Singleton<DaoManager>.Instance.Query(DBName.SkillDB, _skillKey);
             if (config.Faction != 0)
             {
-                if (config.SpecialType != XmlConfig.EnumSkillSpecialType.Derivant || config.SpecialTypeArg != null)
+                if (config.SpecialType != EnumSkillSpecialType.Derivant || config.SpecialTypeArg != null)
                 {
                     skillIds.Add(config);
                 }

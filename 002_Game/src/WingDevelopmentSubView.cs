@@ -207,10 +207,10 @@ public class WingDevelopmentSubView : UISubViewBase
         // With no hero agent, nothing is sent and no tip is shown.
         if (hero != null)
         {
-            SpecialChar specilCharType = hero.GetComponent<ComChar>(true,null).specialType;
+            EnumApprType specilCharType = hero.GetComponent<ComChar>(true,null).specialType;
             // A special character state and a non-normal transformation both block the request
             // with the same tip.
-            if (specilCharType != SpecialChar.None)
+            if (specilCharType != EnumApprType.None)
             {
                 ToolManager.Instance.ShowLineTip(LanguageManager.Get("WingError_7"));
                 return;
@@ -250,8 +250,8 @@ public class WingDevelopmentSubView : UISubViewBase
         Entity hero = CharManager.Instance.GetHeroAgent();
         if (hero != null)
         {
-            SpecialChar specilCharType = hero.GetComponent<ComChar>(true, null).specialType;
-            if (specilCharType != SpecialChar.None)
+            EnumApprType specilCharType = hero.GetComponent<ComChar>(true, null).specialType;
+            if (specilCharType != EnumApprType.None)
             {
                 ToolManager.Instance.ShowLineTip(LanguageManager.Get("WingError_7"));
                 return;

@@ -184,7 +184,7 @@ public class WingLusterView : UISubViewBase
         if (entity != null)
         {
             ComChar role = entity.GetComponent<ComChar>();
-            if (role.specialType != UnitZhangongType.None)
+            if (role.specialType != EnumApprType.None)
             {
                 Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("WingError_7"));
                 return;

@@ -304,7 +304,7 @@ public class WingModule : Singleton<WingModule>
 		}
 
         ComChar comChar = heroAgent.GetComponent<ComChar>();
-        if (comChar.specialType != CharSpecialTpye.NONE)
+        if (comChar.specialType != EnumApprType.None)
         {
             if (isShowErrorTips)
             {

@@ -1,3 +1,4 @@
+global using Proto;
 namespace Proto
 {
 /// <summary>

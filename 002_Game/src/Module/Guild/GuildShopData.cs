@@ -15,9 +15,9 @@ namespace Module.Guild
     public class ItemBuyInfo
     {
         //物品购买信息
-        public Module.EnumLimitBuyType limitType;//购买限制类型
+        public EnumLimitBuyType limitType;//购买限制类型
         public int maxNum;//最大购买数量
-        public Proto.ShopType shopType;//商店类型
+        public ShopType shopType;//商店类型
         public int tag;//分页tag
         
         //二级界面选中物品信息
@@ -37,7 +37,7 @@ namespace Module.Guild
     {
         //物品信息
         public int Idx;
-        public Module.EnumLimitBuyType Type;
+        public EnumLimitBuyType Type;
         public int Count;
         public int CostGuildMoney;
         public int TagIndex;

@@ -20,12 +20,12 @@ namespace Module.Relation
         /// <summary>
         /// 职业
         /// </summary>
-        public Module.EnumJob Job;
+        public EnumJob Job;
         
         /// <summary>
         /// 性别
         /// </summary>
-        public Module.EnumSex Sex;
+        public EnumSex Sex;
         
         /// <summary>
         /// 头像

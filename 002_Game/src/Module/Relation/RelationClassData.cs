@@ -44,7 +44,7 @@ namespace Module.Relation
         /// <summary>
         /// 职业
         /// </summary>
-        public Module.EnumJob Job;
+        public EnumJob Job;
         
         /// <summary>
         /// 是否在线
@@ -64,7 +64,7 @@ namespace Module.Relation
         /// <summary>
         /// 性别
         /// </summary>
-        public Module.EnumSex Sex;
+        public EnumSex Sex;
         
         /// <summary>
         /// 好友头像id
