@@ -31,7 +31,7 @@ namespace DG.Tweening
                     _startValue = _target.rotation;
                 }
                 float t = EasedPosition();
-                _target.rotation = Quaternion.Slerp(_startValue, _endValue, t);
+                _target.rotation = Quaternion.Lerp(_startValue, _endValue, t);
                 return t >= 1f;
             }
         }
