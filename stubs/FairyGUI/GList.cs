@@ -213,7 +213,7 @@ namespace FairyGUI
         }
 
         /// <summary>Selects one item (the others are cleared: one selection at a time).</summary>
-        public void AddSelection(int index, bool scrollItToView)
+        public void AddSelection(int index, bool scrollItToView = false)
         {
             if (index < 0 || index >= numChildren)
                 return;

@@ -22,7 +22,7 @@ namespace FairyGUI
             set { SetWrapTarget(value, false); }
         }
 
-        public void SetWrapTarget(GameObject target, bool cloneMaterial)
+        public void SetWrapTarget(GameObject target, bool cloneMaterial = false)
         {
             _wrapTarget = target;
         }

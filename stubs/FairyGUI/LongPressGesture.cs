@@ -79,6 +79,8 @@ namespace FairyGUI
             if (!_started)
             {
                 _started = true;
+                if (Stage.inst != null)
+                    Stage.inst.CancelClick();
                 DispatchEvent("onBegin", null);
                 if (!once)
                     Timers.inst.Add(interval, 0, OnTimer);

@@ -12,6 +12,7 @@ namespace FairyGUI
         private DisplayObject _focus;
         private GObject _touchBeginTarget;
         private bool _touchDown;
+        private bool _clickCancelled;
         private Vector2 _touchPosition;
         private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
 
@@ -40,10 +41,10 @@ namespace FairyGUI
             Timers timers = Timers.inst;
         }
 
-        /// <summary>True while the touch that is down hit a UI object.</summary>
+        /// <summary>True when the last touch hit a UI object.</summary>
         public static bool isTouchOnUI
         {
-            get { return _inst != null && _inst._touchDown && _inst._touchTarget != null; }
+            get { return _inst != null && _inst._touchTarget != null; }
         }
 
         public DisplayObject touchTarget
@@ -118,6 +119,15 @@ namespace FairyGUI
                 TouchEnd(_touchPosition);
         }
 
+        /// <summary>Points at a screen point without pressing: touchTarget becomes the object there.</summary>
+        public void SetCustomInput(Vector2 screenPos)
+        {
+            Vector2 pos = new Vector2(screenPos.x, height - screenPos.y);
+            _touchPosition = pos;
+            GObject hit = HitTest(pos);
+            _touchTarget = hit != null ? hit.displayObject : null;
+        }
+
         public void SetCustomInput(Vector2 screenPos, bool buttonDown)
         {
             SetCustomInput(screenPos, buttonDown, false);
@@ -144,6 +154,7 @@ namespace FairyGUI
             _touchBeginTarget = target;
             _touchTarget = target != null ? target.displayObject : null;
             _touchCapturers.Clear();
+            _clickCancelled = false;
             focus = target is GTextInput ? target.displayObject : null;
             if (target != null)
                 GRoot.inst.CheckPopups(target);
@@ -165,8 +176,12 @@ namespace FairyGUI
         private void TouchEnd(Vector2 pos)
         {
             _touchPosition = pos;
+            _touchDown = false;
             InputEvent evt = NewInputEvent(pos);
             GObject target = _touchBeginTarget;
+            _touchBeginTarget = null;
+            List<EventDispatcher> capturers = new List<EventDispatcher>(_touchCapturers);
+            _touchCapturers.Clear();
             List<EventDispatcher> chain = new List<EventDispatcher>();
             for (EventDispatcher d = target != null ? (EventDispatcher)target : this; d != null; d = d.bubbleParent)
                 chain.Add(d);
@@ -174,18 +189,23 @@ namespace FairyGUI
                 target.BubbleEvent("onTouchEnd", null, evt, null);
             else
                 BubbleEvent("onTouchEnd", null, evt, null);
-            foreach (EventDispatcher d in _touchCapturers.ToArray())
+            foreach (EventDispatcher d in capturers)
             {
                 if (!chain.Contains(d))
                     d.DispatchEvent("onTouchEnd", null, evt);
             }
-            _touchDown = false;
-            _touchCapturers.Clear();
+            if (_clickCancelled)
+                return;
             if (target == null)
                 BubbleEvent("onClick", null, evt, null);
             else if (!target.isDisposed)
                 target.BubbleEvent("onClick", null, evt, null);
-            _touchBeginTarget = null;
+        }
+
+        /// <summary>The touch that is down ends without a click (a long press took it).</summary>
+        public void CancelClick()
+        {
+            _clickCancelled = true;
         }
 
         private InputEvent NewInputEvent(Vector2 pos)

@@ -33,6 +33,11 @@ namespace FairyGUI
             Play(1, 0, null);
         }
 
+        public void Play(int times)
+        {
+            Play(times, 0, null);
+        }
+
         public void Play(PlayCompleteCallback onComplete)
         {
             Play(1, 0, onComplete);
