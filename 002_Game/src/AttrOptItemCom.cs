@@ -49,7 +49,7 @@ public class AttrOptItemCom : GComponent
 		_icon = GetChild("icon").asLoader;
 		_cOpt = GetController("cOpt");
 		_reName.onClick.Add(OnClickReName);
-		_name.onFocusOut.Set(delegate
+		_name.onFocusOut.Set(delegate()
 		{
 			// Empty names, names with sensitive words, and the default name are reverted to the
 			// stored name instead of being sent.

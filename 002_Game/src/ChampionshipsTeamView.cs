@@ -75,7 +75,7 @@ public class ChampionshipsTeamView : UIPanelBase
             .GetChild("btnOb").asButton;
         // Set replaces the handler, so recycled list items never stack clicks. Each handler
         // captures its own row's info.
-        btnOb.onClick.Set(delegate
+        btnOb.onClick.Set(delegate()
         {
             this.OnClickObserve(info.Id, info.Name);
         });

@@ -93,12 +93,12 @@ public class EquipSubUpgradeView : UISubViewBase
         costvalue.GetChild("n53").asLoader.visible = false;
 
         mCostImg = costvalue.GetChild("n54").asImage;
-        mCostImg.onClick.Set(delegate
+        mCostImg.onClick.Set(delegate()
         {
             Singleton<ToolManager>.Instance.ShowItemTip(3);
         });
         GButton btn = costvalue.GetChild("needitem").asButton;
-        btn.onClick.Add(delegate
+        btn.onClick.Add(delegate()
         {
             if (this.mPropertyData == null)
             {
@@ -168,7 +168,7 @@ public class EquipSubUpgradeView : UISubViewBase
         this.mEquipSelectList.itemRenderer = OnRenderSelectItem;
         this.mEquipSelectList.onClickItem.Set(OnClickSelectItem);
         this.mEquipTips = this.mEquipSelect.GetChild("tips").asTextField;
-        this.mEquipSelect.GetChild("sureBtn").onClick.Add(delegate
+        this.mEquipSelect.GetChild("sureBtn").onClick.Add(delegate()
         {
             // The picker cannot be confirmed with fewer items than the star row asks for.
             if (this.mSelectIndexs.Count < UpstarCost)
@@ -244,7 +244,7 @@ public class EquipSubUpgradeView : UISubViewBase
             }
         });
         this.mEquipSelect.GetChild("maskBtn").onClick.Add(
-            delegate
+            delegate()
             {
                 this.mEquipSelect.visible = false;
                 _comLeftEquipTip.Hide();

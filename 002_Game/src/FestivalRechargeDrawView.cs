@@ -342,11 +342,11 @@ public class FestivalRechargeDrawView : UIPanelBase
         tw = GTween.To(_uiMid.pointer.rotation % 360, anglenum, 7f)
             .SetEase(EaseType.CubicInOut);
         MonoSingleton<UIMgr>.Instance.ShowUILockMask("CrazyRoll", 1f);
-        tw.OnUpdate(delegate
+        tw.OnUpdate(delegate()
         {
             _uiMid.pointer.rotation = (int)tw.value.d + 0.1f;
         });
-        tw.OnComplete(delegate
+        tw.OnComplete(delegate()
         {
             MonoSingleton<UIMgr>.Instance.HideUILockMask("CrazyRoll");
             _uiMid.select.rotation = awardindex * 36;

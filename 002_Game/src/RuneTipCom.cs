@@ -124,7 +124,7 @@ public class RuneTipCom
         _listSource.onClickItem.Add(onClickListSourceItem);
 
         // This only toggles visibility. UpdatePreview hides the preview again on every refresh.
-        _previewBtn.onClick.Add(delegate
+        _previewBtn.onClick.Add(delegate()
         {
             _preview.visible = !_preview.visible;
         });

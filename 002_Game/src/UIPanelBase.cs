@@ -184,7 +184,7 @@ public class UIPanelBase : UIViewBase
 			_twOpenClose = GTween.To(1f, 0.3f, 0.3f);
 			_twOpenClose.SetUserData("PlayCloseAni");
 			_twOpenClose.SetEase(EaseType.CubicIn);
-			_twOpenClose.OnUpdate(delegate
+			_twOpenClose.OnUpdate(delegate()
 			{
 				if (visible)
 				{

@@ -221,7 +221,7 @@ public class WingBookSubView : UISubViewBase
 		gTextField2.text = LanguageManager.Get("WingText_15");
 		// onClick.Set replaces the previous handler, so recycled rows do not stack callbacks; each
 		// closure holds this row's meta.
-		gButton.onClick.Set(delegate
+		gButton.onClick.Set(delegate()
 		{
 			WingMeta wingMeta2 = meta as WingMeta;
 			if (wingMeta2 != null)
@@ -237,7 +237,7 @@ public class WingBookSubView : UISubViewBase
 				}
 			}
 		});
-		gButton2.onClick.Set(delegate
+		gButton2.onClick.Set(delegate()
 		{
 			if (meta is WingMeta wingMeta2)
 			{
