@@ -54,7 +54,7 @@ namespace BezierSolution
 
 		private Vector3 ToWorld( Vector3 localPosition )
 		{
-			return transform.position + transform.rotation * Vector3.Scale( transform.lossyScale, localPosition );
+			return transform.position + transform.rotation * localPosition;
 		}
 	}
 }

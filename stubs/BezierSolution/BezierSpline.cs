@@ -33,7 +33,7 @@ namespace BezierSolution
 		{
 			int segments = SegmentCount;
 			float t = Mathf.Clamp01( normalizedT ) * segments;
-			int index = Mathf.Min( (int) t, segments - 1 );
+			int index = System.Math.Min( (int) t, segments - 1 );
 			localT = t - index;
 			return index;
 		}

@@ -29,6 +29,20 @@ namespace BezierSolution
 		/// <summary>The next normalizedT from the current one, going forward or back.</summary>
 		protected abstract float Advance( float normalizedT, bool forward, float deltaTime );
 
+		/// <summary>Looks along direction, rolled about it so that its up side turns to normal.</summary>
+		private static Quaternion Facing( Vector3 direction, Vector3 normal )
+		{
+			Quaternion look = Quaternion.LookRotation( direction );
+			Vector3 up = look * Vector3.up;
+			Vector3 wantedUp = normal - Vector3.Project( normal, direction );
+			if( wantedUp.magnitude < 1e-4f )
+				return look;
+			float roll = Vector3.Angle( up, wantedUp );
+			if( Vector3.Angle( Vector3.Cross( up, wantedUp ), direction ) > 90f )
+				roll = -roll;
+			return Quaternion.AngleAxis( roll, direction ) * look;
+		}
+
 		private void Update()
 		{
 			if( spline == null || !spline.CanWalk || ( travelMode == TravelMode.Once && _normalizedT >= 1f ) )
@@ -74,7 +88,7 @@ namespace BezierSolution
 			if( !_isGoingForward )
 				direction = -direction;
 			if( direction.magnitude > 1e-4f )
-				transform.rotation = Quaternion.LookRotation( direction, spline.GetNormal( target ) );
+				transform.rotation = Facing( direction, spline.GetNormal( target ) );
 			onMoveed.Invoke();
 
 			if( reachedEnd )
