@@ -11,6 +11,20 @@ using pbr = global::Google.Protobuf.Reflection;
 using scg = global::System.Collections.Generic;
 namespace NetCmd {
 
+  #region Enums
+  public enum ErrorCode {
+    [pbr::OriginalName("ERROR_CODE_OK")] Ok = 0,
+    [pbr::OriginalName("ERROR_CODE_SUCCESS", PreferredAlias = false)] Success = 0,
+  }
+
+  public enum DuplicationSettlementType {
+    [pbr::OriginalName("DUPLICATION_SETTLEMENT_TYPE_FAIL")] Fail = 0,
+    [pbr::OriginalName("DUPLICATION_SETTLEMENT_TYPE_SUCCESS")] Success = 1,
+    [pbr::OriginalName("DUPLICATION_SETTLEMENT_TYPE_DAILY_FIRST_KILL_REWARD")] DailyFirstKillReward = 2,
+  }
+
+  #endregion
+
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class ACMonsterRefresh : pb::IMessage<ACMonsterRefresh>
@@ -282,7 +296,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ACMonsterRefreshList(ACMonsterRefreshList other) : this() {
-      list_ = other.list_;
+      list_ = other.list_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -294,14 +308,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private int list_;
+    private static readonly pb::FieldCodec<global::NetCmd.ACMonsterRefresh> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ACMonsterRefresh.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ACMonsterRefresh> list_ = new pbc::RepeatedField<global::NetCmd.ACMonsterRefresh>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int List {
+    public pbc::RepeatedField<global::NetCmd.ACMonsterRefresh> List {
       get { return list_; }
-      set {
-        list_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -319,7 +332,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (List != other.List) return false;
+      if(!list_.Equals(other.list_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -327,7 +340,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (List != 0) hash ^= List.GetHashCode();
+      hash ^= list_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -346,10 +359,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -360,10 +370,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(ref output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -374,9 +381,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (List != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(List);
-      }
+      size += list_.CalculateSize(_repeated_list_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -389,8 +394,291 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.List != 0) {
-        List = other.List;
+      list_.Add(other.list_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ACTaskData : pb::IMessage<ACTaskData>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ACTaskData> _parser = new pb::MessageParser<ACTaskData>(() => new ACTaskData());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ACTaskData> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[2]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ACTaskData() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ACTaskData(ACTaskData other) : this() {
+      isFound_ = other.isFound_;
+      progress_ = other.progress_;
+      state_ = other.state_;
+      taskId_ = other.taskId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ACTaskData Clone() {
+      return new ACTaskData(this);
+    }
+
+    /// <summary>Field number for the "IsFound" field.</summary>
+    public const int IsFoundFieldNumber = 1;
+    private int isFound_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int IsFound {
+      get { return isFound_; }
+      set {
+        isFound_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Progress" field.</summary>
+    public const int ProgressFieldNumber = 2;
+    private int progress_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Progress {
+      get { return progress_; }
+      set {
+        progress_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "State" field.</summary>
+    public const int StateFieldNumber = 3;
+    private int state_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int State {
+      get { return state_; }
+      set {
+        state_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "TaskId" field.</summary>
+    public const int TaskIdFieldNumber = 4;
+    private int taskId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int TaskId {
+      get { return taskId_; }
+      set {
+        taskId_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ACTaskData);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ACTaskData other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (IsFound != other.IsFound) return false;
+      if (Progress != other.Progress) return false;
+      if (State != other.State) return false;
+      if (TaskId != other.TaskId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (IsFound != 0) hash ^= IsFound.GetHashCode();
+      if (Progress != 0) hash ^= Progress.GetHashCode();
+      if (State != 0) hash ^= State.GetHashCode();
+      if (TaskId != 0) hash ^= TaskId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (IsFound != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(IsFound);
+      }
+      if (Progress != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Progress);
+      }
+      if (State != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(State);
+      }
+      if (TaskId != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(TaskId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (IsFound != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(IsFound);
+      }
+      if (Progress != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Progress);
+      }
+      if (State != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(State);
+      }
+      if (TaskId != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(TaskId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (IsFound != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsFound);
+      }
+      if (Progress != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Progress);
+      }
+      if (State != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(State);
+      }
+      if (TaskId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(TaskId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ACTaskData other) {
+      if (other == null) {
+        return;
+      }
+      if (other.IsFound != 0) {
+        IsFound = other.IsFound;
+      }
+      if (other.Progress != 0) {
+        Progress = other.Progress;
+      }
+      if (other.State != 0) {
+        State = other.State;
+      }
+      if (other.TaskId != 0) {
+        TaskId = other.TaskId;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -412,7 +700,19 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            List = input.ReadInt32();
+            IsFound = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Progress = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            State = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            TaskId = input.ReadInt32();
             break;
           }
         }
@@ -435,7 +735,19 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            List = input.ReadInt32();
+            IsFound = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Progress = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            State = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            TaskId = input.ReadInt32();
             break;
           }
         }
@@ -460,7 +772,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[2]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[3]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -649,7 +961,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[3]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[4]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -683,10 +995,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "AchievementId" field.</summary>
     public const int AchievementIdFieldNumber = 1;
-    private int achievementId_;
+    private uint achievementId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AchievementId {
+    public uint AchievementId {
       get { return achievementId_; }
       set {
         achievementId_ = value;
@@ -707,12 +1019,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TaskList" field.</summary>
     public const int TaskListFieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_taskList_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> taskList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.AchievementTaskData> _repeated_taskList_codec
+        = pb::FieldCodec.ForMessage(26, global::NetCmd.AchievementTaskData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.AchievementTaskData> taskList_ = new pbc::RepeatedField<global::NetCmd.AchievementTaskData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> TaskList {
+    public pbc::RepeatedField<global::NetCmd.AchievementTaskData> TaskList {
       get { return taskList_; }
     }
 
@@ -764,7 +1076,7 @@ namespace NetCmd {
     #else
       if (AchievementId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(AchievementId);
+        output.WriteUInt32(AchievementId);
       }
       if (Progress != 0) {
         output.WriteRawTag(16);
@@ -783,7 +1095,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (AchievementId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(AchievementId);
+        output.WriteUInt32(AchievementId);
       }
       if (Progress != 0) {
         output.WriteRawTag(16);
@@ -801,7 +1113,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (AchievementId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AchievementId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(AchievementId);
       }
       if (Progress != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Progress);
@@ -846,15 +1158,14 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            AchievementId = input.ReadInt32();
+            AchievementId = input.ReadUInt32();
             break;
           }
           case 16: {
             Progress = input.ReadUInt32();
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             taskList_.AddEntriesFrom(input, _repeated_taskList_codec);
             break;
           }
@@ -878,15 +1189,14 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            AchievementId = input.ReadInt32();
+            AchievementId = input.ReadUInt32();
             break;
           }
           case 16: {
             Progress = input.ReadUInt32();
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             taskList_.AddEntriesFrom(ref input, _repeated_taskList_codec);
             break;
           }
@@ -912,7 +1222,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[4]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[13]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1221,7 +1531,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[13]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[14]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1479,6 +1789,241 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class AddDupNum : pb::IMessage<AddDupNum>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<AddDupNum> _parser = new pb::MessageParser<AddDupNum>(() => new AddDupNum());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<AddDupNum> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[15]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public AddDupNum() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public AddDupNum(AddDupNum other) : this() {
+      dupId_ = other.dupId_;
+      num_ = other.num_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public AddDupNum Clone() {
+      return new AddDupNum(this);
+    }
+
+    /// <summary>Field number for the "DupId" field.</summary>
+    public const int DupIdFieldNumber = 1;
+    private int dupId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int DupId {
+      get { return dupId_; }
+      set {
+        dupId_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Num" field.</summary>
+    public const int NumFieldNumber = 2;
+    private int num_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Num {
+      get { return num_; }
+      set {
+        num_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as AddDupNum);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(AddDupNum other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (DupId != other.DupId) return false;
+      if (Num != other.Num) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (DupId != 0) hash ^= DupId.GetHashCode();
+      if (Num != 0) hash ^= Num.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (DupId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(DupId);
+      }
+      if (Num != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Num);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (DupId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(DupId);
+      }
+      if (Num != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Num);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (DupId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DupId);
+      }
+      if (Num != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Num);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(AddDupNum other) {
+      if (other == null) {
+        return;
+      }
+      if (other.DupId != 0) {
+        DupId = other.DupId;
+      }
+      if (other.Num != 0) {
+        Num = other.Num;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            DupId = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Num = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            DupId = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Num = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class AddDupNumList : pb::IMessage<AddDupNumList>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -1493,7 +2038,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[14]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[20]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1525,12 +2070,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.AddDupNum> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.AddDupNum.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.AddDupNum> list_ = new pbc::RepeatedField<global::NetCmd.AddDupNum>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.AddDupNum> List {
       get { return list_; }
     }
 
@@ -1631,8 +2176,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -1655,8 +2199,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
@@ -1682,7 +2225,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[15]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[21]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1728,12 +2271,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "RelationList" field.</summary>
     public const int RelationListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_relationList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> relationList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.RelationData> _repeated_relationList_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.RelationData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.RelationData> relationList_ = new pbc::RepeatedField<global::NetCmd.RelationData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> RelationList {
+    public pbc::RepeatedField<global::NetCmd.RelationData> RelationList {
       get { return relationList_; }
     }
 
@@ -1882,8 +2425,7 @@ namespace NetCmd {
             RelationType = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             relationList_.AddEntriesFrom(input, _repeated_relationList_codec);
             break;
           }
@@ -1914,8 +2456,7 @@ namespace NetCmd {
             RelationType = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             relationList_.AddEntriesFrom(ref input, _repeated_relationList_codec);
             break;
           }
@@ -1945,7 +2486,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[20]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[26]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1978,12 +2519,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "AchievementList" field.</summary>
     public const int AchievementListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_achievementList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> achievementList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.AchievementData> _repeated_achievementList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.AchievementData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.AchievementData> achievementList_ = new pbc::RepeatedField<global::NetCmd.AchievementData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> AchievementList {
+    public pbc::RepeatedField<global::NetCmd.AchievementData> AchievementList {
       get { return achievementList_; }
     }
 
@@ -2112,8 +2653,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             achievementList_.AddEntriesFrom(input, _repeated_achievementList_codec);
             break;
           }
@@ -2140,8 +2680,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             achievementList_.AddEntriesFrom(ref input, _repeated_achievementList_codec);
             break;
           }
@@ -2171,7 +2710,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[21]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[27]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2203,12 +2742,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Bufferstatus" field.</summary>
     public const int BufferstatusFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_bufferstatus_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> bufferstatus_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.BuffOrStatus> _repeated_bufferstatus_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.BuffOrStatus.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.BuffOrStatus> bufferstatus_ = new pbc::RepeatedField<global::NetCmd.BuffOrStatus>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Bufferstatus {
+    public pbc::RepeatedField<global::NetCmd.BuffOrStatus> Bufferstatus {
       get { return bufferstatus_; }
     }
 
@@ -2309,8 +2848,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             bufferstatus_.AddEntriesFrom(input, _repeated_bufferstatus_codec);
             break;
           }
@@ -2333,8 +2871,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             bufferstatus_.AddEntriesFrom(ref input, _repeated_bufferstatus_codec);
             break;
           }
@@ -2360,7 +2897,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[26]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[28]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2547,7 +3084,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[27]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[29]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2708,7 +3245,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[28]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[30]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2728,7 +3265,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public AllGsStatus(AllGsStatus other) : this() {
-      allGs_ = other.allGs_;
+      allGs_ = other.allGs_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -2740,14 +3277,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "AllGs" field.</summary>
     public const int AllGsFieldNumber = 1;
-    private int allGs_;
+    private static readonly pb::FieldCodec<global::NetCmd.GsStatus> _repeated_allGs_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GsStatus.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GsStatus> allGs_ = new pbc::RepeatedField<global::NetCmd.GsStatus>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AllGs {
+    public pbc::RepeatedField<global::NetCmd.GsStatus> AllGs {
       get { return allGs_; }
-      set {
-        allGs_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2765,7 +3301,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (AllGs != other.AllGs) return false;
+      if(!allGs_.Equals(other.allGs_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -2773,7 +3309,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (AllGs != 0) hash ^= AllGs.GetHashCode();
+      hash ^= allGs_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -2792,10 +3328,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (AllGs != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AllGs);
-      }
+      allGs_.WriteTo(output, _repeated_allGs_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -2806,10 +3339,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (AllGs != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AllGs);
-      }
+      allGs_.WriteTo(ref output, _repeated_allGs_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -2820,9 +3350,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (AllGs != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AllGs);
-      }
+      size += allGs_.CalculateSize(_repeated_allGs_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -2835,9 +3363,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.AllGs != 0) {
-        AllGs = other.AllGs;
-      }
+      allGs_.Add(other.allGs_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -2857,8 +3383,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            AllGs = input.ReadInt32();
+          case 10: {
+            allGs_.AddEntriesFrom(input, _repeated_allGs_codec);
             break;
           }
         }
@@ -2880,8 +3406,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            AllGs = input.ReadInt32();
+          case 10: {
+            allGs_.AddEntriesFrom(ref input, _repeated_allGs_codec);
             break;
           }
         }
@@ -2906,7 +3432,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[29]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[31]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2940,12 +3466,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "SchemeList" field.</summary>
     public const int SchemeListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_schemeList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> schemeList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.OnePetSkillCombo> _repeated_schemeList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.OnePetSkillCombo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.OnePetSkillCombo> schemeList_ = new pbc::RepeatedField<global::NetCmd.OnePetSkillCombo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> SchemeList {
+    public pbc::RepeatedField<global::NetCmd.OnePetSkillCombo> SchemeList {
       get { return schemeList_; }
     }
 
@@ -2963,12 +3489,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "SlotUnlockMap" field.</summary>
     public const int SlotUnlockMapFieldNumber = 3;
-    private static readonly pbc::MapField<int, int>.Codec _map_slotUnlockMap_codec
-        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 26);
-    private readonly pbc::MapField<int, int> slotUnlockMap_ = new pbc::MapField<int, int>();
+    private static readonly pbc::MapField<int, bool>.Codec _map_slotUnlockMap_codec
+        = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 26);
+    private readonly pbc::MapField<int, bool> slotUnlockMap_ = new pbc::MapField<int, bool>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::MapField<int, int> SlotUnlockMap {
+    public pbc::MapField<int, bool> SlotUnlockMap {
       get { return slotUnlockMap_; }
     }
 
@@ -3091,8 +3617,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             schemeList_.AddEntriesFrom(input, _repeated_schemeList_codec);
             break;
           }
@@ -3123,8 +3648,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             schemeList_.AddEntriesFrom(ref input, _repeated_schemeList_codec);
             break;
           }
@@ -3158,7 +3682,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[30]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[32]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3393,7 +3917,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[31]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[33]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3413,7 +3937,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public AllSkillData(AllSkillData other) : this() {
-      skills_ = other.skills_;
+      skills_ = other.skills_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -3425,14 +3949,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Skills" field.</summary>
     public const int SkillsFieldNumber = 1;
-    private int skills_;
+    private static readonly pb::FieldCodec<global::NetCmd.OneSkillData> _repeated_skills_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.OneSkillData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.OneSkillData> skills_ = new pbc::RepeatedField<global::NetCmd.OneSkillData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Skills {
+    public pbc::RepeatedField<global::NetCmd.OneSkillData> Skills {
       get { return skills_; }
-      set {
-        skills_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3450,7 +3973,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (Skills != other.Skills) return false;
+      if(!skills_.Equals(other.skills_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -3458,7 +3981,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (Skills != 0) hash ^= Skills.GetHashCode();
+      hash ^= skills_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -3477,10 +4000,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (Skills != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Skills);
-      }
+      skills_.WriteTo(output, _repeated_skills_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -3491,10 +4011,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Skills != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Skills);
-      }
+      skills_.WriteTo(ref output, _repeated_skills_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -3505,9 +4022,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Skills != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Skills);
-      }
+      size += skills_.CalculateSize(_repeated_skills_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -3520,9 +4035,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.Skills != 0) {
-        Skills = other.Skills;
-      }
+      skills_.Add(other.skills_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -3542,8 +4055,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            Skills = input.ReadInt32();
+          case 10: {
+            skills_.AddEntriesFrom(input, _repeated_skills_codec);
             break;
           }
         }
@@ -3565,8 +4078,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            Skills = input.ReadInt32();
+          case 10: {
+            skills_.AddEntriesFrom(ref input, _repeated_skills_codec);
             break;
           }
         }
@@ -3591,7 +4104,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[32]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[34]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3815,7 +4328,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[33]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[35]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4028,7 +4541,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[34]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[36]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4226,7 +4739,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[35]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[37]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4248,9 +4761,9 @@ namespace NetCmd {
     public AreaConquerOpt(AreaConquerOpt other) : this() {
       opt_ = other.opt_;
       retCode_ = other.retCode_;
-      findMonsterList_ = other.findMonsterList_;
+      findMonsterList_ = other.findMonsterList_.Clone();
       taskId_ = other.taskId_;
-      taskList_ = other.taskList_;
+      taskList_ = other.taskList_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -4286,14 +4799,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "FindMonsterList" field.</summary>
     public const int FindMonsterListFieldNumber = 3;
-    private int findMonsterList_;
+    private static readonly pb::FieldCodec<uint> _repeated_findMonsterList_codec
+        = pb::FieldCodec.ForUInt32(26);
+    private readonly pbc::RepeatedField<uint> findMonsterList_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int FindMonsterList {
+    public pbc::RepeatedField<uint> FindMonsterList {
       get { return findMonsterList_; }
-      set {
-        findMonsterList_ = value;
-      }
     }
 
     /// <summary>Field number for the "TaskId" field.</summary>
@@ -4310,14 +4822,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TaskList" field.</summary>
     public const int TaskListFieldNumber = 5;
-    private int taskList_;
+    private static readonly pb::FieldCodec<global::NetCmd.ACTaskData> _repeated_taskList_codec
+        = pb::FieldCodec.ForMessage(42, global::NetCmd.ACTaskData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ACTaskData> taskList_ = new pbc::RepeatedField<global::NetCmd.ACTaskData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int TaskList {
+    public pbc::RepeatedField<global::NetCmd.ACTaskData> TaskList {
       get { return taskList_; }
-      set {
-        taskList_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4337,9 +4848,9 @@ namespace NetCmd {
       }
       if (Opt != other.Opt) return false;
       if (RetCode != other.RetCode) return false;
-      if (FindMonsterList != other.FindMonsterList) return false;
+      if(!findMonsterList_.Equals(other.findMonsterList_)) return false;
       if (TaskId != other.TaskId) return false;
-      if (TaskList != other.TaskList) return false;
+      if(!taskList_.Equals(other.taskList_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -4349,9 +4860,9 @@ namespace NetCmd {
       int hash = 1;
       if (Opt != 0) hash ^= Opt.GetHashCode();
       if (RetCode != 0) hash ^= RetCode.GetHashCode();
-      if (FindMonsterList != 0) hash ^= FindMonsterList.GetHashCode();
+      hash ^= findMonsterList_.GetHashCode();
       if (TaskId != 0) hash ^= TaskId.GetHashCode();
-      if (TaskList != 0) hash ^= TaskList.GetHashCode();
+      hash ^= taskList_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -4378,18 +4889,12 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteInt32(RetCode);
       }
-      if (FindMonsterList != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(FindMonsterList);
-      }
+      findMonsterList_.WriteTo(output, _repeated_findMonsterList_codec);
       if (TaskId != 0) {
         output.WriteRawTag(32);
         output.WriteUInt32(TaskId);
       }
-      if (TaskList != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(TaskList);
-      }
+      taskList_.WriteTo(output, _repeated_taskList_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -4408,18 +4913,12 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteInt32(RetCode);
       }
-      if (FindMonsterList != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(FindMonsterList);
-      }
+      findMonsterList_.WriteTo(ref output, _repeated_findMonsterList_codec);
       if (TaskId != 0) {
         output.WriteRawTag(32);
         output.WriteUInt32(TaskId);
       }
-      if (TaskList != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(TaskList);
-      }
+      taskList_.WriteTo(ref output, _repeated_taskList_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -4436,15 +4935,11 @@ namespace NetCmd {
       if (RetCode != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
       }
-      if (FindMonsterList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(FindMonsterList);
-      }
+      size += findMonsterList_.CalculateSize(_repeated_findMonsterList_codec);
       if (TaskId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(TaskId);
       }
-      if (TaskList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(TaskList);
-      }
+      size += taskList_.CalculateSize(_repeated_taskList_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -4463,15 +4958,11 @@ namespace NetCmd {
       if (other.RetCode != 0) {
         RetCode = other.RetCode;
       }
-      if (other.FindMonsterList != 0) {
-        FindMonsterList = other.FindMonsterList;
-      }
+      findMonsterList_.Add(other.findMonsterList_);
       if (other.TaskId != 0) {
         TaskId = other.TaskId;
       }
-      if (other.TaskList != 0) {
-        TaskList = other.TaskList;
-      }
+      taskList_.Add(other.taskList_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -4499,16 +4990,17 @@ namespace NetCmd {
             RetCode = input.ReadInt32();
             break;
           }
+          case 26:
           case 24: {
-            FindMonsterList = input.ReadInt32();
+            findMonsterList_.AddEntriesFrom(input, _repeated_findMonsterList_codec);
             break;
           }
           case 32: {
             TaskId = input.ReadUInt32();
             break;
           }
-          case 40: {
-            TaskList = input.ReadInt32();
+          case 42: {
+            taskList_.AddEntriesFrom(input, _repeated_taskList_codec);
             break;
           }
         }
@@ -4538,16 +5030,17 @@ namespace NetCmd {
             RetCode = input.ReadInt32();
             break;
           }
+          case 26:
           case 24: {
-            FindMonsterList = input.ReadInt32();
+            findMonsterList_.AddEntriesFrom(ref input, _repeated_findMonsterList_codec);
             break;
           }
           case 32: {
             TaskId = input.ReadUInt32();
             break;
           }
-          case 40: {
-            TaskList = input.ReadInt32();
+          case 42: {
+            taskList_.AddEntriesFrom(ref input, _repeated_taskList_codec);
             break;
           }
         }
@@ -4572,7 +5065,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[36]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[38]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4733,7 +5226,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[37]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[39]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5014,7 +5507,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[38]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[40]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5240,7 +5733,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[39]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[41]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5273,12 +5766,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "QualityList" field.</summary>
     public const int QualityListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_qualityList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> qualityList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.AutoRecyclingQuality> _repeated_qualityList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.AutoRecyclingQuality.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.AutoRecyclingQuality> qualityList_ = new pbc::RepeatedField<global::NetCmd.AutoRecyclingQuality>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> QualityList {
+    public pbc::RepeatedField<global::NetCmd.AutoRecyclingQuality> QualityList {
       get { return qualityList_; }
     }
 
@@ -5407,8 +5900,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             qualityList_.AddEntriesFrom(input, _repeated_qualityList_codec);
             break;
           }
@@ -5435,665 +5927,12 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             qualityList_.AddEntriesFrom(ref input, _repeated_qualityList_codec);
             break;
           }
           case 16: {
             IsOpen = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class AwardData : pb::IMessage<AwardData>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<AwardData> _parser = new pb::MessageParser<AwardData>(() => new AwardData());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<AwardData> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[40]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public AwardData() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public AwardData(AwardData other) : this() {
-      items_ = other.items_.Clone();
-      job_ = other.job_;
-      lvMax_ = other.lvMax_;
-      lvMin_ = other.lvMin_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public AwardData Clone() {
-      return new AwardData(this);
-    }
-
-    /// <summary>Field number for the "items" field.</summary>
-    public const int ItemsFieldNumber = 1;
-    private static readonly pb::FieldCodec<global::NetCmd.ItemInfo> _repeated_items_codec
-        = pb::FieldCodec.ForMessage(10, global::NetCmd.ItemInfo.Parser);
-    private readonly pbc::RepeatedField<global::NetCmd.ItemInfo> items_ = new pbc::RepeatedField<global::NetCmd.ItemInfo>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::NetCmd.ItemInfo> Items {
-      get { return items_; }
-    }
-
-    /// <summary>Field number for the "job" field.</summary>
-    public const int JobFieldNumber = 2;
-    private int job_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Job {
-      get { return job_; }
-      set {
-        job_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "lvMax" field.</summary>
-    public const int LvMaxFieldNumber = 3;
-    private int lvMax_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int LvMax {
-      get { return lvMax_; }
-      set {
-        lvMax_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "lvMin" field.</summary>
-    public const int LvMinFieldNumber = 4;
-    private int lvMin_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int LvMin {
-      get { return lvMin_; }
-      set {
-        lvMin_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as AwardData);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(AwardData other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if(!items_.Equals(other.items_)) return false;
-      if (Job != other.Job) return false;
-      if (LvMax != other.LvMax) return false;
-      if (LvMin != other.LvMin) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      hash ^= items_.GetHashCode();
-      if (Job != 0) hash ^= Job.GetHashCode();
-      if (LvMax != 0) hash ^= LvMax.GetHashCode();
-      if (LvMin != 0) hash ^= LvMin.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      items_.WriteTo(output, _repeated_items_codec);
-      if (Job != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Job);
-      }
-      if (LvMax != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(LvMax);
-      }
-      if (LvMin != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(LvMin);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      items_.WriteTo(ref output, _repeated_items_codec);
-      if (Job != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Job);
-      }
-      if (LvMax != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(LvMax);
-      }
-      if (LvMin != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(LvMin);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      size += items_.CalculateSize(_repeated_items_codec);
-      if (Job != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Job);
-      }
-      if (LvMax != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(LvMax);
-      }
-      if (LvMin != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(LvMin);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(AwardData other) {
-      if (other == null) {
-        return;
-      }
-      items_.Add(other.items_);
-      if (other.Job != 0) {
-        Job = other.Job;
-      }
-      if (other.LvMax != 0) {
-        LvMax = other.LvMax;
-      }
-      if (other.LvMin != 0) {
-        LvMin = other.LvMin;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 10: {
-            items_.AddEntriesFrom(input, _repeated_items_codec);
-            break;
-          }
-          case 16: {
-            Job = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            LvMax = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            LvMin = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10: {
-            items_.AddEntriesFrom(ref input, _repeated_items_codec);
-            break;
-          }
-          case 16: {
-            Job = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            LvMax = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            LvMin = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class BaseGuildData : pb::IMessage<BaseGuildData>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<BaseGuildData> _parser = new pb::MessageParser<BaseGuildData>(() => new BaseGuildData());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<BaseGuildData> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[41]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public BaseGuildData() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public BaseGuildData(BaseGuildData other) : this() {
-      getIntValue_ = other.getIntValue_;
-      property_ = other.property_.Clone();
-      getStrValue_ = other.getStrValue_;
-      territoryList_ = other.territoryList_.Clone();
-      baseIdList_ = other.baseIdList_.Clone();
-      guildId_ = other.guildId_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public BaseGuildData Clone() {
-      return new BaseGuildData(this);
-    }
-
-    /// <summary>Field number for the "GetIntValue" field.</summary>
-    public const int GetIntValueFieldNumber = 1;
-    private long getIntValue_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public long GetIntValue {
-      get { return getIntValue_; }
-      set {
-        getIntValue_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Property" field.</summary>
-    public const int PropertyFieldNumber = 2;
-    private static readonly pbc::MapField<int, int>.Codec _map_property_codec
-        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
-    private readonly pbc::MapField<int, int> property_ = new pbc::MapField<int, int>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::MapField<int, int> Property {
-      get { return property_; }
-    }
-
-    /// <summary>Field number for the "GetStrValue" field.</summary>
-    public const int GetStrValueFieldNumber = 3;
-    private string getStrValue_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string GetStrValue {
-      get { return getStrValue_; }
-      set {
-        getStrValue_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "TerritoryList" field.</summary>
-    public const int TerritoryListFieldNumber = 4;
-    private static readonly pb::FieldCodec<uint> _repeated_territoryList_codec
-        = pb::FieldCodec.ForUInt32(34);
-    private readonly pbc::RepeatedField<uint> territoryList_ = new pbc::RepeatedField<uint>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<uint> TerritoryList {
-      get { return territoryList_; }
-    }
-
-    /// <summary>Field number for the "BaseIdList" field.</summary>
-    public const int BaseIdListFieldNumber = 5;
-    private static readonly pb::FieldCodec<int> _repeated_baseIdList_codec
-        = pb::FieldCodec.ForInt32(42);
-    private readonly pbc::RepeatedField<int> baseIdList_ = new pbc::RepeatedField<int>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> BaseIdList {
-      get { return baseIdList_; }
-    }
-
-    /// <summary>Field number for the "GuildId" field.</summary>
-    public const int GuildIdFieldNumber = 6;
-    private int guildId_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int GuildId {
-      get { return guildId_; }
-      set {
-        guildId_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as BaseGuildData);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(BaseGuildData other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (GetIntValue != other.GetIntValue) return false;
-      if (!Property.Equals(other.Property)) return false;
-      if (GetStrValue != other.GetStrValue) return false;
-      if(!territoryList_.Equals(other.territoryList_)) return false;
-      if(!baseIdList_.Equals(other.baseIdList_)) return false;
-      if (GuildId != other.GuildId) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (GetIntValue != 0L) hash ^= GetIntValue.GetHashCode();
-      hash ^= Property.GetHashCode();
-      if (GetStrValue.Length != 0) hash ^= GetStrValue.GetHashCode();
-      hash ^= territoryList_.GetHashCode();
-      hash ^= baseIdList_.GetHashCode();
-      if (GuildId != 0) hash ^= GuildId.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (GetIntValue != 0L) {
-        output.WriteRawTag(8);
-        output.WriteInt64(GetIntValue);
-      }
-      property_.WriteTo(output, _map_property_codec);
-      if (GetStrValue.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(GetStrValue);
-      }
-      territoryList_.WriteTo(output, _repeated_territoryList_codec);
-      baseIdList_.WriteTo(output, _repeated_baseIdList_codec);
-      if (GuildId != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(GuildId);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (GetIntValue != 0L) {
-        output.WriteRawTag(8);
-        output.WriteInt64(GetIntValue);
-      }
-      property_.WriteTo(ref output, _map_property_codec);
-      if (GetStrValue.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(GetStrValue);
-      }
-      territoryList_.WriteTo(ref output, _repeated_territoryList_codec);
-      baseIdList_.WriteTo(ref output, _repeated_baseIdList_codec);
-      if (GuildId != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(GuildId);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (GetIntValue != 0L) {
-        size += 1 + pb::CodedOutputStream.ComputeInt64Size(GetIntValue);
-      }
-      size += property_.CalculateSize(_map_property_codec);
-      if (GetStrValue.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(GetStrValue);
-      }
-      size += territoryList_.CalculateSize(_repeated_territoryList_codec);
-      size += baseIdList_.CalculateSize(_repeated_baseIdList_codec);
-      if (GuildId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(GuildId);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(BaseGuildData other) {
-      if (other == null) {
-        return;
-      }
-      if (other.GetIntValue != 0L) {
-        GetIntValue = other.GetIntValue;
-      }
-      property_.MergeFrom(other.property_);
-      if (other.GetStrValue.Length != 0) {
-        GetStrValue = other.GetStrValue;
-      }
-      territoryList_.Add(other.territoryList_);
-      baseIdList_.Add(other.baseIdList_);
-      if (other.GuildId != 0) {
-        GuildId = other.GuildId;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            GetIntValue = input.ReadInt64();
-            break;
-          }
-          case 18: {
-            property_.AddEntriesFrom(input, _map_property_codec);
-            break;
-          }
-          case 26: {
-            GetStrValue = input.ReadString();
-            break;
-          }
-          case 34:
-          case 32: {
-            territoryList_.AddEntriesFrom(input, _repeated_territoryList_codec);
-            break;
-          }
-          case 42:
-          case 40: {
-            baseIdList_.AddEntriesFrom(input, _repeated_baseIdList_codec);
-            break;
-          }
-          case 48: {
-            GuildId = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            GetIntValue = input.ReadInt64();
-            break;
-          }
-          case 18: {
-            property_.AddEntriesFrom(ref input, _map_property_codec);
-            break;
-          }
-          case 26: {
-            GetStrValue = input.ReadString();
-            break;
-          }
-          case 34:
-          case 32: {
-            territoryList_.AddEntriesFrom(ref input, _repeated_territoryList_codec);
-            break;
-          }
-          case 42:
-          case 40: {
-            baseIdList_.AddEntriesFrom(ref input, _repeated_baseIdList_codec);
-            break;
-          }
-          case 48: {
-            GuildId = input.ReadInt32();
             break;
           }
         }
@@ -6190,12 +6029,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Itemlist" field.</summary>
     public const int ItemlistFieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_itemlist_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> itemlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ItemInfo> _repeated_itemlist_codec
+        = pb::FieldCodec.ForMessage(34, global::NetCmd.ItemInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ItemInfo> itemlist_ = new pbc::RepeatedField<global::NetCmd.ItemInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Itemlist {
+    public pbc::RepeatedField<global::NetCmd.ItemInfo> Itemlist {
       get { return itemlist_; }
     }
 
@@ -6384,8 +6223,7 @@ namespace NetCmd {
             ItemNum = input.ReadUInt32();
             break;
           }
-          case 34:
-          case 32: {
+          case 34: {
             itemlist_.AddEntriesFrom(input, _repeated_itemlist_codec);
             break;
           }
@@ -6424,8 +6262,7 @@ namespace NetCmd {
             ItemNum = input.ReadUInt32();
             break;
           }
-          case 34:
-          case 32: {
+          case 34: {
             itemlist_.AddEntriesFrom(ref input, _repeated_itemlist_codec);
             break;
           }
@@ -7207,23 +7044,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Idlist" field.</summary>
     public const int IdlistFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_idlist_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> idlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.BingGo> _repeated_idlist_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.BingGo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.BingGo> idlist_ = new pbc::RepeatedField<global::NetCmd.BingGo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Idlist {
+    public pbc::RepeatedField<global::NetCmd.BingGo> Idlist {
       get { return idlist_; }
     }
 
     /// <summary>Field number for the "Binggolist" field.</summary>
     public const int BinggolistFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_binggolist_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> binggolist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.BingGo> _repeated_binggolist_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.BingGo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.BingGo> binggolist_ = new pbc::RepeatedField<global::NetCmd.BingGo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Binggolist {
+    public pbc::RepeatedField<global::NetCmd.BingGo> Binggolist {
       get { return binggolist_; }
     }
 
@@ -7358,13 +7195,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             idlist_.AddEntriesFrom(input, _repeated_idlist_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             binggolist_.AddEntriesFrom(input, _repeated_binggolist_codec);
             break;
           }
@@ -7391,13 +7226,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             idlist_.AddEntriesFrom(ref input, _repeated_idlist_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             binggolist_.AddEntriesFrom(ref input, _repeated_binggolist_codec);
             break;
           }
@@ -7698,12 +7531,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TaskIds" field.</summary>
     public const int TaskIdsFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_taskIds_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> taskIds_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.BountyTaskStatus> _repeated_taskIds_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.BountyTaskStatus.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.BountyTaskStatus> taskIds_ = new pbc::RepeatedField<global::NetCmd.BountyTaskStatus>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> TaskIds {
+    public pbc::RepeatedField<global::NetCmd.BountyTaskStatus> TaskIds {
       get { return taskIds_; }
     }
 
@@ -7916,8 +7749,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             taskIds_.AddEntriesFrom(input, _repeated_taskIds_codec);
             break;
           }
@@ -7956,8 +7788,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             taskIds_.AddEntriesFrom(ref input, _repeated_taskIds_codec);
             break;
           }
@@ -8220,6 +8051,430 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class BountyTaskStatus : pb::IMessage<BountyTaskStatus>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<BountyTaskStatus> _parser = new pb::MessageParser<BountyTaskStatus>(() => new BountyTaskStatus());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<BountyTaskStatus> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[51]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BountyTaskStatus() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BountyTaskStatus(BountyTaskStatus other) : this() {
+      id_ = other.id_;
+      status_ = other.status_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BountyTaskStatus Clone() {
+      return new BountyTaskStatus(this);
+    }
+
+    /// <summary>Field number for the "Id" field.</summary>
+    public const int IdFieldNumber = 1;
+    private int id_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Id {
+      get { return id_; }
+      set {
+        id_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Status" field.</summary>
+    public const int StatusFieldNumber = 2;
+    private int status_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Status {
+      get { return status_; }
+      set {
+        status_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as BountyTaskStatus);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(BountyTaskStatus other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Id != other.Id) return false;
+      if (Status != other.Status) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Id != 0) hash ^= Id.GetHashCode();
+      if (Status != 0) hash ^= Status.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Id != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Id);
+      }
+      if (Status != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Status);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Id != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Id);
+      }
+      if (Status != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Status);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Id != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
+      }
+      if (Status != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Status);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(BountyTaskStatus other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Id != 0) {
+        Id = other.Id;
+      }
+      if (other.Status != 0) {
+        Status = other.Status;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Id = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Status = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Id = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Status = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class BubbleData : pb::IMessage<BubbleData>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<BubbleData> _parser = new pb::MessageParser<BubbleData>(() => new BubbleData());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<BubbleData> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[52]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BubbleData() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BubbleData(BubbleData other) : this() {
+      bubbleIdList_ = other.bubbleIdList_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public BubbleData Clone() {
+      return new BubbleData(this);
+    }
+
+    /// <summary>Field number for the "BubbleIdList" field.</summary>
+    public const int BubbleIdListFieldNumber = 1;
+    private static readonly pb::FieldCodec<int> _repeated_bubbleIdList_codec
+        = pb::FieldCodec.ForInt32(10);
+    private readonly pbc::RepeatedField<int> bubbleIdList_ = new pbc::RepeatedField<int>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<int> BubbleIdList {
+      get { return bubbleIdList_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as BubbleData);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(BubbleData other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!bubbleIdList_.Equals(other.bubbleIdList_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= bubbleIdList_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      bubbleIdList_.WriteTo(output, _repeated_bubbleIdList_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      bubbleIdList_.WriteTo(ref output, _repeated_bubbleIdList_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += bubbleIdList_.CalculateSize(_repeated_bubbleIdList_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(BubbleData other) {
+      if (other == null) {
+        return;
+      }
+      bubbleIdList_.Add(other.bubbleIdList_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10:
+          case 8: {
+            bubbleIdList_.AddEntriesFrom(input, _repeated_bubbleIdList_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10:
+          case 8: {
+            bubbleIdList_.AddEntriesFrom(ref input, _repeated_bubbleIdList_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class BuffOrStatus : pb::IMessage<BuffOrStatus>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -8234,7 +8489,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[51]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[57]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8321,12 +8576,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "BuffState" field.</summary>
     public const int BuffStateFieldNumber = 5;
-    private static readonly pb::FieldCodec<int> _repeated_buffState_codec
-        = pb::FieldCodec.ForInt32(42);
-    private readonly pbc::RepeatedField<int> buffState_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.BuffState> _repeated_buffState_codec
+        = pb::FieldCodec.ForMessage(42, global::NetCmd.BuffState.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.BuffState> buffState_ = new pbc::RepeatedField<global::NetCmd.BuffState>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> BuffState {
+    public pbc::RepeatedField<global::NetCmd.BuffState> BuffState {
       get { return buffState_; }
     }
 
@@ -8591,8 +8846,7 @@ namespace NetCmd {
             BuffOverlapCount = input.ReadUInt32();
             break;
           }
-          case 42:
-          case 40: {
+          case 42: {
             buffState_.AddEntriesFrom(input, _repeated_buffState_codec);
             break;
           }
@@ -8643,8 +8897,7 @@ namespace NetCmd {
             BuffOverlapCount = input.ReadUInt32();
             break;
           }
-          case 42:
-          case 40: {
+          case 42: {
             buffState_.AddEntriesFrom(ref input, _repeated_buffState_codec);
             break;
           }
@@ -8682,7 +8935,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[52]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[58]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8880,7 +9133,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[57]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[59]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9189,7 +9442,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[58]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[60]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9424,7 +9677,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[59]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[61]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9659,7 +9912,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[60]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[62]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9931,7 +10184,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[61]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[63]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9968,23 +10221,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "BuyList" field.</summary>
     public const int BuyListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_buyList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> buyList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.CandyHouses> _repeated_buyList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.CandyHouses.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.CandyHouses> buyList_ = new pbc::RepeatedField<global::NetCmd.CandyHouses>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> BuyList {
+    public pbc::RepeatedField<global::NetCmd.CandyHouses> BuyList {
       get { return buyList_; }
     }
 
     /// <summary>Field number for the "ExchangeList" field.</summary>
     public const int ExchangeListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_exchangeList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> exchangeList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.CandyHouses> _repeated_exchangeList_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.CandyHouses.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.CandyHouses> exchangeList_ = new pbc::RepeatedField<global::NetCmd.CandyHouses>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ExchangeList {
+    public pbc::RepeatedField<global::NetCmd.CandyHouses> ExchangeList {
       get { return exchangeList_; }
     }
 
@@ -10203,13 +10456,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             buyList_.AddEntriesFrom(input, _repeated_buyList_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             exchangeList_.AddEntriesFrom(input, _repeated_exchangeList_codec);
             break;
           }
@@ -10248,13 +10499,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             buyList_.AddEntriesFrom(ref input, _repeated_buyList_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             exchangeList_.AddEntriesFrom(ref input, _repeated_exchangeList_codec);
             break;
           }
@@ -10296,7 +10545,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[62]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[64]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10568,7 +10817,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[63]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[65]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10789,426 +11038,6 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class ChallengerEquipAwakePropData : pb::IMessage<ChallengerEquipAwakePropData>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<ChallengerEquipAwakePropData> _parser = new pb::MessageParser<ChallengerEquipAwakePropData>(() => new ChallengerEquipAwakePropData());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<ChallengerEquipAwakePropData> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[64]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerEquipAwakePropData() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerEquipAwakePropData(ChallengerEquipAwakePropData other) : this() {
-      propNowVal_ = other.propNowVal_;
-      propMaxVal_ = other.propMaxVal_;
-      propName_ = other.propName_;
-      propCode_ = other.propCode_;
-      order_ = other.order_;
-      propLv_ = other.propLv_;
-      propNow_ = other.propNow_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerEquipAwakePropData Clone() {
-      return new ChallengerEquipAwakePropData(this);
-    }
-
-    /// <summary>Field number for the "PropNowVal" field.</summary>
-    public const int PropNowValFieldNumber = 1;
-    private double propNowVal_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double PropNowVal {
-      get { return propNowVal_; }
-      set {
-        propNowVal_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "PropMaxVal" field.</summary>
-    public const int PropMaxValFieldNumber = 2;
-    private double propMaxVal_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double PropMaxVal {
-      get { return propMaxVal_; }
-      set {
-        propMaxVal_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "PropName" field.</summary>
-    public const int PropNameFieldNumber = 3;
-    private string propName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string PropName {
-      get { return propName_; }
-      set {
-        propName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "PropCode" field.</summary>
-    public const int PropCodeFieldNumber = 4;
-    private int propCode_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PropCode {
-      get { return propCode_; }
-      set {
-        propCode_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Order" field.</summary>
-    public const int OrderFieldNumber = 5;
-    private int order_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Order {
-      get { return order_; }
-      set {
-        order_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "PropLv" field.</summary>
-    public const int PropLvFieldNumber = 6;
-    private int propLv_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PropLv {
-      get { return propLv_; }
-      set {
-        propLv_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "PropNow" field.</summary>
-    public const int PropNowFieldNumber = 7;
-    private int propNow_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PropNow {
-      get { return propNow_; }
-      set {
-        propNow_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as ChallengerEquipAwakePropData);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(ChallengerEquipAwakePropData other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(PropNowVal, other.PropNowVal)) return false;
-      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(PropMaxVal, other.PropMaxVal)) return false;
-      if (PropName != other.PropName) return false;
-      if (PropCode != other.PropCode) return false;
-      if (Order != other.Order) return false;
-      if (PropLv != other.PropLv) return false;
-      if (PropNow != other.PropNow) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (PropNowVal != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(PropNowVal);
-      if (PropMaxVal != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(PropMaxVal);
-      if (PropName.Length != 0) hash ^= PropName.GetHashCode();
-      if (PropCode != 0) hash ^= PropCode.GetHashCode();
-      if (Order != 0) hash ^= Order.GetHashCode();
-      if (PropLv != 0) hash ^= PropLv.GetHashCode();
-      if (PropNow != 0) hash ^= PropNow.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (PropNowVal != 0D) {
-        output.WriteRawTag(9);
-        output.WriteDouble(PropNowVal);
-      }
-      if (PropMaxVal != 0D) {
-        output.WriteRawTag(17);
-        output.WriteDouble(PropMaxVal);
-      }
-      if (PropName.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(PropName);
-      }
-      if (PropCode != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(PropCode);
-      }
-      if (Order != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(Order);
-      }
-      if (PropLv != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(PropLv);
-      }
-      if (PropNow != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(PropNow);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (PropNowVal != 0D) {
-        output.WriteRawTag(9);
-        output.WriteDouble(PropNowVal);
-      }
-      if (PropMaxVal != 0D) {
-        output.WriteRawTag(17);
-        output.WriteDouble(PropMaxVal);
-      }
-      if (PropName.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(PropName);
-      }
-      if (PropCode != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(PropCode);
-      }
-      if (Order != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(Order);
-      }
-      if (PropLv != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(PropLv);
-      }
-      if (PropNow != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(PropNow);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (PropNowVal != 0D) {
-        size += 1 + 8;
-      }
-      if (PropMaxVal != 0D) {
-        size += 1 + 8;
-      }
-      if (PropName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(PropName);
-      }
-      if (PropCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PropCode);
-      }
-      if (Order != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Order);
-      }
-      if (PropLv != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PropLv);
-      }
-      if (PropNow != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PropNow);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(ChallengerEquipAwakePropData other) {
-      if (other == null) {
-        return;
-      }
-      if (other.PropNowVal != 0D) {
-        PropNowVal = other.PropNowVal;
-      }
-      if (other.PropMaxVal != 0D) {
-        PropMaxVal = other.PropMaxVal;
-      }
-      if (other.PropName.Length != 0) {
-        PropName = other.PropName;
-      }
-      if (other.PropCode != 0) {
-        PropCode = other.PropCode;
-      }
-      if (other.Order != 0) {
-        Order = other.Order;
-      }
-      if (other.PropLv != 0) {
-        PropLv = other.PropLv;
-      }
-      if (other.PropNow != 0) {
-        PropNow = other.PropNow;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 9: {
-            PropNowVal = input.ReadDouble();
-            break;
-          }
-          case 17: {
-            PropMaxVal = input.ReadDouble();
-            break;
-          }
-          case 26: {
-            PropName = input.ReadString();
-            break;
-          }
-          case 32: {
-            PropCode = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            Order = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            PropLv = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            PropNow = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 9: {
-            PropNowVal = input.ReadDouble();
-            break;
-          }
-          case 17: {
-            PropMaxVal = input.ReadDouble();
-            break;
-          }
-          case 26: {
-            PropName = input.ReadString();
-            break;
-          }
-          case 32: {
-            PropCode = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            Order = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            PropLv = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            PropNow = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class ChallengerEquipAwakenAttrData : pb::IMessage<ChallengerEquipAwakenAttrData>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -11223,7 +11052,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[65]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[66]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11255,12 +11084,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Attrs" field.</summary>
     public const int AttrsFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_attrs_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> attrs_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.PerEntry> _repeated_attrs_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.PerEntry.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.PerEntry> attrs_ = new pbc::RepeatedField<global::NetCmd.PerEntry>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Attrs {
+    public pbc::RepeatedField<global::NetCmd.PerEntry> Attrs {
       get { return attrs_; }
     }
 
@@ -11361,8 +11190,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             attrs_.AddEntriesFrom(input, _repeated_attrs_codec);
             break;
           }
@@ -11385,8 +11213,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             attrs_.AddEntriesFrom(ref input, _repeated_attrs_codec);
             break;
           }
@@ -11412,7 +11239,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[66]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[67]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11573,7 +11400,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[67]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[68]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11845,7 +11672,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[68]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[69]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12228,7 +12055,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[69]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[70]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12248,8 +12075,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerEquipRefineData(ChallengerEquipRefineData other) : this() {
-      newRefine_ = other.newRefine_;
-      oldRefine_ = other.oldRefine_;
+      newRefine_ = other.newRefine_ != null ? other.newRefine_.Clone() : null;
+      oldRefine_ = other.oldRefine_ != null ? other.oldRefine_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -12261,10 +12088,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NewRefine" field.</summary>
     public const int NewRefineFieldNumber = 1;
-    private int newRefine_;
+    private global::NetCmd.ChallengerEquipAwakenAttrData newRefine_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NewRefine {
+    public global::NetCmd.ChallengerEquipAwakenAttrData NewRefine {
       get { return newRefine_; }
       set {
         newRefine_ = value;
@@ -12273,10 +12100,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "OldRefine" field.</summary>
     public const int OldRefineFieldNumber = 2;
-    private int oldRefine_;
+    private global::NetCmd.ChallengerEquipAwakenAttrData oldRefine_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int OldRefine {
+    public global::NetCmd.ChallengerEquipAwakenAttrData OldRefine {
       get { return oldRefine_; }
       set {
         oldRefine_ = value;
@@ -12298,8 +12125,8 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (NewRefine != other.NewRefine) return false;
-      if (OldRefine != other.OldRefine) return false;
+      if (!object.Equals(NewRefine, other.NewRefine)) return false;
+      if (!object.Equals(OldRefine, other.OldRefine)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -12307,8 +12134,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (NewRefine != 0) hash ^= NewRefine.GetHashCode();
-      if (OldRefine != 0) hash ^= OldRefine.GetHashCode();
+      if (newRefine_ != null) hash ^= NewRefine.GetHashCode();
+      if (oldRefine_ != null) hash ^= OldRefine.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -12327,13 +12154,13 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (NewRefine != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewRefine);
+      if (newRefine_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewRefine);
       }
-      if (OldRefine != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(OldRefine);
+      if (oldRefine_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(OldRefine);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -12345,13 +12172,13 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (NewRefine != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewRefine);
+      if (newRefine_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewRefine);
       }
-      if (OldRefine != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(OldRefine);
+      if (oldRefine_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(OldRefine);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -12363,11 +12190,11 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (NewRefine != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NewRefine);
+      if (newRefine_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(NewRefine);
       }
-      if (OldRefine != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(OldRefine);
+      if (oldRefine_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(OldRefine);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -12381,11 +12208,17 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.NewRefine != 0) {
-        NewRefine = other.NewRefine;
+      if (other.newRefine_ != null) {
+        if (newRefine_ == null) {
+          NewRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+        }
+        NewRefine.MergeFrom(other.NewRefine);
       }
-      if (other.OldRefine != 0) {
-        OldRefine = other.OldRefine;
+      if (other.oldRefine_ != null) {
+        if (oldRefine_ == null) {
+          OldRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+        }
+        OldRefine.MergeFrom(other.OldRefine);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -12406,12 +12239,18 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            NewRefine = input.ReadInt32();
+          case 10: {
+            if (newRefine_ == null) {
+              NewRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+            }
+            input.ReadMessage(NewRefine);
             break;
           }
-          case 16: {
-            OldRefine = input.ReadInt32();
+          case 18: {
+            if (oldRefine_ == null) {
+              OldRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+            }
+            input.ReadMessage(OldRefine);
             break;
           }
         }
@@ -12433,12 +12272,18 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            NewRefine = input.ReadInt32();
+          case 10: {
+            if (newRefine_ == null) {
+              NewRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+            }
+            input.ReadMessage(NewRefine);
             break;
           }
-          case 16: {
-            OldRefine = input.ReadInt32();
+          case 18: {
+            if (oldRefine_ == null) {
+              OldRefine = new global::NetCmd.ChallengerEquipAwakenAttrData();
+            }
+            input.ReadMessage(OldRefine);
             break;
           }
         }
@@ -12463,7 +12308,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[70]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[71]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12772,7 +12617,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[71]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[72]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13007,7 +12852,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[72]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[73]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13242,7 +13087,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[73]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[74]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13264,7 +13109,7 @@ namespace NetCmd {
     public ChallengerEquipUnlockSlot(ChallengerEquipUnlockSlot other) : this() {
       pos_ = other.pos_;
       ret_ = other.ret_;
-      equip_ = other.equip_;
+      equip_ = other.equip_ != null ? other.equip_.Clone() : null;
       isUseStarItem_ = other.isUseStarItem_;
       strengthenLevel_ = other.strengthenLevel_;
       successItemCount_ = other.successItemCount_;
@@ -13303,10 +13148,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Equip" field.</summary>
     public const int EquipFieldNumber = 3;
-    private int equip_;
+    private global::NetCmd.ObjProperty equip_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Equip {
+    public global::NetCmd.ObjProperty Equip {
       get { return equip_; }
       set {
         equip_ = value;
@@ -13366,7 +13211,7 @@ namespace NetCmd {
       }
       if (Pos != other.Pos) return false;
       if (Ret != other.Ret) return false;
-      if (Equip != other.Equip) return false;
+      if (!object.Equals(Equip, other.Equip)) return false;
       if (IsUseStarItem != other.IsUseStarItem) return false;
       if (StrengthenLevel != other.StrengthenLevel) return false;
       if (SuccessItemCount != other.SuccessItemCount) return false;
@@ -13379,7 +13224,7 @@ namespace NetCmd {
       int hash = 1;
       if (Pos != 0) hash ^= Pos.GetHashCode();
       if (Ret != 0) hash ^= Ret.GetHashCode();
-      if (Equip != 0) hash ^= Equip.GetHashCode();
+      if (equip_ != null) hash ^= Equip.GetHashCode();
       if (IsUseStarItem != false) hash ^= IsUseStarItem.GetHashCode();
       if (StrengthenLevel != 0) hash ^= StrengthenLevel.GetHashCode();
       if (SuccessItemCount != 0) hash ^= SuccessItemCount.GetHashCode();
@@ -13409,9 +13254,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteInt32(Ret);
       }
-      if (Equip != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Equip);
+      if (equip_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(Equip);
       }
       if (IsUseStarItem != false) {
         output.WriteRawTag(32);
@@ -13443,9 +13288,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteInt32(Ret);
       }
-      if (Equip != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Equip);
+      if (equip_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(Equip);
       }
       if (IsUseStarItem != false) {
         output.WriteRawTag(32);
@@ -13475,8 +13320,8 @@ namespace NetCmd {
       if (Ret != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Ret);
       }
-      if (Equip != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Equip);
+      if (equip_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Equip);
       }
       if (IsUseStarItem != false) {
         size += 1 + 1;
@@ -13505,8 +13350,11 @@ namespace NetCmd {
       if (other.Ret != 0) {
         Ret = other.Ret;
       }
-      if (other.Equip != 0) {
-        Equip = other.Equip;
+      if (other.equip_ != null) {
+        if (equip_ == null) {
+          Equip = new global::NetCmd.ObjProperty();
+        }
+        Equip.MergeFrom(other.Equip);
       }
       if (other.IsUseStarItem != false) {
         IsUseStarItem = other.IsUseStarItem;
@@ -13544,8 +13392,11 @@ namespace NetCmd {
             Ret = input.ReadInt32();
             break;
           }
-          case 24: {
-            Equip = input.ReadInt32();
+          case 26: {
+            if (equip_ == null) {
+              Equip = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Equip);
             break;
           }
           case 32: {
@@ -13587,8 +13438,11 @@ namespace NetCmd {
             Ret = input.ReadInt32();
             break;
           }
-          case 24: {
-            Equip = input.ReadInt32();
+          case 26: {
+            if (equip_ == null) {
+              Equip = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Equip);
             break;
           }
           case 32: {
@@ -13625,7 +13479,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[74]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[85]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13786,7 +13640,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[85]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[86]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14058,7 +13912,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[86]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[87]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14441,7 +14295,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[87]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[88]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14639,7 +14493,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[88]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[89]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14852,167 +14706,6 @@ namespace NetCmd {
             TeamPos = input.ReadUInt32();
             break;
           }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class ChallengerFortressSettlement : pb::IMessage<ChallengerFortressSettlement>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<ChallengerFortressSettlement> _parser = new pb::MessageParser<ChallengerFortressSettlement>(() => new ChallengerFortressSettlement());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<ChallengerFortressSettlement> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[89]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSettlement() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSettlement(ChallengerFortressSettlement other) : this() {
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSettlement Clone() {
-      return new ChallengerFortressSettlement(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as ChallengerFortressSettlement);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(ChallengerFortressSettlement other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(ChallengerFortressSettlement other) {
-      if (other == null) {
-        return;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
         }
       }
     }

@@ -13,6 +13,167 @@ namespace NetCmd {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ChallengerFortressSettlement : pb::IMessage<ChallengerFortressSettlement>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ChallengerFortressSettlement> _parser = new pb::MessageParser<ChallengerFortressSettlement>(() => new ChallengerFortressSettlement());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ChallengerFortressSettlement> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[90]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressSettlement() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressSettlement(ChallengerFortressSettlement other) : this() {
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressSettlement Clone() {
+      return new ChallengerFortressSettlement(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ChallengerFortressSettlement);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ChallengerFortressSettlement other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ChallengerFortressSettlement other) {
+      if (other == null) {
+        return;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class ChallengerFortressStage : pb::IMessage<ChallengerFortressStage>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -27,7 +188,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[90]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[95]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -299,7 +460,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[95]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[96]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -571,7 +732,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[96]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[97]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1014,6 +1175,204 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ChargeGearID : pb::IMessage<ChargeGearID>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ChargeGearID> _parser = new pb::MessageParser<ChargeGearID>(() => new ChargeGearID());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ChargeGearID> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[98]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChargeGearID() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChargeGearID(ChargeGearID other) : this() {
+      gearId_ = other.gearId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChargeGearID Clone() {
+      return new ChargeGearID(this);
+    }
+
+    /// <summary>Field number for the "GearId" field.</summary>
+    public const int GearIdFieldNumber = 1;
+    private int gearId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int GearId {
+      get { return gearId_; }
+      set {
+        gearId_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ChargeGearID);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ChargeGearID other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (GearId != other.GearId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (GearId != 0) hash ^= GearId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (GearId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(GearId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (GearId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(GearId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (GearId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(GearId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ChargeGearID other) {
+      if (other == null) {
+        return;
+      }
+      if (other.GearId != 0) {
+        GearId = other.GearId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            GearId = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            GearId = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class ChargeGiftList : pb::IMessage<ChargeGiftList>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -1028,7 +1387,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[97]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[99]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1060,12 +1419,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ChargeGearID> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ChargeGearID.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ChargeGearID> list_ = new pbc::RepeatedField<global::NetCmd.ChargeGearID>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.ChargeGearID> List {
       get { return list_; }
     }
 
@@ -1166,8 +1525,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -1190,8 +1548,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
@@ -1217,7 +1574,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[98]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[100]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1489,7 +1846,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[99]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[101]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1535,12 +1892,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Drawlist" field.</summary>
     public const int DrawlistFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_drawlist_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> drawlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.CircleActivitiesDraw> _repeated_drawlist_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.CircleActivitiesDraw.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.CircleActivitiesDraw> drawlist_ = new pbc::RepeatedField<global::NetCmd.CircleActivitiesDraw>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Drawlist {
+    public pbc::RepeatedField<global::NetCmd.CircleActivitiesDraw> Drawlist {
       get { return drawlist_; }
     }
 
@@ -1689,8 +2046,7 @@ namespace NetCmd {
             Activityid = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             drawlist_.AddEntriesFrom(input, _repeated_drawlist_codec);
             break;
           }
@@ -1721,8 +2077,7 @@ namespace NetCmd {
             Activityid = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             drawlist_.AddEntriesFrom(ref input, _repeated_drawlist_codec);
             break;
           }
@@ -1752,7 +2107,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[100]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[102]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1950,7 +2305,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[101]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[106]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2185,7 +2540,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[102]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[107]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2346,7 +2701,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[106]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[108]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2378,12 +2733,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ConStarInfo> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ConStarInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ConStarInfo> list_ = new pbc::RepeatedField<global::NetCmd.ConStarInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.ConStarInfo> List {
       get { return list_; }
     }
 
@@ -2484,8 +2839,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -2508,8 +2862,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
@@ -2535,7 +2888,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[107]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[109]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2696,7 +3049,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[108]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[110]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2728,12 +3081,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Dailygiftlist" field.</summary>
     public const int DailygiftlistFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_dailygiftlist_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> dailygiftlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DailyGifts> _repeated_dailygiftlist_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.DailyGifts.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DailyGifts> dailygiftlist_ = new pbc::RepeatedField<global::NetCmd.DailyGifts>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Dailygiftlist {
+    public pbc::RepeatedField<global::NetCmd.DailyGifts> Dailygiftlist {
       get { return dailygiftlist_; }
     }
 
@@ -2834,8 +3187,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             dailygiftlist_.AddEntriesFrom(input, _repeated_dailygiftlist_codec);
             break;
           }
@@ -2858,8 +3210,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             dailygiftlist_.AddEntriesFrom(ref input, _repeated_dailygiftlist_codec);
             break;
           }
@@ -2885,7 +3236,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[109]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[111]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3120,7 +3471,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[110]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[112]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3307,7 +3658,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[111]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[113]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3542,7 +3893,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[112]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[114]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3777,7 +4128,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[113]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[115]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3822,12 +4173,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "RelationList" field.</summary>
     public const int RelationListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_relationList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> relationList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.RelationData> _repeated_relationList_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.RelationData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.RelationData> relationList_ = new pbc::RepeatedField<global::NetCmd.RelationData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> RelationList {
+    public pbc::RepeatedField<global::NetCmd.RelationData> RelationList {
       get { return relationList_; }
     }
 
@@ -3948,8 +4299,7 @@ namespace NetCmd {
             RelationType = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             relationList_.AddEntriesFrom(input, _repeated_relationList_codec);
             break;
           }
@@ -3976,8 +4326,7 @@ namespace NetCmd {
             RelationType = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             relationList_.AddEntriesFrom(ref input, _repeated_relationList_codec);
             break;
           }
@@ -4003,7 +4352,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[114]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[116]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4036,12 +4385,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MailId" field.</summary>
     public const int MailIdFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_mailId_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> mailId_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.MailId> _repeated_mailId_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.MailId.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.MailId> mailId_ = new pbc::RepeatedField<global::NetCmd.MailId>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> MailId {
+    public pbc::RepeatedField<global::NetCmd.MailId> MailId {
       get { return mailId_; }
     }
 
@@ -4170,8 +4519,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             mailId_.AddEntriesFrom(input, _repeated_mailId_codec);
             break;
           }
@@ -4198,8 +4546,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             mailId_.AddEntriesFrom(ref input, _repeated_mailId_codec);
             break;
           }
@@ -4229,7 +4576,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[115]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[117]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4473,7 +4820,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[116]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[118]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4708,7 +5055,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[117]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[119]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4897,7 +5244,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[118]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[120]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4929,12 +5276,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "DresspakageItem" field.</summary>
     public const int DresspakageItemFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_dresspakageItem_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> dresspakageItem_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ObjProperty> _repeated_dresspakageItem_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ObjProperty.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ObjProperty> dresspakageItem_ = new pbc::RepeatedField<global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> DresspakageItem {
+    public pbc::RepeatedField<global::NetCmd.ObjProperty> DresspakageItem {
       get { return dresspakageItem_; }
     }
 
@@ -5035,8 +5382,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             dresspakageItem_.AddEntriesFrom(input, _repeated_dresspakageItem_codec);
             break;
           }
@@ -5059,8 +5405,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             dresspakageItem_.AddEntriesFrom(ref input, _repeated_dresspakageItem_codec);
             break;
           }
@@ -5086,7 +5431,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[119]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[121]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5121,23 +5466,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DressUnit> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.DressUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DressUnit> list_ = new pbc::RepeatedField<global::NetCmd.DressUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.DressUnit> List {
       get { return list_; }
     }
 
     /// <summary>Field number for the "Apprlist" field.</summary>
     public const int ApprlistFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_apprlist_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> apprlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DressUnit> _repeated_apprlist_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.DressUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DressUnit> apprlist_ = new pbc::RepeatedField<global::NetCmd.DressUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Apprlist {
+    public pbc::RepeatedField<global::NetCmd.DressUnit> Apprlist {
       get { return apprlist_; }
     }
 
@@ -5300,13 +5645,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             apprlist_.AddEntriesFrom(input, _repeated_apprlist_codec);
             break;
           }
@@ -5337,13 +5680,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             apprlist_.AddEntriesFrom(ref input, _repeated_apprlist_codec);
             break;
           }
@@ -5377,7 +5718,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[120]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[122]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5575,7 +5916,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[121]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[123]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5602,8 +5943,9 @@ namespace NetCmd {
       teamAName_ = other.teamAName_;
       teamBName_ = other.teamBName_;
       isExtra_ = other.isExtra_;
-      monsterList_ = other.monsterList_;
-      npcList_ = other.npcList_;
+      monsterList_ = other.monsterList_.Clone();
+      npcList_ = other.npcList_.Clone();
+      winTeamId_ = other.winTeamId_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -5699,25 +6041,35 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MonsterList" field.</summary>
     public const int MonsterListFieldNumber = 8;
-    private int monsterList_;
+    private static readonly pb::FieldCodec<global::NetCmd.DupChampionshipMonsterInfo> _repeated_monsterList_codec
+        = pb::FieldCodec.ForMessage(66, global::NetCmd.DupChampionshipMonsterInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DupChampionshipMonsterInfo> monsterList_ = new pbc::RepeatedField<global::NetCmd.DupChampionshipMonsterInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MonsterList {
+    public pbc::RepeatedField<global::NetCmd.DupChampionshipMonsterInfo> MonsterList {
       get { return monsterList_; }
-      set {
-        monsterList_ = value;
-      }
     }
 
     /// <summary>Field number for the "NpcList" field.</summary>
     public const int NpcListFieldNumber = 9;
-    private int npcList_;
+    private static readonly pb::FieldCodec<global::NetCmd.DupChampionshipNpcInfo> _repeated_npcList_codec
+        = pb::FieldCodec.ForMessage(74, global::NetCmd.DupChampionshipNpcInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DupChampionshipNpcInfo> npcList_ = new pbc::RepeatedField<global::NetCmd.DupChampionshipNpcInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NpcList {
+    public pbc::RepeatedField<global::NetCmd.DupChampionshipNpcInfo> NpcList {
       get { return npcList_; }
+    }
+
+    /// <summary>Field number for the "WinTeamId" field.</summary>
+    public const int WinTeamIdFieldNumber = 10;
+    private int winTeamId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int WinTeamId {
+      get { return winTeamId_; }
       set {
-        npcList_ = value;
+        winTeamId_ = value;
       }
     }
 
@@ -5743,8 +6095,9 @@ namespace NetCmd {
       if (TeamAName != other.TeamAName) return false;
       if (TeamBName != other.TeamBName) return false;
       if (IsExtra != other.IsExtra) return false;
-      if (MonsterList != other.MonsterList) return false;
-      if (NpcList != other.NpcList) return false;
+      if(!monsterList_.Equals(other.monsterList_)) return false;
+      if(!npcList_.Equals(other.npcList_)) return false;
+      if (WinTeamId != other.WinTeamId) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -5759,8 +6112,9 @@ namespace NetCmd {
       if (TeamAName.Length != 0) hash ^= TeamAName.GetHashCode();
       if (TeamBName.Length != 0) hash ^= TeamBName.GetHashCode();
       if (IsExtra != 0) hash ^= IsExtra.GetHashCode();
-      if (MonsterList != 0) hash ^= MonsterList.GetHashCode();
-      if (NpcList != 0) hash ^= NpcList.GetHashCode();
+      hash ^= monsterList_.GetHashCode();
+      hash ^= npcList_.GetHashCode();
+      if (WinTeamId != 0) hash ^= WinTeamId.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -5807,13 +6161,11 @@ namespace NetCmd {
         output.WriteRawTag(56);
         output.WriteInt32(IsExtra);
       }
-      if (MonsterList != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(MonsterList);
-      }
-      if (NpcList != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(NpcList);
+      monsterList_.WriteTo(output, _repeated_monsterList_codec);
+      npcList_.WriteTo(output, _repeated_npcList_codec);
+      if (WinTeamId != 0) {
+        output.WriteRawTag(80);
+        output.WriteInt32(WinTeamId);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -5853,13 +6205,11 @@ namespace NetCmd {
         output.WriteRawTag(56);
         output.WriteInt32(IsExtra);
       }
-      if (MonsterList != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(MonsterList);
-      }
-      if (NpcList != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(NpcList);
+      monsterList_.WriteTo(ref output, _repeated_monsterList_codec);
+      npcList_.WriteTo(ref output, _repeated_npcList_codec);
+      if (WinTeamId != 0) {
+        output.WriteRawTag(80);
+        output.WriteInt32(WinTeamId);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -5892,11 +6242,10 @@ namespace NetCmd {
       if (IsExtra != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsExtra);
       }
-      if (MonsterList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MonsterList);
-      }
-      if (NpcList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NpcList);
+      size += monsterList_.CalculateSize(_repeated_monsterList_codec);
+      size += npcList_.CalculateSize(_repeated_npcList_codec);
+      if (WinTeamId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(WinTeamId);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -5931,11 +6280,10 @@ namespace NetCmd {
       if (other.IsExtra != 0) {
         IsExtra = other.IsExtra;
       }
-      if (other.MonsterList != 0) {
-        MonsterList = other.MonsterList;
-      }
-      if (other.NpcList != 0) {
-        NpcList = other.NpcList;
+      monsterList_.Add(other.monsterList_);
+      npcList_.Add(other.npcList_);
+      if (other.WinTeamId != 0) {
+        WinTeamId = other.WinTeamId;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -5984,12 +6332,16 @@ namespace NetCmd {
             IsExtra = input.ReadInt32();
             break;
           }
-          case 64: {
-            MonsterList = input.ReadInt32();
+          case 66: {
+            monsterList_.AddEntriesFrom(input, _repeated_monsterList_codec);
             break;
           }
-          case 72: {
-            NpcList = input.ReadInt32();
+          case 74: {
+            npcList_.AddEntriesFrom(input, _repeated_npcList_codec);
+            break;
+          }
+          case 80: {
+            WinTeamId = input.ReadInt32();
             break;
           }
         }
@@ -6039,12 +6391,325 @@ namespace NetCmd {
             IsExtra = input.ReadInt32();
             break;
           }
-          case 64: {
-            MonsterList = input.ReadInt32();
+          case 66: {
+            monsterList_.AddEntriesFrom(ref input, _repeated_monsterList_codec);
             break;
           }
-          case 72: {
-            NpcList = input.ReadInt32();
+          case 74: {
+            npcList_.AddEntriesFrom(ref input, _repeated_npcList_codec);
+            break;
+          }
+          case 80: {
+            WinTeamId = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class DupChampionshipMonsterInfo : pb::IMessage<DupChampionshipMonsterInfo>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<DupChampionshipMonsterInfo> _parser = new pb::MessageParser<DupChampionshipMonsterInfo>(() => new DupChampionshipMonsterInfo());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<DupChampionshipMonsterInfo> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[124]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DupChampionshipMonsterInfo() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DupChampionshipMonsterInfo(DupChampionshipMonsterInfo other) : this() {
+      h_ = other.h_;
+      monsterId_ = other.monsterId_;
+      x_ = other.x_;
+      y_ = other.y_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public DupChampionshipMonsterInfo Clone() {
+      return new DupChampionshipMonsterInfo(this);
+    }
+
+    /// <summary>Field number for the "H" field.</summary>
+    public const int HFieldNumber = 1;
+    private int h_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int H {
+      get { return h_; }
+      set {
+        h_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "MonsterId" field.</summary>
+    public const int MonsterIdFieldNumber = 2;
+    private int monsterId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int MonsterId {
+      get { return monsterId_; }
+      set {
+        monsterId_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "X" field.</summary>
+    public const int XFieldNumber = 3;
+    private int x_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int X {
+      get { return x_; }
+      set {
+        x_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Y" field.</summary>
+    public const int YFieldNumber = 4;
+    private int y_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Y {
+      get { return y_; }
+      set {
+        y_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as DupChampionshipMonsterInfo);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(DupChampionshipMonsterInfo other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (H != other.H) return false;
+      if (MonsterId != other.MonsterId) return false;
+      if (X != other.X) return false;
+      if (Y != other.Y) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (H != 0) hash ^= H.GetHashCode();
+      if (MonsterId != 0) hash ^= MonsterId.GetHashCode();
+      if (X != 0) hash ^= X.GetHashCode();
+      if (Y != 0) hash ^= Y.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (H != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(H);
+      }
+      if (MonsterId != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(MonsterId);
+      }
+      if (X != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(X);
+      }
+      if (Y != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Y);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (H != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(H);
+      }
+      if (MonsterId != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(MonsterId);
+      }
+      if (X != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(X);
+      }
+      if (Y != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Y);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (H != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(H);
+      }
+      if (MonsterId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MonsterId);
+      }
+      if (X != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(X);
+      }
+      if (Y != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Y);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(DupChampionshipMonsterInfo other) {
+      if (other == null) {
+        return;
+      }
+      if (other.H != 0) {
+        H = other.H;
+      }
+      if (other.MonsterId != 0) {
+        MonsterId = other.MonsterId;
+      }
+      if (other.X != 0) {
+        X = other.X;
+      }
+      if (other.Y != 0) {
+        Y = other.Y;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            H = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            MonsterId = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            X = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            Y = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            H = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            MonsterId = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            X = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            Y = input.ReadInt32();
             break;
           }
         }
@@ -6069,7 +6734,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[122]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[125]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6378,7 +7043,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[123]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[126]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6835,7 +7500,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[124]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[127]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6868,12 +7533,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "DirectList" field.</summary>
     public const int DirectListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_directList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> directList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DupDirectInfo> _repeated_directList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.DupDirectInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DupDirectInfo> directList_ = new pbc::RepeatedField<global::NetCmd.DupDirectInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> DirectList {
+    public pbc::RepeatedField<global::NetCmd.DupDirectInfo> DirectList {
       get { return directList_; }
     }
 
@@ -7002,8 +7667,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             directList_.AddEntriesFrom(input, _repeated_directList_codec);
             break;
           }
@@ -7030,8 +7694,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             directList_.AddEntriesFrom(ref input, _repeated_directList_codec);
             break;
           }
@@ -7061,7 +7724,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[125]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[128]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7444,7 +8107,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[126]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[129]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7476,12 +8139,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DuplicationDate> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.DuplicationDate.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DuplicationDate> list_ = new pbc::RepeatedField<global::NetCmd.DuplicationDate>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.DuplicationDate> List {
       get { return list_; }
     }
 
@@ -7582,8 +8245,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -7606,8 +8268,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
@@ -7633,7 +8294,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[127]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[130]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8025,7 +8686,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[128]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[131]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8046,7 +8707,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public DuplicationSettlement(DuplicationSettlement other) : this() {
       hurtList_ = other.hurtList_.Clone();
-      championshipInfo_ = other.championshipInfo_;
+      championshipInfo_ = other.championshipInfo_ != null ? other.championshipInfo_.Clone() : null;
       optType_ = other.optType_;
       itemList_ = other.itemList_;
       isFirstFinish_ = other.isFirstFinish_;
@@ -8064,21 +8725,21 @@ namespace NetCmd {
 
     /// <summary>Field number for the "HurtList" field.</summary>
     public const int HurtListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_hurtList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> hurtList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.DuplicationHurt> _repeated_hurtList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.DuplicationHurt.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.DuplicationHurt> hurtList_ = new pbc::RepeatedField<global::NetCmd.DuplicationHurt>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> HurtList {
+    public pbc::RepeatedField<global::NetCmd.DuplicationHurt> HurtList {
       get { return hurtList_; }
     }
 
     /// <summary>Field number for the "ChampionshipInfo" field.</summary>
     public const int ChampionshipInfoFieldNumber = 2;
-    private int championshipInfo_;
+    private global::NetCmd.DupChampionshipInfo championshipInfo_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ChampionshipInfo {
+    public global::NetCmd.DupChampionshipInfo ChampionshipInfo {
       get { return championshipInfo_; }
       set {
         championshipInfo_ = value;
@@ -8173,7 +8834,7 @@ namespace NetCmd {
         return true;
       }
       if(!hurtList_.Equals(other.hurtList_)) return false;
-      if (ChampionshipInfo != other.ChampionshipInfo) return false;
+      if (!object.Equals(ChampionshipInfo, other.ChampionshipInfo)) return false;
       if (OptType != other.OptType) return false;
       if (ItemList != other.ItemList) return false;
       if (IsFirstFinish != other.IsFirstFinish) return false;
@@ -8188,7 +8849,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       hash ^= hurtList_.GetHashCode();
-      if (ChampionshipInfo != 0) hash ^= ChampionshipInfo.GetHashCode();
+      if (championshipInfo_ != null) hash ^= ChampionshipInfo.GetHashCode();
       if (OptType != 0) hash ^= OptType.GetHashCode();
       if (ItemList != 0) hash ^= ItemList.GetHashCode();
       if (IsFirstFinish != 0) hash ^= IsFirstFinish.GetHashCode();
@@ -8214,9 +8875,9 @@ namespace NetCmd {
       output.WriteRawMessage(this);
     #else
       hurtList_.WriteTo(output, _repeated_hurtList_codec);
-      if (ChampionshipInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(ChampionshipInfo);
+      if (championshipInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(ChampionshipInfo);
       }
       if (OptType != 0) {
         output.WriteRawTag(24);
@@ -8253,9 +8914,9 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       hurtList_.WriteTo(ref output, _repeated_hurtList_codec);
-      if (ChampionshipInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(ChampionshipInfo);
+      if (championshipInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(ChampionshipInfo);
       }
       if (OptType != 0) {
         output.WriteRawTag(24);
@@ -8292,8 +8953,8 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       size += hurtList_.CalculateSize(_repeated_hurtList_codec);
-      if (ChampionshipInfo != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChampionshipInfo);
+      if (championshipInfo_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ChampionshipInfo);
       }
       if (OptType != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(OptType);
@@ -8326,8 +8987,11 @@ namespace NetCmd {
         return;
       }
       hurtList_.Add(other.hurtList_);
-      if (other.ChampionshipInfo != 0) {
-        ChampionshipInfo = other.ChampionshipInfo;
+      if (other.championshipInfo_ != null) {
+        if (championshipInfo_ == null) {
+          ChampionshipInfo = new global::NetCmd.DupChampionshipInfo();
+        }
+        ChampionshipInfo.MergeFrom(other.ChampionshipInfo);
       }
       if (other.OptType != 0) {
         OptType = other.OptType;
@@ -8366,13 +9030,15 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             hurtList_.AddEntriesFrom(input, _repeated_hurtList_codec);
             break;
           }
-          case 16: {
-            ChampionshipInfo = input.ReadInt32();
+          case 18: {
+            if (championshipInfo_ == null) {
+              ChampionshipInfo = new global::NetCmd.DupChampionshipInfo();
+            }
+            input.ReadMessage(ChampionshipInfo);
             break;
           }
           case 24: {
@@ -8418,13 +9084,15 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             hurtList_.AddEntriesFrom(ref input, _repeated_hurtList_codec);
             break;
           }
-          case 16: {
-            ChampionshipInfo = input.ReadInt32();
+          case 18: {
+            if (championshipInfo_ == null) {
+              ChampionshipInfo = new global::NetCmd.DupChampionshipInfo();
+            }
+            input.ReadMessage(ChampionshipInfo);
             break;
           }
           case 24: {
@@ -8473,7 +9141,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[129]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[132]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8493,7 +9161,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public EmaliItemList1(EmaliItemList1 other) : this() {
-      eItemList_ = other.eItemList_;
+      eItemList_ = other.eItemList_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -8505,14 +9173,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "EItemList" field.</summary>
     public const int EItemListFieldNumber = 1;
-    private int eItemList_;
+    private static readonly pb::FieldCodec<global::NetCmd.ObjProperty> _repeated_eItemList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ObjProperty.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ObjProperty> eItemList_ = new pbc::RepeatedField<global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int EItemList {
+    public pbc::RepeatedField<global::NetCmd.ObjProperty> EItemList {
       get { return eItemList_; }
-      set {
-        eItemList_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8530,7 +9197,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (EItemList != other.EItemList) return false;
+      if(!eItemList_.Equals(other.eItemList_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -8538,7 +9205,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (EItemList != 0) hash ^= EItemList.GetHashCode();
+      hash ^= eItemList_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -8557,10 +9224,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (EItemList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EItemList);
-      }
+      eItemList_.WriteTo(output, _repeated_eItemList_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -8571,10 +9235,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (EItemList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EItemList);
-      }
+      eItemList_.WriteTo(ref output, _repeated_eItemList_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -8585,9 +9246,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (EItemList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(EItemList);
-      }
+      size += eItemList_.CalculateSize(_repeated_eItemList_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -8600,9 +9259,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.EItemList != 0) {
-        EItemList = other.EItemList;
-      }
+      eItemList_.Add(other.eItemList_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -8622,8 +9279,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            EItemList = input.ReadInt32();
+          case 10: {
+            eItemList_.AddEntriesFrom(input, _repeated_eItemList_codec);
             break;
           }
         }
@@ -8645,8 +9302,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            EItemList = input.ReadInt32();
+          case 10: {
+            eItemList_.AddEntriesFrom(ref input, _repeated_eItemList_codec);
             break;
           }
         }
@@ -8671,7 +9328,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[130]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[133]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8869,7 +9526,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[131]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[134]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9178,7 +9835,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[132]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[135]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9210,12 +9867,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "EquipItem" field.</summary>
     public const int EquipItem_FieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_equipItem_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> equipItem_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ObjProperty> _repeated_equipItem_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ObjProperty.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ObjProperty> equipItem_ = new pbc::RepeatedField<global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> EquipItem_ {
+    public pbc::RepeatedField<global::NetCmd.ObjProperty> EquipItem_ {
       get { return equipItem_; }
     }
 
@@ -9316,8 +9973,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             equipItem_.AddEntriesFrom(input, _repeated_equipItem_codec);
             break;
           }
@@ -9340,8 +9996,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             equipItem_.AddEntriesFrom(ref input, _repeated_equipItem_codec);
             break;
           }
@@ -9367,7 +10022,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[133]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[136]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9704,7 +10359,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[134]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[137]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9976,7 +10631,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[135]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[138]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10248,7 +10903,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[136]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[139]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10446,7 +11101,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[137]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[140]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10478,12 +11133,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "InfoList" field.</summary>
     public const int InfoListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_infoList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> infoList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.FestivalRewards> _repeated_infoList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.FestivalRewards.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.FestivalRewards> infoList_ = new pbc::RepeatedField<global::NetCmd.FestivalRewards>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> InfoList {
+    public pbc::RepeatedField<global::NetCmd.FestivalRewards> InfoList {
       get { return infoList_; }
     }
 
@@ -10584,8 +11239,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             infoList_.AddEntriesFrom(input, _repeated_infoList_codec);
             break;
           }
@@ -10608,8 +11262,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             infoList_.AddEntriesFrom(ref input, _repeated_infoList_codec);
             break;
           }
@@ -10635,7 +11288,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[138]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[141]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10907,7 +11560,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[139]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[142]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11142,7 +11795,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[140]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[143]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11326,6 +11979,241 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class FirstChargeDirPur : pb::IMessage<FirstChargeDirPur>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<FirstChargeDirPur> _parser = new pb::MessageParser<FirstChargeDirPur>(() => new FirstChargeDirPur());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<FirstChargeDirPur> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[144]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FirstChargeDirPur() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FirstChargeDirPur(FirstChargeDirPur other) : this() {
+      gears_ = other.gears_;
+      state_ = other.state_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FirstChargeDirPur Clone() {
+      return new FirstChargeDirPur(this);
+    }
+
+    /// <summary>Field number for the "Gears" field.</summary>
+    public const int GearsFieldNumber = 1;
+    private int gears_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Gears {
+      get { return gears_; }
+      set {
+        gears_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "State" field.</summary>
+    public const int StateFieldNumber = 2;
+    private int state_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int State {
+      get { return state_; }
+      set {
+        state_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as FirstChargeDirPur);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(FirstChargeDirPur other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Gears != other.Gears) return false;
+      if (State != other.State) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Gears != 0) hash ^= Gears.GetHashCode();
+      if (State != 0) hash ^= State.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Gears != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Gears);
+      }
+      if (State != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(State);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Gears != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Gears);
+      }
+      if (State != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(State);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Gears != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Gears);
+      }
+      if (State != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(State);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(FirstChargeDirPur other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Gears != 0) {
+        Gears = other.Gears;
+      }
+      if (other.State != 0) {
+        State = other.State;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Gears = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            State = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Gears = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            State = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class FirstChargeDirPurDate : pb::IMessage<FirstChargeDirPurDate>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -11340,7 +12228,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[141]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[145]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11373,12 +12261,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.FirstChargeDirPur> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.FirstChargeDirPur.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.FirstChargeDirPur> list_ = new pbc::RepeatedField<global::NetCmd.FirstChargeDirPur>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.FirstChargeDirPur> List {
       get { return list_; }
     }
 
@@ -11507,8 +12395,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -11535,8 +12422,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
@@ -11566,7 +12452,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[142]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[146]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11586,7 +12472,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public FragmentInlayAllData(FragmentInlayAllData other) : this() {
-      typeMap_ = other.typeMap_;
+      typeMap_ = other.typeMap_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -11598,14 +12484,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TypeMap" field.</summary>
     public const int TypeMapFieldNumber = 1;
-    private int typeMap_;
+    private static readonly pbc::MapField<int, global::NetCmd.FragmentInlayTypeData>.Codec _map_typeMap_codec
+        = new pbc::MapField<int, global::NetCmd.FragmentInlayTypeData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.FragmentInlayTypeData.Parser), 10);
+    private readonly pbc::MapField<int, global::NetCmd.FragmentInlayTypeData> typeMap_ = new pbc::MapField<int, global::NetCmd.FragmentInlayTypeData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int TypeMap {
+    public pbc::MapField<int, global::NetCmd.FragmentInlayTypeData> TypeMap {
       get { return typeMap_; }
-      set {
-        typeMap_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11623,7 +12508,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (TypeMap != other.TypeMap) return false;
+      if (!TypeMap.Equals(other.TypeMap)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -11631,7 +12516,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (TypeMap != 0) hash ^= TypeMap.GetHashCode();
+      hash ^= TypeMap.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -11650,10 +12535,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (TypeMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(TypeMap);
-      }
+      typeMap_.WriteTo(output, _map_typeMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -11664,10 +12546,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (TypeMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(TypeMap);
-      }
+      typeMap_.WriteTo(ref output, _map_typeMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -11678,9 +12557,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (TypeMap != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(TypeMap);
-      }
+      size += typeMap_.CalculateSize(_map_typeMap_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -11693,9 +12570,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.TypeMap != 0) {
-        TypeMap = other.TypeMap;
-      }
+      typeMap_.MergeFrom(other.typeMap_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -11715,8 +12590,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            TypeMap = input.ReadInt32();
+          case 10: {
+            typeMap_.AddEntriesFrom(input, _map_typeMap_codec);
             break;
           }
         }
@@ -11738,8 +12613,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            TypeMap = input.ReadInt32();
+          case 10: {
+            typeMap_.AddEntriesFrom(ref input, _map_typeMap_codec);
             break;
           }
         }
@@ -11764,7 +12639,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[143]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[147]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12161,6 +13036,219 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class FragmentInlayPosData : pb::IMessage<FragmentInlayPosData>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<FragmentInlayPosData> _parser = new pb::MessageParser<FragmentInlayPosData>(() => new FragmentInlayPosData());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<FragmentInlayPosData> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[148]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayPosData() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayPosData(FragmentInlayPosData other) : this() {
+      holeMap_ = other.holeMap_.Clone();
+      unlockMap_ = other.unlockMap_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayPosData Clone() {
+      return new FragmentInlayPosData(this);
+    }
+
+    /// <summary>Field number for the "HoleMap" field.</summary>
+    public const int HoleMapFieldNumber = 1;
+    private static readonly pbc::MapField<int, uint>.Codec _map_holeMap_codec
+        = new pbc::MapField<int, uint>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 10);
+    private readonly pbc::MapField<int, uint> holeMap_ = new pbc::MapField<int, uint>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::MapField<int, uint> HoleMap {
+      get { return holeMap_; }
+    }
+
+    /// <summary>Field number for the "UnlockMap" field.</summary>
+    public const int UnlockMapFieldNumber = 2;
+    private static readonly pbc::MapField<int, bool>.Codec _map_unlockMap_codec
+        = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 18);
+    private readonly pbc::MapField<int, bool> unlockMap_ = new pbc::MapField<int, bool>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::MapField<int, bool> UnlockMap {
+      get { return unlockMap_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as FragmentInlayPosData);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(FragmentInlayPosData other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!HoleMap.Equals(other.HoleMap)) return false;
+      if (!UnlockMap.Equals(other.UnlockMap)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= HoleMap.GetHashCode();
+      hash ^= UnlockMap.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      holeMap_.WriteTo(output, _map_holeMap_codec);
+      unlockMap_.WriteTo(output, _map_unlockMap_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      holeMap_.WriteTo(ref output, _map_holeMap_codec);
+      unlockMap_.WriteTo(ref output, _map_unlockMap_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += holeMap_.CalculateSize(_map_holeMap_codec);
+      size += unlockMap_.CalculateSize(_map_unlockMap_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(FragmentInlayPosData other) {
+      if (other == null) {
+        return;
+      }
+      holeMap_.MergeFrom(other.holeMap_);
+      unlockMap_.MergeFrom(other.unlockMap_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            holeMap_.AddEntriesFrom(input, _map_holeMap_codec);
+            break;
+          }
+          case 18: {
+            unlockMap_.AddEntriesFrom(input, _map_unlockMap_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            holeMap_.AddEntriesFrom(ref input, _map_holeMap_codec);
+            break;
+          }
+          case 18: {
+            unlockMap_.AddEntriesFrom(ref input, _map_unlockMap_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class FragmentInlayReplace : pb::IMessage<FragmentInlayReplace>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -12175,7 +13263,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[144]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[149]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12507,6 +13595,267 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class FragmentInlayTypeData : pb::IMessage<FragmentInlayTypeData>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<FragmentInlayTypeData> _parser = new pb::MessageParser<FragmentInlayTypeData>(() => new FragmentInlayTypeData());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<FragmentInlayTypeData> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[150]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayTypeData() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayTypeData(FragmentInlayTypeData other) : this() {
+      refiningLevel_ = other.refiningLevel_;
+      refiningValue_ = other.refiningValue_;
+      posMap_ = other.posMap_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public FragmentInlayTypeData Clone() {
+      return new FragmentInlayTypeData(this);
+    }
+
+    /// <summary>Field number for the "RefiningLevel" field.</summary>
+    public const int RefiningLevelFieldNumber = 1;
+    private int refiningLevel_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int RefiningLevel {
+      get { return refiningLevel_; }
+      set {
+        refiningLevel_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "RefiningValue" field.</summary>
+    public const int RefiningValueFieldNumber = 2;
+    private int refiningValue_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int RefiningValue {
+      get { return refiningValue_; }
+      set {
+        refiningValue_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "PosMap" field.</summary>
+    public const int PosMapFieldNumber = 3;
+    private static readonly pbc::MapField<int, global::NetCmd.FragmentInlayPosData>.Codec _map_posMap_codec
+        = new pbc::MapField<int, global::NetCmd.FragmentInlayPosData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.FragmentInlayPosData.Parser), 26);
+    private readonly pbc::MapField<int, global::NetCmd.FragmentInlayPosData> posMap_ = new pbc::MapField<int, global::NetCmd.FragmentInlayPosData>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::MapField<int, global::NetCmd.FragmentInlayPosData> PosMap {
+      get { return posMap_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as FragmentInlayTypeData);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(FragmentInlayTypeData other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (RefiningLevel != other.RefiningLevel) return false;
+      if (RefiningValue != other.RefiningValue) return false;
+      if (!PosMap.Equals(other.PosMap)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (RefiningLevel != 0) hash ^= RefiningLevel.GetHashCode();
+      if (RefiningValue != 0) hash ^= RefiningValue.GetHashCode();
+      hash ^= PosMap.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (RefiningLevel != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RefiningLevel);
+      }
+      if (RefiningValue != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(RefiningValue);
+      }
+      posMap_.WriteTo(output, _map_posMap_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (RefiningLevel != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RefiningLevel);
+      }
+      if (RefiningValue != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(RefiningValue);
+      }
+      posMap_.WriteTo(ref output, _map_posMap_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (RefiningLevel != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefiningLevel);
+      }
+      if (RefiningValue != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefiningValue);
+      }
+      size += posMap_.CalculateSize(_map_posMap_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(FragmentInlayTypeData other) {
+      if (other == null) {
+        return;
+      }
+      if (other.RefiningLevel != 0) {
+        RefiningLevel = other.RefiningLevel;
+      }
+      if (other.RefiningValue != 0) {
+        RefiningValue = other.RefiningValue;
+      }
+      posMap_.MergeFrom(other.posMap_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            RefiningLevel = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            RefiningValue = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            posMap_.AddEntriesFrom(input, _map_posMap_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            RefiningLevel = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            RefiningValue = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            posMap_.AddEntriesFrom(ref input, _map_posMap_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class FragmentInlayUnlockHole : pb::IMessage<FragmentInlayUnlockHole>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -12521,7 +13870,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[145]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[151]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12904,7 +14253,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[146]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[152]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13250,7 +14599,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[147]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[153]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13434,6 +14783,278 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GVEMonsterInfo : pb::IMessage<GVEMonsterInfo>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GVEMonsterInfo> _parser = new pb::MessageParser<GVEMonsterInfo>(() => new GVEMonsterInfo());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GVEMonsterInfo> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[154]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GVEMonsterInfo() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GVEMonsterInfo(GVEMonsterInfo other) : this() {
+      allnum_ = other.allnum_;
+      killnum_ = other.killnum_;
+      monstername_ = other.monstername_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GVEMonsterInfo Clone() {
+      return new GVEMonsterInfo(this);
+    }
+
+    /// <summary>Field number for the "Allnum" field.</summary>
+    public const int AllnumFieldNumber = 1;
+    private int allnum_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Allnum {
+      get { return allnum_; }
+      set {
+        allnum_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Killnum" field.</summary>
+    public const int KillnumFieldNumber = 2;
+    private int killnum_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Killnum {
+      get { return killnum_; }
+      set {
+        killnum_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Monstername" field.</summary>
+    public const int MonsternameFieldNumber = 3;
+    private int monstername_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Monstername {
+      get { return monstername_; }
+      set {
+        monstername_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GVEMonsterInfo);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GVEMonsterInfo other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Allnum != other.Allnum) return false;
+      if (Killnum != other.Killnum) return false;
+      if (Monstername != other.Monstername) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Allnum != 0) hash ^= Allnum.GetHashCode();
+      if (Killnum != 0) hash ^= Killnum.GetHashCode();
+      if (Monstername != 0) hash ^= Monstername.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Allnum != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Allnum);
+      }
+      if (Killnum != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Killnum);
+      }
+      if (Monstername != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Monstername);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Allnum != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Allnum);
+      }
+      if (Killnum != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Killnum);
+      }
+      if (Monstername != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Monstername);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Allnum != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Allnum);
+      }
+      if (Killnum != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Killnum);
+      }
+      if (Monstername != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Monstername);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GVEMonsterInfo other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Allnum != 0) {
+        Allnum = other.Allnum;
+      }
+      if (other.Killnum != 0) {
+        Killnum = other.Killnum;
+      }
+      if (other.Monstername != 0) {
+        Monstername = other.Monstername;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Allnum = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Killnum = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            Monstername = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Allnum = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Killnum = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            Monstername = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class GVEStateNtf : pb::IMessage<GVEStateNtf>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -13448,7 +15069,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[148]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[155]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13469,7 +15090,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GVEStateNtf(GVEStateNtf other) : this() {
       status_ = other.status_;
-      monsters_ = other.monsters_;
+      monsters_ = other.monsters_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -13493,14 +15114,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Monsters" field.</summary>
     public const int MonstersFieldNumber = 2;
-    private int monsters_;
+    private static readonly pb::FieldCodec<global::NetCmd.GVEMonsterInfo> _repeated_monsters_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.GVEMonsterInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GVEMonsterInfo> monsters_ = new pbc::RepeatedField<global::NetCmd.GVEMonsterInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Monsters {
+    public pbc::RepeatedField<global::NetCmd.GVEMonsterInfo> Monsters {
       get { return monsters_; }
-      set {
-        monsters_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13519,7 +15139,7 @@ namespace NetCmd {
         return true;
       }
       if (Status != other.Status) return false;
-      if (Monsters != other.Monsters) return false;
+      if(!monsters_.Equals(other.monsters_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -13528,7 +15148,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Status != 0) hash ^= Status.GetHashCode();
-      if (Monsters != 0) hash ^= Monsters.GetHashCode();
+      hash ^= monsters_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -13551,10 +15171,7 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Status);
       }
-      if (Monsters != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Monsters);
-      }
+      monsters_.WriteTo(output, _repeated_monsters_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -13569,10 +15186,7 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Status);
       }
-      if (Monsters != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Monsters);
-      }
+      monsters_.WriteTo(ref output, _repeated_monsters_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -13586,9 +15200,7 @@ namespace NetCmd {
       if (Status != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Status);
       }
-      if (Monsters != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Monsters);
-      }
+      size += monsters_.CalculateSize(_repeated_monsters_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -13604,9 +15216,7 @@ namespace NetCmd {
       if (other.Status != 0) {
         Status = other.Status;
       }
-      if (other.Monsters != 0) {
-        Monsters = other.Monsters;
-      }
+      monsters_.Add(other.monsters_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -13630,8 +15240,8 @@ namespace NetCmd {
             Status = input.ReadInt32();
             break;
           }
-          case 16: {
-            Monsters = input.ReadInt32();
+          case 18: {
+            monsters_.AddEntriesFrom(input, _repeated_monsters_codec);
             break;
           }
         }
@@ -13657,761 +15267,8 @@ namespace NetCmd {
             Status = input.ReadInt32();
             break;
           }
-          case 16: {
-            Monsters = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GVGHoldInfo : pb::IMessage<GVGHoldInfo>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GVGHoldInfo> _parser = new pb::MessageParser<GVGHoldInfo>(() => new GVGHoldInfo());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GVGHoldInfo> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[149]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GVGHoldInfo() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GVGHoldInfo(GVGHoldInfo other) : this() {
-      defName_ = other.defName_;
-      ackFlag_ = other.ackFlag_;
-      ackFlagC_ = other.ackFlagC_;
-      ackLv_ = other.ackLv_;
-      ackMasterName_ = other.ackMasterName_;
-      ackName_ = other.ackName_;
-      ackPower_ = other.ackPower_;
-      defFlag_ = other.defFlag_;
-      defFlagC_ = other.defFlagC_;
-      defLv_ = other.defLv_;
-      defMasterName_ = other.defMasterName_;
-      defPower_ = other.defPower_;
-      fund_ = other.fund_;
-      idx_ = other.idx_;
-      state_ = other.state_;
-      time_ = other.time_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GVGHoldInfo Clone() {
-      return new GVGHoldInfo(this);
-    }
-
-    /// <summary>Field number for the "DefName" field.</summary>
-    public const int DefNameFieldNumber = 1;
-    private string defName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string DefName {
-      get { return defName_; }
-      set {
-        defName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "AckFlag" field.</summary>
-    public const int AckFlagFieldNumber = 2;
-    private int ackFlag_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AckFlag {
-      get { return ackFlag_; }
-      set {
-        ackFlag_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AckFlagC" field.</summary>
-    public const int AckFlagCFieldNumber = 3;
-    private int ackFlagC_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AckFlagC {
-      get { return ackFlagC_; }
-      set {
-        ackFlagC_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AckLv" field.</summary>
-    public const int AckLvFieldNumber = 4;
-    private int ackLv_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AckLv {
-      get { return ackLv_; }
-      set {
-        ackLv_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AckMasterName" field.</summary>
-    public const int AckMasterNameFieldNumber = 5;
-    private string ackMasterName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string AckMasterName {
-      get { return ackMasterName_; }
-      set {
-        ackMasterName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "AckName" field.</summary>
-    public const int AckNameFieldNumber = 6;
-    private string ackName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string AckName {
-      get { return ackName_; }
-      set {
-        ackName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "AckPower" field.</summary>
-    public const int AckPowerFieldNumber = 7;
-    private int ackPower_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AckPower {
-      get { return ackPower_; }
-      set {
-        ackPower_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DefFlag" field.</summary>
-    public const int DefFlagFieldNumber = 8;
-    private int defFlag_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DefFlag {
-      get { return defFlag_; }
-      set {
-        defFlag_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DefFlagC" field.</summary>
-    public const int DefFlagCFieldNumber = 9;
-    private int defFlagC_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DefFlagC {
-      get { return defFlagC_; }
-      set {
-        defFlagC_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DefLv" field.</summary>
-    public const int DefLvFieldNumber = 10;
-    private int defLv_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DefLv {
-      get { return defLv_; }
-      set {
-        defLv_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DefMasterName" field.</summary>
-    public const int DefMasterNameFieldNumber = 11;
-    private string defMasterName_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string DefMasterName {
-      get { return defMasterName_; }
-      set {
-        defMasterName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "DefPower" field.</summary>
-    public const int DefPowerFieldNumber = 12;
-    private int defPower_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DefPower {
-      get { return defPower_; }
-      set {
-        defPower_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Fund" field.</summary>
-    public const int FundFieldNumber = 13;
-    private int fund_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Fund {
-      get { return fund_; }
-      set {
-        fund_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Idx" field.</summary>
-    public const int IdxFieldNumber = 14;
-    private int idx_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Idx {
-      get { return idx_; }
-      set {
-        idx_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "State" field.</summary>
-    public const int StateFieldNumber = 15;
-    private int state_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int State {
-      get { return state_; }
-      set {
-        state_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Time" field.</summary>
-    public const int TimeFieldNumber = 16;
-    private int time_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Time {
-      get { return time_; }
-      set {
-        time_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GVGHoldInfo);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GVGHoldInfo other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (DefName != other.DefName) return false;
-      if (AckFlag != other.AckFlag) return false;
-      if (AckFlagC != other.AckFlagC) return false;
-      if (AckLv != other.AckLv) return false;
-      if (AckMasterName != other.AckMasterName) return false;
-      if (AckName != other.AckName) return false;
-      if (AckPower != other.AckPower) return false;
-      if (DefFlag != other.DefFlag) return false;
-      if (DefFlagC != other.DefFlagC) return false;
-      if (DefLv != other.DefLv) return false;
-      if (DefMasterName != other.DefMasterName) return false;
-      if (DefPower != other.DefPower) return false;
-      if (Fund != other.Fund) return false;
-      if (Idx != other.Idx) return false;
-      if (State != other.State) return false;
-      if (Time != other.Time) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (DefName.Length != 0) hash ^= DefName.GetHashCode();
-      if (AckFlag != 0) hash ^= AckFlag.GetHashCode();
-      if (AckFlagC != 0) hash ^= AckFlagC.GetHashCode();
-      if (AckLv != 0) hash ^= AckLv.GetHashCode();
-      if (AckMasterName.Length != 0) hash ^= AckMasterName.GetHashCode();
-      if (AckName.Length != 0) hash ^= AckName.GetHashCode();
-      if (AckPower != 0) hash ^= AckPower.GetHashCode();
-      if (DefFlag != 0) hash ^= DefFlag.GetHashCode();
-      if (DefFlagC != 0) hash ^= DefFlagC.GetHashCode();
-      if (DefLv != 0) hash ^= DefLv.GetHashCode();
-      if (DefMasterName.Length != 0) hash ^= DefMasterName.GetHashCode();
-      if (DefPower != 0) hash ^= DefPower.GetHashCode();
-      if (Fund != 0) hash ^= Fund.GetHashCode();
-      if (Idx != 0) hash ^= Idx.GetHashCode();
-      if (State != 0) hash ^= State.GetHashCode();
-      if (Time != 0) hash ^= Time.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (DefName.Length != 0) {
-        output.WriteRawTag(10);
-        output.WriteString(DefName);
-      }
-      if (AckFlag != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(AckFlag);
-      }
-      if (AckFlagC != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AckFlagC);
-      }
-      if (AckLv != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(AckLv);
-      }
-      if (AckMasterName.Length != 0) {
-        output.WriteRawTag(42);
-        output.WriteString(AckMasterName);
-      }
-      if (AckName.Length != 0) {
-        output.WriteRawTag(50);
-        output.WriteString(AckName);
-      }
-      if (AckPower != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(AckPower);
-      }
-      if (DefFlag != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(DefFlag);
-      }
-      if (DefFlagC != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(DefFlagC);
-      }
-      if (DefLv != 0) {
-        output.WriteRawTag(80);
-        output.WriteInt32(DefLv);
-      }
-      if (DefMasterName.Length != 0) {
-        output.WriteRawTag(90);
-        output.WriteString(DefMasterName);
-      }
-      if (DefPower != 0) {
-        output.WriteRawTag(96);
-        output.WriteInt32(DefPower);
-      }
-      if (Fund != 0) {
-        output.WriteRawTag(104);
-        output.WriteInt32(Fund);
-      }
-      if (Idx != 0) {
-        output.WriteRawTag(112);
-        output.WriteInt32(Idx);
-      }
-      if (State != 0) {
-        output.WriteRawTag(120);
-        output.WriteInt32(State);
-      }
-      if (Time != 0) {
-        output.WriteRawTag(128, 1);
-        output.WriteInt32(Time);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (DefName.Length != 0) {
-        output.WriteRawTag(10);
-        output.WriteString(DefName);
-      }
-      if (AckFlag != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(AckFlag);
-      }
-      if (AckFlagC != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AckFlagC);
-      }
-      if (AckLv != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(AckLv);
-      }
-      if (AckMasterName.Length != 0) {
-        output.WriteRawTag(42);
-        output.WriteString(AckMasterName);
-      }
-      if (AckName.Length != 0) {
-        output.WriteRawTag(50);
-        output.WriteString(AckName);
-      }
-      if (AckPower != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(AckPower);
-      }
-      if (DefFlag != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(DefFlag);
-      }
-      if (DefFlagC != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(DefFlagC);
-      }
-      if (DefLv != 0) {
-        output.WriteRawTag(80);
-        output.WriteInt32(DefLv);
-      }
-      if (DefMasterName.Length != 0) {
-        output.WriteRawTag(90);
-        output.WriteString(DefMasterName);
-      }
-      if (DefPower != 0) {
-        output.WriteRawTag(96);
-        output.WriteInt32(DefPower);
-      }
-      if (Fund != 0) {
-        output.WriteRawTag(104);
-        output.WriteInt32(Fund);
-      }
-      if (Idx != 0) {
-        output.WriteRawTag(112);
-        output.WriteInt32(Idx);
-      }
-      if (State != 0) {
-        output.WriteRawTag(120);
-        output.WriteInt32(State);
-      }
-      if (Time != 0) {
-        output.WriteRawTag(128, 1);
-        output.WriteInt32(Time);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (DefName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(DefName);
-      }
-      if (AckFlag != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AckFlag);
-      }
-      if (AckFlagC != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AckFlagC);
-      }
-      if (AckLv != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AckLv);
-      }
-      if (AckMasterName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(AckMasterName);
-      }
-      if (AckName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(AckName);
-      }
-      if (AckPower != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AckPower);
-      }
-      if (DefFlag != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DefFlag);
-      }
-      if (DefFlagC != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DefFlagC);
-      }
-      if (DefLv != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DefLv);
-      }
-      if (DefMasterName.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(DefMasterName);
-      }
-      if (DefPower != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DefPower);
-      }
-      if (Fund != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Fund);
-      }
-      if (Idx != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Idx);
-      }
-      if (State != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(State);
-      }
-      if (Time != 0) {
-        size += 2 + pb::CodedOutputStream.ComputeInt32Size(Time);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GVGHoldInfo other) {
-      if (other == null) {
-        return;
-      }
-      if (other.DefName.Length != 0) {
-        DefName = other.DefName;
-      }
-      if (other.AckFlag != 0) {
-        AckFlag = other.AckFlag;
-      }
-      if (other.AckFlagC != 0) {
-        AckFlagC = other.AckFlagC;
-      }
-      if (other.AckLv != 0) {
-        AckLv = other.AckLv;
-      }
-      if (other.AckMasterName.Length != 0) {
-        AckMasterName = other.AckMasterName;
-      }
-      if (other.AckName.Length != 0) {
-        AckName = other.AckName;
-      }
-      if (other.AckPower != 0) {
-        AckPower = other.AckPower;
-      }
-      if (other.DefFlag != 0) {
-        DefFlag = other.DefFlag;
-      }
-      if (other.DefFlagC != 0) {
-        DefFlagC = other.DefFlagC;
-      }
-      if (other.DefLv != 0) {
-        DefLv = other.DefLv;
-      }
-      if (other.DefMasterName.Length != 0) {
-        DefMasterName = other.DefMasterName;
-      }
-      if (other.DefPower != 0) {
-        DefPower = other.DefPower;
-      }
-      if (other.Fund != 0) {
-        Fund = other.Fund;
-      }
-      if (other.Idx != 0) {
-        Idx = other.Idx;
-      }
-      if (other.State != 0) {
-        State = other.State;
-      }
-      if (other.Time != 0) {
-        Time = other.Time;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 10: {
-            DefName = input.ReadString();
-            break;
-          }
-          case 16: {
-            AckFlag = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            AckFlagC = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            AckLv = input.ReadInt32();
-            break;
-          }
-          case 42: {
-            AckMasterName = input.ReadString();
-            break;
-          }
-          case 50: {
-            AckName = input.ReadString();
-            break;
-          }
-          case 56: {
-            AckPower = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            DefFlag = input.ReadInt32();
-            break;
-          }
-          case 72: {
-            DefFlagC = input.ReadInt32();
-            break;
-          }
-          case 80: {
-            DefLv = input.ReadInt32();
-            break;
-          }
-          case 90: {
-            DefMasterName = input.ReadString();
-            break;
-          }
-          case 96: {
-            DefPower = input.ReadInt32();
-            break;
-          }
-          case 104: {
-            Fund = input.ReadInt32();
-            break;
-          }
-          case 112: {
-            Idx = input.ReadInt32();
-            break;
-          }
-          case 120: {
-            State = input.ReadInt32();
-            break;
-          }
-          case 128: {
-            Time = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10: {
-            DefName = input.ReadString();
-            break;
-          }
-          case 16: {
-            AckFlag = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            AckFlagC = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            AckLv = input.ReadInt32();
-            break;
-          }
-          case 42: {
-            AckMasterName = input.ReadString();
-            break;
-          }
-          case 50: {
-            AckName = input.ReadString();
-            break;
-          }
-          case 56: {
-            AckPower = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            DefFlag = input.ReadInt32();
-            break;
-          }
-          case 72: {
-            DefFlagC = input.ReadInt32();
-            break;
-          }
-          case 80: {
-            DefLv = input.ReadInt32();
-            break;
-          }
-          case 90: {
-            DefMasterName = input.ReadString();
-            break;
-          }
-          case 96: {
-            DefPower = input.ReadInt32();
-            break;
-          }
-          case 104: {
-            Fund = input.ReadInt32();
-            break;
-          }
-          case 112: {
-            Idx = input.ReadInt32();
-            break;
-          }
-          case 120: {
-            State = input.ReadInt32();
-            break;
-          }
-          case 128: {
-            Time = input.ReadInt32();
+          case 18: {
+            monsters_.AddEntriesFrom(ref input, _repeated_monsters_codec);
             break;
           }
         }
@@ -14436,7 +15293,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[150]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[156]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14647,1879 +15504,6 @@ namespace NetCmd {
           }
           case 18: {
             Pointname = input.ReadString();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GameBoxGetOpt : pb::IMessage<GameBoxGetOpt>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GameBoxGetOpt> _parser = new pb::MessageParser<GameBoxGetOpt>(() => new GameBoxGetOpt());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GameBoxGetOpt> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[151]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxGetOpt() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxGetOpt(GameBoxGetOpt other) : this() {
-      retCode_ = other.retCode_;
-      giftID_ = other.giftID_;
-      opt_ = other.opt_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxGetOpt Clone() {
-      return new GameBoxGetOpt(this);
-    }
-
-    /// <summary>Field number for the "RetCode" field.</summary>
-    public const int RetCodeFieldNumber = 1;
-    private int retCode_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int RetCode {
-      get { return retCode_; }
-      set {
-        retCode_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "GiftID" field.</summary>
-    public const int GiftIDFieldNumber = 2;
-    private uint giftID_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint GiftID {
-      get { return giftID_; }
-      set {
-        giftID_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Opt" field.</summary>
-    public const int OptFieldNumber = 3;
-    private int opt_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Opt {
-      get { return opt_; }
-      set {
-        opt_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GameBoxGetOpt);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GameBoxGetOpt other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (RetCode != other.RetCode) return false;
-      if (GiftID != other.GiftID) return false;
-      if (Opt != other.Opt) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RetCode != 0) hash ^= RetCode.GetHashCode();
-      if (GiftID != 0) hash ^= GiftID.GetHashCode();
-      if (Opt != 0) hash ^= Opt.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (GiftID != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(GiftID);
-      }
-      if (Opt != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Opt);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (GiftID != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(GiftID);
-      }
-      if (Opt != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Opt);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RetCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
-      }
-      if (GiftID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(GiftID);
-      }
-      if (Opt != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Opt);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GameBoxGetOpt other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RetCode != 0) {
-        RetCode = other.RetCode;
-      }
-      if (other.GiftID != 0) {
-        GiftID = other.GiftID;
-      }
-      if (other.Opt != 0) {
-        Opt = other.Opt;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            GiftID = input.ReadUInt32();
-            break;
-          }
-          case 24: {
-            Opt = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            GiftID = input.ReadUInt32();
-            break;
-          }
-          case 24: {
-            Opt = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GameBoxWeekData : pb::IMessage<GameBoxWeekData>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GameBoxWeekData> _parser = new pb::MessageParser<GameBoxWeekData>(() => new GameBoxWeekData());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GameBoxWeekData> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[152]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxWeekData() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxWeekData(GameBoxWeekData other) : this() {
-      runAccount_ = other.runAccount_;
-      dailyFirstRunTime_ = other.dailyFirstRunTime_;
-      isGetWeek3_ = other.isGetWeek3_;
-      isGetWeek5_ = other.isGetWeek5_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameBoxWeekData Clone() {
-      return new GameBoxWeekData(this);
-    }
-
-    /// <summary>Field number for the "RunAccount" field.</summary>
-    public const int RunAccountFieldNumber = 1;
-    private double runAccount_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public double RunAccount {
-      get { return runAccount_; }
-      set {
-        runAccount_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DailyFirstRunTime" field.</summary>
-    public const int DailyFirstRunTimeFieldNumber = 2;
-    private ulong dailyFirstRunTime_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ulong DailyFirstRunTime {
-      get { return dailyFirstRunTime_; }
-      set {
-        dailyFirstRunTime_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "IsGetWeek3" field.</summary>
-    public const int IsGetWeek3FieldNumber = 3;
-    private bool isGetWeek3_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool IsGetWeek3 {
-      get { return isGetWeek3_; }
-      set {
-        isGetWeek3_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "IsGetWeek5" field.</summary>
-    public const int IsGetWeek5FieldNumber = 4;
-    private bool isGetWeek5_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool IsGetWeek5 {
-      get { return isGetWeek5_; }
-      set {
-        isGetWeek5_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GameBoxWeekData);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GameBoxWeekData other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(RunAccount, other.RunAccount)) return false;
-      if (DailyFirstRunTime != other.DailyFirstRunTime) return false;
-      if (IsGetWeek3 != other.IsGetWeek3) return false;
-      if (IsGetWeek5 != other.IsGetWeek5) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RunAccount != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(RunAccount);
-      if (DailyFirstRunTime != 0UL) hash ^= DailyFirstRunTime.GetHashCode();
-      if (IsGetWeek3 != false) hash ^= IsGetWeek3.GetHashCode();
-      if (IsGetWeek5 != false) hash ^= IsGetWeek5.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RunAccount != 0D) {
-        output.WriteRawTag(9);
-        output.WriteDouble(RunAccount);
-      }
-      if (DailyFirstRunTime != 0UL) {
-        output.WriteRawTag(16);
-        output.WriteUInt64(DailyFirstRunTime);
-      }
-      if (IsGetWeek3 != false) {
-        output.WriteRawTag(24);
-        output.WriteBool(IsGetWeek3);
-      }
-      if (IsGetWeek5 != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(IsGetWeek5);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RunAccount != 0D) {
-        output.WriteRawTag(9);
-        output.WriteDouble(RunAccount);
-      }
-      if (DailyFirstRunTime != 0UL) {
-        output.WriteRawTag(16);
-        output.WriteUInt64(DailyFirstRunTime);
-      }
-      if (IsGetWeek3 != false) {
-        output.WriteRawTag(24);
-        output.WriteBool(IsGetWeek3);
-      }
-      if (IsGetWeek5 != false) {
-        output.WriteRawTag(32);
-        output.WriteBool(IsGetWeek5);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RunAccount != 0D) {
-        size += 1 + 8;
-      }
-      if (DailyFirstRunTime != 0UL) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(DailyFirstRunTime);
-      }
-      if (IsGetWeek3 != false) {
-        size += 1 + 1;
-      }
-      if (IsGetWeek5 != false) {
-        size += 1 + 1;
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GameBoxWeekData other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RunAccount != 0D) {
-        RunAccount = other.RunAccount;
-      }
-      if (other.DailyFirstRunTime != 0UL) {
-        DailyFirstRunTime = other.DailyFirstRunTime;
-      }
-      if (other.IsGetWeek3 != false) {
-        IsGetWeek3 = other.IsGetWeek3;
-      }
-      if (other.IsGetWeek5 != false) {
-        IsGetWeek5 = other.IsGetWeek5;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 9: {
-            RunAccount = input.ReadDouble();
-            break;
-          }
-          case 16: {
-            DailyFirstRunTime = input.ReadUInt64();
-            break;
-          }
-          case 24: {
-            IsGetWeek3 = input.ReadBool();
-            break;
-          }
-          case 32: {
-            IsGetWeek5 = input.ReadBool();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 9: {
-            RunAccount = input.ReadDouble();
-            break;
-          }
-          case 16: {
-            DailyFirstRunTime = input.ReadUInt64();
-            break;
-          }
-          case 24: {
-            IsGetWeek3 = input.ReadBool();
-            break;
-          }
-          case 32: {
-            IsGetWeek5 = input.ReadBool();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GameDataCmd : pb::IMessage<GameDataCmd>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GameDataCmd> _parser = new pb::MessageParser<GameDataCmd>(() => new GameDataCmd());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GameDataCmd> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[153]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameDataCmd() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameDataCmd(GameDataCmd other) : this() {
-      serverList_ = other.serverList_;
-      loginInfo_ = other.loginInfo_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GameDataCmd Clone() {
-      return new GameDataCmd(this);
-    }
-
-    /// <summary>Field number for the "ServerList" field.</summary>
-    public const int ServerListFieldNumber = 1;
-    private int serverList_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ServerList {
-      get { return serverList_; }
-      set {
-        serverList_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "LoginInfo" field.</summary>
-    public const int LoginInfoFieldNumber = 2;
-    private string loginInfo_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string LoginInfo {
-      get { return loginInfo_; }
-      set {
-        loginInfo_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GameDataCmd);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GameDataCmd other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (ServerList != other.ServerList) return false;
-      if (LoginInfo != other.LoginInfo) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (ServerList != 0) hash ^= ServerList.GetHashCode();
-      if (LoginInfo.Length != 0) hash ^= LoginInfo.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (ServerList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ServerList);
-      }
-      if (LoginInfo.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(LoginInfo);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (ServerList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ServerList);
-      }
-      if (LoginInfo.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(LoginInfo);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (ServerList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ServerList);
-      }
-      if (LoginInfo.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(LoginInfo);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GameDataCmd other) {
-      if (other == null) {
-        return;
-      }
-      if (other.ServerList != 0) {
-        ServerList = other.ServerList;
-      }
-      if (other.LoginInfo.Length != 0) {
-        LoginInfo = other.LoginInfo;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            ServerList = input.ReadInt32();
-            break;
-          }
-          case 18: {
-            LoginInfo = input.ReadString();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            ServerList = input.ReadInt32();
-            break;
-          }
-          case 18: {
-            LoginInfo = input.ReadString();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GeneralCode : pb::IMessage<GeneralCode>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GeneralCode> _parser = new pb::MessageParser<GeneralCode>(() => new GeneralCode());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GeneralCode> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[154]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralCode() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralCode(GeneralCode other) : this() {
-      paramList_ = other.paramList_.Clone();
-      code_ = other.code_;
-      chatType_ = other.chatType_;
-      guildIDs_ = other.guildIDs_.Clone();
-      mapid_ = other.mapid_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralCode Clone() {
-      return new GeneralCode(this);
-    }
-
-    /// <summary>Field number for the "ParamList" field.</summary>
-    public const int ParamListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_paramList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> paramList_ = new pbc::RepeatedField<int>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ParamList {
-      get { return paramList_; }
-    }
-
-    /// <summary>Field number for the "Code" field.</summary>
-    public const int CodeFieldNumber = 2;
-    private int code_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Code {
-      get { return code_; }
-      set {
-        code_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "ChatType" field.</summary>
-    public const int ChatTypeFieldNumber = 3;
-    private int chatType_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ChatType {
-      get { return chatType_; }
-      set {
-        chatType_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "GuildIDs" field.</summary>
-    public const int GuildIDsFieldNumber = 4;
-    private static readonly pb::FieldCodec<uint> _repeated_guildIDs_codec
-        = pb::FieldCodec.ForUInt32(34);
-    private readonly pbc::RepeatedField<uint> guildIDs_ = new pbc::RepeatedField<uint>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<uint> GuildIDs {
-      get { return guildIDs_; }
-    }
-
-    /// <summary>Field number for the "Mapid" field.</summary>
-    public const int MapidFieldNumber = 5;
-    private string mapid_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Mapid {
-      get { return mapid_; }
-      set {
-        mapid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GeneralCode);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GeneralCode other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if(!paramList_.Equals(other.paramList_)) return false;
-      if (Code != other.Code) return false;
-      if (ChatType != other.ChatType) return false;
-      if(!guildIDs_.Equals(other.guildIDs_)) return false;
-      if (Mapid != other.Mapid) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      hash ^= paramList_.GetHashCode();
-      if (Code != 0) hash ^= Code.GetHashCode();
-      if (ChatType != 0) hash ^= ChatType.GetHashCode();
-      hash ^= guildIDs_.GetHashCode();
-      if (Mapid.Length != 0) hash ^= Mapid.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      paramList_.WriteTo(output, _repeated_paramList_codec);
-      if (Code != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Code);
-      }
-      if (ChatType != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(ChatType);
-      }
-      guildIDs_.WriteTo(output, _repeated_guildIDs_codec);
-      if (Mapid.Length != 0) {
-        output.WriteRawTag(42);
-        output.WriteString(Mapid);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      paramList_.WriteTo(ref output, _repeated_paramList_codec);
-      if (Code != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Code);
-      }
-      if (ChatType != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(ChatType);
-      }
-      guildIDs_.WriteTo(ref output, _repeated_guildIDs_codec);
-      if (Mapid.Length != 0) {
-        output.WriteRawTag(42);
-        output.WriteString(Mapid);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      size += paramList_.CalculateSize(_repeated_paramList_codec);
-      if (Code != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Code);
-      }
-      if (ChatType != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChatType);
-      }
-      size += guildIDs_.CalculateSize(_repeated_guildIDs_codec);
-      if (Mapid.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Mapid);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GeneralCode other) {
-      if (other == null) {
-        return;
-      }
-      paramList_.Add(other.paramList_);
-      if (other.Code != 0) {
-        Code = other.Code;
-      }
-      if (other.ChatType != 0) {
-        ChatType = other.ChatType;
-      }
-      guildIDs_.Add(other.guildIDs_);
-      if (other.Mapid.Length != 0) {
-        Mapid = other.Mapid;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 10:
-          case 8: {
-            paramList_.AddEntriesFrom(input, _repeated_paramList_codec);
-            break;
-          }
-          case 16: {
-            Code = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            ChatType = input.ReadInt32();
-            break;
-          }
-          case 34:
-          case 32: {
-            guildIDs_.AddEntriesFrom(input, _repeated_guildIDs_codec);
-            break;
-          }
-          case 42: {
-            Mapid = input.ReadString();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10:
-          case 8: {
-            paramList_.AddEntriesFrom(ref input, _repeated_paramList_codec);
-            break;
-          }
-          case 16: {
-            Code = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            ChatType = input.ReadInt32();
-            break;
-          }
-          case 34:
-          case 32: {
-            guildIDs_.AddEntriesFrom(ref input, _repeated_guildIDs_codec);
-            break;
-          }
-          case 42: {
-            Mapid = input.ReadString();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GeneralRankList : pb::IMessage<GeneralRankList>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GeneralRankList> _parser = new pb::MessageParser<GeneralRankList>(() => new GeneralRankList());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GeneralRankList> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[155]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralRankList() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralRankList(GeneralRankList other) : this() {
-      rankId_ = other.rankId_;
-      version_ = other.version_;
-      myValue_ = other.myValue_;
-      pgBeg_ = other.pgBeg_;
-      pgEnd_ = other.pgEnd_;
-      res_ = other.res_;
-      isOver_ = other.isOver_;
-      items_ = other.items_;
-      myGuildId_ = other.myGuildId_;
-      myNo_ = other.myNo_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GeneralRankList Clone() {
-      return new GeneralRankList(this);
-    }
-
-    /// <summary>Field number for the "RankId" field.</summary>
-    public const int RankIdFieldNumber = 1;
-    private int rankId_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int RankId {
-      get { return rankId_; }
-      set {
-        rankId_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Version" field.</summary>
-    public const int VersionFieldNumber = 2;
-    private int version_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Version {
-      get { return version_; }
-      set {
-        version_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "MyValue" field.</summary>
-    public const int MyValueFieldNumber = 3;
-    private string myValue_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string MyValue {
-      get { return myValue_; }
-      set {
-        myValue_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "PgBeg" field.</summary>
-    public const int PgBegFieldNumber = 4;
-    private int pgBeg_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PgBeg {
-      get { return pgBeg_; }
-      set {
-        pgBeg_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "PgEnd" field.</summary>
-    public const int PgEndFieldNumber = 5;
-    private int pgEnd_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PgEnd {
-      get { return pgEnd_; }
-      set {
-        pgEnd_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Res" field.</summary>
-    public const int ResFieldNumber = 6;
-    private int res_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Res {
-      get { return res_; }
-      set {
-        res_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "IsOver" field.</summary>
-    public const int IsOverFieldNumber = 7;
-    private int isOver_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int IsOver {
-      get { return isOver_; }
-      set {
-        isOver_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Items" field.</summary>
-    public const int ItemsFieldNumber = 8;
-    private int items_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Items {
-      get { return items_; }
-      set {
-        items_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "MyGuildId" field.</summary>
-    public const int MyGuildIdFieldNumber = 9;
-    private int myGuildId_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MyGuildId {
-      get { return myGuildId_; }
-      set {
-        myGuildId_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "MyNo" field.</summary>
-    public const int MyNoFieldNumber = 10;
-    private int myNo_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MyNo {
-      get { return myNo_; }
-      set {
-        myNo_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GeneralRankList);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GeneralRankList other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (RankId != other.RankId) return false;
-      if (Version != other.Version) return false;
-      if (MyValue != other.MyValue) return false;
-      if (PgBeg != other.PgBeg) return false;
-      if (PgEnd != other.PgEnd) return false;
-      if (Res != other.Res) return false;
-      if (IsOver != other.IsOver) return false;
-      if (Items != other.Items) return false;
-      if (MyGuildId != other.MyGuildId) return false;
-      if (MyNo != other.MyNo) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RankId != 0) hash ^= RankId.GetHashCode();
-      if (Version != 0) hash ^= Version.GetHashCode();
-      if (MyValue.Length != 0) hash ^= MyValue.GetHashCode();
-      if (PgBeg != 0) hash ^= PgBeg.GetHashCode();
-      if (PgEnd != 0) hash ^= PgEnd.GetHashCode();
-      if (Res != 0) hash ^= Res.GetHashCode();
-      if (IsOver != 0) hash ^= IsOver.GetHashCode();
-      if (Items != 0) hash ^= Items.GetHashCode();
-      if (MyGuildId != 0) hash ^= MyGuildId.GetHashCode();
-      if (MyNo != 0) hash ^= MyNo.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RankId != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RankId);
-      }
-      if (Version != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Version);
-      }
-      if (MyValue.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(MyValue);
-      }
-      if (PgBeg != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(PgBeg);
-      }
-      if (PgEnd != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(PgEnd);
-      }
-      if (Res != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(Res);
-      }
-      if (IsOver != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(IsOver);
-      }
-      if (Items != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(Items);
-      }
-      if (MyGuildId != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(MyGuildId);
-      }
-      if (MyNo != 0) {
-        output.WriteRawTag(80);
-        output.WriteInt32(MyNo);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RankId != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RankId);
-      }
-      if (Version != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Version);
-      }
-      if (MyValue.Length != 0) {
-        output.WriteRawTag(26);
-        output.WriteString(MyValue);
-      }
-      if (PgBeg != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(PgBeg);
-      }
-      if (PgEnd != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(PgEnd);
-      }
-      if (Res != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(Res);
-      }
-      if (IsOver != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(IsOver);
-      }
-      if (Items != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(Items);
-      }
-      if (MyGuildId != 0) {
-        output.WriteRawTag(72);
-        output.WriteInt32(MyGuildId);
-      }
-      if (MyNo != 0) {
-        output.WriteRawTag(80);
-        output.WriteInt32(MyNo);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RankId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
-      }
-      if (Version != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Version);
-      }
-      if (MyValue.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(MyValue);
-      }
-      if (PgBeg != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PgBeg);
-      }
-      if (PgEnd != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PgEnd);
-      }
-      if (Res != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Res);
-      }
-      if (IsOver != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsOver);
-      }
-      if (Items != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Items);
-      }
-      if (MyGuildId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyGuildId);
-      }
-      if (MyNo != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyNo);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GeneralRankList other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RankId != 0) {
-        RankId = other.RankId;
-      }
-      if (other.Version != 0) {
-        Version = other.Version;
-      }
-      if (other.MyValue.Length != 0) {
-        MyValue = other.MyValue;
-      }
-      if (other.PgBeg != 0) {
-        PgBeg = other.PgBeg;
-      }
-      if (other.PgEnd != 0) {
-        PgEnd = other.PgEnd;
-      }
-      if (other.Res != 0) {
-        Res = other.Res;
-      }
-      if (other.IsOver != 0) {
-        IsOver = other.IsOver;
-      }
-      if (other.Items != 0) {
-        Items = other.Items;
-      }
-      if (other.MyGuildId != 0) {
-        MyGuildId = other.MyGuildId;
-      }
-      if (other.MyNo != 0) {
-        MyNo = other.MyNo;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            RankId = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Version = input.ReadInt32();
-            break;
-          }
-          case 26: {
-            MyValue = input.ReadString();
-            break;
-          }
-          case 32: {
-            PgBeg = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            PgEnd = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            Res = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            IsOver = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            Items = input.ReadInt32();
-            break;
-          }
-          case 72: {
-            MyGuildId = input.ReadInt32();
-            break;
-          }
-          case 80: {
-            MyNo = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            RankId = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Version = input.ReadInt32();
-            break;
-          }
-          case 26: {
-            MyValue = input.ReadString();
-            break;
-          }
-          case 32: {
-            PgBeg = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            PgEnd = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            Res = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            IsOver = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            Items = input.ReadInt32();
-            break;
-          }
-          case 72: {
-            MyGuildId = input.ReadInt32();
-            break;
-          }
-          case 80: {
-            MyNo = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GetDailyHangingValue : pb::IMessage<GetDailyHangingValue>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<GetDailyHangingValue> _parser = new pb::MessageParser<GetDailyHangingValue>(() => new GetDailyHangingValue());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GetDailyHangingValue> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[156]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GetDailyHangingValue() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GetDailyHangingValue(GetDailyHangingValue other) : this() {
-      id_ = other.id_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GetDailyHangingValue Clone() {
-      return new GetDailyHangingValue(this);
-    }
-
-    /// <summary>Field number for the "Id" field.</summary>
-    public const int IdFieldNumber = 1;
-    private int id_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Id {
-      get { return id_; }
-      set {
-        id_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as GetDailyHangingValue);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GetDailyHangingValue other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Id != other.Id) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Id != 0) hash ^= Id.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (Id != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Id);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Id != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Id);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (Id != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GetDailyHangingValue other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Id != 0) {
-        Id = other.Id;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            Id = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            Id = input.ReadInt32();
             break;
           }
         }

@@ -13,6 +13,1866 @@ namespace NetCmd {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GameBoxGetOpt : pb::IMessage<GameBoxGetOpt>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GameBoxGetOpt> _parser = new pb::MessageParser<GameBoxGetOpt>(() => new GameBoxGetOpt());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GameBoxGetOpt> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[157]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxGetOpt() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxGetOpt(GameBoxGetOpt other) : this() {
+      retCode_ = other.retCode_;
+      giftID_ = other.giftID_;
+      opt_ = other.opt_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxGetOpt Clone() {
+      return new GameBoxGetOpt(this);
+    }
+
+    /// <summary>Field number for the "RetCode" field.</summary>
+    public const int RetCodeFieldNumber = 1;
+    private int retCode_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int RetCode {
+      get { return retCode_; }
+      set {
+        retCode_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "GiftID" field.</summary>
+    public const int GiftIDFieldNumber = 2;
+    private uint giftID_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public uint GiftID {
+      get { return giftID_; }
+      set {
+        giftID_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Opt" field.</summary>
+    public const int OptFieldNumber = 3;
+    private int opt_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Opt {
+      get { return opt_; }
+      set {
+        opt_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GameBoxGetOpt);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GameBoxGetOpt other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (RetCode != other.RetCode) return false;
+      if (GiftID != other.GiftID) return false;
+      if (Opt != other.Opt) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (RetCode != 0) hash ^= RetCode.GetHashCode();
+      if (GiftID != 0) hash ^= GiftID.GetHashCode();
+      if (Opt != 0) hash ^= Opt.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (RetCode != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RetCode);
+      }
+      if (GiftID != 0) {
+        output.WriteRawTag(16);
+        output.WriteUInt32(GiftID);
+      }
+      if (Opt != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Opt);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (RetCode != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RetCode);
+      }
+      if (GiftID != 0) {
+        output.WriteRawTag(16);
+        output.WriteUInt32(GiftID);
+      }
+      if (Opt != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Opt);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (RetCode != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
+      }
+      if (GiftID != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(GiftID);
+      }
+      if (Opt != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Opt);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GameBoxGetOpt other) {
+      if (other == null) {
+        return;
+      }
+      if (other.RetCode != 0) {
+        RetCode = other.RetCode;
+      }
+      if (other.GiftID != 0) {
+        GiftID = other.GiftID;
+      }
+      if (other.Opt != 0) {
+        Opt = other.Opt;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            RetCode = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            GiftID = input.ReadUInt32();
+            break;
+          }
+          case 24: {
+            Opt = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            RetCode = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            GiftID = input.ReadUInt32();
+            break;
+          }
+          case 24: {
+            Opt = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GameBoxWeekData : pb::IMessage<GameBoxWeekData>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GameBoxWeekData> _parser = new pb::MessageParser<GameBoxWeekData>(() => new GameBoxWeekData());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GameBoxWeekData> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[158]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxWeekData() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxWeekData(GameBoxWeekData other) : this() {
+      runAccount_ = other.runAccount_;
+      dailyFirstRunTime_ = other.dailyFirstRunTime_;
+      isGetWeek3_ = other.isGetWeek3_;
+      isGetWeek5_ = other.isGetWeek5_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GameBoxWeekData Clone() {
+      return new GameBoxWeekData(this);
+    }
+
+    /// <summary>Field number for the "RunAccount" field.</summary>
+    public const int RunAccountFieldNumber = 1;
+    private double runAccount_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public double RunAccount {
+      get { return runAccount_; }
+      set {
+        runAccount_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "DailyFirstRunTime" field.</summary>
+    public const int DailyFirstRunTimeFieldNumber = 2;
+    private ulong dailyFirstRunTime_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ulong DailyFirstRunTime {
+      get { return dailyFirstRunTime_; }
+      set {
+        dailyFirstRunTime_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "IsGetWeek3" field.</summary>
+    public const int IsGetWeek3FieldNumber = 3;
+    private bool isGetWeek3_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool IsGetWeek3 {
+      get { return isGetWeek3_; }
+      set {
+        isGetWeek3_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "IsGetWeek5" field.</summary>
+    public const int IsGetWeek5FieldNumber = 4;
+    private bool isGetWeek5_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool IsGetWeek5 {
+      get { return isGetWeek5_; }
+      set {
+        isGetWeek5_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GameBoxWeekData);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GameBoxWeekData other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(RunAccount, other.RunAccount)) return false;
+      if (DailyFirstRunTime != other.DailyFirstRunTime) return false;
+      if (IsGetWeek3 != other.IsGetWeek3) return false;
+      if (IsGetWeek5 != other.IsGetWeek5) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (RunAccount != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(RunAccount);
+      if (DailyFirstRunTime != 0UL) hash ^= DailyFirstRunTime.GetHashCode();
+      if (IsGetWeek3 != false) hash ^= IsGetWeek3.GetHashCode();
+      if (IsGetWeek5 != false) hash ^= IsGetWeek5.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (RunAccount != 0D) {
+        output.WriteRawTag(9);
+        output.WriteDouble(RunAccount);
+      }
+      if (DailyFirstRunTime != 0UL) {
+        output.WriteRawTag(16);
+        output.WriteUInt64(DailyFirstRunTime);
+      }
+      if (IsGetWeek3 != false) {
+        output.WriteRawTag(24);
+        output.WriteBool(IsGetWeek3);
+      }
+      if (IsGetWeek5 != false) {
+        output.WriteRawTag(32);
+        output.WriteBool(IsGetWeek5);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (RunAccount != 0D) {
+        output.WriteRawTag(9);
+        output.WriteDouble(RunAccount);
+      }
+      if (DailyFirstRunTime != 0UL) {
+        output.WriteRawTag(16);
+        output.WriteUInt64(DailyFirstRunTime);
+      }
+      if (IsGetWeek3 != false) {
+        output.WriteRawTag(24);
+        output.WriteBool(IsGetWeek3);
+      }
+      if (IsGetWeek5 != false) {
+        output.WriteRawTag(32);
+        output.WriteBool(IsGetWeek5);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (RunAccount != 0D) {
+        size += 1 + 8;
+      }
+      if (DailyFirstRunTime != 0UL) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(DailyFirstRunTime);
+      }
+      if (IsGetWeek3 != false) {
+        size += 1 + 1;
+      }
+      if (IsGetWeek5 != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GameBoxWeekData other) {
+      if (other == null) {
+        return;
+      }
+      if (other.RunAccount != 0D) {
+        RunAccount = other.RunAccount;
+      }
+      if (other.DailyFirstRunTime != 0UL) {
+        DailyFirstRunTime = other.DailyFirstRunTime;
+      }
+      if (other.IsGetWeek3 != false) {
+        IsGetWeek3 = other.IsGetWeek3;
+      }
+      if (other.IsGetWeek5 != false) {
+        IsGetWeek5 = other.IsGetWeek5;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 9: {
+            RunAccount = input.ReadDouble();
+            break;
+          }
+          case 16: {
+            DailyFirstRunTime = input.ReadUInt64();
+            break;
+          }
+          case 24: {
+            IsGetWeek3 = input.ReadBool();
+            break;
+          }
+          case 32: {
+            IsGetWeek5 = input.ReadBool();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 9: {
+            RunAccount = input.ReadDouble();
+            break;
+          }
+          case 16: {
+            DailyFirstRunTime = input.ReadUInt64();
+            break;
+          }
+          case 24: {
+            IsGetWeek3 = input.ReadBool();
+            break;
+          }
+          case 32: {
+            IsGetWeek5 = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GeneralCode : pb::IMessage<GeneralCode>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GeneralCode> _parser = new pb::MessageParser<GeneralCode>(() => new GeneralCode());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GeneralCode> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[159]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCode() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCode(GeneralCode other) : this() {
+      paramList_ = other.paramList_.Clone();
+      code_ = other.code_;
+      chatType_ = other.chatType_;
+      guildIDs_ = other.guildIDs_.Clone();
+      mapid_ = other.mapid_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCode Clone() {
+      return new GeneralCode(this);
+    }
+
+    /// <summary>Field number for the "ParamList" field.</summary>
+    public const int ParamListFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::NetCmd.GeneralCodeParam> _repeated_paramList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GeneralCodeParam.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GeneralCodeParam> paramList_ = new pbc::RepeatedField<global::NetCmd.GeneralCodeParam>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::NetCmd.GeneralCodeParam> ParamList {
+      get { return paramList_; }
+    }
+
+    /// <summary>Field number for the "Code" field.</summary>
+    public const int CodeFieldNumber = 2;
+    private int code_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Code {
+      get { return code_; }
+      set {
+        code_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "ChatType" field.</summary>
+    public const int ChatTypeFieldNumber = 3;
+    private int chatType_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int ChatType {
+      get { return chatType_; }
+      set {
+        chatType_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "GuildIDs" field.</summary>
+    public const int GuildIDsFieldNumber = 4;
+    private static readonly pb::FieldCodec<uint> _repeated_guildIDs_codec
+        = pb::FieldCodec.ForUInt32(34);
+    private readonly pbc::RepeatedField<uint> guildIDs_ = new pbc::RepeatedField<uint>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<uint> GuildIDs {
+      get { return guildIDs_; }
+    }
+
+    /// <summary>Field number for the "Mapid" field.</summary>
+    public const int MapidFieldNumber = 5;
+    private string mapid_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Mapid {
+      get { return mapid_; }
+      set {
+        mapid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GeneralCode);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GeneralCode other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!paramList_.Equals(other.paramList_)) return false;
+      if (Code != other.Code) return false;
+      if (ChatType != other.ChatType) return false;
+      if(!guildIDs_.Equals(other.guildIDs_)) return false;
+      if (Mapid != other.Mapid) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= paramList_.GetHashCode();
+      if (Code != 0) hash ^= Code.GetHashCode();
+      if (ChatType != 0) hash ^= ChatType.GetHashCode();
+      hash ^= guildIDs_.GetHashCode();
+      if (Mapid.Length != 0) hash ^= Mapid.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      paramList_.WriteTo(output, _repeated_paramList_codec);
+      if (Code != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Code);
+      }
+      if (ChatType != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(ChatType);
+      }
+      guildIDs_.WriteTo(output, _repeated_guildIDs_codec);
+      if (Mapid.Length != 0) {
+        output.WriteRawTag(42);
+        output.WriteString(Mapid);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      paramList_.WriteTo(ref output, _repeated_paramList_codec);
+      if (Code != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Code);
+      }
+      if (ChatType != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(ChatType);
+      }
+      guildIDs_.WriteTo(ref output, _repeated_guildIDs_codec);
+      if (Mapid.Length != 0) {
+        output.WriteRawTag(42);
+        output.WriteString(Mapid);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += paramList_.CalculateSize(_repeated_paramList_codec);
+      if (Code != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Code);
+      }
+      if (ChatType != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChatType);
+      }
+      size += guildIDs_.CalculateSize(_repeated_guildIDs_codec);
+      if (Mapid.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Mapid);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GeneralCode other) {
+      if (other == null) {
+        return;
+      }
+      paramList_.Add(other.paramList_);
+      if (other.Code != 0) {
+        Code = other.Code;
+      }
+      if (other.ChatType != 0) {
+        ChatType = other.ChatType;
+      }
+      guildIDs_.Add(other.guildIDs_);
+      if (other.Mapid.Length != 0) {
+        Mapid = other.Mapid;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            paramList_.AddEntriesFrom(input, _repeated_paramList_codec);
+            break;
+          }
+          case 16: {
+            Code = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            ChatType = input.ReadInt32();
+            break;
+          }
+          case 34:
+          case 32: {
+            guildIDs_.AddEntriesFrom(input, _repeated_guildIDs_codec);
+            break;
+          }
+          case 42: {
+            Mapid = input.ReadString();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            paramList_.AddEntriesFrom(ref input, _repeated_paramList_codec);
+            break;
+          }
+          case 16: {
+            Code = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            ChatType = input.ReadInt32();
+            break;
+          }
+          case 34:
+          case 32: {
+            guildIDs_.AddEntriesFrom(ref input, _repeated_guildIDs_codec);
+            break;
+          }
+          case 42: {
+            Mapid = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GeneralCodeParam : pb::IMessage<GeneralCodeParam>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GeneralCodeParam> _parser = new pb::MessageParser<GeneralCodeParam>(() => new GeneralCodeParam());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GeneralCodeParam> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[160]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCodeParam() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCodeParam(GeneralCodeParam other) : this() {
+      param_ = other.param_;
+      paramType_ = other.paramType_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralCodeParam Clone() {
+      return new GeneralCodeParam(this);
+    }
+
+    /// <summary>Field number for the "Param" field.</summary>
+    public const int ParamFieldNumber = 1;
+    private string param_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string Param {
+      get { return param_; }
+      set {
+        param_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "ParamType" field.</summary>
+    public const int ParamTypeFieldNumber = 2;
+    private int paramType_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int ParamType {
+      get { return paramType_; }
+      set {
+        paramType_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GeneralCodeParam);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GeneralCodeParam other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Param != other.Param) return false;
+      if (ParamType != other.ParamType) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Param.Length != 0) hash ^= Param.GetHashCode();
+      if (ParamType != 0) hash ^= ParamType.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Param.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Param);
+      }
+      if (ParamType != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(ParamType);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Param.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Param);
+      }
+      if (ParamType != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(ParamType);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Param.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Param);
+      }
+      if (ParamType != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ParamType);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GeneralCodeParam other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Param.Length != 0) {
+        Param = other.Param;
+      }
+      if (other.ParamType != 0) {
+        ParamType = other.ParamType;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            Param = input.ReadString();
+            break;
+          }
+          case 16: {
+            ParamType = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            Param = input.ReadString();
+            break;
+          }
+          case 16: {
+            ParamType = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GeneralRankList : pb::IMessage<GeneralRankList>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GeneralRankList> _parser = new pb::MessageParser<GeneralRankList>(() => new GeneralRankList());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GeneralRankList> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[161]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralRankList() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralRankList(GeneralRankList other) : this() {
+      rankId_ = other.rankId_;
+      version_ = other.version_;
+      myValue_ = other.myValue_;
+      pgBeg_ = other.pgBeg_;
+      pgEnd_ = other.pgEnd_;
+      res_ = other.res_;
+      isOver_ = other.isOver_;
+      items_ = other.items_.Clone();
+      myGuildId_ = other.myGuildId_;
+      myNo_ = other.myNo_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GeneralRankList Clone() {
+      return new GeneralRankList(this);
+    }
+
+    /// <summary>Field number for the "RankId" field.</summary>
+    public const int RankIdFieldNumber = 1;
+    private int rankId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int RankId {
+      get { return rankId_; }
+      set {
+        rankId_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Version" field.</summary>
+    public const int VersionFieldNumber = 2;
+    private int version_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Version {
+      get { return version_; }
+      set {
+        version_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "MyValue" field.</summary>
+    public const int MyValueFieldNumber = 3;
+    private string myValue_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string MyValue {
+      get { return myValue_; }
+      set {
+        myValue_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "PgBeg" field.</summary>
+    public const int PgBegFieldNumber = 4;
+    private int pgBeg_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int PgBeg {
+      get { return pgBeg_; }
+      set {
+        pgBeg_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "PgEnd" field.</summary>
+    public const int PgEndFieldNumber = 5;
+    private int pgEnd_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int PgEnd {
+      get { return pgEnd_; }
+      set {
+        pgEnd_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Res" field.</summary>
+    public const int ResFieldNumber = 6;
+    private int res_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Res {
+      get { return res_; }
+      set {
+        res_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "IsOver" field.</summary>
+    public const int IsOverFieldNumber = 7;
+    private int isOver_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int IsOver {
+      get { return isOver_; }
+      set {
+        isOver_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Items" field.</summary>
+    public const int ItemsFieldNumber = 8;
+    private static readonly pb::FieldCodec<global::NetCmd.GeneralRankItem> _repeated_items_codec
+        = pb::FieldCodec.ForMessage(66, global::NetCmd.GeneralRankItem.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GeneralRankItem> items_ = new pbc::RepeatedField<global::NetCmd.GeneralRankItem>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::NetCmd.GeneralRankItem> Items {
+      get { return items_; }
+    }
+
+    /// <summary>Field number for the "MyGuildId" field.</summary>
+    public const int MyGuildIdFieldNumber = 9;
+    private int myGuildId_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int MyGuildId {
+      get { return myGuildId_; }
+      set {
+        myGuildId_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "MyNo" field.</summary>
+    public const int MyNoFieldNumber = 10;
+    private int myNo_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int MyNo {
+      get { return myNo_; }
+      set {
+        myNo_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GeneralRankList);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GeneralRankList other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (RankId != other.RankId) return false;
+      if (Version != other.Version) return false;
+      if (MyValue != other.MyValue) return false;
+      if (PgBeg != other.PgBeg) return false;
+      if (PgEnd != other.PgEnd) return false;
+      if (Res != other.Res) return false;
+      if (IsOver != other.IsOver) return false;
+      if(!items_.Equals(other.items_)) return false;
+      if (MyGuildId != other.MyGuildId) return false;
+      if (MyNo != other.MyNo) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (RankId != 0) hash ^= RankId.GetHashCode();
+      if (Version != 0) hash ^= Version.GetHashCode();
+      if (MyValue.Length != 0) hash ^= MyValue.GetHashCode();
+      if (PgBeg != 0) hash ^= PgBeg.GetHashCode();
+      if (PgEnd != 0) hash ^= PgEnd.GetHashCode();
+      if (Res != 0) hash ^= Res.GetHashCode();
+      if (IsOver != 0) hash ^= IsOver.GetHashCode();
+      hash ^= items_.GetHashCode();
+      if (MyGuildId != 0) hash ^= MyGuildId.GetHashCode();
+      if (MyNo != 0) hash ^= MyNo.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (RankId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RankId);
+      }
+      if (Version != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Version);
+      }
+      if (MyValue.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MyValue);
+      }
+      if (PgBeg != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(PgBeg);
+      }
+      if (PgEnd != 0) {
+        output.WriteRawTag(40);
+        output.WriteInt32(PgEnd);
+      }
+      if (Res != 0) {
+        output.WriteRawTag(48);
+        output.WriteInt32(Res);
+      }
+      if (IsOver != 0) {
+        output.WriteRawTag(56);
+        output.WriteInt32(IsOver);
+      }
+      items_.WriteTo(output, _repeated_items_codec);
+      if (MyGuildId != 0) {
+        output.WriteRawTag(72);
+        output.WriteInt32(MyGuildId);
+      }
+      if (MyNo != 0) {
+        output.WriteRawTag(80);
+        output.WriteInt32(MyNo);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (RankId != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(RankId);
+      }
+      if (Version != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Version);
+      }
+      if (MyValue.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MyValue);
+      }
+      if (PgBeg != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(PgBeg);
+      }
+      if (PgEnd != 0) {
+        output.WriteRawTag(40);
+        output.WriteInt32(PgEnd);
+      }
+      if (Res != 0) {
+        output.WriteRawTag(48);
+        output.WriteInt32(Res);
+      }
+      if (IsOver != 0) {
+        output.WriteRawTag(56);
+        output.WriteInt32(IsOver);
+      }
+      items_.WriteTo(ref output, _repeated_items_codec);
+      if (MyGuildId != 0) {
+        output.WriteRawTag(72);
+        output.WriteInt32(MyGuildId);
+      }
+      if (MyNo != 0) {
+        output.WriteRawTag(80);
+        output.WriteInt32(MyNo);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (RankId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
+      }
+      if (Version != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Version);
+      }
+      if (MyValue.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(MyValue);
+      }
+      if (PgBeg != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PgBeg);
+      }
+      if (PgEnd != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PgEnd);
+      }
+      if (Res != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Res);
+      }
+      if (IsOver != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsOver);
+      }
+      size += items_.CalculateSize(_repeated_items_codec);
+      if (MyGuildId != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyGuildId);
+      }
+      if (MyNo != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyNo);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GeneralRankList other) {
+      if (other == null) {
+        return;
+      }
+      if (other.RankId != 0) {
+        RankId = other.RankId;
+      }
+      if (other.Version != 0) {
+        Version = other.Version;
+      }
+      if (other.MyValue.Length != 0) {
+        MyValue = other.MyValue;
+      }
+      if (other.PgBeg != 0) {
+        PgBeg = other.PgBeg;
+      }
+      if (other.PgEnd != 0) {
+        PgEnd = other.PgEnd;
+      }
+      if (other.Res != 0) {
+        Res = other.Res;
+      }
+      if (other.IsOver != 0) {
+        IsOver = other.IsOver;
+      }
+      items_.Add(other.items_);
+      if (other.MyGuildId != 0) {
+        MyGuildId = other.MyGuildId;
+      }
+      if (other.MyNo != 0) {
+        MyNo = other.MyNo;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            RankId = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Version = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            MyValue = input.ReadString();
+            break;
+          }
+          case 32: {
+            PgBeg = input.ReadInt32();
+            break;
+          }
+          case 40: {
+            PgEnd = input.ReadInt32();
+            break;
+          }
+          case 48: {
+            Res = input.ReadInt32();
+            break;
+          }
+          case 56: {
+            IsOver = input.ReadInt32();
+            break;
+          }
+          case 66: {
+            items_.AddEntriesFrom(input, _repeated_items_codec);
+            break;
+          }
+          case 72: {
+            MyGuildId = input.ReadInt32();
+            break;
+          }
+          case 80: {
+            MyNo = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            RankId = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Version = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            MyValue = input.ReadString();
+            break;
+          }
+          case 32: {
+            PgBeg = input.ReadInt32();
+            break;
+          }
+          case 40: {
+            PgEnd = input.ReadInt32();
+            break;
+          }
+          case 48: {
+            Res = input.ReadInt32();
+            break;
+          }
+          case 56: {
+            IsOver = input.ReadInt32();
+            break;
+          }
+          case 66: {
+            items_.AddEntriesFrom(ref input, _repeated_items_codec);
+            break;
+          }
+          case 72: {
+            MyGuildId = input.ReadInt32();
+            break;
+          }
+          case 80: {
+            MyNo = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GetDailyHangingValue : pb::IMessage<GetDailyHangingValue>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GetDailyHangingValue> _parser = new pb::MessageParser<GetDailyHangingValue>(() => new GetDailyHangingValue());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GetDailyHangingValue> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[162]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GetDailyHangingValue() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GetDailyHangingValue(GetDailyHangingValue other) : this() {
+      id_ = other.id_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GetDailyHangingValue Clone() {
+      return new GetDailyHangingValue(this);
+    }
+
+    /// <summary>Field number for the "Id" field.</summary>
+    public const int IdFieldNumber = 1;
+    private int id_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Id {
+      get { return id_; }
+      set {
+        id_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GetDailyHangingValue);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GetDailyHangingValue other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Id != other.Id) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Id != 0) hash ^= Id.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Id != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Id);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Id != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Id);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Id != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GetDailyHangingValue other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Id != 0) {
+        Id = other.Id;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Id = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Id = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class GetFreePrivilege : pb::IMessage<GetFreePrivilege>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -27,7 +1887,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[157]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[163]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -225,7 +2085,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[158]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[164]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -460,7 +2320,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[159]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[168]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -695,7 +2555,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[160]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[169]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -930,7 +2790,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[161]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[170]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1165,7 +3025,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[162]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[171]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1198,12 +3058,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TeamInfo" field.</summary>
     public const int TeamInfoFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_teamInfo_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> teamInfo_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.NewTeamSampleInfo> _repeated_teamInfo_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.NewTeamSampleInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.NewTeamSampleInfo> teamInfo_ = new pbc::RepeatedField<global::NetCmd.NewTeamSampleInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> TeamInfo {
+    public pbc::RepeatedField<global::NetCmd.NewTeamSampleInfo> TeamInfo {
       get { return teamInfo_; }
     }
 
@@ -1321,8 +3181,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             teamInfo_.AddEntriesFrom(input, _repeated_teamInfo_codec);
             break;
           }
@@ -1350,8 +3209,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             teamInfo_.AddEntriesFrom(ref input, _repeated_teamInfo_codec);
             break;
           }
@@ -1382,7 +3240,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[163]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[172]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1663,7 +3521,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[164]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[173]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1898,7 +3756,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[168]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[174]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2096,7 +3954,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[169]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[175]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2294,7 +4152,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[170]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[176]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2326,12 +4184,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Attrs" field.</summary>
     public const int AttrsFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_attrs_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> attrs_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.PerEntry> _repeated_attrs_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.PerEntry.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.PerEntry> attrs_ = new pbc::RepeatedField<global::NetCmd.PerEntry>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Attrs {
+    public pbc::RepeatedField<global::NetCmd.PerEntry> Attrs {
       get { return attrs_; }
     }
 
@@ -2432,8 +4290,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             attrs_.AddEntriesFrom(input, _repeated_attrs_codec);
             break;
           }
@@ -2456,8 +4313,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             attrs_.AddEntriesFrom(ref input, _repeated_attrs_codec);
             break;
           }
@@ -2483,7 +4339,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[171]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[177]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2792,7 +4648,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[172]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[180]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3101,7 +4957,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[173]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[181]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3121,8 +4977,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GoldEquipRefineData(GoldEquipRefineData other) : this() {
-      newRefine_ = other.newRefine_;
-      oldRefine_ = other.oldRefine_;
+      newRefine_ = other.newRefine_ != null ? other.newRefine_.Clone() : null;
+      oldRefine_ = other.oldRefine_ != null ? other.oldRefine_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -3134,10 +4990,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NewRefine" field.</summary>
     public const int NewRefineFieldNumber = 1;
-    private int newRefine_;
+    private global::NetCmd.GoldEquipAwakenAttrData newRefine_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NewRefine {
+    public global::NetCmd.GoldEquipAwakenAttrData NewRefine {
       get { return newRefine_; }
       set {
         newRefine_ = value;
@@ -3146,10 +5002,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "OldRefine" field.</summary>
     public const int OldRefineFieldNumber = 2;
-    private int oldRefine_;
+    private global::NetCmd.GoldEquipAwakenAttrData oldRefine_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int OldRefine {
+    public global::NetCmd.GoldEquipAwakenAttrData OldRefine {
       get { return oldRefine_; }
       set {
         oldRefine_ = value;
@@ -3171,8 +5027,8 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (NewRefine != other.NewRefine) return false;
-      if (OldRefine != other.OldRefine) return false;
+      if (!object.Equals(NewRefine, other.NewRefine)) return false;
+      if (!object.Equals(OldRefine, other.OldRefine)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -3180,8 +5036,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (NewRefine != 0) hash ^= NewRefine.GetHashCode();
-      if (OldRefine != 0) hash ^= OldRefine.GetHashCode();
+      if (newRefine_ != null) hash ^= NewRefine.GetHashCode();
+      if (oldRefine_ != null) hash ^= OldRefine.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -3200,13 +5056,13 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (NewRefine != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewRefine);
+      if (newRefine_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewRefine);
       }
-      if (OldRefine != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(OldRefine);
+      if (oldRefine_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(OldRefine);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -3218,13 +5074,13 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (NewRefine != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewRefine);
+      if (newRefine_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewRefine);
       }
-      if (OldRefine != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(OldRefine);
+      if (oldRefine_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(OldRefine);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -3236,11 +5092,11 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (NewRefine != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NewRefine);
+      if (newRefine_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(NewRefine);
       }
-      if (OldRefine != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(OldRefine);
+      if (oldRefine_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(OldRefine);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -3254,11 +5110,17 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.NewRefine != 0) {
-        NewRefine = other.NewRefine;
+      if (other.newRefine_ != null) {
+        if (newRefine_ == null) {
+          NewRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+        }
+        NewRefine.MergeFrom(other.NewRefine);
       }
-      if (other.OldRefine != 0) {
-        OldRefine = other.OldRefine;
+      if (other.oldRefine_ != null) {
+        if (oldRefine_ == null) {
+          OldRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+        }
+        OldRefine.MergeFrom(other.OldRefine);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -3279,12 +5141,18 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            NewRefine = input.ReadInt32();
+          case 10: {
+            if (newRefine_ == null) {
+              NewRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+            }
+            input.ReadMessage(NewRefine);
             break;
           }
-          case 16: {
-            OldRefine = input.ReadInt32();
+          case 18: {
+            if (oldRefine_ == null) {
+              OldRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+            }
+            input.ReadMessage(OldRefine);
             break;
           }
         }
@@ -3306,12 +5174,18 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            NewRefine = input.ReadInt32();
+          case 10: {
+            if (newRefine_ == null) {
+              NewRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+            }
+            input.ReadMessage(NewRefine);
             break;
           }
-          case 16: {
-            OldRefine = input.ReadInt32();
+          case 18: {
+            if (oldRefine_ == null) {
+              OldRefine = new global::NetCmd.GoldEquipAwakenAttrData();
+            }
+            input.ReadMessage(OldRefine);
             break;
           }
         }
@@ -3336,7 +5210,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[174]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[182]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3645,7 +5519,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[175]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[183]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3880,7 +5754,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[176]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[184]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3901,7 +5775,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GoldEquipUnlockSlot(GoldEquipUnlockSlot other) : this() {
       ret_ = other.ret_;
-      equip_ = other.equip_;
+      equip_ = other.equip_ != null ? other.equip_.Clone() : null;
       pos_ = other.pos_;
       isUseStarItem_ = other.isUseStarItem_;
       strengthenLevel_ = other.strengthenLevel_;
@@ -3929,10 +5803,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Equip" field.</summary>
     public const int EquipFieldNumber = 2;
-    private int equip_;
+    private global::NetCmd.ObjProperty equip_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Equip {
+    public global::NetCmd.ObjProperty Equip {
       get { return equip_; }
       set {
         equip_ = value;
@@ -4003,7 +5877,7 @@ namespace NetCmd {
         return true;
       }
       if (Ret != other.Ret) return false;
-      if (Equip != other.Equip) return false;
+      if (!object.Equals(Equip, other.Equip)) return false;
       if (Pos != other.Pos) return false;
       if (IsUseStarItem != other.IsUseStarItem) return false;
       if (StrengthenLevel != other.StrengthenLevel) return false;
@@ -4016,7 +5890,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Ret != 0) hash ^= Ret.GetHashCode();
-      if (Equip != 0) hash ^= Equip.GetHashCode();
+      if (equip_ != null) hash ^= Equip.GetHashCode();
       if (Pos != 0) hash ^= Pos.GetHashCode();
       if (IsUseStarItem != false) hash ^= IsUseStarItem.GetHashCode();
       if (StrengthenLevel != 0) hash ^= StrengthenLevel.GetHashCode();
@@ -4043,9 +5917,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Ret);
       }
-      if (Equip != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Equip);
+      if (equip_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(Equip);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -4077,9 +5951,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Ret);
       }
-      if (Equip != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Equip);
+      if (equip_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(Equip);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -4110,8 +5984,8 @@ namespace NetCmd {
       if (Ret != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Ret);
       }
-      if (Equip != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Equip);
+      if (equip_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Equip);
       }
       if (Pos != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Pos);
@@ -4140,8 +6014,11 @@ namespace NetCmd {
       if (other.Ret != 0) {
         Ret = other.Ret;
       }
-      if (other.Equip != 0) {
-        Equip = other.Equip;
+      if (other.equip_ != null) {
+        if (equip_ == null) {
+          Equip = new global::NetCmd.ObjProperty();
+        }
+        Equip.MergeFrom(other.Equip);
       }
       if (other.Pos != 0) {
         Pos = other.Pos;
@@ -4178,8 +6055,11 @@ namespace NetCmd {
             Ret = input.ReadInt32();
             break;
           }
-          case 16: {
-            Equip = input.ReadInt32();
+          case 18: {
+            if (equip_ == null) {
+              Equip = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Equip);
             break;
           }
           case 24: {
@@ -4221,8 +6101,11 @@ namespace NetCmd {
             Ret = input.ReadInt32();
             break;
           }
-          case 16: {
-            Equip = input.ReadInt32();
+          case 18: {
+            if (equip_ == null) {
+              Equip = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Equip);
             break;
           }
           case 24: {
@@ -4263,7 +6146,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[177]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[185]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4298,23 +6181,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemList" field.</summary>
     public const int ItemListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_itemList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> itemList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ItemUnit> _repeated_itemList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ItemUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ItemUnit> itemList_ = new pbc::RepeatedField<global::NetCmd.ItemUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ItemList {
+    public pbc::RepeatedField<global::NetCmd.ItemUnit> ItemList {
       get { return itemList_; }
     }
 
     /// <summary>Field number for the "EventList" field.</summary>
     public const int EventListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_eventList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> eventList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.GreedScalesRewardEvent> _repeated_eventList_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.GreedScalesRewardEvent.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GreedScalesRewardEvent> eventList_ = new pbc::RepeatedField<global::NetCmd.GreedScalesRewardEvent>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> EventList {
+    public pbc::RepeatedField<global::NetCmd.GreedScalesRewardEvent> EventList {
       get { return eventList_; }
     }
 
@@ -4477,13 +6360,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             itemList_.AddEntriesFrom(input, _repeated_itemList_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             eventList_.AddEntriesFrom(input, _repeated_eventList_codec);
             break;
           }
@@ -4514,13 +6395,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             itemList_.AddEntriesFrom(ref input, _repeated_itemList_codec);
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             eventList_.AddEntriesFrom(ref input, _repeated_eventList_codec);
             break;
           }
@@ -4554,7 +6433,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[180]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[186]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4589,12 +6468,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemList" field.</summary>
     public const int ItemListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_itemList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> itemList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ItemUnit> _repeated_itemList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ItemUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ItemUnit> itemList_ = new pbc::RepeatedField<global::NetCmd.ItemUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ItemList {
+    public pbc::RepeatedField<global::NetCmd.ItemUnit> ItemList {
       get { return itemList_; }
     }
 
@@ -4779,8 +6658,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             itemList_.AddEntriesFrom(input, _repeated_itemList_codec);
             break;
           }
@@ -4815,8 +6693,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             itemList_.AddEntriesFrom(ref input, _repeated_itemList_codec);
             break;
           }
@@ -4854,7 +6731,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[181]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[187]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5163,7 +7040,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[182]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[188]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5324,7 +7201,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[183]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[192]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5346,6 +7223,7 @@ namespace NetCmd {
     public GrowthFundBatch(GrowthFundBatch other) : this() {
       status_ = other.status_;
       lists_ = other.lists_.Clone();
+      type_ = other.type_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -5369,13 +7247,25 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Lists" field.</summary>
     public const int ListsFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_lists_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> lists_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.GrowthFundPer> _repeated_lists_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.GrowthFundPer.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GrowthFundPer> lists_ = new pbc::RepeatedField<global::NetCmd.GrowthFundPer>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Lists {
+    public pbc::RepeatedField<global::NetCmd.GrowthFundPer> Lists {
       get { return lists_; }
+    }
+
+    /// <summary>Field number for the "Type" field.</summary>
+    public const int TypeFieldNumber = 3;
+    private int type_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Type {
+      get { return type_; }
+      set {
+        type_ = value;
+      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5395,6 +7285,7 @@ namespace NetCmd {
       }
       if (Status != other.Status) return false;
       if(!lists_.Equals(other.lists_)) return false;
+      if (Type != other.Type) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -5404,6 +7295,7 @@ namespace NetCmd {
       int hash = 1;
       if (Status != 0) hash ^= Status.GetHashCode();
       hash ^= lists_.GetHashCode();
+      if (Type != 0) hash ^= Type.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -5427,6 +7319,10 @@ namespace NetCmd {
         output.WriteInt32(Status);
       }
       lists_.WriteTo(output, _repeated_lists_codec);
+      if (Type != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Type);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -5442,6 +7338,10 @@ namespace NetCmd {
         output.WriteInt32(Status);
       }
       lists_.WriteTo(ref output, _repeated_lists_codec);
+      if (Type != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Type);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -5456,6 +7356,9 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Status);
       }
       size += lists_.CalculateSize(_repeated_lists_codec);
+      if (Type != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -5472,6 +7375,9 @@ namespace NetCmd {
         Status = other.Status;
       }
       lists_.Add(other.lists_);
+      if (other.Type != 0) {
+        Type = other.Type;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -5495,9 +7401,12 @@ namespace NetCmd {
             Status = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             lists_.AddEntriesFrom(input, _repeated_lists_codec);
+            break;
+          }
+          case 24: {
+            Type = input.ReadInt32();
             break;
           }
         }
@@ -5523,9 +7432,12 @@ namespace NetCmd {
             Status = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             lists_.AddEntriesFrom(ref input, _repeated_lists_codec);
+            break;
+          }
+          case 24: {
+            Type = input.ReadInt32();
             break;
           }
         }
@@ -5550,7 +7462,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[184]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[193]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5582,12 +7494,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Batchs" field.</summary>
     public const int BatchsFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_batchs_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> batchs_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.GrowthFundBatch> _repeated_batchs_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GrowthFundBatch.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GrowthFundBatch> batchs_ = new pbc::RepeatedField<global::NetCmd.GrowthFundBatch>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Batchs {
+    public pbc::RepeatedField<global::NetCmd.GrowthFundBatch> Batchs {
       get { return batchs_; }
     }
 
@@ -5688,8 +7600,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             batchs_.AddEntriesFrom(input, _repeated_batchs_codec);
             break;
           }
@@ -5712,8 +7623,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             batchs_.AddEntriesFrom(ref input, _repeated_batchs_codec);
             break;
           }
@@ -5739,7 +7649,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[185]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[194]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5960,6 +7870,241 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GsStatus : pb::IMessage<GsStatus>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GsStatus> _parser = new pb::MessageParser<GsStatus>(() => new GsStatus());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GsStatus> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[195]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GsStatus() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GsStatus(GsStatus other) : this() {
+      gsIdx_ = other.gsIdx_;
+      status_ = other.status_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GsStatus Clone() {
+      return new GsStatus(this);
+    }
+
+    /// <summary>Field number for the "GsIdx" field.</summary>
+    public const int GsIdxFieldNumber = 1;
+    private int gsIdx_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int GsIdx {
+      get { return gsIdx_; }
+      set {
+        gsIdx_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Status" field.</summary>
+    public const int StatusFieldNumber = 2;
+    private int status_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Status {
+      get { return status_; }
+      set {
+        status_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GsStatus);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GsStatus other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (GsIdx != other.GsIdx) return false;
+      if (Status != other.Status) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (GsIdx != 0) hash ^= GsIdx.GetHashCode();
+      if (Status != 0) hash ^= Status.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (GsIdx != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(GsIdx);
+      }
+      if (Status != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Status);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (GsIdx != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(GsIdx);
+      }
+      if (Status != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Status);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (GsIdx != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(GsIdx);
+      }
+      if (Status != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Status);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GsStatus other) {
+      if (other == null) {
+        return;
+      }
+      if (other.GsIdx != 0) {
+        GsIdx = other.GsIdx;
+      }
+      if (other.Status != 0) {
+        Status = other.Status;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            GsIdx = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Status = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            GsIdx = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Status = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class GuardAllData : pb::IMessage<GuardAllData>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -5974,7 +8119,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[186]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[196]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5994,7 +8139,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GuardAllData(GuardAllData other) : this() {
-      itemMap_ = other.itemMap_;
+      itemMap_ = other.itemMap_.Clone();
       selectSlot_ = other.selectSlot_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
@@ -6007,14 +8152,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemMap" field.</summary>
     public const int ItemMapFieldNumber = 1;
-    private int itemMap_;
+    private static readonly pbc::MapField<int, global::NetCmd.ObjProperty>.Codec _map_itemMap_codec
+        = new pbc::MapField<int, global::NetCmd.ObjProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.ObjProperty.Parser), 10);
+    private readonly pbc::MapField<int, global::NetCmd.ObjProperty> itemMap_ = new pbc::MapField<int, global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ItemMap {
+    public pbc::MapField<int, global::NetCmd.ObjProperty> ItemMap {
       get { return itemMap_; }
-      set {
-        itemMap_ = value;
-      }
     }
 
     /// <summary>Field number for the "SelectSlot" field.</summary>
@@ -6044,7 +8188,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (ItemMap != other.ItemMap) return false;
+      if (!ItemMap.Equals(other.ItemMap)) return false;
       if (SelectSlot != other.SelectSlot) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -6053,7 +8197,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (ItemMap != 0) hash ^= ItemMap.GetHashCode();
+      hash ^= ItemMap.GetHashCode();
       if (SelectSlot != 0) hash ^= SelectSlot.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -6073,10 +8217,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (ItemMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ItemMap);
-      }
+      itemMap_.WriteTo(output, _map_itemMap_codec);
       if (SelectSlot != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(SelectSlot);
@@ -6091,10 +8232,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (ItemMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ItemMap);
-      }
+      itemMap_.WriteTo(ref output, _map_itemMap_codec);
       if (SelectSlot != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(SelectSlot);
@@ -6109,9 +8247,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (ItemMap != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemMap);
-      }
+      size += itemMap_.CalculateSize(_map_itemMap_codec);
       if (SelectSlot != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(SelectSlot);
       }
@@ -6127,9 +8263,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.ItemMap != 0) {
-        ItemMap = other.ItemMap;
-      }
+      itemMap_.MergeFrom(other.itemMap_);
       if (other.SelectSlot != 0) {
         SelectSlot = other.SelectSlot;
       }
@@ -6152,8 +8286,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            ItemMap = input.ReadInt32();
+          case 10: {
+            itemMap_.AddEntriesFrom(input, _map_itemMap_codec);
             break;
           }
           case 16: {
@@ -6179,8 +8313,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            ItemMap = input.ReadInt32();
+          case 10: {
+            itemMap_.AddEntriesFrom(ref input, _map_itemMap_codec);
             break;
           }
           case 16: {
@@ -6209,7 +8343,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[187]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[202]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6444,7 +8578,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[188]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[203]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6679,7 +8813,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[192]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[204]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6951,7 +9085,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[193]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[205]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7186,7 +9320,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[194]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[206]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7206,7 +9340,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GuideData(GuideData other) : this() {
-      list_ = other.list_;
+      list_ = other.list_.Clone();
       refreshType_ = other.refreshType_;
       tokennum_ = other.tokennum_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -7220,14 +9354,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private int list_;
+    private static readonly pb::FieldCodec<global::NetCmd.GuideUnit> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GuideUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GuideUnit> list_ = new pbc::RepeatedField<global::NetCmd.GuideUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int List {
+    public pbc::RepeatedField<global::NetCmd.GuideUnit> List {
       get { return list_; }
-      set {
-        list_ = value;
-      }
     }
 
     /// <summary>Field number for the "RefreshType" field.</summary>
@@ -7269,7 +9402,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (List != other.List) return false;
+      if(!list_.Equals(other.list_)) return false;
       if (RefreshType != other.RefreshType) return false;
       if (Tokennum != other.Tokennum) return false;
       return Equals(_unknownFields, other._unknownFields);
@@ -7279,7 +9412,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (List != 0) hash ^= List.GetHashCode();
+      hash ^= list_.GetHashCode();
       if (RefreshType != 0) hash ^= RefreshType.GetHashCode();
       if (Tokennum != 0) hash ^= Tokennum.GetHashCode();
       if (_unknownFields != null) {
@@ -7300,10 +9433,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(output, _repeated_list_codec);
       if (RefreshType != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(RefreshType);
@@ -7322,10 +9452,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(ref output, _repeated_list_codec);
       if (RefreshType != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(RefreshType);
@@ -7344,9 +9471,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (List != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(List);
-      }
+      size += list_.CalculateSize(_repeated_list_codec);
       if (RefreshType != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefreshType);
       }
@@ -7365,9 +9490,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.List != 0) {
-        List = other.List;
-      }
+      list_.Add(other.list_);
       if (other.RefreshType != 0) {
         RefreshType = other.RefreshType;
       }
@@ -7393,8 +9516,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            List = input.ReadInt32();
+          case 10: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
           case 16: {
@@ -7424,8 +9547,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            List = input.ReadInt32();
+          case 10: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
           case 16: {
@@ -7434,6 +9557,278 @@ namespace NetCmd {
           }
           case 24: {
             Tokennum = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GuideUnit : pb::IMessage<GuideUnit>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GuideUnit> _parser = new pb::MessageParser<GuideUnit>(() => new GuideUnit());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GuideUnit> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[207]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GuideUnit() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GuideUnit(GuideUnit other) : this() {
+      get_ = other.get_;
+      id_ = other.id_;
+      num_ = other.num_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GuideUnit Clone() {
+      return new GuideUnit(this);
+    }
+
+    /// <summary>Field number for the "Get" field.</summary>
+    public const int GetFieldNumber = 1;
+    private int get_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Get {
+      get { return get_; }
+      set {
+        get_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Id" field.</summary>
+    public const int IdFieldNumber = 2;
+    private int id_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Id {
+      get { return id_; }
+      set {
+        id_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Num" field.</summary>
+    public const int NumFieldNumber = 3;
+    private int num_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Num {
+      get { return num_; }
+      set {
+        num_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GuideUnit);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GuideUnit other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Get != other.Get) return false;
+      if (Id != other.Id) return false;
+      if (Num != other.Num) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Get != 0) hash ^= Get.GetHashCode();
+      if (Id != 0) hash ^= Id.GetHashCode();
+      if (Num != 0) hash ^= Num.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (Get != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Get);
+      }
+      if (Id != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Id);
+      }
+      if (Num != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Num);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Get != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(Get);
+      }
+      if (Id != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Id);
+      }
+      if (Num != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(Num);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (Get != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Get);
+      }
+      if (Id != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
+      }
+      if (Num != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Num);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GuideUnit other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Get != 0) {
+        Get = other.Get;
+      }
+      if (other.Id != 0) {
+        Id = other.Id;
+      }
+      if (other.Num != 0) {
+        Num = other.Num;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 8: {
+            Get = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Id = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            Num = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Get = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            Id = input.ReadInt32();
+            break;
+          }
+          case 24: {
+            Num = input.ReadInt32();
             break;
           }
         }
@@ -7458,7 +9853,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[195]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[208]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7767,7 +10162,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[196]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[209]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8002,7 +10397,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[202]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[210]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8022,7 +10417,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GuildFriendInfoList(GuildFriendInfoList other) : this() {
-      infoList_ = other.infoList_;
+      infoList_ = other.infoList_.Clone();
       lastTime_ = other.lastTime_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
@@ -8035,14 +10430,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "InfoList" field.</summary>
     public const int InfoListFieldNumber = 1;
-    private int infoList_;
+    private static readonly pb::FieldCodec<global::NetCmd.GuildFriendInfo> _repeated_infoList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GuildFriendInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GuildFriendInfo> infoList_ = new pbc::RepeatedField<global::NetCmd.GuildFriendInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int InfoList {
+    public pbc::RepeatedField<global::NetCmd.GuildFriendInfo> InfoList {
       get { return infoList_; }
-      set {
-        infoList_ = value;
-      }
     }
 
     /// <summary>Field number for the "LastTime" field.</summary>
@@ -8072,7 +10466,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (InfoList != other.InfoList) return false;
+      if(!infoList_.Equals(other.infoList_)) return false;
       if (LastTime != other.LastTime) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -8081,7 +10475,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (InfoList != 0) hash ^= InfoList.GetHashCode();
+      hash ^= infoList_.GetHashCode();
       if (LastTime != 0) hash ^= LastTime.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -8101,10 +10495,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (InfoList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(InfoList);
-      }
+      infoList_.WriteTo(output, _repeated_infoList_codec);
       if (LastTime != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(LastTime);
@@ -8119,10 +10510,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (InfoList != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(InfoList);
-      }
+      infoList_.WriteTo(ref output, _repeated_infoList_codec);
       if (LastTime != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(LastTime);
@@ -8137,9 +10525,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (InfoList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(InfoList);
-      }
+      size += infoList_.CalculateSize(_repeated_infoList_codec);
       if (LastTime != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(LastTime);
       }
@@ -8155,9 +10541,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.InfoList != 0) {
-        InfoList = other.InfoList;
-      }
+      infoList_.Add(other.infoList_);
       if (other.LastTime != 0) {
         LastTime = other.LastTime;
       }
@@ -8180,8 +10564,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            InfoList = input.ReadInt32();
+          case 10: {
+            infoList_.AddEntriesFrom(input, _repeated_infoList_codec);
             break;
           }
           case 16: {
@@ -8207,8 +10591,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            InfoList = input.ReadInt32();
+          case 10: {
+            infoList_.AddEntriesFrom(ref input, _repeated_infoList_codec);
             break;
           }
           case 16: {
@@ -8237,7 +10621,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[203]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[211]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8509,7 +10893,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[204]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[212]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8730,21 +11114,21 @@ namespace NetCmd {
   }
 
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class GveFinishInfoNtf : pb::IMessage<GveFinishInfoNtf>
+  public sealed partial class GveFinishInfo : pb::IMessage<GveFinishInfo>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
   #endif
   {
-    private static readonly pb::MessageParser<GveFinishInfoNtf> _parser = new pb::MessageParser<GveFinishInfoNtf>(() => new GveFinishInfoNtf());
+    private static readonly pb::MessageParser<GveFinishInfo> _parser = new pb::MessageParser<GveFinishInfo>(() => new GveFinishInfo());
     private pb::UnknownFieldSet _unknownFields;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<GveFinishInfoNtf> Parser { get { return _parser; } }
+    public static pb::MessageParser<GveFinishInfo> Parser { get { return _parser; } }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[205]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[213]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8755,7 +11139,7 @@ namespace NetCmd {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GveFinishInfoNtf() {
+    public GveFinishInfo() {
       OnConstruction();
     }
 
@@ -8763,45 +11147,45 @@ namespace NetCmd {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GveFinishInfoNtf(GveFinishInfoNtf other) : this() {
-      list_ = other.list_;
+    public GveFinishInfo(GveFinishInfo other) : this() {
+      idx_ = other.idx_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public GveFinishInfoNtf Clone() {
-      return new GveFinishInfoNtf(this);
+    public GveFinishInfo Clone() {
+      return new GveFinishInfo(this);
     }
 
-    /// <summary>Field number for the "List" field.</summary>
-    public const int ListFieldNumber = 1;
-    private int list_;
+    /// <summary>Field number for the "Idx" field.</summary>
+    public const int IdxFieldNumber = 1;
+    private int idx_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int List {
-      get { return list_; }
+    public int Idx {
+      get { return idx_; }
       set {
-        list_ = value;
+        idx_ = value;
       }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
-      return Equals(other as GveFinishInfoNtf);
+      return Equals(other as GveFinishInfo);
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(GveFinishInfoNtf other) {
+    public bool Equals(GveFinishInfo other) {
       if (ReferenceEquals(other, null)) {
         return false;
       }
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (List != other.List) return false;
+      if (Idx != other.Idx) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -8809,7 +11193,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (List != 0) hash ^= List.GetHashCode();
+      if (Idx != 0) hash ^= Idx.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -8828,9 +11212,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (List != 0) {
+      if (Idx != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(List);
+        output.WriteInt32(Idx);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -8842,9 +11226,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (List != 0) {
+      if (Idx != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(List);
+        output.WriteInt32(Idx);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -8856,8 +11240,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (List != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(List);
+      if (Idx != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Idx);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -8867,12 +11251,12 @@ namespace NetCmd {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(GveFinishInfoNtf other) {
+    public void MergeFrom(GveFinishInfo other) {
       if (other == null) {
         return;
       }
-      if (other.List != 0) {
-        List = other.List;
+      if (other.Idx != 0) {
+        Idx = other.Idx;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -8894,7 +11278,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            List = input.ReadInt32();
+            Idx = input.ReadInt32();
             break;
           }
         }
@@ -8917,7 +11301,194 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            List = input.ReadInt32();
+            Idx = input.ReadInt32();
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class GveFinishInfoNtf : pb::IMessage<GveFinishInfoNtf>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<GveFinishInfoNtf> _parser = new pb::MessageParser<GveFinishInfoNtf>(() => new GveFinishInfoNtf());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<GveFinishInfoNtf> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[214]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GveFinishInfoNtf() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GveFinishInfoNtf(GveFinishInfoNtf other) : this() {
+      list_ = other.list_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public GveFinishInfoNtf Clone() {
+      return new GveFinishInfoNtf(this);
+    }
+
+    /// <summary>Field number for the "List" field.</summary>
+    public const int ListFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::NetCmd.GveFinishInfo> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.GveFinishInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.GveFinishInfo> list_ = new pbc::RepeatedField<global::NetCmd.GveFinishInfo>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::NetCmd.GveFinishInfo> List {
+      get { return list_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as GveFinishInfoNtf);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(GveFinishInfoNtf other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!list_.Equals(other.list_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= list_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      list_.WriteTo(output, _repeated_list_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      list_.WriteTo(ref output, _repeated_list_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += list_.CalculateSize(_repeated_list_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(GveFinishInfoNtf other) {
+      if (other == null) {
+        return;
+      }
+      list_.Add(other.list_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
         }
@@ -8942,7 +11513,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[206]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[215]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9251,7 +11822,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[207]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[216]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9286,12 +11857,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ChatList" field.</summary>
     public const int ChatListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_chatList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> chatList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ChatInfo> _repeated_chatList_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ChatInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ChatInfo> chatList_ = new pbc::RepeatedField<global::NetCmd.ChatInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ChatList {
+    public pbc::RepeatedField<global::NetCmd.ChatInfo> ChatList {
       get { return chatList_; }
     }
 
@@ -9476,8 +12047,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             chatList_.AddEntriesFrom(input, _repeated_chatList_codec);
             break;
           }
@@ -9512,8 +12082,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             chatList_.AddEntriesFrom(ref input, _repeated_chatList_codec);
             break;
           }
@@ -9551,7 +12120,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[208]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[217]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9598,23 +12167,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Hatelist" field.</summary>
     public const int HatelistFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_hatelist_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> hatelist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.HateRankData> _repeated_hatelist_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.HateRankData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.HateRankData> hatelist_ = new pbc::RepeatedField<global::NetCmd.HateRankData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Hatelist {
+    public pbc::RepeatedField<global::NetCmd.HateRankData> Hatelist {
       get { return hatelist_; }
     }
 
     /// <summary>Field number for the "Hurtlist" field.</summary>
     public const int HurtlistFieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_hurtlist_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> hurtlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.HurtRankData> _repeated_hurtlist_codec
+        = pb::FieldCodec.ForMessage(26, global::NetCmd.HurtRankData.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.HurtRankData> hurtlist_ = new pbc::RepeatedField<global::NetCmd.HurtRankData>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Hurtlist {
+    public pbc::RepeatedField<global::NetCmd.HurtRankData> Hurtlist {
       get { return hurtlist_; }
     }
 
@@ -9769,13 +12338,11 @@ namespace NetCmd {
             Id = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             hatelist_.AddEntriesFrom(input, _repeated_hatelist_codec);
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             hurtlist_.AddEntriesFrom(input, _repeated_hurtlist_codec);
             break;
           }
@@ -9806,13 +12373,11 @@ namespace NetCmd {
             Id = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             hatelist_.AddEntriesFrom(ref input, _repeated_hatelist_codec);
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             hurtlist_.AddEntriesFrom(ref input, _repeated_hurtlist_codec);
             break;
           }
@@ -9842,7 +12407,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[209]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[218]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10151,7 +12716,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[210]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[219]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10349,7 +12914,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[211]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[220]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10621,7 +13186,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[212]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[221]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10641,7 +13206,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ItemIntoPackage(ItemIntoPackage other) : this() {
-      newItem_ = other.newItem_;
+      newItem_ = other.newItem_ != null ? other.newItem_.Clone() : null;
       parcelId_ = other.parcelId_;
       tip_ = other.tip_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -10655,10 +13220,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NewItem" field.</summary>
     public const int NewItemFieldNumber = 1;
-    private int newItem_;
+    private global::NetCmd.ObjProperty newItem_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NewItem {
+    public global::NetCmd.ObjProperty NewItem {
       get { return newItem_; }
       set {
         newItem_ = value;
@@ -10704,7 +13269,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (NewItem != other.NewItem) return false;
+      if (!object.Equals(NewItem, other.NewItem)) return false;
       if (ParcelId != other.ParcelId) return false;
       if (Tip != other.Tip) return false;
       return Equals(_unknownFields, other._unknownFields);
@@ -10714,7 +13279,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (NewItem != 0) hash ^= NewItem.GetHashCode();
+      if (newItem_ != null) hash ^= NewItem.GetHashCode();
       if (ParcelId != 0) hash ^= ParcelId.GetHashCode();
       if (Tip != 0) hash ^= Tip.GetHashCode();
       if (_unknownFields != null) {
@@ -10735,9 +13300,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (NewItem != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewItem);
+      if (newItem_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewItem);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -10757,9 +13322,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (NewItem != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NewItem);
+      if (newItem_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(NewItem);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -10779,8 +13344,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (NewItem != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NewItem);
+      if (newItem_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(NewItem);
       }
       if (ParcelId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(ParcelId);
@@ -10800,8 +13365,11 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.NewItem != 0) {
-        NewItem = other.NewItem;
+      if (other.newItem_ != null) {
+        if (newItem_ == null) {
+          NewItem = new global::NetCmd.ObjProperty();
+        }
+        NewItem.MergeFrom(other.NewItem);
       }
       if (other.ParcelId != 0) {
         ParcelId = other.ParcelId;
@@ -10828,8 +13396,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            NewItem = input.ReadInt32();
+          case 10: {
+            if (newItem_ == null) {
+              NewItem = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(NewItem);
             break;
           }
           case 16: {
@@ -10859,8 +13430,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            NewItem = input.ReadInt32();
+          case 10: {
+            if (newItem_ == null) {
+              NewItem = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(NewItem);
             break;
           }
           case 16: {
@@ -10893,7 +13467,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[213]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[222]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10913,7 +13487,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ItemProperChange(ItemProperChange other) : this() {
-      itemProp_ = other.itemProp_;
+      itemProp_ = other.itemProp_ != null ? other.itemProp_.Clone() : null;
       parcelId_ = other.parcelId_;
       tip_ = other.tip_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -10927,10 +13501,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemProp" field.</summary>
     public const int ItemPropFieldNumber = 1;
-    private int itemProp_;
+    private global::NetCmd.ObjProperty itemProp_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ItemProp {
+    public global::NetCmd.ObjProperty ItemProp {
       get { return itemProp_; }
       set {
         itemProp_ = value;
@@ -10976,7 +13550,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (ItemProp != other.ItemProp) return false;
+      if (!object.Equals(ItemProp, other.ItemProp)) return false;
       if (ParcelId != other.ParcelId) return false;
       if (Tip != other.Tip) return false;
       return Equals(_unknownFields, other._unknownFields);
@@ -10986,7 +13560,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (ItemProp != 0) hash ^= ItemProp.GetHashCode();
+      if (itemProp_ != null) hash ^= ItemProp.GetHashCode();
       if (ParcelId != 0) hash ^= ParcelId.GetHashCode();
       if (Tip != 0) hash ^= Tip.GetHashCode();
       if (_unknownFields != null) {
@@ -11007,9 +13581,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (ItemProp != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ItemProp);
+      if (itemProp_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(ItemProp);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -11029,9 +13603,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (ItemProp != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(ItemProp);
+      if (itemProp_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(ItemProp);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -11051,8 +13625,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (ItemProp != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemProp);
+      if (itemProp_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ItemProp);
       }
       if (ParcelId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(ParcelId);
@@ -11072,8 +13646,11 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.ItemProp != 0) {
-        ItemProp = other.ItemProp;
+      if (other.itemProp_ != null) {
+        if (itemProp_ == null) {
+          ItemProp = new global::NetCmd.ObjProperty();
+        }
+        ItemProp.MergeFrom(other.ItemProp);
       }
       if (other.ParcelId != 0) {
         ParcelId = other.ParcelId;
@@ -11100,8 +13677,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            ItemProp = input.ReadInt32();
+          case 10: {
+            if (itemProp_ == null) {
+              ItemProp = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(ItemProp);
             break;
           }
           case 16: {
@@ -11131,8 +13711,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            ItemProp = input.ReadInt32();
+          case 10: {
+            if (itemProp_ == null) {
+              ItemProp = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(ItemProp);
             break;
           }
           case 16: {
@@ -11165,7 +13748,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[214]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[223]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11400,7 +13983,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[215]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[224]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11598,7 +14181,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[216]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[225]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11630,12 +14213,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Levelgiftlist" field.</summary>
     public const int LevelgiftlistFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_levelgiftlist_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> levelgiftlist_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.LevelGifts> _repeated_levelgiftlist_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.LevelGifts.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.LevelGifts> levelgiftlist_ = new pbc::RepeatedField<global::NetCmd.LevelGifts>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Levelgiftlist {
+    public pbc::RepeatedField<global::NetCmd.LevelGifts> Levelgiftlist {
       get { return levelgiftlist_; }
     }
 
@@ -11736,8 +14319,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             levelgiftlist_.AddEntriesFrom(input, _repeated_levelgiftlist_codec);
             break;
           }
@@ -11760,8 +14342,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             levelgiftlist_.AddEntriesFrom(ref input, _repeated_levelgiftlist_codec);
             break;
           }
@@ -11787,7 +14368,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[217]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[226]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12022,7 +14603,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[218]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[227]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12220,7 +14801,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[219]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[228]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12252,12 +14833,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "BuyShopInfo" field.</summary>
     public const int BuyShopInfoFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_buyShopInfo_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> buyShopInfo_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.MallBuyShopInfo> _repeated_buyShopInfo_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.MallBuyShopInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.MallBuyShopInfo> buyShopInfo_ = new pbc::RepeatedField<global::NetCmd.MallBuyShopInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> BuyShopInfo {
+    public pbc::RepeatedField<global::NetCmd.MallBuyShopInfo> BuyShopInfo {
       get { return buyShopInfo_; }
     }
 
@@ -12358,8 +14939,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             buyShopInfo_.AddEntriesFrom(input, _repeated_buyShopInfo_codec);
             break;
           }
@@ -12382,8 +14962,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             buyShopInfo_.AddEntriesFrom(ref input, _repeated_buyShopInfo_codec);
             break;
           }
@@ -12409,7 +14988,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[220]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[229]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12731,2473 +15310,6 @@ namespace NetCmd {
           }
           case 40: {
             MoneyType = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MapMesterPos : pb::IMessage<MapMesterPos>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MapMesterPos> _parser = new pb::MessageParser<MapMesterPos>(() => new MapMesterPos());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MapMesterPos> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[221]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMesterPos() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMesterPos(MapMesterPos other) : this() {
-      h_ = other.h_;
-      monsterobj_ = other.monsterobj_;
-      x_ = other.x_;
-      y_ = other.y_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMesterPos Clone() {
-      return new MapMesterPos(this);
-    }
-
-    /// <summary>Field number for the "H" field.</summary>
-    public const int HFieldNumber = 1;
-    private int h_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int H {
-      get { return h_; }
-      set {
-        h_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Monsterobj" field.</summary>
-    public const int MonsterobjFieldNumber = 2;
-    private int monsterobj_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Monsterobj {
-      get { return monsterobj_; }
-      set {
-        monsterobj_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "X" field.</summary>
-    public const int XFieldNumber = 3;
-    private int x_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int X {
-      get { return x_; }
-      set {
-        x_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Y" field.</summary>
-    public const int YFieldNumber = 4;
-    private int y_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Y {
-      get { return y_; }
-      set {
-        y_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MapMesterPos);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MapMesterPos other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (H != other.H) return false;
-      if (Monsterobj != other.Monsterobj) return false;
-      if (X != other.X) return false;
-      if (Y != other.Y) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (H != 0) hash ^= H.GetHashCode();
-      if (Monsterobj != 0) hash ^= Monsterobj.GetHashCode();
-      if (X != 0) hash ^= X.GetHashCode();
-      if (Y != 0) hash ^= Y.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (H != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(H);
-      }
-      if (Monsterobj != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Monsterobj);
-      }
-      if (X != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(X);
-      }
-      if (Y != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(Y);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (H != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(H);
-      }
-      if (Monsterobj != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Monsterobj);
-      }
-      if (X != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(X);
-      }
-      if (Y != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(Y);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (H != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(H);
-      }
-      if (Monsterobj != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Monsterobj);
-      }
-      if (X != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(X);
-      }
-      if (Y != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Y);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MapMesterPos other) {
-      if (other == null) {
-        return;
-      }
-      if (other.H != 0) {
-        H = other.H;
-      }
-      if (other.Monsterobj != 0) {
-        Monsterobj = other.Monsterobj;
-      }
-      if (other.X != 0) {
-        X = other.X;
-      }
-      if (other.Y != 0) {
-        Y = other.Y;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            H = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Monsterobj = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            X = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            Y = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            H = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Monsterobj = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            X = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            Y = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MapMonsterPosReq : pb::IMessage<MapMonsterPosReq>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MapMonsterPosReq> _parser = new pb::MessageParser<MapMonsterPosReq>(() => new MapMonsterPosReq());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MapMonsterPosReq> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[222]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMonsterPosReq() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMonsterPosReq(MapMonsterPosReq other) : this() {
-      ishpmax_ = other.ishpmax_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MapMonsterPosReq Clone() {
-      return new MapMonsterPosReq(this);
-    }
-
-    /// <summary>Field number for the "Ishpmax" field.</summary>
-    public const int IshpmaxFieldNumber = 1;
-    private int ishpmax_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Ishpmax {
-      get { return ishpmax_; }
-      set {
-        ishpmax_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MapMonsterPosReq);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MapMonsterPosReq other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Ishpmax != other.Ishpmax) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Ishpmax != 0) hash ^= Ishpmax.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (Ishpmax != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Ishpmax);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Ishpmax != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Ishpmax);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (Ishpmax != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Ishpmax);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MapMonsterPosReq other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Ishpmax != 0) {
-        Ishpmax = other.Ishpmax;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            Ishpmax = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            Ishpmax = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MeailInfo : pb::IMessage<MeailInfo>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MeailInfo> _parser = new pb::MessageParser<MeailInfo>(() => new MeailInfo());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MeailInfo> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[223]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailInfo() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailInfo(MeailInfo other) : this() {
-      emaliAttachInfo_ = other.emaliAttachInfo_;
-      event_ = other.event_;
-      attachmentType_ = other.attachmentType_;
-      emailType_ = other.emailType_;
-      rowID_ = other.rowID_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailInfo Clone() {
-      return new MeailInfo(this);
-    }
-
-    /// <summary>Field number for the "EmaliAttachInfo" field.</summary>
-    public const int EmaliAttachInfoFieldNumber = 1;
-    private int emaliAttachInfo_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int EmaliAttachInfo {
-      get { return emaliAttachInfo_; }
-      set {
-        emaliAttachInfo_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Event" field.</summary>
-    public const int EventFieldNumber = 2;
-    private string event_ = "";
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public string Event {
-      get { return event_; }
-      set {
-        event_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "AttachmentType" field.</summary>
-    public const int AttachmentTypeFieldNumber = 3;
-    private int attachmentType_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AttachmentType {
-      get { return attachmentType_; }
-      set {
-        attachmentType_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "EmailType" field.</summary>
-    public const int EmailTypeFieldNumber = 4;
-    private int emailType_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int EmailType {
-      get { return emailType_; }
-      set {
-        emailType_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "RowID" field.</summary>
-    public const int RowIDFieldNumber = 5;
-    private uint rowID_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint RowID {
-      get { return rowID_; }
-      set {
-        rowID_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MeailInfo);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MeailInfo other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (EmaliAttachInfo != other.EmaliAttachInfo) return false;
-      if (Event != other.Event) return false;
-      if (AttachmentType != other.AttachmentType) return false;
-      if (EmailType != other.EmailType) return false;
-      if (RowID != other.RowID) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (EmaliAttachInfo != 0) hash ^= EmaliAttachInfo.GetHashCode();
-      if (Event.Length != 0) hash ^= Event.GetHashCode();
-      if (AttachmentType != 0) hash ^= AttachmentType.GetHashCode();
-      if (EmailType != 0) hash ^= EmailType.GetHashCode();
-      if (RowID != 0) hash ^= RowID.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (EmaliAttachInfo != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EmaliAttachInfo);
-      }
-      if (Event.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(Event);
-      }
-      if (AttachmentType != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AttachmentType);
-      }
-      if (EmailType != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(EmailType);
-      }
-      if (RowID != 0) {
-        output.WriteRawTag(40);
-        output.WriteUInt32(RowID);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (EmaliAttachInfo != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EmaliAttachInfo);
-      }
-      if (Event.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(Event);
-      }
-      if (AttachmentType != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AttachmentType);
-      }
-      if (EmailType != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(EmailType);
-      }
-      if (RowID != 0) {
-        output.WriteRawTag(40);
-        output.WriteUInt32(RowID);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (EmaliAttachInfo != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmaliAttachInfo);
-      }
-      if (Event.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Event);
-      }
-      if (AttachmentType != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AttachmentType);
-      }
-      if (EmailType != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmailType);
-      }
-      if (RowID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(RowID);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MeailInfo other) {
-      if (other == null) {
-        return;
-      }
-      if (other.EmaliAttachInfo != 0) {
-        EmaliAttachInfo = other.EmaliAttachInfo;
-      }
-      if (other.Event.Length != 0) {
-        Event = other.Event;
-      }
-      if (other.AttachmentType != 0) {
-        AttachmentType = other.AttachmentType;
-      }
-      if (other.EmailType != 0) {
-        EmailType = other.EmailType;
-      }
-      if (other.RowID != 0) {
-        RowID = other.RowID;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            EmaliAttachInfo = input.ReadInt32();
-            break;
-          }
-          case 18: {
-            Event = input.ReadString();
-            break;
-          }
-          case 24: {
-            AttachmentType = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            EmailType = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            RowID = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            EmaliAttachInfo = input.ReadInt32();
-            break;
-          }
-          case 18: {
-            Event = input.ReadString();
-            break;
-          }
-          case 24: {
-            AttachmentType = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            EmailType = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            RowID = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MeailStatus : pb::IMessage<MeailStatus>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MeailStatus> _parser = new pb::MessageParser<MeailStatus>(() => new MeailStatus());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MeailStatus> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[224]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailStatus() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailStatus(MeailStatus other) : this() {
-      mailId_ = other.mailId_.Clone();
-      res_ = other.res_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MeailStatus Clone() {
-      return new MeailStatus(this);
-    }
-
-    /// <summary>Field number for the "MailId" field.</summary>
-    public const int MailIdFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_mailId_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> mailId_ = new pbc::RepeatedField<int>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> MailId {
-      get { return mailId_; }
-    }
-
-    /// <summary>Field number for the "Res" field.</summary>
-    public const int ResFieldNumber = 2;
-    private int res_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Res {
-      get { return res_; }
-      set {
-        res_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MeailStatus);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MeailStatus other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if(!mailId_.Equals(other.mailId_)) return false;
-      if (Res != other.Res) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      hash ^= mailId_.GetHashCode();
-      if (Res != 0) hash ^= Res.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      mailId_.WriteTo(output, _repeated_mailId_codec);
-      if (Res != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Res);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      mailId_.WriteTo(ref output, _repeated_mailId_codec);
-      if (Res != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Res);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      size += mailId_.CalculateSize(_repeated_mailId_codec);
-      if (Res != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Res);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MeailStatus other) {
-      if (other == null) {
-        return;
-      }
-      mailId_.Add(other.mailId_);
-      if (other.Res != 0) {
-        Res = other.Res;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 10:
-          case 8: {
-            mailId_.AddEntriesFrom(input, _repeated_mailId_codec);
-            break;
-          }
-          case 16: {
-            Res = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10:
-          case 8: {
-            mailId_.AddEntriesFrom(ref input, _repeated_mailId_codec);
-            break;
-          }
-          case 16: {
-            Res = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MedalDecorateAllData : pb::IMessage<MedalDecorateAllData>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MedalDecorateAllData> _parser = new pb::MessageParser<MedalDecorateAllData>(() => new MedalDecorateAllData());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MedalDecorateAllData> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[225]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateAllData() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateAllData(MedalDecorateAllData other) : this() {
-      learnStatusList_ = other.learnStatusList_.Clone();
-      hasGetBuffCount_ = other.hasGetBuffCount_;
-      hasReliveCount_ = other.hasReliveCount_;
-      resetCount_ = other.resetCount_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateAllData Clone() {
-      return new MedalDecorateAllData(this);
-    }
-
-    /// <summary>Field number for the "LearnStatusList" field.</summary>
-    public const int LearnStatusListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_learnStatusList_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> learnStatusList_ = new pbc::RepeatedField<int>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> LearnStatusList {
-      get { return learnStatusList_; }
-    }
-
-    /// <summary>Field number for the "HasGetBuffCount" field.</summary>
-    public const int HasGetBuffCountFieldNumber = 2;
-    private uint hasGetBuffCount_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint HasGetBuffCount {
-      get { return hasGetBuffCount_; }
-      set {
-        hasGetBuffCount_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "HasReliveCount" field.</summary>
-    public const int HasReliveCountFieldNumber = 3;
-    private uint hasReliveCount_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint HasReliveCount {
-      get { return hasReliveCount_; }
-      set {
-        hasReliveCount_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "ResetCount" field.</summary>
-    public const int ResetCountFieldNumber = 4;
-    private uint resetCount_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint ResetCount {
-      get { return resetCount_; }
-      set {
-        resetCount_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MedalDecorateAllData);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MedalDecorateAllData other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if(!learnStatusList_.Equals(other.learnStatusList_)) return false;
-      if (HasGetBuffCount != other.HasGetBuffCount) return false;
-      if (HasReliveCount != other.HasReliveCount) return false;
-      if (ResetCount != other.ResetCount) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      hash ^= learnStatusList_.GetHashCode();
-      if (HasGetBuffCount != 0) hash ^= HasGetBuffCount.GetHashCode();
-      if (HasReliveCount != 0) hash ^= HasReliveCount.GetHashCode();
-      if (ResetCount != 0) hash ^= ResetCount.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      learnStatusList_.WriteTo(output, _repeated_learnStatusList_codec);
-      if (HasGetBuffCount != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(HasGetBuffCount);
-      }
-      if (HasReliveCount != 0) {
-        output.WriteRawTag(24);
-        output.WriteUInt32(HasReliveCount);
-      }
-      if (ResetCount != 0) {
-        output.WriteRawTag(32);
-        output.WriteUInt32(ResetCount);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      learnStatusList_.WriteTo(ref output, _repeated_learnStatusList_codec);
-      if (HasGetBuffCount != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(HasGetBuffCount);
-      }
-      if (HasReliveCount != 0) {
-        output.WriteRawTag(24);
-        output.WriteUInt32(HasReliveCount);
-      }
-      if (ResetCount != 0) {
-        output.WriteRawTag(32);
-        output.WriteUInt32(ResetCount);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      size += learnStatusList_.CalculateSize(_repeated_learnStatusList_codec);
-      if (HasGetBuffCount != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(HasGetBuffCount);
-      }
-      if (HasReliveCount != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(HasReliveCount);
-      }
-      if (ResetCount != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ResetCount);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MedalDecorateAllData other) {
-      if (other == null) {
-        return;
-      }
-      learnStatusList_.Add(other.learnStatusList_);
-      if (other.HasGetBuffCount != 0) {
-        HasGetBuffCount = other.HasGetBuffCount;
-      }
-      if (other.HasReliveCount != 0) {
-        HasReliveCount = other.HasReliveCount;
-      }
-      if (other.ResetCount != 0) {
-        ResetCount = other.ResetCount;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 10:
-          case 8: {
-            learnStatusList_.AddEntriesFrom(input, _repeated_learnStatusList_codec);
-            break;
-          }
-          case 16: {
-            HasGetBuffCount = input.ReadUInt32();
-            break;
-          }
-          case 24: {
-            HasReliveCount = input.ReadUInt32();
-            break;
-          }
-          case 32: {
-            ResetCount = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10:
-          case 8: {
-            learnStatusList_.AddEntriesFrom(ref input, _repeated_learnStatusList_codec);
-            break;
-          }
-          case 16: {
-            HasGetBuffCount = input.ReadUInt32();
-            break;
-          }
-          case 24: {
-            HasReliveCount = input.ReadUInt32();
-            break;
-          }
-          case 32: {
-            ResetCount = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MedalDecorateGetBuff : pb::IMessage<MedalDecorateGetBuff>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MedalDecorateGetBuff> _parser = new pb::MessageParser<MedalDecorateGetBuff>(() => new MedalDecorateGetBuff());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MedalDecorateGetBuff> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[226]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateGetBuff() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateGetBuff(MedalDecorateGetBuff other) : this() {
-      retCode_ = other.retCode_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateGetBuff Clone() {
-      return new MedalDecorateGetBuff(this);
-    }
-
-    /// <summary>Field number for the "RetCode" field.</summary>
-    public const int RetCodeFieldNumber = 1;
-    private int retCode_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int RetCode {
-      get { return retCode_; }
-      set {
-        retCode_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MedalDecorateGetBuff);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MedalDecorateGetBuff other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (RetCode != other.RetCode) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RetCode != 0) hash ^= RetCode.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RetCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MedalDecorateGetBuff other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RetCode != 0) {
-        RetCode = other.RetCode;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MedalDecorateLearnSkill : pb::IMessage<MedalDecorateLearnSkill>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MedalDecorateLearnSkill> _parser = new pb::MessageParser<MedalDecorateLearnSkill>(() => new MedalDecorateLearnSkill());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MedalDecorateLearnSkill> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[227]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateLearnSkill() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateLearnSkill(MedalDecorateLearnSkill other) : this() {
-      retCode_ = other.retCode_;
-      skillPointID_ = other.skillPointID_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateLearnSkill Clone() {
-      return new MedalDecorateLearnSkill(this);
-    }
-
-    /// <summary>Field number for the "RetCode" field.</summary>
-    public const int RetCodeFieldNumber = 1;
-    private int retCode_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int RetCode {
-      get { return retCode_; }
-      set {
-        retCode_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "SkillPointID" field.</summary>
-    public const int SkillPointIDFieldNumber = 2;
-    private uint skillPointID_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint SkillPointID {
-      get { return skillPointID_; }
-      set {
-        skillPointID_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MedalDecorateLearnSkill);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MedalDecorateLearnSkill other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (RetCode != other.RetCode) return false;
-      if (SkillPointID != other.SkillPointID) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RetCode != 0) hash ^= RetCode.GetHashCode();
-      if (SkillPointID != 0) hash ^= SkillPointID.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (SkillPointID != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(SkillPointID);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (SkillPointID != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(SkillPointID);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RetCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
-      }
-      if (SkillPointID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(SkillPointID);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MedalDecorateLearnSkill other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RetCode != 0) {
-        RetCode = other.RetCode;
-      }
-      if (other.SkillPointID != 0) {
-        SkillPointID = other.SkillPointID;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            SkillPointID = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            SkillPointID = input.ReadUInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MedalDecorateResetSkill : pb::IMessage<MedalDecorateResetSkill>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MedalDecorateResetSkill> _parser = new pb::MessageParser<MedalDecorateResetSkill>(() => new MedalDecorateResetSkill());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MedalDecorateResetSkill> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[228]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateResetSkill() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateResetSkill(MedalDecorateResetSkill other) : this() {
-      retCode_ = other.retCode_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MedalDecorateResetSkill Clone() {
-      return new MedalDecorateResetSkill(this);
-    }
-
-    /// <summary>Field number for the "RetCode" field.</summary>
-    public const int RetCodeFieldNumber = 1;
-    private int retCode_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int RetCode {
-      get { return retCode_; }
-      set {
-        retCode_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MedalDecorateResetSkill);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MedalDecorateResetSkill other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (RetCode != other.RetCode) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (RetCode != 0) hash ^= RetCode.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RetCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(RetCode);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (RetCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MedalDecorateResetSkill other) {
-      if (other == null) {
-        return;
-      }
-      if (other.RetCode != 0) {
-        RetCode = other.RetCode;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            RetCode = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class MilitaryRankInfo : pb::IMessage<MilitaryRankInfo>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<MilitaryRankInfo> _parser = new pb::MessageParser<MilitaryRankInfo>(() => new MilitaryRankInfo());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<MilitaryRankInfo> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[229]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MilitaryRankInfo() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MilitaryRankInfo(MilitaryRankInfo other) : this() {
-      addExp_ = other.addExp_;
-      addExpMax_ = other.addExpMax_;
-      addTerExp_ = other.addTerExp_;
-      addTerExpMax_ = other.addTerExpMax_;
-      addWildExp_ = other.addWildExp_;
-      addWildExpMax_ = other.addWildExpMax_;
-      dailyGiftState_ = other.dailyGiftState_;
-      subExpMin_ = other.subExpMin_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public MilitaryRankInfo Clone() {
-      return new MilitaryRankInfo(this);
-    }
-
-    /// <summary>Field number for the "AddExp" field.</summary>
-    public const int AddExpFieldNumber = 1;
-    private int addExp_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddExp {
-      get { return addExp_; }
-      set {
-        addExp_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AddExpMax" field.</summary>
-    public const int AddExpMaxFieldNumber = 2;
-    private int addExpMax_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddExpMax {
-      get { return addExpMax_; }
-      set {
-        addExpMax_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AddTerExp" field.</summary>
-    public const int AddTerExpFieldNumber = 3;
-    private int addTerExp_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddTerExp {
-      get { return addTerExp_; }
-      set {
-        addTerExp_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AddTerExpMax" field.</summary>
-    public const int AddTerExpMaxFieldNumber = 4;
-    private int addTerExpMax_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddTerExpMax {
-      get { return addTerExpMax_; }
-      set {
-        addTerExpMax_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AddWildExp" field.</summary>
-    public const int AddWildExpFieldNumber = 5;
-    private int addWildExp_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddWildExp {
-      get { return addWildExp_; }
-      set {
-        addWildExp_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "AddWildExpMax" field.</summary>
-    public const int AddWildExpMaxFieldNumber = 6;
-    private int addWildExpMax_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AddWildExpMax {
-      get { return addWildExpMax_; }
-      set {
-        addWildExpMax_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "DailyGiftState" field.</summary>
-    public const int DailyGiftStateFieldNumber = 7;
-    private int dailyGiftState_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DailyGiftState {
-      get { return dailyGiftState_; }
-      set {
-        dailyGiftState_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "SubExpMin" field.</summary>
-    public const int SubExpMinFieldNumber = 8;
-    private int subExpMin_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int SubExpMin {
-      get { return subExpMin_; }
-      set {
-        subExpMin_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as MilitaryRankInfo);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(MilitaryRankInfo other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (AddExp != other.AddExp) return false;
-      if (AddExpMax != other.AddExpMax) return false;
-      if (AddTerExp != other.AddTerExp) return false;
-      if (AddTerExpMax != other.AddTerExpMax) return false;
-      if (AddWildExp != other.AddWildExp) return false;
-      if (AddWildExpMax != other.AddWildExpMax) return false;
-      if (DailyGiftState != other.DailyGiftState) return false;
-      if (SubExpMin != other.SubExpMin) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (AddExp != 0) hash ^= AddExp.GetHashCode();
-      if (AddExpMax != 0) hash ^= AddExpMax.GetHashCode();
-      if (AddTerExp != 0) hash ^= AddTerExp.GetHashCode();
-      if (AddTerExpMax != 0) hash ^= AddTerExpMax.GetHashCode();
-      if (AddWildExp != 0) hash ^= AddWildExp.GetHashCode();
-      if (AddWildExpMax != 0) hash ^= AddWildExpMax.GetHashCode();
-      if (DailyGiftState != 0) hash ^= DailyGiftState.GetHashCode();
-      if (SubExpMin != 0) hash ^= SubExpMin.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (AddExp != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AddExp);
-      }
-      if (AddExpMax != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(AddExpMax);
-      }
-      if (AddTerExp != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AddTerExp);
-      }
-      if (AddTerExpMax != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(AddTerExpMax);
-      }
-      if (AddWildExp != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(AddWildExp);
-      }
-      if (AddWildExpMax != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(AddWildExpMax);
-      }
-      if (DailyGiftState != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(DailyGiftState);
-      }
-      if (SubExpMin != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(SubExpMin);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (AddExp != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AddExp);
-      }
-      if (AddExpMax != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(AddExpMax);
-      }
-      if (AddTerExp != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(AddTerExp);
-      }
-      if (AddTerExpMax != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(AddTerExpMax);
-      }
-      if (AddWildExp != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(AddWildExp);
-      }
-      if (AddWildExpMax != 0) {
-        output.WriteRawTag(48);
-        output.WriteInt32(AddWildExpMax);
-      }
-      if (DailyGiftState != 0) {
-        output.WriteRawTag(56);
-        output.WriteInt32(DailyGiftState);
-      }
-      if (SubExpMin != 0) {
-        output.WriteRawTag(64);
-        output.WriteInt32(SubExpMin);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (AddExp != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddExp);
-      }
-      if (AddExpMax != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddExpMax);
-      }
-      if (AddTerExp != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddTerExp);
-      }
-      if (AddTerExpMax != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddTerExpMax);
-      }
-      if (AddWildExp != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddWildExp);
-      }
-      if (AddWildExpMax != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AddWildExpMax);
-      }
-      if (DailyGiftState != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DailyGiftState);
-      }
-      if (SubExpMin != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(SubExpMin);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(MilitaryRankInfo other) {
-      if (other == null) {
-        return;
-      }
-      if (other.AddExp != 0) {
-        AddExp = other.AddExp;
-      }
-      if (other.AddExpMax != 0) {
-        AddExpMax = other.AddExpMax;
-      }
-      if (other.AddTerExp != 0) {
-        AddTerExp = other.AddTerExp;
-      }
-      if (other.AddTerExpMax != 0) {
-        AddTerExpMax = other.AddTerExpMax;
-      }
-      if (other.AddWildExp != 0) {
-        AddWildExp = other.AddWildExp;
-      }
-      if (other.AddWildExpMax != 0) {
-        AddWildExpMax = other.AddWildExpMax;
-      }
-      if (other.DailyGiftState != 0) {
-        DailyGiftState = other.DailyGiftState;
-      }
-      if (other.SubExpMin != 0) {
-        SubExpMin = other.SubExpMin;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            AddExp = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            AddExpMax = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            AddTerExp = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            AddTerExpMax = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            AddWildExp = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            AddWildExpMax = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            DailyGiftState = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            SubExpMin = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            AddExp = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            AddExpMax = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            AddTerExp = input.ReadInt32();
-            break;
-          }
-          case 32: {
-            AddTerExpMax = input.ReadInt32();
-            break;
-          }
-          case 40: {
-            AddWildExp = input.ReadInt32();
-            break;
-          }
-          case 48: {
-            AddWildExpMax = input.ReadInt32();
-            break;
-          }
-          case 56: {
-            DailyGiftState = input.ReadInt32();
-            break;
-          }
-          case 64: {
-            SubExpMin = input.ReadInt32();
             break;
           }
         }

@@ -1,6 +1,6 @@
 using FairyGUI;
 using System.Collections.Generic;
-using static NetCmd;
+using NetCmd;
 
 /// <summary>
 /// Task list panel for the activity pass. Tasks are split by TaskType into two tabs: key 1 for

@@ -6,7 +6,7 @@ using FairyGUI;
 using Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using static NetCmd;
+using NetCmd;
 
 /// <summary>
 /// Main activity pass screen: reward track, exp bar, event dates, upcoming-reward preview and the

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Google.Protobuf.Collections;
 
-using NetCmd = Proto.NAGaeaGameDataSync;
-using PerProperty = Proto.NAGaeaGameDataSync.PerProperty;
+using PerProperty = NetCmd.PerProperty;
 
 /// <summary>
 /// Active buffs plus three indexes: by combination id, action id and state. AddBuffDispose and

@@ -8,7 +8,7 @@ using NetCmd;
 /// </summary>
 public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
 {
-    private Dictionary<int, RefMonsterInfo> _dicRefMonster = new Dictionary<int, RefMonsterInfo>();
+    private Dictionary<int, NetCmd.RefMonsterInfo> _dicRefMonster = new Dictionary<int, NetCmd.RefMonsterInfo>();
 
     public override void Dispose()
     {
@@ -140,8 +140,8 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
     {
         for (int i = 0; i < proto.RefMonsterList.Count; i++)
         {
-            RefMonsterInfo refMonsterInfo = proto.RefMonsterList[i];
-            RefMonsterInfo value;
+            NetCmd.RefMonsterInfo refMonsterInfo = proto.RefMonsterList[i];
+            NetCmd.RefMonsterInfo value;
             // A monster already stored keeps its object and takes only the new count, so
             // references obtained earlier see the update. A new id stores the proto entry itself.
             if (_dicRefMonster.TryGetValue(refMonsterInfo.MonsterId, out value))
@@ -160,7 +160,7 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
     /// <summary>
     /// Returns null for an id the server has not sent.
     /// </summary>
-    public RefMonsterInfo GetRefMonsterInfo(int id)
+    public NetCmd.RefMonsterInfo GetRefMonsterInfo(int id)
     {
         if (!_dicRefMonster.TryGetValue(id, out var value))
         {

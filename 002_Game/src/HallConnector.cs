@@ -164,7 +164,7 @@ public class HallConnector : MonoSingleton<HallConnector>
         _callback.Add(ServerCmdDef.SPLIT_ITEM_ACK, SplitItem.Parser);
         _callback.Add(ServerCmdDef.S_USEITEMS_ACK, BatchUseItem.Parser);
         _callback.Add(ServerCmdDef.ALL_TASK, AllTask.Parser);
-        _callback.Add(ServerCmdDef.TASK_OPT, TaskOpt.Parser);
+        _callback.Add(ServerCmdDef.TASK_OPT, NetCmd.TaskOpt.Parser);
         _callback.Add(ServerCmdDef.S_ALL_CANACCEPT_TASK, AllCanAcceptTask.Parser);
         _callback.Add(ServerCmdDef.S_TASK_FINISH, FulfilTask.Parser);
         _callback.Add(ServerCmdDef.S_TASK_ACCEPT, FulfilTask.Parser);

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Google.Protobuf;
-using static NetCmd;
+using NetCmd;
 
 /// <summary>
 /// Holds the hero's server properties. With no hero data loaded, before InitHeroData or after

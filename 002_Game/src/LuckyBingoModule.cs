@@ -1,6 +1,5 @@
 using Google.Protobuf;
 
-using NetCmd = ClientServer;
 
 #region Class LuckyBingoModule
 /// <summary>LuckyBingoModule</summary>

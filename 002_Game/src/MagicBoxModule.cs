@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using LitJson;
-using NetCmd = ClientServer;
 using Google.Protobuf;
 using Random = UnityEngine.Random;
 

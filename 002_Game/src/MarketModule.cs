@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using NetCmd = ClientServer;
 
 /// <summary>
 /// Caches per-shop bought counts for the daily system shop, keyed by shop id.

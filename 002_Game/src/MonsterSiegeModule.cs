@@ -1,5 +1,4 @@
 using Google.Protobuf;
-using NetCmd = ClientServer;
 
 
 public class MonsterSiegeModule : Singleton<MonsterSiegeModule>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Google.Protobuf;
 using UnityEngine;
-using NetCmd = ClientServer;
 
 public class ParamClientNpcTell
 {

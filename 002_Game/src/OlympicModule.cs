@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using NetCmd = ClientServer;
 
 /// <summary>
 /// state 1 marks a gift that raises the red point.

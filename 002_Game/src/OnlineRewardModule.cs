@@ -1,7 +1,6 @@
 using Google.Protobuf;
 using System.Collections.Generic;
 using UnityEngine;
-using NetCmd = Proto.NET_SUBCMD_Hall;
 
 /// <summary>
 /// Keeps the online-reward config, and the online time and login time last read from the hero's

@@ -1,7 +1,6 @@
 using Google.Protobuf;
 using LGame.Lib;
 using Newtonsoft.Json.Linq;
-using NetCmd = Proto.NET_SUBCMD_Hall;
 using Tools;
 using UnityEngine.SceneManagement;
 

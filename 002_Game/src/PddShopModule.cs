@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Google.Protobuf;
 using LGame.Lib;
-using NetCmd = Proto.NET_SUBCMD_Hall;
 
 /// <summary>
 /// Sends mystery-merchant purchases and wheel spins through a single opt command, told apart by

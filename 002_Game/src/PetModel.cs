@@ -204,13 +204,13 @@ public class PetModel : Singleton<PetModel> {
 
         if (pet == null) return;
         for (int i = 0; i < objProp.Objprops.Count; i++) {
-            if (objProp.Objprops[i].ProperCode == PropCode.Attr_PetSkillCD ||
-                objProp.Objprops[i].ProperCode == PropCode.Attr_PetHunger) {
+            if (objProp.Objprops[i].ProperCode == (int)PropCode.Attr_PetSkillCD ||
+                objProp.Objprops[i].ProperCode == (int)PropCode.Attr_PetHunger) {
                 // CD and hunger updates are handled only for a pet whose Attr_Pet_Fight is 1. A CD
                 // update resets the cooldown of that pet and of every pet in the current combo,
                 // then refreshes the skill pad.
                 if (pet.GetIntValue(PropCode.Attr_Pet_Fight) == 1) {
-                    if (objProp.Objprops[i].ProperCode == PropCode.Attr_PetSkillCD) {
+                    if (objProp.Objprops[i].ProperCode == (int)PropCode.Attr_PetSkillCD) {
                         pet?.mainSkill?.ResetCD();
                         OnePetSkillCombo nowPetSkillCombo = GetNowPetSkillCombo();
                         if (nowPetSkillCombo != null) {
@@ -230,7 +230,7 @@ public class PetModel : Singleton<PetModel> {
 
                 // A hunger increase on the fighting pet marks a feed as pending.
                 // CanAutoReleasePetSkill reads and clears this flag.
-                if (pet.IsFight() && objProp.Objprops[i].ProperCode == PropCode.Attr_PetHunger) {
+                if (pet.IsFight() && objProp.Objprops[i].ProperCode == (int)PropCode.Attr_PetHunger) {
                     if (pet.GetIntValue(PropCode.Attr_Pet_Hunger) > pet.GetPreIntValue(PropCode.Attr_Pet_Hunger)) {
                         MonoSingleton<AIManager>.Instance.isAddPetFood = true;
                     }

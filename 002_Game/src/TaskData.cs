@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static NetCmd;
+using NetCmd;
 
 /// <summary>
 /// One objective of a task. curStatus is the progress reported by the server and totalTaskState is

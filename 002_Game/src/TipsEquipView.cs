@@ -4,7 +4,7 @@ using Framework.Logger;
 using UnityEngine;
 using Proto;
 using Framework.Extra;
-using static Proto.NetCmd;
+using NetCmd;
 
 /// <summary>
 /// 装备tips
