@@ -1674,7 +1674,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public NewTeamAddMemberNtf(NewTeamAddMemberNtf other) : this() {
       result_ = other.result_;
-      teamInfo_ = other.teamInfo_;
+      teamInfo_ = other.teamInfo_ != null ? other.teamInfo_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -1698,10 +1698,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TeamInfo" field.</summary>
     public const int TeamInfoFieldNumber = 2;
-    private int teamInfo_;
+    private global::NetCmd.NewTeamInfo teamInfo_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int TeamInfo {
+    public global::NetCmd.NewTeamInfo TeamInfo {
       get { return teamInfo_; }
       set {
         teamInfo_ = value;
@@ -1724,7 +1724,7 @@ namespace NetCmd {
         return true;
       }
       if (Result != other.Result) return false;
-      if (TeamInfo != other.TeamInfo) return false;
+      if (!object.Equals(TeamInfo, other.TeamInfo)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -1733,7 +1733,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Result != 0) hash ^= Result.GetHashCode();
-      if (TeamInfo != 0) hash ^= TeamInfo.GetHashCode();
+      if (teamInfo_ != null) hash ^= TeamInfo.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -1756,9 +1756,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (TeamInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(TeamInfo);
+      if (teamInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(TeamInfo);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -1774,9 +1774,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (TeamInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(TeamInfo);
+      if (teamInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(TeamInfo);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -1791,8 +1791,8 @@ namespace NetCmd {
       if (Result != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
       }
-      if (TeamInfo != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(TeamInfo);
+      if (teamInfo_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(TeamInfo);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1809,8 +1809,11 @@ namespace NetCmd {
       if (other.Result != 0) {
         Result = other.Result;
       }
-      if (other.TeamInfo != 0) {
-        TeamInfo = other.TeamInfo;
+      if (other.teamInfo_ != null) {
+        if (teamInfo_ == null) {
+          TeamInfo = new global::NetCmd.NewTeamInfo();
+        }
+        TeamInfo.MergeFrom(other.TeamInfo);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -1835,8 +1838,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            TeamInfo = input.ReadInt32();
+          case 18: {
+            if (teamInfo_ == null) {
+              TeamInfo = new global::NetCmd.NewTeamInfo();
+            }
+            input.ReadMessage(TeamInfo);
             break;
           }
         }
@@ -1862,8 +1868,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            TeamInfo = input.ReadInt32();
+          case 18: {
+            if (teamInfo_ == null) {
+              TeamInfo = new global::NetCmd.NewTeamInfo();
+            }
+            input.ReadMessage(TeamInfo);
             break;
           }
         }
@@ -3174,7 +3183,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public NewTeamApplyCaptionApproveReq(NewTeamApplyCaptionApproveReq other) : this() {
       result_ = other.result_;
-      applyPlayer_ = other.applyPlayer_;
+      applyPlayer_ = other.applyPlayer_ != null ? other.applyPlayer_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -3198,10 +3207,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ApplyPlayer" field.</summary>
     public const int ApplyPlayerFieldNumber = 2;
-    private int applyPlayer_;
+    private global::NetCmd.NewTeamMemberInfo applyPlayer_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ApplyPlayer {
+    public global::NetCmd.NewTeamMemberInfo ApplyPlayer {
       get { return applyPlayer_; }
       set {
         applyPlayer_ = value;
@@ -3224,7 +3233,7 @@ namespace NetCmd {
         return true;
       }
       if (Result != other.Result) return false;
-      if (ApplyPlayer != other.ApplyPlayer) return false;
+      if (!object.Equals(ApplyPlayer, other.ApplyPlayer)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -3233,7 +3242,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Result != 0) hash ^= Result.GetHashCode();
-      if (ApplyPlayer != 0) hash ^= ApplyPlayer.GetHashCode();
+      if (applyPlayer_ != null) hash ^= ApplyPlayer.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -3256,9 +3265,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (ApplyPlayer != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(ApplyPlayer);
+      if (applyPlayer_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(ApplyPlayer);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -3274,9 +3283,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (ApplyPlayer != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(ApplyPlayer);
+      if (applyPlayer_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(ApplyPlayer);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -3291,8 +3300,8 @@ namespace NetCmd {
       if (Result != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
       }
-      if (ApplyPlayer != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ApplyPlayer);
+      if (applyPlayer_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ApplyPlayer);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -3309,8 +3318,11 @@ namespace NetCmd {
       if (other.Result != 0) {
         Result = other.Result;
       }
-      if (other.ApplyPlayer != 0) {
-        ApplyPlayer = other.ApplyPlayer;
+      if (other.applyPlayer_ != null) {
+        if (applyPlayer_ == null) {
+          ApplyPlayer = new global::NetCmd.NewTeamMemberInfo();
+        }
+        ApplyPlayer.MergeFrom(other.ApplyPlayer);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -3335,8 +3347,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            ApplyPlayer = input.ReadInt32();
+          case 18: {
+            if (applyPlayer_ == null) {
+              ApplyPlayer = new global::NetCmd.NewTeamMemberInfo();
+            }
+            input.ReadMessage(ApplyPlayer);
             break;
           }
         }
@@ -3362,8 +3377,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            ApplyPlayer = input.ReadInt32();
+          case 18: {
+            if (applyPlayer_ == null) {
+              ApplyPlayer = new global::NetCmd.NewTeamMemberInfo();
+            }
+            input.ReadMessage(ApplyPlayer);
             break;
           }
         }
@@ -5216,7 +5234,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public NewTeamDelMemberNtf(NewTeamDelMemberNtf other) : this() {
       result_ = other.result_;
-      teamInfo_ = other.teamInfo_;
+      teamInfo_ = other.teamInfo_ != null ? other.teamInfo_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -5240,10 +5258,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "TeamInfo" field.</summary>
     public const int TeamInfoFieldNumber = 2;
-    private int teamInfo_;
+    private global::NetCmd.NewTeamInfo teamInfo_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int TeamInfo {
+    public global::NetCmd.NewTeamInfo TeamInfo {
       get { return teamInfo_; }
       set {
         teamInfo_ = value;
@@ -5266,7 +5284,7 @@ namespace NetCmd {
         return true;
       }
       if (Result != other.Result) return false;
-      if (TeamInfo != other.TeamInfo) return false;
+      if (!object.Equals(TeamInfo, other.TeamInfo)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -5275,7 +5293,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Result != 0) hash ^= Result.GetHashCode();
-      if (TeamInfo != 0) hash ^= TeamInfo.GetHashCode();
+      if (teamInfo_ != null) hash ^= TeamInfo.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -5298,9 +5316,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (TeamInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(TeamInfo);
+      if (teamInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(TeamInfo);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -5316,9 +5334,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Result);
       }
-      if (TeamInfo != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(TeamInfo);
+      if (teamInfo_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(TeamInfo);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -5333,8 +5351,8 @@ namespace NetCmd {
       if (Result != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
       }
-      if (TeamInfo != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(TeamInfo);
+      if (teamInfo_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(TeamInfo);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -5351,8 +5369,11 @@ namespace NetCmd {
       if (other.Result != 0) {
         Result = other.Result;
       }
-      if (other.TeamInfo != 0) {
-        TeamInfo = other.TeamInfo;
+      if (other.teamInfo_ != null) {
+        if (teamInfo_ == null) {
+          TeamInfo = new global::NetCmd.NewTeamInfo();
+        }
+        TeamInfo.MergeFrom(other.TeamInfo);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -5377,8 +5398,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            TeamInfo = input.ReadInt32();
+          case 18: {
+            if (teamInfo_ == null) {
+              TeamInfo = new global::NetCmd.NewTeamInfo();
+            }
+            input.ReadMessage(TeamInfo);
             break;
           }
         }
@@ -5404,8 +5428,11 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 16: {
-            TeamInfo = input.ReadInt32();
+          case 18: {
+            if (teamInfo_ == null) {
+              TeamInfo = new global::NetCmd.NewTeamInfo();
+            }
+            input.ReadMessage(TeamInfo);
             break;
           }
         }
@@ -9605,10 +9632,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 5;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -9725,7 +9752,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(40);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (Rotation != 0F) {
         output.WriteRawTag(53);
@@ -9767,7 +9794,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(40);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (Rotation != 0F) {
         output.WriteRawTag(53);
@@ -9804,7 +9831,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(MoveIndex);
       }
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (Rotation != 0F) {
         size += 1 + 4;
@@ -9887,7 +9914,7 @@ namespace NetCmd {
             break;
           }
           case 40: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 53: {
@@ -9938,7 +9965,7 @@ namespace NetCmd {
             break;
           }
           case 40: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 53: {
@@ -10007,10 +10034,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 1;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -10061,7 +10088,7 @@ namespace NetCmd {
     #else
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -10075,7 +10102,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -10088,7 +10115,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -10125,7 +10152,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
         }
@@ -10148,7 +10175,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
         }
@@ -11230,10 +11257,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 12;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -11350,7 +11377,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(96);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -11408,7 +11435,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(96);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -11454,7 +11481,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(AiHState);
       }
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -11568,7 +11595,7 @@ namespace NetCmd {
             break;
           }
           case 96: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
         }
@@ -11635,7 +11662,7 @@ namespace NetCmd {
             break;
           }
           case 96: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
         }
@@ -15516,8 +15543,8 @@ namespace NetCmd {
       level_ = other.level_;
       res_ = other.res_;
       type_ = other.type_;
-      reward_ = other.reward_;
-      superreward_ = other.superreward_;
+      reward_ = other.reward_.Clone();
+      superreward_ = other.superreward_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -15565,26 +15592,24 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Reward" field.</summary>
     public const int RewardFieldNumber = 4;
-    private int reward_;
+    private static readonly pb::FieldCodec<global::NetCmd.PassPortRewardUnit> _repeated_reward_codec
+        = pb::FieldCodec.ForMessage(34, global::NetCmd.PassPortRewardUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> reward_ = new pbc::RepeatedField<global::NetCmd.PassPortRewardUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Reward {
+    public pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> Reward {
       get { return reward_; }
-      set {
-        reward_ = value;
-      }
     }
 
     /// <summary>Field number for the "Superreward" field.</summary>
     public const int SuperrewardFieldNumber = 5;
-    private int superreward_;
+    private static readonly pb::FieldCodec<global::NetCmd.PassPortRewardUnit> _repeated_superreward_codec
+        = pb::FieldCodec.ForMessage(42, global::NetCmd.PassPortRewardUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> superreward_ = new pbc::RepeatedField<global::NetCmd.PassPortRewardUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Superreward {
+    public pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> Superreward {
       get { return superreward_; }
-      set {
-        superreward_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -15605,8 +15630,8 @@ namespace NetCmd {
       if (Level != other.Level) return false;
       if (Res != other.Res) return false;
       if (Type != other.Type) return false;
-      if (Reward != other.Reward) return false;
-      if (Superreward != other.Superreward) return false;
+      if(!reward_.Equals(other.reward_)) return false;
+      if(!superreward_.Equals(other.superreward_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -15617,8 +15642,8 @@ namespace NetCmd {
       if (Level != 0) hash ^= Level.GetHashCode();
       if (Res != 0) hash ^= Res.GetHashCode();
       if (Type != 0) hash ^= Type.GetHashCode();
-      if (Reward != 0) hash ^= Reward.GetHashCode();
-      if (Superreward != 0) hash ^= Superreward.GetHashCode();
+      hash ^= reward_.GetHashCode();
+      hash ^= superreward_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -15649,14 +15674,8 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(Type);
       }
-      if (Reward != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(Reward);
-      }
-      if (Superreward != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(Superreward);
-      }
+      reward_.WriteTo(output, _repeated_reward_codec);
+      superreward_.WriteTo(output, _repeated_superreward_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -15679,14 +15698,8 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(Type);
       }
-      if (Reward != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(Reward);
-      }
-      if (Superreward != 0) {
-        output.WriteRawTag(40);
-        output.WriteInt32(Superreward);
-      }
+      reward_.WriteTo(ref output, _repeated_reward_codec);
+      superreward_.WriteTo(ref output, _repeated_superreward_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -15706,12 +15719,8 @@ namespace NetCmd {
       if (Type != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
       }
-      if (Reward != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Reward);
-      }
-      if (Superreward != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Superreward);
-      }
+      size += reward_.CalculateSize(_repeated_reward_codec);
+      size += superreward_.CalculateSize(_repeated_superreward_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -15733,12 +15742,8 @@ namespace NetCmd {
       if (other.Type != 0) {
         Type = other.Type;
       }
-      if (other.Reward != 0) {
-        Reward = other.Reward;
-      }
-      if (other.Superreward != 0) {
-        Superreward = other.Superreward;
-      }
+      reward_.Add(other.reward_);
+      superreward_.Add(other.superreward_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -15770,12 +15775,12 @@ namespace NetCmd {
             Type = input.ReadInt32();
             break;
           }
-          case 32: {
-            Reward = input.ReadInt32();
+          case 34: {
+            reward_.AddEntriesFrom(input, _repeated_reward_codec);
             break;
           }
-          case 40: {
-            Superreward = input.ReadInt32();
+          case 42: {
+            superreward_.AddEntriesFrom(input, _repeated_superreward_codec);
             break;
           }
         }
@@ -15809,12 +15814,12 @@ namespace NetCmd {
             Type = input.ReadInt32();
             break;
           }
-          case 32: {
-            Reward = input.ReadInt32();
+          case 34: {
+            reward_.AddEntriesFrom(ref input, _repeated_reward_codec);
             break;
           }
-          case 40: {
-            Superreward = input.ReadInt32();
+          case 42: {
+            superreward_.AddEntriesFrom(ref input, _repeated_superreward_codec);
             break;
           }
         }

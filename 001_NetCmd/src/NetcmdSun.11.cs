@@ -4532,12 +4532,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Pets" field.</summary>
     public const int PetsFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_pets_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> pets_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ObjProperty> _repeated_pets_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ObjProperty.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ObjProperty> pets_ = new pbc::RepeatedField<global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Pets {
+    public pbc::RepeatedField<global::NetCmd.ObjProperty> Pets {
       get { return pets_; }
     }
 
@@ -4638,8 +4638,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             pets_.AddEntriesFrom(input, _repeated_pets_codec);
             break;
           }
@@ -4662,8 +4661,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             pets_.AddEntriesFrom(ref input, _repeated_pets_codec);
             break;
           }
@@ -4944,7 +4942,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public PetPropertyChange(PetPropertyChange other) : this() {
-      pet_ = other.pet_;
+      pet_ = other.pet_ != null ? other.pet_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -4956,10 +4954,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Pet" field.</summary>
     public const int PetFieldNumber = 1;
-    private int pet_;
+    private global::NetCmd.ObjProperty pet_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Pet {
+    public global::NetCmd.ObjProperty Pet {
       get { return pet_; }
       set {
         pet_ = value;
@@ -4981,7 +4979,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (Pet != other.Pet) return false;
+      if (!object.Equals(Pet, other.Pet)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -4989,7 +4987,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (Pet != 0) hash ^= Pet.GetHashCode();
+      if (pet_ != null) hash ^= Pet.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -5008,9 +5006,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (Pet != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Pet);
+      if (pet_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(Pet);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -5022,9 +5020,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Pet != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Pet);
+      if (pet_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(Pet);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -5036,8 +5034,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Pet != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Pet);
+      if (pet_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Pet);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -5051,8 +5049,11 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.Pet != 0) {
-        Pet = other.Pet;
+      if (other.pet_ != null) {
+        if (pet_ == null) {
+          Pet = new global::NetCmd.ObjProperty();
+        }
+        Pet.MergeFrom(other.Pet);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -5073,8 +5074,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            Pet = input.ReadInt32();
+          case 10: {
+            if (pet_ == null) {
+              Pet = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Pet);
             break;
           }
         }
@@ -5096,8 +5100,11 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            Pet = input.ReadInt32();
+          case 10: {
+            if (pet_ == null) {
+              Pet = new global::NetCmd.ObjProperty();
+            }
+            input.ReadMessage(Pet);
             break;
           }
         }
@@ -5154,10 +5161,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjId" field.</summary>
     public const int ObjIdFieldNumber = 1;
-    private int objId_;
+    private uint objId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjId {
+    public uint ObjId {
       get { return objId_; }
       set {
         objId_ = value;
@@ -5208,7 +5215,7 @@ namespace NetCmd {
     #else
       if (ObjId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjId);
+        output.WriteUInt32(ObjId);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -5222,7 +5229,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ObjId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjId);
+        output.WriteUInt32(ObjId);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -5235,7 +5242,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (ObjId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjId);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -5272,7 +5279,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            ObjId = input.ReadInt32();
+            ObjId = input.ReadUInt32();
             break;
           }
         }
@@ -5295,7 +5302,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            ObjId = input.ReadInt32();
+            ObjId = input.ReadUInt32();
             break;
           }
         }
@@ -6121,10 +6128,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PetObjId" field.</summary>
     public const int PetObjIdFieldNumber = 1;
-    private int petObjId_;
+    private uint petObjId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PetObjId {
+    public uint PetObjId {
       get { return petObjId_; }
       set {
         petObjId_ = value;
@@ -6188,7 +6195,7 @@ namespace NetCmd {
     #else
       if (PetObjId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(PetObjId);
+        output.WriteUInt32(PetObjId);
       }
       total_.WriteTo(output, _repeated_total_codec);
       if (_unknownFields != null) {
@@ -6203,7 +6210,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (PetObjId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(PetObjId);
+        output.WriteUInt32(PetObjId);
       }
       total_.WriteTo(ref output, _repeated_total_codec);
       if (_unknownFields != null) {
@@ -6217,7 +6224,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (PetObjId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PetObjId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(PetObjId);
       }
       size += total_.CalculateSize(_repeated_total_codec);
       if (_unknownFields != null) {
@@ -6256,7 +6263,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            PetObjId = input.ReadInt32();
+            PetObjId = input.ReadUInt32();
             break;
           }
           case 18: {
@@ -6283,7 +6290,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            PetObjId = input.ReadInt32();
+            PetObjId = input.ReadUInt32();
             break;
           }
           case 18: {
@@ -12123,10 +12130,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 1;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -12205,7 +12212,7 @@ namespace NetCmd {
     #else
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
@@ -12227,7 +12234,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
@@ -12248,7 +12255,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (NameColor != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(NameColor);
@@ -12297,7 +12304,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -12328,7 +12335,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 16: {

@@ -3495,10 +3495,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "BuffNum" field.</summary>
     public const int BuffNumFieldNumber = 6;
-    private int buffNum_;
+    private uint buffNum_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int BuffNum {
+    public uint BuffNum {
       get { return buffNum_; }
       set {
         buffNum_ = value;
@@ -3507,10 +3507,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "HangingRewardTime" field.</summary>
     public const int HangingRewardTimeFieldNumber = 7;
-    private int hangingRewardTime_;
+    private uint hangingRewardTime_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int HangingRewardTime {
+    public uint HangingRewardTime {
       get { return hangingRewardTime_; }
       set {
         hangingRewardTime_ = value;
@@ -3593,11 +3593,11 @@ namespace NetCmd {
       }
       if (BuffNum != 0) {
         output.WriteRawTag(48);
-        output.WriteInt32(BuffNum);
+        output.WriteUInt32(BuffNum);
       }
       if (HangingRewardTime != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(HangingRewardTime);
+        output.WriteUInt32(HangingRewardTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -3631,11 +3631,11 @@ namespace NetCmd {
       }
       if (BuffNum != 0) {
         output.WriteRawTag(48);
-        output.WriteInt32(BuffNum);
+        output.WriteUInt32(BuffNum);
       }
       if (HangingRewardTime != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(HangingRewardTime);
+        output.WriteUInt32(HangingRewardTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -3663,10 +3663,10 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetCode);
       }
       if (BuffNum != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(BuffNum);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(BuffNum);
       }
       if (HangingRewardTime != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(HangingRewardTime);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(HangingRewardTime);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -3741,11 +3741,11 @@ namespace NetCmd {
             break;
           }
           case 48: {
-            BuffNum = input.ReadInt32();
+            BuffNum = input.ReadUInt32();
             break;
           }
           case 56: {
-            HangingRewardTime = input.ReadInt32();
+            HangingRewardTime = input.ReadUInt32();
             break;
           }
         }
@@ -3788,11 +3788,11 @@ namespace NetCmd {
             break;
           }
           case 48: {
-            BuffNum = input.ReadInt32();
+            BuffNum = input.ReadUInt32();
             break;
           }
           case 56: {
-            HangingRewardTime = input.ReadInt32();
+            HangingRewardTime = input.ReadUInt32();
             break;
           }
         }
@@ -6031,10 +6031,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Result" field.</summary>
     public const int ResultFieldNumber = 6;
-    private uint result_;
+    private int result_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint Result {
+    public int Result {
       get { return result_; }
       set {
         result_ = value;
@@ -6115,7 +6115,7 @@ namespace NetCmd {
       }
       if (Result != 0) {
         output.WriteRawTag(48);
-        output.WriteUInt32(Result);
+        output.WriteInt32(Result);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -6149,7 +6149,7 @@ namespace NetCmd {
       }
       if (Result != 0) {
         output.WriteRawTag(48);
-        output.WriteUInt32(Result);
+        output.WriteInt32(Result);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -6177,7 +6177,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(SchemeName);
       }
       if (Result != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Result);
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -6249,7 +6249,7 @@ namespace NetCmd {
             break;
           }
           case 48: {
-            Result = input.ReadUInt32();
+            Result = input.ReadInt32();
             break;
           }
         }
@@ -6292,7 +6292,7 @@ namespace NetCmd {
             break;
           }
           case 48: {
-            Result = input.ReadUInt32();
+            Result = input.ReadInt32();
             break;
           }
         }
@@ -6361,10 +6361,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Result" field.</summary>
     public const int ResultFieldNumber = 2;
-    private uint result_;
+    private int result_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint Result {
+    public int Result {
       get { return result_; }
       set {
         result_ = value;
@@ -6418,7 +6418,7 @@ namespace NetCmd {
       list_.WriteTo(output, _repeated_list_codec);
       if (Result != 0) {
         output.WriteRawTag(16);
-        output.WriteUInt32(Result);
+        output.WriteInt32(Result);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -6433,7 +6433,7 @@ namespace NetCmd {
       list_.WriteTo(ref output, _repeated_list_codec);
       if (Result != 0) {
         output.WriteRawTag(16);
-        output.WriteUInt32(Result);
+        output.WriteInt32(Result);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -6447,7 +6447,7 @@ namespace NetCmd {
       int size = 0;
       size += list_.CalculateSize(_repeated_list_codec);
       if (Result != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Result);
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -6489,7 +6489,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            Result = input.ReadUInt32();
+            Result = input.ReadInt32();
             break;
           }
         }
@@ -6516,7 +6516,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            Result = input.ReadUInt32();
+            Result = input.ReadInt32();
             break;
           }
         }
@@ -9885,13 +9885,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Strategy" field.</summary>
     public const int StrategyFieldNumber = 1;
-    private int strategy_;
+    private string strategy_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Strategy {
+    public string Strategy {
       get { return strategy_; }
       set {
-        strategy_ = value;
+        strategy_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
@@ -9931,7 +9931,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (Strategy != 0) hash ^= Strategy.GetHashCode();
+      if (Strategy.Length != 0) hash ^= Strategy.GetHashCode();
       if (TerritoryId != 0) hash ^= TerritoryId.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -9951,9 +9951,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (Strategy != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Strategy);
+      if (Strategy.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Strategy);
       }
       if (TerritoryId != 0) {
         output.WriteRawTag(16);
@@ -9969,9 +9969,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Strategy != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Strategy);
+      if (Strategy.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Strategy);
       }
       if (TerritoryId != 0) {
         output.WriteRawTag(16);
@@ -9987,8 +9987,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Strategy != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Strategy);
+      if (Strategy.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Strategy);
       }
       if (TerritoryId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(TerritoryId);
@@ -10005,7 +10005,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.Strategy != 0) {
+      if (other.Strategy.Length != 0) {
         Strategy = other.Strategy;
       }
       if (other.TerritoryId != 0) {
@@ -10030,8 +10030,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            Strategy = input.ReadInt32();
+          case 10: {
+            Strategy = input.ReadString();
             break;
           }
           case 16: {
@@ -10057,8 +10057,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            Strategy = input.ReadInt32();
+          case 10: {
+            Strategy = input.ReadString();
             break;
           }
           case 16: {
@@ -10327,23 +10327,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MonsterList" field.</summary>
     public const int MonsterListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_monsterList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> monsterList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.TerritoryWarMonster> _repeated_monsterList_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.TerritoryWarMonster.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.TerritoryWarMonster> monsterList_ = new pbc::RepeatedField<global::NetCmd.TerritoryWarMonster>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> MonsterList {
+    public pbc::RepeatedField<global::NetCmd.TerritoryWarMonster> MonsterList {
       get { return monsterList_; }
     }
 
     /// <summary>Field number for the "NpcList" field.</summary>
     public const int NpcListFieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_npcList_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> npcList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.TerritoryWarNpc> _repeated_npcList_codec
+        = pb::FieldCodec.ForMessage(26, global::NetCmd.TerritoryWarNpc.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.TerritoryWarNpc> npcList_ = new pbc::RepeatedField<global::NetCmd.TerritoryWarNpc>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> NpcList {
+    public pbc::RepeatedField<global::NetCmd.TerritoryWarNpc> NpcList {
       get { return npcList_; }
     }
 
@@ -10610,13 +10610,11 @@ namespace NetCmd {
             TerritoryId = input.ReadUInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             monsterList_.AddEntriesFrom(input, _repeated_monsterList_codec);
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             npcList_.AddEntriesFrom(input, _repeated_npcList_codec);
             break;
           }
@@ -10663,13 +10661,11 @@ namespace NetCmd {
             TerritoryId = input.ReadUInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             monsterList_.AddEntriesFrom(ref input, _repeated_monsterList_codec);
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             npcList_.AddEntriesFrom(ref input, _repeated_npcList_codec);
             break;
           }
@@ -11369,10 +11365,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "CollectNum" field.</summary>
     public const int CollectNumFieldNumber = 1;
-    private int collectNum_;
+    private uint collectNum_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CollectNum {
+    public uint CollectNum {
       get { return collectNum_; }
       set {
         collectNum_ = value;
@@ -11393,10 +11389,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjId" field.</summary>
     public const int ObjIdFieldNumber = 3;
-    private int objId_;
+    private uint objId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjId {
+    public uint ObjId {
       get { return objId_; }
       set {
         objId_ = value;
@@ -11479,7 +11475,7 @@ namespace NetCmd {
     #else
       if (CollectNum != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(CollectNum);
+        output.WriteUInt32(CollectNum);
       }
       if (IsPvpScoreChanged != 0) {
         output.WriteRawTag(16);
@@ -11487,7 +11483,7 @@ namespace NetCmd {
       }
       if (ObjId != 0) {
         output.WriteRawTag(24);
-        output.WriteInt32(ObjId);
+        output.WriteUInt32(ObjId);
       }
       if (PvpScore != 0) {
         output.WriteRawTag(32);
@@ -11509,7 +11505,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (CollectNum != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(CollectNum);
+        output.WriteUInt32(CollectNum);
       }
       if (IsPvpScoreChanged != 0) {
         output.WriteRawTag(16);
@@ -11517,7 +11513,7 @@ namespace NetCmd {
       }
       if (ObjId != 0) {
         output.WriteRawTag(24);
-        output.WriteInt32(ObjId);
+        output.WriteUInt32(ObjId);
       }
       if (PvpScore != 0) {
         output.WriteRawTag(32);
@@ -11538,13 +11534,13 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (CollectNum != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(CollectNum);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(CollectNum);
       }
       if (IsPvpScoreChanged != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsPvpScoreChanged);
       }
       if (ObjId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjId);
       }
       if (PvpScore != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(PvpScore);
@@ -11599,7 +11595,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            CollectNum = input.ReadInt32();
+            CollectNum = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -11607,7 +11603,7 @@ namespace NetCmd {
             break;
           }
           case 24: {
-            ObjId = input.ReadInt32();
+            ObjId = input.ReadUInt32();
             break;
           }
           case 32: {
@@ -11638,7 +11634,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            CollectNum = input.ReadInt32();
+            CollectNum = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -11646,7 +11642,7 @@ namespace NetCmd {
             break;
           }
           case 24: {
-            ObjId = input.ReadInt32();
+            ObjId = input.ReadUInt32();
             break;
           }
           case 32: {

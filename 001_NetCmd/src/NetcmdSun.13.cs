@@ -4432,12 +4432,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(10);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<global::NetCmd.ZeroBuyInfo> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ZeroBuyInfo.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ZeroBuyInfo> list_ = new pbc::RepeatedField<global::NetCmd.ZeroBuyInfo>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<global::NetCmd.ZeroBuyInfo> List {
       get { return list_; }
     }
 
@@ -4538,8 +4538,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
@@ -4562,8 +4561,7 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10:
-          case 8: {
+          case 10: {
             list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }

@@ -8599,10 +8599,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 7;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -8700,7 +8700,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (SendobjID != 0) {
         output.WriteRawTag(64);
@@ -8739,7 +8739,7 @@ namespace NetCmd {
       }
       if (ObjID != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (SendobjID != 0) {
         output.WriteRawTag(64);
@@ -8772,7 +8772,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(CombinationId);
       }
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (SendobjID != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(SendobjID);
@@ -8855,7 +8855,7 @@ namespace NetCmd {
             break;
           }
           case 56: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 64: {
@@ -8906,7 +8906,7 @@ namespace NetCmd {
             break;
           }
           case 56: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 64: {
@@ -10837,8 +10837,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerEquipAllData(ChallengerEquipAllData other) : this() {
-      equipMap_ = other.equipMap_;
-      gradeMap_ = other.gradeMap_;
+      equipMap_ = other.equipMap_.Clone();
+      gradeMap_ = other.gradeMap_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -10850,26 +10850,24 @@ namespace NetCmd {
 
     /// <summary>Field number for the "EquipMap" field.</summary>
     public const int EquipMapFieldNumber = 1;
-    private int equipMap_;
+    private static readonly pbc::MapField<int, global::NetCmd.ObjProperty>.Codec _map_equipMap_codec
+        = new pbc::MapField<int, global::NetCmd.ObjProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.ObjProperty.Parser), 10);
+    private readonly pbc::MapField<int, global::NetCmd.ObjProperty> equipMap_ = new pbc::MapField<int, global::NetCmd.ObjProperty>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int EquipMap {
+    public pbc::MapField<int, global::NetCmd.ObjProperty> EquipMap {
       get { return equipMap_; }
-      set {
-        equipMap_ = value;
-      }
     }
 
     /// <summary>Field number for the "GradeMap" field.</summary>
     public const int GradeMapFieldNumber = 2;
-    private int gradeMap_;
+    private static readonly pbc::MapField<int, global::NetCmd.ChallengerEquipOneGradeBag>.Codec _map_gradeMap_codec
+        = new pbc::MapField<int, global::NetCmd.ChallengerEquipOneGradeBag>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.ChallengerEquipOneGradeBag.Parser), 18);
+    private readonly pbc::MapField<int, global::NetCmd.ChallengerEquipOneGradeBag> gradeMap_ = new pbc::MapField<int, global::NetCmd.ChallengerEquipOneGradeBag>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int GradeMap {
+    public pbc::MapField<int, global::NetCmd.ChallengerEquipOneGradeBag> GradeMap {
       get { return gradeMap_; }
-      set {
-        gradeMap_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10887,8 +10885,8 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (EquipMap != other.EquipMap) return false;
-      if (GradeMap != other.GradeMap) return false;
+      if (!EquipMap.Equals(other.EquipMap)) return false;
+      if (!GradeMap.Equals(other.GradeMap)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -10896,8 +10894,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (EquipMap != 0) hash ^= EquipMap.GetHashCode();
-      if (GradeMap != 0) hash ^= GradeMap.GetHashCode();
+      hash ^= EquipMap.GetHashCode();
+      hash ^= GradeMap.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -10916,14 +10914,8 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (EquipMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EquipMap);
-      }
-      if (GradeMap != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(GradeMap);
-      }
+      equipMap_.WriteTo(output, _map_equipMap_codec);
+      gradeMap_.WriteTo(output, _map_gradeMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -10934,14 +10926,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (EquipMap != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(EquipMap);
-      }
-      if (GradeMap != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(GradeMap);
-      }
+      equipMap_.WriteTo(ref output, _map_equipMap_codec);
+      gradeMap_.WriteTo(ref output, _map_gradeMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -10952,12 +10938,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (EquipMap != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipMap);
-      }
-      if (GradeMap != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(GradeMap);
-      }
+      size += equipMap_.CalculateSize(_map_equipMap_codec);
+      size += gradeMap_.CalculateSize(_map_gradeMap_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -10970,12 +10952,8 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.EquipMap != 0) {
-        EquipMap = other.EquipMap;
-      }
-      if (other.GradeMap != 0) {
-        GradeMap = other.GradeMap;
-      }
+      equipMap_.MergeFrom(other.equipMap_);
+      gradeMap_.MergeFrom(other.gradeMap_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -10995,12 +10973,12 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            EquipMap = input.ReadInt32();
+          case 10: {
+            equipMap_.AddEntriesFrom(input, _map_equipMap_codec);
             break;
           }
-          case 16: {
-            GradeMap = input.ReadInt32();
+          case 18: {
+            gradeMap_.AddEntriesFrom(input, _map_gradeMap_codec);
             break;
           }
         }
@@ -11022,12 +11000,12 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            EquipMap = input.ReadInt32();
+          case 10: {
+            equipMap_.AddEntriesFrom(ref input, _map_equipMap_codec);
             break;
           }
-          case 16: {
-            GradeMap = input.ReadInt32();
+          case 18: {
+            gradeMap_.AddEntriesFrom(ref input, _map_gradeMap_codec);
             break;
           }
         }

@@ -3926,10 +3926,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ObjID" field.</summary>
     public const int ObjIDFieldNumber = 1;
-    private int objID_;
+    private uint objID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ObjID {
+    public uint ObjID {
       get { return objID_; }
       set {
         objID_ = value;
@@ -3994,7 +3994,7 @@ namespace NetCmd {
     #else
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -4012,7 +4012,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ObjID != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ObjID);
+        output.WriteUInt32(ObjID);
       }
       if (ParcelId != 0) {
         output.WriteRawTag(16);
@@ -4029,7 +4029,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (ObjID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ObjID);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (ParcelId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(ParcelId);
@@ -4072,7 +4072,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -4099,7 +4099,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            ObjID = input.ReadInt32();
+            ObjID = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -7154,10 +7154,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "DirectTime" field.</summary>
     public const int DirectTimeFieldNumber = 7;
-    private int directTime_;
+    private uint directTime_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int DirectTime {
+    public uint DirectTime {
       get { return directTime_; }
       set {
         directTime_ = value;
@@ -7258,7 +7258,7 @@ namespace NetCmd {
       }
       if (DirectTime != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(DirectTime);
+        output.WriteUInt32(DirectTime);
       }
       if (SenderName.Length != 0) {
         output.WriteRawTag(66);
@@ -7300,7 +7300,7 @@ namespace NetCmd {
       }
       if (DirectTime != 0) {
         output.WriteRawTag(56);
-        output.WriteInt32(DirectTime);
+        output.WriteUInt32(DirectTime);
       }
       if (SenderName.Length != 0) {
         output.WriteRawTag(66);
@@ -7335,7 +7335,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(DirectY);
       }
       if (DirectTime != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(DirectTime);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(DirectTime);
       }
       if (SenderName.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(SenderName);
@@ -7420,7 +7420,7 @@ namespace NetCmd {
             break;
           }
           case 56: {
-            DirectTime = input.ReadInt32();
+            DirectTime = input.ReadUInt32();
             break;
           }
           case 66: {
@@ -7471,7 +7471,7 @@ namespace NetCmd {
             break;
           }
           case 56: {
-            DirectTime = input.ReadInt32();
+            DirectTime = input.ReadUInt32();
             break;
           }
           case 66: {
@@ -8709,7 +8709,7 @@ namespace NetCmd {
       hurtList_ = other.hurtList_.Clone();
       championshipInfo_ = other.championshipInfo_ != null ? other.championshipInfo_.Clone() : null;
       optType_ = other.optType_;
-      itemList_ = other.itemList_;
+      itemList_ = other.itemList_.Clone();
       isFirstFinish_ = other.isFirstFinish_;
       territoryId_ = other.territoryId_;
       dmID_ = other.dmID_;
@@ -8760,14 +8760,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemList" field.</summary>
     public const int ItemListFieldNumber = 4;
-    private int itemList_;
+    private static readonly pb::FieldCodec<global::NetCmd.RewardItem> _repeated_itemList_codec
+        = pb::FieldCodec.ForMessage(34, global::NetCmd.RewardItem.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.RewardItem> itemList_ = new pbc::RepeatedField<global::NetCmd.RewardItem>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ItemList {
+    public pbc::RepeatedField<global::NetCmd.RewardItem> ItemList {
       get { return itemList_; }
-      set {
-        itemList_ = value;
-      }
     }
 
     /// <summary>Field number for the "IsFirstFinish" field.</summary>
@@ -8836,7 +8835,7 @@ namespace NetCmd {
       if(!hurtList_.Equals(other.hurtList_)) return false;
       if (!object.Equals(ChampionshipInfo, other.ChampionshipInfo)) return false;
       if (OptType != other.OptType) return false;
-      if (ItemList != other.ItemList) return false;
+      if(!itemList_.Equals(other.itemList_)) return false;
       if (IsFirstFinish != other.IsFirstFinish) return false;
       if (TerritoryId != other.TerritoryId) return false;
       if (DmID != other.DmID) return false;
@@ -8851,7 +8850,7 @@ namespace NetCmd {
       hash ^= hurtList_.GetHashCode();
       if (championshipInfo_ != null) hash ^= ChampionshipInfo.GetHashCode();
       if (OptType != 0) hash ^= OptType.GetHashCode();
-      if (ItemList != 0) hash ^= ItemList.GetHashCode();
+      hash ^= itemList_.GetHashCode();
       if (IsFirstFinish != 0) hash ^= IsFirstFinish.GetHashCode();
       if (TerritoryId != 0) hash ^= TerritoryId.GetHashCode();
       if (DmID != 0) hash ^= DmID.GetHashCode();
@@ -8883,10 +8882,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(OptType);
       }
-      if (ItemList != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(ItemList);
-      }
+      itemList_.WriteTo(output, _repeated_itemList_codec);
       if (IsFirstFinish != 0) {
         output.WriteRawTag(40);
         output.WriteInt32(IsFirstFinish);
@@ -8922,10 +8918,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(OptType);
       }
-      if (ItemList != 0) {
-        output.WriteRawTag(32);
-        output.WriteInt32(ItemList);
-      }
+      itemList_.WriteTo(ref output, _repeated_itemList_codec);
       if (IsFirstFinish != 0) {
         output.WriteRawTag(40);
         output.WriteInt32(IsFirstFinish);
@@ -8959,9 +8952,7 @@ namespace NetCmd {
       if (OptType != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(OptType);
       }
-      if (ItemList != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemList);
-      }
+      size += itemList_.CalculateSize(_repeated_itemList_codec);
       if (IsFirstFinish != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsFirstFinish);
       }
@@ -8996,9 +8987,7 @@ namespace NetCmd {
       if (other.OptType != 0) {
         OptType = other.OptType;
       }
-      if (other.ItemList != 0) {
-        ItemList = other.ItemList;
-      }
+      itemList_.Add(other.itemList_);
       if (other.IsFirstFinish != 0) {
         IsFirstFinish = other.IsFirstFinish;
       }
@@ -9045,8 +9034,8 @@ namespace NetCmd {
             OptType = input.ReadInt32();
             break;
           }
-          case 32: {
-            ItemList = input.ReadInt32();
+          case 34: {
+            itemList_.AddEntriesFrom(input, _repeated_itemList_codec);
             break;
           }
           case 40: {
@@ -9099,8 +9088,8 @@ namespace NetCmd {
             OptType = input.ReadInt32();
             break;
           }
-          case 32: {
-            ItemList = input.ReadInt32();
+          case 34: {
+            itemList_.AddEntriesFrom(ref input, _repeated_itemList_codec);
             break;
           }
           case 40: {

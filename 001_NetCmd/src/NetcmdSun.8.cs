@@ -2575,7 +2575,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GetItemList(GetItemList other) : this() {
-      list_ = other.list_;
+      list_ = other.list_.Clone();
       src_ = other.src_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
@@ -2588,14 +2588,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 1;
-    private int list_;
+    private static readonly pb::FieldCodec<global::NetCmd.ItemUnit> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ItemUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ItemUnit> list_ = new pbc::RepeatedField<global::NetCmd.ItemUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int List {
+    public pbc::RepeatedField<global::NetCmd.ItemUnit> List {
       get { return list_; }
-      set {
-        list_ = value;
-      }
     }
 
     /// <summary>Field number for the "Src" field.</summary>
@@ -2625,7 +2624,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (List != other.List) return false;
+      if(!list_.Equals(other.list_)) return false;
       if (Src != other.Src) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -2634,7 +2633,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (List != 0) hash ^= List.GetHashCode();
+      hash ^= list_.GetHashCode();
       if (Src != 0) hash ^= Src.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -2654,10 +2653,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(output, _repeated_list_codec);
       if (Src != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(Src);
@@ -2672,10 +2668,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (List != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(ref output, _repeated_list_codec);
       if (Src != 0) {
         output.WriteRawTag(16);
         output.WriteInt32(Src);
@@ -2690,9 +2683,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (List != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(List);
-      }
+      size += list_.CalculateSize(_repeated_list_codec);
       if (Src != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Src);
       }
@@ -2708,9 +2699,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.List != 0) {
-        List = other.List;
-      }
+      list_.Add(other.list_);
       if (other.Src != 0) {
         Src = other.Src;
       }
@@ -2733,8 +2722,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            List = input.ReadInt32();
+          case 10: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
           case 16: {
@@ -2760,8 +2749,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            List = input.ReadInt32();
+          case 10: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
           case 16: {
@@ -3542,7 +3531,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public GetTowerSaoDangAward(GetTowerSaoDangAward other) : this() {
       res_ = other.res_;
-      list_ = other.list_;
+      list_ = other.list_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -3566,14 +3555,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 2;
-    private int list_;
+    private static readonly pb::FieldCodec<global::NetCmd.ItemUnit> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(18, global::NetCmd.ItemUnit.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ItemUnit> list_ = new pbc::RepeatedField<global::NetCmd.ItemUnit>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int List {
+    public pbc::RepeatedField<global::NetCmd.ItemUnit> List {
       get { return list_; }
-      set {
-        list_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3592,7 +3580,7 @@ namespace NetCmd {
         return true;
       }
       if (Res != other.Res) return false;
-      if (List != other.List) return false;
+      if(!list_.Equals(other.list_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -3601,7 +3589,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (Res != 0) hash ^= Res.GetHashCode();
-      if (List != 0) hash ^= List.GetHashCode();
+      hash ^= list_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -3624,10 +3612,7 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Res);
       }
-      if (List != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -3642,10 +3627,7 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(Res);
       }
-      if (List != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(List);
-      }
+      list_.WriteTo(ref output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -3659,9 +3641,7 @@ namespace NetCmd {
       if (Res != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Res);
       }
-      if (List != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(List);
-      }
+      size += list_.CalculateSize(_repeated_list_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -3677,9 +3657,7 @@ namespace NetCmd {
       if (other.Res != 0) {
         Res = other.Res;
       }
-      if (other.List != 0) {
-        List = other.List;
-      }
+      list_.Add(other.list_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -3703,8 +3681,8 @@ namespace NetCmd {
             Res = input.ReadInt32();
             break;
           }
-          case 16: {
-            List = input.ReadInt32();
+          case 18: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
             break;
           }
         }
@@ -3730,8 +3708,8 @@ namespace NetCmd {
             Res = input.ReadInt32();
             break;
           }
-          case 16: {
-            List = input.ReadInt32();
+          case 18: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
             break;
           }
         }
@@ -10441,10 +10419,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "LastTime" field.</summary>
     public const int LastTimeFieldNumber = 2;
-    private int lastTime_;
+    private uint lastTime_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int LastTime {
+    public uint LastTime {
       get { return lastTime_; }
       set {
         lastTime_ = value;
@@ -10498,7 +10476,7 @@ namespace NetCmd {
       infoList_.WriteTo(output, _repeated_infoList_codec);
       if (LastTime != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(LastTime);
+        output.WriteUInt32(LastTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
@@ -10513,7 +10491,7 @@ namespace NetCmd {
       infoList_.WriteTo(ref output, _repeated_infoList_codec);
       if (LastTime != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(LastTime);
+        output.WriteUInt32(LastTime);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -10527,7 +10505,7 @@ namespace NetCmd {
       int size = 0;
       size += infoList_.CalculateSize(_repeated_infoList_codec);
       if (LastTime != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(LastTime);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(LastTime);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -10569,7 +10547,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            LastTime = input.ReadInt32();
+            LastTime = input.ReadUInt32();
             break;
           }
         }
@@ -10596,7 +10574,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            LastTime = input.ReadInt32();
+            LastTime = input.ReadUInt32();
             break;
           }
         }

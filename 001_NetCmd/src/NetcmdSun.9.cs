@@ -309,10 +309,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Monsterobj" field.</summary>
     public const int MonsterobjFieldNumber = 2;
-    private int monsterobj_;
+    private uint monsterobj_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Monsterobj {
+    public uint Monsterobj {
       get { return monsterobj_; }
       set {
         monsterobj_ = value;
@@ -397,7 +397,7 @@ namespace NetCmd {
       }
       if (Monsterobj != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(Monsterobj);
+        output.WriteUInt32(Monsterobj);
       }
       if (X != 0) {
         output.WriteRawTag(24);
@@ -423,7 +423,7 @@ namespace NetCmd {
       }
       if (Monsterobj != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(Monsterobj);
+        output.WriteUInt32(Monsterobj);
       }
       if (X != 0) {
         output.WriteRawTag(24);
@@ -447,7 +447,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(H);
       }
       if (Monsterobj != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Monsterobj);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Monsterobj);
       }
       if (X != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(X);
@@ -503,7 +503,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            Monsterobj = input.ReadInt32();
+            Monsterobj = input.ReadUInt32();
             break;
           }
           case 24: {
@@ -538,7 +538,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            Monsterobj = input.ReadInt32();
+            Monsterobj = input.ReadUInt32();
             break;
           }
           case 24: {
