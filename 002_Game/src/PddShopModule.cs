@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using NetCmd = Proto.NET_SUBCMD_Hall;
 
 /// <summary>
 /// Sends mystery-merchant purchases and wheel spins through a single opt command, told apart by
