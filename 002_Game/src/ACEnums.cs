@@ -22,7 +22,10 @@ public enum ACRewardState
     /// None is 4, so a zeroed value reads as UnFinish.
     /// </summary>
     None                = 4,
-    HasFindBack         = 5
+    HasFindBack         = 5,
+    Finished = 6,
+    IsLocked = 7,
+    CanNotGet = 8,
 }
 
 /// 寻物启事合集类型
@@ -37,5 +40,14 @@ public enum ACTargetType
     BaseReward          = 6,
     ExtraReward         = 7,
     CollectWholeKey     = 8,
-    CollectWholeMap     = 9
+    CollectWholeMap     = 9,
+    KillAnonymousMonster = 10,
+    FindBox = 11,
+    Treasure = 12,
+    Npc = 13,
+    HangupExp = 14,
+    HangupKillCount = 15,
+    CollectHiddenMap = 16,
+    Reward = BaseReward, // same code as BaseReward
+    RewardExtra = ExtraReward, // same code as ExtraReward
 }

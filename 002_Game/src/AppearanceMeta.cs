@@ -41,6 +41,37 @@ public enum EnumApprType
     charactercostume = 55,//披风 头饰  斜脚那个也算
     BanditDemonsclothes = 59,//女衣服
     OrbOfFreedomEffect = 62,//自由之光
+    Chest = 63,
+    TotalBody = 64,
+    ChangeToDragon = 65,
+    Weapon = 66,
+    LeftWeapon = 67,
+    Star = 68,
+    Helm = 69,
+    Hand = 70,
+    Pants = 71,
+    Boots = 72,
+    DragonClaw = 73,
+    WeaponExHand = 74,
+    TotalEffect = 75,
+    HelmEffect = 76,
+    ChestEffect = 77,
+    RightHandEffect = 78,
+    LeftHandEffect = 79,
+    RightBootsEffect = 80,
+    LeftBootsEffect = 81,
+    FishingRod = 82,
+    Back = 83,
+    Riding = 84,
+    RidingHead = 85,
+    RidingBody = 86,
+    NPCObstacle = 87,
+    Shoulder = 88,
+    WeaponExBack = 89,
+    Face = 90,
+    Effect = 91,
+    None = Default, // same as Default
+    Finger = 92,
 }
 /// <summary>
 /// 预览使用

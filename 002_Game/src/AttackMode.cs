@@ -24,5 +24,10 @@ public enum AttackMode
     /// <summary>
     /// 任务模式
     /// </summary>
-    Team    = 4
+    Team    = 4,
+    Monk = 5,
+    Job = 6,
+    Nation = 7,
+    Kill = 8,
+    Guild = 9,
 }

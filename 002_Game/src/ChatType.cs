@@ -75,5 +75,11 @@ public enum ChatType
     SystemTipAndFamily = 102,
     SystemTopAndWorld = 103,
     SystemTopAndWar = 104,
-
+    GMMsg = 105,
+    SpecialTip = 106,
+    ChallengerBattle = 107,
+    CrossCountry = 108,
+    GuildWar = 109,
+    Friend = 110,
+    Scene = 111,
 }

@@ -11,6 +11,9 @@ public enum EMenuPosType
     LeftTop,       //左上
     RightTop,      //右上
     RightBottom,      //右下
+    Top,
+    Right,
+    Fixed,
 }
 
 /// <summary>

@@ -12,6 +12,10 @@ public enum EnumCyclicActivitiesType
     PowerfulNPC = 3, //强者之路
     Battle = 4, //一笔勾销，生死之战
     EnergyResources = 5, //精力资源找回
+    Bingo = 6,
+    TaoTaoLe = 7,
+    Login = 8,
+    Libra = 9,
 }
 
 /// <summary>

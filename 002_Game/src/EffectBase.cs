@@ -23,6 +23,7 @@ public class EffectBase
         Default,
         SetLoop,
         SetNoLoop,
+        Null = Default, // same as Default
     }
 
     // 行为

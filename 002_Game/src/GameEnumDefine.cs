@@ -30,6 +30,11 @@ public enum EnumMoveType
     MOVE_FLY_UP = 26,
     MOVE_FLY_DOWN = 27,
     ObRun = 1000000,
+    JUMP = 1000001,
+    FLASH = 1000002,
+    CHARGE = 1000003,
+    FLYING = 1000004,
+    FLYDOWN = 1000005,
 }
 
 /// <summary>
@@ -81,6 +86,8 @@ public enum EnumObstacleType
     Client = 0,
     ClientNoShow = 1,
     Box = 2,
+    ResourceWall = 3,
+    Normal = 4,
 }
 
 public enum EnumOneTimeRewardType
@@ -94,6 +101,7 @@ public enum EnumPVPRange
     Safe = 1,
     Freedom = 2,
     PVP = 3,
+    Common = 4,
 }
 
 public enum EnumPackbagType
@@ -184,6 +192,7 @@ public enum EnumQuickUseType
     None = 0,
     Show = 1,
     ShowAndAutoUse = 2,
+    NoQuickUse = 3,
 }
 
 public enum EnumRechargeChannel
@@ -231,6 +240,7 @@ public enum EnumSameMode
     Normal = 1,
     Reinforce = 2,
     Acme = 3,
+    Ban = 4,
 }
 
 public enum EnumSceneType
@@ -246,6 +256,7 @@ public enum EnumSceneType
     Abattoir = 22,
     ChampionshipsPrepare = 23,
     YourGuilds = 99,
+    MainCity = 100,
 }
 
 public enum EnumSeasonTaskState
@@ -262,6 +273,7 @@ public enum EnumSex
     General = 0,
     Boy = 1,
     Girl = 2,
+    Sex_Null = General, // same as General
 }
 
 /// <summary>
@@ -301,6 +313,9 @@ public enum EnumSkillSpecialWingSubType
     Child = 0,
     Charge = 1,
     Bomb = 2,
+    FlyPositive = 3,
+    FlyTarget = 4,
+    None = 5,
 }
 
 public enum EnumSkillTargetType
@@ -322,6 +337,7 @@ public enum EnumSkillType
     Player = 0,
     Moster = 1,
     Pet = 2,
+    Normal = 3,
 }
 
 public enum EnumStrategyTarget
@@ -355,6 +371,7 @@ public enum EnumTdState
     Prepare = 1,
     Challenge = 2,
     Battle = 3,
+    Null = NotOpen, // same as NotOpen
 }
 
 public enum EnumTeamType
@@ -397,6 +414,8 @@ public enum EnumTerriWarOptType
     OpenDoor = 3,
     CloseDoor = 4,
     GatherCrystal = 5,
+    Open = 6,
+    Close = 7,
 }
 
 public enum EnumTerriWarPointType
@@ -513,6 +532,7 @@ public enum EnumisFollowerType
     LiveElf = 1,
     BullDemonKing = 2,
     Destroyer = 3,
+    Null = None, // same as None
 }
 
 public enum EnunSkillTargetType
@@ -520,6 +540,7 @@ public enum EnunSkillTargetType
     None = 0,
     Null = 1,
     Goto = 2,
+    Valid = 3,
 }
 
 public enum EventEnum
@@ -562,6 +583,7 @@ public enum EventEnum
 public enum FindPlayerType
 {
     Guild = 1,
+    Relation = 2,
 }
 
 public enum FriendRelationType
@@ -596,6 +618,7 @@ public enum GuildBuildMsgType
     Meeting = 1,
     Hero = 2,
     Lib = 3,
+    Valhalla = 4,
 }
 
 public enum GuildEnumAuthority
@@ -717,6 +740,7 @@ public enum MonthCardType
 {
     MonthCard = 1,
     BigMonthCard = 2,
+    WeekCard = 3,
 }
 
 public struct MusicPath
@@ -804,6 +828,12 @@ public enum ObjType
     Gift = 1201,
     ChampionshipsBuff = 1202,
     ChampionshipsMonster = 1203,
+    Play = Player, // same code as Player
+    Npc = NPC, // same code as NPC
+    Drop = Item, // same code as Item
+    Display = 1204,
+    Char = Player, // same code as Player
+    TypeMask = 999,
 }
 
 public enum OnlineRewardState
@@ -953,6 +983,7 @@ public enum PageTypeTipLine
     Txt = 0,
     Item = 1,
     Pet = 2,
+    Text = 3,
 }
 
 public enum PageTypeWingPage
@@ -981,6 +1012,7 @@ public enum PddShopType
 {
     Voucher = 1,
     BindVoucher = 2,
+    CouponMoney = 3,
 }
 
 public enum PetSelectionViewType
@@ -1015,6 +1047,8 @@ public enum PrivateChatState
     None = 0,
     Apply = 1,
     Chatting = 2,
+    Closing = 3,
+    End = 4,
 }
 
 /// <summary>

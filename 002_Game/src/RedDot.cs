@@ -143,4 +143,5 @@ public enum RedPointType
     PddShop = 119,
     LibraAct = 120,
     LibraActAddUpSub = 121,
+    ACOpen = 122,
 }

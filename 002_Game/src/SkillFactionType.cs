@@ -5,4 +5,8 @@ public enum SkillFactionType
 {
     One = 1,
     Two = 2,
+    Fa0 = 3,
+    Fa1 = 4,
+    Public = 5,
+    GlobalWay = 6,
 }

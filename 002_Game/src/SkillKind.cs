@@ -7,4 +7,5 @@ public enum SkillKind
     Damage = 1,
     Auxiliary = 2,
     Other = 3,
+    Attack = 4,
 }

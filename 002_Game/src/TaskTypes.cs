@@ -21,5 +21,16 @@ public enum TaskTypes
     SeasonEvent = 12,   // 赛季预告
     AoKeLa = 13,        // 神秘的新世界（奥柯拉）
     PreviewSeasonTask = 100, // 赛季预览的伪任务（不从服务端获得）
-
+    CampTask = 101,
+    NewModuleTask = 102,
+    StoryTask = 103,
+    MainTask = Main, // same code as Main
+    DailyTask = Everyday, // same code as Everyday
+    BranchTask = Branch, // same code as Branch
+    SectionTask = 104,
+    FathionTask = 105,
+    EchoBossTask = 106,
+    TaskRoll = 107,
+    TaskBounty = Bounty, // same code as Bounty
+    TaskEveryday = Everyday, // same code as Everyday
 }

@@ -68,6 +68,5 @@ public enum UILayerType
     /// is the highest value in the enum, above GM at 10.
     /// </summary>
     FPS = 11,
-
-
+    MainUI = 12,
 }

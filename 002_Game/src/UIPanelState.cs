@@ -24,4 +24,5 @@ public enum UIPanelState
     /// 资源加载完成隐藏窗口,不合并
     /// </summary>
     LoadedHide,
+    Shown,
 }

@@ -19,4 +19,6 @@ public enum UserGuideState
     /// 引导器等待
     /// </summary>
     Wait,
+    NULL = None, // same as None
+    none = None, // same as None
 }

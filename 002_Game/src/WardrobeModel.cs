@@ -186,7 +186,7 @@ public class WardrobeModel : Singleton<WardrobeModel>
     /// <summary>
     /// 根据部位类型获取试穿属性列表
     /// </summary>
-    private NetCmd.PropCode GetTryFashionPropCodeByApprType(EnumApprType apprType)
+    private PropCode GetTryFashionPropCodeByApprType(EnumApprType apprType)
     {
         // Slots with no try code give PropCode.None.
         switch (apprType)

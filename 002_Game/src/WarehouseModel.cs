@@ -51,7 +51,7 @@ public class WarehouseModel : Singleton<WarehouseModel>
     /// </summary>
     public int GetWarhouseCountMax()
     {
-        return (int) Singleton<HeroModel>.Instance.GetIntProp(NetCmd.PropCode.Attr_MaxPackage);
+        return (int) Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_MaxPackage);
     }
 
     public int GetWarhouseCountMaxInCludeUnlock()
