@@ -73,23 +73,6 @@ public enum EnumApprType
     None = Default, // same as Default
     Finger = 92,
 }
-/// <summary>
-/// 预览使用
-/// </summary>
-public enum EnumWeaponType
-{
-    /// <summary>
-    /// Read from the integer WeaponType column by position: None is 0 and FaZhen is 5. Reordering
-    /// the members changes the meaning of rows.
-    /// </summary>
-    None,
-    ShenJian,
-    Sword,
-    RenBu,
-    DagBow,
-    FaZhen
-}
-
 public class AppearanceMeta : IMeta
 {
     /// <summary>

@@ -340,14 +340,6 @@ public enum EnumSkillType
     Normal = 3,
 }
 
-public enum EnumStrategyTarget
-{
-    All = 0,
-    Enemy = 1,
-    GuildFriend = 2,
-    MySelf = 3,
-}
-
 public enum EnumStrategyType
 {
     Raid = 1,
@@ -464,6 +456,11 @@ public enum EnumTimeType
     ServerDayRange = 5,
     SeasonDay = 6,
     SeasonBrawlDay = 7,
+    Season = 8,
+    Open = 9,
+    Forever = 10,
+    Server = 11,
+    PrepareSeason5 = 12,
 }
 
 public enum EnumTransfiguration
@@ -495,6 +492,7 @@ public enum EnumWeaponType
     ShadowNone = 50,
     Dagger = 51,
     Whip = 52,
+    DOUBLE_SWORD = 53,
 }
 
 public enum EnumWorldMapMode
@@ -619,19 +617,6 @@ public enum GuildBuildMsgType
     Hero = 2,
     Lib = 3,
     Valhalla = 4,
-}
-
-public enum GuildEnumAuthority
-{
-    Convene = 1,
-    Invite = 2,
-    Approve = 3,
-    Kick = 4,
-    ShutUp = 5,
-    LvlBuild = 6,
-    OpenTask = 7,
-    Commission = 15,
-    DutyAuthority = 16,
 }
 
 public enum GuildEnumDuty

@@ -1848,34 +1848,6 @@ public class GuildModel : Singleton<GuildModel>
     }
 }
 
-public enum NewGuildDutyEnum
-{
-    /// <summary>
-    /// 公会成员
-    /// </summary>
-    Member = 0,
-    /// <summary>
-    /// 公会会长
-    /// </summary>
-    President = 1,
-    /// <summary>
-    /// 公会预备成员
-    /// </summary>
-    PreMember=3,
-    /// <summary>
-    /// 公会副会长
-    /// </summary>
-    VicePresident = 4,
-    /// <summary>
-    /// 公会长老
-    /// </summary>
-    Elders = 5,
-    /// <summary>
-    /// 公会护法
-    /// </summary>
-    Protector = 6,
-}
-
 
 /// <summary>
 /// 公会权限

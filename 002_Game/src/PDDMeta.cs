@@ -1,18 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-public enum EnumTimeType
-{
-    EnumServerOpenShopShow = 1, //开服之后，前X天商店中隐藏 值为隐藏的天数
-
-    EnumServerOpenShopHide = 2, //开服之后，前X天商店中显示 值为显示的天数
-
-    EnumDataShow = 3, //指定日期使商店中显示 格式 x日 2019-5-28,2019-5-29,2019-5-30
-
-    EnumDateOpenHideShop = 4,
-    EnumReturnServerShow = 5 ,  //回归服  开服前其他时间段，商店显示 值开去时间 格式2019-5-28
-}
-
 /// <summary>
 /// 拼多多 - 刷新机制 PDD.json
 /// </summary>

@@ -12,6 +12,9 @@ public enum EnumStrategyTarget {
     Gate = 4,       //4-对面闸门
     Boss = 5,       //5-Boss
     Command = 6,    //军团长
+    Enemy = 1,
+    GuildFriend = 2,
+    MySelf = 3,
 }
 
 public enum EnumRaidEffectType {
