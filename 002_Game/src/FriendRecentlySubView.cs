@@ -3,6 +3,7 @@ using cfg;
 using Framework;
 using FairyGUI;
 using LGame;
+using SDK;
 
 //最近密友
 public class FriendRecentlySubView : UISubViewBase

@@ -7,6 +7,8 @@ using Google.Protobuf;
 
 using NetCmd;
 
+using Proto;
+
 using Newtonsoft.Json;
 
 using UnityEngine;
