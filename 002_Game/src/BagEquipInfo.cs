@@ -1,7 +1,8 @@
 using FairyGUI;
 using System;
 using System.Collections.Generic;
-using Client;
+using Module.Info;
+using static Constant;
 
 /// <summary>
 /// Shows worn, gold and challenger gear for the local player (Mine) or a snapshot of another player

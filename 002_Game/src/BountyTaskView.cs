@@ -1,13 +1,8 @@
-using Google.Protobuf.Protocol;
-using Snapshot;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
 using Fairy = FairyGUI;
-using DATA;
-using Battle;
-using Cysharp.Threading.Tasks.Triggers;
 
 //任务
 public class BountyTaskView : UIPanelBase
@@ -360,7 +355,7 @@ public class BountyTaskView : UIPanelBase
             ToolManager.Instance.ShowTipLineByLanguageId("BountyView_1");
             return false;
         }
-        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskType.BountyTask, false);
+        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskTypes.Bounty, false);
         //任务上限
         if (Singleton<BountyTaskModule>.Instance.CurCompleteNum + taskDatas.Count > Singleton<BountyTaskModule>.Instance.MaxCompleteNum)
         {

@@ -8,8 +8,8 @@ using System.Text;
 using UnityEngine.UI;
 using LGame;
 using GameFramework;
-using OccListData;
 using BezierSolution;
+using Module.Relation;
 using static IO;
 
 public class ChatModule : Singleton<ChatModule>

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Text;
-using Config;
 using FairyGUI;
 using NetCmd;
 using UnityEngine;
+using TALNEZOGame;
 
 // 副本详情界面
 public class DungeonDetailView : UIPanelBase

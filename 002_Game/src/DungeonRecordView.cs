@@ -1,8 +1,9 @@
 using FairyGUI;
 using System.Collections;
-using Client;
 using NetCmd;
 using Proto;
+using TALNEZOGame;
+using Module.Team;
 
 /// <summary>
 /// Post-run damage report. obj is a Hashtable holding "proto", the three "maxIndex*" row indices,

@@ -2,6 +2,8 @@ using UnityEngine;
 using FairyGUI;
 using System.Collections.Generic;
 using LitJson;
+using Game;
+using Module.Relation;
 
 public class FriendChatView : UIViewBase
 {

@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
-using LEngine;
 using LitJson;
 using NetCmd;
+using Module.Relation;
+using Module.Info;
 
 public class FriendModel : Singleton<FriendModel>
 {

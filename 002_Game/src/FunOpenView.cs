@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using cfg;
 using FairyGUI;
 using Framework;
 using LGame;
+using Game;
 
 public class FunOpenView : UIPanelBase
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// Result screen after an evolution. obj must be the new ItemPropertyData; null hides the screen at

@@ -2,6 +2,7 @@ using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// One list cell per guard item plus a trailing empty cell. List index i maps to slot i + 1.

@@ -1,6 +1,3 @@
-using Framework.Data;
-using Framework.Managers;
-using Framework.UI;
 using FairyGUI;
 using Proto;
 using System;
@@ -470,7 +467,7 @@ public  class HeadBarPlayer : HeadBarChar
         if (prop == null) return;
         // Controller index 1 shows the close icon and index 0 the open icon. Any other action
         // hides the door widget.
-        var act = (Proto.EnumAttrActionType)prop.intVal;
+        var act = (EnumAttrActionType)prop.intVal;
         if (act == EnumAttrActionType.CloseDoor)
         {
             objDoor.visible = true;

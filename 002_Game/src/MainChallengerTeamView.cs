@@ -1,8 +1,7 @@
-using Libs.SeqTask;
 using NetCmd;
-using Script.subsystem;
 using UnityEngine;
 using FairyGUI;
+using Module.Team;
 using static PropertyData;
 
 public partial class MainChallengerTeamView : UIViewBase

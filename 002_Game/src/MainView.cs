@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using DbNonSavedInfoDto;
 using FairyGUI;
 using PropertyData;
 using System;
 using GameFramework;
 using UnityEngine;
+using HotUpdate;
 
 public class MainView : UIPanelBase {
 	#region 基本UI ---------------------------------------------------------

@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
-using Common;
 using DG.Tweening;
 using FairyGUI;
 using GameFramework;
@@ -16,6 +15,9 @@ using LitJson;
 using NetCmd;
 using SDK;
 using UnityEngine;
+using Module.Relation;
+using Module.Info;
+using Module.GuildAct;
 
 public class ToolManager : Singleton<ToolManager>
 {

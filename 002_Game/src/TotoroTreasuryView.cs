@@ -1,15 +1,11 @@
 using System.Text;
-using cfg.data;
 using FairyGUI;
-using static HotUpdate.IModel;
-using static HotUpdate.Timer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using HotUpdate;
 using Object = UnityEngine.Object;
-using UIExtension;
 using static PropertyData;
 using Application = UnityEngine.Application;
 using DG.Tweening;

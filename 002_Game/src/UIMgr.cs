@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
 using LGame;
-using Slate;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using HotUpdate;
 
 public class UIMgr : MonoSingleton<UIMgr>
 {
