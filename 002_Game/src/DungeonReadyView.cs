@@ -5,6 +5,8 @@ using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
+using Module.Team;
 
 /// <summary>
 /// Ready check before a team run. obj is unboxed straight to a (uint, List&lt;TeamMemberInfo&gt;)

@@ -3,6 +3,8 @@ using cfg;
 using Framework;
 using FairyGUI;
 using LGame;
+using Game;
+using Module.Relation;
 
 //最近密友
 public class FriendRecentlySubView : UISubViewBase
