@@ -203,7 +203,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
     private void UpdataFog()
     {
         // Leaving early here keeps _inFog as it was.
-        if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerFortressStage.NONE)
+        if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerStage.NONE)
         {
             return;
         }
@@ -264,7 +264,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
         // The cooldown is checked before the stage and map checks.
         if (Singleton<TimeManager>.Instance.ServerTimeSecInt - _safeNoticeTime > 0)
         {
-            if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerFortressStage.NONE)
+            if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerStage.NONE)
             {
                 return;
             }
@@ -326,7 +326,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
 
     void UpdateStageNotice()
     {
-        if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerFortressStage.NONE)
+        if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerStage.NONE)
         {
             return;
         }
