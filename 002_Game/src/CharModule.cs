@@ -264,7 +264,7 @@ public class CharModule : Singleton<CharModule>
         Singleton<DungeonModel>.Instance.SetCurDungeonId(dungeonId);
         AIModel.Instance.StartWaitLoading();
         MonoSingleton<UIMgr>.Instance.HideUILockMask("EnterGame");
-        LoadSceneManager.Instance.SwitchScene(mapCode, onCallBack: () =>
+        LoadSceneManager.Instance.SwitchScene(mapCode, callback: () =>
          {
              MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.MainView);
              if (CharManager.Instance.GetHeroAgent() != null)

@@ -331,7 +331,7 @@ public class LoginView : UIPanelBase
                 if (DeveloperMode.isEnable)
                 {
                     UIMgr.Instance.ShowPanel(UIDefine.GMFPSView);
-                    UIMgr.Instance.ShowPanel(UIDefine.GMLogView, pageIndex:0, obj:false);
+                    UIMgr.Instance.ShowPanel(UIDefine.GMLogView, pageIdx:0, obj:false);
                     ToolManager.Instance.ShowLineTip("开发者模式开启");
                 }
                 else
@@ -712,7 +712,7 @@ public class LoginView : UIPanelBase
             _uiMid.serverstate.icon       = "";
             _uiMid.servername.text        = "";
             _uiMid.btnChangeArea.text     = LanguageManager.Get($"HW_Area_{(int) subArea}");
-            LoginModule.Instance.SetSubArea(subArea);
+            LoginModule.Instance.SetSubArea(subArea, true);
         }
         
         _uiMid.groupArea.visible = false;

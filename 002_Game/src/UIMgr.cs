@@ -424,7 +424,7 @@ public class UIMgr : MonoSingleton<UIMgr>
     }
     
     //预加载需要包
-    public void PreLoadNormalPackages(Action callback)
+    public void PreLoadNormalPackages(Action callback = null)
     {
         Logger.LogDebug("预加载FGUI普通公共包");
         LoadPackages(PRELOAD_NORMAL_PACKAGES_NAME, callback);
@@ -590,10 +590,10 @@ public class UIMgr : MonoSingleton<UIMgr>
     {
         foreach (var ui in _uiList)
         {
-            // This relies on the enum order: only layers strictly between MainUI and Info count.
+            // This relies on the enum order: only layers strictly between BackGround2 (the main UI layer) and Info count.
             // Full-screen overlays that keep the main view in use, such as chat, guide, team
             // invite and server notice, are left out.
-            if (ui.panelType != null && ui.panelType.uType > UILayerType.MainUI && ui.panelType.uType < UILayerType.Info
+            if (ui.panelType != null && ui.panelType.uType > UILayerType.BackGround2 && ui.panelType.uType < UILayerType.Info
                                      && ui.panelType.fullScreen
                                      && ui.panelType != UIDefine.ChatView
                                      && ui.panelType != UIDefine.UserGuideView

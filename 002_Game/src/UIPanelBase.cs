@@ -266,7 +266,7 @@ public class UIPanelBase : UIViewBase
 			view = null;
 		}
 		// A panel destroyed while shown is marked NeedDestroy after its view is disposed.
-		if (panelState == UIPanelState.Shown)
+		if (panelState == UIPanelState.Loaded)
 		{
 			panelState = UIPanelState.NeedDestroy;
 		}
