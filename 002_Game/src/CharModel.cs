@@ -615,28 +615,28 @@ public class HeroDieData
     }
 }
 
-public class CharPropertyData : PropertyData.PropertyData
+public class CharPropertyData : PropertyData
 {
-    public Dictionary<PropertyData.PropCode, UInt64> upDataTimeMap;
+    public Dictionary<PropCode, UInt64> upDataTimeMap;
 
     public CharPropertyData(object data, System.UInt32 objId)
     : base(data, objId)
     {
         // Both constructors seed CurHp and CurSd with 0.
-        upDataTimeMap = new Dictionary<PropertyData.PropCode, ulong>()
+        upDataTimeMap = new Dictionary<PropCode, ulong>()
         {
-            { PropertyData.PropCode.Attr_CurHp, 0 },
-            { PropertyData.PropCode.Attr_CurSd, 0 }
+            { PropCode.Attr_CurHp, 0 },
+            { PropCode.Attr_CurSd, 0 }
         };
     }
 
     public CharPropertyData(Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> properties, System.UInt32 objId)
     : base(properties, objId)
     {
-        upDataTimeMap = new Dictionary<PropertyData.PropCode, ulong>()
+        upDataTimeMap = new Dictionary<PropCode, ulong>()
         {
-            { PropertyData.PropCode.Attr_CurHp, 0 },
-            { PropertyData.PropCode.Attr_CurSd, 0 }
+            { PropCode.Attr_CurHp, 0 },
+            { PropCode.Attr_CurSd, 0 }
         };
     }
 
