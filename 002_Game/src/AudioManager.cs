@@ -93,7 +93,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     /// <param name="is3D">播放是否 3D效果  若不是则为 2D效果</param>
     /// <param name="pos">位置坐标 is3D有效</param>
     /// <param name="cb">声音播放完毕</param>
-    public AudioEffect Play3DSound(string path, float delay, bool isCache, bool isLoop, bool is3D, Vector3 pos, Action cb, float speed = 1f)
+    public AudioEffect Play3DSound(string path, float delay, bool isCache, bool isLoop, bool is3D, Vector3 pos, Action cb = null, float speed = 1f)
     {
         // Returns null when the path is empty or sound is turned off in settings. The callback
         // then never runs, so callers must handle null.
@@ -148,7 +148,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     /// <param name="isCache">是否持久化 不切换场景不销毁</param>
     /// <param name="isLoop">是否 循环播放</param>
     /// <param name="cb">声音播放完毕</param>
-    public AudioEffect Play2DSound(string path, float delay, bool isCache, bool isLoop, Action cb)
+    public AudioEffect Play2DSound(string path, float delay = 0f, bool isCache = true, bool isLoop = false, Action cb = null)
     {
         if (string.IsNullOrEmpty(path) || Singleton<SettingModel>.Instance.GetBoolApp(SystemType.Sound) == false)
         {

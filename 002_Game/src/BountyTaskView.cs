@@ -36,7 +36,7 @@ public class BountyTaskView : UIPanelBase
     public override void OnCreate(object obj = null)
     {
         InitMaskLayer();
-        InitMoneyBar(_uiMid.moneyBar, Constant.MoneyType.BindDiamond, Constant.MoneyType.Diamond);
+        InitMoneyBar(_uiMid.moneyBar, new[] { Constant.MoneyType.BindDiamond, Constant.MoneyType.Diamond });
         InitBackImg(_uiMid.bg, "UI/AABigPic/k_dkbj.png");
         InitBtnClose(_uiMid.btnClose);
         _uiMid.list.itemRenderer = OnItemRender;

@@ -912,7 +912,7 @@ public class ChatModule : Singleton<ChatModule>
   /// <param name="editChat">chats.</param>
   /// <param name="fontColor">颜色.</param>
   /// <param name="receiveMan">对方名字.</param>
-  public void SendChatMsg(ChatType chatType, string editChat, uint fontColor, string receiveMan, bool updateSendTime = false)
+  public void SendChatMsg(ChatType chatType, string editChat, uint fontColor = 0, string receiveMan = "", bool updateSendTime = false)
   {
     if (string.IsNullOrEmpty(editChat)) {
       return;

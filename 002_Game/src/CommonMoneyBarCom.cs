@@ -85,7 +85,7 @@ public class CommonMoneyBarCom
         _dictTweener.Clear();
     }
 
-    public void SetMoneyTypes(MoneyTypeInfo[] moneyTypes)
+    public void SetMoneyTypes(params MoneyTypeInfo[] moneyTypes)
     {
         // Stop and unregister before _moneyTypes is replaced. RemoveListeners walks _moneyTypes to
         // find the prop ids, so swapping the array first would leave the old listeners attached.

@@ -68,7 +68,7 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
         hurtPool.Push(obj);
     }
 
-    public void AddHurt(Entity beHiter, Entity attacker, EnumHurtType type, long value, int skillID, EnumElementProperty ele)
+    public void AddHurt(Entity beHiter, Entity attacker, EnumHurtType type, long value, int skillID, EnumElementProperty ele = EnumElementProperty.None)
     {
         // In photo mode, numbers are dropped, not queued.
         if (Singleton<GlobalModel>.Instance.isOpenPhotoMode) return; //拍照模式直接返回

@@ -37,8 +37,8 @@ public class SeasonMedalView : UIPanelBase
             RedDotHandlerId.SeasonMedal, 0, 0);
         Singleton<RedManager>.Instance.AddObjectBind(btnTalent.asCom,
             RedDotHandlerId.SeasonMedalTalent, 0, 0);
-        InitMoneyBar(_uiMid.moneyBar, Constant.MoneyType.SeasonAchievementPoint,
-            Constant.MoneyType.SeasonAchievementScore);
+        InitMoneyBar(_uiMid.moneyBar, new[] { Constant.MoneyType.SeasonAchievementPoint,
+            Constant.MoneyType.SeasonAchievementScore });
     }
 
     public override void OnDestroy()

@@ -43,7 +43,7 @@ public class TotoroTreasuryView : UIPanelBase
     {
         InitMaskLayer();
         InitBtnClose(_uiMid.btnClose);
-        InitMoneyBar(_uiMid.moneyBar, Constant.MoneyType.TotoroTreasureKey,Constant.MoneyType.Diamond);
+        InitMoneyBar(_uiMid.moneyBar, new[] { Constant.MoneyType.TotoroTreasureKey,Constant.MoneyType.Diamond });
         _uiMid.buyTip.visible = false;
         labResultTip2 = _uiMid.buyTip.GetChild("labResultTip2").asTextField;
         labResultTip3 = _uiMid.buyTip.GetChild("labResultTip3").asTextField;

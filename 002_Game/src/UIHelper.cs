@@ -499,7 +499,7 @@ public class UIHelper : Singleton<UIHelper>
     /// <param name="imageResURL">FGUI图片资源URL（格式："ui://包名/资源名"）</param>
     /// <param name="targetHeight">目标显示高度（像素）</param>
     /// <returns>格式化后的<img>标签字符串，可直接用于富文本控件</returns>
-    public string GenerateAutoScaleImageTag(string imageResURL, float targetHeight)
+    public string GenerateAutoScaleImageTag(string imageResURL, float targetHeight = 23f)
     {
         // Returns an empty string when the resource is missing, is not an image, or has a
         // non-positive size.
