@@ -359,7 +359,7 @@ public class ComSkill : ComBase
         return _curSkill.isForbidMove();
     }
 
-    public void DoHurt(NetCmd.ObjHurtInfo hurt, bool isBulletHurt, bool isCache)
+    public void DoHurt(NetCmd.ObjHurtInfo hurt, bool isBulletHurt, bool isCache = false)
     {
         // With no skill running, the hurt is applied directly: the hero through CharModule, others
         // through their proto handler. A cached hurt at this point is logged and dropped.

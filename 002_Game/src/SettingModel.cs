@@ -349,7 +349,7 @@ public class SettingModel : Singleton<SettingModel>
     /// <param name="needSameModel"></param>
     /// <param name="isDontCheckEntity"></param>
     /// <returns></returns>
-    public bool IsSameModelBan(Entity entity, EnumSameMode needSameModel, bool isDontCheckEntity = false)
+    public bool IsSameModelBan(Entity entity = null, EnumSameMode needSameModel = EnumSameMode.Normal, bool isDontCheckEntity = false)
     {
         // Only non-hero entities, or calls with isDontCheckEntity, can be banned, and only on the
         // two multiplayer map kinds. A setting of 0 never bans; otherwise the ban applies when the

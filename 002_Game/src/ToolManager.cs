@@ -28,7 +28,7 @@ public class ToolManager : Singleton<ToolManager>
         
     }
 
-    public void ShowCheck(string title, string content, Action funcOk, Action funcCancel = null,
+    public void ShowCheck(string title, string content, Action funcOk = null, Action funcCancel = null,
         UIParamTipCheck.CtType cType = UIParamTipCheck.CtType.OkAndCancel, string okStr = "", string cancelStr = "",
         int keepTime = 0, UIParamTipCheck.KeepType keepType = UIParamTipCheck.KeepType.Cancel,
         string checkboxkey = "", int isShowItemId = 0, string content2 = "",List<ItemInfo> itemList = null,List<ItemPropertyData> itemList2 = null)
