@@ -67,7 +67,7 @@ public class CommonItemBuyView : UIPanelBase
         {
             _curBuyNum = Convert.ToInt32(_txtBuyNum.text);
             if (_curBuyNum < 1) _curBuyNum = 1;
-            if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != LimitType.LT_NO_LIMIT)
+            if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != EnumLimitBuyType.NoLimit)
             {
                 _curBuyNum = _goodsInfo.maxNum - _goodsInfo.hasBuyNum;
             }
@@ -80,7 +80,7 @@ public class CommonItemBuyView : UIPanelBase
     {
         _curBuyNum += num;
         if (_curBuyNum < 1) _curBuyNum = 1;
-        if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != LimitType.LT_NO_LIMIT)
+        if (_curBuyNum > (_goodsInfo.maxNum - _goodsInfo.hasBuyNum) && _goodsInfo.limitType != EnumLimitBuyType.NoLimit)
         {
             _curBuyNum = _goodsInfo.maxNum - _goodsInfo.hasBuyNum;
         }
@@ -95,7 +95,7 @@ public class CommonItemBuyView : UIPanelBase
         {
             return;
         }
-        if(_goodsInfo.limitType != LimitType.LT_NO_LIMIT && _goodsInfo.maxNum - _goodsInfo.hasBuyNum < 1)
+        if(_goodsInfo.limitType != EnumLimitBuyType.NoLimit && _goodsInfo.maxNum - _goodsInfo.hasBuyNum < 1)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("NpcShopBuyError_3");
             return;
@@ -290,7 +290,7 @@ public class CommonItemBuyView : UIPanelBase
 
     void IintLimitNum()
     {
-        if(_goodsInfo.limitType == LimitType.LT_NO_LIMIT)
+        if(_goodsInfo.limitType == EnumLimitBuyType.NoLimit)
         {
             _uiMid.labLimitCount.text = "";
             return;
