@@ -3,7 +3,6 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using Plugins;
 using LGame;
 using HotUpdate.Scripts.Modules;
 /// <summary>
