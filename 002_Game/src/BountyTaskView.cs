@@ -1,13 +1,8 @@
-using Google.Protobuf.Protocol;
-using Snapshot;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
 using Fairy = FairyGUI;
-using DATA;
-using Battle;
-using Cysharp.Threading.Tasks.Triggers;
 
 //任务
 public class BountyTaskView : UIPanelBase

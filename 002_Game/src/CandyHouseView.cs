@@ -1,12 +1,9 @@
-using Google.Protobuf.Protocol;
 using Google.Protobuf.Collections;
 using System;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine.UI;
 using UnityEngine;
-using Snapshot;
-using DATA;
 using UnityEngine.AI;
 using Module.Guild;
 

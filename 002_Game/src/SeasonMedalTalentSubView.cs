@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using FairyGUI;
-using Log;
 using Spine;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
 using LGame;
-using Slate;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
