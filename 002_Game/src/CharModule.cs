@@ -991,13 +991,13 @@ public class CharModule : Singleton<CharModule>
                                 continue;
                             }
 
-                            Singleton<EventCenter>.Instance.Broadcast<Entity>(EventEnum.HeroBeHiterByPlayer);
+                            Singleton<EventCenter>.Instance.Broadcast(EventEnum.HeroBeHiterByPlayer);
                             break;
                         case (int)AttrEnum.AE_Miss:
                         case (int)AttrEnum.AE_Critical:
                         case (int)AttrEnum.AE_SzAvoid:
                         case (int)AttrEnum.AE_Rebounce:
-                            Singleton<EventCenter>.Instance.Broadcast<Entity>(EventEnum.HeroBeHiterByPlayer);
+                            Singleton<EventCenter>.Instance.Broadcast(EventEnum.HeroBeHiterByPlayer);
                             break;
                         default:
                             Logger.LogError(string.Format("未处理的HP,MP等信息变化Flag:{0}", hurt.HpMp.Flag));

@@ -268,7 +268,7 @@ public class CreateRoleView : UIPanelBase
     public void OnClickBack()
     {
         // All preview characters are removed before returning to role selection.
-        MonoSingleton<CharManager>.Instance.RemoveAll(false);
+        MonoSingleton<CharManager>.Instance.RemoveAll(false, false);
         LoginModel.Instance.EnterSelectRole();
     }
 

@@ -32,11 +32,11 @@ public class FestivalExchange3View : UIPanelBase
     {
         // onClick.Set replaces the handler, so adding listeners again does not stack clicks.
         _uiMid.btnTips.onClick.Set(OnClickBtnTips);
-        AddListener<object>(UIEventType.FestivalExchangeDataChanged, OnDataChanged);
+        AddListener(UIEventType.FestivalExchangeDataChanged, OnDataChanged);
     }
     public override void OnRemoveUIListener()
     {
-        RemoveListener<object>(UIEventType.FestivalExchangeDataChanged, OnDataChanged);
+        RemoveListener(UIEventType.FestivalExchangeDataChanged, OnDataChanged);
     }
 
     public override void OnShow(object _obj = null)

@@ -39,7 +39,7 @@ public class HeadBarManager : Singleton<HeadBarManager>
         _dictObjPath.Add(ObjType.Item, "objHeadBarPlayer");
         _dictObjPath.Add(ObjType.SceneEffect, "objHeadBarSkillMaker");
         _dictObjPath.Add(ObjType.TrajectoryLanding, "objHeadBarPlayer");
-        Singleton<EventCenter>.Instance.AddListener<object>(EventEnum.UpdataHeadBar, OnUpdataHeadBar);
+        Singleton<EventCenter>.Instance.AddListener(EventEnum.UpdataHeadBar, OnUpdataHeadBar);
     }
 
     public HeadBarBase InitHeadBar(Entity agent)

@@ -274,7 +274,7 @@ public class LoginView : UIPanelBase
             titleList.Add(dicNoticeInfo["name"].ToString());
             strMsg.Add(dicNoticeInfo["msg"].ToString());
         }
-        Singleton<ToolManager>.Instance.ShowNotice(show: true, "", titleList, strMsg, isAuto);
+        Singleton<ToolManager>.Instance.ShowNotice(isNoticeGroup: true, "", titleList, strMsg, isAuto);
     }
 
     //清除缓存

@@ -75,12 +75,12 @@ public class TipsRuneView : UIPanelBase
     /// </summary>
     public override void OnAddUIListener()
     {
-        AddListener<object>(UIEventType.OnItemLock, OnItemLock);
+        AddListener(UIEventType.OnItemLock, OnItemLock);
     }
 
     public override void OnRemoveUIListener()
     {
-        RemoveListener<object>(UIEventType.OnItemLock, OnItemLock);
+        RemoveListener(UIEventType.OnItemLock, OnItemLock);
     }
 
     private void OnItemLock(object obj)

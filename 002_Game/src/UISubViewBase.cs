@@ -28,7 +28,7 @@ public class UISubViewBase : UIViewBase
         }
         else
         {
-            tabButton.visible = Singleton<FunOpenManager>.Instance.CheckFunOpen(funId, showTip: false);
+            tabButton.visible = Singleton<FunOpenManager>.Instance.CheckFunOpen(funId, isShowNoOpenTips: false);
         }
     }
 
