@@ -417,7 +417,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
     /// <summary>
     /// 装备升星
     /// </summary>
-    public void ReqEquipLvLupStar(int objId, List<uint> costObjId, uint addRateItemIdx, uint addRateItemCount)
+    public void ReqEquipLvLupStar(int objId, List<uint> costObjId, uint addRateItemIdx = 0, uint addRateItemCount = 0)
     {
         NetCmd.EquipLvlupStar st = new NetCmd.EquipLvlupStar();
         st.ObjID = (uint)objId;

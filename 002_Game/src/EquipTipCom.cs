@@ -626,7 +626,7 @@ public class EquipTipCom
 		_compareData = propertyData;
 	}
 
-	public void ShowInfo(ItemPropertyData itemPropertyData, ItemEquipTipSource tipSource, bool isCompared)
+	public void ShowInfo(ItemPropertyData itemPropertyData, ItemEquipTipSource tipSource, bool isCompared = false)
 	{
 		_root.visible = true;
 		_line2Img.visible = true;

@@ -1092,7 +1092,7 @@ public class ItemModel : Singleton<ItemModel>
     /*
      * 使用道具
      */
-    public void UseItem(uint objId, int count)
+    public void UseItem(uint objId, int count = 1)
     {
         // Unknown objIds are ignored. PET items are refused once the counted pets reach PetMaxNum.
         var item = GetItemPropertyDataInBagByObjId(objId);

@@ -144,7 +144,7 @@ public class TaoTaoModule : Singleton<TaoTaoModule>
         dataList = msg.Taolist;
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_TAOTAOLEDATA);
     }
-    public void SendOpenBlindBox(int poolid, int times, int buy, RepeatedField<latticeAppr> latticelist = null)
+    public void SendOpenBlindBox(int poolid, int times, int buy = 0, RepeatedField<latticeAppr> latticelist = null)
     {
         NewTaoTaoLeReq msg = new NewTaoTaoLeReq();
         msg.Poolid = poolid;

@@ -355,7 +355,7 @@ public class TeamModel : Singleton<TeamModel>
         return _teamInfo.TeamTargetIdx;
     }
 
-    public bool CheckTeamOptAllow(bool isShowTip)
+    public bool CheckTeamOptAllow(bool isShowTip = true)
     {
         return true;
     }

@@ -162,7 +162,7 @@ public class TreasureBoxModule : Singleton<TreasureBoxModule>
     /**
      * 操作(1开始 3加速 4补充礼包 5补充材料 6重置 7刷新状态 8重置一键解锁)
      */
-    public void ReqTreasureWorkShopOpt(int opt, int id, int objId, int num, int groupId = 0)
+    public void ReqTreasureWorkShopOpt(int opt, int id, int objId, int num = 1, int groupId = 0)
     {
         Debug.Log($"public void ReqTreasureWorkShopOpt opt:{opt}, id: {id}, objId:{objId}, num: {num} groupId: {groupId}");
         TreasureWorkshopOpt treasureWorkshopOpt = new TreasureWorkshopOpt();

@@ -47,7 +47,7 @@ public class WarehouseModule : Singleton<WarehouseModule>
     /// </summary>
     /// <param name="objId">物品唯一id</param>
     /// <param name="count">物品数量</param>
-    public void SendItemBagToWarehouse(uint objId, int count)
+    public void SendItemBagToWarehouse(uint objId, int count = 1)
     {
         PackageToStorage packageToStorage = new PackageToStorage();
         // ObjID is the unique object id of the bag entry, and Num is how many of it to move.
@@ -61,7 +61,7 @@ public class WarehouseModule : Singleton<WarehouseModule>
     /// </summary>
     /// <param name="objId">物品唯一id</param>
     /// <param name="count">物品数量</param>
-    public void SendItemWarehouseToBag(uint objId, int count)
+    public void SendItemWarehouseToBag(uint objId, int count = 1)
     {
         StorageToPackage storageToPackage = new StorageToPackage();
         storageToPackage.ObjID            = objId;
