@@ -203,7 +203,7 @@ public class FriendChatView : UIViewBase
             // selects page 3.
             compon.GetChild("bubbleCom").asCom.GetController("ctBubble").selectedIndex = chatInfo.ParseInfo.BubbleId % 1000;
             compon.GetChild("txtName").text = chatInfo.SendMan;
-            (compon.GetChild("objPlayer").asCom as CommonPlayerHeadCom).SetData((Job)chatInfo.ParseInfo.Job, (Sex)chatInfo.ParseInfo.Sex, true, chatInfo.SendMan, chatInfo.SendLevel,false, chatInfo.ParseInfo.SendPlayerId);
+            (compon.GetChild("objPlayer").asCom as CommonPlayerHeadCom).SetData(chatInfo.ParseInfo.Job, chatInfo.ParseInfo.Sex, true, chatInfo.SendMan, chatInfo.SendLevel,false, chatInfo.ParseInfo.SendPlayerId);
             GRichTextField txtChat = compon.GetChild("txtChat").asRichTextField;
             txtChat.text = chatInfo.ParseInfo.ChatShow;
             compon.GetChild("txtLevel").asTextField.text = LanguageManager.GetFormat("CommonLvShow", chatInfo.SendLevel);
