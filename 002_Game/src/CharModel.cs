@@ -613,7 +613,7 @@ public class HeroDieData
     }
 }
 
-public class CharPropertyData : PropertyData.PropertyData
+public class CharPropertyData : PropertyData
 {
     public Dictionary<PropCode, UInt64> upDataTimeMap;
 
