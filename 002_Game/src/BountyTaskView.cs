@@ -148,11 +148,11 @@ public class BountyTaskView : UIPanelBase
 
         // Page map: unAccepted is 2, accepted is 0, any other state is 3 if the task is over and 1
         // otherwise.
-        if (state == (int)TaskDone.EntityState.unAccepted)    //未领取
+        if (state == (int)Constant.BountyTaskStatus.Accept)    //未领取
         {
             ctype.selectedIndex = 2;
         }
-        else if (state == (int)TaskDone.EntityState.accepted)       //已接取
+        else if (state == (int)Constant.BountyTaskStatus.Normal)       //已接取
         {
             ctype.selectedIndex = 0;
         }

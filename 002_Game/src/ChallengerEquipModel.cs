@@ -1068,7 +1068,7 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
                 }
 
                 if (!awaken & canAwaken &&
-                    Singleton<ItemModel>.Instance.CheckItemCount((int) ItemDefine.CoinType.GOLD,
+                    Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin,
                         metaNew.ExpendMoney, false))
                 {
                     hasRedDot = true;
@@ -1104,7 +1104,7 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
             var itemId = int.Parse((meta.ExpendMat.Split(":")[0]));
             var count = int.Parse(meta.ExpendMat.Split(":")[1]);
             if (Singleton<ItemModel>.Instance.CheckItemCount(itemId, count, false) &&
-                Singleton<ItemModel>.Instance.CheckItemCount((int) ItemDefine.CoinType.GOLD,
+                Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin,
                     meta.ExpendMoney, false) && GetGridStrengthLv(pos, grade) < meta.Max)
             {
                 return true;

@@ -183,7 +183,7 @@ public class ItemModule : Singleton<ItemModule>
             {
                 Singleton<EquipModel>.Instance.AddEquipData((int)ack.Pos, equipDataOld);
                 //穿装备成功声音
-                if (ack.Pos == (uint)(ItemMeta.EquipPostion.Pos_Weapon))//武器
+                if (ack.Pos == (uint)(EnumEquipPos.Weapon))//武器
                 {
                     MonoSingleton<AudioManager>.Instance.Play2DSound("Audio/ui/equip_steel_weapon.wav");
                 }
@@ -230,7 +230,7 @@ public class ItemModule : Singleton<ItemModule>
             // Removal is keyed by ObjID alone. Pos only selects the sound.
             Singleton<EquipModel>.Instance.RemoveEquipItem(ack.ObjID);
             //穿装备成功声音
-            if (ack.Pos == (uint)(EquipmentModel.EquipPos.Weapon))//武器
+            if (ack.Pos == (uint)(EnumEquipPos.Weapon))//武器
             {
                 MonoSingleton<AudioManager>.Instance.Play2DSound("Audio/ui/equip_steel_weapon.wav");
             }

@@ -96,7 +96,7 @@ public class RechargeModule : Singleton<RechargeModule>
 
         // Registering the unlock level lets the privilege red point refresh when the player
         // reaches it.
-        var openMeta = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)FunctionUnlock.Id.Privilege) as FunctionUnlockMeta;
+        var openMeta = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId.Privilege) as FunctionUnlockMeta;
         HashSet<int> necessaryParam = new HashSet<int>();
         necessaryParam.Add(openMeta.Level);
 
@@ -317,12 +317,12 @@ public class RechargeModule : Singleton<RechargeModule>
         if (data != null)
         {
             // Red needs the batch itself and at least one of its items to be CanReceive.
-            if (data.Status == (int)RechargeConst.GrowthFundStatus.CanReceive)
+            if (data.Status == (int)GrowthFundView.GrowthStatus.CanGet)
             {
                 for (int j = 0; j < data.Lists.Count; j++)
                 {
                     //有一个没领取就SHOW红点
-                    if (data.Lists[j].Status == (int)RechargeConst.GrowthFundStatus.CanReceive)
+                    if (data.Lists[j].Status == (int)GrowthFundView.GrowthStatus.CanGet)
                     {
                         return true;
                     }
@@ -1543,8 +1543,8 @@ public class RechargeModule : Singleton<RechargeModule>
         // Finds the smallest end time among open functions in the TimeLimitAct subset. Any
         // recognised function whose end time is not in the future is skipped. Example: now 1000,
         // ZeroBuy ends 5000, DiscountGift ends 3000; the result is 3000.
-        List<EnumFunctionId> lsActIds = ((FunctionUnlockMeta)Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)FunctionUnlock.Id
-            .TimeLimitAct)).Subset;
+        List<EnumFunctionId> lsActIds = ((FunctionUnlockMeta)Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId
+            .LimitTimeActivity)).Subset;
         int endTimeTemp = 0;
         int curTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         for (int i = 0; i < lsActIds.Count; i++)
