@@ -476,7 +476,7 @@ public class CharModule : Singleton<CharModule>
     {
         ChallengerFortressMeta serverCfg = Singleton<ChallengerModel>.Instance.GetChallengerFortressServerCfg();
 
-        JobType job = playerData.GetJob(true);
+        EnumJob job = playerData.GetJob(true);
         int job_ = (int)job;
         if (serverCfg != null)
         {

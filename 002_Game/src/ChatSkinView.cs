@@ -22,7 +22,7 @@ public class ChatSkinView : UIPanelBase {
 	public override void OnCreate(object obj = null) {
 		this.InitMaskLayer();
 		this._commmonBgCom2 = this._uiMid.viewBg as CommmonBgCom2;
-		this._commmonBgCom2.Init((IUIBase)this, "");
+		this._commmonBgCom2.Init(this, "");
 		this._uiMid.ctType.onChanged.Set(new EventCallback1(this.OnTypeChange));
 		this._uiMid.listObjs.itemRenderer = new ListItemRenderer(this.OnItemRender);
 		// The virtual list reuses cells, so OnItemRender must reset data, grayed and decoration on

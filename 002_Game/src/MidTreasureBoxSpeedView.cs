@@ -4,7 +4,7 @@ public class MidTreasureBoxSpeedView {
 	public GComponent self;
     public GButton btnMin;
     public GButton btnMax;
-    public CommonNumberControl numControll;
+    public GComponent numControll;
     public GTextField tipsText;
     public GButton btnOk;
     public GButton btnCancel;
@@ -17,7 +17,7 @@ public class MidTreasureBoxSpeedView {
 		self = view;
         btnMin = (GButton)view.GetChild("btnMin");
         btnMax = (GButton)view.GetChild("btnMax");
-        numControll = (CommonNumberControl)view.GetChild("numControll");
+        numControll = (GComponent)view.GetChild("numControll");
         tipsText = (GTextField)view.GetChild("tipsText");
         btnOk = (GButton)view.GetChild("btnOk");
         btnCancel = (GButton)view.GetChild("btnCancel");
