@@ -89,8 +89,9 @@ namespace FairyGUI
                 if (_selected == value)
                     return;
                 _selected = value;
-                if (_buttonController != null && _buttonController.pageCount >= 3)
-                    _buttonController.selectedIndex = _selected ? 2 : 0;
+                // the button's own "button" controller: page 0 up, page 1 down
+                if (_buttonController != null && _buttonController.pageCount >= 2)
+                    _buttonController.selectedIndex = _selected ? 1 : 0;
                 if (_selected && _relatedController != null && relatedPageId != null)
                     _relatedController.selectedPage = relatedPageId;
             }

@@ -58,7 +58,7 @@ namespace FairyGUI
                 index = count;
             if (child.sortingOrder == 0)
             {
-                // 普通子项排在所有带 sortingOrder 的子项之前
+                // children without a sorting order stay before those with one
                 for (int i = 0; i < count && i < index; i++)
                 {
                     GObject c = _children[i];
