@@ -83,6 +83,7 @@ namespace FairyGUI
                     title = string.Empty;
                     _selectedIndex = -1;
                 }
+                UpdateDropdownList();
             }
         }
 

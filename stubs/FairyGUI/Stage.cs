@@ -155,7 +155,7 @@ namespace FairyGUI
             _touchTarget = target != null ? target.displayObject : null;
             _touchCapturers.Clear();
             _clickCancelled = false;
-            focus = target is GTextInput ? target.displayObject : null;
+            focus = FindFocusable(target);
             if (target != null)
                 GRoot.inst.CheckPopups(target);
             InputEvent evt = NewInputEvent(pos);
@@ -163,6 +163,17 @@ namespace FairyGUI
                 target.BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
             else
                 BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
+        }
+
+        /// <summary>A touch gives the keyboard focus to the text input or combo box it lands in (or takes it away).</summary>
+        private static DisplayObject FindFocusable(GObject target)
+        {
+            for (GObject obj = target; obj != null; obj = obj.parent)
+            {
+                if (obj is GTextInput || obj is GComboBox)
+                    return obj.displayObject;
+            }
+            return null;
         }
 
         private void TouchMove(Vector2 pos)
