@@ -13,6 +13,7 @@ namespace FairyGUI
         private GObject _touchBeginTarget;
         private bool _touchDown;
         private bool _clickCancelled;
+        private GObject _dragged;
         private Vector2 _touchPosition;
         private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
 
@@ -176,10 +177,24 @@ namespace FairyGUI
             return null;
         }
 
+        /// <summary>Moving the touch moves a draggable object it began on (onDragStart, onDragMove) and sends onTouchMove to the capturers.</summary>
         private void TouchMove(Vector2 pos)
         {
+            Vector2 last = _touchPosition;
             _touchPosition = pos;
             InputEvent evt = NewInputEvent(pos);
+            GObject target = _touchBeginTarget;
+            if (target != null && target.draggable && !target.isDisposed)
+            {
+                if (_dragged != target)
+                {
+                    _dragged = target;
+                    _clickCancelled = true;
+                    target.DispatchEvent("onDragStart", null, evt);
+                }
+                target.SetXY(target.x + pos.x - last.x, target.y + pos.y - last.y);
+                target.DispatchEvent("onDragMove", null, evt);
+            }
             foreach (EventDispatcher d in _touchCapturers.ToArray())
                 d.DispatchEvent("onTouchMove", null, evt);
         }
@@ -204,6 +219,13 @@ namespace FairyGUI
             {
                 if (!chain.Contains(d))
                     d.DispatchEvent("onTouchEnd", null, evt);
+            }
+            if (_dragged != null)
+            {
+                GObject dragged = _dragged;
+                _dragged = null;
+                if (!dragged.isDisposed)
+                    dragged.DispatchEvent("onDragEnd", null, evt);
             }
             if (_clickCancelled)
                 return;
