@@ -264,7 +264,7 @@ public class CharModule : Singleton<CharModule>
         Singleton<DungeonModel>.Instance.SetCurDungeonId(dungeonId);
         AIModel.Instance.StartWaitLoading();
         MonoSingleton<UIMgr>.Instance.HideUILockMask("EnterGame");
-        LoadSceneManager.Instance.SwitchScene(mapCode, onCallBack: () =>
+        LoadSceneManager.Instance.SwitchScene(mapCode, callback: () =>
          {
              MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.MainView);
              if (CharManager.Instance.GetHeroAgent() != null)
@@ -991,13 +991,13 @@ public class CharModule : Singleton<CharModule>
                                 continue;
                             }
 
-                            Singleton<EventCenter>.Instance.Broadcast<Entity>(EventEnum.HeroBeHiterByPlayer);
+                            Singleton<EventCenter>.Instance.Broadcast(EventEnum.HeroBeHiterByPlayer);
                             break;
                         case (int)AttrEnum.AE_Miss:
                         case (int)AttrEnum.AE_Critical:
                         case (int)AttrEnum.AE_SzAvoid:
                         case (int)AttrEnum.AE_Rebounce:
-                            Singleton<EventCenter>.Instance.Broadcast<Entity>(EventEnum.HeroBeHiterByPlayer);
+                            Singleton<EventCenter>.Instance.Broadcast(EventEnum.HeroBeHiterByPlayer);
                             break;
                         default:
                             Logger.LogError(string.Format("未处理的HP,MP等信息变化Flag:{0}", hurt.HpMp.Flag));

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Framework;
 using FairyGUI;
 using LGame;
+using SDK;
 using Game;
 using Module.Relation;
 

@@ -2,7 +2,7 @@ using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
 using Proto;
-using static Proto.NetCmd;
+using NetCmd;
 
 /// <summary>
 /// 装备tips
