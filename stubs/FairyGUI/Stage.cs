@@ -13,6 +13,7 @@ namespace FairyGUI
         private GObject _touchBeginTarget;
         private bool _touchDown;
         private bool _clickCancelled;
+        private GObject _dragged;
         private Vector2 _touchPosition;
         private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
 
@@ -155,7 +156,7 @@ namespace FairyGUI
             _touchTarget = target != null ? target.displayObject : null;
             _touchCapturers.Clear();
             _clickCancelled = false;
-            focus = target is GTextInput ? target.displayObject : null;
+            focus = FindFocusable(target);
             if (target != null)
                 GRoot.inst.CheckPopups(target);
             InputEvent evt = NewInputEvent(pos);
@@ -165,10 +166,35 @@ namespace FairyGUI
                 BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
         }
 
+        /// <summary>A touch gives the keyboard focus to the text input or combo box it lands in (or takes it away).</summary>
+        private static DisplayObject FindFocusable(GObject target)
+        {
+            for (GObject obj = target; obj != null; obj = obj.parent)
+            {
+                if (obj is GTextInput || obj is GComboBox)
+                    return obj.displayObject;
+            }
+            return null;
+        }
+
+        /// <summary>Moving the touch moves a draggable object it began on (onDragStart, onDragMove) and sends onTouchMove to the capturers.</summary>
         private void TouchMove(Vector2 pos)
         {
+            Vector2 last = _touchPosition;
             _touchPosition = pos;
             InputEvent evt = NewInputEvent(pos);
+            GObject target = _touchBeginTarget;
+            if (target != null && target.draggable && !target.isDisposed)
+            {
+                if (_dragged != target)
+                {
+                    _dragged = target;
+                    _clickCancelled = true;
+                    target.DispatchEvent("onDragStart", null, evt);
+                }
+                target.SetXY(target.x + pos.x - last.x, target.y + pos.y - last.y);
+                target.DispatchEvent("onDragMove", null, evt);
+            }
             foreach (EventDispatcher d in _touchCapturers.ToArray())
                 d.DispatchEvent("onTouchMove", null, evt);
         }
@@ -193,6 +219,13 @@ namespace FairyGUI
             {
                 if (!chain.Contains(d))
                     d.DispatchEvent("onTouchEnd", null, evt);
+            }
+            if (_dragged != null)
+            {
+                GObject dragged = _dragged;
+                _dragged = null;
+                if (!dragged.isDisposed)
+                    dragged.DispatchEvent("onDragEnd", null, evt);
             }
             if (_clickCancelled)
                 return;
