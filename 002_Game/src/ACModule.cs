@@ -68,7 +68,7 @@ public class ACModule : Singleton<ACModule>
             Singleton<TimeManager>.Instance.DelayDoByFrame(6, () =>
             {
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.UpDateAcInfo);
-                Singleton<RedManager>.Instance.UpdateRedType(RedPointType.ACOpen);
+                Singleton<RedManager>.Instance.UpdateRedType((int)RedPointType.ACOpen);
             });
         }
 

@@ -51,7 +51,7 @@ public class ChampionshipsModel : Singleton<ChampionshipsModel>
     public override void Init()
     {
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnDayChange, OnDayChange);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener(EnumProperty.observeChampionStatus, OnObserveChange);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropertyData.EnumProperty.observeChampionStatus, OnObserveChange);
         Singleton<RedManager>.Instance.AddRedPointFun((int)ERedTypes.RedType_65, CheckRedPoint);
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnSeasonInfo, InitRedItem);
     }

@@ -1,8 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Property codes PropCode does not declare. The number continues the codes added after PropCode's
+/// last member (400000 on), so it is a property code no other member uses.
 /// </summary>
 public enum EnumPropertyFont
 {
-    Attr_DrawCntLimit = 0,
+    Attr_DrawCntLimit = 400069,
 }

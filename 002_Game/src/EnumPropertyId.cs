@@ -1,8 +1,7 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Property codes the property listeners take as int. LEVEL is the level property, PropCode.Attr_Level.
 /// </summary>
-public enum EnumPropertyId
+public static class EnumPropertyId
 {
-    LEVEL = 0,
+    public const int LEVEL = (int)PropCode.Attr_Level;
 }

@@ -2,9 +2,9 @@
 /// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
 /// the names.
 /// </summary>
-public enum EnumTreasorOp
+public static class EnumTreasorOp
 {
-    Speed = 0,
-    InsertItem = 1,
-    OpenBoxOk = 2,
+    public const int Speed = 0;
+    public const int InsertItem = 1;
+    public const int OpenBoxOk = 2;
 }

@@ -2,9 +2,9 @@
 /// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
 /// the names.
 /// </summary>
-public enum EnumTreasureType
+public static class EnumTreasureType
 {
-    Material = 0,
-    Gift = 1,
-    GiftBox = 2,
+    public const int Material = 0;
+    public const int Gift = 1;
+    public const int GiftBox = 2;
 }

@@ -295,9 +295,9 @@ public class FriendModel : Singleton<FriendModel>
         LoadLocalBlack();
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendRecentlyListChange);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendStrangerListChange);
-        Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecent);
-        Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecentStranger);
-        Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendApplyForMe);
+        Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecent);
+        Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecentStranger);
+        Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendApplyForMe);
     }
 
     private void SortByJoinTime(List<RelationClassData> list)
@@ -385,9 +385,9 @@ public class FriendModel : Singleton<FriendModel>
                 }
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendRecentlyListChange);
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendStrangerListChange);
-                Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecent);
-                Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecentStranger);
-                Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendApplyForMe);
+                Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecent);
+                Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecentStranger);
+                Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendApplyForMe);
             }
         }
         else
@@ -484,9 +484,9 @@ public class FriendModel : Singleton<FriendModel>
 
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendRecentlyListChange);
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendStrangerListChange);
-            Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecent);
-            Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecentStranger);
-            Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendApplyForMe);
+            Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecent);
+            Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecentStranger);
+            Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendApplyForMe);
         }
     }
 
@@ -702,8 +702,8 @@ public class FriendModel : Singleton<FriendModel>
         }
 
         _noReadMap[playerName] = noRead;
-        Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecent);
-        Singleton<RedManager>.Instance.UpdateRedType(EnumFunctionId.FriendRecentStranger);
+        Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecent);
+        Singleton<RedManager>.Instance.UpdateRedType((int)EnumFunctionId.FriendRecentStranger);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FriendRedChange);
     }
 

@@ -4,5 +4,5 @@
 /// </summary>
 public enum FunctionStateEnum
 {
-    csRankButton = 262,
+    csRankButton = 264,
 }

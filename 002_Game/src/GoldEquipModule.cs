@@ -42,7 +42,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         NetCmd.GoldEquipPutOn reqGoldEquip = new NetCmd.GoldEquipPutOn();
         reqGoldEquip.ObjID = objId;
         reqGoldEquip.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_EQUIP, reqGoldEquip);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_EQUIP, reqGoldEquip);
     }
 
     public void OnEquip(IMessage data)
@@ -86,7 +86,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
     {
         NetCmd.GoldEquipTackOff cs = new NetCmd.GoldEquipTackOff();
         cs.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_UNEQUIP, cs);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_UNEQUIP, cs);
     }
 
     public void OnUnEquip(IMessage data)
@@ -120,7 +120,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         req.Grade = (uint)grade;
         req.Pos = (uint)pos;
         req.SuccessRate = successRate;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_STRENGTHEN, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_STRENGTHEN, req);
     }
 
     private void OnGoldEquipStrengthen(IMessage data)
@@ -146,7 +146,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         req.Grade = (uint)grade;
         req.BagType = (uint)bagType;
         req.ObjID = objID;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_AWAKEN, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_AWAKEN, req);
     }
 
     private void OnGoldEquipAwaken(IMessage data)
@@ -186,7 +186,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
     {
         var req = new NetCmd.GoldEquipIllusionUpgrade();
         req.Grade = (uint)grade;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_ILLUSION_UPGRADE, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_ILLUSION_UPGRADE, req);
     }
 
     private void OnGoldEquipIllusionUpgrade(IMessage data)
@@ -211,7 +211,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
     {
         var req = new NetCmd.GoldEquipSplit();
         req.ObjID = objId;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_SPILIT, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_SPILIT, req);
     }
 
 
@@ -227,7 +227,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         req.Grade = (uint)grade;
         req.BagType = (uint)bagType;
         req.ObjID = objID;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_REFINE, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_REFINE, req);
     }
 
     //替换
@@ -237,7 +237,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         req.Grade = (uint)grade;
         req.BagType = (uint)bagType;
         req.ObjID = objID;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_REFINE_REPLACE, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_REFINE_REPLACE, req);
     }
 
 
@@ -275,7 +275,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         sendProto.Pos = (uint)pos;
         sendProto.SuccessItemCount = successItemCount;
         sendProto.IsUseStarItem = isUseStarItem;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GOLDEQUIP_UNLOCKSLOT, sendProto);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GOLDEQUIP_UNLOCKSLOT, sendProto);
     }
 
     private void OnGoldEquipUnlockSlot(IMessage message)

@@ -75,7 +75,7 @@ public class GuardModule : Singleton<GuardModule>
     {
         NetCmd.GuardChangeSlot proto = new NetCmd.GuardChangeSlot();
         proto.Slot = slot;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GUARD_CHANGE_SLOT , proto);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GUARD_CHANGE_SLOT , proto);
     }
 
     public void SendDecorationComposite(uint objId)
@@ -90,14 +90,14 @@ public class GuardModule : Singleton<GuardModule>
         NetCmd.GuardPutOn proto = new NetCmd.GuardPutOn();
         proto.ObjID = objId;
         proto.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GUARD_EQUIP , proto);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GUARD_EQUIP , proto);
     }
 
     public void SendDecorationUnEquip(uint pos)
     {
         NetCmd.GuardTackOff proto = new NetCmd.GuardTackOff();
         proto.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GUARD_UNEQUIP , proto);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GUARD_UNEQUIP , proto);
     }
     
     public override void Dispose()

@@ -175,7 +175,7 @@ public class GuildActivityModule : Singleton<GuildActivityModule>
         }
 
         NetCmd.NewGuildCallMemberReq req = new NetCmd.NewGuildCallMemberReq();
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_NEWGUILD_CALLMEMBER, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_NEWGUILD_CALLMEMBER, req);
     }
 
     public void SendMebCall()
@@ -192,7 +192,7 @@ public class GuildActivityModule : Singleton<GuildActivityModule>
         req.H = _curCallProto.H;
         req.Time = _curCallProto.Time;
         req.Gsno = _curCallProto.Gsno;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_NEWGUILD_CALLMEMBER_ACK, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_NEWGUILD_CALLMEMBER_ACK, req);
     }
 
 
@@ -253,6 +253,6 @@ public class GuildActivityModule : Singleton<GuildActivityModule>
     {
         var req = new NetCmd.NewGuildPrayOrDonate();
         req.Type = type;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_NEWGUILD_PRAYORDONATE, req);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, req);
     }
 }

@@ -163,7 +163,7 @@ public class ItemModule : Singleton<ItemModule>
         msg.Pos = pos;
         // Equipping through this path never asks for decomposition.
         msg.IsDecompose = false;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.EQUIP, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.EQUIP, msg);
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ public class ItemModule : Singleton<ItemModule>
         NetCmd.UnEquip msg = new NetCmd.UnEquip();
         msg.ObjID = objId;
         msg.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.UNEQUIP, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.UNEQUIP, msg);
         Logger.LogDebug("发送装备卸载消息");
     }
 
@@ -255,7 +255,7 @@ public class ItemModule : Singleton<ItemModule>
         // A negative count wraps to a large unsigned number, so callers must pass a positive
         // count.
         msg.Num = (uint)count;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.USE_ITEM, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.USE_ITEM, msg);
         Logger.LogDebug("发送道具使用消息");
     }
     /// <summary>
@@ -303,7 +303,7 @@ public class ItemModule : Singleton<ItemModule>
             msg.Itemlist.Add(info);
         }
 
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_EXCHARGE_GIFT, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_EXCHARGE_GIFT, msg);
     }
 
     /// <summary>
@@ -330,7 +330,7 @@ public class ItemModule : Singleton<ItemModule>
         msg.ObjID = objId;
         // Discarding always targets the bag pack.
         msg.PackId = (int)PackageType.PACK_BAG;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.PECK, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.PECK, msg);
         Logger.LogDebug("发送道具丢弃消息");
     }
     /// <summary>
@@ -596,7 +596,7 @@ public class ItemModule : Singleton<ItemModule>
             // Object ids are sent in list order. Duplicates are sent as they are.
             msg.List.Add(temp);
         }
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.SPLIT_ITEM, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.SPLIT_ITEM, msg);
         Logger.LogDebug("发送道具分解消息");
     }
 
@@ -632,7 +632,7 @@ public class ItemModule : Singleton<ItemModule>
         // This path always sets equipment recycling, never runes.
         msg.Type = 1;  //1设置自动回收装备，2设置自动回收符文
         msg.Settings = settings;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_AUTO_RECYCLING_SET, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_AUTO_RECYCLING_SET, msg);
     }
 
     /// <summary>
@@ -642,7 +642,7 @@ public class ItemModule : Singleton<ItemModule>
     {
         NetCmd.UnlockPackage msg = new NetCmd.UnlockPackage();
         msg.UnlockToIndex = (uint)unLockIndex;//从第几格起解锁
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_UNLOCK_PACKAGE, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_UNLOCK_PACKAGE, msg);
     }
 
     public void OnUnlockPackage(IMessage message)
@@ -690,7 +690,7 @@ public class ItemModule : Singleton<ItemModule>
     {
 
         // The request carries no payload.
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_DRESS_SHINE_UPLV, null);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_DRESS_SHINE_UPLV, null);
     }
 
     /// <summary>
@@ -732,7 +732,7 @@ public class ItemModule : Singleton<ItemModule>
             msg.Apprlist.Add(msgcontent);
         }
 
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_DRESS_SAVE_APPEAR, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_DRESS_SAVE_APPEAR, msg);
     }
     /// <summary>
     /// 时装外观保存返回
@@ -753,12 +753,12 @@ public class ItemModule : Singleton<ItemModule>
     public void SendDressRefreshItemDress()
     {
 
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_DRESS_REFRESHTIMEDRESS, null);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_DRESS_REFRESHTIMEDRESS, null);
     }
 
     public void SendArrangePackage()
     {
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_AUTOTIDY_PAKAGE_ITEM, null);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_AUTOTIDY_PAKAGE_ITEM, null);
     }
 
     private void OnAutotidyPakageItem(IMessage data)

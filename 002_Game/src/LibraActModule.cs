@@ -60,7 +60,7 @@ public class LibraActModule : Singleton<LibraActModule>
     public void SendReqLibraActInfo() 
     {
         // The info request carries no payload.
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GREED_SCALES_DATA, null);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GREED_SCALES_DATA, null);
     }
 
     public void SendReqLibraActDraw(uint drawCount) 
@@ -68,6 +68,6 @@ public class LibraActModule : Singleton<LibraActModule>
         NetCmd.GreedScalesDraw msg = new NetCmd.GreedScalesDraw();
         // DrawCount is sent as given, with no client-side bound.
         msg.DrawCount = drawCount;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int)ClientCmdDef.C_GREED_SCALES_DRAW, msg);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GREED_SCALES_DRAW, msg);
     }
 }

@@ -44,7 +44,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
 
     private void InitRedPoint()
     {
-        Singleton<RedManager>.Instance.AddRedPointFun(RedPointType.LuckyBingo, IsShowRedPoint, EnumFunctionId.LuckyBingo);
+        Singleton<RedManager>.Instance.AddRedPointFun((int)RedPointType.LuckyBingo, IsShowRedPoint, EnumFunctionId.LuckyBingo);
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
         {
             return;
         }
-        Singleton<RedManager>.Instance.UpdateRedType(RedPointType.LuckyBingo);
+        Singleton<RedManager>.Instance.UpdateRedType((int)RedPointType.LuckyBingo);
     }
 
     private void OnBagItemCount(object data)
@@ -126,7 +126,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
             }
             if (isUpdate)
             {
-                Singleton<RedManager>.Instance.UpdateRedType(RedPointType.LuckyBingo);
+                Singleton<RedManager>.Instance.UpdateRedType((int)RedPointType.LuckyBingo);
             }
         }
     }
@@ -388,7 +388,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
             _bingoList.Add(proto.Binggolist[i]);
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnBingoInfo, null);
-        Singleton<RedManager>.Instance.UpdateRedType(RedPointType.LuckyBingo);
+        Singleton<RedManager>.Instance.UpdateRedType((int)RedPointType.LuckyBingo);
     }
 
     public void OnBingoAward(BingGoData proto)

@@ -9,6 +9,16 @@ using UnityEngine;
 /// </summary>
 public class PropertyData
 {
+    /// <summary>
+    /// Property codes PropCode does not declare; they continue the codes added after PropCode's last
+    /// member (400000 on), so no other property uses them.
+    /// </summary>
+    public static class EnumProperty
+    {
+        public const int MENGDAOLVL = 400067;
+        public const int observeChampionStatus = 400068;
+    }
+
     private uint _objId;
     public uint ObjId
     {

@@ -2,8 +2,8 @@
 /// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
 /// the names.
 /// </summary>
-public enum RecommendType
+public static class RecommendType
 {
-    Manor = 0,
-    Bounty = 1,
+    public const int Manor = 0;
+    public const int Bounty = 1;
 }

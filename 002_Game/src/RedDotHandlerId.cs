@@ -1,9 +1,9 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
 /// </summary>
-public enum RedDotHandlerId
+public static class RedDotHandlerId
 {
-    SeasonMedal = 0,
-    SeasonMedalTalent = 1,
+    public const int SeasonMedal = 258;
+    public const int SeasonMedalTalent = 259;
 }

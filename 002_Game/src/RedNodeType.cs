@@ -4,6 +4,6 @@
 /// </summary>
 public enum RedNodeType
 {
-    BattlePassDailyBtnRedNode = 258,
-    BattlePassSeasonBtnRedNode = 259,
+    BattlePassDailyBtnRedNode = 260,
+    BattlePassSeasonBtnRedNode = 261,
 }

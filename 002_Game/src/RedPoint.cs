@@ -4,5 +4,5 @@
 /// </summary>
 public enum RedPoint
 {
-    FengDi_WangChengView = 260,
+    FengDi_WangChengView = 262,
 }

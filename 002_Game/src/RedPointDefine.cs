@@ -4,5 +4,5 @@
 /// </summary>
 public static class RedPointDefine
 {
-    public const int PrivilegeRed = 263;
+    public const int PrivilegeRed = 265;
 }

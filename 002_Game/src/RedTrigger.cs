@@ -4,5 +4,5 @@
 /// </summary>
 public static class RedTrigger
 {
-    public const int Friend_Add_Red = 264;
+    public const int Friend_Add_Red = 266;
 }

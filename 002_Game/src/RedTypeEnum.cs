@@ -4,5 +4,5 @@
 /// </summary>
 public static class RedTypeEnum
 {
-    public const int AUTO_ATTACK = 261;
+    public const int AUTO_ATTACK = 263;
 }

@@ -4,5 +4,5 @@
 /// </summary>
 public enum SubFuncType
 {
-    ST_RechargePrivilege = 265,
+    ST_RechargePrivilege = 267,
 }

@@ -4,5 +4,5 @@
 /// </summary>
 public enum SystemFunctionType
 {
-    RETRIEVE = 266,
+    RETRIEVE = 268,
 }

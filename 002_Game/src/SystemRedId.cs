@@ -4,5 +4,5 @@
 /// </summary>
 public enum SystemRedId
 {
-    PddShopCouponView = 267,
+    PddShopCouponView = 269,
 }
