@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using NetCmd = ClientServer;
 using Module.Guild;
 
 /// <summary>

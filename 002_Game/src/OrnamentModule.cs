@@ -1,6 +1,5 @@
 using Google.Protobuf;
 using Newtonsoft.Json.Linq;
-using NetCmd = Proto.NET_SUBCMD_Hall;
 using UnityEngine.SceneManagement;
 
 /// <summary>
