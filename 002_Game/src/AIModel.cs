@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using FairyGUI;
-using Framework;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Global;
 using System;
 /// <summary>
 /// 音效

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Global;
 
 /// <summary>
 /// 音频管理类 用于 背景音乐播放 短暂音效播放 长音频播放

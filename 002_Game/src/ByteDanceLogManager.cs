@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Global;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;

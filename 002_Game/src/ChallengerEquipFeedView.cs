@@ -1,7 +1,4 @@
-using DBDataStruct;
 using FairyGUI;
-using DBUtil;
-using Priveza;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -1,9 +1,6 @@
-using DBDataStruct;
 using FairyGUI;
-using DBUtil;
 using System.Collections.Generic;
 using System;
-using Priveza;
 
 /// <summary>
 /// List of worn (EquipPos 0) or bagged (EquipPos 1) items for the current tab. The selection is

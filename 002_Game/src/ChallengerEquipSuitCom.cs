@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
-using Framework;
 
 /// <summary>
 /// Shows one equipment-suit grade. It has a slot for each entry of ShowEquipPos and the grade's

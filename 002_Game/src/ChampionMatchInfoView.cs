@@ -1,6 +1,5 @@
 using System;
 using FairyGUI;
-using Framework;
 using Google.Protobuf.Collections;
 using NetCmd;
 using UnityEngine;

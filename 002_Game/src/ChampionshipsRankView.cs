@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
-using Framework;
 using NetCmd;
 
 /// <summary>

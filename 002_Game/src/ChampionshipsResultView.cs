@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FairyGUI;
-using Framework;
 using NetCmd;
 
 /// <summary>

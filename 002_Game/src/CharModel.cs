@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetCmd;
-using PropertyData;
 using System;
 using LGame;
 

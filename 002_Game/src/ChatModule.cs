@@ -10,7 +10,6 @@ using LGame;
 using GameFramework;
 using BezierSolution;
 using Module.Relation;
-using static IO;
 
 public class ChatModule : Singleton<ChatModule>
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FairyGUI;
-using Framework;
 using Module.Guild;
 
 public class CommonItemBuyView : UIPanelBase

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using FairyGUI;
-using Framework;
 using Spine.Unity;
 
 public class UIParamNotice

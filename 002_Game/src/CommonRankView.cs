@@ -5,7 +5,6 @@ using NetCmd;
 using Proto;
 using UnityEngine;
 using HotUpdate;
-using static Proto.GMAlterHeroMsg.Types;
 
 /// <summary>
 /// Damage ranking panel with reward tiers for three page types. World boss rows come from the

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework;
 using FairyGUI;
 using LGame;
 using SDK;

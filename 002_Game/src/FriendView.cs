@@ -1,4 +1,3 @@
-using Framework;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using UnityEngine;
 using UnityEngine.Rendering;
-using static MajorRoleView;
 using Color = UnityEngine.Color;
 
 /// <summary>

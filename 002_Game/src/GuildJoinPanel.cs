@@ -1,7 +1,6 @@
 using FairyGUI;
 using LitJson;
 using UnityEngine;
-using static Framework.NetWorkEventDispatcher;
 using Callback = FairyGUI.EventCallback0;
 using DG.Tweening;
 using EventType = Framework.NetWorkEventDispatcher.EventType;

@@ -1,5 +1,4 @@
 using FairyGUI;
-using PropertyData;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using FairyGUI;
 using NetCmd;
-using PropertyData;
 
 public class MainPunishTImeCom : GComponent
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FairyGUI;
-using PropertyData;
 using System;
 using GameFramework;
 using UnityEngine;

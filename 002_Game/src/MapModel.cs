@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NetCmd;
 using DG.Tweening;
-using PropertyData;
 using Proto;
 using FairyGUI;
 

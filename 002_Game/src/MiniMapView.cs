@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
 using FairyGUI.Utils;
-using Framework;
 using GameFramework;
 using Proto;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using NetCmd;
-using PropertyData;
 using Proto;
 using Google.Protobuf.Collections;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FairyGUI;
-using PropertyData;
 /// <summary>
 /// 灵兽-
 /// </summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NetCmd;
 using UnityEngine;
-using PropertyData;
 
 
 public class PetModel : Singleton<PetModel> {

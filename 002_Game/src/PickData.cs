@@ -1,6 +1,4 @@
-using Framework;
 using UnityEngine;
-using static Framework.ModuleManager;
 /// <summary>
 /// 拾取功能使用的数据结构
 /// </summary>

@@ -4,7 +4,6 @@ using DG.Tweening;
 using FairyGUI;
 using Proto;
 using UnityEngine;
-using static Config;
 using static Constant;
 using static PropertyData;
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Rendering;
-using PropertyData;
 using FairyGUI;
-using GameLogic;
 
 /// <summary>
 /// Holds two settings tables. _systemData goes through GetString/SetString and _systemDataApp

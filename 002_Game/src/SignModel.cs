@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameLogic;
 public class SignModel : Singleton<SignModel>
 {
     public List<int> daysignlist = new List<int>();

@@ -1,6 +1,6 @@
 using FairyGUI;
 using System.Collections.Generic;
-using static Cfg.SkillMeta.EnumSkillSpecialType;
+using static EnumSkillSpecialType;
 using System;
 
 /// <summary>

@@ -6,7 +6,6 @@ using FairyGUI;
 using System.Linq;
 using NetCmd;
 using HotUpdate;
-using XmlConfig;
 
 public class SkillDeploymentSubView : UISubViewBase
 {

@@ -1,5 +1,3 @@
-using GameLogic;
-using PropertyData;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using NetCmd;
-using PropertyData;
 
 /// <summary>
 /// Blind-box draw state: free-draw red point, server draw info and draw results.

@@ -9,9 +9,7 @@ using Object = UnityEngine.Object;
 using static PropertyData;
 using Application = UnityEngine.Application;
 using DG.Tweening;
-using static ConfigData;
 using Game;
-using static IModel;
 using static global::UIEventType;
 
 /// <summary>

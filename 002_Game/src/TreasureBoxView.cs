@@ -1,5 +1,4 @@
 using FairyGUI;
-using GameDefine;
 using NetCmd;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using FairyGUI;
-using GameDefine;
 using System.Collections.Generic;
 using System.Linq;
 

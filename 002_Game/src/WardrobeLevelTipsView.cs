@@ -1,6 +1,5 @@
 using FairyGUI;
 using Game;
-using Framework;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using FairyGUI;
-using Framework;
 
 public class WardrobePanel : UIPanelBase
 {
