@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using FairyGUI;
 using NetCmd;
+using static PropertyData;
 
 public class MainPunishTImeCom : GComponent
 {

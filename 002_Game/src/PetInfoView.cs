@@ -1,5 +1,6 @@
 using UnityEngine;
 using FairyGUI;
+using static PropertyData;
 /// <summary>
 /// 灵兽-
 /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using NetCmd;
+using static PropertyData;
 
 /// <summary>
 /// Blind-box draw state: free-draw red point, server draw info and draw results.

@@ -79,7 +79,7 @@ public class TipsAttrDetailedView : UIPanelBase
     /// The unused Property parameter lets this method be registered as a property listener; it
     /// always re-reads the value from HeroModel.
     /// </summary>
-    private void UpdataBaseVal(Global.PropertyData.Property property = null)
+    private void UpdataBaseVal(PropertyData.Property property = null)
     {
         if (group == null)
         {
@@ -120,7 +120,7 @@ public class TipsAttrDetailedView : UIPanelBase
         }
     }
     
-    private void UpdataAddVal(Global.PropertyData.Property property = null)
+    private void UpdataAddVal(PropertyData.Property property = null)
     {
         if (group == null)
         {
@@ -139,7 +139,7 @@ public class TipsAttrDetailedView : UIPanelBase
         
     }
     
-    private void UpdataPerVal(Global.PropertyData.Property property = null)
+    private void UpdataPerVal(PropertyData.Property property = null)
     {
         if (group == null)
         {
