@@ -8,7 +8,7 @@ using UnityEngine;
 namespace AssetBundles
 {
     /// <summary>
-    /// AssetBundle 管理：资源从 Assets/AssetsPackage 读取，AssetBundle 从热更目录或包内读取，都经 Entry.LoadAssetAtPath，并缓存
+    /// AssetBundle 管理：编辑器下资源直接从 Assets/AssetsPackage 读取（Entry.LoadAssetAtPath），设备上从热更目录或包内加载 AssetBundle，并缓存
     /// </summary>
     public class AssetBundleManager : MonoSingleton<AssetBundleManager>
     {
@@ -143,16 +143,9 @@ namespace AssetBundles
                 return false;
             }
             _assetbundlesCaching.Remove(assetbundleName);
-            if (unloadAllLoadedObjects)
+            if (assetbundle != null)
             {
-                List<string> assetPaths = new List<string>(_assetsCaching.Keys);
-                for (int i = 0; i < assetPaths.Count; i++)
-                {
-                    if (AssetBundleUtility.AssetBundlePathToAssetBundleName(assetPaths[i]) == assetbundleName)
-                    {
-                        _assetsCaching.Remove(assetPaths[i]);
-                    }
-                }
+                assetbundle.Unload(unloadAllLoadedObjects);
             }
             return true;
         }
@@ -209,7 +202,12 @@ namespace AssetBundles
                 LGame.Logger.LogError("AssetBundle 不存在:" + assetbundleName);
                 return null;
             }
-            assetbundle = Entry.LoadAssetAtPath(filePath, typeof(AssetBundle)) as AssetBundle;
+            byte[] bytes = File.ReadAllBytes(filePath);
+            if (LGame.ResLoadManager.DecryptAssetBundle != null)
+            {
+                bytes = LGame.ResLoadManager.DecryptAssetBundle(bytes);
+            }
+            assetbundle = AssetBundle.LoadFromMemory(bytes);
             if (assetbundle != null && isAllowCache)
             {
                 _assetbundlesCaching[assetbundleName] = assetbundle;
@@ -219,7 +217,19 @@ namespace AssetBundles
 
         private UnityEngine.Object LoadAsset(string assetPath, Type assetType)
         {
-            return Entry.LoadAssetAtPath($"{ASSETS_PACKAGE_PATH}/{assetPath}", assetType);
+            if (Application.isEditor)
+            {
+                return Entry.LoadAssetAtPath($"{ASSETS_PACKAGE_PATH}/{assetPath}", assetType);
+            }
+            string assetbundleName;
+            string assetName;
+            MapAssetPath(assetPath, out assetbundleName, out assetName);
+            AssetBundle assetbundle = LoadAssetBundle(assetbundleName, true);
+            if (assetbundle == null)
+            {
+                return null;
+            }
+            return assetbundle.LoadAsset(assetName, assetType);
         }
     }
 }

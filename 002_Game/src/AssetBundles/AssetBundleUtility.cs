@@ -63,7 +63,7 @@ namespace AssetBundles
         /// </summary>
         public static string GetAssetsFilePath(string fileName)
         {
-            string path = $"{CommonPathUtils.STREAMING_ASSETS_ROOT_PATH}/{fileName}";
+            string path = $"{Application.streamingAssetsPath}/{fileName}";
             if (path.Contains("://"))
             {
                 return path;

@@ -36,30 +36,11 @@ namespace LGame
         }
 
         /// <summary>
-        /// 包内 StreamingAssets 目录：安卓在 apk 的 assets 里，iOS 在 Raw 目录，其它平台在 Assets/StreamingAssets
-        /// </summary>
-        public static string STREAMING_ASSETS_ROOT_PATH
-        {
-            get
-            {
-                switch (GameConfig.platform)
-                {
-                    case RuntimePlatform.Android:
-                        return $"jar:file://{Application.dataPath}!/assets";
-                    case RuntimePlatform.IPhonePlayer:
-                        return $"{Application.dataPath}/Raw";
-                    default:
-                        return $"{Application.dataPath}/StreamingAssets";
-                }
-            }
-        }
-
-        /// <summary>
         /// 包内资源目录
         /// </summary>
         public static string STREAMING_ASSETS_PATH
         {
-            get => $"{STREAMING_ASSETS_ROOT_PATH}/{_resDirName}";
+            get => $"{Application.streamingAssetsPath}/{_resDirName}";
         }
 
         /// <summary>
