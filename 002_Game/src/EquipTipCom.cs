@@ -236,14 +236,14 @@ public class EquipTipCom
 		}
 		else if (_itemPropertyData.GetItemKind() == EnumItemKind.CHALLENGER_EQUIP)
 		{
-			List<ChallengerEquipAwakePropData> challengerEquipAwakePropDataList = _itemPropertyData.GetChallengerEquipAwakePropDataList();
+			List<GoldEquipAwakePropData> challengerEquipAwakePropDataList = _itemPropertyData.GetChallengerEquipAwakePropDataList();
 			if (challengerEquipAwakePropDataList.Count > 0)
 			{
 				string text3 = LanguageManager.Get("Resolve_UI_9");
 				string text4 = "[color=#DE9A49]";
 				for (int j = 0; j < challengerEquipAwakePropDataList.Count; j++)
 				{
-					ChallengerEquipAwakePropData challengerEquipAwakePropData = challengerEquipAwakePropDataList[j];
+					GoldEquipAwakePropData challengerEquipAwakePropData = challengerEquipAwakePropDataList[j];
 					AttributeDisplayMeta attributeDisplayMeta2 = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, challengerEquipAwakePropData.PropCode) as AttributeDisplayMeta;
 					if (attributeDisplayMeta2.PercentDisplay == 0)
 					{

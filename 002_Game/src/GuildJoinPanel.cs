@@ -3,7 +3,6 @@ using LitJson;
 using UnityEngine;
 using Callback = FairyGUI.EventCallback0;
 using DG.Tweening;
-using EventType = Framework.NetWorkEventDispatcher.EventType;
 
 
 /// <summary>

@@ -1497,10 +1497,10 @@ public class ItemPropertyData : PropertyData
     /// 获得解析好的觉醒词缀属性列表
     /// </summary>
     /// <returns></returns>
-    public List<ChallengerEquipAwakePropData> GetChallengerEquipAwakePropDataList()
+    public List<GoldEquipAwakePropData> GetChallengerEquipAwakePropDataList()
     {
         var dic = GetChallengerEquipAwakenAttrData();
-        List<ChallengerEquipAwakePropData> retList = new List<ChallengerEquipAwakePropData>();
+        List<GoldEquipAwakePropData> retList = new List<GoldEquipAwakePropData>();
         var grade = GetEquipMeta().Grade;
 
         foreach (var keyVal in dic)
@@ -1517,7 +1517,7 @@ public class ItemPropertyData : PropertyData
             var maxId = ChallengerEquipAttrDbDao.ConvertId(type, keyVal.Key,lvMax);
             ChallengerEquipAttrDbMeta maxData = DaoManager.Instance.Query(DBName.ChallengerEquipAttrDbDB, maxId) as ChallengerEquipAttrDbMeta;
 
-            ChallengerEquipAwakePropData propData = new ChallengerEquipAwakePropData();
+            GoldEquipAwakePropData propData = new GoldEquipAwakePropData();
             int propLv = keyVal.Value;
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);

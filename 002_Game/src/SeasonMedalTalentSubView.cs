@@ -6,7 +6,6 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using EventType = Framework.EventType;
 using Object = UnityEngine.Object;
 
 public class SeasonMedalTalentSubView : UISubViewBase

@@ -1641,7 +1641,7 @@ public class UserGuideView : UIPanelBase
         }
     }
 
-    public override void OnTick()
+    public void OnTick()
     {
     }
 }
