@@ -4,7 +4,6 @@ using FairyGUI;
 using NetCmd;
 using Proto;
 using UnityEngine;
-using static Proto.GMAlterHeroMsg.Types;
 
 /// <summary>
 /// Damage ranking panel with reward tiers for three page types. World boss rows come from the
