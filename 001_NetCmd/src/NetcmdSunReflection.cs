@@ -11,8 +11,7 @@ namespace NetCmd {
   public static partial class NetcmdSunReflection {
     #region Descriptor
     /// <summary>
-    /// Set only by the other part of this partial class; until that runs, Descriptor returns null,
-    /// since no initializer exists here.
+    /// Set by the static constructor in the other part of this partial class (NetcmdSunReflection.Descriptor.cs).
     /// </summary>
     private static pbr::FileDescriptor descriptor;
 
