@@ -1,14 +1,8 @@
-using Google.Protobuf.Protocol;
-using Snapshot;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Profiling;
 using System;
 using Fairy = FairyGUI;
-using DATA;
-using Battle;
-using Cysharp.Threading.Tasks.Triggers;
 
 //任务
 public class BountyTaskView : UIPanelBase
@@ -37,7 +31,7 @@ public class BountyTaskView : UIPanelBase
     public override void OnCreate(object obj = null)
     {
         InitMaskLayer();
-        InitMoneyBar(_uiMid.moneyBar, Constant.MoneyType.BindDiamond, Constant.MoneyType.Diamond);
+        InitMoneyBar(_uiMid.moneyBar, new[] { Constant.MoneyType.BindDiamond, Constant.MoneyType.Diamond });
         InitBackImg(_uiMid.bg, "UI/AABigPic/k_dkbj.png");
         InitBtnClose(_uiMid.btnClose);
         _uiMid.list.itemRenderer = OnItemRender;
@@ -154,11 +148,11 @@ public class BountyTaskView : UIPanelBase
 
         // Page map: unAccepted is 2, accepted is 0, any other state is 3 if the task is over and 1
         // otherwise.
-        if (state == (int)TaskDone.EntityState.unAccepted)    //未领取
+        if (state == (int)Constant.BountyTaskStatus.Accept)    //未领取
         {
             ctype.selectedIndex = 2;
         }
-        else if (state == (int)TaskDone.EntityState.accepted)       //已接取
+        else if (state == (int)Constant.BountyTaskStatus.Normal)       //已接取
         {
             ctype.selectedIndex = 0;
         }
@@ -361,7 +355,7 @@ public class BountyTaskView : UIPanelBase
             ToolManager.Instance.ShowTipLineByLanguageId("BountyView_1");
             return false;
         }
-        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskType.BountyTask, false);
+        List<TaskData> taskDatas = TaskModule.Instance.GetTasksByTaskType((int)TaskTypes.Bounty, false);
         //任务上限
         if (Singleton<BountyTaskModule>.Instance.CurCompleteNum + taskDatas.Count > Singleton<BountyTaskModule>.Instance.MaxCompleteNum)
         {

@@ -8,9 +8,8 @@ using System.Text;
 using UnityEngine.UI;
 using LGame;
 using GameFramework;
-using OccListData;
 using BezierSolution;
-using static IO;
+using Module.Relation;
 
 public class ChatModule : Singleton<ChatModule>
 {
@@ -361,7 +360,7 @@ public class ChatModule : Singleton<ChatModule>
     info.ChatMsg = chatMsg;
     OnChatMsg(info);
   }
-  private PrivateChatInfo NewPrivateChat(string targetName, int chatInfoSendLevel, LGame.EnumJob parseInfoJob,  LGame.EnumSex parseInfoSex, int parseInfoIconId, int parseInfoFrameId, PrivateChatState chatting, int parseInfoHairId, int parseInfoSendTitleId) {
+  private PrivateChatInfo NewPrivateChat(string targetName, int chatInfoSendLevel, EnumJob parseInfoJob,  EnumSex parseInfoSex, int parseInfoIconId, int parseInfoFrameId, PrivateChatState chatting, int parseInfoHairId, int parseInfoSendTitleId) {
     return new PrivateChatInfo {
       PlayerName = targetName,
       Level = chatInfoSendLevel,
@@ -911,7 +910,7 @@ public class ChatModule : Singleton<ChatModule>
   /// <param name="editChat">chats.</param>
   /// <param name="fontColor">颜色.</param>
   /// <param name="receiveMan">对方名字.</param>
-  public void SendChatMsg(ChatType chatType, string editChat, uint fontColor, string receiveMan, bool updateSendTime = false)
+  public void SendChatMsg(ChatType chatType, string editChat, uint fontColor = 0, string receiveMan = "", bool updateSendTime = false)
   {
     if (string.IsNullOrEmpty(editChat)) {
       return;

@@ -1,7 +1,5 @@
-using Framework;
 using FairyGUI;
 using Game;
-using Misc;
 using UnityEngine;
 
 /// <summary>

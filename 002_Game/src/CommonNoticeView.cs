@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using FairyGUI;
-using Framework;
 using Spine.Unity;
-using Sproto;
 
 public class UIParamNotice
 {

@@ -4,6 +4,7 @@ using FairyGUI;
 using NetCmd;
 using Proto;
 using UnityEngine;
+using HotUpdate;
 
 /// <summary>
 /// Damage ranking panel with reward tiers for three page types. World boss rows come from the

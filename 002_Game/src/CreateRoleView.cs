@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Google.Protobuf.Collections;
 using System.Numerics;
-using Framework.Data;
 using NetCmd;
 using Random = System.Random;
 
@@ -269,7 +268,7 @@ public class CreateRoleView : UIPanelBase
     public void OnClickBack()
     {
         // All preview characters are removed before returning to role selection.
-        MonoSingleton<CharManager>.Instance.RemoveAll(false);
+        MonoSingleton<CharManager>.Instance.RemoveAll(false, false);
         LoginModel.Instance.EnterSelectRole();
     }
 

@@ -1,10 +1,10 @@
 using DG.Tweening;
 using FairyGUI;
-using Client;
 using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
 
 /// <summary>
 /// Tower dungeon panel. The season stage picks the dungeon. It shows the boss model, costs, three

@@ -1,6 +1,8 @@
 using FairyGUI;
 using System;
 using System.Collections.Generic;
+using Game;
+using Module.Relation;
 
 public class FriendBestFriendSubView : UISubViewBase
 {

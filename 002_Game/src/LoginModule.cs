@@ -3,18 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using FairyGUI;
 using Google.Protobuf;
-using HotUpdate.Scene59;
 using LGame;
 using LitJson;
-using Models;
 using Networks;
 using Newtonsoft.Json;
 using Proto;
 using SDK;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Scripting;
-using Logger = LGame.Logger;
+using Module.Info;
 
 //登录,选服,连接服务器,创角,选角,删除角色等
 public class LoginModule : MonoSingleton<LoginModule>

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using NetCmd;
 using DG.Tweening;
-using PropertyData;
 using Proto;
 using FairyGUI;
-using SlateCurve;
 
 /// <summary>
 /// 数据层-地图

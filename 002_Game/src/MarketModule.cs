@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Google.Protobuf;
+using Module.Guild;
 
 /// <summary>
 /// Caches per-shop bought counts for the daily system shop, keyed by shop id.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using Google.Protobuf;
 using UnityEngine;
+using Module;
+using Module.Guild;
 
 public class ParamClientNpcTell
 {

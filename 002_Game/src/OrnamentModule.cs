@@ -1,7 +1,5 @@
 using Google.Protobuf;
-using LGame.Lib;
 using Newtonsoft.Json.Linq;
-using Tools;
 using UnityEngine.SceneManagement;
 
 /// <summary>

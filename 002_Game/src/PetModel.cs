@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NetCmd;
 using UnityEngine;
-using PropertyData;
-using UICommon;
 
-using Main.View;
-using TableDao;
-using TableMeta;
 
 public class PetModel : Singleton<PetModel> {
     public override void Init() {

@@ -4,9 +4,9 @@ using DG.Tweening;
 using FairyGUI;
 using Proto;
 using UnityEngine;
-using static Config;
 using static Constant;
 using System.Linq;
+using Module.Guild;
 using static PropertyData;
 
 /// <summary>

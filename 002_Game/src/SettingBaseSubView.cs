@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using FairyGUI;
-using LEngine;
 using LGame;
 using SDK;
 using UnityEngine;
+using HotUpdate.Scripts.Modules;
 
 // 基础设置
 public class SettingBaseSubView : UISubViewBase

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Rendering;
-using PropertyData;
 using FairyGUI;
-using GameLogic;
 
 /// <summary>
 /// Holds two settings tables. _systemData goes through GetString/SetString and _systemDataApp
@@ -349,7 +347,7 @@ public class SettingModel : Singleton<SettingModel>
     /// <param name="needSameModel"></param>
     /// <param name="isDontCheckEntity"></param>
     /// <returns></returns>
-    public bool IsSameModelBan(Entity entity, EnumSameMode needSameModel, bool isDontCheckEntity = false)
+    public bool IsSameModelBan(Entity entity = null, EnumSameMode needSameModel = EnumSameMode.Normal, bool isDontCheckEntity = false)
     {
         // Only non-hero entities, or calls with isDontCheckEntity, can be banned, and only on the
         // two multiplayer map kinds. A setting of 0 never bans; otherwise the ban applies when the

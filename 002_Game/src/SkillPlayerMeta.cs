@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using LT.ClientDBOP.DesignDefine;
-using ZalsaBex;
 using UnityEngine;
-using static UnityEngine.UI.GridLayoutGroup;
 
 /// <summary>
 /// 技能配置

@@ -6,6 +6,8 @@ using NetCmd;
 using GameFramework;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
+using Module.Team;
+using Module.Relation;
 
 public class TeamModel : Singleton<TeamModel>
 {
@@ -353,7 +355,7 @@ public class TeamModel : Singleton<TeamModel>
         return _teamInfo.TeamTargetIdx;
     }
 
-    public bool CheckTeamOptAllow(bool isShowTip)
+    public bool CheckTeamOptAllow(bool isShowTip = true)
     {
         return true;
     }

@@ -1,21 +1,15 @@
 using System.Text;
-using cfg.data;
 using FairyGUI;
-using static HotUpdate.IModel;
-using static HotUpdate.Timer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using HotUpdate;
 using Object = UnityEngine.Object;
-using UIExtension;
 using static PropertyData;
 using Application = UnityEngine.Application;
 using DG.Tweening;
-using static ConfigData;
 using Game;
-using static IModel;
 using static global::UIEventType;
 
 /// <summary>
@@ -43,7 +37,7 @@ public class TotoroTreasuryView : UIPanelBase
     {
         InitMaskLayer();
         InitBtnClose(_uiMid.btnClose);
-        InitMoneyBar(_uiMid.moneyBar, Constant.MoneyType.TotoroTreasureKey,Constant.MoneyType.Diamond);
+        InitMoneyBar(_uiMid.moneyBar, new[] { Constant.MoneyType.TotoroTreasureKey,Constant.MoneyType.Diamond });
         _uiMid.buyTip.visible = false;
         labResultTip2 = _uiMid.buyTip.GetChild("labResultTip2").asTextField;
         labResultTip3 = _uiMid.buyTip.GetChild("labResultTip3").asTextField;
