@@ -48,7 +48,7 @@ namespace FairyGUI
             context.type = type;
             context.data = data;
             context.initiator = this;
-            context.inputEvent = inputEvent;
+            context.inputEvent = inputEvent ?? Stage.currentInputEvent;
             context.sender = this;
             OnEvent(context);
             if (HasListener(type))
@@ -68,7 +68,7 @@ namespace FairyGUI
             context.type = type;
             context.data = data;
             context.initiator = this;
-            context.inputEvent = inputEvent;
+            context.inputEvent = inputEvent ?? Stage.currentInputEvent;
             for (EventDispatcher d = this; d != null; d = d.bubbleParent)
             {
                 context.sender = d;

@@ -14,6 +14,8 @@ namespace FairyGUI
         private bool _touchDown;
         private bool _clickCancelled;
         private GObject _dragged;
+        private InputEvent _lastInputEvent;
+        private float _touchBeginTime;
         private Vector2 _touchPosition;
         private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
 
@@ -151,6 +153,7 @@ namespace FairyGUI
         private void TouchBegin(GObject target, Vector2 pos)
         {
             _touchDown = true;
+            _touchBeginTime = Time.realtimeSinceStartup;
             _touchPosition = pos;
             _touchBeginTarget = target;
             _touchTarget = target != null ? target.displayObject : null;
@@ -246,7 +249,20 @@ namespace FairyGUI
             InputEvent evt = new InputEvent();
             evt.position = pos;
             evt.touchId = 0;
+            evt.holdTime = Time.realtimeSinceStartup - _touchBeginTime;
+            _lastInputEvent = evt;
             return evt;
+        }
+
+        /// <summary>The input of the latest touch (events raised from code carry it, as the engine's do).</summary>
+        internal static InputEvent currentInputEvent
+        {
+            get
+            {
+                if (_inst != null && _inst._lastInputEvent != null)
+                    return _inst._lastInputEvent;
+                return new InputEvent();
+            }
         }
 
         /// <summary>The top-most visible, touchable object under a stage point, or null.</summary>
