@@ -82,6 +82,10 @@ public class GameLaunch : MonoBehaviour
             }
 
             GlobalVar.isShowLogo = (int) gameJson["logo"] == 1;
+            if (gameJson.ContainsKey("center_url"))
+            {
+                GlobalVar.centerUrl = gameJson["center_url"].ToString();
+            }
             DeveloperMode.isSkipUpdate = (Application.isEditor && !ResLoadConfig.isDesignProject) || (gameJson.ContainsKey("skip_update") && (int) gameJson["skip_update"] == 1);
 
             DeveloperMode.isTestCDN = gameJson.ContainsKey("test_cdn") && (int) gameJson["test_cdn"] == 1;

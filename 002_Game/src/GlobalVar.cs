@@ -65,10 +65,19 @@ public class GlobalVar
 	/// </summary>
 	public static bool isSH => Convert.ToInt32(MonoSingleton<SDKManager>.Instance.GetCpServerId()) > 0;
 
+	/// <summary>
+	/// 中心服地址，game.json 的 center_url 设置时优先使用
+	/// </summary>
+	public static string centerUrl = "";
+
 	public static string _G_CENTER_URL
 	{
 		get
 		{
+			if (!string.IsNullOrEmpty(centerUrl))
+			{
+				return centerUrl;
+			}
 			// Youma is checked before Youxin, and every other channel gets the default center
 			// address.
 			if (isChannelYouma)
