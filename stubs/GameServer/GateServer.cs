@@ -105,8 +105,10 @@ namespace GameServer
                         Handle(id, new Reader(body));
                     }
                 }
-                catch (IOException)
+                catch (Exception e)
                 {
+                    if (!(e is IOException))
+                        Console.WriteLine("[gate] " + e);
                 }
                 Console.WriteLine("[gate] closed " + _account);
                 _client.Close();
