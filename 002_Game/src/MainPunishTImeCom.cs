@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using FairyGUI;
 using NetCmd;
-using PropertyData;
+using static PropertyData;
 
 public class MainPunishTImeCom : GComponent
 {
