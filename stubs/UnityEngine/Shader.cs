@@ -24,6 +24,12 @@ namespace UnityEngine
             return id >= 0 && id < _names.Count ? _names[id] : "";
         }
 
+        /// <summary>Shaders are art: the one found is an empty shader of that name.</summary>
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+
         public static void EnableKeyword(string keyword) { _globalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { _globalKeywords.Remove(keyword); }
 
