@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -27,8 +28,10 @@ public static class Program
         }
         Directory.SetCurrentDirectory(projectFolder);
 
-        // The boot scene.
-        new GameObject("Boot");
+        // The boot scene. Boot carries the scene's loader and stays through scene loads (GameHelp,
+        // added to it by GameLaunch, forwards the application's callbacks).
+        GameObject boot = new GameObject("Boot");
+        Object.DontDestroyOnLoad(boot);
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
