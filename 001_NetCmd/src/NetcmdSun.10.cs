@@ -13,6 +13,193 @@ namespace NetCmd {
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class NewGuildMemberUpdate : pb::IMessage<NewGuildMemberUpdate>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<NewGuildMemberUpdate> _parser = new pb::MessageParser<NewGuildMemberUpdate>(() => new NewGuildMemberUpdate());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<NewGuildMemberUpdate> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[311]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public NewGuildMemberUpdate() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public NewGuildMemberUpdate(NewGuildMemberUpdate other) : this() {
+      member_ = other.member_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public NewGuildMemberUpdate Clone() {
+      return new NewGuildMemberUpdate(this);
+    }
+
+    /// <summary>Field number for the "Member" field.</summary>
+    public const int MemberFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::NetCmd.NewGuildMember> _repeated_member_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.NewGuildMember.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.NewGuildMember> member_ = new pbc::RepeatedField<global::NetCmd.NewGuildMember>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::NetCmd.NewGuildMember> Member {
+      get { return member_; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as NewGuildMemberUpdate);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(NewGuildMemberUpdate other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!member_.Equals(other.member_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= member_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      member_.WriteTo(output, _repeated_member_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      member_.WriteTo(ref output, _repeated_member_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      size += member_.CalculateSize(_repeated_member_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(NewGuildMemberUpdate other) {
+      if (other == null) {
+        return;
+      }
+      member_.Add(other.member_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            member_.AddEntriesFrom(input, _repeated_member_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            member_.AddEntriesFrom(ref input, _repeated_member_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
   public sealed partial class NewGuildMemeberList : pb::IMessage<NewGuildMemeberList>
   #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       , pb::IBufferMessage
@@ -27,7 +214,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[311]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[312]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -288,7 +475,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[312]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[313]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -523,7 +710,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[313]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[314]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -795,7 +982,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[314]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[315]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -982,7 +1169,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[315]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[316]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1217,7 +1404,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[316]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[317]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1441,7 +1628,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[317]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[318]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1676,7 +1863,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[318]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[319]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -1925,7 +2112,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[319]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[320]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2112,7 +2299,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[320]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[321]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2421,7 +2608,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[321]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[322]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2608,7 +2795,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[322]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[323]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -2852,7 +3039,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[323]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[324]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3096,7 +3283,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[324]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[325]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3377,7 +3564,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[325]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[326]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3584,7 +3771,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[326]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[327]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3856,7 +4043,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[327]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[328]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4117,7 +4304,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[328]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[329]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4361,7 +4548,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[329]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[330]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4568,7 +4755,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[330]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[331]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -4886,7 +5073,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[331]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[336]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5306,7 +5493,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[336]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[337]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5652,7 +5839,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[337]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[338]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -5933,7 +6120,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[338]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[339]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6168,7 +6355,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[339]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[340]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6412,7 +6599,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[340]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[341]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6647,7 +6834,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[341]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[342]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -6834,7 +7021,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[342]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[343]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7115,7 +7302,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[343]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[344]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -7875,7 +8062,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[344]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[345]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8119,7 +8306,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[345]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[346]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8502,7 +8689,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[346]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[347]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -8737,7 +8924,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[347]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[348]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9018,7 +9205,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[348]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[349]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9179,7 +9366,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[349]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[350]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9423,7 +9610,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[350]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[355]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9667,7 +9854,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[355]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[356]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -9854,7 +10041,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[356]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[359]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10089,7 +10276,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[359]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[360]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10324,7 +10511,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[360]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[361]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -10733,7 +10920,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[361]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[365]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11190,7 +11377,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[365]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[366]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11388,7 +11575,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[366]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[367]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12270,7 +12457,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[367]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[368]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -12875,7 +13062,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[368]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[369]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13110,7 +13297,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[369]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[370]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13297,7 +13484,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[370]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[371]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13521,7 +13708,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[371]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[372]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13542,6 +13729,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public OnePosture(OnePosture other) : this() {
       weaponType_ = other.weaponType_;
+      activeSlot_ = other.activeSlot_;
+      slotLevel_ = other.slotLevel_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -13563,6 +13752,29 @@ namespace NetCmd {
       }
     }
 
+    /// <summary>Field number for the "ActiveSlot" field.</summary>
+    public const int ActiveSlotFieldNumber = 2;
+    private int activeSlot_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int ActiveSlot {
+      get { return activeSlot_; }
+      set {
+        activeSlot_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "SlotLevel" field.</summary>
+    public const int SlotLevelFieldNumber = 3;
+    private static readonly pbc::MapField<int, int>.Codec _map_slotLevel_codec
+        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 26);
+    private readonly pbc::MapField<int, int> slotLevel_ = new pbc::MapField<int, int>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::MapField<int, int> SlotLevel {
+      get { return slotLevel_; }
+    }
+
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override bool Equals(object other) {
@@ -13579,6 +13791,8 @@ namespace NetCmd {
         return true;
       }
       if (WeaponType != other.WeaponType) return false;
+      if (ActiveSlot != other.ActiveSlot) return false;
+      if (!SlotLevel.Equals(other.SlotLevel)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -13587,6 +13801,8 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (WeaponType != 0) hash ^= WeaponType.GetHashCode();
+      if (ActiveSlot != 0) hash ^= ActiveSlot.GetHashCode();
+      hash ^= SlotLevel.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -13609,6 +13825,11 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(WeaponType);
       }
+      if (ActiveSlot != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(ActiveSlot);
+      }
+      slotLevel_.WriteTo(output, _map_slotLevel_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -13623,6 +13844,11 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(WeaponType);
       }
+      if (ActiveSlot != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(ActiveSlot);
+      }
+      slotLevel_.WriteTo(ref output, _map_slotLevel_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -13636,6 +13862,10 @@ namespace NetCmd {
       if (WeaponType != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(WeaponType);
       }
+      if (ActiveSlot != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActiveSlot);
+      }
+      size += slotLevel_.CalculateSize(_map_slotLevel_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -13651,6 +13881,10 @@ namespace NetCmd {
       if (other.WeaponType != 0) {
         WeaponType = other.WeaponType;
       }
+      if (other.ActiveSlot != 0) {
+        ActiveSlot = other.ActiveSlot;
+      }
+      slotLevel_.MergeFrom(other.slotLevel_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -13672,6 +13906,14 @@ namespace NetCmd {
             break;
           case 8: {
             WeaponType = input.ReadInt32();
+            break;
+          }
+          case 16: {
+            ActiveSlot = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            slotLevel_.AddEntriesFrom(input, _map_slotLevel_codec);
             break;
           }
         }
@@ -13697,6 +13939,14 @@ namespace NetCmd {
             WeaponType = input.ReadInt32();
             break;
           }
+          case 16: {
+            ActiveSlot = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            slotLevel_.AddEntriesFrom(ref input, _map_slotLevel_codec);
+            break;
+          }
         }
       }
     }
@@ -13719,7 +13969,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[372]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[373]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13954,7 +14204,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[373]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[374]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14341,7 +14591,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[374]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[375]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14576,7 +14826,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[375]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[376]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14811,7 +15061,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[376]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[377]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -15009,7 +15259,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[377]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[378]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -15207,7 +15457,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[378]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[379]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -15442,7 +15692,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[379]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[380]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -15703,7 +15953,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[380]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[381]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -16012,7 +16262,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[381]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[382]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -16321,7 +16571,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[382]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[383]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -16684,330 +16934,6 @@ namespace NetCmd {
           }
           case 56: {
             Type = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class PassPortGetReward : pb::IMessage<PassPortGetReward>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<PassPortGetReward> _parser = new pb::MessageParser<PassPortGetReward>(() => new PassPortGetReward());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<PassPortGetReward> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[383]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public PassPortGetReward() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public PassPortGetReward(PassPortGetReward other) : this() {
-      level_ = other.level_;
-      res_ = other.res_;
-      type_ = other.type_;
-      reward_ = other.reward_.Clone();
-      superreward_ = other.superreward_.Clone();
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public PassPortGetReward Clone() {
-      return new PassPortGetReward(this);
-    }
-
-    /// <summary>Field number for the "Level" field.</summary>
-    public const int LevelFieldNumber = 1;
-    private int level_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Level {
-      get { return level_; }
-      set {
-        level_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Res" field.</summary>
-    public const int ResFieldNumber = 2;
-    private int res_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Res {
-      get { return res_; }
-      set {
-        res_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Type" field.</summary>
-    public const int TypeFieldNumber = 3;
-    private int type_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Type {
-      get { return type_; }
-      set {
-        type_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "Reward" field.</summary>
-    public const int RewardFieldNumber = 4;
-    private static readonly pb::FieldCodec<global::NetCmd.PassPortRewardUnit> _repeated_reward_codec
-        = pb::FieldCodec.ForMessage(34, global::NetCmd.PassPortRewardUnit.Parser);
-    private readonly pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> reward_ = new pbc::RepeatedField<global::NetCmd.PassPortRewardUnit>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> Reward {
-      get { return reward_; }
-    }
-
-    /// <summary>Field number for the "Superreward" field.</summary>
-    public const int SuperrewardFieldNumber = 5;
-    private static readonly pb::FieldCodec<global::NetCmd.PassPortRewardUnit> _repeated_superreward_codec
-        = pb::FieldCodec.ForMessage(42, global::NetCmd.PassPortRewardUnit.Parser);
-    private readonly pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> superreward_ = new pbc::RepeatedField<global::NetCmd.PassPortRewardUnit>();
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<global::NetCmd.PassPortRewardUnit> Superreward {
-      get { return superreward_; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as PassPortGetReward);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(PassPortGetReward other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Level != other.Level) return false;
-      if (Res != other.Res) return false;
-      if (Type != other.Type) return false;
-      if(!reward_.Equals(other.reward_)) return false;
-      if(!superreward_.Equals(other.superreward_)) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Level != 0) hash ^= Level.GetHashCode();
-      if (Res != 0) hash ^= Res.GetHashCode();
-      if (Type != 0) hash ^= Type.GetHashCode();
-      hash ^= reward_.GetHashCode();
-      hash ^= superreward_.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (Level != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Level);
-      }
-      if (Res != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Res);
-      }
-      if (Type != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Type);
-      }
-      reward_.WriteTo(output, _repeated_reward_codec);
-      superreward_.WriteTo(output, _repeated_superreward_codec);
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Level != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(Level);
-      }
-      if (Res != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(Res);
-      }
-      if (Type != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(Type);
-      }
-      reward_.WriteTo(ref output, _repeated_reward_codec);
-      superreward_.WriteTo(ref output, _repeated_superreward_codec);
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (Level != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
-      }
-      if (Res != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Res);
-      }
-      if (Type != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
-      }
-      size += reward_.CalculateSize(_repeated_reward_codec);
-      size += superreward_.CalculateSize(_repeated_superreward_codec);
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(PassPortGetReward other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Level != 0) {
-        Level = other.Level;
-      }
-      if (other.Res != 0) {
-        Res = other.Res;
-      }
-      if (other.Type != 0) {
-        Type = other.Type;
-      }
-      reward_.Add(other.reward_);
-      superreward_.Add(other.superreward_);
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            Level = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Res = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            Type = input.ReadInt32();
-            break;
-          }
-          case 34: {
-            reward_.AddEntriesFrom(input, _repeated_reward_codec);
-            break;
-          }
-          case 42: {
-            superreward_.AddEntriesFrom(input, _repeated_superreward_codec);
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            Level = input.ReadInt32();
-            break;
-          }
-          case 16: {
-            Res = input.ReadInt32();
-            break;
-          }
-          case 24: {
-            Type = input.ReadInt32();
-            break;
-          }
-          case 34: {
-            reward_.AddEntriesFrom(ref input, _repeated_reward_codec);
-            break;
-          }
-          case 42: {
-            superreward_.AddEntriesFrom(ref input, _repeated_superreward_codec);
             break;
           }
         }

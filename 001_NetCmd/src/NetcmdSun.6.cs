@@ -3935,8 +3935,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public AllPosture(AllPosture other) : this() {
-      attrUpgrade_ = other.attrUpgrade_;
-      postureMap_ = other.postureMap_;
+      attrUpgrade_ = other.attrUpgrade_.Clone();
+      postureMap_ = other.postureMap_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -3948,26 +3948,24 @@ namespace NetCmd {
 
     /// <summary>Field number for the "AttrUpgrade" field.</summary>
     public const int AttrUpgradeFieldNumber = 1;
-    private int attrUpgrade_;
+    private static readonly pbc::MapField<int, int>.Codec _map_attrUpgrade_codec
+        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+    private readonly pbc::MapField<int, int> attrUpgrade_ = new pbc::MapField<int, int>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int AttrUpgrade {
+    public pbc::MapField<int, int> AttrUpgrade {
       get { return attrUpgrade_; }
-      set {
-        attrUpgrade_ = value;
-      }
     }
 
     /// <summary>Field number for the "PostureMap" field.</summary>
     public const int PostureMapFieldNumber = 2;
-    private int postureMap_;
+    private static readonly pbc::MapField<int, global::NetCmd.OnePosture>.Codec _map_postureMap_codec
+        = new pbc::MapField<int, global::NetCmd.OnePosture>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::NetCmd.OnePosture.Parser), 18);
+    private readonly pbc::MapField<int, global::NetCmd.OnePosture> postureMap_ = new pbc::MapField<int, global::NetCmd.OnePosture>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PostureMap {
+    public pbc::MapField<int, global::NetCmd.OnePosture> PostureMap {
       get { return postureMap_; }
-      set {
-        postureMap_ = value;
-      }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -3985,8 +3983,8 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (AttrUpgrade != other.AttrUpgrade) return false;
-      if (PostureMap != other.PostureMap) return false;
+      if (!AttrUpgrade.Equals(other.AttrUpgrade)) return false;
+      if (!PostureMap.Equals(other.PostureMap)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -3994,8 +3992,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (AttrUpgrade != 0) hash ^= AttrUpgrade.GetHashCode();
-      if (PostureMap != 0) hash ^= PostureMap.GetHashCode();
+      hash ^= AttrUpgrade.GetHashCode();
+      hash ^= PostureMap.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -4014,14 +4012,8 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (AttrUpgrade != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AttrUpgrade);
-      }
-      if (PostureMap != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(PostureMap);
-      }
+      attrUpgrade_.WriteTo(output, _map_attrUpgrade_codec);
+      postureMap_.WriteTo(output, _map_postureMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -4032,14 +4024,8 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (AttrUpgrade != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(AttrUpgrade);
-      }
-      if (PostureMap != 0) {
-        output.WriteRawTag(16);
-        output.WriteInt32(PostureMap);
-      }
+      attrUpgrade_.WriteTo(ref output, _map_attrUpgrade_codec);
+      postureMap_.WriteTo(ref output, _map_postureMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -4050,12 +4036,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (AttrUpgrade != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(AttrUpgrade);
-      }
-      if (PostureMap != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PostureMap);
-      }
+      size += attrUpgrade_.CalculateSize(_map_attrUpgrade_codec);
+      size += postureMap_.CalculateSize(_map_postureMap_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -4068,12 +4050,8 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.AttrUpgrade != 0) {
-        AttrUpgrade = other.AttrUpgrade;
-      }
-      if (other.PostureMap != 0) {
-        PostureMap = other.PostureMap;
-      }
+      attrUpgrade_.MergeFrom(other.attrUpgrade_);
+      postureMap_.MergeFrom(other.postureMap_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -4093,12 +4071,12 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            AttrUpgrade = input.ReadInt32();
+          case 10: {
+            attrUpgrade_.AddEntriesFrom(input, _map_attrUpgrade_codec);
             break;
           }
-          case 16: {
-            PostureMap = input.ReadInt32();
+          case 18: {
+            postureMap_.AddEntriesFrom(input, _map_postureMap_codec);
             break;
           }
         }
@@ -4120,12 +4098,12 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            AttrUpgrade = input.ReadInt32();
+          case 10: {
+            attrUpgrade_.AddEntriesFrom(ref input, _map_attrUpgrade_codec);
             break;
           }
-          case 16: {
-            PostureMap = input.ReadInt32();
+          case 18: {
+            postureMap_.AddEntriesFrom(ref input, _map_postureMap_codec);
             break;
           }
         }
@@ -13710,6 +13688,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerFortressAirDrop(ChallengerFortressAirDrop other) : this() {
+      list_ = other.list_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -13717,6 +13696,17 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerFortressAirDrop Clone() {
       return new ChallengerFortressAirDrop(this);
+    }
+
+    /// <summary>Field number for the "List" field.</summary>
+    public const int ListFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::NetCmd.ChallengerFortressAirDropOne> _repeated_list_codec
+        = pb::FieldCodec.ForMessage(10, global::NetCmd.ChallengerFortressAirDropOne.Parser);
+    private readonly pbc::RepeatedField<global::NetCmd.ChallengerFortressAirDropOne> list_ = new pbc::RepeatedField<global::NetCmd.ChallengerFortressAirDropOne>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::RepeatedField<global::NetCmd.ChallengerFortressAirDropOne> List {
+      get { return list_; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13734,6 +13724,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if(!list_.Equals(other.list_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -13741,6 +13732,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
+      hash ^= list_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -13759,6 +13751,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
+      list_.WriteTo(output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -13769,6 +13762,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      list_.WriteTo(ref output, _repeated_list_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -13779,6 +13773,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
+      size += list_.CalculateSize(_repeated_list_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -13790,6 +13785,292 @@ namespace NetCmd {
     public void MergeFrom(ChallengerFortressAirDrop other) {
       if (other == null) {
         return;
+      }
+      list_.Add(other.list_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(pb::CodedInputStream input) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      input.ReadRawMessage(this);
+    #else
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(input, _repeated_list_codec);
+            break;
+          }
+        }
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+      if ((tag & 7) == 4) {
+        // Abort on any end group tag.
+        return;
+      }
+      switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            list_.AddEntriesFrom(ref input, _repeated_list_codec);
+            break;
+          }
+        }
+      }
+    }
+    #endif
+
+  }
+
+  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+  public sealed partial class ChallengerFortressAirDropOne : pb::IMessage<ChallengerFortressAirDropOne>
+  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      , pb::IBufferMessage
+  #endif
+  {
+    private static readonly pb::MessageParser<ChallengerFortressAirDropOne> _parser = new pb::MessageParser<ChallengerFortressAirDropOne>(() => new ChallengerFortressAirDropOne());
+    private pb::UnknownFieldSet _unknownFields;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pb::MessageParser<ChallengerFortressAirDropOne> Parser { get { return _parser; } }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[87]; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressAirDropOne() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressAirDropOne(ChallengerFortressAirDropOne other) : this() {
+      h_ = other.h_;
+      npcCode_ = other.npcCode_;
+      x_ = other.x_;
+      y_ = other.y_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public ChallengerFortressAirDropOne Clone() {
+      return new ChallengerFortressAirDropOne(this);
+    }
+
+    /// <summary>Field number for the "H" field.</summary>
+    public const int HFieldNumber = 1;
+    private int h_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int H {
+      get { return h_; }
+      set {
+        h_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "NpcCode" field.</summary>
+    public const int NpcCodeFieldNumber = 2;
+    private string npcCode_ = "";
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public string NpcCode {
+      get { return npcCode_; }
+      set {
+        npcCode_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "X" field.</summary>
+    public const int XFieldNumber = 3;
+    private int x_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int X {
+      get { return x_; }
+      set {
+        x_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "Y" field.</summary>
+    public const int YFieldNumber = 4;
+    private int y_;
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int Y {
+      get { return y_; }
+      set {
+        y_ = value;
+      }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override bool Equals(object other) {
+      return Equals(other as ChallengerFortressAirDropOne);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public bool Equals(ChallengerFortressAirDropOne other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (H != other.H) return false;
+      if (NpcCode != other.NpcCode) return false;
+      if (X != other.X) return false;
+      if (Y != other.Y) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override int GetHashCode() {
+      int hash = 1;
+      if (H != 0) hash ^= H.GetHashCode();
+      if (NpcCode.Length != 0) hash ^= NpcCode.GetHashCode();
+      if (X != 0) hash ^= X.GetHashCode();
+      if (Y != 0) hash ^= Y.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void WriteTo(pb::CodedOutputStream output) {
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+      output.WriteRawMessage(this);
+    #else
+      if (H != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(H);
+      }
+      if (NpcCode.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(NpcCode);
+      }
+      if (X != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(X);
+      }
+      if (Y != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Y);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(output);
+      }
+    #endif
+    }
+
+    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (H != 0) {
+        output.WriteRawTag(8);
+        output.WriteInt32(H);
+      }
+      if (NpcCode.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(NpcCode);
+      }
+      if (X != 0) {
+        output.WriteRawTag(24);
+        output.WriteInt32(X);
+      }
+      if (Y != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(Y);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+    #endif
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public int CalculateSize() {
+      int size = 0;
+      if (H != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(H);
+      }
+      if (NpcCode.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(NpcCode);
+      }
+      if (X != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(X);
+      }
+      if (Y != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Y);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public void MergeFrom(ChallengerFortressAirDropOne other) {
+      if (other == null) {
+        return;
+      }
+      if (other.H != 0) {
+        H = other.H;
+      }
+      if (other.NpcCode.Length != 0) {
+        NpcCode = other.NpcCode;
+      }
+      if (other.X != 0) {
+        X = other.X;
+      }
+      if (other.Y != 0) {
+        Y = other.Y;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -13810,6 +14091,22 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
+          case 8: {
+            H = input.ReadInt32();
+            break;
+          }
+          case 18: {
+            NpcCode = input.ReadString();
+            break;
+          }
+          case 24: {
+            X = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            Y = input.ReadInt32();
+            break;
+          }
         }
       }
     #endif
@@ -13829,6 +14126,22 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+          case 8: {
+            H = input.ReadInt32();
+            break;
+          }
+          case 18: {
+            NpcCode = input.ReadString();
+            break;
+          }
+          case 24: {
+            X = input.ReadInt32();
+            break;
+          }
+          case 32: {
+            Y = input.ReadInt32();
+            break;
+          }
         }
       }
     }
@@ -13851,7 +14164,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[87]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[88]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -13885,13 +14198,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NpcCode" field.</summary>
     public const int NpcCodeFieldNumber = 1;
-    private int npcCode_;
+    private string npcCode_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NpcCode {
+    public string NpcCode {
       get { return npcCode_; }
       set {
-        npcCode_ = value;
+        npcCode_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
@@ -13944,7 +14257,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (NpcCode != 0) hash ^= NpcCode.GetHashCode();
+      if (NpcCode.Length != 0) hash ^= NpcCode.GetHashCode();
       if (ObjId != 0) hash ^= ObjId.GetHashCode();
       if (RetCode != 0) hash ^= RetCode.GetHashCode();
       if (_unknownFields != null) {
@@ -13965,9 +14278,9 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
-      if (NpcCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NpcCode);
+      if (NpcCode.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(NpcCode);
       }
       if (ObjId != 0) {
         output.WriteRawTag(16);
@@ -13987,9 +14300,9 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (NpcCode != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(NpcCode);
+      if (NpcCode.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(NpcCode);
       }
       if (ObjId != 0) {
         output.WriteRawTag(16);
@@ -14009,8 +14322,8 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (NpcCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NpcCode);
+      if (NpcCode.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(NpcCode);
       }
       if (ObjId != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjId);
@@ -14030,7 +14343,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
-      if (other.NpcCode != 0) {
+      if (other.NpcCode.Length != 0) {
         NpcCode = other.NpcCode;
       }
       if (other.ObjId != 0) {
@@ -14058,8 +14371,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
-          case 8: {
-            NpcCode = input.ReadInt32();
+          case 10: {
+            NpcCode = input.ReadString();
             break;
           }
           case 16: {
@@ -14089,8 +14402,8 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            NpcCode = input.ReadInt32();
+          case 10: {
+            NpcCode = input.ReadString();
             break;
           }
           case 16: {
@@ -14123,7 +14436,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[88]; }
+      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[89]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -14482,204 +14795,6 @@ namespace NetCmd {
           }
           case 48: {
             Y = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    }
-    #endif
-
-  }
-
-  [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-  public sealed partial class ChallengerFortressSelectBornItem : pb::IMessage<ChallengerFortressSelectBornItem>
-  #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      , pb::IBufferMessage
-  #endif
-  {
-    private static readonly pb::MessageParser<ChallengerFortressSelectBornItem> _parser = new pb::MessageParser<ChallengerFortressSelectBornItem>(() => new ChallengerFortressSelectBornItem());
-    private pb::UnknownFieldSet _unknownFields;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pb::MessageParser<ChallengerFortressSelectBornItem> Parser { get { return _parser; } }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::NetCmd.NetcmdSunReflection.Descriptor.MessageTypes[89]; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSelectBornItem() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSelectBornItem(ChallengerFortressSelectBornItem other) : this() {
-      bornIdx_ = other.bornIdx_;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public ChallengerFortressSelectBornItem Clone() {
-      return new ChallengerFortressSelectBornItem(this);
-    }
-
-    /// <summary>Field number for the "BornIdx" field.</summary>
-    public const int BornIdxFieldNumber = 1;
-    private int bornIdx_;
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int BornIdx {
-      get { return bornIdx_; }
-      set {
-        bornIdx_ = value;
-      }
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override bool Equals(object other) {
-      return Equals(other as ChallengerFortressSelectBornItem);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public bool Equals(ChallengerFortressSelectBornItem other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (BornIdx != other.BornIdx) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override int GetHashCode() {
-      int hash = 1;
-      if (BornIdx != 0) hash ^= BornIdx.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void WriteTo(pb::CodedOutputStream output) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      output.WriteRawMessage(this);
-    #else
-      if (BornIdx != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(BornIdx);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(output);
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (BornIdx != 0) {
-        output.WriteRawTag(8);
-        output.WriteInt32(BornIdx);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-    #endif
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int CalculateSize() {
-      int size = 0;
-      if (BornIdx != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(BornIdx);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(ChallengerFortressSelectBornItem other) {
-      if (other == null) {
-        return;
-      }
-      if (other.BornIdx != 0) {
-        BornIdx = other.BornIdx;
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public void MergeFrom(pb::CodedInputStream input) {
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-      input.ReadRawMessage(this);
-    #else
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
-            break;
-          case 8: {
-            BornIdx = input.ReadInt32();
-            break;
-          }
-        }
-      }
-    #endif
-    }
-
-    #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-      if ((tag & 7) == 4) {
-        // Abort on any end group tag.
-        return;
-      }
-      switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 8: {
-            BornIdx = input.ReadInt32();
             break;
           }
         }
