@@ -82,7 +82,7 @@ public class GuardModule : Singleton<GuardModule>
     {
         NetCmd.GuardComposite proto = new NetCmd.GuardComposite();
         proto.ObjID = objId;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage((int) ClientCmdDef.C_GUARD_COMPOSITE , proto);
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GUARD_COMPOSITE , proto);
     }
 
     public void SendDecorationEquip(uint objId , uint pos)
