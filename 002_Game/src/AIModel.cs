@@ -1,13 +1,10 @@
 using System;
 using DG.Tweening;
 using FairyGUI;
-using Framework;
-using Bratalix;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using RenderSettings = UnityEngine.RenderSettings;
 

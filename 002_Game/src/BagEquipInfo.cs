@@ -1,7 +1,7 @@
 using FairyGUI;
 using System;
 using System.Collections.Generic;
-using Client;
+using Module.Info;
 using static Constant;
 
 /// <summary>

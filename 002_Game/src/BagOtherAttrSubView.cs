@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using DBDefine;
-using EnumNameDefine;
 using FairyGUI;
-using GameData;
 using GameFramework;
 using LGame;
-using LGFairyGUI;
-using MidGUI;
-using PROTO.COMMON;
 using UnityEngine;
+using Module.Info;
 
 public class BagOtherAttrSubView : UISubViewBase
 {

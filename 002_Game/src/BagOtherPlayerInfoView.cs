@@ -1,8 +1,6 @@
 using FairyGUI;
-using GameData;
-using MidGUI;
-using PROTO.COMMON;
 using UnityEngine;
+using Module.Info;
 
 public class BagOtherPlayerInfoView : UIPanelBase
 {

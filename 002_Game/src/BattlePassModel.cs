@@ -1,6 +1,5 @@
 using static Constant;
 using Google.Protobuf.Collections;
-using HotUpdate.UI;
 using NetCmd;
 using System.Collections.Generic;
 

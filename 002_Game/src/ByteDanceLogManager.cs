@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
-using Global;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Tutorial2;
 
 public class ByteDanceLogManager : MonoSingleton<ByteDanceLogManager>
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetCmd;
-using PropertyData;
-using EventDispatch;
-using LPEffect;
 using System;
 using LGame;
 
@@ -615,7 +612,7 @@ public class HeroDieData
     }
 }
 
-public class CharPropertyData : PropertyData.PropertyData
+public class CharPropertyData : PropertyData
 {
     public Dictionary<PropCode, UInt64> upDataTimeMap;
 

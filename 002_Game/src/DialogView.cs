@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 using Google.Protobuf.Collections;
 using NetCmd;
-using NetMsg;
 using UnityEngine;
 using FairyGUI;
+using Module;
 
 /// <summary>
 /// npc对话界面

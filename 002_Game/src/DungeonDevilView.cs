@@ -2,11 +2,11 @@ using DG.Tweening;
 using FairyGUI;
 using System.Collections.Generic;
 using System.Text;
-using Client;
 using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
 
 /// <summary>
 /// Lists the epic dungeons. Picking one fills in its description, rewards, entry cost and remaining

@@ -1,10 +1,11 @@
 using FairyGUI;
 using System.Collections.Generic;
-using Client;
 using NetCmd;
 using Proto;
 using UnityEngine;
 using LGame;
+using TALNEZOGame;
+using Module.Team;
 
 /// <summary>
 /// Ready check before a team run. obj is unboxed straight to a (uint, List&lt;TeamMemberInfo&gt;)

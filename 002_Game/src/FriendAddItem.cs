@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using cfg;
 using FairyGUI;
-using Framework;
 using LGame;
+using Module.Relation;
 
 //新的
 public class FriendAddItem : UIViewBase

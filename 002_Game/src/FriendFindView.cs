@@ -1,9 +1,9 @@
-using Framework;
 using System.Collections.Generic;
-using cfg;
 using FairyGUI;
 using SDK;
 using LGame;
+using Game;
+using Module.Relation;
 
 /// <summary>
 /// Two pages on cUi: 0 lists incoming friend applications, 1 shows search results. Each refresh

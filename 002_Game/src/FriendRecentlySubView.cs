@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using cfg;
-using Framework;
 using FairyGUI;
 using LGame;
+using SDK;
+using Game;
+using Module.Relation;
 
 //最近密友
 public class FriendRecentlySubView : UISubViewBase

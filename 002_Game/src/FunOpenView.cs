@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using cfg;
 using FairyGUI;
-using Framework;
 using LGame;
+using Game;
 
 public class FunOpenView : UIPanelBase
 {

@@ -3,10 +3,8 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using static UnityEngine.GraphicsBuffer;
-using Logger = UnityEngine.Logger;
-using Plugins;
 using LGame;
+using HotUpdate.Scripts.Modules;
 /// <summary>
 /// 游戏相关管理类
 /// </summary>

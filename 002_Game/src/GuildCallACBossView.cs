@@ -1,9 +1,9 @@
-using cfg;
 using Google.Protobuf.Collections;
 using System.Collections.Generic;
 using FairyGUI;
 using System.Linq;
 using UnityEngine;
+using Game;
 
 /// <summary>
 /// 工会-召唤挑战世界Boss界面

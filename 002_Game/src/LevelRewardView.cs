@@ -1,8 +1,8 @@
 using FairyGUI;
-using Logic.Core;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using HotUpdate.Scripts.Modules;
 
 public class RewardsStateInfo
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DbNonSavedInfoDto;
 using FairyGUI;
-using PropertyData;
 using System;
 using GameFramework;
 using UnityEngine;

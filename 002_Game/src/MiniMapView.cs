@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using FairyGUI;
 using FairyGUI.Utils;
-using Framework;
 using GameFramework;
-using MonsterLove.StateMachine;
-using Net;
 using Proto;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using NetCmd;
 using UnityEngine;
 using FairyGUI;
 using UnityEngine.Events;
-using SPacket;
 
 /// <summary>
 /// Tooltip for a single rune. One instance is reused: every ShowInfo call overwrites all state and
@@ -124,7 +123,7 @@ public class RuneTipCom
         _listSource.onClickItem.Add(onClickListSourceItem);
 
         // This only toggles visibility. UpdatePreview hides the preview again on every refresh.
-        _previewBtn.onClick.Add(delegate
+        _previewBtn.onClick.Add(delegate()
         {
             _preview.visible = !_preview.visible;
         });

@@ -1,6 +1,3 @@
-using GameLogic;
-using GameMain;
-using PropertyData;
 using UnityEngine;
 
 /// <summary>

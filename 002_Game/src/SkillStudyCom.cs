@@ -1,9 +1,9 @@
-using Data;
 using FairyGUI;
 using FairyGUI.Utils;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using HotUpdate;
 using static PropertyData;
 
 public class SkillStudyCom : GComponent

@@ -1,10 +1,8 @@
 using FairyGUI;
 using System.Collections.Generic;
-using Framework.Logger;
 using UnityEngine;
 using Proto;
-using Framework.Extra;
-using static Proto.NetCmd;
+using NetCmd;
 
 /// <summary>
 /// 装备tips

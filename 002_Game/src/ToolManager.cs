@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
-using Common;
 using DG.Tweening;
 using FairyGUI;
 using GameFramework;
@@ -16,6 +15,9 @@ using LitJson;
 using NetCmd;
 using SDK;
 using UnityEngine;
+using Module.Relation;
+using Module.Info;
+using Module.GuildAct;
 
 public class ToolManager : Singleton<ToolManager>
 {
@@ -25,8 +27,8 @@ public class ToolManager : Singleton<ToolManager>
         
     }
 
-    public void ShowCheck(string title, string content, Action funcOk, Action funcCancel,
-        UIParamTipCheck.CtType cType, string okStr = "", string cancelStr = "",
+    public void ShowCheck(string title, string content, Action funcOk = null, Action funcCancel = null,
+        UIParamTipCheck.CtType cType = UIParamTipCheck.CtType.OkAndCancel, string okStr = "", string cancelStr = "",
         int keepTime = 0, UIParamTipCheck.KeepType keepType = UIParamTipCheck.KeepType.Cancel,
         string checkboxkey = "", int isShowItemId = 0, string content2 = "",List<ItemInfo> itemList = null,List<ItemPropertyData> itemList2 = null)
     {

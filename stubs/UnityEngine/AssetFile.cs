@@ -1,0 +1,33 @@
+// Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
+// reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class AssetFile
+    {
+        public static Object Load(string path, Type type)
+        {
+            if (!File.Exists(path)) return null;
+            string name = Path.GetFileNameWithoutExtension(path);
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                return new TextAsset(File.ReadAllBytes(path)) { name = name };
+            }
+            return EmptyAsset(name, type);
+        }
+
+        /// <summary>An art asset of the asked type with nothing in it (a prefab is an object outside the scene).</summary>
+        internal static Object EmptyAsset(string name, Type type)
+        {
+            Object o;
+            if (type == typeof(GameObject)) o = new GameObject(name).AsPrefab();
+            else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name).AsPrefab().AddComponent(type);
+            else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract) o = (Object)Activator.CreateInstance(type, true);
+            else return null;
+            o.name = name;
+            return o;
+        }
+    }
+}
