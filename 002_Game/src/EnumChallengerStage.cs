@@ -1,11 +1,12 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Stage of the challenger fortress as the server sends it (ChallengerModel casts the number). NONE is
+/// 0, the stage ChallengerModel.Clear leaves; the others follow the order the code first uses them.
 /// </summary>
 public enum EnumChallengerStage
 {
-    Settlement = 0,
-    End = 1,
-    Ready = 2,
-    Stop = 3,
+    NONE = 0,
+    Settlement = 1,
+    End = 2,
+    Ready = 3,
+    Stop = 4,
 }
