@@ -608,6 +608,7 @@ public enum GuideTriggerType
     GetUpMap = 9,
     DuplicateComp = 10,
     DuplicateStart = 11,
+    OpenView = 12,
 }
 
 public enum GuildBuildMsgType

@@ -162,7 +162,7 @@ public class MemberListItem : UIViewBase {
 
         
         string playerId = Singleton<HeroModel>.Instance.GetPlayerId();
-        NewGuildDutyEnum myDuty = Singleton<GuildModel>.Instance.GetMyDuty();
+        GuildEnumDuty myDuty = Singleton<GuildModel>.Instance.GetMyDuty();
         // Edit rules apply only in rank-setting mode. The own row hides the button. Without edit
         // permission it is grayed. A target whose duty value is not above mine is grayed and
         // flagged same duty.

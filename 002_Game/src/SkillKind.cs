@@ -8,4 +8,5 @@ public enum SkillKind
     Auxiliary = 2,
     Other = 3,
     Attack = 4,
+    effective = 5,
 }

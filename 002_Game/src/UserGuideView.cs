@@ -104,7 +104,7 @@ public class UserGuideView : UIPanelBase
         // Marks the guide as running; OnHide sets this back to 0 if the module still reports
         // guiding.
         UserGuideModule.Instance.SetGuideState(_guideId);
-        if (_guideMetas[0].GuideTrigger == UserGuideTrigger.UserGuideTrigger_OpenView)
+        if (_guideMetas[0].GuideTrigger == GuideTriggerType.OpenView)
         {
             TaskModule.Instance.Stop(false); //打开界面在停止自动任务
         }

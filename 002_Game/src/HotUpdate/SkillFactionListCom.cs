@@ -173,7 +173,7 @@ public class SkillFactionListCom : GComponent
 			if (skillLv == meta.Lv &&
 			    meta.Faction == (int)_SkillFactionMeta.Faction && 
 			    meta.TriggerType != SkillTriggerType.Passive &&
-			    meta.Kind != EnumSkillCategory.effective)
+			    meta.Kind != SkillKind.effective)
 			{
 				if (meta.SpecialType == EnumSkillSpecialType.DragonTransfiguration)
 				{
