@@ -94,7 +94,7 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
         UIEventParm.CharUpdate charUpdate = (UIEventParm.CharUpdate)obj;
         switch (charUpdate.optType)
         {
-            case CharUpdateType.Hp:
+            case UIEventParm.CharUpdate.OptType.Hp:
                 {
                     // 被攻击
                     var enemyChar = MonoSingleton<CharManager>.Instance.GetAgentByObjId(charUpdate.objId);

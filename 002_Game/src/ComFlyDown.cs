@@ -19,7 +19,7 @@ public class ComFlyDown : ComBase
         _agent.GetComponent<ComActionPlayer>(true).PlayActionByPriority(EnumActionType.Idle, WrapMode.Loop, isOverlapInSchedule: false);
         if (!_agent.isHero || DeveloperMode.isPlayingRecord)
         {
-            if (_agent.type == ObjType.Monster)
+            if (_agent.objType == ObjType.Monster)
             {
                 _agent.GetComponent<ComProtoHandler>(true).HandleProtoEnd(ServerCmdDef.OBJ_MOVE);
             }

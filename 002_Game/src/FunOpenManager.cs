@@ -545,7 +545,7 @@ public class FunOpenManager : Singleton<FunOpenManager>
     private void UpdateSkillSlot()
     {
         _dicSkillSlotState.Clear();
-        int id = CharacterCreationDao.ConvertId(HeroModel.Instance.GetSex(), HeroModel.Instance.GetJob(true));
+        int id = CharacterCreationDao.ConvertId((int)HeroModel.Instance.GetSex(), (int)HeroModel.Instance.GetJob(true));
         CharacterCreationMeta creationMeta = Singleton<DaoManager>.Instance.Query(DBName.CharacterCreationDB, id, true) as CharacterCreationMeta;
         int level = HeroModel.Instance.GetLevel();
         int nextIdx = 0;

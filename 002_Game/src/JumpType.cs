@@ -1,8 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Transformation state as HeroModel.GetTransformation returns it; 0 is no transformation (HeroModel
+/// checks GetTransformation() != 0).
 /// </summary>
-public enum JumpType
+public static class JumpType
 {
-    Noraml = 0,
+    public const int Noraml = 0;
 }

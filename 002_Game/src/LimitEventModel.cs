@@ -205,25 +205,25 @@ public class LimitEventModel : Singleton<LimitEventModel>
     {
         [500]=(int id)=> //帮派秘境
         {
-            if(Singleton<GuildDungeonModel>.Instance.GetDungeonState() == EnumGuildDungeonState.None){
+            if(Singleton<GuildDungeonModel>.Instance.GetDungeonState() == DungeonState.NotOpen){
                 Singleton<LimitEventModel>.Instance.RemoveEvent(id);
             }
         },
         [600]=(int id)=> //海底秘境
         {
-            if(Singleton<GuildDungeonModel>.Instance.GetDungeonState() == EnumGuildDungeonState.None){
+            if(Singleton<GuildDungeonModel>.Instance.GetDungeonState() == DungeonState.NotOpen){
                 Singleton<LimitEventModel>.Instance.RemoveEvent(id);
             }
         },
         [700]=(int id)=> //领土约战
         {
-            if(Singleton<TerritoryModel>.Instance.GetTdState() == EnumTerritoryState.KongShi){
+            if(Singleton<TerritoryModel>.Instance.GetTdState() == EnumTdState.NotOpen){
                 Singleton<LimitEventModel>.Instance.RemoveEvent(id);
             }
         },
         [800]=(int id)=> //领土战
         {
-            if(Singleton<TerritoryModel>.Instance.GetTdState() == EnumTerritoryState.KongShi){
+            if(Singleton<TerritoryModel>.Instance.GetTdState() == EnumTdState.NotOpen){
                 Singleton<LimitEventModel>.Instance.RemoveEvent(id);
             }
         },

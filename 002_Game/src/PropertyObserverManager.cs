@@ -41,10 +41,20 @@ public class PropertyObserverManager : Singleton<PropertyObserverManager>
         _propMessager.AddListener(key, func);
     }
 
+    public void AddListener(uint objId, PropCode propId, Action<PropertyData.Property, uint> func)
+    {
+        AddListener(objId, (int)propId, func);
+    }
+
     public void RemoveListener(uint objId, int propId, Action<PropertyData.Property, uint> func)
     {
         string key = objId.ToString() + propId.ToString();
         _propMessager.RemoveListener(key, func);
+    }
+
+    public void RemoveListener(uint objId, PropCode propId, Action<PropertyData.Property, uint> func)
+    {
+        RemoveListener(objId, (int)propId, func);
     }
 
     public void BroadcastHero(PropertyData.Property prop)

@@ -107,7 +107,7 @@ public class SkillModule : Singleton<SkillModule>
                 skillMeta1 = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, gd, true) as SkillMeta;
             }
             //流星火雨之变身召唤物技能不设置CD
-            if (skillMeta1 != null && skillMeta1.SpecialType == EnumSkillSpecialType.Derivant && skillMeta1.Type == EnumSkillMeta.Skill)
+            if (skillMeta1 != null && skillMeta1.SpecialType == EnumSkillSpecialType.Derivant && skillMeta1.Type == EnumSkillType.Player)
             {
                 if ((skillMeta1 as SkillPlayerMeta).SpecialTypeArg == null)
                 {
@@ -1409,7 +1409,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
         {
             // The weapon match applies only to Type Skill. Its tip differs depending on whether
             // the skill is a Dragon-weapon skill.
-            if (skill.Meta.Type == EnumSkillMeta.Skill && !(skill.Meta as SkillPlayerMeta).WeaponType.Contains(CurWeaponType))
+            if (skill.Meta.Type == EnumSkillType.Player && !(skill.Meta as SkillPlayerMeta).WeaponType.Contains(CurWeaponType))
             {
                 //v1：自动屏蔽洞察状态下点击普攻显示魔法回复的误导
                 if ((skill.Meta as SkillPlayerMeta).WeaponType.Contains(EnumWeaponType.Dragon))
@@ -1429,7 +1429,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
                 return false;
             }
 
-            if (skill.Meta.Type == EnumSkillMeta.Skill &&
+            if (skill.Meta.Type == EnumSkillType.Player &&
                 Singleton<HeroModel>.Instance.heroData.GetCurMp() < (skill.Meta as SkillPlayerMeta).NeedMp)
             {
                 if (GlobalVar.isChannelBanshu)
@@ -1445,7 +1445,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
             }
             
 
-            if (skill.Meta.SpecialType == EnumSkillSpecialType.Restrict && skill.Meta.Type == EnumSkillMeta.Skill
+            if (skill.Meta.SpecialType == EnumSkillSpecialType.Restrict && skill.Meta.Type == EnumSkillType.Player
                                              && !SkillRestrictCheck(
                                                  (skill.Meta as SkillPlayerMeta).SpecialTypeArg, true))
             {
@@ -1462,7 +1462,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
         {
             // This uses the same weapon, cooldown and MP tests as CheckSkillCanRelease, but
             // without tips, the common cooldown or the HP restriction.
-            if (skill.Meta.Type == EnumSkillMeta.Skill && !(skill.Meta as SkillPlayerMeta).WeaponType.Contains(CurWeaponType))
+            if (skill.Meta.Type == EnumSkillType.Player && !(skill.Meta as SkillPlayerMeta).WeaponType.Contains(CurWeaponType))
             {
                 return false;
             }
@@ -1472,7 +1472,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
                 return false;
             }
 
-            if (skill.Meta.Type == EnumSkillMeta.Skill &&
+            if (skill.Meta.Type == EnumSkillType.Player &&
                 Singleton<HeroModel>.Instance.heroData.GetCurMp() < (skill.Meta as SkillPlayerMeta).NeedMp)
             {
                 return false;

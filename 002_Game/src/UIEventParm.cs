@@ -37,7 +37,8 @@ public class UIEventParm
         {
             Add,
             Delete,
-            Update
+            Update,
+            Hp
         };
         public OptType optType;
         public uint objId;
