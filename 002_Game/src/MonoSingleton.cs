@@ -26,6 +26,14 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     }
 
     /// <summary>
+    /// 单例实例（Instance 的简写）
+    /// </summary>
+    public static T Ins
+    {
+        get { return Instance; }
+    }
+
+    /// <summary>
     /// 启动：实例在访问 Instance 时已创建并初始化
     /// </summary>
     public void Startup()

@@ -31,6 +31,14 @@ public abstract class Singleton<T> where T : Singleton<T>, new()
     }
 
     /// <summary>
+    /// 单例实例（Instance 的简写）
+    /// </summary>
+    public static T Ins
+    {
+        get { return Instance; }
+    }
+
+    /// <summary>
     /// 启动：实例在访问 Instance 时已创建并初始化
     /// </summary>
     public void Startup()
