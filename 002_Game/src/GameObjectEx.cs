@@ -1,6 +1,7 @@
 using FairyGUI;
 using UnityEngine;
 using UnityEngine.UI;
+using Image = UnityEngine.UI.Image;
 
 /// <summary>
 /// 游戏物件API扩展
