@@ -42,10 +42,17 @@ public static class Program
         Entry.SetFuncLoadSceneAsyncInPlayMode((path, parameters) =>
             SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(path), parameters.loadSceneMode));
 
-        // The boot scene's loader.
-        Entry.SetPackageVersion(packageVersion);
-        Entry.SetPlatform(Application.platform);
-        Entry.Start();
+        // The boot scene's loader (a script: an exception is logged and the player goes on, as in Unity).
+        try
+        {
+            Entry.SetPackageVersion(packageVersion);
+            Entry.SetPlatform(Application.platform);
+            Entry.Start();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
 
         PlayerLoopRunner.RealTime = true;
         int run = PlayerLoopRunner.RunFrames(frames < 0 ? int.MaxValue : frames);
