@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DG.Tweening.Core;
 using FairyGUI;
 using Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using static NetCmd;
+using NetCmd;
 
 /// <summary>
 /// Main activity pass screen: reward track, exp bar, event dates, upcoming-reward preview and the

@@ -1,8 +1,4 @@
-using Config;
-using DBDataStruct;
 using FairyGUI;
-using DBUtil;
-using Priveza;
 using UnityEngine;
 using UnityEngine.Rendering;
 

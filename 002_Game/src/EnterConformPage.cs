@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Framework.Extensions;
 using FairyGUI;
 using LitJson;
 using NetCmd;
+using Module.Guild;
 
 /// <summary>
 /// Officer page listing pending join requests; the selected requests can be approved together, and

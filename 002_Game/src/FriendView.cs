@@ -1,10 +1,9 @@
-using Framework;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;
-using cfg;
 using LGame;
+using Game;
 
 /// <summary>
 /// Friend panel: page 0 is recent contacts and strangers, page 1 is best friends, with a chat view

@@ -3,8 +3,8 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using Plugins;
 using LGame;
+using HotUpdate.Scripts.Modules;
 /// <summary>
 /// 游戏相关管理类
 /// </summary>

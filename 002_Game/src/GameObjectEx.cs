@@ -1,4 +1,3 @@
-using FairyGUI;
 using UnityEngine;
 using UnityEngine.UI;
 using Image = UnityEngine.UI.Image;

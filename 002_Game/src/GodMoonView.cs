@@ -1,4 +1,3 @@
-using MyGame;
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,6 +5,7 @@ using System;
 using Proto;
 using System.Text;
 using System.Linq;
+using Game;
 
 public class GodMoonView : UIPanelBase {
     #region Base

@@ -1,4 +1,3 @@
-using Plugins;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
@@ -68,7 +67,7 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
         hurtPool.Push(obj);
     }
 
-    public void AddHurt(Entity beHiter, Entity attacker, EnumHurtType type, long value, int skillID, EnumElementProperty ele)
+    public void AddHurt(Entity beHiter, Entity attacker, EnumHurtType type, long value, int skillID, EnumElementProperty ele = EnumElementProperty.None)
     {
         // In photo mode, numbers are dropped, not queued.
         if (Singleton<GlobalModel>.Instance.isOpenPhotoMode) return; //拍照模式直接返回
@@ -252,7 +251,7 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
                 }
 
             default:
-                Plugins.Logger.LogError(string.Format("未处理的伤害类型:{0}", type));
+                Logger.LogError(string.Format("未处理的伤害类型:{0}", type));
                 break;
         }
 

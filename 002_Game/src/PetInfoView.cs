@@ -1,6 +1,6 @@
 using UnityEngine;
 using FairyGUI;
-using PropertyData;
+using static PropertyData;
 /// <summary>
 /// 灵兽-
 /// </summary>

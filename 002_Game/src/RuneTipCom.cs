@@ -5,7 +5,6 @@ using NetCmd;
 using UnityEngine;
 using FairyGUI;
 using UnityEngine.Events;
-using SPacket;
 
 /// <summary>
 /// Tooltip for a single rune. One instance is reused: every ShowInfo call overwrites all state and
@@ -124,7 +123,7 @@ public class RuneTipCom
         _listSource.onClickItem.Add(onClickListSourceItem);
 
         // This only toggles visibility. UpdatePreview hides the preview again on every refresh.
-        _previewBtn.onClick.Add(delegate
+        _previewBtn.onClick.Add(delegate()
         {
             _preview.visible = !_preview.visible;
         });
@@ -369,7 +368,7 @@ public class RuneTipCom
         }
 
         item.SetRuneLevel(_runeLevel);
-        _txtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, (ItemQuality)_itemMeta.Quality);
+        _txtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, _itemMeta.Quality);
         _txtLevel.text = LanguageManager.GetFormat("TipsItem_1", _itemMeta.NeedLv.ToString());
 
         _txtDes.text = "";
@@ -413,7 +412,7 @@ public class RuneTipCom
         int[] runeLvRange = (Singleton<DaoManager>.Instance.GetDao(DBName.RuneUpLvDB) as RuneUpLvDao)
             .GetRuneLvRange(_itemId);
 
-        _pretxtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, (ItemQuality)_itemMeta.Quality);
+        _pretxtName.text = UIHelper.Instance.GetItemColorNameByQuality(_itemMeta.Name, _itemMeta.Quality);
 
         _pretxtType.text = string.Format(LanguageManager.Get("RuneTypeStr"), RuneTypeStr[_itemMeta.Type - 1]);
         _prequalityLoader.url = UIHelper.Instance.GetItemQualityFontUrl(_itemMeta.Quality);

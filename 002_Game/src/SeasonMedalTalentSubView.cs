@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Core.PathCore;
 using FairyGUI;
-using Log;
 using Spine;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using EventType = Framework.EventType;
 using Object = UnityEngine.Object;
 
 public class SeasonMedalTalentSubView : UISubViewBase

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using NetCmd;
-using PropertyData;
+using static PropertyData;
 
 /// <summary>
 /// Blind-box draw state: free-draw red point, server draw info and draw results.
@@ -144,7 +144,7 @@ public class TaoTaoModule : Singleton<TaoTaoModule>
         dataList = msg.Taolist;
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_TAOTAOLEDATA);
     }
-    public void SendOpenBlindBox(int poolid, int times, int buy, RepeatedField<latticeAppr> latticelist = null)
+    public void SendOpenBlindBox(int poolid, int times, int buy = 0, RepeatedField<latticeAppr> latticelist = null)
     {
         NewTaoTaoLeReq msg = new NewTaoTaoLeReq();
         msg.Poolid = poolid;

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Network;
 using Google.Protobuf;
 using NetCmd;
 using Object = UnityEngine.Object;
-using Ps;
 using UnityEngine;
+using Module.Team;
 
 /// <summary>
 /// Sends party requests to the hall server and handles its replies and notices. Most senders refuse

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System;
-using Engine;
-using Skill.Scheme;
 using FairyGUI;
 using UnityEngine;
-using EntityCtl;
-using KnightStory.Net;
 
 namespace HotUpdate;
 
@@ -177,7 +173,7 @@ public class SkillFactionListCom : GComponent
 			if (skillLv == meta.Lv &&
 			    meta.Faction == (int)_SkillFactionMeta.Faction && 
 			    meta.TriggerType != SkillTriggerType.Passive &&
-			    meta.Kind != EnumSkillCategory.effective)
+			    meta.Kind != SkillKind.effective)
 			{
 				if (meta.SpecialType == EnumSkillSpecialType.DragonTransfiguration)
 				{
