@@ -9,4 +9,5 @@ public enum EnumFunctionInterfaceLinkId
     Ac = 2,
     Wardeobe = 3,
     Skill = 4,
+    Blot = 5,
 }

@@ -2,7 +2,7 @@
 /// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
 /// the names.
 /// </summary>
-public enum ItemBgType
+public static class ItemBgType
 {
-    ItemBg_Bg1 = 0,
+    public const int ItemBg_Bg1 = 0;
 }

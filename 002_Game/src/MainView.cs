@@ -1065,7 +1065,7 @@ public class MainView : UIPanelBase {
 				// Auto-retry applies only to a team leader in a Team dungeon who still has rewards
 				// left. With max 3 and current 3 the difference is 0, so the dungeon is left
 				// instead.
-				bool isSelfOwner = Singleton<TeamModel>.Instance.IsTeamLeader() && Singleton<DungeonModel>.Instance.curDungeonMeta.Type == (int)EnumDungeonType.Team && Singleton<DungeonModel>.Instance.GetMaxRewardCountById(curDungeonId) - Singleton<DungeonModel>.Instance.GetCurRewardCountById(curDungeonId) > 0;
+				bool isSelfOwner = Singleton<TeamModel>.Instance.IsTeamLeader() && Singleton<DungeonModel>.Instance.curDungeonMeta.Type == EnumDungeonType.Team && Singleton<DungeonModel>.Instance.GetMaxRewardCountById(curDungeonId) - Singleton<DungeonModel>.Instance.GetCurRewardCountById(curDungeonId) > 0;
 				if (isSelfOwner) {
 					GlobalMeta globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
 					if (Singleton<HeroModel>.Instance.GetLevel() < globalMeta.DuplicateAutoChallenge) {

@@ -2,7 +2,7 @@
 /// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
 /// the names.
 /// </summary>
-public enum MapReliveMode
+public static class MapReliveMode
 {
-    BornPoint = 0,
+    public const int BornPoint = 0;
 }

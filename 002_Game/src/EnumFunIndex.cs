@@ -1,9 +1,0 @@
-/// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
-/// </summary>
-public enum EnumFunIndex
-{
-    Backpack = 0,
-    Blot = 1,
-}
