@@ -20,11 +20,23 @@ public static class Program
             else if (args[i] == "--package-version" && i + 1 < args.Length) packageVersion = args[++i];
         }
 
+        if (!Boot(packageVersion)) return 1;
+
+        PlayerLoopRunner.RealTime = true;
+        int run = PlayerLoopRunner.RunFrames(frames < 0 ? int.MaxValue : frames);
+        PlayerLoopRunner.Shutdown();
+        Console.Out.WriteLine("[UnityPlayer] " + run + " frames, " + (PlayerLoopRunner.QuitRequested ? "quit by the game" : "frame limit reached"));
+        return 0;
+    }
+
+    /// <summary>The player's start up to the first frame: the project folder, the boot scene, Entry's hooks, Entry.</summary>
+    public static bool Boot(string packageVersion)
+    {
         string projectFolder = FindProjectFolder();
         if (projectFolder == null)
         {
             Console.Error.WriteLine("002_Game (the Unity project folder) not found above " + AppContext.BaseDirectory);
-            return 1;
+            return false;
         }
         Directory.SetCurrentDirectory(projectFolder);
 
@@ -53,12 +65,7 @@ public static class Program
         {
             Debug.LogException(e);
         }
-
-        PlayerLoopRunner.RealTime = true;
-        int run = PlayerLoopRunner.RunFrames(frames < 0 ? int.MaxValue : frames);
-        PlayerLoopRunner.Shutdown();
-        Console.Out.WriteLine("[UnityPlayer] " + run + " frames, " + (PlayerLoopRunner.QuitRequested ? "quit by the game" : "frame limit reached"));
-        return 0;
+        return true;
     }
 
     /// <summary>The folder 002_Game of the repository this program was built from (or run in).</summary>
