@@ -11448,6 +11448,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerEquipOneGradeBag(ChallengerEquipOneGradeBag other) : this() {
+      strengthenMap_ = other.strengthenMap_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -11455,6 +11456,17 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public ChallengerEquipOneGradeBag Clone() {
       return new ChallengerEquipOneGradeBag(this);
+    }
+
+    /// <summary>Field number for the "StrengthenMap" field.</summary>
+    public const int StrengthenMapFieldNumber = 1;
+    private static readonly pbc::MapField<int, int>.Codec _map_strengthenMap_codec
+        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+    private readonly pbc::MapField<int, int> strengthenMap_ = new pbc::MapField<int, int>();
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public pbc::MapField<int, int> StrengthenMap {
+      get { return strengthenMap_; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -11472,6 +11484,7 @@ namespace NetCmd {
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if (!StrengthenMap.Equals(other.StrengthenMap)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -11479,6 +11492,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
+      hash ^= StrengthenMap.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -11497,6 +11511,7 @@ namespace NetCmd {
     #if !GOOGLE_PROTOBUF_REFSTRUCT_COMPATIBILITY_MODE
       output.WriteRawMessage(this);
     #else
+      strengthenMap_.WriteTo(output, _map_strengthenMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(output);
       }
@@ -11507,6 +11522,7 @@ namespace NetCmd {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      strengthenMap_.WriteTo(ref output, _map_strengthenMap_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -11517,6 +11533,7 @@ namespace NetCmd {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
+      size += strengthenMap_.CalculateSize(_map_strengthenMap_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -11529,6 +11546,7 @@ namespace NetCmd {
       if (other == null) {
         return;
       }
+      strengthenMap_.MergeFrom(other.strengthenMap_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -11548,6 +11566,10 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
+          case 10: {
+            strengthenMap_.AddEntriesFrom(input, _map_strengthenMap_codec);
+            break;
+          }
         }
       }
     #endif
@@ -11567,6 +11589,10 @@ namespace NetCmd {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+          case 10: {
+            strengthenMap_.AddEntriesFrom(ref input, _map_strengthenMap_codec);
+            break;
+          }
         }
       }
     }
