@@ -3,6 +3,16 @@ using System.Collections.Generic;
 
 public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
 {
+    /// <summary>
+    /// Where the equipment being refined is: worn or in the bag. The numbers are the ones the gold
+    /// equipment requests send for the same choice (HeroPos.JadePos, HeroPos.GoldPos).
+    /// </summary>
+    public static class EquipOp
+    {
+        public const int Equiped = (int)HeroPos.JadePos;
+        public const int NotEquiped = (int)HeroPos.GoldPos;
+    }
+
     public Dictionary<int, ItemPropertyData> EquipMapData
     {
         get { return _equipMapData; }

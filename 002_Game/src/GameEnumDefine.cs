@@ -257,6 +257,7 @@ public enum EnumSceneType
     ChampionshipsPrepare = 23,
     YourGuilds = 99,
     MainCity = 100,
+    NOTHING = 101,
 }
 
 public enum EnumSeasonTaskState

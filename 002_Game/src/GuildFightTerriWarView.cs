@@ -405,7 +405,7 @@ public class GuildFightTerriWarView : UIViewBase
         }
 
         var msg = (UIEventParm.CharUpdate)obj;
-        if (msg.optType == UIEventParm.CharOptType.Add)
+        if (msg.optType == UIEventParm.CharUpdate.OptType.Add)
         {
             Entity entity = MonoSingleton<CharManager>.Instance.GetAgentByObjId(msg.objId);
             if (entity == null || entity.objType != ObjType.Monster || entity.isDestroy)

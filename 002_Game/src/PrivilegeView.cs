@@ -12,6 +12,14 @@ using UnityEngine;
 public class PrivilegeView : UIPanelBase
 {
     /// <summary>
+    /// Privilege tier page OnShow selects; no code or table fixes the number.
+    /// </summary>
+    public enum PrivilegeType
+    {
+        Store = 0,
+    }
+
+    /// <summary>
     /// Rebuilt on every refresh in database order. The list position, not the RechargeID, builds
     /// the "PrivilegeName_" and "PrivilegeNameUI_" text keys.
     /// </summary>

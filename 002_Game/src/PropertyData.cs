@@ -19,6 +19,31 @@ public class PropertyData
         public const int observeChampionStatus = 400068;
     }
 
+    /// <summary>
+    /// Property codes by their PropCode sibling; the BLESS codes have none and continue the added
+    /// codes (400070 on).
+    /// </summary>
+    public static class ID
+    {
+        public const int LEVEL = (int)PropCode.Attr_Level;
+        public const int BLESS_VALUE = 400070;
+        public const int BLESS_VALUE_PRIVILEGE = 400071;
+        public const int BLESS_LEVEL_LIMIT = 400072;
+    }
+
+    public static class PN
+    {
+        public const int FIGURE = (int)PropCode.ChangeFigure;
+    }
+
+    public static class PropertyName
+    {
+        /// <summary>
+        /// 血量
+        /// </summary>
+        public const int Blood = (int)PropCode.Attr_CurHp;
+    }
+
     private uint _objId;
     public uint ObjId
     {

@@ -54,7 +54,7 @@ public class ServerNoticeView : UIPanelBase
         while (Singleton<ChatModel>.Instance.GetAllHorseRaceLampCount() > 0)
         {
             tryGetData = Singleton<ChatModel>.Instance.PopHorseRaceLamp();
-            if (tryGetData == null || tryGetData.sceneType == MapModel.SceneType.NOTHING || tryGetData.sceneType == Singleton<MapModel>.Instance.GetSceneType())
+            if (tryGetData == null || tryGetData.sceneType == EnumSceneType.NOTHING || tryGetData.sceneType == Singleton<MapModel>.Instance.GetSceneType())
             {
                 break;
             }

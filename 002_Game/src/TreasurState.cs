@@ -1,6 +1,7 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Box state as TreasureBoxModule.GetBoxState returns it. TreasureBoxTab uses the value as the boxState
+/// controller page, so the order must match those pages; no code or table fixes it, so the names follow
+/// the order the code first uses them.
 /// </summary>
 public static class TreasurState
 {
@@ -10,4 +11,5 @@ public static class TreasurState
     public const int LockState = 3;
     public const int Wait = 4;
     public const int GetReward = 5;
+    public const int NotOpen = 6;
 }

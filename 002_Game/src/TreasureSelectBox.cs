@@ -102,7 +102,7 @@ public class TreasureSelectBox
         for (int i = 0; i < 4; i++)
         {
             var state = Singleton<TreasureBoxModule>.Instance.GetBoxState(1,i);
-            if (state == (int)TreasureBoxModule.BoxStat.NotOpen)
+            if (state == (int)TreasurState.NotOpen)
             {
                 haveNotOpen++;
             }
@@ -110,7 +110,7 @@ public class TreasureSelectBox
         for (int i = 0; i < 4; i++)
         {
             var state = Singleton<TreasureBoxModule>.Instance.GetBoxState(2, i);
-            if (state == (int)TreasureBoxModule.BoxStat.NotOpen)
+            if (state == (int)TreasurState.NotOpen)
             {
                 haveNotOpen++;
             }
@@ -134,7 +134,7 @@ public class TreasureSelectBox
         for (int i = 0; i < list.Count; i++)
         {
             NetCmd.TreasureWorkshopInfo info = list[i];
-            if (info.State == (int)TreasureBoxModule.BoxStat.NotOpen) {
+            if (info.State == (int)TreasurState.NotOpen) {
                 pos = info.Id;
                 break;
             }
@@ -391,7 +391,7 @@ public class TreasureSelectBox
     {
         for (int i = 0; i < 4; i++)
         {
-            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType,i) == (int)TreasureBoxModule.BoxStat.NotOpen)
+            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType,i) == (int)TreasurState.NotOpen)
             {
                 selectIndex = 0;
                 return;
