@@ -1,6 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Operation codes of the territory and territory-dungeon requests (TerritoryOpt, TerritoryDupOpt).
+/// Deploy, the levy request of MapTerriLevyView, is the code whose reply TerritoryModule answers as
+/// TakeTax. 8 is taken: TerritoryModule reads it as the help skill. Other numbers follow the order the
+/// code first uses the names.
 /// </summary>
 public enum EnumTdOptType
 {
@@ -8,4 +10,7 @@ public enum EnumTdOptType
     TakeTax = 1,
     Enter = 2,
     Open = 3,
+    Attack = 4,
+    List = 5,
+    Deploy = TakeTax,
 }

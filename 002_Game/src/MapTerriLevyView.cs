@@ -36,17 +36,17 @@ public class MapTerriLevyView : UIPanelBase
         /// </summary>
         private void OnClickLevy(EventContext context)
         {
-            // OptType.Deploy with a territory id collects that territory; with 0 it collects them
+            // EnumTdOptType.Deploy with a territory id collects that territory; with 0 it collects them
             // all.
             if (_terriId != 0)
             {
                 //公会上交指定部署的战区收益
-                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)OptType.Deploy, (uint)_terriId, 0);
+                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTdOptType.Deploy, (uint)_terriId, 0);
             }
             else
             {
                 //公会上交部署的所有战区收益
-                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)OptType.Deploy, 0, 0);
+                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTdOptType.Deploy, 0, 0);
             }
             Hide();
         }

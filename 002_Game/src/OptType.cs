@@ -1,8 +1,0 @@
-/// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
-/// </summary>
-public enum OptType
-{
-    Deploy = 0,
-}
