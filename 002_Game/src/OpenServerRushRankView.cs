@@ -218,7 +218,7 @@ using Newtonsoft.Json;
 		private void GetActTime(int type, out int start, out int end)
 		{
 			OpenRankingMeta meta = _rankMetas[type][0];
-			Singleton<TimeManager>.Instance.ConvertActivityOpenTime((byte)meta.timetype, meta.timevalue, out start, out end);
+			Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, out start, out end);
 		}
 
 		private void IinitMetas()
