@@ -13,6 +13,9 @@ namespace FairyGUI
         private GObject _touchBeginTarget;
         private bool _touchDown;
         private bool _clickCancelled;
+        private GObject _dragged;
+        private InputEvent _lastInputEvent;
+        private float _touchBeginTime;
         private Vector2 _touchPosition;
         private readonly List<EventDispatcher> _touchCapturers = new List<EventDispatcher>();
 
@@ -150,12 +153,13 @@ namespace FairyGUI
         private void TouchBegin(GObject target, Vector2 pos)
         {
             _touchDown = true;
+            _touchBeginTime = Time.realtimeSinceStartup;
             _touchPosition = pos;
             _touchBeginTarget = target;
             _touchTarget = target != null ? target.displayObject : null;
             _touchCapturers.Clear();
             _clickCancelled = false;
-            focus = target is GTextInput ? target.displayObject : null;
+            focus = FindFocusable(target);
             if (target != null)
                 GRoot.inst.CheckPopups(target);
             InputEvent evt = NewInputEvent(pos);
@@ -165,10 +169,35 @@ namespace FairyGUI
                 BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
         }
 
+        /// <summary>A touch gives the keyboard focus to the text input or combo box it lands in (or takes it away).</summary>
+        private static DisplayObject FindFocusable(GObject target)
+        {
+            for (GObject obj = target; obj != null; obj = obj.parent)
+            {
+                if (obj is GTextInput || obj is GComboBox)
+                    return obj.displayObject;
+            }
+            return null;
+        }
+
+        /// <summary>Moving the touch moves a draggable object it began on (onDragStart, onDragMove) and sends onTouchMove to the capturers.</summary>
         private void TouchMove(Vector2 pos)
         {
+            Vector2 last = _touchPosition;
             _touchPosition = pos;
             InputEvent evt = NewInputEvent(pos);
+            GObject target = _touchBeginTarget;
+            if (target != null && target.draggable && !target.isDisposed)
+            {
+                if (_dragged != target)
+                {
+                    _dragged = target;
+                    _clickCancelled = true;
+                    target.DispatchEvent("onDragStart", null, evt);
+                }
+                target.SetXY(target.x + pos.x - last.x, target.y + pos.y - last.y);
+                target.DispatchEvent("onDragMove", null, evt);
+            }
             foreach (EventDispatcher d in _touchCapturers.ToArray())
                 d.DispatchEvent("onTouchMove", null, evt);
         }
@@ -194,6 +223,13 @@ namespace FairyGUI
                 if (!chain.Contains(d))
                     d.DispatchEvent("onTouchEnd", null, evt);
             }
+            if (_dragged != null)
+            {
+                GObject dragged = _dragged;
+                _dragged = null;
+                if (!dragged.isDisposed)
+                    dragged.DispatchEvent("onDragEnd", null, evt);
+            }
             if (_clickCancelled)
                 return;
             if (target == null)
@@ -213,7 +249,20 @@ namespace FairyGUI
             InputEvent evt = new InputEvent();
             evt.position = pos;
             evt.touchId = 0;
+            evt.holdTime = Time.realtimeSinceStartup - _touchBeginTime;
+            _lastInputEvent = evt;
             return evt;
+        }
+
+        /// <summary>The input of the latest touch (events raised from code carry it, as the engine's do).</summary>
+        internal static InputEvent currentInputEvent
+        {
+            get
+            {
+                if (_inst != null && _inst._lastInputEvent != null)
+                    return _inst._lastInputEvent;
+                return new InputEvent();
+            }
         }
 
         /// <summary>The top-most visible, touchable object under a stage point, or null.</summary>
