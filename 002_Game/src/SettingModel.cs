@@ -94,7 +94,6 @@ public class SettingModel : Singleton<SettingModel>
     void InitData()
     {
         _systemData.Clear();
-        _systemData[(int)SystemType.Sound] = "1";
         _systemData[(int)SystemType.Action] = "1";
         _systemData[(int)SystemType.Joystick] = "1";
         _systemData[(int)SystemType.LockJoystick] = "0";
@@ -115,6 +114,8 @@ public class SettingModel : Singleton<SettingModel>
     void InitDataApp()
     {
         _systemDataApp.Clear();
+        _systemDataApp[(int)SystemType.Sound] = "1";
+        _systemDataApp[(int)SystemType.Music] = "1";
         _systemDataApp[(int)SystemType.AntiAliasing] = "1";
         _systemDataApp[(int)SystemType.Shadow] = "1";
         // systemMemorySize is in megabytes, so 4096 MB or less defaults to quality 0. A reported 0
