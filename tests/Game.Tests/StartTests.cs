@@ -10,8 +10,13 @@ namespace Game.Tests
         [Fact]
         public void StartShowsLoginViewWithEveryChildBound()
         {
+            // 帧按真实时间走（game.json 的读取在后台完成），登录界面显示即停，至多 200 帧
+            PlayerLoopRunner.RealTime = true;
             Assert.True(Program.Boot(GlobalVar.Package_Version));
-            PlayerLoopRunner.RunFrames(200);
+            for (int i = 0; i < 200 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
+            {
+                PlayerLoopRunner.RunFrame();
+            }
 
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
@@ -19,6 +24,12 @@ namespace Game.Tests
             {
                 Assert.True(field.GetValue(mid) != null, "MidLoginView." + field.Name + " not bound");
             }
+
+            // 选服按钮打开服务器列表，关闭按钮收起
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.btnSelectServer));
+            Assert.Equal(1, mid.ctShowServer.selectedIndex);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.btnClose));
+            Assert.Equal(0, mid.ctShowServer.selectedIndex);
         }
     }
 }
