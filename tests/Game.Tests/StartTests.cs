@@ -25,6 +25,13 @@ namespace Game.Tests
                 Assert.True(field.GetValue(mid) != null, "MidLoginView." + field.Name + " not bound");
             }
 
+            // 核心包（Audio、Common）预加载完后，没有 SDK 登录时显示账号输入
+            for (int i = 0; i < 200 && !mid.txtAccount.visible; i++)
+            {
+                PlayerLoopRunner.RunFrame();
+            }
+            Assert.True(mid.txtAccount.visible);
+
             // 选服按钮打开服务器列表，关闭按钮收起
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.btnSelectServer));
             Assert.Equal(1, mid.ctShowServer.selectedIndex);
