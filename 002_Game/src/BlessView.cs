@@ -408,15 +408,15 @@ public class BlessView : UIPanelBase
     {
         // Changes to bless value and level limit redraw the whole view, while a privilege change
         // only updates the button type. OnRemoveUIListener must remove exactly these pairs.
-        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropertyData.ID.BLESS_VALUE, UpdateView);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropertyData.ID.BLESS_VALUE_PRIVILEGE, OnRefreshBtnType);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropertyData.ID.BLESS_LEVEL_LIMIT, UpdateView);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_HangingValue, UpdateView);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_IsGetShouHu, OnRefreshBtnType);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_Level, UpdateView);
     }
 
     public override void OnRemoveUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropertyData.ID.BLESS_VALUE, UpdateView);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropertyData.ID.BLESS_VALUE_PRIVILEGE, OnRefreshBtnType);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropertyData.ID.BLESS_LEVEL_LIMIT, UpdateView);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_HangingValue, UpdateView);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_IsGetShouHu, OnRefreshBtnType);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_Level, UpdateView);
     }
 }

@@ -217,7 +217,7 @@ public class ComCameraFollow : ComBase
         Singleton<EventCenter>.Instance.AddListener(EventEnum.HeroObjAppear, ReadCamera);
 
         Singleton<PropertyObserverManager>.Instance.AddMineListener(
-            PropertyData.PN.FIGURE,
+            PropCode.ChangeFigure,
             OnMineChangeFigure
         );
         

@@ -39,7 +39,7 @@ public class ComNpcInteractive : ComBase
             }
             else
             {
-                Destroy(_curShowEff);
+                Object.Destroy(_curShowEff);
             }
 
             _curShowEff = null;
@@ -158,7 +158,7 @@ public class ComNpcInteractive : ComBase
                     // 2.8.
                     _curShowEff.transform.localPosition = new Vector3(0f, modelSize.y + 0.8f, 0f);
                 }
-            }, keepLoad: true);
+            }, unClear: true);
             // Set as soon as the load starts, not when it finishes. The callback reads _curState
             // when it runs.
             _curState = state;
@@ -173,7 +173,7 @@ public class ComNpcInteractive : ComBase
                 }
                 else
                 {
-                    Destroy(_curShowEff);
+                    Object.Destroy(_curShowEff);
                 }
 
                 _curShowEff = null;

@@ -139,7 +139,7 @@ public class ComProtoHandler : ComBase
         _list.RemoveAt(0);
         if (protoData.goDebug != null)
         {
-            Destroy(protoData.goDebug);
+            Object.Destroy(protoData.goDebug);
             protoData.goDebug = null;
         }
         _isHandlingCmd = protoData.cmd;

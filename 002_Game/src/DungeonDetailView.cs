@@ -85,14 +85,14 @@ public class DungeonDetailView : UIPanelBase
     {
         AddListener(UIEventType.OnDungeonRewardTimesChange, UpdateDungeonCount); // 监听副本剩余次数刷新
         AddListener(UIEventType.OnSweepingDupEnd, UpdateDungeonCount);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropertyData.ID.LEVEL, UpdateUI); // 监听玩家等级变更
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_Level, UpdateUI); // 监听玩家等级变更
     }
 
     public override void OnRemoveUIListener()
     {
         RemoveListener(UIEventType.OnDungeonRewardTimesChange, UpdateDungeonCount);
         RemoveListener(UIEventType.OnSweepingDupEnd, UpdateDungeonCount);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropertyData.ID.LEVEL, UpdateUI);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_Level, UpdateUI);
     }
 
     public override void OnHide()

@@ -53,7 +53,7 @@ public class FestivalActivityBingoConChargeModel : Singleton<FestivalActivityBin
                 string serverOpenTime = meta.OpenTimevalue;
                 if  (FestivalActivityModel.Instance.CheckIfServerTimeIsReached(serverOpenTime))
                 {
-                    TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, out openTime, out closeTime);
+                    TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref openTime, ref closeTime);
                    
                     if (TimeManager.Instance.CheckActivityIsOpen(openTime, closeTime))
                     {
@@ -140,7 +140,7 @@ public class FestivalActivityBingoConChargeModel : Singleton<FestivalActivityBin
             string serverOpenTime = meta.OpenTimevalue;
             if (FestivalActivityModel.Instance.CheckIfServerTimeIsReached(serverOpenTime))
             {
-                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, out openTime, out closeTime);
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref openTime, ref closeTime);
                 if (closeTime > endTime)
                 {
                     endTime = closeTime;

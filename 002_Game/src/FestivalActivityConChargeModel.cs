@@ -96,7 +96,7 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
                 if (isServerMatch)
                 {
                     TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.TimeType, meta.TimeValue,
-                        out openTime, out closeTime);
+                        ref openTime, ref closeTime);
 
                     if (TimeManager.Instance.CheckActivityIsOpen(openTime, closeTime))
                     {
@@ -211,8 +211,8 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
                 ActivityConChargeMeta meta = metas[i] as ActivityConChargeMeta;
                 int openTime = 0;
                 int closeTime = 0;
-                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.TimeType, meta.TimeValue, out openTime,
-                    out closeTime);
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.TimeType, meta.TimeValue, ref openTime,
+                    ref closeTime);
                 if (closeTime > endTime)
                 {
                     endTime = closeTime;
