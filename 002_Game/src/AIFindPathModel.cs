@@ -174,7 +174,7 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
     public void GotoTran()
     {
         if (_hero == null) return;
-        Dictionary<int, Entity> dictMapTrans = MonoSingleton<CharManager>.Instance.GetDictMapTrans();
+        Dictionary<uint, Entity> dictMapTrans = MonoSingleton<CharManager>.Instance.GetDictMapTrans();
         // Takes the first map gate found, whatever map it leads to.
         foreach(Entity _tran in dictMapTrans.Values)
         {

@@ -14,7 +14,7 @@ public class AoKeLaModule : Singleton<AoKeLaModule>
     {
         var info = message as PurifyOklaOpt;
         // Settlement data reaches the model before RetCode is checked.
-        if(info.OptType == (int)Constant.AoKeLaOptionType.Seltment)
+        if(info.OptType == (int)AoKeLaOptType.Seltment)
         {
             Singleton<AoKeLaModel>.Instance.OnAoKeLaSettment(info);
         }

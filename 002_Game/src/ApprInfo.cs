@@ -169,26 +169,26 @@ public class ApprInfo
 		_comChar = comChar;
 		_apprType = apprType;
 		_objType = objType;
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_HelmStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ChestStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_WeaponStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_HandStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_PantsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_BootsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_DragonClawStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_HelmStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ChestStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_WeaponStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_HandStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_PantsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_BootsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_DragonClawStrengthenLevel, OnStrLvChange);
 
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipHelmetStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipArmorStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipWeaponStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipGlovesStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipLeggingsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipBootsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipHelmetStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipArmorStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipWeaponStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipGlovesStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipLeggingsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipBootsStrengthenLevel, OnStrLvChange);
 
 		//竞技场外观
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ChallengerEquipHelmetStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ChallengerEquipHelmetStrengthenLevel, OnStrLvChange);
 
 
-		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ConstellationCallOutID, OnCallOutIdChange);//鞭炮
+		Singleton<PropertyObserverManager>.Instance.AddListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ConstellationCallOutID, OnCallOutIdChange);//鞭炮
 	}
 
 	/// <summary>
@@ -1587,25 +1587,25 @@ public class ApprInfo
 
 	public void OnDestroy()
 	{
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_HelmStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ChestStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_WeaponStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_HandStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_PantsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_BootsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_DragonClawStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_HelmStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ChestStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_WeaponStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_HandStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_PantsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_BootsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_DragonClawStrengthenLevel, OnStrLvChange);
 
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipHelmetStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipArmorStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipWeaponStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipGlovesStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipLeggingsStrengthenLevel, OnStrLvChange);
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_GoldEquipBootsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipHelmetStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipArmorStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipWeaponStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipGlovesStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipLeggingsStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_GoldEquipBootsStrengthenLevel, OnStrLvChange);
 
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ChallengerEquipHelmetStrengthenLevel, OnStrLvChange);
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ChallengerEquipHelmetStrengthenLevel, OnStrLvChange);
 
 
-		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (uint)PropCode.Attr_ConstellationCallOutID, OnCallOutIdChange);//鞭炮
+		Singleton<PropertyObserverManager>.Instance.RemoveListener(_comChar.GetAgent().objId, (int)PropCode.Attr_ConstellationCallOutID, OnCallOutIdChange);//鞭炮
 		// The object is recycled under the path it was loaded with, so this must happen before
 		// _loadedPath is cleared.
 		if (_gameObject != null)

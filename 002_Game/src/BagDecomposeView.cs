@@ -438,9 +438,9 @@ public class BagDecomposeView : UIPanelBase
 			int index = Singleton<RechargeModule>.Instance.GetPrivilegeIndex("autorecycle");
 			Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), string.Format(LanguageManager.Get("PrivilegeView_17"), privilegeDesc), delegate
 			{
-				if (Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Privilege, showTips: false))
+				if (Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Privilege, isShowNoOpenTips: false))
 				{
-					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.PrivilegeView, 0, isTween: false, index);
+					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.PrivilegeView, 0, needBack: false, index);
 				}
 			});
 			_uiMid.cboxAuto.selected = false;

@@ -56,7 +56,7 @@ public class BagItemSubView : UISubViewBase
         {
             Singleton<ToolManager>.Instance.ShowCheck(null, LanguageManager.Get("StorePrivilegeText_1"), () =>
             {
-                MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.PrivilegeView, 0, false, (int) PrivilegeView.PrivilegeType.Store);
+                MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.PrivilegeView, 0, false, Singleton<RechargeModule>.Instance.GetPrivilegeIndex("storage"));
             }, null, UIParamTipCheck.CtType.OkAndCancel);
 
             return;

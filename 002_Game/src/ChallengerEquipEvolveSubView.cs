@@ -324,7 +324,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
             // These use the reduction in the first and last AwakenReduce rows, floored at 0. For
             // example, star 3 with a reduction of 5 gives 0.
             var tAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[0][0]);
-            var maxAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[^1][0]);
+            var maxAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[gradeMeta.AwakenReduce.Count - 1][0]);
             if (!equipDataExist && tAwakenLv!=maxAwakenLv)
             {
                 _retainAwaken.text = LanguageManager.Get("ChallengerEquipUI_66");

@@ -213,7 +213,7 @@ public class ChallengerEquipFeedView : UIPanelBase {
         AddListener(UIEventType.ChallengerEquipRefineReplace,UpdateUI);
         AddListener(UIEventType.OnBagChange,UpdateUI);
         AddListener(UIEventType.OnEquipChange,UpdateUI);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)PropertyData.Property.level,OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)PropCode.Attr_Level,OnLevelChange);
     }
 
     public override void OnRemoveUIListener()
@@ -224,7 +224,7 @@ public class ChallengerEquipFeedView : UIPanelBase {
         RemoveListener(UIEventType.ChallengerEquipRefineReplace,UpdateUI);
         RemoveListener(UIEventType.OnBagChange,UpdateUI);
         RemoveListener(UIEventType.OnEquipChange,UpdateUI);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((int)PropertyData.Property.level,OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((int)PropCode.Attr_Level,OnLevelChange);
     }
 
     private void OnLevelChange(PropertyData.Property property)

@@ -171,7 +171,7 @@ public class ChampionshipsRankView : UIPanelBase
 
         if (rankId != 0)
         {
-            RankingModule.Instance.SendGetCommonRankingReq(rankId);
+            RankingModule.Instance.SendGetCommonRankingReq(rankId, 1);
         }
     }
 

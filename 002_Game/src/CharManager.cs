@@ -410,7 +410,7 @@ public class CharManager : MonoSingleton<CharManager>
                 comDrop = entity.GetComponent<ComDrop>();
                 // While auto fighting with an overloaded bag, drops already flagged InAutoDropErr
                 // are skipped so they are not chosen again.
-                if (isAuto && ItemModel.Instance.IsBagOverload() != OverloadType.None)
+                if (isAuto && ItemModel.Instance.IsBagOverload() != EnumBagCapacity.Empty)
                 {
                     if (comDrop.InAutoDropErr)
                     {

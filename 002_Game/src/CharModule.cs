@@ -210,7 +210,7 @@ public class CharModule : Singleton<CharModule>
     {
         CChangeOfName Proto = new CChangeOfName()
         {
-            ItemObj = Singleton<ItemModel>.Instance.GetItemObjId(997),
+            ItemObj = (int)Singleton<ItemModel>.Instance.GetItemObjId(997),
             NewName = newName
         };
         HallConnector.Instance.SendGSMessage(ClientCmdDef.C_CHANGE_OF_NAME, Proto);
@@ -292,7 +292,7 @@ public class CharModule : Singleton<CharModule>
                  {
                      Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("Setting_10"), ()=> 
                      {
-                         Singleton<SettingModel>.Instance.SetNumberApp(SystemType.SameModel, (long)EnumSameMode.Ban);
+                         Singleton<SettingModel>.Instance.SetNumberApp(SystemType.SameModel, (int)EnumSameMode.Ban);
                      }, null, UIParamTipCheck.CtType.CANCEL_NO_CHECK, "", "", 0, UIParamTipCheck.KeepType.Cancel, "SameModel");
                  }
              }
@@ -870,7 +870,7 @@ public class CharModule : Singleton<CharModule>
                         {
                             // A negative change sent by the server is kept as is; only a zero or
                             // positive one is replaced by the computed difference.
-                            hurt.HpMp.HpChange = change;
+                            hurt.HpMp.HpChange = (int)change;
                         }
                     }
                     // Only a hurt whose ServerTick is newer than the last one applied may write

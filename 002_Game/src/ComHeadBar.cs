@@ -24,7 +24,7 @@ public class ComHeadBar : ComBase
 
     public void OnNameUpdate()
     {
-        _headBar?.OnNameUpdate();
+        _headBar?.OnNameUpdate(null, 0);
     }
 
     /// <summary>

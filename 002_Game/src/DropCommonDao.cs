@@ -130,7 +130,7 @@ public class DropCommonDao : DaoBase
         if (!string.IsNullOrEmpty(jobs[0]))
         {
             int jobValue = int.Parse(jobs[0]);
-            EnumJob job = HeroModel.Instance.GetJob(bNeedConvert: true);
+            EnumJob job = HeroModel.Instance.GetJob(isOri: false);
             if (jobValue == (int)job)
             {
                 return true;

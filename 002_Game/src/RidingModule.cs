@@ -60,7 +60,7 @@ public class RidingModule : Singleton<RidingModule>
 		}
 	}
 
-	public void SendRidingUnRide(int id, bool isSetAttr)
+	public void SendRidingUnRide(int id, bool isSetAttr = false)
 	{
 		NetCmd.RidingOpt ridingOpt = new NetCmd.RidingOpt();
 		ridingOpt.Id = id;
