@@ -163,14 +163,14 @@ public class AutoAttackModel : Singleton<AutoAttackModel>
                     {
                         Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("AutoAttack_Drug1"), () =>
                         {
-                            Singleton<InterfaceJumpManager>.Instance.JumpInterface(EnumFunIndex.Backpack);
+                            Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunIndex.Backpack);
                         });
                     }
                     else
                     {
                         Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("AutoAttack_Drug2"), () =>
                         {
-                            Singleton<InterfaceJumpManager>.Instance.JumpInterface(EnumFunIndex.Blot);
+                            Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunIndex.Blot);
                         });
                     }
                 }

@@ -140,7 +140,7 @@ public class AutoAttackQuickSubView : UISubViewBase
             for (int j = 0; j < itemScrollView.numChildren; j++)
             {
                 GObject itemCom = itemScrollView.GetChildAt(j);
-                if (Singleton<ToolManager>.Instance.CheckInUIComponent(position, view, itemCom))
+                if (Singleton<ToolManager>.Instance.CheckInUIComponent(position, view, itemCom, Vector2.zero))
                 {
                     // The child index j matches the list position because cells were added in list
                     // order.
@@ -220,7 +220,7 @@ public class AutoAttackQuickSubView : UISubViewBase
             for (int i = 0; i < quickItemList.Count; i++)
             {
                 CommonItemCom tempCell = quickItemList[i];
-                if (Singleton<ToolManager>.Instance.CheckInUIComponent(position, view, tempCell))
+                if (Singleton<ToolManager>.Instance.CheckInUIComponent(position, view, tempCell, Vector2.zero))
                 {
                     Debug.Log("touch item" + i);
                     RefreshQuickItem(i, dragItemData);

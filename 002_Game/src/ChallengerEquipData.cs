@@ -6,10 +6,14 @@ using System.Collections.Generic;
 public class ChallengerEquipData
 {
     public Dictionary<int, int> StrengthenMap;
+    public Dictionary<int, bool> SlotUnlockMap;
+    public int Illusion;
+    public int IllusionLv;
 
     public ChallengerEquipData()
     {
         StrengthenMap = new Dictionary<int, int>();
+        SlotUnlockMap = new Dictionary<int, bool>();
     }
 
     /// <summary>
@@ -22,5 +26,6 @@ public class ChallengerEquipData
         {
             StrengthenMap.Add(item.Key, item.Value);
         }
+        SlotUnlockMap = new Dictionary<int, bool>();
     }
 }

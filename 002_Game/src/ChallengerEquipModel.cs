@@ -3,6 +3,15 @@ using System.Collections.Generic;
 
 public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
 {
+    /// <summary>
+    /// 精炼请求里的 BagType：穿戴中的装备与背包里的装备（同金装的 HeroPos 取值）
+    /// </summary>
+    public static class EquipOp
+    {
+        public const int Equiped = 0;
+        public const int NotEquiped = 1;
+    }
+
     public Dictionary<int, ItemPropertyData> EquipMapData
     {
         get { return _equipMapData; }

@@ -251,8 +251,8 @@ public class ChallengerEquipRefineView : UISubViewBase
         {
             // 星级达到最大值，请升阶继续精炼！
             ChallengerEquipGradeMeta gradeMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipGradeMeta(grade);
-            string tips = LanguageManager.GetFormat("ChallengerEquipUI_55", gradeMeta.MaxStar);
-            Singleton<ToolManager>.Instance.ShowLineTip(tips);
+            string maxTips = LanguageManager.GetFormat("ChallengerEquipUI_55", gradeMeta.MaxStar);
+            Singleton<ToolManager>.Instance.ShowLineTip(maxTips);
             return;
         }
 

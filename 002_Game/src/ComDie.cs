@@ -138,7 +138,7 @@ public class ComDie : ComBase
         ComAction comAction = _agent.GetComponent<ComAction>(false);
         if (isPlayAction && comAction != null)
         {
-            comAction.PlayActionByPriority(EnumActionType.Die, WrapMode.ClampForever, isOverlapInSchedule: false, 1,1,0,"",
+            comAction.PlayActionByPriority(EnumActionType.Die, WrapMode.ClampForever, isForce: false, 1,1,0,"",
                 (acLen) =>
                 {
                     // This handle is what lets OnHeroDieAniEnd continue once the clip length has
@@ -148,7 +148,7 @@ public class ComDie : ComBase
         }
         else
         {
-            comAction?.PlayActionByPriority(EnumActionType.Die, WrapMode.Default, isOverlapInSchedule: false);
+            comAction?.PlayActionByPriority(EnumActionType.Die, WrapMode.Default, isForce: false);
             OnHeroDieAniEnd();
         }
         // A monster with a configured death line shows that line and keeps its head bar for 2
@@ -238,7 +238,7 @@ public class ComDie : ComBase
         }
         StopPlayReliveAni();
         //播放复活动画，播完后结束
-        _agent.GetComponent<ComAction>(true).PlayActionByPriority(EnumActionType.Relive, WrapMode.Once, isOverlapInSchedule: false, 1, 1.0f, 0, "",
+        _agent.GetComponent<ComAction>(true).PlayActionByPriority(EnumActionType.Relive, WrapMode.Once, isForce: false, 1, 1.0f, 0, "",
             (actionLen) =>
             {
                 // After the clip length, the dead flag is cleared and the Relive action stops,

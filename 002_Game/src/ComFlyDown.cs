@@ -16,7 +16,7 @@ public class ComFlyDown : ComBase
     public void StartFlyDown(Vector3 targetPos, float angle)
     {
         _agent.SetServerPos(targetPos, true, true);
-        _agent.GetComponent<ComActionPlayer>(true).PlayActionByPriority(EnumActionType.Idle, WrapMode.Loop, isOverlapInSchedule: false);
+        _agent.GetComponent<ComActionPlayer>(true).PlayActionByPriority(EnumActionType.Idle, WrapMode.Loop, isForce: false);
         if (!_agent.isHero || DeveloperMode.isPlayingRecord)
         {
             if (_agent.objType == ObjType.Monster)

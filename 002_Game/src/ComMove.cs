@@ -120,7 +120,7 @@ public class ComMove : ComBase
                 }
             }
             _lastSyncTime = Singleton<TimeManager>.Instance.ServerTimeSecDouble;
-            _agent.SetServerPos(pos, sync: true, teleport: true);
+            _agent.SetServerPos(pos, true, true);
         }
     }
     private void OnSyncStop()
@@ -141,7 +141,7 @@ public class ComMove : ComBase
         Singleton<CharModule>.Instance.SendMove(EnumMoveType.STOP, (int)_agent.GetAngleY(), pos, pos);
         // Resetting this makes the next sync send START again.
         _isSendMoveStart = false;
-        _agent.SetServerPos(pos, sync: true, teleport: true);
+        _agent.SetServerPos(pos, true, true);
     }
 
     protected override void OnInit(object data)
@@ -231,7 +231,7 @@ public class ComMove : ComBase
             if (distance > 20f)
             {
                 speed = 10000f;
-                _agent.SetServerPos(_targetPos, sync: true, teleport: true);
+                _agent.SetServerPos(_targetPos, true, true);
             }
             else
             {

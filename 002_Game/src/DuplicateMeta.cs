@@ -278,8 +278,8 @@ public class DuplicateMeta : IMeta
         LimitLevel = (int)jsonData["LimitLevel"];
         Times = (int)jsonData["Times"];
         RewardShow = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["RewardShow"]);
-        PerfectReward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["PerfectReward"], checkEmpty:true);
-        DailyReward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["DailyReward"], checkEmpty: true);
+        PerfectReward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["PerfectReward"], checkSafetyCap: true);
+        DailyReward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["DailyReward"], checkSafetyCap: true);
         DoushouRewardShow = (string)jsonData["DoushouRewardShow"];
         DoushouCerDrop = (string)jsonData["DoushouCerDrop"];
         Combat = (int)jsonData["Combat"];
@@ -309,7 +309,7 @@ public class DuplicateMeta : IMeta
         CaptainRewardNum = (int)jsonData["CaptainRewardNum"];
         CaptainCostReward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["CaptainCostReward"],",",":");
 
-        TeamCost = Singleton<ToolManager>.Instance.ConvertStringToItemInfo((string)jsonData["TeamCost"], checkEmpty: true);
+        TeamCost = Singleton<ToolManager>.Instance.ConvertStringToItemInfo((string)jsonData["TeamCost"], checkSafetyCap: true);
         firstreward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList((string)jsonData["firstreward"],",",":");
         TeamEnterNum = (int)jsonData["TeamEnterNum"];
         PerfectTime = (int)jsonData["PerfectTime"];

@@ -56,6 +56,10 @@ public class GlobalVar
 
 	public static bool isChannelIP => "sun_cn_ip" == CHANNEL;
 
+	public static bool isChannelSeltavia => CHANNEL == "sun_cn_seltavia";
+
+	public static bool isChannelZalsafen => CHANNEL == "sun_cn_zalsafen";
+
     public static bool isChannelBanshu => false;
 
 	public static bool isAndroidSH => MonoSingleton<SDKManager>.Instance.GetCpServerId() == "1";
@@ -115,6 +119,9 @@ public class GlobalVar
 	public static CultureInfo invariantCulture = CultureInfo.InvariantCulture;
 
 	public static CultureInfo cultureInfoCN = CultureInfo.GetCultureInfo("zh-CN");
+
+	/// <summary>配置里以逗号分隔的字段用它来切分</summary>
+	public const char splitDouHaoChar = ',';
 
 	public static string AppKey => "YOUR_APP_KEY";
 }

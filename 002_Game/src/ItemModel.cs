@@ -435,7 +435,7 @@ public class ItemModel : Singleton<ItemModel>
     }
     
     //背包道具数量检查
-    public bool CheckItemCount(int itemId, int itemCount, bool isShowNotEnoughTips = true)
+    public bool CheckItemCount(int itemId, int itemCount = 1, bool isShowNotEnoughTips = true)
     {
         if (itemId == Constant.MoneyType.BindDiamond.ItemId && isShowNotEnoughTips && DeveloperMode.isEnable)
         {
