@@ -1039,8 +1039,8 @@ public class ACView : UIPanelBase
         }
         else
         {
-            props.Add(new PerProperty { ProperCode = (uint)PropCode.Attr_Appr, IntValue = monsterMeta.Appr });
-            props.Add(new PerProperty { ProperCode = (uint)PropCode.Attr_MonsterIdx, IntValue = monsterMeta.MonsterIdx });
+            props.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = monsterMeta.Appr });
+            props.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = monsterMeta.MonsterIdx });
             _comModel.ChangeModel(props);
         }
 

@@ -149,12 +149,12 @@ public class BagEquipInfo : GComponent
 		if (_type == EnumType.Mine)
 		{
 			// The controller index is job minus one, so job 1 selects index 0.
-			_uiMid.ctMode.selectedIndex = Singleton<HeroModel>.Instance.GetJob()-1;
+			_uiMid.ctMode.selectedIndex = (int)Singleton<HeroModel>.Instance.GetJob()-1;
 			_modelCom.ShowModel(ObjType.Player, Singleton<HeroModel>.Instance.heroData);
 		}
 		else
 		{
-			_uiMid.ctMode.selectedIndex = _playerDetailInfo.playerData.GetJob()-1;
+			_uiMid.ctMode.selectedIndex = (int)_playerDetailInfo.playerData.GetJob()-1;
 			_modelCom.ShowModel(ObjType.Player, _playerDetailInfo.playerData);
 		}
 	}

@@ -162,7 +162,7 @@ public class ComChar : ComBase
         LoadModelMeta();
         AddComAction();
         // Client entities do not build a model here. Other types create theirs at once.
-        if (_agent.type == Entity.Type.Client)
+        if (_agent.type == EnumEntityType.Client)
         {
             _agent.GetComponent<ComProtoHandler>(true);
             _agent.GetComponent<ComTweenDir>(true);
@@ -483,7 +483,7 @@ public class ComChar : ComBase
         CheckModelShowOrHide();
 
         _comAction.PlayActionByPriority(EnumActionType.Idle, WrapMode.Loop);
-        if (_agent.type == Entity.Type.Client)
+        if (_agent.type == EnumEntityType.Client)
         {
             // An entity that was already dead when its model finished loading replays its death
             // pose here.
@@ -505,7 +505,7 @@ public class ComChar : ComBase
         // next full load, such as one started by ChangeModel.
         _onLoadFinishCall?.Invoke(_agent);
         _onLoadFinishCall = null;
-        if (_agent.type == Entity.Type.Client)
+        if (_agent.type == EnumEntityType.Client)
         {
             _agent.UpdataModelSize();
         }
@@ -521,7 +521,7 @@ public class ComChar : ComBase
             return;
         }
         
-        if (_agent.type != Entity.Type.Client)
+        if (_agent.type != EnumEntityType.Client)
         {
             return;
         }
@@ -594,7 +594,7 @@ public class ComChar : ComBase
             return;
         }
 
-        if (_agent.type != Entity.Type.Client)
+        if (_agent.type != EnumEntityType.Client)
         {
             return;
         }
@@ -703,7 +703,7 @@ public class ComChar : ComBase
 
     protected void CheckModelShowOrHide()
     {
-        if (_agent.type != Entity.Type.Client)
+        if (_agent.type != EnumEntityType.Client)
         {
             return;
         }
@@ -1457,13 +1457,13 @@ public class ComChar : ComBase
         {
             isMatching = false;
         }
-        else if (meta.Type == SkillMeta.t_Skill_Normal &&
+        else if (meta.Type == EnumSkillType.Normal &&
                  (meta as SkillPlayerMeta).IsDragonSkill() &&
                  specialType != EnumApprType.ChangeToDragon)
         {
             isMatching = false;
         }
-        else if (meta.Type == SkillMeta.t_Skill_Normal &&
+        else if (meta.Type == EnumSkillType.Normal &&
                  !(meta as SkillPlayerMeta).IsDragonSkill() &&
                  specialType != EnumApprType.None)
         {

@@ -145,7 +145,7 @@ public class ComNpcInteractive : ComBase
                         }
                         else
                         {
-                            Destroy(go);
+                            Object.Destroy(go);
                         }
 
                         return;

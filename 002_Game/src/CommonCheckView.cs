@@ -166,7 +166,7 @@ public class CommonCheckView : UIPanelBase
         // The panel is reused. This drops a timer left from the previous show before parm is
         // replaced.
         RemoveOnTimersUpdate();
-        Singleton<UserGuideModule>.Instance.AddHoldGuide("OnCommonCheckView");
+        Singleton<UserGuideModule>.Instance.AddHoldGuide("OnCommonCheckView", "true");
 
         this.parm = obj as UIParamTipCheck;
         // A Hold countdown from an earlier show may have left these disabled.

@@ -499,7 +499,7 @@ public class DungeonModel : Singleton<DungeonModel>
 						return;
 					if (TeamModel.Instance.IsCanCaptainCall() && meta.EnterLimit == 0)
 					{
-						TeamModule.Instance.SendBroInvite();
+						TeamModule.Instance.SendBroInvite(0);
 					}
 					Logger.LogDebug("SendEnterDungeon 1");
 					DungeonModule.Instance.SendEnterDungeon(dungeonId, costType);
@@ -580,7 +580,7 @@ public class DungeonModel : Singleton<DungeonModel>
 				return;
 			if (TeamModel.Instance.IsCanCaptainCall() && meta.EnterLimit == 0)
 			{
-				TeamModule.Instance.SendBroInvite();
+				TeamModule.Instance.SendBroInvite(0);
 			}
 			return;
 		});
@@ -607,7 +607,7 @@ public class DungeonModel : Singleton<DungeonModel>
 		        () =>
 		        {
 					if (TeamModel.Instance.IsCanCaptainCall()) {
-						TeamModule.Instance.SendBroInvite();
+						TeamModule.Instance.SendBroInvite(0);
 					} else {
 						MonoSingleton<UIMgr>.Instance.HidePanel(UIDefine.CommonCheckView);
 					}

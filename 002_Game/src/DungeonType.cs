@@ -1,8 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Shares the settlement OptType with NetCmd.DuplicationSettlementType (0-2), so it takes the next
+/// value after those.
 /// </summary>
 public enum DungeonType
 {
-    DungeonUpdateInfo = 0,
+    DungeonUpdateInfo = 3,
 }

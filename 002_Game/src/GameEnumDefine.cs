@@ -337,7 +337,10 @@ public enum EnumSkillType
     Player = 0,
     Moster = 1,
     Pet = 2,
-    Normal = 3,
+    /// <summary>
+    /// The player's own skills under another name: its readers cast the meta to SkillPlayerMeta.
+    /// </summary>
+    Normal = Player,
 }
 
 public enum EnumStrategyType

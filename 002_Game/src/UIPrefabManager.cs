@@ -139,7 +139,7 @@ public class UIPrefabManager : Singleton<UIPrefabManager>
         },holder);
     }
 
-    public void DestroyUIPrefab(GGraph holder, bool unCache)
+    public void DestroyUIPrefab(GGraph holder, bool unCache = false)
     {
         if (holder != null && holder.data != null)
         {
