@@ -83,7 +83,7 @@ public class ChallengerEquipEvolveResultView : UIPanelBase
         _retainCaffixCount.text = LanguageManager.GetFormat("ChallengerEquipUI_39", equip.GetChallengerAwakenStar());
       
         _tips.text = LanguageManager.GetFormat("ChallengerEquipUI_35", equip.GetEquipMeta().Name);
-        _equipCom.SetData(equip, ItemEquipTipSource.Preview, showAwaken: true);
+        _equipCom.SetData(equip, ItemEquipTipSource.Preview);
 
     }
 

@@ -227,7 +227,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
 
         if (Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipDatas().TryGetValue(pos, out equipData))
         {
-            _maxEquip.SetData(equipData, ItemEquipTipSource.Preview, showAwaken: true); 
+            _maxEquip.SetData(equipData, ItemEquipTipSource.Preview); 
             _maxName.text = equipData.GetItemMeta().Name;
         }
         else
@@ -269,7 +269,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
         var gradeMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipEvolutionDB, grade) as ChallengerEquipEvolutionMeta;
         if (equipDatas.TryGetValue(pos, out ItemPropertyData oldEquipData))
         {
-            _nowEquip.SetData(oldEquipData, ItemEquipTipSource.Preview, showAwaken: true);
+            _nowEquip.SetData(oldEquipData, ItemEquipTipSource.Preview);
             _nowName.text = oldEquipData.GetItemMeta().Name;
 
             var awakenPropList = oldEquipData.GetChallengerEquipAwakePropDataList();
@@ -355,7 +355,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
 
         var itemData = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipItemMeta(pos, grade);
         // SetData runs even when itemData is null; in that case only the name is cleared below.
-        _nextEquip.SetData(itemData, isShowCount:false);
+        _nextEquip.SetData(itemData, -1);
         if (itemData == null)
         {
             _nextName.text = string.Empty;

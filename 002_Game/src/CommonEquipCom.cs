@@ -127,11 +127,11 @@ public class CommonEquipCom : GButton
         // A Bag source always shows the lock; other sources follow showLock.
         if (tipsSource == ItemEquipTipSource.Bag)
         {
-            _itemCom.SetData(itemData, isShowQualityName: true, showLock: true);
+            _itemCom.SetData(itemData, showLock: true);
         }
         else
         {
-            _itemCom.SetData(itemData, isShowQualityName: true, showLock: showLock);
+            _itemCom.SetData(itemData, showLock: showLock);
         }
         _itemCom.ShowBG(true);
         

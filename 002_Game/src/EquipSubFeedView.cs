@@ -270,7 +270,7 @@ public class EquipSubFeedView : UISubViewBase
             costvalue.visible = mPropertyData.GetEquipAddToLevel() < nextequip.Max;
             var meta = mPropertyData.GetEquipMeta();
             mNowequipname.text = meta.Name;
-            (mNowequip as CommonEquipCom).SetData(mPropertyData, pSource: ItemEquipTipSource.Preview, db: true);
+            (mNowequip as CommonEquipCom).SetData(mPropertyData, tipsSource: ItemEquipTipSource.Preview);
             // SuccessRate is stored at 100 times the percentage, so 5000 is shown as "50%".
             mSuccess.text = (nextequip.SuccessRate / 100).ToString() + "%";
             var needitem = int.Parse(nextequip.AdditionalExpendMat.Split(":")[0]);

@@ -639,7 +639,7 @@ public class EquipTipCom
 		_isCompared = isCompared;
 		_itemCom.Clear();
 		_itemCom.SetPlayerDetailInfo(itemPropertyData.GetPlayerDetailInfo());
-		_itemCom.SetData(itemPropertyData, showStateImage: true);
+		_itemCom.SetData(itemPropertyData);
 		UpdateEquipLock();
 		UpdateInfos();
 		int equipScore = _itemPropertyData.GetEquipScore();
@@ -961,7 +961,7 @@ public class EquipTipCom
 		if (_itemEquipMeta.Cultivate == 1)
 		{
 			Dictionary<int, int> addPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_itemEquipMeta, _itemEquipMeta.AdditionalLevelMax);
-			Dictionary<int, int> addPropDict2 = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, showMax: false);
+			Dictionary<int, int> addPropDict2 = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, isNext: false);
 			if (addPropDict2.ContainsKey(propKey))
 			{
 				list.Add(addPropDict2[propKey]);
@@ -1051,7 +1051,7 @@ public class EquipTipCom
 			return null;
 		}
 		Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
-		Dictionary<int, int> addPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, showMax: false);
+		Dictionary<int, int> addPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, isNext: false);
 		Dictionary<int, List<int>> dictionary2 = new Dictionary<int, List<int>>();
 		foreach (KeyValuePair<int, int> item in addPropDict)
 		{

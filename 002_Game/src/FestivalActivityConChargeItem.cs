@@ -113,7 +113,7 @@ public class FestivalActivityConChargeItem
     private void OnRewardListRender(int index, GObject item)
     {
         ItemInfo itemInfo = _itemInfoList[index];
-        (item as CommonItemCom).SetData(itemInfo.itemId, itemInfo.itemCount, isShowName: true);
+        (item as CommonItemCom).SetData(itemInfo.itemId, itemInfo.itemCount);
         (item as CommonItemCom).AddClickShowTip();
     }
 }
