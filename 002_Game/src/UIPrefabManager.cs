@@ -36,7 +36,7 @@ public class UIPrefabManager : Singleton<UIPrefabManager>
     {
     }
 
-    public void ShowUIPrefab(GGraph holder, string path, Action<GameObject> func, bool forceUpdate, bool unCache, Vector3 scale, Vector3 pos)
+    public void ShowUIPrefab(GGraph holder, string path, Action<GameObject> func, bool forceUpdate, bool unCache, Vector3 scale, Vector3 pos = default)
     {
         if (holder == null || string.IsNullOrEmpty(path))
         {

@@ -86,4 +86,30 @@ namespace UnityEngine
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
+
+    /// <summary>A controller's clips with some replaced, looked up by the original clip's name.</summary>
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        private readonly AnimationClip[] _originals;
+
+        public AnimatorOverrideController(RuntimeAnimatorController controller)
+        {
+            _originals = (AnimationClip[])controller.animationClips.Clone();
+            animationClips = (AnimationClip[])controller.animationClips.Clone();
+        }
+
+        public AnimationClip this[string name]
+        {
+            get
+            {
+                int i = System.Array.FindIndex(_originals, c => c != null && c.name == name);
+                return i < 0 ? null : animationClips[i];
+            }
+            set
+            {
+                int i = System.Array.FindIndex(_originals, c => c != null && c.name == name);
+                if (i >= 0) animationClips[i] = value ?? _originals[i];
+            }
+        }
+    }
 }
