@@ -9,6 +9,18 @@ namespace UnityEngine.AI
             hit = new NavMeshHit();
             return false;
         }
+
+        /// <summary>The loaded navigation mesh's triangles: none is loaded, so no vertex and no index.</summary>
+        public static NavMeshTriangulation CalculateTriangulation()
+        {
+            return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0] };
+        }
+    }
+
+    public struct NavMeshTriangulation
+    {
+        public Vector3[] vertices;
+        public int[] indices;
     }
 
     public struct NavMeshHit
