@@ -4,12 +4,13 @@ using System.Collections.Generic;
 public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
 {
     /// <summary>
-    /// 精炼请求里的 BagType：穿戴中的装备与背包里的装备（同金装的 HeroPos 取值）
+    /// Where the equipment being refined is: worn or in the bag. The numbers are the ones the gold
+    /// equipment requests send for the same choice (HeroPos.JadePos, HeroPos.GoldPos).
     /// </summary>
     public static class EquipOp
     {
-        public const int Equiped = 0;
-        public const int NotEquiped = 1;
+        public const int Equiped = (int)HeroPos.JadePos;
+        public const int NotEquiped = (int)HeroPos.GoldPos;
     }
 
     public Dictionary<int, ItemPropertyData> EquipMapData
