@@ -314,7 +314,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
 
             var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
             var chat = new ChatInfo();
-            chat.ChatType = (uint)ChatType.System;
+            chat.ChatType = (int)ChatType.System;
             chat.ChatMsg = globalText.TalkShow;
             // The same text goes to the scrolling lamp and to the system chat channel.
             Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap,
@@ -372,7 +372,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
 
             var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
             var chat = new ChatInfo();
-            chat.ChatType = (uint)ChatType.System;
+            chat.ChatType = (int)ChatType.System;
             chat.ChatMsg = globalText.TalkShow;
             Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap,
                 globalText.TalkShow, EnumSceneType.Normal);

@@ -169,7 +169,7 @@ public class ChampionshipsModule : Singleton<ChampionshipsModule>
             
             var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
             ChatInfo chat = new ChatInfo();
-            chat.ChatType = (uint) ChatType.System;
+            chat.ChatType = (int)ChatType.System;
             chat.ChatMsg = globalText.TalkShow;
             Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap, globalText.TalkShow, EnumSceneType.Normal);
             Singleton<ChatModule>.Instance.OnChatMsg(chat);
