@@ -282,7 +282,7 @@ public class PetStageSelView : UIPanelBase
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.PetSelStepCost, (objIds, _consumeNum == 0));
                 Hide();
             },
-            cttype: UIParamTipCheck.CtType.OkAndCancel, keepType: UIParamTipCheck.KeepType.Cancel, itemData: items);
+            cType: UIParamTipCheck.CtType.OkAndCancel, keepType: UIParamTipCheck.KeepType.Cancel, itemList: items);
             return;
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.PetSelStepCost, (objIds, _consumeNum == 0));

@@ -256,7 +256,7 @@ public class RuneCompoundView : UIPanelBase
             string title = LanguageManager.Get("ToolManager_1");
             string content = LanguageManager.Get("Rune_UI_36");
             Singleton<ToolManager>.Instance.ShowCheck(title, content,
-                ok: () =>
+                funcOk: () =>
                 {
                     _curRuneCompositeMeta = tempFragmentCompositeMeta;
                     _dicMaterialItemInfo.Clear();
@@ -266,7 +266,7 @@ public class RuneCompoundView : UIPanelBase
                     InitAdditive();
                     UpdateInfo();
                 },
-                cancel: () =>
+                funcCancel: () =>
                 {
                     int ttt = 0;
                     for (int i = 0; i < _listRuneCompositeMetas.Count; i++)
@@ -612,14 +612,14 @@ public class RuneCompoundView : UIPanelBase
             string title = LanguageManager.Get("ToolManager_1");
             string content = LanguageManager.Get("Rune_UI_42");
             Singleton<ToolManager>.Instance.ShowCheck(title, content,
-                ok: () =>
+                funcOk: () =>
                 {
                     Singleton<RuneModule>.Instance.SendRuneComposite(level, itemIdxMap, probaItemCount);
                 },
-                cancel: () =>
+                funcCancel: () =>
                 {
                 },
-                type:UIParamTipCheck.CtType.OK_NO_CHECK,tag:"FragmentInlayCompositeProbaTip");
+                cType:UIParamTipCheck.CtType.OK_NO_CHECK,checkboxkey:"FragmentInlayCompositeProbaTip");
             return;
         }
         Singleton<RuneModule>.Instance.SendRuneComposite(level, itemIdxMap, probaItemCount);

@@ -58,7 +58,7 @@ public class RuneModule : Singleton<RuneModule>
 		// agent exists. The request is sent either way.
 		if (MonoSingleton<CharManager>.Instance.GetHeroAgent() != null)
 		{
-			MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/select_style.wav", 0f, _IsVoicePitching: true, _Loop: false, _isUIClicker: true, MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos());
+			MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/select_style.wav", 0f, isCache: true, isLoop: false, is3D: true, MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos());
 		}
 	}
 
@@ -119,7 +119,7 @@ public class RuneModule : Singleton<RuneModule>
 				MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.RuneOp, runeUpLv);
 				if (MonoSingleton<CharManager>.Instance.GetHeroAgent() != null)
 				{
-					MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/Cube_Composition_Success.wav", 0f, _IsVoicePitching: true, _Loop: false, _isUIClicker: true, MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos());
+					MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/Cube_Composition_Success.wav", 0f, isCache: true, isLoop: false, is3D: true, MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos());
 				}
 			}
 			Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("RuneLvUpError_" + runeUpLv.Res);
@@ -188,7 +188,7 @@ public class RuneModule : Singleton<RuneModule>
 			{
 				List<ItemInfo> itemInfos = new List<ItemInfo>
 				{
-					new ItemInfo((int)runeComposite.GetItemIdx, 1, isBinded: true, worthShow: true, runeCompositeMeta.CompositeLevel)
+					new ItemInfo((int)runeComposite.GetItemIdx, 1, itemBind: true, checkSafetyCap: true, runeCompositeMeta.CompositeLevel)
 				};
 				Singleton<ToolManager>.Instance.ShowItemReward(itemInfos);
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Rune_UI_33"));
@@ -198,7 +198,7 @@ public class RuneModule : Singleton<RuneModule>
 			{
 				List<ItemInfo> itemInfos2 = new List<ItemInfo>
 				{
-					new ItemInfo((int)runeComposite.RetItemIdx, 1, isBinded: true, worthShow: true, (int)runeComposite.Level)
+					new ItemInfo((int)runeComposite.RetItemIdx, 1, itemBind: true, checkSafetyCap: true, (int)runeComposite.Level)
 				};
 				Singleton<ToolManager>.Instance.ShowItemReward(itemInfos2);
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Rune_UI_34"));
@@ -234,7 +234,7 @@ public class RuneModule : Singleton<RuneModule>
 	/// </summary>
 	public bool UpdateReds()
 	{
-		if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Rune, checkNotice: false))
+		if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Rune, isShowNoOpenTips: false))
 		{
 			return false;
 		}

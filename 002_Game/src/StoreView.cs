@@ -58,12 +58,12 @@ public class StoreItemCom : FairyGUI.GLabel
 	public void SetData(ShoppingMeta meta)
 	{
 		_meta = meta;
-		itemCom.SetData(_meta.Award.itemId, _meta.Award.itemCount, isSetJob: false, needFilter: true, isPrint: false);
+		itemCom.SetData(_meta.Award.itemId, _meta.Award.itemCount, itemBind: false, convertNum: true, myOwn: false);
 		itemCom.AddClickShowTip();
 		labName.SetData(_meta.Name);
 		// The original price is always shown. With a discount it gets the strike line and lower
 		// alpha, and the discounted amount is shown beside it.
-		comItemCount.SetData(_meta.OriginalPrice.itemId, _meta.OriginalPrice.itemCount, isPrint: false);
+		comItemCount.SetData(_meta.OriginalPrice.itemId, _meta.OriginalPrice.itemCount, isClickShowTips: false);
 		if (_meta.Discount > 0)
 		{
 			ctDiscount.selectedIndex = 1;
@@ -122,7 +122,7 @@ public class StoreItemCom : FairyGUI.GLabel
 		itemBuyInfo.goodsItemId = _meta.Award.itemId;
 		itemBuyInfo.hasBuyNum = Singleton<StoreModule>.Instance.GetLimitBuyCount(_meta.ID);
 		itemBuyInfo.goodsItemCount = _meta.Award.itemCount;
-		MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, 0, isMutex: false, itemBuyInfo);
+		MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, 0, needBack: false, itemBuyInfo);
 	}
 }
 /// <summary>
@@ -532,7 +532,7 @@ public class StoreRechargeSubView : UISubViewBase
 		GComponent gComponent = item as GComponent;
 		(item as GComponent).GetChild("charge_loader").asLoader.url = ((index >= chargeIcon.Count) ? chargeIcon[5] : chargeIcon[index]);
 		CommonItemCountCom commonItemCountCom = gComponent.GetChild("comItemCount") as CommonItemCountCom;
-		commonItemCountCom.SetData(2, rechargeMeta.YbNum, isPrint: true);
+		commonItemCountCom.SetData(2, rechargeMeta.YbNum, isClickShowTips: true);
 		GObject gObject = gComponent.GetChild("graphClick").asGraph;
 		// Both the graphClick area and charge_btn hold the row index in data and share
 		// OnClickItem, so either one starts the same payment.
@@ -557,7 +557,7 @@ public class StoreRechargeSubView : UISubViewBase
 		string[] array = rechargeMeta.Gift.Split(":");
 		int itemId = int.Parse(array[0]);
 		int itemCount = int.Parse(array[1]);
-		commonItemCountCom2.SetData(itemId, itemCount, isPrint: true);
+		commonItemCountCom2.SetData(itemId, itemCount, isClickShowTips: true);
 	}
 
 	private void OnClickItem(EventContext context)
@@ -633,9 +633,9 @@ public class StoreView : UIPanelBase
 
 	private void SetMoneyTypes()
 	{
-		// With is_tip false the check shows no tip. The Voucher balance appears only once that
+		// With isShowNoOpenTips false the check shows no tip. The Voucher balance appears only once that
 		// function is open.
-		if (Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Voucher, is_tip: false))
+		if (Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.Voucher, isShowNoOpenTips: false))
 		{
 			moneyBar.SetMoneyTypes(Constant.MoneyType.GoldCoin, Constant.MoneyType.Diamond, Constant.MoneyType.BindDiamond, Constant.MoneyType.Voucher);
 		}

@@ -771,7 +771,7 @@ public class TaoTaoLeView : UIPanelBase
                 () =>
                 {
                     TaoTaoModule.Instance.SendOpenBlindBox(taotaoleType, openTimes, 1);
-                }, keepNameType: UIParamTipCheck.KeepType.Cancel, keepInfoSavekey: "TaoTaoLeSend");
+                }, keepType: UIParamTipCheck.KeepType.Cancel, checkboxkey: "TaoTaoLeSend");
 
         }
     }

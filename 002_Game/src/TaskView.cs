@@ -389,7 +389,7 @@ public class TaskView : UIPanelBase
         else if (_currentTask.SourceType == TaskSourceType.Bounty)
         {
             //  前往城主府领取悬赏任务。
-            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.BountyTaskView,back:true);
+            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.BountyTaskView,needBack:true);
         }
         
         Singleton<TaskModule>.Instance.StartHandleTask(_currentTask);

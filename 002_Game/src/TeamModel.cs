@@ -166,7 +166,7 @@ public class TeamModel : Singleton<TeamModel>
                         {
                             Singleton<TeamModule>.Instance.SendBroInvite(0);
                         }
-                    }, cbType: UIParamTipCheck.CtType.OkAndCancel, okBtnText: LanguageManager.Get("Global_CancelCD"), time: 5, keep: UIParamTipCheck.KeepType.Cancel);
+                    }, cType: UIParamTipCheck.CtType.OkAndCancel, okStr: LanguageManager.Get("Global_CancelCD"), keepTime: 5, keepType: UIParamTipCheck.KeepType.Cancel);
             }
         }
     }
@@ -1183,7 +1183,7 @@ public class TeamModel : Singleton<TeamModel>
                 {
                     Singleton<TeamModule>.Instance.SendConfirmApplyCaptain(false, protoMemberInfo);
                 }
-            }, cbType: UIParamTipCheck.CtType.OK_NO_CHECK, time: 30, cancelBtnText: LanguageManager.Get("TeamUi_42"));
+            }, cType: UIParamTipCheck.CtType.OK_NO_CHECK, keepTime: 30, cancelStr: LanguageManager.Get("TeamUi_42"));
     }
 
         public void SendLeaveTeam()
@@ -1197,7 +1197,7 @@ public class TeamModel : Singleton<TeamModel>
                     // confirmation.
                     Singleton<TeamModule>.Instance.SendLeaveTeam();
                     Singleton<DungeonModule>.Instance.SendLeaveDungeon(Singleton<DungeonModel>.Instance.curDungeonId);
-                }, cbType: UIParamTipCheck.CtType.OkAndCancel
+                }, cType: UIParamTipCheck.CtType.OkAndCancel
             );
         }
         else
@@ -1205,7 +1205,7 @@ public class TeamModel : Singleton<TeamModel>
             Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("TeamUi_25"), () =>
             {
                 Singleton<TeamModule>.Instance.SendLeaveTeam();
-            }, cbType: UIParamTipCheck.CtType.OkAndCancel);
+            }, cType: UIParamTipCheck.CtType.OkAndCancel);
         }
     }
 
@@ -1225,7 +1225,7 @@ public class TeamModel : Singleton<TeamModel>
         Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("TeamCaptain_5", playerName), ()=>
         {
             Singleton<TeamModule>.Instance.SendKickTeam(playerId, playerName);
-        }, cbType: UIParamTipCheck.CtType.OkAndCancel);
+        }, cType: UIParamTipCheck.CtType.OkAndCancel);
     }
 
     public void SendTransferCaptain(string playerName, string playerId)

@@ -709,8 +709,8 @@ public class TeamModule : Singleton<TeamModule>
                     SendMemberCall(0, proto.MapCode, proto.X, proto.Y, proto.H);
                 },
                     UIParamTipCheck.CtType.OkAndCancel,
-                    btnCancelTitle: LanguageManager.Get("Global_CancelCD"),
-                    autoCloseTimer: calledLeftTime,
+                    cancelStr: LanguageManager.Get("Global_CancelCD"),
+                    keepTime: calledLeftTime,
                     keepType: UIParamTipCheck.KeepType.Cancel
             );
         }
@@ -1073,10 +1073,10 @@ public class TeamModule : Singleton<TeamModule>
                 },
                 UIParamTipCheck.CtType.OK_NO_CHECK,
                 LanguageManager.Get("TeamUi_42"),
-                autoCloseTimer: calledLeftTime,
+                keepTime: calledLeftTime,
                 keepType: UIParamTipCheck.KeepType.OK,
-                dataStr: "teamApply",
-                index: 0);
+                checkboxkey: "teamApply",
+                isShowItemId: 0);
         }
     }
 

@@ -101,7 +101,7 @@ public class TerriKaiHuangInfoView : UIViewBase
             return;
         }
         MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildDungeonDetailView,
-            data: new ParamGDDetail()
+            obj: new ParamGDDetail()
                 {detailType = DungeonDetailType.KaiHuang, meta = _meta});
     }
     

@@ -2262,22 +2262,22 @@ public class ToolManager : Singleton<ToolManager>
         {
             if (myCount < needCount)
             {
-                itemCount = LanguageManager.GetFormat("Global_UI_1", myCount.ConvertNum(), needCount.ConvertNum());
+                itemCount = LanguageManager.GetFormat("Global_UI_1", LanguageManager.ConvertNum(myCount), LanguageManager.ConvertNum(needCount));
             }
             else
             {
-                itemCount = LanguageManager.GetFormat("Global_UI_2", myCount.ConvertNum(), needCount.ConvertNum());
+                itemCount = LanguageManager.GetFormat("Global_UI_2", LanguageManager.ConvertNum(myCount), LanguageManager.ConvertNum(needCount));
             }
         }
         else
         {
             if (myCount >= needCount)
             {
-                itemCount = LanguageManager.GetFormat("Global_UI_1", myCount.ConvertNum(), needCount.ConvertNum());
+                itemCount = LanguageManager.GetFormat("Global_UI_1", LanguageManager.ConvertNum(myCount), LanguageManager.ConvertNum(needCount));
             }
             else
             {
-                itemCount = LanguageManager.GetFormat("Global_UI_2", myCount.ConvertNum(), needCount.ConvertNum());
+                itemCount = LanguageManager.GetFormat("Global_UI_2", LanguageManager.ConvertNum(myCount), LanguageManager.ConvertNum(needCount));
             }
         }
 

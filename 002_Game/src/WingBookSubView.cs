@@ -225,14 +225,14 @@ public class WingBookSubView : UISubViewBase
 			WingMeta wingMeta2 = meta as WingMeta;
 			if (wingMeta2 != null)
 			{
-				MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView, 0, isOridinal: false, wingMeta2.WingIdx);
+				MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView, 0, needBack: false, wingMeta2.WingIdx);
 			}
 			else
 			{
 				WingLusterMeta wingLusterMeta2 = meta as WingLusterMeta;
 				if (wingLusterMeta2 != null)
 				{
-					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingLusterTrainingView, 0, isOridinal: false, wingLusterMeta2.WingLusterIdx);
+					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingLusterTrainingView, 0, needBack: false, wingLusterMeta2.WingLusterIdx);
 				}
 			}
 		});
