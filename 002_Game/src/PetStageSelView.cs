@@ -50,7 +50,7 @@ public class PetStageSelView : UIPanelBase
             PetMeta meta = _pet.GetMeta();
             int grade = _pet.GetGrade();
             PetStepUpMeta stepMeta = Singleton<PetModel>.Instance.GetPetStepUpMeta(meta, grade);
-            list = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0, excludes, consumeId: stepMeta.ConsumeId).Values.ToList();
+            list = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0, excludes, null, stepMeta.ConsumeId).Values.ToList();
 
             var consumeMeta = Singleton<DaoManager>.Instance.Query(DBName.PetDB, stepMeta.ConsumeId) as PetMeta;
 

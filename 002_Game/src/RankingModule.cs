@@ -91,7 +91,7 @@ public class RankingModule : Singleton<RankingModule>
         // A pg_end of 0 means up to _pagMax, i.e. entries pg_beg..100.
         proto.PgEnd = pg_end == 0 ? _pagMax : pg_end;
 
-        proto.MyGuildId = Singleton<GuildModel>.Instance.GetGuildId();
+        proto.MyGuildId = (int)Singleton<GuildModel>.Instance.GetGuildId();
         MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_GENERALRANK_REQ, proto);
     }
 

@@ -76,14 +76,14 @@ public class RoleInfoView : UIViewBase
 
     public override void OnAddUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_CurHp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_CurSd, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_CurMp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_CurSp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_MaxHp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_MaxSd, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_MaxMp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((uint)PropCode.Attr_Level, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_CurHp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_CurSd, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_CurMp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_CurSp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_MaxHp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_MaxSd, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_MaxMp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_Level, OnHpMpUpdate);
 
         myBuff.OnAddUIListener();
         targeBuff.OnAddUIListener();
@@ -108,14 +108,14 @@ public class RoleInfoView : UIViewBase
     /// </summary>
     public override void OnRemoveUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_CurHp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_CurSd, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_CurMp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_CurSp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_MaxHp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_MaxSd, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_MaxMp, OnHpMpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((uint)PropCode.Attr_Level, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_CurHp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_CurSd, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_CurMp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_CurSp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_MaxHp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_MaxSd, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_MaxMp, OnHpMpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(PropCode.Attr_Level, OnHpMpUpdate);
 
         myBuff.OnRemoveUIListener();
         targeBuff.OnRemoveUIListener();
@@ -136,25 +136,25 @@ public class RoleInfoView : UIViewBase
 
     public void AddUIListenerTarget(uint objId)
     {
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_CurSd, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_CurMp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_CurSp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_MaxHp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_MaxSd, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.Attr_MaxMp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_CurSd, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_CurMp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_CurSp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_MaxHp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_MaxSd, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.Attr_MaxMp, OnHpMpUpdateTarget);
 
-        Singleton<PropertyObserverManager>.Instance.AddListener(objId, (uint)PropCode.FightScore, OnCurScoreUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.AddListener(objId, PropCode.FightScore, OnCurScoreUpdateTarget);
     }
 
     public void RemoveUIListenerTarget(uint objId)
     {
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_CurSd, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_CurMp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_CurSp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_MaxHp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_MaxSd, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.Attr_MaxMp, OnHpMpUpdateTarget);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, (uint)PropCode.FightScore, OnCurScoreUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_CurSd, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_CurMp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_CurSp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_MaxHp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_MaxSd, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.Attr_MaxMp, OnHpMpUpdateTarget);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(objId, PropCode.FightScore, OnCurScoreUpdateTarget);
     }
 
     public override void OnShow(int pageIdx, object obj = null)

@@ -84,7 +84,7 @@ public class TeamInvitationItem : UIViewBase
         {
             return;
         }
-        Singleton<ToolManager>.Instance.ShowPlayerTips((int)_data.Job, _data.Sex, _data.PlayerName,_data.Level,"");
+        Singleton<ToolManager>.Instance.ShowPlayerTips(_data.Job, _data.Sex, _data.PlayerName,_data.Level,"");
     }
 
     /// <summary>
