@@ -1932,6 +1932,49 @@ public class GuildMemberData
         }
     }
 
+    //职位
+    public int Duty
+    {
+        get
+        {
+            if (Property.ContainsKey("duty"))
+            {
+                return (int)Property["duty"];
+            }
+            return 0;
+        }
+    }
+
+    //离线时间
+    public int Offt
+    {
+        get
+        {
+            if (PlayerId == Singleton<HeroModel>.Instance.GetPlayerId())
+            {
+                return 0; //玩家自己视为在线
+            }
+            if (Property.ContainsKey("offt"))
+            {
+                return (int)Property["offt"];
+            }
+            return 0;
+        }
+    }
+
+    //战力
+    public int Combat
+    {
+        get
+        {
+            if (Property.ContainsKey("combat"))
+            {
+                return (int)Property["combat"];
+            }
+            return 0;
+        }
+    }
+
     public string Name
     {
         get

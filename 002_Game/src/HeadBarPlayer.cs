@@ -66,21 +66,21 @@ public  class HeadBarPlayer : HeadBarChar
 
     public override void OnAddUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_Hp, OnHpUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_HpMax, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Hp, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_HpMax, OnHpUpdate);
         //名字
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_UserNameInfo, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_FakeUserID, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_ActorChannel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_PlayerLevel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_PurpleNameTime, OnPunishTimeUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_DeviceBench, OnPunishTimeUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_Title_Wear, OnTitleUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_MilitaryRankLevel, OnMilitaryRankUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_Action, OnTerriWarDoorUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_GuildName, OnGuildNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_GuildDuty, OnGuildNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)Proto.Attr.Attr_Title_GuildGrage, OnTitleUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_UserNameInfo, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_FakeUserID, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_ActorChannel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_PlayerLevel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_PurpleNameTime, OnPunishTimeUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_DeviceBench, OnPunishTimeUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Title_Wear, OnTitleUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_MilitaryRankLevel, OnMilitaryRankUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Action, OnTerriWarDoorUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_GuildName, OnGuildNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_GuildDuty, OnGuildNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Title_GuildGrage, OnTitleUpdate);
 
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnObserveChange, OnObserveChange);
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.GuildMyGuildMebChange, OnGuideDataChange);
@@ -94,20 +94,20 @@ public  class HeadBarPlayer : HeadBarChar
 
     public override void OnRemoveUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_Hp, OnHpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_HpMax, OnHpUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_UserNameInfo, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_FakeUserID, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_ActorChannel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_PlayerLevel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_PurpleNameTime, OnPunishTimeUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_DeviceBench, OnPunishTimeUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_Title_Wear, OnTitleUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_MilitaryRankLevel, OnMilitaryRankUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_Action, OnTerriWarDoorUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_GuildName, OnGuildNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_GuildDuty, OnGuildNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)Proto.Attr.Attr_Title_GuildGrage, OnTitleUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Hp, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_HpMax, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_UserNameInfo, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_FakeUserID, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_ActorChannel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_PlayerLevel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_PurpleNameTime, OnPunishTimeUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_DeviceBench, OnPunishTimeUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Title_Wear, OnTitleUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_MilitaryRankLevel, OnMilitaryRankUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Action, OnTerriWarDoorUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_GuildName, OnGuildNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_GuildDuty, OnGuildNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Title_GuildGrage, OnTitleUpdate);
 
         MonoSingleton<UIMgr>.Instance.RemoveListener(UIEventType.OnObserveChange, OnObserveChange);
         MonoSingleton<UIMgr>.Instance.RemoveListener(UIEventType.GuildMyGuildMebChange, OnGuideDataChange);

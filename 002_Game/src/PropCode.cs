@@ -2378,4 +2378,11 @@ public enum PropCode
 	Attr_FactionPoint1 = 400064,
 	Attr_FactionPoint2 = 400065,
 	Attr_WeaponFashion = 400066,
+	Attr_Hp = 400067,
+	Attr_UserNameInfo = 400068,
+	Attr_FakeUserID = 400069,
+	Attr_ActorChannel = 400070,
+	Attr_PlayerLevel = 400071,
+	Attr_DeviceBench = 400072,
+	Attr_Title_GuildGrage = 400073,
 }
