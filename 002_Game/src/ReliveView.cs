@@ -163,7 +163,7 @@ public class ReliveView : UIPanelBase
 		}
 
 		// Otherwise the revive request is sent only if the diamond check passes.
-		if (!Singleton<ItemModel>.Instance.CheckItemCount((int)EnumItemMgr.DIAMOND)) return;
+		if (!Singleton<ItemModel>.Instance.CheckItemCount((int)EnumItemMgr.DIAMOND, 1)) return;
 		Singleton<CharModule>.Instance.SendRelive(3);
 	}
 

@@ -495,7 +495,7 @@ public class RidingModel : Singleton<RidingModel>
 
     public RidingUpgradeMeta GetUpgradeMeta(int id, int level)
     {
-        string uniq = RidingUpgradeDao.ConvertId(id, level);
+        int uniq = RidingUpgradeDao.ConvertId(id, level);
         return Singleton<DaoManager>.Instance.GetDao<RidingUpgradeDao>(DBName.RidingUpgradeDB).Query(uniq) as RidingUpgradeMeta;
     }
 

@@ -30,8 +30,8 @@ public class SeasonTaskDao: DaoBase
 
 	public override IMeta Query(GameData key)
 	{
-		int seasonId = key["season"];
-		int taskId = key["taskId"];
+		int seasonId = (int)key["season"];
+		int taskId = (int)key["taskId"];
 		var keyId = ConvertKey(seasonId, taskId);
 		SeasonTaskMeta ret;
 		if (_dictData.TryGetValue(keyId, out ret))

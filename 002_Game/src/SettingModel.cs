@@ -146,7 +146,7 @@ public class SettingModel : Singleton<SettingModel>
         // Applies the loaded values to stage volume and anti-aliasing at once, so they take effect
         // without opening the settings screen.
         Stage.inst.soundVolume = GetBoolApp(SystemType.Sound) ? 1 : 0;
-        GameLogic.ScriptableRendererExtension.OpenAntiAliasing(GetBoolApp(SystemType.AntiAliasing));
+        ScriptableRendererExtension.OpenAntiAliasing(GetBoolApp(SystemType.AntiAliasing));
     }
 
     public void LoadData()

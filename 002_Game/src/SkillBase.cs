@@ -242,7 +242,7 @@ public class SkillBase
             }
 
             var isNormalSkill = Singleton<SkillModule>.Instance.IsNormalAttackSkillId(_meta.SkillID);
-            _comAction.PlayActionByPriority(EnumActionType.Skill, GetWrapMode(), false, 1, _speedRate, priority: isNormalSkill);
+            _comAction.PlayActionByPriority(EnumActionType.Skill, GetWrapMode(), false, 1, _speedRate, changeSpeedByAspd: isNormalSkill);
 
             PlayCastingEffAudio();
         }
@@ -372,7 +372,7 @@ public class SkillBase
             _aniTime = float.MaxValue;
 
             var animId = ((ComActionPlayer)_comAction).GetAnimIdByActionType(EnumActionType.Skill,skillMeta.SkillID, 1, _curWeaponType);
-            _comAction.PlayActionByPriority(EnumActionType.Skill, GetWrapMode(), false, 1, _speedRate,animId, priority:isNormalAttack, callback: time =>
+            _comAction.PlayActionByPriority(EnumActionType.Skill, GetWrapMode(), false, 1, _speedRate,animId, changeSpeedByAspd:isNormalAttack, callback: time =>
             {
                 _step = EnumSkillStep.Releasing;
                 _startTime = Time.time;
@@ -384,7 +384,7 @@ public class SkillBase
             _aniTime = float.MaxValue;
             // Non-hero casters use the configured animation name, with the meta speed multiplied
             // by the cast speed rate.
-            _comAction.PlayActionByPriority(EnumActionType.Skill,GetWrapMode(), false, 1, _meta.AnimationSpeed * _speedRate, actionName: _meta.AnimationName, callback: time =>
+            _comAction.PlayActionByPriority(EnumActionType.Skill,GetWrapMode(), false, 1, _meta.AnimationSpeed * _speedRate, skillAnimName: _meta.AnimationName, callback: time =>
             {
                 _step = EnumSkillStep.Releasing;
                 _startTime = Time.time;

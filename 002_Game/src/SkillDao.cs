@@ -177,12 +177,12 @@ public class SkillDao: DaoBase
 
 	public override IMeta Query(GameData key)
 	{
-		int skillId = key["skillId"];
+		int skillId = (int)key["skillId"];
 		// A missing level counts as 0. With level 0 and no convertZero flag, skillId itself is the
 		// lookup key. convertZero forces the composite key with level 0.
-		int level = key["level"] == null ? 0 : key["level"];
+		int level = key["level"] == null ? 0 : (int)key["level"];
 		long id;
-		if (level > 0 || (key["convertZero"] != null && key["convertZero"]))
+		if (level > 0 || (key["convertZero"] != null && (bool)key["convertZero"]))
 		{
 			id = ConvertId(skillId, level);
 		}

@@ -349,7 +349,7 @@ public class SkillDeploymentSubView : UISubViewBase
         }
 
         int used = _optCache.GetSkillIsDeployment(skillId) ? 1 : 0;
-        skill.SetSkill(skillId, 1, index + 1, used: used);
+        skill.SetSkill(skillId, 1, index + 1, cSel: used);
         // The (skillId, skillLv) tuple is what the drag and pad handlers cast back.
         skill.skillItem.data = (skillId, skillLv);
 
@@ -510,7 +510,7 @@ public class SkillDeploymentSubView : UISubViewBase
         for (int i = 0; i < _skillPadBtnSkills.Count; i++)
         {
             var deployment = _skillPadBtnSkills[i];
-            deployment.SetSkillMsg();
+            deployment.SetSkillMsg(0, 0);
             deployment.skillItem.data = (0, 0);
             deployment.skillItem.onClick.Add(OnClickPadSkill);
             deployment.skillItem.onTouchMove.Remove(OnTouchMove);

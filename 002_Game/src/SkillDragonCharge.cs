@@ -129,7 +129,7 @@ public class SkillDragonCharge : SkillBase
                 _skillIndex = Singleton<CharModule>.Instance.GetProtoIndex();
                 // The server receives the adjusted end point, not the raw target position.
                 Singleton<CharModule>.Instance.SendAttack(_skillIndex, _meta.SkillID, points[points.Count - 1], target?.objId ?? 0, (int)Mathf.Round(_owner.GetAngleY()));
-            }, stopAgent: true);
+            }, isFindNearest: true);
         }
     }
 
@@ -147,7 +147,7 @@ public class SkillDragonCharge : SkillBase
             // from it (squared 4), the client snaps to the server position.
             if (_isReadyMove && Singleton<ToolManager>.Instance.CalcDistanceSquare(_owner.GetPos(), _targetPos, true) > 4)
             {
-                _owner.SetServerPos(_targetPos, setClient: true);
+                _owner.SetServerPos(_targetPos, isForceSync: true);
             }
             return;
         }
@@ -231,7 +231,7 @@ public class SkillDragonCharge : SkillBase
         _owner.GetComponent<ComMove>(false)?.FindPathByNavigationAsync(_targetPos, (path) =>
         {
             // 强制设置服务器位置
-            _owner.SetServerPos(_targetPos, setClient: false);
+            _owner.SetServerPos(_targetPos, isForceSync: false);
 
             List<Vector3> points;
             if (path == null || path.Length == 0)
@@ -265,7 +265,7 @@ public class SkillDragonCharge : SkillBase
 
                 _isChargeFinish = true;
             });
-        }, stopAgent: true);
+        }, isFindNearest: true);
     }
 
     /// <summary>

@@ -31,9 +31,9 @@ public class SkillFactionDao : DaoBase
 
 	public override IMeta Query(GameData key)
 	{
-		int id = key["Job"];
+		int id = (int)key["Job"];
 		// A missing Faction defaults to 1.
-		int faction = key["Faction"] == null ? 1 : key["Faction"];
+		int faction = key["Faction"] == null ? 1 : (int)key["Faction"];
 		SkillFactionMeta meta;
 		_dictData.TryGetValue(ConvertId(id, faction), out meta);
 		return meta;

@@ -120,7 +120,7 @@ public class SkillFlash : SkillBase
             // it.
             if (_isReadyMove && Singleton<ToolManager>.Instance.CalcDistanceSquare(_owner.GetPos(), _targetPos, true) > 4)
             {
-                _owner.SetServerPos(_targetPos, setClient: true);
+                _owner.SetServerPos(_targetPos, isForceSync: true);
             }
             return;
         }
@@ -185,7 +185,7 @@ public class SkillFlash : SkillBase
         _step = EnumSkillStep.AfterRelease;
 
         // 强制设置服务器位置
-        _owner.SetServerPos(_targetPos, setClient: false);
+        _owner.SetServerPos(_targetPos, isForceSync: false);
 
         // The landing reuses the JUMP_BACK move type; hits from this cast are applied on arrival,
         // then the index advances.

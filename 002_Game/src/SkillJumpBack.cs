@@ -102,7 +102,7 @@ public class SkillJumpBack : SkillBase
             OnFinish(true);
             if (_isReadyMove && Singleton<ToolManager>.Instance.CalcDistanceSquare(_owner.GetPos(), _targetPos, true) > 4)
             {
-                _owner.SetServerPos(_targetPos, setClient: true);
+                _owner.SetServerPos(_targetPos, isForceSync: true);
             }
             return;
         }
@@ -181,7 +181,7 @@ public class SkillJumpBack : SkillBase
         _step = EnumSkillStep.AfterRelease;
 
         // 强制设置服务器位置
-        _owner.SetServerPos(_targetPos, setClient: false);
+        _owner.SetServerPos(_targetPos, isForceSync: false);
 
         _owner.GetComponent<ComMove>(false)?.SetTargetPos(EnumMoveType.JUMP_BACK, _targetPos, 1, () =>
         {

@@ -68,7 +68,7 @@ public class TeamApplyItem : UIViewBase
         // here.
         if(Singleton<TeamModel>.Instance.CheckTeamOptAllow(true))
         {
-            Singleton<TeamModel>.Instance.SendCaptionApproveConfirm(_data);
+            Singleton<TeamModel>.Instance.SendCaptionApproveConfirm(_data, 1);
         }
     }
 

@@ -175,7 +175,7 @@ public class TerriTheirInfoView : UIViewBase
                 LanguageManager.Get("TerriTory_76");
             Singleton<ToolManager>.Instance.ShowCheck("", str7, delegate
             {
-                Singleton<TerritoryModule>.Instance.SendTerritoryOpt(T_Territory.Opt.Attack, (uint)_meta.TerritoryId, (uint)curMyBid);
+                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTerritoryOpt.Declare, (uint)_meta.TerritoryId, (uint)curMyBid);
             }, null, UIParamTipCheck.CtType.OkAndCancel, "", "");
         }
         else
@@ -185,7 +185,7 @@ public class TerriTheirInfoView : UIViewBase
                 LanguageManager.GetFormat("TerriTory_80", curMyBid);
             Singleton<ToolManager>.Instance.ShowCheck("", str7, delegate
             {
-                Singleton<TerritoryModule>.Instance.SendTerritoryOpt(T_Territory.Opt.Attack, (uint)_meta.TerritoryId, (uint)curMyBid);
+                Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTerritoryOpt.Declare, (uint)_meta.TerritoryId, (uint)curMyBid);
             }, null, UIParamTipCheck.CtType.OkAndCancel, "", "");
         }
     }
