@@ -5553,13 +5553,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MapCode" field.</summary>
     public const int MapCodeFieldNumber = 3;
-    private int mapCode_;
+    private string mapCode_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MapCode {
+    public string MapCode {
       get { return mapCode_; }
       set {
-        mapCode_ = value;
+        mapCode_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
@@ -5616,7 +5616,7 @@ namespace NetCmd {
       int hash = 1;
       if (Result != 0) hash ^= Result.GetHashCode();
       if (H != 0) hash ^= H.GetHashCode();
-      if (MapCode != 0) hash ^= MapCode.GetHashCode();
+      if (MapCode.Length != 0) hash ^= MapCode.GetHashCode();
       if (X != 0) hash ^= X.GetHashCode();
       if (Y != 0) hash ^= Y.GetHashCode();
       if (_unknownFields != null) {
@@ -5645,9 +5645,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteUInt32(H);
       }
-      if (MapCode != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(MapCode);
+      if (MapCode.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MapCode);
       }
       if (X != 0) {
         output.WriteRawTag(32);
@@ -5675,9 +5675,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteUInt32(H);
       }
-      if (MapCode != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(MapCode);
+      if (MapCode.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MapCode);
       }
       if (X != 0) {
         output.WriteRawTag(32);
@@ -5703,8 +5703,8 @@ namespace NetCmd {
       if (H != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(H);
       }
-      if (MapCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MapCode);
+      if (MapCode.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(MapCode);
       }
       if (X != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(X);
@@ -5730,7 +5730,7 @@ namespace NetCmd {
       if (other.H != 0) {
         H = other.H;
       }
-      if (other.MapCode != 0) {
+      if (other.MapCode.Length != 0) {
         MapCode = other.MapCode;
       }
       if (other.X != 0) {
@@ -5766,8 +5766,8 @@ namespace NetCmd {
             H = input.ReadUInt32();
             break;
           }
-          case 24: {
-            MapCode = input.ReadInt32();
+          case 26: {
+            MapCode = input.ReadString();
             break;
           }
           case 32: {
@@ -5805,8 +5805,8 @@ namespace NetCmd {
             H = input.ReadUInt32();
             break;
           }
-          case 24: {
-            MapCode = input.ReadInt32();
+          case 26: {
+            MapCode = input.ReadString();
             break;
           }
           case 32: {

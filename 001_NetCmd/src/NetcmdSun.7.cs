@@ -14010,12 +14010,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemIdxMap" field.</summary>
     public const int ItemIdxMapFieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_itemIdxMap_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> itemIdxMap_ = new pbc::RepeatedField<int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_itemIdxMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 34);
+    private readonly pbc::MapField<uint, uint> itemIdxMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ItemIdxMap {
+    public pbc::MapField<uint, uint> ItemIdxMap {
       get { return itemIdxMap_; }
     }
 
@@ -14073,7 +14073,7 @@ namespace NetCmd {
       if (GetItemIdx != other.GetItemIdx) return false;
       if (Ret != other.Ret) return false;
       if (RetItemIdx != other.RetItemIdx) return false;
-      if(!itemIdxMap_.Equals(other.itemIdxMap_)) return false;
+      if (!ItemIdxMap.Equals(other.ItemIdxMap)) return false;
       if (Level != other.Level) return false;
       if (ProbaItem != other.ProbaItem) return false;
       if (Type != other.Type) return false;
@@ -14087,7 +14087,7 @@ namespace NetCmd {
       if (GetItemIdx != 0) hash ^= GetItemIdx.GetHashCode();
       if (Ret != 0) hash ^= Ret.GetHashCode();
       if (RetItemIdx != 0) hash ^= RetItemIdx.GetHashCode();
-      hash ^= itemIdxMap_.GetHashCode();
+      hash ^= ItemIdxMap.GetHashCode();
       if (Level != 0) hash ^= Level.GetHashCode();
       if (ProbaItem != 0) hash ^= ProbaItem.GetHashCode();
       if (Type != 0) hash ^= Type.GetHashCode();
@@ -14121,7 +14121,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(output, _map_itemIdxMap_codec);
       if (Level != 0) {
         output.WriteRawTag(40);
         output.WriteUInt32(Level);
@@ -14156,7 +14156,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(ref output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(ref output, _map_itemIdxMap_codec);
       if (Level != 0) {
         output.WriteRawTag(40);
         output.WriteUInt32(Level);
@@ -14188,7 +14188,7 @@ namespace NetCmd {
       if (RetItemIdx != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetItemIdx);
       }
-      size += itemIdxMap_.CalculateSize(_repeated_itemIdxMap_codec);
+      size += itemIdxMap_.CalculateSize(_map_itemIdxMap_codec);
       if (Level != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Level);
       }
@@ -14219,7 +14219,7 @@ namespace NetCmd {
       if (other.RetItemIdx != 0) {
         RetItemIdx = other.RetItemIdx;
       }
-      itemIdxMap_.Add(other.itemIdxMap_);
+      itemIdxMap_.MergeFrom(other.itemIdxMap_);
       if (other.Level != 0) {
         Level = other.Level;
       }
@@ -14260,9 +14260,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 34:
-          case 32: {
-            itemIdxMap_.AddEntriesFrom(input, _repeated_itemIdxMap_codec);
+          case 34: {
+            itemIdxMap_.AddEntriesFrom(input, _map_itemIdxMap_codec);
             break;
           }
           case 40: {
@@ -14308,9 +14307,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 34:
-          case 32: {
-            itemIdxMap_.AddEntriesFrom(ref input, _repeated_itemIdxMap_codec);
+          case 34: {
+            itemIdxMap_.AddEntriesFrom(ref input, _map_itemIdxMap_codec);
             break;
           }
           case 40: {

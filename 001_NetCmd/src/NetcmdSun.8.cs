@@ -3987,12 +3987,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerObjIdList" field.</summary>
     public const int PlayerObjIdListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_playerObjIdList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> playerObjIdList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_playerObjIdList_codec
+        = pb::FieldCodec.ForUInt32(18);
+    private readonly pbc::RepeatedField<uint> playerObjIdList_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> PlayerObjIdList {
+    public pbc::RepeatedField<uint> PlayerObjIdList {
       get { return playerObjIdList_; }
     }
 

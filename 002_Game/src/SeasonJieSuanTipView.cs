@@ -76,21 +76,21 @@ public class SeasonJieSuanTipView : UIPanelBase
 			// The settlement view instead merges it with rank items.
 			gameData["rewardId"] = seasonRewardMeta.ContributionrewardID;
 			ContributionRewardMeta contributionRewardMeta = Singleton<DaoManager>.Instance.Query(DBName.ContributionRewardDB, gameData) as ContributionRewardMeta;
-			List<ItemInfo> rewardList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(contributionRewardMeta.Reward, ";", ":", isShowNumber: true);
-			Singleton<UIHelper>.Instance.SetItemList(_guildReward, rewardList, isShowName: true);
+			List<ItemInfo> rewardList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(contributionRewardMeta.Reward, ";", ":", checkSafetyCap: true);
+			Singleton<UIHelper>.Instance.SetItemList(_guildReward, rewardList, clickShowTip: true);
 			// gameData is reused, so all three keys are reset before each query.
 			gameData["rewardId"] = seasonStageMeta.RewardId;
 			gameData["rankType"] = 20102;
 			gameData["rank"] = 1;
 			SeasonRewardMeta seasonRewardMeta2 = Singleton<DaoManager>.Instance.Query(DBName.SeasonRewardDB, gameData) as SeasonRewardMeta;
-			List<ItemInfo> rewardList2 = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(seasonRewardMeta2.Reward, ";", ":", isShowNumber: true);
-			Singleton<UIHelper>.Instance.SetItemList(_pvpReward, rewardList2, isShowName: true);
+			List<ItemInfo> rewardList2 = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(seasonRewardMeta2.Reward, ";", ":", checkSafetyCap: true);
+			Singleton<UIHelper>.Instance.SetItemList(_pvpReward, rewardList2, clickShowTip: true);
 			gameData["rewardId"] = seasonStageMeta.RewardId;
 			gameData["rankType"] = 20101;
 			gameData["rank"] = 1;
 			SeasonRewardMeta seasonRewardMeta3 = Singleton<DaoManager>.Instance.Query(DBName.SeasonRewardDB, gameData) as SeasonRewardMeta;
-			List<ItemInfo> rewardList3 = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(seasonRewardMeta3.Reward, ";", ":", isShowNumber: true);
-			Singleton<UIHelper>.Instance.SetItemList(_pveReward, rewardList3, isShowName: true);
+			List<ItemInfo> rewardList3 = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(seasonRewardMeta3.Reward, ";", ":", checkSafetyCap: true);
+			Singleton<UIHelper>.Instance.SetItemList(_pveReward, rewardList3, clickShowTip: true);
 			_uiMid.txtTipWords.text = seasonStageMeta.EndText;
 		}
 	}

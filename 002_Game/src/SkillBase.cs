@@ -389,7 +389,7 @@ public class SkillBase
                 _step = EnumSkillStep.Releasing;
                 _startTime = Time.time;
                 _aniTime = time;
-            }, priority: isNormalAttack);
+            }, changeSpeedByAspd: isNormalAttack);
 
         }
 
