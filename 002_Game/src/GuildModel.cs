@@ -1975,6 +1975,58 @@ public class GuildMemberData
         }
     }
 
+    //等级
+    public int Lvl
+    {
+        get
+        {
+            if (Property.ContainsKey("lvl"))
+            {
+                return (int)Property["lvl"];
+            }
+            return 0;
+        }
+    }
+
+    //职业
+    public int Job
+    {
+        get
+        {
+            if (Property.ContainsKey("job"))
+            {
+                return (int)Property["job"];
+            }
+            return 0;
+        }
+    }
+
+    //性别
+    public int Sex
+    {
+        get
+        {
+            if (Property.ContainsKey("sex"))
+            {
+                return (int)Property["sex"];
+            }
+            return 0;
+        }
+    }
+
+    //发型
+    public int Hair
+    {
+        get
+        {
+            if (Property.ContainsKey("hair"))
+            {
+                return (int)Property["hair"];
+            }
+            return 0;
+        }
+    }
+
     public string Name
     {
         get

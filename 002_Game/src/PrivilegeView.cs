@@ -221,7 +221,7 @@ public class PrivilegeView : UIPanelBase
         OnPrivilegeLevelChange();
         OnBuyTypeChange();
         
-        Singleton<RedManager>.Instance.SetBtnRedPointState(_uiMid.btnBuff, Singleton<RechargeModule>.Instance.IsCanGetBuff(), offsetX :  40, offsetY : 10);
+        Singleton<RedManager>.Instance.SetBtnRedPointState(_uiMid.btnBuff, Singleton<RechargeModule>.Instance.IsCanGetBuff(), xRight : 40, yTop : 10);
     }
 
     /// <summary>
@@ -644,7 +644,7 @@ public class PrivilegeView : UIPanelBase
     /// </summary>
     private void RefreshGetBuffRed(PropertyData.Property property)
     {
-        Singleton<RedManager>.Instance.SetBtnRedPointState(_uiMid.btnBuff, Singleton<RechargeModule>.Instance.IsCanGetBuff(), offsetX : 40, offsetY : 10);
+        Singleton<RedManager>.Instance.SetBtnRedPointState(_uiMid.btnBuff, Singleton<RechargeModule>.Instance.IsCanGetBuff(), xRight : 40, yTop : 10);
     }
     
     /// <summary>

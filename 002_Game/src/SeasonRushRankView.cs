@@ -198,7 +198,9 @@ public class SeasonRushRankView : UIPanelBase
     private void GetActTime(int index, out int start, out int end)
     {
         var meta = _rankMetas[index];
-        TimeManager.Instance.ConvertActivityOpenTime(meta.timetype,meta.timevalue,out start,out end);
+        start = 0;
+        end = 0;
+        TimeManager.Instance.ConvertActivityOpenTime(meta.timetype,meta.timevalue,ref start,ref end);
     }
 
     private void IinitMetas()
@@ -213,7 +215,7 @@ public class SeasonRushRankView : UIPanelBase
             int start = 0;
             int end = 0;
             var meta = list[i] as SeasonRankingMeta;
-            TimeManager.Instance.ConvertActivityOpenTime(meta.timetype,meta.timevalue,out start,out end);
+            TimeManager.Instance.ConvertActivityOpenTime(meta.timetype,meta.timevalue,ref start,ref end);
             if (start <= TimeManager.Instance.ServerTimeSecInt && TimeManager.Instance.ServerTimeSecInt < end)
             {
                 _rankMetas.Add(meta);

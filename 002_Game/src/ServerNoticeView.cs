@@ -49,12 +49,12 @@ public class ServerNoticeView : UIPanelBase
     private void OnNext()
     {
         ChatModel.HorseRaceLampData tryGetData = null;
-        // Discards queued notices meant for another scene type. NOTHING plays in any scene, and a
+        // Discards queued notices meant for another scene type. Normal plays in any scene, and a
         // null entry stops the search.
         while (Singleton<ChatModel>.Instance.GetAllHorseRaceLampCount() > 0)
         {
             tryGetData = Singleton<ChatModel>.Instance.PopHorseRaceLamp();
-            if (tryGetData == null || tryGetData.sceneType == MapModel.SceneType.NOTHING || tryGetData.sceneType == Singleton<MapModel>.Instance.GetSceneType())
+            if (tryGetData == null || tryGetData.sceneType == EnumSceneType.Normal || tryGetData.sceneType == Singleton<MapModel>.Instance.GetSceneType())
             {
                 break;
             }

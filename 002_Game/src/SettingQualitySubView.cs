@@ -172,9 +172,9 @@ public class SettingQualitySubView : UISubViewBase
         ScriptableRendererExtension.OpenAntiAliasing(_btnAntiAliasing.selected);
         GlobalKeyword shaderquality_low = GlobalKeyword.Create("QUALITY_LOW");
         // QUALITY_LOW is on only at 0 and QUALITY_HIGH only at 2. At 1 neither keyword is set.
-        Shader.SetKeyword(ref shaderquality_low, quality == 0);
+        Shader.SetKeyword(shaderquality_low, quality == 0);
         GlobalKeyword shaderquality_high = GlobalKeyword.Create("QUALITY_HIGH");
-        Shader.SetKeyword(ref shaderquality_high, quality == 2);
+        Shader.SetKeyword(shaderquality_high, quality == 2);
         _btnAntiAliasing.enabled = quality > 0;
     }
 

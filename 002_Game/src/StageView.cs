@@ -419,7 +419,7 @@ public class StageView : UIPanelBase
         Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("StageTip_9"),
                 delegate ()
                 {
-                    Singleton<StageModule>.Instance.SendGetReward(BModule.Stage, CGetRewardCmdC.RewardType.Stage);
+                    Singleton<StageModule>.Instance.SendGetReward(2, selectLevel);
                 });
     }
 

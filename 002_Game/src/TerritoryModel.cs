@@ -288,7 +288,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("TerriTory_14"), () =>
             {
                 TerritoryModule.Instance.SendTerritoryDupOpt((uint) preTerriId,
-                    (uint) DuplicateOptType.DupOpt_NewMapJump);
+                    (int) DuplicateOptType.DupOpt_NewMapJump);
             }, null, UIParamTipCheck.CtType.CANCEL_NO_CHECK, "", "", 0, UIParamTipCheck.KeepType.Cancel,
                 "GoToTerritoryDungeon");
         }
@@ -386,7 +386,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("TerriTory_14"), () =>
             {
                 TerritoryModule.Instance.SendTerritoryDupOpt((uint) preTerriId,
-                    (uint) DuplicateOptType.DupOpt_NewMapJump);
+                    (int) DuplicateOptType.DupOpt_NewMapJump);
             }, null, UIParamTipCheck.CtType.CANCEL_NO_CHECK, "", "", 0, UIParamTipCheck.KeepType.Cancel,
                 "GoToTerritoryDungeon");
         }

@@ -198,7 +198,7 @@ public class TipsEquipView : UIPanelBase
                     ProperCode = 8013,
                 }
             };
-            itemData = new ItemPropertyData(repeatedPropertyDatas);
+            itemData = new ItemPropertyData(repeatedPropertyDatas, 0);
             itemData.SetIntValue(PropCode.Attr_EquipStrengthenLv, paramCache.previewStrengthLv);
         }
 

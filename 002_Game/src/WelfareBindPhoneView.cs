@@ -79,7 +79,7 @@ public class WelfareBindPhoneView : UIPanelBase
 
     private IEnumerator GetCode()
     {
-        string appId = GlobalVar.GameID;
+        string appId = GlobalVar.GameID.ToString();
         string phone = _uiMid.inputPhoneNum.text;
         string appKey = GlobalVar.AppKey;
         
@@ -109,7 +109,7 @@ public class WelfareBindPhoneView : UIPanelBase
 
     private IEnumerator SendBind()
     {
-        string appId = GlobalVar.GameID;
+        string appId = GlobalVar.GameID.ToString();
         string code = _uiMid.inputCode.text;
         string phone = _uiMid.inputPhoneNum.text;
         string appKey = GlobalVar.AppKey;

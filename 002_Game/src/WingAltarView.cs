@@ -116,7 +116,7 @@ public class WingAltarView : UIPanelBase
 				// it runs.
 				if (Singleton<TrajectoryModel>.Instance.TryPlayTrajectory(0, meta))
 				{
-					MonoSingleton<CharManager>.Instance.GetHeroAgent().GetComponent<ComTrajectory>(forceAdd: true).StartTrajectory(meta.FlyRouteID);
+					MonoSingleton<CharManager>.Instance.GetHeroAgent().GetComponent<ComTrajectory>(beAdd: true).StartTrajectory(meta.FlyRouteID);
 				}
 			};
 			Singleton<ToolManager>.Instance.ShowMainViewProgramBar(transmitData);
