@@ -29,7 +29,7 @@ public class RewardRecoveryView : UIPanelBase
 
         _uiMid.btnTips.onClick.Add(() =>
         {
-            bool state = Singleton<ToolManager>.Instance.ShowInterfaceHelpById("Retrieve_Tips");
+            Singleton<ToolManager>.Instance.ShowInterfaceHelpById("Retrieve_Tips");
         });
     }
 

@@ -493,7 +493,7 @@ public class SeasonJieSuanSubView : UISubViewBase
 		{
 			rankType = 20101;
 		}
-		Singleton<RankingModule>.Instance.SendGetCommonRankingReq(rankType);
+		Singleton<RankingModule>.Instance.SendGetCommonRankingReq(rankType, 1);
 	}
 
 	private void UpdateRank(object obj)
@@ -527,7 +527,7 @@ public class SeasonJieSuanSubView : UISubViewBase
 		// 18000. For "3,12:00:00", if the time part converts to 43200, that is begin + 172800 +
 		// 43200 − 18000 = begin + 198000.
 		int num = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
-		SeasonStageMeta nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(glob: true);
+		SeasonStageMeta nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(allowNull: true);
 		if (nearestJiesuanStage == null)
 		{
 			_uiMid.txtNextTime.text = LanguageManager.Get("Season_30");
@@ -541,7 +541,7 @@ public class SeasonJieSuanSubView : UISubViewBase
 			// the time is recomputed.
 			if (num <= Singleton<TimeManager>.Instance.ServerTimeSecInt)
 			{
-				nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(glob: true, isNextSeason: true);
+				nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(allowNull: true, justNext: true);
 				if (nearestJiesuanStage != null)
 				{
 					array = nearestJiesuanStage.RewardTime.Split(',');

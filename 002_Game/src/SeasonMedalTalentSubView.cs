@@ -824,7 +824,7 @@ public class SeasonMedalTalentSubView : UISubViewBase
         var item = context.sender as GLabel;
         // The TalentMeta was stored in data when the cell was rendered.
         var talentMeta = item.data as TalentMeta;
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.SeasonMedalSkillView, EnumFunctionId.None, false,
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.SeasonMedalSkillView, (int)EnumFunctionId.None, false,
             talentMeta);
     }
 

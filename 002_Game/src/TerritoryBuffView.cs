@@ -20,10 +20,10 @@ public class TerritoryBuffView : UIPanelBase
     public override void OnCreate(object obj = null)
     {
         InitMaskLayer();
-        InitMoneyBar(_uiMid.comMoneyBar,
-               new MoneyTypeInfo(Constant.MoneyType.BindDiamond),
-                    new MoneyTypeInfo(Constant.MoneyType.Diamond),
-                    new MoneyTypeInfo(Constant.MoneyType.GoldCoin));
+        InitMoneyBar(_uiMid.comMoneyBar, new[] {
+               Constant.MoneyType.BindDiamond,
+                    Constant.MoneyType.Diamond,
+                    Constant.MoneyType.GoldCoin });
         InitBackImg(_uiMid.bg, "UI/AABigPic/k_dkbj.png");
         InitBtnClose(_uiMid.btnClose);
         _uiMid.listBuff.itemRenderer = OnItemRender;

@@ -225,7 +225,7 @@ public class UserGuideView : UIPanelBase
         _audio?.Stop();
         // The sound loops until the next step stops it. onPlayCall clears _audio once the sound
         // finishes.
-        _audio = MonoSingleton<AudioManager>.Instance.Play2DSound(audioName, 0, loop: true, showing: false, onPlayCall:
+        _audio = MonoSingleton<AudioManager>.Instance.Play2DSound(audioName, 0, isLoop: true, isCache: false, cb:
         delegate
         {
             _audio = null;

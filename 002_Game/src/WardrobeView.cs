@@ -54,7 +54,7 @@ public class WardrobeView : UISubViewBase
             var uiParam = obj as GameData;
             if (uiParam != null && uiParam["uiState"] != null)
             {
-                uiState = int.Parse(uiParam["uiState"]);
+                uiState = int.Parse((string)uiParam["uiState"]);
             }
         }
         _comSelectFashion.Show(uiState);
