@@ -5,20 +5,12 @@ using UnityEngine;
 
 public class TreasureBoxModule : Singleton<TreasureBoxModule>
 {
-    /// <summary>
-    /// 工坊槽状态(GetBoxState 的 1可用)
-    /// </summary>
-    public enum BoxStat : byte
-    {
-        NotOpen = 1,
-    }
-
     /// <summary>加速道具</summary>
     public const int TimeItem = Constant.ItemId.SpeedBoxItemId;
     /// <summary>特殊工坊槽ID的起点,大于它的ID属于特殊工坊</summary>
     public const int IntIdToEmptyId = 100;
-    /// <summary>每种工坊的槽数</summary>
-    public const int MaxCount = 4;
+    /// <summary>最后一个槽的下标(每种工坊 4 个槽,下标 0 到 3)</summary>
+    public const int MaxCount = 3;
     /// <summary>开启次数上限(与 UpdateRedPoint 的 30 相同)</summary>
     public const int MaxUseCount = 30;
     public const string TimerFormateHMS = "HH:mm:ss";
