@@ -50,7 +50,7 @@ public class CommonEquipCom : GButton
     {
         base.ConstructFromXML(xml);
         _itemCom = GetChild("com_item").asCom as CommonItemCom;
-        _itemCom.SetBgType(ItemBgType.ItemBg_Bg1);
+        _itemCom.SetBgType((int)ItemBgType.ItemBg_Bg1);
         _bg = GetChild("bg");
         _posIcon = GetChild("posIcon").asLoader;
         _equipName = GetChild("equipName").asTextField;
@@ -127,11 +127,11 @@ public class CommonEquipCom : GButton
         // A Bag source always shows the lock; other sources follow showLock.
         if (tipsSource == ItemEquipTipSource.Bag)
         {
-            _itemCom.SetData(itemData, isShowQualityName: true, showLock: true);
+            _itemCom.SetData(itemData, showLock: true);
         }
         else
         {
-            _itemCom.SetData(itemData, isShowQualityName: true, showLock: showLock);
+            _itemCom.SetData(itemData, showLock: showLock);
         }
         _itemCom.ShowBG(true);
         

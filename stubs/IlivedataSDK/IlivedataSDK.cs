@@ -1,12 +1,15 @@
-// Stand-in for the chat translation SDK (a remote translation service on devices). No such service runs
-// here: Translate answers null, the result of a translation that could not be made.
+// Stand-in for the iLiveData SDK (the outside text-translation service that ToolManager.IlivedataTranslate
+// calls). No translation service runs here: every request is answered with no translation (an empty string).
 
-/// <summary>The translation SDK's entry point as ToolManager.IlivedataTranslate calls it.</summary>
+/// <summary>Text translation through the outside service.</summary>
 public static class IlivedataSDK
 {
-    /// <summary>Translates source from sourceLanguage to targetLanguage; null when there is no translation.</summary>
+    /// <summary>
+    /// Translates source from sourceLanguage into targetLanguage. No service is reachable here, so the
+    /// answer is always empty: no translation.
+    /// </summary>
     public static string Translate(string source, string sourceLanguage, string targetLanguage, string timeStamp)
     {
-        return null;
+        return string.Empty;
     }
 }
