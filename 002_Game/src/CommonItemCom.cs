@@ -207,7 +207,7 @@ public class CommonItemCom : GComponent
     }
 
     /// <summary> 设置 myOwn 为true时使用 </summary>
-    public void SetData(ItemMeta itemMeta, int itemCount, bool itemBind = false, bool convertNum = true, bool myOwn = false,int myCount = 0)
+    public void SetData(ItemMeta itemMeta, int itemCount = -1, bool itemBind = false, bool convertNum = true, bool myOwn = false,int myCount = 0)
     {
         _itemMeta = itemMeta;
         _itemCount = itemCount;

@@ -47,8 +47,8 @@ public class FestivalActivityDailyChargeView : UIPanelBase
         // row.
         DailyChargeV2Meta itemMeta = _listMeta[0];
         int dateStartSec = 0;
-        Singleton<TimeManager>.Instance.ConvertActivityOpenTime(itemMeta.timetype, itemMeta.timevalue, out dateStartSec,
-            out _endTime);
+        Singleton<TimeManager>.Instance.ConvertActivityOpenTime(itemMeta.timetype, itemMeta.timevalue, ref dateStartSec,
+            ref _endTime);
     }
     /// <summary>
     /// Each Reward must parse as an int. For every entry in the list, a matching Num adds 1000 to

@@ -54,7 +54,7 @@ public class FestivalActivityPetConChargeModel : Singleton<FestivalActivityPetCo
                 string serverOpenTime = meta.OpenTimevalue;
                 if  (FestivalActivityModel.Instance.CheckIfServerTimeIsReached(serverOpenTime))
                 {
-                    TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, out openTime, out closeTime);
+                    TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref openTime, ref closeTime);
                    
                     if (TimeManager.Instance.CheckActivityIsOpen(openTime, closeTime))
                     {
@@ -136,7 +136,7 @@ public class FestivalActivityPetConChargeModel : Singleton<FestivalActivityPetCo
             string serverOpenTime = meta.OpenTimevalue;
             if (FestivalActivityModel.Instance.CheckIfServerTimeIsReached(serverOpenTime))
             {
-                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, out openTime, out closeTime);
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref openTime, ref closeTime);
                 if (closeTime > endTime)
                 {
                     endTime = closeTime;

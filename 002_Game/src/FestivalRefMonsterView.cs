@@ -155,7 +155,7 @@ public class FestivalRefMonsterView : UIPanelBase
         var idx = eventDropSet.ToList();
         for (int i = 0; i < idx.Count; i++)
         {
-            listItems.Add(new ItemInfo(idx[i]));
+            listItems.Add(new ItemInfo(idx[i], 0));
         }
 
         // The renderer is replaced on each row render because it captures this row's listItems.

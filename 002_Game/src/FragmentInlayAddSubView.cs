@@ -590,7 +590,7 @@ public class FragmentInlayAddSubView : UISubViewBase
                 if (holeIndex > 1)
                 {
                     itemCom.SetAdd(false);
-                    itemCom.SetLock(true);
+                    itemCom.SetLock(true, true);
                 }
             }
         };
@@ -732,7 +732,7 @@ public class FragmentInlayAddSubView : UISubViewBase
                 {
                     newItemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
                     com.SetAdd(false);
-                    com.SetData(newItemMeta.ItemIdx, 0, show:false);
+                    com.SetData(newItemMeta.ItemIdx, 0, myOwn:false);
                 
                     string typeValue = newItemMeta.TypeValue;
                     List<int> fragmentInlayTypeValue = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(typeValue);
@@ -764,7 +764,7 @@ public class FragmentInlayAddSubView : UISubViewBase
             {
                 //是否已经解锁了 上一个
                 com.SetAdd(false);
-                com.SetLock(true);
+                com.SetLock(true, true);
                 
                 int lastIndex = holeIndex - 1;
                 _curFragmentInlayOnePosData._dicUnlock.TryGetValue(lastIndex, out bool isUnlock);

@@ -793,7 +793,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
                 {
                     Singleton<FragmentInlayModule>.Instance.SendUnmount((int)equipPos, fragmentHoleMeta.Hole, (uint)itemId, fragmentHoleMeta.Type);
                 }
-            }, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, cost: cost
+            }, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, itemList: cost
             );
         // The fields are cleared before the player answers. The callback therefore works only on
         // the locals captured above.

@@ -272,7 +272,7 @@ public class FragmentInlaySelectedView : UIPanelBase
                         }
                         FragmentInlayModule.Instance.SendInlay((int)_equipType, hole, objID, _curFragmentHoleMeta.Type);
                         Hide();
-                    }, null, wpContentModel: removeCosts);
+                    }, null, itemList: removeCosts);
                 // Returning here skips the Hide below, so the popup stays open until the confirm
                 // callback closes it.
                 return;

@@ -1060,7 +1060,7 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		// Strengthen and awaken requests go out one step per retry until both thresholds are met.
 		if (GetGridStrengthLv((int) pos, nowGrade) < outLeveConsume.StrengthenThreshold)
 		{
-			Singleton<GoldEquipModule>.Instance.ReqGoldEquipStrengthen(nowGrade, (int) pos);
+			Singleton<GoldEquipModule>.Instance.ReqGoldEquipStrengthen(nowGrade, (int) pos, 0);
 		}
 
 		//2 尝试提升幻化等级&&4继续提升

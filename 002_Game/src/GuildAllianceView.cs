@@ -79,7 +79,7 @@ public class GuildAllianceView : UISubViewBase
         int index = (int)((context.sender as GButton).data);
         GuildFriendInfo data = _friendList[index];
         Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.GetFormat("Guild_Tishi_66", data.GuildName),
-            okCallBack: () =>
+            funcOk: () =>
             {
                 Singleton<GuildModule>.Instance.SendGuildFriendOpt(data.GuildId, EnumGuildFriendOptType.Delete, data.GuildName);
             });

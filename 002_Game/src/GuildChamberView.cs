@@ -186,8 +186,8 @@ public class GuildChamberView : UIViewBase
         // screen is shown.
         _btnBuy.enabled = Singleton<GuildModel>.Instance.IsSelfHaveAuthorityByIndex(6);
         _checkAuto.enabled = Singleton<GuildModel>.Instance.IsSelfHaveAuthorityByIndex(6);
-        // Opening the screen clears the buy-buff login red dot and reports it to the server.
-        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.BuyBuff, false, isNeedSend: true);
+        // Opening the screen clears the buy-buff login red dot and refreshes the red point.
+        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.BuyBuff, false, refreshRed: true);
     }
 
     public void UpdateView(object obj = null)

@@ -236,7 +236,7 @@ public class GuildDungeonDetailView : UIPanelBase
             LanguageManager.GetFormat("TerriTory_13", meta.PreparationCost),
             () =>
             {
-                Singleton<TerritoryModule>.Instance.SendTerritoryDupOpt((uint) meta.TerritoryId, (uint) 1);
+                Singleton<TerritoryModule>.Instance.SendTerritoryDupOpt((uint) meta.TerritoryId, 1);
             }, null,
             UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, "");
     }

@@ -244,10 +244,10 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
                 null,
                 UIParamTipCheck.CtType.CANCEL_NO_CHECK,
                 "",
-                strCancleBtn: "",
-                nTime: 0,
+                cancelStr: "",
+                keepTime: 0,
                 keepType: UIParamTipCheck.KeepType.Cancel,
-                strGuideTag: "GoToGuildDungeon"
+                checkboxkey: "GoToGuildDungeon"
             );
         }
     }

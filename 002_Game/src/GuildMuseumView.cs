@@ -303,7 +303,7 @@ public class GuildMuseumView : UIViewBase {
         param.maxNum = data.Count;
         param.hasBuyNum = hasBuyNum;
         param.goodsItemCount = data.Num;
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, param: param);
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, obj: param);
     }
 
     public void OnShowItemsListClick(EventContext eventContext) {

@@ -117,7 +117,7 @@ public class GuildStorePageView : UIPanelBase
             hasBuyNum = hasBuyNum,
             goodsItemCount = data.Num
         };
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, param: param);
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.CommonItemBuyView, obj: param);
     }
 
     private void OnListRenderer(int index, GObject item)

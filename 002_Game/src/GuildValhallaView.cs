@@ -153,7 +153,7 @@ public class GuildValhallaView : UIViewBase
         // The max-level map is rebuilt before the list, so both come from the same building level.
         InitSkillMaxLv();
         UpdateView();
-        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.LearnSkill);
+        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.LearnSkill, false);
     }
 
     private void UpdateView(object obj = null)
@@ -328,7 +328,7 @@ public class GuildValhallaView : UIViewBase
 
     public override void OnHide()
     {
-        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.EverySkillRed);
+        Singleton<GuildModel>.Instance.SetLoginRed(EnumLoginRedType.EverySkillRed, false);
     }
 
     public override void OnEnable()

@@ -167,7 +167,7 @@ public class HeadBarManager : Singleton<HeadBarManager>
         Camera.main.ResetProjectionMatrix();
         for (int i = 0, iMax = _listInUse.Count; i < iMax; i++)
         {
-            _listInUse[i].OnNameUpdate(null);
+            _listInUse[i].OnNameUpdate(null, 0);
         }
 
         Camera.main.projectionMatrix = camProj;

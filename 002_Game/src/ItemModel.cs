@@ -460,7 +460,7 @@ public class ItemModel : Singleton<ItemModel>
     /// 100 and hold 30, so 70 more are needed. With 70 or more diamonds a confirm dialog opens;
     /// otherwise the normal not-enough path runs. Callbacks fire only after the dialog is answered.
     /// </summary>
-    public void CheckItemCount(int itemId, int itemCount, System.Action enoughCallback, System.Action notEnoughCallback, bool isShowNotEnoughTips = true)
+    public void CheckItemCount(int itemId, int itemCount, System.Action enoughCallback, System.Action notEnoughCallback = null, bool isShowNotEnoughTips = true)
     {
         long count = GetItemCount(itemId);
         bool isEnough = count >= itemCount;

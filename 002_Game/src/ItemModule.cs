@@ -54,8 +54,8 @@ public class ItemModule : Singleton<ItemModule>
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_AUTOTIDY_PAKAGE_ITEM_ACK, OnAutotidyPakageItem);
 
         var propertyObserverManager = Singleton<PropertyObserverManager>.Instance;
-        // Only the player's own BaseLevel changes trigger the recheck of bag equipment.
-        propertyObserverManager.AddMineListener((int)PropertyData.Property.BaseLevel, OnLevelChange);
+        // Only the player's own level changes trigger the recheck of bag equipment.
+        propertyObserverManager.AddMineListener((int)PropCode.Attr_Level, OnLevelChange);
 
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_AUTO_RECYCLING_SET, OnRecyclingSetAck);
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_AUTORECYCLING_SETTINGS, OnAutoRecyclingSettingsNtf);

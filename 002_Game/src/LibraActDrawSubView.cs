@@ -120,7 +120,7 @@ public class LibraActDrawSubView : UISubViewBase
             _spineTianPing = go.GetComponentInChildren<SkeletonAnimation>();
             _particleSystem = go.GetComponentsInChildren<ParticleSystem>().ToList();
             ResetEffect();
-        }, false, false, new Vector3 (100,100,100));
+        }, false, false, new Vector3 (100,100,100), Vector3.zero);
     }
     /// <summary>
     /// 点击奖池详情

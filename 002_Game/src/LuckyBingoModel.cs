@@ -69,7 +69,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
         string[] arr = cfg.Cost.Split(":");
         int itemId = int.Parse(arr[0]);
         int num = int.Parse(arr[1]);
-        if (Singleton<ItemModel>.Instance.CheckItemCount(itemId))
+        if (Singleton<ItemModel>.Instance.CheckItemCount(itemId, num))
         {
             isShow = true;
         }

@@ -486,7 +486,7 @@ using UnityEngine;
                         Singleton<MagicBoxModule>.Instance.SendPrayTakeOutAward(_times);
                     });
 
-                }, null, keyStr: "MagicBoxBuyKeyItem");
+                }, null, checkboxkey: "MagicBoxBuyKeyItem");
             }
         }
 

@@ -441,7 +441,7 @@ public class MapWorldMapSubView : UISubViewBase
         int leftOpenTime = 0;
         if (!Singleton<TerritoryModel>.Instance.GetIsFunTerriOpen(out leftOpenTime))
             return;
-        Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)TerritoryOpt.List);
+        Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTerritoryOpt.QueyInfo);
     }
 
     #endregion

@@ -156,7 +156,7 @@ public class MonsterSiegeMsgItemCom : GComponent
     public void SetRefreshTime()
     {
         RemoveRefreshTimeCall();
-        uint times = HeroModel.Ins.GetIntProp(PropCode.Attr_MonInvBossTimes);
+        uint times = (uint)HeroModel.Ins.GetIntProp(PropCode.Attr_MonInvBossTimes);
         if (times == 1)
         {
             _refreshTime.text = LanguageManager.Get("NewMonsterInvade3");

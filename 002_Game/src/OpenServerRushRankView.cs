@@ -218,7 +218,8 @@ using Newtonsoft.Json;
 		private void GetActTime(int type, out int start, out int end)
 		{
 			OpenRankingMeta meta = _rankMetas[type][0];
-			Singleton<TimeManager>.Instance.ConvertActivityOpenTime((byte)meta.timetype, meta.timevalue, out start, out end);
+			start = end = 0;
+			Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref start, ref end);
 		}
 
 		private void IinitMetas()

@@ -53,7 +53,7 @@ public class PetBookItemCom : GComponent
         {
             new PerProperty(){
                 ProperCode = (int)PropEnum.Kind,
-                ValType = (uint)ValType.Str,
+                ValType = (int)ValType.Str,
                 IntValue = _petMeta.PetIdx,
             },
         };

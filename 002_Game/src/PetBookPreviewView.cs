@@ -182,7 +182,7 @@ public class PetBookPreviewView : UIPanelBase
             if (_petPropertyData.GetGrade() < needStep)
             {
                 _skillOwn.SetUnLock(needStep, _petMeta.OwnSkill);
-                PetSkillData data = new PetSkillData(_petMeta.OwnSkill);
+                PetSkillData data = new PetSkillData(_petMeta.OwnSkill, 1);
                 _skillOwn.btn.data = data;
             }
             else
@@ -224,7 +224,7 @@ public class PetBookPreviewView : UIPanelBase
                     if (i < masterMeta.StepSkill.Count)
                     {
                         skill.SetUnLock(needStep, masterMeta.StepSkill[i]);
-                        PetSkillData data = new PetSkillData(masterMeta.StepSkill[i]);
+                        PetSkillData data = new PetSkillData(masterMeta.StepSkill[i], 1);
                         data.index = i + 1;
                         skill.btn.data = data;
                     }
