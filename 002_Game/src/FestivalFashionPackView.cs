@@ -262,7 +262,7 @@ public class FestivalFashionPackView : UIPanelBase {
             RepeatedField<NetCmd.PerProperty> zr = new RepeatedField<NetCmd.PerProperty>();
             NetCmd.ObjAppear zra = new NetCmd.ObjAppear();
             zra.ObjID = newId;
-            zra.ObjType = (uint)ObjType.Player;
+            zra.ObjType = (int)ObjType.Player;
             zra.Rotation = 1;
             _showData = new PlayerPropertyData(zr, newId);
             

@@ -31,7 +31,7 @@ public class FirstChargeModel : Singleton<FirstChargeModel>
     {
         _data = proto;
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FirstCharge, null);
-        Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(EnumFunctionId.FirstCharge, show: true, check: true);
+        Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(EnumFunctionId.FirstCharge, isShowFunOpenTipView: true, isHandleChanged: true);
         Singleton<RedManager>.Instance.UpdateRedType(72);
     }
 

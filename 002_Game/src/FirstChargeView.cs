@@ -328,9 +328,8 @@ public class FirstChargeView : UIPanelBase
 			{
 				Singleton<ToolManager>.Instance.ShowItemTip(
 					itemId: data.itemId,
-					source: ItemEquipTipSource.Preview,
-					buyActionForCloseView: true,
-					strengthenLv: strengthLv
+					tipSource: ItemEquipTipSource.Preview,
+					previewStrengthLv: strengthLv
 				);
 			});
 		}

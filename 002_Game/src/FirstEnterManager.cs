@@ -37,7 +37,7 @@ public class FirstEnterManager : MonoSingleton<FirstEnterManager>
         if (!_isFirstInited)
         {
             Singleton<GuildModel>.Instance.SendGetGuildInfo();
-            Singleton<FriendModel>.Instance.SendAllListMsg();
+            Singleton<FriendModel>.Instance.SendAllListMsg(false);
         }
 
         _isFirstInited = true;

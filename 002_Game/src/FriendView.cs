@@ -61,7 +61,7 @@ public class FriendView : UIPanelBase
     public override void OnHide()
     {
         _comFriendChatView.Hide();
-        _comFriendChatView.UpdateView();
+        _comFriendChatView.UpdateView(null);
     }
 
     public override void OnEnable()

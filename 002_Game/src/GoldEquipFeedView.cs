@@ -108,18 +108,18 @@ public class GoldEquipFeedView : UIPanelBase
                 var item = Singleton<GoldEquipModel>.Instance.GetEquipDataByObjId(_goldEquipListCom.SelObjId);
                 if (item == null)
                 {
-                    dictPage[curPageIdx].Show((uint)0, GoldEquipModel.ShowEquipPos[0]);
+                    dictPage[curPageIdx].Show(0, GoldEquipModel.ShowEquipPos[0]);
                 }
                 else
                 {
-                    dictPage[curPageIdx].Show((uint)0, item.GetEquipPosByMeta());
+                    dictPage[curPageIdx].Show(0, item.GetEquipPosByMeta());
                 }
             }
         }
         else
         {
-            _goldEquipListCom.SetData(_uiMid.Function.selectedIndex);
-            dictPage[curPageIdx].Show((uint)0, _goldEquipListCom.SelObjId);
+            _goldEquipListCom.SetData(_uiMid.Function.selectedIndex, 0);
+            dictPage[curPageIdx].Show(0, _goldEquipListCom.SelObjId);
         }
        
 	}
@@ -167,7 +167,7 @@ public class GoldEquipFeedView : UIPanelBase
         AddListener(UIEventType.OnBagChange, UpdateUI);
         AddListener(UIEventType.OnEquipChange, UpdateUI);
 
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)rwconditiontype.LEVEL, OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)PropCode.Attr_Level, OnLevelChange);
     }
 
 	public override void OnRemoveUIListener()
@@ -179,7 +179,7 @@ public class GoldEquipFeedView : UIPanelBase
         RemoveListener(UIEventType.OnBagChange, UpdateUI);
         RemoveListener(UIEventType.OnEquipChange, UpdateUI);
 
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((int)rwconditiontype.LEVEL, OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((int)PropCode.Attr_Level, OnLevelChange);
     }
 
     private void OnLevelChange(PropertyData.Property property)

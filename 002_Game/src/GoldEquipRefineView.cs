@@ -300,7 +300,7 @@ public class GoldEquipRefineView : UISubViewBase
         mNoEquipTips.visible = false;
         this.mGroup.visible = true;
         var itemMeta = this.mPropertyData.GetEquipMeta();
-        this.mEquipPos = itemMeta.EquipPos;
+        this.mEquipPos = (int)itemMeta.EquipPos;
         var item = this.mNowEquip as CommonEquipCom;
         this.mNowEquipname.text = itemMeta.Name;
         item.SetData(this.mPropertyData, ItemEquipTipSource.Preview, true);

@@ -41,7 +41,7 @@ public class GuildBuildModule : Singleton<GuildBuildModule>
         // This scans every row. The first row whose Level matches wins, null rows are skipped, and
         // null is returned when no row matches.
         var collection = global::Singleton<DaoManager>.Instance.GetDao<GuildHallDao>(DBName.GuildHallDB).QueryAll();
-        foreach (var item in collection)
+        foreach (GuildHallMeta item in collection)
         {
             if (item != null && item.Level == level)
             {

@@ -268,19 +268,19 @@ public class GuildFightTerriWarView : UIViewBase
     {
         if (_leftDoorObjId > 0)
         {
-            PropertyObserverManager.Instance.RemoveListener(_leftDoorObjId, (int)PropertyData.PropertyName.Blood, OnLeftDoorHpUpdate);
+            PropertyObserverManager.Instance.RemoveListener(_leftDoorObjId, (int)PropCode.Attr_CurHp, OnLeftDoorHpUpdate);
         }
         if (_rightDoorObjId > 0)
         {
-            PropertyObserverManager.Instance.RemoveListener(_rightDoorObjId, (int)PropertyData.PropertyName.Blood, OnRightDoorHpUpdate);
+            PropertyObserverManager.Instance.RemoveListener(_rightDoorObjId, (int)PropCode.Attr_CurHp, OnRightDoorHpUpdate);
         }
         if (_crystalObjId > 0)
         {
-            PropertyObserverManager.Instance.RemoveListener(_crystalObjId, (int)PropertyData.PropertyName.Blood, OnCrystalHpUpdate);
+            PropertyObserverManager.Instance.RemoveListener(_crystalObjId, (int)PropCode.Attr_CurHp, OnCrystalHpUpdate);
         }
         if (_shadowCrystalObjId > 0)
         {
-            PropertyObserverManager.Instance.RemoveListener(_shadowCrystalObjId, (int)PropertyData.PropertyName.Blood, OnShadowCrystalHpUpdate);
+            PropertyObserverManager.Instance.RemoveListener(_shadowCrystalObjId, (int)PropCode.Attr_CurHp, OnShadowCrystalHpUpdate);
         }
     }
 
@@ -405,7 +405,7 @@ public class GuildFightTerriWarView : UIViewBase
         }
 
         var msg = (UIEventParm.CharUpdate)obj;
-        if (msg.optType == UIEventParm.CharOptType.Add)
+        if (msg.optType == UIEventParm.CharUpdate.OptType.Add)
         {
             Entity entity = MonoSingleton<CharManager>.Instance.GetAgentByObjId(msg.objId);
             if (entity == null || entity.objType != ObjType.Monster || entity.isDestroy)
@@ -417,22 +417,22 @@ public class GuildFightTerriWarView : UIViewBase
             // duplicates are ignored. The else-if chain lets one entity fill at most one slot.
             if (comMonster.GetMonsterId() == TerritoryModel.Instance.TerriWarInfo.leftDoorId && _leftDoorObjId == 0)
             {
-                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropertyData.PropertyName.Blood, OnLeftDoorHpUpdate);
+                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropCode.Attr_CurHp, OnLeftDoorHpUpdate);
                 _leftDoorObjId = entity.objId;
             }
             else if (comMonster.GetMonsterId() == TerritoryModel.Instance.TerriWarInfo.rightDoorId && _rightDoorObjId == 0)
             {
-                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropertyData.PropertyName.Blood, OnRightDoorHpUpdate);
+                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropCode.Attr_CurHp, OnRightDoorHpUpdate);
                 _rightDoorObjId = entity.objId;
             }
             else if (comMonster.GetMonsterId() == TerritoryModel.Instance.TerriWarInfo.crystalId && _crystalObjId == 0)
             {
-                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropertyData.PropertyName.Blood, OnCrystalHpUpdate);
+                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropCode.Attr_CurHp, OnCrystalHpUpdate);
                 _crystalObjId = entity.objId;
             }
             else if (comMonster.GetMonsterId() == TerritoryModel.Instance.TerriWarInfo.shadowCrystalId && _shadowCrystalObjId == 0)
             {
-                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropertyData.PropertyName.Blood, OnShadowCrystalHpUpdate);
+                PropertyObserverManager.Instance.AddListener(entity.objId, (int)PropCode.Attr_CurHp, OnShadowCrystalHpUpdate);
                 _shadowCrystalObjId = entity.objId;
             }
         }

@@ -66,13 +66,13 @@ public  class HeadBarPlayer : HeadBarChar
 
     public override void OnAddUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Hp, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_CurHp, OnHpUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_HpMax, OnHpUpdate);
         //名字
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_UserNameInfo, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_FakeUserID, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_ActorChannel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_PlayerLevel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Level, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_PurpleNameTime, OnPunishTimeUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_DeviceBench, OnPunishTimeUpdate);
         Singleton<PropertyObserverManager>.Instance.AddListener(agent.objId, (int)PropCode.Attr_Title_Wear, OnTitleUpdate);
@@ -94,12 +94,12 @@ public  class HeadBarPlayer : HeadBarChar
 
     public override void OnRemoveUIListener()
     {
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Hp, OnHpUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_CurHp, OnHpUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_HpMax, OnHpUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_UserNameInfo, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_FakeUserID, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_ActorChannel, OnNameUpdate);
-        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_PlayerLevel, OnNameUpdate);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Level, OnNameUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_PurpleNameTime, OnPunishTimeUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_DeviceBench, OnPunishTimeUpdate);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(agent.objId, (int)PropCode.Attr_Title_Wear, OnTitleUpdate);

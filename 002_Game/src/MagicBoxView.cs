@@ -126,7 +126,7 @@ using UnityEngine;
             // Activity-wide fields (Description, Cost, MaxBuy, time) are always read from the
             // first config entry, so the list must not be empty.
             TreviAwardMeta meta = treviAwards[0] as TreviAwardMeta;
-            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(message: meta.Description);
+            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(null, null, meta.Description);
         }
 
         void OnClickBtnAwardRecouds(EventContext contenxt)
@@ -134,16 +134,16 @@ using UnityEngine;
             string content = Singleton<MagicBoxModel>.Instance.GetSaveWishRecordStr();
             if (string.IsNullOrEmpty(content))
             {
-                Singleton<ToolManager>.Instance.ShowInterfaceHelpById(message: LanguageManager.Get("MagicTips_06"));
+                Singleton<ToolManager>.Instance.ShowInterfaceHelpById(null, null, LanguageManager.Get("MagicTips_06"));
                 return;
             }
-            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(message: content);
+            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(null, null, content);
         }
 
         void OnClickTips(EventContext contenxt)
         {
             var datas = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "Trevi_tip") as GlobalTextMeta;
-            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(message: datas.TalkShow);
+            Singleton<ToolManager>.Instance.ShowInterfaceHelpById(null, null, datas.TalkShow);
         }
 
         void OnClickProBtn(int _index, TreviTotalAwardMeta _meta)

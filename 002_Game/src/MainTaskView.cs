@@ -479,7 +479,7 @@ public class MainTaskView : UIViewBase
         }
 
         txtTitle.text = Singleton<ToolManager>.Instance.GetColorStr(content, txtColor);
-        txtDes.text = data.GetDescription();
+        txtDes.text = data.GetDescription(true);
         var tarContent = t.Target;
         if (!isAccept && !String.IsNullOrEmpty(tarContent))
         {

@@ -1065,7 +1065,7 @@ public class MainView : UIPanelBase {
 				// Auto-retry applies only to a team leader in a Team dungeon who still has rewards
 				// left. With max 3 and current 3 the difference is 0, so the dungeon is left
 				// instead.
-				bool isSelfOwner = Singleton<TeamModel>.Instance.IsTeamLeader() && Singleton<DungeonModel>.Instance.curDungeonMeta.Type == (int)EnumDungeonType.Team && Singleton<DungeonModel>.Instance.GetMaxRewardCountById(curDungeonId) - Singleton<DungeonModel>.Instance.GetCurRewardCountById(curDungeonId) > 0;
+				bool isSelfOwner = Singleton<TeamModel>.Instance.IsTeamLeader() && Singleton<DungeonModel>.Instance.curDungeonMeta.Type == EnumDungeonType.Team && Singleton<DungeonModel>.Instance.GetMaxRewardCountById(curDungeonId) - Singleton<DungeonModel>.Instance.GetCurRewardCountById(curDungeonId) > 0;
 				if (isSelfOwner) {
 					GlobalMeta globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
 					if (Singleton<HeroModel>.Instance.GetLevel() < globalMeta.DuplicateAutoChallenge) {
@@ -1857,7 +1857,7 @@ public class MainView : UIPanelBase {
 		for (int fUnlockId = (int)EnumModuleUnlock.UnOpenFuncBtn; fUnlockId < (int)EnumModuleUnlock.FailEgg; fUnlockId++)
 		{
 			FunctionUnlockMeta unLock = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, fUnlockId) as FunctionUnlockMeta;
-			HashSet<EnumFunctionId> subset = unLock.Subset;
+			List<EnumFunctionId> subset = unLock.Subset;
 			if (subset.Contains(funcId))
 			{
 				if (fUnlockId >= (int)EnumModuleUnlock.TopAreaMin &&
@@ -2043,7 +2043,7 @@ public class MainView : UIPanelBase {
 					}, null, true);
 			}
 			if (Singleton<AutoAttackModel>.Instance.GetReviveType != AutoAttackReviveType.None &&
-			    Singleton<MapModel>.Instance.ReliveMode()==MapReliveMode.BornPoint)
+			    Singleton<MapModel>.Instance.ReliveMode()==(int)MapReliveMode.BornPoint)
 			{
 				_uiMid.btnStopAutoRelive.visible = true;
 				_uiMid.imgStopAutoRelive.visible = true;
@@ -2672,7 +2672,7 @@ public class MainView : UIPanelBase {
 		var isInRelive = MonoSingleton<UIMgr>.Instance.PanelIsShow(UIDefine.ReliveView);
 		var isDie = Singleton<HeroModel>.Instance.GetIsDie();
 		if (Singleton<AutoAttackModel>.Instance.GetReviveType != AutoAttackReviveType.None
-		    && Singleton<MapModel>.Instance.ReliveMode() == MapReliveMode.BornPoint)
+		    && Singleton<MapModel>.Instance.ReliveMode() == (int)MapReliveMode.BornPoint)
 		{
 			if(_uiMid.imgStopAutoRelive!=null)
 				_uiMid.imgStopAutoRelive.visible = !isInRelive & isDie;

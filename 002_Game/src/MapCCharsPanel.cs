@@ -74,7 +74,7 @@ public class MapCCharsPanel : MapPointBasePanel
             MapPointCom point = GetPointCom();
             point.IsEntity = false;
             long mpId = ConvertId((int)ObjType.MapTrans, meta.Id);
-            MapPointCom.CtType cType = point.GetPointType(ObjType.MapTrans);
+            MapPointCom.CtType cType = point.GetPointType(ObjType.MapTrans, "");
 
             dictPoints.Add(mpId, point);
             MapMeta mmeta = Singleton<DaoManager>.Instance.Query(DBName.MapDB, meta.TargetCode) as MapMeta;

@@ -133,7 +133,7 @@ public class MapItemCom : GComponent
         // be updated first.
         UpdateMap();
         rangePanel.UpdataRange(_btnPVPClient.selected, _btnPVPServer.selected);
-        OnCharUpdate(new UIEventParm.CharUpdate( UIEventParm.CharUpdate.OptType.Update ));
+        OnCharUpdate(new UIEventParm.CharUpdate( UIEventParm.CharUpdate.OptType.Update, 0 ));
 
         dupsPanel.UpdateDupSpPoint();
     }
@@ -749,7 +749,7 @@ public class MapItemCom : GComponent
             panels[i].obj.scale = scale;
         }
 
-        OnCharUpdate( new UIEventParm.CharUpdate( UIEventParm.CharUpdate.OptType.Update ) );
+        OnCharUpdate( new UIEventParm.CharUpdate( UIEventParm.CharUpdate.OptType.Update, 0 ) );
     }
 
     // 行会与阵营领地点击回调
