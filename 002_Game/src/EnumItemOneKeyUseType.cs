@@ -1,9 +1,6 @@
 /// <summary>
-/// 一键使用的类型。No code, table or message in the tree fixes these numbers; they are the row indexes
-/// BagQuickUseCom handles on click.
+/// BagQuickUseCom sizes its list by the number of members; the code names none, so none is declared.
 /// </summary>
 public enum EnumItemOneKeyUseType
 {
-    AC = 0,
-    Gift = 1,
 }
