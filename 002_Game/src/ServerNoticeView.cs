@@ -49,7 +49,7 @@ public class ServerNoticeView : UIPanelBase
     private void OnNext()
     {
         ChatModel.HorseRaceLampData tryGetData = null;
-        // Discards queued notices meant for another scene type. Normal plays in any scene, and a
+        // Discards queued notices meant for another scene type. NOTHING plays in any scene, and a
         // null entry stops the search.
         while (Singleton<ChatModel>.Instance.GetAllHorseRaceLampCount() > 0)
         {
