@@ -4,6 +4,7 @@ using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using LGame;
+using HotUpdate.Scripts.Modules;
 /// <summary>
 /// 游戏相关管理类
 /// </summary>
