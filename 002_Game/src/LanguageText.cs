@@ -6,7 +6,8 @@ using UnityEngine;
 
 public partial class LanguageText {
     /// <summary>
-    /// Starts null and is static, so one table serves every caller.
+    /// Static, so one table serves every caller. It starts empty like the other languages' tables, so a
+    /// key not in it reads as an empty string.
     /// </summary>
-    public static Dictionary<string,string> dictText = null;
+    public static Dictionary<string,string> dictText = new Dictionary<string,string>();
 }
