@@ -21,6 +21,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_CHALLENGEREQUIP_REFINE,  OnChallengerEquipRefine);
         MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_CHALLENGEREQUIP_REFINE_REPLACE, OnChallengerEquipRefineReplace);
         MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_CHALLENGEREQUIP_UNLOCKSLOT, OnChallengerEquipUnlockSlot);
+        MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_CHALLENGEREQUIP_SPILIT, OnChallengerEquipSpilit);
     }
 
     private void OnChallengerEquipAllDataNtf(IMessage message)

@@ -24,6 +24,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_GOLDEQUIP_REFINE, OnGoldEquipRefine);
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_GOLDEQUIP_REFINE_REPLACE, OnGoldEquipRefineReplace);
         MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_GOLDEQUIP_UNLOCKSLOT, OnGoldEquipUnlockSlot);
+        MonoSingleton<HallConnector>.Instance.AddProtoListener((int)ServerCmdDef.S_GOLDEQUIP_SPILIT, OnGoldEquipSpilit);
     }
 
     private void OnGoldEquipAllDataNtf(IMessage message)

@@ -171,6 +171,7 @@ public class HallConnector : MonoSingleton<HallConnector>
         _callback.Add(ServerCmdDef.S_TASK_FINISH, FulfilTask.Parser);
         _callback.Add(ServerCmdDef.S_TASK_ACCEPT, FulfilTask.Parser);
         _callback.Add(ServerCmdDef.S_TASK_ABANDON, FulfilTask.Parser);
+        _callback.Add(ServerCmdDef.S_TASK_GIVE_ITEM_ACK, null);
         _callback.Add(ServerCmdDef.S_BESTRONGER_GET_PRIZE, BeStrongerGetPrize.Parser);
         _callback.Add(ServerCmdDef.S_BESTRONGER_GET_ACHIVE, BeStrongerGetAchive.Parser);
         _callback.Add(ServerCmdDef.S_ITEM_TASK_REWARD, CommonReward.Parser);
@@ -304,6 +305,7 @@ public class HallConnector : MonoSingleton<HallConnector>
         // 行会攻城新玩法 GVE玩法
         _callback.Add(ServerCmdDef.S_NEWGUILD_ENTER_GVE_MAP_ACK, NewGuildGVEMapEnter.Parser);
         _callback.Add(ServerCmdDef.S_GVESTATUS_NTF, GVEStateNtf.Parser);
+        _callback.Add(ServerCmdDef.S_NEWGUILD_LEAVE_GVE_MAP_ACK, NewGuildGVEMapEnter.Parser);
         _callback.Add(ServerCmdDef.S_NEWGUILD_GUILD_WAR_RES_NTF, GVGResNtf.Parser);
         _callback.Add(ServerCmdDef.S_NEWGUILD_GUILD_FINISH_GVE_NTF, GveFinishInfoNtf.Parser);
 
@@ -355,6 +357,7 @@ public class HallConnector : MonoSingleton<HallConnector>
         _callback.Add(ServerCmdDef.S_EQUIP_LVLUPSTAR, EquipLvlupStar.Parser);
         _callback.Add(ServerCmdDef.S_EQUIP_HELMETISSHOW, ShowHelmet.Parser);
         _callback.Add(ServerCmdDef.S_EQUIP_ADDTO_RET, EquipStrengthen.Parser);
+        _callback.Add(ServerCmdDef.S_EQUIP_STRENGTHEN_ACK, EquipStrengthen.Parser);
 
         //---------------------------------邮箱-------------------------------------
         {
@@ -378,8 +381,8 @@ public class HallConnector : MonoSingleton<HallConnector>
             _callback.Add(ServerCmdDef.S_UNLOCK_REWARD_RESULT, UnlockRewardReq.Parser);
 
             //--等级礼包
-            _callback.Add(ServerCmdDef.S_LEVEL_GIFT_INFO, ALLUnlockRewardInfo.Parser);
-            _callback.Add(ServerCmdDef.S_LEVEL_GIFT_ACK, UnlockRewardReq.Parser);
+            _callback.Add(ServerCmdDef.S_LEVEL_GIFT_INFO, LevelGiftInfo.Parser);
+            _callback.Add(ServerCmdDef.S_LEVEL_GIFT_ACK, LevelGifts.Parser);
         }
 
         // 领取哒灯镇一扫光奖励

@@ -33,6 +33,7 @@ public class TerritoryModule : Singleton<TerritoryModule>
 
         MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_TERRITORY_STRATEGY_USE_NTF, OnUseTerritoryStrategyNtf);
         MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_TERRITORY_STRATEGY_USE_CFM, OnUseTerritoryStrategyCfm);
+        MonoSingleton<HallConnector>.Instance.AddProtoListener(ServerCmdDef.S_TERRITORY_WAR_BUFF_LIST, OnTerritoryWarBuffList);
     }
 
     /// <summary>
