@@ -130,6 +130,7 @@ public class GameManager : MonoSingleton<GameManager>
         Singleton<SeasonModule>.Instance.Startup(); //赛季需要放在社交模块之前，社交模块需要引用赛季信息
         Singleton<SevenDayRechargeModule>.Instance.Startup();
         Singleton<SignModule>.Instance.Startup();
+        Singleton<SignInModule>.Instance.Startup();
         Singleton<SkillModule>.Instance.Startup();
         Singleton<StageModule>.Instance.Startup();
         Singleton<StoreModule>.Instance.Startup();
