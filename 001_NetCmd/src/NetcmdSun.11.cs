@@ -13820,10 +13820,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NameColor" field.</summary>
     public const int NameColorFieldNumber = 2;
-    private int nameColor_;
+    private uint nameColor_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NameColor {
+    public uint NameColor {
       get { return nameColor_; }
       set {
         nameColor_ = value;
@@ -13894,7 +13894,7 @@ namespace NetCmd {
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(NameColor);
+        output.WriteUInt32(NameColor);
       }
       if (SubLevel != 0) {
         output.WriteRawTag(24);
@@ -13916,7 +13916,7 @@ namespace NetCmd {
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(NameColor);
+        output.WriteUInt32(NameColor);
       }
       if (SubLevel != 0) {
         output.WriteRawTag(24);
@@ -13936,7 +13936,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (NameColor != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NameColor);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(NameColor);
       }
       if (SubLevel != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(SubLevel);
@@ -13986,7 +13986,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            NameColor = input.ReadInt32();
+            NameColor = input.ReadUInt32();
             break;
           }
           case 24: {
@@ -14017,7 +14017,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            NameColor = input.ReadInt32();
+            NameColor = input.ReadUInt32();
             break;
           }
           case 24: {

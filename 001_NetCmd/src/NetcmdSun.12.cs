@@ -9301,12 +9301,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "List" field.</summary>
     public const int ListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_list_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> list_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_list_codec
+        = pb::FieldCodec.ForUInt32(18);
+    private readonly pbc::RepeatedField<uint> list_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> List {
+    public pbc::RepeatedField<uint> List {
       get { return list_; }
     }
 
@@ -15771,12 +15771,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "UintMap" field.</summary>
     public const int UintMapFieldNumber = 1;
-    private static readonly pbc::MapField<int, int>.Codec _map_uintMap_codec
-        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
-    private readonly pbc::MapField<int, int> uintMap_ = new pbc::MapField<int, int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_uintMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 10);
+    private readonly pbc::MapField<uint, uint> uintMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::MapField<int, int> UintMap {
+    public pbc::MapField<uint, uint> UintMap {
       get { return uintMap_; }
     }
 

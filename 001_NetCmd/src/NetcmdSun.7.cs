@@ -11391,12 +11391,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "CostObjId" field.</summary>
     public const int CostObjIdFieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_costObjId_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> costObjId_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_costObjId_codec
+        = pb::FieldCodec.ForUInt32(34);
+    private readonly pbc::RepeatedField<uint> costObjId_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> CostObjId {
+    public pbc::RepeatedField<uint> CostObjId {
       get { return costObjId_; }
     }
 

@@ -11139,10 +11139,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "GuildId" field.</summary>
     public const int GuildIdFieldNumber = 1;
-    private int guildId_;
+    private uint guildId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int GuildId {
+    public uint GuildId {
       get { return guildId_; }
       set {
         guildId_ = value;
@@ -11207,7 +11207,7 @@ namespace NetCmd {
     #else
       if (GuildId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(GuildId);
+        output.WriteUInt32(GuildId);
       }
       if (GuildName.Length != 0) {
         output.WriteRawTag(18);
@@ -11225,7 +11225,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (GuildId != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(GuildId);
+        output.WriteUInt32(GuildId);
       }
       if (GuildName.Length != 0) {
         output.WriteRawTag(18);
@@ -11242,7 +11242,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (GuildId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(GuildId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(GuildId);
       }
       if (GuildName.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(GuildName);
@@ -11285,7 +11285,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            GuildId = input.ReadInt32();
+            GuildId = input.ReadUInt32();
             break;
           }
           case 18: {
@@ -11312,7 +11312,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            GuildId = input.ReadInt32();
+            GuildId = input.ReadUInt32();
             break;
           }
           case 18: {

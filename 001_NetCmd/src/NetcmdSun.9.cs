@@ -6368,12 +6368,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerId" field.</summary>
     public const int PlayerIdFieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_playerId_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> playerId_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<string> _repeated_playerId_codec
+        = pb::FieldCodec.ForString(26);
+    private readonly pbc::RepeatedField<string> playerId_ = new pbc::RepeatedField<string>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> PlayerId {
+    public pbc::RepeatedField<string> PlayerId {
       get { return playerId_; }
     }
 
@@ -6514,8 +6514,7 @@ namespace NetCmd {
             IsAgree = input.ReadUInt32();
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             playerId_.AddEntriesFrom(input, _repeated_playerId_codec);
             break;
           }
@@ -6546,8 +6545,7 @@ namespace NetCmd {
             IsAgree = input.ReadUInt32();
             break;
           }
-          case 26:
-          case 24: {
+          case 26: {
             playerId_.AddEntriesFrom(ref input, _repeated_playerId_codec);
             break;
           }
@@ -13801,12 +13799,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerId" field.</summary>
     public const int PlayerIdFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_playerId_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> playerId_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<string> _repeated_playerId_codec
+        = pb::FieldCodec.ForString(18);
+    private readonly pbc::RepeatedField<string> playerId_ = new pbc::RepeatedField<string>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> PlayerId {
+    public pbc::RepeatedField<string> PlayerId {
       get { return playerId_; }
     }
 
@@ -13927,8 +13925,7 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             playerId_.AddEntriesFrom(input, _repeated_playerId_codec);
             break;
           }
@@ -13955,8 +13952,7 @@ namespace NetCmd {
             Result = input.ReadInt32();
             break;
           }
-          case 18:
-          case 16: {
+          case 18: {
             playerId_.AddEntriesFrom(ref input, _repeated_playerId_codec);
             break;
           }
