@@ -5366,13 +5366,13 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MapCode" field.</summary>
     public const int MapCodeFieldNumber = 3;
-    private int mapCode_;
+    private string mapCode_ = "";
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MapCode {
+    public string MapCode {
       get { return mapCode_; }
       set {
-        mapCode_ = value;
+        mapCode_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
@@ -5429,7 +5429,7 @@ namespace NetCmd {
       int hash = 1;
       if (Result != 0) hash ^= Result.GetHashCode();
       if (H != 0) hash ^= H.GetHashCode();
-      if (MapCode != 0) hash ^= MapCode.GetHashCode();
+      if (MapCode.Length != 0) hash ^= MapCode.GetHashCode();
       if (X != 0) hash ^= X.GetHashCode();
       if (Y != 0) hash ^= Y.GetHashCode();
       if (_unknownFields != null) {
@@ -5458,9 +5458,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteUInt32(H);
       }
-      if (MapCode != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(MapCode);
+      if (MapCode.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MapCode);
       }
       if (X != 0) {
         output.WriteRawTag(32);
@@ -5488,9 +5488,9 @@ namespace NetCmd {
         output.WriteRawTag(16);
         output.WriteUInt32(H);
       }
-      if (MapCode != 0) {
-        output.WriteRawTag(24);
-        output.WriteInt32(MapCode);
+      if (MapCode.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(MapCode);
       }
       if (X != 0) {
         output.WriteRawTag(32);
@@ -5516,8 +5516,8 @@ namespace NetCmd {
       if (H != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(H);
       }
-      if (MapCode != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MapCode);
+      if (MapCode.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(MapCode);
       }
       if (X != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(X);
@@ -5543,7 +5543,7 @@ namespace NetCmd {
       if (other.H != 0) {
         H = other.H;
       }
-      if (other.MapCode != 0) {
+      if (other.MapCode.Length != 0) {
         MapCode = other.MapCode;
       }
       if (other.X != 0) {
@@ -5579,8 +5579,8 @@ namespace NetCmd {
             H = input.ReadUInt32();
             break;
           }
-          case 24: {
-            MapCode = input.ReadInt32();
+          case 26: {
+            MapCode = input.ReadString();
             break;
           }
           case 32: {
@@ -5618,8 +5618,8 @@ namespace NetCmd {
             H = input.ReadUInt32();
             break;
           }
-          case 24: {
-            MapCode = input.ReadInt32();
+          case 26: {
+            MapCode = input.ReadString();
             break;
           }
           case 32: {
@@ -11450,10 +11450,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "HpChange" field.</summary>
     public const int HpChangeFieldNumber = 2;
-    private int hpChange_;
+    private long hpChange_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int HpChange {
+    public long HpChange {
       get { return hpChange_; }
       set {
         hpChange_ = value;
@@ -11706,7 +11706,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (SkillID != 0) hash ^= SkillID.GetHashCode();
-      if (HpChange != 0) hash ^= HpChange.GetHashCode();
+      if (HpChange != 0L) hash ^= HpChange.GetHashCode();
       if (Flag != 0) hash ^= Flag.GetHashCode();
       if (ObjID != 0) hash ^= ObjID.GetHashCode();
       if (AttackIndex != 0) hash ^= AttackIndex.GetHashCode();
@@ -11746,9 +11746,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(SkillID);
       }
-      if (HpChange != 0) {
+      if (HpChange != 0L) {
         output.WriteRawTag(16);
-        output.WriteInt32(HpChange);
+        output.WriteInt64(HpChange);
       }
       if (Flag != 0) {
         output.WriteRawTag(24);
@@ -11832,9 +11832,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(SkillID);
       }
-      if (HpChange != 0) {
+      if (HpChange != 0L) {
         output.WriteRawTag(16);
-        output.WriteInt32(HpChange);
+        output.WriteInt64(HpChange);
       }
       if (Flag != 0) {
         output.WriteRawTag(24);
@@ -11917,8 +11917,8 @@ namespace NetCmd {
       if (SkillID != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(SkillID);
       }
-      if (HpChange != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(HpChange);
+      if (HpChange != 0L) {
+        size += 1 + pb::CodedOutputStream.ComputeInt64Size(HpChange);
       }
       if (Flag != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Flag);
@@ -11986,7 +11986,7 @@ namespace NetCmd {
       if (other.SkillID != 0) {
         SkillID = other.SkillID;
       }
-      if (other.HpChange != 0) {
+      if (other.HpChange != 0L) {
         HpChange = other.HpChange;
       }
       if (other.Flag != 0) {
@@ -12070,7 +12070,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            HpChange = input.ReadInt32();
+            HpChange = input.ReadInt64();
             break;
           }
           case 24: {
@@ -12171,7 +12171,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            HpChange = input.ReadInt32();
+            HpChange = input.ReadInt64();
             break;
           }
           case 24: {

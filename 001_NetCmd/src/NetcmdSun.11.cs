@@ -2828,12 +2828,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MaxStageMap" field.</summary>
     public const int MaxStageMapFieldNumber = 1;
-    private static readonly pbc::MapField<int, int>.Codec _map_maxStageMap_codec
-        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
-    private readonly pbc::MapField<int, int> maxStageMap_ = new pbc::MapField<int, int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_maxStageMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 10);
+    private readonly pbc::MapField<uint, uint> maxStageMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::MapField<int, int> MaxStageMap {
+    public pbc::MapField<uint, uint> MaxStageMap {
       get { return maxStageMap_; }
     }
 
@@ -3078,23 +3078,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Pets1" field.</summary>
     public const int Pets1FieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_pets1_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> pets1_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_pets1_codec
+        = pb::FieldCodec.ForUInt32(26);
+    private readonly pbc::RepeatedField<uint> pets1_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Pets1 {
+    public pbc::RepeatedField<uint> Pets1 {
       get { return pets1_; }
     }
 
     /// <summary>Field number for the "Pets2" field.</summary>
     public const int Pets2FieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_pets2_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> pets2_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_pets2_codec
+        = pb::FieldCodec.ForUInt32(34);
+    private readonly pbc::RepeatedField<uint> pets2_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Pets2 {
+    public pbc::RepeatedField<uint> Pets2 {
       get { return pets2_; }
     }
 

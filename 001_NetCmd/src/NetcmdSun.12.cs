@@ -1759,12 +1759,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemIdxMap" field.</summary>
     public const int ItemIdxMapFieldNumber = 5;
-    private static readonly pb::FieldCodec<int> _repeated_itemIdxMap_codec
-        = pb::FieldCodec.ForInt32(42);
-    private readonly pbc::RepeatedField<int> itemIdxMap_ = new pbc::RepeatedField<int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_itemIdxMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 42);
+    private readonly pbc::MapField<uint, uint> itemIdxMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ItemIdxMap {
+    public pbc::MapField<uint, uint> ItemIdxMap {
       get { return itemIdxMap_; }
     }
 
@@ -1799,7 +1799,7 @@ namespace NetCmd {
       if (GetItemIdx != other.GetItemIdx) return false;
       if (Ret != other.Ret) return false;
       if (RetItemIdx != other.RetItemIdx) return false;
-      if(!itemIdxMap_.Equals(other.itemIdxMap_)) return false;
+      if (!ItemIdxMap.Equals(other.ItemIdxMap)) return false;
       if (ProbaItem != other.ProbaItem) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -1812,7 +1812,7 @@ namespace NetCmd {
       if (GetItemIdx != 0) hash ^= GetItemIdx.GetHashCode();
       if (Ret != 0) hash ^= Ret.GetHashCode();
       if (RetItemIdx != 0) hash ^= RetItemIdx.GetHashCode();
-      hash ^= itemIdxMap_.GetHashCode();
+      hash ^= ItemIdxMap.GetHashCode();
       if (ProbaItem != 0) hash ^= ProbaItem.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -1848,7 +1848,7 @@ namespace NetCmd {
         output.WriteRawTag(32);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(output, _map_itemIdxMap_codec);
       if (ProbaItem != 0) {
         output.WriteRawTag(48);
         output.WriteUInt32(ProbaItem);
@@ -1879,7 +1879,7 @@ namespace NetCmd {
         output.WriteRawTag(32);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(ref output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(ref output, _map_itemIdxMap_codec);
       if (ProbaItem != 0) {
         output.WriteRawTag(48);
         output.WriteUInt32(ProbaItem);
@@ -1906,7 +1906,7 @@ namespace NetCmd {
       if (RetItemIdx != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetItemIdx);
       }
-      size += itemIdxMap_.CalculateSize(_repeated_itemIdxMap_codec);
+      size += itemIdxMap_.CalculateSize(_map_itemIdxMap_codec);
       if (ProbaItem != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ProbaItem);
       }
@@ -1934,7 +1934,7 @@ namespace NetCmd {
       if (other.RetItemIdx != 0) {
         RetItemIdx = other.RetItemIdx;
       }
-      itemIdxMap_.Add(other.itemIdxMap_);
+      itemIdxMap_.MergeFrom(other.itemIdxMap_);
       if (other.ProbaItem != 0) {
         ProbaItem = other.ProbaItem;
       }
@@ -1973,9 +1973,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 42:
-          case 40: {
-            itemIdxMap_.AddEntriesFrom(input, _repeated_itemIdxMap_codec);
+          case 42: {
+            itemIdxMap_.AddEntriesFrom(input, _map_itemIdxMap_codec);
             break;
           }
           case 48: {
@@ -2017,9 +2016,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 42:
-          case 40: {
-            itemIdxMap_.AddEntriesFrom(ref input, _repeated_itemIdxMap_codec);
+          case 42: {
+            itemIdxMap_.AddEntriesFrom(ref input, _map_itemIdxMap_codec);
             break;
           }
           case 48: {
@@ -5456,10 +5454,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Type" field.</summary>
     public const int TypeFieldNumber = 1;
-    private int type_;
+    private uint type_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int Type {
+    public uint Type {
       get { return type_; }
       set {
         type_ = value;
@@ -5594,7 +5592,7 @@ namespace NetCmd {
     #else
       if (Type != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(Type);
+        output.WriteUInt32(Type);
       }
       if (ItemIdx != 0) {
         output.WriteRawTag(16);
@@ -5632,7 +5630,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Type != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(Type);
+        output.WriteUInt32(Type);
       }
       if (ItemIdx != 0) {
         output.WriteRawTag(16);
@@ -5669,7 +5667,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (Type != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Type);
       }
       if (ItemIdx != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ItemIdx);
@@ -5742,7 +5740,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            Type = input.ReadInt32();
+            Type = input.ReadUInt32();
             break;
           }
           case 16: {
@@ -5789,7 +5787,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            Type = input.ReadInt32();
+            Type = input.ReadUInt32();
             break;
           }
           case 16: {

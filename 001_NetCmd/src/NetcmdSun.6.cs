@@ -10157,10 +10157,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemObj" field.</summary>
     public const int ItemObjFieldNumber = 1;
-    private int itemObj_;
+    private uint itemObj_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int ItemObj {
+    public uint ItemObj {
       get { return itemObj_; }
       set {
         itemObj_ = value;
@@ -10239,7 +10239,7 @@ namespace NetCmd {
     #else
       if (ItemObj != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ItemObj);
+        output.WriteUInt32(ItemObj);
       }
       if (NewName.Length != 0) {
         output.WriteRawTag(18);
@@ -10261,7 +10261,7 @@ namespace NetCmd {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ItemObj != 0) {
         output.WriteRawTag(8);
-        output.WriteInt32(ItemObj);
+        output.WriteUInt32(ItemObj);
       }
       if (NewName.Length != 0) {
         output.WriteRawTag(18);
@@ -10282,7 +10282,7 @@ namespace NetCmd {
     public int CalculateSize() {
       int size = 0;
       if (ItemObj != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemObj);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ItemObj);
       }
       if (NewName.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(NewName);
@@ -10331,7 +10331,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input);
             break;
           case 8: {
-            ItemObj = input.ReadInt32();
+            ItemObj = input.ReadUInt32();
             break;
           }
           case 18: {
@@ -10362,7 +10362,7 @@ namespace NetCmd {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 8: {
-            ItemObj = input.ReadInt32();
+            ItemObj = input.ReadUInt32();
             break;
           }
           case 18: {

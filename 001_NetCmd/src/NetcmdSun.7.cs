@@ -1346,10 +1346,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerID" field.</summary>
     public const int PlayerIDFieldNumber = 2;
-    private int playerID_;
+    private ulong playerID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PlayerID {
+    public ulong PlayerID {
       get { return playerID_; }
       set {
         playerID_ = value;
@@ -1394,7 +1394,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (LifeCount != 0) hash ^= LifeCount.GetHashCode();
-      if (PlayerID != 0) hash ^= PlayerID.GetHashCode();
+      if (PlayerID != 0UL) hash ^= PlayerID.GetHashCode();
       if (Pos != 0) hash ^= Pos.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -1418,9 +1418,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(LifeCount);
       }
-      if (PlayerID != 0) {
+      if (PlayerID != 0UL) {
         output.WriteRawTag(16);
-        output.WriteInt32(PlayerID);
+        output.WriteUInt64(PlayerID);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -1440,9 +1440,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(LifeCount);
       }
-      if (PlayerID != 0) {
+      if (PlayerID != 0UL) {
         output.WriteRawTag(16);
-        output.WriteInt32(PlayerID);
+        output.WriteUInt64(PlayerID);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -1461,8 +1461,8 @@ namespace NetCmd {
       if (LifeCount != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(LifeCount);
       }
-      if (PlayerID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PlayerID);
+      if (PlayerID != 0UL) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(PlayerID);
       }
       if (Pos != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Pos);
@@ -1482,7 +1482,7 @@ namespace NetCmd {
       if (other.LifeCount != 0) {
         LifeCount = other.LifeCount;
       }
-      if (other.PlayerID != 0) {
+      if (other.PlayerID != 0UL) {
         PlayerID = other.PlayerID;
       }
       if (other.Pos != 0) {
@@ -1512,7 +1512,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            PlayerID = input.ReadInt32();
+            PlayerID = input.ReadUInt64();
             break;
           }
           case 24: {
@@ -1543,7 +1543,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            PlayerID = input.ReadInt32();
+            PlayerID = input.ReadUInt64();
             break;
           }
           case 24: {
@@ -14010,12 +14010,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "ItemIdxMap" field.</summary>
     public const int ItemIdxMapFieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_itemIdxMap_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> itemIdxMap_ = new pbc::RepeatedField<int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_itemIdxMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 34);
+    private readonly pbc::MapField<uint, uint> itemIdxMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> ItemIdxMap {
+    public pbc::MapField<uint, uint> ItemIdxMap {
       get { return itemIdxMap_; }
     }
 
@@ -14073,7 +14073,7 @@ namespace NetCmd {
       if (GetItemIdx != other.GetItemIdx) return false;
       if (Ret != other.Ret) return false;
       if (RetItemIdx != other.RetItemIdx) return false;
-      if(!itemIdxMap_.Equals(other.itemIdxMap_)) return false;
+      if (!ItemIdxMap.Equals(other.ItemIdxMap)) return false;
       if (Level != other.Level) return false;
       if (ProbaItem != other.ProbaItem) return false;
       if (Type != other.Type) return false;
@@ -14087,7 +14087,7 @@ namespace NetCmd {
       if (GetItemIdx != 0) hash ^= GetItemIdx.GetHashCode();
       if (Ret != 0) hash ^= Ret.GetHashCode();
       if (RetItemIdx != 0) hash ^= RetItemIdx.GetHashCode();
-      hash ^= itemIdxMap_.GetHashCode();
+      hash ^= ItemIdxMap.GetHashCode();
       if (Level != 0) hash ^= Level.GetHashCode();
       if (ProbaItem != 0) hash ^= ProbaItem.GetHashCode();
       if (Type != 0) hash ^= Type.GetHashCode();
@@ -14121,7 +14121,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(output, _map_itemIdxMap_codec);
       if (Level != 0) {
         output.WriteRawTag(40);
         output.WriteUInt32(Level);
@@ -14156,7 +14156,7 @@ namespace NetCmd {
         output.WriteRawTag(24);
         output.WriteInt32(RetItemIdx);
       }
-      itemIdxMap_.WriteTo(ref output, _repeated_itemIdxMap_codec);
+      itemIdxMap_.WriteTo(ref output, _map_itemIdxMap_codec);
       if (Level != 0) {
         output.WriteRawTag(40);
         output.WriteUInt32(Level);
@@ -14188,7 +14188,7 @@ namespace NetCmd {
       if (RetItemIdx != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(RetItemIdx);
       }
-      size += itemIdxMap_.CalculateSize(_repeated_itemIdxMap_codec);
+      size += itemIdxMap_.CalculateSize(_map_itemIdxMap_codec);
       if (Level != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Level);
       }
@@ -14219,7 +14219,7 @@ namespace NetCmd {
       if (other.RetItemIdx != 0) {
         RetItemIdx = other.RetItemIdx;
       }
-      itemIdxMap_.Add(other.itemIdxMap_);
+      itemIdxMap_.MergeFrom(other.itemIdxMap_);
       if (other.Level != 0) {
         Level = other.Level;
       }
@@ -14260,9 +14260,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 34:
-          case 32: {
-            itemIdxMap_.AddEntriesFrom(input, _repeated_itemIdxMap_codec);
+          case 34: {
+            itemIdxMap_.AddEntriesFrom(input, _map_itemIdxMap_codec);
             break;
           }
           case 40: {
@@ -14308,9 +14307,8 @@ namespace NetCmd {
             RetItemIdx = input.ReadInt32();
             break;
           }
-          case 34:
-          case 32: {
-            itemIdxMap_.AddEntriesFrom(ref input, _repeated_itemIdxMap_codec);
+          case 34: {
+            itemIdxMap_.AddEntriesFrom(ref input, _map_itemIdxMap_codec);
             break;
           }
           case 40: {

@@ -2234,10 +2234,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MyGuildId" field.</summary>
     public const int MyGuildIdFieldNumber = 9;
-    private int myGuildId_;
+    private uint myGuildId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int MyGuildId {
+    public uint MyGuildId {
       get { return myGuildId_; }
       set {
         myGuildId_ = value;
@@ -2347,7 +2347,7 @@ namespace NetCmd {
       items_.WriteTo(output, _repeated_items_codec);
       if (MyGuildId != 0) {
         output.WriteRawTag(72);
-        output.WriteInt32(MyGuildId);
+        output.WriteUInt32(MyGuildId);
       }
       if (MyNo != 0) {
         output.WriteRawTag(80);
@@ -2394,7 +2394,7 @@ namespace NetCmd {
       items_.WriteTo(ref output, _repeated_items_codec);
       if (MyGuildId != 0) {
         output.WriteRawTag(72);
-        output.WriteInt32(MyGuildId);
+        output.WriteUInt32(MyGuildId);
       }
       if (MyNo != 0) {
         output.WriteRawTag(80);
@@ -2433,7 +2433,7 @@ namespace NetCmd {
       }
       size += items_.CalculateSize(_repeated_items_codec);
       if (MyGuildId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyGuildId);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(MyGuildId);
       }
       if (MyNo != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyNo);
@@ -2530,7 +2530,7 @@ namespace NetCmd {
             break;
           }
           case 72: {
-            MyGuildId = input.ReadInt32();
+            MyGuildId = input.ReadUInt32();
             break;
           }
           case 80: {
@@ -2589,7 +2589,7 @@ namespace NetCmd {
             break;
           }
           case 72: {
-            MyGuildId = input.ReadInt32();
+            MyGuildId = input.ReadUInt32();
             break;
           }
           case 80: {
@@ -3987,12 +3987,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerObjIdList" field.</summary>
     public const int PlayerObjIdListFieldNumber = 2;
-    private static readonly pb::FieldCodec<int> _repeated_playerObjIdList_codec
-        = pb::FieldCodec.ForInt32(18);
-    private readonly pbc::RepeatedField<int> playerObjIdList_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_playerObjIdList_codec
+        = pb::FieldCodec.ForUInt32(18);
+    private readonly pbc::RepeatedField<uint> playerObjIdList_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> PlayerObjIdList {
+    public pbc::RepeatedField<uint> PlayerObjIdList {
       get { return playerObjIdList_; }
     }
 

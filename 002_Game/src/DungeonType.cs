@@ -1,8 +1,9 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// No code, table or message in the tree fixes these numbers. DungeonUpdateInfo is a case of the same
+/// switch on DuplicationSettlement.OptType as NetCmd.DuplicationSettlementType (0..2), so it takes the
+/// next free value.
 /// </summary>
 public enum DungeonType
 {
-    DungeonUpdateInfo = 0,
+    DungeonUpdateInfo = 3,
 }
