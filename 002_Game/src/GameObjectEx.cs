@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Image = UnityEngine.UI.Image;
 
 /// <summary>
 /// 游戏物件API扩展
