@@ -2234,10 +2234,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MyGuildId" field.</summary>
     public const int MyGuildIdFieldNumber = 9;
-    private uint myGuildId_;
+    private int myGuildId_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public uint MyGuildId {
+    public int MyGuildId {
       get { return myGuildId_; }
       set {
         myGuildId_ = value;
@@ -2347,7 +2347,7 @@ namespace NetCmd {
       items_.WriteTo(output, _repeated_items_codec);
       if (MyGuildId != 0) {
         output.WriteRawTag(72);
-        output.WriteUInt32(MyGuildId);
+        output.WriteInt32(MyGuildId);
       }
       if (MyNo != 0) {
         output.WriteRawTag(80);
@@ -2394,7 +2394,7 @@ namespace NetCmd {
       items_.WriteTo(ref output, _repeated_items_codec);
       if (MyGuildId != 0) {
         output.WriteRawTag(72);
-        output.WriteUInt32(MyGuildId);
+        output.WriteInt32(MyGuildId);
       }
       if (MyNo != 0) {
         output.WriteRawTag(80);
@@ -2433,7 +2433,7 @@ namespace NetCmd {
       }
       size += items_.CalculateSize(_repeated_items_codec);
       if (MyGuildId != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(MyGuildId);
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyGuildId);
       }
       if (MyNo != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(MyNo);
@@ -2530,7 +2530,7 @@ namespace NetCmd {
             break;
           }
           case 72: {
-            MyGuildId = input.ReadUInt32();
+            MyGuildId = input.ReadInt32();
             break;
           }
           case 80: {
@@ -2589,7 +2589,7 @@ namespace NetCmd {
             break;
           }
           case 72: {
-            MyGuildId = input.ReadUInt32();
+            MyGuildId = input.ReadInt32();
             break;
           }
           case 80: {

@@ -227,7 +227,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
 
         if (Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipDatas().TryGetValue(pos, out equipData))
         {
-            _maxEquip.SetData(equipData, ItemEquipTipSource.Preview, showAwaken: true); 
+            _maxEquip.SetData(equipData, ItemEquipTipSource.Preview); 
             _maxName.text = equipData.GetItemMeta().Name;
         }
         else
@@ -269,7 +269,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
         var gradeMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipEvolutionDB, grade) as ChallengerEquipEvolutionMeta;
         if (equipDatas.TryGetValue(pos, out ItemPropertyData oldEquipData))
         {
-            _nowEquip.SetData(oldEquipData, ItemEquipTipSource.Preview, showAwaken: true);
+            _nowEquip.SetData(oldEquipData, ItemEquipTipSource.Preview);
             _nowName.text = oldEquipData.GetItemMeta().Name;
 
             var awakenPropList = oldEquipData.GetChallengerEquipAwakePropDataList();
@@ -324,7 +324,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
             // These use the reduction in the first and last AwakenReduce rows, floored at 0. For
             // example, star 3 with a reduction of 5 gives 0.
             var tAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[0][0]);
-            var maxAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[^1][0]);
+            var maxAwakenLv = Math.Max(0, awakenLv - gradeMeta.AwakenReduce[gradeMeta.AwakenReduce.Count - 1][0]);
             if (!equipDataExist && tAwakenLv!=maxAwakenLv)
             {
                 _retainAwaken.text = LanguageManager.Get("ChallengerEquipUI_66");
@@ -355,7 +355,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
 
         var itemData = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipItemMeta(pos, grade);
         // SetData runs even when itemData is null; in that case only the name is cleared below.
-        _nextEquip.SetData(itemData, isShowCount:false);
+        _nextEquip.SetData(itemData, -1);
         if (itemData == null)
         {
             _nextName.text = string.Empty;

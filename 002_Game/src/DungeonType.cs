@@ -1,7 +1,6 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers. DungeonUpdateInfo is a case of the same
-/// switch on DuplicationSettlement.OptType as NetCmd.DuplicationSettlementType (0..2), so it takes the
-/// next free value.
+/// Shares the settlement OptType with NetCmd.DuplicationSettlementType (0-2), so it takes the next
+/// value after those.
 /// </summary>
 public enum DungeonType
 {

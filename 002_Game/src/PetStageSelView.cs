@@ -50,7 +50,7 @@ public class PetStageSelView : UIPanelBase
             PetMeta meta = _pet.GetMeta();
             int grade = _pet.GetGrade();
             PetStepUpMeta stepMeta = Singleton<PetModel>.Instance.GetPetStepUpMeta(meta, grade);
-            list = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0, excludes, consumeId: stepMeta.ConsumeId).Values.ToList();
+            list = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0, excludes, null, stepMeta.ConsumeId).Values.ToList();
 
             var consumeMeta = Singleton<DaoManager>.Instance.Query(DBName.PetDB, stepMeta.ConsumeId) as PetMeta;
 
@@ -282,7 +282,7 @@ public class PetStageSelView : UIPanelBase
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.PetSelStepCost, (objIds, _consumeNum == 0));
                 Hide();
             },
-            cttype: UIParamTipCheck.CtType.OkAndCancel, keepType: UIParamTipCheck.KeepType.Cancel, itemData: items);
+            cType: UIParamTipCheck.CtType.OkAndCancel, keepType: UIParamTipCheck.KeepType.Cancel, itemList: items);
             return;
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.PetSelStepCost, (objIds, _consumeNum == 0));
