@@ -11450,10 +11450,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "HpChange" field.</summary>
     public const int HpChangeFieldNumber = 2;
-    private long hpChange_;
+    private int hpChange_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public long HpChange {
+    public int HpChange {
       get { return hpChange_; }
       set {
         hpChange_ = value;
@@ -11706,7 +11706,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (SkillID != 0) hash ^= SkillID.GetHashCode();
-      if (HpChange != 0L) hash ^= HpChange.GetHashCode();
+      if (HpChange != 0) hash ^= HpChange.GetHashCode();
       if (Flag != 0) hash ^= Flag.GetHashCode();
       if (ObjID != 0) hash ^= ObjID.GetHashCode();
       if (AttackIndex != 0) hash ^= AttackIndex.GetHashCode();
@@ -11746,9 +11746,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(SkillID);
       }
-      if (HpChange != 0L) {
+      if (HpChange != 0) {
         output.WriteRawTag(16);
-        output.WriteInt64(HpChange);
+        output.WriteInt32(HpChange);
       }
       if (Flag != 0) {
         output.WriteRawTag(24);
@@ -11832,9 +11832,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(SkillID);
       }
-      if (HpChange != 0L) {
+      if (HpChange != 0) {
         output.WriteRawTag(16);
-        output.WriteInt64(HpChange);
+        output.WriteInt32(HpChange);
       }
       if (Flag != 0) {
         output.WriteRawTag(24);
@@ -11917,8 +11917,8 @@ namespace NetCmd {
       if (SkillID != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(SkillID);
       }
-      if (HpChange != 0L) {
-        size += 1 + pb::CodedOutputStream.ComputeInt64Size(HpChange);
+      if (HpChange != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(HpChange);
       }
       if (Flag != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(Flag);
@@ -11986,7 +11986,7 @@ namespace NetCmd {
       if (other.SkillID != 0) {
         SkillID = other.SkillID;
       }
-      if (other.HpChange != 0L) {
+      if (other.HpChange != 0) {
         HpChange = other.HpChange;
       }
       if (other.Flag != 0) {
@@ -12070,7 +12070,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            HpChange = input.ReadInt64();
+            HpChange = input.ReadInt32();
             break;
           }
           case 24: {
@@ -12171,7 +12171,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            HpChange = input.ReadInt64();
+            HpChange = input.ReadInt32();
             break;
           }
           case 24: {
