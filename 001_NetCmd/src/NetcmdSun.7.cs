@@ -1346,10 +1346,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "PlayerID" field.</summary>
     public const int PlayerIDFieldNumber = 2;
-    private int playerID_;
+    private ulong playerID_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int PlayerID {
+    public ulong PlayerID {
       get { return playerID_; }
       set {
         playerID_ = value;
@@ -1394,7 +1394,7 @@ namespace NetCmd {
     public override int GetHashCode() {
       int hash = 1;
       if (LifeCount != 0) hash ^= LifeCount.GetHashCode();
-      if (PlayerID != 0) hash ^= PlayerID.GetHashCode();
+      if (PlayerID != 0UL) hash ^= PlayerID.GetHashCode();
       if (Pos != 0) hash ^= Pos.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -1418,9 +1418,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(LifeCount);
       }
-      if (PlayerID != 0) {
+      if (PlayerID != 0UL) {
         output.WriteRawTag(16);
-        output.WriteInt32(PlayerID);
+        output.WriteUInt64(PlayerID);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -1440,9 +1440,9 @@ namespace NetCmd {
         output.WriteRawTag(8);
         output.WriteInt32(LifeCount);
       }
-      if (PlayerID != 0) {
+      if (PlayerID != 0UL) {
         output.WriteRawTag(16);
-        output.WriteInt32(PlayerID);
+        output.WriteUInt64(PlayerID);
       }
       if (Pos != 0) {
         output.WriteRawTag(24);
@@ -1461,8 +1461,8 @@ namespace NetCmd {
       if (LifeCount != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(LifeCount);
       }
-      if (PlayerID != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PlayerID);
+      if (PlayerID != 0UL) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(PlayerID);
       }
       if (Pos != 0) {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(Pos);
@@ -1482,7 +1482,7 @@ namespace NetCmd {
       if (other.LifeCount != 0) {
         LifeCount = other.LifeCount;
       }
-      if (other.PlayerID != 0) {
+      if (other.PlayerID != 0UL) {
         PlayerID = other.PlayerID;
       }
       if (other.Pos != 0) {
@@ -1512,7 +1512,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            PlayerID = input.ReadInt32();
+            PlayerID = input.ReadUInt64();
             break;
           }
           case 24: {
@@ -1543,7 +1543,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            PlayerID = input.ReadInt32();
+            PlayerID = input.ReadUInt64();
             break;
           }
           case 24: {
