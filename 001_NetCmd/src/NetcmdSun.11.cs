@@ -2828,12 +2828,12 @@ namespace NetCmd {
 
     /// <summary>Field number for the "MaxStageMap" field.</summary>
     public const int MaxStageMapFieldNumber = 1;
-    private static readonly pbc::MapField<int, int>.Codec _map_maxStageMap_codec
-        = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
-    private readonly pbc::MapField<int, int> maxStageMap_ = new pbc::MapField<int, int>();
+    private static readonly pbc::MapField<uint, uint>.Codec _map_maxStageMap_codec
+        = new pbc::MapField<uint, uint>.Codec(pb::FieldCodec.ForUInt32(8, 0), pb::FieldCodec.ForUInt32(16, 0), 10);
+    private readonly pbc::MapField<uint, uint> maxStageMap_ = new pbc::MapField<uint, uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::MapField<int, int> MaxStageMap {
+    public pbc::MapField<uint, uint> MaxStageMap {
       get { return maxStageMap_; }
     }
 
@@ -3078,23 +3078,23 @@ namespace NetCmd {
 
     /// <summary>Field number for the "Pets1" field.</summary>
     public const int Pets1FieldNumber = 3;
-    private static readonly pb::FieldCodec<int> _repeated_pets1_codec
-        = pb::FieldCodec.ForInt32(26);
-    private readonly pbc::RepeatedField<int> pets1_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_pets1_codec
+        = pb::FieldCodec.ForUInt32(26);
+    private readonly pbc::RepeatedField<uint> pets1_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Pets1 {
+    public pbc::RepeatedField<uint> Pets1 {
       get { return pets1_; }
     }
 
     /// <summary>Field number for the "Pets2" field.</summary>
     public const int Pets2FieldNumber = 4;
-    private static readonly pb::FieldCodec<int> _repeated_pets2_codec
-        = pb::FieldCodec.ForInt32(34);
-    private readonly pbc::RepeatedField<int> pets2_ = new pbc::RepeatedField<int>();
+    private static readonly pb::FieldCodec<uint> _repeated_pets2_codec
+        = pb::FieldCodec.ForUInt32(34);
+    private readonly pbc::RepeatedField<uint> pets2_ = new pbc::RepeatedField<uint>();
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public pbc::RepeatedField<int> Pets2 {
+    public pbc::RepeatedField<uint> Pets2 {
       get { return pets2_; }
     }
 
@@ -13820,10 +13820,10 @@ namespace NetCmd {
 
     /// <summary>Field number for the "NameColor" field.</summary>
     public const int NameColorFieldNumber = 2;
-    private int nameColor_;
+    private uint nameColor_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public int NameColor {
+    public uint NameColor {
       get { return nameColor_; }
       set {
         nameColor_ = value;
@@ -13894,7 +13894,7 @@ namespace NetCmd {
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(NameColor);
+        output.WriteUInt32(NameColor);
       }
       if (SubLevel != 0) {
         output.WriteRawTag(24);
@@ -13916,7 +13916,7 @@ namespace NetCmd {
       }
       if (NameColor != 0) {
         output.WriteRawTag(16);
-        output.WriteInt32(NameColor);
+        output.WriteUInt32(NameColor);
       }
       if (SubLevel != 0) {
         output.WriteRawTag(24);
@@ -13936,7 +13936,7 @@ namespace NetCmd {
         size += 1 + pb::CodedOutputStream.ComputeUInt32Size(ObjID);
       }
       if (NameColor != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeInt32Size(NameColor);
+        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(NameColor);
       }
       if (SubLevel != 0) {
         size += 1 + pb::CodedOutputStream.ComputeInt32Size(SubLevel);
@@ -13986,7 +13986,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            NameColor = input.ReadInt32();
+            NameColor = input.ReadUInt32();
             break;
           }
           case 24: {
@@ -14017,7 +14017,7 @@ namespace NetCmd {
             break;
           }
           case 16: {
-            NameColor = input.ReadInt32();
+            NameColor = input.ReadUInt32();
             break;
           }
           case 24: {

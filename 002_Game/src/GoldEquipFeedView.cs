@@ -108,18 +108,18 @@ public class GoldEquipFeedView : UIPanelBase
                 var item = Singleton<GoldEquipModel>.Instance.GetEquipDataByObjId(_goldEquipListCom.SelObjId);
                 if (item == null)
                 {
-                    dictPage[curPageIdx].Show((uint)0, GoldEquipModel.ShowEquipPos[0]);
+                    dictPage[curPageIdx].Show(0, GoldEquipModel.ShowEquipPos[0]);
                 }
                 else
                 {
-                    dictPage[curPageIdx].Show((uint)0, item.GetEquipPosByMeta());
+                    dictPage[curPageIdx].Show(0, item.GetEquipPosByMeta());
                 }
             }
         }
         else
         {
-            _goldEquipListCom.SetData(_uiMid.Function.selectedIndex);
-            dictPage[curPageIdx].Show((uint)0, _goldEquipListCom.SelObjId);
+            _goldEquipListCom.SetData(_uiMid.Function.selectedIndex, 0);
+            dictPage[curPageIdx].Show(0, _goldEquipListCom.SelObjId);
         }
        
 	}

@@ -2378,4 +2378,9 @@ public enum PropCode
 	Attr_FactionPoint1 = 400064,
 	Attr_FactionPoint2 = 400065,
 	Attr_WeaponFashion = 400066,
+	Attr_UserNameInfo = 400067,
+	Attr_FakeUserID = 400068,
+	Attr_ActorChannel = 400069,
+	Attr_DeviceBench = 400070,
+	Attr_Title_GuildGrage = 400071,
 }
