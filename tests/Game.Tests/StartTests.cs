@@ -7,18 +7,27 @@ namespace Game.Tests
     /// <summary>启动（任务 1）：播放器的启动跑过 Entry → GameLaunch → UIMgr，登录界面显示，绑定找到每个子元件。</summary>
     public class StartTests
     {
-        [Fact]
-        public void StartShowsLoginViewWithEveryChildBound()
+        /// <summary>播放器启动（一个进程一次，各测试共用），跑帧到登录界面显示。</summary>
+        internal static void BootToLoginView()
         {
             // 帧按真实时间走（game.json 的读取在后台完成），登录界面显示即停，至多 200 帧
             PlayerLoopRunner.RealTime = true;
-            Assert.True(Program.Boot(GlobalVar.Package_Version));
+            if (GameObject.Find("Boot") == null)
+            {
+                Assert.True(Program.Boot(GlobalVar.Package_Version));
+            }
             for (int i = 0; i < 200 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
             {
                 PlayerLoopRunner.RunFrame();
             }
 
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+        }
+
+        [Fact]
+        public void StartShowsLoginViewWithEveryChildBound()
+        {
+            BootToLoginView();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             foreach (FieldInfo field in typeof(MidLoginView).GetFields())
             {

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 不能在此端到端驱动的界面（JOBS.md）：代码完整且接上——UIDefine 的每个界面经 UIMgr.ShowPanel 打开，
+    /// 包里有它，Mid 绑定找到每个子元件。
+    /// </summary>
+    public class PanelTests
+    {
+        /// <summary>不能在此打开的界面及原因（要世界：场景、主角之外的数据、美术、打开者的参数）。</summary>
+        private static readonly Dictionary<string, string> Skipped = new Dictionary<string, string>();
+
+        static PanelTests()
+        {
+            Skip("the role models of scene 52 (CharManager entities)",
+                "CreateRoleView SelectRoleView");
+            Skip("no view class of this name in the tree",
+                "FestivalActivityDrawView");
+            Skip("full-screen background art (dictImgBgs): art isn't written and a missing asset never calls back, so CreatePanel waits",
+                "AliceGiftView BagDecomposeView ChampionshipsResultView DailyActivitiesView GuildDungeonResultView GuildJoinPanel LuckyBingoRewardView MainView MapTerriStrategyOptView OpenServerRushRankView PddShopGetCouponView PddShopTurnRewardView RankingView SeasonJieSuanTipView SeasonPrivilegeView SeasonRushRankView TaskView TerritoryWarResultView TipsRewardView");
+            Skip("money bar: MoneyType reads ItemDB rows of the currencies (no rows yet)",
+                "BagView BountyTaskView CandyHouseView ChallengerEquipFeedView ComposeAddEnergyView EquipStrengthView FestivalActivityView FragmentInlayMainView GodMoonView GoldEquipFeedView GuildMembersManagedPanel GuildRenameView GuildStorePageView LibraActView LuckyBingoShopView MarketView PddShopView PetView QksBoxShopView QksBoxView RechargeActivityView ReliveView RewardRecoveryView SeasonMedalView SeasonView StoreView TaoTaoLeView TerritoryBuffView TotoroTreasuryView WingMainView WishView");
+            Skip("closes itself at once without its opener's parameter (item, rune, pet, tip data) or with its function locked (FunctionUnlockDB has no rows)",
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNoticeView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
+            Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
+                "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView SettingView TreasureBoxSpeedView");
+            Skip("chat world state (ChatModel's horse-race lamp)",
+                "ServerNoticeView");
+            Skip("its GTree's XML children get no tree nodes in the FairyGUI stand-in",
+                "MapView");
+        }
+
+        private static void Skip(string reason, string names)
+        {
+            foreach (string name in names.Split(' '))
+            {
+                Skipped.Add(name, reason);
+            }
+        }
+
+        [Fact]
+        public void EveryUIDefinePanelOpensWithItsBindingComplete()
+        {
+            StartTests.BootToLoginView();
+            // 进游戏时程序有的状态：全部配置表（GameManager.GameInit 的第一步），主角数据（CharModule 收到 HERO_DATA_INFO 时）
+            DaoManager.InitDao();
+            for (int i = 0; i < 5000 && !DaoManager.isLoadedAll; i++)
+            {
+                PlayerLoopRunner.RunFrame();
+            }
+            Singleton<HeroModel>.Instance.InitHeroData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty>(), 1);
+            var failures = new List<string>();
+            foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
+            {
+                if (prop.PropertyType == typeof(UIPanelType) && !Skipped.ContainsKey(prop.Name))
+                {
+                    string fault = Open((UIPanelType)prop.GetValue(null));
+                    if (fault != null)
+                    {
+                        failures.Add(prop.Name + ": " + fault);
+                    }
+                }
+            }
+            // 回到登录界面，如同只启动过（同一进程里别的测试从这里开始）
+            string back = Open(UIDefine.LoginView, false);
+            if (back != null)
+            {
+                failures.Add("LoginView again: " + back);
+            }
+            Assert.True(failures.Count == 0, failures.Count + " panels broken:\n" + string.Join("\n", failures));
+        }
+
+        /// <summary>打开界面跑几帧，查它已建、显示、绑定的字段都不为空，再关上；返回问题（无则 null）。</summary>
+        private static string Open(UIPanelType panelType, bool hide = true)
+        {
+            TextWriter stderr = Console.Error;
+            var log = new StringWriter();
+            Console.SetError(log);
+            string thrown = null;
+            try
+            {
+                UIMgr.Instance.ShowPanel(panelType);
+                PlayerLoopRunner.RunFrames(5);
+            }
+            catch (Exception e)
+            {
+                thrown = Describe(e);
+            }
+            string fault = null;
+            UIPanelBase panel = UIMgr.Instance.GetPanel(panelType.name);
+            Type mid = typeof(UIMgr).Assembly.GetType("Mid" + panelType.viewClass);
+            if (panel == null || panel.view == null)
+            {
+                fault = "not created";
+            }
+            else if (!UIMgr.Instance.PanelIsShow(panelType))
+            {
+                fault = "not shown (" + panel.panelState + ")";
+            }
+            else if (mid != null)
+            {
+                try
+                {
+                    object binding = Activator.CreateInstance(mid, panel.view);
+                    foreach (FieldInfo field in mid.GetFields())
+                    {
+                        if (field.GetValue(binding) == null)
+                        {
+                            fault = (fault == null ? "unbound " : fault + ", ") + field.Name;
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    fault = "binding: " + Describe(e);
+                }
+            }
+            try
+            {
+                if (hide)
+                {
+                    UIMgr.Instance.HidePanel(panelType);
+                    PlayerLoopRunner.RunFrames(2);
+                }
+            }
+            catch (Exception e)
+            {
+                thrown = thrown ?? Describe(e);
+            }
+            Console.SetError(stderr);
+            string logged = log.ToString();
+            int at = logged.IndexOf("Exception: ", StringComparison.Ordinal);
+            if (fault != null && (thrown != null || at >= 0))
+            {
+                fault += " | " + (thrown ?? logged.Substring(at, Math.Min(300, logged.Length - at)).Replace("\n", " "));
+            }
+            return fault;
+        }
+
+        private static string Describe(Exception e)
+        {
+            while (e.InnerException != null)
+            {
+                e = e.InnerException;
+            }
+            System.Diagnostics.StackFrame frame = new System.Diagnostics.StackTrace(e, true).GetFrame(0);
+            return e.GetType().Name + " " + e.Message + " at " + frame?.GetMethod()?.DeclaringType?.Name + "." + frame?.GetMethod()?.Name + ":" + frame?.GetFileLineNumber();
+        }
+    }
+}
