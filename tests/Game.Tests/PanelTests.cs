@@ -22,12 +22,12 @@ namespace Game.Tests
                 "CreateRoleView SelectRoleView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("full-screen background art (dictImgBgs): art isn't written and a missing asset never calls back, so CreatePanel waits",
-                "AliceGiftView BagDecomposeView ChampionshipsResultView DailyActivitiesView GuildDungeonResultView GuildJoinPanel LuckyBingoRewardView MainView MapTerriStrategyOptView OpenServerRushRankView PddShopGetCouponView PddShopTurnRewardView RankingView SeasonJieSuanTipView SeasonPrivilegeView SeasonRushRankView TaskView TerritoryWarResultView TipsRewardView");
             Skip("money bar: MoneyType reads ItemDB rows of the currencies (no rows yet)",
                 "BagView BountyTaskView CandyHouseView ChallengerEquipFeedView ComposeAddEnergyView EquipStrengthView FestivalActivityView FragmentInlayMainView GodMoonView GoldEquipFeedView GuildMembersManagedPanel GuildRenameView GuildStorePageView LibraActView LuckyBingoShopView MarketView PddShopView PetView QksBoxShopView QksBoxView RechargeActivityView ReliveView RewardRecoveryView SeasonMedalView SeasonView StoreView TaoTaoLeView TerritoryBuffView TotoroTreasuryView WingMainView WishView");
+            Skip("the modules GameInit starts with it read FunctionUnlockDB rows (the table has none yet)",
+                "MainView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip data) or with its function locked (FunctionUnlockDB has no rows)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNoticeView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNoticeView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView LuckyBingoRewardView PddShopTurnRewardView TipsRewardView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView SettingView TreasureBoxSpeedView");
             Skip("chat world state (ChatModel's horse-race lamp)",
@@ -54,7 +54,11 @@ namespace Game.Tests
             {
                 PlayerLoopRunner.RunFrame();
             }
-            Singleton<HeroModel>.Instance.InitHeroData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty>(), 1);
+            var props = new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty>();
+            props.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 1 });
+            props.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            props.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = (int)EnumSex.Boy });
+            Singleton<HeroModel>.Instance.InitHeroData(props, 1);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
             {
@@ -86,7 +90,11 @@ namespace Game.Tests
             try
             {
                 UIMgr.Instance.ShowPanel(panelType);
-                PlayerLoopRunner.RunFrames(5);
+                for (int i = 0; i < 100 && UIMgr.Instance.GetPanel(panelType.name)?.panelState == UIPanelState.Loading; i++)
+                {
+                    PlayerLoopRunner.RunFrame();
+                }
+                PlayerLoopRunner.RunFrames(3);
             }
             catch (Exception e)
             {
@@ -136,6 +144,7 @@ namespace Game.Tests
             Console.SetError(stderr);
             string logged = log.ToString();
             int at = logged.IndexOf("Exception: ", StringComparison.Ordinal);
+            at = at < 0 ? logged.IndexOf("Error: ", StringComparison.Ordinal) : at;
             if (fault != null && (thrown != null || at >= 0))
             {
                 fault += " | " + (thrown ?? logged.Substring(at, Math.Min(300, logged.Length - at)).Replace("\n", " "));
