@@ -48,6 +48,9 @@ namespace SDK
         {
             if (isAccountLogin)
             {
+                // 不走 SDK：以本机 id 回调登录成功（取服务器列表），账号由玩家输入
+                string localId = SystemInfo.deviceUniqueIdentifier;
+                OnLoginSuccess_cb?.Invoke(localId + "|" + localId + "|" + localId);
                 return false;
             }
             string loginInfo;
