@@ -1,31 +1,45 @@
 using System;
-using System.IO;
 using System.Threading;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>测试共用：全新的播放器循环（无对象、时间归零），在 Unity 工程目录 002_Game 里运行，按帧推进直到条件成立。</summary>
+    /// <summary>
+    /// 测试共用：一个进程里一局游戏（如播放器），首次需要时启动到登录界面，再需要时像登录返回后那样加载配置表。
+    /// </summary>
     internal static class GameHarness
     {
-        /// <summary>全新开始：清掉上一个测试留下的对象和时间，帧不按真实时间等待。</summary>
-        public static void FreshStart()
+        private static bool _booted;
+
+        /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
+        public static void Boot()
         {
-            PlayerLoopRunner.RealTime = false;
-            PlayerLoopRunner.Reset();
-            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (_booted) return;
+            _booted = true;
+            bool realTime = PlayerLoopRunner.RealTime;
+            PlayerLoopRunner.RealTime = true;
+            Assert.True(Program.Boot(GlobalVar.Package_Version));
+            for (int i = 0; i < 300 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
             {
-                if (File.Exists(Path.Combine(d.FullName, "002_Game", "Game.csproj")))
-                {
-                    Directory.SetCurrentDirectory(Path.Combine(d.FullName, "002_Game"));
-                    break;
-                }
+                PlayerLoopRunner.RunFrame();
             }
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            PlayerLoopRunner.RealTime = realTime;
+        }
+
+        /// <summary>配置表加载，如登录返回后 GameManager.GameInit 的第一步（DaoManager.InitDao），逐帧运行到全部加载完。</summary>
+        public static void LoadTables()
+        {
+            Boot();
+            DaoManager.InitDao();
+            Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
         }
 
         /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，每帧让后台线程走 sleepMs 毫秒）。</summary>
         public static bool RunUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
         {
+            PlayerLoopRunner.RealTime = false;
             for (int i = 0; i < maxFrames; i++)
             {
                 if (done()) return true;

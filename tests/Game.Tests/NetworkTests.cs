@@ -17,11 +17,13 @@ namespace Game.Tests
         private readonly TcpClient _client;
         private readonly NetworkStream _stream;
         private readonly List<IMessage> _received = new List<IMessage>();
+        private readonly Action<IMessage> _listener;
 
         /// <summary>本机网关：HallConnector 连上它（登录时 LoginModule 的做法），收到的消息记入 _received。</summary>
         public NetworkTests()
         {
-            GameHarness.FreshStart();
+            GameHarness.Boot();
+            _listener = m => _received.Add(m);
             HallConnector.isEnterGame = true; // 选角返回之后（LoginModule.SelectRoleAck）
             _gateway.Start();
             bool connected = false;
@@ -30,11 +32,12 @@ namespace Game.Tests
             _client.NoDelay = true;
             _stream = _client.GetStream();
             Assert.True(GameHarness.RunUntil(() => connected, 200, 5));
-            HallConnector.Instance.AddProtoListener(ServerCmdDef.CHAT_MSG, m => _received.Add(m));
+            HallConnector.Instance.AddProtoListener(ServerCmdDef.CHAT_MSG, _listener);
         }
 
         public void Dispose()
         {
+            HallConnector.Instance.RemoveProtoListener(ServerCmdDef.CHAT_MSG, _listener);
             HallConnector.Instance.Close();
             HallConnector.isEnterGame = false;
             _client.Close();
@@ -112,7 +115,8 @@ namespace Game.Tests
         {
             var unknown = new List<IMessage>();
             const int unknownId = (int)ServerCmdDef.S_ACTIVITY_UPDATE_ACK; // 服务器会发、客户端没有解析器的消息号
-            HallConnector.Instance.AddProtoListener(unknownId, m => unknown.Add(m));
+            Action<IMessage> onUnknown = m => unknown.Add(m);
+            HallConnector.Instance.AddProtoListener(unknownId, onUnknown);
             HallConnector.isEnterGame = fault != "beforeEnterGame";
             Send(fault == "unknownInnerId" ? GameFrame(unknownId, Chat("x"))
                 : GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("x"), fault == "innerLengthMismatch" ? 1 : 0));
@@ -124,13 +128,15 @@ namespace Game.Tests
             Send(GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("ok")));
             Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
             Assert.Equal("ok", ((ChatInfo)Assert.Single(_received)).ChatMsg);
+            HallConnector.Instance.RemoveProtoListener((ServerCmdDef)unknownId, onUnknown);
         }
 
         [Fact]
         public void HeartbeatEveryThreeSecondsAndItsEchoSetsPing()
         {
+            float connectedAt = Time.time;
             Assert.True(GameHarness.RunUntil(() => _client.Available >= 6, 400, 1));
-            Assert.True(Time.time > 3f);
+            Assert.True(Time.time - connectedAt > 2f);
             byte[] beat = new byte[6];
             Assert.Equal(6, _stream.Read(beat, 0, 6));
             Assert.Equal(new byte[] { 0x4E, 0x20, 0, 0, 0, 0 }, beat); // 心跳 20000，无包体

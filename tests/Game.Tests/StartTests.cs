@@ -12,7 +12,7 @@ namespace Game.Tests
         {
             // 帧按真实时间走（game.json 的读取在后台完成），登录界面显示即停，至多 200 帧
             PlayerLoopRunner.RealTime = true;
-            Assert.True(Program.Boot(GlobalVar.Package_Version));
+            GameHarness.Boot(); // 播放器启动（一个进程一局游戏，各测试共用）
             for (int i = 0; i < 200 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
             {
                 PlayerLoopRunner.RunFrame();
