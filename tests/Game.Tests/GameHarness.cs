@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Google.Protobuf;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -34,6 +36,21 @@ namespace Game.Tests
             Boot();
             DaoManager.InitDao();
             Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
+        }
+
+        /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
+        public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
+        {
+            byte[] body = msg.ToByteArray();
+            var f = new List<byte>();
+            void Short(int v) { f.Add((byte)(v >> 8)); f.Add((byte)v); }
+            Short(36);
+            Short(body.Length + 5);
+            f.Add(0); f.Add(0); f.Add(0);
+            Short(innerId);
+            Short(body.Length + innerLenError);
+            f.AddRange(body);
+            return f.ToArray();
         }
 
         /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，每帧让后台线程走 sleepMs 毫秒）。</summary>

@@ -44,21 +44,6 @@ namespace Game.Tests
             _gateway.Stop();
         }
 
-        /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
-        private static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
-        {
-            byte[] body = msg.ToByteArray();
-            var f = new List<byte>();
-            void Short(int v) { f.Add((byte)(v >> 8)); f.Add((byte)v); }
-            Short(36);
-            Short(body.Length + 5);
-            f.Add(0); f.Add(0); f.Add(0);
-            Short(innerId);
-            Short(body.Length + innerLenError);
-            f.AddRange(body);
-            return f.ToArray();
-        }
-
         private static ChatInfo Chat(string text)
         {
             return new ChatInfo { ChatType = 3, ChatMsg = text, SendMan = "a", SendPlayerID = 123456789012UL };
@@ -74,7 +59,7 @@ namespace Game.Tests
         public void GameMessageReachesListenerAndPrintsAsJson()
         {
             ChatInfo sent = Chat("你好");
-            Send(GameFrame((int)ServerCmdDef.CHAT_MSG, sent));
+            Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, sent));
 
             Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
             ChatInfo got = Assert.IsType<ChatInfo>(Assert.Single(_received));
@@ -88,14 +73,14 @@ namespace Game.Tests
         [Fact]
         public void PacketSplitAcrossReadsAndPacketsSharingOneReadEachArriveWhole()
         {
-            byte[] first = GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("1"));
+            byte[] first = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("1"));
             Send(first[..7]);
             GameHarness.RunUntil(() => false, 20, 5);
             Assert.Empty(_received);
 
             byte[] rest = first[7..];
-            byte[] two = GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("2"));
-            byte[] three = GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("3"));
+            byte[] two = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("2"));
+            byte[] three = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("3"));
             byte[] oneRead = new byte[rest.Length + two.Length + three.Length];
             rest.CopyTo(oneRead, 0);
             two.CopyTo(oneRead, rest.Length);
@@ -118,14 +103,14 @@ namespace Game.Tests
             Action<IMessage> onUnknown = m => unknown.Add(m);
             HallConnector.Instance.AddProtoListener(unknownId, onUnknown);
             HallConnector.isEnterGame = fault != "beforeEnterGame";
-            Send(fault == "unknownInnerId" ? GameFrame(unknownId, Chat("x"))
-                : GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("x"), fault == "innerLengthMismatch" ? 1 : 0));
+            Send(fault == "unknownInnerId" ? GameHarness.GameFrame(unknownId, Chat("x"))
+                : GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("x"), fault == "innerLengthMismatch" ? 1 : 0));
             GameHarness.RunUntil(() => false, 20, 5);
             Assert.Empty(_received);
             Assert.Empty(unknown);
 
             HallConnector.isEnterGame = true;
-            Send(GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("ok")));
+            Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("ok")));
             Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
             Assert.Equal("ok", ((ChatInfo)Assert.Single(_received)).ChatMsg);
             HallConnector.Instance.RemoveProtoListener((ServerCmdDef)unknownId, onUnknown);

@@ -1,0 +1,72 @@
+using System;
+using NetCmd;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>时钟（任务 73）：进入游戏服的通知和时间应答经 HallConnector 到 GameModule，TimeManager 的服务器时间、计时器和换日在 GameManager.Update 里走。</summary>
+    public class ClockTests : IDisposable
+    {
+        private const int Zone = 8 * 3600;
+
+        /// <summary>如 GameInit：配置表加载完，GameManager 和 GameModule 启动；选角之后收游戏服消息。</summary>
+        public ClockTests()
+        {
+            GameHarness.LoadTables();
+            GameManager.Instance.Startup();
+            Singleton<GameModule>.Instance.StartUp();
+            HallConnector.isEnterGame = true;
+        }
+
+        public void Dispose()
+        {
+            HallConnector.isEnterGame = false;
+        }
+
+        /// <summary>游戏服消息经录像回放（与网络收包同一条拼包、分发路径）送到 HallConnector，跑到它处理完。</summary>
+        private static void Receive(ServerCmdDef id, Google.Protobuf.IMessage msg)
+        {
+            HallConnector.Instance.RecodeDoReceive(GameHarness.GameFrame((int)id, msg));
+            GameHarness.RunUntil(() => false, 2);
+        }
+
+        [Fact]
+        public void ServerTimeFollowsTheServerAndTimersFireOnTheLoop()
+        {
+            const ulong serverMs = 1796054400000UL;
+            Receive(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = serverMs, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
+            Assert.Equal(1796054400, TimeManager.Instance.ServerTimeSecInt);
+
+            bool fired = false;
+            TimeManager.Instance.DelayDoByTime(1f, () => fired = true);
+            float start = Time.realtimeSinceStartup;
+            Assert.True(GameHarness.RunUntil(() => fired, 200));
+            Assert.InRange(Time.realtimeSinceStartup - start, 1f, 1.05f);
+            Assert.Equal(1796054401, TimeManager.Instance.ServerTimeSecInt);
+
+            // 时间应答（每 30 秒请求一次）重新对时
+            Receive(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = serverMs + 100000 });
+            Assert.Equal(1796054500, TimeManager.Instance.ServerTimeSecInt);
+        }
+
+        [Fact]
+        public void ServerDayResetAtFiveBroadcastsDayChangeAndAsksToLogInAgain()
+        {
+            // 开服第 10 天 05:00（服务器时区）前 2 秒
+            long reset = new DateTimeOffset(2026, 12, 10, 5, 0, 0, TimeSpan.FromSeconds(Zone)).ToUnixTimeSeconds();
+            Receive(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)(reset - 2) * 1000, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
+            Assert.Equal(9, TimeManager.Instance.GetServerOpenDayCount());
+            bool dayChanged = false;
+            Action<object> onDayChange = _ => dayChanged = true;
+            UIMgr.Instance.AddListener(UIEventType.OnDayChange, onDayChange);
+
+            Assert.True(GameHarness.RunUntil(() => dayChanged, 700));
+            UIMgr.Instance.RemoveListener(UIEventType.OnDayChange, onDayChange);
+            Assert.True(TimeManager.Instance.ServerTimeSecInt >= reset);
+            Assert.Equal(10, TimeManager.Instance.GetServerOpenDayCount());
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
+        }
+    }
+}
