@@ -174,7 +174,7 @@ public class ToolManager : Singleton<ToolManager>
         {
             return;
         }
-        UIMgr.Instance.ShowPanel(UIDefine.CommonTipLineView, 0, false, msg);
+        UIMgr.Instance.ShowPanel(UIDefine.CommonTipLineView, (int)PageTypeTipLine.Text, false, msg);
     }
 
     public void ShowLineTip(string msg, PageTypeTipLine pageType)
