@@ -1,0 +1,67 @@
+using System.Linq;
+using FairyGUI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>界面框架（任务 75）：UIMgr 按名字从包里打开面板、分层、Normal 层一级返回；ToolManager 的对话框和飘字。</summary>
+    public class UITests
+    {
+        public UITests()
+        {
+            GameHarness.Boot(); // 登录界面（Normal 层）已显示
+        }
+
+        private static GComponent View(UIPanelType type)
+        {
+            return UIMgr.Instance.GetPanel(type.name).view;
+        }
+
+        [Fact]
+        public void NormalPanelOpenedWithBackReturnsToThePreviousOneOnClose()
+        {
+            UIMgr.Instance.ShowPanel(UIDefine.SelectRoleView, 0, true);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SelectRoleView), 100, 2));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Normal), View(UIDefine.SelectRoleView).parent);
+
+            Assert.True(UIMgr.Instance.CloseTopUI());
+            GameHarness.RunUntil(() => false, 2);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SelectRoleView));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+        }
+
+        [Fact]
+        public void DialogsShowOneAtATimeOnTheInfoLayerAndOkRunsTheCallback()
+        {
+            int ok = 0;
+            ToolManager.Instance.ShowCheck("提示", "第一个", () => ok = 1);
+            ToolManager.Instance.ShowCheck("提示", "第二个", () => ok = 2);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            GComponent view = View(UIDefine.CommonCheckView);
+            Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Info), view.parent);
+            Assert.Equal("第一个", view.GetChild("txtContent").text);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView)); // Info 层不挡下面的面板
+
+            Assert.True(Stage.inst.SimulateClick(view.GetChild("btnOk")));
+            Assert.Equal(1, ok);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView) && view.GetChild("txtContent").text == "第二个", 100, 2));
+            Assert.True(Stage.inst.SimulateClick(view.GetChild("btnOk")));
+            Assert.Equal(2, ok);
+            GameHarness.RunUntil(() => false, 2);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
+        }
+
+        [Fact]
+        public void TipLineShowsItsTextThenGoes()
+        {
+            ToolManager.Instance.ShowLineTip("已保存");
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            GComponent view = View(UIDefine.CommonTipLineView);
+            Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Tip), view.parent);
+            GLabel Line() => view.GetChildren().OfType<GLabel>().FirstOrDefault(l => l.visible && l.title == "已保存");
+            Assert.True(GameHarness.RunUntil(() => Line() != null, 60));
+            Assert.True(GameHarness.RunUntil(() => Line() == null, 120)); // 约 1.25 秒后收起
+        }
+    }
+}
