@@ -10,13 +10,9 @@ namespace Game.Tests
     {
         private const int Zone = 8 * 3600;
 
-        /// <summary>如 GameInit：配置表加载完，GameManager 和 GameModule 启动；选角之后收游戏服消息。</summary>
         public ClockTests()
         {
-            GameHarness.LoadTables();
-            GameManager.Instance.Startup();
-            Singleton<GameModule>.Instance.StartUp();
-            HallConnector.isEnterGame = true;
+            GameHarness.EnterGame();
         }
 
         public void Dispose()
@@ -24,11 +20,9 @@ namespace Game.Tests
             HallConnector.isEnterGame = false;
         }
 
-        /// <summary>游戏服消息经录像回放（与网络收包同一条拼包、分发路径）送到 HallConnector，跑到它处理完。</summary>
         private static void Receive(ServerCmdDef id, Google.Protobuf.IMessage msg)
         {
-            HallConnector.Instance.RecodeDoReceive(GameHarness.GameFrame((int)id, msg));
-            GameHarness.RunUntil(() => false, 2);
+            GameHarness.Receive(id, msg);
         }
 
         [Fact]

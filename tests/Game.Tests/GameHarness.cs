@@ -38,6 +38,22 @@ namespace Game.Tests
             Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
         }
 
+        /// <summary>如 GameInit：配置表加载完，GameManager 和 GameModule 启动；选角之后（isEnterGame）收游戏服消息。</summary>
+        public static void EnterGame()
+        {
+            LoadTables();
+            GameManager.Instance.Startup();
+            Singleton<GameModule>.Instance.StartUp();
+            HallConnector.isEnterGame = true;
+        }
+
+        /// <summary>游戏服消息经录像回放（与网络收包同一条拼包、分发路径）送到 HallConnector，跑到它处理完。</summary>
+        public static void Receive(ServerCmdDef id, IMessage msg)
+        {
+            HallConnector.Instance.RecodeDoReceive(GameFrame((int)id, msg));
+            RunUntil(() => false, 2);
+        }
+
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
         public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
         {
