@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>声音（任务 80）：AudioManager 按设置（SettingModel 的音效、音乐开关）放或不放，音效音量来自设置界面的滑条并保存。</summary>
+    public class SoundTests
+    {
+        [Fact]
+        public void SoundsFollowTheSettingsSwitchesAndVolume()
+        {
+            GameHarness.Boot();
+            SettingModel.Instance.SetBoolApp(SystemType.Sound, false);
+            SettingModel.Instance.SetBoolApp(SystemType.Music, false);
+            Assert.Null(AudioManager.Instance.Play2DSound("Audio/ui/click.wav"));
+            Assert.Null(AudioManager.Instance.PlayMusic("Audio/music/city.wav", 0f, true));
+
+            SettingModel.Instance.SetBoolApp(SystemType.Sound, true);
+            AudioManager.Instance.SetSoundVolumn(0.3f); // 设置界面的音效滑条
+            AudioEffect effect = AudioManager.Instance.Play2DSound("Audio/ui/click.wav");
+            Assert.Equal(0.3f, effect.GetComponent<AudioSource>().volume);
+            AudioManager.Instance.SetSoundVolumn(0.8f); // 正在放的音效跟着变，下次启动读回
+            Assert.Equal(0.8f, effect.GetComponent<AudioSource>().volume);
+            Assert.Equal(0.8f, PlayerPrefs.GetFloat("volSound", 0f));
+            SettingModel.Instance.SetBoolApp(SystemType.Music, true);
+        }
+    }
+}
