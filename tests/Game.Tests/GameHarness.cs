@@ -58,6 +58,17 @@ namespace Game.Tests
             Drain();
         }
 
+        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 的那样（其余的登录后续要整套表）。</summary>
+        public static void Hero(uint objId, params (PropCode code, long value)[] props)
+        {
+            var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
+            foreach (var p in props)
+            {
+                list.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+            }
+            Singleton<HeroModel>.Instance.InitHeroData(list, objId);
+        }
+
         /// <summary>网关推送一条游戏消息（GS_GG_CLI_MSG 包着 ServerCmdDef id 与 protobuf），跑帧直到它被分发。</summary>
         public static void Push(ServerCmdDef id, IMessage msg)
         {
