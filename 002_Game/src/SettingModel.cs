@@ -109,6 +109,9 @@ public class SettingModel : Singleton<SettingModel>
         _systemData[(int)SystemType.MonsterName] = "1";
         _systemData[(int)SystemType.Hierarchy] = "1";
         _systemData[(int)SystemType.HidePet] = "1";
+        _systemData[(int)SystemType.CrossServerChat] = "1";
+        _systemData[(int)SystemType.GuildChat] = "1";
+        _systemData[(int)SystemType.WarChat] = "1";
     }
 
     void InitDataApp()

@@ -58,15 +58,18 @@ namespace Game.Tests
             Drain();
         }
 
-        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 的那样（其余的登录后续要整套表）。</summary>
-        public static void Hero(uint objId, params (PropCode code, long value)[] props)
+        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样（其余的登录后续要整套表）。</summary>
+        public static void Hero(uint objId, params (PropCode code, object value)[] props)
         {
             var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
             foreach (var p in props)
             {
-                list.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+                list.Add(p.value is string text
+                    ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
+                    : new PerProperty { ProperCode = (int)p.code, IntValue = System.Convert.ToInt64(p.value) });
             }
             Singleton<HeroModel>.Instance.InitHeroData(list, objId);
+            Singleton<SettingModel>.Instance.LoadData();
         }
 
         /// <summary>网关推送一条游戏消息（GS_GG_CLI_MSG 包着 ServerCmdDef id 与 protobuf），跑帧直到它被分发。</summary>
