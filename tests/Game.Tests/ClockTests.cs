@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>时钟（任务 73）：进入游戏服的通知和时间应答经 HallConnector 到 GameModule，TimeManager 的服务器时间、计时器和换日在 GameManager.Update 里走。</summary>
-    public class ClockTests : IDisposable
+    public class ClockTests
     {
         private const int Zone = 8 * 3600;
 
@@ -15,14 +15,9 @@ namespace Game.Tests
             GameHarness.EnterGame();
         }
 
-        public void Dispose()
-        {
-            HallConnector.isEnterGame = false;
-        }
-
         private static void Receive(ServerCmdDef id, Google.Protobuf.IMessage msg)
         {
-            GameHarness.Receive(id, msg);
+            GameHarness.Push(id, msg);
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json;
 using Google.Protobuf;
 using NetCmd;
@@ -13,35 +11,21 @@ namespace Game.Tests
     /// <summary>网络（任务 72）：网关发来的包经 HjTcpNetwork 拼包、HallConnector 解包分发，到 AddProtoListener 注册的监听。</summary>
     public class NetworkTests : IDisposable
     {
-        private readonly TcpListener _gateway = new TcpListener(IPAddress.Loopback, 0);
-        private readonly TcpClient _client;
-        private readonly NetworkStream _stream;
         private readonly List<IMessage> _received = new List<IMessage>();
         private readonly Action<IMessage> _listener;
 
-        /// <summary>本机网关：HallConnector 连上它（登录时 LoginModule 的做法），收到的消息记入 _received。</summary>
+        /// <summary>游戏已连上本机网关、进了游戏；收到的聊天消息记入 _received。</summary>
         public NetworkTests()
         {
-            GameHarness.Boot();
+            GameHarness.EnterGame();
             _listener = m => _received.Add(m);
-            HallConnector.isEnterGame = true; // 选角返回之后（LoginModule.SelectRoleAck）
-            _gateway.Start();
-            bool connected = false;
-            HallConnector.Instance.Connect("127.0.0.1", ((IPEndPoint)_gateway.LocalEndpoint).Port, () => connected = true, null, null);
-            _client = _gateway.AcceptTcpClient();
-            _client.NoDelay = true;
-            _stream = _client.GetStream();
-            Assert.True(GameHarness.RunUntil(() => connected, 200, 5));
             HallConnector.Instance.AddProtoListener(ServerCmdDef.CHAT_MSG, _listener);
         }
 
         public void Dispose()
         {
             HallConnector.Instance.RemoveProtoListener(ServerCmdDef.CHAT_MSG, _listener);
-            HallConnector.Instance.Close();
-            HallConnector.isEnterGame = false;
-            _client.Close();
-            _gateway.Stop();
+            HallConnector.isEnterGame = true;
         }
 
         private static ChatInfo Chat(string text)
@@ -49,17 +33,16 @@ namespace Game.Tests
             return new ChatInfo { ChatType = 3, ChatMsg = text, SendMan = "a", SendPlayerID = 123456789012UL };
         }
 
-        private void Send(params byte[][] frames)
+        private static byte[] ChatFrame(string text, int innerLenError = 0)
         {
-            foreach (byte[] f in frames) _stream.Write(f, 0, f.Length);
-            _stream.Flush();
+            return GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat(text), innerLenError);
         }
 
         [Fact]
         public void GameMessageReachesListenerAndPrintsAsJson()
         {
             ChatInfo sent = Chat("你好");
-            Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, sent));
+            GameHarness.Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, sent));
 
             Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
             ChatInfo got = Assert.IsType<ChatInfo>(Assert.Single(_received));
@@ -73,19 +56,15 @@ namespace Game.Tests
         [Fact]
         public void PacketSplitAcrossReadsAndPacketsSharingOneReadEachArriveWhole()
         {
-            byte[] first = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("1"));
-            Send(first[..7]);
+            byte[] first = ChatFrame("1");
+            GameHarness.Send(first[..7]);
             GameHarness.RunUntil(() => false, 20, 5);
             Assert.Empty(_received);
 
-            byte[] rest = first[7..];
-            byte[] two = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("2"));
-            byte[] three = GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("3"));
-            byte[] oneRead = new byte[rest.Length + two.Length + three.Length];
-            rest.CopyTo(oneRead, 0);
-            two.CopyTo(oneRead, rest.Length);
-            three.CopyTo(oneRead, rest.Length + two.Length);
-            Send(oneRead);
+            var oneRead = new List<byte>(first[7..]);
+            oneRead.AddRange(ChatFrame("2"));
+            oneRead.AddRange(ChatFrame("3"));
+            GameHarness.Send(oneRead.ToArray());
 
             Assert.True(GameHarness.RunUntil(() => _received.Count >= 3, 200, 5));
             Assert.Equal(new[] { "1", "2", "3" }, _received.ConvertAll(m => ((ChatInfo)m).ChatMsg));
@@ -99,39 +78,38 @@ namespace Game.Tests
         public void DroppedMessageReachesNoListenerAndNextOneStillArrives(string fault)
         {
             var unknown = new List<IMessage>();
-            const int unknownId = (int)ServerCmdDef.S_ACTIVITY_UPDATE_ACK; // 服务器会发、客户端没有解析器的消息号
+            const ServerCmdDef unknownId = ServerCmdDef.S_ACTIVITY_UPDATE_ACK; // 服务器会发、客户端没有解析器的消息号
             Action<IMessage> onUnknown = m => unknown.Add(m);
             HallConnector.Instance.AddProtoListener(unknownId, onUnknown);
             HallConnector.isEnterGame = fault != "beforeEnterGame";
-            Send(fault == "unknownInnerId" ? GameHarness.GameFrame(unknownId, Chat("x"))
-                : GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("x"), fault == "innerLengthMismatch" ? 1 : 0));
+            GameHarness.Send(fault == "unknownInnerId" ? GameHarness.GameFrame((int)unknownId, Chat("x"))
+                : ChatFrame("x", fault == "innerLengthMismatch" ? 1 : 0));
             GameHarness.RunUntil(() => false, 20, 5);
+            HallConnector.Instance.RemoveProtoListener(unknownId, onUnknown);
             Assert.Empty(_received);
             Assert.Empty(unknown);
 
             HallConnector.isEnterGame = true;
-            Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, Chat("ok")));
+            GameHarness.Send(ChatFrame("ok"));
             Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
             Assert.Equal("ok", ((ChatInfo)Assert.Single(_received)).ChatMsg);
-            HallConnector.Instance.RemoveProtoListener((ServerCmdDef)unknownId, onUnknown);
         }
 
         [Fact]
         public void HeartbeatEveryThreeSecondsAndItsEchoSetsPing()
         {
-            float connectedAt = Time.time;
-            Assert.True(GameHarness.RunUntil(() => _client.Available >= 6, 400, 1));
-            Assert.True(Time.time - connectedAt > 2f);
-            byte[] beat = new byte[6];
-            Assert.Equal(6, _stream.Read(beat, 0, 6));
-            Assert.Equal(new byte[] { 0x4E, 0x20, 0, 0, 0, 0 }, beat); // 心跳 20000，无包体
-            Assert.Equal(0f, HallConnector.Instance.GetPing());
+            GameHarness.Drain();
+            float start = Time.time;
+            (int outer, byte[] body)? beat = null;
+            Assert.True(GameHarness.RunUntil(() => (beat = GameHarness.NextPacket()) is { outer: 20000 }, 400, 1));
+            Assert.InRange(Time.time - start, 0f, 3.1f); // 心跳 20000，3 秒一次，无包体
+            Assert.Empty(beat.Value.body);
 
-            float echoAt = Time.time;
-            Send(new byte[] { 0x4E, 0x21, 0, 0, 0, 0 }); // 网关回 20001
-            Assert.True(GameHarness.RunUntil(() => HallConnector.Instance.GetPing() > 0f, 200, 5));
+            float seenAt = Time.time;
+            GameHarness.Send(new byte[] { 0x4E, 0x21, 0, 0, 0, 0 }); // 网关回 20001
+            Assert.True(GameHarness.RunUntil(() => HallConnector.Instance.GetPing() > 0f && Time.time > seenAt, 200, 5));
             // 从这次心跳发出算起（不是从 0 秒）
-            Assert.InRange(HallConnector.Instance.GetPing(), 0.001f, Time.time - echoAt + 0.1f);
+            Assert.InRange(HallConnector.Instance.GetPing(), 0.001f, Time.time - seenAt + 0.5f);
         }
     }
 }

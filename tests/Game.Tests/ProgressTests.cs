@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>进度信号（任务 79）：FunOpenManager 按 FunctionUnlockDB 的行开放功能（开服天数随服务器时间换日）。</summary>
-    public class ProgressTests : IDisposable
+    public class ProgressTests
     {
         public ProgressTests()
         {
@@ -14,17 +14,12 @@ namespace Game.Tests
             Singleton<FunOpenManager>.Instance.Startup();
         }
 
-        public void Dispose()
-        {
-            HallConnector.isEnterGame = false;
-        }
-
         [Fact]
         public void FunctionOpensOnTheServerDayItsRowNames()
         {
             // 爬塔：开服第 10 天开放；现在是第 10 天 05:00（服务器时区）前 2 秒
             long reset = new DateTimeOffset(2026, 12, 10, 5, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
-            GameHarness.Receive(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)(reset - 2) * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)(reset - 2) * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             FunOpenManager.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
             Assert.False(FunOpenManager.Instance.CheckFunOpen(EnumFunctionId.Tower));
 
