@@ -28,9 +28,14 @@ namespace Game.Tests
             HallConnector.isEnterGame = true;
         }
 
+        /// <summary>一行家族聊天，附加信息如服务器转发的那样完整（ChatModule 也收它）。</summary>
         private static ChatInfo Chat(string text)
         {
-            return new ChatInfo { ChatType = 3, ChatMsg = text, SendMan = "a", SendPlayerID = 123456789012UL };
+            return new ChatInfo
+            {
+                ChatType = (int)ChatType.Family, ChatMsg = text, SendMan = "bob", SendLevel = 40, SendPlayerID = 123456789012UL,
+                ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, text, "1", "1", "0", "0", "0", "0", "0"),
+            };
         }
 
         private static byte[] ChatFrame(string text, int innerLenError = 0)
