@@ -14,10 +14,11 @@ namespace Game.Tests
         private readonly List<IMessage> _received = new List<IMessage>();
         private readonly Action<IMessage> _listener;
 
-        /// <summary>游戏已连上本机网关、进了游戏；收到的聊天消息记入 _received。</summary>
+        /// <summary>游戏已连上本机网关、进了游戏、有了主角数据；收到的聊天消息记入 _received。</summary>
         public NetworkTests()
         {
             GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50));
             _listener = m => _received.Add(m);
             HallConnector.Instance.AddProtoListener(ServerCmdDef.CHAT_MSG, _listener);
         }
