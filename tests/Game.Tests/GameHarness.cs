@@ -58,7 +58,7 @@ namespace Game.Tests
             Drain();
         }
 
-        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样（其余的登录后续要整套表）。</summary>
+        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样，人在主城（其余的登录后续要整套表）。</summary>
         public static void Hero(uint objId, params (PropCode code, object value)[] props)
         {
             var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
@@ -70,6 +70,8 @@ namespace Game.Tests
             }
             Singleton<HeroModel>.Instance.InitHeroData(list, objId);
             Singleton<SettingModel>.Instance.LoadData();
+            // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设
+            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
         /// <summary>网关推送一条游戏消息（GS_GG_CLI_MSG 包着 ServerCmdDef id 与 protobuf），跑帧直到它被分发。</summary>
