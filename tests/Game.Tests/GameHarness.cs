@@ -29,7 +29,9 @@ namespace Game.Tests
             if (_booted) return;
             _booted = true;
             // 这次测试运行自己的玩家存档（PlayerPrefs 在 persistentDataPath 下），像一台新机器，不与别的运行共用
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+            string profile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+            Directory.CreateDirectory(profile);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", profile);
             bool realTime = PlayerLoopRunner.RealTime;
             PlayerLoopRunner.RealTime = true;
             Assert.True(Program.Boot(GlobalVar.Package_Version));
