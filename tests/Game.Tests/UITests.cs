@@ -9,7 +9,9 @@ namespace Game.Tests
     {
         public UITests()
         {
-            GameHarness.Boot(); // 登录界面（Normal 层）已显示
+            GameHarness.Boot();
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView); // 当前的 Normal 层面板：登录界面（别的测试可能切走了）
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2));
         }
 
         private static GComponent View(UIPanelType type)
