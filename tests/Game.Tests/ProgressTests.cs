@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>进度信号（任务 79）：FunOpenManager 按 FunctionUnlockDB 的行开放功能（开服天数随服务器时间换日）。</summary>
+    /// <summary>进度信号（任务 79）：FunOpenManager 按 FunctionUnlockDB 的行开放功能（开服天数随服务器时间换日）；RedManager 的红点随模块数据亮灭。</summary>
     public class ProgressTests
     {
         public ProgressTests()
@@ -31,6 +31,20 @@ namespace Game.Tests
             Assert.Equal(new object[] { EnumFunctionId.Tower }, changed);
             Assert.True(FunOpenManager.Instance.CheckFunOpen(EnumFunctionId.Tower));
             UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 换日的重新登录提示
+        }
+
+        [Fact]
+        public void UnreadMailLightsTheMailRedDot()
+        {
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
+            Singleton<EMailModule>.Instance.Startup();
+            Singleton<EMailModule>.Instance.Clear(); // 如重新登录
+            const int mailDot = (int)RedPointType.Email; // 主界面的邮件按钮绑的红点（MainView）
+
+            GameHarness.Push(ServerCmdDef.S_EMAIL_LIST, new GetEmailList());
+            Assert.False(RedManager.Instance.GetRedState(mailDot));
+            GameHarness.Push(ServerCmdDef.S_NEW_MEAIL, new SingleEmail { RowID = 77, Title = "t", EmailType = 2 });
+            Assert.True(RedManager.Instance.GetRedState(mailDot));
         }
     }
 }
