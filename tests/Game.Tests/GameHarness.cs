@@ -76,7 +76,7 @@ namespace Game.Tests
             Drain();
         }
 
-        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样（其余的登录后续要整套表）。</summary>
+        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样，人在主城（其余的登录后续要整套表）。</summary>
         public static void Hero(uint objId, params (PropCode code, object value)[] props)
         {
             var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
@@ -88,6 +88,8 @@ namespace Game.Tests
             }
             Singleton<HeroModel>.Instance.InitHeroData(list, objId);
             Singleton<SettingModel>.Instance.LoadData();
+            // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设
+            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
