@@ -62,6 +62,8 @@ namespace Game.Tests
             LoadTables();
             GameManager.Instance.Startup();
             Singleton<GameModule>.Instance.StartUp();
+            // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
+            Singleton<GuildModel>.Instance.Startup();
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
