@@ -45,6 +45,7 @@ namespace Game.Tests
             Assert.False(RedManager.Instance.GetRedState(mailDot));
             GameHarness.Push(ServerCmdDef.S_NEW_MEAIL, new SingleEmail { RowID = 77, Title = "t", EmailType = 2 });
             Assert.True(RedManager.Instance.GetRedState(mailDot));
+            Singleton<EMailModule>.Instance.Clear();
         }
     }
 }
