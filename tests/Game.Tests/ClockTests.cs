@@ -30,7 +30,7 @@ namespace Game.Tests
             bool fired = false;
             TimeManager.Instance.DelayDoByTime(1f, () => fired = true);
             float start = Time.realtimeSinceStartup;
-            Assert.True(GameHarness.RunUntil(() => fired, 200));
+            Assert.True(GameHarness.RunFramesUntil(() => fired, 200));
             Assert.InRange(Time.realtimeSinceStartup - start, 1f, 1.05f);
             Assert.Equal(1796054401, TimeManager.Instance.ServerTimeSecInt);
 
@@ -50,11 +50,11 @@ namespace Game.Tests
             Action<object> onDayChange = _ => dayChanged = true;
             UIMgr.Instance.AddListener(UIEventType.OnDayChange, onDayChange);
 
-            Assert.True(GameHarness.RunUntil(() => dayChanged, 700));
+            Assert.True(GameHarness.RunFramesUntil(() => dayChanged, 700));
             UIMgr.Instance.RemoveListener(UIEventType.OnDayChange, onDayChange);
             Assert.True(TimeManager.Instance.ServerTimeSecInt >= reset);
             Assert.Equal(10, TimeManager.Instance.GetServerOpenDayCount());
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
         }
     }

@@ -48,7 +48,7 @@ namespace Game.Tests
         {
             Boot();
             DaoManager.InitDao();
-            Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
+            Assert.True(RunFramesUntil(() => DaoManager.isLoadedAll, 2000));
         }
 
         /// <summary>载入配置表、连上本机网关、GameManager 和 GameModule 启动、进游戏（每个测试进程一次）。</summary>
@@ -188,7 +188,7 @@ namespace Game.Tests
         }
 
         /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，帧不按真实时间等待，每帧让后台线程走 sleepMs 毫秒）。</summary>
-        public static bool RunUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
+        public static bool RunFramesUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
         {
             PlayerLoopRunner.RealTime = false;
             for (int i = 0; i < maxFrames; i++)

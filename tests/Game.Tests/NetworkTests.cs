@@ -50,7 +50,7 @@ namespace Game.Tests
             ChatInfo sent = Chat("你好");
             GameHarness.Send(GameHarness.GameFrame((int)ServerCmdDef.CHAT_MSG, sent));
 
-            Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
+            Assert.True(GameHarness.RunFramesUntil(() => _received.Count > 0, 200, 5));
             ChatInfo got = Assert.IsType<ChatInfo>(Assert.Single(_received));
             Assert.Equal(sent, got);
             // 协议日志（HallConnector.ConvertJsonString）读的 ToString() 是 JSON
@@ -64,7 +64,7 @@ namespace Game.Tests
         {
             byte[] first = ChatFrame("1");
             GameHarness.Send(first[..7]);
-            GameHarness.RunUntil(() => false, 20, 5);
+            GameHarness.RunFramesUntil(() => false, 20, 5);
             Assert.Empty(_received);
 
             var oneRead = new List<byte>(first[7..]);
@@ -72,7 +72,7 @@ namespace Game.Tests
             oneRead.AddRange(ChatFrame("3"));
             GameHarness.Send(oneRead.ToArray());
 
-            Assert.True(GameHarness.RunUntil(() => _received.Count >= 3, 200, 5));
+            Assert.True(GameHarness.RunFramesUntil(() => _received.Count >= 3, 200, 5));
             Assert.Equal(new[] { "1", "2", "3" }, _received.ConvertAll(m => ((ChatInfo)m).ChatMsg));
         }
 
@@ -90,14 +90,14 @@ namespace Game.Tests
             HallConnector.isEnterGame = fault != "beforeEnterGame";
             GameHarness.Send(fault == "unknownInnerId" ? GameHarness.GameFrame((int)unknownId, Chat("x"))
                 : ChatFrame("x", fault == "innerLengthMismatch" ? 1 : 0));
-            GameHarness.RunUntil(() => false, 20, 5);
+            GameHarness.RunFramesUntil(() => false, 20, 5);
             HallConnector.Instance.RemoveProtoListener(unknownId, onUnknown);
             Assert.Empty(_received);
             Assert.Empty(unknown);
 
             HallConnector.isEnterGame = true;
             GameHarness.Send(ChatFrame("ok"));
-            Assert.True(GameHarness.RunUntil(() => _received.Count > 0, 200, 5));
+            Assert.True(GameHarness.RunFramesUntil(() => _received.Count > 0, 200, 5));
             Assert.Equal("ok", ((ChatInfo)Assert.Single(_received)).ChatMsg);
         }
 
@@ -107,13 +107,13 @@ namespace Game.Tests
             GameHarness.Drain();
             float start = Time.time;
             (int outer, byte[] body)? beat = null;
-            Assert.True(GameHarness.RunUntil(() => (beat = GameHarness.NextPacket()) is { outer: 20000 }, 400, 1));
+            Assert.True(GameHarness.RunFramesUntil(() => (beat = GameHarness.NextPacket()) is { outer: 20000 }, 400, 1));
             Assert.InRange(Time.time - start, 0f, 3.1f); // 心跳 20000，3 秒一次，无包体
             Assert.Empty(beat.Value.body);
 
             float seenAt = Time.time;
             GameHarness.Send(new byte[] { 0x4E, 0x21, 0, 0, 0, 0 }); // 网关回 20001
-            Assert.True(GameHarness.RunUntil(() => HallConnector.Instance.GetPing() > 0f && Time.time > seenAt, 200, 5));
+            Assert.True(GameHarness.RunFramesUntil(() => HallConnector.Instance.GetPing() > 0f && Time.time > seenAt, 200, 5));
             // 从这次心跳发出算起（不是从 0 秒）
             Assert.InRange(HallConnector.Instance.GetPing(), 0.001f, Time.time - seenAt + 0.5f);
         }

@@ -26,7 +26,7 @@ namespace Game.Tests
             var changed = new List<object>();
             Action<object> onChange = id => changed.Add(id);
             UIMgr.Instance.AddListener(UIEventType.OnFunOpenChange, onChange);
-            Assert.True(GameHarness.RunUntil(() => changed.Count > 0, 700));
+            Assert.True(GameHarness.RunFramesUntil(() => changed.Count > 0, 700));
             UIMgr.Instance.RemoveListener(UIEventType.OnFunOpenChange, onChange);
             Assert.Equal(new object[] { EnumFunctionId.Tower }, changed);
             Assert.True(FunOpenManager.Instance.CheckFunOpen(EnumFunctionId.Tower));

@@ -15,21 +15,21 @@ namespace Game.Tests
             bool called = false;
             LoadSceneManager.Instance.SwitchScene("52", () => called = true); // 登录返回后进创建/选择角色场景
 
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoadingView), 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoadingView), 100, 2));
             Assert.True(LoadSceneManager.Instance.isLoading);
             Assert.True(HallConnector.Instance.isPause); // 加载时先不处理协议
             var bar = (GProgressBar)UIMgr.Instance.GetPanel(UIDefine.LoadingView.name).view.GetChild("prg");
-            Assert.True(GameHarness.RunUntil(() => called, 300, 1));
+            Assert.True(GameHarness.RunFramesUntil(() => called, 300, 1));
             Assert.Equal("52", SceneManager.GetActiveScene().name);
             Assert.Equal("52", LoadSceneManager.Instance.sceneId);
             Assert.False(LoadSceneManager.Instance.isLoading);
             Assert.False(HallConnector.Instance.isPause);
-            Assert.True(GameHarness.RunUntil(() => bar.value >= 0.99, 120));
+            Assert.True(GameHarness.RunFramesUntil(() => bar.value >= 0.99, 120));
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoadingView)); // 进度到 1 由进入后的界面给出
 
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             UIMgr.Instance.ShowPanel(UIDefine.LoginView); // 回到登录界面，给别的测试
-            GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Game.Tests
         {
             GameHarness.Boot();
             UIMgr.Instance.ShowPanel(UIDefine.LoginView); // 当前的 Normal 层面板：登录界面（别的测试可能切走了）
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2));
         }
 
         private static GComponent View(UIPanelType type)
@@ -23,12 +23,12 @@ namespace Game.Tests
         public void NormalPanelOpenedWithBackReturnsToThePreviousOneOnClose()
         {
             UIMgr.Instance.ShowPanel(UIDefine.SelectRoleView, 0, true);
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SelectRoleView), 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SelectRoleView), 100, 2));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
             Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Normal), View(UIDefine.SelectRoleView).parent);
 
             Assert.True(UIMgr.Instance.CloseTopUI());
-            GameHarness.RunUntil(() => false, 2);
+            GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SelectRoleView));
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
         }
@@ -39,7 +39,7 @@ namespace Game.Tests
             int ok = 0;
             ToolManager.Instance.ShowCheck("提示", "第一个", () => ok = 1);
             ToolManager.Instance.ShowCheck("提示", "第二个", () => ok = 2);
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             GComponent view = View(UIDefine.CommonCheckView);
             Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Info), view.parent);
             Assert.Equal("第一个", view.GetChild("txtContent").text);
@@ -47,10 +47,10 @@ namespace Game.Tests
 
             Assert.True(Stage.inst.SimulateClick(view.GetChild("btnOk")));
             Assert.Equal(1, ok);
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView) && view.GetChild("txtContent").text == "第二个", 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView) && view.GetChild("txtContent").text == "第二个", 100, 2));
             Assert.True(Stage.inst.SimulateClick(view.GetChild("btnOk")));
             Assert.Equal(2, ok);
-            GameHarness.RunUntil(() => false, 2);
+            GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
         }
 
@@ -58,12 +58,12 @@ namespace Game.Tests
         public void TipLineShowsItsTextThenGoes()
         {
             ToolManager.Instance.ShowLineTip("已保存");
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
             GComponent view = View(UIDefine.CommonTipLineView);
             Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Tip), view.parent);
             GLabel Line() => view.GetChildren().OfType<GLabel>().FirstOrDefault(l => l.visible && l.title == "已保存");
-            Assert.True(GameHarness.RunUntil(() => Line() != null, 60));
-            Assert.True(GameHarness.RunUntil(() => Line() == null, 120)); // 约 1.25 秒后收起
+            Assert.True(GameHarness.RunFramesUntil(() => Line() != null, 60));
+            Assert.True(GameHarness.RunFramesUntil(() => Line() == null, 120)); // 约 1.25 秒后收起
         }
     }
 }
