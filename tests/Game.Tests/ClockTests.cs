@@ -15,16 +15,11 @@ namespace Game.Tests
             GameHarness.EnterGame();
         }
 
-        private static void Receive(ServerCmdDef id, Google.Protobuf.IMessage msg)
-        {
-            GameHarness.Push(id, msg);
-        }
-
         [Fact]
         public void ServerTimeFollowsTheServerAndTimersFireOnTheLoop()
         {
             const ulong serverMs = 1796054400000UL;
-            Receive(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = serverMs, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = serverMs, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
             Assert.Equal(1796054400, TimeManager.Instance.ServerTimeSecInt);
 
             bool fired = false;
@@ -35,7 +30,7 @@ namespace Game.Tests
             Assert.Equal(1796054401, TimeManager.Instance.ServerTimeSecInt);
 
             // 时间应答（每 30 秒请求一次）重新对时
-            Receive(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = serverMs + 100000 });
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = serverMs + 100000 });
             Assert.Equal(1796054500, TimeManager.Instance.ServerTimeSecInt);
         }
 
@@ -44,7 +39,7 @@ namespace Game.Tests
         {
             // 开服第 10 天 05:00（服务器时区）前 2 秒
             long reset = new DateTimeOffset(2026, 12, 10, 5, 0, 0, TimeSpan.FromSeconds(Zone)).ToUnixTimeSeconds();
-            Receive(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)(reset - 2) * 1000, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)(reset - 2) * 1000, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 10:00:00" });
             Assert.Equal(9, TimeManager.Instance.GetServerOpenDayCount());
             bool dayChanged = false;
             Action<object> onDayChange = _ => dayChanged = true;
