@@ -86,6 +86,10 @@ public class GameLaunch : MonoBehaviour
             {
                 GlobalVar.centerUrl = gameJson["center_url"].ToString();
             }
+            if (gameJson.ContainsKey("sdk_url"))
+            {
+                GlobalVar.sdkUrl = gameJson["sdk_url"].ToString();
+            }
             DeveloperMode.isSkipUpdate = (Application.isEditor && !ResLoadConfig.isDesignProject) || (gameJson.ContainsKey("skip_update") && (int) gameJson["skip_update"] == 1);
 
             DeveloperMode.isTestCDN = gameJson.ContainsKey("test_cdn") && (int) gameJson["test_cdn"] == 1;

@@ -74,6 +74,11 @@ public class GlobalVar
 	/// </summary>
 	public static string centerUrl = "";
 
+	/// <summary>
+	/// SDK 网页接口（手机绑定）地址，game.json 的 sdk_url 可改
+	/// </summary>
+	public static string sdkUrl = "https://sdk.example";
+
 	public static string _G_CENTER_URL
 	{
 		get

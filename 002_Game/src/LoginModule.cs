@@ -1428,7 +1428,7 @@ public class LoginModule : MonoSingleton<LoginModule>
         form.AddField("app_id", GlobalVar.GameID);
         form.AddField("user_id", USER_ID);
         form.AddField("sign", MD5Util.GetMD5HashFromString(key).ToLower());
-        string url = "https://sdk.example/Api/NewQuery/PhoneVerification/CheckPhone.htm";
+        string url = GlobalVar.sdkUrl + "/Api/NewQuery/PhoneVerification/CheckPhone.htm";
         UnityWebRequest request = UnityWebRequest.Post(url, form);
         request.SendWebRequest();
         yield return new WaitUntil(() => request.isDone);

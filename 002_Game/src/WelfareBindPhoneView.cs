@@ -16,8 +16,8 @@ public class WelfareBindPhoneView : UIPanelBase
     private MidWelfareBindPhoneView _uiMid;
     private List<ItemInfo> _listItemInfo;
     private Timer _timer;
-    private string _reqCodeUrl = "https://sdk.example/Api/NewQuery/PhoneVerification/SendSms.htm";
-    private string _bindPhoneUrl = "https://sdk.example/Api/NewQuery/PhoneVerification/BindPhone.htm";
+    private string _reqCodeUrl = GlobalVar.sdkUrl + "/Api/NewQuery/PhoneVerification/SendSms.htm";
+    private string _bindPhoneUrl = GlobalVar.sdkUrl + "/Api/NewQuery/PhoneVerification/BindPhone.htm";
     public override void OnInitUIMid()
     {
         _uiMid = new MidWelfareBindPhoneView(view);
