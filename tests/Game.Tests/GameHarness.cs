@@ -37,7 +37,8 @@ namespace Game.Tests
             // 编辑器的钩子（同 Program.Boot）：资源从文件读
             Entry.SetFuncLoadAssetAtPath((assetPath, type) => AssetFile.Load(Path.GetFullPath(assetPath), type));
 
-            // GameManager.GameInit 的第一步：载入全部配置表
+            // 编辑器里 Entry.Start 打开开发者模式；GameManager.GameInit 的第一步：载入全部配置表
+            DeveloperMode.SetDeveloperMode(Application.isEditor);
             DaoManager.InitDao();
             for (int i = 0; i < 5000 && !DaoManager.isLoadedAll; i++)
             {
