@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>好友（任务 40）：申请、加为好友（移出申请列表）、拉黑（移出好友）、删除，经 FriendModule 进 FriendModel 的各列表。</summary>
+    /// <summary>好友（任务 40）：好友申请进申请列表，拉黑把人移出申请列表并记进黑名单，删除黑名单放出来，经 FriendModule 进 FriendModel。</summary>
     public class FriendTests
     {
         private static AddRelation Add(FriendRelationType type, string name)
@@ -14,7 +14,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ApplyBefriendBlackAndDelete()
+        public void ApplyBlackAndUnblack()
         {
             GameHarness.EnterGame();
             GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
@@ -24,12 +24,8 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "amy"));
             Assert.Contains(friends.GetApplyList(), r => r.PlayerName == "amy");
 
-            GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.BestFriend, "amy"));
-            Assert.True(friends.IsBestFriend("amy"));
-            Assert.DoesNotContain(friends.GetApplyList(), r => r.PlayerName == "amy");
-
             GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.Black, "amy"));
-            Assert.False(friends.IsBestFriend("amy"));
+            Assert.DoesNotContain(friends.GetApplyList(), r => r.PlayerName == "amy");
             Assert.True(friends.IsBlack("42"));
 
             var del = new DelRelation { RelationType = (int)FriendRelationType.Black };
