@@ -1,49 +1,67 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Google.Protobuf;
 using NetCmd;
 using Proto;
 using UnityEngine;
-
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// 进入游戏后的网络环境：配置表按 GameManager.GameInit 的第一步载入，游戏按 HallConnector.Connect 连到
-    /// 本机的 TcpListener（测试充当网关）。测试像 GameInit 那样 Startup 要测的模块（模块在 Init 里 AddProtoListener）。Push 按网关的帧格式发出一条
-    /// 服务器消息，经 HjTcpNetwork → HallConnector.OnReceivePackage 送到监听者；Next 读出客户端发来的请求。
+    /// 测试共用：一个进程里一局游戏（如播放器）。Boot 启动到登录界面；LoadTables 像登录返回后 GameManager.GameInit 的第一步那样
+    /// 载入配置表；EnterGame 再让游戏按 HallConnector.Connect 连到本机的 TcpListener（测试充当网关），GameManager、GameModule
+    /// 启动，选角之后（isEnterGame）。测试像 GameInit 那样 Startup 要测的模块（模块在 Init 里 AddProtoListener）。Push 按网关的帧格式
+    /// 发出一条服务器消息，经 HjTcpNetwork → HallConnector.OnReceivePackage 送到监听者；Next 读出客户端发来的请求。
     /// </summary>
     public static class GameHarness
     {
+        private static bool _booted;
         private static Socket _gateway;
 
-        /// <summary>载入配置表、连上本机网关、进游戏（每个测试进程一次）。</summary>
+        /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
+        public static void Boot()
+        {
+            if (_booted) return;
+            _booted = true;
+            // 这次测试运行自己的玩家存档（PlayerPrefs 在 persistentDataPath 下），像一台新机器，不与别的运行共用
+            string profile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+            Directory.CreateDirectory(profile);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", profile);
+            bool realTime = PlayerLoopRunner.RealTime;
+            PlayerLoopRunner.RealTime = true;
+            Assert.True(Program.Boot(GlobalVar.Package_Version));
+            for (int i = 0; i < 300 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
+            {
+                PlayerLoopRunner.RunFrame();
+            }
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            PlayerLoopRunner.RealTime = realTime;
+        }
+
+        /// <summary>配置表加载，如登录返回后 GameManager.GameInit 的第一步（DaoManager.InitDao），逐帧运行到全部加载完。</summary>
+        public static void LoadTables()
+        {
+            Boot();
+            DaoManager.InitDao();
+            Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
+        }
+
+        /// <summary>载入配置表、连上本机网关、GameManager 和 GameModule 启动、进游戏（每个测试进程一次）。</summary>
         public static void EnterGame()
         {
+            HallConnector.isEnterGame = true;
             if (_gateway != null)
             {
                 return;
             }
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "002_Game")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            Directory.SetCurrentDirectory(Path.Combine(dir, "002_Game"));
-            PlayerLoopRunner.RealTime = true;
-            // 编辑器的钩子（同 Program.Boot）：资源从文件读
-            Entry.SetFuncLoadAssetAtPath((assetPath, type) => AssetFile.Load(Path.GetFullPath(assetPath), type));
-
-            // 编辑器里 Entry.Start 打开开发者模式；GameManager.GameInit 的第一步：载入全部配置表
-            DeveloperMode.SetDeveloperMode(Application.isEditor);
-            DaoManager.InitDao();
-            for (int i = 0; i < 5000 && !DaoManager.isLoadedAll; i++)
-            {
-                PlayerLoopRunner.RunFrame();
-            }
+            LoadTables();
+            GameManager.Instance.Startup();
+            Singleton<GameModule>.Instance.StartUp();
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -55,7 +73,6 @@ namespace Game.Tests
                 Frame();
             }
             _gateway.ReceiveTimeout = 2000;
-            HallConnector.isEnterGame = true;
             Drain();
         }
 
@@ -75,23 +92,34 @@ namespace Game.Tests
             Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
+        /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
+        public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
+        {
+            byte[] body = msg == null ? new byte[0] : msg.ToByteArray();
+            var f = new List<byte>();
+            void Short(int v) { f.Add((byte)(v >> 8)); f.Add((byte)v); }
+            Short(36);
+            Short(body.Length + 5);
+            f.Add(0); f.Add(0); f.Add(0);
+            Short(innerId);
+            Short(body.Length + innerLenError);
+            f.AddRange(body);
+            return f.ToArray();
+        }
+
+        /// <summary>网关发出原样的字节。</summary>
+        public static void Send(byte[] bytes)
+        {
+            _gateway.Send(bytes);
+        }
+
         /// <summary>网关推送一条游戏消息（GS_GG_CLI_MSG 包着 ServerCmdDef id 与 protobuf），跑帧直到它被分发。</summary>
         public static void Push(ServerCmdDef id, IMessage msg)
         {
-            byte[] body = msg == null ? new byte[0] : msg.ToByteArray();
-            var buf = new ExByteBuffer();
-            buf.WriteShort((short)CliGgProto.MessageID["GS_GG_CLI_MSG"]);
-            buf.WriteShort((short)(body.Length + 5));
-            buf.WriteByte(0);
-            buf.WriteByte(0);
-            buf.WriteByte(0);
-            buf.WriteShort((short)id);
-            buf.WriteShort((short)body.Length);
-            buf.WriteBytes(body);
             bool arrived = false;
             Action<IMessage> mark = m => arrived = true;
             HallConnector.Instance.AddProtoListener(id, mark);
-            _gateway.Send(buf.ToBytes());
+            _gateway.Send(GameFrame((int)id, msg));
             for (int i = 0; i < 500 && !arrived; i++)
             {
                 Frame();
@@ -103,17 +131,26 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>网关已收到的下一个包（外层消息号、包体）；没有则返回 null。</summary>
+        public static (int outer, byte[] body)? NextPacket()
+        {
+            if (_gateway.Available < 6)
+            {
+                return null;
+            }
+            byte[] head = Read(6);
+            return ((head[0] << 8) | head[1], Read((head[2] << 8) | head[3]));
+        }
+
         /// <summary>读出客户端下一条发往网关的游戏请求（CLI_GG_GS_MSG），跳过心跳等其他包；没有则返回 null。</summary>
         public static (ClientCmdDef id, byte[] body)? Next()
         {
             Frame();
-            while (_gateway.Available > 0)
+            for (var p = NextPacket(); p != null; p = NextPacket())
             {
-                byte[] head = Read(6);
-                int outer = (head[0] << 8) | head[1];
-                byte[] body = Read((head[2] << 8) | head[3]);
-                if (outer == CliGgProto.MessageID["CLI_GG_GS_MSG"])
+                if (p.Value.outer == CliGgProto.MessageID["CLI_GG_GS_MSG"])
                 {
+                    byte[] body = p.Value.body;
                     return ((ClientCmdDef)((body[1] << 8) | body[2]), body.AsSpan(5).ToArray());
                 }
             }
@@ -145,7 +182,20 @@ namespace Game.Tests
         public static void Frame()
         {
             PlayerLoopRunner.RunFrame();
-            System.Threading.Thread.Sleep(1);
+            Thread.Sleep(1);
+        }
+
+        /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，帧不按真实时间等待，每帧让后台线程走 sleepMs 毫秒）。</summary>
+        public static bool RunUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
+        {
+            PlayerLoopRunner.RealTime = false;
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (done()) return true;
+                PlayerLoopRunner.RunFrame();
+                if (sleepMs > 0) Thread.Sleep(sleepMs);
+            }
+            return done();
         }
 
         private static byte[] Read(int n)
