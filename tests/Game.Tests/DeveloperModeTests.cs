@@ -9,12 +9,8 @@ namespace Game.Tests
         [Fact]
         public void TenTapsOnTheLoginToggleDeveloperMode()
         {
-            GameHarness.EnterGame();
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
-            for (int i = 0; i < 100 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
-            {
-                GameHarness.Frame();
-            }
+            GameHarness.Boot();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             // 从中心服拿到的服务器列表（一组一服）
             var server = new ServerInfo { id = 1, serverId = 1, showName = "s1", status = 2 };
@@ -40,7 +36,6 @@ namespace Game.Tests
             finally
             {
                 DeveloperMode.SetDeveloperMode(dev);
-                UIMgr.Instance.HidePanel(UIDefine.LoginView);
             }
         }
     }
