@@ -146,6 +146,7 @@ namespace Game.Tests
         public static (ClientCmdDef id, byte[] body)? Next()
         {
             Frame();
+            _gateway.Poll(20000, SelectMode.SelectRead); // 本机回环上刚发出的字节至多等 20 毫秒
             for (var p = NextPacket(); p != null; p = NextPacket())
             {
                 if (p.Value.outer == CliGgProto.MessageID["CLI_GG_GS_MSG"])
