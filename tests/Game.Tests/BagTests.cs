@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>背包与道具（任务 20）：背包数据推送进 ItemModel：分页累加，新的第一页替换整个背包。</summary>
+    /// <summary>背包与道具（任务 20）：背包数据推送进 ItemModel：分页累加，新的第一页替换整个背包；丢弃请求指向背包。</summary>
     public class BagTests
     {
         private static PakageItem Page(int page, int total, uint objId, int count)
@@ -33,6 +33,13 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, Page(1, 1, 503, 2));
             Assert.Null(bag.GetItemPropertyDataInBagByObjId(501));
             Assert.Equal(2, bag.GetItemCount(10001, true));
+
+            // 丢弃请求指向背包（包号 1）
+            GameHarness.Drain();
+            Singleton<ItemModule>.Instance.SendItemPeck(503);
+            Peck peck = GameHarness.Expect(ClientCmdDef.PECK, Peck.Parser);
+            Assert.Equal(503u, peck.ObjID);
+            Assert.Equal(1, peck.PackId);
         }
     }
 }
