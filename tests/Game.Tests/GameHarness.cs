@@ -48,7 +48,7 @@ namespace Game.Tests
         {
             Boot();
             DaoManager.InitDao();
-            Assert.True(RunUntil(() => DaoManager.isLoadedAll, 2000));
+            Assert.True(RunFramesUntil(() => DaoManager.isLoadedAll, 2000));
         }
 
         /// <summary>载入配置表、连上本机网关、GameManager 和 GameModule 启动、进游戏（每个测试进程一次）。</summary>
@@ -62,6 +62,8 @@ namespace Game.Tests
             LoadTables();
             GameManager.Instance.Startup();
             Singleton<GameModule>.Instance.StartUp();
+            // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
+            Singleton<GuildModel>.Instance.Startup();
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -187,7 +189,7 @@ namespace Game.Tests
         }
 
         /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，帧不按真实时间等待，每帧让后台线程走 sleepMs 毫秒）。</summary>
-        public static bool RunUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
+        public static bool RunFramesUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
         {
             PlayerLoopRunner.RealTime = false;
             for (int i = 0; i < maxFrames; i++)
