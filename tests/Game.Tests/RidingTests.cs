@@ -1,0 +1,44 @@
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>坐骑（任务 33）：全量数据替换已有坐骑与常用，新得坐骑加入，设常用只留一只、取消记为否，上马请求带坐骑号。</summary>
+    public class RidingTests
+    {
+        [Fact]
+        public void MountsFrequentAndRide()
+        {
+            GameHarness.EnterGame();
+            Singleton<RidingModule>.Instance.Startup();
+            var riding = Singleton<RidingModel>.Instance;
+
+            var all = new RidingData { BookLevel = 1 };
+            all.RidingMap.Add(1, new OneRiding { Level = 2 });
+            all.RidingMap.Add(2, new OneRiding { Level = 1 });
+            all.FrequentlyUsed.Add(2);
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
+            GameHarness.Push(ServerCmdDef.S_RIDING_GET_MOUNTS, new RidingGetMounts { Id = 5, Data = new OneRiding { Level = 1 } });
+            Assert.NotNull(riding.GetCOneRiding(1));
+            Assert.NotNull(riding.GetCOneRiding(5));
+            Assert.True(riding.CheckIsFrequentlyRiding(2));
+
+            GameHarness.Push(ServerCmdDef.S_RIDING_SET_FREQUENTLY_ACK, new RidingOpt { Ret = 0, Opt = 1, Id = 5 });
+            Assert.True(riding.CheckIsFrequentlyRiding(5));
+            Assert.False(riding.CheckIsFrequentlyRiding(2));
+            GameHarness.Push(ServerCmdDef.S_RIDING_SET_FREQUENTLY_ACK, new RidingOpt { Ret = 9, Opt = 2, Id = 5 });
+            Assert.True(riding.CheckIsFrequentlyRiding(5));
+            GameHarness.Push(ServerCmdDef.S_RIDING_SET_FREQUENTLY_ACK, new RidingOpt { Ret = 0, Opt = 2, Id = 5 });
+            Assert.False(riding.CheckIsFrequentlyRiding(5));
+
+            // 新的全量数据替换旧的
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, new RidingData());
+            Assert.Null(riding.GetCOneRiding(5));
+
+            GameHarness.Drain();
+            Singleton<RidingModule>.Instance.SendRidingRide(1);
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id);
+        }
+    }
+}
