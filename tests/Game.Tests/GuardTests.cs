@@ -1,0 +1,45 @@
+using NetCmd;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>守护（任务 26）：全量数据替换各位置的守护与选中位，佩戴把背包里的那件放进位置，卸下清空位置，失败的回包什么也不改。</summary>
+    public class GuardTests
+    {
+        private static ObjProperty Item(uint objId)
+        {
+            var item = new ObjProperty { ObjID = objId };
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10001 });
+            return item;
+        }
+
+        [Fact]
+        public void GuardDataPutOnAndTakeOff()
+        {
+            GameHarness.EnterGame();
+            Singleton<GuardModule>.Instance.Startup();
+            Singleton<ItemModule>.Instance.Startup();
+            var guard = Singleton<GuardModel>.Instance;
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(Item(701));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+
+            var all = new GuardAllData { SelectSlot = 2 };
+            all.ItemMap.Add(1, Item(700));
+            GameHarness.Push(ServerCmdDef.S_GUARD_ALLDATA, all);
+            Assert.Equal(2, guard.GetSelSlot());
+            Assert.Equal(700u, guard.GetItemBySlot(1).ObjId);
+            Assert.Null(guard.GetSelItem());
+
+            GameHarness.Push(ServerCmdDef.S_GUARD_EQUIP, new GuardPutOn { Ret = 1, ObjID = 701, Pos = 2 });
+            Assert.Null(guard.GetSelItem());
+            GameHarness.Push(ServerCmdDef.S_GUARD_EQUIP, new GuardPutOn { Ret = 0, ObjID = 701, Pos = 2 });
+            Assert.Equal(701u, guard.GetSelItem().ObjId);
+
+            GameHarness.Push(ServerCmdDef.S_GUARD_UNEQUIP, new GuardTackOff { Ret = 0, Pos = 1 });
+            Assert.Null(guard.GetItemBySlot(1));
+            GameHarness.Push(ServerCmdDef.S_GUARD_CHANGE_SLOT, new GuardChangeSlot { Ret = 3, Slot = 1 });
+            Assert.Equal(2, guard.GetSelSlot());
+        }
+    }
+}
