@@ -36,6 +36,12 @@ namespace Game.Tests
         [Fact]
         public void DialogsShowOneAtATimeOnTheInfoLayerAndOkRunsTheCallback()
         {
+            // 启动时留下的对话框（如公告请求失败）先关掉，队列清空后再测
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
+                GameHarness.RunFramesUntil(() => false, 2);
+            }
             int ok = 0;
             ToolManager.Instance.ShowCheck("提示", "第一个", () => ok = 1);
             ToolManager.Instance.ShowCheck("提示", "第二个", () => ok = 2);
