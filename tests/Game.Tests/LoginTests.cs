@@ -1,0 +1,20 @@
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LoginTests
+    {
+        [Fact]
+        public void Explore()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            Assert.Equal("本地1服", GlobalVar.serverInfo.showName);
+            GameHarness.Login(mid, "explorer");
+            GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CreateRoleView), 30);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CreateRoleView));
+        }
+    }
+}
