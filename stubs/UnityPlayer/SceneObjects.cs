@@ -1,0 +1,40 @@
+// Stand-in for the scenes' own objects (scene files are art and none is built here): when a scene the game
+// loads has finished loading, the objects the game's code looks up in it are created, empty. Every map scene
+// carries its camera "Main Camera" (tagged MainCamera) and its root tagged SceneRoot (LoadSceneManager); the
+// role scene "52" also carries the create and select cameras under the main camera and the root's
+// "HideInCreate" part (LoginModel.EnterCreateRole/EnterSelectRole).
+using System;
+using UnityEngine;
+
+public static class SceneObjects
+{
+    /// <summary>Creates the scene's objects once the load operation is done.</summary>
+    public static AsyncOperation WhenLoaded(string sceneName, AsyncOperation load)
+    {
+        Action hook = null;
+        hook = () =>
+        {
+            if (!load.isDone) return;
+            PlayerLoopRunner.RemoveFrameHook(hook);
+            Build(sceneName);
+        };
+        PlayerLoopRunner.AddFrameHook(hook);
+        return load;
+    }
+
+    private static void Build(string sceneName)
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<AudioListener>();
+        GameObject root = new GameObject("SceneRoot");
+        root.tag = "SceneRoot";
+        if (sceneName == "52")
+        {
+            new GameObject("CreateCamera").AddComponent<Camera>().transform.SetParent(camera.transform);
+            new GameObject("SelectCamera").AddComponent<Camera>().transform.SetParent(camera.transform);
+            new GameObject("HideInCreate").transform.SetParent(root.transform);
+        }
+    }
+}
