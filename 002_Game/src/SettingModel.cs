@@ -131,6 +131,7 @@ public class SettingModel : Singleton<SettingModel>
             _systemDataApp[(int)SystemType.Quality] = "1";
         }
         _systemDataApp[(int)SystemType.FrameRate] = "0";
+        _systemDataApp[(int)SystemType.Effect] = "1";
         _systemDataApp[(int)SystemType.SmartRotation] = "1";
         _systemDataApp[(int)SystemType.SameModel] = "7";
         _systemDataApp[(int)SystemType.AutoPickEquip] = "0";
