@@ -39,15 +39,15 @@ namespace Game.Tests
             if (GameObject.Find("Boot") == null)
             {
                 Assert.True(Program.Boot(GlobalVar.Package_Version));
+                Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             }
-            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             LoginModule.Instance.LogoutCB();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(RunUntil(() => mid.txtAccount.visible && mid.loginpanel.visible));
             return mid;
         }
 
-        /// <summary>输入账号，点登录。</summary>
+        /// <summary>输入账号，点登录（服务器先在选服列表里选好）。</summary>
         public static void Login(MidLoginView mid, string account)
         {
             ((GTextInput)mid.txtAccount).SimulateInput(account);

@@ -4,24 +4,67 @@ using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>登录到进入世界（任务 3–7）：从启动起经登录界面、服务器替身（进程内，空闲端口）驱动客户端。</summary>
     public class LoginTests
     {
+        private static bool Shown(UIPanelType panel)
+        {
+            return UIMgr.Instance.PanelIsShow(panel);
+        }
+
+        /// <summary>任务 3：输入账号点登录，连上网关登录，没有角色时进创角界面，账号记住。</summary>
         [Fact]
-        public void Explore()
+        public void TypedAccountLogsInToGatewayAndOpensCreateRole()
         {
             var mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            Assert.Equal("本地1服", GlobalVar.serverInfo.showName);
-            GameHarness.Login(mid, "explorer");
-            GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CreateRoleView), 30);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CreateRoleView));
+            GameHarness.Login(mid, "job3");
+
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            Assert.False(Shown(UIDefine.LoginView));
+            Assert.Equal("job3", PlayerPrefs.GetString("muAccount"));
+            Assert.Empty(Singleton<LoginModel>.Instance.GetRoleList());
+        }
+
+        /// <summary>任务 4：中心服的服务器列表按组显示（最近组在前），选的服记住，再回登录界面时默认选中。</summary>
+        [Fact]
+        public void ServerListIsGroupedAndTheChoiceRemembered()
+        {
+            var mid = GameHarness.ToLoginView();
+            Assert.Equal(2, mid.servergroup.numItems);
+            Assert.Equal("本地", mid.servergroup.GetChildAt(1).text);
+            GameHarness.SelectServer(mid, 1, 0);
+            Assert.Equal("本地1服", mid.servername.text);
+            Assert.Equal(0, mid.ctShowServer.selectedIndex);
+
+            GlobalVar.serverInfo = null;
+            mid = GameHarness.ToLoginView();
+            Assert.Equal("本地1服", mid.servername.text);
+            Assert.Equal(1, GlobalVar.serverInfo.serverId);
+        }
+
+        /// <summary>任务 5：创角界面的随机名取自随机名表，点创建后服务器有了这个角色，播放创角视频。</summary>
+        [Fact]
+        public void CreateRoleWithRandomNameReachesTheServer()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job5");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
-            System.Console.WriteLine("NAME=" + create.inputName.text);
-            Assert.True(FairyGUI.Stage.inst.SimulateClick(create.btnCreate));
-            GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonVideoView), 30);
-            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
-            GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView), 30);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MainView));
+
+            Assert.True(Stage.inst.SimulateClick(create.btnRandom));
+            string name = create.inputName.text;
+            string[] parts = name.Split('·');
+            Assert.Equal(2, parts.Length);
+            Assert.Contains(DaoManager.Instance.QueryAll(DBName.CharacterRandomNameDB),
+                m => ((CharacterRandomNameMeta)m).RandomNameMan == parts[0]);
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
+            Assert.Equal(name, role.Name);
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
     }
 }
