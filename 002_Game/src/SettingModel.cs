@@ -94,6 +94,9 @@ public class SettingModel : Singleton<SettingModel>
     void InitData()
     {
         _systemData.Clear();
+        _systemData[(int)SystemType.CrossServerChat] = "1";
+        _systemData[(int)SystemType.GuildChat] = "1";
+        _systemData[(int)SystemType.WarChat] = "1";
         _systemData[(int)SystemType.Action] = "1";
         _systemData[(int)SystemType.Joystick] = "1";
         _systemData[(int)SystemType.LockJoystick] = "0";
@@ -132,6 +135,8 @@ public class SettingModel : Singleton<SettingModel>
         }
         _systemDataApp[(int)SystemType.FrameRate] = "0";
         _systemDataApp[(int)SystemType.Effect] = "1";
+        _systemDataApp[(int)SystemType.PlayerLimit] = "10";
+        _systemDataApp[(int)SystemType.PriorityModel] = "0";
         _systemDataApp[(int)SystemType.SmartRotation] = "1";
         _systemDataApp[(int)SystemType.SameModel] = "7";
         _systemDataApp[(int)SystemType.AutoPickEquip] = "0";

@@ -66,5 +66,25 @@ namespace Game.Tests
             Assert.Equal(name, role.Name);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
+
+        /// <summary>任务 7：创角视频结束后选角，加载界面、配置表、切到主角所在地图，主角创建，主界面显示。</summary>
+        [Fact]
+        public void NewRoleEntersTheWorld()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job7");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            // 创角视频是美术资源（此处没有），播放不会到头：关闭视频界面，如视频播完时一样
+            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
+
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView), 30));
+            Assert.Equal("1001", LoadSceneManager.Instance.sceneId);
+            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+            Assert.False(Shown(UIDefine.LoadingView));
+        }
     }
 }
