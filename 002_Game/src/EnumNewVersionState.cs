@@ -1,9 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// GameModule 的新版本状态（0 无新版本）：1 强制更新，进地图前就返回登录；2 可自行选择，进地图后询问。
 /// </summary>
 public enum EnumNewVersionState
 {
-    Out = 0,
-    InEnter = 1,
+    Out = 1,
+    InEnter = 2,
 }

@@ -81,7 +81,8 @@ namespace Game.Tests
             // 创角视频是美术资源（此处没有），播放不会到头：关闭视频界面，如视频播完时一样
             UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
 
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView), 30));
+            GameHarness.RunUntil(() => Shown(UIDefine.MainView), 30); System.Console.WriteLine("DBG loading=" + LoadSceneManager.Instance.isLoading + " scene=" + LoadSceneManager.Instance.sceneId);
+            Assert.True(Shown(UIDefine.MainView));
             Assert.Equal("1001", LoadSceneManager.Instance.sceneId);
             Assert.NotNull(CharManager.Instance.GetHeroAgent());
             Assert.False(Shown(UIDefine.LoadingView));
