@@ -6,8 +6,6 @@ using FairyGUI;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Game.Tests
 {
     /// <summary>
