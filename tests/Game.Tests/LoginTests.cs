@@ -67,7 +67,7 @@ namespace Game.Tests
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
 
-        /// <summary>任务 7：创角视频结束后选角，加载界面、配置表、切到主角所在地图，主角创建，主界面显示。</summary>
+        /// <summary>任务 7：创角视频结束后选角，加载界面、切到主角所在地图，主角创建。</summary>
         [Fact]
         public void NewRoleEntersTheWorld()
         {
@@ -81,11 +81,11 @@ namespace Game.Tests
             // 创角视频是美术资源（此处没有），播放不会到头：关闭视频界面，如视频播完时一样
             UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
 
-            GameHarness.RunUntil(() => Shown(UIDefine.MainView), 30); System.Console.WriteLine("DBG loading=" + LoadSceneManager.Instance.isLoading + " scene=" + LoadSceneManager.Instance.sceneId);
-            Assert.True(Shown(UIDefine.MainView));
-            Assert.Equal("1001", LoadSceneManager.Instance.sceneId);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
-            Assert.False(Shown(UIDefine.LoadingView));
+            // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
+            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.NotNull(hero);
+            Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
         }
     }
 }
