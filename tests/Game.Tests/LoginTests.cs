@@ -87,5 +87,43 @@ namespace Game.Tests
             Assert.NotNull(hero);
             Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
         }
+
+        /// <summary>任务 6：有角色的账号登录进选角界面；删除（输入校验码）后角色进可恢复列表，恢复后回到角色列表。</summary>
+        [Fact]
+        public void RoleIsListedDeletedAndRecovered()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job6");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            string name = create.inputName.text;
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+
+            mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job6");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
+            var select = new MidSelectRoleView(UIMgr.Instance.GetPanel(UIDefine.SelectRoleView.name).view);
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
+
+            Assert.True(Stage.inst.SimulateClick(select.btnDelete));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.DeleteRoleView)));
+            var delete = new MidDeleteRoleView(UIMgr.Instance.GetPanel(UIDefine.DeleteRoleView.name).view);
+            string code = System.Text.RegularExpressions.Regex.Match(delete.checkNum.text, @"\](\d+)\[").Groups[1].Value;
+            delete.inputNum.SimulateInput(code);
+            Assert.True(Stage.inst.SimulateClick(delete.btnConfirm));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 0));
+            Assert.Equal(1, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+
+            Assert.True(Stage.inst.SimulateClick(select.btnRecover));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.RecoverRoleView)));
+            var recover = new FairyGUI.MidRecoverRoleView(UIMgr.Instance.GetPanel(UIDefine.RecoverRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(recover.list_role.GetChildAt(0)));
+            Assert.True(Stage.inst.SimulateClick(recover.btnConfirm));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
+            Assert.Equal(0, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+        }
     }
 }
