@@ -1,18 +1,216 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using FairyGUI;
+using Google.Protobuf;
+using NetCmd;
+using Proto;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// 登录流程测试的共用部分：进程内的服务器替身（空闲端口），启动一次的游戏，回到登录界面，按帧等待。
+    /// 测试共用：一个进程里一局游戏（如播放器）。Boot 启动到登录界面；LoadTables 像登录返回后 GameManager.GameInit 的第一步那样
+    /// 载入配置表；EnterGame 再让游戏按 HallConnector.Connect 连到本机的 TcpListener（测试充当网关），GameManager、GameModule
+    /// 启动，选角之后（isEnterGame）。测试像 GameInit 那样 Startup 要测的模块（模块在 Init 里 AddProtoListener）。Push 按网关的帧格式
+    /// 发出一条服务器消息，经 HjTcpNetwork → HallConnector.OnReceivePackage 送到监听者；Next 读出客户端发来的请求。
     /// </summary>
     public static class GameHarness
     {
+        private static bool _booted;
+        private static Socket _gateway;
+
+        /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
+        public static void Boot()
+        {
+            if (_booted) return;
+            _booted = true;
+            // 这次测试运行自己的玩家存档（PlayerPrefs 在 persistentDataPath 下），像一台新机器，不与别的运行共用
+            string profile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+            Directory.CreateDirectory(profile);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", profile);
+            bool realTime = PlayerLoopRunner.RealTime;
+            PlayerLoopRunner.RealTime = true;
+            Assert.True(Program.Boot(GlobalVar.Package_Version));
+            for (int i = 0; i < 300 && !UIMgr.Instance.PanelIsShow(UIDefine.LoginView); i++)
+            {
+                PlayerLoopRunner.RunFrame();
+            }
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            PlayerLoopRunner.RealTime = realTime;
+        }
+
+        /// <summary>配置表加载，如登录返回后 GameManager.GameInit 的第一步（DaoManager.InitDao），逐帧运行到全部加载完。</summary>
+        public static void LoadTables()
+        {
+            Boot();
+            DaoManager.InitDao();
+            Assert.True(RunFramesUntil(() => DaoManager.isLoadedAll, 2000));
+        }
+
+        /// <summary>载入配置表、连上本机网关、GameManager 和 GameModule 启动、进游戏（每个测试进程一次）。</summary>
+        public static void EnterGame()
+        {
+            HallConnector.isEnterGame = true;
+            if (_gateway != null)
+            {
+                return;
+            }
+            LoadTables();
+            GameManager.Instance.Startup();
+            Singleton<GameModule>.Instance.StartUp();
+            // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
+            Singleton<GuildModel>.Instance.Startup();
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            HallConnector.Instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, null, null, null);
+            _gateway = listener.AcceptSocket();
+            listener.Stop();
+            for (int i = 0; i < 200 && !HallConnector.Instance.isTcpNetworkConnected(); i++)
+            {
+                Frame();
+            }
+            _gateway.ReceiveTimeout = 2000;
+            Drain();
+        }
+
+        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样，人在主城（其余的登录后续要整套表）。</summary>
+        public static void Hero(uint objId, params (PropCode code, object value)[] props)
+        {
+            var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
+            foreach (var p in props)
+            {
+                list.Add(p.value is string text
+                    ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
+                    : new PerProperty { ProperCode = (int)p.code, IntValue = System.Convert.ToInt64(p.value) });
+            }
+            Singleton<HeroModel>.Instance.InitHeroData(list, objId);
+            Singleton<SettingModel>.Instance.LoadData();
+            // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设
+            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
+        }
+
+        /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
+        public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
+        {
+            byte[] body = msg == null ? new byte[0] : msg.ToByteArray();
+            var f = new List<byte>();
+            void Short(int v) { f.Add((byte)(v >> 8)); f.Add((byte)v); }
+            Short(36);
+            Short(body.Length + 5);
+            f.Add(0); f.Add(0); f.Add(0);
+            Short(innerId);
+            Short(body.Length + innerLenError);
+            f.AddRange(body);
+            return f.ToArray();
+        }
+
+        /// <summary>网关发出原样的字节。</summary>
+        public static void Send(byte[] bytes)
+        {
+            _gateway.Send(bytes);
+        }
+
+        /// <summary>网关推送一条游戏消息（GS_GG_CLI_MSG 包着 ServerCmdDef id 与 protobuf），跑帧直到它被分发。</summary>
+        public static void Push(ServerCmdDef id, IMessage msg)
+        {
+            bool arrived = false;
+            Action<IMessage> mark = m => arrived = true;
+            HallConnector.Instance.AddProtoListener(id, mark);
+            _gateway.Send(GameFrame((int)id, msg));
+            for (int i = 0; i < 500 && !arrived; i++)
+            {
+                Frame();
+            }
+            HallConnector.Instance.RemoveProtoListener(id, mark);
+            if (!arrived)
+            {
+                throw new InvalidOperationException(id + " not delivered");
+            }
+        }
+
+        /// <summary>网关已收到的下一个包（外层消息号、包体）；没有则返回 null。</summary>
+        public static (int outer, byte[] body)? NextPacket()
+        {
+            if (_gateway.Available < 6)
+            {
+                return null;
+            }
+            byte[] head = Read(6);
+            return ((head[0] << 8) | head[1], Read((head[2] << 8) | head[3]));
+        }
+
+        /// <summary>读出客户端下一条发往网关的游戏请求（CLI_GG_GS_MSG），跳过心跳等其他包；没有则返回 null。</summary>
+        public static (ClientCmdDef id, byte[] body)? Next()
+        {
+            Frame();
+            for (var p = NextPacket(); p != null; p = NextPacket())
+            {
+                if (p.Value.outer == CliGgProto.MessageID["CLI_GG_GS_MSG"])
+                {
+                    byte[] body = p.Value.body;
+                    return ((ClientCmdDef)((body[1] << 8) | body[2]), body.AsSpan(5).ToArray());
+                }
+            }
+            return null;
+        }
+
+        /// <summary>丢掉客户端已发出的所有请求。</summary>
+        public static void Drain()
+        {
+            while (Next() != null)
+            {
+            }
+        }
+
+        /// <summary>读出下一条 id 为 want 的请求并解析；中间的其他请求丢掉。</summary>
+        public static T Expect<T>(ClientCmdDef want, MessageParser<T> parser) where T : IMessage<T>
+        {
+            for (var req = Next(); req != null; req = Next())
+            {
+                if (req.Value.id == want)
+                {
+                    return parser.ParseFrom(req.Value.body);
+                }
+            }
+            throw new Xunit.Sdk.XunitException(want + " not sent");
+        }
+
+        /// <summary>一帧播放器循环（HallConnector.Update 在其中收发网络包）。</summary>
+        public static void Frame()
+        {
+            PlayerLoopRunner.RunFrame();
+            Thread.Sleep(1);
+        }
+
+        /// <summary>逐帧运行直到 done 成立（至多 maxFrames 帧，帧不按真实时间等待，每帧让后台线程走 sleepMs 毫秒）。</summary>
+        public static bool RunFramesUntil(Func<bool> done, int maxFrames = 300, int sleepMs = 0)
+        {
+            PlayerLoopRunner.RealTime = false;
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (done()) return true;
+                PlayerLoopRunner.RunFrame();
+                if (sleepMs > 0) Thread.Sleep(sleepMs);
+            }
+            return done();
+        }
+
+        private static byte[] Read(int n)
+        {
+            byte[] data = new byte[n];
+            for (int got = 0; got < n;)
+            {
+                got += _gateway.Receive(data, got, n - got, SocketFlags.None);
+            }
+            return data;
+        }
+
         private static string _centerUrl;
 
         /// <summary>服务器替身（首次调用时在 127.0.0.1 的空闲端口上启动）。</summary>
@@ -33,12 +231,7 @@ namespace Game.Tests
                 // 中心服地址设置（game.json 的 center_url）每帧在脚本的协程之前改指测试的服务器
                 PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
             }
-            PlayerLoopRunner.RealTime = true;
-            if (GameObject.Find("Boot") == null)
-            {
-                Assert.True(Program.Boot(GlobalVar.Package_Version));
-                Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
-            }
+            Boot();
             LoginModule.Instance.LogoutCB();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(RunUntil(() => mid.txtAccount.visible && mid.loginpanel.visible));
@@ -63,14 +256,16 @@ namespace Game.Tests
         /// <summary>按真实时间跑帧直到条件成立（至多 timeoutSeconds 秒）。</summary>
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 20)
         {
+            bool realTime = PlayerLoopRunner.RealTime;
+            PlayerLoopRunner.RealTime = true;
             DateTime end = DateTime.Now.AddSeconds(timeoutSeconds);
-            while (!condition())
+            bool done;
+            while (!(done = condition()) && DateTime.Now <= end)
             {
-                if (DateTime.Now > end)
-                    return false;
                 PlayerLoopRunner.RunFrame();
             }
-            return true;
+            PlayerLoopRunner.RealTime = realTime;
+            return done;
         }
 
         private static int FreePort()
