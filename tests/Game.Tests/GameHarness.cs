@@ -232,9 +232,17 @@ namespace Game.Tests
                 PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
             }
             Boot();
+            // 别的测试当网关的连接让给登录流程（它们的 EnterGame 之后重连）；如退出游戏（GameModule.QuitGame）时一样不在游戏中、没有主角数据
+            if (_gateway != null)
+            {
+                _gateway.Close();
+                _gateway = null;
+                HallConnector.isEnterGame = false;
+                Singleton<HeroModel>.Instance.Clear();
+            }
             LoginModule.Instance.LogoutCB();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
-            Assert.True(RunUntil(() => mid.txtAccount.visible && mid.loginpanel.visible));
+            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));
             return mid;
         }
 
