@@ -240,6 +240,7 @@ namespace Game.Tests
                 HallConnector.isEnterGame = false;
                 Singleton<HeroModel>.Instance.Clear();
             }
+            GlobalVar.centerUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));
