@@ -125,5 +125,32 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
             Assert.Equal(0, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
         }
+
+        /// <summary>任务 8：在世界里退出游戏（GameModule.QuitGame，服务器回 QUIT），回到登录界面；再登录同一账号进选角界面，角色还在。</summary>
+        [Fact]
+        public void QuitFromTheWorldReturnsToLoginAndReloginListsTheRole()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job8");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            string name = create.inputName.text;
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
+            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+
+            Singleton<GameModule>.Instance.QuitGame();
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.LoginView) && LoadSceneManager.Instance.sceneId == "52"));
+            Assert.False(HallConnector.isEnterGame);
+            Assert.False(HallConnector.Instance.isTcpNetworkConnected());
+
+            mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
+            Assert.True(GameHarness.RunUntil(() => mid.loginpanel.visible));
+            GameHarness.Login(mid, "job8");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
+        }
     }
 }
