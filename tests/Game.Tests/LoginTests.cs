@@ -1,0 +1,156 @@
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>登录到进入世界（任务 3–7）：从启动起经登录界面、服务器替身（进程内，空闲端口）驱动客户端。</summary>
+    public class LoginTests
+    {
+        private static bool Shown(UIPanelType panel)
+        {
+            return UIMgr.Instance.PanelIsShow(panel);
+        }
+
+        /// <summary>任务 3：输入账号点登录，连上网关登录，没有角色时进创角界面，账号记住。</summary>
+        [Fact]
+        public void TypedAccountLogsInToGatewayAndOpensCreateRole()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job3");
+
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            Assert.False(Shown(UIDefine.LoginView));
+            Assert.Equal("job3", PlayerPrefs.GetString("muAccount"));
+            Assert.Empty(Singleton<LoginModel>.Instance.GetRoleList());
+        }
+
+        /// <summary>任务 4：中心服的服务器列表按组显示（最近组在前），选的服记住，再回登录界面时默认选中。</summary>
+        [Fact]
+        public void ServerListIsGroupedAndTheChoiceRemembered()
+        {
+            var mid = GameHarness.ToLoginView();
+            Assert.Equal(2, mid.servergroup.numItems);
+            Assert.Equal("本地", mid.servergroup.GetChildAt(1).text);
+            GameHarness.SelectServer(mid, 1, 0);
+            Assert.Equal("本地1服", mid.servername.text);
+            Assert.Equal(0, mid.ctShowServer.selectedIndex);
+
+            GlobalVar.serverInfo = null;
+            mid = GameHarness.ToLoginView();
+            Assert.Equal("本地1服", mid.servername.text);
+            Assert.Equal(1, GlobalVar.serverInfo.serverId);
+        }
+
+        /// <summary>任务 5：创角界面的随机名取自随机名表，点创建后服务器有了这个角色，播放创角视频。</summary>
+        [Fact]
+        public void CreateRoleWithRandomNameReachesTheServer()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job5");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+
+            Assert.True(Stage.inst.SimulateClick(create.btnRandom));
+            string name = create.inputName.text;
+            string[] parts = name.Split('·');
+            Assert.Equal(2, parts.Length);
+            Assert.Contains(DaoManager.Instance.QueryAll(DBName.CharacterRandomNameDB),
+                m => ((CharacterRandomNameMeta)m).RandomNameMan == parts[0]);
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
+            Assert.Equal(name, role.Name);
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
+        }
+
+        /// <summary>任务 7：创角视频结束后选角，加载界面、切到主角所在地图，主角创建。</summary>
+        [Fact]
+        public void NewRoleEntersTheWorld()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job7");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            // 创角视频是美术资源（此处没有），播放不会到头：关闭视频界面，如视频播完时一样
+            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
+
+            // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
+            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.NotNull(hero);
+            Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
+        }
+
+        /// <summary>任务 6：有角色的账号登录进选角界面；删除（输入校验码）后角色进可恢复列表，恢复后回到角色列表。</summary>
+        [Fact]
+        public void RoleIsListedDeletedAndRecovered()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job6");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            string name = create.inputName.text;
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+
+            mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job6");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
+            var select = new MidSelectRoleView(UIMgr.Instance.GetPanel(UIDefine.SelectRoleView.name).view);
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
+
+            Assert.True(Stage.inst.SimulateClick(select.btnDelete));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.DeleteRoleView)));
+            var delete = new MidDeleteRoleView(UIMgr.Instance.GetPanel(UIDefine.DeleteRoleView.name).view);
+            string code = System.Text.RegularExpressions.Regex.Match(delete.checkNum.text, @"\](\d+)\[").Groups[1].Value;
+            delete.inputNum.SimulateInput(code);
+            Assert.True(Stage.inst.SimulateClick(delete.btnConfirm));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 0));
+            Assert.Equal(1, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+
+            Assert.True(Stage.inst.SimulateClick(select.btnRecover));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.RecoverRoleView)));
+            var recover = new FairyGUI.MidRecoverRoleView(UIMgr.Instance.GetPanel(UIDefine.RecoverRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(recover.list_role.GetChildAt(0)));
+            Assert.True(Stage.inst.SimulateClick(recover.btnConfirm));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
+            Assert.Equal(0, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+        }
+
+        /// <summary>任务 8：在世界里退出游戏（GameModule.QuitGame，服务器回 QUIT），回到登录界面；再登录同一账号进选角界面，角色还在。</summary>
+        [Fact]
+        public void QuitFromTheWorldReturnsToLoginAndReloginListsTheRole()
+        {
+            var mid = GameHarness.ToLoginView();
+            GameHarness.SelectServer(mid, 1, 0);
+            GameHarness.Login(mid, "job8");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            string name = create.inputName.text;
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
+            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+
+            Singleton<GameModule>.Instance.QuitGame();
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.LoginView) && LoadSceneManager.Instance.sceneId == "52"));
+            Assert.False(HallConnector.isEnterGame);
+            Assert.False(HallConnector.Instance.isTcpNetworkConnected());
+
+            mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
+            Assert.True(GameHarness.RunUntil(() => mid.loginpanel.visible));
+            GameHarness.Login(mid, "job8");
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
+            Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
+        }
+    }
+}
