@@ -90,6 +90,10 @@ public class GameLaunch : MonoBehaviour
             {
                 GlobalVar.sdkUrl = gameJson["sdk_url"].ToString();
             }
+            if (gameJson.ContainsKey("dev_server_ip"))
+            {
+                GlobalVar.devServerIp = gameJson["dev_server_ip"].ToString();
+            }
             DeveloperMode.isSkipUpdate = (Application.isEditor && !ResLoadConfig.isDesignProject) || (gameJson.ContainsKey("skip_update") && (int) gameJson["skip_update"] == 1);
 
             DeveloperMode.isTestCDN = gameJson.ContainsKey("test_cdn") && (int) gameJson["test_cdn"] == 1;

@@ -79,6 +79,11 @@ public class GlobalVar
 	/// </summary>
 	public static string sdkUrl = "https://sdk.example";
 
+	/// <summary>
+	/// 游戏服地址，game.json 的 dev_server_ip 设置时代替服务器信息里的地址（开发服写死的地址）
+	/// </summary>
+	public static string devServerIp = "";
+
 	public static string _G_CENTER_URL
 	{
 		get

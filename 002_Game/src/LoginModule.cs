@@ -1018,6 +1018,10 @@ public class LoginModule : MonoSingleton<LoginModule>
     private void ConnectServer(string ip, int port, Action onConnect, Action onConnectFailed, Action<EnumSocketError> onClosed)
     {
         Logger.LogDebug("登录步骤4.2：连接游戏服");
+        if (!string.IsNullOrEmpty(GlobalVar.devServerIp))
+        {
+            ip = GlobalVar.devServerIp;
+        }
         var type = SDKManager.Instance.GetNetworkReachability();
         // Offline, the failure callback runs at once and no socket is opened.
         if (type == NetworkReachability.NotReachable)
