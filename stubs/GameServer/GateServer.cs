@@ -27,7 +27,7 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267;
+        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -299,7 +299,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, hero data, the map, the hero appearing on it.
+            /// The pushes after the login confirm: server time, the season, hero data, the map, the hero appearing on it.
             /// </summary>
             private void EnterWorld()
             {
@@ -314,6 +314,13 @@ namespace GameServer
                     KfServerId = (uint)_serverId,
                     TimeZoneOffset = data.TimeZoneOffset,
                     Clientip = "127.0.0.1",
+                });
+                var server = data.FindServer(_serverId);
+                SendGame(S_SEASON_INFO, new SeasonInfo
+                {
+                    SeasonId = (uint)data.Season.SeasonId,
+                    SeasonStageId = (uint)data.Season.StageId,
+                    BeginTime = server?.OpenTimeUnix(data.TimeZoneOffset) ?? 0,
                 });
                 var props = HeroProps();
                 var heroData = new ObjProperty { ObjID = _role.ObjId };

@@ -18,6 +18,7 @@ namespace GameServer
         public List<GroupData> Groups { get; set; } = new List<GroupData>();
         public List<NoticeData> Notices { get; set; } = new List<NoticeData>();
         public HeroStart Hero { get; set; } = new HeroStart();
+        public SeasonStart Season { get; set; } = new SeasonStart();
 
         public static ServerData Load(string path)
         {
@@ -80,6 +81,15 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+    }
+
+    /// <summary>
+    /// The season the server is in (the SeasonDB/SeasonStageDB rows it names)
+    /// </summary>
+    public class SeasonStart
+    {
+        public int SeasonId { get; set; } = 1;
+        public int StageId { get; set; } = 1;
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ namespace Game.Tests
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
 
-        /// <summary>任务 7：创角视频结束后选角，加载界面、切到主角所在地图，主角创建。</summary>
+        /// <summary>任务 7：创角视频结束后选角，加载界面、切到主角所在地图，主角创建，主界面显示。</summary>
         [Fact]
         public void NewRoleEntersTheWorld()
         {
@@ -86,6 +86,7 @@ namespace Game.Tests
             Entity hero = CharManager.Instance.GetHeroAgent();
             Assert.NotNull(hero);
             Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
+            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
         }
 
         /// <summary>任务 6：有角色的账号登录进选角界面；删除（输入校验码）后角色进可恢复列表，恢复后回到角色列表。</summary>
