@@ -9,7 +9,7 @@ using System.Linq;
 public class Messenger<T>
 {
     /// <summary>
-    /// Listeners are stored per event name, keyed by the delegate's hash code. Two different
+    /// Listeners are stored per event name, keyed by a hash of the delegate's target and method. Two different
     /// delegates with the same hash overwrite each other.
     /// </summary>
     Dictionary<string, Dictionary<int, Action<T>>> _events = new Dictionary<string, Dictionary<int, Action<T>>>();
@@ -19,7 +19,7 @@ public class Messenger<T>
     /// </summary>
     public void AddListener(string e_type, Action<T> e_listener)
     {
-        int funHash = e_listener.GetHashCode();
+        int funHash = HashCode.Combine(e_listener.Target, e_listener.Method);
         if (!_events.ContainsKey(e_type))
         {
             _events.Add(e_type, new Dictionary<int, Action<T>>());
@@ -69,7 +69,7 @@ public class Messenger<T>
         {
             // Only removes an entry whose delegate hash matches. A new lambda instance may not
             // match the one that was added.
-            int funKey = e_listener.GetHashCode();
+            int funKey = HashCode.Combine(e_listener.Target, e_listener.Method);
             eventDic.Remove(funKey);
             if (eventDic.Count == 0)
             {
@@ -105,7 +105,7 @@ public class Messenger<T, T2>
     /// </summary>
     public void AddListener(string e_type, Action<T, T2> e_listener)
     {
-        int funHash = e_listener.GetHashCode();
+        int funHash = HashCode.Combine(e_listener.Target, e_listener.Method);
         if (!_events.ContainsKey(e_type))
         {
             _events.Add(e_type, new Dictionary<int, Action<T, T2>>());
@@ -146,7 +146,7 @@ public class Messenger<T, T2>
     {
         if (_events.TryGetValue(e_type, out var eventDic))
         {
-            int funKey = e_listener.GetHashCode();
+            int funKey = HashCode.Combine(e_listener.Target, e_listener.Method);
             eventDic.Remove(funKey);
             if (eventDic.Count == 0)
             {

@@ -117,5 +117,20 @@ namespace Game.Tests
             // 从这次心跳发出算起（不是从 0 秒）
             Assert.InRange(HallConnector.Instance.GetPing(), 0.001f, Time.time - seenAt + 0.5f);
         }
+
+        private int _heard;
+        private void HearOne(IMessage msg) { _heard |= 1; }
+        private void HearTwo(IMessage msg) { _heard |= 2; }
+
+        [Fact]
+        public void TwoMethodsOfOneObjectOnOneMessageBothRun()
+        {
+            // 分发用的 Messenger 按监听者（对象和方法）区分：同一对象的两个方法都收到
+            var messenger = new Messenger<IMessage>();
+            messenger.AddListener("1527", HearOne);
+            messenger.AddListener("1527", HearTwo);
+            messenger.Broadcast("1527", null);
+            Assert.Equal(3, _heard);
+        }
     }
 }
