@@ -9,11 +9,10 @@ namespace UnityEngine
     {
         public static Object Load(string path, Type type)
         {
-            if (!File.Exists(path)) return null;
             string name = Path.GetFileNameWithoutExtension(path);
             if (type == typeof(Object) || type == typeof(TextAsset))
             {
-                return new TextAsset(File.ReadAllBytes(path)) { name = name };
+                return File.Exists(path) ? new TextAsset(File.ReadAllBytes(path)) { name = name } : null;
             }
             return EmptyAsset(name, type);
         }
