@@ -23,9 +23,11 @@ namespace Game.Tests
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
             Skip("full-screen background art (dictImgBgs): art isn't written and a missing asset never calls back, so CreatePanel waits",
-                "AliceGiftView BagDecomposeView ChampionshipsResultView DailyActivitiesView GuildDungeonResultView GuildJoinPanel MapTerriStrategyOptView OpenServerRushRankView PddShopGetCouponView RankingView SeasonJieSuanTipView SeasonPrivilegeView SeasonRushRankView TaskView TerritoryWarResultView LuckyBingoRewardView PddShopTurnRewardView TipsRewardView");
-            Skip("money bar: MoneyType reads ItemDB rows of the currencies (ItemDB lacks those rows)",
-                "BagView BountyTaskView CandyHouseView ChallengerEquipFeedView ComposeAddEnergyView EquipStrengthView FestivalActivityView FragmentInlayMainView GodMoonView GoldEquipFeedView GuildMembersManagedPanel GuildRenameView GuildStorePageView LibraActView LuckyBingoShopView MarketView PddShopView PetView QksBoxShopView QksBoxView RechargeActivityView ReliveView RewardRecoveryView SeasonMedalView SeasonView StoreView TaoTaoLeView TerritoryBuffView TotoroTreasuryView WingMainView WishView");
+                "AliceGiftView BagDecomposeView ChampionshipsResultView DailyActivitiesView GuildDungeonResultView GuildJoinPanel MapTerriStrategyOptView OpenServerRushRankView PddShopGetCouponView RankingView SeasonJieSuanTipView SeasonPrivilegeView SeasonRushRankView TaskView TerritoryWarResultView LuckyBingoRewardView PddShopTurnRewardView TipsRewardView BountyTaskView CandyHouseView LibraActView MarketView SeasonMedalView StoreView TerritoryBuffView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "ReliveView BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
+            Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
+                "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
                 "MainView DialogView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip data) or with its function locked (FunctionUnlockDB lacks its row)",
