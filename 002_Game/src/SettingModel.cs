@@ -112,9 +112,13 @@ public class SettingModel : Singleton<SettingModel>
         _systemData[(int)SystemType.MonsterName] = "1";
         _systemData[(int)SystemType.Hierarchy] = "1";
         _systemData[(int)SystemType.HidePet] = "1";
-        _systemData[(int)SystemType.CrossServerChat] = "1";
-        _systemData[(int)SystemType.GuildChat] = "1";
-        _systemData[(int)SystemType.WarChat] = "1";
+        _systemData[(int)SystemType.AutoRide] = "0";
+        _systemData[(int)SystemType.DungeonPrepare] = "0";
+        _systemData[(int)SystemType.IgnoreRecruitInvite] = "0";
+        _systemData[(int)SystemType.OpenShake] = "0";
+        _systemData[(int)SystemType.AutoAcceptTeamInvit] = "0";
+        _systemData[(int)SystemType.SwitchTarget] = "0";
+        _systemData[(int)SystemType.EquipTipsNoPopup] = "0";
     }
 
     void InitDataApp()
@@ -122,6 +126,7 @@ public class SettingModel : Singleton<SettingModel>
         _systemDataApp.Clear();
         _systemDataApp[(int)SystemType.Sound] = "1";
         _systemDataApp[(int)SystemType.Music] = "1";
+        _systemDataApp[(int)SystemType.TeamVoice] = "0";
         _systemDataApp[(int)SystemType.AntiAliasing] = "1";
         _systemDataApp[(int)SystemType.Shadow] = "1";
         // systemMemorySize is in megabytes, so 4096 MB or less defaults to quality 0. A reported 0

@@ -58,7 +58,7 @@ public class SettingSoundSubView:UISubViewBase
             _uiMid.sliderSound.grayed = true;
             _uiMid.sliderSound.enabled = false;
         }
-        _uiMid.btnTeamVoice.selected = Singleton<SettingModel>.Instance.GetBool(SystemType.TeamVoice);
+        _uiMid.btnTeamVoice.selected = Singleton<SettingModel>.Instance.GetBoolApp(SystemType.TeamVoice);
         if (!_uiMid.btnTeamVoice.selected)
         {
             _uiMid.sliderTeamVoice.grayed = true;
