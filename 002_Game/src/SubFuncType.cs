@@ -1,8 +1,8 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys: RedManager keeps every red type in one table. The recharge privilege red dot that
+/// RechargeModule registers is the one MainView updates as 51 (RedPointType.Privilege).
 /// </summary>
 public enum SubFuncType
 {
-    ST_RechargePrivilege = 267,
+    ST_RechargePrivilege = 51,
 }
