@@ -1,6 +1,5 @@
 /// <summary>
-/// 一键使用的类型。No code, table or message in the tree fixes these numbers; they are the row indexes
-/// BagQuickUseCom handles on click.
+/// 一键使用的类型：BagQuickUseCom 点击时处理的行号。
 /// </summary>
 public enum EnumItemOneKeyUseType
 {

@@ -14,7 +14,13 @@ namespace UnityEngine
             {
                 return File.Exists(path) ? new TextAsset(File.ReadAllBytes(path)) { name = name } : null;
             }
-            return EmptyAsset(name, type);
+            Object asset = EmptyAsset(name, type);
+            // A video prefab (Prefab/Misc/video_*.prefab) carries its VideoPlayer, blank, rendering to a blank texture
+            if (asset is GameObject prefab && name.StartsWith("video_", StringComparison.Ordinal))
+            {
+                prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
+            }
+            return asset;
         }
 
         /// <summary>An art asset of the asked type with nothing in it (a prefab is an object outside the scene).</summary>

@@ -29,6 +29,8 @@ namespace Game.Tests
         {
             if (_booted) return;
             _booted = true;
+            // 服务器替身先起，中心服地址设置在第一帧之前就指向它（登录界面的公告请求不去 game.json 的地址）
+            StartServers();
             // 这次测试运行自己的玩家存档（PlayerPrefs 在 persistentDataPath 下），像一台新机器，不与别的运行共用
             string profile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
             Directory.CreateDirectory(profile);
@@ -214,24 +216,26 @@ namespace Game.Tests
 
         private static string _centerUrl;
 
-        /// <summary>服务器替身（首次调用时在 127.0.0.1 的空闲端口上启动）。</summary>
+        /// <summary>服务器替身（启动时在 127.0.0.1 的空闲端口上起）。</summary>
         public static GameServer.Accounts Accounts { get; private set; }
 
-        /// <summary>游戏启动（一次），中心服地址设置指向测试的服务器，经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
+        /// <summary>服务器替身在 127.0.0.1 的空闲端口上启动（一次），中心服地址设置（game.json 的 center_url）每帧在脚本的协程之前改指它。</summary>
+        private static void StartServers()
+        {
+            if (_centerUrl != null) return;
+            var data = GameServer.ServerData.Load(Path.Combine(AppContext.BaseDirectory, "servers.json"));
+            data.CenterPort = FreePort();
+            data.GatePort = FreePort();
+            Accounts = new GameServer.Accounts();
+            new GameServer.CenterServer(data, Accounts).Start();
+            new GameServer.GateServer(data, Accounts).Start();
+            _centerUrl = "http://127.0.0.1:" + data.CenterPort;
+            PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
+        }
+
+        /// <summary>游戏启动（一次），经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
         public static MidLoginView ToLoginView()
         {
-            if (_centerUrl == null)
-            {
-                var data = GameServer.ServerData.Load(Path.Combine(AppContext.BaseDirectory, "servers.json"));
-                data.CenterPort = FreePort();
-                data.GatePort = FreePort();
-                Accounts = new GameServer.Accounts();
-                new GameServer.CenterServer(data, Accounts).Start();
-                new GameServer.GateServer(data, Accounts).Start();
-                _centerUrl = "http://127.0.0.1:" + data.CenterPort;
-                // 中心服地址设置（game.json 的 center_url）每帧在脚本的协程之前改指测试的服务器
-                PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
-            }
             Boot();
             // 别的测试当网关的连接让给登录流程（它们的 EnterGame 之后重连）；如退出游戏（GameModule.QuitGame）时一样不在游戏中、没有主角数据
             if (_gateway != null)

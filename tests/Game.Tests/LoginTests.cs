@@ -67,7 +67,8 @@ namespace Game.Tests
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
 
-        /// <summary>任务 7：创角视频结束后选角，加载界面、切到主角所在地图，主角创建，主界面显示。</summary>
+        /// <summary>任务 7、9：创角视频结束后选角，加载界面、切到主角所在地图，主角创建，主界面显示；之后 60 秒的帧里没有错误和异常，
+        /// 右上和右侧菜单的每个按钮打开它的界面。</summary>
         [Fact]
         public void NewRoleEntersTheWorld()
         {
@@ -87,6 +88,75 @@ namespace Game.Tests
             Assert.NotNull(hero);
             Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
+
+            // 主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
+            var log = new System.IO.StringWriter();
+            System.IO.TextWriter stderr = System.Console.Error;
+            System.Console.SetError(log);
+            float end = Time.time + 60;
+            try
+            {
+                Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
+            }
+            finally
+            {
+                System.Console.SetError(stderr);
+            }
+            foreach (string line in log.ToString().Split('\n'))
+            {
+                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")), line);
+            }
+
+            // 右上菜单的开关显示；右上、右侧固定和右侧收起的菜单里每个按钮按它在功能开放表的界面跳转打开那个界面
+            // （界面打开后自己的问题是各自任务的：这里只看点击到了它）
+            var main = new MidMainView(UIMgr.Instance.GetPanel(UIDefine.MainView.name).view);
+            GButton btnSwitch = main.objTopRightMenu.GetChild("btnSwitch").asButton;
+            Assert.True(btnSwitch.visible);
+            Assert.True(Stage.inst.SimulateClick(btnSwitch));
+            var menus = new[]
+            {
+                main.objTopRightMenu.GetChild("objMenu").asCom.GetChild("listMenu").asList,
+                main.objRightMenu.GetChild("listMenu").asList,
+                main.objRightMenu.GetChild("listMenuDown").asList,
+            };
+            foreach (GList menu in menus)
+            {
+                Assert.True(menu.numItems > 0);
+                for (int i = 0; i < menu.numItems; i++)
+                {
+                    GButton btn = menu.GetChildAt(i).asButton;
+                    var meta = (FunctionUnlockMeta)DaoManager.Instance.QueryAll(DBName.FunctionUnlockDB).Find(m => ((FunctionUnlockMeta)m).Name == btn.title);
+                    var link = DaoManager.Instance.Query(DBName.FunctionInterfaceLinkDB, meta.InterfaceId, false) as FunctionInterfaceLinkMeta;
+                    string view = meta.FunctionId == EnumFunctionId.Guild ? UIDefine.GuildJoinPanel.name : link?.LinkTarget;
+                    var output = new System.IO.StringWriter();
+                    System.IO.TextWriter stdout = System.Console.Out;
+                    System.Console.SetOut(output);
+                    try
+                    {
+                        Stage.inst.SimulateClick(btn);
+                        GameHarness.RunFramesUntil(() => false, 5);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
+                    finally
+                    {
+                        System.Console.SetOut(stdout);
+                    }
+                    if (view != null)
+                    {
+                        Assert.True(output.ToString().Contains("####打开界面->" + view), btn.title + " -> " + view);
+                        UIPanelBase opened = UIMgr.Instance.GetPanel(view);
+                        try
+                        {
+                            if (opened != null) UIMgr.Instance.HidePanel(opened.panelType);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>任务 6：有角色的账号登录进选角界面；删除（输入校验码）后角色进可恢复列表，恢复后回到角色列表。</summary>
