@@ -43,6 +43,12 @@ namespace Game.Tests
                 PlayerLoopRunner.RunFrame();
             }
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            // game.json 的读取在协程里设中心服地址，同一帧里登录界面就去取公告（帧钩子在协程之前）：那次失败的提示关掉，地址指回测试的服务器
+            if (UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView))
+            {
+                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
+            }
+            GlobalVar.centerUrl = _centerUrl;
             PlayerLoopRunner.RealTime = realTime;
         }
 
@@ -247,6 +253,8 @@ namespace Game.Tests
             }
             GlobalVar.centerUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
+            // 登录界面隐藏久了会被卸载，登出时重建
+            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));
             return mid;
