@@ -1,5 +1,6 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
-// reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type.
+// reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
+// and a video's prefab (video_*) carries a blank VideoPlayer with its target texture.
 using System;
 using System.IO;
 
@@ -21,7 +22,12 @@ namespace UnityEngine
         internal static Object EmptyAsset(string name, Type type)
         {
             Object o;
-            if (type == typeof(GameObject)) o = new GameObject(name).AsPrefab();
+            if (type == typeof(GameObject))
+            {
+                GameObject prefab = new GameObject(name).AsPrefab();
+                if (name.StartsWith("video_")) prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
+                o = prefab;
+            }
             else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name).AsPrefab().AddComponent(type);
             else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract) o = (Object)Activator.CreateInstance(type, true);
             else return null;

@@ -61,7 +61,7 @@ namespace Game.Tests
                 m => ((CharacterRandomNameMeta)m).RandomNameMan == parts[0]);
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
 
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
             var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
             Assert.Equal(name, role.Name);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
@@ -77,9 +77,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            // 创角视频（空白的替身，长度为零）播完，视频界面自己关闭
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
-            // 创角视频是美术资源（此处没有），播放不会到头：关闭视频界面，如视频播完时一样
-            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
+            Assert.True(GameHarness.RunUntil(() => !Shown(UIDefine.CommonVideoView)));
 
             // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
             Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
@@ -100,7 +100,7 @@ namespace Game.Tests
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             string name = create.inputName.text;
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+            Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
 
             mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
@@ -138,8 +138,6 @@ namespace Game.Tests
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             string name = create.inputName.text;
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
-            UIMgr.Instance.HidePanel(UIDefine.CommonVideoView);
             Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
 
             Singleton<GameModule>.Instance.QuitGame();

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Video.VideoPlayer: play state, audio track settings and target texture are
-// kept; no video is decoded, so no frame is drawn and no end point is reached.
+// kept; no video is decoded: the clip is blank and of no length, so playing reaches its end point on the next
+// frame.
 using System.Collections.Generic;
 
 namespace UnityEngine.Video
@@ -20,6 +21,10 @@ namespace UnityEngine.Video
         public void Play()
         {
             _playing = true;
+            PlayerLoopRunner.AddDelayed(Time.time, () =>
+            {
+                if (_playing && loopPointReached != null) loopPointReached(this);
+            });
         }
 
         public void Stop()
