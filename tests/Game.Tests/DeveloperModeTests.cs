@@ -1,3 +1,4 @@
+using Proto;
 using UnityEngine;
 using Xunit;
 
@@ -38,5 +39,60 @@ namespace Game.Tests
                 DeveloperMode.SetDeveloperMode(dev);
             }
         }
-    }
+    
+        /// <summary>任务 71：聊天里打的 @openGM（ChatModule.DoGMCode）开开发者模式、帧率面板和 GMLogView；GMLogView 列出日志和 GMDB 的指令，
+        /// 点一条带参数的指令发给服务器；帧率面板显示帧率；收到的协议录进回放文件，回放时照样分发。</summary>
+        [Fact]
+        public void GMCommandsLogFpsAndRecordPlayback()
+        {
+            GameHarness.EnterGame();
+            bool dev = DeveloperMode.isEnable;
+            try
+            {
+                DeveloperMode.SetDeveloperMode(false);
+                Singleton<ChatModule>.Instance.SendChatMsg(ChatType.World, "@openGM");
+                PlayerLoopRunner.RunFrames(2);
+                Assert.True(DeveloperMode.isEnable);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GMFPSView) && UIMgr.Instance.PanelIsShow(UIDefine.GMLogView));
+                // 开发者模式下按 ` 键或四指触摸打开日志，如 ComJoyStick
+                UIMgr.Instance.ShowPanel(UIDefine.GMLogView, 0, false, true, true);
+                PlayerLoopRunner.RunFrame();
+                var log = new Game.MidGMLogView(UIMgr.Instance.GetPanel(UIDefine.GMLogView.name).view);
+                var fps = new Game.MidGMFPSView(UIMgr.Instance.GetPanel(UIDefine.GMFPSView.name).view);
+
+                Logger.Log("gm log line");
+                PlayerLoopRunner.RunFrame();
+                Assert.Equal(Singleton<GMModel>.Instance.GetMsgCount(), log.list_log.numItems);
+
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(log.btn_open_gm));
+                Assert.Equal(2, log.list_gm.numItems);
+                GameHarness.Drain();
+                log.text_input_gm.text = "";
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(log.list_gm.GetChildAt(1)));
+                Assert.Null(GameHarness.Next());
+                log.text_input_gm.text = "3 100";
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(log.list_gm.GetChildAt(1)));
+                Assert.Equal("@make 3 100", GameHarness.Expect(ClientCmdDef.CHAT, NetCmd.ChatInfo.Parser).ChatMsg);
+
+                Assert.True(GameHarness.RunUntil(() => fps.text_fps.text.Contains("FPS:"), 3));
+
+                LGame.ProtoRecorder.Init();
+                GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new NetCmd.ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+                LGame.ProtoRecorder.Stop();
+                int played = 0;
+                System.Action<Google.Protobuf.IMessage> count = m => played++;
+                HallConnector.Instance.AddProtoListener(ServerCmdDef.S_SERVER_TIME_ACK, count);
+                LGame.ProtoRecorder.PlayRecord(HallConnector.Instance.RecodeDoReceive, () => { });
+                GameHarness.RunFramesUntil(() => played > 0, 20);
+                HallConnector.Instance.RemoveProtoListener(ServerCmdDef.S_SERVER_TIME_ACK, count);
+                Assert.Equal(1, played);
+            }
+            finally
+            {
+                UIMgr.Instance.HidePanel(UIDefine.GMFPSView);
+                UIMgr.Instance.HidePanel(UIDefine.GMLogView);
+                DeveloperMode.SetDeveloperMode(dev);
+            }
+        }
+}
 }

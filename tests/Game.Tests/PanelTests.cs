@@ -20,6 +20,8 @@ namespace Game.Tests
         {
             Skip("the role models of scene 52 (CharManager entities)",
                 "CreateRoleView SelectRoleView");
+            Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
+                "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
