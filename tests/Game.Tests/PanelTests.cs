@@ -31,9 +31,9 @@ namespace Game.Tests
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
                 "MainView DialogView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNoticeView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView SettingView TreasureBoxSpeedView");
+                "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
             Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
                 "SignView");
             Skip("chat world state (ChatModel's horse-race lamp)",
@@ -41,6 +41,13 @@ namespace Game.Tests
             Skip("its GTree's XML children get no tree nodes in the FairyGUI stand-in",
                 "MapView");
         }
+
+        /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
+        private static readonly Dictionary<string, Func<object>> Params = new Dictionary<string, Func<object>>
+        {
+            // LoginView 和设置的公告按钮（ToolManager.ShowNotice）
+            { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
+        };
 
         private static void Skip(string reason, string names)
         {
@@ -103,7 +110,7 @@ namespace Game.Tests
             string thrown = null;
             try
             {
-                UIMgr.Instance.ShowPanel(panelType);
+                UIMgr.Instance.ShowPanel(panelType, 0, false, Params.TryGetValue(panelType.name, out Func<object> param) ? param() : null);
                 for (int i = 0; i < 100 && UIMgr.Instance.GetPanel(panelType.name)?.panelState == UIPanelState.Loading; i++)
                 {
                     PlayerLoopRunner.RunFrame();
