@@ -576,6 +576,13 @@ public class RedManager : Singleton<RedManager>
                 return;
             }
 
+            // A dot of a function that isn't open stays off (funId is the function-open check).
+            if (funId > 0 && !FunOpenManager.Instance.CheckFunOpen(funId))
+            {
+                SetState(false);
+                return;
+            }
+
             if (redHandler != null)
             {
                 bool s = redHandler();
