@@ -1,3 +1,6 @@
+using FairyGUI;
+using Proto;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -25,5 +28,62 @@ namespace Game.Tests
             Assert.False(settings.GetBool(SystemType.ShowTitle));
             Assert.True(settings.GetBool(SystemType.LockJoystick));
         }
-    }
+    
+        /// <summary>设置界面（菜单的跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
+        /// 激活码空着提示、填了发请求。</summary>
+        [Fact]
+        public void SettingViewChangesTakeEffect()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks), (PropCode.Attr_Level, 1));
+            var settings = Singleton<SettingModel>.Instance;
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2032));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SettingView)));
+            var mid = new MidSettingView(UIMgr.Instance.GetPanel(UIDefine.SettingView.name).view);
+            try
+            {
+                var baseView = new MidSettingBaseSubView(mid.viewBase);
+                bool locked = settings.GetBool(SystemType.LockJoystick);
+                Assert.True(Stage.inst.SimulateClick(baseView.labLockJoystick.GetChild("btnToggle")));
+                Assert.Equal(!locked, settings.GetBool(SystemType.LockJoystick));
+
+                Assert.True(Stage.inst.SimulateClick(baseView.leftBtnList.GetChild("btn1")));
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SettingLockView));
+                var lockView = UIMgr.Instance.GetPanel(UIDefine.SettingLockView.name).view;
+                new MidSettingLockView(lockView).slider.SimulateDrag(100);
+                Assert.True(Stage.inst.SimulateClick(lockView));
+                PlayerLoopRunner.RunFrame();
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SettingLockView));
+
+                Assert.True(Stage.inst.SimulateClick(baseView.leftBtnList.GetChild("btn4")));
+                var code = new MidSettingCodeView(UIMgr.Instance.GetPanel(UIDefine.SettingCodeView.name).view);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(code.btnOk));
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SettingCodeView));
+                Assert.Null(GameHarness.Next());
+                code.txt.text = "GIFT2026";
+                Assert.True(Stage.inst.SimulateClick(code.btnOk));
+                Assert.Equal("GIFT2026", GameHarness.Expect(ClientCmdDef.C_ACTIVECODE, NetCmd.ActiveCode.Parser).Code);
+                mid.ctPage.selectedIndex = 1; // 页签（tabSound）切换的页
+                var sound = new MidSettingSoundSubView(mid.viewSound);
+                if (!sound.btnBackground.selected)
+                {
+                    Assert.True(Stage.inst.SimulateClick(sound.btnBackground));
+                }
+                sound.sliderBackGround.SimulateDrag(80);
+                Assert.Equal(0.4f, MonoSingleton<AudioManager>.Instance.GetMusicVolume(), 3);
+
+                mid.ctPage.selectedIndex = 2;
+                var frame = new MidSettingQualitySubView(mid.viewQuality).labFrame.GetChild("comboBox").asComboBox;
+                Assert.True(Stage.inst.SimulateClick(frame));
+                Assert.True(Stage.inst.SimulateClick(frame.dropdown.GetChild("list").asList.GetChildAt(2)));
+                Assert.Equal(60, Application.targetFrameRate);
+                Assert.Equal(2, settings.GetNumberApp(SystemType.FrameRate));
+            }
+            finally
+            {
+                UIMgr.Instance.HidePanel(UIDefine.SettingView);
+            }
+        }
+}
 }
