@@ -1,8 +1,7 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Item ids by name: the diamond is Constant.ItemId.Diamond (ReliveView shows its icon as the revive cost).
 /// </summary>
 public enum EnumItemMgr
 {
-    DIAMOND = 0,
+    DIAMOND = 2,
 }

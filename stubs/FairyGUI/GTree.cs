@@ -1,5 +1,6 @@
 // Stand-in for FairyGUI's GTree: a list whose items are the cells of the expanded nodes of a node tree.
 using System.Collections.Generic;
+using FairyGUI.Utils;
 
 namespace FairyGUI
 {
@@ -21,6 +22,41 @@ namespace FairyGUI
         public GTreeNode rootNode
         {
             get { return _rootNode; }
+        }
+
+        /// <summary>
+        /// The children the package gives the tree are its first nodes, as the editor's items: folder="true" makes a
+        /// folder (opened), level="n" puts the node in the last folder of level n-1 (0: the root).
+        /// </summary>
+        internal override void ConstructExtension(XML xml)
+        {
+            base.ConstructExtension(xml);
+            List<XML> items = new List<XML>();
+            List<GComponent> cells = new List<GComponent>();
+            foreach (XML e in xml.Elements())
+            {
+                GComponent cell = e.name == "controller" || e.name == "transition" ? null : GetChild(e.GetAttribute("name") ?? string.Empty) as GComponent;
+                if (cell != null && cell.treeNode == null)
+                {
+                    items.Add(e);
+                    cells.Add(cell);
+                }
+            }
+            List<GTreeNode> folders = new List<GTreeNode> { _rootNode };
+            for (int i = 0; i < cells.Count; i++)
+            {
+                int level;
+                int.TryParse(items[i].GetAttribute("level"), out level);
+                level = System.Math.Max(0, System.Math.Min(level, folders.Count - 1));
+                GTreeNode node = new GTreeNode(items[i].GetAttribute("folder") == "true", cells[i].resourceURL);
+                node._cell = cells[i];
+                cells[i].treeNode = node;
+                node.expanded = true;
+                folders[level].AddChild(node);
+                folders.RemoveRange(level + 1, folders.Count - level - 1);
+                if (node.isFolder)
+                    folders.Add(node);
+            }
         }
 
         /// <summary>Shows the cells of every node whose parents are all expanded, in tree order; makes and renders missing cells.</summary>
