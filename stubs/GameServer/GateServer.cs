@@ -27,7 +27,7 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -299,7 +299,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the map, the hero appearing on it.
+            /// The pushes after the login confirm: server time, the season, hero data, the map, the hero appearing on it, its quests.
             /// </summary>
             private void EnterWorld()
             {
@@ -330,6 +330,20 @@ namespace GameServer
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);
                 SendGame(OBJ_APPEAR, appear);
+                var tasks = new AllTask();
+                foreach (var task in hero.Tasks)
+                    tasks.Tasks.Add(Task(task));
+                foreach (var task in hero.CanAcceptTasks)
+                    tasks.CanAcceptTasks.Add(Task(task));
+                SendGame(ALL_TASK, tasks);
+            }
+
+            private static PerTask Task(TaskStart task)
+            {
+                var perTask = new PerTask { TaskID = task.TaskId, TaskType = task.TaskType };
+                for (int i = 0; i < task.Targets.Count; i++)
+                    perTask.TaskTarget.Add(new PerTaskTarget { TaskSubID = i + 1, CurStatus = task.Targets[i].Cur, TotalTaskState = task.Targets[i].Total });
+                return perTask;
             }
 
             private List<PerProperty> HeroProps()

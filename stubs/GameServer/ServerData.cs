@@ -81,6 +81,26 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+        /// <summary>the hero's quests at entry (ALL_TASK): accepted, with their targets</summary>
+        public List<TaskStart> Tasks { get; set; } = new List<TaskStart>();
+        /// <summary>the quests the hero can accept at entry (ALL_TASK)</summary>
+        public List<TaskStart> CanAcceptTasks { get; set; } = new List<TaskStart>();
+    }
+
+    /// <summary>
+    /// One quest of ALL_TASK (PerTask): its TaskDB id and type, and per step its progress and target.
+    /// </summary>
+    public class TaskStart
+    {
+        public int TaskId { get; set; }
+        public int TaskType { get; set; }
+        public List<TaskTargetStart> Targets { get; set; } = new List<TaskTargetStart>();
+    }
+
+    public class TaskTargetStart
+    {
+        public int Cur { get; set; }
+        public int Total { get; set; }
     }
 
     /// <summary>

@@ -1,0 +1,121 @@
+using System;
+using FairyGUI;
+using Google.Protobuf;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 进入世界，如选角之后：GameManager.GameInit 启动全部模块，网关（测试）推送服务器替身进世界时发的消息（服务器时间、赛季、主角数据、
+    /// 地图、主角出现），场景载入后主界面显示。任务、悬赏、日常、功能开放、引导的测试从这里开始。
+    /// </summary>
+    internal static class World
+    {
+        public const uint HeroId = 7001;
+
+        public static MainView Enter(int level = 1)
+        {
+            GameHarness.EnterGame();
+            GlobalVar.serverInfo ??= new ServerInfo { serverId = 1, showName = "本地1服" }; // 登录界面选的服
+            bool inited = false;
+            GameManager.Instance.GameInit(() => inited = true);
+            Assert.True(GameHarness.RunFramesUntil(() => inited, 50));
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify
+            {
+                ServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
+            });
+            long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
+            var hero = new ObjProperty { ObjID = HeroId };
+            hero.Objprops.Add(Props(level));
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
+            if (!UIMgr.Instance.PanelIsShow(UIDefine.MainView))
+            {
+                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
+                var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
+                appear.Objprops.Add(Props(level));
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading));
+            }
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
+        }
+
+        private static Google.Protobuf.Collections.RepeatedField<PerProperty> Props(int level)
+        {
+            var props = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
+            foreach (var (code, value) in new[] { (PropCode.Attr_ObjType, 0L), (PropCode.Attr_Level, level), (PropCode.Attr_Job, 1L), (PropCode.Attr_Sex, 1L), (PropCode.Attr_CurHp, 1000L), (PropCode.Attr_MaxHp, 1000L), (PropCode.Attr_SpeedRate, 100L) })
+            {
+                props.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            props.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PlayerID, ValType = 8, StrValue = ByteString.CopyFromUtf8(HeroId.ToString()) });
+            props.Add(new PerProperty { ProperCode = (int)PropCode.Attr_DisplayName, ValType = 8, StrValue = ByteString.CopyFromUtf8("me") });
+            return props;
+        }
+
+        public static PerTask Task(int id, int type, int cur, int total, int startTime = 0)
+        {
+            var task = new PerTask { TaskID = id, TaskType = type };
+            if (total > 0)
+            {
+                task.TaskTarget.Add(new PerTaskTarget { TaskSubID = 1, CurStatus = cur, TotalTaskState = total, StartTime = startTime });
+            }
+            return task;
+        }
+    }
+
+    /// <summary>任务（任务 16）：服务器的任务列表进主界面的任务追踪和任务界面；点追踪的任务主角寻路到目标；完成的任务点了就交；限时已过的任务放弃。</summary>
+    public class QuestTests
+    {
+        [Fact]
+        public void ServerQuestsAreTrackedPathedTurnedInAndAbandoned()
+        {
+            MainView main = World.Enter();
+            var all = new AllTask();
+            all.Tasks.Add(World.Task(10001, 1, 0, 3));
+            all.CanAcceptTasks.Add(World.Task(10002, 2, 0, 0));
+            GameHarness.Push(ServerCmdDef.ALL_TASK, all);
+
+            var objTask = main.view.GetChild("objTask").asCom;
+            GList tracker = objTask.GetChild("objTaskInfo").asCom.GetChild("listTask").asList;
+            Assert.Equal(2, tracker.numItems);
+            GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
+            Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
+            Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
+
+            // 任务界面（追踪栏的任务页签打开）列出同样的任务
+            Assert.True(Stage.inst.SimulateClick(objTask.GetChild("tabTask")));
+            Assert.True(Stage.inst.SimulateClick(objTask.GetChild("objTaskInfo").asCom.GetChild("btnTask")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TaskView)));
+            var taskView = new MidTaskView(UIMgr.Instance.GetPanel(UIDefine.TaskView.name).view);
+            Assert.Equal("初入大陆", taskView.taskName.text);
+            Assert.Equal(3, taskView.taskList.numChildren); // 主线标题 + 两个任务
+            UIMgr.Instance.HidePanel(UIDefine.TaskView);
+
+            // 进度推到完成：点追踪的任务就交任务
+            var opt = new NetCmd.TaskOpt { Opt = 3, CurTask = World.Task(10001, 1, 3, 3) };
+            GameHarness.Push(ServerCmdDef.TASK_OPT, opt);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
+            Assert.Equal(10001, GameHarness.Expect(ClientCmdDef.C_FULFIL_TASK, FulfilTask.Parser).TaskID);
+            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10001, 1, 3, 3) });
+            Assert.Equal(1, tracker.numItems);
+
+            // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
+            int start = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600);
+            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10003, 2, 0, 5, start) });
+            Assert.Equal(10003, GameHarness.Expect(ClientCmdDef.C_TASK_ABANDON, FulfilTask.Parser).TaskID);
+            GameHarness.Push(ServerCmdDef.S_TASK_ABANDON, new FulfilTask { TaskID = 10003, Result = 0 });
+            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10003, 2, 0, 5, start) });
+
+            // 点追踪的任务：主角寻路去任务目标（主城 30, 40）
+            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10001, 1, 0, 3) });
+            Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
+            Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+            Singleton<TaskModule>.Instance.Clear();
+        }
+    }
+}
