@@ -1630,7 +1630,10 @@ public class TaskModule : Singleton<TaskModule>
         gameData["taskId"] = taskId;
         gameData["taskStep"] = 1;
         TaskMeta info = Singleton<DaoManager>.Instance.Query(DBName.TaskDB, gameData, true) as TaskMeta;
-        return new TaskData(new PerTask() { TaskID = taskId, TaskType = info.Type }, sourceType);
+        // 未接的任务没有服务器进度：按表的第一步建目标，任务停在第 1 步（读得到它的表行）
+        PerTask perTask = new PerTask() { TaskID = taskId, TaskType = info.Type };
+        perTask.TaskTarget.Add(new PerTaskTarget() { TaskSubID = 1, TotalTaskState = info.Quantity });
+        return new TaskData(perTask, sourceType);
     }
 
     public void SendGetTask(int taskId, Action callBack = null)
