@@ -1,0 +1,63 @@
+using FairyGUI;
+using NetCmd;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>日常与周常（任务 18）：主界面的日常按钮打开日常界面，列出服务器给的活动次数（PracticeDailyDB 的行）和活跃度；
+    /// 活动的前往按钮打开它的界面；周常页点一个活动打开它的详情（DailyDetailView）。</summary>
+    public class DailyActivityTests
+    {
+        private static GComponent Row(GList list, string title)
+        {
+            for (int i = 0; i < list.numChildren; i++)
+            {
+                var row = list.GetChildAt(i).asCom;
+                if (row.GetChild("labTitle").text == title) return row;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void DailyListGoToAndWeeklyDetail()
+        {
+            MainView main = World.Enter();
+            var data = new GuideData { RefreshType = 0 };
+            data.List.Add(new GuideUnit { Id = 1, Num = 2 });
+            data.List.Add(new GuideUnit { Id = 2, Num = 10 });
+            data.List.Add(new GuideUnit { Id = 3, Num = 4 });
+            GameHarness.Push(ServerCmdDef.S_GUIDE_DATA_NTF, data);
+            GameHarness.Push(ServerCmdDef.S_GUIDE_SCHEDULE_INFO, new ScheduleInfo { Dayschedule = 30, Weekschedule = 0 });
+
+            GButton menu = main.GetButtonByFunctionId(EnumFunctionId.DailyActivities);
+            Assert.True(Stage.inst.SimulateClick(menu));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DailyActivitiesView)));
+            var view = new MidDailyActivitiesView(UIMgr.Instance.GetPanel(UIDefine.DailyActivitiesView.name).view);
+            var daily = new MidDailyActivitySubView(view.DailyActivitySubView);
+            Assert.Equal(2, daily.list_Activity.numItems);
+            GComponent kill = Row(daily.list_Activity, "击败骷髅兵");
+            Assert.Equal("10/10", kill.GetChild("labProcess").text);
+            Assert.Equal(1, kill.GetController("ctState").selectedIndex); // 可领奖
+            GComponent bounty = Row(daily.list_Activity, "悬赏任务");
+            Assert.Equal("2/5", bounty.GetChild("labProcess").text);
+            Assert.Equal(0.75f, ((GImage)daily.ProcessReward.GetChild("processRewardParent").asCom.GetChild("processBar")).fillAmount, 3); // 活跃度 30/40
+
+            // 周常页：点周一的活动打开它的详情
+            view.ctPage.selectedIndex = 1; // 周常页签（按钮的关联控制器）
+            var weekly = new MidWeeklyActivitySubView(view.WeeklyActivitySubView);
+            Assert.True(Stage.inst.SimulateClick(weekly.list_ActivityMorning.GetChildAt(0)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DailyDetailView)));
+            var detail = new MidDailyDetailView(UIMgr.Instance.GetPanel(UIDefine.DailyDetailView.name).view);
+            Assert.Equal("全服玩家共同挑战世界首领。", detail.labDesCom.GetChild("labDes").text);
+            Assert.Equal(2, detail.list_Reward.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.DailyDetailView);
+
+            // 日常页：悬赏的前往按钮打开悬赏界面，日常界面关闭
+            view.ctPage.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(Row(daily.list_Activity, "悬赏任务").GetChild("btnGo")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BountyTaskView)));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DailyActivitiesView));
+            UIMgr.Instance.HidePanel(UIDefine.BountyTaskView);
+        }
+    }
+}
