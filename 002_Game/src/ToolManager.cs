@@ -997,7 +997,7 @@ public class ToolManager : Singleton<ToolManager>
             return;
         }
         int count = (int)ItemModel.Instance.GetItemCount(itemId, false);
-        ShowNumSelect(count, callBack);
+        ShowNumSelect(count, callBack, 1);
     }
     
     public void ShowMaxNumSelect(int itemId, Action<int> callBack)
@@ -1012,7 +1012,7 @@ public class ToolManager : Singleton<ToolManager>
 
     public void ShowNumSelectByMaxNum(int maxNum, Action<int> callBack)
     {
-        ShowNumSelect(maxNum, callBack);
+        ShowNumSelect(maxNum, callBack, 1);
     }
     
     public void ShowNumSelect(int maxNum, Action<int> callBack, int defaultNum = 1)

@@ -27,7 +27,7 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -41,7 +41,8 @@ namespace GameServer
             { "Attr_ObjType", 2 }, { "Attr_DisplayName", 5 }, { "Attr_Level", 101 }, { "Attr_CurHp", 113 },
             { "Attr_SpeedRate", 154 }, { "Attr_CurMp", 509 }, { "Attr_PlayerID", 1001 }, { "Attr_Sex", 1002 },
             { "Attr_HairColor", 1004 }, { "Attr_Job", 1009 }, { "Attr_Face", 400026 }, { "Attr_Hair", 400027 },
-            { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 },
+            { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 }, { "Attr_StatusPoint", 1013 }, { "Attr_MaxPackage", 1048 },
+            { "Attr_Dura", 8007 }, { "Attr_ItemIdx", 8013 },
         };
 
         private readonly ServerData _data;
@@ -299,7 +300,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the map, the hero appearing on it.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, the map, the hero appearing on it.
             /// </summary>
             private void EnterWorld()
             {
@@ -326,6 +327,15 @@ namespace GameServer
                 var heroData = new ObjProperty { ObjID = _role.ObjId };
                 heroData.Objprops.Add(props);
                 SendGame(HERO_DATA_INFO, heroData);
+                var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+                foreach (var item in hero.Bag)
+                {
+                    var obj = new ObjProperty { ObjID = item.ObjId };
+                    obj.Objprops.Add(new PerProperty { ProperCode = PropCodes["Attr_ItemIdx"], IntValue = item.ItemIdx });
+                    obj.Objprops.Add(new PerProperty { ProperCode = PropCodes["Attr_Dura"], IntValue = item.Count });
+                    bag.PakageItem_.Add(obj);
+                }
+                SendGame(PACKAGEITEM, bag);
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);

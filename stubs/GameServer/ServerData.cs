@@ -81,6 +81,18 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+        /// <summary>the items in the hero's bag at login (PACKAGEITEM)</summary>
+        public List<BagItem> Bag { get; set; } = new List<BagItem>();
+    }
+
+    /// <summary>
+    /// One item of the hero's bag: its object id, ItemDB id and count
+    /// </summary>
+    public class BagItem
+    {
+        public uint ObjId { get; set; }
+        public int ItemIdx { get; set; }
+        public int Count { get; set; } = 1;
     }
 
     /// <summary>

@@ -1,5 +1,7 @@
+using FairyGUI;
 using NetCmd;
 using Proto;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -40,6 +42,103 @@ namespace Game.Tests
             Peck peck = GameHarness.Expect(ClientCmdDef.PECK, Peck.Parser);
             Assert.Equal(503u, peck.ObjID);
             Assert.Equal(1, peck.PackId);
+        }
+
+        /// <summary>背包界面（任务 20）：列出背包里的道具，点格子出道具提示，使用多个时选数量后发使用请求，服务器改数量后格子跟着变；整理发请求，回包后列表重排。</summary>
+        [Fact]
+        public void BagViewListsItemsTipUsesAndTidies()
+        {
+            HeroEnters((PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(Item(811, 10002, 5));
+            bag.PakageItem_.Add(Item(812, 10001, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+
+            UIMgr.Instance.ShowPanel(UIDefine.BagView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagView)));
+            var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+            Assert.Equal(510, page.list_item.numItems);
+            GComponent cell = FindCell(page.list_item, "5");
+            Assert.NotNull(cell);
+            Assert.Equal("[color=#529049]2[/color]/40", page.txtItemCount.text);
+
+            // 点格子：道具提示；使用：数量选择（至多 5 个），确定后发 USE_ITEM
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(cell));
+            PlayerLoopRunner.RunFrames(2);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView));
+            var tip = new MidTipsItemView(UIMgr.Instance.GetPanel(UIDefine.TipsItemView.name).view);
+            Assert.True(Stage.inst.SimulateClick(tip.itemTip.GetChild("listBtns").asCom.GetChild("btnlist").asCom.GetChild("btnUse")));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonNumSelectView));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView));
+            var num = new MidCommonNumSelectView(UIMgr.Instance.GetPanel(UIDefine.CommonNumSelectView.name).view);
+            Assert.True(Stage.inst.SimulateClick(num.btnOk));
+            UseItem use = GameHarness.Expect(ClientCmdDef.USE_ITEM, UseItem.Parser);
+            Assert.Equal(811u, use.ObjID);
+            Assert.Equal(5u, use.Num);
+
+            // 服务器：用掉了，道具删除
+            GameHarness.Push(ServerCmdDef.USEITEM_ACK, new UseItem { ObjID = 811, Ret = 0 });
+            GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 811 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.Null(FindCell(page.list_item, "5"));
+            Assert.Equal("[color=#529049]1[/color]/40", page.txtItemCount.text);
+
+            // 整理
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(page.btnClearUp));
+            Assert.Equal(ClientCmdDef.C_AUTOTIDY_PAKAGE_ITEM, GameHarness.Next()?.id);
+            GameHarness.Push(ServerCmdDef.S_AUTOTIDY_PAKAGE_ITEM_ACK, null);
+
+            CloseView(UIDefine.BagView);
+        }
+
+        /// <summary>关上界面，登录界面回到当前（全屏界面打开时藏起了它），别的测试看到的如同只启动过。</summary>
+        public static void CloseView(UIPanelType panelType)
+        {
+            UIMgr.Instance.HidePanel(panelType);
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            PlayerLoopRunner.RunFrames(2);
+        }
+
+        /// <summary>进游戏，服务器发来主角数据（HERO_DATA_INFO，CharModule 交给 HeroModel 并刷新功能开放），道具模块如 GameInit 所启。</summary>
+        public static void HeroEnters(params (PropCode code, long value)[] props)
+        {
+            GameHarness.EnterGame();
+            Singleton<CharModule>.Instance.StartUp();
+            Singleton<ItemModule>.Instance.StartUp();
+            var hero = new ObjProperty { ObjID = 1 };
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 10 });
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = (int)EnumSex.Boy });
+            foreach (var p in props)
+            {
+                hero.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
+            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
+        }
+
+        public static ObjProperty Item(uint objId, int itemIdx, int count)
+        {
+            var item = new ObjProperty { ObjID = objId };
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemIdx });
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = count });
+            return item;
+        }
+
+        /// <summary>背包列表里数量显示为 count 的格子。</summary>
+        private static GComponent FindCell(GList list, string count)
+        {
+            for (int i = 0; i < list.numChildren; i++)
+            {
+                GComponent cell = list.GetChildAt(i).asCom;
+                if (cell.GetChild("com_item").asCom.GetChild("txt_count").text == count)
+                {
+                    return cell;
+                }
+            }
+            return null;
         }
     }
 }
