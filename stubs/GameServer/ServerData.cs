@@ -81,6 +81,8 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+        /// <summary>the items in the hero's bag at login (PACKAGEITEM)</summary>
+        public List<BagItem> Bag { get; set; } = new List<BagItem>();
         /// <summary>the hero's quests at entry (ALL_TASK): accepted, with their targets</summary>
         public List<TaskStart> Tasks { get; set; } = new List<TaskStart>();
         /// <summary>the quests the hero can accept at entry (ALL_TASK)</summary>
@@ -101,6 +103,16 @@ namespace GameServer
     {
         public int Cur { get; set; }
         public int Total { get; set; }
+    }
+
+    /// <summary>
+    /// One item of the hero's bag: its object id, ItemDB id and count
+    /// </summary>
+    public class BagItem
+    {
+        public uint ObjId { get; set; }
+        public int ItemIdx { get; set; }
+        public int Count { get; set; } = 1;
     }
 
     /// <summary>

@@ -24,8 +24,8 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
-                "BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
+                "EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
