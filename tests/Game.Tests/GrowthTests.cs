@@ -111,5 +111,85 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<RidingModel>.Instance.GetCOneRiding(opt.Id).OnRiding.Level);
             Close(UIDefine.RidingTrainingView, UIDefine.RidingMainView);
         }
+        /// <summary>任务 36：星座界面（跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
+        [Fact]
+        public void ConstellationStarUp()
+        {
+            Enter();
+            Singleton<ConstellationModule>.Instance.Startup();
+            var stars = new ConstellationStarUpdate();
+            stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
+            Bag(802, 1001, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2016));
+            var view = Shown<ConstellationAdvanceView>(UIDefine.ConstellationAdvanceView);
+            var mid = new MidConstellationAdvanceView(view.view);
+            Assert.Equal(2, mid.listConstellation.numItems);
+            Assert.Equal("白羊座", mid.labTitle.text);
+            Click(mid.StarsComs.GetChildAt(0));
+            Assert.True(mid.btnAdvance.visible);
+            GameHarness.Drain();
+            Click(mid.btnAdvance);
+            var up = GameHarness.Expect(ClientCmdDef.C_UP_CONSTELLATION_STAR, UpConstellationStar.Parser);
+            Assert.Equal((1u, 1u), (up.ConstellationType, up.StarIndex));
+            GameHarness.Push(ServerCmdDef.S_CONSTELLATION_UP_STAR_ACK, new UpConstellationStarAck { Ret = 0, ConstellationType = 1, StarIndex = 1 });
+            Assert.Equal(2, Singleton<ConstellationModule>.Instance.GetStarLevel(1, 1));
+            Close(UIDefine.ConstellationAdvanceView);
+        }
+
+        /// <summary>任务 37：战阶界面（跳转 2042）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        [Fact]
+        public void StageTasksAndReward()
+        {
+            Enter();
+            Singleton<StageModule>.Instance.Startup();
+            var info = new WarOrderInfo();
+            info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
+            info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
+            GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2042));
+            var view = Shown<StageView>(UIDefine.StageView);
+            GComponent level = new MidStageView(view.view).battleLevel;
+            Assert.Equal(3, level.GetChild("levelList").asList.numItems);
+            GList tasks = level.GetChild("taskList").asList;
+            Assert.Equal(2, tasks.numItems);
+            GComponent done = tasks.GetChildAt(0).asCom;
+            Assert.True(done.GetChild("goReward").visible);
+            Assert.False(tasks.GetChildAt(1).asCom.GetChild("goReward").visible);
+            GameHarness.Drain();
+            Click(done.GetChild("goReward"));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_COMPLETE_WAR_ORDER_TASK, WarOrderDoneTask.Parser).TaskId);
+            Close(UIDefine.StageView);
+        }
+
+        /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
+        [Fact]
+        public void BlessValueGetAndTargets()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
+            // 服务器时间在第一个领取时段（12 点到 14 点）里
+            long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2004));
+            var view = Shown<BlessView>(UIDefine.BlessView);
+            var mid = new MidBlessView(view.view);
+            Assert.Equal(30, mid.pro.value, 3);
+            GameHarness.Drain();
+            Click(mid.btnGetBless);
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
+
+            Click(mid.btnTask);
+            var target = Shown<BlessTargetView>(UIDefine.BlessTargetView);
+            var tmid = new MidBlessTargetView(target.view);
+            Assert.Equal(2, tmid.itemList.numItems);
+            Assert.Equal("300/1000", tmid.textNowBless.text);
+            Close(UIDefine.BlessTargetView, UIDefine.BlessView);
+        }
     }
 }
