@@ -28,6 +28,7 @@ namespace GameServer
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
         private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -326,6 +327,21 @@ namespace GameServer
                 var heroData = new ObjProperty { ObjID = _role.ObjId };
                 heroData.Objprops.Add(props);
                 SendGame(HERO_DATA_INFO, heroData);
+                // the job's starting skills: the first scheme (the client builds the skill pad from it), then the skill list
+                var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
+                var skills = new AllSkillData();
+                if (hero.Skills.TryGetValue(_role.Job, out var skillIds))
+                {
+                    foreach (int skillId in skillIds)
+                    {
+                        scheme.SkillUpgradeMap[skillId] = 1;
+                        skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+                    }
+                }
+                var schemes = new AllSkillScheme { CurSchemeID = 1 };
+                schemes.SchemeList.Add(scheme);
+                SendGame(S_SKILL_SCHEME_ALL, schemes);
+                SendGame(S_SKILL_LIST, skills);
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);

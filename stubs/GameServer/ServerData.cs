@@ -81,6 +81,8 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+        /// <summary>job → the skill ids the hero starts with (level 1, in the first skill scheme)</summary>
+        public Dictionary<int, List<int>> Skills { get; set; } = new Dictionary<int, List<int>>();
     }
 
     /// <summary>

@@ -15,7 +15,14 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
+            foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
+                EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
+                EnumFunctionId.WingSkill, EnumFunctionId.WingLuster, EnumFunctionId.WingPosResonance, EnumFunctionId.WingPosUpStar, EnumFunctionId.Riding,
+                EnumFunctionId.RidingBook, EnumFunctionId.Wardobe, EnumFunctionId.Constell, EnumFunctionId.Stage, EnumFunctionId.AllianceWill })
+            {
+                Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
+            }
         }
 
         /// <summary>跑帧直到界面显示，返回它。</summary>
@@ -138,7 +145,7 @@ namespace Game.Tests
             Close(UIDefine.ConstellationAdvanceView);
         }
 
-        /// <summary>任务 37：战阶界面（跳转 2042）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        /// <summary>任务 37：战阶界面（跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
         [Fact]
         public void StageTasksAndReward()
         {
@@ -149,7 +156,7 @@ namespace Game.Tests
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
             GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2042));
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3317));
             var view = Shown<StageView>(UIDefine.StageView);
             GComponent level = new MidStageView(view.view).battleLevel;
             Assert.Equal(3, level.GetChild("levelList").asList.numItems);
@@ -190,6 +197,45 @@ namespace Game.Tests
             Assert.Equal(2, tmid.itemList.numItems);
             Assert.Equal("300/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
+        }
+        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级。</summary>
+        [Fact]
+        public void SkillViewListsAndUpgrades()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10));
+            Singleton<SkillModule>.Instance.Startup();
+            var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
+            scheme.SkillUpgradeMap.Add(10101, 1);
+            var schemes = new AllSkillScheme { CurSchemeID = 1 };
+            schemes.SchemeList.Add(scheme);
+            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+            var skills = new AllSkillData();
+            skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 主角出现在地图上（技能列表按主角实体的形态取技能）
+            Singleton<CharModule>.Instance.StartUp();
+            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
+            var view = Shown<SkillView>(UIDefine.SkillView);
+            GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
+            GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
+            Assert.Equal(3, factionA.numItems);
+            Click(factionA.GetChildAt(0));
+            GameHarness.Drain();
+            Click(study.GetChild("btnLevelUp"));
+            var up = GameHarness.Expect(ClientCmdDef.C_SKILL_UPGRADE, SkillUpgrade.Parser);
+            Assert.Equal((10101, 2), (up.List[0].SkillId, up.List[0].Level));
+            var ack = new SkillUpgrade();
+            ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
+            Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+            Close(UIDefine.SkillView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
     }
 }
