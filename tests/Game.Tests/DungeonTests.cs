@@ -1,0 +1,78 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using TALNEZOGame;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>副本（任务 49）：详情界面按等级列出副本、显示服务器给的次数与最好时间，挑战券打开加次数界面；进入时没有队伍先建队，
+    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图把人送进副本地图。</summary>
+    public class DungeonTests
+    {
+        [Fact]
+        public void DetailListsDungeonsEnterCreatesTeamAndSwitchesMap()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
+            Singleton<DungeonModule>.Instance.Startup();
+            Singleton<TeamModule>.Instance.Startup();
+            Singleton<CharModule>.Instance.Startup();
+            var dungeon = Singleton<DungeonModel>.Instance;
+            var list = new DuplicationDateList();
+            list.List.Add(new DuplicationDate { DmID = 101, CurTimes = 1, TatolTimes = 1, MinTime = 95400 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_DATE_LIST, list);
+            Assert.Equal(95, dungeon.GetBestTimeById(101));
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.DungeonDetailView);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView), 100, 1);
+            var mid = new MidDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.DungeonDetailView.name).view);
+            Assert.Equal(2, mid.listDungeon.numItems);
+            Assert.True(Stage.inst.SimulateClick(mid.listDungeon.GetChildAt(0)));
+            Assert.Equal("哥布林巢穴", mid.objDungeonName.title);
+            Assert.Equal(1, mid.listReward.numItems);
+            Assert.NotEqual("--", mid.txtBestTime.text);
+
+            // 挑战券（ItemDB 里 TypeValue 为这个副本的 DUP_TICKET）打开加次数界面
+            var btnAdd = ((GComponent)mid.labRewardTimes).GetChild("btnAdd");
+            Assert.True(btnAdd.visible);
+            Assert.True(Stage.inst.SimulateClick(btnAdd));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonAddTimesView), 100, 1));
+            UIMgr.Instance.HidePanel(UIDefine.DungeonAddTimesView);
+
+            // 没有队伍：先按组队表建队，建成后发进入请求
+            Assert.True(Stage.inst.SimulateClick(mid.btnEnter));
+            NewTeamCreateReq create = GameHarness.Expect(ClientCmdDef.C_NEWTEAM_CREATE, NewTeamCreateReq.Parser);
+            Assert.Equal(101, create.TeamInfo.TeamTargetIdx);
+            var ntf = new NewTeamAllMemberNtf { TeamInfo = new NewTeamInfo
+            {
+                Id = 12, TeamTargetIdx = 101, NeedLvl = 1, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo(),
+            } };
+            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
+            {
+                PlayerName = "me", PlayerId = "9001", Level = 30, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo(),
+            });
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_CREATE, new NewTeamCreateReq { Result = 0 });
+            DuplicationOpt enter = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(1, enter.OptType);
+            Assert.Equal(101, enter.DmID);
+
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_OPTACK, new DuplicationOpt { OptType = 1, DmID = 101, Code = 0 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView));
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_101" });
+            Assert.Equal(101, dungeon.curDungeonId);
+            Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
+
+            // 离开：回主城、离队，给别的测试
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001" });
+            Assert.Equal(0, dungeon.curDungeonId);
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
+            GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading, 300, 1);
+            UIMgr.Instance.HideAll(true);
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
+        }
+    }
+}
