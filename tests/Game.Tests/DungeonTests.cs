@@ -65,11 +65,14 @@ namespace Game.Tests
             Assert.Equal(101, dungeon.curDungeonId);
             Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
 
+            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001", 300, 1));
+
             // 离开：回主城、离队，给别的测试
             GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001" });
             Assert.Equal(0, dungeon.curDungeonId);
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
-            GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading, 300, 1);
+            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "1001", 300, 1));
+            GameHarness.RunFramesUntil(() => false, 10); // 切场景流程的其余几帧（这里没有主角实体可放回原位）
             UIMgr.Instance.HideAll(true);
             UIMgr.Instance.ShowPanel(UIDefine.LoginView);
             GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);

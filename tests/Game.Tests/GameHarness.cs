@@ -95,6 +95,17 @@ namespace Game.Tests
             Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
+        /// <summary>赛季信息，如登录后服务器替身按 servers.json 推送的 S_SEASON_INFO（赛季 1 阶段 1，开服时开始）；跑帧到赛季配置表载完。</summary>
+        public static void Season(uint seasonId = 1, uint stageId = 1)
+        {
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo
+            {
+                SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600,
+            });
+            Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
+        }
+
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
         public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
         {

@@ -1,0 +1,50 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>怪物入侵（任务 53）：界面按本赛季阶段的活动（PvpActivityDB）请求地图上的怪物，服务器的怪物快照进模型；
+    /// 日程按刷新时间（MonsterInvadeTimeDB）分组列出。</summary>
+    public class MonsterSiegeTests
+    {
+        [Fact]
+        public void SiegeViewAsksForMonstersAndScheduleListsRefreshTimes()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
+            Singleton<MonsterSiegeModule>.Instance.Startup();
+            GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服（本服不跨服：kfConfigDB 无它的行）
+            GameHarness.Season();
+            GameHarness.Drain();
+
+            // 主界面任务栏的怪物入侵（MainTaskView.OnClickMonsterSiege）
+            UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+            PvpMonsterInfoReq req = GameHarness.Expect(ClientCmdDef.C_MVPISLAND_MONSTER_REQ, PvpMonsterInfoReq.Parser);
+            Assert.Equal("3001", req.Mapcode);
+
+            var ack = new PvpMonsterInfoReq { Mapcode = "3001" };
+            ack.List.Add(new MiniMonsterRefresh { Monsteridx = 30011, Num = 3 });
+            ack.List.Add(new MiniMonsterRefresh { Monsteridx = 30013, Num = 1 });
+            ack.MonsterNumMap.Add(1, 3);
+            GameHarness.Push(ServerCmdDef.S_MVPISLAND_MONSTER_ACK, ack);
+            var siege = Singleton<MonsterSiegeModel>.Instance;
+            Assert.Equal(3, siege.GetMonsterCount(1));
+            Assert.Single(siege.GetNpcListByType(3));
+
+            var view = UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view;
+            var bossMsg = (GComponent)view.GetChild("bossMsg");
+            Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnSchedule")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ScheduleView), 100, 1));
+            var schedule = new FairyGUI.MidScheduleView(UIMgr.Instance.GetPanel(UIDefine.ScheduleView.name).view);
+            Assert.Equal(2, schedule.listSchedule.numItems);
+            Assert.NotEqual("", schedule.txtContent.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.ScheduleView);
+            UIMgr.Instance.HidePanel(UIDefine.MonsterSiegeView);
+            GameHarness.RunFramesUntil(() => false, 2);
+        }
+    }
+}
