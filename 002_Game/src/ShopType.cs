@@ -9,7 +9,7 @@ public enum ShopType
     SeasonStore = 3,
     Store = 4,
     CandyHouse = 5,
-    SystemShop = 6,
+    SystemShop = Market, // the market's system shop (MarketShopDB, MarketModule): same code as Market
     MarketShop = Market, // same code as Market
     Npc = NpcShop, // same code as NpcShop
 }

@@ -91,9 +91,12 @@ namespace FairyGUI
             return obj != null ? AddChild(obj) : null;
         }
 
+        /// <summary>As FairyGUI's list: each item gets the list's click handler, so a tap on it (or a call of its onClick) is the list's item click.</summary>
         public override GObject AddChildAt(GObject child, int index)
         {
-            return base.AddChildAt(child, index);
+            base.AddChildAt(child, index);
+            child.onClick.Add(OnClickItem);
+            return child;
         }
 
         public void RemoveChildToPool(GObject child)
@@ -251,15 +254,11 @@ namespace FairyGUI
             ClearSelection();
         }
 
-        /// <summary>A click inside an item selects that item and calls onClickItem with it.</summary>
-        internal override void OnEvent(EventContext context)
+        /// <summary>A click on an item selects that item and calls onClickItem with it.</summary>
+        private void OnClickItem(EventContext context)
         {
-            if (context.type != "onClick" || context.sender != this)
-                return;
-            GObject item = context.initiator as GObject;
-            while (item != null && item.parent != this)
-                item = item.parent;
-            if (item == null)
+            GObject item = context.sender as GObject;
+            if (item == null || item.parent != this)
                 return;
             int index = GetChildIndex(item);
             if (item is GButton)

@@ -22,8 +22,8 @@ namespace Game.Tests
                 "CreateRoleView SelectRoleView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
-                "ReliveView BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "ReliveView BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",

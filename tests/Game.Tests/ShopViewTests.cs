@@ -1,0 +1,105 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 商城与市场界面（任务 59）：商城绑钻页列出商品与限购，点兑换开通用购买界面；钱不够时弹出货币的道具提示、不发请求，
+    /// 钱够时发出购买请求，回包后限购次数更新。市场按页签与分类列出商品，购买走系统商店请求。
+    /// </summary>
+    public class ShopViewTests
+    {
+        private static void Close(UIPanelType panel)
+        {
+            UIMgr.Instance.HidePanel(panel);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void StoreListsGoodsAndBuysThroughTheBuyView()
+        {
+            GameHarness.EnterGame();
+            Singleton<StoreModule>.Instance.Startup();
+            GameHarness.Hero(7001, (PropCode.Attr_Level, 10));
+            GameHarness.Drain();
+
+            // 如符文界面那样按名字打开商城的绑钻页（页 1）：先向服务器要已购次数
+            Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("StoreView", "1");
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.StoreView));
+            GameHarness.Expect(ClientCmdDef.C_SHOP_BUY_NUMBER, MallBuyNumberInfo.Parser);
+            GameHarness.Drain();
+            var page = new MidStoreBazaarSubView(new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view).pageBind);
+            Assert.Equal(2, page.list_item.numItems); // ShoppingDB 种类 8 的两件
+            GComponent cell = page.list_item.GetChildAt(0).asCom;
+            Assert.Equal((int)EnumLimitBuyType.WeekLimit, cell.GetController("ctLimit").selectedIndex); // 801 每周限购 3 次
+
+            // 没有绑钻也没有钻石：购买界面把数量压到 0，确认只提示，不发请求
+            Assert.True(Stage.inst.SimulateClick(cell.GetChild("btnExchange")));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView));
+            var buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
+            Assert.Equal("10", buy.oneprice.title);
+            Assert.True(Stage.inst.SimulateClick(buy.send));
+            Assert.Null(GameHarness.Next());
+            Close(UIDefine.CommonItemBuyView);
+
+            // 有 100 绑钻：买 2 件，发出购买请求（商品、数量、货币、道具）
+            GameHarness.Hero(7001, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
+            Assert.True(Stage.inst.SimulateClick(cell.GetChild("btnExchange")));
+            buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
+            Assert.True(Stage.inst.SimulateClick(buy.proadd.GetChild("btnAdd")));
+            Assert.Equal("20", buy.allprice.title);
+            Assert.True(Stage.inst.SimulateClick(buy.send));
+            MallBuyShop req = GameHarness.Expect(ClientCmdDef.C_MALL_BUY_SHOP, MallBuyShop.Parser);
+            Assert.Equal(801, req.ShopID);
+            Assert.Equal(2, req.BuyNum);
+            Assert.Equal(Constant.MoneyType.BindDiamond.ItemId, req.MoneyType);
+            Assert.Equal(10001, req.CorrespondingId);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView));
+
+            // 买成功的回包：已购 2 次，再点兑换时购买界面最多还能买 1 件
+            GameHarness.Push(ServerCmdDef.S_MALL_BUY_SHOP, new MallBuyShop { Ret = 0, ShopID = 801, BuyNum = 2 });
+            Assert.Equal(2, Singleton<StoreModule>.Instance.GetLimitBuyCount(801));
+            Assert.True(Stage.inst.SimulateClick(page.list_item.GetChildAt(0).asCom.GetChild("btnExchange")));
+            buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
+            Assert.True(Stage.inst.SimulateClick(buy.proadd.GetChild("btnAdd")));
+            Assert.Equal("10", buy.allprice.title);
+            Close(UIDefine.CommonItemBuyView);
+            Close(UIDefine.StoreView);
+            GameHarness.Push(ServerCmdDef.S_SHOP_BUY_NUMBER, new MallBuyNumberInfo());
+        }
+
+        [Fact]
+        public void MarketListsTabsAndBuysFromTheSystemShop()
+        {
+            GameHarness.EnterGame();
+            Singleton<MarketModule>.Instance.Startup();
+            GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000));
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.MarketView);
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MarketView));
+            var mid = new MidMarketView(UIMgr.Instance.GetPanel(UIDefine.MarketView.name).view);
+            Assert.Equal(2, mid.tabList.numItems); // MarketShopKindDB 的种类 1 与 2
+            Assert.Equal(2, mid.goodsList.numItems); // 种类 1 分类 1 的两件
+            Assert.True(Stage.inst.SimulateClick(mid.tabList.GetChildAt(1)));
+            Assert.Equal(1, mid.goodsList.numItems);
+            Assert.True(Stage.inst.SimulateClick(mid.tabList.GetChildAt(0)));
+
+            Assert.True(Stage.inst.SimulateClick(mid.goodsList.GetChildAt(0).asCom.GetChild("btnExchange")));
+            var buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
+            Assert.True(Stage.inst.SimulateClick(buy.send));
+            BuyDailyShopItem req = GameHarness.Expect(ClientCmdDef.C_BUY_DAILY_SHOP_ITEM, BuyDailyShopItem.Parser);
+            Assert.Equal(1, req.Id);
+            Assert.Equal(1, req.Num);
+
+            // 成功的回包记下已购次数（每日限购 10 次）
+            GameHarness.Push(ServerCmdDef.S_BUY_DAILY_SHOP_ITEM_ACK, new BuyDailyShopItem { Res = 0, Id = 1, Limitbuy = 1 });
+            Assert.Equal(1, Singleton<MarketModule>.Instance.GetHasBuyNum(1));
+            Close(UIDefine.MarketView);
+        }
+    }
+}
