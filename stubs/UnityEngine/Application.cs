@@ -11,7 +11,15 @@ namespace UnityEngine
 
         public static event LowMemoryCallback lowMemory;
 
-        public static bool isEditor { get { return true; } }
+        private static bool _isEditor = true;
+
+        public static bool isEditor { get { return _isEditor; } }
+
+        /// <summary>For a test's own use only: run as a device build (false) or in the editor (true, the default).</summary>
+        public static void SetEditorForTest(bool isEditor)
+        {
+            _isEditor = isEditor;
+        }
 
         public static bool isPlaying { get { return !PlayerLoopRunner.QuitRequested; } }
 

@@ -13,6 +13,7 @@ namespace SDK
         {
             MonoSingleton<SDKManager>.Instance.OnLoginSuccess_cb += LoginSuccessCB;
             MonoSingleton<SDKManager>.Instance.OnLogoutCall_cb += LogoutCB;
+            MonoSingleton<SDKManager>.Instance.OnPayCall_cb += PayCB;
             // Looked up by name, so only a public field called OnLoginFail_cb is found; if none
             // exists, login failure is never forwarded.
             FieldInfo fInfo = typeof(SDKManager).GetField("OnLoginFail_cb");

@@ -27,6 +27,11 @@ namespace SDK
         public Action<string> OnLogoutCall_cb;
 
         /// <summary>
+        /// 支付结果回调，参数为支付结果
+        /// </summary>
+        public Action<string> OnPayCall_cb;
+
+        /// <summary>
         /// 渠道服 id，"0" 表示非渠道服
         /// </summary>
         private string _cpServerId = "0";
@@ -70,6 +75,7 @@ namespace SDK
         {
             PaymentResult result = Platform.Pay(productId, orderId, price);
             LGame.Logger.Log($"支付结果:{result} productId:{productId} orderId:{orderId}");
+            OnPayCall_cb?.Invoke(result.ToString());
         }
 
         /// <summary>

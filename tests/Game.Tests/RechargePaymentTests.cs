@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using FairyGUI;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 充值（任务 60）：商城充值页列出钻石档位，点一档经 ToolManager.Recharge 到 SDKManager.Payment；计费替身答未支付，
+    /// 游戏记下结果，不发任何请求，钻石不变。
+    /// </summary>
+    public class RechargePaymentTests
+    {
+        [Fact]
+        public void RechargeGearGoesToThePaymentAndStaysUnpaid()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(7101, (PropCode.Attr_Level, 10));
+            GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" };
+            // 如首充界面那样打开商城的充值页（页 2）
+            Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("StoreView", "2");
+            GameHarness.Frame();
+            var mid = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
+            GList charges = mid.pageRecharge.GetChild("list_charge").asList;
+            Assert.Equal(2, charges.numItems); // RechargeDB 的两个钻石档（安卓与双端渠道）
+            Assert.Equal(GlobalVar.MONEY_SYMBOL + "6", charges.GetChildAt(0).asCom.GetChild("charge_btn").asCom.GetChild("price").text);
+            GameHarness.Drain();
+
+            // 设备上登录过 SDK 时才调起支付（编辑器里不调）
+            TextWriter stdout = Console.Out;
+            var log = new StringWriter();
+            bool sdkLogin = GlobalVar.isSDKLogin;
+            try
+            {
+                Console.SetOut(log);
+                Application.SetEditorForTest(false);
+                GlobalVar.isSDKLogin = true;
+                Assert.True(Stage.inst.SimulateClick(charges.GetChildAt(0).asCom.GetChild("charge_btn")));
+            }
+            finally
+            {
+                Application.SetEditorForTest(true);
+                GlobalVar.isSDKLogin = sdkLogin;
+                Console.SetOut(stdout);
+            }
+            Assert.Contains("[PlatformSDK] pay p1 order", log.ToString());
+            Assert.Contains("支付结果:Unpaid productId:p1", log.ToString());
+            Assert.Null(GameHarness.Next());
+            Assert.Equal(0, Singleton<ItemModel>.Instance.GetItemCount(Constant.MoneyType.Diamond.ItemId));
+            UIMgr.Instance.HidePanel(UIDefine.StoreView);
+            GameHarness.Frame();
+        }
+    }
+}
