@@ -127,6 +127,11 @@ public class WelfareView : UIPanelBase
     public override void OnHide()
     {
         MonoSingleton<AudioManager>.Instance.PlayWindowOpenOrClose();
+        // 关闭时当前页也隐藏，它的事件监听随之移除；再打开时 OnPageCtrlChange 重新显示它
+        if (_dictSubView.TryGetValue(_curPage, out UIPanelBase subView))
+        {
+            subView.Hide();
+        }
     }
 
     public override void OnAddUIListener()

@@ -32,8 +32,6 @@ namespace Game.Tests
                 "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNoticeView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView SettingView TreasureBoxSpeedView");
-            Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
-                "SignView");
             Skip("chat world state (ChatModel's horse-race lamp)",
                 "ServerNoticeView");
             Skip("its GTree's XML children get no tree nodes in the FairyGUI stand-in",
