@@ -24,8 +24,8 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
-                "EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
@@ -34,8 +34,6 @@ namespace Game.Tests
                 "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
-            Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
-                "SignView");
             Skip("chat world state (ChatModel's horse-race lamp)",
                 "ServerNoticeView");
         }
