@@ -1,4 +1,7 @@
+/// <summary>
+/// Item ids by name: the diamond is Constant.ItemId.Diamond (ReliveView shows its icon as the revive cost).
+/// </summary>
 public enum EnumItemMgr
 {
-    DIAMOND = 0,
+    DIAMOND = 2,
 }
