@@ -10,9 +10,7 @@ namespace Game.Tests
         [Fact]
         public void TenTapsOnTheLoginToggleDeveloperMode()
         {
-            GameHarness.Boot();
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
-            var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
+            var mid = GameHarness.ToLoginView();
             // 从中心服拿到的服务器列表（一组一服）
             var server = new ServerInfo { id = 1, serverId = 1, showName = "s1", status = 2 };
             Singleton<LoginModel>.Instance.SetServerInfo(new System.Collections.Generic.List<ServerGroupInfo>

@@ -249,6 +249,13 @@ namespace Game.Tests
             // 别的测试当网关的连接让给登录流程（它们的 EnterGame 之后重连）；如退出游戏（GameModule.QuitGame）时一样不在游戏中、没有主角数据
             if (_gateway != null)
             {
+                // 在世界里：退出游戏（GameModule.QuitGame 发 QUIT，网关回 S_QUIT_ACK），回到登录场景
+                if (LoadSceneManager.Instance.sceneId != "" && LoadSceneManager.Instance.sceneId != "52")
+                {
+                    Singleton<GameModule>.Instance.QuitGame();
+                    Push(ServerCmdDef.S_QUIT_ACK, null);
+                    Assert.True(RunUntil(() => LoadSceneManager.Instance.sceneId == "52" && !LoadSceneManager.Instance.isLoading));
+                }
                 _gateway.Close();
                 _gateway = null;
                 HallConnector.isEnterGame = false;
@@ -256,8 +263,9 @@ namespace Game.Tests
             }
             GlobalVar.centerUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
+            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
-            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));
+            Assert.True(RunUntil(() => mid.txtAccount.visible && mid.loginpanel.visible));
             return mid;
         }
 
