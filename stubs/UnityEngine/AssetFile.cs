@@ -1,6 +1,6 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
-// and a video's prefab (video_*) carries a blank VideoPlayer with its target texture.
+// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab its camera.
 using System;
 using System.IO;
 
@@ -26,6 +26,13 @@ namespace UnityEngine
             {
                 GameObject prefab = new GameObject(name).AsPrefab();
                 if (name.StartsWith("video_")) prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
+                // The UI model prefab's camera, whose target texture UIModelManager copies for each model shown in a view
+                if (name == "UIModel")
+                {
+                    GameObject camera = new GameObject("Camera").AsPrefab();
+                    camera.transform.SetParent(prefab.transform);
+                    camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
+                }
                 o = prefab;
             }
             else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name).AsPrefab().AddComponent(type);
