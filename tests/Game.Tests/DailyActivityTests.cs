@@ -21,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void DailyListGoToAndWeeklyDetail()
         {
-            MainView main = World.Enter();
+            MainView main = World.Enter(level: 5); // 日常 5 级开放（FunctionUnlockDB）
             var data = new GuideData { RefreshType = 0 };
             data.List.Add(new GuideUnit { Id = 1, Num = 2 });
             data.List.Add(new GuideUnit { Id = 2, Num = 10 });

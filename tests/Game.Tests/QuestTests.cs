@@ -28,17 +28,18 @@ namespace Game.Tests
             });
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
+            Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
-            if (!UIMgr.Instance.PanelIsShow(UIDefine.MainView))
-            {
-                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
-                var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
-                appear.Objprops.Add(Props(level));
-                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading));
-            }
+            Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
+            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
+            var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
+            appear.Objprops.Add(Props(level));
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading
+                && CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
