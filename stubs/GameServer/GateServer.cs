@@ -27,7 +27,7 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SKILL_SCHEME_ALL = 308, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -300,7 +300,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, the map, the hero appearing on it.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and skill schemes (none yet: scheme 1 current), the map, the hero appearing on it.
             /// </summary>
             private void EnterWorld()
             {
@@ -336,6 +336,7 @@ namespace GameServer
                     bag.PakageItem_.Add(obj);
                 }
                 SendGame(PACKAGEITEM, bag);
+                SendGame(S_SKILL_SCHEME_ALL, new AllSkillScheme { CurSchemeID = 1 });
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -54,8 +55,8 @@ namespace Game.Tests
             bag.PakageItem_.Add(Item(812, 10001, 1));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
 
-            UIMgr.Instance.ShowPanel(UIDefine.BagView);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagView)));
+            OpenFromMenu(EnumFunctionId.Bag);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
             Assert.Equal(510, page.list_item.numItems);
             GComponent cell = FindCell(page.list_item, "5");
@@ -93,6 +94,14 @@ namespace Game.Tests
             CloseView(UIDefine.BagView);
         }
 
+        /// <summary>主界面菜单的按钮（ComMenuView）：按功能开放表该功能的 InterfaceId 跳转界面。</summary>
+        public static void OpenFromMenu(EnumFunctionId funId)
+        {
+            var meta = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)funId) as FunctionUnlockMeta;
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(meta.InterfaceId));
+            PlayerLoopRunner.RunFrames(2);
+        }
+
         /// <summary>关上界面，登录界面回到当前（全屏界面打开时藏起了它），别的测试看到的如同只启动过。</summary>
         public static void CloseView(UIPanelType panelType)
         {
@@ -101,22 +110,30 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
         }
 
-        /// <summary>进游戏，服务器发来主角数据（HERO_DATA_INFO，CharModule 交给 HeroModel 并刷新功能开放），道具模块如 GameInit 所启。</summary>
-        public static void HeroEnters(params (PropCode code, long value)[] props)
+        /// <summary>进游戏，道具、技能与游戏模块如 GameInit 所启；主角数据进 HeroModel，功能开放逐条刷新，如 CharModule 收到 HERO_DATA_INFO 时
+        /// （别的任务的表缺数据、判断时抛出的那几条留着未开放）。</summary>
+        public static void HeroEnters(params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
-            Singleton<CharModule>.Instance.StartUp();
+            // 登录时选的服务器（LoginView 选服后设置；活动的开放按它的服号判断）
+            GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1 };
             Singleton<ItemModule>.Instance.StartUp();
-            var hero = new ObjProperty { ObjID = 1 };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 10 });
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = (int)EnumSex.Boy });
-            foreach (var p in props)
+            Singleton<SkillModule>.Instance.Startup();
+            Singleton<GameModule>.Instance.StartUp();
+            Singleton<CharModule>.Instance.StartUp();
+            var all = new List<(PropCode, object)> { (PropCode.Attr_Level, 10), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy) };
+            all.AddRange(props);
+            GameHarness.Hero(1, all.ToArray());
+            foreach (IMeta meta in Singleton<DaoManager>.Instance.QueryAll(DBName.FunctionUnlockDB))
             {
-                hero.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+                try
+                {
+                    Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(((FunctionUnlockMeta)meta).FunctionId);
+                }
+                catch (System.Exception)
+                {
+                }
             }
-            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
-            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
         public static ObjProperty Item(uint objId, int itemIdx, int count)
