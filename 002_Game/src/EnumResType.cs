@@ -1,8 +1,8 @@
 /// <summary>
-/// No code, table or message in the tree fixes these numbers; they follow the order the code first uses
-/// the names.
+/// Resource item ids: Gold is checked against a cost in money, the same item id 3 as the gold coin
+/// (Constant.ItemId.GoldCoin) that EquipSubStrengtingView checks against ExpendMoney.
 /// </summary>
 public enum EnumResType
 {
-    Gold = 0,
+    Gold = 3,
 }

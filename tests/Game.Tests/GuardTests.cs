@@ -9,7 +9,7 @@ namespace Game.Tests
         private static ObjProperty Item(uint objId)
         {
             var item = new ObjProperty { ObjID = objId };
-            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10001 });
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20101 });
             return item;
         }
 

@@ -24,8 +24,10 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
-                "ReliveView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
+                "ReliveView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+            Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
+                "EquipStrengthView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",

@@ -1,0 +1,51 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>装备强化（任务 23）：主界面的强化菜单打开强化界面，列出穿着的可强化装备与表里的消耗，强化发出请求，服务器改了强化等级后列表跟着变。</summary>
+    public class EquipTests
+    {
+        [Fact]
+        public void StrengthenWornEquipment()
+        {
+            BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性（Constant.MoneyType.GoldCoin）
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(901, 10003, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            var worn = new EquipItem();
+            ObjProperty sword = BagTests.Item(900, 20001, 1);
+            sword.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = (int)EnumEquipPos.Weapon });
+            worn.EquipItem_.Add(sword);
+            GameHarness.Push(ServerCmdDef.EQUIPMENT, worn);
+
+            BagTests.OpenFromMenu(EnumFunctionId.EquipStrength);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.EquipStrengthView));
+            GComponent view = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view;
+            GList list = view.GetChild("equiplist").asList;
+            Assert.Equal(1, list.numItems);
+            GTextField level = list.GetChildAt(0).asCom.GetChild("strlevel").asTextField;
+            Assert.EndsWith("+0", level.text);
+
+            // 强化：石头与金币够（EquipStrengthenDB 10105：1 块强化石、100 金币），发出请求
+            GameHarness.Drain();
+            var right = view.GetChild("Intensify").asCom.GetChild("rightprop").asCom;
+            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+            EquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_EQUIP_STRENGTHEN_REQ, EquipStrengthen.Parser);
+            Assert.Equal(900u, req.ObjID);
+
+            // 服务器：强化成功，穿着的剑强化等级 1
+            var change = new ItemProperChange { ParcelId = 2, ItemProp = new ObjProperty { ObjID = 900 } };
+            change.ItemProp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_EquipStrengthenLv, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.ITEM_PROPERTY_CHANGE, change);
+            GameHarness.Push(ServerCmdDef.S_EQUIPSTRENGTHEN_RET, new EquipStrengthen { ObjID = 900, Ret = 0 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.EndsWith("+1", list.GetChildAt(0).asCom.GetChild("strlevel").asTextField.text);
+
+            BagTests.CloseView(UIDefine.EquipStrengthView);
+        }
+    }
+}
