@@ -24,8 +24,10 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
-                "EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
+            Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
+                "EquipStrengthView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
