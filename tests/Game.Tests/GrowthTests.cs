@@ -15,6 +15,9 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
+            Singleton<UIModelManager>.Instance.Startup();
+            PlayerLoopRunner.RunFrames(2);
             // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
             foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
                 EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
@@ -23,6 +26,16 @@ namespace Game.Tests
             {
                 Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
             }
+        }
+
+        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
+        private static void HeroAppears()
+        {
+            Singleton<CharModule>.Instance.StartUp();
+            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            Assert.NotNull(CharManager.Instance.GetHeroAgent());
         }
 
         /// <summary>跑帧直到界面显示，返回它。</summary>
@@ -213,12 +226,7 @@ namespace Game.Tests
             var skills = new AllSkillData();
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            // 主角出现在地图上（技能列表按主角实体的形态取技能）
-            Singleton<CharModule>.Instance.StartUp();
-            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+            HeroAppears(); // 技能列表按主角实体的形态取技能
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
             var view = Shown<SkillView>(UIDefine.SkillView);
@@ -235,6 +243,47 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
             Close(UIDefine.SkillView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        [Fact]
+        public void WardrobePutOnAndTakeOff()
+        {
+            Enter();
+            Singleton<ItemModule>.Instance.StartUp();
+            HeroAppears(); // 外观属性的变化经主角实体
+            var room = new DressRoomData();
+            room.List.Add(new DressUnit { Idx = 50101 });
+            GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
+            var select = (ComSelectFashion)mid.comSelectFashion;
+            select.cType.selectedIndex = 1; // 整套
+            Assert.Equal(2, select.itemList.numItems);
+
+            // 启动时留下的对话框（如公告请求失败）先关掉
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                Close(UIDefine.CommonCheckView);
+            }
+            foreach (int[] expected in new[] { new[] { 50101 }, new int[0] })
+            {
+                Click(select.itemList.GetChildAt(0));
+                GameHarness.Drain();
+                Click(mid.btnSave);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+                Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
+                var save = GameHarness.Expect(ClientCmdDef.C_DRESS_SAVE_APPEAR, SaveDressAppr.Parser);
+                Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
+                GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
+                // 服务器随后改主角的外观属性
+                var look = new ObjProperty { ObjID = 1 };
+                look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
+            }
+            Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
     }
