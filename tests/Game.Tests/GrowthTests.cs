@@ -286,5 +286,36 @@ namespace Game.Tests
             Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
+        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        [Fact]
+        public void WingPutOnAndTraining()
+        {
+            Enter();
+            Singleton<WingModule>.Instance.Startup();
+            HeroAppears(); // 穿戴按主角实体的形态判断
+            var all = new WingData { BookLevel = 1 };
+            all.WingMap.Add(11, new OneWing { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+            Bag(803, 22101, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            var view = Shown<WingMainView>(UIDefine.WingMainView);
+            var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
+            Assert.Equal(2, dev.listItems.numItems);
+            GameHarness.Drain();
+            Click(dev.btnPutOn);
+            var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
+            Assert.Equal((11, 1), (opt.Id, opt.Opt));
+
+            Click(dev.btnTraining);
+            var training = Shown<WingTrainingView>(UIDefine.WingTrainingView);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpLevel);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
+            Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+            Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
     }
 }
