@@ -1,3 +1,4 @@
+using FairyGUI;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -43,6 +44,66 @@ namespace Game.Tests
             Assert.Equal(9001ul, sent.SendPlayerID);
             Assert.Equal("hello", sent.ChatAnnexe.Split(sep)[0]);
             Assert.Equal(8, sent.ChatAnnexe.Split(sep).Length);
+        }
+
+        private static GComponent View(UIPanelType type) => UIMgr.Instance.GetPanel(type.name)?.view;
+
+        /// <summary>主界面打开的聊天窗口：世界频道收到的一行显示出来；表情面板插入表情，发送带上表情；含敏感词的不发；系统公告走马灯。</summary>
+        [Fact]
+        public void ChatViewShowsLinesSendsEmojiFiltersAndScrollsNotices()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
+                (PropCode.Attr_RechargeTotalRMB, 100));
+            Singleton<ChatModule>.Instance.Startup();
+            // 主角数据到来后 CharModule 广播 GET_ROLE_INFO：聊天设置（各频道收不收）读出
+            Singleton<EventCenter>.Instance.Broadcast(EventEnum.GET_ROLE_INFO);
+            string sep = ChatModule.PARSE_SPLIT;
+            // 主界面显示时带页 1 打开聊天窗口，点聊天条展开
+            UIMgr.Instance.ShowPanel(UIDefine.ChatView, 1);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
+            var mid = new MidChatView(View(UIDefine.ChatView));
+            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
+            Assert.Equal(0, mid.cShow.selectedIndex);
+            Assert.Equal(0, mid.cChannel.selectedIndex);
+
+            var line = Line("hi", string.Join(sep, "hi", "1", "1", "0", "0", "0", "0", "0"));
+            line.ChatType = (int)ChatType.World;
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, line);
+            Assert.True(mid.listChat.numItems > 0);
+            var last = mid.listChat.GetChildAt(mid.listChat.numChildren - 1).asCom;
+            Assert.Equal("hi", last.GetChild("txtChat").text);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnFace));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatEmojiView)));
+            var emoji = new MidChatEmojiView(View(UIDefine.ChatEmojiView));
+            Assert.Equal(55, emoji.listEmoji.numItems);
+            Assert.True(Stage.inst.SimulateClick(emoji.listEmoji.GetChildAt(0)));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ChatEmojiView));
+            Assert.Equal("(1)", mid.inputChat.text);
+
+            GameHarness.Drain();
+            mid.inputChat.text = "hello(1)";
+            Assert.True(Stage.inst.SimulateClick(mid.btnSend));
+            ChatInfo sent = GameHarness.Expect(ClientCmdDef.CHAT, ChatInfo.Parser);
+            Assert.Equal((int)ChatType.World, sent.ChatType);
+            Assert.Equal("hello(1)", sent.ChatMsg);
+            Assert.Equal("", mid.inputChat.text);
+
+            // 敏感词（SensitiveDB）：不发，输入留着
+            mid.inputChat.text = "卖外挂";
+            Assert.True(Stage.inst.SimulateClick(mid.btnSend));
+            Assert.Null(GameHarness.Next());
+            Assert.Equal("卖外挂", mid.inputChat.text);
+            mid.inputChat.text = "";
+
+            // 系统消息：走马灯公告
+            var notice = new ChatInfo { ChatType = (int)ChatType.System, ChatMsg = "停服维护", ChatAnnexe = sep, Presys = 1 };
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, notice);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
+            var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
+            Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
+            GameHarness.CloseAndBackToLogin(UIDefine.ServerNoticeView, UIDefine.ChatView);
         }
     }
 }

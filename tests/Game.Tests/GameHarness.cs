@@ -95,6 +95,17 @@ namespace Game.Tests
             Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
+        /// <summary>关上测试打开的界面，再显示登录界面（打开普通层界面时它作为当前界面被收起），别的测试看到的如同只启动过。</summary>
+        public static void CloseAndBackToLogin(params UIPanelType[] opened)
+        {
+            foreach (UIPanelType type in opened)
+            {
+                UIMgr.Instance.HidePanel(type);
+            }
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+        }
+
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
         public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
         {

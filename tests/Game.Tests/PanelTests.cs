@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView, MarketView (its first tab's goods) index an empty list",
-                "ReliveView BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
+                "ReliveView BagView EquipStrengthView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView MarketView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
@@ -34,7 +34,7 @@ namespace Game.Tests
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView SettingView TreasureBoxSpeedView");
             Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
                 "SignView");
-            Skip("chat world state (ChatModel's horse-race lamp)",
+            Skip("throws without its opener's notice (ChatModule.AddHorseRaceLamp passes it; ChatTests opens it so)",
                 "ServerNoticeView");
             Skip("its GTree's XML children get no tree nodes in the FairyGUI stand-in",
                 "MapView");
