@@ -1,4 +1,7 @@
+using System.Linq;
+using FairyGUI;
 using NetCmd;
+using Proto;
 using Xunit;
 
 namespace Game.Tests
@@ -32,6 +35,64 @@ namespace Game.Tests
             del.RelationList.Add(new RelationData { PlayerName = "amy", PlayerID = 42 });
             GameHarness.Push(ServerCmdDef.S_DELETE_RELATION, del);
             Assert.False(friends.IsBlack("42"));
+        }
+
+        private static RelationInfo Info(FriendRelationType type, params string[] names)
+        {
+            var msg = new RelationInfo { RelationType = (uint)type };
+            long id = 50;
+            foreach (string name in names)
+            {
+                msg.RelationList.Add(new RelationData { PlayerName = name, PlayerID = id++, OnLine = 1, Level = 30, Job = 1, Sex = 1 });
+            }
+            return msg;
+        }
+
+        /// <summary>主界面的好友按钮打开好友界面（页 1）：请求关系列表，好友进树；加好友界面接受申请、查找玩家并申请。</summary>
+        [Fact]
+        public void FriendViewListsFriendsFindsAndAcceptsApplies()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
+            Singleton<FriendModule>.Instance.Startup();
+            Singleton<FriendModel>.Instance.Startup();
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.FriendView, 1);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
+            Assert.Equal((uint)FriendRelationType.BestFriend, GameHarness.Expect(ClientCmdDef.C_RELATION_INFO, RelationInfo.Parser).RelationType);
+            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
+            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.Black, "dan"));
+            var best = new MidFriendBestFriendSubView(new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view).viewBest);
+            var cells = best.listInfo.GetChildren().Cast<GComponent>().ToList();
+            // 好友组展开（组头、两个好友），黑名单组收起（组头）
+            Assert.Equal(4, cells.Count);
+            Assert.Equal("2/" + Singleton<FriendModel>.Instance.GetMaxCount(FriendRelationType.BestFriend), cells[0].GetChild("labListCount").text);
+            Assert.Equal(new[] { "amy", "ann" }, cells.Skip(1).Take(2).Select(c => c.GetChild("labName").text).OrderBy(n => n));
+            Assert.StartsWith("1/", cells[3].GetChild("labListCount").text);
+
+            Assert.True(Stage.inst.SimulateClick(best.btnAdd));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendFindView)));
+            var find = new MidFriendFindView(UIMgr.Instance.GetPanel(UIDefine.FriendFindView.name).view);
+            GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "bob"));
+            Assert.Equal(1, find.listAdd.numItems);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(find.listAdd.GetChildAt(0).asCom.GetChild("btnYes")));
+            AddRelation ack = GameHarness.Expect(ClientCmdDef.C_ACK_RELATION, AddRelation.Parser);
+            Assert.Equal("bob", ack.RelationList[0].PlayerName);
+            Assert.Equal((int)EnumTicketStatus.Ticket_Agree, ack.Status);
+
+            ((GTextInput)find.inputFindName).SimulateInput("cat");
+            Assert.True(Stage.inst.SimulateClick(find.btnFind));
+            Assert.Equal("cat", GameHarness.Expect(ClientCmdDef.C_RELATION_FIND, RelationData.Parser).PlayerName);
+            GameHarness.Push(ServerCmdDef.S_RELATION_FIND, new RelationData { PlayerName = "cat", PlayerID = 60, Level = 20, Job = 1, Sex = 1 });
+            Assert.Equal(1, find.listFind.numItems);
+            Assert.Equal("cat", find.listFind.GetChildAt(0).asCom.GetChild("labName").text);
+            Assert.True(Stage.inst.SimulateClick(find.listFind.GetChildAt(0).asCom.GetChild("btnAdd")));
+            AddRelation apply = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
+            Assert.Equal((int)FriendRelationType.ApplyList, apply.RelationType);
+            Assert.Equal("cat", apply.RelationList[0].PlayerName);
+            GameHarness.CloseAndBackToLogin(UIDefine.FriendFindView, UIDefine.FriendView);
         }
     }
 }
