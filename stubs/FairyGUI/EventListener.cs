@@ -63,7 +63,11 @@ namespace FairyGUI
         /// <summary>Calls the handlers on this dispatcher only (no bubbling); true when one prevented the default.</summary>
         public bool Call()
         {
-            return owner.DispatchEvent(type, null);
+            bool prevented = owner.DispatchEvent(type, null);
+            // FairyGUI's GList listens to each item's onClick: calling an item's click clicks it in its list too
+            if (type == "onClick" && owner is GObject item && item.parent is GList list)
+                list.ClickItem(item);
+            return prevented;
         }
 
         public bool Call(object data)

@@ -261,10 +261,15 @@ namespace FairyGUI
                 item = item.parent;
             if (item == null)
                 return;
+            ClickItem(item, context.inputEvent);
+        }
+
+        internal void ClickItem(GObject item, InputEvent inputEvent = null)
+        {
             int index = GetChildIndex(item);
             if (item is GButton)
                 AddSelection(index, false);
-            DispatchEvent("onClickItem", item, context.inputEvent);
+            DispatchEvent("onClickItem", item, inputEvent);
         }
 
         #endregion

@@ -1,5 +1,8 @@
 using Google.Protobuf;
+using FairyGUI;
 using NetCmd;
+using Proto;
+using TALNEZOGame;
 using Xunit;
 
 namespace Game.Tests
@@ -41,6 +44,51 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_MEAIL_DELETE, deleted);
             Assert.Null(mail.GetMail(2));
             Assert.Equal(2, mail.GetMailList().Count);
+        }
+
+        /// <summary>主界面的邮件按钮打开邮件界面：列出邮件，先选中第一封并请求内容；读到附件，领取，领完删除。</summary>
+        [Fact]
+        public void EMailViewReadsTakesAndDeletes()
+        {
+            GameHarness.EnterGame();
+            Singleton<EMailModule>.Instance.Startup();
+            var list = new GetEmailList();
+            list.EmailList.Add(Mail(21, 3));
+            list.EmailList.Add(Mail(22, 2));
+            GameHarness.Push(ServerCmdDef.S_EMAIL_LIST, list);
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.EMailView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.EMailView)));
+            var mid = new MidEMailView(UIMgr.Instance.GetPanel(UIDefine.EMailView.name).view);
+            Assert.Equal(2, mid.MailList.numItems);
+            MeailInfoRequest read = GameHarness.Expect(ClientCmdDef.C_GET_MEAIL_INFO, MeailInfoRequest.Parser);
+            uint first = read.RowID;
+            Assert.Equal(3, read.EmailType);
+
+            var items = new EmaliItemList1();
+            items.EItemList.Add(new EmaliItem { ItemIdx = 10001, Num = 4 });
+            GameHarness.Push(ServerCmdDef.S_EMAIL_INFO, new MeailInfo { RowID = first, EmailType = 3, Event = "奖励", AttachmentType = 0, EmaliAttachInfo = items.ToByteString() });
+            Assert.Equal("t" + first, mid.contentTitle.text);
+            Assert.Equal(1, mid.awardList.numItems);
+            Assert.True(mid.getBtn.visible);
+
+            Assert.True(Stage.inst.SimulateClick(mid.getBtn));
+            Assert.Equal(first, GameHarness.Expect(ClientCmdDef.C_RECEIVE_EMAIL_ITEM, MeailStatus.Parser).MailId[0].EmailId);
+            var drawn = new MeailStatus { Res = 1 };
+            drawn.MailId.Add(new MailId { EmailId = first });
+            GameHarness.Push(ServerCmdDef.S_MEAIL_UPDATE, drawn);
+            Assert.True(mid.deleteBtn.visible);
+
+            Assert.True(Stage.inst.SimulateClick(mid.deleteBtn));
+            Assert.Equal(first, GameHarness.Expect(ClientCmdDef.C_DELETE_EMAIL, DeleteMailRes.Parser).MailId[0].EmailId);
+            var deleted = new DeleteMailRes { Res = 1 };
+            deleted.MailId.Add(new MailId { EmailId = 21 });
+            deleted.MailId.Add(new MailId { EmailId = 22 });
+            GameHarness.Push(ServerCmdDef.S_MEAIL_DELETE, deleted);
+            Assert.Equal(0, mid.MailList.numItems);
+            Assert.Equal(1, mid.showC.selectedIndex);
+            GameHarness.CloseAndBackToLogin(UIDefine.EMailView);
         }
     }
 }
