@@ -24,8 +24,8 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
-                "GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
@@ -34,7 +34,7 @@ namespace Game.Tests
                 "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
-            Skip("chat world state (ChatModel's horse-race lamp)",
+            Skip("throws without its opener's notice (ChatModule.AddHorseRaceLamp passes it; ChatTests opens it so)",
                 "ServerNoticeView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
