@@ -24,8 +24,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_DATE_LIST, list);
             Assert.Equal(95, dungeon.GetBestTimeById(101));
             GameHarness.Drain();
+            var panels = GameHarness.Panels();
 
-            UIMgr.Instance.ShowPanel(UIDefine.DungeonDetailView);
+            Singleton<InterfaceJumpManager>.Instance.JumpInterface(3320); // 主界面菜单的副本（FunctionInterfaceLinkDB）
             GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView), 100, 1);
             var mid = new MidDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.DungeonDetailView.name).view);
             Assert.Equal(2, mid.listDungeon.numItems);
@@ -72,7 +73,13 @@ namespace Game.Tests
             Assert.Equal(0, dungeon.curDungeonId);
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
             Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "1001", 300, 1));
-            GameHarness.RunFramesUntil(() => false, 10); // 切场景流程的其余几帧（这里没有主角实体可放回原位）
+            GameHarness.RunFramesUntil(() => false, 10); // 切场景流程的其余几帧
+            // 如退出游戏（GameModule.QuitGame）那样回到登录场景 52 与登录界面
+            UIMgr.Instance.HideAll(true);
+            LoadSceneManager.Instance.SwitchScene("52");
+            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "52", 300, 1));
+            GameHarness.RunFramesUntil(() => false, 10);
+            GameHarness.DestroyPanelsSince(panels);
             UIMgr.Instance.HideAll(true);
             UIMgr.Instance.ShowPanel(UIDefine.LoginView);
             GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);

@@ -106,6 +106,32 @@ namespace Game.Tests
             Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
         }
 
+        /// <summary>此刻已建的界面名（交给 DestroyPanelsSince）。</summary>
+        public static HashSet<string> Panels()
+        {
+            return new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
+        }
+
+        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），别的测试看到的 UIMgr 如同那之前。</summary>
+        public static void DestroyPanelsSince(HashSet<string> before)
+        {
+            foreach (string name in new List<string>(UIMgr.Instance.dictAllPanel.Keys))
+            {
+                if (!before.Contains(name))
+                {
+                    try
+                    {
+                        UIMgr.Instance.HidePanel(UIMgr.Instance.GetPanel(name).panelType);
+                        UIMgr.Instance.DestroyPanel(name);
+                    }
+                    catch (Exception)
+                    {
+                        UIMgr.Instance.RemovePanel(name);
+                    }
+                }
+            }
+        }
+
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
         public static byte[] GameFrame(int innerId, IMessage msg, int innerLenError = 0)
         {

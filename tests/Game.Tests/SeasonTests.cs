@@ -1,0 +1,45 @@
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>赛季（任务 57）：主界面菜单的赛季打开 SeasonView，按服务器推送的赛季与阶段显示赛季名、各阶段、军衔；
+    /// 各页（赛季、军衔、结算、商店）都能切换，关上之后别的界面照常打开。</summary>
+    public class SeasonTests
+    {
+        [Fact]
+        public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
+                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
+            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.MilitaryRank); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
+            GameHarness.Season();
+            GameHarness.Drain();
+            var panels = GameHarness.Panels();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
+            var mid = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
+            Assert.Equal("第一赛季", mid.txtSeaonName.text);
+            Assert.Equal(2, new MidSeasonSubView(mid.pageSeason).stageList.numItems);
+            GameHarness.Expect(ClientCmdDef.C_QRY_SEASON_INFO, SeasonInfo.Parser); // 无包体的请求
+
+            mid.ctPage.selectedIndex = 1; // 军衔
+            Assert.Equal(3, new MidSeasonMilitaryRankSubView(mid.pageMilitaryRank).gradeList.numItems);
+            GameHarness.Expect(ClientCmdDef.C_GET_MILITARYRANK_INFO, SeasonInfo.Parser); // 无包体的请求
+            mid.ctPage.selectedIndex = 2; // 结算
+            mid.ctPage.selectedIndex = 3; // 商店
+            mid.ctPage.selectedIndex = 0;
+            UIMgr.Instance.HidePanel(UIDefine.SeasonView);
+            GameHarness.RunFramesUntil(() => false, 2);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
+
+            // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
+            GameHarness.DestroyPanelsSince(panels);
+        }
+    }
+}
