@@ -1,5 +1,6 @@
 // Stand-in for the game's center server (HTTP, the client's GlobalVar._G_CENTER_URL): /player/login,
-// /player/gamelist, /player/noticelist and /player/serverurl, answered from servers.json and the roles in memory.
+// /player/gamelist, /player/noticelist and /player/serverurl, answered from servers.json and the roles in memory;
+// the phone binding's SDK web API (PhoneVerification) on the same port, as game.json's sdk_url names it.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -18,6 +19,9 @@ namespace GameServer
         private readonly ServerData _data;
         private readonly Accounts _accounts;
         private readonly HttpListener _listener = new HttpListener();
+
+        /// <summary>The phone binding's SDK web API (GlobalVar.sdkUrl).</summary>
+        public PhoneVerification Phones { get; } = new PhoneVerification();
 
         public CenterServer(ServerData data, Accounts accounts)
         {
@@ -82,6 +86,10 @@ namespace GameServer
                     break;
                 case "/player/serverurl":
                     Reply(context, ServerUrl(args));
+                    break;
+                case var phone when phone.StartsWith(PhoneVerification.Path, StringComparison.Ordinal)
+                                    && Phones.Answer(phone.Substring(PhoneVerification.Path.Length), args) is string answer:
+                    Reply(context, answer);
                     break;
                 default:
                     context.Response.StatusCode = 404;

@@ -217,6 +217,9 @@ namespace Game.Tests
         /// <summary>服务器替身（首次调用时在 127.0.0.1 的空闲端口上启动）。</summary>
         public static GameServer.Accounts Accounts { get; private set; }
 
+        /// <summary>中心服替身（手机绑定的 SDK 网页接口在它那里）。</summary>
+        public static GameServer.CenterServer Center { get; private set; }
+
         /// <summary>游戏启动（一次），中心服地址设置指向测试的服务器，经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
         public static MidLoginView ToLoginView()
         {
@@ -226,11 +229,12 @@ namespace Game.Tests
                 data.CenterPort = FreePort();
                 data.GatePort = FreePort();
                 Accounts = new GameServer.Accounts();
-                new GameServer.CenterServer(data, Accounts).Start();
+                Center = new GameServer.CenterServer(data, Accounts);
+                Center.Start();
                 new GameServer.GateServer(data, Accounts).Start();
                 _centerUrl = "http://127.0.0.1:" + data.CenterPort;
-                // 中心服地址设置（game.json 的 center_url）每帧在脚本的协程之前改指测试的服务器
-                PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
+                // 中心服与 SDK 网页接口的地址设置（game.json 的 center_url、sdk_url）每帧在脚本的协程之前改指测试的服务器
+                PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl);
             }
             Boot();
             // 别的测试当网关的连接让给登录流程（它们的 EnterGame 之后重连）；如退出游戏（GameModule.QuitGame）时一样不在游戏中、没有主角数据
@@ -241,7 +245,7 @@ namespace Game.Tests
                 HallConnector.isEnterGame = false;
                 Singleton<HeroModel>.Instance.Clear();
             }
-            GlobalVar.centerUrl = _centerUrl;
+            GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));

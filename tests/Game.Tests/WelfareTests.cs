@@ -23,6 +23,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BindPhoneThroughTheSdkWebApi()
+        {
+            // 登录时 LoginModule 查询是否已绑定手机（SDK 网页接口替身答未绑定，不再 404）
+            GameHarness.ToLoginView();
+            Assert.False(MonoSingleton<LoginModule>.Instance.HasBindPhone);
+            // 上一个测试的网关连接关掉之后再进游戏
+            Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isTcpNetworkConnected()));
+            GameHarness.EnterGame();
+            GameHarness.Hero(7202, (PropCode.Attr_Level, 10));
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.WelfareView, (int)WelfareView.PageType.BindPhone);
+            GameHarness.Frame();
+            var mid = new MidWelfareBindPhoneView(UIMgr.Instance.GetPanel(UIDefine.WelfareBindPhoneView.name).view);
+            const string phone = "13800000000";
+            mid.inputPhoneNum.SimulateInput(phone);
+            Assert.True(Stage.inst.SimulateClick(mid.btnGetCode));
+            Assert.True(GameHarness.RunUntil(() => GameHarness.Center.Phones.Code(phone) != null));
+            Assert.False(mid.btnGetCode.touchable); // 60 秒倒计时
+
+            // 验证码不对：不绑定；对了：绑定，向游戏服请求绑定奖励，按钮变为已绑定
+            mid.inputCode.SimulateInput("000000" == GameHarness.Center.Phones.Code(phone) ? "111111" : "000000");
+            Assert.True(Stage.inst.SimulateClick(mid.btnBind));
+            GameHarness.RunUntil(() => false, 1);
+            Assert.True(mid.btnBind.enabled);
+            mid.inputCode.SimulateInput(GameHarness.Center.Phones.Code(phone));
+            Assert.True(Stage.inst.SimulateClick(mid.btnBind));
+            Assert.True(GameHarness.RunUntil(() => !mid.btnBind.enabled));
+            Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GETONETIMEREWARD, UINT_32.Parser).Uint32Value);
+            UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
         public void SignInCloseAndSignInAgain()
         {
             GameHarness.EnterGame();
