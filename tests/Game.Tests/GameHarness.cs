@@ -61,6 +61,8 @@ namespace Game.Tests
                 return;
             }
             LoadTables();
+            // 登录时选中的服务器（LoginView 的选服列表）
+            GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1, showName = "本地1服", status = 1 };
             GameManager.Instance.Startup();
             Singleton<GameModule>.Instance.StartUp();
             // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
@@ -93,6 +95,17 @@ namespace Game.Tests
             Singleton<SettingModel>.Instance.LoadData();
             // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设
             Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
+        }
+
+        /// <summary>赛季信息，如登录后服务器替身按 servers.json 推送的 S_SEASON_INFO（赛季 1 阶段 1，开服时开始）；跑帧到赛季配置表载完。</summary>
+        public static void Season(uint seasonId = 1, uint stageId = 1)
+        {
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo
+            {
+                SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600,
+            });
+            Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
         }
 
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
