@@ -275,7 +275,10 @@ namespace Game.Tests
         /// <summary>服务器替身（启动时在 127.0.0.1 的空闲端口上起）。</summary>
         public static GameServer.Accounts Accounts { get; private set; }
 
-        /// <summary>服务器替身在 127.0.0.1 的空闲端口上启动（一次），中心服地址设置（game.json 的 center_url）每帧在脚本的协程之前改指它。</summary>
+        /// <summary>中心服替身（手机绑定的 SDK 网页接口在它那里）。</summary>
+        public static GameServer.CenterServer Center { get; private set; }
+
+        /// <summary>服务器替身在 127.0.0.1 的空闲端口上启动（一次），中心服与 SDK 网页接口的地址设置（game.json 的 center_url、sdk_url）每帧在脚本的协程之前改指它。</summary>
         private static void StartServers()
         {
             if (_centerUrl != null) return;
@@ -283,10 +286,11 @@ namespace Game.Tests
             data.CenterPort = FreePort();
             data.GatePort = FreePort();
             Accounts = new GameServer.Accounts();
-            new GameServer.CenterServer(data, Accounts).Start();
+            Center = new GameServer.CenterServer(data, Accounts);
+            Center.Start();
             new GameServer.GateServer(data, Accounts).Start();
             _centerUrl = "http://127.0.0.1:" + data.CenterPort;
-            PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = _centerUrl);
+            PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl);
         }
 
         /// <summary>游戏启动（一次），经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
@@ -308,7 +312,7 @@ namespace Game.Tests
                 HallConnector.isEnterGame = false;
                 Singleton<HeroModel>.Instance.Clear();
             }
-            GlobalVar.centerUrl = _centerUrl;
+            GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
             Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
