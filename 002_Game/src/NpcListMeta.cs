@@ -92,8 +92,7 @@ public class NpcListMeta : IMeta
             PlayerApprId = (int.Parse(values[2]));
         }
 
-        // Only a stored 1 makes IsHideInList false; 0 or any other value sets it to true.
-        IsHideInList = (int)jsonData["IsHideInList"]!= 1;
+        IsHideInList = (int)jsonData["IsHideInList"] == 1;
 
         ClientParam = (string)jsonData["ClientParam"];
     }

@@ -1,6 +1,7 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
-// and a video's prefab (video_*) carries a blank VideoPlayer with its target texture.
+// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab
+// (UIModel) its "Camera" (with a blank target texture) and "UIModelLight".
 using System;
 using System.IO;
 
@@ -26,6 +27,13 @@ namespace UnityEngine
             {
                 GameObject prefab = new GameObject(name).AsPrefab();
                 if (name.StartsWith("video_")) prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
+                if (name == "UIModel")
+                {
+                    GameObject camera = new GameObject("Camera").AsPrefab();
+                    camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
+                    camera.transform.SetParent(prefab.transform);
+                    new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform);
+                }
                 o = prefab;
             }
             else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name).AsPrefab().AddComponent(type);

@@ -63,6 +63,7 @@ namespace Game.Tests
             LoadTables();
             // 登录时选中的服务器（LoginView 的选服列表）
             GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1, showName = "本地1服", status = 1 };
+            UIMgr.Instance.PreLoadNormalPackages(); // 如点登录时（头顶条、地图点等公共包）
             GameManager.Instance.Startup();
             Singleton<GameModule>.Instance.StartUp();
             // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）

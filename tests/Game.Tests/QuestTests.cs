@@ -31,7 +31,7 @@ namespace Game.Tests
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
-            if (!UIMgr.Instance.PanelIsShow(UIDefine.MainView))
+            if (!UIMgr.Instance.PanelIsShow(UIDefine.MainView) || CharManager.Instance.GetHeroAgent() == null)
             {
                 GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
                 var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };

@@ -13,15 +13,15 @@ namespace Game.Tests
         {
             GameHarness.LoadTables();
             bool called = false;
-            LoadSceneManager.Instance.SwitchScene("1001", () => called = true); // 进主城（登录流程的测试可能已在创建/选择角色场景 52）
+            LoadSceneManager.Instance.SwitchScene("1002", () => called = true); // 去野外（别的测试可能已在主城或创建/选择角色场景 52）
 
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoadingView), 100, 2));
             Assert.True(LoadSceneManager.Instance.isLoading);
             Assert.True(HallConnector.Instance.isPause); // 加载时先不处理协议
             var bar = (GProgressBar)UIMgr.Instance.GetPanel(UIDefine.LoadingView.name).view.GetChild("prg");
             Assert.True(GameHarness.RunFramesUntil(() => called, 300, 1));
-            Assert.Equal("1001", SceneManager.GetActiveScene().name);
-            Assert.Equal("1001", LoadSceneManager.Instance.sceneId);
+            Assert.Equal("1002", SceneManager.GetActiveScene().name);
+            Assert.Equal("1002", LoadSceneManager.Instance.sceneId);
             Assert.False(LoadSceneManager.Instance.isLoading);
             Assert.False(HallConnector.Instance.isPause);
             Assert.True(GameHarness.RunFramesUntil(() => bar.value >= 0.99, 120));

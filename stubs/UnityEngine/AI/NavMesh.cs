@@ -1,13 +1,14 @@
-// Stand-in for UnityEngine.AI: navigation meshes are baked art, none is loaded here, so no point lies on
-// one and no path is found; the agent and obstacle keep their values.
+// Stand-in for UnityEngine.AI: navigation meshes are baked art and none is loaded here; a loaded scene is an
+// empty open ground, so every point lies on its mesh and a path runs straight from the agent to the target.
+// Its triangles are none (nothing to draw); the obstacle keeps its values.
 namespace UnityEngine.AI
 {
     public static class NavMesh
     {
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit();
-            return false;
+            hit = new NavMeshHit { position = sourcePosition };
+            return true;
         }
 
         /// <summary>The loaded navigation mesh's triangles: none is loaded, so no vertex and no index.</summary>
@@ -38,12 +39,12 @@ namespace UnityEngine.AI
         public bool autoTraverseOffMeshLink { get; set; } = true;
         public float speed { get; set; } = 3.5f;
 
-        public bool isOnNavMesh { get { return false; } }
+        public bool isOnNavMesh { get { return enabled; } }
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
-            path.Clear();
-            return false;
+            path.Straight(transform.position, targetPosition);
+            return true;
         }
     }
 
@@ -66,10 +67,10 @@ namespace UnityEngine.AI
 
         public NavMeshPathStatus status { get; private set; } = NavMeshPathStatus.PathInvalid;
 
-        internal void Clear()
+        internal void Straight(Vector3 from, Vector3 to)
         {
-            corners = new Vector3[0];
-            status = NavMeshPathStatus.PathInvalid;
+            corners = new[] { from, to };
+            status = NavMeshPathStatus.PathComplete;
         }
     }
 
