@@ -1,4 +1,7 @@
+/// <summary>
+/// Dungeon sub types beyond EnumDungeonSubType that DungeonModel.GetDungeonType is compared with.
+/// </summary>
 public enum EmDuplicateType
 {
-    SeasonDuplicate = 0,
+    SeasonDuplicate = 6,
 }
