@@ -60,11 +60,6 @@ namespace Game.Tests
 
             // 刷新：免费次数内确认后发刷新请求
             Assert.Equal(1, view.cFree.selectedIndex);
-            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
-            {
-                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 启动时留下的提示框（如公告获取失败）
-                GameHarness.RunFramesUntil(() => false, 2);
-            }
             Assert.True(Stage.inst.SimulateClick(view.btnRefresh));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));

@@ -41,6 +41,11 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading
                 && CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 启动时留下的提示框（如公告获取失败）
+                GameHarness.RunFramesUntil(() => false, 2);
+            }
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
 
