@@ -6,8 +6,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>悬赏任务（任务 17）：任务追踪里的悬赏条目打开悬赏界面，列出服务器给的悬赏任务（BountyQuestDB 的品质、TaskDB 的名字和奖励）；接取发请求，服务器回包后条目变成已接；刷新确认后发刷新请求。</summary>
-    public class BountyTests
+    public class BountyTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static BountyTaskFinishInfo Info(int status)
         {
             var info = new BountyTaskFinishInfo { Times = 0, AccessCnt = 10, PayCnt = 0, FreeFresh = 0 };
@@ -68,8 +70,6 @@ namespace Game.Tests
             Assert.NotNull(req);
 
             UIMgr.Instance.HidePanel(UIDefine.BountyTaskView);
-            Singleton<TaskModule>.Instance.Clear();
-            Singleton<BountyTaskModule>.Instance.Clear();
         }
     }
 }

@@ -6,8 +6,10 @@ namespace Game.Tests
 {
     /// <summary>日常与周常（任务 18）：主界面的日常按钮打开日常界面，列出服务器给的活动次数（PracticeDailyDB 的行）和活跃度；
     /// 活动的前往按钮打开它的界面；周常页点一个活动打开它的详情（DailyDetailView）。</summary>
-    public class DailyActivityTests
+    public class DailyActivityTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static GComponent Row(GList list, string title)
         {
             for (int i = 0; i < list.numChildren; i++)

@@ -6,8 +6,10 @@ namespace Game.Tests
 {
     /// <summary>进度信号（任务 79）：主界面日常按钮的红点随日常模块的数据亮起（有可领的活动）、领完后熄灭；接取任务 10002 触发
     /// UserGuideDB 的引导 1，引导界面的手指罩住主界面的任务按钮，点它打开任务界面并完成引导。</summary>
-    public class GuideTests
+    public class GuideTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void DailyRedDotLightsAndClearsAndTaskGuideMasksItsButton()
         {
@@ -15,6 +17,7 @@ namespace Game.Tests
             GButton daily = main.GetButtonByFunctionId(EnumFunctionId.DailyActivities);
             var lit = new GuideData { RefreshType = 0 };
             lit.List.Add(new GuideUnit { Id = 2, Num = 10, Get = 0 });
+            GameHarness.Push(ServerCmdDef.S_GUIDE_SCHEDULE_INFO, new ScheduleInfo()); // 今日活跃度 0：没有可领的进度奖励
             GameHarness.Push(ServerCmdDef.S_GUIDE_DATA_NTF, lit);
             Assert.True(RedManager.Instance.GetRedState(20));
             Assert.True(daily.GetChild("redPoint").visible);
@@ -39,7 +42,6 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => !UIMgr.Instance.PanelIsShow(UIDefine.UserGuideView)));
             Assert.False(Singleton<UserGuideModule>.Instance.IsUserGuiding());
             UIMgr.Instance.HidePanel(UIDefine.TaskView);
-            Singleton<TaskModule>.Instance.Clear();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -14,10 +15,12 @@ namespace Game.Tests
     internal static class World
     {
         public const uint HeroId = 7001;
+        private static HashSet<string> _before;
 
         public static MainView Enter(int level = 1)
         {
             GameHarness.EnterGame();
+            _before = GameHarness.Panels();
             GlobalVar.serverInfo ??= new ServerInfo { serverId = 1, showName = "本地1服" }; // 登录界面选的服
             bool inited = false;
             GameManager.Instance.GameInit(() => inited = true);
@@ -49,6 +52,24 @@ namespace Game.Tests
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
 
+        /// <summary>离开世界，如退出游戏（GameModule.QuitGame）那样：任务清空，回到登录场景 52，进世界后建的界面销毁，显示登录界面，给别的测试。</summary>
+        public static void Leave()
+        {
+            if (_before == null) return;
+            Singleton<TaskModule>.Instance.Clear();
+            Singleton<BountyTaskModule>.Instance.Clear();
+            Singleton<DailyActivitiesModule>.Instance.Clear();
+            UIMgr.Instance.HideAll(true);
+            LoadSceneManager.Instance.SwitchScene("52");
+            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "52", 300, 1));
+            GameHarness.RunFramesUntil(() => false, 10);
+            GameHarness.DestroyPanelsSince(_before);
+            _before = null;
+            UIMgr.Instance.HideAll(true);
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
+        }
+
         private static Google.Protobuf.Collections.RepeatedField<PerProperty> Props(int level)
         {
             var props = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
@@ -73,8 +94,10 @@ namespace Game.Tests
     }
 
     /// <summary>任务（任务 16）：服务器的任务列表进主界面的任务追踪和任务界面；点追踪的任务主角寻路到目标；完成的任务点了就交；限时已过的任务放弃。</summary>
-    public class QuestTests
+    public class QuestTests : IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void ServerQuestsAreTrackedPathedTurnedInAndAbandoned()
         {
@@ -121,7 +144,6 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
             Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
             Singleton<AIFindPathModel>.Instance.StopFindPath();
-            Singleton<TaskModule>.Instance.Clear();
         }
     }
 }
