@@ -33,7 +33,7 @@ namespace Game.Tests
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
                 "MainView DialogView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
             Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
@@ -49,6 +49,13 @@ namespace Game.Tests
         {
             // LoginView 和设置的公告按钮（ToolManager.ShowNotice）
             { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
+            // 背包格子的点按（ToolManager.ShowItemTip）、道具提示的使用（ToolManager.ShowNumSelect）、确认框与数量输入（ToolManager.ShowCheck、ShowNumInput）
+            { "TipsItemView", () => new ParamTipsItemView(ItemEquipTipSource.Preview, 10001) },
+            { "CommonNumSelectView", () => new ParamCommonNumSelectView(5, n => { }, 5) },
+            { "CommonCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
+            { "CommonCountInputView", () => new ParamCommonCountInputView(n => { }) },
+            // 新装备的快捷穿戴（ItemModel 把背包里新得的装备交给它）
+            { "TipsQuickEquipWearView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20001 } }, 900) },
         };
 
         private static void Skip(string reason, string names)
