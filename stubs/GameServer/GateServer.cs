@@ -27,7 +27,8 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SKILL_SCHEME_ALL = 308, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -300,7 +301,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and skill schemes (none yet: scheme 1 current), the map, the hero appearing on it.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, skill schemes and skills, the map, the hero appearing on it, its quests.
             /// </summary>
             private void EnterWorld()
             {
@@ -336,11 +337,40 @@ namespace GameServer
                     bag.PakageItem_.Add(obj);
                 }
                 SendGame(PACKAGEITEM, bag);
-                SendGame(S_SKILL_SCHEME_ALL, new AllSkillScheme { CurSchemeID = 1 });
+
+                // the job's starting skills: the first scheme (the client builds the skill pad from it), then the skill list
+                var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
+                var skills = new AllSkillData();
+                if (hero.Skills.TryGetValue(_role.Job, out var skillIds))
+                {
+                    foreach (int skillId in skillIds)
+                    {
+                        scheme.SkillUpgradeMap[skillId] = 1;
+                        skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+                    }
+                }
+                var schemes = new AllSkillScheme { CurSchemeID = 1 };
+                schemes.SchemeList.Add(scheme);
+                SendGame(S_SKILL_SCHEME_ALL, schemes);
+                SendGame(S_SKILL_LIST, skills);
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);
                 SendGame(OBJ_APPEAR, appear);
+                var tasks = new AllTask();
+                foreach (var task in hero.Tasks)
+                    tasks.Tasks.Add(Task(task));
+                foreach (var task in hero.CanAcceptTasks)
+                    tasks.CanAcceptTasks.Add(Task(task));
+                SendGame(ALL_TASK, tasks);
+            }
+
+            private static PerTask Task(TaskStart task)
+            {
+                var perTask = new PerTask { TaskID = task.TaskId, TaskType = task.TaskType };
+                for (int i = 0; i < task.Targets.Count; i++)
+                    perTask.TaskTarget.Add(new PerTaskTarget { TaskSubID = i + 1, CurStatus = task.Targets[i].Cur, TotalTaskState = task.Targets[i].Total });
+                return perTask;
             }
 
             private List<PerProperty> HeroProps()
