@@ -43,7 +43,7 @@ namespace GameServer
             { "Attr_SpeedRate", 154 }, { "Attr_CurMp", 509 }, { "Attr_PlayerID", 1001 }, { "Attr_Sex", 1002 },
             { "Attr_HairColor", 1004 }, { "Attr_Job", 1009 }, { "Attr_Face", 400026 }, { "Attr_Hair", 400027 },
             { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 }, { "Attr_StatusPoint", 1013 }, { "Attr_MaxPackage", 1048 },
-            { "Attr_Dura", 8007 }, { "Attr_ItemIdx", 8013 },
+            { "Attr_Dura", 8007 }, { "Attr_ItemIdx", 8013 }, { "Attr_MilitaryRankLevel", 1412 },
         };
 
         private readonly ServerData _data;

@@ -14,12 +14,13 @@ namespace Game.Tests
         public void AddPointViewSpendsStatusPointsBySuggestion()
         {
             BagTests.HeroEnters((PropCode.Attr_StatusPoint, 5));
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, new ObjAppear { ObjID = 1, ObjType = 0 });
             // 登录时服务器发来技能方案（没有方案时当前方案 1 为空）
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, new AllSkillScheme { CurSchemeID = 1 });
 
-            // MainChatView 的 btnAddPoint
-            UIMgr.Instance.ShowPanel(UIDefine.SkillAddAttrView, 0, false, "Suggest");
+            // 主界面（MainChatView）有属性点时显示的加点按钮
+            GButton addPoint = UIMgr.Instance.GetPanel(UIDefine.MainView.name).view.GetChild("objChat").asCom.GetChild("btnAddPoint").asButton;
+            Assert.True(addPoint.visible);
+            Assert.True(Stage.inst.SimulateClick(addPoint));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SkillAddAttrView)));
             var mid = new MidSkillAddAttrView(UIMgr.Instance.GetPanel(UIDefine.SkillAddAttrView.name).view);
             Assert.Equal(2, mid.selList.numItems);
@@ -38,7 +39,7 @@ namespace Game.Tests
             Assert.Equal(2, points[(uint)PropCode.Attr_Vit]);
 
             // 服务器：属性点用完，力量加上，加点成功
-            var change = new ObjProperty { ObjID = 1 };
+            var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_StatusPoint, IntValue = 0 });
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Str, IntValue = 3 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);

@@ -49,13 +49,13 @@ namespace Game.Tests
         [Fact]
         public void BagViewListsItemsTipUsesAndTidies()
         {
-            HeroEnters((PropCode.Attr_MaxPackage, 40));
+            MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(Item(811, 10002, 5));
             bag.PakageItem_.Add(Item(812, 10001, 1));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
 
-            OpenFromMenu(EnumFunctionId.Bag);
+            OpenFromMenu(main, EnumFunctionId.Bag);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
             Assert.Equal(510, page.list_item.numItems);
@@ -94,46 +94,36 @@ namespace Game.Tests
             CloseView(UIDefine.BagView);
         }
 
-        /// <summary>主界面菜单的按钮（ComMenuView）：按功能开放表该功能的 InterfaceId 跳转界面。</summary>
-        public static void OpenFromMenu(EnumFunctionId funId)
+        /// <summary>点主界面菜单里该功能的按钮（ComMenuView：按功能开放表的 InterfaceId 跳转界面）。</summary>
+        public static void OpenFromMenu(MainView main, EnumFunctionId funId)
         {
-            var meta = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)funId) as FunctionUnlockMeta;
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(meta.InterfaceId));
+            GButton button = main.GetButtonByFunctionId(funId);
+            Assert.NotNull(button);
+            Assert.True(Stage.inst.SimulateClick(button));
             PlayerLoopRunner.RunFrames(2);
         }
 
-        /// <summary>关上界面，登录界面回到当前（全屏界面打开时藏起了它），别的测试看到的如同只启动过。</summary>
+        /// <summary>关上界面，回到主界面。</summary>
         public static void CloseView(UIPanelType panelType)
         {
             UIMgr.Instance.HidePanel(panelType);
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
             PlayerLoopRunner.RunFrames(2);
         }
 
-        /// <summary>进游戏，道具、技能与游戏模块如 GameInit 所启；主角数据进 HeroModel，功能开放逐条刷新，如 CharModule 收到 HERO_DATA_INFO 时
-        /// （别的任务的表缺数据、判断时抛出的那几条留着未开放）。</summary>
-        public static void HeroEnters(params (PropCode code, object value)[] props)
+        /// <summary>进世界（World.Enter：GameInit 启动全部模块、服务器发来主角数据，主界面显示），主角 10 级；再推送这些主角属性的变化。</summary>
+        public static MainView HeroEnters(params (PropCode code, long value)[] props)
         {
-            GameHarness.EnterGame();
-            // 登录时选的服务器（LoginView 选服后设置；活动的开放按它的服号判断）
-            GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1 };
-            Singleton<ItemModule>.Instance.StartUp();
-            Singleton<SkillModule>.Instance.Startup();
-            Singleton<GameModule>.Instance.StartUp();
-            Singleton<CharModule>.Instance.StartUp();
-            var all = new List<(PropCode, object)> { (PropCode.Attr_Level, 10), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy) };
-            all.AddRange(props);
-            GameHarness.Hero(1, all.ToArray());
-            foreach (IMeta meta in Singleton<DaoManager>.Instance.QueryAll(DBName.FunctionUnlockDB))
+            MainView main = World.Enter(level: 10);
+            if (props.Length > 0)
             {
-                try
+                var change = new ObjProperty { ObjID = World.HeroId };
+                foreach (var p in props)
                 {
-                    Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(((FunctionUnlockMeta)meta).FunctionId);
+                    change.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
                 }
-                catch (System.Exception)
-                {
-                }
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             }
+            return main;
         }
 
         public static ObjProperty Item(uint objId, int itemIdx, int count)

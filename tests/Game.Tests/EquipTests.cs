@@ -12,7 +12,7 @@ namespace Game.Tests
         [Fact]
         public void StrengthenWornEquipment()
         {
-            BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性（Constant.MoneyType.GoldCoin）
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性（Constant.MoneyType.GoldCoin）
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(901, 10003, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -22,7 +22,7 @@ namespace Game.Tests
             worn.EquipItem_.Add(sword);
             GameHarness.Push(ServerCmdDef.EQUIPMENT, worn);
 
-            BagTests.OpenFromMenu(EnumFunctionId.EquipStrength);
+            BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.EquipStrengthView));
             GComponent view = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view;
             GList list = view.GetChild("equiplist").asList;

@@ -1,0 +1,54 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>打造（任务 29）：主界面的打造菜单打开合成界面，按 ComposeMenuDB 列出菜单与配方、消耗与产物，合成（默认材料够做的次数）发出请求，服务器扣材料、给产物。</summary>
+    public class ComposeTests
+    {
+        [Fact]
+        public void ComposeViewListsRecipesAndComposes()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_Energy, 10));
+            Singleton<ComposeModule>.Instance.Startup();
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(951, 10001, 6));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            // 登录时服务器发来已学的工艺（Init 1 的配方本地就有）
+            GameHarness.Push(ServerCmdDef.S_TECH_DATA_NTF, new TechData { Type = (int)ETechInfoUpdateType.Add });
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Compose);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ComposeView));
+            var mid = new MidComposeView(UIMgr.Instance.GetPanel(UIDefine.ComposeView.name).view);
+            Assert.Equal(2, mid.listTopMenu.numItems);
+            // 左侧菜单（药水）展开，点其中的配方
+            Assert.Equal(1, mid.listLeftMenu.numItems);
+            GComponent menu = mid.listLeftMenu.GetChildAt(0).asCom;
+            Assert.True(Stage.inst.SimulateClick(menu));
+            GList recipes = menu.GetChild("listMenu").asList;
+            Assert.Equal(1, recipes.numItems);
+            Assert.True(Stage.inst.SimulateClick(recipes.GetChildAt(0)));
+            Assert.Equal("经验药水", (mid.objItemCompose as CommonItemCom).GetItemMeta().Name);
+            Assert.Equal(1, mid.listConsume.numItems);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.btnCompose));
+            PlayerLoopRunner.RunFrames(5);
+            TechComposeReq req = GameHarness.Expect(ClientCmdDef.C_TECH_COMPOSE_REQ, TechComposeReq.Parser);
+            Assert.Equal(1001, req.Id);
+            Assert.Equal(3, req.Count); // 默认做材料够的次数：6 瓶药水，每次 2 瓶
+
+            // 服务器：药水用完，3 瓶经验药水入包，合成回包
+            GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 951 });
+            GameHarness.Push(ServerCmdDef.ITEM_INTO_PACKAGE, new ItemIntoPackage { ParcelId = 1, NewItem = BagTests.Item(952, 10002, 3) });
+            GameHarness.Push(ServerCmdDef.S_TECH_COMPOSE_ACK, new TechComposeReq { Id = 1001, Count = 3 });
+            Assert.Equal(0, Singleton<ItemModel>.Instance.GetItemCount(10001));
+            Assert.Equal(3, Singleton<ItemModel>.Instance.GetItemCount(10002));
+
+            BagTests.CloseView(UIDefine.ComposeView);
+        }
+    }
+}
