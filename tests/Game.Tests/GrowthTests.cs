@@ -317,5 +317,33 @@ namespace Game.Tests
             Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
+        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战。</summary>
+        [Fact]
+        public void PetListAndFight()
+        {
+            Enter();
+            Singleton<PetModule>.Instance.Startup();
+            var pet = new ObjProperty { ObjID = 901 };
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Level, IntValue = 1 });
+            var pets = new PetList();
+            pets.Pets.Add(pet);
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            var view = Shown<PetView>(UIDefine.PetView);
+            GComponent info = view.view.GetChild("propCom").asCom;
+            Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
+            GameHarness.Drain();
+            Click(info.GetChild("stageCom").asCom.GetChild("btnGoto"));
+            Assert.Equal(901u, GameHarness.Expect(ClientCmdDef.C_PET_FIGHT, PetFight.Parser).Objid);
+            GameHarness.Push(ServerCmdDef.S_PET_FIGHT, new PetFight { Res = 0, Objid = 901 });
+            var fight = new ObjProperty { ObjID = 901 };
+            fight.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Fight, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.S_PET_PROPERTY_CHANGE, new PetPropertyChange { Pet = fight });
+            Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
+            Close(UIDefine.PetView);
+        }
     }
 }

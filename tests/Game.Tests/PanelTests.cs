@@ -24,8 +24,8 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, MarketView (its first tab's goods) index an empty list",
-                "ReliveView BagView EquipStrengthView GuildStorePageView PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView MarketView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: ReliveView reads ItemDB's row of its revive item 1019 (lacking); BagView, EquipStrengthView, GuildStorePageView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, MarketView (its first tab's goods) index an empty list",
+                "ReliveView BagView EquipStrengthView GuildStorePageView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView MarketView");
             Skip("opens, but its hide throws in SeasonSubView.OnHide (lists it fills from server data are null) and every panel opened after it fails",
                 "SeasonView");
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
@@ -35,7 +35,9 @@ namespace Game.Tests
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
-                "RidingMainView SkillView WardrobePanel");
+                "PetView RidingMainView SkillView WardrobePanel");
+            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
+                "PetBookView");
             Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
                 "SignView");
             Skip("chat world state (ChatModel's horse-race lamp)",
