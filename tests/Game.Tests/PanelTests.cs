@@ -31,13 +31,11 @@ namespace Game.Tests
             Skip("MainView: the modules GameInit starts read FunctionUnlockDB rows the table lacks (RechargeModule: Privilege); DialogView opens MainView when it closes",
                 "MainView DialogView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
             Skip("opened without the sign list its REFRESH_SIGNIN_UI listener stays behind and throws on the next S_DAYSSIGN_LIST (breaks SignTests)",
                 "SignView");
-            Skip("throws without its opener's notice (ChatModule.AddHorseRaceLamp passes it; ChatTests opens it so)",
-                "ServerNoticeView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -45,6 +43,10 @@ namespace Game.Tests
         {
             // LoginView 和设置的公告按钮（ToolManager.ShowNotice）
             { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
+            // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、TeamJoinItem 的有密码队伍
+            { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
+            { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
+            { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
         };
 
         private static void Skip(string reason, string names)

@@ -1,3 +1,5 @@
+using System.Linq;
+using FairyGUI;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -46,6 +48,76 @@ namespace Game.Tests
             Assert.True(team.HasTeam());
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
             Assert.False(team.HasTeam());
+        }
+
+        private static NewTeamSampleInfo Sample(uint id, string captain, string pwd)
+        {
+            var team = new NewTeamSampleInfo { Id = id, TeamTargetIdx = 1, NeedLvl = 1, Pwd = pwd, MaxMember = 5 };
+            team.Members.Add(new NewTeamSampleMemberInfo { Name = captain, IsCaption = 1, Level = 30, Job = 1, Sex = 1 });
+            return team;
+        }
+
+        /// <summary>主界面聊天条的附近按钮开 TeamNearView，查看开组队大厅：按 TeamDB 列玩法，队伍列表；申请无密码的队，有密码的经输入密码面板；建队后队伍界面显示，退出关掉。</summary>
+        [Fact]
+        public void JoinPanelListsTeamsAppliesCreatesAndLeaves()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
+            Singleton<TeamModule>.Instance.Startup();
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.TeamNearView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamNearView)));
+            Assert.True(Stage.inst.SimulateClick(new MidTeamNearView(UIMgr.Instance.GetPanel(UIDefine.TeamNearView.name).view).btnCheck));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel)));
+            var join = new MidTeamJoinPanel(UIMgr.Instance.GetPanel(UIDefine.TeamJoinPanel.name).view);
+            Assert.Equal(ClientCmdDef.C_NEWTEAM_GET_TARGETLIST, GameHarness.Next()?.id);
+            // 玩法树：TeamDB 的三类（全部、野外、副本）
+            var kinds = join.treeType.GetChildren().Cast<GComponent>().Select(c => c.GetChild("labTittleName").text).Distinct().ToList();
+            Assert.Equal(new[] { "全部", "野外", "副本" }, kinds);
+
+            var list = new GetNewTeamList { ReqPageIdx = 1, TotalTeamPage = 1 };
+            list.TeamInfo.Add(Sample(31, "amy", ""));
+            list.TeamInfo.Add(Sample(32, "bob", "1234"));
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_GET_TEAMLIST, list);
+            Assert.Equal(2, join.listTeams.numItems);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(join.listTeams.GetChildAt(0).asCom.GetChild("btnYes")));
+            Assert.Equal(31u, GameHarness.Expect(ClientCmdDef.C_NEWTEAM_APPLY, NewTeamApplyReq.Parser).TeamInfo.Id);
+
+            Assert.True(Stage.inst.SimulateClick(join.listTeams.GetChildAt(1).asCom.GetChild("btnYes")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamApplyEnterPanel)));
+            var enter = new MidTeamApplyEnterPanel(UIMgr.Instance.GetPanel(UIDefine.TeamApplyEnterPanel.name).view);
+            ((GTextInput)enter.inputPassward).SimulateInput("1234");
+            Assert.True(Stage.inst.SimulateClick(enter.btnYes));
+            NewTeamApplyReq apply = GameHarness.Expect(ClientCmdDef.C_NEWTEAM_APPLY, NewTeamApplyReq.Parser);
+            Assert.Equal(32u, apply.TeamInfo.Id);
+            Assert.Equal("1234", apply.TeamInfo.Pwd);
+            Assert.True(Stage.inst.SimulateClick(enter.btnNo));
+
+            Assert.True(Stage.inst.SimulateClick(join.btnCreate));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWTEAM_CREATE, NewTeamCreateReq.Parser).TeamInfo.NeedLvl);
+            var ntf = new NewTeamAllMemberNtf { TeamInfo = new NewTeamInfo { Id = 12, TeamTargetIdx = 0, NeedLvl = 1, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo() } };
+            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { PlayerName = "me", PlayerId = "9001", Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo() });
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel)));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel));
+            // 只有自己一人时问要不要设队伍目标（与之前留下的对话框）：都不要
+            for (int i = 0; i < 10 && GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 20, 2); i++)
+            {
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnCancel")));
+            }
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(new MidTeamPanel(UIMgr.Instance.GetPanel(UIDefine.TeamPanel.name).view).btnQuit));
+            // 确认离队
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            GameHarness.Expect(ClientCmdDef.C_NEWTEAM_LEAVE, NewTeamLeave.Parser);
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
+            Assert.False(Singleton<TeamModel>.Instance.HasTeam());
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel));
+            GameHarness.CloseAndBackToLogin();
         }
     }
 }
