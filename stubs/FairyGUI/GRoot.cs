@@ -68,17 +68,18 @@ namespace FairyGUI
                 popup.Center();
         }
 
-        /// <summary>Below the target, or above it when there is no room below (or Up is asked).</summary>
+        /// <summary>Below the target (the touch point when there is none), or above it when there is no room below (or Up is asked).</summary>
         public Vector2 GetPoupPosition(GObject popup, GObject target, PopupDirection dir)
         {
-            Vector2 pos = target.LocalToRoot(Vector2.zero, this);
+            Vector2 pos = target != null ? target.LocalToRoot(Vector2.zero, this) : GlobalToLocal(Stage.inst.touchPosition);
+            float targetHeight = target != null ? target.height : 0;
             float x = pos.x;
-            float y = pos.y + target.height;
+            float y = pos.y + targetHeight;
             if (dir == PopupDirection.Up || (dir == PopupDirection.Auto && y + popup.height > height))
             {
                 y = pos.y - popup.height - 1;
                 if (y < 0)
-                    y = pos.y + target.height;
+                    y = pos.y + targetHeight;
             }
             if (x + popup.width > width)
                 x = width - popup.width;

@@ -43,9 +43,10 @@ namespace Game.Tests
         {
             // LoginView 和设置的公告按钮（ToolManager.ShowNotice）
             { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
-            // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、TeamJoinItem 的有密码队伍
+            // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、榜单奖励（RankingListDB 的 RewardID）、TeamJoinItem 的有密码队伍
             { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
             { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
+            { "RankingRewardView", () => new ParamRankingRewardView(1) },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
         };
 

@@ -1,3 +1,5 @@
+using System.Linq;
+using FairyGUI;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -29,6 +31,55 @@ namespace Game.Tests
             Assert.Equal(2, cached.items.Count);
             Assert.Equal(2, cached.my_no);
             Assert.Equal("0", cached.my_value);
+        }
+
+        /// <summary>排行榜界面：按 RankingListDB 分类列出，打开即请求等级榜，榜单回来列出名次；点战力类请求战力榜；点赞发出。</summary>
+        [Fact]
+        public void RankingViewListsKindsBoardsAndLikes()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_Job, 1));
+            Singleton<RankingModule>.Instance.Startup();
+            GameHarness.Drain();
+
+            // 怪物攻城快照的排行按钮（MonsterSiegeSnapShootCom）如此打开
+            UIMgr.Instance.ShowPanel(UIDefine.RankingView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RankingView)));
+            var mid = new MidRankingView(UIMgr.Instance.GetPanel(UIDefine.RankingView.name).view);
+            Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_RANK_COMBAT_SHINE_LIST_REQ, CombatAndShineRankList.Parser).RankId);
+            var tabs = mid.typelist.GetChildren().Select(c => c.asCom.GetChild("btnTab").asButton).ToList();
+            Assert.Equal(new[] { "等级", "战力" }, tabs.Select(t => t.title));
+
+            var board = new CombatAndShineRankList { RankId = 101, MyNo = 2 };
+            board.Items.Add(new CombatAndShineRankItem { No = 1, Name = "amy", Job = 1, Level = 40, Uid = "42", Value = 40 });
+            board.Items.Add(new CombatAndShineRankItem { No = 2, Name = "me", Job = 1, Level = 30, Uid = "9001", Value = 30 });
+            GameHarness.Push(ServerCmdDef.S_RANK_COMBAT_SHINE_RES, board);
+            Assert.Equal(2, mid.ranklist.numItems);
+            GComponent first = mid.ranklist.GetChildAt(0).asCom;
+            Assert.Equal("amy", first.GetChild("name").text);
+            Assert.Equal(0, first.GetController("cindex").selectedIndex);
+            Assert.Equal(1, mid.ranklist.GetChildAt(1).asCom.GetController("cIsSelf").selectedIndex);
+
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("btnGood")));
+            CSRankClickLike like = GameHarness.Expect(ClientCmdDef.C_RANK_CLICK_LIKE, CSRankClickLike.Parser);
+            Assert.Equal("42", like.DstPlayerId);
+            Assert.Equal(101, like.Rankid);
+
+            Assert.True(Stage.inst.SimulateClick(tabs[1]));
+            Assert.Equal(102, GameHarness.Expect(ClientCmdDef.C_RANK_COMBAT_SHINE_LIST_REQ, CombatAndShineRankList.Parser).RankId);
+
+            // 主界面的世界首领排行（MainView.OnClickBtnWorldBoss）：本职业的榜（职业 1 是 120）
+            GameHarness.Drain();
+            UIMgr.Instance.ShowPanel(UIDefine.CommonRankView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonRankView)));
+            Assert.Equal(120, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            var hurt = new GeneralRankList { RankId = 120, PgBeg = 1, PgEnd = 100, MyNo = 1 };
+            hurt.Items.Add(new GeneralRankItem { No = 1, Name = "me", Uid = "9001" });
+            GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, hurt);
+            var common = new MidCommonRankView(UIMgr.Instance.GetPanel(UIDefine.CommonRankView.name).view);
+            Assert.Equal(1, common.listRank.numItems);
+            Assert.Equal("me", common.listRank.GetChildAt(0).asCom.GetChild("textName").text);
+            GameHarness.CloseAndBackToLogin(UIDefine.ChatTipPlayerView, UIDefine.CommonRankView, UIDefine.RankingView);
         }
     }
 }
