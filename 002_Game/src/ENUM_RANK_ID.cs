@@ -1,10 +1,4 @@
-<<<<<<< HEAD
-/// <summary>
-/// 排行榜 id：RankingView 打开时请求 RANK_LEVEL 的榜，并把 RankingListDB 的 101 行当作当前榜
-/// </summary>
-=======
->>>>>>> main
 public enum ENUM_RANK_ID
 {
-    RANK_LEVEL = 101,
+    RANK_LEVEL = 0,
 }

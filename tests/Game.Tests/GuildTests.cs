@@ -1,0 +1,53 @@
+using System.Linq;
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>行会（任务 43–47）：主界面的联盟菜单开行会界面，列表、申请、创建，入会后成员管理界面；建筑、活动、行会副本、行会战。</summary>
+    public class GuildTests
+    {
+        private static NewGuildData Guild(uint id, string name, int level)
+        {
+            var data = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = id } };
+            data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],"
+                + "\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
+            return data;
+        }
+
+        /// <summary>任务 43：没有行会时联盟菜单开加入界面，请求并列出行会，申请第一个；创建页填名字创建，建成后换成成员管理界面。</summary>
+        [Fact]
+        public void JoinPanelListsAppliesAndCreates()
+        {
+            MainView main = World.Enter();
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel)));
+            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETLIST, NewGuildGetList.Parser);
+            var panel = new MidGuildJoinPanel(UIMgr.Instance.GetPanel(UIDefine.GuildJoinPanel.name).view);
+            var join = new MidGuildJoinView(panel.viewJoin);
+
+            var list = new NewGuildGetList { StartIdx = 0, IsEnd = 1 };
+            list.GuildList.Add(Guild(501, "龙城", 2));
+            list.GuildList.Add(Guild(502, "虎门", 3));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_GETLIST_NTF, list);
+            Assert.Equal(2, join.listInfo.numItems);
+            Assert.Equal("虎门", join.listInfo.GetChildAt(0).asCom.GetChild("labGuildName").text);
+            Assert.True(Stage.inst.SimulateClick(join.viewInfo.GetChild("btnApply")));
+            Assert.Equal(502u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_APPLYJOIN, NewGuildApplyJoin.Parser).Guildid);
+
+            // 创建页签（页签按钮在包里连着 cUi）
+            panel.cUi.selectedIndex = 1;
+            var create = new MidGuildCreateView(panel.viewCreate);
+            ((GTextInput)create.inputName).SimulateInput("凤阁");
+            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+            Assert.Equal("凤阁", GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser).Name);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_CREATE_ACK, new NewCreateGuild { Result = 0 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
+        }
+    }
+}
