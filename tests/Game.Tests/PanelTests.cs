@@ -29,13 +29,11 @@ namespace Game.Tests
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
-            Skip("throws without its opener's notice (ChatModule.AddHorseRaceLamp passes it; ChatTests opens it so)",
-                "ServerNoticeView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
@@ -62,6 +60,11 @@ namespace Game.Tests
             { "RidingTrainingView", () => 1 },
             // 翅膀开发页的培养按钮（WingDevelopmentSubView）：翅膀号
             { "WingTrainingView", () => 11 },
+            // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、榜单奖励（RankingListDB 的 RewardID）、TeamJoinItem 的有密码队伍
+            { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
+            { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
+            { "RankingRewardView", () => new ParamRankingRewardView(1) },
+            { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
         };
 
         private static void Skip(string reason, string names)
