@@ -465,7 +465,7 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
         {
             return false;
         }
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(meta.Consume.itemId, meta.Consume.itemCount))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(meta.Consume.itemId, meta.Consume.itemCount, false))
         {
             return false;
         }
