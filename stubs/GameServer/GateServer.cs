@@ -41,7 +41,7 @@ namespace GameServer
             { "Attr_ObjType", 2 }, { "Attr_DisplayName", 5 }, { "Attr_Level", 101 }, { "Attr_CurHp", 113 },
             { "Attr_SpeedRate", 154 }, { "Attr_CurMp", 509 }, { "Attr_PlayerID", 1001 }, { "Attr_Sex", 1002 },
             { "Attr_HairColor", 1004 }, { "Attr_Job", 1009 }, { "Attr_Face", 400026 }, { "Attr_Hair", 400027 },
-            { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 },
+            { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 }, { "Attr_MilitaryRankLevel", 1412 },
         };
 
         private readonly ServerData _data;

@@ -106,18 +106,23 @@ namespace Game.Tests
             Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
         }
 
-        /// <summary>此刻已建的界面名（交给 DestroyPanelsSince）。</summary>
-        public static HashSet<string> Panels()
+        /// <summary>此刻已建的界面与它是否显示（交给 DestroyPanelsSince）。</summary>
+        public static Dictionary<string, bool> Panels()
         {
-            return new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
+            var panels = new Dictionary<string, bool>();
+            foreach (string name in UIMgr.Instance.dictAllPanel.Keys)
+            {
+                panels[name] = UIMgr.Instance.GetPanel(name).visible;
+            }
+            return panels;
         }
 
-        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），别的测试看到的 UIMgr 如同那之前。</summary>
-        public static void DestroyPanelsSince(HashSet<string> before)
+        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），那时显示的界面（如登录界面）再显示：别的测试看到的 UIMgr 如同那之前。</summary>
+        public static void DestroyPanelsSince(Dictionary<string, bool> before)
         {
             foreach (string name in new List<string>(UIMgr.Instance.dictAllPanel.Keys))
             {
-                if (!before.Contains(name))
+                if (!before.ContainsKey(name))
                 {
                     try
                     {
@@ -130,6 +135,14 @@ namespace Game.Tests
                     }
                 }
             }
+            foreach (var panel in before)
+            {
+                if (panel.Value && UIMgr.Instance.GetPanel(panel.Key) is UIPanelBase shown && !shown.visible)
+                {
+                    UIMgr.Instance.ShowPanel(shown.panelType);
+                }
+            }
+            RunFramesUntil(() => false, 2);
         }
 
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>

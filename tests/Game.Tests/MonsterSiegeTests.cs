@@ -18,6 +18,7 @@ namespace Game.Tests
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服（本服不跨服：kfConfigDB 无它的行）
             GameHarness.Season();
             GameHarness.Drain();
+            var panels = GameHarness.Panels();
 
             // 主界面任务栏的怪物入侵（MainTaskView.OnClickMonsterSiege）
             UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
@@ -42,9 +43,7 @@ namespace Game.Tests
             Assert.Equal(2, schedule.listSchedule.numItems);
             Assert.NotEqual("", schedule.txtContent.text);
 
-            UIMgr.Instance.HidePanel(UIDefine.ScheduleView);
-            UIMgr.Instance.HidePanel(UIDefine.MonsterSiegeView);
-            GameHarness.RunFramesUntil(() => false, 2);
+            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }
