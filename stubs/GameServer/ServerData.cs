@@ -81,6 +81,40 @@ namespace GameServer
         public short Level { get; set; } = 1;
         /// <summary>property name (PropCode member) → value</summary>
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
+        /// <summary>job → the skill ids the hero starts with (level 1, in the first skill scheme)</summary>
+        public Dictionary<int, List<int>> Skills { get; set; } = new Dictionary<int, List<int>>();
+        /// <summary>the items in the hero's bag at login (PACKAGEITEM)</summary>
+        public List<BagItem> Bag { get; set; } = new List<BagItem>();
+        /// <summary>the hero's quests at entry (ALL_TASK): accepted, with their targets</summary>
+        public List<TaskStart> Tasks { get; set; } = new List<TaskStart>();
+        /// <summary>the quests the hero can accept at entry (ALL_TASK)</summary>
+        public List<TaskStart> CanAcceptTasks { get; set; } = new List<TaskStart>();
+    }
+
+    /// <summary>
+    /// One quest of ALL_TASK (PerTask): its TaskDB id and type, and per step its progress and target.
+    /// </summary>
+    public class TaskStart
+    {
+        public int TaskId { get; set; }
+        public int TaskType { get; set; }
+        public List<TaskTargetStart> Targets { get; set; } = new List<TaskTargetStart>();
+    }
+
+    public class TaskTargetStart
+    {
+        public int Cur { get; set; }
+        public int Total { get; set; }
+    }
+
+    /// <summary>
+    /// One item of the hero's bag: its object id, ItemDB id and count
+    /// </summary>
+    public class BagItem
+    {
+        public uint ObjId { get; set; }
+        public int ItemIdx { get; set; }
+        public int Count { get; set; } = 1;
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
-// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab (UIModel)
-// its children Camera (with a target texture) and UIModelLight.
+// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the model-in-UI prefab (UIModel)
+// its camera and light.
 using System;
 using System.IO;
 
@@ -29,9 +29,10 @@ namespace UnityEngine
                 if (name.StartsWith("video_")) prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
                 if (name == "UIModel")
                 {
+                    // the model-in-UI prefab: the camera (rendering to its texture) and the light the code finds by name
                     GameObject camera = new GameObject("Camera").AsPrefab();
-                    camera.transform.SetParent(prefab.transform);
                     camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
+                    camera.transform.SetParent(prefab.transform);
                     new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform);
                 }
                 o = prefab;

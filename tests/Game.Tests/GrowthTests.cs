@@ -1,0 +1,321 @@
+using System;
+using FairyGUI;
+using NetCmd;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>角色成长（任务 30–38）：各界面从主界面的入口（InterfaceJumpManager 的跳转、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
+    public class GrowthTests
+    {
+        /// <summary>进游戏：主角 1 级、职业 1（如 HERO_DATA_INFO 之后），模块如 GameInit 所启。</summary>
+        private static void Enter()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
+            Singleton<UIModelManager>.Instance.Startup();
+            PlayerLoopRunner.RunFrames(2);
+            // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
+            foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
+                EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
+                EnumFunctionId.WingSkill, EnumFunctionId.WingLuster, EnumFunctionId.WingPosResonance, EnumFunctionId.WingPosUpStar, EnumFunctionId.Riding,
+                EnumFunctionId.RidingBook, EnumFunctionId.Wardobe, EnumFunctionId.Constell, EnumFunctionId.Stage, EnumFunctionId.AllianceWill })
+            {
+                Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
+            }
+        }
+
+        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
+        private static void HeroAppears()
+        {
+            Singleton<CharModule>.Instance.StartUp();
+            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+        }
+
+        /// <summary>跑帧直到界面显示，返回它。</summary>
+        private static T Shown<T>(UIPanelType type) where T : UIPanelBase
+        {
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(type), 100));
+            PlayerLoopRunner.RunFrames(2);
+            return (T)UIMgr.Instance.GetPanel(type.name);
+        }
+
+        private static void Close(params UIPanelType[] types)
+        {
+            foreach (UIPanelType type in types)
+            {
+                UIMgr.Instance.HidePanel(type);
+            }
+            PlayerLoopRunner.RunFrame();
+        }
+
+        private static void Click(GObject obj)
+        {
+            Assert.True(Stage.inst.SimulateClick(obj));
+        }
+
+        /// <summary>背包里放 count 个 itemId（PACKAGEITEM）。</summary>
+        private static void Bag(uint objId, int itemId, int count)
+        {
+            Singleton<ItemModule>.Instance.StartUp();
+            var item = new ObjProperty { ObjID = objId };
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemId });
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = count });
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(item);
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+        }
+
+        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴。</summary>
+        [Fact]
+        public void TitleViewListsAndWears()
+        {
+            Enter();
+            Singleton<TitleModule>.Instance.Startup();
+            var list = new NewTitleList();
+            list.Per.Add(new NewTitlePer { Titleid = 30002 });
+            GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
+            GameHarness.Push(ServerCmdDef.S_NEWTITLE_UNWEAR_ACK, new NewTitleWear { Titleid = 30002, Res = 0 });
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2036));
+            var view = Shown<TitleView>(UIDefine.TitleView);
+            var mid = new MidTitleView(view.view);
+            GList titles = mid.comTitleList.GetChild("listTitle").asList;
+            Assert.Equal(2, titles.numItems);
+            GComponent second = titles.GetChildAt(1).asCom;
+            Assert.Equal(2, second.GetController("state").selectedIndex); // 已激活
+            Click(second);
+            GameHarness.Drain();
+            Click(mid.opBtn);
+            Assert.Equal(30002, GameHarness.Expect(ClientCmdDef.C_NEWTITLE_WEAR_REQ, NewTitleWear.Parser).Titleid);
+            GameHarness.Push(ServerCmdDef.S_NEWTITLE_WEAR_ACK, new NewTitleWear { Titleid = 30002, Res = 0 });
+            PlayerLoopRunner.RunFrame();
+            Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
+            Close(UIDefine.TitleView);
+        }
+
+        /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        [Fact]
+        public void RidingMainAndTraining()
+        {
+            Enter();
+            Singleton<RidingModule>.Instance.Startup();
+            var all = new RidingData { BookLevel = 1 };
+            all.RidingMap.Add(1, new OneRiding { Level = 1 });
+            all.RidingMap.Add(2, new OneRiding { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
+            Bag(801, 21001, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
+            var view = Shown<RidingMainView>(UIDefine.RidingMainView);
+            var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
+            Assert.Equal(2, dev.listItems.numItems);
+            GameHarness.Drain();
+            Click(dev.btnSetDefault);
+            var opt = GameHarness.Expect(ClientCmdDef.C_RIDING_SET_FREQUENTLY, RidingOpt.Parser);
+            Assert.Equal(1, opt.Opt);
+
+            Click(dev.btnTraining);
+            var training = Shown<RidingTrainingView>(UIDefine.RidingTrainingView);
+            var mid = new MidRidingTrainingView(training.view);
+            GameHarness.Drain();
+            Click(mid.btnUpLevel);
+            Assert.Equal(opt.Id, GameHarness.Expect(ClientCmdDef.C_RIDING_UPGRADE, RidingUpgrade.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_RIDING_UPGRADE_ACK, new RidingUpgrade { Ret = 0, Id = opt.Id, Level = 2 });
+            Assert.Equal(2, Singleton<RidingModel>.Instance.GetCOneRiding(opt.Id).OnRiding.Level);
+            Close(UIDefine.RidingTrainingView, UIDefine.RidingMainView);
+        }
+        /// <summary>任务 36：星座界面（跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
+        [Fact]
+        public void ConstellationStarUp()
+        {
+            Enter();
+            Singleton<ConstellationModule>.Instance.Startup();
+            var stars = new ConstellationStarUpdate();
+            stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
+            Bag(802, 1001, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2016));
+            var view = Shown<ConstellationAdvanceView>(UIDefine.ConstellationAdvanceView);
+            var mid = new MidConstellationAdvanceView(view.view);
+            Assert.Equal(2, mid.listConstellation.numItems);
+            Assert.Equal("白羊座", mid.labTitle.text);
+            Click(mid.StarsComs.GetChildAt(0));
+            Assert.True(mid.btnAdvance.visible);
+            GameHarness.Drain();
+            Click(mid.btnAdvance);
+            var up = GameHarness.Expect(ClientCmdDef.C_UP_CONSTELLATION_STAR, UpConstellationStar.Parser);
+            Assert.Equal((1u, 1u), (up.ConstellationType, up.StarIndex));
+            GameHarness.Push(ServerCmdDef.S_CONSTELLATION_UP_STAR_ACK, new UpConstellationStarAck { Ret = 0, ConstellationType = 1, StarIndex = 1 });
+            Assert.Equal(2, Singleton<ConstellationModule>.Instance.GetStarLevel(1, 1));
+            Close(UIDefine.ConstellationAdvanceView);
+        }
+
+        /// <summary>任务 37：战阶界面（跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        [Fact]
+        public void StageTasksAndReward()
+        {
+            Enter();
+            Singleton<StageModule>.Instance.Startup();
+            var info = new WarOrderInfo();
+            info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
+            info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
+            GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3317));
+            var view = Shown<StageView>(UIDefine.StageView);
+            GComponent level = new MidStageView(view.view).battleLevel;
+            Assert.Equal(3, level.GetChild("levelList").asList.numItems);
+            GList tasks = level.GetChild("taskList").asList;
+            Assert.Equal(2, tasks.numItems);
+            GComponent done = tasks.GetChildAt(0).asCom;
+            Assert.True(done.GetChild("goReward").visible);
+            Assert.False(tasks.GetChildAt(1).asCom.GetChild("goReward").visible);
+            GameHarness.Drain();
+            Click(done.GetChild("goReward"));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_COMPLETE_WAR_ORDER_TASK, WarOrderDoneTask.Parser).TaskId);
+            Close(UIDefine.StageView);
+        }
+
+        /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
+        [Fact]
+        public void BlessValueGetAndTargets()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
+            // 服务器时间在第一个领取时段（12 点到 14 点）里
+            long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2004));
+            var view = Shown<BlessView>(UIDefine.BlessView);
+            var mid = new MidBlessView(view.view);
+            Assert.Equal(30, mid.pro.value, 3);
+            GameHarness.Drain();
+            Click(mid.btnGetBless);
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
+
+            Click(mid.btnTask);
+            var target = Shown<BlessTargetView>(UIDefine.BlessTargetView);
+            var tmid = new MidBlessTargetView(target.view);
+            Assert.Equal(2, tmid.itemList.numItems);
+            Assert.Equal("300/1000", tmid.textNowBless.text);
+            Close(UIDefine.BlessTargetView, UIDefine.BlessView);
+        }
+        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级。</summary>
+        [Fact]
+        public void SkillViewListsAndUpgrades()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10));
+            Singleton<SkillModule>.Instance.Startup();
+            var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
+            scheme.SkillUpgradeMap.Add(10101, 1);
+            var schemes = new AllSkillScheme { CurSchemeID = 1 };
+            schemes.SchemeList.Add(scheme);
+            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+            var skills = new AllSkillData();
+            skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            HeroAppears(); // 技能列表按主角实体的形态取技能
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
+            var view = Shown<SkillView>(UIDefine.SkillView);
+            GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
+            GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
+            Assert.Equal(3, factionA.numItems);
+            Click(factionA.GetChildAt(0));
+            GameHarness.Drain();
+            Click(study.GetChild("btnLevelUp"));
+            var up = GameHarness.Expect(ClientCmdDef.C_SKILL_UPGRADE, SkillUpgrade.Parser);
+            Assert.Equal((10101, 2), (up.List[0].SkillId, up.List[0].Level));
+            var ack = new SkillUpgrade();
+            ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
+            Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+            Close(UIDefine.SkillView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        [Fact]
+        public void WardrobePutOnAndTakeOff()
+        {
+            Enter();
+            Singleton<ItemModule>.Instance.StartUp();
+            HeroAppears(); // 外观属性的变化经主角实体
+            var room = new DressRoomData();
+            room.List.Add(new DressUnit { Idx = 50101 });
+            GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
+            var select = (ComSelectFashion)mid.comSelectFashion;
+            select.cType.selectedIndex = 1; // 整套
+            Assert.Equal(2, select.itemList.numItems);
+
+            // 启动时留下的对话框（如公告请求失败）先关掉
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                Close(UIDefine.CommonCheckView);
+            }
+            foreach (int[] expected in new[] { new[] { 50101 }, new int[0] })
+            {
+                Click(select.itemList.GetChildAt(0));
+                GameHarness.Drain();
+                Click(mid.btnSave);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+                Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
+                var save = GameHarness.Expect(ClientCmdDef.C_DRESS_SAVE_APPEAR, SaveDressAppr.Parser);
+                Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
+                GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
+                // 服务器随后改主角的外观属性
+                var look = new ObjProperty { ObjID = 1 };
+                look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
+            }
+            Close(UIDefine.WardrobePanel);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        [Fact]
+        public void WingPutOnAndTraining()
+        {
+            Enter();
+            Singleton<WingModule>.Instance.Startup();
+            HeroAppears(); // 穿戴按主角实体的形态判断
+            var all = new WingData { BookLevel = 1 };
+            all.WingMap.Add(11, new OneWing { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+            Bag(803, 22101, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            var view = Shown<WingMainView>(UIDefine.WingMainView);
+            var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
+            Assert.Equal(2, dev.listItems.numItems);
+            GameHarness.Drain();
+            Click(dev.btnPutOn);
+            var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
+            Assert.Equal((11, 1), (opt.Id, opt.Opt));
+
+            Click(dev.btnTraining);
+            var training = Shown<WingTrainingView>(UIDefine.WingTrainingView);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpLevel);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
+            Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+            Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+    }
+}
