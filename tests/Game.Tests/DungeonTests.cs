@@ -7,27 +7,33 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>副本（任务 49）：详情界面按等级列出副本、显示服务器给的次数与最好时间，挑战券打开加次数界面；进入时没有队伍先建队，
-    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图把人送进副本地图。</summary>
+    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图把人送进副本地图，再出现主城地图送回来。</summary>
     public class DungeonTests
     {
+        /// <summary>服务器在新地图上让主角出现（OBJ_APPEAR），如 World.Enter 那样。</summary>
+        private static void HeroAppears()
+        {
+            var appear = new ObjAppear { ObjID = World.HeroId, ObjType = 0 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_ObjType, 0L), (PropCode.Attr_Level, 30L), (PropCode.Attr_Job, 1L), (PropCode.Attr_Sex, 1L), (PropCode.Attr_CurHp, 1000L), (PropCode.Attr_MaxHp, 1000L), (PropCode.Attr_SpeedRate, 100L) })
+            {
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+        }
+
         [Fact]
         public void DetailListsDungeonsEnterCreatesTeamAndSwitchesMap()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<DungeonModule>.Instance.Startup();
-            Singleton<TeamModule>.Instance.Startup();
-            Singleton<CharModule>.Instance.Startup();
+            World.Enter(level: 30);
             var dungeon = Singleton<DungeonModel>.Instance;
             var list = new DuplicationDateList();
             list.List.Add(new DuplicationDate { DmID = 101, CurTimes = 1, TatolTimes = 1, MinTime = 95400 });
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_DATE_LIST, list);
             Assert.Equal(95, dungeon.GetBestTimeById(101));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
-            Singleton<InterfaceJumpManager>.Instance.JumpInterface(3320); // 主界面菜单的副本（FunctionInterfaceLinkDB）
-            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView), 100, 1);
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3320)); // 主界面菜单的副本（FunctionInterfaceLinkDB）
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView), 100, 1));
             var mid = new MidDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.DungeonDetailView.name).view);
             Assert.Equal(2, mid.listDungeon.numItems);
             Assert.True(Stage.inst.SimulateClick(mid.listDungeon.GetChildAt(0)));
@@ -52,7 +58,7 @@ namespace Game.Tests
             } };
             ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
             {
-                PlayerName = "me", PlayerId = "9001", Level = 30, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo(),
+                PlayerName = "me", PlayerId = World.HeroId.ToString(), Level = 30, ObjPros = new ObjProperty { ObjID = World.HeroId }, CurHandUpInfo = new NewTeamHandUpInfo(),
             });
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_CREATE, new NewTeamCreateReq { Result = 0 });
@@ -60,29 +66,22 @@ namespace Game.Tests
             Assert.Equal(1, enter.OptType);
             Assert.Equal(101, enter.DmID);
 
+            // 服务器：进入成功，副本地图 2001（地图号_副本号）
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_OPTACK, new DuplicationOpt { OptType = 1, DmID = 101, Code = 0 });
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView));
             GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_101" });
+            HeroAppears();
             Assert.Equal(101, dungeon.curDungeonId);
             Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
 
-            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001", 300, 1));
-
-            // 离开：回主城、离队，给别的测试
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001" });
+            // 离开：回主城，离队
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
+            HeroAppears();
             Assert.Equal(0, dungeon.curDungeonId);
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "1001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
-            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "1001", 300, 1));
-            GameHarness.RunFramesUntil(() => false, 10); // 切场景流程的其余几帧
-            // 如退出游戏（GameModule.QuitGame）那样回到登录场景 52 与登录界面
-            UIMgr.Instance.HideAll(true);
-            LoadSceneManager.Instance.SwitchScene("52");
-            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "52", 300, 1));
-            GameHarness.RunFramesUntil(() => false, 10);
-            GameHarness.DestroyPanelsSince(panels);
-            UIMgr.Instance.HideAll(true);
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
-            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
         }
     }
 }
