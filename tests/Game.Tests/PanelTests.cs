@@ -33,7 +33,7 @@ namespace Game.Tests
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
+                "ActivityBattlePassView BattlePassView AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
