@@ -223,6 +223,9 @@ namespace FairyGUI
             GList list = obj as GList;
             if (list != null && e.GetAttribute("item") != null)
                 list.defaultItem = NormalizeURL(e.GetAttribute("item"), name);
+            // text="..." is the text the package gives the child (an input's starting value)
+            if (e.GetAttribute("text") != null)
+                obj.text = e.GetAttribute("text");
             return obj;
         }
 

@@ -1,0 +1,68 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 战令（任务 63）：服务器推来战令配置与数据后，主界面战令按钮的跳转打开战令界面，按 PassRewardDB 列出各级奖励；
+    /// 领取已到等级的普通奖励发出请求，回包后这级记为已领；买等级界面按级数算出经验与绑钻，确认发出购买经验。
+    /// 活动战令同样由它的配置推送打开。
+    /// </summary>
+    public class BattlePassTests
+    {
+        [Fact]
+        public void PassRewardsClaimAndLevelBuy()
+        {
+            GameHarness.EnterGame();
+            Singleton<BattlePassModule>.Instance.Startup();
+            GameHarness.Hero(7301, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
+            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new PassPortData { Type = 1, Level = 2, Exp = 200 });
+            GameHarness.Drain();
+
+            // 主界面战令按钮（FunctionUnlockDB 3190 → 跳转 2003）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassView));
+            var mid = new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view);
+            Assert.Equal(3, mid.rewardList.numItems);
+            Assert.Equal("2", mid.textBattlePassLevel.text);
+            Assert.Equal(GlobalVar.MONEY_SYMBOL + "68", mid.btnBuyPass.GetChild("title").text); // RechargeId 的第二档
+
+            GComponent row = mid.rewardList.GetChildAt(0).asCom;
+            Assert.Equal(1, row.GetController("cSimpleRewaredStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(row.GetChild("reward1")));
+            PassPortGetReward req = GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETREWARD_REQ, PassPortGetReward.Parser);
+            Assert.Equal(1, req.Level);
+            Assert.Equal(1, req.Type);
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_GETREWARD_ACK, new PassPortGetReward { Res = 0, Level = 1, Type = 1 });
+            Assert.Equal(2, mid.rewardList.GetChildAt(0).asCom.GetController("cSimpleRewaredStatus").selectedIndex);
+
+            // 买 1 级：到 3 级要 100 经验，每点 10 绑钻
+            Assert.True(Stage.inst.SimulateClick(mid.btnExp));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LevelBuyView));
+            var buy = new MidLevelBuyView(UIMgr.Instance.GetPanel(UIDefine.LevelBuyView.name).view);
+            Assert.Equal("1000", buy.btnPrice.text);
+            Assert.True(Stage.inst.SimulateClick(buy.btnPrice));
+            Assert.Equal(100, GameHarness.Expect(ClientCmdDef.C_PASSPORT_BUYEXP_REQ, PassPortBuyExp.Parser).Value);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.LevelBuyView));
+            UIMgr.Instance.HidePanel(UIDefine.BattlePassView);
+            GameHarness.Frame();
+
+            // 活动战令（3191 → 2001）
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new PassPortData { Type = 1, Level = 1, Exp = 100 });
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2001));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ActivityBattlePassView));
+            var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
+            Assert.Equal(3, act.rewardList.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
+            GameHarness.Frame();
+        }
+    }
+}
