@@ -46,6 +46,14 @@ public class GameData : IEnumerable<KeyValuePair<string, object>>
         _dockers.Clear();
     }
 
+    /// <summary>
+    /// 参数表的 JSON 文本，空表为 "{}"
+    /// </summary>
+    public override string ToString()
+    {
+        return Newtonsoft.Json.JsonConvert.SerializeObject(_dockers);
+    }
+
     public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
     {
         return new GameDataEnumerator(_dockers);
