@@ -260,10 +260,15 @@ namespace FairyGUI
             GObject item = context.sender as GObject;
             if (item == null || item.parent != this)
                 return;
+            ClickItem(item, context.inputEvent);
+        }
+
+        internal void ClickItem(GObject item, InputEvent inputEvent = null)
+        {
             int index = GetChildIndex(item);
             if (item is GButton)
                 AddSelection(index, false);
-            DispatchEvent("onClickItem", item, context.inputEvent);
+            DispatchEvent("onClickItem", item, inputEvent);
         }
 
         #endregion

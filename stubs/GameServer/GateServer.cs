@@ -301,7 +301,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, the map, the hero appearing on it, its quests.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, skill schemes and skills, the map, the hero appearing on it, its quests.
             /// </summary>
             private void EnterWorld()
             {

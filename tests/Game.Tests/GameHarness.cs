@@ -29,6 +29,8 @@ namespace Game.Tests
         {
             if (_booted) return;
             _booted = true;
+            // 服务器替身先起，中心服地址设置在第一帧之前就指向它（登录界面的公告请求不去 game.json 的地址）
+            StartServers();
             // 这次测试运行自己的玩家存档（PlayerPrefs 在 persistentDataPath 下），像一台新机器，不与别的运行共用
             string profile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
             Directory.CreateDirectory(profile);
@@ -41,6 +43,12 @@ namespace Game.Tests
                 PlayerLoopRunner.RunFrame();
             }
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+            // game.json 的读取在协程里设中心服地址，同一帧里登录界面就去取公告（帧钩子在协程之前）：那次失败的提示关掉，地址指回测试的服务器
+            if (UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView))
+            {
+                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
+            }
+            GlobalVar.centerUrl = _centerUrl;
             PlayerLoopRunner.RealTime = realTime;
         }
 
@@ -106,6 +114,43 @@ namespace Game.Tests
                 SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600,
             });
             Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
+        }
+
+        /// <summary>关上测试打开的界面，再显示登录界面（打开普通层界面时它作为当前界面被收起），别的测试看到的如同只启动过。</summary>
+        public static void CloseAndBackToLogin(params UIPanelType[] opened)
+        {
+            foreach (UIPanelType type in opened)
+            {
+                UIMgr.Instance.HidePanel(type);
+            }
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
+        }
+
+        /// <summary>此刻已建的界面名（交给 DestroyPanelsSince）。</summary>
+        public static HashSet<string> Panels()
+        {
+            return new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
+        }
+
+        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），别的测试看到的 UIMgr 如同那之前。</summary>
+        public static void DestroyPanelsSince(HashSet<string> before)
+        {
+            foreach (string name in new List<string>(UIMgr.Instance.dictAllPanel.Keys))
+            {
+                if (!before.Contains(name))
+                {
+                    try
+                    {
+                        UIMgr.Instance.HidePanel(UIMgr.Instance.GetPanel(name).panelType);
+                        UIMgr.Instance.DestroyPanel(name);
+                    }
+                    catch (Exception)
+                    {
+                        UIMgr.Instance.RemovePanel(name);
+                    }
+                }
+            }
         }
 
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
@@ -227,32 +272,41 @@ namespace Game.Tests
 
         private static string _centerUrl;
 
-        /// <summary>服务器替身（首次调用时在 127.0.0.1 的空闲端口上启动）。</summary>
+        /// <summary>服务器替身（启动时在 127.0.0.1 的空闲端口上起）。</summary>
         public static GameServer.Accounts Accounts { get; private set; }
 
         /// <summary>中心服替身（手机绑定的 SDK 网页接口在它那里）。</summary>
         public static GameServer.CenterServer Center { get; private set; }
 
-        /// <summary>游戏启动（一次），中心服地址设置指向测试的服务器，经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
+        /// <summary>服务器替身在 127.0.0.1 的空闲端口上启动（一次），中心服与 SDK 网页接口的地址设置（game.json 的 center_url、sdk_url）每帧在脚本的协程之前改指它。</summary>
+        private static void StartServers()
+        {
+            if (_centerUrl != null) return;
+            var data = GameServer.ServerData.Load(Path.Combine(AppContext.BaseDirectory, "servers.json"));
+            data.CenterPort = FreePort();
+            data.GatePort = FreePort();
+            Accounts = new GameServer.Accounts();
+            Center = new GameServer.CenterServer(data, Accounts);
+            Center.Start();
+            new GameServer.GateServer(data, Accounts).Start();
+            _centerUrl = "http://127.0.0.1:" + data.CenterPort;
+            PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl);
+        }
+
+        /// <summary>游戏启动（一次），经 SDK 登出回到登录界面，等服务器列表和账号输入框。</summary>
         public static MidLoginView ToLoginView()
         {
-            if (_centerUrl == null)
-            {
-                var data = GameServer.ServerData.Load(Path.Combine(AppContext.BaseDirectory, "servers.json"));
-                data.CenterPort = FreePort();
-                data.GatePort = FreePort();
-                Accounts = new GameServer.Accounts();
-                Center = new GameServer.CenterServer(data, Accounts);
-                Center.Start();
-                new GameServer.GateServer(data, Accounts).Start();
-                _centerUrl = "http://127.0.0.1:" + data.CenterPort;
-                // 中心服与 SDK 网页接口的地址设置（game.json 的 center_url、sdk_url）每帧在脚本的协程之前改指测试的服务器
-                PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl);
-            }
             Boot();
             // 别的测试当网关的连接让给登录流程（它们的 EnterGame 之后重连）；如退出游戏（GameModule.QuitGame）时一样不在游戏中、没有主角数据
             if (_gateway != null)
             {
+                // 在世界里：退出游戏（GameModule.QuitGame 发 QUIT，网关回 S_QUIT_ACK），回到登录场景
+                if (LoadSceneManager.Instance.sceneId != "" && LoadSceneManager.Instance.sceneId != "52")
+                {
+                    Singleton<GameModule>.Instance.QuitGame();
+                    Push(ServerCmdDef.S_QUIT_ACK, null);
+                    Assert.True(RunUntil(() => LoadSceneManager.Instance.sceneId == "52" && !LoadSceneManager.Instance.isLoading));
+                }
                 _gateway.Close();
                 _gateway = null;
                 HallConnector.isEnterGame = false;
@@ -260,8 +314,9 @@ namespace Game.Tests
             }
             GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl;
             LoginModule.Instance.LogoutCB();
+            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView)));
             var mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
-            Assert.True(RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView) && mid.txtAccount.visible && mid.loginpanel.visible));
+            Assert.True(RunUntil(() => mid.txtAccount.visible && mid.loginpanel.visible));
             return mid;
         }
 
