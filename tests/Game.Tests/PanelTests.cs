@@ -32,8 +32,10 @@ namespace Game.Tests
                 "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
                 "PetView RidingMainView WardrobePanel SkillView");
-            Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "ActivityBattlePassView BattlePassView AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
+            Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
+                "ActivityBattlePassView BattlePassView");
+            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
+                "AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
