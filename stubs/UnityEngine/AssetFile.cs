@@ -1,6 +1,6 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
-// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab its camera.
+// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab its camera and light.
 using System;
 using System.IO;
 
@@ -32,6 +32,9 @@ namespace UnityEngine
                     GameObject camera = new GameObject("Camera").AsPrefab();
                     camera.transform.SetParent(prefab.transform);
                     camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
+                    GameObject light = new GameObject("UIModelLight").AsPrefab();
+                    light.transform.SetParent(prefab.transform);
+                    light.AddComponent<Light>();
                 }
                 o = prefab;
             }

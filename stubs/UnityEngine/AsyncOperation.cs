@@ -9,10 +9,14 @@ namespace UnityEngine
 
         public virtual float progress { get { return isDone ? 1f : 0f; } }
 
+        /// <summary>Raised when the operation ends (as Unity's completed event).</summary>
+        public event System.Action<AsyncOperation> completed;
+
         /// <summary>Ends the operation (the work behind it is finished).</summary>
         public void Complete()
         {
             _isDone = true;
+            completed?.Invoke(this);
         }
     }
 }

@@ -3,22 +3,14 @@
 // carries its camera "Main Camera" (tagged MainCamera) and its root tagged SceneRoot (LoadSceneManager); the
 // role scene "52" also carries the create and select cameras under the main camera and the root's
 // "HideInCreate" part (LoginModel.EnterCreateRole/EnterSelectRole).
-using System;
 using UnityEngine;
 
 public static class SceneObjects
 {
-    /// <summary>Creates the scene's objects once the load operation is done.</summary>
+    /// <summary>Creates the scene's objects as the load operation ends (they are there as soon as the scene is).</summary>
     public static AsyncOperation WhenLoaded(string sceneName, AsyncOperation load)
     {
-        Action hook = null;
-        hook = () =>
-        {
-            if (!load.isDone) return;
-            PlayerLoopRunner.RemoveFrameHook(hook);
-            Build(sceneName);
-        };
-        PlayerLoopRunner.AddFrameHook(hook);
+        load.completed += op => Build(sceneName);
         return load;
     }
 

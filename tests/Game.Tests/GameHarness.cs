@@ -69,6 +69,8 @@ namespace Game.Tests
                 return;
             }
             LoadTables();
+            // 登录按钮连网关前预加载的普通公共包（头顶条、NPC 头像 ...）
+            UIMgr.Instance.PreLoadNormalPackages();
             // 登录时选中的服务器（LoginView 的选服列表）
             GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1, showName = "本地1服", status = 1 };
             GameManager.Instance.Startup();
