@@ -12,6 +12,7 @@ namespace Game.Tests
         public void SwitchSceneShowsTheLoadingBarLoadsTheSceneAndCallsBack()
         {
             GameHarness.LoadTables();
+            GameHarness.ToLoginView(); // 别的测试可能已在主城：先如退出游戏那样回到登录场景 52
             bool called = false;
             LoadSceneManager.Instance.SwitchScene("1001", () => called = true); // 进主城（登录流程的测试可能已在创建/选择角色场景 52）
 
