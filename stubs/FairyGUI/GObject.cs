@@ -341,6 +341,22 @@ namespace FairyGUI
 
         #region state
 
+        private Controller _gearController;
+        private List<int> _gearPages;
+
+        /// <summary>The display gear: shown only while the parent's controller is on one of the pages.</summary>
+        internal void SetDisplayGear(Controller controller, List<int> pages)
+        {
+            _gearController = controller;
+            _gearPages = pages;
+        }
+
+        /// <summary>Visible and, with a display gear, its controller on one of the gear's pages.</summary>
+        public bool internalVisible
+        {
+            get { return _visible && (_gearController == null || _gearPages.Contains(_gearController.selectedIndex)); }
+        }
+
         public bool visible
         {
             get { return _visible; }
@@ -405,7 +421,7 @@ namespace FairyGUI
             {
                 for (GObject obj = this; obj != null; obj = obj.parent)
                 {
-                    if (!obj._visible || !obj._touchable || obj.isDisposed)
+                    if (!obj.internalVisible || !obj._touchable || obj.isDisposed)
                         return false;
                 }
                 return true;

@@ -273,7 +273,7 @@ namespace FairyGUI
 
         private GObject HitTest(GObject obj, Vector2 pos)
         {
-            if (!obj.visible || !obj.touchable)
+            if (!obj.internalVisible || !obj.touchable)
                 return null;
             GComponent com = obj as GComponent;
             if (com != null)

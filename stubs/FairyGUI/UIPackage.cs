@@ -167,9 +167,12 @@ namespace FairyGUI
         /// <summary>Adds the element's children, controllers and transitions, then lets the component bind them (ConstructFromXML).</summary>
         private void Construct(GComponent com, XML xml)
         {
+            List<KeyValuePair<GObject, XML>> gears = new List<KeyValuePair<GObject, XML>>();
             foreach (XML e in xml.Elements())
             {
                 string childName = e.GetAttribute("name") ?? string.Empty;
+                if (e.name == "gearDisplay")
+                    continue;
                 if (e.name == "controller")
                 {
                     com.AddController(new Controller(childName, ParsePages(e.GetAttribute("pages"))));
@@ -187,6 +190,29 @@ namespace FairyGUI
                     continue;
                 child.name = childName;
                 com.AddChild(child);
+                foreach (XML g in e.Elements())
+                {
+                    if (g.name == "gearDisplay")
+                        gears.Add(new KeyValuePair<GObject, XML>(child, g));
+                }
+            }
+            // <gearDisplay controller="c" pages="0,2"/> in a child's element: the child shows only on those pages of the component's controller c
+            foreach (KeyValuePair<GObject, XML> gear in gears)
+            {
+                Controller c = com.GetController(gear.Value.GetAttribute("controller"));
+                if (c == null)
+                {
+                    Debug.LogError("FairyGUI: no controller " + gear.Value.GetAttribute("controller") + " for the display gear of " + gear.Key.name + " in " + name);
+                    continue;
+                }
+                List<int> pages = new List<int>();
+                foreach (string page in (gear.Value.GetAttribute("pages") ?? string.Empty).Split(','))
+                {
+                    int i = c.GetPageIndex(page);
+                    if (i >= 0)
+                        pages.Add(i);
+                }
+                gear.Key.SetDisplayGear(c, pages);
             }
             if (com.scrollPane == null)
                 com.scrollPane = new ScrollPane(com);

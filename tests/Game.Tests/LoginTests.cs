@@ -113,6 +113,58 @@ namespace Game.Tests
             GButton btnSwitch = main.objTopRightMenu.GetChild("btnSwitch").asButton;
             Assert.True(btnSwitch.visible);
             Assert.True(Stage.inst.SimulateClick(btnSwitch));
+            // 主城里行会战条（objSeasonDungeon）不显示，任务条显示
+            Assert.False(main.objTask.GetChild("objSeasonDungeon").touchReachable);
+            Assert.True(main.objTask.GetChild("objTaskInfo").touchReachable);
+
+            // 技能盘、聊天条和任务条的按钮：各做它的事（普攻、跳、换技能、选目标、自动），打开它的界面，日志里没有错误和异常
+            var pad = main.objSkillPad;
+            var chat = main.objChat;
+            string Tap(GObject button)
+            {
+                Assert.True(button.touchReachable, button.name);
+                var shown = new System.Collections.Generic.List<string>();
+                foreach (var panel in UIMgr.Instance.dictAllPanel.Values)
+                {
+                    if (panel.visible) shown.Add(panel.panelType.name);
+                }
+                var tapLog = new System.IO.StringWriter();
+                System.Console.SetError(tapLog);
+                try
+                {
+                    Assert.True(Stage.inst.SimulateClick(button), button.name);
+                    GameHarness.RunFramesUntil(() => false, 20);
+                }
+                finally
+                {
+                    System.Console.SetError(stderr);
+                }
+                foreach (string line in tapLog.ToString().Split('\n'))
+                {
+                    Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")), button.name + ": " + line);
+                }
+                string opened = null;
+                foreach (var panel in new System.Collections.Generic.List<UIPanelBase>(UIMgr.Instance.dictAllPanel.Values))
+                {
+                    if (panel.visible && !shown.Contains(panel.panelType.name))
+                    {
+                        opened = panel.panelType.name;
+                        UIMgr.Instance.HidePanel(panel.panelType);
+                    }
+                }
+                return opened;
+            }
+            Assert.NotEqual(0, Singleton<SkillModule>.Instance.GetNextNormalSkillId()); // 职业武器的普攻（服务器给的技能列表）
+            Tap(pad.GetChild("btnAttack"));
+            Tap(pad.GetChild("btnJump"));
+            Tap(pad.GetChild("btnChangeSkill"));
+            Tap(pad.GetChild("btnTarget"));
+            Tap(chat.GetChild("btnAuto"));
+            Assert.Equal(UIDefine.FriendView.name, Tap(chat.GetChild("btnFriend")));
+            Assert.Equal(UIDefine.EMailView.name, Tap(chat.GetChild("btnMail")));
+            Assert.Equal(UIDefine.ViewPointView.name, Tap(chat.GetChild("btn3D")));
+            Assert.Equal(UIDefine.CommonTipsView.name, Tap(main.objTask.GetChild("objTaskInfo").asCom.GetChild("labTaskCount").asCom.GetChild("btnHelp")));
+
             var menus = new[]
             {
                 main.objTopRightMenu.GetChild("objMenu").asCom.GetChild("listMenu").asList,
