@@ -202,7 +202,9 @@ namespace Networks
             }
 
             Message message;
-            while ((message = _receiveQueue.Dequeue()) != null)
+            // A handler that pauses the hall's data handling (a scene or the season tables loading) leaves the rest
+            // of the messages queued until it resumes
+            while (!MonoSingleton<HallConnector>.Instance.isPause && (message = _receiveQueue.Dequeue()) != null)
             {
                 ReceivePkgHandle?.Invoke(message.body, message.msgId, message.body.Length);
             }
