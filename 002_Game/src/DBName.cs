@@ -1,6 +1,6 @@
 /// <summary>
 /// 配置表名。DaoManager按声明顺序加载 Config/ConfigCN/{名字}.json，并按名字找对应的Dao（名字中的DB换成Dao）。
-/// 构造时要读别的表的排在被读的表后面：ItemDB在ItemEquipDB后，GlobalDB在ItemDB后，SkillDB在SkillMonsterDB、PetSkillDB后，ChallengerFortressDB在ChallengerFortressRewardDB后。
+/// 构造时要读别的表的排在被读的表后面：ItemDB在ItemEquipDB后，GlobalDB、DuplicateDB在ItemDB后，SkillDB在SkillMonsterDB、PetSkillDB后，ChallengerFortressDB在ChallengerFortressRewardDB后。
 /// </summary>
 public enum DBName
 {
@@ -71,7 +71,6 @@ public enum DBName
     DragonClawDB,
     DropCommonDB,
     DuplicateAssistDB,
-    DuplicateDB,
     DuplicateTriggerDB,
     EffectDB,
     EpicDuplicateDB,
@@ -128,6 +127,7 @@ public enum DBName
     ItemEquipDB,
     ItemDB,
     GlobalDB,
+    DuplicateDB,
     ItemDecomposeDB,
     ItemEquipSuitDB,
     KfSeverNameDB,
