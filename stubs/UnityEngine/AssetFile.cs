@@ -33,7 +33,9 @@ namespace UnityEngine
                     GameObject camera = new GameObject("Camera").AsPrefab();
                     camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
                     camera.transform.SetParent(prefab.transform);
-                    new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform);
+                    GameObject light = new GameObject("UIModelLight").AsPrefab();
+                    light.transform.SetParent(prefab.transform);
+                    light.AddComponent<Light>();
                 }
                 o = prefab;
             }
