@@ -542,7 +542,7 @@ public enum EnunSkillTargetType
     None = 0,
     Null = 1,
     Goto = 2,
-    Valid = 3,
+    Valid = None, // same as None: GetSkillTarget leaves None for a target in range (PetModel casts on None)
 }
 
 public enum EventEnum

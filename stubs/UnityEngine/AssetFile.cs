@@ -1,7 +1,7 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
-// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab
-// (UIModel) its "Camera" (with a blank target texture) and "UIModelLight".
+// a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the UI model prefab its camera and light.
+// The target arrow effect (fx_xuanzhong_jiantou) carries its mesh renderer with a blank material.
 using System;
 using System.IO;
 
@@ -27,12 +27,22 @@ namespace UnityEngine
             {
                 GameObject prefab = new GameObject(name).AsPrefab();
                 if (name.StartsWith("video_")) prefab.AddComponent<Video.VideoPlayer>().targetTexture = new RenderTexture(0, 0, 0);
+                // The UI model prefab's camera, whose target texture UIModelManager copies for each model shown in a view
                 if (name == "UIModel")
                 {
                     GameObject camera = new GameObject("Camera").AsPrefab();
-                    camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
                     camera.transform.SetParent(prefab.transform);
-                    new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform);
+                    camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
+                    new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform); // the light UIModelInfo turns to the model's
+                }
+                // The target arrow effect's mesh renderer, two levels down, whose material LockTargetData tints
+                if (name == "fx_xuanzhong_jiantou")
+                {
+                    GameObject arrow = new GameObject("arrow").AsPrefab();
+                    arrow.transform.SetParent(prefab.transform);
+                    GameObject mesh = new GameObject("mesh").AsPrefab();
+                    mesh.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+                    mesh.transform.SetParent(arrow.transform);
                 }
                 o = prefab;
             }

@@ -43,7 +43,7 @@ namespace Game.Tests
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
 
-        private static Google.Protobuf.Collections.RepeatedField<PerProperty> Props(int level)
+        internal static Google.Protobuf.Collections.RepeatedField<PerProperty> Props(int level)
         {
             var props = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
             foreach (var (code, value) in new[] { (PropCode.Attr_ObjType, 0L), (PropCode.Attr_Level, level), (PropCode.Attr_Job, 1L), (PropCode.Attr_Sex, 1L), (PropCode.Attr_CurHp, 1000L), (PropCode.Attr_MaxHp, 1000L), (PropCode.Attr_SpeedRate, 100L) })

@@ -38,5 +38,109 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.MapView);
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
+
+        /// <summary>任务 15：小地图的传送按钮打开 TransmitView（ConveyDB 的城市）；点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
+        [Fact]
+        public void TransmitViewAndPortalSwitchMaps()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("transfer")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TransmitView)));
+            var transmit = new MidTransmitView(UIMgr.Instance.GetPanel(UIDefine.TransmitView.name).view);
+            Assert.Equal(2, transmit.transmitList.numItems);
+            var field = transmit.transmitList.GetChildAt(1).asCom;
+            Assert.Equal("野外", field.GetChild("title").text);
+            Assert.True(Stage.inst.SimulateClick(field.GetChild("btnTransmit")));
+            Assert.Equal(2u, Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser).TransID); // 传送条走完才发
+
+            Arrive("1002", 100000, 0);
+            Assert.Equal("1002", Singleton<MapModel>.Instance.mapCode);
+            Entity portal = Assert.Single(CharManager.Instance.GetDictMapTrans().Values); // 野外回主城的门
+            CharManager.Instance.GetHeroAgent().SetPos(portal.GetPos()); // 主角走到门上
+            Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
+            Arrive("1001", 0, 0);
+            Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
+        }
+
+        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
+        [Fact]
+        public void TargetAttackDamageDeathAndRevive()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Arrive("1002", 0, 0);
+            var appear = new ObjAppear { ObjID = 601, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // ModelDB 的模型
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_CurHp, IntValue = 100 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MaxHp, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Entity monster = CharManager.Instance.GetAgentByObjId(601);
+            Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null, 5));
+
+            var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
+            skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
+            Assert.Same(monster, Singleton<AISearchTargetModel>.Instance.GetLockTarget());
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnAttack")));
+            var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
+            Assert.Equal(601u, attack.TargetID);
+            Assert.Equal(10011, attack.SkillCode);
+
+            var hurt = new ObjHurtInfoList();
+            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
+            Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
+            Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, KillerID = 601 });
+            // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
+            var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
+            Assert.True(Stage.inst.SimulateClick(relive.btnBack));
+            Assert.Equal(5, Await(ClientCmdDef.RELIVE, PlayerRelive.Parser).Type);
+            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
+            Arrive("1001", 0, 0); // 回城
+        }
+
+        /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
+        private static void Arrive(string mapCode, int x, int y)
+        {
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = mapCode });
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == mapCode));
+            var hero = new ObjAppear { ObjID = World.HeroId, ObjType = 0, X = x, Y = y };
+            hero.Objprops.Add(World.Props(1));
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent() != null && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            GameHarness.Drain();
+        }
+
+        /// <summary>跑帧（传送条、计时器走）直到客户端发出 id 这条请求。</summary>
+        private static T Await<T>(ClientCmdDef id, Google.Protobuf.MessageParser<T> parser) where T : Google.Protobuf.IMessage<T>
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                var req = GameHarness.Next();
+                if (req != null && req.Value.id == id)
+                {
+                    return parser.ParseFrom(req.Value.body);
+                }
+            }
+            throw new Xunit.Sdk.XunitException(id + " not sent");
+        }
+
+        /// <summary>场景上层有一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
+        private static bool HurtText(string value)
+        {
+            GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
+            for (int i = 0; i < layer.numChildren; i++)
+            {
+                GObject o = layer.GetChildAt(i);
+                if (o is GLabel label && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
+            }
+            return false;
+        }
     }
 }
