@@ -197,6 +197,7 @@ public class NpcModule : Singleton<NpcModule>
                 cmd = new Cmd();
                 cmd.content = field[0].Replace("@", "");
                 cmd.type = cmds[0];
+                cmd.parms = new List<string>();
                 for (int i = 1; i < cmds.Length; i++)
                 {
                     cmd.parms.Add(cmds[i]);

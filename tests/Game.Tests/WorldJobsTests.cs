@@ -56,6 +56,7 @@ namespace Game.Tests
             Arrive("1002", 100000, 0);
             Assert.Equal("1002", Singleton<MapModel>.Instance.mapCode);
             Entity portal = Assert.Single(CharManager.Instance.GetDictMapTrans().Values); // 野外回主城的门
+            GameHarness.RunFramesUntil(() => false, 10); // 门每 10 帧看一次主角：先看到它在门外
             CharManager.Instance.GetHeroAgent().SetPos(portal.GetPos()); // 主角走到门上
             Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
             Arrive("1001", 0, 0);
@@ -102,6 +103,33 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
             Arrive("1001", 0, 0); // 回城
+        }
+
+        /// <summary>任务 13 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。</summary>
+        [Fact]
+        public void NpcTapOpensDialogWhoseShopFunctionGoesToTheServer()
+        {
+            World.Enter();
+            var appear = new ObjAppear { ObjID = 701, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Entity npc = CharManager.Instance.GetAgentByObjId(701);
+            Assert.Equal("杂货商人", npc.GetComponent<ComNpc>().GetName());
+            Assert.True(GameHarness.RunUntil(() => npc.GetComponent<ComHeadBar>(false) != null && npc.GetComponent<ComNpcInteractive>(false) != null, 5));
+
+            Singleton<AISearchTargetModel>.Instance.OnClickChar(npc);
+            Assert.Equal(701u, Await(ClientCmdDef.CLICK_NPC, ClickNpc.Parser).ObjID);
+            GameHarness.Push(ServerCmdDef.NPC_TELL, new NpcCommand { ObjID = 701, StrCommand = "@商店:npcshop&1\n@离开:exit" });
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DialogView), 5));
+            var dialog = new MidDialogView(UIMgr.Instance.GetPanel(UIDefine.DialogView.name).view);
+            Assert.True(GameHarness.RunUntil(() => dialog.listCmds.numItems == 1, 5)); // 最后的“离开”不成按钮
+            Assert.Equal("商店", dialog.listCmds.GetChildAt(0).asButton.title.TrimEnd()); // 不是文本表的键，原样显示
+            Assert.True(Stage.inst.SimulateClick(dialog.listCmds.GetChildAt(0)));
+            Assert.Equal("npcshop&1", Await(ClientCmdDef.NPC_COMMAND, NpcCommand.Parser).StrCommand);
+
+            GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DialogView));
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
         }
 
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
