@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -48,14 +49,14 @@ namespace Game.Tests
         [Fact]
         public void BagViewListsItemsTipUsesAndTidies()
         {
-            HeroEnters((PropCode.Attr_MaxPackage, 40));
+            MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(Item(811, 10002, 5));
             bag.PakageItem_.Add(Item(812, 10001, 1));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
 
-            UIMgr.Instance.ShowPanel(UIDefine.BagView);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagView)));
+            OpenFromMenu(main, EnumFunctionId.Bag);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
             Assert.Equal(510, page.list_item.numItems);
             GComponent cell = FindCell(page.list_item, "5");
@@ -93,30 +94,36 @@ namespace Game.Tests
             CloseView(UIDefine.BagView);
         }
 
-        /// <summary>关上界面，登录界面回到当前（全屏界面打开时藏起了它），别的测试看到的如同只启动过。</summary>
-        public static void CloseView(UIPanelType panelType)
+        /// <summary>点主界面菜单里该功能的按钮（ComMenuView：按功能开放表的 InterfaceId 跳转界面）。</summary>
+        public static void OpenFromMenu(MainView main, EnumFunctionId funId)
         {
-            UIMgr.Instance.HidePanel(panelType);
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            GButton button = main.GetButtonByFunctionId(funId);
+            Assert.NotNull(button);
+            Assert.True(Stage.inst.SimulateClick(button));
             PlayerLoopRunner.RunFrames(2);
         }
 
-        /// <summary>进游戏，服务器发来主角数据（HERO_DATA_INFO，CharModule 交给 HeroModel 并刷新功能开放），道具模块如 GameInit 所启。</summary>
-        public static void HeroEnters(params (PropCode code, long value)[] props)
+        /// <summary>关上界面，回到主界面。</summary>
+        public static void CloseView(UIPanelType panelType)
         {
-            GameHarness.EnterGame();
-            Singleton<CharModule>.Instance.StartUp();
-            Singleton<ItemModule>.Instance.StartUp();
-            var hero = new ObjProperty { ObjID = 1 };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 10 });
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = (int)EnumSex.Boy });
-            foreach (var p in props)
+            UIMgr.Instance.HidePanel(panelType);
+            PlayerLoopRunner.RunFrames(2);
+        }
+
+        /// <summary>进世界（World.Enter：GameInit 启动全部模块、服务器发来主角数据，主界面显示），主角 10 级；再推送这些主角属性的变化。</summary>
+        public static MainView HeroEnters(params (PropCode code, long value)[] props)
+        {
+            MainView main = World.Enter(level: 10);
+            if (props.Length > 0)
             {
-                hero.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+                var change = new ObjProperty { ObjID = World.HeroId };
+                foreach (var p in props)
+                {
+                    change.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+                }
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             }
-            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
-            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
+            return main;
         }
 
         public static ObjProperty Item(uint objId, int itemIdx, int count)

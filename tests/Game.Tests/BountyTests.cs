@@ -6,8 +6,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>悬赏任务（任务 17）：任务追踪里的悬赏条目打开悬赏界面，列出服务器给的悬赏任务（BountyQuestDB 的品质、TaskDB 的名字和奖励）；接取发请求，服务器回包后条目变成已接；刷新确认后发刷新请求。</summary>
-    public class BountyTests
+    public class BountyTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static BountyTaskFinishInfo Info(int status)
         {
             var info = new BountyTaskFinishInfo { Times = 0, AccessCnt = 10, PayCnt = 0, FreeFresh = 0 };
@@ -60,11 +62,6 @@ namespace Game.Tests
 
             // 刷新：免费次数内确认后发刷新请求
             Assert.Equal(1, view.cFree.selectedIndex);
-            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
-            {
-                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 启动时留下的提示框（如公告获取失败）
-                GameHarness.RunFramesUntil(() => false, 2);
-            }
             Assert.True(Stage.inst.SimulateClick(view.btnRefresh));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
@@ -73,8 +70,6 @@ namespace Game.Tests
             Assert.NotNull(req);
 
             UIMgr.Instance.HidePanel(UIDefine.BountyTaskView);
-            Singleton<TaskModule>.Instance.Clear();
-            Singleton<BountyTaskModule>.Instance.Clear();
         }
     }
 }

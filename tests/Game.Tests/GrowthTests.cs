@@ -15,6 +15,9 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
+            Singleton<UIModelManager>.Instance.Startup();
+            PlayerLoopRunner.RunFrames(2);
             // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
             foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
                 EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
@@ -23,6 +26,16 @@ namespace Game.Tests
             {
                 Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
             }
+        }
+
+        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
+        private static void HeroAppears()
+        {
+            Singleton<CharModule>.Instance.StartUp();
+            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
+            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            Assert.NotNull(CharManager.Instance.GetHeroAgent());
         }
 
         /// <summary>跑帧直到界面显示，返回它。</summary>
@@ -213,12 +226,7 @@ namespace Game.Tests
             var skills = new AllSkillData();
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            // 主角出现在地图上（技能列表按主角实体的形态取技能）
-            Singleton<CharModule>.Instance.StartUp();
-            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+            HeroAppears(); // 技能列表按主角实体的形态取技能
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
             var view = Shown<SkillView>(UIDefine.SkillView);
@@ -236,6 +244,106 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
             Close(UIDefine.SkillView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        [Fact]
+        public void WardrobePutOnAndTakeOff()
+        {
+            Enter();
+            Singleton<ItemModule>.Instance.StartUp();
+            HeroAppears(); // 外观属性的变化经主角实体
+            var room = new DressRoomData();
+            room.List.Add(new DressUnit { Idx = 50101 });
+            GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
+            var select = (ComSelectFashion)mid.comSelectFashion;
+            select.cType.selectedIndex = 1; // 整套
+            Assert.Equal(2, select.itemList.numItems);
+
+            // 启动时留下的对话框（如公告请求失败）先关掉
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                Close(UIDefine.CommonCheckView);
+            }
+            foreach (int[] expected in new[] { new[] { 50101 }, new int[0] })
+            {
+                Click(select.itemList.GetChildAt(0));
+                GameHarness.Drain();
+                Click(mid.btnSave);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+                Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
+                var save = GameHarness.Expect(ClientCmdDef.C_DRESS_SAVE_APPEAR, SaveDressAppr.Parser);
+                Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
+                GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
+                // 服务器随后改主角的外观属性
+                var look = new ObjProperty { ObjID = 1 };
+                look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
+            }
+            Close(UIDefine.WardrobePanel);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        [Fact]
+        public void WingPutOnAndTraining()
+        {
+            Enter();
+            Singleton<WingModule>.Instance.Startup();
+            HeroAppears(); // 穿戴按主角实体的形态判断
+            var all = new WingData { BookLevel = 1 };
+            all.WingMap.Add(11, new OneWing { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+            Bag(803, 22101, 5);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            var view = Shown<WingMainView>(UIDefine.WingMainView);
+            var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
+            Assert.Equal(2, dev.listItems.numItems);
+            GameHarness.Drain();
+            Click(dev.btnPutOn);
+            var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
+            Assert.Equal((11, 1), (opt.Id, opt.Opt));
+
+            Click(dev.btnTraining);
+            var training = Shown<WingTrainingView>(UIDefine.WingTrainingView);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpLevel);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
+            Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+            Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战。</summary>
+        [Fact]
+        public void PetListAndFight()
+        {
+            Enter();
+            Singleton<PetModule>.Instance.Startup();
+            var pet = new ObjProperty { ObjID = 901 };
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Level, IntValue = 1 });
+            var pets = new PetList();
+            pets.Pets.Add(pet);
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            var view = Shown<PetView>(UIDefine.PetView);
+            GComponent info = view.view.GetChild("propCom").asCom;
+            Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
+            GameHarness.Drain();
+            Click(info.GetChild("stageCom").asCom.GetChild("btnGoto"));
+            Assert.Equal(901u, GameHarness.Expect(ClientCmdDef.C_PET_FIGHT, PetFight.Parser).Objid);
+            GameHarness.Push(ServerCmdDef.S_PET_FIGHT, new PetFight { Res = 0, Objid = 901 });
+            var fight = new ObjProperty { ObjID = 901 };
+            fight.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Fight, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.S_PET_PROPERTY_CHANGE, new PetPropertyChange { Pet = fight });
+            Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
+            Close(UIDefine.PetView);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -14,10 +15,12 @@ namespace Game.Tests
     internal static class World
     {
         public const uint HeroId = 7001;
+        private static Dictionary<string, bool> _before;
 
         public static MainView Enter(int level = 1)
         {
             GameHarness.EnterGame();
+            _before = GameHarness.Panels();
             GlobalVar.serverInfo ??= new ServerInfo { serverId = 1, showName = "本地1服" }; // 登录界面选的服
             bool inited = false;
             GameManager.Instance.GameInit(() => inited = true);
@@ -28,19 +31,43 @@ namespace Game.Tests
             });
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
+            Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
-            if (!UIMgr.Instance.PanelIsShow(UIDefine.MainView) || CharManager.Instance.GetHeroAgent() == null)
-            {
-                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
-                var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
-                appear.Objprops.Add(Props(level));
-                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading));
-            }
+            Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
+            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
+            var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
+            appear.Objprops.Add(Props(level));
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading
+                && CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 启动时留下的提示框（如公告获取失败）
+                GameHarness.RunFramesUntil(() => false, 2);
+            }
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
+        }
+
+        /// <summary>离开世界，如退出游戏（GameModule.QuitGame）那样：任务清空，回到登录场景 52，进世界后建的界面销毁，显示登录界面，给别的测试。</summary>
+        public static void Leave()
+        {
+            if (_before == null) return;
+            Singleton<TaskModule>.Instance.Clear();
+            Singleton<BountyTaskModule>.Instance.Clear();
+            Singleton<DailyActivitiesModule>.Instance.Clear();
+            UIMgr.Instance.HideAll(true);
+            LoadSceneManager.Instance.SwitchScene("52");
+            Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "52", 300, 1));
+            GameHarness.RunFramesUntil(() => false, 10);
+            GameHarness.DestroyPanelsSince(_before);
+            _before = null;
+            UIMgr.Instance.HideAll(true);
+            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
+            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2);
         }
 
         internal static Google.Protobuf.Collections.RepeatedField<PerProperty> Props(int level)
@@ -67,8 +94,10 @@ namespace Game.Tests
     }
 
     /// <summary>任务（任务 16）：服务器的任务列表进主界面的任务追踪和任务界面；点追踪的任务主角寻路到目标；完成的任务点了就交；限时已过的任务放弃。</summary>
-    public class QuestTests
+    public class QuestTests : IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void ServerQuestsAreTrackedPathedTurnedInAndAbandoned()
         {
@@ -115,7 +144,6 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
             Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
             Singleton<AIFindPathModel>.Instance.StopFindPath();
-            Singleton<TaskModule>.Instance.Clear();
         }
     }
 }
