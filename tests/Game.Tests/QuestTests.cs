@@ -15,7 +15,7 @@ namespace Game.Tests
     internal static class World
     {
         public const uint HeroId = 7001;
-        private static HashSet<string> _before;
+        private static Dictionary<string, bool> _before;
 
         public static MainView Enter(int level = 1)
         {
