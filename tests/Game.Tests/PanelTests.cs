@@ -24,22 +24,26 @@ namespace Game.Tests
                 "CommonVideoView");
             Skip("no view class of this name in the tree",
                 "FestivalActivityDrawView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: PetView, WishView meet a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
-                "PetView WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView WingMainView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
+                "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
-            Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView TreasureBoxSpeedView");
-            Skip("throws without its opener's notice (ChatModule.AddHorseRaceLamp passes it; ChatTests opens it so)",
-                "ServerNoticeView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
+            Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
+                "PetView RidingMainView WardrobePanel SkillView");
+            Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
+                "ActivityBattlePassView BattlePassView");
+            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, setting, treasure box tables)",
+                "AutoAttackView GuildActivityPrayerView TreasureBoxSpeedView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GMLogView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
                 "BagView EMailView SeasonJieSuanTipView SkillAttrMsgView ACView ActivityBattlePassMissionView ActivityLevelBuyView BagDecomposeView BagOtherPlayerInfoView BattlePassMissionView BlessTargetView BlessView BountyTaskView CandyHouseView ChallengerEquipFeedView ChallengerRankView ChallengerRewardView ChampionshipsRankView ChampionshipsView ChatSettingView ChatSkinView CommonInputAlertView CommonItemBuyView CommonSelectItemView ComposeAddEnergyView ConstellationAdvanceView DailyActivitiesView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalActivityView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView FunOpenTipView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildActivityDonationView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildMembersManagedPanel GuildSkillTipView LevelBuyView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OpenServerRushRankView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView PrivilegeBuffView PrivilegeView RankingView RechargeActivityView ReliveAutoView RelivePenaltyView RewardRecoveryView RuneCompoundView ScheduleView SeasonPrivilegeACView SeasonPrivilegeBuffView SeasonPrivilegeView SeasonRushRankView SkillAddAttrOldView SkillAddAttrView SkillOptView StageView StoreView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TowerBoxLvUpView TowerView TransmitView TreasureBoxView UserGuideView ViewPointView WardrobeLevelTipsView WelfareView");
+            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
+                "PetBookView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -54,6 +58,15 @@ namespace Game.Tests
             { "CommonCountInputView", () => new ParamCommonCountInputView(n => { }) },
             // 新装备的快捷穿戴（ItemModel 把背包里新得的装备交给它）
             { "TipsQuickEquipWearView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20001 } }, 900) },
+            // 坐骑开发页的培养按钮（RidingDevelopmentSubView）：坐骑号
+            { "RidingTrainingView", () => 1 },
+            // 翅膀开发页的培养按钮（WingDevelopmentSubView）：翅膀号
+            { "WingTrainingView", () => 11 },
+            // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、榜单奖励（RankingListDB 的 RewardID）、TeamJoinItem 的有密码队伍
+            { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
+            { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
+            { "RankingRewardView", () => new ParamRankingRewardView(1) },
+            { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
         };
 
         private static void Skip(string reason, string names)
