@@ -29,7 +29,7 @@ namespace Game.Tests
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -53,6 +53,11 @@ namespace Game.Tests
             { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
             // 背包格子的点按（ToolManager.ShowItemTip）、道具提示的使用（ToolManager.ShowNumSelect）、确认框与数量输入（ToolManager.ShowCheck、ShowNumInput）
             { "TipsItemView", () => new ParamTipsItemView(ItemEquipTipSource.Preview, 10001) },
+            // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
+            { "TipsRuneView", () => new ParamTipsRuneView(ItemEquipTipSource.Preview, 31001) },
+            // 符文合成界面的概率说明（RuneCompoundView 传所选等级的 RuneCompositeDB 行）
+            { "RuneCompoundInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.RuneCompositeDB, 1) },
+            { "RuneUpgradeView", () => new RuneUpLvData { mTab = 1, mPos = 0, mRuneUnit = new NetCmd.RuneUnit { Idx = 31001, Level = 1 } } },
             { "CommonNumSelectView", () => new ParamCommonNumSelectView(5, n => { }, 5) },
             { "CommonCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
             { "CommonCountInputView", () => new ParamCommonCountInputView(n => { }) },
