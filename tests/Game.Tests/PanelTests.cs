@@ -29,13 +29,13 @@ namespace Game.Tests
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
             Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView");
-            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
+            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, setting, treasure box tables)",
+                "AutoAttackView GuildActivityPrayerView TreasureBoxSpeedView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
                 "FunOpenTipView UserGuideView");
             Skip("reads the season stage's activity-point rewards (PracticeScheduleAwardDB by SeasonStageDB's PracticeId): needs the server's S_SEASON_INFO; DailyActivityTests opens it in the world",
@@ -71,6 +71,11 @@ namespace Game.Tests
             { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
             { "RankingRewardView", () => new ParamRankingRewardView(1) },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
+            // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
+            { "TipsRuneView", () => new ParamTipsRuneView(ItemEquipTipSource.Preview, 31001) },
+            // 符文合成界面的概率说明（RuneCompoundView 传所选等级的 RuneCompositeDB 行）
+            { "RuneCompoundInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.RuneCompositeDB, 1) },
+            { "RuneUpgradeView", () => new RuneUpLvData { mTab = 1, mPos = 0, mRuneUnit = new NetCmd.RuneUnit { Idx = 31001, Level = 1 } } },
         };
 
         private static void Skip(string reason, string names)
