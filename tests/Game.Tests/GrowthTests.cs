@@ -87,8 +87,9 @@ namespace Game.Tests
             var view = Shown<TitleView>(UIDefine.TitleView);
             var mid = new MidTitleView(view.view);
             GList titles = mid.comTitleList.GetChild("listTitle").asList;
-            Assert.Equal(2, titles.numItems);
+            Assert.Equal(Singleton<TitleModel>.Instance.GetAllTitleByTab(1).Count, titles.numItems);
             GComponent second = titles.GetChildAt(1).asCom;
+            Assert.Equal(30002, ((TitleMeta)second.data).Idx);
             Assert.Equal(2, second.GetController("state").selectedIndex); // 已激活
             Click(second);
             GameHarness.Drain();

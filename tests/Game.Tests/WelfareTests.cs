@@ -1,0 +1,102 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 福利（任务 68）：福利界面经功能跳转打开在签到页，按本月的签到表列出每天；点今天发出签到，回包后这天记为已签；
+    /// 关上福利界面后签到页的监听随之移除，新的签到列表到来不再刷新它；再打开时按新列表显示。
+    /// </summary>
+    public class WelfareTests
+    {
+        private static MidSignView OpenWelfare()
+        {
+            // 主界面福利按钮的跳转（FunctionInterfaceLinkDB 2040：WelfareView，1 级）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2040));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WelfareView));
+            UIPanelBase sign = UIMgr.Instance.GetPanel(UIDefine.SignView.name);
+            Assert.True(sign.visible);
+            return new MidSignView(sign.view);
+        }
+
+        [Fact]
+        public void BindPhoneThroughTheSdkWebApi()
+        {
+            // 登录时 LoginModule 查询是否已绑定手机（SDK 网页接口替身答未绑定，不再 404）
+            GameHarness.ToLoginView();
+            Assert.False(MonoSingleton<LoginModule>.Instance.HasBindPhone);
+            // 上一个测试的网关连接关掉之后再进游戏
+            Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isTcpNetworkConnected()));
+            GameHarness.EnterGame();
+            GameHarness.Hero(7202, (PropCode.Attr_Level, 10));
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.WelfareView, (int)WelfareView.PageType.BindPhone);
+            GameHarness.Frame();
+            var mid = new MidWelfareBindPhoneView(UIMgr.Instance.GetPanel(UIDefine.WelfareBindPhoneView.name).view);
+            const string phone = "13800000000";
+            mid.inputPhoneNum.SimulateInput(phone);
+            Assert.True(Stage.inst.SimulateClick(mid.btnGetCode));
+            Assert.True(GameHarness.RunUntil(() => GameHarness.Center.Phones.Code(phone) != null));
+            Assert.False(mid.btnGetCode.touchable); // 60 秒倒计时
+
+            // 验证码不对：不绑定；对了：绑定，向游戏服请求绑定奖励，按钮变为已绑定
+            mid.inputCode.SimulateInput("000000" == GameHarness.Center.Phones.Code(phone) ? "111111" : "000000");
+            Assert.True(Stage.inst.SimulateClick(mid.btnBind));
+            GameHarness.RunUntil(() => false, 1);
+            Assert.True(mid.btnBind.enabled);
+            mid.inputCode.SimulateInput(GameHarness.Center.Phones.Code(phone));
+            Assert.True(Stage.inst.SimulateClick(mid.btnBind));
+            Assert.True(GameHarness.RunUntil(() => !mid.btnBind.enabled));
+            Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GETONETIMEREWARD, UINT_32.Parser).Uint32Value);
+            UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void SignInCloseAndSignInAgain()
+        {
+            GameHarness.EnterGame();
+            Singleton<SignModule>.Instance.Startup();
+            GameHarness.Hero(7201, (PropCode.Attr_Level, 10));
+            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            var list = new ALLEverydaySignInfo();
+            list.Daysignlist.Add(new EverydaySignInfo { Day = 1 });
+            GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, list);
+            GameHarness.Drain();
+
+            MidSignView mid = OpenWelfare();
+            Assert.Equal(31, mid.dayList.numItems); // DailyAttendanceDB 十二月的 31 天
+            Assert.Equal(5, mid.rewardList.numItems);
+            Assert.Equal(0, mid.dayList.GetChildAt(0).asCom.GetController("signStatus").selectedIndex); // 1 日已签
+            Assert.Equal(1, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex); // 2 日漏签
+            GComponent today = mid.dayList.GetChildAt(11).asCom;
+            Assert.Equal(2, today.GetController("signStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(today));
+            EverydaySign req = GameHarness.Expect(ClientCmdDef.C_EVERYDAY_SIGN, EverydaySign.Parser);
+            Assert.Equal(12, req.Day);
+            Assert.Equal(0, req.State);
+            GameHarness.Push(ServerCmdDef.S_DAYSSIGN_ACK, new EverydaySign { Signack = 1, State = 0 });
+            Assert.Equal(0, mid.dayList.GetChildAt(11).asCom.GetController("signStatus").selectedIndex);
+
+            // 关上：签到页一起隐藏，新列表（2 日补签了）不再刷新它
+            UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+            Assert.False(UIMgr.Instance.GetPanel(UIDefine.SignView.name).visible);
+            list.Daysignlist.Add(new EverydaySignInfo { Day = 2 });
+            list.Daysignlist.Add(new EverydaySignInfo { Day = 12 });
+            GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, list);
+            Assert.Equal(1, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
+
+            // 再打开：按新列表
+            mid = OpenWelfare();
+            Assert.Equal(0, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+        }
+    }
+}
