@@ -18,6 +18,9 @@ namespace Game.Tests
             // 界面里的模型（如 GameInit 所启，模板预设异步载入）
             Singleton<UIModelManager>.Instance.Startup();
             PlayerLoopRunner.RunFrames(2);
+            // 赛季（如网关在登录时所发：赛季 1 阶段 1）
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
             // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
             foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
                 EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
@@ -191,8 +194,6 @@ namespace Game.Tests
         {
             Enter();
             GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -287,7 +288,7 @@ namespace Game.Tests
             Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
@@ -315,7 +316,30 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
-            Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
+            Close(UIDefine.WingTrainingView);
+
+            // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
+            var all2 = new WingData { BookLevel = 1 };
+            all2.WingMap.Add(11, new OneWing { Level = 2 });
+            all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
+            Bag(804, 22103, 5);
+            if (!UIMgr.Instance.PanelIsShow(UIDefine.WingMainView))
+            {
+                Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+                view = Shown<WingMainView>(UIDefine.WingMainView);
+            }
+            new MidWingMainView(view.view).ctPage.selectedIndex = (int)EWingPageType.PageLuster; // 光辉页签
+            var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
+            Assert.Equal(1, luster.listItems.numItems);
+            Click(luster.btnTraining);
+            var lusterTraining = Shown<WingLusterTrainingView>(UIDefine.WingLusterTrainingView);
+            GameHarness.Drain();
+            Click(new MidWingLusterTrainingView(lusterTraining.view).btnUpGrade);
+            Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_WING_LUSTER_UPSTAR, WingLusterUpStar.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
+            Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
+            Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战。</summary>

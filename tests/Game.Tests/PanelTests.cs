@@ -29,7 +29,7 @@ namespace Game.Tests
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
+                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -62,6 +62,8 @@ namespace Game.Tests
             { "RidingTrainingView", () => 1 },
             // 翅膀开发页的培养按钮（WingDevelopmentSubView）：翅膀号
             { "WingTrainingView", () => 11 },
+            // 翅膀光辉页的培养按钮（WingLusterView）：光辉号
+            { "WingLusterTrainingView", () => 101 },
             // ChatView 的表情按钮、ChatModule.AddHorseRaceLamp、榜单奖励（RankingListDB 的 RewardID）、TeamJoinItem 的有密码队伍
             { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
             { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
