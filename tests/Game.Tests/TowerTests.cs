@@ -1,0 +1,41 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>爬塔（任务 50）：塔界面按 DuplicateDB 的阶梯副本列出各层、选中下一层；开始挂塔发出那一层的进入请求；
+    /// 宝箱升级按钮打开 TowerBoxLvUpView，按 TreasureBoxLevelDB 显示当前与下一级的上限。</summary>
+    public class TowerTests
+    {
+        [Fact]
+        public void TowerFloorsEnterAndBoxLevel()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_TowerStoreyMax, 1));
+            Singleton<DungeonModule>.Instance.Startup();
+            GameHarness.Drain();
+            var panels = GameHarness.Panels();
+
+            UIMgr.Instance.ShowPanel(UIDefine.TowerView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TowerView), 100, 1));
+            var mid = new MidTowerView(UIMgr.Instance.GetPanel(UIDefine.TowerView.name).view);
+            Assert.Equal(3, mid.TowerLevelList.numItems);
+            Assert.Equal(1, mid.rewardList.numItems); // 第 2 层（已过 1 层）的通关奖励
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnStart));
+            DuplicationOpt enter = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(302, enter.DmID);
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_OPTACK, new DuplicationOpt { OptType = 1, DmID = 302, Code = 0 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TowerView));
+
+            UIMgr.Instance.ShowPanel(UIDefine.TowerView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TowerView), 100, 1));
+            Assert.True(Stage.inst.SimulateClick(mid.btnLvupLimit));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TowerBoxLvUpView), 100, 1));
+
+            GameHarness.DestroyPanelsSince(panels);
+        }
+    }
+}
