@@ -1,0 +1,49 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>锦标赛（任务 55）：菜单的锦标赛打开 ChampionshipsView，请求本周前三名（榜 20301），服务器的榜单填进列表；
+    /// 排行按钮打开 ChampionshipsRankView（奖励按本赛季的 ChampionshipDB 行取 CommonRankingDB 的档）；
+    /// 对阵里点一支队伍打开 ChampionshipsTeamView，显示支持的花费与奖励并请求这支队伍的信息。</summary>
+    public class ChampionshipsTests
+    {
+        [Fact]
+        public void WeekTopRankAndTeamView()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
+            Singleton<RankingModule>.Instance.Startup();
+            GameHarness.Season();
+            GameHarness.Drain();
+            var panels = GameHarness.Panels();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2010)); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsView), 100, 1));
+            GeneralRankList req = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
+            Assert.Equal(20301, req.RankId);
+            Assert.Equal(3, req.PgEnd);
+            var board = new GeneralRankList { RankId = 20301, PgBeg = 1, PgEnd = 3 };
+            board.Items.Add(new GeneralRankItem { No = 1, Name = "amy", Uid = "42", K1 = "9" });
+            GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, board);
+            var view = UIMgr.Instance.GetPanel(UIDefine.ChampionshipsView.name).view;
+            var first = view.GetChild("weekList").asList.GetChildAt(0).asCom;
+            Assert.Equal("amy", first.GetChild("txtName").text);
+
+            Assert.True(Stage.inst.SimulateClick(view.GetChild("btnRank")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRankView), 100, 1));
+
+            GameHarness.Drain();
+            UIMgr.Instance.ShowPanel(UIDefine.ChampionshipsTeamView, 0, false, new MatchTeamInfo(5, (int)EnumChampionStage.RoundSixTeen, 1, 5)); // 如对阵里点队伍（ChampionMatchInfoView.OnClickTeam）
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsTeamView), 100, 1));
+            ChampionshipOpt opt = GameHarness.Expect(ClientCmdDef.C_CHAMPIONSHIP_OPT, ChampionshipOpt.Parser);
+            Assert.Equal((int)EnumChampionshipsOpt.ReqTeamInfo, opt.Type);
+            Assert.Equal(5u, opt.Team.Id);
+            Assert.Equal(1, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("rewardList").asList.numItems);
+
+            GameHarness.DestroyPanelsSince(panels);
+        }
+    }
+}
