@@ -28,7 +28,7 @@ public class FestivalActivityModel : Singleton<FestivalActivityModel>
         {EnumFunctionId.FestivalRefMonsterModel, UIDefine.FestivalRefMonsterView},//刷怪
         {EnumFunctionId.FragmentInlayChange, UIDefine.FestivalExchange2View},//积分兑换2
         {EnumFunctionId.FestivalExchange_3, UIDefine.FestivalExchange3View},//积分兑换3
-        {EnumFunctionId.FestivalActivityDraw, UIDefine.FestivalActivityDrawView},//充值抽大奖
+        {EnumFunctionId.FestivalActivityDraw, UIDefine.FestivalRechargeDrawView},//充值抽大奖
         {EnumFunctionId.FestivalActivityDailyCharge, UIDefine.FestivalActivityDailyChargeView},//每日充值
         {EnumFunctionId.FestivalFindNpc, UIDefine.FestivalFindNpcView},//找NPC
         { EnumFunctionId.FestivalDailyGift, UIDefine.FestivalDailyGiftView }//每日礼包

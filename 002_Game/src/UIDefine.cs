@@ -85,7 +85,6 @@ public static class UIDefine
     public static UIPanelType FestivalActivityBingoConChargeView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityBingoConChargeView", UILayerType.Normal, false);
     public static UIPanelType FestivalActivityConChargeView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityConChargeView", UILayerType.Normal, false);
     public static UIPanelType FestivalActivityDailyChargeView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityDailyChargeView", UILayerType.Normal, false);
-    public static UIPanelType FestivalActivityDrawView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityDrawView", UILayerType.Normal, false);
     public static UIPanelType FestivalActivityPetConChargeView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityPetConChargeView", UILayerType.Normal, false);
     public static UIPanelType FestivalActivityView { get; } = new UIPanelType("FestivalActivity", "FestivalActivityView", UILayerType.Normal, true);
     public static UIPanelType FestivalDailyGiftView { get; } = new UIPanelType("FestivalActivity", "FestivalDailyGiftView", UILayerType.Normal, false);
