@@ -1,0 +1,55 @@
+using System.Text;
+using FairyGUI;
+using Google.Protobuf;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 游戏盒与云手机特权（任务 69）：游戏盒界面经它的跳转打开，礼包页按 SpecialEventsGameBoxDB 列出礼包，进度够的礼包领取发出请求；
+    /// 云手机界面按累计充值为够档的档位请求兑换码，两档都列出。
+    /// </summary>
+    public class BoxAppTests
+    {
+        [Fact]
+        public void GameBoxGiftsAndCloudPhoneCodes()
+        {
+            GameHarness.EnterGame();
+            // 本周在盒子里运行了 3 次（Attr_GameBoxWeekData），累计充值 100
+            string week = Encoding.UTF8.GetString(new GameBoxWeekData { RunAccount = 3 }.ToByteArray());
+            GameHarness.Hero(7601, (PropCode.Attr_Level, 10), (PropCode.Attr_GameBoxWeekData, week), (PropCode.Attr_RechargeTotalRMB, 100));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2005));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BoxAppView));
+            var mid = new MidBoxAppView(UIMgr.Instance.GetPanel(UIDefine.BoxAppView.name).view);
+            // 礼包页签（页签按钮在包里关联 ctPage 的第 1 页）
+            mid.ctPage.selectedIndex = 1;
+            Assert.True(mid.list_tab.GetChild("gift").visible);
+            GList gifts = mid.gift.GetChild("list").asList;
+            Assert.Equal(4, gifts.numItems);
+            GComponent weekly3 = gifts.GetChildAt(2).asCom;
+            Assert.Equal(3, weekly3.GetChild("bar").asProgress.value);
+            Assert.True(Stage.inst.SimulateClick(weekly3.GetChild("btnGet")));
+            GameBoxGetOpt req = GameHarness.Expect(ClientCmdDef.C_GAMEBOX_OPT, GameBoxGetOpt.Parser);
+            Assert.Equal(1, req.Opt);
+            Assert.Equal(3u, req.GiftID);
+            UIMgr.Instance.HidePanel(UIDefine.BoxAppView);
+            GameHarness.Frame();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2014));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CloudPhoneView));
+            Assert.Equal(68u, GameHarness.Expect(ClientCmdDef.C_CLOUD_MOBILE_CODE, CloudMobileCode.Parser).GradeID);
+            Assert.Null(GameHarness.Next()); // 128 档未到
+            var phone = new MidCloudPhoneView(UIMgr.Instance.GetPanel(UIDefine.CloudPhoneView.name).view);
+            Assert.Equal(2, phone.infos.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.CloudPhoneView);
+            GameHarness.Frame();
+        }
+    }
+}
