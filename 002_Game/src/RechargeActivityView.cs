@@ -137,6 +137,15 @@ public class RechargeActivityView : UIPanelBase
 		}
 	}
 
+	// 如节日活动界面：关闭时页签页一起隐藏，它们的事件监听随之移除
+	public override void OnDisable()
+	{
+		foreach (var pair in _dictSubView)
+		{
+			pair.Value.Hide();
+		}
+	}
+
 	private void OnRenderListTabItem(int index, GObject item)
 	{
 		var title = item.asButton;

@@ -1,0 +1,47 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 充值活动（任务 61）：充值活动界面按 FunctionUnlockDB 3302 的子功能列出页签，打开到折扣礼包页（如道具提示按功能号打开），
+    /// 按 DiscountGiftDB 列出礼包；绑钻不够时不发请求，够了发出购买请求。
+    /// </summary>
+    public class RechargeActivityTests
+    {
+        [Fact]
+        public void DiscountGiftPageBuys()
+        {
+            GameHarness.EnterGame();
+            Singleton<DiscountGiftModule>.Instance.Startup();
+            GameHarness.Hero(7701, (PropCode.Attr_Level, 10));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            GameHarness.Drain();
+
+            UIMgr.Instance.ShowPanel(UIDefine.RechargeActivityView, (int)EnumFunctionId.DiscountGift);
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
+            var mid = new MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view);
+            Assert.Equal(1, mid.listTab.numItems);
+            UIPanelBase page = UIMgr.Instance.GetPanel(UIDefine.DiscountGiftView.name);
+            Assert.True(page.visible);
+            GList gifts = page.view.GetChild("listGift").asList;
+            Assert.Equal(2, gifts.numItems);
+            GButton buy = gifts.GetChildAt(0).asCom.GetChild("btnBuy").asButton;
+            Assert.Equal("60", buy.title);
+
+            // 没有绑钻、也没有钻石可补：只提示
+            Assert.True(Stage.inst.SimulateClick(buy));
+            Assert.Null(GameHarness.Next());
+            UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
+            GameHarness.Hero(7701, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
+            Assert.True(Stage.inst.SimulateClick(buy));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_BUY_DISCOUNT_GIFT, DiscountGiftBuyAck.Parser).Id);
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+            Assert.False(page.visible);
+        }
+    }
+}
