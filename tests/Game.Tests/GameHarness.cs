@@ -71,6 +71,7 @@ namespace Game.Tests
             LoadTables();
             // 登录时选中的服务器（LoginView 的选服列表）
             GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1, showName = "本地1服", status = 1 };
+            UIMgr.Instance.PreLoadNormalPackages(); // 如点登录时（头顶条、地图点等公共包）
             GameManager.Instance.Startup();
             Singleton<GameModule>.Instance.StartUp();
             // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
@@ -127,18 +128,23 @@ namespace Game.Tests
             RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
         }
 
-        /// <summary>此刻已建的界面名（交给 DestroyPanelsSince）。</summary>
-        public static HashSet<string> Panels()
+        /// <summary>此刻已建的界面与它是否显示（交给 DestroyPanelsSince）。</summary>
+        public static Dictionary<string, bool> Panels()
         {
-            return new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
+            var panels = new Dictionary<string, bool>();
+            foreach (string name in UIMgr.Instance.dictAllPanel.Keys)
+            {
+                panels[name] = UIMgr.Instance.GetPanel(name).visible;
+            }
+            return panels;
         }
 
-        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），别的测试看到的 UIMgr 如同那之前。</summary>
-        public static void DestroyPanelsSince(HashSet<string> before)
+        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），那时显示的界面（如登录界面）再显示：别的测试看到的 UIMgr 如同那之前。</summary>
+        public static void DestroyPanelsSince(Dictionary<string, bool> before)
         {
             foreach (string name in new List<string>(UIMgr.Instance.dictAllPanel.Keys))
             {
-                if (!before.Contains(name))
+                if (!before.ContainsKey(name))
                 {
                     try
                     {
@@ -151,6 +157,14 @@ namespace Game.Tests
                     }
                 }
             }
+            foreach (var panel in before)
+            {
+                if (panel.Value && UIMgr.Instance.GetPanel(panel.Key) is UIPanelBase shown && !shown.visible)
+                {
+                    UIMgr.Instance.ShowPanel(shown.panelType);
+                }
+            }
+            RunFramesUntil(() => false, 2);
         }
 
         /// <summary>网关的 GS_GG_CLI_MSG 包：外层消息号 36、长度、2 个保留字节，内层类型字节、ServerCmdDef、包体长度、protobuf 包体（大端）。</summary>
