@@ -34,8 +34,8 @@ namespace Game.Tests
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
+            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, rune, setting tables)",
+                "AutoAttackView GuildActivityPrayerView RunesView");
             Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
                 "MainView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
@@ -53,6 +53,8 @@ namespace Game.Tests
             { "CommonNoticeView", () => new UIParamNotice(true, "", new List<string> { "公告" }, new List<string> { "本地服务器" }) },
             // 主界面按钮的跳转（InterfaceJumpManager.ShowUIByNameParam 传参数表）；商城格子的兑换按钮（StoreItemCom）
             { "PrivilegeView", () => new GameData() },
+            // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
+            { "TreasureBoxSpeedView", () => 1 },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
             // 背包格子的点按（ToolManager.ShowItemTip）、道具提示的使用（ToolManager.ShowNumSelect）、确认框与数量输入（ToolManager.ShowCheck、ShowNumInput）
             { "TipsItemView", () => new ParamTipsItemView(ItemEquipTipSource.Preview, 10001) },
