@@ -13,6 +13,7 @@ namespace Game.Tests
         public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere()
         {
             var main = new MidMainView(World.Enter().view);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5)); // 主角的模型载完才能走
             Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
 
@@ -102,6 +103,7 @@ namespace Game.Tests
             Assert.Equal(5, Await(ClientCmdDef.RELIVE, PlayerRelive.Parser).Type);
             GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
             Arrive("1001", 0, 0); // 回城
         }
 
@@ -130,6 +132,26 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DialogView));
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
+        }
+
+        /// <summary>任务 12：挂机时主界面的挂机条上的战斗设置打开 AutoAttackView；选“全地图”范围，设置存下，下次登录读回（AutoAttackModel.InitData，如 HERO_DATA_INFO 时）。</summary>
+        [Fact]
+        public void AutoAttackSettingsAreSaved()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
+            var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            int before = Singleton<AutoAttackModel>.Instance.GetAttackScope;
+            Assert.True(Stage.inst.SimulateClick(view.attackInfo.GetChild("btnMap")));
+            Singleton<AutoAttackModel>.Instance.InitData();
+            Assert.Equal(2, Singleton<AutoAttackModel>.Instance.GetAttackScope);
+            Assert.True(Stage.inst.SimulateClick(view.attackInfo.GetChild(before == 2 ? "btnMap" : before == 1 ? "btnNear" : "btnOri")));
+            UIMgr.Instance.HidePanel(UIDefine.AutoAttackView);
+            MonoSingleton<AIManager>.Instance.StopAutoFight(); // 挂机停下，它走的路也停（如传送前那样）
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
