@@ -1,15 +1,16 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys of the festival activities: the keys their models update (89, 90, 94 in
+/// FestivalActivityPetConChargeModel, FestivalActivityBingoConChargeModel, FestivalActivityConChargeModel; RedPointType
+/// 88–94); FestivalActivityDraw continues the sequence after RedPointType (0–121).
 /// </summary>
 public enum EnumOftenType
 {
-    FestivalLoginRewards = 216,
-    FestivalActivityPet = 217,
-    FestivalActivityBingo = 218,
-    FestivalExchange = 219,
-    FestivalExchange2 = 220,
-    FestivalExchange3 = 221,
-    FestivalActivityConCharge = 222,
+    FestivalLoginRewards = 88,
+    FestivalActivityPet = 89,
+    FestivalActivityBingo = 90,
+    FestivalExchange = 91,
+    FestivalExchange2 = 92,
+    FestivalExchange3 = 93,
+    FestivalActivityConCharge = 94,
     FestivalActivityDraw = 223,
 }

@@ -1,6 +1,7 @@
 /// <summary>
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key; FestivalLoginRewards is the
+/// key FestivalActivityModel registers.
 /// </summary>
 public static class EnumRedType
 {
@@ -12,7 +13,7 @@ public static class EnumRedType
     public const int FestivalExchangeNormal = 154;
     public const int FestivalExchangeShop = 155;
     public const int FestivalExchangeTimed = 156;
-    public const int FestivalLoginRewards = 157;
+    public const int FestivalLoginRewards = (int)EnumOftenType.FestivalLoginRewards;
     public const int UI_Medal_Talent = 158;
     public const int UI_Medal_Success = 159;
     public const int StarGlod = 160;

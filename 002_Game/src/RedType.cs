@@ -1,12 +1,13 @@
 /// <summary>
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key; Bless and MagicBox are
+/// the keys BlessModule and MagicBoxModel register (46, 83), LimitConsumption the one RechargeActivityModel registers.
 /// </summary>
 public static class RedType
 {
     public const int BagAttr = 122;
-    public const int Bless = 123;
-    public const int LimitConsumption = 124;
+    public const int Bless = 46;
+    public const int LimitConsumption = (int)ActivityRedType.LimitConsumption;
     public const int FragmentInlay = 125;
     public const int FragmentInlayAdd = 126;
     public const int GoldEquipUpGrade = 127;
@@ -15,7 +16,7 @@ public static class RedType
     public const int GoldEquipIllusionUp = 130;
     public const int GoldEquipRefine = 131;
     public const int GoldEquipEvolution = 132;
-    public const int MagicBox = 133;
+    public const int MagicBox = 83;
     public const int AliceGift = 134;
     public const int PetLevelUp = 135;
     public const int PetNoneFormations = 136;

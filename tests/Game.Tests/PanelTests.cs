@@ -32,14 +32,14 @@ namespace Game.Tests
                 "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView ChatEmojiView CommonCheckView CommonCountInputView CommonNumSelectView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RidingMainView RidingTrainingView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TeamApplyEnterPanel TipsBoxPreview TipsBuffView TipsItemView TipsQuickEquipWearView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WardrobePanel WingLusterTrainingView WingTrainingView");
             Skip("table rows it reads at open are missing (battle pass, auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
                 "ActivityBattlePassView BattlePassView AutoAttackView ChallengerView GuildActivityPrayerView SkillView RunesView TreasureBoxSpeedView");
-            Skip("chat world state (ChatModel's horse-race lamp)",
-                "ServerNoticeView");
-            Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
-                "MainView");
+            Skip("closes itself while the hero lives (the server's death push opens it)",
+                "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GMLogView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "BagView EMailView SeasonJieSuanTipView SkillAttrMsgView ACView ActivityBattlePassMissionView ActivityLevelBuyView BagDecomposeView BagOtherPlayerInfoView BattlePassMissionView BlessTargetView BlessView BountyTaskView CandyHouseView ChallengerEquipFeedView ChallengerRankView ChallengerRewardView ChampionshipsRankView ChampionshipsView ChatSettingView ChatSkinView CommonInputAlertView CommonItemBuyView CommonSelectItemView ComposeAddEnergyView ConstellationAdvanceView DailyActivitiesView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalActivityView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView FunOpenTipView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildActivityDonationView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildMembersManagedPanel GuildSkillTipView LevelBuyView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OpenServerRushRankView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView PrivilegeBuffView PrivilegeView RankingView RechargeActivityView ReliveAutoView RelivePenaltyView RewardRecoveryView RuneCompoundView ScheduleView SeasonPrivilegeACView SeasonPrivilegeBuffView SeasonPrivilegeView SeasonRushRankView SkillAddAttrOldView SkillAddAttrView SkillOptView StageView StoreView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TowerBoxLvUpView TowerView TransmitView TreasureBoxView UserGuideView ViewPointView WardrobeLevelTipsView WelfareView");
+                "BagView EMailView ACView ActivityBattlePassMissionView ActivityLevelBuyView BagDecomposeView BagOtherPlayerInfoView BattlePassMissionView CandyHouseView ChallengerEquipFeedView ChallengerRankView ChallengerRewardView ChampionshipsRankView ChampionshipsView ChatSkinView CommonInputAlertView CommonItemBuyView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView FunOpenTipView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildActivityDonationView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildMembersManagedPanel GuildSkillTipView LevelBuyView LibraActView MagicBoxView MapGotoListView MapGotoView OpenServerRushRankView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView PrivilegeBuffView PrivilegeView RankingView ReliveAutoView RelivePenaltyView RewardRecoveryView RuneCompoundView SeasonJieSuanTipView SeasonPrivilegeACView SeasonPrivilegeBuffView SeasonPrivilegeView SeasonRushRankView SkillAddAttrOldView SkillAttrMsgView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TowerBoxLvUpView TowerView TransmitView TreasureBoxView UserGuideView WardrobeLevelTipsView");
+            Skip("chat world state (ChatModel's horse-race lamp)",
+                "ServerNoticeView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -60,9 +60,8 @@ namespace Game.Tests
         [Fact]
         public void EveryUIDefinePanelOpensWithItsBindingComplete()
         {
-            // 进游戏时程序有的状态：全部配置表（GameManager.GameInit 的第一步）、GameInit 启动的模块、连上网关，主角数据（CharModule 收到 HERO_DATA_INFO 时）
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 进游戏后程序有的状态：GameManager.GameInit 启动全部模块，服务器推来时间、赛季、主角数据、地图和主角出现，主界面显示
+            World.Enter();
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
