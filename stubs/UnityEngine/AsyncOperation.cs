@@ -9,7 +9,7 @@ namespace UnityEngine
 
         public virtual float progress { get { return isDone ? 1f : 0f; } }
 
-        /// <summary>Raised when the operation ends (as Unity's completed event).</summary>
+        /// <summary>Called when the operation ends (a scene load: once the scene is active, before that frame's Updates).</summary>
         public event System.Action<AsyncOperation> completed;
 
         /// <summary>Ends the operation (the work behind it is finished).</summary>

@@ -7,7 +7,8 @@ using UnityEngine;
 
 public static class SceneObjects
 {
-    /// <summary>Creates the scene's objects as the load operation ends (they are there as soon as the scene is).</summary>
+    /// <summary>Creates the scene's objects when the load operation is done (the scene is active), as a scene's
+    /// objects exist before the first Update of the frame it is loaded in.</summary>
     public static AsyncOperation WhenLoaded(string sceneName, AsyncOperation load)
     {
         load.completed += op => Build(sceneName);
