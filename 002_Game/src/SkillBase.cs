@@ -116,7 +116,7 @@ public class SkillBase
                 // For the hero, if the animation defines more hit events than have fired,
                 // finishing waits one extra update. The flag is cleared, so the wait happens at
                 // most once per cast.
-                if (_owner.objType == ObjType.Hero && _isAniWaitForEndOfFrame)
+                if (_owner.isHero && _isAniWaitForEndOfFrame)
                 {
                     var animId = ((ComActionPlayer)_comAction).GetAnimIdByActionType(EnumActionType.Skill,skillMeta.SkillID, 1, _curWeaponType);
                     int isAniEnd = _owner.GetComponent<ComActionPlayer>(false).GetAnimEventLengthByAnimId(animId);
@@ -366,7 +366,7 @@ public class SkillBase
         // The owner stays locked in place from release until the skill resets.
         _isForbidMove = true;
         bool isNormalAttack = Singleton<SkillModule>.Instance.IsNormalAttackSkillId(_meta.SkillID);
-        if (_owner.objType == ObjType.Hero)
+        if (_owner.isHero)
         {
             // Blocks the Releasing timeout until the animation callback reports its length.
             _aniTime = float.MaxValue;
@@ -626,7 +626,7 @@ public class SkillBase
             // On a normal hero finish, non-charge skills look up the action config only to log
             // when it is missing. Cancels skip the lookup.
             if (!isCancel &&
-                _owner.objType == ObjType.Hero &&
+                _owner.isHero &&
                 _meta.SpecialType != EnumSkillSpecialType.Charge &&
                 _meta.SpecialType != EnumSkillSpecialType.DragonCharge)
             {
