@@ -52,5 +52,43 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
             BagTests.CloseView(UIDefine.SkillAddAttrView);
         }
+    
+        /// <summary>背包的属性页（BagAttrSubView）：名字、剩余属性点、五项属性按 AttributeDisplayDB 列出主角的值；改名按钮打开改名界面，确认后发出改名请求，服务器答复成功后关上。</summary>
+        [Fact]
+        public void BagAttrPageShowsTheHeroAndRenames()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_StatusPoint, 3), (PropCode.Attr_Str, 7));
+            var items = new PakageItem { CurPage = 1, TotalPage = 1 };
+            items.PakageItem_.Add(BagTests.Item(971, 997, 1)); // 改名卡
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, items);
+            BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
+            var bag = new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view);
+            bag.ctPage.selectedIndex = 1; // 属性页签（页签按钮切换它关联的页控制器）
+            GameHarness.RunFramesUntil(() => false, 30); // 属性列表在 0.2 秒后重建
+            var attr = new MidBagAttrSubView(bag.pageAttr);
+            Assert.Equal("me", attr.txtName.text);
+            Assert.Equal("3", attr.attributeNum.text);
+            GList five = attr.objProp.GetChild("listFive").asList;
+            Assert.Equal(5, five.numItems);
+            Assert.Equal("力量", five.GetChildAt(0).asCom.GetChild("txtPropName").asCom.GetChild("title").text);
+            Assert.Equal("7", five.GetChildAt(0).asCom.GetChild("txtPropValue").asCom.GetChild("title").text);
+
+            // 改名：输入新名字，确认框里确定，发出改名请求；服务器答复成功（100）后改名界面关上
+            Assert.True(Stage.inst.SimulateClick(attr.btnRename));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagRenameView)));
+            var rename = new MidBagRenameView(UIMgr.Instance.GetPanel(UIDefine.BagRenameView.name).view);
+            rename.inputName.SimulateInput("新名字");
+            Assert.True(Stage.inst.SimulateClick(rename.btnRename));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            CChangeOfName req = GameHarness.Expect(ClientCmdDef.C_CHANGE_OF_NAME, CChangeOfName.Parser);
+            Assert.Equal("新名字", req.NewName);
+            Assert.Equal(971, req.ItemObj);
+            GameHarness.Push(ServerCmdDef.S_CHANGE_OF_NAME_RES, new CChangeOfName { Res = 100 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.BagRenameView));
+
+            BagTests.CloseView(UIDefine.BagView);
+        }
     }
 }
