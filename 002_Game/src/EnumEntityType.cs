@@ -1,10 +1,7 @@
 /// <summary>
-/// Kind of an Entity (Entity.type): an entity of the scene, of a UI model, or of the create/select-role
-/// screens. The scene's kind stands under several names (no code, table or message gives them other numbers):
-/// CharManager makes scene entities Normal, ComChar gives a Client its move, jump and proto components and
-/// leaves its model to LoadCharManager (which loads Map entities), ComProtoHandler serves Character entities,
-/// ComPlayer, ComMonster, ComNpc and ComPet give head bars to Hero and Player ones, the hero's trajectory is a
-/// Local one's.
+/// Kind of an Entity (Entity.type): in the scene, in a UI view, on the create-role and select-role screens.
+/// The code names the scene kind by what it checks there (the local client, a character, the hero, a player,
+/// the map, local): one kind, the one CharManager creates every scene entity with.
 /// </summary>
 public enum EnumEntityType
 {
