@@ -75,7 +75,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴。</summary>
+        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
@@ -102,6 +102,18 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrame();
             Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
             Close(UIDefine.TitleView);
+
+            // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
+            UIMgr.Instance.PreLoadNormalPackages();
+            HeroAppears();
+            var wear = new ObjProperty { ObjID = 1 };
+            wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
+            var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
+            Assert.True(bar.labTitle.visible);
+            Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
