@@ -103,11 +103,11 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
         }
 
-        /// <summary>关上界面，回到主界面。</summary>
+        /// <summary>关上界面，离开世界（World.Leave，如退出游戏），后面的测试从登录状态开始。</summary>
         public static void CloseView(UIPanelType panelType)
         {
             UIMgr.Instance.HidePanel(panelType);
-            PlayerLoopRunner.RunFrames(2);
+            World.Leave();
         }
 
         /// <summary>进世界（World.Enter：GameInit 启动全部模块、服务器发来主角数据，主界面显示），主角 10 级；再推送这些主角属性的变化。</summary>
