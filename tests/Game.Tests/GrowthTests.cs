@@ -354,7 +354,7 @@ namespace Game.Tests
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战。</summary>
+        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
         [Fact]
         public void PetListAndFight()
         {
@@ -380,7 +380,14 @@ namespace Game.Tests
             fight.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Fight, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.S_PET_PROPERTY_CHANGE, new PetPropertyChange { Pet = fight });
             Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
-            Close(UIDefine.PetView);
+
+            // 进化页：点主宠位打开宠物选择，列出可进化的宠物
+            view.view.GetController("ctPage").selectedIndex = 2;
+            var evolve = new MidPetEvolveView(view.view.GetChild("petEvolveCom").asCom);
+            Click(evolve.btnPetItem_1);
+            var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
+            Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
+            Close(UIDefine.PetSelectionView, UIDefine.PetView);
         }
     }
 }

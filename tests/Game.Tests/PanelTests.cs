@@ -29,7 +29,7 @@ namespace Game.Tests
             Skip("its tabs are behind functions (BoxAppBuff, BoxAppGift, BoxAppPhone) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here leaves them closed, so the panel hides itself (BoxAppTests opens it from its link)",
                 "BoxAppView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -80,6 +80,8 @@ namespace Game.Tests
             { "RuneUpgradeView", () => new RuneUpLvData { mTab = 1, mPos = 0, mRuneUnit = new NetCmd.RuneUnit { Idx = 31001, Level = 1 } } },
             // 翅膀光辉页的培养按钮（WingLusterView）：光辉号
             { "WingLusterTrainingView", () => 101 },
+            // 宠物进化页的主宠位（PetEvolveView）：选择类型与已选的宠物
+            { "PetSelectionView", () => new GameData { ["type"] = PetSelectionViewType.MainPet } },
             // 主界面按钮的跳转（InterfaceJumpManager.ShowUIByNameParam 传参数表）；商城格子的兑换按钮（StoreItemCom）
             { "PrivilegeView", () => new GameData() },
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
