@@ -225,7 +225,7 @@ namespace Game.Tests
             Assert.Equal("300/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级。</summary>
+        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
@@ -256,6 +256,28 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+
+            // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
+            var heroData = new ObjProperty { ObjID = 1 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011) })
+            {
+                heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, heroData);
+            Assert.Equal(EnumWeaponType.Axe, Singleton<SkillModule>.Instance.EquipWeaponType);
+            var postures = new AllPosture();
+            var axe = new OnePosture { WeaponType = (int)EnumWeaponType.Axe, ActiveSlot = 1 };
+            axe.SlotLevel.Add(1, 1);
+            postures.PostureMap.Add(axe.WeaponType, axe);
+            GameHarness.Push(ServerCmdDef.S_POSTURE_ALL, postures);
+            Bag(805, 21001, 5);
+            new MidSkillView(view.view).ctPage.selectedIndex = 2;
+            var posture = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
+            Assert.Equal("狂怒姿态", posture.txtPostureSkillName1.text);
+            GameHarness.Drain();
+            Click(posture.btnUpgrade);
+            var upgrade = GameHarness.Expect(ClientCmdDef.C_POSTURE_UPGRADE, PostureUpgrade.Parser);
+            Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
             Close(UIDefine.SkillView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
