@@ -72,9 +72,10 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel)));
             var join = new MidTeamJoinPanel(UIMgr.Instance.GetPanel(UIDefine.TeamJoinPanel.name).view);
             Assert.Equal(ClientCmdDef.C_NEWTEAM_GET_TARGETLIST, GameHarness.Next()?.id);
-            // 玩法树：TeamDB 的三类（全部、野外、副本）
+            // 玩法树：TeamDB 的每一类（全部、野外、副本 ...）一个组头
             var kinds = join.treeType.GetChildren().Cast<GComponent>().Select(c => c.GetChild("labTittleName").text).Distinct().ToList();
-            Assert.Equal(new[] { "全部", "野外", "副本" }, kinds);
+            Assert.Equal(DaoManager.Instance.QueryAll(DBName.TeamDB).Cast<TeamMeta>().Select(m => m.KindName).Distinct(), kinds);
+            Assert.Equal("全部", kinds[0]);
 
             var list = new GetNewTeamList { ReqPageIdx = 1, TotalTeamPage = 1 };
             list.TeamInfo.Add(Sample(31, "amy", ""));
