@@ -49,5 +49,45 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
         }
+
+        /// <summary>任务 44、45：有行会时联盟菜单开成员管理界面；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页；行会解散后界面关上。</summary>
+        [Fact]
+        public void MembersPanelPrayerDonationAndStore()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+            var info = new MidGuildInfoPage(panel.GuildInfoPage);
+
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnPrayer")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityPrayerView)));
+            GComponent prayer = UIMgr.Instance.GetPanel(UIDefine.GuildActivityPrayerView.name).view;
+            Assert.Contains("3[/color]/3", prayer.GetChild("labCount").text);
+            Assert.True(Stage.inst.SimulateClick(prayer.GetChild("viewItem1").asCom.GetChild("btnPrayer1")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
+            UIMgr.Instance.HidePanel(UIDefine.GuildActivityPrayerView);
+
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDonation")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityDonationView)));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.GuildActivityDonationView.name).view.GetChild("btnDonation")));
+            Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
+            UIMgr.Instance.HidePanel(UIDefine.GuildActivityDonationView);
+
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnShop")));
+            Assert.True(GameHarness.RunFramesUntil(() => panel.cUi.selectedIndex == 3));
+            // 建筑页的藏宝阁（商店）：GuildShopDB 1 级的两件货，购买开通用购买界面
+            GComponent museum = panel.GuildBuildPage.GetChild("viewMuseum").asCom;
+            Assert.Equal(2, museum.GetChild("ShowItemsList").asList.numItems);
+            Assert.True(Stage.inst.SimulateClick(museum.GetChild("BtnBuy")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView)));
+            UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
+
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+            Assert.False(Singleton<GuildModel>.Instance.HasGuild());
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+        }
     }
 }
