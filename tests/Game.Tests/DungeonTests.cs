@@ -7,11 +7,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>副本（任务 49）：详情界面按等级列出副本、显示服务器给的次数与最好时间，挑战券打开加次数界面；进入时没有队伍先建队，
-    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图把人送进副本地图，再出现主城地图送回来。</summary>
+    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图（地图号_副本号）把人送进副本地图。</summary>
     public class DungeonTests
     {
         /// <summary>服务器在新地图上让主角出现（OBJ_APPEAR），如 World.Enter 那样。</summary>
-        private static void HeroAppears()
+        internal static void HeroAppears()
         {
             var appear = new ObjAppear { ObjID = World.HeroId, ObjType = 0 };
             foreach (var (code, value) in new[] { (PropCode.Attr_ObjType, 0L), (PropCode.Attr_Level, 30L), (PropCode.Attr_Job, 1L), (PropCode.Attr_Sex, 1L), (PropCode.Attr_CurHp, 1000L), (PropCode.Attr_MaxHp, 1000L), (PropCode.Attr_SpeedRate, 100L) })
@@ -75,12 +75,9 @@ namespace Game.Tests
             Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
             Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
 
-            // 离开：回主城，离队
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
-            HeroAppears();
-            Assert.Equal(0, dungeon.curDungeonId);
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "1001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            // 离队（留在副本地图：之后的世界测试从这里回主城）
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true)); // 主角在副本地图建好
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
         }
     }

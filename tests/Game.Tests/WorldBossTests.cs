@@ -1,0 +1,53 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>世界首领（任务 51）：没有首领时世界首领的跳转只提示未开；服务器刷新首领后跳转发出传送请求，传送失败的回包显示它的提示；
+    /// 在副本里主界面的伤害排行按钮请求伤害统计，服务器的统计按伤害从高到低列在 MainHurtRankView 里。</summary>
+    public class WorldBossTests
+    {
+        [Fact]
+        public void BossTransferAndHurtRank()
+        {
+            MainView main = World.Enter(level: 30);
+            var dungeon = Singleton<DungeonModule>.Instance;
+            GameHarness.Push(ServerCmdDef.S_GLOBAL_BOSS_REFRESH, new GlobalBossRefreshInfo { Bossid = 0 });
+            GameHarness.Drain();
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3264)); // 世界首领（FunctionInterfaceLinkDB 的首领跳转）
+            for (var req = GameHarness.Next(); req != null; req = GameHarness.Next())
+            {
+                Assert.NotEqual(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, req.Value.id);
+            }
+
+            GameHarness.Push(ServerCmdDef.S_GLOBAL_BOSS_REFRESH, new GlobalBossRefreshInfo { Bossid = 30013 });
+            Assert.Equal(30013, dungeon.WorldBossID);
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3264));
+            GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser); // 无包体的请求
+            GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
+
+            // 首领所在的副本地图：伤害排行
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_101" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            GButton btnHurtRank = main.view.GetChild("btnHurtRank").asButton;
+            Assert.True(btnHurtRank.visible);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(btnHurtRank));
+            GameHarness.Expect(ClientCmdDef.C_QRY_DUP_HURT_SETTLEMENT, DuplicationSettlement.Parser); // 无包体的请求
+            var hurt = new DuplicationSettlement { OptType = (int)DungeonType.DungeonUpdateInfo, DmID = 101 };
+            hurt.HurtList.Add(new DuplicationHurt { PlayerName = "amy", Hurt = 300 });
+            hurt.HurtList.Add(new DuplicationHurt { PlayerName = "me", Hurt = 5, ISZip = 100 });
+            hurt.HurtList.Add(new DuplicationHurt { PlayerName = "bob", Hurt = 0 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_SETTLEMENT, hurt);
+            GList list = main.view.GetChild("teamHurtInfo").asCom.GetChild("listHurtRank").asList;
+            Assert.Equal(2, list.numItems);
+            Assert.Equal("me", list.GetChildAt(0).asCom.GetChild("txtName").text); // 5 × 100 = 500 排第一
+            Assert.Equal("300", list.GetChildAt(1).asCom.GetChild("txtHurt").text);
+
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+        }
+    }
+}
