@@ -106,13 +106,13 @@ namespace Game.Tests
             Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
         }
 
-        /// <summary>赛季信息，如登录后服务器替身按 servers.json 推送的 S_SEASON_INFO（赛季 1 阶段 1，开服时开始）；跑帧到赛季配置表载完。</summary>
+        /// <summary>赛季信息，如登录后服务器替身按 servers.json 推送的 S_SEASON_INFO（赛季 1 阶段 1，一小时前开始）；跑帧到赛季配置表载完。</summary>
         public static void Season(uint seasonId = 1, uint stageId = 1)
         {
             Singleton<SeasonModule>.Instance.Startup();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo
             {
-                SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600,
+                SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)TimeManager.Instance.ServerTimeSecInt - 3600,
             });
             Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
         }
