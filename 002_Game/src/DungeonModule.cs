@@ -252,9 +252,9 @@ public class DungeonModule : Singleton<DungeonModule>
             }
         }
         // The confirm panel is closed first. The ready view receives the tuple (DmIdx, members) as
-        // its argument.
+        // its argument, the id as the uint the view unboxes and sends back.
         MonoSingleton<UIMgr>.Instance.HidePanel(UIDefine.CommonCheckView);
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.DungeonReadyView, 0, false, (cmd.DmIdx, members));
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.DungeonReadyView, 0, false, ((uint)cmd.DmIdx, members));
     }
 
     void OnDungeonList(IMessage data)

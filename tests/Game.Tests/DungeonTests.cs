@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>副本（任务 49）：详情界面按等级列出副本、显示服务器给的次数与最好时间，挑战券打开加次数界面；进入时没有队伍先建队，
-    /// 建成后发进入请求；服务器的进入回包关掉界面，出现地图（地图号_副本号）把人送进副本地图。</summary>
+    /// 建成后发进入请求，队伍的准备确认列出队员、点准备发出同意；服务器的进入回包关掉界面，出现地图（地图号_副本号）把人送进副本地图。</summary>
     public class DungeonTests
     {
         /// <summary>服务器在新地图上让主角出现（OBJ_APPEAR），如 World.Enter 那样。</summary>
@@ -60,11 +60,26 @@ namespace Game.Tests
             {
                 PlayerName = "me", PlayerId = World.HeroId.ToString(), Level = 30, ObjPros = new ObjProperty { ObjID = World.HeroId }, CurHandUpInfo = new NewTeamHandUpInfo(),
             });
+            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
+            {
+                PlayerName = "amy", PlayerId = "42", Level = 30, ObjPros = new ObjProperty { ObjID = 42 }, CurHandUpInfo = new NewTeamHandUpInfo(),
+            });
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_CREATE, new NewTeamCreateReq { Result = 0 });
             DuplicationOpt enter = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
             Assert.Equal(1, enter.OptType);
             Assert.Equal(101, enter.DmID);
+
+            // 队伍的准备确认：服务器转来队友已准备，准备界面列出队员，点准备发出同意
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_AGREEDMREQ, new NewTeamAgreeDMReq { DmIdx = 101, Member = ntf.TeamInfo.MemberList[1] });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonReadyView), 100, 1));
+            var ready = new MidDungeonReadyView(UIMgr.Instance.GetPanel(UIDefine.DungeonReadyView.name).view);
+            Assert.Equal(2, ready.listPlayer.numItems);
+            Assert.True(ready.listPlayer.GetChildAt(1).asButton.selected); // 队友已准备
+            Assert.True(Stage.inst.SimulateClick(ready.btnReady));
+            NewTeamAgreeDMRes agree = GameHarness.Expect(ClientCmdDef.C_NEWTEAM_AGREEDM, NewTeamAgreeDMRes.Parser);
+            Assert.Equal(101u, agree.DmIdx);
+            Assert.Equal(1, agree.IsAgree);
 
             // 服务器：进入成功，副本地图 2001（地图号_副本号）
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_OPTACK, new DuplicationOpt { OptType = 1, DmID = 101, Code = 0 });
