@@ -1,0 +1,48 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 赛季特权（任务 64）：主界面赛季特权按钮的跳转打开本赛季的特权（SeasonPrivilegeDB），未购时按钮显示充值价；服务器推来
+    /// 已购后领取奖励发出请求；增益按钮打开赛季特权增益界面。
+    /// </summary>
+    public class SeasonPrivilegeTests
+    {
+        [Fact]
+        public void SeasonPrivilegeBuyStateRewardAndBuff()
+        {
+            GameHarness.EnterGame();
+            Singleton<SeasonPrivilegeModule>.Instance.Startup();
+            GameHarness.Hero(7801, (PropCode.Attr_Level, 10));
+            GameHarness.Season(1);
+            GameHarness.Drain();
+
+            // 主界面赛季特权按钮（FunctionUnlockDB 3311 → 跳转 3311）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3311));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SeasonPrivilegeView));
+            var mid = new MidSeasonPrivilegeView(UIMgr.Instance.GetPanel(UIDefine.SeasonPrivilegeView.name).view);
+            Assert.Equal("1", mid.txtSeason.text);
+            Assert.Equal(0, mid.ctHasBuy.selectedIndex);
+            Assert.Equal(GlobalVar.MONEY_SYMBOL + "98", mid.btnBuy.title);
+
+            var info = new SeasonPrivilegeInfo();
+            info.PrivilegeList.Add(3201u);
+            GameHarness.Push(ServerCmdDef.S_SEASON_PRIVILEGE_INFO, info);
+            Assert.Equal(1, mid.ctHasBuy.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(mid.btnBuy));
+            SeasonPrivilegeOpt req = GameHarness.Expect(ClientCmdDef.C_SEASON_PRIVILEGE_OPT_REQ, SeasonPrivilegeOpt.Parser);
+            Assert.Equal((uint)SeasonPrivilegeOptType.GetReward, req.Type);
+            Assert.Equal(3201u, req.Id);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnItem_5));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SeasonPrivilegeBuffView));
+            UIMgr.Instance.HidePanel(UIDefine.SeasonPrivilegeBuffView);
+            UIMgr.Instance.HidePanel(UIDefine.SeasonPrivilegeView);
+            GameHarness.Frame();
+        }
+    }
+}
