@@ -29,13 +29,11 @@ namespace Game.Tests
             Skip("its tabs are behind functions (BoxAppBuff, BoxAppGift, BoxAppPhone) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here leaves them closed, so the panel hides itself (BoxAppTests opens it from its link)",
                 "BoxAppView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, setting, treasure box tables)",
-                "AutoAttackView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
                 "FunOpenTipView UserGuideView");
             Skip("reads the season stage's activity-point rewards (PracticeScheduleAwardDB by SeasonStageDB's PracticeId): needs the server's S_SEASON_INFO; DailyActivityTests opens it in the world",
@@ -47,7 +45,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView ViewPointView WardrobeLevelTipsView");
             Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests and RushRankTests open them from the menu with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select",
                 "SeasonRushRankView SeasonView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
@@ -74,6 +72,11 @@ namespace Game.Tests
             { "ChatEmojiView", () => new ParamChatEmojiShow { size = 56, callBack = text => { } } },
             { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
             { "RankingRewardView", () => new ParamRankingRewardView(1) },
+            // 世界地图上点一个地图点（MapWorldPointCom）：去那张图
+            { "MapGotoView", () => new WorldGoToData(meta => { }, () => { }, null, "", "野外") },
+            // 地图上点分享位置（MapItemCom）：点的位置；领土图的提示（MapModel 进领土图时）：领土的主人
+            { "MapSharePosView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            { "TipsTerriMapView", () => new NetCmd.TerritoryInfo { OwnerId = 1, OwnerName = "行会", Flag = 1, FlagColor = 1 } },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
             // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
             { "TipsRuneView", () => new ParamTipsRuneView(ItemEquipTipSource.Preview, 31001) },
