@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (the native host, not part of the code): runs in the Unity project folder
 // 002_Game as the editor's play mode does, builds the boot scene's objects the code looks up, sets Entry's
-// editor hooks (scene loads bring the scenes' objects the code looks up: SceneObjects), calls Entry as the boot scene's loader does, then runs frames until the game quits or
+// editor hooks (scene loads bring the scenes' objects the code looks up: SceneObjects; model prefabs their scripts: ModelPrefabs), calls Entry as the boot scene's loader does, then runs frames until the game quits or
 // --frames N have passed.
 using System;
 using System.IO;
@@ -50,7 +50,7 @@ public static class Program
         camera.AddComponent<AudioListener>();
 
         // The editor's hooks: assets are read from their files, scenes load in play mode.
-        Entry.SetFuncLoadAssetAtPath((assetPath, type) => AssetFile.Load(Path.GetFullPath(assetPath), type));
+        Entry.SetFuncLoadAssetAtPath((assetPath, type) => ModelPrefabs.WithScripts(assetPath, AssetFile.Load(Path.GetFullPath(assetPath), type)));
         Entry.SetFuncLoadSceneAsyncInPlayMode((path, parameters) => SceneObjects.WhenLoaded(Path.GetFileNameWithoutExtension(path),
             SceneManager.LoadSceneAsync(Path.GetFileNameWithoutExtension(path), parameters.loadSceneMode)));
 

@@ -77,7 +77,7 @@ namespace Game.Tests
             appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MaxHp, IntValue = 100 });
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
             Entity monster = CharManager.Instance.GetAgentByObjId(601);
-            Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null, 5));
+            Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null && monster.isInitFinish, 5)); // 头顶条，模型载完
 
             var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
             skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
