@@ -43,7 +43,7 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GMLogView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
@@ -89,6 +89,8 @@ namespace Game.Tests
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
             { "TreasureBoxSpeedView", () => 1 },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
+            // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
+            { "GMLogView", () => false },
         };
 
         private static void Skip(string reason, string names)
