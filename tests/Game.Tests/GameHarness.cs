@@ -48,7 +48,7 @@ namespace Game.Tests
             {
                 UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
             }
-            GlobalVar.centerUrl = _centerUrl;
+            GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl;
             PlayerLoopRunner.RealTime = realTime;
         }
 
