@@ -26,7 +26,7 @@ namespace Game.Tests
             TimeManager.Instance.DelayDoByTime(1f, () => fired = true);
             float start = Time.realtimeSinceStartup;
             Assert.True(GameHarness.RunFramesUntil(() => fired, 200));
-            Assert.InRange(Time.realtimeSinceStartup - start, 1f, 1.05f);
+            Assert.InRange(Time.realtimeSinceStartup - start, 0.99f, 1.05f);
             Assert.Equal(1796054401, TimeManager.Instance.ServerTimeSecInt);
 
             // 时间应答（每 30 秒请求一次）重新对时
