@@ -103,6 +103,48 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
         }
 
+        /// <summary>背包界面（任务 20）：点装备出装备提示，穿上发出穿戴请求，服务器答复后它穿在武器位；点第一个锁着的格子，确认解锁的金币消耗后发出解锁请求。</summary>
+        [Fact]
+        public void BagViewEquipsAndUnlocksSlots()
+        {
+            MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 5000)); // 1016：金币的属性
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(Item(813, 20001, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            OpenFromMenu(main, EnumFunctionId.Bag);
+            var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+
+            // 铁剑：装备提示，穿上
+            GComponent sword = null;
+            for (int i = 0; i < page.list_item.numChildren && sword == null; i++)
+            {
+                var cell = page.list_item.GetChildAt(i).asCom;
+                if ((cell.GetChild("com_item") as CommonItemCom).GetItemMeta()?.ItemIdx == 20001) sword = cell;
+            }
+            Assert.NotNull(sword);
+            Assert.True(Stage.inst.SimulateClick(sword));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView)));
+            var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+            GComponent tip = tips.rightEquipTip.visible ? tips.rightEquipTip : tips.leftEquipTip;
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(tip.GetChild("btnGroup").asCom.GetChild("btnlist").asCom.GetChild("btnEquip")));
+            Equip equip = GameHarness.Expect(ClientCmdDef.EQUIP, Equip.Parser);
+            Assert.Equal(813u, equip.ObjID);
+            Assert.Equal((uint)EnumEquipPos.Weapon, equip.Pos);
+            GameHarness.Push(ServerCmdDef.ITEM_EQUIP_ACK, new Equip { ObjID = 813, Pos = (uint)EnumEquipPos.Weapon, Ret = 0 });
+            Assert.Equal(813u, Singleton<EquipModel>.Instance.GetEquipDataByPos((int)EnumEquipPos.Weapon).ObjId);
+            UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+
+            // 第 41 格锁着：确认 1000 金币（GlobalDB 的 PackageUnlock）后发出解锁到第 41 格的请求
+            Assert.True(Stage.inst.SimulateClick(page.list_item.GetChildAt(40)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(41u, GameHarness.Expect(ClientCmdDef.C_UNLOCK_PACKAGE, UnlockPackage.Parser).UnlockToIndex);
+
+            CloseView(UIDefine.BagView);
+        }
+
         /// <summary>关上界面，离开世界（World.Leave，如退出游戏），后面的测试从登录状态开始。</summary>
         public static void CloseView(UIPanelType panelType)
         {
