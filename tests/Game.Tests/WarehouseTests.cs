@@ -1,5 +1,7 @@
+using FairyGUI;
 using NetCmd;
 using Proto;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -44,6 +46,44 @@ namespace Game.Tests
             PackageToStorage deposit = GameHarness.Expect(ClientCmdDef.C_STORE_ITEM, PackageToStorage.Parser);
             Assert.Equal(604u, deposit.ObjID);
             Assert.Equal(1, deposit.Num);
+        }
+    
+        /// <summary>仓库界面（任务 21）：有仓库特权（服务器的特权列表）时背包的仓库按钮切到仓库模式，列出服务器发来的仓库道具；点它出提示，取出（数量选择，默认全部）发出请求。</summary>
+        [Fact]
+        public void BagStorageModeListsAndTakesOut()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_MaxStorage, 20));
+            var privileges = new PrivilegeList();
+            privileges.Lst.Add(new PrivilegeInfo { Id = 3103 }); // PrivilegeV3DB 3103 含仓库特权（storage）
+            GameHarness.Drain();
+            GameHarness.Push(ServerCmdDef.S_PRIVILEGE_LIST, privileges);
+            Assert.Equal(ClientCmdDef.C_REQ_STORAGE_INFO, GameHarness.Next()?.id);
+            var storage = new StorageItem { CurPage = 1, TotalPage = 1 };
+            storage.StorageItem_.Add(BagTests.Item(981, 10002, 4));
+            GameHarness.Push(ServerCmdDef.S_STORAGEITEM, storage);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
+            var bag = new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view);
+            Assert.True(Stage.inst.SimulateClick(new MidBagItemSubView(bag.pageBag).btnWarehouse));
+            Assert.True(bag.comStorageItem.visible);
+            var com = bag.comStorageItem as BagStorageItemCom;
+            GComponent cell = com.list_item.GetChildAt(0).asCom;
+            Assert.Equal(10002, (cell.GetChild("com_item") as CommonItemCom).GetItemMeta().ItemIdx);
+
+            // 点仓库里的药水：提示里取出一个
+            Assert.True(Stage.inst.SimulateClick(cell));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView)));
+            PlayerLoopRunner.RunFrames(2);
+            var tip = new MidTipsItemView(UIMgr.Instance.GetPanel(UIDefine.TipsItemView.name).view);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(tip.itemTip.GetChild("listBtns").asCom.GetChild("btnlist").asCom.GetChild("btnToBag")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonNumSelectView)));
+            Assert.True(Stage.inst.SimulateClick(new MidCommonNumSelectView(UIMgr.Instance.GetPanel(UIDefine.CommonNumSelectView.name).view).btnOk));
+            StorageToPackage take = GameHarness.Expect(ClientCmdDef.C_TAKEOUT_STORAGE_ITEM, StorageToPackage.Parser);
+            Assert.Equal(981u, take.ObjID);
+            Assert.Equal(4, take.Num);
+
+            BagTests.CloseView(UIDefine.BagView);
         }
     }
 }
