@@ -75,7 +75,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴。</summary>
+        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
@@ -102,6 +102,18 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrame();
             Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
             Close(UIDefine.TitleView);
+
+            // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
+            UIMgr.Instance.PreLoadNormalPackages();
+            HeroAppears();
+            var wear = new ObjProperty { ObjID = 1 };
+            wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
+            var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
+            Assert.True(bar.labTitle.visible);
+            Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
@@ -213,7 +225,7 @@ namespace Game.Tests
             Assert.Equal("300/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级。</summary>
+        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
@@ -244,6 +256,28 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+
+            // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
+            var heroData = new ObjProperty { ObjID = 1 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011) })
+            {
+                heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, heroData);
+            Assert.Equal(EnumWeaponType.Axe, Singleton<SkillModule>.Instance.EquipWeaponType);
+            var postures = new AllPosture();
+            var axe = new OnePosture { WeaponType = (int)EnumWeaponType.Axe, ActiveSlot = 1 };
+            axe.SlotLevel.Add(1, 1);
+            postures.PostureMap.Add(axe.WeaponType, axe);
+            GameHarness.Push(ServerCmdDef.S_POSTURE_ALL, postures);
+            Bag(805, 21001, 5);
+            new MidSkillView(view.view).ctPage.selectedIndex = 2;
+            var posture = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
+            Assert.Equal("狂怒姿态", posture.txtPostureSkillName1.text);
+            GameHarness.Drain();
+            Click(posture.btnUpgrade);
+            var upgrade = GameHarness.Expect(ClientCmdDef.C_POSTURE_UPGRADE, PostureUpgrade.Parser);
+            Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
             Close(UIDefine.SkillView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
@@ -342,7 +376,7 @@ namespace Game.Tests
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战。</summary>
+        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
         [Fact]
         public void PetListAndFight()
         {
@@ -368,7 +402,14 @@ namespace Game.Tests
             fight.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Fight, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.S_PET_PROPERTY_CHANGE, new PetPropertyChange { Pet = fight });
             Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
-            Close(UIDefine.PetView);
+
+            // 进化页：点主宠位打开宠物选择，列出可进化的宠物
+            view.view.GetController("ctPage").selectedIndex = 2;
+            var evolve = new MidPetEvolveView(view.view.GetChild("petEvolveCom").asCom);
+            Click(evolve.btnPetItem_1);
+            var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
+            Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
+            Close(UIDefine.PetSelectionView, UIDefine.PetView);
         }
     }
 }
