@@ -259,7 +259,7 @@ namespace Game.Tests
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
             var heroData = new ObjProperty { ObjID = 1 };
-            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011) })
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
             {
                 heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
             }
@@ -278,7 +278,26 @@ namespace Game.Tests
             Click(posture.btnUpgrade);
             var upgrade = GameHarness.Expect(ClientCmdDef.C_POSTURE_UPGRADE, PostureUpgrade.Parser);
             Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
-            Close(UIDefine.SkillView);
+
+            // 配置页：长按方案按钮打开方案管理（SkillOptView），列出方案；未解锁的方案花钻石解锁发出请求
+            new MidSkillView(view.view).ctPage.selectedIndex = 1;
+            var deployment = new MidSkillDeploymentSubView(new MidSkillView(view.view).pageSelSkillDeployment);
+            Assert.True(Stage.inst.SimulatePress(deployment.btnSelOptList.GetChildAt(0)));
+            GameHarness.RunUntil(() => false, 0.3f);
+            Stage.inst.SimulateRelease();
+            var opt = Shown<SkillOptView>(UIDefine.SkillOptView);
+            GList optList = new MidSkillOptView(opt.view).optList;
+            Assert.Equal(3, optList.numItems);
+            for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
+            {
+                Close(UIDefine.CommonCheckView);
+            }
+            GameHarness.Drain();
+            Click(optList.GetChildAt(1).asCom.GetChild("btnUnLock"));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
+            Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
+            Close(UIDefine.SkillOptView, UIDefine.SkillView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
