@@ -35,21 +35,23 @@ namespace Game.Tests
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, setting, treasure box tables)",
-                "AutoAttackView GuildActivityPrayerView");
+                "AutoAttackView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
                 "FunOpenTipView UserGuideView");
             Skip("reads the season stage's activity-point rewards (PracticeScheduleAwardDB by SeasonStageDB's PracticeId): needs the server's S_SEASON_INFO; DailyActivityTests opens it in the world",
                 "DailyActivitiesView");
-            Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
-                "MainView");
+            Skip("closes itself while the hero lives (the server's death push opens it)",
+                "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GMLogView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
+            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
+                "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "BagView EMailView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildActivityDonationView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildMembersManagedPanel GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OpenServerRushRankView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView RankingView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SeasonPrivilegeACView SeasonPrivilegeBuffView SeasonPrivilegeView SeasonRushRankView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+            Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests and RushRankTests open them from the menu with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select",
+                "SeasonRushRankView SeasonView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
                 "PetBookView");
-            Skip("reads the season the server sends at login (S_SEASON_INFO; SeasonTests opens it from the menu with it): without one its page never shows and its hide throws",
-                "SeasonView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -100,9 +102,8 @@ namespace Game.Tests
         [Fact]
         public void EveryUIDefinePanelOpensWithItsBindingComplete()
         {
-            // 进游戏时程序有的状态：全部配置表（GameManager.GameInit 的第一步）、GameInit 启动的模块、连上网关，主角数据（CharModule 收到 HERO_DATA_INFO 时）
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 进游戏后程序有的状态：GameManager.GameInit 启动全部模块，服务器推来时间、赛季、主角数据、地图和主角出现，主界面显示
+            World.Enter();
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
