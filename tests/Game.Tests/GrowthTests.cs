@@ -430,5 +430,28 @@ namespace Game.Tests
             Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
             Close(UIDefine.PetSelectionView, UIDefine.PetView);
         }
+        /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
+        [Fact]
+        public void RideFromTheSkillPad()
+        {
+            var main = new MidMainView(World.Enter().view);
+            try
+            {
+                var all = new RidingData { BookLevel = 1 };
+                all.RidingMap.Add(1, new OneRiding { Level = 1 });
+                all.RidingMap.Add(2, new OneRiding { Level = 1 });
+                all.FrequentlyUsed.Add(2);
+                GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnRide")));
+                (ClientCmdDef id, byte[] body)? ride = null;
+                Assert.True(GameHarness.RunUntil(() => (ride = GameHarness.Next()) is { id: ClientCmdDef.C_RIDING_RIDE }, 10)); // 读条 3 秒
+                Assert.Equal(2, RidingOpt.Parser.ParseFrom(ride.Value.body).Id);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
     }
 }
