@@ -50,9 +50,9 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
         }
 
-        /// <summary>任务 44、45：有行会时联盟菜单开成员管理界面；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页；行会解散后界面关上。</summary>
+        /// <summary>任务 44–46：有行会时联盟菜单开成员管理界面；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页的藏宝阁，副本按钮开行会副本详情；最后行会解散。</summary>
         [Fact]
-        public void MembersPanelPrayerDonationAndStore()
+        public void MembersPanelActivitiesStoreAndDungeon()
         {
             MainView main = World.Enter();
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
@@ -84,6 +84,17 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(museum.GetChild("BtnBuy")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView)));
             UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
+
+            // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
+            panel.cUi.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDungeon")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
+            var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
+            Assert.Equal(1, detail.tablist.numItems);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+            Assert.Null(GameHarness.Next());
+            UIMgr.Instance.HidePanel(UIDefine.GuildDungeonDetailView);
 
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
             Assert.False(Singleton<GuildModel>.Instance.HasGuild());
