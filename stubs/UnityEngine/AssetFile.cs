@@ -1,7 +1,7 @@
 // Part of the Unity stand-in: turns an asset file into the engine object asked for (the editor's asset import,
 // reduced to what the code reads): a TextAsset holds the file's bytes; art gets an empty object of the type,
 // a video's prefab (video_*) carries a blank VideoPlayer with its target texture, and the model-in-UI prefab (UIModel)
-// its camera and light.
+// its camera and light. The target arrow effect (fx_xuanzhong_jiantou) carries its mesh renderer with a blank material.
 using System;
 using System.IO;
 
@@ -33,7 +33,18 @@ namespace UnityEngine
                     GameObject camera = new GameObject("Camera").AsPrefab();
                     camera.AddComponent<Camera>().targetTexture = new RenderTexture(0, 0, 0);
                     camera.transform.SetParent(prefab.transform);
-                    new GameObject("UIModelLight").AsPrefab().transform.SetParent(prefab.transform);
+                    GameObject light = new GameObject("UIModelLight").AsPrefab();
+                    light.transform.SetParent(prefab.transform);
+                    light.AddComponent<Light>();
+                }
+                // The target arrow effect's mesh renderer, two levels down, whose material LockTargetData tints
+                if (name == "fx_xuanzhong_jiantou")
+                {
+                    GameObject arrow = new GameObject("arrow").AsPrefab();
+                    arrow.transform.SetParent(prefab.transform);
+                    GameObject mesh = new GameObject("mesh").AsPrefab();
+                    mesh.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+                    mesh.transform.SetParent(arrow.transform);
                 }
                 o = prefab;
             }

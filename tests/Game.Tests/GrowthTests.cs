@@ -18,6 +18,9 @@ namespace Game.Tests
             // 界面里的模型（如 GameInit 所启，模板预设异步载入）
             Singleton<UIModelManager>.Instance.Startup();
             PlayerLoopRunner.RunFrames(2);
+            // 赛季（如网关在登录时所发：赛季 1 阶段 1）
+            Singleton<SeasonModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
             // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
             foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
                 EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
@@ -72,7 +75,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴。</summary>
+        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
@@ -87,8 +90,9 @@ namespace Game.Tests
             var view = Shown<TitleView>(UIDefine.TitleView);
             var mid = new MidTitleView(view.view);
             GList titles = mid.comTitleList.GetChild("listTitle").asList;
-            Assert.Equal(2, titles.numItems);
+            Assert.Equal(Singleton<TitleModel>.Instance.GetAllTitleByTab(1).Count, titles.numItems);
             GComponent second = titles.GetChildAt(1).asCom;
+            Assert.Equal(30002, ((TitleMeta)second.data).Idx);
             Assert.Equal(2, second.GetController("state").selectedIndex); // 已激活
             Click(second);
             GameHarness.Drain();
@@ -98,6 +102,18 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrame();
             Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
             Close(UIDefine.TitleView);
+
+            // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
+            UIMgr.Instance.PreLoadNormalPackages();
+            HeroAppears();
+            var wear = new ObjProperty { ObjID = 1 };
+            wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
+            var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
+            Assert.True(bar.labTitle.visible);
+            Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
@@ -190,8 +206,6 @@ namespace Game.Tests
         {
             Enter();
             GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -211,7 +225,7 @@ namespace Game.Tests
             Assert.Equal("300/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级。</summary>
+        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
@@ -242,6 +256,28 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+
+            // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
+            var heroData = new ObjProperty { ObjID = 1 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011) })
+            {
+                heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, heroData);
+            Assert.Equal(EnumWeaponType.Axe, Singleton<SkillModule>.Instance.EquipWeaponType);
+            var postures = new AllPosture();
+            var axe = new OnePosture { WeaponType = (int)EnumWeaponType.Axe, ActiveSlot = 1 };
+            axe.SlotLevel.Add(1, 1);
+            postures.PostureMap.Add(axe.WeaponType, axe);
+            GameHarness.Push(ServerCmdDef.S_POSTURE_ALL, postures);
+            Bag(805, 21001, 5);
+            new MidSkillView(view.view).ctPage.selectedIndex = 2;
+            var posture = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
+            Assert.Equal("狂怒姿态", posture.txtPostureSkillName1.text);
+            GameHarness.Drain();
+            Click(posture.btnUpgrade);
+            var upgrade = GameHarness.Expect(ClientCmdDef.C_POSTURE_UPGRADE, PostureUpgrade.Parser);
+            Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
             Close(UIDefine.SkillView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
@@ -286,7 +322,7 @@ namespace Game.Tests
             Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
@@ -314,8 +350,66 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
-            Close(UIDefine.WingTrainingView, UIDefine.WingMainView);
+            Close(UIDefine.WingTrainingView);
+
+            // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
+            var all2 = new WingData { BookLevel = 1 };
+            all2.WingMap.Add(11, new OneWing { Level = 2 });
+            all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
+            Bag(804, 22103, 5);
+            if (!UIMgr.Instance.PanelIsShow(UIDefine.WingMainView))
+            {
+                Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+                view = Shown<WingMainView>(UIDefine.WingMainView);
+            }
+            new MidWingMainView(view.view).ctPage.selectedIndex = (int)EWingPageType.PageLuster; // 光辉页签
+            var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
+            Assert.Equal(1, luster.listItems.numItems);
+            Click(luster.btnTraining);
+            var lusterTraining = Shown<WingLusterTrainingView>(UIDefine.WingLusterTrainingView);
+            GameHarness.Drain();
+            Click(new MidWingLusterTrainingView(lusterTraining.view).btnUpGrade);
+            Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_WING_LUSTER_UPSTAR, WingLusterUpStar.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
+            Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
+            Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+        }
+        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
+        [Fact]
+        public void PetListAndFight()
+        {
+            Enter();
+            Singleton<PetModule>.Instance.Startup();
+            var pet = new ObjProperty { ObjID = 901 };
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
+            pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Level, IntValue = 1 });
+            var pets = new PetList();
+            pets.Pets.Add(pet);
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            var view = Shown<PetView>(UIDefine.PetView);
+            GComponent info = view.view.GetChild("propCom").asCom;
+            Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
+            GameHarness.Drain();
+            Click(info.GetChild("stageCom").asCom.GetChild("btnGoto"));
+            Assert.Equal(901u, GameHarness.Expect(ClientCmdDef.C_PET_FIGHT, PetFight.Parser).Objid);
+            GameHarness.Push(ServerCmdDef.S_PET_FIGHT, new PetFight { Res = 0, Objid = 901 });
+            var fight = new ObjProperty { ObjID = 901 };
+            fight.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Fight, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.S_PET_PROPERTY_CHANGE, new PetPropertyChange { Pet = fight });
+            Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
+
+            // 进化页：点主宠位打开宠物选择，列出可进化的宠物
+            view.view.GetController("ctPage").selectedIndex = 2;
+            var evolve = new MidPetEvolveView(view.view.GetChild("petEvolveCom").asCom);
+            Click(evolve.btnPetItem_1);
+            var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
+            Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
+            Close(UIDefine.PetSelectionView, UIDefine.PetView);
         }
     }
 }
