@@ -1,0 +1,42 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>区域征服（任务 52）：背包的征服跳转打开 ACView，按本赛季第一章的 AreaConquerDB 目标列出收集物、藏宝图碎片、钥匙与宝箱；
+    /// 服务器的任务进度进模型（可领的目标）；藏宝图打开 ACCollectView，奖励预览打开 ACRewardView。</summary>
+    public class ACTests
+    {
+        [Fact]
+        public void ConquerViewTargetsCollectAndRewards()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
+            Singleton<ACModule>.Instance.Startup();
+            GameHarness.Season();
+            var task = new AreaConquerOpt { Opt = 0 };
+            task.TaskList.Add(new ACTaskData { TaskId = 1001, Progress = 1, State = (int)ACRewardState.CanGet });
+            GameHarness.Push(ServerCmdDef.S_AREA_CONQUER_OPT, task); // 登录后服务器给的征服进度
+            Assert.Equal(ACRewardState.CanGet, Singleton<ACModel>.Instance.GetTargetState(1001));
+            GameHarness.Drain();
+            var panels = GameHarness.Panels();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(EnumFunctionInterfaceLinkId.Ac));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACView), 100, 1));
+            var mid = new MidACView(UIMgr.Instance.GetPanel(UIDefine.ACView.name).view);
+            Assert.Equal(2, mid.itemList.numItems); // 第一章的两件收集物
+
+            Assert.True(Stage.inst.SimulateClick(mid.mapItem)); // 没有碎片可用：打开藏宝图收集
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACCollectView), 100, 1));
+            UIMgr.Instance.HidePanel(UIDefine.ACCollectView, true); // 关上回到征服界面
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACView), 100, 1));
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnPreview)); // 奖励预览
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACRewardView), 100, 1));
+
+            GameHarness.DestroyPanelsSince(panels);
+        }
+    }
+}
