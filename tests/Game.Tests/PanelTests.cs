@@ -22,28 +22,34 @@ namespace Game.Tests
                 "CreateRoleView SelectRoleView");
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("no view class of this name in the tree",
-                "FestivalActivityDrawView");
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
                 "EquipStrengthView");
+            Skip("its tabs are behind functions (BoxAppBuff, BoxAppGift, BoxAppPhone) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here leaves them closed, so the panel hides itself (BoxAppTests opens it from its link)",
+                "BoxAppView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "BoxAppView ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView PetSelectionView RuneCompoundInfoView RuneUpgradeView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsRuneView TipsSelfSelectView TipsTerriMapView WingLusterTrainingView");
-            Skip("closes itself with its function closed: after a relogin FunOpenManager's update on HERO_DATA_INFO stops at BattlePassModel's NullReferenceException (no battle pass data) before these functions' rows; GrowthTests open them through their links",
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView");
+            Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
-                "ActivityBattlePassView BattlePassView");
-            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, rune, setting, treasure box tables)",
-                "AutoAttackView GuildActivityPrayerView RunesView TreasureBoxSpeedView");
-            Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
-                "SeasonView SeasonRushRankView ACView");
-            Skip("MainView: outside the world (no scene loaded, no hero entity) it stays loading; LoginTests.NewRoleEntersTheWorld opens it from the world and taps its menus",
-                "MainView");
+                "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
+            Skip("table rows it reads at open are missing (auto attack, global text, guild prayer, skill, setting, treasure box tables)",
+                "AutoAttackView");
+            Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
+                "FunOpenTipView UserGuideView");
+            Skip("reads the season stage's activity-point rewards (PracticeScheduleAwardDB by SeasonStageDB's PracticeId): needs the server's S_SEASON_INFO; DailyActivityTests opens it in the world",
+                "DailyActivitiesView");
+            Skip("closes itself while the hero lives (the server's death push opens it)",
+                "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GMLogView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
+            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
+                "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "BagView EMailView SeasonJieSuanTipView SkillAttrMsgView ActivityBattlePassMissionView ActivityLevelBuyView BagDecomposeView BagOtherPlayerInfoView BattlePassMissionView BlessTargetView BlessView BountyTaskView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonItemBuyView CommonSelectItemView ComposeAddEnergyView ConstellationAdvanceView DailyActivitiesView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalActivityView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView FunOpenTipView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildActivityDonationView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildMembersManagedPanel GuildSkillTipView LevelBuyView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView PrivilegeBuffView PrivilegeView RankingView RechargeActivityView ReliveAutoView RelivePenaltyView RewardRecoveryView RuneCompoundView ScheduleView SeasonPrivilegeACView SeasonPrivilegeBuffView SeasonPrivilegeView SkillAddAttrOldView SkillAddAttrView SkillOptView StageView StoreView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView UserGuideView ViewPointView WardrobeLevelTipsView WelfareView");
+                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+            Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
+                "SeasonRushRankView SeasonView ACView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
                 "PetBookView");
         }
@@ -69,6 +75,20 @@ namespace Game.Tests
             { "ServerNoticeView", () => new ChatModel.HorseRaceLampData { type = ChatModel.EnumHorseRaceLampType.Normal, text = "公告" } },
             { "RankingRewardView", () => new ParamRankingRewardView(1) },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
+            // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
+            { "TipsRuneView", () => new ParamTipsRuneView(ItemEquipTipSource.Preview, 31001) },
+            // 符文合成界面的概率说明（RuneCompoundView 传所选等级的 RuneCompositeDB 行）
+            { "RuneCompoundInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.RuneCompositeDB, 1) },
+            { "RuneUpgradeView", () => new RuneUpLvData { mTab = 1, mPos = 0, mRuneUnit = new NetCmd.RuneUnit { Idx = 31001, Level = 1 } } },
+            // 翅膀光辉页的培养按钮（WingLusterView）：光辉号
+            { "WingLusterTrainingView", () => 101 },
+            // 宠物进化页的主宠位（PetEvolveView）：选择类型与已选的宠物
+            { "PetSelectionView", () => new GameData { ["type"] = PetSelectionViewType.MainPet } },
+            // 主界面按钮的跳转（InterfaceJumpManager.ShowUIByNameParam 传参数表）；商城格子的兑换按钮（StoreItemCom）
+            { "PrivilegeView", () => new GameData() },
+            // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
+            { "TreasureBoxSpeedView", () => 1 },
+            { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
         };
 
         private static void Skip(string reason, string names)
@@ -82,9 +102,8 @@ namespace Game.Tests
         [Fact]
         public void EveryUIDefinePanelOpensWithItsBindingComplete()
         {
-            // 进游戏时程序有的状态：全部配置表（GameManager.GameInit 的第一步）、GameInit 启动的模块、连上网关，主角数据（CharModule 收到 HERO_DATA_INFO 时）
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
+            // 进游戏后程序有的状态：GameManager.GameInit 启动全部模块，服务器推来时间、赛季、主角数据、地图和主角出现，主界面显示
+            World.Enter();
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
