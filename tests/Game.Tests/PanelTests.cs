@@ -18,26 +18,18 @@ namespace Game.Tests
 
         static PanelTests()
         {
-            Skip("the role models of scene 52 (CharManager entities)",
-                "CreateRoleView SelectRoleView");
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
-            Skip("every tab is behind a function (EquipStrength, EquipUpgrade, EquipFeed, EquipDragon) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves them closed after an earlier logout cleared them, so the panel hides itself (EquipTests opens it from the Strength menu)",
-                "EquipStrengthView");
-            Skip("its tabs are behind functions (BoxAppBuff, BoxAppGift, BoxAppPhone) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here leaves them closed, so the panel hides itself (BoxAppTests opens it from its link)",
-                "BoxAppView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
-                "PetView RidingMainView WardrobePanel SkillView");
+                "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
                 "FunOpenTipView UserGuideView");
-            Skip("reads the season stage's activity-point rewards (PracticeScheduleAwardDB by SeasonStageDB's PracticeId): needs the server's S_SEASON_INFO; DailyActivityTests opens it in the world",
-                "DailyActivitiesView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
@@ -45,9 +37,9 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
             Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
-                "ACView SeasonRushRankView SeasonView");
+                "SeasonRushRankView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
                 "PetBookView");
         }
