@@ -1,4 +1,7 @@
+using FairyGUI;
 using NetCmd;
+using Proto;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -9,7 +12,7 @@ namespace Game.Tests
         private static ObjProperty Item(uint objId)
         {
             var item = new ObjProperty { ObjID = objId };
-            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20101 });
+            item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20201 });
             return item;
         }
 
@@ -40,6 +43,29 @@ namespace Game.Tests
             Assert.Null(guard.GetItemBySlot(1));
             GameHarness.Push(ServerCmdDef.S_GUARD_CHANGE_SLOT, new GuardChangeSlot { Ret = 3, Slot = 1 });
             Assert.Equal(2, guard.GetSelSlot());
+        }
+    
+        /// <summary>守护界面（任务 26）：主界面的守护菜单打开守护界面，按 GuardDB 列出守护位；选中穿着守护的位，使用发出换位请求，服务器答复后它成为选中位。</summary>
+        [Fact]
+        public void GuardViewListsSlotsAndUsesOne()
+        {
+            MainView main = BagTests.HeroEnters();
+            var all = new GuardAllData { SelectSlot = 0 };
+            all.ItemMap.Add(1, Item(710));
+            GameHarness.Push(ServerCmdDef.S_GUARD_ALLDATA, all);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Guard);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GuardView));
+            var mid = new MidGuardView(UIMgr.Instance.GetPanel(UIDefine.GuardView.name).view);
+            Assert.Equal(2, mid.equipList.numItems); // GuardDB 的一个守护位和一个空格
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.btns.GetChild("btnUse")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_GUARD_CHANGE_SLOT, GuardChangeSlot.Parser).Slot);
+            GameHarness.Push(ServerCmdDef.S_GUARD_CHANGE_SLOT, new GuardChangeSlot { Ret = 0, Slot = 1 });
+            Assert.Equal(1, Singleton<GuardModel>.Instance.GetSelSlot());
+
+            BagTests.CloseView(UIDefine.GuardView);
         }
     }
 }
