@@ -29,7 +29,7 @@ namespace Game.Tests
             Skip("its tabs are behind functions (BoxAppBuff, BoxAppGift, BoxAppPhone) whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here leaves them closed, so the panel hides itself (BoxAppTests opens it from its link)",
                 "BoxAppView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView TipsTerriMapView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapSharePosView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView SeasonMedalView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsTerriMapView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "PetView RidingMainView WardrobePanel SkillView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -65,6 +65,8 @@ namespace Game.Tests
             { "CommonCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
             { "CommonCountInputView", () => new ParamCommonCountInputView(n => { }) },
             // 新装备的快捷穿戴（ItemModel 把背包里新得的装备交给它）
+            // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
+            { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             { "TipsQuickEquipWearView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20001 } }, 900) },
             // 坐骑开发页的培养按钮（RidingDevelopmentSubView）：坐骑号
             { "RidingTrainingView", () => 1 },
