@@ -100,5 +100,27 @@ namespace Game.Tests
             Assert.False(Singleton<GuildModel>.Instance.HasGuild());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
         }
+
+        /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
+        [Fact]
+        public void AoKeLaEntryAndSettlement()
+        {
+            World.Enter();
+            GameHarness.Drain();
+            Singleton<AoKeLaModel>.Instance.EnterAoKeLa();
+            Assert.Equal((int)AoKeLaOptType.EnterMap, GameHarness.Expect(ClientCmdDef.C_PURIFY_OKLA_OPT_REQ, PurifyOklaOpt.Parser).OptType);
+
+            var result = new PurifyOklaOpt { OptType = (int)AoKeLaOptType.Seltment };
+            result.Settlement.Add(new PurifyOklaSettlement { GuildId = 501, GuildName = "龙城", MemberNum = 5, Scores = 100 });
+            result.Settlement.Add(new PurifyOklaSettlement { GuildId = 502, GuildName = "虎门", MemberNum = 8, Scores = 300 });
+            GameHarness.Push(ServerCmdDef.S_PURIFY_OKLA_OPT_RESP, result);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AoKeLaResultView)));
+            var view = new MidAoKeLaResultView(UIMgr.Instance.GetPanel(UIDefine.AoKeLaResultView.name).view);
+            Assert.Equal(1, view.ctHasData.selectedIndex);
+            Assert.Equal(2, view.rankList.numItems);
+            Assert.Equal("虎门", view.rankList.GetChildAt(0).asCom.GetChild("txtGuildName").text);
+            Assert.Equal(0, view.rankList.GetChildAt(0).asCom.GetController("ctNo").selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.AoKeLaResultView);
+        }
     }
 }
