@@ -28,7 +28,7 @@ namespace GameServer
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
         private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
-        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308;
+        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -301,7 +301,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag, skill schemes and skills, the map, the hero appearing on it, its quests.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, the map, the hero appearing on it, its quests.
             /// </summary>
             private void EnterWorld()
             {
@@ -337,6 +337,7 @@ namespace GameServer
                     bag.PakageItem_.Add(obj);
                 }
                 SendGame(PACKAGEITEM, bag);
+                SendGame(S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // the bag's auto-recycle: off, no quality chosen
 
                 // the job's starting skills: the first scheme (the client builds the skill pad from it), then the skill list
                 var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };

@@ -35,6 +35,7 @@ namespace Game.Tests
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
+            GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
             // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示
             GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
