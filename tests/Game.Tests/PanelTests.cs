@@ -37,7 +37,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView LibraActView MagicBoxView MapGotoListView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -90,6 +90,9 @@ namespace Game.Tests
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
             { "TreasureBoxSpeedView", () => 1 },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
+            // 纹饰、守护界面点一个位（OrnamentView、GuardView）：位号和界面的 dot1 加载器
+            { "OrnamentSelEquipView", () => new GameData { ["slot"] = 1, ["dot1"] = new FairyGUI.GLoader() } },
+            { "GuardSelEquipView", () => new GameData { ["slot"] = 1, ["dot1"] = new FairyGUI.GLoader() } },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
         };
