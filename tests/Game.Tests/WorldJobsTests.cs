@@ -154,6 +154,18 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
+        [Fact]
+        public void JumpButtonJumpsAndSendsTheJump()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnJump")));
+            Assert.Equal((int)EnumMoveType.JUMP, Await(ClientCmdDef.MOVE, ObjMove.Parser).MoveType);
+            Assert.True(GameHarness.RunUntil(() => !CharManager.Instance.GetHeroAgent().GetComponent<ComJump>().isEnable, 5)); // 落地
+        }
+
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
         private static void Arrive(string mapCode, int x, int y)
         {
