@@ -166,6 +166,24 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => !CharManager.Instance.GetHeroAgent().GetComponent<ComJump>().isEnable, 5)); // 落地
         }
 
+        /// <summary>任务 15 换线：小地图的线路框向服务器要线路，服务器的线路列表填进下拉框，选 2 线发出换线（C_JUMPGS 的 0 起下标 1）。</summary>
+        [Fact]
+        public void LineSwitchListsTheServerLinesAndJumps()
+        {
+            var main = new MidMainView(World.Enter().view);
+            GameHarness.Drain();
+            var line = (GComboBox)main.objMiniMap.GetChild("btnChannel");
+            Assert.True(Stage.inst.SimulateClick(line));
+            Assert.True(Sent(ClientCmdDef.C_GET_CHANNEL_STATUS));
+            var lines = new AllGsStatus();
+            lines.AllGs.Add(new GsStatus { GsIdx = 0 });
+            lines.AllGs.Add(new GsStatus { GsIdx = 1 });
+            GameHarness.Push(ServerCmdDef.S_CHANNEL_STATUS_NTF, lines);
+            Assert.Equal(2, line.items.Length);
+            Assert.True(Stage.inst.SimulateClick(line.dropdown.GetChild("list").asList.GetChildAt(1)));
+            Assert.Equal(1u, Await(ClientCmdDef.C_JUMPGS, JumpGs.Parser).DesGs);
+        }
+
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
         private static void Arrive(string mapCode, int x, int y)
         {
@@ -191,6 +209,16 @@ namespace Game.Tests
                 }
             }
             throw new Xunit.Sdk.XunitException(id + " not sent");
+        }
+
+        /// <summary>客户端已发出（或几帧内发出）id 这条无包体的请求。</summary>
+        private static bool Sent(ClientCmdDef id)
+        {
+            for (int i = 0; i < 60; i++)
+            {
+                if (GameHarness.Next()?.id == id) return true;
+            }
+            return false;
         }
 
         /// <summary>场景上层有一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
