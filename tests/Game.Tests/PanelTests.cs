@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -37,7 +37,11 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+            Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
+                "GuildCallACBossView");
+            Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
+                "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
             Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
                 "SeasonRushRankView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
@@ -55,6 +59,8 @@ namespace Game.Tests
             { "CommonCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
             { "CommonCountInputView", () => new ParamCommonCountInputView(n => { }) },
             // 新装备的快捷穿戴（ItemModel 把背包里新得的装备交给它）
+            // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
+            { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             { "TipsQuickEquipWearView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 20001 } }, 900) },
             // 坐骑开发页的培养按钮（RidingDevelopmentSubView）：坐骑号
             { "RidingTrainingView", () => 1 },
