@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -104,6 +105,42 @@ namespace Game.Tests
             var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
             Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
             GameHarness.CloseAndBackToLogin(UIDefine.ServerNoticeView, UIDefine.ChatView);
+        }
+
+        /// <summary>在世界里点聊天行的头像：玩家名片请求角色信息，回包后列出操作，屏蔽确认后发拉黑请求。</summary>
+        [Fact]
+        public void ChatLineHeadOpensPlayerCardAndBlacks()
+        {
+            World.Enter(50);
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo
+            {
+                ChatType = (int)ChatType.World, ChatMsg = "yo", SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
+                ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "yo", "1", "1", "0", "0", "0", "0", "0"),
+            });
+            var chat = new MidChatView(View(UIDefine.ChatView));
+            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
+            chat.cChannel.selectedIndex = 0;
+            GComponent line = chat.listChat.GetChildren().Cast<GComponent>().Last(c => c.GetChild("txtChat").text == "yo");
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(line.GetChild("objPlayer")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatTipPlayerView)));
+            RequestRoleInfo ask = GameHarness.Expect(ClientCmdDef.ROLE_INFO, RequestRoleInfo.Parser);
+            Assert.Equal("bob", ask.TargetName);
+            Assert.Equal("77", ask.TargetPlayerId);
+
+            var reply = new RequestRoleInfo { TargetName = "bob", TargetPlayerId = "77", Prop = new ObjProperty { ObjID = 77 }, Equip = new EquipItem() };
+            reply.Prop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 40 });
+            reply.Prop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.ROLE_INFO, reply);
+            var card = new MidChatTipPlayerView(View(UIDefine.ChatTipPlayerView));
+            Assert.True(card.listBtns.numItems >= 4);
+            // 最后一个是屏蔽（不在黑名单里）
+            Assert.True(Stage.inst.SimulateClick(card.listBtns.GetChildAt(card.listBtns.numItems - 1)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.CommonCheckView).GetChild("btnOk")));
+            AddRelation black = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
+            Assert.Equal((int)FriendRelationType.Black, black.RelationType);
+            Assert.Equal("bob", black.RelationList[0].PlayerName);
         }
     }
 }
