@@ -37,7 +37,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView LibraActView MagicBoxView MapGotoListView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView LibraActView MagicBoxView MapGotoListView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -93,6 +93,15 @@ namespace Game.Tests
             // 纹饰、守护界面点一个位（OrnamentView、GuardView）：位号和界面的 dot1 加载器
             { "OrnamentSelEquipView", () => new GameData { ["slot"] = 1, ["dot1"] = new FairyGUI.GLoader() } },
             { "GuardSelEquipView", () => new GameData { ["slot"] = 1, ["dot1"] = new FairyGUI.GLoader() } },
+            // 玩家名片的查看（ChatTipPlayerView）：CharModule 从服务器的角色信息建的玩家详情
+            { "BagOtherPlayerInfoView", () => new Module.Info.PlayerDetailInfo
+                {
+                    playerName = "bob", playerId = "77", playerData = new PlayerPropertyData(World.Props(40), 77),
+                    playerEquipData = new Dictionary<int, ItemPropertyData>(), playerOrnamentEquipData = new Dictionary<int, ItemPropertyData>(),
+                    playerGuardEquipData = new Dictionary<int, ItemPropertyData>(), playerGoldEquipData = new Dictionary<int, ItemPropertyData>(),
+                    playerChallengerEquipData = new Dictionary<int, ItemPropertyData>(), playerGoldEguipStrengThenLevel = new Dictionary<int, int>(),
+                    playerChallengerEguipStrengThenLevel = new Dictionary<int, int>(),
+                } },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
         };

@@ -60,7 +60,7 @@ namespace Game.Tests
             Singleton<TaskModule>.Instance.Clear();
             Singleton<BountyTaskModule>.Instance.Clear();
             Singleton<DailyActivitiesModule>.Instance.Clear();
-            UIMgr.Instance.HideAll(true);
+            UIMgr.Instance.HideAll(); // 如 QuitGame：主界面也关上
             LoadSceneManager.Instance.SwitchScene("52");
             Assert.True(GameHarness.RunFramesUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "52", 300, 1));
             GameHarness.RunFramesUntil(() => false, 10);
