@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>背包分解（任务 20）：背包的分解按钮打开分解界面，勾选白色品质选中可分解的道具并列出分解所得，分解发出 SPLIT_ITEM；服务器答复、收回道具后背包里没有它了。</summary>
+    /// <summary>背包分解（任务 20）：道具提示的分解确认后发出分解它；背包的分解按钮打开分解界面，点选可分解的道具列出分解所得，分解发出 SPLIT_ITEM；服务器答复、收回道具后背包里没有它了。</summary>
     public class BagDecomposeTests
     {
         [Fact]
@@ -16,14 +16,36 @@ namespace Game.Tests
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(821, 10010, 3)); // 残破符石：分解得 2 个星辰石
             bag.PakageItem_.Add(BagTests.Item(822, 10001, 1));
+            bag.PakageItem_.Add(BagTests.Item(823, 10010, 1));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
 
+            // 点三个一堆的残破符石：道具提示的分解，确认后发出分解它（SPLIT_ITEM），服务器收回后背包里没有它了
+            GComponent cell = null;
+            for (int i = 0; i < page.list_item.numChildren && cell == null; i++)
+            {
+                var c = page.list_item.GetChildAt(i).asCom;
+                if (c.GetChild("com_item").asCom.GetChild("txt_count").text == "3") cell = c;
+            }
+            Assert.True(Stage.inst.SimulateClick(cell));
+            PlayerLoopRunner.RunFrames(2);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView));
+            var tip = new MidTipsItemView(UIMgr.Instance.GetPanel(UIDefine.TipsItemView.name).view);
+            Assert.True(Stage.inst.SimulateClick(tip.itemTip.GetChild("listBtns").asCom.GetChild("btnlist").asCom.GetChild("btnResolve")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(new uint[] { 821 }, GameHarness.Expect(ClientCmdDef.SPLIT_ITEM, SplitItem.Parser).List);
+            GameHarness.Push(ServerCmdDef.SPLIT_ITEM_ACK, new SplitItem { Result = 0 });
+            GameHarness.Push(ServerCmdDef.TAKEBACK_ITEM, new DeductItem { ParcelId = 1, ObjID = 821 });
+            Assert.Null(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(821));
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+
+            // 分解界面：点剩下的那个，列出分解所得，分解发出 SPLIT_ITEM
             Assert.True(Stage.inst.SimulateClick(page.btnDecompose));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagDecomposeView)));
             var mid = new MidBagDecomposeView(UIMgr.Instance.GetPanel(UIDefine.BagDecomposeView.name).view);
-            // 点残破符石：选中，列出分解所得（2 个星辰石一堆 3 个：6 个）
             Assert.Equal(0, mid.listResult.numItems);
             Assert.True(Stage.inst.SimulateClick(mid.listItem.GetChildAt(0)));
             Assert.Equal(1, mid.listResult.numItems);
@@ -32,10 +54,10 @@ namespace Game.Tests
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(mid.btnDecompose));
             SplitItem split = GameHarness.Expect(ClientCmdDef.SPLIT_ITEM, SplitItem.Parser);
-            Assert.Equal(new uint[] { 821 }, split.List);
+            Assert.Equal(new uint[] { 823 }, split.List);
             GameHarness.Push(ServerCmdDef.SPLIT_ITEM_ACK, new SplitItem { Result = 0 });
-            GameHarness.Push(ServerCmdDef.TAKEBACK_ITEM, new DeductItem { ParcelId = 1, ObjID = 821 });
-            Assert.Null(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(821));
+            GameHarness.Push(ServerCmdDef.TAKEBACK_ITEM, new DeductItem { ParcelId = 1, ObjID = 823 });
+            Assert.Null(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(823));
             Assert.True(GameHarness.RunFramesUntil(() => mid.listResult.numItems == 0));
 
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
