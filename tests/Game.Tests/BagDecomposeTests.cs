@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -61,6 +62,39 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => mid.listResult.numItems == 0));
 
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.BagDecomposeView);
+            BagTests.CloseView(UIDefine.BagView);
+        }
+
+        /// <summary>自动回收（任务 20）：有自动回收特权（PrivilegeV3DB 3103）时分解界面勾上自动回收，发出所选品质的回收设置；服务器确认后设置存下，勾选留着。</summary>
+        [Fact]
+        public void AutoRecycleSettingsGoToTheServer()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40));
+            var privileges = new PrivilegeList();
+            privileges.Lst.Add(new PrivilegeInfo { Id = 3103 });
+            GameHarness.Push(ServerCmdDef.S_PRIVILEGE_LIST, privileges);
+            BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
+            var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+            Assert.True(Stage.inst.SimulateClick(page.btnDecompose));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagDecomposeView)));
+            var mid = new MidBagDecomposeView(UIMgr.Instance.GetPanel(UIDefine.BagDecomposeView.name).view);
+            if (!mid.cboxQuality1.selected)
+            {
+                Assert.True(Stage.inst.SimulateClick(mid.cboxQuality1));
+            }
+            int chosen = new[] { mid.cboxQuality1, mid.cboxQuality2, mid.cboxQuality3, mid.cboxQuality4 }.Count(b => b.selected);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.cboxAuto));
+            AutoRecyclingItems set = GameHarness.Expect(ClientCmdDef.C_AUTO_RECYCLING_SET, AutoRecyclingItems.Parser);
+            Assert.Equal(1, set.Type);
+            Assert.Equal(1, set.Settings.IsOpen); // 特权的等级
+            Assert.Equal(chosen, set.Settings.QualityList.Count);
+            GameHarness.Push(ServerCmdDef.S_AUTO_RECYCLING_SET, new AutoRecyclingItems { Type = 1, Result = 0, Settings = set.Settings });
+            Assert.Equal(set.Settings.QualityList.Count, Singleton<ItemModule>.Instance.AutoRecyclingSettings.QualityList.Count);
+            Assert.True(mid.cboxAuto.selected);
+
             UIMgr.Instance.HidePanel(UIDefine.BagDecomposeView);
             BagTests.CloseView(UIDefine.BagView);
         }
