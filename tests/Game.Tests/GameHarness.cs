@@ -102,6 +102,10 @@ namespace Game.Tests
                     ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
                     : new PerProperty { ProperCode = (int)p.code, IntValue = System.Convert.ToInt64(p.value) });
             }
+            if (!System.Array.Exists(props, p => p.code == PropCode.Attr_Job))
+            {
+                list.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 }); // 角色总有职业（金装、挑战者装备的红点按职业查表）
+            }
             Singleton<HeroModel>.Instance.InitHeroData(list, objId);
             Singleton<SettingModel>.Instance.LoadData();
             // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设

@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -33,11 +33,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -90,6 +90,14 @@ namespace Game.Tests
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
             { "TreasureBoxSpeedView", () => 1 },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
+            // 金装：觉醒页的幻化按钮（GoldEquipAwakenView 传装备的阶）、精炼页的确认框（GoldEquipRefineView.ShowCheck）、进阶解锁成功（GoldEquipModel 传新装备）
+            { "AwakenIllusionView", () => 1 },
+            { "GoldEquipCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
+            { "GoldEquipEvolveResultView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 23001 } }, 960) },
+            // 挑战者装备：觉醒页的幻化按钮（ChallengerEquipAwakenView 传装备的阶）、精炼页的确认框（ChallengerEquipRefineView.ShowCheck）、进阶成功（ChallengerEquipModel 传新装备）
+            { "ChallengerEquipAwakenIllusionView", () => 1 },
+            { "ChallengerEquipCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
+            { "ChallengerEquipEvolveResultView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 23101 } }, 970) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
         };

@@ -1,0 +1,52 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>挑战者装备（任务 25）：主界面的挑战者装备菜单打开培养界面，列出服务器发来的穿着装备与表里的强化消耗，强化发出请求，服务器回强化等级后强化页跟着变。</summary>
+    public class ChallengerEquipTests
+    {
+        [Fact]
+        public void StrengthenWornChallengerEquipment()
+        {
+            MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(971, 23111, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            // 服务器：套装位（17）穿着一阶挑战者战甲，强化 0 级
+            var all = new ChallengerEquipAllData();
+            all.EquipMap.Add(17, BagTests.Item(970, 23101, 1));
+            var grade = new ChallengerEquipOneGradeBag();
+            grade.StrengthenMap.Add(17, 0);
+            all.GradeMap.Add(1, grade);
+            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChallengerEquipFeedView));
+            var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
+            GList list = view.equipListCom.GetChild("equiplist").asList;
+            Assert.Equal(9, list.numItems);
+            Assert.Equal("挑战者战甲", list.GetChildAt(0).asCom.GetChild("equipName").text);
+            GComponent right = view.Intensify.GetChild("rightprop").asCom;
+            Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
+
+            // 强化：发出请求（一阶、套装位）
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+            ChallengerEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ChallengerEquipStrengthen.Parser);
+            Assert.Equal(1u, req.Grade);
+            Assert.Equal(17u, req.Pos);
+
+            // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
+            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_STRENGTHEN, new ChallengerEquipStrengthen { Grade = 1, Pos = 17, StrengthenLv = 1, Ret = 0 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
+            Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+
+            BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
+        }
+    }
+}
