@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -37,7 +37,9 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView GodMoonView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+            Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
+                "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -98,6 +100,10 @@ namespace Game.Tests
             { "ChallengerEquipAwakenIllusionView", () => 1 },
             { "ChallengerEquipCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
             { "ChallengerEquipEvolveResultView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 23101 } }, 970) },
+            // 碎片镶嵌页（FragmentInlayAddSubView）：点锁着的下一个孔（孔的配置与装备位）、点等级（当前类型）；合成页的概率说明（FragmentInlaySynSubView 传所选等级的 FragmentCompositeDB 行）
+            { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
+            { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
+            { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
         };

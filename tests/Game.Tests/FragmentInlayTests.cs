@@ -1,0 +1,60 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>碎片镶嵌（任务 27）：主界面的碎片镶嵌菜单打开镶嵌界面，服务器发来碎片背包与孔的解锁；点开着的空孔弹出碎片选择，镶嵌确认后发出请求，服务器回包后孔里是这块碎片。</summary>
+    public class FragmentInlayTests
+    {
+        [Fact]
+        public void InlayAFragmentIntoAnOpenHole()
+        {
+            MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
+            var fragments = new PakageItem { CurPage = 1, TotalPage = 1 };
+            fragments.PakageItem_.Add(BagTests.Item(981, 37001, 1));
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, fragments);
+            // 服务器：装备类（1）每个装备位的孔；头盔位的第 1 个孔已解锁、空着
+            var equipType = new FragmentInlayTypeData { RefiningLevel = 0 };
+            foreach (EnumEquipPos pos in FragmentInlayModel.ShowPosType[FragmentInlayModel.PosType.Equip])
+            {
+                equipType.PosMap.Add((int)pos, new FragmentInlayPosData());
+            }
+            equipType.PosMap[(int)EnumEquipPos.Helm].UnlockMap.Add(1, true);
+            var all = new FragmentInlayAllData();
+            all.TypeMap.Add(1, equipType);
+            GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, all);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.FragmentInlayAdd);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FragmentInlayMainView));
+            var page = new TALNEZOGame.MidFragmentInlayAddSubView(new Game.MidFragmentInlayMainView(UIMgr.Instance.GetPanel(UIDefine.FragmentInlayMainView.name).view).FragmentInlayAddSubView);
+            Assert.Equal(2, page.listItem.numItems); // FragmentHoleDB：装备类两个孔
+
+            // 点第 1 个孔：碎片选择列出背包里的力量碎片；选中它，镶嵌，确认后发出请求
+            Assert.True(Stage.inst.SimulateClick(page.listItem.GetChildAt(0)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FragmentInlaySelectedView)
+                && UIMgr.Instance.GetPanel(UIDefine.FragmentInlaySelectedView.name).view.visible)); // 排好版后的下一帧才显示
+            var select = new Game.MidFragmentInlaySelectedView(UIMgr.Instance.GetPanel(UIDefine.FragmentInlaySelectedView.name).view);
+            Assert.Equal(1, select.listItem.numItems);
+            Assert.True(Stage.inst.SimulateClick(select.listItem.GetChildAt(0)));
+            Assert.True(Stage.inst.SimulateClick(select.btnAdd));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            FragmentInlayReplace req = GameHarness.Expect(ClientCmdDef.C_FRAGMENTINLAY_INLAY, FragmentInlayReplace.Parser);
+            Assert.Equal((uint)EnumEquipPos.Helm, req.Pos);
+            Assert.Equal(1u, req.Hole);
+            Assert.Equal(981u, req.ObjID);
+            Assert.Equal(1, req.Type);
+
+            // 服务器：镶嵌成功；孔里是力量碎片
+            GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_INLAY, new FragmentInlayReplace { Pos = (uint)EnumEquipPos.Helm, Hole = 1, ObjID = 981, Type = 1, Ret = 0 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.Equal("力量碎片", page.listItem.GetChildAt(0).asCom.GetChild("textName").text);
+
+            BagTests.CloseView(UIDefine.FragmentInlayMainView);
+        }
+    }
+}
