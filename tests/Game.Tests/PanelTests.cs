@@ -43,11 +43,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView CommonTipsView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsAttrDetailedView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView LoginView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView ViewPointView WardrobeLevelTipsView");
+                "RewardRecoveryView BagView SeasonJieSuanTipView SkillAttrMsgView ACView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChampionshipsRankView ChatSettingView ChatSkinView ComposeAddEnergyView DialogView DungeonRecordView DungeonTowerView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonDetailView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView MapGotoView MonsterSiegeView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView ScheduleView SkillAddAttrOldView SkillAddAttrView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TransmitView TreasureBoxView WardrobeLevelTipsView");
             Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests and RushRankTests open them from the menu with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select",
                 "SeasonRushRankView SeasonView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
@@ -91,6 +91,18 @@ namespace Game.Tests
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
+            // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
+            { "DeleteRoleView", () => new ParamDeleteRoleView(0, new RoleData { _szRoleName = "me", _wLevel = 1, _byJob = 1, _bySex = 1 }) },
+            // 属性名的点按（ToolManager.ShowDescription、BagAttrSubView）：标题、说明、点中的元件、宽度
+            { "TipsDesView", () => new object[] { "力量", "说明", null, 317 } },
+            // 输入提示框：代码里没有打开者，按它的参数类 ParamInputAlert
+            { "CommonInputAlertView", () => new ParamInputAlert { titleStr = "", desStr = "", limitCount = 10, callBack = (type, text) => { } } },
+            // 魔盒的自选奖励（MagicBoxItemCom → ToolManager.ShowCommonSelectItemView）：可选道具，已选的不可再选
+            { "CommonSelectItemView", () => new CommonSelectItemViewParam { title = "", des_1 = "", des_2 = "", itemInfoList = new List<ItemInfo> { new ItemInfo(10001, 1, true, true), new ItemInfo(10002, 1, true, true) }, disableIndex = new List<int> { 0 }, callBack = (type, index) => { } } },
+            // 帮助按钮（ToolManager.ShowInterfaceHelpById）：说明、标题、居中
+            { "CommonTipsView", () => ("说明", "", true) },
+            // 他人属性页的属性点按（BagOtherAttrSubView.OnClickAttrItem）：属性号
+            { "TipsAttrDetailedView", () => PropCode.Attr_PhysicalAttack },
         };
 
         private static void Skip(string reason, string names)
