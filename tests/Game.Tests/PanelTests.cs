@@ -24,8 +24,6 @@ namespace Game.Tests
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
                 "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView TipsSelfSelectView");
-            Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
-                "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -33,11 +31,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView PetFormationEyeUpView PetInstallTipsView PetSkillUpView PetStageSelView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChatSkinView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChatSkinView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TreasureBoxView");
             Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
                 "SeasonRushRankView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
@@ -98,7 +96,25 @@ namespace Game.Tests
             { "CommonTipsView", () => ("说明", "", true) },
             // 他人属性页的属性点按（BagOtherAttrSubView.OnClickAttrItem）：属性号
             { "TipsAttrDetailedView", () => PropCode.Attr_PhysicalAttack },
+            // 宠物阵型页（PetFormationView）：阵眼升级按钮的位置、主宠位的点按（类型 0、位置、位上的宠物）
+            { "PetFormationEyeUpView", () => 1 },
+            { "PetInstallTipsView", () => (0, 1, Pet()) },
+            // 宠物升阶页的技能点按（PetGrowUpStageCom）：技能与宠物
+            { "PetSkillUpView", () => (new PetSkillData(5001, 1) { index = 1 }, Pet()) },
+            // 宠物进化页的材料位（PetEvolveView）：主宠、0、PetEvolveDB 的 Consume、排除的与已选的宠物
+            { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
         };
+
+        /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
+        private static PetPropertyData Pet()
+        {
+            var props = new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty>();
+            foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101L), (PropCode.Attr_Pet_Stage, 1L), (PropCode.Attr_Pet_Level, 1L) })
+            {
+                props.Add(new NetCmd.PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            return new PetPropertyData(props, 901);
+        }
 
         private static void Skip(string reason, string names)
         {
@@ -113,6 +129,18 @@ namespace Game.Tests
         {
             // 进游戏后程序有的状态：GameManager.GameInit 启动全部模块，服务器推来时间、赛季、主角数据、地图和主角出现，主界面显示
             World.Enter();
+            // 服务器替身登录时接着发的本职业技能（servers.json 的 skills）：第一套技能方案，再技能列表
+            var scheme = new NetCmd.OneSkillScheme { SchemeId = 1, FactionId = 1 };
+            var skills = new NetCmd.AllSkillData();
+            foreach (int skillId in new[] { 10011, 10012, 10101, 10201 })
+            {
+                scheme.SkillUpgradeMap[skillId] = 1;
+                skills.Skills.Add(new NetCmd.OneSkillData { SkillId = skillId, SkillLevel = 1 });
+            }
+            var schemes = new NetCmd.AllSkillScheme { CurSchemeID = 1 };
+            schemes.SchemeList.Add(scheme);
+            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
