@@ -36,8 +36,6 @@ namespace Game.Tests
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
                 "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ChatSkinView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView GuildCallACBossView GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TreasureBoxView");
-            Skip("read the season the server sends at login (S_SEASON_INFO; SeasonTests, RushRankTests and ACTests open them from their links with it): without one SeasonView's page never shows and its hide throws, SeasonRushRankView has no open board to select, ACView no unlocked season",
-                "SeasonRushRankView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
                 "PetBookView");
         }
