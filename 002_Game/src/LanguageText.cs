@@ -6,7 +6,7 @@ using UnityEngine;
 
 public partial class LanguageText {
     /// <summary>
-    /// Static, so one table serves every caller. It starts empty like the other languages' tables, so a
+    /// Static, so one table serves every caller. LanguageTextData.cs fills it with the game's texts; a
     /// key not in it reads as an empty string.
     /// </summary>
     public static Dictionary<string,string> dictText = new Dictionary<string,string>();
