@@ -17,7 +17,7 @@ namespace Game.Tests
             Assert.False(Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.DailyActivities, true));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
             GComponent view = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
-            Assert.True(GameHarness.RunFramesUntil(() => view.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "5级开启"), 60));
+            Assert.True(GameHarness.RunFramesUntil(() => view.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "5级开启"), 600)); // 排在之前的提示后面
         }
     }
 }

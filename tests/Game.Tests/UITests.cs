@@ -68,7 +68,7 @@ namespace Game.Tests
             GComponent view = View(UIDefine.CommonTipLineView);
             Assert.Same(UIMgr.Instance.GetLayerComponent(UILayerType.Tip), view.parent);
             GLabel Line() => view.GetChildren().OfType<GLabel>().FirstOrDefault(l => l.visible && l.title == "已保存");
-            Assert.True(GameHarness.RunFramesUntil(() => Line() != null, 60));
+            Assert.True(GameHarness.RunFramesUntil(() => Line() != null, 600)); // 排在别的测试留下的提示后面（每 0.3 秒出一条）
             Assert.True(GameHarness.RunFramesUntil(() => Line() == null, 120)); // 约 1.25 秒后收起
         }
     }
