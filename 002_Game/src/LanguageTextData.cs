@@ -264,14 +264,14 @@ public partial class LanguageText {
         dictText["ChallengerEquipUI_59"] = "已解除锁定";
         dictText["ChallengerEquipUI_65"] = "洗练成功";
         dictText["ChallengerEquipUI_68"] = "操作过于频繁，请稍后再试";
-        dictText["ChallengerText_7"] = "还需{0}点才能升级";
+        dictText["ChallengerText_7"] = "团队经验+{0}";
         dictText["ChallengerText_8"] = "等级不足";
         dictText["Championships_14"] = "当前阶段无法查看";
-        dictText["Championships_16"] = "正在观战{0}";
+        dictText["Championships_16"] = "{0}的比赛已结束，观战结束";
         dictText["Championships_18"] = "{0}后开始";
         dictText["ClickRuneTab_2"] = "符文功能尚未开放";
         dictText["CommonItem_5"] = "没有可领取的奖励";
-        dictText["ComposeModule_1"] = "{0}合成成功";
+        dictText["ComposeModule_1"] = "学会新配方：{0}";
         dictText["ComposeViewResult_3"] = "请先开启上一个宝箱";
         dictText["ComposeView_6"] = "请选择要合成的物品";
         dictText["ConstellationFloow_0"] = "已开启星座跟随";
@@ -296,7 +296,7 @@ public partial class LanguageText {
         dictText["DungeonModule_12"] = "{0}拒绝进入副本";
         dictText["DungeonModule_2"] = "等级不足，无法进入";
         dictText["DungeonModule_5"] = "队伍人数不足";
-        dictText["DungeonModule_8"] = "{0}次数不足，无法进入";
+        dictText["DungeonModule_8"] = "{0}等级不足，无法进入";
         dictText["DungeonReady_2"] = "{0}已准备";
         dictText["EquipAck_Error_1"] = "穿戴失败";
         dictText["EquipAck_Error_2"] = "卸下失败";
@@ -333,7 +333,7 @@ public partial class LanguageText {
         dictText["FragmentInlayText_33"] = "合成成功";
         dictText["FragmentInlayText_34"] = "分解成功";
         dictText["FragmentInlayText_35"] = "操作失败";
-        dictText["FragmentInlayText_37"] = "需要{0}个{1}";
+        dictText["FragmentInlayText_37"] = "已放入{0}个{1}";
         dictText["FragmentInlayText_40"] = "{0}已锁定";
         dictText["FragmentInlayText_7"] = "{0}级开启";
         dictText["FragmentInlayText_8"] = "该孔位尚未解锁";
@@ -376,7 +376,7 @@ public partial class LanguageText {
         dictText["Guild_Tishi_22"] = "已关闭自动同意申请";
         dictText["Guild_Tishi_4"] = "名称最多{0}个字";
         dictText["Guild_Tishi_45"] = "改名冷却中，{0}后可再次修改";
-        dictText["Guild_Tishi_46"] = "{0}后才能再次邀请";
+        dictText["Guild_Tishi_46"] = "退出公会后{0}内无法加入公会";
         dictText["Guild_Tishi_49"] = "公会大厅需要{0}级";
         dictText["Guild_Tishi_52"] = "召唤冷却中，{0}后可再次召唤";
         dictText["Guild_Tishi_58"] = "公会{0}级开启";
@@ -499,7 +499,7 @@ public partial class LanguageText {
         dictText["Rune_UI_33"] = "合成成功";
         dictText["Rune_UI_34"] = "分解成功";
         dictText["Rune_UI_35"] = "操作失败";
-        dictText["Rune_UI_37"] = "需要{0}个{1}";
+        dictText["Rune_UI_37"] = "已放入{0}个{1}";
         dictText["Rune_UI_40"] = "{0}已锁定";
         dictText["Season_40"] = "需要{0}才能购买";
         dictText["Season_41"] = "PVP积分需要{0}";
@@ -564,7 +564,7 @@ public partial class LanguageText {
         dictText["TeamUi_52"] = "与该玩家不在同一场景";
         dictText["TeamUi_54"] = "{0}玩家不在线";
         dictText["TeamUi_55"] = "自动跟队停止：队长不在队员列表";
-        dictText["TerriTory_61"] = "离开战场后{0}秒内不能再次进入";
+        dictText["TerriTory_61"] = "刚离开战场，{0}后才能再次进入";
         dictText["TerriTory_85"] = "{0}后才能再次进入";
         dictText["TerriTory_88"] = "领地战中无法挑战";
         dictText["TerriTory_90"] = "需要{0}级{1}";
