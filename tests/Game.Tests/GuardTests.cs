@@ -60,6 +60,7 @@ namespace Game.Tests
             Assert.Equal(2, mid.equipList.numItems); // GuardDB 的一个守护位和一个空格
 
             GameHarness.Drain();
+            Assert.True(GameHarness.RunFramesUntil(() => mid.btns.GetChild("btnUse") != null, 50));
             Assert.True(Stage.inst.SimulateClick(mid.btns.GetChild("btnUse")));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_GUARD_CHANGE_SLOT, GuardChangeSlot.Parser).Slot);
             GameHarness.Push(ServerCmdDef.S_GUARD_CHANGE_SLOT, new GuardChangeSlot { Ret = 0, Slot = 1 });
