@@ -50,7 +50,7 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
         }
 
-        /// <summary>任务 44–46：有行会时联盟菜单开成员管理界面；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页的藏宝阁，副本按钮开行会副本详情；最后行会解散。</summary>
+        /// <summary>任务 43–46：有行会时联盟菜单开成员管理界面，结盟页列出盟友；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页的藏宝阁，副本按钮开行会副本详情；最后行会解散。</summary>
         [Fact]
         public void MembersPanelActivitiesStoreAndDungeon()
         {
@@ -84,6 +84,16 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(museum.GetChild("BtnBuy")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView)));
             UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
+
+            // 任务 43：结盟页列出盟友（服务器的盟友列表），空位补到三格
+            var allies = new GuildFriendInfoList();
+            allies.InfoList.Add(new GuildFriendInfo { GuildId = 777, GuildName = "狼堡" });
+            GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_LIST, allies);
+            panel.cUi.selectedIndex = 4;
+            GList allyList = panel.GuildAllianceView.GetChild("listMyGuildFriend").asList;
+            Assert.Equal(3, allyList.numItems);
+            Assert.Equal("狼堡", allyList.GetChildAt(0).asLabel.title);
+            Assert.Equal(1, allyList.GetChildAt(1).asCom.GetController("ctAlliance").selectedIndex);
 
             // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
             panel.cUi.selectedIndex = 0;
