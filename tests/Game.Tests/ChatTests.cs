@@ -142,5 +142,29 @@ namespace Game.Tests
             Assert.Equal((int)FriendRelationType.Black, black.RelationType);
             Assert.Equal("bob", black.RelationList[0].PlayerName);
         }
+
+        /// <summary>聊天记录：好友列表到来后请求世界频道的历史，服务器的历史按时间顺序进世界频道。</summary>
+        [Fact]
+        public void ChatHistoryIsAskedOnceFriendsArriveAndFillsTheWorldChannel()
+        {
+            World.Enter(50);
+            GameHarness.Drain();
+            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, new RelationInfo { RelationType = (uint)FriendRelationType.BestFriend });
+            HisChatList ask = GameHarness.Expect(ClientCmdDef.C_GET_HIS_CHAT_LIST, HisChatList.Parser);
+            Assert.Equal((int)ChatType.World, ask.ChatType);
+
+            var history = new HisChatList { ChatType = (int)ChatType.World };
+            foreach (string text in new[] { "later", "earlier" })
+            {
+                history.ChatList.Add(new ChatInfo
+                {
+                    ChatType = (int)ChatType.World, ChatMsg = text, SendMan = "amy", SendLevel = 30, SendPlayerID = 42,
+                    ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, text, "1", "1", "0", "0", "0", "0", "0"),
+                });
+            }
+            GameHarness.Push(ServerCmdDef.S_HIS_CHAT_LIST, history);
+            var world = Singleton<ChatModule>.Instance.GetChatsByType((int)ChatType.World, null);
+            Assert.Equal(new[] { "earlier", "later" }, world.Skip(world.Count - 2).Select(c => c.ParseInfo.ChatShow));
+        }
     }
 }
