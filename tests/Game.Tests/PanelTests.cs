@@ -32,7 +32,7 @@ namespace Game.Tests
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
-            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
+            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
                 "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TreasureBoxView");
