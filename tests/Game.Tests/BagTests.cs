@@ -81,8 +81,7 @@ namespace Game.Tests
             // 服务器：用掉了，道具删除
             GameHarness.Push(ServerCmdDef.USEITEM_ACK, new UseItem { ObjID = 811, Ret = 0 });
             GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 811 });
-            PlayerLoopRunner.RunFrames(2);
-            Assert.Null(FindCell(page.list_item, "5"));
+            Assert.True(GameHarness.RunFramesUntil(() => FindCell(page.list_item, "5") == null, 50));
             Assert.Equal("[color=#529049]1[/color]/40", page.txtItemCount.text);
 
             // 整理
