@@ -1,3 +1,5 @@
+using FairyGUI;
+using Google.Protobuf;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -36,6 +38,57 @@ namespace Game.Tests
             Assert.Equal("50", mid.labPvPScore.text);
 
             GameHarness.DestroyPanelsSince(panels);
+        }
+
+        /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的
+        /// TerritoryWarShopDB 行，买一项确认后发 C_BUY_TERRITORY_WAR_SHOP_GOODS，服务器的回复与主角属性使这一行成已买。</summary>
+        [Fact]
+        public void WarStripAndBuffShop()
+        {
+            MainView main = World.Enter(level: 30);
+            try
+            {
+                var strip = main.view.GetChild("objTask").asCom.GetChild("objSeasonDungeon").asCom;
+                Assert.False(strip.GetChild("comFightTerriWar").internalVisible);
+                // 进领地战场（TerritoryDB 的 WarMapCode 6001），服务器推战场信息
+                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "6001" });
+                DungeonTests.HeroAppears();
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
+                // 场景载入后主界面显示，任务条换成行会战条，领地战的部分（ctState 2）
+                Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2));
+                Assert.True(Singleton<TerritoryModel>.Instance.IsInTerriWar());
+                Assert.True(strip.internalVisible);
+                Assert.True(strip.GetChild("comFightTerriWar").internalVisible);
+                Assert.False(strip.GetChild("comFightNormal").internalVisible);
+                Assert.False(strip.GetChild("comFightPrepare").internalVisible);
+
+                var gold = new ObjProperty { ObjID = World.HeroId };
+                gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
+                UIMgr.Instance.ShowPanel(UIDefine.TerritoryBuffView);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryBuffView), 100, 1));
+                var mid = new MidTerritoryBuffView(UIMgr.Instance.GetPanel(UIDefine.TerritoryBuffView.name).view);
+                Assert.Equal(2, mid.listBuff.numItems);
+                var row = mid.listBuff.GetChildAt(0).asCom;
+                Assert.Equal("100", row.GetChild("btnBuy").asButton.title);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(row.GetChild("btnBuy")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_BUY_TERRITORY_WAR_SHOP_GOODS, BuyTerWarShopGoods.Parser).GoodsId);
+
+                var buff = new ObjProperty { ObjID = World.HeroId };
+                buff.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_TerritoryWarBuff, ValType = 8, StrValue = ByteString.CopyFromUtf8("1") });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, buff);
+                GameHarness.Push(ServerCmdDef.S_BUY_TERRITORY_WAR_SHOP_GOODS, new BuyTerWarShopGoods { GoodsId = 1, RetCode = 0 });
+                Assert.Equal(1, mid.listBuff.GetChildAt(0).asCom.GetController("cState").selectedIndex);
+                Assert.Equal(0, mid.listBuff.GetChildAt(1).asCom.GetController("cState").selectedIndex);
+                UIMgr.Instance.HidePanel(UIDefine.TerritoryBuffView);
+            }
+            finally
+            {
+                World.Leave();
+            }
         }
     }
 }
