@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView LuckyBingoRewardView LuckyBingoView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("its first tab is behind a function whose open state FunOpenManager computes when CharModule takes HERO_DATA_INFO; the hero set here directly leaves it closed after an earlier logout cleared it, so the panel hides itself (GrowthTests open them through their menu links)",
                 "WardrobePanel");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
@@ -74,6 +74,8 @@ namespace Game.Tests
             { "MapGotoView", () => new WorldGoToData(meta => { }, () => { }, null, "", "野外") },
             // 地图上点分享位置（MapItemCom）：点的位置；领土图的提示（MapModel 进领土图时）：领土的主人
             { "MapSharePosView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            // 领土信息页的增益按钮（TerriMyInfoView、TerriTheirInfoView、TerriKaiHuangInfoView）：所选领土的 TerritoryDB 行
+            { "MapTerriBuffView", () => Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, TerritoryDao.ConvertKey(1, 1)) },
             { "TipsTerriMapView", () => new NetCmd.TerritoryInfo { OwnerId = 1, OwnerName = "行会", Flag = 1, FlagColor = 1 } },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
             // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）

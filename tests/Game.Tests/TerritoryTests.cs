@@ -90,5 +90,56 @@ namespace Game.Tests
                 World.Leave();
             }
         }
+
+        /// <summary>世界地图的领土页：小地图开 MapView，换到世界地图页时请求领土列表（C_TERRITORY_OPT List）；服务器回的领土进模型；
+        /// 行会成员点领土按钮，领土信息页（TerriInfoView）显示；点一块别的行会的领土，开他人领土页（TerriTheirInfoView）。</summary>
+        [Fact]
+        public void WorldMapTerritoryPage()
+        {
+            var main = new MidMainView(World.Enter(level: 30).view);
+            try
+            {
+                var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
+                guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"build\":[]}";
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+                var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+                map.type.selectedIndex = 1;
+                Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
+                var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+                list.TerritoryList.Add(new TerritoryInfo { Id = 1 });
+                list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
+                Assert.Equal(700u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).OwnerId);
+
+                var world = new MidMapWorldMapSubView(map.worldMap);
+                Assert.True(Stage.inst.SimulateClick(world.btnTerritory));
+                Assert.Equal(1, world.ctState.selectedIndex);
+                Assert.True(world.comTerritoryInfo.internalVisible);
+
+                // 点世界地图上野外（1002）的点：那是赤炎的领土，他人领土页显示
+                MapWorldPointCom point = null;
+                var points = world.objMap.GetChild("worldMap").asCom;
+                for (int i = 0; i < points.numChildren; i++)
+                {
+                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1002)
+                    {
+                        point = p;
+                    }
+                }
+                Assert.NotNull(point);
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(4, world.ctState.selectedIndex);
+                Assert.True(world.comTheirTerritory.internalVisible);
+                map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关，别的测试从本地图开
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
     }
 }
