@@ -37,7 +37,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF); GuildTests opens it in a guild",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryWarResultView TerritoryWarShareView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerEquipFeedView ChallengerRewardView CommonInputAlertView CommonSelectItemView ComposeAddEnergyView DeleteRoleView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView PetGainView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView SkillOptView TerritoryWarResultView TipsDesView TipsEquipView TotoroTreasuryView TreasureBoxView WardrobeLevelTipsView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -76,6 +76,8 @@ namespace Game.Tests
             { "MapSharePosView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
             // 领土信息页的增益按钮（TerriMyInfoView、TerriTheirInfoView、TerriKaiHuangInfoView）：所选领土的 TerritoryDB 行
             { "MapTerriBuffView", () => Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, TerritoryDao.ConvertKey(1, 1)) },
+            // 聊天里领地战战绩的分享链接（ToolManager 把链接拆成 ParmTerriWarShare）
+            { "TerritoryWarShareView", () => new ParmTerriWarShare { playerName = "me", guildName = "凤阁", terriId = 2, result = 1, killNum = 3, pvpScore = 50, killScore = 10 } },
             { "TipsTerriMapView", () => new NetCmd.TerritoryInfo { OwnerId = 1, OwnerName = "行会", Flag = 1, FlagColor = 1 } },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
             // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）

@@ -100,8 +100,11 @@ namespace Game.Tests
             try
             {
                 var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
-                guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"build\":[]}";
+                guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"build\":[],\"auth\":[0,-1]}";
                 GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+                var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 }; // 会长（职位 1 有全部权限）
+                members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1}" });
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
                 GameHarness.Drain();
                 Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
                 Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
@@ -133,6 +136,19 @@ namespace Game.Tests
                 Assert.True(Stage.inst.SimulateClick(point));
                 Assert.Equal(4, world.ctState.selectedIndex);
                 Assert.True(world.comTheirTerritory.internalVisible);
+
+                // 宣战：确认后发 C_TERRITORY_OPT Attack（领土 2 与出价），服务器回的领土（进攻方是本行会）进模型
+                Assert.True(Stage.inst.SimulateClick(world.comTheirTerritory.GetChild("btnDeclare")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                var attack = GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser);
+                Assert.Equal((int)EnumTdOptType.Attack, attack.OptType);
+                Assert.Equal(2u, attack.TerritoryId);
+                var declared = new TerritoryOpt { OptType = (int)EnumTdOptType.Attack };
+                declared.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", AttackerId = 503, AttackerName = "凤阁", Bid = (int)attack.Bid });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, declared);
+                Assert.Equal(503u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).AttackerId);
+                Assert.Equal("凤阁", world.comTheirTerritory.GetChild("txtDeclareGuild").text);
                 map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关，别的测试从本地图开
                 UIMgr.Instance.HidePanel(UIDefine.MapView);
             }
