@@ -149,6 +149,22 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, declared);
                 Assert.Equal(503u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).AttackerId);
                 Assert.Equal("凤阁", world.comTheirTerritory.GetChild("txtDeclareGuild").text);
+                // 点主城（1001）的点：无主的领土 1，开荒页显示；它的增益按钮开 MapTerriBuffView，列出这块领土的两个增益
+                for (int i = 0; i < points.numChildren; i++)
+                {
+                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1001)
+                    {
+                        point = p;
+                    }
+                }
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(2, world.ctState.selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(world.comKaiHuang.GetChild("btnDetail")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapTerriBuffView)));
+                var buffs = UIMgr.Instance.GetPanel(UIDefine.MapTerriBuffView.name).view.GetChild("buffList").asList;
+                Assert.Equal(2, buffs.numItems);
+                Assert.Equal("领地战增益一", buffs.GetChildAt(0).asLabel.title);
+                UIMgr.Instance.HidePanel(UIDefine.MapTerriBuffView);
                 map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关，别的测试从本地图开
                 UIMgr.Instance.HidePanel(UIDefine.MapView);
             }
