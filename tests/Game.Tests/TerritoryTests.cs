@@ -61,6 +61,11 @@ namespace Game.Tests
                 Assert.True(strip.GetChild("comFightTerriWar").internalVisible);
                 Assert.False(strip.GetChild("comFightNormal").internalVisible);
                 Assert.False(strip.GetChild("comFightPrepare").internalVisible);
+                // 点左门：主角寻路去 TerritoryDB 的左门怪物处
+                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent()?.isInitFinish == true, 5)); // 主角的模型载完才能走
+                Assert.True(Stage.inst.SimulateClick(strip.GetChild("comFightTerriWar").asCom.GetChild("labLeftDoor")));
+                Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+                Singleton<AIFindPathModel>.Instance.StopFindPath();
 
                 var gold = new ObjProperty { ObjID = World.HeroId };
                 gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
