@@ -170,6 +170,27 @@ namespace Game.Tests
                 Assert.Equal(2, buffs.numItems);
                 Assert.Equal("领地战增益一", buffs.GetChildAt(0).asLabel.title);
                 UIMgr.Instance.HidePanel(UIDefine.MapTerriBuffView);
+
+                // 领土 1 成了本行会的（两小时前收过税）：再点主城的点，我的领土页显示；征收开 MapTerriLevyView，征收发 C_TERRITORY_OPT（领土 1），
+                // 服务器回的领土（收税时间为现在）进模型
+                uint now = (uint)TimeManager.Instance.ServerTimeSecInt;
+                var owned = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+                owned.TerritoryList.Add(new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁", IncomeTime = now - 7200 });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, owned);
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(3, world.ctState.selectedIndex);
+                Assert.True(world.comMyTerritory.internalVisible);
+                Assert.True(Stage.inst.SimulateClick(world.comMyTerritory.GetChild("btnLevy")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapTerriLevyView)));
+                var levy = new MidMapTerriLevyView(UIMgr.Instance.GetPanel(UIDefine.MapTerriLevyView.name).view);
+                Assert.True(Stage.inst.SimulateClick(levy.btnLevy));
+                var take = GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser);
+                Assert.Equal((int)EnumTdOptType.Deploy, take.OptType);
+                Assert.Equal(1u, take.TerritoryId);
+                var taken = new TerritoryOpt { OptType = (int)EnumTdOptType.TakeTax };
+                taken.TerritoryList.Add(new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁", IncomeTime = now });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, taken);
+                Assert.Equal(0, Singleton<TerritoryModel>.Instance.GetTotalTime(1));
                 map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关，别的测试从本地图开
                 UIMgr.Instance.HidePanel(UIDefine.MapView);
             }
