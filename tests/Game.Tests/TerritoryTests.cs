@@ -141,6 +141,7 @@ namespace Game.Tests
                 Assert.True(Stage.inst.SimulateClick(point));
                 Assert.Equal(4, world.ctState.selectedIndex);
                 Assert.True(world.comTheirTerritory.internalVisible);
+                Assert.Equal(2, world.comStrategy.GetChild("listStrategy").asList.numItems); // 战略页列出 TerritoryStrategyDB 的两条
 
                 // 宣战：确认后发 C_TERRITORY_OPT Attack（领土 2 与出价），服务器回的领土（进攻方是本行会）进模型
                 Assert.True(Stage.inst.SimulateClick(world.comTheirTerritory.GetChild("btnDeclare")));
