@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView LuckyBingoRewardView LuckyBingoView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView LuckyBingoRewardView LuckyBingoView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -35,7 +35,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView GodMoonView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TotoroTreasuryView TreasureBoxView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView CandyHouseView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView GodMoonView GrowthFundView GuardSelEquipView LibraActView MagicBoxView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryWarResultView TipsEquipView TotoroTreasuryView TreasureBoxView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
                 "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
@@ -70,6 +70,10 @@ namespace Game.Tests
             { "MapGotoView", () => new WorldGoToData(meta => { }, () => { }, null, "", "野外") },
             // 地图上点分享位置（MapItemCom）：点的位置；领土图的提示（MapModel 进领土图时）：领土的主人
             { "MapSharePosView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            // 领土信息页的增益按钮（TerriMyInfoView、TerriTheirInfoView、TerriKaiHuangInfoView）：所选领土的 TerritoryDB 行
+            { "MapTerriBuffView", () => Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, TerritoryDao.ConvertKey(1, 1)) },
+            // 聊天里领地战战绩的分享链接（ToolManager 把链接拆成 ParmTerriWarShare）
+            { "TerritoryWarShareView", () => new ParmTerriWarShare { playerName = "me", guildName = "凤阁", terriId = 2, result = 1, killNum = 3, pvpScore = 50, killScore = 10 } },
             { "TipsTerriMapView", () => new NetCmd.TerritoryInfo { OwnerId = 1, OwnerName = "行会", Flag = 1, FlagColor = 1 } },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
             // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
