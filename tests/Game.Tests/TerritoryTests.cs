@@ -1,3 +1,5 @@
+using FairyGUI;
+using Google.Protobuf;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -36,6 +38,167 @@ namespace Game.Tests
             Assert.Equal("50", mid.labPvPScore.text);
 
             GameHarness.DestroyPanelsSince(panels);
+        }
+
+        /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的
+        /// TerritoryWarShopDB 行，买一项确认后发 C_BUY_TERRITORY_WAR_SHOP_GOODS，服务器的回复与主角属性使这一行成已买。</summary>
+        [Fact]
+        public void WarStripAndBuffShop()
+        {
+            MainView main = World.Enter(level: 30);
+            try
+            {
+                var strip = main.view.GetChild("objTask").asCom.GetChild("objSeasonDungeon").asCom;
+                Assert.False(strip.GetChild("comFightTerriWar").internalVisible);
+                // 进领地战场（TerritoryDB 的 WarMapCode 6001），服务器推战场信息
+                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "6001" });
+                DungeonTests.HeroAppears();
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
+                // 场景载入后主界面显示，任务条换成行会战条，领地战的部分（ctState 2）
+                Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2));
+                Assert.True(Singleton<TerritoryModel>.Instance.IsInTerriWar());
+                Assert.True(strip.internalVisible);
+                Assert.True(strip.GetChild("comFightTerriWar").internalVisible);
+                Assert.False(strip.GetChild("comFightNormal").internalVisible);
+                Assert.False(strip.GetChild("comFightPrepare").internalVisible);
+                // 点左门：主角寻路去 TerritoryDB 的左门怪物处
+                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent()?.isInitFinish == true, 5)); // 主角的模型载完才能走
+                Assert.True(Stage.inst.SimulateClick(strip.GetChild("comFightTerriWar").asCom.GetChild("labLeftDoor")));
+                Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+                Singleton<AIFindPathModel>.Instance.StopFindPath();
+
+                var gold = new ObjProperty { ObjID = World.HeroId };
+                gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
+                UIMgr.Instance.ShowPanel(UIDefine.TerritoryBuffView);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryBuffView), 100, 1));
+                var mid = new MidTerritoryBuffView(UIMgr.Instance.GetPanel(UIDefine.TerritoryBuffView.name).view);
+                Assert.Equal(2, mid.listBuff.numItems);
+                var row = mid.listBuff.GetChildAt(0).asCom;
+                Assert.Equal("100", row.GetChild("btnBuy").asButton.title);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(row.GetChild("btnBuy")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_BUY_TERRITORY_WAR_SHOP_GOODS, BuyTerWarShopGoods.Parser).GoodsId);
+
+                var buff = new ObjProperty { ObjID = World.HeroId };
+                buff.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_TerritoryWarBuff, ValType = 8, StrValue = ByteString.CopyFromUtf8("1") });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, buff);
+                GameHarness.Push(ServerCmdDef.S_BUY_TERRITORY_WAR_SHOP_GOODS, new BuyTerWarShopGoods { GoodsId = 1, RetCode = 0 });
+                Assert.Equal(1, mid.listBuff.GetChildAt(0).asCom.GetController("cState").selectedIndex);
+                Assert.Equal(0, mid.listBuff.GetChildAt(1).asCom.GetController("cState").selectedIndex);
+                UIMgr.Instance.HidePanel(UIDefine.TerritoryBuffView);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
+
+        /// <summary>世界地图的领土页：小地图开 MapView，换到世界地图页时请求领土列表（C_TERRITORY_OPT List）；服务器回的领土进模型；
+        /// 行会成员点领土按钮，领土信息页（TerriInfoView）显示；点一块别的行会的领土，开他人领土页（TerriTheirInfoView）。</summary>
+        [Fact]
+        public void WorldMapTerritoryPage()
+        {
+            var main = new MidMainView(World.Enter(level: 30).view);
+            try
+            {
+                var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
+                guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"build\":[],\"auth\":[0,-1]}";
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+                var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 }; // 会长（职位 1 有全部权限）
+                members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1}" });
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+                var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+                map.type.selectedIndex = 1;
+                Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
+                var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+                list.TerritoryList.Add(new TerritoryInfo { Id = 1 });
+                list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
+                Assert.Equal(700u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).OwnerId);
+
+                var world = new MidMapWorldMapSubView(map.worldMap);
+                Assert.True(Stage.inst.SimulateClick(world.btnTerritory));
+                Assert.Equal(1, world.ctState.selectedIndex);
+                Assert.True(world.comTerritoryInfo.internalVisible);
+
+                // 点世界地图上野外（1002）的点：那是赤炎的领土，他人领土页显示
+                MapWorldPointCom point = null;
+                var points = world.objMap.GetChild("worldMap").asCom;
+                for (int i = 0; i < points.numChildren; i++)
+                {
+                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1002)
+                    {
+                        point = p;
+                    }
+                }
+                Assert.NotNull(point);
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(4, world.ctState.selectedIndex);
+                Assert.True(world.comTheirTerritory.internalVisible);
+                Assert.Equal(2, world.comStrategy.GetChild("listStrategy").asList.numItems); // 战略页列出 TerritoryStrategyDB 的两条
+
+                // 宣战：确认后发 C_TERRITORY_OPT Attack（领土 2 与出价），服务器回的领土（进攻方是本行会）进模型
+                Assert.True(Stage.inst.SimulateClick(world.comTheirTerritory.GetChild("btnDeclare")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                var attack = GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser);
+                Assert.Equal((int)EnumTdOptType.Attack, attack.OptType);
+                Assert.Equal(2u, attack.TerritoryId);
+                var declared = new TerritoryOpt { OptType = (int)EnumTdOptType.Attack };
+                declared.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", AttackerId = 503, AttackerName = "凤阁", Bid = (int)attack.Bid });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, declared);
+                Assert.Equal(503u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).AttackerId);
+                Assert.Equal("凤阁", world.comTheirTerritory.GetChild("txtDeclareGuild").text);
+                // 点主城（1001）的点：无主的领土 1，开荒页显示；它的增益按钮开 MapTerriBuffView，列出这块领土的两个增益
+                for (int i = 0; i < points.numChildren; i++)
+                {
+                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1001)
+                    {
+                        point = p;
+                    }
+                }
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(2, world.ctState.selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(world.comKaiHuang.GetChild("btnDetail")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapTerriBuffView)));
+                var buffs = UIMgr.Instance.GetPanel(UIDefine.MapTerriBuffView.name).view.GetChild("buffList").asList;
+                Assert.Equal(2, buffs.numItems);
+                Assert.Equal("领地战增益一", buffs.GetChildAt(0).asLabel.title);
+                UIMgr.Instance.HidePanel(UIDefine.MapTerriBuffView);
+
+                // 领土 1 成了本行会的（两小时前收过税）：再点主城的点，我的领土页显示；征收开 MapTerriLevyView，征收发 C_TERRITORY_OPT（领土 1），
+                // 服务器回的领土（收税时间为现在）进模型
+                uint now = (uint)TimeManager.Instance.ServerTimeSecInt;
+                var owned = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+                owned.TerritoryList.Add(new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁", IncomeTime = now - 7200 });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, owned);
+                Assert.True(Stage.inst.SimulateClick(point));
+                Assert.Equal(3, world.ctState.selectedIndex);
+                Assert.True(world.comMyTerritory.internalVisible);
+                Assert.True(Stage.inst.SimulateClick(world.comMyTerritory.GetChild("btnLevy")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapTerriLevyView)));
+                var levy = new MidMapTerriLevyView(UIMgr.Instance.GetPanel(UIDefine.MapTerriLevyView.name).view);
+                Assert.True(Stage.inst.SimulateClick(levy.btnLevy));
+                var take = GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser);
+                Assert.Equal((int)EnumTdOptType.Deploy, take.OptType);
+                Assert.Equal(1u, take.TerritoryId);
+                var taken = new TerritoryOpt { OptType = (int)EnumTdOptType.TakeTax };
+                taken.TerritoryList.Add(new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁", IncomeTime = now });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, taken);
+                Assert.Equal(0, Singleton<TerritoryModel>.Instance.GetTotalTime(1));
+                map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关，别的测试从本地图开
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+            }
+            finally
+            {
+                World.Leave();
+            }
         }
     }
 }
