@@ -1,0 +1,55 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 抽奖活动（任务 66）的界面：主界面按钮的跳转打开各活动（它的功能由它的表行和服务器推送开启），
+    /// 按下抽奖发出请求，服务器的回包更新界面。
+    /// </summary>
+    public class DrawEventViewTests
+    {
+        /// <summary>魔盒（FunctionUnlockDB 3218 → 跳转 2024）：TreviAwardDB 三档奖池，九格都许好愿后免费许愿一次。</summary>
+        [Fact]
+        public void MagicBoxWishes()
+        {
+            const uint hero = 7911;
+            GameHarness.EnterGame();
+            Singleton<MagicBoxModule>.Instance.Startup();
+            GameHarness.Hero(hero, (PropCode.Attr_Level, 10));
+            var data = new PrayDate();
+            for (int level = 1; level <= 3; level++)
+            {
+                for (int slot = 1; slot <= 3; slot++)
+                {
+                    data.List1.Add(new PrayAwardSelete { Pos1 = level, Pos2 = slot, Pos3 = slot });
+                }
+            }
+            GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2024));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MagicBoxView));
+            var mid = new MidMagicBoxView(UIMgr.Instance.GetPanel(UIDefine.MagicBoxView.name).view);
+            Assert.True(mid.itemBox_1.GetChild("itemCommon").visible);
+            Assert.Equal("0", mid.textTimes.text);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnWish_1));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PRAY_TAKEOUT_AWARD, PrayDrawState.Parser).Count);
+            // 服务器：今天与累计许愿各一次（主角属性），抽中的道具
+            GameHarness.Hero(hero, (PropCode.Attr_Level, 10), (PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
+            var got = new PrayItemList();
+            got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
+            GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
+            Assert.Equal("1", mid.textTimes.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.MagicBoxView);
+            GameHarness.Frame();
+        }
+    }
+}
