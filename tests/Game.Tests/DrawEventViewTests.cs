@@ -51,5 +51,46 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.MagicBoxView);
             GameHarness.Frame();
         }
+
+        /// <summary>幸运宾果（FunctionUnlockDB 3220 → 跳转 3220）：BingoDB 十二条连线奖，背包里的宾果币抽一次；服务器的开奖与棋盘推送点亮格子，弹出奖励。</summary>
+        [Fact]
+        public void LuckyBingoDraws()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<LuckyBingoModule>.Instance.Startup();
+            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            var board = new BingGoData { OpenDay = 1 };
+            board.Idlist.Add(new BingGo { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3220));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoView));
+            var mid = new MidLuckyBingoView(UIMgr.Instance.GetPanel(UIDefine.LuckyBingoView.name).view);
+            Assert.Equal(25, mid.bingoItemList.numItems);
+            Assert.Equal(1, mid.bingoItemList.GetChildAt(0).asCom.GetController("ctSelect").selectedIndex);
+            Assert.Equal("12", mid.awardItem012.title);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnSkip)); // 跳过动画
+            Assert.True(Stage.inst.SimulateClick(mid.one));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_BINGGO_REQ, StartBingGo.Parser).Num);
+            var drawn = new BingGoData { OpenDay = 1 };
+            drawn.Idlist.Add(new BingGo { Id = 2 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_AWARD_ACK, drawn);
+            board.Idlist.Add(new BingGo { Id = 2 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
+            Assert.Equal(1, mid.bingoItemList.GetChildAt(1).asCom.GetController("ctSelect").selectedIndex);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoRewardView));
+
+            UIMgr.Instance.HidePanel(UIDefine.LuckyBingoRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.LuckyBingoView);
+            GameHarness.Frame();
+        }
     }
 }
