@@ -92,5 +92,33 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.LuckyBingoView);
             GameHarness.Frame();
         }
+
+        /// <summary>许愿池（FunctionUnlockDB 3273 → 跳转 2041）：本赛季阶段的 CaimaoContrlDB 行（两档阶段奖），免费许愿一次；服务器答复倍数后进度前进。</summary>
+        [Fact]
+        public void WishPoolWishesFree()
+        {
+            GameHarness.EnterGame();
+            Singleton<WishModule>.Instance.Startup();
+            GameHarness.Hero(7914, (PropCode.Attr_Level, 10));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2041));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WishView));
+            var mid = new MidWishView(UIMgr.Instance.GetPanel(UIDefine.WishView.name).view);
+            Assert.Equal(10, mid.prg.max);
+            Assert.Equal(0, mid.prg.value);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnBuy)); // 免费许愿
+            Assert.Equal(0, GameHarness.Expect(ClientCmdDef.C_ZHAOCAIMAO_EXCHANGE_REQ, ZhaoCaiMaoExchange.Parser).ExchangeType);
+            GameHarness.Hero(7914, (PropCode.Attr_Level, 10), (PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1),
+                (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
+            GameHarness.Push(ServerCmdDef.S_ZHAOCAIMAO_EXCHANGE_ACK, new ZhaoCaiMaoExchange { Result = 0, ExchangeType = 0, MultId = 2 });
+            Assert.Equal(1, mid.prg.value);
+
+            UIMgr.Instance.HidePanel(UIDefine.WishView);
+            GameHarness.Frame();
+        }
     }
 }
