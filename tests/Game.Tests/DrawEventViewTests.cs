@@ -120,5 +120,40 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.WishView);
             GameHarness.Frame();
         }
+
+        /// <summary>龙猫宝库（FunctionUnlockDB 3215 → 跳转 2037）：TreasureUpgradeDB 两档宝箱与各自的 TreasureAwardDB 奖池，背包里的钥匙开一次；服务器发来开出的奖励。</summary>
+        [Fact]
+        public void TotoroTreasuryOpensABox()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<TotoroTreasuryModule>.Instance.Startup();
+            GameHarness.Hero(7915, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7916, Constant.ItemId.TotoroTreasureKey, 3));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2037));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TotoroTreasuryView));
+            var mid = new MidTotoroTreasuryView(UIMgr.Instance.GetPanel(UIDefine.TotoroTreasuryView.name).view);
+            Assert.Equal("木宝箱", mid.boxName.text);
+            Assert.Equal(2, mid.list.numItems);
+            Assert.Equal("X1", mid.OneCost.title);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnJump)); // 跳过开箱动画
+            Assert.True(Stage.inst.SimulateClick(mid.btnOpen));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_UPGRADE_TREASURE_DO_OPEN, UpgradeTreasurePrizeList.Parser).OpenNum);
+            var prizes = new UpgradeTreasurePrizeList { OpenNum = 1 };
+            prizes.Prizelist.Add(new NetCmd.ItemInfo { Idx = 10001, Count = 1 });
+            GameHarness.Push(ServerCmdDef.S_UPGRADE_TREASURE_PRIZELIST, prizes);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 100, 1));
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.TotoroTreasuryView);
+            GameHarness.Frame();
+        }
     }
 }
