@@ -59,6 +59,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<ItemModule>.Instance.Startup();
             Singleton<LuckyBingoModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
             GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
@@ -153,6 +154,35 @@ namespace Game.Tests
 
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
             UIMgr.Instance.HidePanel(UIDefine.TotoroTreasuryView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>糖果屋（FunctionUnlockDB 3196 → 跳转 2007）：CandyChargeDB 的活动、CandyRewardDB 的兑换货架；服务器推来糖果屋数据，签到发出请求，回推后签到按钮关上。</summary>
+        [Fact]
+        public void CandyHouseSignsIn()
+        {
+            GameHarness.EnterGame();
+            Singleton<CandyHouseModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
+            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2007));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CandyHouseView));
+            var mid = new MidCandyHouseView(UIMgr.Instance.GetPanel(UIDefine.CandyHouseView.name).view);
+            Assert.Equal(2, mid.shopList.numItems);
+            Assert.Equal(2, mid.tipList.numItems);
+            Assert.True(mid.btnSign.enabled);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnSign));
+            Assert.Equal((int)CandyOpType.Sign, GameHarness.Expect(ClientCmdDef.C_CANDY_HOUSE_OPT, CandyHouses.Parser).OptType);
+            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 1 });
+            Assert.False(mid.btnSign.enabled);
+
+            UIMgr.Instance.HidePanel(UIDefine.CandyHouseView);
             GameHarness.Frame();
         }
     }
