@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -183,6 +184,49 @@ namespace Game.Tests
             Assert.False(mid.btnSign.enabled);
 
             UIMgr.Instance.HidePanel(UIDefine.CandyHouseView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>拼单商城（FunctionUnlockDB 3223 → 跳转 3223）：PDDDB 的活动与 PDDShopDB 的货架；选满一件去结算，不用券确认后发出购买，服务器回包记下已买。</summary>
+        [Fact]
+        public void PddShopBuysGoods()
+        {
+            GameHarness.EnterGame();
+            Singleton<PddShopModule>.Instance.Startup();
+            GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
+            var data = new MysteriousMerchantData { RemainTurnNum = 1 };
+            data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.PddShopView));
+            var mid = new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view);
+            Assert.Equal(2, mid.listGoods.numItems);
+
+            GComponent first = mid.listGoods.GetChildAt(0).asCom;
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("comNum").asCom.GetChild("btnMax"))); // 第一件限购 2 件，选满
+            Assert.True(Stage.inst.SimulateClick(mid.btnSettlement));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.PddShopSettleMentView), 100, 1));
+            var settle = new MidPddShopSettleMentView(UIMgr.Instance.GetPanel(UIDefine.PddShopSettleMentView.name).view);
+            Assert.Equal(2, settle.listSelect.numItems); // 每件货默认选 1 件
+
+            Assert.True(Stage.inst.SimulateClick(settle.btnOk));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 1));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            MysteriousMerchantOpt buy = GameHarness.Expect(ClientCmdDef.C_MYSTERIOUS_MERCHANT_OPT, MysteriousMerchantOpt.Parser);
+            Assert.Equal(1u, buy.OptType);
+            Assert.Equal(2u, buy.BuyGoodsList.First(g => g.GoodsId == 1).Count);
+            var bought = new MysteriousMerchantData();
+            bought.GoodsData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_OPT_RESP, new MysteriousMerchantOpt { OptType = 1, ChangeData = bought });
+            Assert.Equal(2, Singleton<PddShopModel>.Instance.GetHasBuyNum(1));
+
+            UIMgr.Instance.HidePanel(UIDefine.PddShopView);
             GameHarness.Frame();
         }
     }

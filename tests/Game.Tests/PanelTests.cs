@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView MapTerriBuffView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView MapTerriBuffView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -35,7 +35,7 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView ChallengerEquipFeedView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MapGotoListView OrnamentSelEquipView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TreasureBoxView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView ChallengerEquipFeedView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MapGotoListView OrnamentSelEquipView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TreasureBoxView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -87,6 +87,8 @@ namespace Game.Tests
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
+            // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
+            { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
             { "DeleteRoleView", () => new ParamDeleteRoleView(0, new RoleData { _szRoleName = "me", _wLevel = 1, _byJob = 1, _bySex = 1 }) },
