@@ -229,5 +229,40 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
             GameHarness.Frame();
         }
+
+        /// <summary>奇卡斯宝箱（FunctionUnlockDB 3217 → 跳转 2026）：QksBoxDB 十二格奖品，背包里的奇卡斯币抽一次；服务器推来的本轮已抽记录让抽走的格子显示售罄。</summary>
+        [Fact]
+        public void QksBoxDraws()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<QksBoxModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 });
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2026));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.QksBoxView));
+            var mid = new MidQksBoxView(UIMgr.Instance.GetPanel(UIDefine.QksBoxView.name).view);
+            Assert.True(mid.item12.visible);
+            Assert.False(mid.item1.GetChild("imageSoldOut").visible);
+
+            Assert.True(Stage.inst.SimulateClick(mid.checkBoxSkipAnimation)); // 跳过动画
+            Assert.True(Stage.inst.SimulateClick(mid.btnGet1));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_QIKAS_AWARD, StartQikas.Parser).Num);
+            var drawn = new QikasData { Period = 1 };
+            drawn.Idlist.Add(new QikasId { Id = 1, Num = 1 });
+            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, drawn);
+            Assert.True(mid.item1.GetChild("imageSoldOut").visible);
+
+            UIMgr.Instance.HidePanel(UIDefine.QksBoxView);
+            GameHarness.Frame();
+        }
     }
 }

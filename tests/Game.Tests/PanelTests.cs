@@ -20,8 +20,8 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
-                "LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
+                "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
                 "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView MapTerriBuffView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
