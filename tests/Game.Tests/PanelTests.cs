@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "ChallengerEquipCheckView ChallengerEquipEvolveResultView DungeonAddTimesView FragmentInlayLevelView FragmentInlaySelectedView FragmentInlaySynInfoView FragmentInlayUnlockView GoldEquipCheckView GoldEquipEvolveResultView MapTerriBuffView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
@@ -33,11 +33,13 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView AwakenIllusionView ChallengerEquipAwakenIllusionView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView ChallengerEquipFeedView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FragmentInlayMainView GodMoonView GoldEquipFeedView GrowthFundView GuardSelEquipView LibraActView MapGotoListView OrnamentSelEquipView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryBuffView TerritoryWarResultView TerritoryWarShareView TipsEquipView TreasureBoxView");
+                "SeasonJieSuanTipView SkillAttrMsgView BagDecomposeView BagOtherPlayerInfoView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView GuardSelEquipView LibraActView MapGotoListView OrnamentSelEquipView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryWarResultView TipsEquipView TreasureBoxView");
+            Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
+                "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -70,6 +72,10 @@ namespace Game.Tests
             { "MapGotoView", () => new WorldGoToData(meta => { }, () => { }, null, "", "野外") },
             // 地图上点分享位置（MapItemCom）：点的位置；领土图的提示（MapModel 进领土图时）：领土的主人
             { "MapSharePosView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            // 领土信息页的增益按钮（TerriMyInfoView、TerriTheirInfoView、TerriKaiHuangInfoView）：所选领土的 TerritoryDB 行
+            { "MapTerriBuffView", () => Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, TerritoryDao.ConvertKey(1, 1)) },
+            // 聊天里领地战战绩的分享链接（ToolManager 把链接拆成 ParmTerriWarShare）
+            { "TerritoryWarShareView", () => new ParmTerriWarShare { playerName = "me", guildName = "凤阁", terriId = 2, result = 1, killNum = 3, pvpScore = 50, killScore = 10 } },
             { "TipsTerriMapView", () => new NetCmd.TerritoryInfo { OwnerId = 1, OwnerName = "行会", Flag = 1, FlagColor = 1 } },
             { "TeamApplyEnterPanel", () => new Module.Team.TeamSampleInfo { Id = 1, Pwd = "1", Members = new List<Module.Team.SampleMemberInfo>() } },
             // 符文位上的符文（RuneIcon 的点按）与符文提示的升级（RuneTipCom）
@@ -86,6 +92,18 @@ namespace Game.Tests
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
             { "TreasureBoxSpeedView", () => 1 },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
+            // 金装：觉醒页的幻化按钮（GoldEquipAwakenView 传装备的阶）、精炼页的确认框（GoldEquipRefineView.ShowCheck）、进阶解锁成功（GoldEquipModel 传新装备）
+            { "AwakenIllusionView", () => 1 },
+            { "GoldEquipCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
+            { "GoldEquipEvolveResultView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 23001 } }, 960) },
+            // 挑战者装备：觉醒页的幻化按钮（ChallengerEquipAwakenView 传装备的阶）、精炼页的确认框（ChallengerEquipRefineView.ShowCheck）、进阶成功（ChallengerEquipModel 传新装备）
+            { "ChallengerEquipAwakenIllusionView", () => 1 },
+            { "ChallengerEquipCheckView", () => new UIParamTipCheck("", "确认", null, null, UIParamTipCheck.CtType.OkAndCancel) },
+            { "ChallengerEquipEvolveResultView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 23101 } }, 970) },
+            // 碎片镶嵌页（FragmentInlayAddSubView）：点锁着的下一个孔（孔的配置与装备位）、点等级（当前类型）；合成页的概率说明（FragmentInlaySynSubView 传所选等级的 FragmentCompositeDB 行）
+            { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
+            { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
+            { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
