@@ -106,9 +106,9 @@ namespace Game.Tests
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
-            // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
+            // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
             { "DeleteRoleView", () => new ParamDeleteRoleView(0, new RoleData { _szRoleName = "me", _wLevel = 1, _byJob = 1, _bySex = 1 }) },
