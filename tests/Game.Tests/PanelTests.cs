@@ -20,10 +20,10 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: WishView meets a null (a table row or server data they read); LuckyBingoShopView, QksBoxShopView, QksBoxView, TaoTaoLeView, WingMainView index an empty list",
-                "WishView LuckyBingoShopView QksBoxShopView QksBoxView TaoTaoLeView");
+            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
+                "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView LuckyBingoRewardView LuckyBingoView PddShopSettleMentView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -35,7 +35,9 @@ namespace Game.Tests
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView CandyHouseView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView FirstChargeView GodMoonView GrowthFundView LibraActView MagicBoxView MapGotoListView PddShopGetCouponView PddShopView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryWarResultView TipsEquipView TotoroTreasuryView TreasureBoxView");
+                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView SkillAddAttrOldView TerritoryWarResultView TipsEquipView TreasureBoxView");
+            Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
+                "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
                 "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
@@ -137,6 +139,10 @@ namespace Game.Tests
             { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
             // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
+            // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
+            { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
+            // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
+            { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>

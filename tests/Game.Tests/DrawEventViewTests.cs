@@ -1,0 +1,268 @@
+using System.Linq;
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 抽奖活动（任务 66）的界面：主界面按钮的跳转打开各活动（它的功能由它的表行和服务器推送开启），
+    /// 按下抽奖发出请求，服务器的回包更新界面。
+    /// </summary>
+    public class DrawEventViewTests
+    {
+        /// <summary>魔盒（FunctionUnlockDB 3218 → 跳转 2024）：TreviAwardDB 三档奖池，九格都许好愿后免费许愿一次。</summary>
+        [Fact]
+        public void MagicBoxWishes()
+        {
+            const uint hero = 7911;
+            GameHarness.EnterGame();
+            Singleton<MagicBoxModule>.Instance.Startup();
+            GameHarness.Hero(hero, (PropCode.Attr_Level, 10));
+            var data = new PrayDate();
+            for (int level = 1; level <= 3; level++)
+            {
+                for (int slot = 1; slot <= 3; slot++)
+                {
+                    data.List1.Add(new PrayAwardSelete { Pos1 = level, Pos2 = slot, Pos3 = slot });
+                }
+            }
+            GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2024));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MagicBoxView));
+            var mid = new MidMagicBoxView(UIMgr.Instance.GetPanel(UIDefine.MagicBoxView.name).view);
+            Assert.True(mid.itemBox_1.GetChild("itemCommon").visible);
+            Assert.Equal("0", mid.textTimes.text);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnWish_1));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PRAY_TAKEOUT_AWARD, PrayDrawState.Parser).Count);
+            // 服务器：今天与累计许愿各一次（主角属性），抽中的道具
+            GameHarness.Hero(hero, (PropCode.Attr_Level, 10), (PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
+            var got = new PrayItemList();
+            got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
+            GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
+            Assert.Equal("1", mid.textTimes.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.MagicBoxView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>幸运宾果（FunctionUnlockDB 3220 → 跳转 3220）：BingoDB 十二条连线奖，背包里的宾果币抽一次；服务器的开奖与棋盘推送点亮格子，弹出奖励。</summary>
+        [Fact]
+        public void LuckyBingoDraws()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<LuckyBingoModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            var board = new BingGoData { OpenDay = 1 };
+            board.Idlist.Add(new BingGo { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3220));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoView));
+            var mid = new MidLuckyBingoView(UIMgr.Instance.GetPanel(UIDefine.LuckyBingoView.name).view);
+            Assert.Equal(25, mid.bingoItemList.numItems);
+            Assert.Equal(1, mid.bingoItemList.GetChildAt(0).asCom.GetController("ctSelect").selectedIndex);
+            Assert.Equal("12", mid.awardItem012.title);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnSkip)); // 跳过动画
+            Assert.True(Stage.inst.SimulateClick(mid.one));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_BINGGO_REQ, StartBingGo.Parser).Num);
+            var drawn = new BingGoData { OpenDay = 1 };
+            drawn.Idlist.Add(new BingGo { Id = 2 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_AWARD_ACK, drawn);
+            board.Idlist.Add(new BingGo { Id = 2 });
+            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
+            Assert.Equal(1, mid.bingoItemList.GetChildAt(1).asCom.GetController("ctSelect").selectedIndex);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoRewardView));
+
+            UIMgr.Instance.HidePanel(UIDefine.LuckyBingoRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.LuckyBingoView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>许愿池（FunctionUnlockDB 3273 → 跳转 2041）：本赛季阶段的 CaimaoContrlDB 行（两档阶段奖），免费许愿一次；服务器答复倍数后进度前进。</summary>
+        [Fact]
+        public void WishPoolWishesFree()
+        {
+            GameHarness.EnterGame();
+            Singleton<WishModule>.Instance.Startup();
+            GameHarness.Hero(7914, (PropCode.Attr_Level, 10));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2041));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WishView));
+            var mid = new MidWishView(UIMgr.Instance.GetPanel(UIDefine.WishView.name).view);
+            Assert.Equal(10, mid.prg.max);
+            Assert.Equal(0, mid.prg.value);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnBuy)); // 免费许愿
+            Assert.Equal(0, GameHarness.Expect(ClientCmdDef.C_ZHAOCAIMAO_EXCHANGE_REQ, ZhaoCaiMaoExchange.Parser).ExchangeType);
+            GameHarness.Hero(7914, (PropCode.Attr_Level, 10), (PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1),
+                (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
+            GameHarness.Push(ServerCmdDef.S_ZHAOCAIMAO_EXCHANGE_ACK, new ZhaoCaiMaoExchange { Result = 0, ExchangeType = 0, MultId = 2 });
+            Assert.Equal(1, mid.prg.value);
+
+            UIMgr.Instance.HidePanel(UIDefine.WishView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>龙猫宝库（FunctionUnlockDB 3215 → 跳转 2037）：TreasureUpgradeDB 两档宝箱与各自的 TreasureAwardDB 奖池，背包里的钥匙开一次；服务器发来开出的奖励。</summary>
+        [Fact]
+        public void TotoroTreasuryOpensABox()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<TotoroTreasuryModule>.Instance.Startup();
+            GameHarness.Hero(7915, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7916, Constant.ItemId.TotoroTreasureKey, 3));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2037));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TotoroTreasuryView));
+            var mid = new MidTotoroTreasuryView(UIMgr.Instance.GetPanel(UIDefine.TotoroTreasuryView.name).view);
+            Assert.Equal("木宝箱", mid.boxName.text);
+            Assert.Equal(2, mid.list.numItems);
+            Assert.Equal("X1", mid.OneCost.title);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnJump)); // 跳过开箱动画
+            Assert.True(Stage.inst.SimulateClick(mid.btnOpen));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_UPGRADE_TREASURE_DO_OPEN, UpgradeTreasurePrizeList.Parser).OpenNum);
+            var prizes = new UpgradeTreasurePrizeList { OpenNum = 1 };
+            prizes.Prizelist.Add(new NetCmd.ItemInfo { Idx = 10001, Count = 1 });
+            GameHarness.Push(ServerCmdDef.S_UPGRADE_TREASURE_PRIZELIST, prizes);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 100, 1));
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.TotoroTreasuryView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>糖果屋（FunctionUnlockDB 3196 → 跳转 2007）：CandyChargeDB 的活动、CandyRewardDB 的兑换货架；服务器推来糖果屋数据，签到发出请求，回推后签到按钮关上。</summary>
+        [Fact]
+        public void CandyHouseSignsIn()
+        {
+            GameHarness.EnterGame();
+            Singleton<CandyHouseModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
+            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2007));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CandyHouseView));
+            var mid = new MidCandyHouseView(UIMgr.Instance.GetPanel(UIDefine.CandyHouseView.name).view);
+            Assert.Equal(2, mid.shopList.numItems);
+            Assert.Equal(2, mid.tipList.numItems);
+            Assert.True(mid.btnSign.enabled);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnSign));
+            Assert.Equal((int)CandyOpType.Sign, GameHarness.Expect(ClientCmdDef.C_CANDY_HOUSE_OPT, CandyHouses.Parser).OptType);
+            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 1 });
+            Assert.False(mid.btnSign.enabled);
+
+            UIMgr.Instance.HidePanel(UIDefine.CandyHouseView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>拼单商城（FunctionUnlockDB 3223 → 跳转 3223）：PDDDB 的活动与 PDDShopDB 的货架；选满一件去结算，不用券确认后发出购买，服务器回包记下已买。</summary>
+        [Fact]
+        public void PddShopBuysGoods()
+        {
+            GameHarness.EnterGame();
+            Singleton<PddShopModule>.Instance.Startup();
+            GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
+            var data = new MysteriousMerchantData { RemainTurnNum = 1 };
+            data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.PddShopView));
+            var mid = new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view);
+            Assert.Equal(2, mid.listGoods.numItems);
+
+            GComponent first = mid.listGoods.GetChildAt(0).asCom;
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("comNum").asCom.GetChild("btnMax"))); // 第一件限购 2 件，选满
+            Assert.True(Stage.inst.SimulateClick(mid.btnSettlement));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.PddShopSettleMentView), 100, 1));
+            var settle = new MidPddShopSettleMentView(UIMgr.Instance.GetPanel(UIDefine.PddShopSettleMentView.name).view);
+            Assert.Equal(2, settle.listSelect.numItems); // 每件货默认选 1 件
+
+            Assert.True(Stage.inst.SimulateClick(settle.btnOk));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 1));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            MysteriousMerchantOpt buy = GameHarness.Expect(ClientCmdDef.C_MYSTERIOUS_MERCHANT_OPT, MysteriousMerchantOpt.Parser);
+            Assert.Equal(1u, buy.OptType);
+            Assert.Equal(2u, buy.BuyGoodsList.First(g => g.GoodsId == 1).Count);
+            var bought = new MysteriousMerchantData();
+            bought.GoodsData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_OPT_RESP, new MysteriousMerchantOpt { OptType = 1, ChangeData = bought });
+            Assert.Equal(2, Singleton<PddShopModel>.Instance.GetHasBuyNum(1));
+
+            UIMgr.Instance.HidePanel(UIDefine.PddShopView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>奇卡斯宝箱（FunctionUnlockDB 3217 → 跳转 2026）：QksBoxDB 十二格奖品，背包里的奇卡斯币抽一次；服务器推来的本轮已抽记录让抽走的格子显示售罄。</summary>
+        [Fact]
+        public void QksBoxDraws()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<QksBoxModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 });
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2026));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.QksBoxView));
+            var mid = new MidQksBoxView(UIMgr.Instance.GetPanel(UIDefine.QksBoxView.name).view);
+            Assert.True(mid.item12.visible);
+            Assert.False(mid.item1.GetChild("imageSoldOut").visible);
+
+            Assert.True(Stage.inst.SimulateClick(mid.checkBoxSkipAnimation)); // 跳过动画
+            Assert.True(Stage.inst.SimulateClick(mid.btnGet1));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_QIKAS_AWARD, StartQikas.Parser).Num);
+            var drawn = new QikasData { Period = 1 };
+            drawn.Idlist.Add(new QikasId { Id = 1, Num = 1 });
+            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, drawn);
+            Assert.True(mid.item1.GetChild("imageSoldOut").visible);
+
+            UIMgr.Instance.HidePanel(UIDefine.QksBoxView);
+            GameHarness.Frame();
+        }
+    }
+}
