@@ -1,4 +1,4 @@
 public enum EnumHuXiState
 {
-    Hu_Xi = 0,
+    Hu_Xi = 1,
 }

@@ -139,7 +139,7 @@ public class HeadBarBase : UIViewBase
 		{
 			paramName = string.Empty;
 		}
-		else if (agent.GetComponent<ComMapTrajectoryLanding>() != null)
+		else if (agent.GetComponent<ComMapTrajectoryLanding>(false) != null)
 		{
 			paramName = agent.GetComponent<ComMapTrajectoryLanding>(true).GetName();
 		}

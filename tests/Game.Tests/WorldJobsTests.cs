@@ -154,6 +154,35 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 78：主界面的挂机按钮开始挂机，AIManager 的循环找到近处的怪发出普攻；它的掉落（归主角）出现，循环去拾取发出拾取。</summary>
+        [Fact]
+        public void AutoFightAttacksTheNearestMonsterAndPicksUpItsDrop()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
+            skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            var appear = new ObjAppear { ObjID = 801, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(801).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            GameHarness.Drain();
+
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.Equal(801u, Await(ClientCmdDef.ATTACK, ObjAttack.Parser).TargetID);
+            var drop = new ObjAppear { ObjID = 802, ObjType = (int)ObjType.Item, X = 10000 };
+            drop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10001 });
+            drop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemOwner, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8(World.HeroId.ToString()) });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, drop);
+            Assert.Equal(802u, Assert.Single(Await(ClientCmdDef.PICKUP, Pick.Parser).List).ObjID);
+
+            MonoSingleton<AIManager>.Instance.StopAutoFight();
+            MonoSingleton<AIManager>.Instance.StopAutoAttack();
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 802 });
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 801 });
+        }
+
         /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
         [Fact]
         public void JumpButtonJumpsAndSendsTheJump()
