@@ -822,5 +822,7 @@ public partial class LanguageText {
         dictText["DelectRoleView_1"] = "确定删除角色{0}吗？";
         dictText["DelectRoleView_9"] = "请输入以下数字确认删除：";
         dictText["SelectRoleView_2"] = "{0}{1} {2}级";
+        dictText["Skill_39"] = "总伤害：{0}";
+        dictText["Skill_40"] = "每秒伤害：{0}";
     }
 }

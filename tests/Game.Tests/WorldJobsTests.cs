@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -181,6 +182,48 @@ namespace Game.Tests
             MonoSingleton<AIManager>.Instance.StopAutoAttack();
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 802 });
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 801 });
+        }
+
+        /// <summary>任务 11 DPS：主界面的监狱菜单传送到监狱（MapDB 的 ActivityType 22）；那里的 DPS 按钮打开测试时长框，开始后主角打出的伤害记下，再点 DPS 按钮打开 SkillDpsView 列出普攻与总伤害。</summary>
+        [Fact]
+        public void AbattoirDpsMeterCountsTheHerosDamage()
+        {
+            MainView main = World.Enter();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Abattoir);
+            Assert.Equal(0u, Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser).TransID); // ECity.ROLL，传送条走完才发
+            Arrive("1003", 0, 0);
+            GObject btnDps = new MidMainView(main.view).objChat.GetChild("btnDps");
+            Assert.True(GameHarness.RunUntil(() => btnDps.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(btnDps));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SkillDpsTipsView), 5));
+            Assert.True(Stage.inst.SimulateClick(new MidSkillDpsTipsView(UIMgr.Instance.GetPanel(UIDefine.SkillDpsTipsView.name).view).btnStart));
+
+            var hurt = new ObjHurtInfoList();
+            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 901, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = 1, HpChange = -30 } });
+            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
+            Assert.True(Stage.inst.SimulateClick(btnDps));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SkillDpsView), 5));
+            var dps = new MidSkillDpsView(UIMgr.Instance.GetPanel(UIDefine.SkillDpsView.name).view);
+            Assert.Equal(1, dps.list.numItems);
+            Assert.Contains("30", dps.damage.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.SkillDpsView);
+            Singleton<SkillDpsModel>.Instance.Clear();
+            Arrive("1001", 0, 0);
+        }
+
+        /// <summary>任务 11 与 77 击杀文字：服务器报主角 5 连杀，主角头顶出现友方连杀数，播完接着出“势如破竹”的图字。</summary>
+        [Fact]
+        public void SerialKillShowsTheKillBannersOverTheHero()
+        {
+            World.Enter();
+            GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_SERIAL_KILL_INFO, new TerritoryWarPlayerInfo { ObjId = World.HeroId, SerialKillNum = 5 });
+            GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
+            GLabel Banner() => Enumerable.Range(0, layer.numChildren).Select(i => layer.GetChildAt(i)).OfType<GLabel>().FirstOrDefault(l => l.visible && l.GetController("ctKill") != null);
+            Assert.Equal((int)EnumDisplayType.FriendSerialKil, Banner().GetController("ctKill").selectedIndex);
+            Assert.Equal("5", Banner().GetChild("friendlyKill").text);
+            Assert.True(GameHarness.RunUntil(() => Banner()?.GetController("ctKill").selectedIndex == (int)EnumDisplayType.ShiRuPoZhu, 5));
+            Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
         /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
