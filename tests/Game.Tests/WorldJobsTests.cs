@@ -226,6 +226,76 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
+        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动；松开停下。每步贴地要场景的地面碰撞（美术，这里没有），所以主角不迈步、不发移动。</summary>
+        [Fact]
+        public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            MonoSingleton<AIManager>.Instance.StartAutoFight();
+            GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+            Assert.True(Stage.inst.SimulatePress(pad));
+            UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            GameHarness.RunFramesUntil(() => false, 2);
+            Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
+            Assert.True(hero.GetComponent<ComMove>().isEnable);
+            Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
+            Stage.inst.SimulateRelease();
+            GameHarness.RunFramesUntil(() => false, 2);
+            Assert.False(hero.GetComponent<ComMove>().isEnable);
+        }
+
+        /// <summary>任务 10 骑乘：有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，再点则发出下马。</summary>
+        [Fact]
+        public void RideButtonMountsTheDefaultMountAndDismounts()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var mounts = new RidingData { BookLevel = 1 };
+            mounts.RidingMap.Add(2, new OneRiding { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, mounts);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            GObject ride = main.objSkillPad.GetChild("btnRide");
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.Equal(2, Await(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id); // 召唤条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_RIDING_RIDE_ACK, new RidingOpt { Ret = 0, Id = 2 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 2));
+            Assert.Equal(2, hero.GetComponent<ComPlayer>().GetRidingId());
+
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_RIDING_UNRIDE, RidingOpt.Parser).Id);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
+            Assert.Equal(0, hero.GetComponent<ComPlayer>().GetRidingId());
+        }
+
+        /// <summary>任务 10 滑翔：穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，再点发出降落。</summary>
+        [Fact]
+        public void RideButtonFliesWithTheWornWingAndLands()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var wings = new WingData();
+            wings.WingMap.Add(11, new OneWing { Level = 1 });
+            wings.FrequentlyUsed.Add(11);
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            GObject ride = main.objSkillPad.GetChild("btnRide");
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Await(ClientCmdDef.C_WING_FLY, INT.Parser); // 起飞条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_WING_FLY_ACK, new INT { IntValue = 0 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 1));
+            Assert.True(hero.GetComponent<ComPlayer>().IsGetFlying());
+
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.True(Sent(ClientCmdDef.C_WING_LAND));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 0));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+        }
+
         /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
         [Fact]
         public void JumpButtonJumpsAndSendsTheJump()
@@ -267,6 +337,14 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent() != null && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GameHarness.Drain();
+        }
+
+        /// <summary>服务器改主角的一个属性。</summary>
+        private static ObjProperty HeroProp(PropCode code, long value)
+        {
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            return change;
         }
 
         /// <summary>跑帧（传送条、计时器走）直到客户端发出 id 这条请求。</summary>
