@@ -41,6 +41,53 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 14 刷怪点：野外的本地图列出 MonsterRefPositionDB 里本图的两处刷怪点；点一处，主角寻路走过去，发出移动。</summary>
+        [Fact]
+        public void FieldMapListsItsMonsterRefreshPointsAndWalksToOne()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Arrive("1002", 0, 0);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            var tree = (GTree)map.bigMap.GetChild("msgListView").asCom.GetChild("msgList");
+            var rows = Enumerable.Range(0, tree.numChildren).Select(i => tree.GetChildAt(i)).OfType<MapMsgItemCom>().Where(r => r.GetChild("name").text.StartsWith("骷髅兵")).ToList();
+            Assert.Equal(2, rows.Count);
+
+            Assert.True(Stage.inst.SimulateClick(rows[0]));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Assert.Equal((int)EnumMoveType.START, GameHarness.Expect(ClientCmdDef.MOVE, ObjMove.Parser).MoveType);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+            Arrive("1001", 0, 0);
+        }
+
+        /// <summary>任务 14 去往列表：世界地图上野外那一点有两张图（WorldMapDB 同组），点它打开 MapGotoListView 列出两张；点监狱一行的前往，传送条走完发出世界地图传送（ConveyDB 3）。</summary>
+        [Fact]
+        public void WorldMapPointOfTwoMapsListsThemAndGoesToOne()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 1;
+            var points = new MidMapWorldMapSubView(map.worldMap).objMap.GetChild("worldMap").asCom;
+            var field = Enumerable.Range(0, points.numChildren).Select(i => points.GetChildAt(i)).OfType<MapWorldPointCom>().Single(p => p.meta.MapCode == 1002);
+            Assert.True(Stage.inst.SimulateClick(field));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapGotoListView), 5));
+            var list = new MidMapGotoListView(UIMgr.Instance.GetPanel(UIDefine.MapGotoListView.name).view).list;
+            Assert.Equal(2, list.numItems);
+            var prison = list.GetChildAt(0).asCom;
+            Assert.Equal("监狱", prison.GetChild("title").text);
+            Assert.True(Stage.inst.SimulateClick(prison.GetChild("btnOk")));
+            var trans = Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser);
+            Assert.Equal(3u, trans.TransID);
+            Assert.Equal((uint)ConveyType.WorldMap, trans.CostType);
+            UIMgr.Instance.HidePanel(UIDefine.MapGotoListView);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+        }
+
         /// <summary>任务 15：小地图的传送按钮打开 TransmitView（ConveyDB 的城市）；点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
         [Fact]
         public void TransmitViewAndPortalSwitchMaps()
