@@ -53,7 +53,6 @@ public class PetBookItemCom : GComponent
         {
             new PerProperty(){
                 ProperCode = (int)PropEnum.Kind,
-                ValType = (int)ValType.Str,
                 IntValue = _petMeta.PetIdx,
             },
         };

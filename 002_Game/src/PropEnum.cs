@@ -1,4 +1,8 @@
+/// <summary>
+/// Property codes under their short names; each stands for its PropCode member.
+/// </summary>
 public enum PropEnum
 {
-    Kind = 0,
+    /// <summary>The object's row id in its table (a pet's PetDB row): PropCode.Attr_Pet_Idx, which PetPropertyData and ComPet read.</summary>
+    Kind = (int)PropCode.Attr_Pet_Idx,
 }

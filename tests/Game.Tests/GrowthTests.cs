@@ -1,5 +1,6 @@
 using System;
 using FairyGUI;
+using Google.Protobuf;
 using NetCmd;
 using Proto;
 using UnityEngine;
@@ -429,6 +430,58 @@ namespace Game.Tests
             var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
             Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
             Close(UIDefine.PetSelectionView, UIDefine.PetView);
+        }
+        /// <summary>任务 31：宠物页的图鉴按钮打开图鉴，每只图鉴宠物的模型按它的 PetDB 行建起；图鉴页的预览打开那只宠物的预览，经验够时升级发出请求，服务器改主角的图鉴属性后等级变了。</summary>
+        [Fact]
+        public void PetBookModelsPreviewAndUpgrade()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_PetBookExp, 100));
+            Singleton<PetModule>.Instance.Startup();
+            HeroAppears(); // 主角属性的变化经主角实体
+            var pet = new ObjProperty { ObjID = 901 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
+            {
+                pet.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            var pets = new PetList();
+            pets.Pets.Add(pet);
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            var view = Shown<PetView>(UIDefine.PetView);
+            Click(view.view.GetChild("propCom").asCom.GetChild("stageCom").asCom.GetChild("btnManual"));
+            var book = Shown<PetBookView>(UIDefine.PetBookView);
+            GList list = new MidPetBookView(book.view).petList.GetChild("petList").asList;
+            Assert.Equal(2, list.numItems);
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object model = typeof(CommonModelCom).GetField("_uiModelInfo", flags).GetValue(list.GetChildAt(0).asCom.GetChild("modelCom"));
+            var agent = (Entity)typeof(UIModelInfo).GetField("_agent", flags).GetValue(model);
+            Assert.Equal("小狼", agent.GetComponent<ComPet>().GetName());
+            Close(UIDefine.PetBookView);
+
+            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            view = Shown<PetView>(UIDefine.PetView);
+            new MidPetView(view.view).ctPage.selectedIndex = 3;
+            var sub = new MidPetBookSubView(view.view.GetChild("petBookCom").asCom);
+            Assert.Equal(2, sub.listItems.numItems);
+            Click(sub.listItems.GetChildAt(0).asCom.GetChild("btnShow"));
+            var preview = Shown<PetBookPreviewView>(UIDefine.PetBookPreviewView);
+            Assert.Equal("1", new MidPetBookPreviewView(preview.view).level.text);
+            Close(UIDefine.PetBookPreviewView);
+
+            Assert.Equal("0", sub.textLevel.text);
+            GameHarness.Drain();
+            Click(sub.btnUpLevel);
+            GameHarness.Expect(ClientCmdDef.C_PET_BOOK_UPGRADE, PetUpgrade.Parser);
+            GameHarness.Push(ServerCmdDef.S_PET_BOOK_UPGRADE, new PetUpgrade { Res = 0 });
+            var change = new ObjProperty { ObjID = 1 };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBook, ValType = 8, StrValue = new PetBook { BookLevel = 1 }.ToByteString() });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.Equal("1", sub.textLevel.text);
+            Close(UIDefine.PetView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
         [Fact]

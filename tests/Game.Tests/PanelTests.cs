@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView PddShopTurnRewardView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -31,7 +31,7 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
@@ -44,8 +44,6 @@ namespace Game.Tests
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
                 "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
-            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
-                "PetBookView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -137,6 +135,10 @@ namespace Game.Tests
             { "PetSkillUpView", () => (new PetSkillData(5001, 1) { index = 1 }, Pet()) },
             // 宠物进化页的材料位（PetEvolveView）：主宠、0、PetEvolveDB 的 Consume、排除的与已选的宠物
             { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
+            // 宠物图鉴页的预览按钮（PetBookSubView）：那只宠物的 PetDB 行
+            { "PetBookPreviewView", () => Singleton<DaoManager>.Instance.Query(DBName.PetDB, 101) },
+            // 点翅膀祭坛 NPC（NpcModule）：NPC 的号
+            { "WingAltarView", () => 20002 },
             // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
