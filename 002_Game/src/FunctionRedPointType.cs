@@ -1,10 +1,11 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys SkillModule registers and refreshes, under RedPointType's keys that the views bind:
+/// the attribute points (BagView's attribute tab), the skill upgrade (SkillView's skill tab) and
+/// the wing (the main menu's wing button, registered by WingModel).
 /// </summary>
 public enum FunctionRedPointType
 {
-    BagBtn = 235,
-    SkillViewOptBtn = 236,
-    MainViewWing = 237,
+    BagBtn = RedPointType.SkillStatusPoint,
+    SkillViewOptBtn = RedPointType.SkillLvUp,
+    MainViewWing = RedPointType.Wing,
 }

@@ -1,14 +1,15 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys: RedManager keeps every red type in one table. The wing keys are RedPointType's
+/// wing keys, which WingMainView's tabs and the main menu's wing button (by function id) bind;
+/// Fuli_Sign continues the sequence of red keys after RedPointType and clashes with no other key.
 /// </summary>
 public static class RedDefine
 {
     public const int Fuli_Sign = 168;
-    public const int WingTrainingBtnRed = 169;
-    public const int WingTrainingTabRed = 170;
-    public const int WingTrainingBookRed = 171;
-    public const int Wing_LusterStarUpRed = 172;
-    public const int Wing_PosResonanceRed = 173;
-    public const int Wing_PosUpStarRed = 174;
+    public const int WingTrainingBtnRed = (int)RedPointType.Wing;
+    public const int WingTrainingTabRed = (int)RedPointType.WingTraining;
+    public const int WingTrainingBookRed = (int)RedPointType.WingBook;
+    public const int Wing_LusterStarUpRed = (int)RedPointType.WingLuster;
+    public const int Wing_PosResonanceRed = (int)RedPointType.WingPosResonance;
+    public const int Wing_PosUpStarRed = (int)RedPointType.WingPosUpStar;
 }

@@ -1,11 +1,12 @@
 /// <summary>
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// sequence of red keys after RedPointType (0–121) and clash with no other red key; BAG is the bag
+/// button's key SkillModule registers (FunctionRedPointType.BagBtn).
 /// </summary>
 public static class RedEnum
 {
     public const int EXCHANGE = 205;
-    public const int BAG = 206;
+    public const int BAG = (int)FunctionRedPointType.BagBtn;
     public const int DUNGEON = 207;
     public const int SHOP = 208;
     public const int ZHANDOULI = 209;

@@ -1,11 +1,12 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys: RedManager keeps every red type in one table. The riding keys are RedPointType's
+/// riding keys, which RidingMainView's tabs and the main menu's riding button (by function id)
+/// bind; RewardRecovery continues the sequence of red keys after RedPointType.
 /// </summary>
 public static class RedPointFunType
 {
     public const int RewardRecovery = 194;
-    public const int Riding = 195;
-    public const int RidingTraining = 196;
-    public const int RidingBook = 197;
+    public const int Riding = (int)RedPointType.Riding;
+    public const int RidingTraining = (int)RedPointType.RidingTraining;
+    public const int RidingBook = (int)RedPointType.RidingBook;
 }

@@ -1,11 +1,12 @@
 /// <summary>
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
 /// sequence of red keys after RedPointType (0–121) and clash with no other red key; Bless and MagicBox are
-/// the keys BlessModule and MagicBoxModel register (46, 83), LimitConsumption the one RechargeActivityModel registers.
+/// the keys BlessModule and MagicBoxModel register (46, 83), LimitConsumption the one RechargeActivityModel registers,
+/// BagAttr the attribute points' key SkillModule registers (the other attribute page binds it as 41).
 /// </summary>
 public static class RedType
 {
-    public const int BagAttr = 122;
+    public const int BagAttr = (int)RedPointType.SkillStatusPoint;
     public const int Bless = 46;
     public const int LimitConsumption = (int)ActivityRedType.LimitConsumption;
     public const int FragmentInlay = 125;

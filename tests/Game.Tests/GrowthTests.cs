@@ -133,6 +133,7 @@ namespace Game.Tests
             var view = Shown<RidingMainView>(UIDefine.RidingMainView);
             var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
             Assert.Equal(2, dev.listItems.numItems);
+            Assert.True(view.view.GetChild("list_tab").asCom.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（RidingModel 登记）
             GameHarness.Drain();
             Click(dev.btnSetDefault);
             var opt = GameHarness.Expect(ClientCmdDef.C_RIDING_SET_FREQUENTLY, RidingOpt.Parser);
@@ -248,6 +249,7 @@ namespace Game.Tests
             GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
             GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
             Assert.Equal(3, factionA.numItems);
+            Assert.True(view.view.GetChild("list_tab").asCom.GetChild("tabInitiative").asCom.GetChild("redPoint").visible); // 有技能点可升级：技能页签的红点（SkillModule 登记）
             Click(factionA.GetChildAt(0));
             GameHarness.Drain();
             Click(study.GetChild("btnLevelUp"));
@@ -358,6 +360,7 @@ namespace Game.Tests
             var view = Shown<WingMainView>(UIDefine.WingMainView);
             var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
             Assert.Equal(2, dev.listItems.numItems);
+            Assert.True(new MidWingMainView(view.view).list_tab.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（WingModel 登记）
             GameHarness.Drain();
             Click(dev.btnPutOn);
             var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
