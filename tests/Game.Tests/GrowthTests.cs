@@ -199,6 +199,13 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(done.GetChild("goReward"));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_COMPLETE_WAR_ORDER_TASK, WarOrderDoneTask.Parser).TaskId);
+            // 服务器回新的全量数据：任务 1 已领取
+            var after = new WarOrderInfo();
+            after.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 1 });
+            after.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
+            GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, after);
+            Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
+            Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
         }
 
@@ -207,7 +214,8 @@ namespace Game.Tests
         public void BlessValueGetAndTargets()
         {
             Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
+            HeroAppears(); // 主角属性的变化经主角实体
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -219,13 +227,19 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
+            // 服务器随后加主角的守护值
+            var bless = new ObjProperty { ObjID = 1 };
+            bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
+            Assert.Equal(40, mid.pro.value, 3);
 
             Click(mid.btnTask);
             var target = Shown<BlessTargetView>(UIDefine.BlessTargetView);
             var tmid = new MidBlessTargetView(target.view);
             Assert.Equal(2, tmid.itemList.numItems);
-            Assert.Equal("300/1000", tmid.textNowBless.text);
+            Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
