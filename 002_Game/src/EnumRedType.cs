@@ -1,7 +1,7 @@
 /// <summary>
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
 /// sequence of red keys after RedPointType (0–121) and clash with no other red key; FestivalLoginRewards is the
-/// key FestivalActivityModel registers.
+/// key FestivalActivityModel registers, Wardrobe and WardrobeLevelUp the keys WardrobePanel's tab binds (36, 35).
 /// </summary>
 public static class EnumRedType
 {
@@ -20,8 +20,8 @@ public static class EnumRedType
     public const int SeasonMilitaryReward = 161;
     public const int Militaryadd = 162;
     public const int SeasonPrivilege = 163;
-    public const int Wardrobe = 164;
-    public const int WardrobeLevelUp = 165;
+    public const int Wardrobe = (int)RedPointType.Wardrobe;
+    public const int WardrobeLevelUp = (int)RedPointType.WardrobeLevelUp;
     public const int WeChatPointGift = 166;
     public const int ZeroBuyRed = 167;
 }

@@ -2,7 +2,8 @@
 /// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
 /// sequence of red keys after RedPointType (0–121) and clash with no other red key; Bless and MagicBox are
 /// the keys BlessModule and MagicBoxModel register (46, 83), LimitConsumption the one RechargeActivityModel registers,
-/// BagAttr the attribute points' key SkillModule registers (the other attribute page binds it as 41).
+/// BagAttr the attribute points' key SkillModule registers (the other attribute page binds it as 41), the pet keys
+/// the ones PetView's tabs bind (level up 74 on the pet page, fight 73 and formation eye 77 on the formation page).
 /// </summary>
 public static class RedType
 {
@@ -19,9 +20,9 @@ public static class RedType
     public const int GoldEquipEvolution = 132;
     public const int MagicBox = 83;
     public const int AliceGift = 134;
-    public const int PetLevelUp = 135;
-    public const int PetNoneFormations = 136;
-    public const int PetUpFormation = 137;
+    public const int PetLevelUp = (int)RedPointType.PetLevelUp;
+    public const int PetNoneFormations = (int)RedPointType.PetFight;
+    public const int PetUpFormation = (int)RedPointType.PetFormationEyeLevelUp;
     public const int Type_Privilege = 138;
     public const int Type_GrowthFund = 139;
     public const int Type_DailyRecharge = 140;

@@ -327,9 +327,11 @@ namespace Game.Tests
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
+            Bag(806, 50102, 1); // 背包里一件还没收入衣橱的时装
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
             var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
             var select = (ComSelectFashion)mid.comSelectFashion;
             select.cType.selectedIndex = 1; // 整套
@@ -429,6 +431,7 @@ namespace Game.Tests
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
             var view = Shown<PetView>(UIDefine.PetView);
+            Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
             Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
             GameHarness.Drain();
