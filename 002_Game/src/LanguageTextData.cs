@@ -810,6 +810,10 @@ public partial class LanguageText {
         dictText["TeamCaptain_3"] = "请{0}秒后再申请";
         dictText["TerriTory_Strategy_15"] = "{3}只能在{0}的{1}-{2}使用";
         dictText["TerriTory_Strategy_16"] = "{0}生效中，剩余{1}";
+        dictText["TerriTory_Strategy_2"] = "最低消耗{0}积分";
+        dictText["TerriTory_Strategy_3"] = "消耗{0}积分";
+        dictText["TerriTory_Strategy_8"] = "确定消耗{0}积分使用{1}吗？";
+        dictText["TerriTory_Strategy_13"] = "可使用";
         dictText["TerriTory_Strategy_Target"] = "{1}只能对{0}使用";
         dictText["TipLine_1"] = "获得{0}×{1}";
         dictText["WingText_5"] = "操作失败";

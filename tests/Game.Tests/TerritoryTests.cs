@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -101,43 +102,17 @@ namespace Game.Tests
         [Fact]
         public void WorldMapTerritoryPage()
         {
-            var main = new MidMainView(World.Enter(level: 30).view);
+            var main = World.Enter(level: 30);
             try
             {
-                var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
-                guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"build\":[],\"auth\":[0,-1]}";
-                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
-                var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 }; // 会长（职位 1 有全部权限）
-                members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1}" });
-                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
-                GameHarness.Drain();
-                Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
-                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
-                var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-                map.type.selectedIndex = 1;
-                Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
-                var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
-                list.TerritoryList.Add(new TerritoryInfo { Id = 1 });
-                list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
-                GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
-                Assert.Equal(700u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).OwnerId);
-
+                MyGuild(0);
+                var map = OpenWorldMap(main, new TerritoryInfo { Id = 1 });
                 var world = new MidMapWorldMapSubView(map.worldMap);
-                Assert.True(Stage.inst.SimulateClick(world.btnTerritory));
-                Assert.Equal(1, world.ctState.selectedIndex);
                 Assert.True(world.comTerritoryInfo.internalVisible);
 
                 // 点世界地图上野外（1002）的点：那是赤炎的领土，他人领土页显示
-                MapWorldPointCom point = null;
                 var points = world.objMap.GetChild("worldMap").asCom;
-                for (int i = 0; i < points.numChildren; i++)
-                {
-                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1002)
-                    {
-                        point = p;
-                    }
-                }
-                Assert.NotNull(point);
+                MapWorldPointCom point = Point(points, 1002);
                 Assert.True(Stage.inst.SimulateClick(point));
                 Assert.Equal(4, world.ctState.selectedIndex);
                 Assert.True(world.comTheirTerritory.internalVisible);
@@ -156,13 +131,7 @@ namespace Game.Tests
                 Assert.Equal(503u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).AttackerId);
                 Assert.Equal("凤阁", world.comTheirTerritory.GetChild("txtDeclareGuild").text);
                 // 点主城（1001）的点：无主的领土 1，开荒页显示；它的增益按钮开 MapTerriBuffView，列出这块领土的两个增益
-                for (int i = 0; i < points.numChildren; i++)
-                {
-                    if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == 1001)
-                    {
-                        point = p;
-                    }
-                }
+                point = Point(points, 1001);
                 Assert.True(Stage.inst.SimulateClick(point));
                 Assert.Equal(2, world.ctState.selectedIndex);
                 Assert.True(Stage.inst.SimulateClick(world.comKaiHuang.GetChild("btnDetail")));
@@ -199,6 +168,103 @@ namespace Game.Tests
             {
                 World.Leave();
             }
+        }
+
+        /// <summary>他人领土页的战略（TerriStrategyView）：赤炎有两块领土，点轰击开 MapTerriStrategyOptView，显示 TerritoryStrategyCostDB 这块领土的花费；
+        /// 行会积分不足时确认只提示“积分不足”；积分够时确认后发 C_TERRITORY_STRATEGY_USE_REQ（领土、战略、花费），服务器的回复把轰击记进这块领土，
+        /// 界面关上，生效中的战略列出它。</summary>
+        [Fact]
+        public void StrategyOnTheirTerritory()
+        {
+            var main = World.Enter(level: 30);
+            try
+            {
+                // 服务器时间设在本日（05:00 换日）的 14:00，战略开放的 12:00-19:30 之间
+                var day = System.DateTimeOffset.FromUnixTimeSeconds(TimeManager.Instance.ServerTimeSecInt).ToOffset(System.TimeSpan.FromHours(8)).AddHours(-5);
+                long at = new System.DateTimeOffset(day.Year, day.Month, day.Day, 14, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+                GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)at * 1000 });
+                MyGuild(150);
+                var map = OpenWorldMap(main, new TerritoryInfo { Id = 1, OwnerId = 700, OwnerName = "赤炎" });
+                var world = new MidMapWorldMapSubView(map.worldMap);
+                Assert.True(Stage.inst.SimulateClick(Point(world.objMap.GetChild("worldMap").asCom, 1002)));
+                Assert.Equal(4, world.ctState.selectedIndex);
+                var strategy = world.comStrategy;
+                Assert.True(Stage.inst.SimulateClick(strategy.GetChild("listStrategy").asList.GetChildAt(1)));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapTerriStrategyOptView)));
+                var opt = new MidMapTerriStrategyOptView(UIMgr.Instance.GetPanel(UIDefine.MapTerriStrategyOptView.name).view);
+                Assert.Equal("轰击", opt.txtName.text);
+                Assert.Equal("消耗200积分", opt.txtCost.text);
+
+                Assert.True(Stage.inst.SimulateClick(opt.btnConfirm));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+                var tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+                Assert.True(GameHarness.RunFramesUntil(() => tips.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "积分不足"), 600));
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
+
+                MyGuild(500);
+                Assert.True(Stage.inst.SimulateClick(opt.btnConfirm));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                var use = GameHarness.Expect(ClientCmdDef.C_TERRITORY_STRATEGY_USE_REQ, UseTerritoryStrategy.Parser);
+                Assert.Equal((2u, 2u, 200u), (use.TerritoryId, use.StrategyId, use.Bid));
+
+                var answer = new UseTerritoryStrategy { TerritoryId = 2, StrategyId = 2 };
+                answer.Strategy.Add(new TerritoryStrategy { TerritoryId = 2, Strategy = "{\"data\":{\"ts_bombard_hp\":10,\"ts_bombard_username\":\"凤阁\",\"ts_bombard_userid\":503}}" });
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_STRATEGY_USE_RESP, answer);
+                Assert.Equal(10, Singleton<TerritoryModel>.Instance.GetTerriStrategyInfo(2, 2).effectValue);
+                Assert.True(GameHarness.RunFramesUntil(() => !UIMgr.Instance.PanelIsShow(UIDefine.MapTerriStrategyOptView)));
+                Assert.Equal(1, strategy.GetChild("listOn").asList.numItems);
+                map.type.selectedIndex = 0;
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
+
+        /// <summary>服务器推来本行会（凤阁 503，行会积分 score）与成员表（主角是会长，职位 1 有全部权限）。</summary>
+        private static void MyGuild(int score)
+        {
+            var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"purifyoklascore\":" + score + ",\"buff\":[],\"build\":[],\"auth\":[0,-1]}";
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+        }
+
+        /// <summary>小地图开 MapView，换到世界地图页时请求领土列表（C_TERRITORY_OPT List）；服务器回领土 first 与赤炎的领土 2；点领土按钮，领土信息页显示。</summary>
+        private static MidMapView OpenWorldMap(MainView main, TerritoryInfo first)
+        {
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 1;
+            Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
+            var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+            list.TerritoryList.Add(first);
+            list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
+            GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
+            Assert.Equal(700u, Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(2).OwnerId);
+            var world = new MidMapWorldMapSubView(map.worldMap);
+            Assert.True(Stage.inst.SimulateClick(world.btnTerritory));
+            Assert.Equal(1, world.ctState.selectedIndex);
+            return map;
+        }
+
+        /// <summary>世界地图上某张图（MapCode）的点。</summary>
+        private static MapWorldPointCom Point(GComponent points, int mapCode)
+        {
+            for (int i = 0; i < points.numChildren; i++)
+            {
+                if (points.GetChildAt(i) is MapWorldPointCom p && p.meta.MapCode == mapCode)
+                {
+                    return p;
+                }
+            }
+            return null;
         }
     }
 }
