@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "PddShopTurnRewardView PetBookPreviewView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -31,11 +31,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView TreasureBoxView");
+                "SeasonJieSuanTipView SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
@@ -143,6 +143,25 @@ namespace Game.Tests
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
+            // 副本详情的挑战券加号（DungeonDetailView）：这个副本的挑战券的 ItemDB 行；队伍的准备确认（DungeonModule 收到 S_NEWTEAM_AGREEDMREQ）：副本号与队员
+            { "DungeonAddTimesView", () => Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 20101) },
+            { "DungeonReadyView", () => (101u, Singleton<TeamModel>.Instance.GetTeamMebs()) },
+            // 副本结算（DungeonModel 收到 S_DUPLICATE_SETTLEMENT，副本显示统计）：结算、各项总数（至少 1）、最高者的序号、关上后的回调
+            { "DungeonRecordView", () => new System.Collections.Hashtable
+                {
+                    ["proto"] = new NetCmd.DuplicationSettlement { DmID = 101, Time = 95000 }, ["totalHurt"] = 1L, ["totalBeHurt"] = 1L, ["totalTreatment"] = 1L,
+                    ["maxIndexHurt"] = -1, ["maxIndexBrHurt"] = -1, ["maxIndexTreatment"] = -1, ["closeCallback"] = null,
+                } },
+            // 征服界面的藏宝图（ACView.OnClickMapItem）：章节与收集类型；奖励预览（ACView.OnClickBtnPreview）：章节号
+            { "ACCollectView", () => new ACCollectShowParam { chapter = 1, collectType = ACTargetType.CollectTreasureMap } },
+            { "ACRewardView", () => 1 },
+            // 要塞排行的奖励预览（ChallengerRankView → ChallengerModel.ShowRankReWardUI）；锦标赛排行的奖励预览（ChampionshipsRankView）：所在页
+            { "ChallengerRewardView", () => new GameData { ["reward"] = EnumChallengerRewardsType.PlayerRank } },
+            { "ChampionshipsRewardView", () => EnumCtRankType.score },
+            // 勋章天赋页点一个天赋（SeasonMedalTalentSubView）：它的 TalentDB 行
+            { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
+            // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
+            { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
