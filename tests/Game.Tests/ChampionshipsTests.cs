@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>锦标赛（任务 55）：菜单的锦标赛打开 ChampionshipsView，请求本周前三名（榜 20301），服务器的榜单填进列表；
-    /// 排行按钮打开 ChampionshipsRankView（奖励按本赛季的 ChampionshipDB 行取 CommonRankingDB 的档）；
+    /// 排行按钮打开 ChampionshipsRankView（奖励按本赛季的 ChampionshipDB 行取 CommonRankingDB 的档），它的奖励预览打开 ChampionshipsRewardView；
     /// 对阵里点一支队伍打开 ChampionshipsTeamView，显示支持的花费与奖励并请求这支队伍的信息。</summary>
     public class ChampionshipsTests
     {
@@ -34,6 +34,12 @@ namespace Game.Tests
 
             Assert.True(Stage.inst.SimulateClick(view.GetChild("btnRank")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRankView), 100, 1));
+            // 积分榜页的奖励预览：ChampionshipsRewardView 列出 ChampionshipDB 的 RankRewardId（301）在 CommonRankingDB 的两档
+            var rank = new MidChampionshipsRankView(UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRankView.name).view);
+            rank.ctRankType.selectedIndex = (int)EnumCtRankType.score;
+            Assert.True(Stage.inst.SimulateClick(rank.btnPreview));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRewardView), 100, 1));
+            Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRewardView.name).view.GetChild("rankPerList").asList.numItems);
 
             GameHarness.Drain();
             UIMgr.Instance.ShowPanel(UIDefine.ChampionshipsTeamView, 0, false, new MatchTeamInfo(5, (int)EnumChampionStage.RoundSixTeen, 1, 5)); // 如对阵里点队伍（ChampionMatchInfoView.OnClickTeam）

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>副本（任务 49）：详情界面按等级列出副本、显示服务器给的次数与最好时间，挑战券打开加次数界面；进入时没有队伍先建队，
-    /// 建成后发进入请求，队伍的准备确认列出队员、点准备发出同意；服务器的进入回包关掉界面，出现地图（地图号_副本号）把人送进副本地图。</summary>
+    /// 建成后发进入请求，队伍的准备确认列出队员、点准备发出同意；服务器的进入回包关掉界面，出现地图（地图号_副本号）把人送进副本地图；结算显示伤害统计（DungeonRecordView）。</summary>
     public class DungeonTests
     {
         /// <summary>服务器在新地图上让主角出现（OBJ_APPEAR），如 World.Enter 那样。</summary>
@@ -89,6 +89,19 @@ namespace Game.Tests
             Assert.Equal(101, dungeon.curDungeonId);
             Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
             Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+
+            // 副本里服务器推来副本信息，再推结算（胜利）：这个副本显示统计，DungeonRecordView 列出两名队员的伤害
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, new DuplicationInfo { DmID = 101 });
+            var over = new DuplicationSettlement { OptType = (int)DuplicationSettlementType.Success, DmID = 101, Time = 95000 };
+            over.HurtList.Add(new DuplicationHurt { PlayerId = World.HeroId, Hurt = 300 });
+            over.HurtList.Add(new DuplicationHurt { PlayerId = 42, Hurt = 100 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_SETTLEMENT, over);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonRecordView), 100, 1));
+            var record = UIMgr.Instance.GetPanel(UIDefine.DungeonRecordView.name).view.GetChild("listRank").asList;
+            Assert.Equal(2, record.numItems);
+            Assert.Equal("300", record.GetChildAt(0).asCom.GetChild("txtHurt").text);
+            Assert.Equal("25.00%", record.GetChildAt(1).asCom.GetChild("txtPercentHurt").text);
+            UIMgr.Instance.HidePanel(UIDefine.DungeonRecordView);
 
             // 离队（留在副本地图：之后的世界测试从这里回主城）
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
