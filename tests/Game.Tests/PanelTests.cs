@@ -31,11 +31,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
+                "SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
@@ -160,6 +160,8 @@ namespace Game.Tests
             { "ChampionshipsRewardView", () => EnumCtRankType.score },
             // 勋章天赋页点一个天赋（SeasonMedalTalentSubView）：它的 TalentDB 行
             { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
+            // 赛季结算页的奖励预览（SeasonJieSuanSubView.OnClickPreview）：所选的榜
+            { "SeasonRankRewardView", () => RankType.SeasonGuild },
             // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
             { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
         };
