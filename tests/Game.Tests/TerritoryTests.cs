@@ -179,10 +179,9 @@ namespace Game.Tests
             var main = World.Enter(level: 30);
             try
             {
-                // 服务器时间设在本日（05:00 换日）的 14:00，战略开放的 12:00-19:30 之间
-                var day = System.DateTimeOffset.FromUnixTimeSeconds(TimeManager.Instance.ServerTimeSecInt).ToOffset(System.TimeSpan.FromHours(8)).AddHours(-5);
-                long at = new System.DateTimeOffset(day.Year, day.Month, day.Day, 14, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
-                GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)at * 1000 });
+                // 服务器时间：周三 14:00，战略开放的日子与 12:00-19:30 之间（进游戏服的通知重新对时，开服日不变）
+                long at = new System.DateTimeOffset(2026, 12, 16, 14, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+                GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)at * 1000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
                 MyGuild(150);
                 var map = OpenWorldMap(main, new TerritoryInfo { Id = 1, OwnerId = 700, OwnerName = "赤炎" });
                 var world = new MidMapWorldMapSubView(map.worldMap);
