@@ -26,8 +26,6 @@ namespace Game.Tests
                 "PddShopTurnRewardView PetBookPreviewView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
-                "FunOpenTipView UserGuideView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
@@ -116,6 +114,9 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 功能开放时的提示（FunOpenManager 传开放的 FunctionUnlockDB 行）、引导触发（UserGuideModule 传引导号、它的步骤与触发类型）
+            { "FunOpenTipView", () => Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId.DailyActivities) },
+            { "UserGuideView", () => new UserGuideOpenParm(1, (Singleton<DaoManager>.Instance.GetDao(DBName.UserGuideDB) as UserGuideDao).GetGuideLines(1), GuideTriggerType.TaskAccept) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
