@@ -23,19 +23,17 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView PddShopTurnRewardView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "PddShopTurnRewardView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
-                "FunOpenTipView UserGuideView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange");
+                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView TreasureBoxView");
+                "SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
@@ -114,6 +112,9 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 功能开放时的提示（FunOpenManager 传开放的 FunctionUnlockDB 行）、引导触发（UserGuideModule 传引导号、它的步骤与触发类型）
+            { "FunOpenTipView", () => Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId.DailyActivities) },
+            { "UserGuideView", () => new UserGuideOpenParm(1, (Singleton<DaoManager>.Instance.GetDao(DBName.UserGuideDB) as UserGuideDao).GetGuideLines(1), GuideTriggerType.TaskAccept) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
@@ -145,6 +146,27 @@ namespace Game.Tests
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
+            // 副本详情的挑战券加号（DungeonDetailView）：这个副本的挑战券的 ItemDB 行；队伍的准备确认（DungeonModule 收到 S_NEWTEAM_AGREEDMREQ）：副本号与队员
+            { "DungeonAddTimesView", () => Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 20101) },
+            { "DungeonReadyView", () => (101u, Singleton<TeamModel>.Instance.GetTeamMebs()) },
+            // 副本结算（DungeonModel 收到 S_DUPLICATE_SETTLEMENT，副本显示统计）：结算、各项总数（至少 1）、最高者的序号、关上后的回调
+            { "DungeonRecordView", () => new System.Collections.Hashtable
+                {
+                    ["proto"] = new NetCmd.DuplicationSettlement { DmID = 101, Time = 95000 }, ["totalHurt"] = 1L, ["totalBeHurt"] = 1L, ["totalTreatment"] = 1L,
+                    ["maxIndexHurt"] = -1, ["maxIndexBrHurt"] = -1, ["maxIndexTreatment"] = -1, ["closeCallback"] = null,
+                } },
+            // 征服界面的藏宝图（ACView.OnClickMapItem）：章节与收集类型；奖励预览（ACView.OnClickBtnPreview）：章节号
+            { "ACCollectView", () => new ACCollectShowParam { chapter = 1, collectType = ACTargetType.CollectTreasureMap } },
+            { "ACRewardView", () => 1 },
+            // 要塞排行的奖励预览（ChallengerRankView → ChallengerModel.ShowRankReWardUI）；锦标赛排行的奖励预览（ChampionshipsRankView）：所在页
+            { "ChallengerRewardView", () => new GameData { ["reward"] = EnumChallengerRewardsType.PlayerRank } },
+            { "ChampionshipsRewardView", () => EnumCtRankType.score },
+            // 勋章天赋页点一个天赋（SeasonMedalTalentSubView）：它的 TalentDB 行
+            { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
+            // 赛季结算页的奖励预览（SeasonJieSuanSubView.OnClickPreview）：所选的榜
+            { "SeasonRankRewardView", () => RankType.SeasonGuild },
+            // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
+            { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
