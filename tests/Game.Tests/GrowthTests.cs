@@ -1,5 +1,6 @@
 using System;
 using FairyGUI;
+using Google.Protobuf;
 using NetCmd;
 using Proto;
 using UnityEngine;
@@ -132,6 +133,7 @@ namespace Game.Tests
             var view = Shown<RidingMainView>(UIDefine.RidingMainView);
             var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
             Assert.Equal(2, dev.listItems.numItems);
+            Assert.True(view.view.GetChild("list_tab").asCom.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（RidingModel 登记）
             GameHarness.Drain();
             Click(dev.btnSetDefault);
             var opt = GameHarness.Expect(ClientCmdDef.C_RIDING_SET_FREQUENTLY, RidingOpt.Parser);
@@ -197,6 +199,13 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(done.GetChild("goReward"));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_COMPLETE_WAR_ORDER_TASK, WarOrderDoneTask.Parser).TaskId);
+            // 服务器回新的全量数据：任务 1 已领取
+            var after = new WarOrderInfo();
+            after.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 1 });
+            after.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
+            GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, after);
+            Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
+            Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
         }
 
@@ -205,7 +214,8 @@ namespace Game.Tests
         public void BlessValueGetAndTargets()
         {
             Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_HangingValue, 300));
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
+            HeroAppears(); // 主角属性的变化经主角实体
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -217,13 +227,19 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
+            // 服务器随后加主角的守护值
+            var bless = new ObjProperty { ObjID = 1 };
+            bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
+            Assert.Equal(40, mid.pro.value, 3);
 
             Click(mid.btnTask);
             var target = Shown<BlessTargetView>(UIDefine.BlessTargetView);
             var tmid = new MidBlessTargetView(target.view);
             Assert.Equal(2, tmid.itemList.numItems);
-            Assert.Equal("300/1000", tmid.textNowBless.text);
+            Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
@@ -247,6 +263,7 @@ namespace Game.Tests
             GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
             GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
             Assert.Equal(3, factionA.numItems);
+            Assert.True(view.view.GetChild("list_tab").asCom.GetChild("tabInitiative").asCom.GetChild("redPoint").visible); // 有技能点可升级：技能页签的红点（SkillModule 登记）
             Click(factionA.GetChildAt(0));
             GameHarness.Drain();
             Click(study.GetChild("btnLevelUp"));
@@ -310,9 +327,11 @@ namespace Game.Tests
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
+            Bag(806, 50102, 1); // 背包里一件还没收入衣橱的时装
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
             var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
             var select = (ComSelectFashion)mid.comSelectFashion;
             select.cType.selectedIndex = 1; // 整套
@@ -357,6 +376,7 @@ namespace Game.Tests
             var view = Shown<WingMainView>(UIDefine.WingMainView);
             var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
             Assert.Equal(2, dev.listItems.numItems);
+            Assert.True(new MidWingMainView(view.view).list_tab.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（WingModel 登记）
             GameHarness.Drain();
             Click(dev.btnPutOn);
             var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
@@ -411,6 +431,7 @@ namespace Game.Tests
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
             var view = Shown<PetView>(UIDefine.PetView);
+            Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
             Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
             GameHarness.Drain();
@@ -429,6 +450,58 @@ namespace Game.Tests
             var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
             Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
             Close(UIDefine.PetSelectionView, UIDefine.PetView);
+        }
+        /// <summary>任务 31：宠物页的图鉴按钮打开图鉴，每只图鉴宠物的模型按它的 PetDB 行建起；图鉴页的预览打开那只宠物的预览，经验够时升级发出请求，服务器改主角的图鉴属性后等级变了。</summary>
+        [Fact]
+        public void PetBookModelsPreviewAndUpgrade()
+        {
+            Enter();
+            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_PetBookExp, 100));
+            Singleton<PetModule>.Instance.Startup();
+            HeroAppears(); // 主角属性的变化经主角实体
+            var pet = new ObjProperty { ObjID = 901 };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
+            {
+                pet.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            var pets = new PetList();
+            pets.Pets.Add(pet);
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            var view = Shown<PetView>(UIDefine.PetView);
+            Click(view.view.GetChild("propCom").asCom.GetChild("stageCom").asCom.GetChild("btnManual"));
+            var book = Shown<PetBookView>(UIDefine.PetBookView);
+            GList list = new MidPetBookView(book.view).petList.GetChild("petList").asList;
+            Assert.Equal(2, list.numItems);
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object model = typeof(CommonModelCom).GetField("_uiModelInfo", flags).GetValue(list.GetChildAt(0).asCom.GetChild("modelCom"));
+            var agent = (Entity)typeof(UIModelInfo).GetField("_agent", flags).GetValue(model);
+            Assert.Equal("小狼", agent.GetComponent<ComPet>().GetName());
+            Close(UIDefine.PetBookView);
+
+            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            view = Shown<PetView>(UIDefine.PetView);
+            new MidPetView(view.view).ctPage.selectedIndex = 3;
+            var sub = new MidPetBookSubView(view.view.GetChild("petBookCom").asCom);
+            Assert.Equal(2, sub.listItems.numItems);
+            Click(sub.listItems.GetChildAt(0).asCom.GetChild("btnShow"));
+            var preview = Shown<PetBookPreviewView>(UIDefine.PetBookPreviewView);
+            Assert.Equal("1", new MidPetBookPreviewView(preview.view).level.text);
+            Close(UIDefine.PetBookPreviewView);
+
+            Assert.Equal("0", sub.textLevel.text);
+            GameHarness.Drain();
+            Click(sub.btnUpLevel);
+            GameHarness.Expect(ClientCmdDef.C_PET_BOOK_UPGRADE, PetUpgrade.Parser);
+            GameHarness.Push(ServerCmdDef.S_PET_BOOK_UPGRADE, new PetUpgrade { Res = 0 });
+            var change = new ObjProperty { ObjID = 1 };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBook, ValType = 8, StrValue = new PetBook { BookLevel = 1 }.ToByteString() });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.Equal("1", sub.textLevel.text);
+            Close(UIDefine.PetView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
         [Fact]
