@@ -26,14 +26,14 @@ namespace Game.Tests
                 "PddShopTurnRewardView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("closes itself while the hero lives (the server's death push opens it)",
+            Skip("closes itself while the hero lives (the server's death push opens it: WorldJobsTests.TargetAttackDamageDeathAndRevive)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
                 "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
+                "SkillAttrMsgView ComposeAddEnergyView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView PddShopGetCouponView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
@@ -165,6 +165,13 @@ namespace Game.Tests
             { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
             // 赛季结算页的奖励预览（SeasonJieSuanSubView.OnClickPreview）：所选的榜
             { "SeasonRankRewardView", () => RankType.SeasonGuild },
+            // 服务器的 NPC 对话（NpcModule.OnNpcTell 把它拆成 NpcTellnfo）；世界地图上有两张图的点（MapWorldPointCom 传它的 WorldMapData）
+            { "DialogView", () =>
+                {
+                    Singleton<NpcModule>.Instance.ParseNpcTellInfo("欢迎光临\n@商店:npcshop&1\n@离开:exit", out string chat, out var cmds);
+                    return new Module.NpcTellnfo { objId = 702, npcId = "20001", npcName = "杂货商人", chat = chat, sCmd = cmds };
+                } },
+            { "MapGotoListView", () => new WorldGoToData(meta => { }, () => { }, Singleton<MapModel>.Instance.GetWorldMapMetas().Find(d => d.mates.Count > 1)) },
             // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
             { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
         };
@@ -205,6 +212,18 @@ namespace Game.Tests
             schemes.SchemeList.Add(scheme);
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 任务 13 与 11：主城里站着杂货商人（OBJ_APPEAR，DialogView 找它的模型）；主角在主城死过一次（OBJ_DIE：30 秒后自动复活，
+            // 怪物攻城的复活冷却 30 秒 Attr_MonsterInvadeReliveCd）又被复活（RELIVE_ACK），复活倒计时与惩罚界面读这次死亡
+            var npc = new NetCmd.ObjAppear { ObjID = 702, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+            npc.Objprops.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, npc);
+            var cd = new NetCmd.ObjProperty { ObjID = World.HeroId };
+            cd.Objprops.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_MonsterInvadeReliveCd, IntValue = 30000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, cd);
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, new NetCmd.ObjDie { ObjID = World.HeroId, Time = 30 });
+            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new NetCmd.PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
+            cd.Objprops[0].IntValue = 0;
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, cd);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))

@@ -155,6 +155,19 @@ namespace Game.Tests
             Arrive("1001", 0, 0); // 回城
         }
 
+        /// <summary>任务 11 主城复活：主城（MapDB 1001 的复活方式 RELIVEMODE(3) 自动）里死了、服务器给了自动复活时间，开的是复活倒计时界面（ReliveAutoView）而不是野外的选择界面；服务器的复活应答关掉它。</summary>
+        [Fact]
+        public void DeathInTheCityShowsTheAutoReviveCountdown()
+        {
+            World.Enter();
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, Time = 20 });
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView), 10)); // 死亡动作是美术（没有），至多等 6 秒
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
+            Assert.Equal(200, new MidReliveAutoView(UIMgr.Instance.GetPanel(UIDefine.ReliveAutoView.name).view).bar.max); // 十倍刻度
+            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 4 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView));
+        }
+
         /// <summary>任务 13 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。</summary>
         [Fact]
         public void NpcTapOpensDialogWhoseShopFunctionGoesToTheServer()
