@@ -112,6 +112,41 @@ namespace Game.Tests
             Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
         }
 
+        /// <summary>任务 15 翅膀航线：点野外的翅膀祭坛（NpcListDB 20003，类型 110）打开 WingAltarView，列出从它起飞的两条航线（WingFlyRouteDB）；
+        /// 穿着翅膀点前往，起飞条走完发出定点飞行；服务器应答后主角沿航线飞，落在终点（WingFlyPointDB 3）。</summary>
+        [Fact]
+        public void WingAltarListsItsRoutesAndFliesOne()
+        {
+            World.Enter();
+            var wings = new WingData();
+            wings.WingMap.Add(11, new OneWing { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
+            Arrive("1002", 0, 0);
+            var appear = new ObjAppear { ObjID = 703, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20003") });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Entity altar = CharManager.Instance.GetAgentByObjId(703);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => altar.GetComponent<ComHeadBar>(false) != null && hero.isInitFinish, 5));
+
+            Singleton<AISearchTargetModel>.Instance.OnClickChar(altar);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingAltarView), 5));
+            var routes = new MidWingAltarView(UIMgr.Instance.GetPanel(UIDefine.WingAltarView.name).view).list;
+            Assert.Equal(2, routes.numItems);
+            Assert.Equal("飞往东岭", routes.GetChildAt(0).asCom.GetChild("name").text);
+            Assert.True(Stage.inst.SimulateClick(routes.GetChildAt(0).asCom.GetChild("btnGo")));
+            Assert.Equal(1, Await(ClientCmdDef.C_WING_FIXED_FLY, WingFixedFly.Parser).FlyRouteID); // 起飞条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_WING_FIXED_FLY, new WingFixedFly { Ret = 0, FlyRouteID = 1 });
+            Assert.True(hero.GetComponent<ComTrajectory>().isEnable);
+            Assert.True(GameHarness.RunUntil(() => !hero.GetComponent<ComTrajectory>().isEnable, 5)); // 航线 2 秒
+            Assert.Equal(new UnityEngine.Vector3(20f, 0f, 20f), hero.GetPos());
+
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+            Arrive("1001", 0, 0);
+        }
+
         /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
         public void TargetAttackDamageDeathAndRevive()
