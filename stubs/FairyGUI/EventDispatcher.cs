@@ -61,7 +61,8 @@ namespace FairyGUI
             return BubbleEvent(type, data, null, null);
         }
 
-        /// <summary>Calls the handlers of this dispatcher and then of each parent, until one stops propagation.</summary>
+        /// <summary>Calls the handlers of this dispatcher and then of each parent, until one stops propagation. As in FairyGUI, the chain
+        /// of dispatchers with listeners is taken before any handler runs: a parent's first listener added by a handler hears the next event.</summary>
         internal bool BubbleEvent(string type, object data, InputEvent inputEvent, List<EventDispatcher> capturers)
         {
             EventContext context = new EventContext();
@@ -69,12 +70,18 @@ namespace FairyGUI
             context.data = data;
             context.initiator = this;
             context.inputEvent = inputEvent ?? Stage.currentInputEvent;
+            var listening = new HashSet<EventDispatcher>();
+            for (EventDispatcher d = this; d != null; d = d.bubbleParent)
+            {
+                if (d.HasListener(type))
+                    listening.Add(d);
+            }
             for (EventDispatcher d = this; d != null; d = d.bubbleParent)
             {
                 context.sender = d;
                 context._touchCapture = false;
                 d.OnEvent(context);
-                if (d.HasListener(type))
+                if (listening.Contains(d) && d.HasListener(type))
                     d._listeners[type].Invoke(context);
                 if (context._touchCapture && capturers != null && !capturers.Contains(d))
                     capturers.Add(d);

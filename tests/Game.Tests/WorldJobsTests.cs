@@ -391,6 +391,38 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
         }
 
+        /// <summary>任务 78 自动吃药：挂机设置的药品页给第一格（血量 90% 以下）选上背包里的药水；主角掉血到一半，挂机循环用掉一瓶（USE_ITEM 那格药水）。</summary>
+        [Fact]
+        public void AutoPotionIsUsedWhenHpFallsBelowItsSetting()
+        {
+            var main = new MidMainView(BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40)).view);
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(820, 10001, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
+            var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            view.type.selectedIndex = 1; // 药品页（页签在美术里连着 type 控制器）
+            Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("item0").asCom.GetChild("itemSel")));
+            Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("itemTip").asCom.GetChild("list").asList.GetChildAt(0)));
+            Assert.Equal(10001, Singleton<AutoAttackModel>.Instance.GetItemSetting[0].itemId);
+
+            GameHarness.Drain();
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_HpMax, 1000)); // 血量百分比按的上限
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurHp, 500));
+            Assert.Equal(820u, Await(ClientCmdDef.USE_ITEM, UseItem.Parser).ObjID);
+
+            var empty = Singleton<AutoAttackModel>.Instance.GetItemSetting[0];
+            empty.itemId = 0;
+            Singleton<AutoAttackModel>.Instance.SetItemSettingByIdx(empty);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurHp, 1000));
+            UIMgr.Instance.HidePanel(UIDefine.AutoAttackView);
+            MonoSingleton<AIManager>.Instance.StopAutoFight();
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+        }
+
         /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
         [Fact]
         public void JumpButtonJumpsAndSendsTheJump()
