@@ -233,7 +233,7 @@ public class QksBoxShopView : UIPanelBase
 
         itemBuyInfo.limitType = limitType;
         itemBuyInfo.maxNum = maxNum;
-        itemBuyInfo.shopType = data.isNpcShop ? ShopType.NpcShop : ShopType.Store;
+        itemBuyInfo.shopType = data.isNpcShop ? ShopType.NpcShop : ShopType.MarketShop;
         itemBuyInfo.shopId = data.isNpcShop ? data.npcShopMeta.ShopID : data.shopMeta.ShopID;
         string[] pirceArray = (data.isNpcShop ? data.npcShopMeta.Currency : data.shopMeta.Currency).Split(':');
         itemBuyInfo.currencyId = System.Convert.ToInt32(pirceArray[0]);

@@ -38,7 +38,7 @@ public class TaoTaoLeBoxRewardsView : UIPanelBase
             Hide();
             return;
         }
-        (GObject button, List<DataForRewardPool> dataList) = ((GObject, List<DataForRewardPool>))obj;
+        (GObject button, List<DataForRewardPool> dataList) = ((GLoader, List<DataForRewardPool>))obj;
         rewardPoolList = dataList;
         
         _uiMid.listItems.numItems = rewardPoolList.Count;

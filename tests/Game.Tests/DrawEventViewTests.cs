@@ -12,6 +12,19 @@ namespace Game.Tests
     /// </summary>
     public class DrawEventViewTests
     {
+        /// <summary>活动商店（MarketShopDB 的行）的第一件：兑换按钮开通用购买界面，确认发出系统商店购买，服务器回包记下已购。</summary>
+        private static void BuysFirst(GList goods, int shopId)
+        {
+            Assert.True(Stage.inst.SimulateClick(goods.GetChildAt(0).asCom.GetChild("btnExchange")));
+            var buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
+            Assert.True(Stage.inst.SimulateClick(buy.send));
+            BuyDailyShopItem req = GameHarness.Expect(ClientCmdDef.C_BUY_DAILY_SHOP_ITEM, BuyDailyShopItem.Parser);
+            Assert.Equal((shopId, 1), (req.Id, req.Num));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView));
+            GameHarness.Push(ServerCmdDef.S_BUY_DAILY_SHOP_ITEM_ACK, new BuyDailyShopItem { Res = 0, Id = shopId, Limitbuy = 1 });
+            Assert.Equal(1, Singleton<MarketModule>.Instance.GetHasBuyNum(shopId));
+        }
+
         /// <summary>魔盒（FunctionUnlockDB 3218 → 跳转 2024）：TreviAwardDB 三档奖池，九格都许好愿后免费许愿一次。</summary>
         [Fact]
         public void MagicBoxWishes()
@@ -61,7 +74,8 @@ namespace Game.Tests
             Singleton<ItemModule>.Instance.Startup();
             Singleton<LuckyBingoModule>.Instance.Startup();
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
-            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1));
+            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1),
+                ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -89,8 +103,16 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
             Assert.Equal(1, mid.bingoItemList.GetChildAt(1).asCom.GetController("ctSelect").selectedIndex);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoRewardView));
-
             UIMgr.Instance.HidePanel(UIDefine.LuckyBingoRewardView);
+
+            // 商店按钮：MarketShopDB 种类 0 的两件，宾果积分兑换，走系统商店请求
+            Assert.True(Stage.inst.SimulateClick(mid.btnShop));
+            GameHarness.Frame();
+            var shop = new MidLuckyBingoShopView(UIMgr.Instance.GetPanel(UIDefine.LuckyBingoShopView.name).view);
+            Assert.Equal(2, shop.listItems.numItems);
+            BuysFirst(shop.listItems, 11);
+
+            UIMgr.Instance.HidePanel(UIDefine.LuckyBingoShopView);
             UIMgr.Instance.HidePanel(UIDefine.LuckyBingoView);
             GameHarness.Frame();
         }
@@ -193,6 +215,7 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<PddShopModule>.Instance.Startup();
+            Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
             GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
             GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
@@ -238,7 +261,7 @@ namespace Game.Tests
             Singleton<ItemModule>.Instance.Startup();
             Singleton<QksBoxModule>.Instance.Startup();
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
-            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -261,7 +284,55 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, drawn);
             Assert.True(mid.item1.GetChild("imageSoldOut").visible);
 
+            // 商店按钮：神兽商店页（MarketShopDB 种类 99）两件、七七页（种类 97）一件，积分兑换走系统商店请求
+            Assert.True(Stage.inst.SimulateClick(mid.btnShop));
+            GameHarness.Frame();
+            var shop = new MidQksBoxShopView(UIMgr.Instance.GetPanel(UIDefine.QksBoxShopView.name).view);
+            Assert.Equal(2, shop.listItems.numItems);
+            Assert.True(Stage.inst.SimulateClick(shop.listTab.GetChildAt(1)));
+            Assert.Equal(1, shop.listItems.numItems);
+            Assert.True(Stage.inst.SimulateClick(shop.listTab.GetChildAt(0)));
+            BuysFirst(shop.listItems, 21);
+
+            UIMgr.Instance.HidePanel(UIDefine.QksBoxShopView);
             UIMgr.Instance.HidePanel(UIDefine.QksBoxView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>淘淘乐（FunctionUnlockDB 3216 → 跳转 3216）：TaoTaoDB 两个奖池做页签，今天的免费单抽发出请求；服务器推来的保底进度走满进度条，点罐子弹出它的奖励。</summary>
+        [Fact]
+        public void TaoTaoLeDrawsFree()
+        {
+            GameHarness.EnterGame();
+            Singleton<TaoTaoModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7921, (PropCode.Attr_Level, 10));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3216));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TaoTaoLeView));
+            var mid = new MidTaoTaoLeView(UIMgr.Instance.GetPanel(UIDefine.TaoTaoLeView.name).view);
+            Assert.Equal(2, mid.listTab.numItems);
+            Assert.Equal(2, mid.listReward.numItems); // 奖池 1 的普通奖励与稀有奖励
+            Assert.Equal(1, mid.listBigReward.numItems);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnBuy1)); // 免费单抽
+            NewTaoTaoLeReq req = GameHarness.Expect(ClientCmdDef.C_NEW_TTL_REQ, NewTaoTaoLeReq.Parser);
+            Assert.Equal((1, 1, 0), (req.Poolid, req.Times, req.Buy));
+            var info = new NewTaoTaoLeInfoList();
+            info.Taolist.Add(new NewTaoTaoLeInfo { Poolid = 1, Orange = 3 });
+            GameHarness.Push(ServerCmdDef.S_NEW_TTL_INFO, info);
+            Assert.True(GameHarness.RunFramesUntil(() => mid.barCount1.value == 3, 100));
+
+            Assert.True(Stage.inst.SimulateClick(mid.loaderBox1)); // 第一个罐子：品质 3、4 的奖励
+            GameHarness.Frame();
+            var box = new MidTaoTaoLeBoxRewardsView(UIMgr.Instance.GetPanel(UIDefine.TaoTaoLeBoxRewardsView.name).view);
+            Assert.Equal(3, box.listItems.numItems);
+
+            UIMgr.Instance.HidePanel(UIDefine.TaoTaoLeBoxRewardsView);
+            UIMgr.Instance.HidePanel(UIDefine.TaoTaoLeView);
             GameHarness.Frame();
         }
     }

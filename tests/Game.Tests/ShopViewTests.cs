@@ -77,13 +77,22 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<MarketModule>.Instance.Startup();
             GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000));
+            Singleton<MonsterSiegeModule>.Instance.Startup();
+            GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
+            GameHarness.Season();
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.MarketView);
-            GameHarness.Frame();
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MarketView));
+            // 怪物入侵界面（主界面任务栏的怪物入侵）里首领栏的商店按钮（MonsterSiegeBossMsgCom）
+            UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+            GameHarness.Drain();
+            var bossMsg = (GComponent)UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view.GetChild("bossMsg");
+            Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnShop")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MarketView), 100, 1));
             var mid = new MidMarketView(UIMgr.Instance.GetPanel(UIDefine.MarketView.name).view);
-            Assert.Equal(2, mid.tabList.numItems); // MarketShopKindDB 的种类 1 与 2
+            // MarketShopKindDB 的种类 1 与 2（活动商店的种类 0 只在其活动开着时列出，种类 99、97 不在市场）
+            Assert.Equal("杂货", mid.tabList.GetChildAt(0).asCom.GetChild("title").text);
+            Assert.Equal("材料", mid.tabList.GetChildAt(1).asCom.GetChild("title").text);
             Assert.Equal(2, mid.goodsList.numItems); // 种类 1 分类 1 的两件
             Assert.True(Stage.inst.SimulateClick(mid.tabList.GetChildAt(1)));
             Assert.Equal(1, mid.goodsList.numItems);
@@ -100,6 +109,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_BUY_DAILY_SHOP_ITEM_ACK, new BuyDailyShopItem { Res = 0, Id = 1, Limitbuy = 1 });
             Assert.Equal(1, Singleton<MarketModule>.Instance.GetHasBuyNum(1));
             Close(UIDefine.MarketView);
+            Close(UIDefine.MonsterSiegeView);
         }
     }
 }
