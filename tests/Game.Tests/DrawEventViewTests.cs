@@ -249,6 +249,19 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_OPT_RESP, new MysteriousMerchantOpt { OptType = 1, ChangeData = bought });
             Assert.Equal(2, Singleton<PddShopModel>.Instance.GetHasBuyNum(1));
 
+            // 领券按钮：PDDCouponTurnDB 今日充值 0 档的说明与八格转盘，转一次；服务器回的券号让转盘停下，弹出所得的券
+            Assert.True(Stage.inst.SimulateClick(mid.btnGetCoupon));
+            GameHarness.Frame();
+            var wheel = new MidPddShopGetCouponView(UIMgr.Instance.GetPanel(UIDefine.PddShopGetCouponView.name).view);
+            Assert.Equal(2, wheel.listDes.numItems);
+            Assert.True(Stage.inst.SimulateClick(wheel.chou));
+            Assert.Equal(2u, GameHarness.Expect(ClientCmdDef.C_MYSTERIOUS_MERCHANT_OPT, MysteriousMerchantOpt.Parser).OptType);
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_OPT_RESP, new MysteriousMerchantOpt { OptType = 2, CouponId = 2, ChangeData = new MysteriousMerchantData() });
+            Assert.Equal(0u, Singleton<PddShopModel>.Instance.RemainTurnNum);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.PddShopTurnRewardView), 600));
+
+            UIMgr.Instance.HidePanel(UIDefine.PddShopTurnRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.PddShopGetCouponView);
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
             GameHarness.Frame();
         }
