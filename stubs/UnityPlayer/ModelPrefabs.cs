@@ -1,6 +1,7 @@
 // Stand-in for the scripts the model prefabs carry (model art is not built here): the prefab of a monster, pet or
 // NPC model (Prefab/Char/Monster, Model/Pet, Prefab/Char/Npc) carries its AnimSet, the script ApprInfo hands the
-// shared NPC animator controller to when the model has loaded; it has no clips of its own to put in.
+// shared NPC animator controller to when the model has loaded; it has no clips of its own to put in. The scales event's
+// prefab (Prefab/UI/Activity/tianPing) carries its Spine skeleton, which LibraActDrawSubView plays and resets.
 using UnityEngine;
 
 public static class ModelPrefabs
@@ -14,6 +15,10 @@ public static class ModelPrefabs
             && prefab.GetComponent<AnimSet>() == null)
         {
             prefab.AddComponent<AnimSet>();
+        }
+        if (prefab != null && path.EndsWith("/Activity/tianPing.prefab") && prefab.GetComponentInChildren<Spine.Unity.SkeletonAnimation>() == null)
+        {
+            prefab.AddComponent<Spine.Unity.SkeletonAnimation>();
         }
         return asset;
     }

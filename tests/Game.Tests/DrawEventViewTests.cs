@@ -348,5 +348,40 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.TaoTaoLeView);
             GameHarness.Frame();
         }
+
+        /// <summary>天秤（FunctionUnlockDB 3222 → 跳转 2023）：本赛季的 LibraDB 活动与 LibraItemDB 奖池；打开时请求活动数据，服务器的奖池进奖励列表，免费单抽发出请求，回包弹出所得。</summary>
+        [Fact]
+        public void LibraActDrawsFree()
+        {
+            GameHarness.EnterGame();
+            Singleton<LibraActModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
+            GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
+            GameHarness.Expect(ClientCmdDef.C_GREED_SCALES_DATA, GreedScalesData.Parser);
+            var data = new GreedScalesData { TotalItemCount = 450 };
+            data.ItemList.Add(new ItemUnit { Id = 1, Count = 1 });
+            data.ItemList.Add(new ItemUnit { Id = 2, Count = 5 });
+            GameHarness.Push(ServerCmdDef.S_GREED_SCALES_DATA_RESP, data);
+            var page = new MidLibraActDrawSubView(new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view).comLibra);
+            Assert.Equal(2, page.listReward.numItems);
+
+            Assert.True(Stage.inst.SimulateClick(page.btnBuy1)); // 今天的免费次数
+            Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GREED_SCALES_DRAW, GreedScalesDraw.Parser).DrawCount);
+            var drawn = new GreedScalesDraw { TotalItemCount = 455 };
+            drawn.ItemList.Add(new ItemUnit { Id = 2, Count = 5 });
+            GameHarness.Push(ServerCmdDef.S_GREED_SCALES_DRAW_RESP, drawn);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 100, 1));
+            Assert.True(GameHarness.RunFramesUntil(() => Stage.inst.SimulateClick(page.btnBuy1) && GameHarness.Next()?.id == ClientCmdDef.C_GREED_SCALES_DRAW, 200)); // 一秒后解锁，可再抽
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.LibraActView);
+            GameHarness.Frame();
+        }
     }
 }
