@@ -95,7 +95,7 @@ public static class UIDefine
     public static UIPanelType FestivalFindNpcView { get; } = new UIPanelType("FestivalActivity", "FestivalFindNpcView", UILayerType.Normal, false);
     public static UIPanelType FestivalGiftView { get; } = new UIPanelType("FestivalActivity", "FestivalGiftView", UILayerType.Normal, false);
     public static UIPanelType FestivalLoginRewardsView { get; } = new UIPanelType("FestivalActivity", "FestivalLoginRewardsView", UILayerType.Normal, false);
-    public static UIPanelType FestivalRechargeDrawView { get; } = new UIPanelType("FestivalActivity", "FestivalRechargeDrawView", UILayerType.Normal, false);
+    public static UIPanelType FestivalRechargeDrawView { get; } = new UIPanelType("FestivalActivity", "FestivalRechargeDrawView", UILayerType.Normal, false, "GodMoon");
     public static UIPanelType FestivalRefMonsterView { get; } = new UIPanelType("FestivalActivity", "FestivalRefMonsterView", UILayerType.Normal, false);
     public static UIPanelType FestivalWeaponPackView { get; } = new UIPanelType("FestivalActivity", "FestivalWeaponPackView", UILayerType.Normal, false);
     public static UIPanelType FirstChargeView { get; } = new UIPanelType("FirstCharge", "FirstChargeView", UILayerType.Normal, true);

@@ -9,6 +9,7 @@ namespace Game.Tests
     /// 节日活动（任务 65）：主界面节日活动按钮的跳转打开节日活动界面，页签是 FunctionUnlockDB 100064 列出的已开活动；
     /// 每日礼包页按 FestivalDailyGiftDB 列出礼包，领免费礼包发出请求，回包后记为已领。充值抽大奖的功能指向
     /// 它的界面类 FestivalRechargeDrawView（UIDefine 里原来的 FestivalActivityDrawView 没有界面类）。
+    /// 每日充值、时装礼包、充值抽大奖页从各自的页签打开；神月转盘从主界面的跳转打开。
     /// </summary>
     public class FestivalTests
     {
@@ -17,6 +18,7 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<FestivalActivityModule>.Instance.Startup();
+            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
             GameHarness.Hero(7501, (PropCode.Attr_Level, 10));
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
             Assert.Same(UIDefine.FestivalRechargeDrawView, Singleton<FestivalActivityModel>.Instance.dictSubViewType[EnumFunctionId.FestivalActivityDraw]);
@@ -27,7 +29,7 @@ namespace Game.Tests
             GameHarness.Frame();
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FestivalActivityView));
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
-            Assert.Equal(1, mid.listTab.numItems);
+            Assert.Equal(4, mid.listTab.numItems); // 每日礼包、每日充值、时装礼包、充值抽大奖（按 AreaPosX）
             Assert.Equal(EnumFunctionId.FestivalDailyGift, (EnumFunctionId)mid.listTab.GetChildAt(0).data);
             UIPanelBase page = UIMgr.Instance.GetPanel(UIDefine.FestivalDailyGiftView.name);
             Assert.True(page.visible);
@@ -44,6 +46,99 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.FestivalActivityView);
             GameHarness.Frame();
             Assert.False(page.visible);
+        }
+
+        /// <summary>点一个页签，等它的页面显示出来。</summary>
+        private static GComponent Page(TALNEZOGame.MidFestivalActivityView mid, int tab, UIPanelType page)
+        {
+            Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChildAt(tab)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.GetPanel(page.name)?.visible == true, 100, 1));
+            return UIMgr.Instance.GetPanel(page.name).view;
+        }
+
+        /// <summary>
+        /// 每日充值页按 DailyChargeV2DB 两档列出，今天充了 60 领第一档，服务器的已领记录让它排到后面并显示已领；
+        /// 时装礼包页显示 DiscountGiftDB 类型 2 的第一个礼包，购买发出请求，服务器的购买记录让它显示已购；
+        /// 充值抽大奖页列出 GodMoonDB 充值活动的奖品与每日上限。
+        /// </summary>
+        [Fact]
+        public void FestivalPagesClaimAndBuy()
+        {
+            GameHarness.EnterGame();
+            Singleton<FestivalActivityModule>.Instance.Startup();
+            Singleton<DiscountGiftModule>.Instance.Startup();
+            Singleton<UIModelManager>.Instance.Startup(); // 界面里的模型（如 GameInit 所启，模板预设异步载入）
+            UnityEngine.PlayerLoopRunner.RunFrames(2);
+            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7502, (PropCode.Attr_Level, 10), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
+            GameHarness.Frame();
+            var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
+
+            var charge = new TALNEZOGame.MidFestivalActivityDailyChargeView(Page(mid, 1, UIDefine.FestivalActivityDailyChargeView));
+            Assert.Equal(2, charge.listRechargeItems.numItems);
+            GComponent first = charge.listRechargeItems.GetChildAt(0).asCom;
+            Assert.Equal(2, first.GetController("cStatus").selectedIndex); // 60 档可领
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("btnGet")));
+            Assert.Equal(60, GameHarness.Expect(ClientCmdDef.C_DAILY_RECHARGE_V2_REWARD, DailyRecharges.Parser).Num);
+            var claimed = new DailyRechargeInfo();
+            claimed.DailyRechargelist.Add(new DailyRecharges { Num = 60 });
+            GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_V2_INFO, claimed);
+            Assert.Equal(1, charge.listRechargeItems.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+
+            var pack = new TALNEZOGame.MidFestivalFashionPackView(Page(mid, 2, UIDefine.FestivalFashionPackView));
+            Assert.Equal("节日时装礼包", pack.labelTip1.title);
+            Assert.Equal(0, pack.ctrlType.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(pack.btnGet));
+            Assert.Equal(201, GameHarness.Expect(ClientCmdDef.C_BUY_DISCOUNT_GIFT, DiscountGiftBuyAck.Parser).Id);
+            var bought = new DiscountGiftInfo();
+            bought.Giftslist.Add(new SingleDiscountGift { Id = 201, Buynum = 1, Maxnum = 1 });
+            GameHarness.Push(ServerCmdDef.S_DISCOUNT_GIFT_INFO, bought);
+            Assert.Equal(1, pack.ctrlType.selectedIndex);
+
+            var draw = new TALNEZOGame.MidFestivalRechargeDrawView(Page(mid, 3, UIDefine.FestivalRechargeDrawView));
+            Assert.StartsWith("0/50", draw.allnum.text); // 充值活动的每日上限
+            Assert.Equal("2", draw.award1.title);
+            Assert.Equal("充值得转盘次数", draw.des.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.FestivalActivityView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>神月（FunctionUnlockDB 3267 → 跳转 3267）：GodMoonDB 的钥匙活动与 GodMoonTotalDB 的累计奖励；背包里有钥匙转一次，转盘停下后弹出奖励。</summary>
+        [Fact]
+        public void GodMoonSpinsWithAKey()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<RechargeModule>.Instance.Startup();
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
+            GameHarness.Hero(7503, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(7504, Constant.ItemId.GodMoonKey, 3));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3267));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GodMoonView), 100, 1));
+            var mid = new Game.MidGodMoonView(UIMgr.Instance.GetPanel(UIDefine.GodMoonView.name).view);
+            Assert.StartsWith("0/50", mid.allnum.text);
+            Assert.Equal("2", mid.award1.title);
+
+            Assert.True(Stage.inst.SimulateClick(mid.chou));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_WEEKENDTURN_V2, WeedendTurnReq.Parser).Req);
+            var drawn = new WeedendTurnDrawList();
+            drawn.Drawlist.Add(new WeedendTurnReq { Req = 1, Reward = 1 });
+            GameHarness.Push(ServerCmdDef.S_WEEKENDTURN_DRAWLIST_V2_ACK, drawn);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 1000));
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.GodMoonView);
+            GameHarness.Frame();
         }
     }
 }
