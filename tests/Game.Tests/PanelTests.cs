@@ -21,19 +21,17 @@ namespace Game.Tests
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView PetBookPreviewView SeasonMedalSkillView TipsBoxPreview TipsBuffView TipsRewardView");
+                "TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
-                "FunOpenTipView UserGuideView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView TreasureBoxView");
+                "SkillAttrMsgView ComposeAddEnergyView DialogView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
@@ -42,8 +40,6 @@ namespace Game.Tests
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
                 "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
-            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
-                "PetBookView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -114,6 +110,9 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 功能开放时的提示（FunOpenManager 传开放的 FunctionUnlockDB 行）、引导触发（UserGuideModule 传引导号、它的步骤与触发类型）
+            { "FunOpenTipView", () => Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId.DailyActivities) },
+            { "UserGuideView", () => new UserGuideOpenParm(1, (Singleton<DaoManager>.Instance.GetDao(DBName.UserGuideDB) as UserGuideDao).GetGuideLines(1), GuideTriggerType.TaskAccept) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
@@ -135,6 +134,10 @@ namespace Game.Tests
             { "PetSkillUpView", () => (new PetSkillData(5001, 1) { index = 1 }, Pet()) },
             // 宠物进化页的材料位（PetEvolveView）：主宠、0、PetEvolveDB 的 Consume、排除的与已选的宠物
             { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
+            // 宠物图鉴页的预览按钮（PetBookSubView）：那只宠物的 PetDB 行
+            { "PetBookPreviewView", () => Singleton<DaoManager>.Instance.Query(DBName.PetDB, 101) },
+            // 点翅膀祭坛 NPC（NpcModule）：NPC 的号
+            { "WingAltarView", () => 20002 },
             // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
@@ -145,6 +148,27 @@ namespace Game.Tests
             { "PddShopTurnRewardView", () => 1u },
             // 淘淘乐点一个罐子（TaoTaoLeView.OnClickLoaderBox1）：罐子的加载器与它的奖励
             { "TaoTaoLeBoxRewardsView", () => (new FairyGUI.GLoader(), new List<TaoTaoLeView.DataForRewardPool> { new TaoTaoLeView.DataForRewardPool(1, 10001, 3, 1, false) }) },
+            // 副本详情的挑战券加号（DungeonDetailView）：这个副本的挑战券的 ItemDB 行；队伍的准备确认（DungeonModule 收到 S_NEWTEAM_AGREEDMREQ）：副本号与队员
+            { "DungeonAddTimesView", () => Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 20101) },
+            { "DungeonReadyView", () => (101u, Singleton<TeamModel>.Instance.GetTeamMebs()) },
+            // 副本结算（DungeonModel 收到 S_DUPLICATE_SETTLEMENT，副本显示统计）：结算、各项总数（至少 1）、最高者的序号、关上后的回调
+            { "DungeonRecordView", () => new System.Collections.Hashtable
+                {
+                    ["proto"] = new NetCmd.DuplicationSettlement { DmID = 101, Time = 95000 }, ["totalHurt"] = 1L, ["totalBeHurt"] = 1L, ["totalTreatment"] = 1L,
+                    ["maxIndexHurt"] = -1, ["maxIndexBrHurt"] = -1, ["maxIndexTreatment"] = -1, ["closeCallback"] = null,
+                } },
+            // 征服界面的藏宝图（ACView.OnClickMapItem）：章节与收集类型；奖励预览（ACView.OnClickBtnPreview）：章节号
+            { "ACCollectView", () => new ACCollectShowParam { chapter = 1, collectType = ACTargetType.CollectTreasureMap } },
+            { "ACRewardView", () => 1 },
+            // 要塞排行的奖励预览（ChallengerRankView → ChallengerModel.ShowRankReWardUI）；锦标赛排行的奖励预览（ChampionshipsRankView）：所在页
+            { "ChallengerRewardView", () => new GameData { ["reward"] = EnumChallengerRewardsType.PlayerRank } },
+            { "ChampionshipsRewardView", () => EnumCtRankType.score },
+            // 勋章天赋页点一个天赋（SeasonMedalTalentSubView）：它的 TalentDB 行
+            { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
+            // 赛季结算页的奖励预览（SeasonJieSuanSubView.OnClickPreview）：所选的榜
+            { "SeasonRankRewardView", () => RankType.SeasonGuild },
+            // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
+            { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
