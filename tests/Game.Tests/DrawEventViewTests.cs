@@ -349,12 +349,13 @@ namespace Game.Tests
             GameHarness.Frame();
         }
 
-        /// <summary>天秤（FunctionUnlockDB 3222 → 跳转 2023）：本赛季的 LibraDB 活动与 LibraItemDB 奖池；打开时请求活动数据，服务器的奖池进奖励列表，免费单抽发出请求，回包弹出所得。</summary>
+        /// <summary>天秤（FunctionUnlockDB 3222 → 跳转 2023）：本赛季的 LibraDB 活动与 LibraItemDB 奖池；打开时请求活动数据，服务器的奖池进奖励列表，免费单抽发出请求，回包弹出所得；累计页签领累计奖励。</summary>
         [Fact]
         public void LibraActDrawsFree()
         {
             GameHarness.EnterGame();
             Singleton<LibraActModule>.Instance.Startup();
+            Singleton<FestivalActivityModule>.Instance.Startup();
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }); // 登录时的服务器时间
             GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
             GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
@@ -378,6 +379,18 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_GREED_SCALES_DRAW_RESP, drawn);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 100, 1));
             Assert.True(GameHarness.RunFramesUntil(() => Stage.inst.SimulateClick(page.btnBuy1) && GameHarness.Next()?.id == ClientCmdDef.C_GREED_SCALES_DRAW, 200)); // 一秒后解锁，可再抽
+
+            // 累计页签（LibraAddUp：CyclicActivitiesDB 天秤入口的两档）：服务器的累计进度到第一档，领取发出请求
+            var view = new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view);
+            view.ctTab.selectedIndex = 1; // 页签按钮切换它关联的页控制器
+            GList addUp = view.comAddUp.GetChild("listView").asList;
+            Assert.Equal(2, addUp.numItems);
+            GameHarness.Push(ServerCmdDef.S_CIRCLE_ACTIVITIES_DRAW_INFO, new CircleActivitiesDrawState { Activityid = 9, Currvalue = 10 });
+            GButton get = addUp.GetChildAt(0).asCom.GetChild("btnGet").asButton;
+            Assert.True(get.enabled);
+            Assert.True(Stage.inst.SimulateClick(get));
+            CircleActivitiesDraw claim = GameHarness.Expect(ClientCmdDef.C_CIRCLE_ACTIVITIES_DRAW_GIFT, CircleActivitiesDraw.Parser);
+            Assert.Equal((9, 1), (claim.Activityid, claim.Sectionid));
 
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
             UIMgr.Instance.HidePanel(UIDefine.LibraActView);
