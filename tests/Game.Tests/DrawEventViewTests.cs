@@ -371,6 +371,10 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_GREED_SCALES_DATA_RESP, data);
             var page = new MidLibraActDrawSubView(new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view).comLibra);
             Assert.Equal(2, page.listReward.numItems);
+            Assert.True(Stage.inst.SimulateClick(page.btnDetail)); // 奖池详情
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActRewardView), 100, 1));
+            Assert.Equal(2, new MidLibraActRewardView(UIMgr.Instance.GetPanel(UIDefine.LibraActRewardView.name).view).listReward.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.LibraActRewardView);
 
             Assert.True(Stage.inst.SimulateClick(page.btnBuy1)); // 今天的免费次数
             Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GREED_SCALES_DRAW, GreedScalesDraw.Parser).DrawCount);
