@@ -312,7 +312,7 @@ namespace Game.Tests
             GameHarness.Frame();
         }
 
-        /// <summary>淘淘乐（FunctionUnlockDB 3216 → 跳转 3216）：TaoTaoDB 两个奖池做页签，今天的免费单抽发出请求；服务器推来的保底进度走满进度条，点罐子弹出它的奖励。</summary>
+        /// <summary>淘淘乐（FunctionUnlockDB 3216 → 跳转 3216）：TaoTaoDB 两个奖池做页签，今天的免费单抽发出请求；服务器推来的保底进度走满进度条；淘淘币不够时确认用钻石补足；点罐子弹出它的奖励。</summary>
         [Fact]
         public void TaoTaoLeDrawsFree()
         {
@@ -338,6 +338,15 @@ namespace Game.Tests
             info.Taolist.Add(new NewTaoTaoLeInfo { Poolid = 1, Orange = 3 });
             GameHarness.Push(ServerCmdDef.S_NEW_TTL_INFO, info);
             Assert.True(GameHarness.RunFramesUntil(() => mid.barCount1.value == 3, 100));
+
+            // 今天的免费次数用过（主角属性），背包里没有淘淘币：单抽先确认用钻石补足，确认后发出带购买的请求
+            Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示，这里没有经登录进来
+            GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_TaoTaoLeFree, "1:1"));
+            Assert.True(Stage.inst.SimulateClick(mid.btnBuy1));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 1));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            NewTaoTaoLeReq paid = GameHarness.Expect(ClientCmdDef.C_NEW_TTL_REQ, NewTaoTaoLeReq.Parser);
+            Assert.Equal((1, 1, 1), (paid.Poolid, paid.Times, paid.Buy));
 
             Assert.True(Stage.inst.SimulateClick(mid.loaderBox1)); // 第一个罐子：品质 3、4 的奖励
             GameHarness.Frame();
