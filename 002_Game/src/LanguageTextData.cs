@@ -117,6 +117,7 @@ public partial class LanguageText {
         dictText["Guild_Tishi_78"] = "公会光辉不足";
         dictText["Guild_Tishi_8"] = "没有权限";
         dictText["Guild_Tishi_9"] = "该成员已是此职务";
+        dictText["Guild_Ui_15"] = "[color=#{0}]{1}[/color]";
         dictText["Guild_Ui_20"] = "对方不在线";
         dictText["Guild_Ui_21"] = "请选择一个公会";
         dictText["Guild_Ui_22"] = "你还没有加入公会";

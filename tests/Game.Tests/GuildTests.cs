@@ -12,7 +12,7 @@ namespace Game.Tests
         private static NewGuildData Guild(uint id, string name, int level)
         {
             var data = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = id } };
-            data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],"
+            data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"auth\":[0,255,0,0,0,0],"
                 + "\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
             return data;
         }
@@ -109,6 +109,71 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
             Assert.False(Singleton<GuildModel>.Instance.HasGuild());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+        }
+
+        /// <summary>服务器的成员列表：我（会长，职位 1，有全部权限）。</summary>
+        private static void MeAsLeader()
+        {
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+        }
+
+        private static MidGuildMembersManagedPanel OpenMyGuild(MainView main)
+        {
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            return new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+        }
+
+        /// <summary>任务 44：建筑页：议事厅列出 GuildAssemblyHallDB 的增益（补到六格），点一个开增益提示，购买发请求，服务器的行会数据里的在用增益列出；英灵殿列出行会技能（GuildValhallaDB → SkillDB），学习发请求，回包与新的技能属性后等级变；升级按钮发建筑升级。</summary>
+        [Fact]
+        public void BuildPageChamberBuysBuffsAndValhallaLearnsSkills()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            GameHarness.Drain();
+            var panel = OpenMyGuild(main);
+            panel.cUi.selectedIndex = 3;
+            Controller buildIndex = panel.GuildBuildPage.GetController("BuildIndex");
+
+            buildIndex.selectedIndex = 1;
+            GComponent chamber = panel.GuildBuildPage.GetChild("viewChamber").asCom;
+            GList buffs = chamber.GetChild("listSkill").asList;
+            Assert.Equal(6, buffs.numItems);
+            Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
+            Assert.Equal("行会增益，攻击提升20%", new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view).labDec.text);
+            UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
+            Assert.Contains("800", chamber.GetChild("labCost").text);
+            Assert.True(Stage.inst.SimulateClick(chamber.GetChild("btnBuy")));
+            Assert.Equal(102u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUY_BUFF, NewGuildBuyBuff.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_BUY_BUFF_ACK, new NewGuildBuyBuff { Result = 0 });
+            var bought = Guild(503, "凤阁", 1);
+            bought.BaseData.Property = bought.BaseData.Property.Replace("\"buff\":[]", "\"buff\":[[102,1800]]");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, bought);
+            Assert.Equal("行会增益二", chamber.GetChild("listSkill2").asList.GetChildAt(0).asCom.GetChild("title").text);
+
+            buildIndex.selectedIndex = 2;
+            GComponent valhalla = panel.GuildBuildPage.GetChild("viewValhalla").asCom;
+            GList skills = valhalla.GetChild("listSkill").asList;
+            Assert.Equal(2, skills.numItems);
+            Assert.Equal("Lv：0", valhalla.GetChild("labLevel").text);
+            Assert.Equal("100", valhalla.GetChild("labCost").text);
+            Assert.True(Stage.inst.SimulateClick(valhalla.GetChild("btnBuy")));
+            Assert.Equal(90001, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_LEARN_SKILL, NewGuildLearnSkill.Parser).Skillid);
+            var learnt = new ObjProperty { ObjID = World.HeroId };
+            learnt.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GuildSkills, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:1") });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
+            Assert.Equal("Lv：1", valhalla.GetChild("labLevel").text);
+            Assert.Equal("200", valhalla.GetChild("labCost").text);
+
+            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("BtnUpGrade")));
+            Assert.Equal((int)GuildBuildMsgType.Hero, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUILDUPLV, NewGuildBuildUpLv.Parser).Id);
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
         /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>

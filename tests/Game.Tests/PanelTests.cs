@@ -31,19 +31,13 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
-            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
-                "GuildStorePageView");
+                "ACCollectView ACRewardView ChampionshipsRewardView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
                 "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
                 "FragmentInlayMainView FragmentInlaySelectedView");
-            Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
-                "GuildCallACBossView");
-            Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
-                "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
             Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
                 "PetBookView");
         }
@@ -141,6 +135,14 @@ namespace Game.Tests
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
+            // 聊天行的头像（CommonPlayerHeadCom → ToolManager.ShowPlayerTips；拉黑或跨服查看时开操作框）：那行的发送者
+            { "ChatTipPlayerView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", level = 40, playerId = "77" } },
+            { "ChatTipPlayerOptView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", playerId = "77" } },
+            // 行会副本：地图上点一个位置发指令（MapItemCom）、副本结算（DungeonModel.OnGuildDungeonOver）、聊天里的战绩分享（ToolManager.OnGuildDunegonShare）、议事厅点一个增益（GuildChamberView）
+            { "GuildDungeonInputView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            { "GuildDungeonResultView", () => new ParmGuildDungeonResult { isWin = 0, hurtList = new List<NetCmd.DuplicationHurt> { new NetCmd.DuplicationHurt { PlayerName = "me", Hurt = 100 } }, dupName = "行会副本", isGuildDungeon = 1 } },
+            { "GuildDungeonShareView", () => new ParmGuildDungeonShare { isWin = 1, guildName = "凤阁", dupName = "行会副本", playerName = "me", myHurt = 100, myRank = 1, isGuildDup = 1 } },
+            { "GuildSkillTipView", () => new GameData { ["isBuff"] = true, ["buffId"] = 101 } },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
         };
@@ -181,6 +183,10 @@ namespace Game.Tests
             schemes.SchemeList.Add(scheme);
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 任务 44：服务器登录时发的本人行会（S_NEWGUILD_MYGUILD_NTF）：行会属性里的各建筑等级，行会商店页读藏宝阁的
+            var guild = new NetCmd.NewGuildData { BaseData = new NetCmd.NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"fund\":1000,\"buff\":[],\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
