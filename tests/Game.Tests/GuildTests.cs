@@ -176,6 +176,50 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
+        /// <summary>任务 45：信息页的召唤按钮开召唤首领界面，列出本赛季本图的 GuildSummonMonsterDB 首领；在这张图里召唤要确认花费，确认发请求，成功回包关界面。货币栏奥克拉分数的加号开兑换界面：没有光辉不发，有了按兑换比例发。</summary>
+        [Fact]
+        public void CallsTheBossAndConvertsRadiance()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            GameHarness.Drain();
+            var panel = OpenMyGuild(main);
+            var info = new MidGuildInfoPage(panel.GuildInfoPage);
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnCallACBoss")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildCallACBossView)));
+            var call = new MidGuildCallACBossView(UIMgr.Instance.GetPanel(UIDefine.GuildCallACBossView.name).view);
+            Assert.Equal(1, call.listMap.numItems);
+            Assert.Equal(2, call.listBoss.numItems);
+            GComponent boss = call.listBoss.GetChildAt(1).asCom;
+            Assert.Equal("骷髅队长", boss.GetChild("txtBossName").text);
+            Assert.True(Stage.inst.SimulateClick(boss.GetChild("btnCall")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(1204u, GameHarness.Expect(ClientCmdDef.C_GUILD_SUMMON_MONSTER_REQ, GuildSummonMonster.Parser).MonsterId);
+            GameHarness.Push(ServerCmdDef.S_GUILD_SUMMON_MONSTER_ACK, new GuildSummonMonster { MonsterId = 1204 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildCallACBossView));
+
+            // 货币栏第一格是奥克拉分数（GuildMembersManagedPanel.InitMoneyBar）
+            GObject add = panel.moneyBar.GetChild("listMoney").asList.GetChildAt(0).asCom.GetChild("btnAdd");
+            Assert.True(Stage.inst.SimulateClick(add));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView)));
+            GComponent convert = UIMgr.Instance.GetPanel(UIDefine.GuildConvertResView.name).view;
+            Assert.True(Stage.inst.SimulateClick(convert.GetChild("btnConfirm")));
+            Assert.Null(GameHarness.Next());
+            UIMgr.Instance.HidePanel(UIDefine.GuildConvertResView);
+            var rich = Guild(503, "凤阁", 1);
+            rich.BaseData.Property = rich.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"kinggold\":5");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, rich);
+            Assert.True(Stage.inst.SimulateClick(add));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView)));
+            Assert.True(Stage.inst.SimulateClick(convert.GetChild("btnConfirm")));
+            Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GUILD_BUY_OKLA_SCORE, BuyGuildOklaScore.Parser).Count);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView));
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
         /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
         [Fact]
         public void AoKeLaEntryAndSettlement()
