@@ -220,6 +220,70 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
+        /// <summary>任务 46：会长从行会副本详情开启（确认后发开启请求）；服务器说行会在挑战中，确认前往发传送；进了副本地图（地图号_3001），
+        /// 战斗中主界面的行会副本条按服务器的副本信息显示能量怪进度，前往让主角寻路；副本菜单列出快捷指令（DuplicateAssistDB），点一条发出。</summary>
+        [Fact]
+        public void GuildDungeonOpensEntersAndShowsTheFight()
+        {
+            MainView main = World.Enter(30);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            GameHarness.Drain();
+            var panel = OpenMyGuild(main);
+            Assert.True(Stage.inst.SimulateClick(new MidGuildInfoPage(panel.GuildInfoPage).listBtn.GetChild("btnDungeon")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
+            var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
+            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            GuildSeasonDupOpt open = GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser);
+            Assert.Equal(1, open.OptType);
+            Assert.Equal(1u, open.GuildDupId);
+
+            // 服务器：行会副本 1 在挑战中（行会属性 sdid、sdstate），开启成功
+            var challenging = Guild(503, "凤阁", 1);
+            challenging.BaseData.Property = challenging.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"sdid\":1,\"sdstate\":2");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, challenging);
+            GameHarness.Push(ServerCmdDef.S_GUILD_SEASON_DUP_OPT, new GuildSeasonDupOpt { OptType = 1, GuildDupId = 1 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser).OptType);
+
+            // 服务器：传进副本地图，副本信息（第 1 阶段：能量怪 3/5）
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3001" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
+                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            challenging.BaseData.Property = challenging.BaseData.Property.Replace("\"sdstate\":2", "\"sdstate\":3"); // 战斗中
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, challenging);
+            var info = new DuplicationInfo { DmID = 3001, State = 1, RemainTime = 600000 };
+            info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 3, MaxKillNum = 5 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
+            var mid = new MidMainView(main.view);
+            GComponent fight = mid.objTask.asCom.GetChild("objSeasonDungeon").asCom;
+            Assert.Equal(3, fight.GetController("ctState").selectedIndex);
+            GComponent normal = fight.GetChild("comFightNormal").asCom;
+            Assert.Equal(0, normal.GetController("ctStage").selectedIndex);
+            Assert.Equal("击杀能量怪获得能量", normal.GetChild("txtDes").text);
+            Assert.True(Stage.inst.SimulateClick(normal.GetChild("btnGo")));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+
+            // 副本菜单：快捷指令
+            GameHarness.Drain();
+            GComponent menu = mid.objGuildDupMenu.asCom;
+            menu.GetController("ctShowType").selectedIndex = 1;
+            GList calls = menu.GetChild("listCall").asList;
+            Assert.Equal(3, calls.numItems);
+            Assert.True(Stage.inst.SimulateClick(calls.GetChildAt(1)));
+            DuplicationOpt call = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(103, call.OptType);
+            Assert.Equal("进攻", call.DirectInfo.DirectContent);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
         /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
         [Fact]
         public void AoKeLaEntryAndSettlement()
