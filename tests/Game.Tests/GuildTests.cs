@@ -284,6 +284,34 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
+        /// <summary>任务 47：行会战：服务器推来的据点（GuildModule → GuildModel）按守方名数出本会占的；宣战发据点与资金；进战图成功的回包关掉行会界面。</summary>
+        [Fact]
+        public void GuildWarPointsDeclareAndEnterTheWarMap()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            OpenMyGuild(main);
+            var points = new NewGuildDeclareWarInfoList();
+            points.List.Add(new NewGuildDeclareWarInfo { Idx = 1, Defname = "凤阁" });
+            points.List.Add(new NewGuildDeclareWarInfo { Idx = 2, Defname = "狼堡", Ackname = "凤阁", Fund = 300 });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_GUILD_WARPOINT_NTF, points);
+            var guild = Singleton<GuildModel>.Instance;
+            Assert.Equal(1, guild.HavePointCount().Item1);
+            Assert.Equal(300, guild.GetGVGInfo()[2].Fund);
+
+            GameHarness.Drain();
+            guild.SetGVGMoney(2, 500);
+            NewGuildDeclareWar declare = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_DECLARE_WAR_REQ, NewGuildDeclareWar.Parser);
+            Assert.Equal(2u, declare.Idx);
+            Assert.Equal(500u, declare.Fund);
+            guild.EnterGVGMap(2);
+            Assert.Equal(2u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_ENTER_GUILD_WAR_MAP, NewGuildGuildWarMapEnter.Parser).Idx);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_ENTER_GUILD_WAR_MAP_ACK, new NewGuildGuildWarMapEnter { Idx = 2, Res = 0 });
+            Assert.True(GameHarness.RunFramesUntil(() => !UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel), 100, 2));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
         /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
         [Fact]
         public void AoKeLaEntryAndSettlement()
