@@ -284,6 +284,41 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
+        /// <summary>任务 46：锁血的行会副本（DuplicateDB 3002，Ext 2）战斗中：主界面的行会副本条换成锁血页，首领名、两个分身增益（DuplicateAssistDB 的 BuffText），点增益开提示；
+        /// 能量怪没杀够时前往去能量怪处。</summary>
+        [Fact]
+        public void LockBloodDungeonShowsBossBuffsAndEnergy()
+        {
+            MainView main = World.Enter(30);
+            var battle = Guild(503, "凤阁", 1);
+            battle.BaseData.Property = battle.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"sdid\":2,\"sdstate\":3");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, battle);
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3002" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
+                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            var info = new DuplicationInfo { DmID = 3002, State = 1, RemainTime = 600000 };
+            info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 2, MaxKillNum = 5 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
+            GComponent fight = new MidMainView(main.view).objTask.asCom.GetChild("objSeasonDungeon").asCom;
+            Assert.Equal(1, fight.GetController("ctState").selectedIndex);
+            GComponent lockBlood = fight.GetChild("comFightLockBlood").asCom;
+            Assert.Equal("骷髅兵", lockBlood.GetChild("titleMonsterName").text);
+            Assert.Equal("击杀能量怪获得能量", lockBlood.GetChild("txtDes").text);
+            GList buffs = lockBlood.GetChild("listBuff").asList;
+            Assert.Equal(2, buffs.numItems);
+            Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
+            var tip = new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view);
+            Assert.Equal("削弱", tip.labTitle1.text);
+            UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
+            Assert.True(Stage.inst.SimulateClick(lockBlood.GetChild("btnGo")));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
         /// <summary>任务 47：行会战：服务器推来的据点（GuildModule → GuildModel）按守方名数出本会占的；宣战发据点与资金；进战图成功的回包关掉行会界面。</summary>
         [Fact]
         public void GuildWarPointsDeclareAndEnterTheWarMap()
