@@ -285,7 +285,7 @@ namespace Game.Tests
         }
 
         /// <summary>任务 46：锁血的行会副本（DuplicateDB 3002，Ext 2）战斗中：主界面的行会副本条换成锁血页，首领名、两个分身增益（DuplicateAssistDB 的 BuffText），点增益开提示；
-        /// 能量怪没杀够时前往去能量怪处。</summary>
+        /// 能量怪没杀够时前往去能量怪处；失败的结算开结算界面（伤害排名、我的名次），离开发离开请求。</summary>
         [Fact]
         public void LockBloodDungeonShowsBossBuffsAndEnergy()
         {
@@ -316,6 +316,21 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(lockBlood.GetChild("btnGo")));
             Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
             Singleton<AIFindPathModel>.Instance.StopFindPath();
+
+            // 服务器的结算（失败）：结算界面按伤害排名，我的名次与伤害；离开发离开副本
+            var over = new DuplicationSettlement { OptType = (int)DuplicationSettlementType.Fail, DmID = 3002 };
+            over.HurtList.Add(new DuplicationHurt { PlayerName = "me", Hurt = 500, Rank = 2 });
+            over.HurtList.Add(new DuplicationHurt { PlayerName = "bob", Hurt = 900, Rank = 1 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_SETTLEMENT, over);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonResultView)));
+            var result = new MidGuildDungeonResultView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonResultView.name).view);
+            Assert.Equal(2, result.listRank.numItems);
+            Assert.Equal("bob", result.listRank.GetChildAt(0).asCom.GetChild("txtName").text);
+            Assert.Equal("2", result.txtMytRank.text);
+            Assert.Equal("500", result.txtMyDamage.text);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(result.btnLeave));
+            Assert.Equal(3002, GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser).DmID);
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
