@@ -111,7 +111,7 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
         }
 
-        /// <summary>服务器的成员列表：我（会长，职位 1，有全部权限）。</summary>
+        /// <summary>服务器的成员列表：我（职位 1；行会属性 auth 给职位 1 的权限 255）。</summary>
         private static void MeAsLeader()
         {
             var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
@@ -228,11 +228,21 @@ namespace Game.Tests
             MainView main = World.Enter(30);
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
             MeAsLeader();
-            GameHarness.Drain();
             var panel = OpenMyGuild(main);
             Assert.True(Stage.inst.SimulateClick(new MidGuildInfoPage(panel.GuildInfoPage).listBtn.GetChild("btnDungeon")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
             var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
+            // 服务器时间（进游戏服的通知重新对时）：23:56 在 GlobalDB 的 GuildDungeonTime（不能开启的时段）里，不开确认框；14:00 可以
+            void ServerTime(int hour, int minute)
+            {
+                long at = new System.DateTimeOffset(2026, 12, 16, hour, minute, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+                GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)at * 1000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
+            }
+            ServerTime(23, 56);
+            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+            Assert.False(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 20, 2));
+            ServerTime(14, 0);
+            GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
@@ -256,13 +266,15 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
                 && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
+            Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));
             challenging.BaseData.Property = challenging.BaseData.Property.Replace("\"sdstate\":2", "\"sdstate\":3"); // 战斗中
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, challenging);
             var info = new DuplicationInfo { DmID = 3001, State = 1, RemainTime = 600000 };
             info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 3, MaxKillNum = 5 });
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
             var mid = new MidMainView(main.view);
-            GComponent fight = mid.objTask.asCom.GetChild("objSeasonDungeon").asCom;
+            GComponent fight = task.GetChild("objSeasonDungeon").asCom;
             Assert.Equal(3, fight.GetController("ctState").selectedIndex);
             GComponent normal = fight.GetChild("comFightNormal").asCom;
             Assert.Equal(0, normal.GetController("ctStage").selectedIndex);
@@ -298,10 +310,12 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
                 && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
+            Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));
             var info = new DuplicationInfo { DmID = 3002, State = 1, RemainTime = 600000 };
             info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 2, MaxKillNum = 5 });
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
-            GComponent fight = new MidMainView(main.view).objTask.asCom.GetChild("objSeasonDungeon").asCom;
+            GComponent fight = task.GetChild("objSeasonDungeon").asCom;
             Assert.Equal(1, fight.GetController("ctState").selectedIndex);
             GComponent lockBlood = fight.GetChild("comFightLockBlood").asCom;
             Assert.Equal("骷髅兵", lockBlood.GetChild("titleMonsterName").text);
