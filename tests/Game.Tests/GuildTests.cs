@@ -221,7 +221,8 @@ namespace Game.Tests
         }
 
         /// <summary>任务 46：会长从行会副本详情开启（确认后发开启请求）；服务器说行会在挑战中，确认前往发传送；进了副本地图（地图号_3001），
-        /// 战斗中主界面的行会副本条按服务器的副本信息显示能量怪进度，前往让主角寻路；副本菜单列出快捷指令（DuplicateAssistDB），点一条发出。</summary>
+        /// 战斗中主界面的行会副本条按服务器的副本信息显示能量怪进度，前往让主角寻路；副本菜单列出快捷指令（DuplicateAssistDB），点一条发出；
+        /// 指挥在地图上点位置输入指令发出，服务器的指令列表进菜单。</summary>
         [Fact]
         public void GuildDungeonOpensEntersAndShowsTheFight()
         {
@@ -293,6 +294,28 @@ namespace Game.Tests
             DuplicationOpt call = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
             Assert.Equal(103, call.OptType);
             Assert.Equal("进攻", call.DirectInfo.DirectContent);
+
+            // 指挥：菜单的指挥开地图（指挥模式），点地图上的位置开指令输入，确认发带坐标的指令；服务器的指令列表进菜单的指令页
+            Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnCommand")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            GComponent bigMap = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap;
+            Assert.True(Stage.inst.SimulateClick(bigMap.GetChild("mapArea").asCom.GetChild("mapItem")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonInputView)));
+            var input = new MidGuildDungeonInputView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonInputView.name).view);
+            input.input.text = "这里集合";
+            Assert.True(Stage.inst.SimulateClick(input.btnConfirm));
+            DuplicationOpt direct = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(103, direct.OptType);
+            Assert.Equal(2, direct.DirectInfo.DirectType);
+            Assert.Equal("这里集合", direct.DirectInfo.DirectContent);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+            var directs = new DupDirectList { IsEnd = 1 };
+            directs.DirectList.Add(new DupDirectInfo { DirectIndex = 1, DirectType = 2, DirectContent = "这里集合", DirectX = direct.DirectInfo.DirectX, DirectY = direct.DirectInfo.DirectY });
+            GameHarness.Push(ServerCmdDef.S_DUP_DIRECT_LIST, directs);
+            menu.GetController("ctShowType").selectedIndex = 2;
+            GComponent indicate = menu.GetChild("comIndicate").asCom;
+            Assert.Equal(0, indicate.GetController("ctEmpty").selectedIndex);
+            Assert.Contains("这里集合", indicate.GetChild("listIndicate").asList.GetChildAt(0).asButton.title);
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
