@@ -23,23 +23,19 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "PddShopTurnRewardView PetBookPreviewView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "PddShopTurnRewardView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
-            Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
-                "FunOpenTipView UserGuideView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange WingAltarView");
+                "GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
                 "SkillAttrMsgView ComposeAddEnergyView DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
                 "FragmentInlayMainView FragmentInlaySelectedView");
-            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
-                "PetBookView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -110,6 +106,9 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 功能开放时的提示（FunOpenManager 传开放的 FunctionUnlockDB 行）、引导触发（UserGuideModule 传引导号、它的步骤与触发类型）
+            { "FunOpenTipView", () => Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)EnumFunctionId.DailyActivities) },
+            { "UserGuideView", () => new UserGuideOpenParm(1, (Singleton<DaoManager>.Instance.GetDao(DBName.UserGuideDB) as UserGuideDao).GetGuideLines(1), GuideTriggerType.TaskAccept) },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
@@ -131,6 +130,10 @@ namespace Game.Tests
             { "PetSkillUpView", () => (new PetSkillData(5001, 1) { index = 1 }, Pet()) },
             // 宠物进化页的材料位（PetEvolveView）：主宠、0、PetEvolveDB 的 Consume、排除的与已选的宠物
             { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
+            // 宠物图鉴页的预览按钮（PetBookSubView）：那只宠物的 PetDB 行
+            { "PetBookPreviewView", () => Singleton<DaoManager>.Instance.Query(DBName.PetDB, 101) },
+            // 点翅膀祭坛 NPC（NpcModule）：NPC 的号
+            { "WingAltarView", () => 20002 },
             // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
