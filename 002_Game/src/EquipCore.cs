@@ -1,4 +1,8 @@
 public static class EquipCore
 {
-    public const int HeroSelf = 0;
+    /// <summary>
+    /// The Type of the refine rows in GoldEquipAttributeDatabaseDB, as ItemPropertyData's refine
+    /// power reads them (awaken affixes are Type 1).
+    /// </summary>
+    public const int HeroSelf = 2;
 }

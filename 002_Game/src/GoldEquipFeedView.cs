@@ -163,7 +163,7 @@ public class GoldEquipFeedView : UIPanelBase
 		AddListener(UIEventType.GoldEquipStrength, UpdateUI);
 		AddListener(UIEventType.GoldEquipAwaken, UpdateUI);
 		AddListener(UIEventType.GoldEquipRefine, UpdateUI);
-		AddListener(UIEventType.GoldEquipRefineRedDot, UpdateUI);
+		AddListener(UIEventType.GoldEquipRefineReplace, UpdateUI);
         AddListener(UIEventType.OnBagChange, UpdateUI);
         AddListener(UIEventType.OnEquipChange, UpdateUI);
 
@@ -175,7 +175,7 @@ public class GoldEquipFeedView : UIPanelBase
 		RemoveListener(UIEventType.GoldEquipStrength, UpdateUI);
 		RemoveListener(UIEventType.GoldEquipAwaken, UpdateUI);
 		RemoveListener(UIEventType.GoldEquipRefine, UpdateUI);
-		RemoveListener(UIEventType.GoldEquipRefineRedDot, UpdateUI);
+		RemoveListener(UIEventType.GoldEquipRefineReplace, UpdateUI);
         RemoveListener(UIEventType.OnBagChange, UpdateUI);
         RemoveListener(UIEventType.OnEquipChange, UpdateUI);
 

@@ -439,24 +439,28 @@ public class GoldEquipRefineView : UISubViewBase
 
     }
 
+    /// <summary>
+    /// The list broadcasts the selected piece's objId (a uint). A worn piece refines in place
+    /// (Equip), one in the bag from the bag (Bag).
+    /// </summary>
     public void OnClickLeftEquip(object param)
     {
         // mSelectType is static, so every instance of this view sends to the position chosen last.
-        mSelectType = (int)param;
-        InitProperData();
+        InitProperData((uint)param);
+        mSelectType = this.mPropertyData != null && this.mPropertyData.GetEquipPos() == 0 ? (int)EquipType.Bag : (int)EquipType.Equip;
         UpdateUI();
     }
-    private void InitProperData()
+    private void InitProperData(uint objId)
     {
-        mPropertyData = null;
+        mPropertyData = Singleton<GoldEquipModel>.Instance.GetEquipDataByObjId(objId);
     }
 
     public override void OnShow(int pageType, object obj)
     {
-        // Opening the view clears the refine red dot.
+        // Opening the view clears the refine red dot. The feed view shows it with the list's
+        // selected objId.
         Singleton<GoldEquipModel>.Instance.SetRefineRedDotState(false);
-        InitProperData();
-        UpdateUI();
+        OnClickLeftEquip(obj);
     }
 
     public override void OnHide()

@@ -49,5 +49,65 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.GoldEquipFeedView);
         }
+
+        /// <summary>精炼页：列表选中的穿着金装显示它的精炼属性与表里的消耗；精炼发出请求（一阶、穿着、物品号），服务器改了装备的精炼属性后新属性列出、可替换。</summary>
+        [Fact]
+        public void RefineWornGoldEquipment()
+        {
+            MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(961, 23011, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            // 服务器：左手位（25）穿着（存的位置 25）一阶金装左手剑，精炼属性：旧的一条（库 1 的 1 级），还没有新的
+            ObjProperty sword = BagTests.Item(960, 23001, 1);
+            sword.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = 25 });
+            sword.Objprops.Add(Refined((1, 1)));
+            var all = new GoldEquipAllData();
+            all.EquipMap.Add(25, sword);
+            GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_ALLDATA, all);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.GoldEquip);
+            var view = new MidGoldEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.GoldEquipFeedView.name).view);
+            view.Function.selectedIndex = (int)GoldEquipSubType.Refine; // 点精炼页签
+            GComponent right = view.refine.GetChild("rightProp").asCom;
+            Assert.Equal("金装左手剑", right.GetChild("nowequipname").text);
+            Assert.Equal("100", right.GetChild("needmoney").text); // GoldEquipRefineDB：职业 1、一阶、左手位
+            GList oldProps = right.GetChild("propOld").asCom.GetChild("proplist").asList;
+            Assert.Equal(1, oldProps.numItems);
+            Assert.Equal("物理攻击", oldProps.GetChildAt(0).asCom.GetChild("propName").text); // GoldEquipAttributeDatabaseDB：精炼库 1 的 1 级
+            Assert.False(right.GetChild("change").asButton.enabled);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+            GoldEquipRefine req = GameHarness.Expect(ClientCmdDef.C_GOLDEQUIP_REFINE, GoldEquipRefine.Parser);
+            Assert.Equal(1u, req.Grade);
+            Assert.Equal((uint)HeroPos.JadePos, req.BagType);
+            Assert.Equal(960u, req.ObjID);
+
+            // 服务器：装备的精炼属性变了（新的一条：库 2 的 1 级），再回精炼结果
+            var change = new ObjProperty { ObjID = 960 };
+            change.Objprops.Add(Refined((1, 1), (2, 1)));
+            GameHarness.Push(ServerCmdDef.ITEM_PROPERTY_CHANGE, new ItemProperChange { ParcelId = (int)PackageType.PACK_MERIT_ARMOR, ItemProp = change });
+            GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_REFINE, new GoldEquipRefine { Grade = 1, BagType = (uint)HeroPos.JadePos, ObjID = 960, Ret = 0 });
+            PlayerLoopRunner.RunFrames(2);
+            GList newProps = right.GetChild("propNew").asCom.GetChild("proplist").asList;
+            Assert.Equal(1, newProps.numItems);
+            Assert.Equal("物理防御", newProps.GetChildAt(0).asCom.GetChild("propName").text);
+            Assert.True(right.GetChild("change").asButton.enabled);
+
+            BagTests.CloseView(UIDefine.GoldEquipFeedView);
+        }
+
+        /// <summary>装备的精炼属性（8102）：旧的一条与新的（各为 库号, 等级）。</summary>
+        private static PerProperty Refined((int db, int lv) old, (int db, int lv)? fresh = null)
+        {
+            var data = new GoldEquipRefineData { OldRefine = new GoldEquipAwakenAttrData(), NewRefine = new GoldEquipAwakenAttrData() };
+            data.OldRefine.Attrs.Add(new PerEntry { Key = old.db, Val = old.lv });
+            if (fresh != null)
+            {
+                data.NewRefine.Attrs.Add(new PerEntry { Key = fresh.Value.db, Val = fresh.Value.lv });
+            }
+            return new PerProperty { ProperCode = (int)PropCode.Attr_GoldEquipRefineAttrData, ValType = 8, StrValue = Google.Protobuf.MessageExtensions.ToByteString(data) };
+        }
     }
 }
