@@ -252,6 +252,9 @@ namespace FairyGUI
             // text="..." is the text the package gives the child (an input's starting value)
             if (e.GetAttribute("text") != null)
                 obj.text = e.GetAttribute("text");
+            // visible="false": the child starts hidden, as the package saves it (a mark the code shows)
+            if (e.GetAttribute("visible") == "false")
+                obj.visible = false;
             return obj;
         }
 

@@ -68,5 +68,90 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.RunesView);
         }
+
+        /// <summary>分解（符文界面的分解按钮）：点一个符文选数量，右边列出分解得到的材料；分解发出请求（物品号、数量），服务器答复后符文离开列表。</summary>
+        [Fact]
+        public void DisolveViewSplitsPickedRunes()
+        {
+            MainView main = RunesInBag(3);
+            BagTests.OpenFromMenu(main, EnumFunctionId.Rune);
+            Assert.True(Stage.inst.SimulateClick(new MidRunesView(UIMgr.Instance.GetPanel(UIDefine.RunesView.name).view).BtnDisolve));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RuneDisolveView)));
+            var mid = new MidRuneDisolveView(UIMgr.Instance.GetPanel(UIDefine.RuneDisolveView.name).view);
+            Assert.Equal(1, mid.DisolveList.numItems);
+            Assert.Equal("攻击符文", mid.DisolveList.GetChildAt(0).asCom.GetChild("name").text);
+
+            // 点符文：数量选择（默认全部 3 个），确定后右边是分解材料强化石（RuneUpLvDB 的 Decompose）
+            Assert.True(Stage.inst.SimulateClick(mid.DisolveList.GetChildAt(0)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonNumSelectView)));
+            Assert.True(Stage.inst.SimulateClick(new MidCommonNumSelectView(UIMgr.Instance.GetPanel(UIDefine.CommonNumSelectView.name).view).btnOk));
+            Assert.Equal(1, mid.GetList.numItems);
+            Assert.Equal(10003, (mid.GetList.GetChildAt(0).asCom.GetChild("itemCom") as CommonItemCom).GetItemMeta().ItemIdx);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.btnDisolve));
+            RuneSplit req = GameHarness.Expect(ClientCmdDef.C_RUNE_SPLIT_REQ, RuneSplit.Parser);
+            Assert.Single(req.List);
+            Assert.Equal(961u, req.List[0].Obj);
+            Assert.Equal(3, req.List[0].Num);
+
+            // 服务器：符文离开背包，分解成功
+            GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 961 });
+            GameHarness.Push(ServerCmdDef.S_RUNE_SPLIT_ACK, new RuneSplit { Res = 0 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.Equal(0, mid.DisolveList.numItems);
+            Assert.Equal(0, mid.GetList.numItems);
+
+            UIMgr.Instance.HidePanel(UIDefine.RuneDisolveView);
+            BagTests.CloseView(UIDefine.RunesView);
+        }
+
+        /// <summary>合成（符文界面的合成按钮）：选 1 级，一键放入三个 1 级符文，合成（不用增加概率的道具要确认）发出请求（等级、各符文数、道具数）；服务器答复成功后材料位清空、列表跟着背包变。</summary>
+        [Fact]
+        public void CompoundViewCompositesThreeRunes()
+        {
+            MainView main = RunesInBag(3);
+            BagTests.OpenFromMenu(main, EnumFunctionId.Rune);
+            Assert.True(Stage.inst.SimulateClick(new MidRunesView(UIMgr.Instance.GetPanel(UIDefine.RunesView.name).view).btnCompound));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RuneCompoundView)));
+            var mid = new MidRuneCompoundView(UIMgr.Instance.GetPanel(UIDefine.RuneCompoundView.name).view);
+            Assert.Equal(2, mid.listTab.numItems); // RuneCompositeDB 的 1、2 级，高的在前
+            Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChildAt(1)));
+            Assert.Equal(1, mid.listItem.numItems);
+            Assert.Equal("攻击符文", mid.listItem.GetChildAt(0).asCom.GetChild("textName").text);
+
+            Assert.True(Stage.inst.SimulateClick(mid.btnOneClickAdd));
+            Assert.Equal(31001, (mid.itemCom_3 as CommonItemCom).GetItemMeta().ItemIdx);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.btnCraft));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            RuneComposite req = GameHarness.Expect(ClientCmdDef.C_RUNE_COMPOSITE_REQ, RuneComposite.Parser);
+            Assert.Equal(1u, req.Level);
+            Assert.Equal(3u, req.ItemIdxMap[31001]);
+            Assert.Equal(0u, req.ProbaItem);
+
+            // 服务器：三个符文用掉，得到 2 级的防御符文，合成成功
+            GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 961 });
+            GameHarness.Push(ServerCmdDef.S_RUNE_COMPOSITE_ACK, new RuneComposite { Ret = 0, Level = 1, GetItemIdx = 31002 });
+            PlayerLoopRunner.RunFrames(2);
+            Assert.Equal(0, mid.listItem.numItems);
+            Assert.Null((mid.itemCom_1 as CommonItemCom).GetItemMeta());
+
+            UIMgr.Instance.HidePanel(UIDefine.RuneCompoundView);
+            BagTests.CloseView(UIDefine.RunesView);
+        }
+
+        /// <summary>进世界，背包里有 count 个 1 级攻击符文（物品号 961）。</summary>
+        private static MainView RunesInBag(int count)
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40));
+            ObjProperty rune = BagTests.Item(961, 31001, count);
+            rune.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 1 });
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(rune);
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            return main;
+        }
     }
 }
