@@ -29,6 +29,7 @@ namespace GameServer
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
         private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
         private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624;
+        private const int S_FRAGMENTINLAY_ALLDATA = 1834;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -301,7 +302,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, the map, the hero appearing on it, its quests.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, fragment inlay holes, the map, the hero appearing on it, its quests.
             /// </summary>
             private void EnterWorld()
             {
@@ -354,6 +355,21 @@ namespace GameServer
                 schemes.SchemeList.Add(scheme);
                 SendGame(S_SKILL_SCHEME_ALL, schemes);
                 SendGame(S_SKILL_LIST, skills);
+                // every equipment position's fragment holes, by inlay type (the client never asks for them)
+                var inlay = new FragmentInlayAllData();
+                foreach (var type in hero.FragmentInlay)
+                {
+                    var typeData = new FragmentInlayTypeData();
+                    foreach (var pos in type.Value)
+                    {
+                        var posData = new FragmentInlayPosData();
+                        foreach (int hole in pos.Value)
+                            posData.UnlockMap.Add(hole, true);
+                        typeData.PosMap.Add(pos.Key, posData);
+                    }
+                    inlay.TypeMap.Add(type.Key, typeData);
+                }
+                SendGame(S_FRAGMENTINLAY_ALLDATA, inlay);
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);

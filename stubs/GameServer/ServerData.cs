@@ -89,6 +89,8 @@ namespace GameServer
         public List<TaskStart> Tasks { get; set; } = new List<TaskStart>();
         /// <summary>the quests the hero can accept at entry (ALL_TASK)</summary>
         public List<TaskStart> CanAcceptTasks { get; set; } = new List<TaskStart>();
+        /// <summary>fragment inlay type (1 equipment, 2 accessories) → equipment position → its unlocked holes (S_FRAGMENTINLAY_ALLDATA)</summary>
+        public Dictionary<int, Dictionary<int, List<int>>> FragmentInlay { get; set; } = new Dictionary<int, Dictionary<int, List<int>>>();
     }
 
     /// <summary>

@@ -88,6 +88,8 @@ namespace Game.Tests
             Assert.NotNull(hero);
             Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
+            // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
+            Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
 
             // 主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
             var log = new System.IO.StringWriter();

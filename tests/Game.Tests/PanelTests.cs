@@ -38,8 +38,6 @@ namespace Game.Tests
                 "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView TerritoryWarResultView TipsEquipView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
-            Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
-                "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
                 "GuildCallACBossView");
             Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
@@ -116,6 +114,8 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 碎片镶嵌页点已解锁的空孔（FragmentInlayAddSubView）：孔的配置与装备位
+            { "FragmentInlaySelectedView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 1)), ["equipType"] = EnumEquipPos.Helm } },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
             { "GMLogView", () => false },
             // 选角界面的删除按钮（SelectRoleView.OnClickDelete）：所选序号与角色
@@ -181,6 +181,21 @@ namespace Game.Tests
             schemes.SchemeList.Add(scheme);
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 任务 27：服务器登录时发的碎片背包（一个力量碎片）与碎片镶嵌数据（如服务器替身按 servers.json 的 fragmentInlay）：两类每个装备位的第 1 个孔已解锁
+            var fragments = new NetCmd.PakageItem { CurPage = 1, TotalPage = 1 };
+            fragments.PakageItem_.Add(BagTests.Item(981, 37001, 1));
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, fragments);
+            var inlay = new NetCmd.FragmentInlayAllData();
+            foreach (var type in FragmentInlayModel.ShowPosType)
+            {
+                var typeData = new NetCmd.FragmentInlayTypeData();
+                foreach (EnumEquipPos pos in type.Value)
+                {
+                    typeData.PosMap.Add((int)pos, new NetCmd.FragmentInlayPosData { UnlockMap = { { 1, true } } });
+                }
+                inlay.TypeMap.Add((int)type.Key, typeData);
+            }
+            GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, inlay);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
