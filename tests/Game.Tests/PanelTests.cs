@@ -23,7 +23,7 @@ namespace Game.Tests
             Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
+                "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
@@ -31,11 +31,11 @@ namespace Game.Tests
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView MonthCardView SeasonRankRewardView WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView TerritoryWarResultView TipsEquipView TreasureBoxView");
+                "SeasonJieSuanTipView ChallengerRewardView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView TerritoryWarResultView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
@@ -114,6 +114,21 @@ namespace Game.Tests
             { "FragmentInlayUnlockView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 2)), ["equipType"] = EnumEquipPos.Helm } },
             { "FragmentInlayLevelView", () => FragmentInlayModel.PosType.Equip },
             { "FragmentInlaySynInfoView", () => Singleton<DaoManager>.Instance.Query(DBName.FragmentCompositeDB, FragmentCompositeDao.ConvertId(1, 1)) },
+            // 背包里点一件装备（ToolManager.ShowItemTip）：装备提示
+            { "TipsEquipView", () => new ParamTipsEquipView(ItemEquipTipSource.Preview, 20001) },
+            // 守护、纹饰界面的合成按钮（GuardView、OrnamentView）：所选位号（从 1 起）
+            { "GuardCompoundView", () => 1 },
+            { "OrnamentCompoundView", () => 1 },
+            // 加点界面分配属性点（SkillAddAttrView）：属性号 → 分配的点数
+            { "SkillAttrMsgView", () => new Dictionary<int, int> { [(int)Constant.attrPropCodes[0]] = 2 } },
+            // 战力变化（ToolManager.ShowFightChange）：原战力与新战力
+            { "TipsScoreChange", () => (100, 120) },
+            // 宝箱预览：代码里没有打开者，按它的参数类 TipsBoxPreviewParam（直接给的奖励）
+            { "TipsBoxPreview", () => new TipsBoxPreviewParam { items = new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) } } },
+            // 主界面头像下的增益图标（MainBuffItemCom 的点按）：图标所在的列表与主角
+            { "TipsBuffView", () => (UIMgr.Instance.GetPanel(UIDefine.MainView.name).view.GetChild("objRoleInfo").asCom.GetChild("myBuff").asCom.GetChild("lsitBuffFixed").asCom, CharManager.Instance.GetHeroAgent()) },
+            // 得到奖励（ToolManager.ShowItemReward）：奖励交给 ItemModel 的队列，界面不带参数打开
+            { "TipsRewardView", () => { ItemModel.Instance.AddRewardShow(new ParamTipsRewardView("", new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) })); return null; } },
             // 碎片镶嵌页点已解锁的空孔（FragmentInlayAddSubView）：孔的配置与装备位
             { "FragmentInlaySelectedView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 1)), ["equipType"] = EnumEquipPos.Helm } },
             // 开发者模式的 @openGM（ChatModule.DoGMCode）：日志组收起
