@@ -50,5 +50,32 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.ComposeView);
         }
+
+        /// <summary>补体力（合成界面的加号）：打开时先选能补到上限的药水（大的先，按整瓶），确定后对两种药水各发使用请求。</summary>
+        [Fact]
+        public void AddEnergyPicksPotionsUpToTheLimit()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_Energy, 150)); // GlobalDB 的 TiliLimit 200
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(953, 999, 3)); // 体力药水，每瓶 20
+            bag.PakageItem_.Add(BagTests.Item(954, 996, 4)); // 小体力药水，每瓶 5
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Compose);
+            Assert.True(Stage.inst.SimulateClick(new MidComposeView(UIMgr.Instance.GetPanel(UIDefine.ComposeView.name).view).btnAdd));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ComposeAddEnergyView)));
+            var add = new MidComposeAddEnergyView(UIMgr.Instance.GetPanel(UIDefine.ComposeAddEnergyView.name).view);
+            Assert.Equal(200, add.progEnergy.value); // 差 50：两瓶大的 40，再两瓶小的 10
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(add.btnOk));
+            UseItem big = GameHarness.Expect(ClientCmdDef.USE_ITEM, UseItem.Parser);
+            Assert.Equal((953u, 2u), (big.ObjID, big.Num));
+            UseItem small = GameHarness.Expect(ClientCmdDef.USE_ITEM, UseItem.Parser);
+            Assert.Equal((954u, 2u), (small.ObjID, small.Num));
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ComposeAddEnergyView));
+
+            BagTests.CloseView(UIDefine.ComposeView);
+        }
     }
 }
