@@ -20,20 +20,16 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "TipsBoxPreview TipsBuffView TipsRewardView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
+                "MonthCardView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SkillAttrMsgView ComposeAddEnergyView DialogView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView RuneCompoundView TipsEquipView TreasureBoxView");
+                "DialogView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
-            Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
-                "FragmentInlayMainView FragmentInlaySelectedView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -171,6 +167,23 @@ namespace Game.Tests
             { "SeasonRankRewardView", () => RankType.SeasonGuild },
             // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
             { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
+            // 背包里点一件装备（ToolManager.ShowItemTip）：装备提示
+            { "TipsEquipView", () => new ParamTipsEquipView(ItemEquipTipSource.Preview, 20001) },
+            // 守护、纹饰界面的合成按钮（GuardView、OrnamentView）：所选位号（从 1 起）
+            { "GuardCompoundView", () => 1 },
+            { "OrnamentCompoundView", () => 1 },
+            // 加点界面分配属性点（SkillAddAttrView）：属性号 → 分配的点数
+            { "SkillAttrMsgView", () => new Dictionary<int, int> { [(int)Constant.attrPropCodes[0]] = 2 } },
+            // 战力变化（ToolManager.ShowFightChange）：原战力与新战力
+            { "TipsScoreChange", () => (100, 120) },
+            // 宝箱预览：代码里没有打开者，按它的参数类 TipsBoxPreviewParam（直接给的奖励）
+            { "TipsBoxPreview", () => new TipsBoxPreviewParam { items = new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) } } },
+            // 主界面头像下的增益图标（MainBuffItemCom 的点按）：图标所在的列表与主角
+            { "TipsBuffView", () => (UIMgr.Instance.GetPanel(UIDefine.MainView.name).view.GetChild("objRoleInfo").asCom.GetChild("myBuff").asCom.GetChild("lsitBuffFixed").asCom, CharManager.Instance.GetHeroAgent()) },
+            // 得到奖励（ToolManager.ShowItemReward）：奖励交给 ItemModel 的队列，界面不带参数打开
+            { "TipsRewardView", () => { ItemModel.Instance.AddRewardShow(new ParamTipsRewardView("", new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) })); return null; } },
+            // 碎片镶嵌页点已解锁的空孔（FragmentInlayAddSubView）：孔的配置与装备位
+            { "FragmentInlaySelectedView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 1)), ["equipType"] = EnumEquipPos.Helm } },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
@@ -213,6 +226,21 @@ namespace Game.Tests
             var guild = new NetCmd.NewGuildData { BaseData = new NetCmd.NewGuildBaseData { GuildId = 503 } };
             guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"fund\":1000,\"buff\":[],\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+            // 任务 27：服务器登录时发的碎片背包（一个力量碎片）与碎片镶嵌数据（如服务器替身按 servers.json 的 fragmentInlay）：两类每个装备位的第 1 个孔已解锁
+            var fragments = new NetCmd.PakageItem { CurPage = 1, TotalPage = 1 };
+            fragments.PakageItem_.Add(BagTests.Item(981, 37001, 1));
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, fragments);
+            var inlay = new NetCmd.FragmentInlayAllData();
+            foreach (var type in FragmentInlayModel.ShowPosType)
+            {
+                var typeData = new NetCmd.FragmentInlayTypeData();
+                foreach (EnumEquipPos pos in type.Value)
+                {
+                    typeData.PosMap.Add((int)pos, new NetCmd.FragmentInlayPosData { UnlockMap = { { 1, true } } });
+                }
+                inlay.TypeMap.Add((int)type.Key, typeData);
+            }
+            GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, inlay);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
