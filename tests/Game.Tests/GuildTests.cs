@@ -12,7 +12,7 @@ namespace Game.Tests
         private static NewGuildData Guild(uint id, string name, int level)
         {
             var data = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = id } };
-            data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],"
+            data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"auth\":[0,255,0,0,0,0],"
                 + "\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
             return data;
         }
@@ -109,6 +109,294 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
             Assert.False(Singleton<GuildModel>.Instance.HasGuild());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+        }
+
+        /// <summary>服务器的成员列表：我（职位 1；行会属性 auth 给职位 1 的权限 255）。</summary>
+        private static void MeAsLeader()
+        {
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+        }
+
+        private static MidGuildMembersManagedPanel OpenMyGuild(MainView main)
+        {
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            return new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+        }
+
+        /// <summary>任务 44：建筑页：议事厅列出 GuildAssemblyHallDB 的增益（补到六格），点一个开增益提示，购买发请求，服务器的行会数据里的在用增益列出；英灵殿列出行会技能（GuildValhallaDB → SkillDB），学习发请求，回包与新的技能属性后等级变；升级按钮发建筑升级。</summary>
+        [Fact]
+        public void BuildPageChamberBuysBuffsAndValhallaLearnsSkills()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            GameHarness.Drain();
+            var panel = OpenMyGuild(main);
+            panel.cUi.selectedIndex = 3;
+            Controller buildIndex = panel.GuildBuildPage.GetController("BuildIndex");
+
+            buildIndex.selectedIndex = 1;
+            GComponent chamber = panel.GuildBuildPage.GetChild("viewChamber").asCom;
+            GList buffs = chamber.GetChild("listSkill").asList;
+            Assert.Equal(6, buffs.numItems);
+            Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
+            Assert.Equal("行会增益，攻击提升20%", new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view).labDec.text);
+            UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
+            Assert.Contains("800", chamber.GetChild("labCost").text);
+            Assert.True(Stage.inst.SimulateClick(chamber.GetChild("btnBuy")));
+            Assert.Equal(102u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUY_BUFF, NewGuildBuyBuff.Parser).Id);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_BUY_BUFF_ACK, new NewGuildBuyBuff { Result = 0 });
+            var bought = Guild(503, "凤阁", 1);
+            bought.BaseData.Property = bought.BaseData.Property.Replace("\"buff\":[]", "\"buff\":[[102,1800]]");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, bought);
+            Assert.Equal("行会增益二", chamber.GetChild("listSkill2").asList.GetChildAt(0).asCom.GetChild("title").text);
+
+            buildIndex.selectedIndex = 2;
+            GComponent valhalla = panel.GuildBuildPage.GetChild("viewValhalla").asCom;
+            GList skills = valhalla.GetChild("listSkill").asList;
+            Assert.Equal(2, skills.numItems);
+            Assert.Equal("Lv：0", valhalla.GetChild("labLevel").text);
+            Assert.Equal("100", valhalla.GetChild("labCost").text);
+            Assert.True(Stage.inst.SimulateClick(valhalla.GetChild("btnBuy")));
+            Assert.Equal(90001, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_LEARN_SKILL, NewGuildLearnSkill.Parser).Skillid);
+            var learnt = new ObjProperty { ObjID = World.HeroId };
+            learnt.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GuildSkills, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:1") });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
+            Assert.Equal("Lv：1", valhalla.GetChild("labLevel").text);
+            Assert.Equal("200", valhalla.GetChild("labCost").text);
+
+            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("BtnUpGrade")));
+            Assert.Equal((int)GuildBuildMsgType.Hero, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUILDUPLV, NewGuildBuildUpLv.Parser).Id);
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
+        /// <summary>任务 45：信息页的召唤按钮开召唤首领界面，列出本赛季本图的 GuildSummonMonsterDB 首领；在这张图里召唤要确认花费，确认发请求，成功回包关界面。货币栏奥克拉分数的加号开兑换界面：没有光辉不发，有了按兑换比例发。</summary>
+        [Fact]
+        public void CallsTheBossAndConvertsRadiance()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            GameHarness.Drain();
+            var panel = OpenMyGuild(main);
+            var info = new MidGuildInfoPage(panel.GuildInfoPage);
+            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnCallACBoss")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildCallACBossView)));
+            var call = new MidGuildCallACBossView(UIMgr.Instance.GetPanel(UIDefine.GuildCallACBossView.name).view);
+            Assert.Equal(1, call.listMap.numItems);
+            Assert.Equal(2, call.listBoss.numItems);
+            GComponent boss = call.listBoss.GetChildAt(1).asCom;
+            Assert.Equal("骷髅队长", boss.GetChild("txtBossName").text);
+            Assert.True(Stage.inst.SimulateClick(boss.GetChild("btnCall")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(1204u, GameHarness.Expect(ClientCmdDef.C_GUILD_SUMMON_MONSTER_REQ, GuildSummonMonster.Parser).MonsterId);
+            GameHarness.Push(ServerCmdDef.S_GUILD_SUMMON_MONSTER_ACK, new GuildSummonMonster { MonsterId = 1204 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildCallACBossView));
+
+            // 货币栏第一格是奥克拉分数（GuildMembersManagedPanel.InitMoneyBar）
+            GObject add = panel.moneyBar.GetChild("listMoney").asList.GetChildAt(0).asCom.GetChild("btnAdd");
+            Assert.True(Stage.inst.SimulateClick(add));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView)));
+            GComponent convert = UIMgr.Instance.GetPanel(UIDefine.GuildConvertResView.name).view;
+            Assert.True(Stage.inst.SimulateClick(convert.GetChild("btnConfirm")));
+            Assert.Null(GameHarness.Next());
+            UIMgr.Instance.HidePanel(UIDefine.GuildConvertResView);
+            var rich = Guild(503, "凤阁", 1);
+            rich.BaseData.Property = rich.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"kinggold\":5");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, rich);
+            Assert.True(Stage.inst.SimulateClick(add));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView)));
+            Assert.True(Stage.inst.SimulateClick(convert.GetChild("btnConfirm")));
+            Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_GUILD_BUY_OKLA_SCORE, BuyGuildOklaScore.Parser).Count);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildConvertResView));
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
+        /// <summary>任务 46：会长从行会副本详情开启（确认后发开启请求）；服务器说行会在挑战中，确认前往发传送；进了副本地图（地图号_3001），
+        /// 战斗中主界面的行会副本条按服务器的副本信息显示能量怪进度，前往让主角寻路；副本菜单列出快捷指令（DuplicateAssistDB），点一条发出；
+        /// 指挥在地图上点位置输入指令发出，服务器的指令列表进菜单。</summary>
+        [Fact]
+        public void GuildDungeonOpensEntersAndShowsTheFight()
+        {
+            MainView main = World.Enter(30);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            var panel = OpenMyGuild(main);
+            Assert.True(Stage.inst.SimulateClick(new MidGuildInfoPage(panel.GuildInfoPage).listBtn.GetChild("btnDungeon")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
+            var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
+            // 服务器时间（进游戏服的通知重新对时）：23:56 在 GlobalDB 的 GuildDungeonTime（不能开启的时段）里，不开确认框；14:00 可以
+            void ServerTime(int hour, int minute)
+            {
+                long at = new System.DateTimeOffset(2026, 12, 16, hour, minute, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+                GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)at * 1000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
+            }
+            ServerTime(23, 56);
+            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+            Assert.False(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 20, 2));
+            ServerTime(14, 0);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            GuildSeasonDupOpt open = GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser);
+            Assert.Equal(1, open.OptType);
+            Assert.Equal(1u, open.GuildDupId);
+
+            // 服务器：行会副本 1 在挑战中（行会属性 sdid、sdstate），开启成功
+            var challenging = Guild(503, "凤阁", 1);
+            challenging.BaseData.Property = challenging.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"sdid\":1,\"sdstate\":2");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, challenging);
+            GameHarness.Push(ServerCmdDef.S_GUILD_SEASON_DUP_OPT, new GuildSeasonDupOpt { OptType = 1, GuildDupId = 1 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser).OptType);
+
+            // 服务器：传进副本地图，副本信息（第 1 阶段：能量怪 3/5）
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3001" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
+                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
+            Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));
+            challenging.BaseData.Property = challenging.BaseData.Property.Replace("\"sdstate\":2", "\"sdstate\":3"); // 战斗中
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, challenging);
+            var info = new DuplicationInfo { DmID = 3001, State = 1, RemainTime = 600000 };
+            info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 3, MaxKillNum = 5 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
+            var mid = new MidMainView(main.view);
+            GComponent fight = task.GetChild("objSeasonDungeon").asCom;
+            Assert.Equal(3, fight.GetController("ctState").selectedIndex);
+            GComponent normal = fight.GetChild("comFightNormal").asCom;
+            Assert.Equal(0, normal.GetController("ctStage").selectedIndex);
+            Assert.Equal("击杀能量怪获得能量", normal.GetChild("txtDes").text);
+            Assert.True(Stage.inst.SimulateClick(normal.GetChild("btnGo")));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+
+            // 副本菜单：快捷指令
+            GameHarness.Drain();
+            GComponent menu = mid.objGuildDupMenu.asCom;
+            menu.GetController("ctShowType").selectedIndex = 1;
+            GList calls = menu.GetChild("listCall").asList;
+            Assert.Equal(3, calls.numItems);
+            Assert.True(Stage.inst.SimulateClick(calls.GetChildAt(1)));
+            DuplicationOpt call = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(103, call.OptType);
+            Assert.Equal("进攻", call.DirectInfo.DirectContent);
+
+            // 指挥：菜单的指挥开地图（指挥模式），点地图上的位置开指令输入，确认发带坐标的指令；服务器的指令列表进菜单的指令页
+            Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnCommand")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            GComponent bigMap = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap;
+            Assert.True(Stage.inst.SimulateClick(bigMap.GetChild("mapArea").asCom.GetChild("mapItem")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonInputView)));
+            var input = new MidGuildDungeonInputView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonInputView.name).view);
+            input.input.text = "这里集合";
+            Assert.True(Stage.inst.SimulateClick(input.btnConfirm));
+            DuplicationOpt direct = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
+            Assert.Equal(103, direct.OptType);
+            Assert.Equal(2, direct.DirectInfo.DirectType);
+            Assert.Equal("这里集合", direct.DirectInfo.DirectContent);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+            var directs = new DupDirectList { IsEnd = 1 };
+            directs.DirectList.Add(new DupDirectInfo { DirectIndex = 1, DirectType = 2, DirectContent = "这里集合", DirectX = direct.DirectInfo.DirectX, DirectY = direct.DirectInfo.DirectY });
+            GameHarness.Push(ServerCmdDef.S_DUP_DIRECT_LIST, directs);
+            menu.GetController("ctShowType").selectedIndex = 2;
+            GComponent indicate = menu.GetChild("comIndicate").asCom;
+            Assert.Equal(0, indicate.GetController("ctEmpty").selectedIndex);
+            Assert.Contains("这里集合", indicate.GetChild("listIndicate").asList.GetChildAt(0).asButton.title);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
+        /// <summary>任务 46：锁血的行会副本（DuplicateDB 3002，Ext 2）战斗中：主界面的行会副本条换成锁血页，首领名、两个分身增益（DuplicateAssistDB 的 BuffText），点增益开提示；
+        /// 能量怪没杀够时前往去能量怪处；失败的结算开结算界面（伤害排名、我的名次），离开发离开请求。</summary>
+        [Fact]
+        public void LockBloodDungeonShowsBossBuffsAndEnergy()
+        {
+            MainView main = World.Enter(30);
+            var battle = Guild(503, "凤阁", 1);
+            battle.BaseData.Property = battle.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"sdid\":2,\"sdstate\":3");
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, battle);
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3002" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
+                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            UIMgr.Instance.HidePanel(UIDefine.LoadingView);
+            GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
+            Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));
+            var info = new DuplicationInfo { DmID = 3002, State = 1, RemainTime = 600000 };
+            info.MonList.Add(new NewDuplicationKill { MonsterId = 1203, CurKillNum = 2, MaxKillNum = 5 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, info);
+            GComponent fight = task.GetChild("objSeasonDungeon").asCom;
+            Assert.Equal(1, fight.GetController("ctState").selectedIndex);
+            GComponent lockBlood = fight.GetChild("comFightLockBlood").asCom;
+            Assert.Equal("骷髅兵", lockBlood.GetChild("titleMonsterName").text);
+            Assert.Equal("击杀能量怪获得能量", lockBlood.GetChild("txtDes").text);
+            GList buffs = lockBlood.GetChild("listBuff").asList;
+            Assert.Equal(2, buffs.numItems);
+            Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
+            var tip = new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view);
+            Assert.Equal("削弱", tip.labTitle1.text);
+            UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
+            Assert.True(Stage.inst.SimulateClick(lockBlood.GetChild("btnGo")));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+
+            // 服务器的结算（失败）：结算界面按伤害排名，我的名次与伤害；离开发离开副本
+            var over = new DuplicationSettlement { OptType = (int)DuplicationSettlementType.Fail, DmID = 3002 };
+            over.HurtList.Add(new DuplicationHurt { PlayerName = "me", Hurt = 500, Rank = 2 });
+            over.HurtList.Add(new DuplicationHurt { PlayerName = "bob", Hurt = 900, Rank = 1 });
+            GameHarness.Push(ServerCmdDef.S_DUPLICATE_SETTLEMENT, over);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonResultView)));
+            var result = new MidGuildDungeonResultView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonResultView.name).view);
+            Assert.Equal(2, result.listRank.numItems);
+            Assert.Equal("bob", result.listRank.GetChildAt(0).asCom.GetChild("txtName").text);
+            Assert.Equal("2", result.txtMytRank.text);
+            Assert.Equal("500", result.txtMyDamage.text);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(result.btnLeave));
+            Assert.Equal(3002, GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser).DmID);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
+        /// <summary>任务 47：行会战：服务器推来的据点（GuildModule → GuildModel）按守方名数出本会占的；宣战发据点与资金；进战图成功的回包关掉行会界面。</summary>
+        [Fact]
+        public void GuildWarPointsDeclareAndEnterTheWarMap()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            MeAsLeader();
+            OpenMyGuild(main);
+            var points = new NewGuildDeclareWarInfoList();
+            points.List.Add(new NewGuildDeclareWarInfo { Idx = 1, Defname = "凤阁" });
+            points.List.Add(new NewGuildDeclareWarInfo { Idx = 2, Defname = "狼堡", Ackname = "凤阁", Fund = 300 });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_GUILD_WARPOINT_NTF, points);
+            var guild = Singleton<GuildModel>.Instance;
+            Assert.Equal(1, guild.HavePointCount().Item1);
+            Assert.Equal(300, guild.GetGVGInfo()[2].Fund);
+
+            GameHarness.Drain();
+            guild.SetGVGMoney(2, 500);
+            NewGuildDeclareWar declare = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_DECLARE_WAR_REQ, NewGuildDeclareWar.Parser);
+            Assert.Equal(2u, declare.Idx);
+            Assert.Equal(500u, declare.Fund);
+            guild.EnterGVGMap(2);
+            Assert.Equal(2u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_ENTER_GUILD_WAR_MAP, NewGuildGuildWarMapEnter.Parser).Idx);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_ENTER_GUILD_WAR_MAP_ACK, new NewGuildGuildWarMapEnter { Idx = 2, Res = 0 });
+            Assert.True(GameHarness.RunFramesUntil(() => !UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel), 100, 2));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
         /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>

@@ -20,28 +20,16 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
-                "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
-            Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "PddShopTurnRewardView PetBookPreviewView TaoTaoLeBoxRewardsView");
             Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
                 "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ChatTipPlayerOptView ChatTipPlayerView MonthCardView WingAltarView");
-            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
-                "GuildStorePageView");
+                "MonthCardView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "DialogView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView TreasureBoxView");
+                "DialogView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView TreasureBoxView");
             Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
                 "FirstChargeView");
-            Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
-                "GuildCallACBossView");
-            Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
-                "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
-            Skip("its book items build each pet's model from a property numbered PropEnum.Kind = 0 and sent as a string, so the pet's row id stays 0, no ModelDB row loads, and ComPet.InitUIScale reads its PetDB row before ComPet.OnInit has set it (NullReferenceException); the enum's number is not known",
-                "PetBookView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -153,12 +141,28 @@ namespace Game.Tests
             { "PetSkillUpView", () => (new PetSkillData(5001, 1) { index = 1 }, Pet()) },
             // 宠物进化页的材料位（PetEvolveView）：主宠、0、PetEvolveDB 的 Consume、排除的与已选的宠物
             { "PetStageSelView", () => (Pet(), 0, new List<int> { 1, 1, 1 }, new List<uint>(), new List<uint>()) },
+            // 宠物图鉴页的预览按钮（PetBookSubView）：那只宠物的 PetDB 行
+            { "PetBookPreviewView", () => Singleton<DaoManager>.Instance.Query(DBName.PetDB, 101) },
+            // 点翅膀祭坛 NPC（NpcModule）：NPC 的号
+            { "WingAltarView", () => 20002 },
             // 自选礼包的使用（ItemTipCom 把背包里的礼包交给它）
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
+            // 聊天行的头像（CommonPlayerHeadCom → ToolManager.ShowPlayerTips；拉黑或跨服查看时开操作框）：那行的发送者
+            { "ChatTipPlayerView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", level = 40, playerId = "77" } },
+            { "ChatTipPlayerOptView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", playerId = "77" } },
+            // 行会副本：地图上点一个位置发指令（MapItemCom）、副本结算（DungeonModel.OnGuildDungeonOver）、聊天里的战绩分享（ToolManager.OnGuildDunegonShare）、议事厅点一个增益（GuildChamberView）
+            { "GuildDungeonInputView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            { "GuildDungeonResultView", () => new ParmGuildDungeonResult { isWin = 0, hurtList = new List<NetCmd.DuplicationHurt> { new NetCmd.DuplicationHurt { PlayerName = "me", Hurt = 100 } }, dupName = "行会副本", isGuildDungeon = 1 } },
+            { "GuildDungeonShareView", () => new ParmGuildDungeonShare { isWin = 1, guildName = "凤阁", dupName = "行会副本", playerName = "me", myHurt = 100, myRank = 1, isGuildDup = 1 } },
+            { "GuildSkillTipView", () => new GameData { ["isBuff"] = true, ["buffId"] = 101 } },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
+            // 拼单领券转盘停下（PddShopGetCouponView.Settlement）：服务器给的券号
+            { "PddShopTurnRewardView", () => 1u },
+            // 淘淘乐点一个罐子（TaoTaoLeView.OnClickLoaderBox1）：罐子的加载器与它的奖励
+            { "TaoTaoLeBoxRewardsView", () => (new FairyGUI.GLoader(), new List<TaoTaoLeView.DataForRewardPool> { new TaoTaoLeView.DataForRewardPool(1, 10001, 3, 1, false) }) },
             // 副本详情的挑战券加号（DungeonDetailView）：这个副本的挑战券的 ItemDB 行；队伍的准备确认（DungeonModule 收到 S_NEWTEAM_AGREEDMREQ）：副本号与队员
             { "DungeonAddTimesView", () => Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 20101) },
             { "DungeonReadyView", () => (101u, Singleton<TeamModel>.Instance.GetTeamMebs()) },
@@ -233,6 +237,10 @@ namespace Game.Tests
                 inlay.TypeMap.Add((int)type.Key, typeData);
             }
             GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, inlay);
+            // 任务 44：服务器登录时发的本人行会（S_NEWGUILD_MYGUILD_NTF）：行会属性里的各建筑等级，行会商店页读藏宝阁的
+            var guild = new NetCmd.NewGuildData { BaseData = new NetCmd.NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"fund\":1000,\"buff\":[],\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
