@@ -27,7 +27,7 @@ namespace GameServer
         // Game message ids (ClientCmdDef / ServerCmdDef)
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
-        private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461;
+        private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461, S_FIRST_CHARGE_REWARD_STATE = 904;
         private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624;
 
         // Fixed string widths of CliGgProto
@@ -301,7 +301,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, the map, the hero appearing on it, its quests.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, the map, the hero appearing on it, its quests, its first-charge state.
             /// </summary>
             private void EnterWorld()
             {
@@ -364,6 +364,11 @@ namespace GameServer
                 foreach (var task in hero.CanAcceptTasks)
                     tasks.CanAcceptTasks.Add(Task(task));
                 SendGame(ALL_TASK, tasks);
+                // the first-charge state: no charge yet (the billing stand-in credits none), each day's reward state
+                var firstCharge = new FirstChargeDirPurDate();
+                for (int i = 0; i < hero.FirstChargeDays.Count; i++)
+                    firstCharge.List.Add(new FirstChargeDirPur { Gears = i + 1, State = hero.FirstChargeDays[i] });
+                SendGame(S_FIRST_CHARGE_REWARD_STATE, firstCharge);
             }
 
             private static PerTask Task(TaskStart task)

@@ -89,6 +89,8 @@ namespace GameServer
         public List<TaskStart> Tasks { get; set; } = new List<TaskStart>();
         /// <summary>the quests the hero can accept at entry (ALL_TASK)</summary>
         public List<TaskStart> CanAcceptTasks { get; set; } = new List<TaskStart>();
+        /// <summary>the first-charge reward state per day at login (S_FIRST_CHARGE_REWARD_STATE); nothing charged yet</summary>
+        public List<int> FirstChargeDays { get; set; } = new List<int>();
     }
 
     /// <summary>

@@ -24,20 +24,16 @@ namespace Game.Tests
                 "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
             Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
                 "DungeonAddTimesView PddShopTurnRewardView PetBookPreviewView SeasonMedalSkillView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
-            Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
-                "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("needs its opener's parameter (FunOpenManager passes the unlocked row, UserGuideModule the guide's steps); FunOpenTests and GuideTests open them so",
                 "FunOpenTipView UserGuideView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
             Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView MonthCardView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
+                "ACCollectView ACRewardView ChampionshipsRewardView ChatTipPlayerOptView ChatTipPlayerView DungeonReadyView GuardCompoundView OrnamentCompoundView SeasonRankRewardView TipsScoreChange WingAltarView");
             Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
                 "GuildStorePageView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView TreasureBoxView");
-            Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
-                "FirstChargeView");
+                "SeasonJieSuanTipView SkillAttrMsgView ChallengerRewardView ComposeAddEnergyView DialogView DungeonRecordView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView LibraActView MapGotoListView PddShopGetCouponView ReliveAutoView RelivePenaltyView RuneCompoundView TerritoryWarResultView TipsEquipView");
             Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
                 "FragmentInlayMainView FragmentInlaySelectedView");
             Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
@@ -91,6 +87,8 @@ namespace Game.Tests
             { "PrivilegeView", () => new GameData() },
             // 宝箱工坊页的加速按钮（TreasureBoxTab）：宝箱类型
             { "TreasureBoxSpeedView", () => 1 },
+            // 充值活动界面的页签（RechargeActivityView 把所选的功能号交给页）
+            { "MonthCardView", () => EnumFunctionId.MonthCard },
             { "CommonItemBuyView", () => new Module.Guild.ItemBuyInfo { limitType = EnumLimitBuyType.WeekLimit, maxNum = 3, shopType = ShopType.Store, shopId = 801, currencyId = 1, price = 10, goodsItemId = 10001, goodsItemCount = 1 } },
             // 纹饰、守护界面点一个位（OrnamentView、GuardView）：位号和界面的 dot1 加载器
             { "OrnamentSelEquipView", () => new GameData { ["slot"] = 1, ["dot1"] = new FairyGUI.GLoader() } },
@@ -181,6 +179,24 @@ namespace Game.Tests
             schemes.SchemeList.Add(scheme);
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 任务 61、63：服务器登录时发的首充状态（未首充，servers.json 的 firstChargeDays），与战令、活动战令的配置和数据
+            var firstCharge = new NetCmd.FirstChargeDirPurDate();
+            for (int day = 1; day <= 3; day++)
+            {
+                firstCharge.List.Add(new NetCmd.FirstChargeDirPur { Gears = day });
+            }
+            GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, firstCharge);
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            // 任务 67：服务器发的宝箱工坊的槽（普通与特权各四个，TreasureWorkshopDB）
+            var workshop = new NetCmd.TreasureWorkshopList();
+            foreach (int slot in new[] { 1, 2, 3, 4, 101, 102, 103, 104 })
+            {
+                workshop.List.Add(new NetCmd.TreasureWorkshopInfo { Id = slot });
+            }
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, workshop);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
