@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 充值活动（任务 61）：充值活动界面按 FunctionUnlockDB 3302 的子功能列出页签，打开到折扣礼包页（如道具提示按功能号打开），
+    /// 充值活动（任务 61）：充值活动界面按 FunctionUnlockDB 3302 的子功能列出页签，右侧菜单的折扣礼包打开到它这一页，
     /// 按 DiscountGiftDB 列出礼包；绑钻不够时不发请求，够了发出购买请求。
     /// </summary>
     public class RechargeActivityTests
@@ -20,11 +20,11 @@ namespace Game.Tests
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.RechargeActivityView, (int)EnumFunctionId.DiscountGift);
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3234)); // 右侧菜单的折扣礼包（跳转 3234：充值活动界面的这一页）
             GameHarness.Frame();
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
             var mid = new MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view);
-            Assert.Equal(1, mid.listTab.numItems);
+            Assert.Equal(4, mid.listTab.numItems); // 3302 的子功能：折扣礼包、零元购、月卡、成长基金
             UIPanelBase page = UIMgr.Instance.GetPanel(UIDefine.DiscountGiftView.name);
             Assert.True(page.visible);
             GList gifts = page.view.GetChild("listGift").asList;

@@ -7,7 +7,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// 充值活动（任务 61）的界面：主界面按钮的跳转打开首充，按 RechargeFirstDB 列出每天的奖励；服务器推来首充状态，
-    /// 领取当天奖励发出请求，回推后翻到下一天。
+    /// 领取当天奖励发出请求，回推后翻到下一天。右侧菜单的零元购、消费、七日充值按钮打开充值活动界面的那一页，
+    /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。
     /// </summary>
     public class RechargeActivityViewTests
     {
@@ -44,6 +45,95 @@ namespace Game.Tests
             Assert.Equal(1, mid.DayIndex.selectedIndex);
 
             UIMgr.Instance.HidePanel(UIDefine.FirstChargeView);
+            GameHarness.Frame();
+        }
+
+        /// <summary>进世界后：这几页的模块如 GameInit 启动，服务器时间与开服时间（开服第 14 天），主角数据，功能开启如收到主角数据时。</summary>
+        private static void Enter(uint heroId, params (PropCode code, object value)[] props)
+        {
+            GameHarness.EnterGame();
+            Singleton<ZeroBuyModule>.Instance.Startup();
+            Singleton<ConsumptionModule>.Instance.Startup();
+            Singleton<HotUpdate.Scripts.Modules.SevenDayRechargeModule>.Instance.Startup();
+            long sec = new System.DateTimeOffset(2026, 12, 14, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            var all = new System.Collections.Generic.List<(PropCode, object)>(props) { (PropCode.Attr_Level, 10) };
+            GameHarness.Hero(heroId, all.ToArray());
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+        }
+
+        /// <summary>右侧菜单按钮的跳转（FunctionInterfaceLinkDB：充值活动界面，页为功能号）打开的页。</summary>
+        private static GComponent OpenPage(int funcId, UIPanelType page)
+        {
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(funcId));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
+            Assert.True(UIMgr.Instance.GetPanel(page.name).visible);
+            return UIMgr.Instance.GetPanel(page.name).view;
+        }
+
+        [Fact]
+        public void ZeroBuyPageBuysThenTakesTheRefund()
+        {
+            Enter(7932, ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            GList gifts = OpenPage(3265, UIDefine.ZeroBuyView).GetChild("listGift").asList;
+            Assert.Equal(2, gifts.numItems); // ZeroGiftDB 的两个礼包
+            GComponent gift = gifts.GetChildAt(0).asCom;
+            Assert.Equal("680", gift.GetChild("txtMoney").text);
+            Assert.True(Stage.inst.SimulateClick(gift.GetChild("btnBuy")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_ZERO_BUY_BUY_GIFT, ZeroBuyGift.Parser).Id);
+
+            // 服务器记下这次购买，返还时间已到：按钮改为领取返还
+            var data = new ZeroBuyInfoData();
+            data.List.Add(new ZeroBuyInfo { Id = 1, ReturnYBTime = TimeManager.Instance.ServerTimeSecInt - 10 });
+            GameHarness.Push(ServerCmdDef.S_ZERO_BUY_INFO_STATE, data);
+            Assert.Equal(2, gift.GetController("buyState").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(gift.GetChild("btnBuy")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_ZERO_BUY_RETURN_YB, ZeroBuyGift.Parser).Id);
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void ConsumptionPageClaimsAReachedSpend()
+        {
+            Enter(7933, (PropCode.Attr_SpecialGiftNum, 150));
+            GameHarness.Push(ServerCmdDef.S_SPECIAL_GIFT_INFO, new SpecialGiftInfo()); // 服务器：还没有领过的档
+            GList prizes = OpenPage(3268, UIDefine.ConsumptionView).GetChild("listPrize").asList;
+            Assert.Equal(2, prizes.numItems); // SpecialGiftDB 的两档：消费 100 已达到，300 未达到
+            GComponent first = prizes.GetChildAt(0).asCom;
+            Assert.Equal(1, first.GetController("cStatus").selectedIndex);
+            Assert.Equal(0, prizes.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("btnReceive")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_SPECIAL_GIFT_REWRAD, SpecialGift.Parser).Id);
+
+            GameHarness.Push(ServerCmdDef.S_SPECIAL_GIFT_ACK, new SpecialGift { Id = 1, Ret = 0 });
+            Assert.True(ConsumptionModule.Instance.IsConsumptionGetPrize(1));
+            Assert.Equal(2, prizes.GetChildAt(1).asCom.GetController("cStatus").selectedIndex); // 领过的排到后面
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void SevenDayRechargePageClaimsADay()
+        {
+            Enter(7934, (PropCode.Attr_DailyRechargeRMB, 6));
+            var days = new NewSevenDayRechargeInfo();
+            days.List.Add(new NewSevenDayRecharge { Day = 1, State = 1 });
+            days.List.Add(new NewSevenDayRecharge { Day = 2, State = 0 });
+            GameHarness.Push(ServerCmdDef.S_NEW_SEVENDAY_RECHARGE, days);
+            GList items = OpenPage(3269, UIDefine.SevenDayRechargeView).GetChild("listRechargeItems").asList;
+            Assert.Equal(2, items.numItems); // NewTimetypeConChargeDB 的两天
+            GComponent first = items.GetChildAt(0).asCom;
+            Assert.Equal(2, first.GetController("cStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("btnGet")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_RECEIVE_NEW_SERVER_DAY_RECHARGE, NewSevenDayRecharge.Parser).Day);
+
+            days.List[0].State = 2;
+            GameHarness.Push(ServerCmdDef.S_NEW_SEVENDAY_RECHARGE, days);
+            Assert.Equal(1, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex); // 领过的排到后面
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }
     }
