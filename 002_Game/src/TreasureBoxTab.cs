@@ -662,6 +662,15 @@ public class TreasureBoxTab
         
     }
 
+    /// <summary>
+    /// 界面销毁时移除构造时加的监听（否则销毁后的页签还收工坊的推送）
+    /// </summary>
+    public void RemoveListeners()
+    {
+        MonoSingleton<UIMgr>.Instance.RemoveListener(UIEventType.TreasureBoxEffect, OnPlayEffct);
+        MonoSingleton<UIMgr>.Instance.RemoveListener(UIEventType.TreasureBoxOp, SetAutoSelect);
+    }
+
     public void DestroyTimer()
     {
         if (timer != null)

@@ -158,6 +158,8 @@ public class TreasureBoxView : UIPanelBase
         // being destroyed.
         boxTabNormal.DestroyTimer();
         boxTabSpecial.DestroyTimer();
+        boxTabNormal.RemoveListeners();
+        boxTabSpecial.RemoveListeners();
     }
 
     public override void OnHide()

@@ -134,7 +134,7 @@ public class TreasureSelectBox
         for (int i = 0; i < list.Count; i++)
         {
             NetCmd.TreasureWorkshopInfo info = list[i];
-            if (info.State == (int)TreasurState.NotOpen) {
+            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType, i) == TreasurState.NotOpen) {
                 pos = info.Id;
                 break;
             }

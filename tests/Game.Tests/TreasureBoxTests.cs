@@ -1,0 +1,77 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 宝箱工坊（任务 67）：主界面菜单的宝箱工坊打开工坊界面，按服务器的槽列表与 TreasureWorkshopDB 显示每个槽（开启中、空、
+    /// 未到等级锁着）；等级不够的槽只提示；点空槽选背包里的宝箱放入，发出开始；服务器回推后槽排队，加速界面用加速道具发出加速。
+    /// </summary>
+    public class TreasureBoxTests
+    {
+        [Fact]
+        public void WorkshopPutsInABoxAndSpeedsUp()
+        {
+            GameHarness.EnterGame();
+            Singleton<ItemModule>.Instance.Startup();
+            Singleton<TreasureBoxModule>.Instance.Startup();
+            GameHarness.Hero(7941, (PropCode.Attr_Level, 10));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(941, 10801, 2)); // 青铜宝箱：开启 600 秒
+            bag.PakageItem_.Add(BagTests.Item(942, TreasureBoxModule.TimeItem, 5)); // 加速道具：每个 600 秒
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            int now = TimeManager.Instance.ServerTimeSecInt;
+            var slots = new TreasureWorkshopList();
+            slots.List.Add(new TreasureWorkshopInfo { Id = 1, State = 2, ItemId = 10801, StartTime = now - 300, OpenTime = now + 300 });
+            slots.List.Add(new TreasureWorkshopInfo { Id = 2, State = 1 });
+            foreach (int id in new[] { 3, 4, 101, 102, 103, 104 })
+            {
+                slots.List.Add(new TreasureWorkshopInfo { Id = id });
+            }
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
+            GameHarness.Drain();
+
+            // 主界面菜单的宝箱工坊（FunctionUnlockDB 3212 → 跳转 2038）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2038));
+            GameHarness.Frame();
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxView));
+            var mid = new MidTreasureBoxView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxView.name).view);
+            GList boxes = mid.boxTab1.GetChild("boxList").asList;
+            Assert.Equal(4, boxes.numItems);
+            int[] states = new int[4];
+            for (int i = 0; i < 4; i++)
+            {
+                states[i] = boxes.GetChildAt(i).asCom.GetController("boxState").selectedIndex;
+            }
+            Assert.Equal(new[] { TreasurState.LoadState, TreasurState.OpenedState, TreasurState.LockState, TreasurState.LockState }, states);
+
+            // 第三个槽要 20 级：只提示
+            Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(2)));
+            Assert.Null(GameHarness.Next());
+
+            // 点空槽：选宝箱放入
+            Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(1)));
+            Assert.True(mid.selectBox.visible);
+            Assert.Equal(1, mid.selectBox.GetChild("hasBoxList").asList.numItems);
+            Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
+            TreasureWorkshopOpt put = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+            Assert.Equal((EnumTreasorOp.InsertItem, 2, 941u), (put.Opt, put.Id, put.ObjID));
+
+            // 服务器：宝箱在第二个槽排队
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 2, State = 3, ItemId = 10801 });
+            Assert.Equal(TreasurState.Open, boxes.GetChildAt(1).asCom.GetController("boxState").selectedIndex);
+
+            // 加速：默认用开启中那一箱要的个数
+            Assert.True(Stage.inst.SimulateClick(mid.boxTab1.GetChild("speedBtn")));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxSpeedView));
+            var speed = new MidTreasureBoxSpeedView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxSpeedView.name).view);
+            Assert.True(Stage.inst.SimulateClick(speed.btnOk));
+            TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+            Assert.Equal((EnumTreasorOp.Speed, 942u, 1u, 1), (req.Opt, req.ObjID, req.Num, req.Group));
+            UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
+            GameHarness.Frame();
+        }
+    }
+}
