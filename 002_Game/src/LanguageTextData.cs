@@ -822,5 +822,15 @@ public partial class LanguageText {
         dictText["DelectRoleView_1"] = "确定删除角色{0}吗？";
         dictText["DelectRoleView_9"] = "请输入以下数字确认删除：";
         dictText["SelectRoleView_2"] = "{0}{1} {2}级";
+        dictText["TimeFormat_1"] = "{0}小时{1}分{2}秒";
+        dictText["TimeFormat_2"] = "0小时";
+        dictText["TimeFormat_3"] = "分0秒";
+        dictText["TimeFormat_4"] = "0分0秒";
+        dictText["TimeFormat_5"] = "分";
+        dictText["TimeFormat_6"] = "分钟";
+        dictText["OnlineRewardView_1"] = "在线{0}分钟";
+        dictText["OnlineRewardView_2"] = "今日在线：{0}";
+        dictText["OnlineRewardView_3"] = "{0}后可领取";
+        dictText["Global_Lv"] = "{0}级";
     }
 }

@@ -8,6 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 福利（任务 68）：福利界面经功能跳转打开在签到页，按本月的签到表列出每天；点今天发出签到，回包后这天记为已签；
     /// 关上福利界面后签到页的监听随之移除，新的签到列表到来不再刷新它；再打开时按新列表显示。
+    /// 在线、等级、微信、积分礼包页按它们的表与服务器的数据列出奖励；在线够了的一档可领，发出领取，服务器记下后显示已领。
     /// </summary>
     public class WelfareTests
     {
@@ -95,6 +96,55 @@ namespace Game.Tests
             // 再打开：按新列表
             mid = OpenWelfare();
             Assert.Equal(0, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void WelfarePagesListTheirRewardsAndClaimOnlineTime()
+        {
+            GameHarness.EnterGame();
+            Singleton<OnlineRewardModule>.Instance.Startup();
+            Singleton<HotUpdate.Scripts.Modules.SignInModule>.Instance.Startup();
+            int login = TimeManager.Instance.ServerTimeSecInt - 700; // 登录了 700 秒
+            GameHarness.Hero(7203, (PropCode.Attr_Level, 10), (PropCode.Attr_LoginTimestamp, login));
+            var levelGifts = new LevelGiftInfo();
+            levelGifts.Levelgiftlist.Add(new LevelGifts { Level = 5 }); // 服务器：5 级礼包已领
+            GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_INFO, levelGifts);
+            GameHarness.Drain();
+            OpenWelfare();
+            // 页签切换福利界面的 page 控制器
+            Controller page = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetController("page");
+
+            // 在线奖励（OnlineTimeDB）：10 分钟的一档可领，1 小时的未到
+            page.selectedIndex = (int)WelfareView.PageType.Online;
+            GameHarness.Frame();
+            GList online = UIMgr.Instance.GetPanel(UIDefine.OnlineRewardView.name).view.GetChild("listOnlineReward").asList;
+            Assert.Equal(2, online.numItems);
+            Assert.True(GameHarness.RunFramesUntil(() => online.GetChildAt(0).asCom.GetController("claimStatus").selectedIndex == 1)); // 每秒刷新
+            Assert.Equal(0, online.GetChildAt(1).asCom.GetController("claimStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(online.GetChildAt(0).asCom.GetChild("btnReceive")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_ONLINE_TIME_PRIZE, OnlinePrizeReq.Parser).Prizeid);
+            // 服务器记下已领（主角的 Attr_OnlinePrizeCount）并回复：领过的排到后面
+            GameHarness.Hero(7203, (PropCode.Attr_Level, 10), (PropCode.Attr_LoginTimestamp, login), (PropCode.Attr_OnlinePrizeCount, "1:1"));
+            GameHarness.Push(ServerCmdDef.S_ONLINE_TIME_RESULT, new OnlinePrizeReq { Prizeid = 1 });
+            Assert.Equal(2, online.GetChildAt(1).asCom.GetController("claimStatus").selectedIndex);
+
+            // 等级奖励（LevelGiftDB）：20 级未到在前，5 级已领在后
+            page.selectedIndex = (int)WelfareView.PageType.Level;
+            GameHarness.Frame();
+            GList levels = UIMgr.Instance.GetPanel(UIDefine.LevelRewardView.name).view.GetChild("listLevelReward").asList;
+            Assert.Equal(2, levels.numItems);
+            Assert.Equal(1, levels.GetChildAt(0).asCom.GetController("Status").selectedIndex);
+            Assert.Equal(2, levels.GetChildAt(1).asCom.GetController("Status").selectedIndex);
+
+            // 微信好友与积分礼包（GlobalDB 的 WeChatAward、WeChatPointGift）
+            page.selectedIndex = (int)WelfareView.PageType.WeChat;
+            GameHarness.Frame();
+            Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.WeChatView.name).view.GetChild("awards").asList.numItems);
+            page.selectedIndex = (int)WelfareView.PageType.PointsGift;
+            GameHarness.Frame();
+            Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.PointGiftView.name).view.GetChild("listItems").asList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);
             GameHarness.Frame();
         }
