@@ -8,6 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 特权（任务 62）：主界面特权按钮的跳转打开特权界面，按 PrivilegeV3DB 一档一页；已有的特权可领礼包（发出请求），
     /// 翻到下一档显示它的充值价；增益界面列出当前与下一档的增益，点下一档回到特权界面的那一页。
+    /// 月卡与成长基金是充值活动界面的页：按 MonthAwardDB、GrowthFundDB 与服务器的月卡、基金数据显示，今天的月卡奖励与到级的基金奖励发出领取。
     /// </summary>
     public class PrivilegeTests
     {
@@ -49,6 +50,49 @@ namespace Game.Tests
             Assert.Equal(1, mid.cPrivilegeLevel.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.PrivilegeBuffView);
             UIMgr.Instance.HidePanel(UIDefine.PrivilegeView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void MonthCardAndGrowthFundPagesClaim()
+        {
+            GameHarness.EnterGame();
+            Singleton<RechargeModule>.Instance.Startup();
+            GameHarness.Hero(7402, (PropCode.Attr_Level, 10));
+            GameHarness.Season(); // 月卡表（MonthAwardDB）是赛季表
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            // 主界面显示时请求的月卡与基金数据：月卡还有三天、今天未领；基金已买，10 级一档可领，20 级未到
+            var cards = new MonthCardListNotify();
+            cards.Details.Add(new MonthCardListNotify.Types.Detail { Type = 1, Expire = TimeManager.Instance.ServerTimeSecInt + 3 * 86400 + 100 });
+            GameHarness.Push(ServerCmdDef.S_MONTHCARD_GET_LIST_RES, cards);
+            var fund = new GrowthFundBatch { Type = 901, Status = 0 };
+            fund.Lists.Add(new GrowthFundPer { Id = 1, Status = 0 });
+            fund.Lists.Add(new GrowthFundPer { Id = 2, Status = 1 });
+            var funds = new GrowthFundInfo();
+            funds.Batchs.Add(fund);
+            GameHarness.Push(ServerCmdDef.S_GROWTHFUND_GET_LIST_RES, funds);
+            GameHarness.Drain();
+
+            // 右侧菜单的月卡（跳转 3288：充值活动界面的月卡页）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3288));
+            GameHarness.Frame();
+            var card = new MidMonthCardView(UIMgr.Instance.GetPanel(UIDefine.MonthCardView.name).view);
+            Assert.Equal(1, card.cStatus.selectedIndex);
+            Assert.Equal(2, card.dailyList.numItems);
+            Assert.Equal("300", card.moneyText.text);
+            Assert.True(Stage.inst.SimulateClick(card.btnGetReward));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_MONTHCARD_GET_PRIZE_REQ, GetMonthCardPrize.Parser).Cardtype);
+
+            // 成长基金（跳转 3289）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3289));
+            GameHarness.Frame();
+            GList rewards = UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("growthRewardList").asList;
+            Assert.Equal(2, rewards.numItems);
+            Assert.False(rewards.GetChildAt(1).asCom.GetChild("btnGet").enabled);
+            Assert.True(Stage.inst.SimulateClick(rewards.GetChildAt(0).asCom.GetChild("btnGet")));
+            GetGrowthFundPrize req = GameHarness.Expect(ClientCmdDef.C_GROWTHFUND_GET_PRIZE_REQ, GetGrowthFundPrize.Parser);
+            Assert.Equal((901, 1), (req.Type, req.Id));
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }
     }
