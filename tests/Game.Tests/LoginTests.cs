@@ -88,6 +88,7 @@ namespace Game.Tests
             Assert.NotNull(hero);
             Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
+            Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
 
             // 主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
             var log = new System.IO.StringWriter();
