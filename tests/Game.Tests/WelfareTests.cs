@@ -9,6 +9,7 @@ namespace Game.Tests
     /// 福利（任务 68）：福利界面经功能跳转打开在签到页，按本月的签到表列出每天；点今天发出签到，回包后这天记为已签；
     /// 关上福利界面后签到页的监听随之移除，新的签到列表到来不再刷新它；再打开时按新列表显示。
     /// 在线、等级、微信、积分礼包页按它们的表与服务器的数据列出奖励；在线够了的一档可领，发出领取，服务器记下后显示已领。
+    /// 奖励找回按服务器的可找回列表与 RewardRetrievalDB 列出，免费找回发出请求，找回完的一项移走；钻石不够时付费找回只提示。
     /// </summary>
     public class WelfareTests
     {
@@ -146,6 +147,41 @@ namespace Game.Tests
             GameHarness.Frame();
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.PointGiftView.name).view.GetChild("listItems").asList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void RewardRecoveryFreeAndShortPurse()
+        {
+            GameHarness.EnterGame();
+            Singleton<RewardRecoveryModule>.Instance.Startup();
+            GameHarness.Hero(7204, (PropCode.Attr_Level, 10));
+            GameHarness.Season();
+            var list = new RewardRetrievalList { Level = 10 }; // 今天还没有免费找回过（GlobalDB：1-100 级每天 2 次）
+            list.List.Add(new RewardRetrievalInfo { Id = 1, Num = 1 });
+            list.List.Add(new RewardRetrievalInfo { Id = 2, Num = 2 });
+            GameHarness.Push(ServerCmdDef.S_REWARD_RETRIEVAL_LIST, list);
+            GameHarness.Drain();
+
+            // 主界面菜单的奖励找回（跳转 3304）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3304));
+            GameHarness.Frame();
+            var mid = new MidRewardRecoveryView(UIMgr.Instance.GetPanel(UIDefine.RewardRecoveryView.name).view);
+            Assert.Equal(2, mid.list.numItems);
+            GComponent first = mid.list.GetChildAt(0).asCom;
+            Assert.Equal("日常副本", first.GetChild("title").text);
+            Assert.Equal(2, first.GetChild("itemList").asList.numItems);
+
+            // 第二项付费找回要 50 钻石，没有：只提示
+            Assert.True(Stage.inst.SimulateClick(mid.list.GetChildAt(1).asCom.GetChild("btnPay")));
+            Assert.Null(GameHarness.Next());
+            UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
+            Assert.True(Stage.inst.SimulateClick(first.GetChild("btnFree")));
+            RewardRetrievalOpt req = GameHarness.Expect(ClientCmdDef.C_REWARD_RETRIEVAL_OPT, RewardRetrievalOpt.Parser);
+            Assert.Equal((1, (int)RewardRecoveryOptType.Free), (req.Id, req.Type));
+            GameHarness.Push(ServerCmdDef.S_REWARD_RETRIEVAL_OPT, new RewardRetrievalOpt { Id = 1, Num = 0, FreeNum = 1 });
+            Assert.Equal(1, mid.list.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.RewardRecoveryView);
             GameHarness.Frame();
         }
     }
