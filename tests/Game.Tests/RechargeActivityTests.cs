@@ -24,7 +24,7 @@ namespace Game.Tests
             GameHarness.Frame();
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
             var mid = new MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view);
-            Assert.Equal(4, mid.listTab.numItems); // 3302 的子功能：折扣礼包、零元购、月卡、成长基金
+            Assert.Equal(6, mid.listTab.numItems); // 3302 的子功能：折扣礼包、零元购、月卡、成长基金、每日礼包、每日充值
             UIPanelBase page = UIMgr.Instance.GetPanel(UIDefine.DiscountGiftView.name);
             Assert.True(page.visible);
             GList gifts = page.view.GetChild("listGift").asList;

@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 充值活动（任务 61）的界面：主界面按钮的跳转打开首充，按 RechargeFirstDB 列出每天的奖励；服务器推来首充状态，
     /// 领取当天奖励发出请求，回推后翻到下一天。右侧菜单的零元购、消费、七日充值按钮打开充值活动界面的那一页，
-    /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。
+    /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。每日充值与每日礼包页同样。
     /// </summary>
     public class RechargeActivityViewTests
     {
@@ -55,6 +55,7 @@ namespace Game.Tests
             Singleton<ZeroBuyModule>.Instance.Startup();
             Singleton<ConsumptionModule>.Instance.Startup();
             Singleton<HotUpdate.Scripts.Modules.SevenDayRechargeModule>.Instance.Startup();
+            Singleton<RechargeModule>.Instance.Startup();
             long sec = new System.DateTimeOffset(2026, 12, 14, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             var all = new System.Collections.Generic.List<(PropCode, object)>(props) { (PropCode.Attr_Level, 10) };
@@ -133,6 +134,44 @@ namespace Game.Tests
             days.List[0].State = 2;
             GameHarness.Push(ServerCmdDef.S_NEW_SEVENDAY_RECHARGE, days);
             Assert.Equal(1, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex); // 领过的排到后面
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void DailyRechargePageClaimsAReachedAmount()
+        {
+            Enter(7935, (PropCode.Attr_DailyRechargeRMB, 10));
+            GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_INFO, new DailyRechargeInfo()); // 服务器：今天还没领过
+            GList items = OpenPage(3242, UIDefine.DailyRechargeView).GetChild("dailyRechargeItemList").asList;
+            Assert.Equal(2, items.numItems); // DailyChargeDB：充 6 元、30 元两档
+            GComponent six = items.GetChildAt(0).asCom;
+            Assert.Equal(2, six.GetController("cStatus").selectedIndex);
+            Assert.Equal(0, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(six.GetChild("btnGet")));
+            Assert.Equal(6, GameHarness.Expect(ClientCmdDef.C_DAILY_RECHARGE_REWARD, DailyRecharges.Parser).Num);
+
+            var taken = new DailyRechargeInfo();
+            taken.DailyRechargelist.Add(new DailyRecharges { Num = 6 });
+            GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_INFO, taken);
+            Assert.Contains(new[] { 0, 1 }, i => items.GetChildAt(i).asCom.GetController("cStatus").selectedIndex == 1); // 6 元一档已领
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void DailyGiftPageTakesTheFreeGift()
+        {
+            Enter(7936);
+            GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_INFO, new DailyGiftInfo()); // 服务器：今天还没领过
+            GList gifts = OpenPage(3233, UIDefine.DailyGiftView).GetChild("listGift").asList;
+            Assert.Equal(2, gifts.numItems); // DailyGiftDB：免费礼包与 6 元礼包
+            GComponent free = gifts.GetChildAt(0).asCom;
+            Assert.Equal(0, free.GetController("cGet").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(free.GetChild("btnBuy")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_DAILY_GIFT_REWARD, DailyGifts.Parser).Gears);
+            GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_ACK, new DailyGifts { Gears = 1, Ret = 0 });
+            Assert.Equal(1, gifts.GetChildAt(0).asCom.GetController("cGet").selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }
