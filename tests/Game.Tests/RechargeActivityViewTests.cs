@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 充值活动（任务 61）的界面：主界面按钮的跳转打开首充，按 RechargeFirstDB 列出每天的奖励；服务器推来首充状态，
     /// 领取当天奖励发出请求，回推后翻到下一天。右侧菜单的零元购、消费、七日充值按钮打开充值活动界面的那一页，
-    /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。每日充值与每日礼包页同样。
+    /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。每日充值、每日礼包与限时累充页同样。
     /// </summary>
     public class RechargeActivityViewTests
     {
@@ -172,6 +172,28 @@ namespace Game.Tests
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_DAILY_GIFT_REWARD, DailyGifts.Parser).Gears);
             GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_ACK, new DailyGifts { Gears = 1, Ret = 0 });
             Assert.Equal(1, gifts.GetChildAt(0).asCom.GetController("cGet").selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void AddUpLimitPageClaimsAReachedTotal()
+        {
+            Enter(7937, (PropCode.Attr_TimeLimitActID, 1), (PropCode.Attr_RechargeNum, 10)); // 服务器：限时累充活动 1，已累充 10 元
+            GameHarness.Push(ServerCmdDef.S_TIMELIMIT_RECHARGE_INFO, new TimeLimitRechargeInfo());
+            GList items = OpenPage(3266, UIDefine.AddUpLimitView).GetChild("listPrize").asList;
+            Assert.Equal(2, items.numItems); // LimitDailyChargeDB：累充 6 元、30 元两档
+            GComponent six = items.GetChildAt(0).asCom;
+            Assert.Equal(2, six.GetController("cStatus").selectedIndex);
+            Assert.Equal(2, six.GetChild("rewardList").asList.numItems);
+            Assert.Equal(0, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(six.GetChild("btnGet")));
+            Assert.Equal(6, GameHarness.Expect(ClientCmdDef.C_TIME_RECHARGE_REWARD, DailyRecharges.Parser).Num);
+
+            var taken = new TimeLimitRechargeInfo();
+            taken.TimeLimitRechargelist.Add(new TimeLimitRecharges { Num = 6 });
+            GameHarness.Push(ServerCmdDef.S_TIMELIMIT_RECHARGE_INFO, taken);
+            Assert.Equal(1, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex); // 领过的排到后面
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }
