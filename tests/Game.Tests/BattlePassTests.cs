@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 战令（任务 63）：服务器推来战令配置与数据后，主界面战令按钮的跳转打开战令界面，按 PassRewardDB 列出各级奖励；
     /// 领取已到等级的普通奖励发出请求，回包后这级记为已领；买等级界面按级数算出经验与绑钻，确认发出购买经验。
-    /// 活动战令同样由它的配置推送打开。
+    /// 活动战令同样由它的配置推送打开。战令任务界面按 PassTaskDB 与服务器的任务进度列出每日与赛季任务，完成的领取发出请求，回包后记为已领。
     /// </summary>
     public class BattlePassTests
     {
@@ -62,6 +62,40 @@ namespace Game.Tests
             var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
             Assert.Equal(3, act.rewardList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
+            GameHarness.Frame();
+        }
+
+        [Fact]
+        public void PassMissionsClaimADoneTask()
+        {
+            GameHarness.EnterGame();
+            Singleton<BattlePassModule>.Instance.Startup();
+            GameHarness.Hero(7302, (PropCode.Attr_Level, 10));
+            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
+            var data = new PassPortData { Type = 1, Level = 1 };
+            data.Task.Add(new PassPortTaskData { Id = 1, Value = 3 }); // 击败 3 个怪物：完成未领
+            data.Task.Add(new PassPortTaskData { Id = 2, Value = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
+            GameHarness.Frame();
+            Assert.True(Stage.inst.SimulateClick(new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassMissionView));
+            var mid = new MidBattlePassMissionView(UIMgr.Instance.GetPanel(UIDefine.BattlePassMissionView.name).view);
+            Assert.Equal(2, mid.dailyContentList.numItems);
+            Assert.Equal(1, mid.seasonContentList.numItems);
+            GComponent done = mid.dailyContentList.GetChildAt(0).asCom;
+            Assert.Equal(2, done.GetController("cTaskSatuts").selectedIndex);
+            Assert.Equal(0, mid.dailyContentList.GetChildAt(1).asCom.GetController("cTaskSatuts").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(done.GetChild("btnGet")));
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETTASKREWARD_REQ, PassPortGetTaskReward.Parser).Taskid);
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_GETTASKREWARD_ACK, new PassPortGetTaskReward { Res = 0, Taskid = 1, Level = 1, Exp = 100 });
+            Assert.Equal(3, mid.dailyContentList.GetChildAt(1).asCom.GetController("cTaskSatuts").selectedIndex); // 领过的排到后面
+            UIMgr.Instance.HidePanel(UIDefine.BattlePassMissionView);
+            UIMgr.Instance.HidePanel(UIDefine.BattlePassView);
             GameHarness.Frame();
         }
     }
