@@ -20,16 +20,10 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
-                "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("closes itself while the hero lives (the server's death push opens it)",
                 "ReliveView");
-            Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "MonthCardView");
             Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "DialogView GrowthFundView MapGotoListView ReliveAutoView RelivePenaltyView TreasureBoxView");
-            Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
-                "FirstChargeView");
+                "DialogView MapGotoListView ReliveAutoView RelivePenaltyView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -184,6 +178,8 @@ namespace Game.Tests
             { "TipsRewardView", () => { ItemModel.Instance.AddRewardShow(new ParamTipsRewardView("", new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) })); return null; } },
             // 碎片镶嵌页点已解锁的空孔（FragmentInlayAddSubView）：孔的配置与装备位
             { "FragmentInlaySelectedView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 1)), ["equipType"] = EnumEquipPos.Helm } },
+            // 充值活动界面的页签（RechargeActivityView 把所选的功能号交给页）
+            { "MonthCardView", () => EnumFunctionId.MonthCard },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
@@ -241,6 +237,24 @@ namespace Game.Tests
                 inlay.TypeMap.Add((int)type.Key, typeData);
             }
             GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, inlay);
+            // 任务 61、63：服务器登录时发的首充状态（未首充，servers.json 的 firstChargeDays），与战令、活动战令的配置和数据
+            var firstCharge = new NetCmd.FirstChargeDirPurDate();
+            for (int day = 1; day <= 3; day++)
+            {
+                firstCharge.List.Add(new NetCmd.FirstChargeDirPur { Gears = day });
+            }
+            GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, firstCharge);
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            // 任务 67：服务器发的宝箱工坊的槽（普通与特权各四个，TreasureWorkshopDB）
+            var workshop = new NetCmd.TreasureWorkshopList();
+            foreach (int slot in new[] { 1, 2, 3, 4, 101, 102, 103, 104 })
+            {
+                workshop.List.Add(new NetCmd.TreasureWorkshopInfo { Id = slot });
+            }
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, workshop);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))
