@@ -117,6 +117,7 @@ public partial class LanguageText {
         dictText["Guild_Tishi_78"] = "公会光辉不足";
         dictText["Guild_Tishi_8"] = "没有权限";
         dictText["Guild_Tishi_9"] = "该成员已是此职务";
+        dictText["Guild_Ui_15"] = "[color=#{0}]{1}[/color]";
         dictText["Guild_Ui_20"] = "对方不在线";
         dictText["Guild_Ui_21"] = "请选择一个公会";
         dictText["Guild_Ui_22"] = "你还没有加入公会";
@@ -828,5 +829,15 @@ public partial class LanguageText {
         dictText["SelectRoleView_2"] = "{0}{1} {2}级";
         dictText["Skill_39"] = "总伤害：{0}";
         dictText["Skill_40"] = "每秒伤害：{0}";
+        dictText["TimeFormat_1"] = "{0}小时{1}分{2}秒";
+        dictText["TimeFormat_2"] = "0小时";
+        dictText["TimeFormat_3"] = "分0秒";
+        dictText["TimeFormat_4"] = "0分0秒";
+        dictText["TimeFormat_5"] = "分";
+        dictText["TimeFormat_6"] = "分钟";
+        dictText["OnlineRewardView_1"] = "在线{0}分钟";
+        dictText["OnlineRewardView_2"] = "今日在线：{0}";
+        dictText["OnlineRewardView_3"] = "{0}后可领取";
+        dictText["Global_Lv"] = "{0}级";
     }
 }

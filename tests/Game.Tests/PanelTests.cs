@@ -20,28 +20,8 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("money bar fine (ItemDB has the currency rows); fails at open on other data: LuckyBingoShopView, QksBoxShopView, TaoTaoLeView, WingMainView index an empty list",
-                "LuckyBingoShopView QksBoxShopView TaoTaoLeView");
-            Skip("closes itself at once without its opener's parameter (item, rune, pet, tip, reward data) or with its function locked (FunctionUnlockDB lacks its row)",
-                "PddShopTurnRewardView TaoTaoLeBoxRewardsView TipsBoxPreview TipsBuffView TipsRewardView");
-            Skip("the pass config it reads comes only with the server's S_PASSPORT_CONFIG_NTF / S_PASSPORT_CONFIG_V2_NTF push (BattlePassTests pushes it and opens both)",
-                "ActivityBattlePassView BattlePassView ActivityBattlePassMissionView ActivityLevelBuyView BattlePassMissionView LevelBuyView");
             Skip("closes itself while the hero lives (the server's death push opens it: WorldJobsTests.TargetAttackDamageDeathAndRevive)",
                 "ReliveView");
-            Skip("opens, but casts its opener's parameter (null here) while it shows",
-                "ChatTipPlayerOptView ChatTipPlayerView GuardCompoundView MonthCardView OrnamentCompoundView TipsScoreChange");
-            Skip("the player's guild store: reads the guild's building levels (GuildModel's data from S_NEWGUILD_MYGUILD_NTF)",
-                "GuildStorePageView");
-            Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "SkillAttrMsgView ComposeAddEnergyView FestivalActivityDailyChargeView FestivalFashionPackView FestivalRechargeDrawView GodMoonView GrowthFundView LibraActView PddShopGetCouponView RuneCompoundView TipsEquipView TreasureBoxView");
-            Skip("reads the first-charge state only the server's S_FIRST_CHARGE_REWARD_STATE push brings (RechargeActivityViewTests pushes it and opens it from its menu link)",
-                "FirstChargeView");
-            Skip("read the server's S_FRAGMENTINLAY_ALLDATA (every slot's holes), which the world here isn't sent; FragmentInlayTests opens both from the menu and the empty hole with it",
-                "FragmentInlayMainView FragmentInlaySelectedView");
-            Skip("the boss call lists the season's GuildSummonMonsterDB rows (none yet) and their map",
-                "GuildCallACBossView");
-            Skip("guild dungeon popups that show their opener's data (GuildDungeonModule's result, the map point MapItemCom passes to the input view, ToolManager's share data, the skill GuildChamberView passes to the skill tip)",
-                "GuildDungeonInputView GuildDungeonResultView GuildDungeonShareView GuildSkillTipView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -144,8 +124,20 @@ namespace Game.Tests
             { "TipsSelfSelectView", () => new ItemPropertyData(new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> { new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10005 }, new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 } }, 990) },
             // 拼单商城的结算按钮（PddShopView.OnClickSettlement）：货币类型与所选货品
             { "PddShopSettleMentView", () => new PddShopSettleMentParam { shopType = PddShopType.Voucher, selectedGoodsList = new List<SelectedGoodsInfo> { new SelectedGoodsInfo { goodsId = 1, selectedNum = 1, price = 10, itemId = 10001, goodsNum = 1 } } } },
+            // 聊天行的头像（CommonPlayerHeadCom → ToolManager.ShowPlayerTips；拉黑或跨服查看时开操作框）：那行的发送者
+            { "ChatTipPlayerView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", level = 40, playerId = "77" } },
+            { "ChatTipPlayerOptView", () => new PlayerInfo { job = EnumJob.Berserker, sex = EnumSex.Boy, playerName = "bob", playerId = "77" } },
+            // 行会副本：地图上点一个位置发指令（MapItemCom）、副本结算（DungeonModel.OnGuildDungeonOver）、聊天里的战绩分享（ToolManager.OnGuildDunegonShare）、议事厅点一个增益（GuildChamberView）
+            { "GuildDungeonInputView", () => new UnityEngine.Vector3(10f, 1f, 20f) },
+            { "GuildDungeonResultView", () => new ParmGuildDungeonResult { isWin = 0, hurtList = new List<NetCmd.DuplicationHurt> { new NetCmd.DuplicationHurt { PlayerName = "me", Hurt = 100 } }, dupName = "行会副本", isGuildDungeon = 1 } },
+            { "GuildDungeonShareView", () => new ParmGuildDungeonShare { isWin = 1, guildName = "凤阁", dupName = "行会副本", playerName = "me", myHurt = 100, myRank = 1, isGuildDup = 1 } },
+            { "GuildSkillTipView", () => new GameData { ["isBuff"] = true, ["buffId"] = 101 } },
             // 幸运宾果开奖（LuckyBingoView.OnBingoAward）：抽中格子的号码与奖励
             { "LuckyBingoRewardView", () => new ParamLuckyBingoRewardView(new List<int> { 7 }, new List<ItemInfo> { new ItemInfo(10001, 1) }) },
+            // 拼单领券转盘停下（PddShopGetCouponView.Settlement）：服务器给的券号
+            { "PddShopTurnRewardView", () => 1u },
+            // 淘淘乐点一个罐子（TaoTaoLeView.OnClickLoaderBox1）：罐子的加载器与它的奖励
+            { "TaoTaoLeBoxRewardsView", () => (new FairyGUI.GLoader(), new List<TaoTaoLeView.DataForRewardPool> { new TaoTaoLeView.DataForRewardPool(1, 10001, 3, 1, false) }) },
             // 副本详情的挑战券加号（DungeonDetailView）：这个副本的挑战券的 ItemDB 行；队伍的准备确认（DungeonModule 收到 S_NEWTEAM_AGREEDMREQ）：副本号与队员
             { "DungeonAddTimesView", () => Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 20101) },
             { "DungeonReadyView", () => (101u, Singleton<TeamModel>.Instance.GetTeamMebs()) },
@@ -174,6 +166,25 @@ namespace Game.Tests
             { "MapGotoListView", () => new WorldGoToData(meta => { }, () => { }, Singleton<MapModel>.Instance.GetWorldMapMetas().Find(d => d.mates.Count > 1)) },
             // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
             { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
+            // 背包里点一件装备（ToolManager.ShowItemTip）：装备提示
+            { "TipsEquipView", () => new ParamTipsEquipView(ItemEquipTipSource.Preview, 20001) },
+            // 守护、纹饰界面的合成按钮（GuardView、OrnamentView）：所选位号（从 1 起）
+            { "GuardCompoundView", () => 1 },
+            { "OrnamentCompoundView", () => 1 },
+            // 加点界面分配属性点（SkillAddAttrView）：属性号 → 分配的点数
+            { "SkillAttrMsgView", () => new Dictionary<int, int> { [(int)Constant.attrPropCodes[0]] = 2 } },
+            // 战力变化（ToolManager.ShowFightChange）：原战力与新战力
+            { "TipsScoreChange", () => (100, 120) },
+            // 宝箱预览：代码里没有打开者，按它的参数类 TipsBoxPreviewParam（直接给的奖励）
+            { "TipsBoxPreview", () => new TipsBoxPreviewParam { items = new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) } } },
+            // 主界面头像下的增益图标（MainBuffItemCom 的点按）：图标所在的列表与主角
+            { "TipsBuffView", () => (UIMgr.Instance.GetPanel(UIDefine.MainView.name).view.GetChild("objRoleInfo").asCom.GetChild("myBuff").asCom.GetChild("lsitBuffFixed").asCom, CharManager.Instance.GetHeroAgent()) },
+            // 得到奖励（ToolManager.ShowItemReward）：奖励交给 ItemModel 的队列，界面不带参数打开
+            { "TipsRewardView", () => { ItemModel.Instance.AddRewardShow(new ParamTipsRewardView("", new List<ItemInfo> { new ItemInfo(10001, 1), new ItemInfo(10002, 1) })); return null; } },
+            // 碎片镶嵌页点已解锁的空孔（FragmentInlayAddSubView）：孔的配置与装备位
+            { "FragmentInlaySelectedView", () => new GameData { ["fragmentHoleMeta"] = Singleton<DaoManager>.Instance.Query(DBName.FragmentHoleDB, FragmentHoleDao.ConvertId(1, 1)), ["equipType"] = EnumEquipPos.Helm } },
+            // 充值活动界面的页签（RechargeActivityView 把所选的功能号交给页）
+            { "MonthCardView", () => EnumFunctionId.MonthCard },
         };
 
         /// <summary>服务器 S_PET_LIST 给的一只宠物（PetModel 由它建 PetPropertyData），打开宠物弹窗的界面传它。</summary>
@@ -224,6 +235,43 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.RELIVE_ACK, new NetCmd.PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
             cd.Objprops[0].IntValue = 0;
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, cd);
+            // 任务 44：服务器登录时发的本人行会（S_NEWGUILD_MYGUILD_NTF）：行会属性里的各建筑等级，行会商店页读藏宝阁的
+            var guild = new NetCmd.NewGuildData { BaseData = new NetCmd.NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"fund\":1000,\"buff\":[],\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+            // 任务 27：服务器登录时发的碎片背包（一个力量碎片）与碎片镶嵌数据（如服务器替身按 servers.json 的 fragmentInlay）：两类每个装备位的第 1 个孔已解锁
+            var fragments = new NetCmd.PakageItem { CurPage = 1, TotalPage = 1 };
+            fragments.PakageItem_.Add(BagTests.Item(981, 37001, 1));
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, fragments);
+            var inlay = new NetCmd.FragmentInlayAllData();
+            foreach (var type in FragmentInlayModel.ShowPosType)
+            {
+                var typeData = new NetCmd.FragmentInlayTypeData();
+                foreach (EnumEquipPos pos in type.Value)
+                {
+                    typeData.PosMap.Add((int)pos, new NetCmd.FragmentInlayPosData { UnlockMap = { { 1, true } } });
+                }
+                inlay.TypeMap.Add((int)type.Key, typeData);
+            }
+            GameHarness.Push(ServerCmdDef.S_FRAGMENTINLAY_ALLDATA, inlay);
+            // 任务 61、63：服务器登录时发的首充状态（未首充，servers.json 的 firstChargeDays），与战令、活动战令的配置和数据
+            var firstCharge = new NetCmd.FirstChargeDirPurDate();
+            for (int day = 1; day <= 3; day++)
+            {
+                firstCharge.List.Add(new NetCmd.FirstChargeDirPur { Gears = day });
+            }
+            GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, firstCharge);
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new NetCmd.PassPortConfig { Id = 1 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new NetCmd.PassPortData { Type = 1, Level = 1 });
+            // 任务 67：服务器发的宝箱工坊的槽（普通与特权各四个，TreasureWorkshopDB）
+            var workshop = new NetCmd.TreasureWorkshopList();
+            foreach (int slot in new[] { 1, 2, 3, 4, 101, 102, 103, 104 })
+            {
+                workshop.List.Add(new NetCmd.TreasureWorkshopInfo { Id = slot });
+            }
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, workshop);
             var before = new HashSet<string>(UIMgr.Instance.dictAllPanel.Keys);
             var failures = new List<string>();
             foreach (PropertyInfo prop in typeof(UIDefine).GetProperties(BindingFlags.Public | BindingFlags.Static))

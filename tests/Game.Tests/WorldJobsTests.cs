@@ -72,7 +72,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
             map.type.selectedIndex = 1;
-            var points = new MidMapWorldMapSubView(map.worldMap).objMap.GetChild("worldMap").asCom;
+            var world = new MidMapWorldMapSubView(map.worldMap);
+            world.ctState.selectedIndex = 0; // 普通的世界地图（MapView 留着上次的领土页时回到它）
+            var points = world.objMap.GetChild("worldMap").asCom;
             var field = Enumerable.Range(0, points.numChildren).Select(i => points.GetChildAt(i)).OfType<MapWorldPointCom>().Single(p => p.meta.MapCode == 1002);
             Assert.True(Stage.inst.SimulateClick(field));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapGotoListView), 5));
