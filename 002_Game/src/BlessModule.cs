@@ -133,7 +133,7 @@ public class BlessModule : Singleton<BlessModule>
                 int ItemId = int.Parse(data.ExtraConsume.Split(":")[0]);
                 var itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, ItemId) as ItemMeta;
                 int ItemCount = int.Parse(data.ExtraConsume.Split(":")[1]);
-                if (Singleton<ItemModel>.Instance.CheckItemCount(ItemId, ItemCount) && !isShowBlessPanel)
+                if (Singleton<ItemModel>.Instance.CheckItemCount(ItemId, ItemCount, false) && !isShowBlessPanel)
                 {
                     return true;
                 }

@@ -185,7 +185,7 @@ public class ConstellationModule : Singleton<ConstellationModule>
                 {
                     int itemId = int.Parse(consumeStr.Split(":")[0]);
                     int num = int.Parse(consumeStr.Split(":")[1]);
-                    if (!Singleton<ItemModel>.Instance.CheckItemCount(itemId, num))
+                    if (!Singleton<ItemModel>.Instance.CheckItemCount(itemId, num, false))
                     {
                         return false;
                     }

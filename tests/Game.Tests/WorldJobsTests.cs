@@ -401,6 +401,7 @@ namespace Game.Tests
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(820, 10001, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView)); // 背包更新后的红点判断不弹“道具不足”
             Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
             Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
             Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
