@@ -1,8 +1,7 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key of the championship support ChampionshipsModel registers (ChampionshipsTeamView's support button).
 /// </summary>
 public enum ERedTypes
 {
-    RedType_65 = 247,
+    RedType_65 = RedPointType.ChampionshipSurpport,
 }

@@ -1,8 +1,7 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key of LibraActModel's free draw: the key LibraActView's first tab binds.
 /// </summary>
 public static class EnumLibraAct
 {
-    public const int Red = 256;
+    public const int Red = (int)RedPointType.LibraAct;
 }

@@ -1,9 +1,9 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys of the tower box DungeonModel registers: the box upgrade (TowerView's box level button)
+/// and the box half full (TowerView's quick finish button).
 /// </summary>
 public static class OperationActivityRedPoint
 {
-    public const int TowerBoxUpLevel = 251;
-    public const int TowerBoxFull = 252;
+    public const int TowerBoxUpLevel = (int)RedPointType.TowerCanLvUp;
+    public const int TowerBoxFull = (int)RedPointType.TowerCanQuickFinish;
 }

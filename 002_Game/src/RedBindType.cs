@@ -1,10 +1,10 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys EquipStrengthView's tabs bind: the keys EquipStrengthModule registers for each tab's
+/// function (strength: EquipStrength, feed: EquipAdd, upgrade: EquipUpgrade).
 /// </summary>
 public enum RedBindType
 {
-    EquipAdd = 253,
-    EquipResonance = 254,
-    EquipWSAwake = 255,
+    EquipAdd = RedPointType.EquipStrength,
+    EquipResonance = RedPointType.EquipAdd,
+    EquipWSAwake = RedPointType.EquipUpgrade,
 }

@@ -1,11 +1,10 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys GoldEquipFeedView's tabs bind: the keys GoldEquipModel registers.
 /// </summary>
 public enum RedConditionType
 {
-    GoldEquipStrengthen = 243,
-    GoldEquipAwaken = 244,
-    GoldEquipRefine = 245,
-    GoldEquipEvolve = 246,
+    GoldEquipStrengthen = RedPointType.GoldEquipStrength,
+    GoldEquipAwaken = RedPointType.GoldEquipAwaken,
+    GoldEquipRefine = RedPointType.GoldEquipRefine,
+    GoldEquipEvolve = RedPointType.GoldEquipEvolve,
 }

@@ -1,9 +1,8 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys SeasonMedalView's tabs bind: the season medal keys SeasonMedalModel registers.
 /// </summary>
 public static class RedDotHandlerId
 {
-    public const int SeasonMedal = 258;
-    public const int SeasonMedalTalent = 259;
+    public const int SeasonMedal = (int)RedPointType.SeasonMedal;
+    public const int SeasonMedalTalent = (int)RedPointType.SeasonMedalTalent;
 }

@@ -1,17 +1,17 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys BattlePassModel registers, under RedPointType's pass keys that BattlePassView and
+/// ActivityBattlePassView bind (task, claim and pro buttons).
 /// </summary>
 public static class RedId
 {
-    public const int Pass_SeasonUpdate = 175;
-    public const int Pass_SeasonBuyBattlePass = 176;
-    public const int Pass_SeasonBuyDailyTaskReward = 177;
-    public const int Pass_SeasonBuySeasonTaskReward = 178;
-    public const int Pass_SeasonBuyLevelReward = 179;
-    public const int Pass_ActivityUpdate = 180;
-    public const int Pass_ActivityBuyBattlePass = 181;
-    public const int Pass_ActivityBuyDailyTaskReward = 182;
-    public const int Pass_ActivityBuySeasonTaskReward = 183;
-    public const int Pass_ActivityBuyLevelReward = 184;
+    public const int Pass_SeasonUpdate = (int)RedPointType.Pass;
+    public const int Pass_SeasonBuyBattlePass = (int)RedPointType.PassIsPro;
+    public const int Pass_SeasonBuyDailyTaskReward = (int)RedPointType.PassDailyTask;
+    public const int Pass_SeasonBuySeasonTaskReward = (int)RedPointType.PassSeasonTask;
+    public const int Pass_SeasonBuyLevelReward = (int)RedPointType.PassClimp;
+    public const int Pass_ActivityUpdate = (int)RedPointType.PassActivity;
+    public const int Pass_ActivityBuyBattlePass = (int)RedPointType.PassIsProActivity;
+    public const int Pass_ActivityBuyDailyTaskReward = (int)RedPointType.PassDailyTaskActivity;
+    public const int Pass_ActivityBuySeasonTaskReward = (int)RedPointType.PassSeasonTaskActivity;
+    public const int Pass_ActivityBuyLevelReward = (int)RedPointType.PassClimpActivity;
 }

@@ -1,9 +1,8 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys BattlePassMissionView's daily and season buttons bind (BattlePassModel's task rewards).
 /// </summary>
 public enum RedNodeType
 {
-    BattlePassDailyBtnRedNode = 260,
-    BattlePassSeasonBtnRedNode = 261,
+    BattlePassDailyBtnRedNode = RedPointType.PassDailyTask,
+    BattlePassSeasonBtnRedNode = RedPointType.PassSeasonTask,
 }

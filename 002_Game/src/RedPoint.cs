@@ -1,8 +1,7 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key of the territories TerritoryModel registers: the key the world map's territory button binds.
 /// </summary>
 public enum RedPoint
 {
-    FengDi_WangChengView = 262,
+    FengDi_WangChengView = RedPointType.TerriKaiHuang,
 }

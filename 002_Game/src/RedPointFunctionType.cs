@@ -1,12 +1,12 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot keys ChallengerEquipFeedView's tabs and the suit button bind: the keys ChallengerEquipModel
+/// registers (as GoldEquipListCom's suit button binds the gold awaken illusion key).
 /// </summary>
 public enum RedPointFunctionType
 {
-    ChallengerEquipmentIntensify = 238,
-    ChallengerEquipmentAwaken = 239,
-    ChallengerEquipRefine = 240,
-    ChallengerEquipment_Upgrade = 241,
-    ChallengerEquipmentSuit = 242,
+    ChallengerEquipmentIntensify = RedPointType.ChallengerEquipStrength,
+    ChallengerEquipmentAwaken = RedPointType.ChallengerEquipAwaken,
+    ChallengerEquipRefine = RedPointType.ChallengerEquipRefine,
+    ChallengerEquipment_Upgrade = RedPointType.ChallengerEquipEvolve,
+    ChallengerEquipmentSuit = RedPointType.ChallengerEquipAwakenIllusion,
 }

@@ -3,7 +3,10 @@
 /// sequence of red keys after RedPointType (0–121) and clash with no other red key; Bless and MagicBox are
 /// the keys BlessModule and MagicBoxModel register (46, 83), LimitConsumption the one RechargeActivityModel registers,
 /// BagAttr the attribute points' key SkillModule registers (the other attribute page binds it as 41), the pet keys
-/// the ones PetView's tabs bind (level up 74 on the pet page, fight 73 and formation eye 77 on the formation page).
+/// the ones PetView's tabs bind (level up 74 on the pet page, fight 73 and formation eye 77 on the formation page);
+/// the gold equipment keys the ones GoldEquipFeedView's tabs and the suit buttons bind (60–67), FragmentInlayAdd
+/// FragmentInlayMainView's tab (97), TerritoryWar the territory key the world map binds (45), the tower keys
+/// TowerView's quick finish and box level buttons (17, 49).
 /// </summary>
 public static class RedType
 {
@@ -11,13 +14,13 @@ public static class RedType
     public const int Bless = 46;
     public const int LimitConsumption = (int)ActivityRedType.LimitConsumption;
     public const int FragmentInlay = 125;
-    public const int FragmentInlayAdd = 126;
+    public const int FragmentInlayAdd = (int)RedPointType.FragmentInlayAdd;
     public const int GoldEquipUpGrade = 127;
-    public const int GoldEquipGetAttribute = 128;
-    public const int GoldEquipAwakenUp = 129;
-    public const int GoldEquipIllusionUp = 130;
-    public const int GoldEquipRefine = 131;
-    public const int GoldEquipEvolution = 132;
+    public const int GoldEquipGetAttribute = (int)RedPointType.GoldEquipStrength;
+    public const int GoldEquipAwakenUp = (int)RedPointType.GoldEquipAwaken;
+    public const int GoldEquipIllusionUp = (int)RedPointType.GoldEquipAwakenIllusion;
+    public const int GoldEquipRefine = (int)RedPointType.GoldEquipRefine;
+    public const int GoldEquipEvolution = (int)RedPointType.GoldEquipEvolve;
     public const int MagicBox = 83;
     public const int AliceGift = 134;
     public const int PetLevelUp = (int)RedPointType.PetLevelUp;
@@ -31,7 +34,7 @@ public static class RedType
     public const int Type_TimeLimit = 143;
     public const int Type_WeekExtract = 144;
     public const int Type_WeedddRech = 145;
-    public const int TerritoryWar = 146;
-    public const int TowerColse = 147;
-    public const int TowerBoxLvUp = 148;
+    public const int TerritoryWar = (int)RedPointType.TerriKaiHuang;
+    public const int TowerColse = (int)RedPointType.TowerCanQuickFinish;
+    public const int TowerBoxLvUp = (int)RedPointType.TowerCanLvUp;
 }

@@ -1,8 +1,7 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key the auto-fight drug settings refresh: AutoAttackModel's empty drug slot key.
 /// </summary>
 public static class RedTypeEnum
 {
-    public const int AUTO_ATTACK = 263;
+    public const int AUTO_ATTACK = (int)RedPointType.AutoUseDrug;
 }

@@ -1,8 +1,8 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key of the reward recovery: RewardRecoveryItemCom's free button binds the key
+/// RewardRecoveryModel registers (RedPointType.RewardRecovery).
 /// </summary>
 public enum SystemFunctionType
 {
-    RETRIEVE = 268,
+    RETRIEVE = RedPointType.RewardRecovery,
 }

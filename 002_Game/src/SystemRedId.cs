@@ -1,8 +1,7 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key PddShopView's coupon button binds: the spins left that PddShopModel registers.
 /// </summary>
 public enum SystemRedId
 {
-    PddShopCouponView = 269,
+    PddShopCouponView = RedPointType.PddShop,
 }
