@@ -15,6 +15,7 @@ namespace Game.Tests
             MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性（Constant.MoneyType.GoldCoin）
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(901, 10003, 5));
+            bag.PakageItem_.Add(BagTests.Item(902, 20001, 1)); // 同款的剑：升星的材料（EquipAscendingStarDB 101：1 件、100 金币）
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             var worn = new EquipItem();
             ObjProperty sword = BagTests.Item(900, 20001, 1);
@@ -29,6 +30,8 @@ namespace Game.Tests
             Assert.Equal(1, list.numItems);
             GTextField level = list.GetChildAt(0).asCom.GetChild("strlevel").asTextField;
             Assert.EndsWith("+0", level.text);
+            Assert.True(view.GetChild("tabList").asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 石头与金币够：强化页签的红点（EquipStrengthModule 登记）
+            Assert.True(view.GetChild("tabList").asCom.GetChild("upgrade").asCom.GetChild("redPoint").visible); // 有同款的剑可升星：升星页签的红点
 
             // 强化：石头与金币够（EquipStrengthenDB 10105：1 块强化石、100 金币），发出请求
             GameHarness.Drain();

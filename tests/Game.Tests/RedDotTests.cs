@@ -1,0 +1,79 @@
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 红点（任务 79）：模块登记的红点键就是界面绑定的 RedPointType 键——服务器的数据到来，玩家看到的页签、按钮上红点亮起。
+    /// </summary>
+    public class RedDotTests
+    {
+        private static bool Red(GObject obj) => obj.asCom.GetChild("redPoint")?.visible == true;
+
+        /// <summary>任务 68：本月还没签到（服务器的签到列表为空）——福利界面的签到页签亮（71）；充值够了、点券礼包未领——点券页签亮（69）。</summary>
+        [Fact]
+        public void WelfareSignAndPointGiftTabs()
+        {
+            Singleton<WeChatPointGiftModel>.Instance.Clear(); // 这次登录还没看过点券页（别的测试看过；换角色时 GameManager 这样清）
+            BagTests.HeroEnters((PropCode.Attr_RechargeTotalRMB, 6), (PropCode.Attr_WeChatScoreStatus, 0));
+            GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, new ALLEverydaySignInfo());
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2040)); // 主界面福利按钮的跳转
+            GameHarness.Frame();
+            GList tabs = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetChild("tagList").asList;
+            Assert.True(Red(tabs.GetChild("btnSign")));
+            Assert.True(tabs.GetChild("PointGift").visible);
+            Assert.True(Red(tabs.GetChild("PointGift")));
+            BagTests.CloseView(UIDefine.WelfareView);
+        }
+
+        /// <summary>任务 12：背包里有回血药，挂机设置里一行选为回血而没选药——有空着的回血格，挂机设置的物品页签与主界面的战斗设置按钮亮（48）。</summary>
+        [Fact]
+        public void AutoFightEmptyDrugSlot()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
+            var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            view.type.selectedIndex = 1; // 物品页签（页签按钮关联的页控制器）
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(951, 10001, 5)); // 背包里有回血药
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            var row = (AutoAttackDrugItemCom)view.itemInfo.GetChild("item0");
+            row.recover.selectedIndex = (int)AutoAttackItemType.Hp; // 第一行在下拉框里选“回血”（框的选项是包里的美术）
+            row.recover.onChanged.Call();
+            Assert.True(Red(view.tabItem));
+            Assert.True(Red(main.textEff.GetChild("btnSet")));
+            UIMgr.Instance.HidePanel(UIDefine.AutoAttackView);
+            MonoSingleton<AIManager>.Instance.StopAutoFight();
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+            World.Leave();
+        }
+
+        /// <summary>任务 50：宝箱一天前开始积攒（服务器改了主角的宝箱计时）——主界面右侧的爬塔按钮刷新塔的红点而亮，点它打开的塔界面上一键领取亮（17）；
+        /// 背包里有宝箱升级的材料——宝箱升级按钮亮（49）。</summary>
+        [Fact]
+        public void TowerQuickFinishAndBoxLevel()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_TowerStoreyMax, 1));
+            GButton tower = main.GetButtonByFunctionId(EnumFunctionId.Tower); // 开服第 10 天起
+            Assert.False(Red(tower));
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GetTreasureBoxRewardTime, IntValue = TimeManager.Instance.ServerTimeSecInt - 86400 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.True(Red(tower));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(950, 10001, 10)); // TreasureBoxLevelDB 1 级的升级消耗
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Tower);
+            GComponent view = UIMgr.Instance.GetPanel(UIDefine.TowerView.name).view;
+            Assert.True(Red(new MidTowerView(view).btnQuick));
+            Assert.True(Red(view.GetChild("btnLvupLimit")));
+            BagTests.CloseView(UIDefine.TowerView);
+        }
+    }
+}
