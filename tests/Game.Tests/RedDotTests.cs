@@ -1,4 +1,5 @@
 using FairyGUI;
+using Google.Protobuf;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -74,6 +75,31 @@ namespace Game.Tests
             Assert.True(Red(new MidTowerView(view).btnQuick));
             Assert.True(Red(view.GetChild("btnLvupLimit")));
             BagTests.CloseView(UIDefine.TowerView);
+        }
+
+        /// <summary>任务 57、58：服务器的军衔信息里今天的军衔奖励未领——赛季界面的军衔页签亮（40）；学了天赋 1、有了天赋 2 的消耗
+        /// （服务器改了主角的勋章数据与成就代币：TalentDB 2 的 2 个 46）——赛季勋章界面的天赋页签亮（117）。</summary>
+        [Fact]
+        public void SeasonMilitaryAndMedalTalentTabs()
+        {
+            MainView main = BagTests.HeroEnters();
+            GameHarness.Push(ServerCmdDef.S_MILITARY_RANK_INFO, new MilitaryRankInfo { DailyGiftState = 0 });
+            var decorate = new MedalDecorateAllData();
+            decorate.LearnStatusList.Add(1);
+            var learned = new ObjProperty { ObjID = World.HeroId };
+            learned.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MedalDecorateData, ValType = 8, StrValue = decorate.ToByteString() });
+            learned.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SeasonAchievementPoint, IntValue = 2 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learned);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season);
+            var season = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
+            Assert.True(Red(season.tabList.GetChild("tabMilitaryRank")));
+            Assert.True(Stage.inst.SimulateClick(season.btnAchieve));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonMedalView), 100, 1));
+            var medal = new MidSeasonMedalView(UIMgr.Instance.GetPanel(UIDefine.SeasonMedalView.name).view);
+            Assert.True(Red(medal.listTab.GetChild("tabSkill")));
+            UIMgr.Instance.HidePanel(UIDefine.SeasonMedalView);
+            BagTests.CloseView(UIDefine.SeasonView);
         }
     }
 }

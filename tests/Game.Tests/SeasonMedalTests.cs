@@ -19,6 +19,7 @@ namespace Game.Tests
             // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
             FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonAchievement);
             FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonSkill);
+            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.Season);
             GameHarness.Season();
             GameHarness.Drain();
             var panels = GameHarness.Panels();
@@ -42,6 +43,8 @@ namespace Game.Tests
             all.AchievementList.Add(data);
             GameHarness.Push(ServerCmdDef.S_ACHIEVEMENT_ALL_DATA, all);
             Assert.True(Singleton<SeasonMedalModel>.Instance.HasAchievementRed());
+            Assert.True(mid.listTab.GetChild("tabAchievement").asCom.GetChild("redPoint").visible); // 勋章的红点（116）：成就页签与赛季界面的成就按钮
+            Assert.True(season.btnAchieve.GetChild("redPoint").visible);
             Assert.True(achieve.btnGetAll.visible);
             Assert.True(Stage.inst.SimulateClick(achieve.btnGetAll));
             AchievementOpt getAll = GameHarness.Expect(ClientCmdDef.C_ACHIEVEMENT_OPT, AchievementOpt.Parser);
