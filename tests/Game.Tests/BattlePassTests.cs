@@ -35,6 +35,8 @@ namespace Game.Tests
 
             GComponent row = mid.rewardList.GetChildAt(0).asCom;
             Assert.Equal(1, row.GetController("cSimpleRewaredStatus").selectedIndex);
+            Assert.True(mid.btnClaim.GetChild("redPoint").visible); // 有可领的等级奖励：领取按钮的红点（BattlePassModel 登记）
+            Assert.True(mid.btnExp.GetChild("redPoint").visible); // 还没买高级战令：买经验按钮的红点
             Assert.True(Stage.inst.SimulateClick(row.GetChild("reward1")));
             PassPortGetReward req = GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETREWARD_REQ, PassPortGetReward.Parser);
             Assert.Equal(1, req.Level);
@@ -61,6 +63,7 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ActivityBattlePassView));
             var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
             Assert.Equal(3, act.rewardList.numItems);
+            Assert.True(act.btnClaim.GetChild("redPoint").visible);
             UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
             GameHarness.Frame();
         }
