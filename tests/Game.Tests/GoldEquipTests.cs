@@ -33,6 +33,7 @@ namespace Game.Tests
             Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
             GComponent right = view.Intensify.GetChild("rightprop").asCom;
             Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // GoldEquipStrengthenDB：1 级 100 金币
+            Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
 
             // 强化：发出请求（一阶、左手位）
             GameHarness.Drain();
