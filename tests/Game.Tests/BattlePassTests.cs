@@ -85,9 +85,12 @@ namespace Game.Tests
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
             GameHarness.Frame();
-            Assert.True(Stage.inst.SimulateClick(new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask));
+            GButton btnTask = new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask;
+            Assert.True(btnTask.GetChild("redPoint").visible); // 完成未领的每日任务：任务按钮与任务界面每日按钮的红点（BattlePassModel 登记）
+            Assert.True(Stage.inst.SimulateClick(btnTask));
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassMissionView));
             var mid = new MidBattlePassMissionView(UIMgr.Instance.GetPanel(UIDefine.BattlePassMissionView.name).view);
+            Assert.True(mid.btnList.GetChild("btnDaily").asCom.GetChild("redPoint").visible);
             Assert.Equal(2, mid.dailyContentList.numItems);
             Assert.Equal(1, mid.seasonContentList.numItems);
             GComponent done = mid.dailyContentList.GetChildAt(0).asCom;

@@ -156,6 +156,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<RewardRecoveryModule>.Instance.Startup();
             GameHarness.Hero(7204, (PropCode.Attr_Level, 10));
+            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.RewardRecovery); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
             GameHarness.Season();
             var list = new RewardRetrievalList { Level = 10 }; // 今天还没有免费找回过（GlobalDB：1-100 级每天 2 次）
             list.List.Add(new RewardRetrievalInfo { Id = 1, Num = 1 });
@@ -171,6 +172,7 @@ namespace Game.Tests
             GComponent first = mid.list.GetChildAt(0).asCom;
             Assert.Equal("日常副本", first.GetChild("title").text);
             Assert.Equal(2, first.GetChild("itemList").asList.numItems);
+            Assert.True(first.GetChild("btnFree").asCom.GetChild("redPoint").visible); // 有可找回的、还有免费次数：免费按钮的红点（RewardRecoveryModel 登记）
 
             // 第二项付费找回要 50 钻石，没有：只提示
             Assert.True(Stage.inst.SimulateClick(mid.list.GetChildAt(1).asCom.GetChild("btnPay")));
