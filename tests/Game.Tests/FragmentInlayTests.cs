@@ -31,6 +31,7 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FragmentInlayMainView));
             var page = new TALNEZOGame.MidFragmentInlayAddSubView(new Game.MidFragmentInlayMainView(UIMgr.Instance.GetPanel(UIDefine.FragmentInlayMainView.name).view).FragmentInlayAddSubView);
             Assert.Equal(2, page.listItem.numItems); // FragmentHoleDB：装备类两个孔
+            Assert.True(new Game.MidFragmentInlayMainView(UIMgr.Instance.GetPanel(UIDefine.FragmentInlayMainView.name).view).listTab.GetChild("tabAddSub").asCom.GetChild("redPoint").visible); // 空着的孔、背包里有碎片：镶嵌页签的红点（FragmentInlayModel 登记）
 
             // 点第 1 个孔：碎片选择列出背包里的力量碎片；选中它，镶嵌，确认后发出请求
             Assert.True(Stage.inst.SimulateClick(page.listItem.GetChildAt(0)));

@@ -133,8 +133,11 @@ namespace Game.Tests
             MainView main = World.Enter();
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
             MeAsLeader();
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_APPLYINFO_NTF, new NewGuildApplyInfo { ApplyInfo = "{\"8001\":{\"name\":\"他\"}}" });
             GameHarness.Drain();
             var panel = OpenMyGuild(main);
+            Assert.True(panel.TabManage.GetChild("redPoint").visible); // 有人申请入会、我是会长：管理页签的红点（GuildModel 登记）
+            Assert.True(panel.TabBuild.GetChild("redPoint").visible); // 有可买的增益或可学的行会技能：建设页签的红点
             panel.cUi.selectedIndex = 3;
             Controller buildIndex = panel.GuildBuildPage.GetController("BuildIndex");
 

@@ -101,5 +101,42 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.SeasonMedalView);
             BagTests.CloseView(UIDefine.SeasonView);
         }
+
+        /// <summary>任务 66：服务器的拼单数据里还有转盘次数——拼单商城的领券按钮亮（119）；今天天秤的免费次数还在（服务器改了主角的免费次数）——天秤的抽奖页签亮（120）。</summary>
+        [Fact]
+        public void DrawEventButtons()
+        {
+            BagTests.HeroEnters((PropCode.Attr_GreedScalesFreeCount, 0));
+            GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, new MysteriousMerchantData { RemainTurnNum = 1 });
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223)); // 主界面的拼单按钮
+            GameHarness.Frame();
+            Assert.True(Red(new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view).btnGetCoupon));
+            UIMgr.Instance.HidePanel(UIDefine.PddShopView);
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023)); // 主界面的天秤按钮
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
+            Assert.True(Red(new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view).tab1));
+            BagTests.CloseView(UIDefine.LibraActView);
+        }
+
+        /// <summary>任务 56：服务器的领土列表里只有一块已有归属（本赛季 TerritoryDB 两块）——世界地图的领土按钮亮（45）。</summary>
+        [Fact]
+        public void WorldMapTerritoryButton()
+        {
+            MainView main = World.Enter(level: 30);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 1; // 世界地图页（页签按钮关联的页控制器）：请求领土列表
+            Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
+            var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
+            list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
+            GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
+            var world = new MidMapWorldMapSubView(map.worldMap);
+            Assert.True(Red(world.btnTerritory));
+            map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关
+            BagTests.CloseView(UIDefine.MapView);
+        }
     }
 }
