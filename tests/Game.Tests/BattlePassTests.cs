@@ -35,6 +35,8 @@ namespace Game.Tests
 
             GComponent row = mid.rewardList.GetChildAt(0).asCom;
             Assert.Equal(1, row.GetController("cSimpleRewaredStatus").selectedIndex);
+            Assert.True(mid.btnClaim.GetChild("redPoint").visible); // 有可领的等级奖励：领取按钮的红点（BattlePassModel 登记）
+            Assert.True(mid.btnExp.GetChild("redPoint").visible); // 还没买高级战令：买经验按钮的红点
             Assert.True(Stage.inst.SimulateClick(row.GetChild("reward1")));
             PassPortGetReward req = GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETREWARD_REQ, PassPortGetReward.Parser);
             Assert.Equal(1, req.Level);
@@ -61,6 +63,7 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ActivityBattlePassView));
             var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
             Assert.Equal(3, act.rewardList.numItems);
+            Assert.True(act.btnClaim.GetChild("redPoint").visible);
             UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
             GameHarness.Frame();
         }
@@ -82,9 +85,12 @@ namespace Game.Tests
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
             GameHarness.Frame();
-            Assert.True(Stage.inst.SimulateClick(new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask));
+            GButton btnTask = new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask;
+            Assert.True(btnTask.GetChild("redPoint").visible); // 完成未领的每日任务：任务按钮与任务界面每日按钮的红点（BattlePassModel 登记）
+            Assert.True(Stage.inst.SimulateClick(btnTask));
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassMissionView));
             var mid = new MidBattlePassMissionView(UIMgr.Instance.GetPanel(UIDefine.BattlePassMissionView.name).view);
+            Assert.True(mid.btnList.GetChild("btnDaily").asCom.GetChild("redPoint").visible);
             Assert.Equal(2, mid.dailyContentList.numItems);
             Assert.Equal(1, mid.seasonContentList.numItems);
             GComponent done = mid.dailyContentList.GetChildAt(0).asCom;
