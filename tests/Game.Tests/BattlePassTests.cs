@@ -64,6 +64,7 @@ namespace Game.Tests
             var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
             Assert.Equal(3, act.rewardList.numItems);
             Assert.True(act.btnClaim.GetChild("redPoint").visible);
+            Assert.True(act.btnExp.GetChild("redPoint").visible);
             UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
             GameHarness.Frame();
         }
@@ -80,6 +81,7 @@ namespace Game.Tests
             var data = new PassPortData { Type = 1, Level = 1 };
             data.Task.Add(new PassPortTaskData { Id = 1, Value = 3 }); // 击败 3 个怪物：完成未领
             data.Task.Add(new PassPortTaskData { Id = 2, Value = 1 });
+            data.Task.Add(new PassPortTaskData { Id = 3, Value = 7 }); // 登录 7 天（赛季任务）：完成未领
             GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
             GameHarness.Drain();
 
@@ -91,6 +93,7 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassMissionView));
             var mid = new MidBattlePassMissionView(UIMgr.Instance.GetPanel(UIDefine.BattlePassMissionView.name).view);
             Assert.True(mid.btnList.GetChild("btnDaily").asCom.GetChild("redPoint").visible);
+            Assert.True(mid.btnList.GetChild("btnSeason").asCom.GetChild("redPoint").visible);
             Assert.Equal(2, mid.dailyContentList.numItems);
             Assert.Equal(1, mid.seasonContentList.numItems);
             GComponent done = mid.dailyContentList.GetChildAt(0).asCom;
