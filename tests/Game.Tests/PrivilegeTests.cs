@@ -82,12 +82,25 @@ namespace Game.Tests
             Assert.Equal("300", card.moneyText.text);
             Assert.True(Stage.inst.SimulateClick(card.btnGetReward));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_MONTHCARD_GET_PRIZE_REQ, GetMonthCardPrize.Parser).Cardtype);
+            // 服务器：今天的已领（新的月卡数据），充值活动界面的月卡页签红点灭
+            GComponent tab = null;
+            GList tabs = new FairyGUI.MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view).listTab;
+            for (int i = 0; i < tabs.numChildren; i++)
+            {
+                if (tabs.GetChildAt(i).data is EnumFunctionId.MonthCard) tab = tabs.GetChildAt(i).asCom;
+            }
+            Assert.True(tab.GetChild("redPoint").visible);
+            var taken = new MonthCardListNotify();
+            taken.Details.Add(new MonthCardListNotify.Types.Detail { Type = 1, Expire = cards.Details[0].Expire, ValidToday = 1 });
+            GameHarness.Push(ServerCmdDef.S_MONTHCARD_GET_LIST_RES, taken);
+            Assert.False(tab.GetChild("redPoint").visible);
 
             // 成长基金（跳转 3289）
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3289));
             GameHarness.Frame();
             GList rewards = UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("growthRewardList").asList;
             Assert.Equal(2, rewards.numItems);
+            Assert.True(UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("comboBoxType").asCom.GetChild("redPoint").visible); // 有可领的一档：基金的红点（RechargeActivityModel 登记）
             Assert.False(rewards.GetChildAt(1).asCom.GetChild("btnGet").enabled);
             Assert.True(Stage.inst.SimulateClick(rewards.GetChildAt(0).asCom.GetChild("btnGet")));
             GetGrowthFundPrize req = GameHarness.Expect(ClientCmdDef.C_GROWTHFUND_GET_PRIZE_REQ, GetGrowthFundPrize.Parser);
