@@ -6,8 +6,8 @@
 /// the ones PetView's tabs bind (level up 74 on the pet page, fight 73 and formation eye 77 on the formation page);
 /// the gold equipment keys the ones GoldEquipFeedView's tabs and the suit buttons bind (60–67), FragmentInlayAdd
 /// FragmentInlayMainView's tab (97), TerritoryWar the territory key the world map binds (45), the tower keys
-/// TowerView's quick finish and box level buttons (17, 49), Type_Month, Type_BigMonth and Type_GrowthFund the recharge
-/// keys RechargeActivityModel registers (1, 2, 3).
+/// TowerView's quick finish and box level buttons (17, 49), Type_Month, Type_BigMonth, Type_GrowthFund and
+/// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7).
 /// </summary>
 public static class RedType
 {
@@ -29,7 +29,7 @@ public static class RedType
     public const int PetUpFormation = (int)RedPointType.PetFormationEyeLevelUp;
     public const int Type_Privilege = 138;
     public const int Type_GrowthFund = (int)RedPointType.GrowthFund;
-    public const int Type_DailyRecharge = 140;
+    public const int Type_DailyRecharge = (int)RedPointType.DailyRecharge;
     public const int Type_Month = (int)RedPointType.MonthCard;
     public const int Type_BigMonth = (int)RedPointType.BigMonthCard;
     public const int Type_TimeLimit = 143;

@@ -65,6 +65,17 @@ namespace Game.Tests
         }
 
         /// <summary>右侧菜单按钮的跳转（FunctionInterfaceLinkDB：充值活动界面，页为功能号）打开的页。</summary>
+        /// <summary>充值活动界面里这个功能的页签。</summary>
+        private static GComponent Tab(EnumFunctionId funcId)
+        {
+            GList tabs = new FairyGUI.MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view).listTab;
+            for (int i = 0; i < tabs.numChildren; i++)
+            {
+                if (tabs.GetChildAt(i).data is EnumFunctionId id && id == funcId) return tabs.GetChildAt(i).asCom;
+            }
+            return null;
+        }
+
         private static GComponent OpenPage(int funcId, UIPanelType page)
         {
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(funcId));
@@ -148,6 +159,8 @@ namespace Game.Tests
             GComponent six = items.GetChildAt(0).asCom;
             Assert.Equal(2, six.GetController("cStatus").selectedIndex);
             Assert.Equal(0, items.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            GComponent tab = Tab(EnumFunctionId.DailyRecharge);
+            Assert.True(tab.GetChild("redPoint").visible); // 有可领的一档：每日充值页签的红点（RechargeActivityModel 登记）
             Assert.True(Stage.inst.SimulateClick(six.GetChild("btnGet")));
             Assert.Equal(6, GameHarness.Expect(ClientCmdDef.C_DAILY_RECHARGE_REWARD, DailyRecharges.Parser).Num);
 
@@ -155,6 +168,7 @@ namespace Game.Tests
             taken.DailyRechargelist.Add(new DailyRecharges { Num = 6 });
             GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_INFO, taken);
             Assert.Contains(new[] { 0, 1 }, i => items.GetChildAt(i).asCom.GetController("cStatus").selectedIndex == 1); // 6 元一档已领
+            Assert.False(tab.GetChild("redPoint").visible);
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }
