@@ -827,6 +827,8 @@ public partial class LanguageText {
         dictText["DelectRoleView_1"] = "确定删除角色{0}吗？";
         dictText["DelectRoleView_9"] = "请输入以下数字确认删除：";
         dictText["SelectRoleView_2"] = "{0}{1} {2}级";
+        dictText["Skill_39"] = "总伤害：{0}";
+        dictText["Skill_40"] = "每秒伤害：{0}";
         dictText["TimeFormat_1"] = "{0}小时{1}分{2}秒";
         dictText["TimeFormat_2"] = "0小时";
         dictText["TimeFormat_3"] = "分0秒";

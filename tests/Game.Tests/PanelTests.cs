@@ -20,10 +20,8 @@ namespace Game.Tests
         {
             Skip("closes itself when its video ends: the art is a blank clip of no length (LoginTests see it open and close)",
                 "CommonVideoView");
-            Skip("closes itself while the hero lives (the server's death push opens it)",
+            Skip("closes itself while the hero lives (the server's death push opens it: WorldJobsTests.TargetAttackDamageDeathAndRevive)",
                 "ReliveView");
-            Skip("opens, but throws while it opens or hides (a table row or server data it reads is missing): the other issues' to clear",
-                "DialogView MapGotoListView ReliveAutoView RelivePenaltyView");
         }
 
         /// <summary>打开者传给界面的参数（界面名 → 参数），如打开者那样。</summary>
@@ -159,6 +157,13 @@ namespace Game.Tests
             { "SeasonMedalSkillView", () => Singleton<DaoManager>.Instance.Query(DBName.TalentDB, 1) },
             // 赛季结算页的奖励预览（SeasonJieSuanSubView.OnClickPreview）：所选的榜
             { "SeasonRankRewardView", () => RankType.SeasonGuild },
+            // 服务器的 NPC 对话（NpcModule.OnNpcTell 把它拆成 NpcTellnfo）；世界地图上有两张图的点（MapWorldPointCom 传它的 WorldMapData）
+            { "DialogView", () =>
+                {
+                    Singleton<NpcModule>.Instance.ParseNpcTellInfo("欢迎光临\n@商店:npcshop&1\n@离开:exit", out string chat, out var cmds);
+                    return new Module.NpcTellnfo { objId = 702, npcId = "20001", npcName = "杂货商人", chat = chat, sCmd = cmds };
+                } },
+            { "MapGotoListView", () => new WorldGoToData(meta => { }, () => { }, Singleton<MapModel>.Instance.GetWorldMapMetas().Find(d => d.mates.Count > 1)) },
             // 领地战结算（TerritoryModel 收到 S_TERRITORY_WAR_SETTLEMENT）：服务器的结算
             { "TerritoryWarResultView", () => new NetCmd.TerritoryWarSettlement { TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10 } },
             // 背包里点一件装备（ToolManager.ShowItemTip）：装备提示
@@ -218,6 +223,18 @@ namespace Game.Tests
             schemes.SchemeList.Add(scheme);
             GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            // 任务 13 与 11：主城里站着杂货商人（OBJ_APPEAR，DialogView 找它的模型）；主角在主城死过一次（OBJ_DIE：30 秒后自动复活，
+            // 怪物攻城的复活冷却 30 秒 Attr_MonsterInvadeReliveCd）又被复活（RELIVE_ACK），复活倒计时与惩罚界面读这次死亡
+            var npc = new NetCmd.ObjAppear { ObjID = 702, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+            npc.Objprops.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, npc);
+            var cd = new NetCmd.ObjProperty { ObjID = World.HeroId };
+            cd.Objprops.Add(new NetCmd.PerProperty { ProperCode = (int)PropCode.Attr_MonsterInvadeReliveCd, IntValue = 30000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, cd);
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, new NetCmd.ObjDie { ObjID = World.HeroId, Time = 30 });
+            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new NetCmd.PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
+            cd.Objprops[0].IntValue = 0;
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, cd);
             // 任务 44：服务器登录时发的本人行会（S_NEWGUILD_MYGUILD_NTF）：行会属性里的各建筑等级，行会商店页读藏宝阁的
             var guild = new NetCmd.NewGuildData { BaseData = new NetCmd.NewGuildBaseData { GuildId = 503 } };
             guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"fund\":1000,\"buff\":[],\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";

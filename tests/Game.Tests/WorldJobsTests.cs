@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -40,6 +41,55 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 14 刷怪点：野外的本地图列出 MonsterRefPositionDB 里本图的两处刷怪点；点一处，主角寻路走过去，发出移动。</summary>
+        [Fact]
+        public void FieldMapListsItsMonsterRefreshPointsAndWalksToOne()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Arrive("1002", 0, 0);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            var tree = (GTree)map.bigMap.GetChild("msgListView").asCom.GetChild("msgList");
+            var rows = Enumerable.Range(0, tree.numChildren).Select(i => tree.GetChildAt(i)).OfType<MapMsgItemCom>().Where(r => r.GetChild("name").text.StartsWith("骷髅兵")).ToList();
+            Assert.Equal(2, rows.Count);
+
+            Assert.True(Stage.inst.SimulateClick(rows[0]));
+            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+            Assert.Equal((int)EnumMoveType.START, GameHarness.Expect(ClientCmdDef.MOVE, ObjMove.Parser).MoveType);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+            Arrive("1001", 0, 0);
+        }
+
+        /// <summary>任务 14 去往列表：世界地图上野外那一点有两张图（WorldMapDB 同组），点它打开 MapGotoListView 列出两张；点监狱一行的前往，传送条走完发出世界地图传送（ConveyDB 3）。</summary>
+        [Fact]
+        public void WorldMapPointOfTwoMapsListsThemAndGoesToOne()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 1;
+            var world = new MidMapWorldMapSubView(map.worldMap);
+            world.ctState.selectedIndex = 0; // 普通的世界地图（MapView 留着上次的领土页时回到它）
+            var points = world.objMap.GetChild("worldMap").asCom;
+            var field = Enumerable.Range(0, points.numChildren).Select(i => points.GetChildAt(i)).OfType<MapWorldPointCom>().Single(p => p.meta.MapCode == 1002);
+            Assert.True(Stage.inst.SimulateClick(field));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapGotoListView), 5));
+            var list = new MidMapGotoListView(UIMgr.Instance.GetPanel(UIDefine.MapGotoListView.name).view).list;
+            Assert.Equal(2, list.numItems);
+            var prison = list.GetChildAt(0).asCom;
+            Assert.Equal("监狱", prison.GetChild("title").text);
+            Assert.True(Stage.inst.SimulateClick(prison.GetChild("btnOk")));
+            var trans = Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser);
+            Assert.Equal(3u, trans.TransID);
+            Assert.Equal((uint)ConveyType.WorldMap, trans.CostType);
+            UIMgr.Instance.HidePanel(UIDefine.MapGotoListView);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+        }
+
         /// <summary>任务 15：小地图的传送按钮打开 TransmitView（ConveyDB 的城市）；点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
         [Fact]
         public void TransmitViewAndPortalSwitchMaps()
@@ -62,6 +112,41 @@ namespace Game.Tests
             Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
             Arrive("1001", 0, 0);
             Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
+        }
+
+        /// <summary>任务 15 翅膀航线：点野外的翅膀祭坛（NpcListDB 20003，类型 110）打开 WingAltarView，列出从它起飞的两条航线（WingFlyRouteDB）；
+        /// 穿着翅膀点前往，起飞条走完发出定点飞行；服务器应答后主角沿航线飞，落在终点（WingFlyPointDB 3）。</summary>
+        [Fact]
+        public void WingAltarListsItsRoutesAndFliesOne()
+        {
+            World.Enter();
+            var wings = new WingData();
+            wings.WingMap.Add(11, new OneWing { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
+            Arrive("1002", 0, 0);
+            var appear = new ObjAppear { ObjID = 703, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20003") });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Entity altar = CharManager.Instance.GetAgentByObjId(703);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => altar.GetComponent<ComHeadBar>(false) != null && hero.isInitFinish, 5));
+
+            Singleton<AISearchTargetModel>.Instance.OnClickChar(altar);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingAltarView), 5));
+            var routes = new MidWingAltarView(UIMgr.Instance.GetPanel(UIDefine.WingAltarView.name).view).list;
+            Assert.Equal(2, routes.numItems);
+            Assert.Equal("飞往东岭", routes.GetChildAt(0).asCom.GetChild("name").text);
+            Assert.True(Stage.inst.SimulateClick(routes.GetChildAt(0).asCom.GetChild("btnGo")));
+            Assert.Equal(1, Await(ClientCmdDef.C_WING_FIXED_FLY, WingFixedFly.Parser).FlyRouteID); // 起飞条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_WING_FIXED_FLY, new WingFixedFly { Ret = 0, FlyRouteID = 1 });
+            Assert.True(hero.GetComponent<ComTrajectory>().isEnable);
+            Assert.True(GameHarness.RunUntil(() => !hero.GetComponent<ComTrajectory>().isEnable, 5)); // 航线 2 秒
+            Assert.Equal(new UnityEngine.Vector3(20f, 0f, 20f), hero.GetPos());
+
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+            Arrive("1001", 0, 0);
         }
 
         /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
@@ -105,6 +190,19 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
             Arrive("1001", 0, 0); // 回城
+        }
+
+        /// <summary>任务 11 主城复活：主城（MapDB 1001 的复活方式 RELIVEMODE(3) 自动）里死了、服务器给了自动复活时间，开的是复活倒计时界面（ReliveAutoView）而不是野外的选择界面；服务器的复活应答关掉它。</summary>
+        [Fact]
+        public void DeathInTheCityShowsTheAutoReviveCountdown()
+        {
+            World.Enter();
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, Time = 20 });
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView), 10)); // 死亡动作是美术（没有），至多等 6 秒
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
+            Assert.Equal(200, new MidReliveAutoView(UIMgr.Instance.GetPanel(UIDefine.ReliveAutoView.name).view).bar.max); // 十倍刻度
+            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 4 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView));
         }
 
         /// <summary>任务 13 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。</summary>
@@ -154,6 +252,179 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 78：主界面的挂机按钮开始挂机，AIManager 的循环找到近处的怪发出普攻；它的掉落（归主角）出现，循环去拾取发出拾取。</summary>
+        [Fact]
+        public void AutoFightAttacksTheNearestMonsterAndPicksUpItsDrop()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
+            skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            var appear = new ObjAppear { ObjID = 801, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(801).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            GameHarness.Drain();
+
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.Equal(801u, Await(ClientCmdDef.ATTACK, ObjAttack.Parser).TargetID);
+            var drop = new ObjAppear { ObjID = 802, ObjType = (int)ObjType.Item, X = 10000 };
+            drop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = 10001 });
+            drop.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemOwner, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8(World.HeroId.ToString()) });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, drop);
+            Assert.Equal(802u, Assert.Single(Await(ClientCmdDef.PICKUP, Pick.Parser).List).ObjID);
+
+            MonoSingleton<AIManager>.Instance.StopAutoFight();
+            MonoSingleton<AIManager>.Instance.StopAutoAttack();
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 802 });
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 801 });
+        }
+
+        /// <summary>任务 11 DPS：主界面的监狱菜单传送到监狱（MapDB 的 ActivityType 22）；那里的 DPS 按钮打开测试时长框，开始后主角打出的伤害记下，再点 DPS 按钮打开 SkillDpsView 列出普攻与总伤害。</summary>
+        [Fact]
+        public void AbattoirDpsMeterCountsTheHerosDamage()
+        {
+            MainView main = World.Enter();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Abattoir);
+            Assert.Equal(0u, Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser).TransID); // ECity.ROLL，传送条走完才发
+            Arrive("1003", 0, 0);
+            GObject btnDps = new MidMainView(main.view).objChat.GetChild("btnDps");
+            Assert.True(GameHarness.RunUntil(() => btnDps.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(btnDps));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SkillDpsTipsView), 5));
+            Assert.True(Stage.inst.SimulateClick(new MidSkillDpsTipsView(UIMgr.Instance.GetPanel(UIDefine.SkillDpsTipsView.name).view).btnStart));
+
+            var hurt = new ObjHurtInfoList();
+            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 901, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = 1, HpChange = -30 } });
+            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
+            Assert.True(Stage.inst.SimulateClick(btnDps));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SkillDpsView), 5));
+            var dps = new MidSkillDpsView(UIMgr.Instance.GetPanel(UIDefine.SkillDpsView.name).view);
+            Assert.Equal(1, dps.list.numItems);
+            Assert.Contains("30", dps.damage.text);
+
+            UIMgr.Instance.HidePanel(UIDefine.SkillDpsView);
+            Singleton<SkillDpsModel>.Instance.Clear();
+            Arrive("1001", 0, 0);
+        }
+
+        /// <summary>任务 11 与 77 击杀文字：服务器报主角 5 连杀，主角头顶出现友方连杀数，播完接着出“势如破竹”的图字。</summary>
+        [Fact]
+        public void SerialKillShowsTheKillBannersOverTheHero()
+        {
+            World.Enter();
+            GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_SERIAL_KILL_INFO, new TerritoryWarPlayerInfo { ObjId = World.HeroId, SerialKillNum = 5 });
+            GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
+            GLabel Banner() => Enumerable.Range(0, layer.numChildren).Select(i => layer.GetChildAt(i)).OfType<GLabel>().FirstOrDefault(l => l.visible && l.GetController("ctKill") != null);
+            Assert.Equal((int)EnumDisplayType.FriendSerialKil, Banner().GetController("ctKill").selectedIndex);
+            Assert.Equal("5", Banner().GetChild("friendlyKill").text);
+            Assert.True(GameHarness.RunUntil(() => Banner()?.GetController("ctKill").selectedIndex == (int)EnumDisplayType.ShiRuPoZhu, 5));
+            Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
+        }
+
+        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动；松开停下。每步贴地要场景的地面碰撞（美术，这里没有），所以主角不迈步、不发移动。</summary>
+        [Fact]
+        public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            MonoSingleton<AIManager>.Instance.StartAutoFight();
+            GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+            Assert.True(Stage.inst.SimulatePress(pad));
+            UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            GameHarness.RunFramesUntil(() => false, 2);
+            Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
+            Assert.True(hero.GetComponent<ComMove>().isEnable);
+            Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
+            Stage.inst.SimulateRelease();
+            GameHarness.RunFramesUntil(() => false, 2);
+            Assert.False(hero.GetComponent<ComMove>().isEnable);
+        }
+
+        /// <summary>任务 10 骑乘：有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，再点则发出下马。</summary>
+        [Fact]
+        public void RideButtonMountsTheDefaultMountAndDismounts()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var mounts = new RidingData { BookLevel = 1 };
+            mounts.RidingMap.Add(2, new OneRiding { Level = 1 });
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, mounts);
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            GObject ride = main.objSkillPad.GetChild("btnRide");
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.Equal(2, Await(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id); // 召唤条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_RIDING_RIDE_ACK, new RidingOpt { Ret = 0, Id = 2 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 2));
+            Assert.Equal(2, hero.GetComponent<ComPlayer>().GetRidingId());
+
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_RIDING_UNRIDE, RidingOpt.Parser).Id);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
+            Assert.Equal(0, hero.GetComponent<ComPlayer>().GetRidingId());
+        }
+
+        /// <summary>任务 10 滑翔：穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，再点发出降落。</summary>
+        [Fact]
+        public void RideButtonFliesWithTheWornWingAndLands()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var wings = new WingData();
+            wings.WingMap.Add(11, new OneWing { Level = 1 });
+            wings.FrequentlyUsed.Add(11);
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            GObject ride = main.objSkillPad.GetChild("btnRide");
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Await(ClientCmdDef.C_WING_FLY, INT.Parser); // 起飞条 3 秒走完才发
+            GameHarness.Push(ServerCmdDef.S_WING_FLY_ACK, new INT { IntValue = 0 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 1));
+            Assert.True(hero.GetComponent<ComPlayer>().IsGetFlying());
+
+            Assert.True(Stage.inst.SimulateClick(ride));
+            Assert.True(Sent(ClientCmdDef.C_WING_LAND));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 0));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
+            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+        }
+
+        /// <summary>任务 78 自动吃药：挂机设置的药品页给第一格（血量 90% 以下）选上背包里的药水；主角掉血到一半，挂机循环用掉一瓶（USE_ITEM 那格药水）。</summary>
+        [Fact]
+        public void AutoPotionIsUsedWhenHpFallsBelowItsSetting()
+        {
+            var main = new MidMainView(BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40)).view);
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(820, 10001, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
+            Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
+            Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
+            var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            view.type.selectedIndex = 1; // 药品页（页签在美术里连着 type 控制器）
+            Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("item0").asCom.GetChild("itemSel")));
+            Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("itemTip").asCom.GetChild("list").asList.GetChildAt(0)));
+            Assert.Equal(10001, Singleton<AutoAttackModel>.Instance.GetItemSetting[0].itemId);
+
+            GameHarness.Drain();
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_HpMax, 1000)); // 血量百分比按的上限
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurHp, 500));
+            Assert.Equal(820u, Await(ClientCmdDef.USE_ITEM, UseItem.Parser).ObjID);
+
+            var empty = Singleton<AutoAttackModel>.Instance.GetItemSetting[0];
+            empty.itemId = 0;
+            Singleton<AutoAttackModel>.Instance.SetItemSettingByIdx(empty);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurHp, 1000));
+            UIMgr.Instance.HidePanel(UIDefine.AutoAttackView);
+            MonoSingleton<AIManager>.Instance.StopAutoFight();
+            Singleton<AIFindPathModel>.Instance.StopFindPath();
+        }
+
         /// <summary>任务 10：技能盘的跳跃让主角跳起（ComJump），发出跳跃的移动。</summary>
         [Fact]
         public void JumpButtonJumpsAndSendsTheJump()
@@ -195,6 +466,14 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent() != null && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GameHarness.Drain();
+        }
+
+        /// <summary>服务器改主角的一个属性。</summary>
+        private static ObjProperty HeroProp(PropCode code, long value)
+        {
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            return change;
         }
 
         /// <summary>跑帧（传送条、计时器走）直到客户端发出 id 这条请求。</summary>
