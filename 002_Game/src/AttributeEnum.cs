@@ -1,4 +1,4 @@
 public enum AttributeEnum
 {
-    DIAMOND = 0,
+    DIAMOND = Constant.ItemId.Diamond,
 }

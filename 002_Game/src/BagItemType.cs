@@ -1,4 +1,4 @@
 public enum BagItemType
 {
-    Zeny = 0,
+    Zeny = Constant.ItemId.GoldCoin, // the money awakening costs (GoldEquipAwakenView checks ExpendMoney against item 3)
 }

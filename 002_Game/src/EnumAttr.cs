@@ -1,6 +1,6 @@
 public enum EnumAttr
 {
-    MilitaryRankLv = 0,
-    SkillExp = 1,
+    MilitaryRankLv = (int)PropCode.Attr_MilitaryRankLevel,
+    SkillExp = (int)PropCode.Attr_PassiveSkillExp,
     CountSign = 2,
 }

@@ -1,0 +1,73 @@
+using System.Linq;
+using FairyGUI;
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>枚举审计（第 0 份）：补了编号的枚举在各自的活里与服务器、表、别的类对上。</summary>
+    public class EnumJoinTests
+    {
+        /// <summary>行会管理的修改权限页（EmDutyLevel）：职位 1 到 4 各一列按钮，按职位能给的最多权限开关，勾上服务器给该职位的权限。</summary>
+        [Fact]
+        public void Part00GuildPermissionPageSendsEveryDuty()
+        {
+            MainView main = World.Enter();
+            var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"num\":1,\"auth\":[0,255,0,0,0,0],\"build\":[]}";
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+
+            panel.cUi.selectedIndex = 2;
+            var managed = new MidGuildManagedPage(panel.GuildManagedPage);
+            managed.GuildManageIndex.selectedIndex = 2;
+            GList rows = managed.ModifyPermissionPage.GetChild("PermissionList").asList;
+            // 副会长（职位 1）最多勾到开启任务（2）：第 2 行起的职位 1 按钮关上，长老（职位 2）只到第 1 行
+            Assert.True(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
+            Assert.False(rows.GetChildAt(2).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
+            Assert.False(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(1).enabled);
+            // 职位 1 的权限（auth[1] = 255）勾在它那一列
+            Assert.Contains(0, rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetSelection());
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+        }
+
+        /// <summary>钱的物品 id：挑战者装备觉醒花的 Zeny 是主角的金币；糖果屋礼包价钱上的图标是钻石的。</summary>
+        [Fact]
+        public void Part00AwakenPaysGoldAndCandyGiftsPriceInDiamonds()
+        {
+            BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
+            Assert.True(Singleton<ItemModel>.Instance.CheckItemCount((int)BagItemType.Zeny, 1000, false));
+            Assert.False(Singleton<ItemModel>.Instance.CheckItemCount((int)BagItemType.Zeny, 1001, false));
+            // GetItemIconById 按钱的种类找图标：这个 id 的是钻石
+            Assert.Same(Constant.MoneyType.Diamond, Constant.MoneyType.MoneySet.First(m => m.ItemId == (int)AttributeEnum.DIAMOND));
+        }
+
+        /// <summary>赛季（EnumAttr）：世界等级上经验已满的主角，服务器加了技能熟练度，就弹出世界等级提示。</summary>
+        [Fact]
+        public void Part00SeasonHearsPassiveSkillExp()
+        {
+            World.Enter(level: 1);
+            GameHarness.Season(); // 阶段 1：世界等级 1（SeasonStageDB）
+            Singleton<SeasonModel>.Instance.HasRemindExpFull = false;
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ExpMax, IntValue = 100 });
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_CurExp, IntValue = 100 });
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PassiveSkillExp, IntValue = 0 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.BagWorldLevelTipView));
+
+            change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PassiveSkillExp, IntValue = 5 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagWorldLevelTipView)));
+            UIMgr.Instance.HidePanel(UIDefine.BagWorldLevelTipView);
+        }
+    }
+}
