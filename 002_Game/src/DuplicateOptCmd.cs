@@ -1,4 +1,4 @@
 public enum DuplicateOptCmd
 {
-    Member_Call = 0,
+    Member_Call = 8, // the members call GuildFightPrepareView sends as opt 8 (same authority check, same LasCllTime cooldown)
 }

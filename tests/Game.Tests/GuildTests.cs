@@ -286,6 +286,9 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(normal.GetChild("btnGo")));
             Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
             Singleton<AIFindPathModel>.Instance.StopFindPath();
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(fight.GetChild("btnCallMember"))); // 召集成员：同备战界面的召集（操作 8）
+            Assert.Equal(8, GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser).OptType);
 
             // 副本菜单：快捷指令
             GameHarness.Drain();
