@@ -179,6 +179,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
             Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
             Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+            Assert.False(monster.GetComponent<ComDie>(true).isEnable);
+            GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
+            Assert.True(monster.GetComponent<ComDie>(true).isEnable);
 
             GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, KillerID = 601 });
             // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
