@@ -1,4 +1,8 @@
+/// <summary>
+/// The silver ChallengerEquipListCom checks ExpendMoney against: the coin (item 3) ChallengerEquipStrengthView
+/// and ChallengerEquipModel check the same costs against (Constant.ItemId.GoldCoin).
+/// </summary>
 public enum EnumItemType
 {
-    Sliver = 0,
+    Sliver = Constant.ItemId.GoldCoin,
 }

@@ -33,6 +33,7 @@ namespace Game.Tests
             GComponent right = view.Intensify.GetChild("rightprop").asCom;
             Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
             Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
+            Assert.True(list.GetChildAt(0).asCom.GetChild("redPoint").visible); // 列表里这件的红点（ChallengerEquipListCom 也按金币查银币消耗）
 
             // 强化：发出请求（一阶、套装位）
             GameHarness.Drain();
