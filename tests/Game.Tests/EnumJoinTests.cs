@@ -1,0 +1,24 @@
+using NetCmd;
+using Proto;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>枚举审计（第 1 部分）：服务器字段按这些枚举的号比较的地方，回答照服务器发的样子推回来。</summary>
+    public class EnumJoinTests
+    {
+        /// <summary>任务 23 龙印升级（EquipSubDragonView 背包页发 BagType 1，穿着的发 2）：服务器回同一个 BagType，背包里的旧龙印换成新的。</summary>
+        [Fact]
+        public void DragonEmblemUpgradedInTheBagIsReplacedThere()
+        {
+            BagTests.HeroEnters();
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(971, 20001, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            GameHarness.Push(ServerCmdDef.S_BADGE_UPLEVEL_ACK, new BadgeUp { Res = 0, BagType = 1, ItemObj = 971, NewItemObj = 972, NewItem = BagTests.Item(972, 20001, 1) });
+            Assert.Null(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(971));
+            Assert.NotNull(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(972));
+            World.Leave();
+        }
+    }
+}
