@@ -9,5 +9,6 @@ public enum EnumDungeonType
     Team = 6,
     TaskDup = 7,
     Normal = 8,
-    Epic = 9,
+    // MainView compares it with DungeonModel.GetDungeonType(), the dungeon's sub type (DmTab).
+    Epic = (int)EnumDungeonSubType.EpicDungeon,
 }

@@ -20,5 +20,18 @@ namespace Game.Tests
             Assert.NotNull(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(972));
             World.Leave();
         }
+
+        /// <summary>任务 50 史诗副本：服务器把主角送进史诗副本的地图（地图号_副本号；DuplicateDB 201 的 DmTab 是史诗），主界面显示召唤首领的按钮。</summary>
+        [Fact]
+        public void EpicDungeonMapShowsTheCallBossButton()
+        {
+            var main = new MidMainView(World.Enter(level: 30).view);
+            Assert.False(main.btnCallBoss.visible);
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_201" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            Assert.True(main.btnCallBoss.visible);
+            World.Leave();
+        }
     }
 }
