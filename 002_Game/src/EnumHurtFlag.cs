@@ -1,4 +1,7 @@
+/// <summary>
+/// ObjHurtInfo.HpMp.Flag, the field CharModule reads as AttrEnum: the critical flag is AttrEnum.AE_Critical.
+/// </summary>
 public enum EnumHurtFlag
 {
-    Critical = 0,
+    Critical = (int)AttrEnum.AE_Critical,
 }
