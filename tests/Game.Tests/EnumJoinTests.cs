@@ -33,5 +33,18 @@ namespace Game.Tests
             Assert.True(main.btnCallBoss.visible);
             World.Leave();
         }
+
+        /// <summary>任务里的钓鱼步骤（TaskModule 给进度条的 collectType 是 Fishing）：主界面的进度条开始时，主角抛竿，发出抛竿的动作。</summary>
+        [Fact]
+        public void FishingStepBarThrowsTheRod()
+        {
+            World.Enter();
+            GameHarness.Drain();
+            Singleton<ToolManager>.Instance.ShowMainViewProgramBar(new TransmitData { time = 5, interruptType = 1, isPlayCollectAction = true, collectType = EnumCollectType.Fishing });
+            UINT_32 action = GameHarness.Expect(ClientCmdDef.C_SET_ACTION, UINT_32.Parser);
+            Assert.Equal((uint)EnumAttrActionType.FishThrow, action.Uint32Value);
+            Singleton<ToolManager>.Instance.KillMainViewProgramBar();
+            World.Leave();
+        }
     }
 }
