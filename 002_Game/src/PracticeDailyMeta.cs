@@ -157,9 +157,9 @@ public enum EnumFunctionId
     FragmentInlayAccessory = 3258,
     FragmentInlayAdd = 3259,
     FragmentInlaySyn = 3260,
-    FriendRecent = 3261,
-    FriendRecentStranger = 3262,
-    FriendApplyForMe = 3263,
+    FriendRecent = RedPointType.Friend1, // FriendModel's red keys, the ones the friend views bind
+    FriendRecentStranger = RedPointType.Friend2,
+    FriendApplyForMe = RedPointType.Friend3,
     GlobalBoss = 3264,
     ZeroBuy = 3265,
     AddUpLimit = 3266,

@@ -1,8 +1,8 @@
 /// <summary>
-/// Red-dot keys: RedManager keeps every red type in one table, so these numbers continue the one
-/// sequence of red keys after RedPointType (0–121) and clash with no other red key.
+/// Red-dot key of the best-friend page's add button: the friend apply key FriendModel registers, which the
+/// recent page's add button and MainView's friend button bind too (16).
 /// </summary>
 public static class RedTrigger
 {
-    public const int Friend_Add_Red = 266;
+    public const int Friend_Add_Red = (int)RedPointType.Friend3;
 }

@@ -76,6 +76,7 @@ namespace Game.Tests
             var find = new MidFriendFindView(UIMgr.Instance.GetPanel(UIDefine.FriendFindView.name).view);
             GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "bob"));
             Assert.Equal(1, find.listAdd.numItems);
+            Assert.True(best.btnAdd.GetChild("redPoint").visible); // 申请列表有人：好友页的加好友按钮亮（16，FriendModel 登记的申请键）
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(find.listAdd.GetChildAt(0).asCom.GetChild("btnYes")));
             AddRelation ack = GameHarness.Expect(ClientCmdDef.C_ACK_RELATION, AddRelation.Parser);
