@@ -24,7 +24,7 @@ public class LibraActModel : Singleton<LibraActModel>
         // Both badges are computed on demand by these callbacks; OnFreeCountChange and
         // OnCricleActivitiesDrawState only ask for a refresh.
         RedManager.Instance.AddRedPointFun(EnumLibraAct.Red, HasRed, EnumFunctionId.LibraAct);
-        RedManager.Instance.AddRedPointFun((int)EnumCyclicActivitiesType.Libra, HasAddUpSubRed, EnumFunctionId.LibraAct);
+        RedManager.Instance.AddRedPointFun((int)RedPointType.LibraActAddUpSub, HasAddUpSubRed, EnumFunctionId.LibraAct);
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnDayChange, OnDayChange);
         PropertyObserverManager.Instance.AddMineListener(PropCode.Attr_GreedScalesFreeCount, OnFreeCountChange);
 
@@ -471,7 +471,7 @@ public class LibraActModel : Singleton<LibraActModel>
             }
         }
 
-        RedManager.Instance.UpdateRedType((int)EnumCyclicActivitiesType.Libra);
+        RedManager.Instance.UpdateRedType((int)RedPointType.LibraActAddUpSub);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FestivalLoginRewardsDataChanged);
 
     }

@@ -399,6 +399,7 @@ namespace Game.Tests
             GList addUp = view.comAddUp.GetChild("listView").asList;
             Assert.Equal(2, addUp.numItems);
             GameHarness.Push(ServerCmdDef.S_CIRCLE_ACTIVITIES_DRAW_INFO, new CircleActivitiesDrawState { Activityid = 9, Currvalue = 10 });
+            Assert.True(view.tab2.GetChild("redPoint").visible); // 到了一档未领：累计页签亮（121，LibraActModel 登记的累计键）
             GButton get = addUp.GetChildAt(0).asCom.GetChild("btnGet").asButton;
             Assert.True(get.enabled);
             Assert.True(Stage.inst.SimulateClick(get));
