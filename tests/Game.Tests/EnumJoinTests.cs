@@ -49,13 +49,13 @@ namespace Game.Tests
             World.Leave();
         }
 
-        /// <summary>行会管理的修改权限页（EmDutyLevel）：职位 1 到 4 各一列按钮，按职位能给的最多权限开关，勾上服务器给该职位的权限。</summary>
+        /// <summary>行会管理的修改权限页（EmDutyLevel、EmGuildAuthority）：职位 1 到 4 各一列按钮，按职位能给的最多权限开关；有改职位权限的人离开该页时发出四个职位的权限。</summary>
         [Fact]
-        public void Part00GuildPermissionPageHasAColumnPerDuty()
+        public void Part00GuildPermissionPageSendsEveryDuty()
         {
             MainView main = World.Enter();
             var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
-            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"num\":1,\"auth\":[0,255,0,0,0,0],\"build\":[]}";
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"num\":1,\"auth\":[0,16639,0,0,0,0],\"build\":[]}"; // 职位 1：位置 1-8 与 15（改职位）
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
             var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
             members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
@@ -73,8 +73,12 @@ namespace Game.Tests
             Assert.True(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
             Assert.False(rows.GetChildAt(2).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
             Assert.False(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(1).enabled);
-            // 职位 1 的权限（auth[1] = 255）勾在它那一列
+            // 职位 1 的权限勾在它那一列；离开该页时有改职位权限的会长把四个职位的权限发给服务器
             Assert.Contains(0, rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetSelection());
+            GameHarness.Drain();
+            managed.GuildManageIndex.selectedIndex = 0;
+            NewGuildSetAuth req = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_SETAUTH, NewGuildSetAuth.Parser);
+            Assert.Equal(new uint[] { 1, 2, 3, 4 }, req.Auths.Select(a => a.Duty).ToArray());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
         }
 
