@@ -2,9 +2,9 @@ public enum EnumChampionshipsOpt
 {
     EnterWatchMap = 0,
     ReqStageInfo = 1,
-    ObOpt = 2,
-    CheckTeamInfo = 3,
-    SupportOpt = 4,
+    ObOpt = Observe,
+    CheckTeamInfo = ReqTeamInfo,
+    SupportOpt = Support,
     Support = 5,
     Observe = 6,
     ReqTeamInfo = 7,

@@ -47,6 +47,12 @@ namespace Game.Tests
             ChampionshipOpt opt = GameHarness.Expect(ClientCmdDef.C_CHAMPIONSHIP_OPT, ChampionshipOpt.Parser);
             Assert.Equal((int)EnumChampionshipsOpt.ReqTeamInfo, opt.Type);
             Assert.Equal(5u, opt.Team.Id);
+            // 服务器回同一种操作，带上队伍：队伍界面列出队员、标题是队名
+            var team = new ChampionshipTeamInfo { Id = 5, Name = "3" };
+            team.PlayerList.Add(new ChampionshipPlayerInfo());
+            team.PlayerList.Add(new ChampionshipPlayerInfo());
+            GameHarness.Push(ServerCmdDef.S_CHAMPIONSHIP_OPT, new ChampionshipOpt { Type = opt.Type, Team = team });
+            Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("listTeam").asList.numItems);
             Assert.Equal(1, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("rewardList").asList.numItems);
 
             GameHarness.DestroyPanelsSince(panels);
