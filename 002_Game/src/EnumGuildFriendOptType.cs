@@ -4,6 +4,6 @@ public enum EnumGuildFriendOptType
     Search = 1,
     NotifyApply = 2,
     Agree = 3,
-    SearchGuild = 4,
+    SearchGuild = Search,
     Invite = 5,
 }

@@ -94,6 +94,19 @@ namespace Game.Tests
             Assert.Equal(3, allyList.numItems);
             Assert.Equal("狼堡", allyList.GetChildAt(0).asLabel.title);
             Assert.Equal(1, allyList.GetChildAt(1).asCom.GetController("ctAlliance").selectedIndex);
+            // 会长的结盟按钮开查找行会：输入行会号查找，服务器回同一种操作带上找到的行会，界面显示它
+            MeAsLeader();
+            Assert.True(Stage.inst.SimulateClick(panel.GuildAllianceView.GetChild("btnInvite")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSearchAllianceView)));
+            var search = new MidGuildSearchAllianceView(UIMgr.Instance.GetPanel(UIDefine.GuildSearchAllianceView.name).view);
+            ((GTextInput)search.inputFindId).SimulateInput("888");
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(search.btnFind));
+            GuildFriend find = GameHarness.Expect(ClientCmdDef.C_GUILD_FRIEND_OPT_REQ, GuildFriend.Parser);
+            Assert.Equal(888u, find.FriendId);
+            GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_ACK, new GuildFriend { Opt = find.Opt, FriendId = 888, GuildName = "鹰巢" });
+            Assert.Equal(2, search.ctResult.selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.GuildSearchAllianceView);
 
             // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
             panel.cUi.selectedIndex = 0;
