@@ -1,5 +1,5 @@
 public enum ItemType
 {
-    TreasureWorkShop = 0,
+    TreasureWorkShop = 7,
     LifeCountBox = 1,
 }

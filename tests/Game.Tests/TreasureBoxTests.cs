@@ -30,8 +30,10 @@ namespace Game.Tests
             {
                 slots.List.Add(new TreasureWorkshopInfo { Id = id });
             }
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
             GameHarness.Drain();
+            Assert.True(RedManager.Instance.GetRedState(21)); // 背包里有宝箱（道具类型 7）又有空槽：工坊红点亮
 
             // 主界面菜单的宝箱工坊（FunctionUnlockDB 3212 → 跳转 2038）
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2038));
