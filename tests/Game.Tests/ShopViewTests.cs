@@ -76,7 +76,9 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<MarketModule>.Instance.Startup();
-            GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000));
+            GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000), (PropCode.Attr_BinGoPeriod, 1));
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 宾果期中：宾果（3220）已开
             Singleton<MonsterSiegeModule>.Instance.Startup();
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
             GameHarness.Season();
@@ -90,7 +92,8 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnShop")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MarketView), 100, 1));
             var mid = new MidMarketView(UIMgr.Instance.GetPanel(UIDefine.MarketView.name).view);
-            // MarketShopKindDB 的种类 1 与 2（活动商店的种类 0 只在其活动开着时列出，种类 99、97 不在市场）
+            // MarketShopKindDB 的种类 1 与 2（宾果商店 98、七七商店 99 与 97 有自己的商店，不在市场）
+            Assert.Equal(2, mid.tabList.numItems);
             Assert.Equal("杂货", mid.tabList.GetChildAt(0).asCom.GetChild("title").text);
             Assert.Equal("材料", mid.tabList.GetChildAt(1).asCom.GetChild("title").text);
             Assert.Equal(2, mid.goodsList.numItems); // 种类 1 分类 1 的两件
