@@ -72,6 +72,12 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(speed.btnOk));
             TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
             Assert.Equal((EnumTreasorOp.Speed, 942u, 1u, 1), (req.Opt, req.ObjID, req.Num, req.Group));
+
+            // 服务器：开启中的那箱开完了；工坊显示它待领，并向服务器刷新它的状态（操作 7）
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 4, ItemId = 10801, StartTime = now - 300, OpenTime = now + 300 });
+            Assert.Equal(TreasurState.GetReward, boxes.GetChildAt(0).asCom.GetController("boxState").selectedIndex);
+            TreasureWorkshopOpt refresh = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+            Assert.Equal((7, 1), (refresh.Opt, refresh.Id));
             UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
             GameHarness.Frame();
         }
