@@ -1,4 +1,4 @@
 public enum ObserverPropertyType
 {
-    Level = 0,
+    Level = PropCode.Attr_Level,
 }

@@ -1,6 +1,9 @@
+/// <summary>
+/// The flags of PetInfo.GetReturnItem, as EnumPetReturnItem holds them (Stage is its Grade).
+/// </summary>
 public enum PetReturnItemOpt
 {
-    Level = 0,
-    Skill = 1,
-    Stage = 2,
+    Level = EnumPetReturnItem.Level,
+    Skill = EnumPetReturnItem.Skill,
+    Stage = EnumPetReturnItem.Grade,
 }

@@ -1,4 +1,7 @@
+/// <summary>
+/// FunctionUnlockDB / SeasonFunctionUnlockDB ids; the territory war is 100028, the id SeasonSubView reads its open day by.
+/// </summary>
 public enum UnlockId
 {
-    TerriWar = 0,
+    TerriWar = 100028,
 }
