@@ -1,4 +1,4 @@
 public enum GuildBuildModuleId
 {
-    ValhallaGate = 0,
+    ValhallaGate = GuildBuildMsgType.Valhalla,
 }

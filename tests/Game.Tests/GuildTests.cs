@@ -13,7 +13,7 @@ namespace Game.Tests
         {
             var data = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = id } };
             data.BaseData.Property = "{\"id\":" + id + ",\"name\":\"" + name + "\",\"lvl\":" + level + ",\"degree\":10,\"num\":3,\"active\":1,\"flag\":1,\"flagc\":1,\"sysflag\":0,\"msname\":\"boss\",\"notice\":\"hi\",\"combatreq\":0,\"fund\":1000,\"buff\":[],\"auth\":[0,255,0,0,0,0],"
-                + "\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":1}]}";
+                + "\"build\":[{\"buildid\":0,\"buildlv\":1},{\"buildid\":1,\"buildlv\":1},{\"buildid\":2,\"buildlv\":1},{\"buildid\":3,\"buildlv\":1},{\"buildid\":4,\"buildlv\":2}]}"; // 英灵殿 2 级
             return data;
         }
 
@@ -172,6 +172,10 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
             Assert.Equal("Lv：1", valhalla.GetChild("labLevel").text);
             Assert.Equal("200", valhalla.GetChild("labCost").text);
+            learnt.Objprops[0].StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:2");
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
+            Assert.Equal("300", valhalla.GetChild("labCost").text); // 英灵殿 2 级（GuildValhallaDB 第 2 行）：这个技能可学到 3 级
 
             Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("BtnUpGrade")));
             Assert.Equal((int)GuildBuildMsgType.Hero, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUILDUPLV, NewGuildBuildUpLv.Parser).Id);
