@@ -1,4 +1,4 @@
 public enum ObjStatus
 {
-    Die = 0,
+    Die = 1,
 }

@@ -179,6 +179,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
             Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
             Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+            // 攻击应答说目标已死（36，CharModule.OnAttackAck 交给 ComSkill）：怪记为死（Attr_Status 1，如 OBJ_DIE）
+            CharManager.Instance.GetHeroAgent().GetComponent<ComSkill>().OnRetError(36);
+            Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie());
 
             GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, KillerID = 601 });
             // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
