@@ -206,7 +206,15 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, after);
             Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
             Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
+            // 升到第 2 阶（服务器改主角属性）后点回第 1 阶：已过的阶，任务都显示完成
+            HeroAppears();
+            var up = new ObjProperty { ObjID = 1 };
+            up.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_WarOrderLevel, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, up);
+            Click(level.GetChild("levelList").asList.GetChildAt(0));
+            Assert.True(tasks.GetChildAt(1).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
