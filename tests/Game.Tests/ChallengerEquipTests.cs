@@ -49,5 +49,28 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
+
+        /// <summary>精炼页列出穿着的挑战者装备的精炼属性（ChallengerEquipAttrDbDB 的精炼库，类型 2）。</summary>
+        [Fact]
+        public void RefinePageListsTheRefineAttributes()
+        {
+            MainView main = BagTests.HeroEnters(((PropCode)1016, 1000));
+            ObjProperty armor = BagTests.Item(970, 23101, 1);
+            armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = 17 });
+            var refined = new ChallengerEquipRefineData { OldRefine = new ChallengerEquipAwakenAttrData(), NewRefine = new ChallengerEquipAwakenAttrData() };
+            refined.OldRefine.Attrs.Add(new PerEntry { Key = 1, Val = 1 }); // 精炼库 1 的 1 级
+            armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ChallengerEquipRefineAttrData, ValType = 8, StrValue = Google.Protobuf.MessageExtensions.ToByteString(refined) });
+            var all = new ChallengerEquipAllData();
+            all.EquipMap.Add(17, armor);
+            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
+            var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
+            view.Function.selectedIndex = 1; // 点精炼页签
+            GList old = view.refine.GetChild("oldProplist").asList;
+            Assert.Equal(1, old.numItems);
+            Assert.Equal("物理攻击", old.GetChildAt(0).asCom.GetChild("propName").text);
+            BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
+        }
     }
 }
