@@ -1,9 +1,13 @@
+/// <summary>
+/// MonsterInvadeDB's MonsterType, numbered from 1 as MonsterSiegeMsgCom counts the rows (index + 1) and
+/// MonsterSiegeMsgItemCom turns a type into its controller page (type - 1).
+/// </summary>
 public enum EnumMonsterInvadeType
 {
-    Invade1 = 0,
-    Invade2 = 1,
-    Invade3 = 2,
-    Invade4 = 3,
-    Invade5 = 4,
-    Invade6 = 5,
+    Invade1 = 1,
+    Invade2 = 2,
+    Invade3 = 3,
+    Invade4 = 4,
+    Invade5 = 5,
+    Invade6 = 6,
 }

@@ -37,6 +37,17 @@ namespace Game.Tests
             Assert.False(RedManager.Instance.GetRedState((int)RedType.GoldEquipEvolution)); // 没有金装：重查后熄灭
         }
 
+        /// <summary>地图上的入侵怪按 MonsterInvadeDB 的 MonsterType（从 1 起，如 MonsterSiegeMsgCom 的 index + 1）显示它那一种的点。</summary>
+        [Fact]
+        public void InvadeMonsterPointFollowsItsType()
+        {
+            GameHarness.EnterGame();
+            GameHarness.Season(); // 本赛季的阶段定本期入侵怪（MonsterInvadeDB 组 1）
+            var point = new MapPointCom();
+            Assert.Equal(MapPointCom.CtType.Invade1, point.GetPointType(ObjType.Monster, "30011")); // 类型 1
+            Assert.Equal(MapPointCom.CtType.Invade3, point.GetPointType(ObjType.Monster, "30013")); // 类型 3
+        }
+
         /// <summary>领地战的开放时间取 FunctionUnlockDB 100028 的开放天（赛季表没有它的行时）。</summary>
         [Fact]
         public void TerriWarOpensOnItsUnlockDay()
