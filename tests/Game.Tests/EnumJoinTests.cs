@@ -1,4 +1,5 @@
 using System.Linq;
+using FairyGUI;
 using NetCmd;
 using Proto;
 using Xunit;
@@ -56,6 +57,114 @@ namespace Game.Tests
             var row = (FunctionUnlockMeta)DaoManager.Instance.Query(DBName.FunctionUnlockDB, 100028);
             Assert.Equal(TimeManager.Instance.GetServerOpenDayTime() + (row.OpenDay - 1) * 86400, Singleton<TerritoryModel>.Instance.GetTerriWarFunOpenTime());
         }
+    }
 
+    /// <summary>枚举审计（第 1 部分）：服务器字段按这些枚举的号比较的地方，回答照服务器发的样子推回来。</summary>
+    public class EnumJoinTests
+    {
+        /// <summary>任务 23 龙印升级（EquipSubDragonView 背包页发 BagType 1，穿着的发 2）：服务器回同一个 BagType，背包里的旧龙印换成新的。</summary>
+        [Fact]
+        public void DragonEmblemUpgradedInTheBagIsReplacedThere()
+        {
+            BagTests.HeroEnters();
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(971, 20001, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            GameHarness.Push(ServerCmdDef.S_BADGE_UPLEVEL_ACK, new BadgeUp { Res = 0, BagType = 1, ItemObj = 971, NewItemObj = 972, NewItem = BagTests.Item(972, 20001, 1) });
+            Assert.Null(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(971));
+            Assert.NotNull(Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(972));
+            World.Leave();
+        }
+
+        /// <summary>任务 50 史诗副本：服务器把主角送进史诗副本的地图（地图号_副本号；DuplicateDB 201 的 DmTab 是史诗），主界面显示召唤首领的按钮。</summary>
+        [Fact]
+        public void EpicDungeonMapShowsTheCallBossButton()
+        {
+            var main = new MidMainView(World.Enter(level: 30).view);
+            Assert.False(main.btnCallBoss.visible);
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_201" });
+            DungeonTests.HeroAppears();
+            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            Assert.True(main.btnCallBoss.visible);
+            World.Leave();
+        }
+
+        /// <summary>任务里的钓鱼步骤（TaskModule 给进度条的 collectType 是 Fishing）：主界面的进度条开始时，主角抛竿，发出抛竿的动作。</summary>
+        [Fact]
+        public void FishingStepBarThrowsTheRod()
+        {
+            World.Enter();
+            GameHarness.Drain();
+            Singleton<ToolManager>.Instance.ShowMainViewProgramBar(new TransmitData { time = 5, interruptType = 1, isPlayCollectAction = true, collectType = EnumCollectType.Fishing });
+            UINT_32 action = GameHarness.Expect(ClientCmdDef.C_SET_ACTION, UINT_32.Parser);
+            Assert.Equal((uint)EnumAttrActionType.FishThrow, action.Uint32Value);
+            Singleton<ToolManager>.Instance.KillMainViewProgramBar();
+            World.Leave();
+        }
+
+        /// <summary>行会管理的修改权限页（EmDutyLevel、EmGuildAuthority）：职位 1 到 4 各一列按钮，按职位能给的最多权限开关；有改职位权限的人离开该页时发出四个职位的权限。</summary>
+        [Fact]
+        public void Part00GuildPermissionPageSendsEveryDuty()
+        {
+            MainView main = World.Enter();
+            var guild = new NewGuildData { BaseData = new NewGuildBaseData { GuildId = 503 } };
+            guild.BaseData.Property = "{\"id\":503,\"name\":\"凤阁\",\"lvl\":1,\"num\":1,\"auth\":[0,16639,0,0,0,0],\"build\":[]}"; // 职位 1：位置 1-8 与 15（改职位）
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, guild);
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+            var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+
+            panel.cUi.selectedIndex = 2;
+            var managed = new MidGuildManagedPage(panel.GuildManagedPage);
+            managed.GuildManageIndex.selectedIndex = 2;
+            GList rows = managed.ModifyPermissionPage.GetChild("PermissionList").asList;
+            // 副会长（职位 1）最多勾到开启任务（2）：第 2 行起的职位 1 按钮关上，长老（职位 2）只到第 1 行
+            Assert.True(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
+            Assert.False(rows.GetChildAt(2).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
+            Assert.False(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(1).enabled);
+            // 职位 1 的权限勾在它那一列；离开该页时有改职位权限的会长把四个职位的权限发给服务器
+            Assert.Contains(0, rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetSelection());
+            GameHarness.Drain();
+            managed.GuildManageIndex.selectedIndex = 0;
+            NewGuildSetAuth req = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_SETAUTH, NewGuildSetAuth.Parser);
+            Assert.Equal(new uint[] { 1, 2, 3, 4 }, req.Auths.Select(a => a.Duty).ToArray());
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+        }
+
+        /// <summary>钱的物品 id：挑战者装备觉醒花的 Zeny 是主角的金币；糖果屋礼包价钱上的图标是钻石的。</summary>
+        [Fact]
+        public void Part00AwakenPaysGoldAndCandyGiftsPriceInDiamonds()
+        {
+            BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
+            Assert.True(Singleton<ItemModel>.Instance.CheckItemCount((int)BagItemType.Zeny, 1000, false));
+            Assert.False(Singleton<ItemModel>.Instance.CheckItemCount((int)BagItemType.Zeny, 1001, false));
+            // GetItemIconById 按钱的种类找图标：这个 id 的是钻石
+            Assert.Same(Constant.MoneyType.Diamond, Constant.MoneyType.MoneySet.First(m => m.ItemId == (int)AttributeEnum.DIAMOND));
+        }
+
+        /// <summary>赛季（EnumAttr）：世界等级上经验已满的主角，服务器加了技能熟练度，就弹出世界等级提示。</summary>
+        [Fact]
+        public void Part00SeasonHearsPassiveSkillExp()
+        {
+            World.Enter(level: 1);
+            GameHarness.Season(); // 阶段 1：世界等级 1（SeasonStageDB）
+            Singleton<SeasonModel>.Instance.HasRemindExpFull = false;
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ExpMax, IntValue = 100 });
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_CurExp, IntValue = 100 });
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PassiveSkillExp, IntValue = 0 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.BagWorldLevelTipView));
+
+            change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PassiveSkillExp, IntValue = 5 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BagWorldLevelTipView)));
+            UIMgr.Instance.HidePanel(UIDefine.BagWorldLevelTipView);
+        }
     }
 }
