@@ -223,7 +223,7 @@ namespace Game.Tests
             return ((head[0] << 8) | head[1], Read((head[2] << 8) | head[3]));
         }
 
-        /// <summary>读出客户端下一条发往网关的游戏请求（CLI_GG_GS_MSG），跳过心跳等其他包；没有则返回 null。</summary>
+        /// <summary>读出客户端下一条发往网关的游戏请求（CLI_GG_GS_MSG），跳过心跳、定时对时等其他包；没有则返回 null。</summary>
         public static (ClientCmdDef id, byte[] body)? Next()
         {
             Frame();
@@ -233,7 +233,11 @@ namespace Game.Tests
                 if (p.Value.outer == CliGgProto.MessageID["CLI_GG_GS_MSG"])
                 {
                     byte[] body = p.Value.body;
-                    return ((ClientCmdDef)((body[1] << 8) | body[2]), body.AsSpan(5).ToArray());
+                    var id = (ClientCmdDef)((body[1] << 8) | body[2]);
+                    if (id != ClientCmdDef.C_SERVER_TIME_REQ) // 定时的对时请求如心跳，跳过
+                    {
+                        return (id, body.AsSpan(5).ToArray());
+                    }
                 }
             }
             return null;
