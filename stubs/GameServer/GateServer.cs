@@ -51,6 +51,9 @@ namespace GameServer
         private readonly Accounts _accounts;
         private readonly TcpListener _listener;
 
+        /// <summary>This server's clock: the times it sends (login, the time request). A test sets its own.</summary>
+        public Func<DateTimeOffset> Clock { get; set; } = () => DateTimeOffset.UtcNow;
+
         public GateServer(ServerData data, Accounts accounts)
         {
             _data = data;
@@ -293,7 +296,7 @@ namespace GameServer
                             EnterWorld();
                         break;
                     case C_SERVER_TIME_REQ:
-                        SendGame(S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+                        SendGame(S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)_gate.Clock().ToUnixTimeMilliseconds() });
                         break;
                     case QUIT:
                         SendGame(S_QUIT_ACK, null);
@@ -310,7 +313,7 @@ namespace GameServer
                 var hero = data.Hero;
                 SendGame(ENTER_GS_NOTIFY, new EnterGsNotify
                 {
-                    ServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                    ServerTime = (ulong)_gate.Clock().ToUnixTimeMilliseconds(),
                     ServerOpenTime = data.FindServer(_serverId)?.OpenTime ?? Now(),
                     MerServerCount = 1,
                     ServerId = (uint)_serverId,

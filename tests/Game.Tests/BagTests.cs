@@ -101,8 +101,8 @@ namespace Game.Tests
             Assert.NotNull(button);
             Assert.True(Stage.inst.SimulateClick(button));
             PlayerLoopRunner.RunFrames(2);
-            // 界面的包在后台载入时多等几帧，到没有界面还在载入
-            GameHarness.RunFramesUntil(() => !UIMgr.Instance.dictAllPanel.Values.Any(p => p.panelState == UIPanelState.Loading), 300, 5);
+            // 到没有界面还在载入（界面在下一帧建成）
+            GameHarness.RunFramesUntil(() => !UIMgr.Instance.dictAllPanel.Values.Any(p => p.panelState == UIPanelState.Loading), 100, 1);
         }
 
         /// <summary>背包界面（任务 20）：点装备出装备提示，穿上发出穿戴请求，服务器答复后它穿在武器位；点第一个锁着的格子，确认解锁的金币消耗后发出解锁请求。</summary>

@@ -6,13 +6,19 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>时钟（任务 73）：进入游戏服的通知和时间应答经 HallConnector 到 GameModule，TimeManager 的服务器时间、计时器和换日在 GameManager.Update 里走。</summary>
-    public class ClockTests
+    public class ClockTests : IDisposable
     {
         private const int Zone = 8 * 3600;
 
         public ClockTests()
         {
             GameHarness.EnterGame();
+        }
+
+        /// <summary>服务器的钟与开服日回到测试服务器的（GameHarness.ServerNowMs），后面的测试不在换日上。</summary>
+        public void Dispose()
+        {
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = GameHarness.ServerNowMs, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 00:00:00" });
         }
 
         [Fact]

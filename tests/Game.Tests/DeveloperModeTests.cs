@@ -75,7 +75,7 @@ namespace Game.Tests
                 Assert.True(GameHarness.RunUntil(() => fps.text_fps.text.Contains("FPS:"), 3));
 
                 LGame.ProtoRecorder.Init();
-                GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new NetCmd.ServerTime { Time = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+                GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new NetCmd.ServerTime { Time = GameHarness.ServerNowMs });
                 LGame.ProtoRecorder.Stop();
                 int played = 0;
                 System.Action<Google.Protobuf.IMessage> count = m => played++;

@@ -24,6 +24,12 @@ namespace Game.Tests
         private static bool _booted;
         private static Socket _gateway;
 
+        private static readonly System.Diagnostics.Stopwatch _serverClock = System.Diagnostics.Stopwatch.StartNew();
+
+        /// <summary>测试这台服务器的钟（毫秒）：从 2026-12-14 14:00（东八区）起随真实时间走。它推送的服务器时间都取它，
+        /// 领土宣战时段（12:00-19:30）、屠魔场关闭的 4-6 点这样按钟点变的功能不随测试运行的日子与钟点变。</summary>
+        public static ulong ServerNowMs => (ulong)(new DateTimeOffset(2026, 12, 14, 14, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() + _serverClock.ElapsedMilliseconds);
+
         /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
         public static void Boot()
         {
@@ -312,7 +318,7 @@ namespace Game.Tests
             Accounts = new GameServer.Accounts();
             Center = new GameServer.CenterServer(data, Accounts);
             Center.Start();
-            new GameServer.GateServer(data, Accounts).Start();
+            new GameServer.GateServer(data, Accounts) { Clock = () => DateTimeOffset.FromUnixTimeMilliseconds((long)ServerNowMs) }.Start();
             _centerUrl = "http://127.0.0.1:" + data.CenterPort;
             PlayerLoopRunner.AddFrameHook(() => GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl);
         }

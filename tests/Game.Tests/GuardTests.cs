@@ -55,7 +55,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_GUARD_ALLDATA, all);
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Guard);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuardView), 300, 5)); // 界面的包在后台载入，忙时要久些
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GuardView));
             var mid = new MidGuardView(UIMgr.Instance.GetPanel(UIDefine.GuardView.name).view);
             Assert.Equal(2, mid.equipList.numItems); // GuardDB 的一个守护位和一个空格
 

@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => inited, 50));
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify
             {
-                ServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
+                ServerTime = GameHarness.ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
             });
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
@@ -37,13 +37,16 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
-            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示
+            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示。前一个测试留下的主界面先关上：
+            // 切场景的回调再打开它（并关上别的界面），那之后才算进了世界
+            UIMgr.Instance.HidePanel(UIDefine.MainView);
             GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
             var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
             appear.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading
                 && CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData));
+            GameHarness.RunFramesUntil(() => false, 2); // 切场景流程的最后一步（新手指引的检查）在回调的下一帧
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
             {
@@ -134,7 +137,7 @@ namespace Game.Tests
             Assert.Equal(1, tracker.numItems);
 
             // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
-            int start = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600);
+            int start = (int)(GameHarness.ServerNowMs / 1000 - 3600);
             GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10003, 2, 0, 5, start) });
             Assert.Equal(10003, GameHarness.Expect(ClientCmdDef.C_TASK_ABANDON, FulfilTask.Parser).TaskID);
             GameHarness.Push(ServerCmdDef.S_TASK_ABANDON, new FulfilTask { TaskID = 10003, Result = 0 });

@@ -17,7 +17,7 @@ namespace Game.Tests
             // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify
             {
-                ServerTime = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
+                ServerTime = GameHarness.ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
             });
             GameHarness.Season();
             GameHarness.Drain();

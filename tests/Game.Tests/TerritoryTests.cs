@@ -109,6 +109,7 @@ namespace Game.Tests
                 var map = OpenWorldMap(main, new TerritoryInfo { Id = 1 });
                 var world = new MidMapWorldMapSubView(map.worldMap);
                 Assert.True(world.comTerritoryInfo.internalVisible);
+                Assert.Equal("宣战时段：可以向别的公会的领地宣战", world.btnTerritory.GetChild("txtDes").text); // 服务器的钟在宣战时段（GlobalTextDB 的 Territory_Tip5）
 
                 // 点世界地图上野外（1002）的点：那是赤炎的领土，他人领土页显示
                 var points = world.objMap.GetChild("worldMap").asCom;

@@ -175,7 +175,7 @@ namespace Game.Tests
             Assert.Equal(10011, attack.SkillCode);
 
             var hurt = new ObjHurtInfoList();
-            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = GameHarness.ServerNowMs });
             GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
             Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
             Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
