@@ -18,7 +18,7 @@ namespace Game.Tests
         /// <summary>服务器的钟与开服日回到测试服务器的（GameHarness.ServerNowMs），后面的测试不在换日上。</summary>
         public void Dispose()
         {
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = GameHarness.ServerNowMs, TimeZoneOffset = Zone, ServerOpenTime = "2026-12-01 00:00:00" });
+            GameHarness.LoginServerTime();
         }
 
         [Fact]

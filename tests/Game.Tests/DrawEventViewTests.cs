@@ -73,7 +73,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<ItemModule>.Instance.Startup();
             Singleton<LuckyBingoModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1),
                 ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
@@ -186,7 +186,7 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<CandyHouseModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
             GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
@@ -217,7 +217,7 @@ namespace Game.Tests
             Singleton<PddShopModule>.Instance.Startup();
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
             GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
@@ -273,7 +273,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<ItemModule>.Instance.Startup();
             Singleton<QksBoxModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
@@ -318,7 +318,7 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<TaoTaoModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7921, (PropCode.Attr_Level, 10));
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
@@ -365,7 +365,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<LibraActModule>.Instance.Startup();
             Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
             GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();

@@ -70,7 +70,7 @@ namespace Game.Tests
             Singleton<UIModelManager>.Instance.Startup(); // 界面里的模型（如 GameInit 所启，模板预设异步载入）
             UnityEngine.PlayerLoopRunner.RunFrames(2);
             GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7502, (PropCode.Attr_Level, 10), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
@@ -115,7 +115,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<ItemModule>.Instance.Startup();
             Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7503, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7504, Constant.ItemId.GodMoonKey, 3));

@@ -30,6 +30,13 @@ namespace Game.Tests
         /// 领土宣战时段（12:00-19:30）、屠魔场关闭的 4-6 点这样按钟点变的功能不随测试运行的日子与钟点变。</summary>
         public static ulong ServerNowMs => (ulong)(new DateTimeOffset(2026, 12, 14, 14, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() + _serverClock.ElapsedMilliseconds);
 
+        /// <summary>进游戏服时服务器发来的时间（测试服务器的钟）与开服日（servers.json 的本地1服 12 月 1 日开服）：开服天数随它重算，
+        /// 之后的帧里不会因前一个测试留下的钟而换日。</summary>
+        public static void LoginServerTime()
+        {
+            Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
+        }
+
         /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
         public static void Boot()
         {

@@ -25,10 +25,7 @@ namespace Game.Tests
             bool inited = false;
             GameManager.Instance.GameInit(() => inited = true);
             Assert.True(GameHarness.RunFramesUntil(() => inited, 50));
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify
-            {
-                ServerTime = GameHarness.ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
-            });
+            GameHarness.LoginServerTime();
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停

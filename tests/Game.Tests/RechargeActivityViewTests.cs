@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             GameHarness.EnterGame();
             Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs }); // 登录时的服务器时间
+            GameHarness.LoginServerTime(); // 登录时的服务器时间
             GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_Job, 1));
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };

@@ -15,10 +15,7 @@ namespace Game.Tests
             GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
             Singleton<RankingModule>.Instance.Startup();
             // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify
-            {
-                ServerTime = GameHarness.ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600,
-            });
+            GameHarness.LoginServerTime();
             GameHarness.Season();
             GameHarness.Drain();
             var panels = GameHarness.Panels();

@@ -77,7 +77,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             Singleton<MarketModule>.Instance.Startup();
             GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000), (PropCode.Attr_BinGoPeriod, 1));
-            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = GameHarness.ServerNowMs });
+            GameHarness.LoginServerTime();
             Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 宾果期中：宾果（3220）已开
             Singleton<MonsterSiegeModule>.Instance.Startup();
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
