@@ -84,11 +84,9 @@ namespace Game.Tests
             // 服务器：进入成功，副本地图 2001（地图号_副本号）
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_OPTACK, new DuplicationOpt { OptType = 1, DmID = 101, Code = 0 });
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView));
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_101" });
-            HeroAppears();
+            World.SwitchMap(new AppearMapProperty { MapCode = "2001_101" }, HeroAppears, () => LoadSceneManager.Instance.sceneId == "2001");
             Assert.Equal(101, dungeon.curDungeonId);
             Assert.Equal("2001", Singleton<MapModel>.Instance.mapCode);
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
 
             // 副本里服务器推来副本信息，再推结算（胜利）：这个副本显示统计，DungeonRecordView 列出两名队员的伤害
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_PLAN_INFO, new DuplicationInfo { DmID = 101 });

@@ -82,9 +82,7 @@ namespace Game.Tests
         {
             var main = new MidMainView(World.Enter(level: 30).view);
             Assert.False(main.btnCallBoss.visible);
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_201" });
-            DungeonTests.HeroAppears();
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            World.SwitchMap(new AppearMapProperty { MapCode = "2001_201" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "2001");
             Assert.True(main.btnCallBoss.visible);
             World.Leave();
         }

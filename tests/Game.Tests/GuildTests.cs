@@ -282,10 +282,8 @@ namespace Game.Tests
             Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_GUILD_SEASON_DUP_OPT, GuildSeasonDupOpt.Parser).OptType);
 
             // 服务器：传进副本地图，副本信息（第 1 阶段：能量怪 3/5）
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3001" });
-            DungeonTests.HeroAppears();
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
-                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            World.SwitchMap(new AppearMapProperty { MapCode = "2001_3001" }, DungeonTests.HeroAppears,
+                () => LoadSceneManager.Instance.sceneId == "2001" && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
             Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));
@@ -351,10 +349,8 @@ namespace Game.Tests
             var battle = Guild(503, "凤阁", 1);
             battle.BaseData.Property = battle.BaseData.Property.Replace("\"fund\":1000", "\"fund\":1000,\"sdid\":2,\"sdstate\":3");
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, battle);
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_3002" });
-            DungeonTests.HeroAppears();
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)
-                && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true));
+            World.SwitchMap(new AppearMapProperty { MapCode = "2001_3002" }, DungeonTests.HeroAppears,
+                () => LoadSceneManager.Instance.sceneId == "2001" && CharManager.Instance.GetHeroAgent()?.GetComponent<ComHero>().isInitFinish == true);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GComponent task = new MidMainView(main.view).objTask.asCom; // 场景换完，任务栏换到行会战页（MainTaskView 的 ctType 3）
             Assert.True(GameHarness.RunFramesUntil(() => task.GetController("ctType").selectedIndex == 3));

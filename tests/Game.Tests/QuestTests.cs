@@ -34,16 +34,13 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
-            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示。前一个测试留下的主界面先关上：
-            // 切场景的回调再打开它（并关上别的界面），那之后才算进了世界
-            UIMgr.Instance.HidePanel(UIDefine.MainView);
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "1001", MapName = "主城" });
-            var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
-            appear.Objprops.Add(Props(level));
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading
-                && CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData));
-            GameHarness.RunFramesUntil(() => false, 2); // 切场景流程的最后一步（新手指引的检查）在回调的下一帧
+            // 地图与主角出现：场景（重新）载入，主角实体用这份主角数据建立，主界面显示
+            SwitchMap(new AppearMapProperty { MapCode = "1001", MapName = "主城" }, () =>
+            {
+                var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
+                appear.Objprops.Add(Props(level));
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            }, () => CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             for (int i = 0; i < 10 && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView); i++)
             {
@@ -51,6 +48,17 @@ namespace Game.Tests
                 GameHarness.RunFramesUntil(() => false, 2);
             }
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
+        }
+
+        /// <summary>服务器换图：地图属性（载入场景、加载条），appear 里主角出现，跑到切场景的回调重新打开主界面（并关上别的界面）、
+        /// 再一帧走完流程（新手指引的检查），且 done 成立。换图前的主界面先关上：它还显示着时，回调没跑也像已换完，那时打开的界面会被回调关掉。</summary>
+        internal static void SwitchMap(AppearMapProperty map, Action appear, Func<bool> done = null)
+        {
+            UIMgr.Instance.HidePanel(UIDefine.MainView);
+            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, map);
+            appear();
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MainView) && !LoadSceneManager.Instance.isLoading && (done == null || done())));
+            GameHarness.RunFramesUntil(() => false, 2);
         }
 
         /// <summary>离开世界，如退出游戏（GameModule.QuitGame）那样：任务清空，回到登录场景 52，进世界后建的界面销毁，显示登录界面，给别的测试。</summary>

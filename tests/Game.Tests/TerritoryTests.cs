@@ -52,11 +52,12 @@ namespace Game.Tests
                 var strip = main.view.GetChild("objTask").asCom.GetChild("objSeasonDungeon").asCom;
                 Assert.False(strip.GetChild("comFightTerriWar").internalVisible);
                 // 进领地战场（TerritoryDB 的 WarMapCode 6001），服务器推战场信息
-                GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "6001" });
-                DungeonTests.HeroAppears();
-                GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
                 // 场景载入后主界面显示，任务条换成行会战条，领地战的部分（ctState 2）
-                Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2));
+                World.SwitchMap(new AppearMapProperty { MapCode = "6001" }, () =>
+                {
+                    DungeonTests.HeroAppears();
+                    GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
+                }, () => LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2);
                 Assert.True(Singleton<TerritoryModel>.Instance.IsInTerriWar());
                 Assert.True(strip.internalVisible);
                 Assert.True(strip.GetChild("comFightTerriWar").internalVisible);

@@ -29,9 +29,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
 
             // 首领所在的副本地图：伤害排行
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = "2001_101" });
-            DungeonTests.HeroAppears();
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == "2001" && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            World.SwitchMap(new AppearMapProperty { MapCode = "2001_101" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "2001");
             GButton btnHurtRank = main.view.GetChild("btnHurtRank").asButton;
             Assert.True(btnHurtRank.visible);
             GameHarness.Drain();

@@ -463,12 +463,13 @@ namespace Game.Tests
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
         private static void Arrive(string mapCode, int x, int y)
         {
-            GameHarness.Push(ServerCmdDef.APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = mapCode });
-            Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == mapCode));
-            var hero = new ObjAppear { ObjID = World.HeroId, ObjType = 0, X = x, Y = y };
-            hero.Objprops.Add(World.Props(1));
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent() != null && UIMgr.Instance.PanelIsShow(UIDefine.MainView)));
+            World.SwitchMap(new AppearMapProperty { MapCode = mapCode }, () =>
+            {
+                Assert.True(GameHarness.RunUntil(() => !LoadSceneManager.Instance.isLoading && LoadSceneManager.Instance.sceneId == mapCode));
+                var hero = new ObjAppear { ObjID = World.HeroId, ObjType = 0, X = x, Y = y };
+                hero.Objprops.Add(World.Props(1));
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
+            }, () => CharManager.Instance.GetHeroAgent() != null);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GameHarness.Drain();
         }
