@@ -310,9 +310,10 @@ namespace Game.Tests
             Assert.True(failures.Count == 0, failures.Count + " panels broken:\n" + string.Join("\n", failures));
         }
 
-        /// <summary>打开界面跑几帧，查它已建、显示、绑定的字段都不为空，再关上；返回问题（无则 null）。</summary>
+        /// <summary>打开界面跑几帧，查它已建、显示、绑定的字段都不为空，再关上并销毁；返回问题（无则 null）。</summary>
         private static string Open(UIPanelType panelType, bool hide = true)
         {
+            bool created = UIMgr.Instance.GetPanel(panelType.name) == null;
             TextWriter stderr = Console.Error;
             var log = new StringWriter();
             Console.SetError(log);
@@ -365,6 +366,11 @@ namespace Game.Tests
                 {
                     UIMgr.Instance.HidePanel(panelType);
                     PlayerLoopRunner.RunFrame();
+                    // 这次建的界面随即销毁：留到它的包卸载时（关上 3 秒后）才销毁，它的 OnHide 会关上那时正在查的界面（如 MonsterSiegeView 关 ScheduleView）
+                    if (created)
+                    {
+                        UIMgr.Instance.DestroyPanel(panelType);
+                    }
                 }
             }
             catch (Exception e)
