@@ -33,12 +33,7 @@ namespace Game.Tests
         [Fact]
         public void AutoFightEmptyDrugSlot()
         {
-            var main = new MidMainView(World.Enter().view);
-            Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
-            Assert.True(GameHarness.RunUntil(() => main.textEff.visible, 5));
-            Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
-            var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            var view = WorldJobsTests.OpenAutoAttackView();
             view.type.selectedIndex = 1; // 物品页签（页签按钮关联的页控制器）
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(951, 10001, 5)); // 背包里有回血药
@@ -47,7 +42,7 @@ namespace Game.Tests
             row.recover.selectedIndex = (int)AutoAttackItemType.Hp; // 第一行在下拉框里选“回血”（框的选项是包里的美术）
             row.recover.onChanged.Call();
             Assert.True(Red(view.tabItem));
-            Assert.True(Red(main.textEff.GetChild("btnSet")));
+            Assert.True(Red(new MidMainView(UIMgr.Instance.GetPanel(UIDefine.MainView.name).view).textEff.GetChild("btnSet")));
             UIMgr.Instance.HidePanel(UIDefine.AutoAttackView);
             MonoSingleton<AIManager>.Instance.StopAutoFight();
             Singleton<AIFindPathModel>.Instance.StopFindPath();

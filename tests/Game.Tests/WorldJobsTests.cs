@@ -236,9 +236,8 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
         }
 
-        /// <summary>任务 12：挂机时主界面的挂机条上的战斗设置打开 AutoAttackView；选“全地图”范围，设置存下，下次登录读回（AutoAttackModel.InitData，如 HERO_DATA_INFO 时）。</summary>
-        [Fact]
-        public void AutoAttackSettingsAreSaved()
+        /// <summary>进世界，点主界面的挂机，挂机条上的战斗设置打开 AutoAttackView。</summary>
+        internal static MidAutoAttackView OpenAutoAttackView()
         {
             var main = new MidMainView(World.Enter().view);
             Assert.True(Stage.inst.SimulateClick(main.objChat.GetChild("btnAuto")));
@@ -246,6 +245,14 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
             var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
+            return view;
+        }
+
+        /// <summary>任务 12：挂机时主界面的挂机条上的战斗设置打开 AutoAttackView；选“全地图”范围，设置存下，下次登录读回（AutoAttackModel.InitData，如 HERO_DATA_INFO 时）。</summary>
+        [Fact]
+        public void AutoAttackSettingsAreSaved()
+        {
+            var view = OpenAutoAttackView();
             int before = Singleton<AutoAttackModel>.Instance.GetAttackScope;
             Assert.True(Stage.inst.SimulateClick(view.attackInfo.GetChild("btnMap")));
             Singleton<AutoAttackModel>.Instance.InitData();
