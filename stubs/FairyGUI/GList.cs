@@ -182,6 +182,20 @@ namespace FairyGUI
 
         #region selection
 
+        private Controller _selectionController;
+
+        /// <summary>The parent's controller that follows the selection (an item's index is its page), and the selection it.</summary>
+        public Controller selectionController
+        {
+            get { return _selectionController; }
+            set
+            {
+                _selectionController = value;
+                if (value != null)
+                    value.onChanged.Add(() => { if (value.selectedIndex != selectedIndex) selectedIndex = value.selectedIndex; });
+            }
+        }
+
         public int selectedIndex
         {
             get
@@ -268,6 +282,8 @@ namespace FairyGUI
             int index = GetChildIndex(item);
             if (item is GButton)
                 AddSelection(index, false);
+            if (_selectionController != null && index < _selectionController.pageCount)
+                _selectionController.selectedIndex = index;
             DispatchEvent("onClickItem", item, inputEvent);
         }
 

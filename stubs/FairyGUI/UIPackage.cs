@@ -192,17 +192,33 @@ namespace FairyGUI
                 com.AddChild(child);
                 foreach (XML g in e.Elements())
                 {
-                    if (g.name == "gearDisplay")
+                    if (g.name == "gearDisplay" || g.name == "Button")
                         gears.Add(new KeyValuePair<GObject, XML>(child, g));
                 }
+                if (e.GetAttribute("selectionController") != null)
+                    gears.Add(new KeyValuePair<GObject, XML>(child, e));
             }
             // <gearDisplay controller="c" pages="0,2"/> in a child's element: the child shows only on those pages of the component's controller c
+            // <Button controller="c" page="1"/> in a button's element: a tap moves c to that page; a list's selectionController="c": its selection and c follow each other
             foreach (KeyValuePair<GObject, XML> gear in gears)
             {
-                Controller c = com.GetController(gear.Value.GetAttribute("controller"));
+                string cname = gear.Value.GetAttribute(gear.Value.name == "Button" || gear.Value.name == "gearDisplay" ? "controller" : "selectionController");
+                Controller c = com.GetController(cname);
                 if (c == null)
                 {
-                    Debug.LogError("FairyGUI: no controller " + gear.Value.GetAttribute("controller") + " for the display gear of " + gear.Key.name + " in " + name);
+                    Debug.LogError("FairyGUI: no controller " + cname + " for " + gear.Value.name + " of " + gear.Key.name + " in " + name);
+                    continue;
+                }
+                if (gear.Value.name == "Button")
+                {
+                    GButton btn = gear.Key as GButton;
+                    btn.relatedPageId = gear.Value.GetAttribute("page");
+                    btn.relatedController = c;
+                    continue;
+                }
+                if (gear.Value.name != "gearDisplay")
+                {
+                    ((GList)gear.Key).selectionController = c;
                     continue;
                 }
                 List<int> pages = new List<int>();
