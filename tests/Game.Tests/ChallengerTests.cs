@@ -30,7 +30,7 @@ namespace Game.Tests
             GeneralRankList teamReq = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20202, teamReq.RankId); // 打开时选中队伍榜
 
-            rank.ctRankType.selectedIndex = 2; // 个人榜
+            Assert.True(Stage.inst.SimulateClick(rank.tabScore)); // 个人榜页签
             GeneralRankList req = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20201, req.RankId);
             var board = new GeneralRankList { RankId = 20201, PgBeg = 1, PgEnd = 100, MyNo = 2 };

@@ -36,7 +36,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRankView), 100, 1));
             // 积分榜页的奖励预览：ChampionshipsRewardView 列出 ChampionshipDB 的 RankRewardId（301）在 CommonRankingDB 的两档
             var rank = new MidChampionshipsRankView(UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRankView.name).view);
-            rank.ctRankType.selectedIndex = (int)EnumCtRankType.score;
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(rank.tabScore)); // 积分榜页签：请求积分榜
+            Assert.Equal(20301, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
             Assert.True(Stage.inst.SimulateClick(rank.btnPreview));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRewardView), 100, 1));
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRewardView.name).view.GetChild("rankPerList").asList.numItems);

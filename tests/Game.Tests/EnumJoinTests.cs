@@ -116,9 +116,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
             var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
 
-            panel.cUi.selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(panel.TabManage));
             var managed = new MidGuildManagedPage(panel.GuildManagedPage);
-            managed.GuildManageIndex.selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(managed.btnTag3)); // 修改权限页签
             GList rows = managed.ModifyPermissionPage.GetChild("PermissionList").asList;
             // 副会长（职位 1）最多勾到开启任务（2）：第 2 行起的职位 1 按钮关上，长老（职位 2）只到第 1 行
             Assert.True(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
@@ -127,7 +127,7 @@ namespace Game.Tests
             // 职位 1 的权限勾在它那一列；离开该页时有改职位权限的会长把四个职位的权限发给服务器
             Assert.Contains(0, rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetSelection());
             GameHarness.Drain();
-            managed.GuildManageIndex.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(managed.btnTag1)); // 入会审批页签
             NewGuildSetAuth req = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_SETAUTH, NewGuildSetAuth.Parser);
             Assert.Equal(new uint[] { 1, 2, 3, 4 }, req.Auths.Select(a => a.Duty).ToArray());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);

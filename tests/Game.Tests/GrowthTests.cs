@@ -342,7 +342,8 @@ namespace Game.Tests
             Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
             var select = (ComSelectFashion)mid.comSelectFashion;
-            select.cType.selectedIndex = 1; // 整套
+            Assert.True(Stage.inst.SimulateClick(select.listType.GetChildAt(1))); // 整套的页签
+            Assert.Equal(1, select.cType.selectedIndex);
             Assert.Equal(2, select.itemList.numItems);
 
             // 启动时留下的对话框（如公告请求失败）先关掉

@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.Equal(502u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_APPLYJOIN, NewGuildApplyJoin.Parser).Guildid);
 
             // 创建页签（页签按钮在包里连着 cUi）
-            panel.cUi.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(panel.btnTab2));
             var create = new MidGuildCreateView(panel.viewCreate);
             ((GTextInput)create.inputName).SimulateInput("凤阁");
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
@@ -89,7 +89,7 @@ namespace Game.Tests
             var allies = new GuildFriendInfoList();
             allies.InfoList.Add(new GuildFriendInfo { GuildId = 777, GuildName = "狼堡" });
             GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_LIST, allies);
-            panel.cUi.selectedIndex = 4;
+            Assert.True(Stage.inst.SimulateClick(panel.TabAlliance));
             GList allyList = panel.GuildAllianceView.GetChild("listMyGuildFriend").asList;
             Assert.Equal(3, allyList.numItems);
             Assert.Equal("狼堡", allyList.GetChildAt(0).asLabel.title);
@@ -108,8 +108,21 @@ namespace Game.Tests
             Assert.Equal(2, search.ctResult.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.GuildSearchAllianceView);
 
+            // 成员页签请求成员并列出服务器的成员；它的事件页签请求行会事件
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(panel.TabMemberInfo));
+            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETMEMBER, NewGuildGetMemeber.Parser);
+            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            members.Members.Add(Member(World.HeroId.ToString(), 1, "me"));
+            members.Members.Add(Member("8001", 5, "他"));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+            GComponent membersPage = panel.MembersManagedPage.GetChild("MembersPage").asCom;
+            Assert.Equal(2, membersPage.GetChild("PlayerList").asList.numItems);
+            Assert.True(Stage.inst.SimulateClick(panel.MembersManagedPage.GetChild("btnTag2")));
+            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETEVENT, NewGuildGetEvent.Parser);
+
             // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
-            panel.cUi.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(panel.TabInfo));
             Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDungeon")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
             var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
@@ -128,8 +141,14 @@ namespace Game.Tests
         private static void MeAsLeader()
         {
             var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
-            members.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\"}" });
+            members.Members.Add(Member(World.HeroId.ToString(), 1, "me"));
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+        }
+
+        /// <summary>服务器的一个成员：成员行读的名字、号、等级、职业、性别与职位。</summary>
+        private static NewGuildMember Member(string id, int duty, string name)
+        {
+            return new NewGuildMember { PlayerId = id, Property = "{\"duty\":" + duty + ",\"name\":\"" + name + "\",\"id\":\"" + id + "\",\"lvl\":30,\"job\":1,\"sex\":1}" };
         }
 
         private static MidGuildMembersManagedPanel OpenMyGuild(MainView main)
@@ -151,10 +170,8 @@ namespace Game.Tests
             var panel = OpenMyGuild(main);
             Assert.True(panel.TabManage.GetChild("redPoint").visible); // 有人申请入会、我是会长：管理页签的红点（GuildModel 登记）
             Assert.True(panel.TabBuild.GetChild("redPoint").visible); // 有可买的增益或可学的行会技能：建设页签的红点
-            panel.cUi.selectedIndex = 3;
-            Controller buildIndex = panel.GuildBuildPage.GetController("BuildIndex");
-
-            buildIndex.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(panel.TabBuild));
+            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabChamber"))); // 议事厅
             GComponent chamber = panel.GuildBuildPage.GetChild("viewChamber").asCom;
             GList buffs = chamber.GetChild("listSkill").asList;
             Assert.Equal(6, buffs.numItems);
@@ -171,7 +188,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, bought);
             Assert.Equal("行会增益二", chamber.GetChild("listSkill2").asList.GetChildAt(0).asCom.GetChild("title").text);
 
-            buildIndex.selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabValhalla"))); // 英灵殿
             GComponent valhalla = panel.GuildBuildPage.GetChild("viewValhalla").asCom;
             GList skills = valhalla.GetChild("listSkill").asList;
             Assert.Equal(2, skills.numItems);

@@ -51,7 +51,8 @@ namespace Game.Tests
             Assert.Equal(3u, getAll.OptType);
 
             // 天赋页：本赛季的天赋排成一行，点第一个打开它的详情
-            mid.ctPage.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChild("tabSkill")));
+            Assert.Equal(1, mid.ctPage.selectedIndex);
             var comNode = new FairyGUI.MidSeasonMedalTalentSubView(mid.SeasonMedalTalentSubView).comNode;
             var row = comNode.GetChild("comParent1").asCom;
             Assert.Equal(2, row.numChildren);

@@ -26,17 +26,23 @@ namespace Game.Tests
             Assert.Equal(2, new MidSeasonSubView(mid.pageSeason).stageList.numItems);
             GameHarness.Expect(ClientCmdDef.C_QRY_SEASON_INFO, SeasonInfo.Parser); // 无包体的请求
 
-            mid.ctPage.selectedIndex = 1; // 军衔
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabMilitaryRank"))); // 军衔页签
+            Assert.Equal(1, mid.ctPage.selectedIndex);
             Assert.Equal(3, new MidSeasonMilitaryRankSubView(mid.pageMilitaryRank).gradeList.numItems);
             GameHarness.Expect(ClientCmdDef.C_GET_MILITARYRANK_INFO, SeasonInfo.Parser); // 无包体的请求
-            mid.ctPage.selectedIndex = 2; // 结算
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabJiesuan"))); // 结算页签
             // 结算页的奖励预览：SeasonRankRewardView 列出最近的结算阶段（SeasonStageDB 阶段 1 的 RewardId）行会榜的两档（SeasonRewardDB）
             Assert.True(FairyGUI.Stage.inst.SimulateClick(new FairyGUI.MidSeasonJieSuanSubView(mid.pageJieSuan).btnPreview));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRankRewardView), 100, 1));
             Assert.Equal(2, new MidSeasonRankRewardView(UIMgr.Instance.GetPanel(UIDefine.SeasonRankRewardView.name).view).rankGuildList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.SeasonRankRewardView);
-            mid.ctPage.selectedIndex = 3; // 商店
-            mid.ctPage.selectedIndex = 0;
+            var jieSuan = new FairyGUI.MidSeasonJieSuanSubView(mid.pageJieSuan);
+            GameHarness.Drain();
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVP)); // 结算页的 PVP 榜页签：请求 PVP 榜
+            Assert.Equal(20102, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabShop"))); // 商店页签
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabSeason")));
+            Assert.Equal(0, mid.ctPage.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.SeasonView);
             GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));

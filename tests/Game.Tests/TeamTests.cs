@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(join.btnCreate));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWTEAM_CREATE, NewTeamCreateReq.Parser).TeamInfo.NeedLvl);
             var ntf = new NewTeamAllMemberNtf { TeamInfo = new NewTeamInfo { Id = 12, TeamTargetIdx = 0, NeedLvl = 1, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo() } };
-            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { PlayerName = "me", PlayerId = "9001", Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo() });
+            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { Captain = 1, PlayerName = "me", PlayerId = "9001", Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo() });
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel)));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel));
@@ -108,6 +108,22 @@ namespace Game.Tests
             {
                 Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnCancel")));
             }
+
+            // 空位的加号开邀请界面；点行会页签列出不在队里的行会成员（列表项是按钮，选中跟着点击）
+            Singleton<GuildModule>.Instance.Init();
+            var guildMebs = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            guildMebs.Members.Add(new NewGuildMember { PlayerId = "9001", Property = "{\"name\":\"me\",\"lvl\":30,\"job\":1,\"sex\":1}" });
+            guildMebs.Members.Add(new NewGuildMember { PlayerId = "42", Property = "{\"name\":\"amy\",\"lvl\":20,\"job\":1,\"sex\":1}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, guildMebs);
+            var teamPanel = new MidTeamPanel(UIMgr.Instance.GetPanel(UIDefine.TeamPanel.name).view);
+            Assert.True(Stage.inst.SimulateClick(teamPanel.listResult.GetChildAt(1).asCom.GetChild("btnAdd")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamInvitationPanel)));
+            var invite = new MidTeamInvitationPanel(UIMgr.Instance.GetPanel(UIDefine.TeamInvitationPanel.name).view);
+            Assert.Equal(0, invite.listInfo.numItems); // 附近：没有别的玩家
+            Assert.True(Stage.inst.SimulateClick(invite.listType.GetChildAt(3)));
+            Assert.Equal(1, invite.listInfo.numItems);
+            Assert.False(invite.btnJoinGuild.visible);
+            UIMgr.Instance.HidePanel(UIDefine.TeamInvitationPanel);
 
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(new MidTeamPanel(UIMgr.Instance.GetPanel(UIDefine.TeamPanel.name).view).btnQuit));
