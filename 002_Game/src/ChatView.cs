@@ -3,7 +3,8 @@ using FairyGUI;
 
 /// <summary>
 /// 主聊天窗口：随主界面一起显示，cShow 页 0 展开、页 1 收起。点主界面的聊天条（OnChatSwitch）展开或收起，
-/// 带 GameData {"chatType","txtChat"} 时切到那个频道并填好输入框。cChannel 的页按 Channels 的顺序选频道。
+/// 带 GameData {"chatType","txtChat"} 时切到那个频道并填好输入框。cChannel 的页按 Channels 的顺序选频道（频道页签在包里关联它）；
+/// 皮肤、设置、过滤按钮打开 ChatSkinView、ChatSettingView、ChatFilterView。
 /// </summary>
 public class ChatView : UIPanelBase
 {
@@ -30,6 +31,9 @@ public class ChatView : UIPanelBase
         _uiMid.btnSend.onClick.Set(OnClickSend);
         _uiMid.btnFace.onClick.Set(OnClickFace);
         _uiMid.btnClose.onClick.Set(OnChatHide);
+        _uiMid.btnSkin.onClick.Set(() => MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.ChatSkinView));
+        _uiMid.btnSetting.onClick.Set(() => MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.ChatSettingView));
+        _uiMid.btnFilter.onClick.Set(() => MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.ChatFilterView));
         _uiMid.inputChat.onFocusOut.Set(OnInputFocusOut);
         _uiMid.cChannel.onChanged.Set(() => OnUpdateChat());
         _uiMid.listChat.SetVirtual();

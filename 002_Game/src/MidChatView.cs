@@ -12,6 +12,9 @@ public class MidChatView
 	public GButton btnSend;
 	public GButton btnFace;
 	public GButton btnClose;
+	public GButton btnSkin;
+	public GButton btnSetting;
+	public GButton btnFilter;
 	public MidChatView(GComponent root)
 	{
 		cShow = root.GetController("cShow");
@@ -21,5 +24,8 @@ public class MidChatView
 		btnSend = root.GetChild("btnSend").asButton;
 		btnFace = root.GetChild("btnFace").asButton;
 		btnClose = root.GetChild("btnClose").asButton;
+		btnSkin = root.GetChild("btnSkin").asButton;
+		btnSetting = root.GetChild("btnSetting").asButton;
+		btnFilter = root.GetChild("btnFilter").asButton;
 	}
 }

@@ -208,7 +208,7 @@ public class RuneTipCom
             runeUpLvData.mTab = _runeTab;
             runeUpLvData.mPos = _runePos;
             runeUpLvData.mRuneUnit = _runeUnit;
-            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneUpgradeView, 0, false, runeUpLvData);
+            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneUpgradeView, 0, true, runeUpLvData);
         }
         else if (_tipSource == ItemEquipTipSource.Bag)
         {
@@ -222,7 +222,7 @@ public class RuneTipCom
             runeUnit.Level = _itemData.GetRuneLevel();
             runeUnit.Bind = (uint)_itemData.GetBound();
             runeUpLvData.mRuneUnit = runeUnit;
-            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneUpgradeView, 0, false, runeUpLvData);
+            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneUpgradeView, 0, true, runeUpLvData);
         }
 
         _parent.Hide();

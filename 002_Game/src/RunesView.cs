@@ -457,7 +457,7 @@ public class RunesView : UIPanelBase
 
     private void OnClickDisolveBtn()
     {
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneDisolveView);
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.RuneDisolveView, 0, true);
     }
 
     private void OnClickAutoAddBtn()

@@ -331,6 +331,8 @@ public class TaskModule : Singleton<TaskModule>
             {
                 AddNormalTask(task, TaskHandleType.Accept);
             }
+            // 清空也去掉了功能开放时加入的跑环、悬赏条目，这里重新加入
+            OnInitFunOpen(null);
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NtfUpdateTaskOpt, new UIEventParm.UpdateTaskOpt(TaskOpt.All, 0));
             UpdataNPCExpressionInfo();
         }

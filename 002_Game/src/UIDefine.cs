@@ -48,7 +48,7 @@ public static class UIDefine
     public static UIPanelType ChatSkinView { get; } = new UIPanelType("Chat", "ChatSkinView", UILayerType.Info, false);
     public static UIPanelType ChatTipPlayerOptView { get; } = new UIPanelType("Chat", "ChatTipPlayerOptView", UILayerType.Info, false);
     public static UIPanelType ChatTipPlayerView { get; } = new UIPanelType("Chat", "ChatTipPlayerView", UILayerType.Info, false);
-    public static UIPanelType ChatView { get; } = new UIPanelType("Chat", "ChatView", UILayerType.Normal, true);
+    public static UIPanelType ChatView { get; } = new UIPanelType("Chat", "ChatView", UILayerType.BackGround2, true);
     public static UIPanelType CloudPhoneView { get; } = new UIPanelType("Welfare", "CloudPhoneView", UILayerType.Normal, true);
     public static UIPanelType CommonCheckView { get; } = new UIPanelType("Common", "CommonCheckView", UILayerType.Info, false);
     public static UIPanelType CommonCountInputView { get; } = new UIPanelType("Common", "CommonCountInputView", UILayerType.Info, false);

@@ -300,7 +300,7 @@ public class WingDevelopmentSubView : UISubViewBase
         }
         // The training view receives the owned wing's Id, so it only opens for wings the player
         // has.
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView,0,false, wing.Id);
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView,0,true, wing.Id);
     }
     #endregion
 

@@ -32,6 +32,7 @@ namespace Game.Tests
         public void BountyListTakeAndRefresh()
         {
             MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.ALL_TASK, new AllTask()); // 网关在主角数据之后发来的任务列表（清空再填）
             GameHarness.Push(ServerCmdDef.S_BOUNTYTASK_FINISHT_TIMES_RES, Info(0));
 
             // 任务追踪里的悬赏条目（悬赏功能开放时 TaskModule 加入）：点开悬赏界面

@@ -166,5 +166,43 @@ namespace Game.Tests
             var world = Singleton<ChatModule>.Instance.GetChatsByType((int)ChatType.World, null);
             Assert.Equal(new[] { "earlier", "later" }, world.Skip(world.Count - 2).Select(c => c.ParseInfo.ChatShow));
         }
+
+        /// <summary>世界里点主界面的聊天条展开聊天窗口；频道页签换频道，那个频道的一行显示出来；皮肤、设置、过滤按钮打开各自的界面。
+        /// 聊天窗口与主界面同层：菜单打开的背包不把它关掉，背包关上后聊天条照样展开收起它。</summary>
+        [Fact]
+        public void ChatStripOpensChannelsAndChatSettings()
+        {
+            MainView main = World.Enter(50);
+            var chat = new MidChatView(View(UIDefine.ChatView));
+            GList strip = main.view.GetChild("objChat").asCom.GetChild("listChat").asList;
+            Assert.Equal(1, chat.cShow.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(strip));
+            Assert.Equal(0, chat.cShow.selectedIndex);
+
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(1)));
+            Assert.Equal(1, chat.cChannel.selectedIndex); // 附近
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo
+            {
+                ChatType = (int)ChatType.Near, ChatMsg = "near", SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
+                ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "near", "1", "1", "0", "0", "0", "0", "0"),
+            });
+            Assert.Equal("near", chat.listChat.GetChildAt(chat.listChat.numChildren - 1).asCom.GetChild("txtChat").text);
+
+            foreach (var (button, type) in new[] { (chat.btnSkin, UIDefine.ChatSkinView), (chat.btnSetting, UIDefine.ChatSettingView), (chat.btnFilter, UIDefine.ChatFilterView) })
+            {
+                Assert.True(Stage.inst.SimulateClick(button));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(type)));
+                UIMgr.Instance.HidePanel(type);
+            }
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
+            BagTests.CloseView(UIDefine.BagView);
+            int shown = chat.cShow.selectedIndex;
+            Assert.True(Stage.inst.SimulateClick(strip));
+            Assert.Equal(1 - shown, chat.cShow.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(0)));
+        }
     }
 }

@@ -397,7 +397,9 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
-            Close(UIDefine.WingTrainingView);
+            // 关闭培养界面回到翅膀界面
+            Click(new MidWingTrainingView(training.view).btnClose);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingMainView)));
 
             // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
             var all2 = new WingData { BookLevel = 1 };
@@ -405,11 +407,6 @@ namespace Game.Tests
             all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
             Bag(804, 22103, 5);
-            if (!UIMgr.Instance.PanelIsShow(UIDefine.WingMainView))
-            {
-                Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
-                view = Shown<WingMainView>(UIDefine.WingMainView);
-            }
             new MidWingMainView(view.view).ctPage.selectedIndex = (int)EWingPageType.PageLuster; // 光辉页签
             var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
             Assert.Equal(1, luster.listItems.numItems);

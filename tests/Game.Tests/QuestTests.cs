@@ -118,7 +118,7 @@ namespace Game.Tests
 
             var objTask = main.view.GetChild("objTask").asCom;
             GList tracker = objTask.GetChild("objTaskInfo").asCom.GetChild("listTask").asList;
-            Assert.Equal(2, tracker.numItems);
+            Assert.Equal(3, tracker.numItems); // 两个任务 + 悬赏条目（功能开放时加入，任务列表到来后仍在）
             GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
             Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
             Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TaskView)));
             var taskView = new MidTaskView(UIMgr.Instance.GetPanel(UIDefine.TaskView.name).view);
             Assert.Equal("初入大陆", taskView.taskName.text);
-            Assert.Equal(3, taskView.taskList.numChildren); // 主线标题 + 两个任务
+            Assert.Equal(4, taskView.taskList.numChildren); // 主线标题 + 两个任务 + 悬赏条目
             UIMgr.Instance.HidePanel(UIDefine.TaskView);
 
             // 进度推到完成：点追踪的任务就交任务
@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
             Assert.Equal(10001, GameHarness.Expect(ClientCmdDef.C_FULFIL_TASK, FulfilTask.Parser).TaskID);
             GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10001, 1, 3, 3) });
-            Assert.Equal(1, tracker.numItems);
+            Assert.Equal(2, tracker.numItems);
 
             // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
             int start = (int)(GameHarness.ServerNowMs / 1000 - 3600);

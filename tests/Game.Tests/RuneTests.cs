@@ -64,7 +64,9 @@ namespace Game.Tests
             RuneUpLv up = GameHarness.Expect(ClientCmdDef.C_RUNE_UPLV_REQ, RuneUpLv.Parser);
             Assert.Equal(1, up.Tab);
             Assert.Equal(req.List[0].Pos, up.Pos);
-            UIMgr.Instance.HidePanel(UIDefine.RuneUpgradeView);
+            // 关闭升级界面回到符文界面
+            Assert.True(Stage.inst.SimulateClick(upgrade.bg.GetChild("btnClose")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RunesView)));
 
             BagTests.CloseView(UIDefine.RunesView);
         }
@@ -102,7 +104,9 @@ namespace Game.Tests
             Assert.Equal(0, mid.DisolveList.numItems);
             Assert.Equal(0, mid.GetList.numItems);
 
-            UIMgr.Instance.HidePanel(UIDefine.RuneDisolveView);
+            // 关闭分解界面回到符文界面
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.RuneDisolveView.name).view.GetChild("bgCom").asCom.GetChild("btnClose")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RunesView)));
             BagTests.CloseView(UIDefine.RunesView);
         }
 
