@@ -7,21 +7,19 @@ namespace Game.Tests
 {
     /// <summary>区域征服（任务 52）：背包的征服跳转打开 ACView，按本赛季第一章的 AreaConquerDB 目标列出收集物、藏宝图碎片、钥匙与宝箱；
     /// 服务器的任务进度进模型（可领的目标）；藏宝图打开 ACCollectView，奖励预览打开 ACRewardView。</summary>
-    public class ACTests
+    public class ACTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void ConquerViewTargetsCollectAndRewards()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<ACModule>.Instance.Startup();
-            GameHarness.Season();
+            World.Enter(30);
             var task = new AreaConquerOpt { Opt = 0 };
             task.TaskList.Add(new ACTaskData { TaskId = 1001, Progress = 1, State = (int)ACRewardState.CanGet });
             GameHarness.Push(ServerCmdDef.S_AREA_CONQUER_OPT, task); // 登录后服务器给的征服进度
             Assert.Equal(ACRewardState.CanGet, Singleton<ACModel>.Instance.GetTargetState(1001));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(EnumFunctionInterfaceLinkId.Ac));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACView), 100, 1));
@@ -35,8 +33,6 @@ namespace Game.Tests
 
             Assert.True(Stage.inst.SimulateClick(mid.btnPreview)); // 奖励预览
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACRewardView), 100, 1));
-
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -10,14 +10,13 @@ namespace Game.Tests
     /// 领取已到等级的普通奖励发出请求，回包后这级记为已领；买等级界面按级数算出经验与绑钻，确认发出购买经验。
     /// 活动战令同样由它的配置推送打开。战令任务界面按 PassTaskDB 与服务器的任务进度列出每日与赛季任务，完成的领取发出请求，回包后记为已领。
     /// </summary>
-    public class BattlePassTests
+    public class BattlePassTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void PassRewardsClaimAndLevelBuy()
         {
-            GameHarness.EnterGame();
-            Singleton<BattlePassModule>.Instance.Startup();
-            GameHarness.Hero(7301, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
+            World.Enter(10, ((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
             long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
@@ -72,9 +71,7 @@ namespace Game.Tests
         [Fact]
         public void PassMissionsClaimADoneTask()
         {
-            GameHarness.EnterGame();
-            Singleton<BattlePassModule>.Instance.Startup();
-            GameHarness.Hero(7302, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });

@@ -11,16 +11,15 @@ namespace Game.Tests
     /// 游戏盒与云手机特权（任务 69）：游戏盒界面经它的跳转打开，礼包页按 SpecialEventsGameBoxDB 列出礼包，进度够的礼包领取发出请求；
     /// 云手机界面按累计充值为够档的档位请求兑换码，两档都列出。
     /// </summary>
-    public class BoxAppTests
+    public class BoxAppTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void GameBoxGiftsAndCloudPhoneCodes()
         {
-            GameHarness.EnterGame();
             // 本周在盒子里运行了 3 次（Attr_GameBoxWeekData），累计充值 100
             string week = Encoding.UTF8.GetString(new GameBoxWeekData { RunAccount = 3 }.ToByteArray());
-            GameHarness.Hero(7601, (PropCode.Attr_Level, 10), (PropCode.Attr_GameBoxWeekData, week), (PropCode.Attr_RechargeTotalRMB, 100));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            World.Enter(10, (PropCode.Attr_GameBoxWeekData, week), (PropCode.Attr_RechargeTotalRMB, 100));
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2005));

@@ -7,17 +7,14 @@ namespace Game.Tests
 {
     /// <summary>挑战者要塞（任务 54）：菜单的要塞打开 ChallengerView，按场次表（ChallengerFortressControlDB）显示开放日与结算时间；
     /// 排行按钮打开 ChallengerRankView 并请求所选榜，服务器的榜单填进列表；奖励预览打开 ChallengerRewardView 列出该榜的奖励档。</summary>
-    public class ChallengerTests
+    public class ChallengerTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void FortressViewRankRequestAndRewardPreview()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<RankingModule>.Instance.Startup();
-            GameHarness.Season();
+            World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2009)); // 主界面菜单的要塞（FunctionUnlockDB 3274）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
@@ -44,7 +41,6 @@ namespace Game.Tests
             var reward = new MidChallengerRewardView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRewardView.name).view);
             Assert.Equal(2, reward.rankPerList.numItems); // 个人榜的两档奖励（ChallengerFortressRewardDB 组 2）
 
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -8,17 +8,14 @@ namespace Game.Tests
     /// <summary>锦标赛（任务 55）：菜单的锦标赛打开 ChampionshipsView，请求本周前三名（榜 20301），服务器的榜单填进列表；
     /// 排行按钮打开 ChampionshipsRankView（奖励按本赛季的 ChampionshipDB 行取 CommonRankingDB 的档），它的奖励预览打开 ChampionshipsRewardView；
     /// 对阵里点一支队伍打开 ChampionshipsTeamView，显示支持的花费与奖励并请求这支队伍的信息。</summary>
-    public class ChampionshipsTests
+    public class ChampionshipsTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void WeekTopRankAndTeamView()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<RankingModule>.Instance.Startup();
-            GameHarness.Season();
+            World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2010)); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsView), 100, 1));
@@ -55,7 +52,6 @@ namespace Game.Tests
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("listTeam").asList.numItems);
             Assert.Equal(1, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("rewardList").asList.numItems);
 
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

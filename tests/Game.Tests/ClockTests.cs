@@ -12,13 +12,14 @@ namespace Game.Tests
 
         public ClockTests()
         {
-            GameHarness.EnterGame();
+            World.Enter();
         }
 
         /// <summary>服务器的钟与开服日回到测试服务器的（GameHarness.ServerNowMs），后面的测试不在换日上。</summary>
         public void Dispose()
         {
             GameHarness.LoginServerTime();
+            World.Leave();
         }
 
         [Fact]

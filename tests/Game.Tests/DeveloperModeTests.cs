@@ -5,8 +5,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>开发者模式（任务 71）：登录界面的隐藏按钮点满十下才切换开发者模式，并记进 PlayerPrefs 的 dev，服务器列表随之收起开发服。</summary>
-    public class DeveloperModeTests
+    public class DeveloperModeTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void TenTapsOnTheLoginToggleDeveloperMode()
         {
@@ -43,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void GMCommandsLogFpsAndRecordPlayback()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             bool dev = DeveloperMode.isEnable;
             try
             {

@@ -11,16 +11,16 @@ namespace Game.Tests
     /// 活动礼包（任务 66，爱丽丝礼包）：主界面按钮的跳转打开爱丽丝礼包，按 AliceGiftDB 列出每天的礼包；服务器在主角属性里
     /// 记下可领的那天，点领取发出请求；付费礼包显示充值价。
     /// </summary>
-    public class DrawEventTests
+    public class DrawEventTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         [Fact]
         public void AliceGiftListsDaysAndClaims()
         {
-            GameHarness.EnterGame();
             // 第 1 天的礼包可领（Attr_AliceGiftInfo：天号、状态 1）
             var info = new meAliceGift { AliceGiftOpenDay = 1 };
             info.List.Add(new Currency { Value1 = 1, Value2 = 1 });
-            GameHarness.Hero(7901, (PropCode.Attr_Level, 10), (PropCode.Attr_AliceGiftInfo, Encoding.UTF8.GetString(info.ToByteArray())));
+            World.Enter(10, (PropCode.Attr_AliceGiftInfo, Encoding.UTF8.GetString(info.ToByteArray())));
             GameHarness.Drain();
 
             // 主界面爱丽丝礼包按钮（FunctionUnlockDB 3219 → 跳转 2002）

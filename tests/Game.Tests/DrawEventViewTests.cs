@@ -10,8 +10,10 @@ namespace Game.Tests
     /// 抽奖活动（任务 66）的界面：主界面按钮的跳转打开各活动（它的功能由它的表行和服务器推送开启），
     /// 按下抽奖发出请求，服务器的回包更新界面。
     /// </summary>
-    public class DrawEventViewTests
+    public class DrawEventViewTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         /// <summary>活动商店（MarketShopDB 的行）的第一件：兑换按钮开通用购买界面，确认发出系统商店购买，服务器回包记下已购。</summary>
         private static void BuysFirst(GList goods, int shopId)
         {
@@ -29,10 +31,7 @@ namespace Game.Tests
         [Fact]
         public void MagicBoxWishes()
         {
-            const uint hero = 7911;
-            GameHarness.EnterGame();
-            Singleton<MagicBoxModule>.Instance.Startup();
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             var data = new PrayDate();
             for (int level = 1; level <= 3; level++)
             {
@@ -42,7 +41,6 @@ namespace Game.Tests
                 }
             }
             GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2024));
@@ -55,7 +53,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(mid.btnWish_1));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PRAY_TAKEOUT_AWARD, PrayDrawState.Parser).Count);
             // 服务器：今天与累计许愿各一次（主角属性），抽中的道具
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10), (PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
+            World.Change((PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
             var got = new PrayItemList();
             got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
             GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
@@ -70,19 +68,13 @@ namespace Game.Tests
         [Fact]
         public void LuckyBingoDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<LuckyBingoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1),
-                ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1), ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             var board = new BingGoData { OpenDay = 1 };
             board.Idlist.Add(new BingGo { Id = 1 });
             GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3220));
@@ -121,10 +113,7 @@ namespace Game.Tests
         [Fact]
         public void WishPoolWishesFree()
         {
-            GameHarness.EnterGame();
-            Singleton<WishModule>.Instance.Startup();
-            GameHarness.Hero(7914, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            World.Enter(10);
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2041));
@@ -136,8 +125,7 @@ namespace Game.Tests
 
             Assert.True(Stage.inst.SimulateClick(mid.btnBuy)); // 免费许愿
             Assert.Equal(0, GameHarness.Expect(ClientCmdDef.C_ZHAOCAIMAO_EXCHANGE_REQ, ZhaoCaiMaoExchange.Parser).ExchangeType);
-            GameHarness.Hero(7914, (PropCode.Attr_Level, 10), (PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1),
-                (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
+            World.Change((PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1), (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
             GameHarness.Push(ServerCmdDef.S_ZHAOCAIMAO_EXCHANGE_ACK, new ZhaoCaiMaoExchange { Result = 0, ExchangeType = 0, MultId = 2 });
             Assert.Equal(1, mid.prg.value);
 
@@ -149,14 +137,10 @@ namespace Game.Tests
         [Fact]
         public void TotoroTreasuryOpensABox()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<TotoroTreasuryModule>.Instance.Startup();
-            GameHarness.Hero(7915, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7916, Constant.ItemId.TotoroTreasureKey, 3));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2037));
@@ -184,12 +168,8 @@ namespace Game.Tests
         [Fact]
         public void CandyHouseSignsIn()
         {
-            GameHarness.EnterGame();
-            Singleton<CandyHouseModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2007));
@@ -213,16 +193,11 @@ namespace Game.Tests
         [Fact]
         public void PddShopBuysGoods()
         {
-            GameHarness.EnterGame();
-            Singleton<PddShopModule>.Instance.Startup();
+            World.Enter(10, ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
-            GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223));
@@ -270,16 +245,11 @@ namespace Game.Tests
         [Fact]
         public void QksBoxDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<QksBoxModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2026));
@@ -316,11 +286,7 @@ namespace Game.Tests
         [Fact]
         public void TaoTaoLeDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<TaoTaoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            World.Enter(10);
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3216));
@@ -341,7 +307,7 @@ namespace Game.Tests
 
             // 今天的免费次数用过（主角属性），背包里没有淘淘币：单抽先确认用钻石补足，确认后发出带购买的请求
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示，这里没有经登录进来
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_TaoTaoLeFree, "1:1"));
+            World.Change((PropCode.Attr_TaoTaoLeFree, "1:1"));
             Assert.True(Stage.inst.SimulateClick(mid.btnBuy1));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 1));
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
@@ -362,13 +328,7 @@ namespace Game.Tests
         [Fact]
         public void LibraActDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<LibraActModule>.Instance.Startup();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
-            GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            World.Enter(10);
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023));

@@ -11,16 +11,14 @@ namespace Game.Tests
     /// 它的界面类 FestivalRechargeDrawView（UIDefine 里原来的 FestivalActivityDrawView 没有界面类）。
     /// 每日充值、时装礼包、充值抽大奖页从各自的页签打开；神月转盘从主界面的跳转打开。
     /// </summary>
-    public class FestivalTests
+    public class FestivalTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void FestivalTabsAndDailyGift()
         {
-            GameHarness.EnterGame();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
-            GameHarness.Hero(7501, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            World.Enter(10);
             Assert.Same(UIDefine.FestivalRechargeDrawView, Singleton<FestivalActivityModel>.Instance.dictSubViewType[EnumFunctionId.FestivalActivityDraw]);
             GameHarness.Drain();
 
@@ -64,15 +62,7 @@ namespace Game.Tests
         [Fact]
         public void FestivalPagesClaimAndBuy()
         {
-            GameHarness.EnterGame();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            Singleton<DiscountGiftModule>.Instance.Startup();
-            Singleton<UIModelManager>.Instance.Startup(); // 界面里的模型（如 GameInit 所启，模板预设异步载入）
-            UnityEngine.PlayerLoopRunner.RunFrames(2);
-            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7502, (PropCode.Attr_Level, 10), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            World.Enter(10, (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
             GameHarness.Drain();
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
             GameHarness.Frame();
@@ -112,15 +102,10 @@ namespace Game.Tests
         [Fact]
         public void GodMoonSpinsWithAKey()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7503, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7504, Constant.ItemId.GodMoonKey, 3));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3267));

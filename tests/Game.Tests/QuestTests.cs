@@ -50,6 +50,27 @@ namespace Game.Tests
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
 
+        /// <summary>进世界（Enter），再推送这些主角属性的变化（Change）。</summary>
+        public static MainView Enter(int level, params (PropCode code, object value)[] props)
+        {
+            MainView main = Enter(level);
+            Change(props);
+            return main;
+        }
+
+        /// <summary>服务器推送主角属性的变化（HERO_PROPERTY_CHANGE，数字或字符串）。</summary>
+        public static void Change(params (PropCode code, object value)[] props)
+        {
+            var change = new ObjProperty { ObjID = HeroId };
+            foreach (var p in props)
+            {
+                change.Objprops.Add(p.value is string text
+                    ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
+                    : new PerProperty { ProperCode = (int)p.code, IntValue = Convert.ToInt64(p.value) });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+        }
+
         /// <summary>服务器换图：地图属性（载入场景、加载条），appear 里主角出现，跑到切场景的回调重新打开主界面（并关上别的界面）、
         /// 再一帧走完流程（新手指引的检查），且 done 成立。换图前的主界面先关上：它还显示着时，回调没跑也像已换完，那时打开的界面会被回调关掉。</summary>
         internal static void SwitchMap(AppearMapProperty map, Action appear, Func<bool> done = null)
