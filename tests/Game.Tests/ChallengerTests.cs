@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.Equal(20201, req.RankId);
             var board = new GeneralRankList { RankId = 20201, PgBeg = 1, PgEnd = 100, MyNo = 2 };
             board.Items.Add(new GeneralRankItem { No = 1, Name = "amy", Uid = "42", TeamName = "5", K1 = "300" });
-            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "9001", TeamName = "12", K1 = "120" });
+            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "7001", TeamName = "12", K1 = "120" });
             GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, board);
             Assert.Equal(2, rank.personalRankList.numItems);
 

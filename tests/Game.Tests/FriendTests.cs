@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>好友（任务 40）：好友申请进申请列表，拉黑把人移出申请列表并记进黑名单，删除黑名单放出来，经 FriendModule 进 FriendModel。</summary>
-    public class FriendTests
+    public class FriendTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static AddRelation Add(FriendRelationType type, string name)
         {
             var msg = new AddRelation { RelationType = (int)type };
@@ -19,9 +21,7 @@ namespace Game.Tests
         [Fact]
         public void ApplyBlackAndUnblack()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
-            Singleton<FriendModule>.Instance.Startup();
+            World.Enter();
             var friends = Singleton<FriendModel>.Instance;
 
             GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "amy"));
@@ -52,10 +52,7 @@ namespace Game.Tests
         [Fact]
         public void FriendViewListsFriendsFindsAndAcceptsApplies()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
-            Singleton<FriendModule>.Instance.Startup();
-            Singleton<FriendModel>.Instance.Startup();
+            World.Enter();
             GameHarness.Drain();
 
             UIMgr.Instance.ShowPanel(UIDefine.FriendView, 1);
@@ -93,7 +90,6 @@ namespace Game.Tests
             AddRelation apply = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
             Assert.Equal((int)FriendRelationType.ApplyList, apply.RelationType);
             Assert.Equal("cat", apply.RelationList[0].PlayerName);
-            GameHarness.CloseAndBackToLogin(UIDefine.FriendFindView, UIDefine.FriendView);
         }
     }
 }

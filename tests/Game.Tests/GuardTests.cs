@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>守护（任务 26）：全量数据替换各位置的守护与选中位，佩戴把背包里的那件放进位置，卸下清空位置，失败的回包什么也不改。</summary>
-    public class GuardTests
+    public class GuardTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static ObjProperty Item(uint objId)
         {
             var item = new ObjProperty { ObjID = objId };
@@ -19,9 +21,7 @@ namespace Game.Tests
         [Fact]
         public void GuardDataPutOnAndTakeOff()
         {
-            GameHarness.EnterGame();
-            Singleton<GuardModule>.Instance.Startup();
-            Singleton<ItemModule>.Instance.Startup();
+            World.Enter();
             var guard = Singleton<GuardModel>.Instance;
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(Item(701));

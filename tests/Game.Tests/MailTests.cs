@@ -8,14 +8,16 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>邮件（任务 41）：邮件列表与新邮件进 EMailModule（重复的不再加），打开带附件的邮件读出附件，领取后红点消失，删除移出列表。</summary>
-    public class MailTests
+    public class MailTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static SingleEmail Mail(uint row, int type) => new SingleEmail { RowID = row, Title = "t" + row, EmailType = type };
 
         [Fact]
-        public void MailListAttachmentsClaimAndDelete()
+        public void MailListSkipsRepeatsAndClaimClearsTheRedDot()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var mail = Singleton<EMailModule>.Instance;
             var list = new GetEmailList();
             list.EmailList.Add(Mail(1, 3));
@@ -27,31 +29,17 @@ namespace Game.Tests
             Assert.Equal(new uint[] { 3, 1, 2 }, mail.GetMailList().ConvertAll(m => m.GetRowID()));
             Assert.True(mail.HasRed());
 
-            var items = new EmaliItemList1();
-            items.EItemList.Add(new EmaliItem { ItemIdx = 10001, Num = 4 });
-            GameHarness.Push(ServerCmdDef.S_EMAIL_INFO, new MeailInfo { RowID = 1, EmailType = 3, AttachmentType = 0, EmaliAttachInfo = items.ToByteString() });
-            EMailData first = mail.GetMail(1);
-            Assert.Equal(1, first.GetReadFlag());
-            Assert.Equal(4, first.GetAttachMentData()[0].EmaliItem.Num);
-
             var claimed = new MeailStatus { Res = 1 };
             claimed.MailId.Add(new MailId { EmailId = 1 });
             GameHarness.Push(ServerCmdDef.S_MEAIL_UPDATE, claimed);
             Assert.False(mail.HasRed());
-
-            var deleted = new DeleteMailRes { Res = 1 };
-            deleted.MailId.Add(new MailId { EmailId = 2 });
-            GameHarness.Push(ServerCmdDef.S_MEAIL_DELETE, deleted);
-            Assert.Null(mail.GetMail(2));
-            Assert.Equal(2, mail.GetMailList().Count);
         }
 
         /// <summary>主界面的邮件按钮打开邮件界面：列出邮件，先选中第一封并请求内容；读到附件，领取，领完删除。</summary>
         [Fact]
         public void EMailViewReadsTakesAndDeletes()
         {
-            GameHarness.EnterGame();
-            Singleton<EMailModule>.Instance.Startup();
+            World.Enter();
             var list = new GetEmailList();
             list.EmailList.Add(Mail(21, 3));
             list.EmailList.Add(Mail(22, 2));
@@ -88,7 +76,6 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_MEAIL_DELETE, deleted);
             Assert.Equal(0, mid.MailList.numItems);
             Assert.Equal(1, mid.showC.selectedIndex);
-            GameHarness.CloseAndBackToLogin(UIDefine.EMailView);
         }
     }
 }

@@ -7,18 +7,16 @@ namespace Game.Tests
 {
     /// <summary>怪物入侵（任务 53）：界面按本赛季阶段的活动（PvpActivityDB）请求地图上的怪物，服务器的怪物快照进模型；
     /// 日程按刷新时间（MonsterInvadeTimeDB）分组列出。</summary>
-    public class MonsterSiegeTests
+    public class MonsterSiegeTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void SiegeViewAsksForMonstersAndScheduleListsRefreshTimes()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<MonsterSiegeModule>.Instance.Startup();
+            World.Enter(30);
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服（本服不跨服：kfConfigDB 无它的行）
-            GameHarness.Season();
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             // 主界面任务栏的怪物入侵（MainTaskView.OnClickMonsterSiege）
             UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
@@ -42,8 +40,6 @@ namespace Game.Tests
             var schedule = new FairyGUI.MidScheduleView(UIMgr.Instance.GetPanel(UIDefine.ScheduleView.name).view);
             Assert.Equal(2, schedule.listSchedule.numItems);
             Assert.NotEqual("", schedule.txtContent.text);
-
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace Game.Tests
         /// <summary>游戏已连上本机网关、进了游戏、有了主角数据；收到的聊天消息记入 _received。</summary>
         public NetworkTests()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50));
+            World.Enter(50);
             _listener = m => _received.Add(m);
             HallConnector.Instance.AddProtoListener(ServerCmdDef.CHAT_MSG, _listener);
         }
@@ -27,6 +26,7 @@ namespace Game.Tests
         {
             HallConnector.Instance.RemoveProtoListener(ServerCmdDef.CHAT_MSG, _listener);
             HallConnector.isEnterGame = true;
+            World.Leave();
         }
 
         /// <summary>一行家族聊天，附加信息如服务器转发的那样完整（ChatModule 也收它）。</summary>

@@ -10,14 +10,14 @@ namespace Game.Tests
     /// 翻到下一档显示它的充值价；增益界面列出当前与下一档的增益，点下一档回到特权界面的那一页。
     /// 月卡与成长基金是充值活动界面的页：按 MonthAwardDB、GrowthFundDB 与服务器的月卡、基金数据显示，今天的月卡奖励与到级的基金奖励发出领取。
     /// </summary>
-    public class PrivilegeTests
+    public class PrivilegeTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void PrivilegeTiersPrizeAndBuff()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Hero(7401, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             var held = new PrivilegeList();
             held.Lst.Add(new PrivilegeInfo { Id = 3101 });
             GameHarness.Push(ServerCmdDef.S_PRIVILEGE_LIST, held);
@@ -56,11 +56,7 @@ namespace Game.Tests
         [Fact]
         public void MonthCardAndGrowthFundPagesClaim()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Hero(7402, (PropCode.Attr_Level, 10));
-            GameHarness.Season(); // 月卡表（MonthAwardDB）是赛季表
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            World.Enter(10);
             // 主界面显示时请求的月卡与基金数据：月卡还有三天、今天未领；基金已买，10 级一档可领，20 级未到
             var cards = new MonthCardListNotify();
             cards.Details.Add(new MonthCardListNotify.Types.Detail { Type = 1, Expire = TimeManager.Instance.ServerTimeSecInt + 3 * 86400 + 100 });

@@ -6,12 +6,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>进度信号（任务 79）：FunOpenManager 按 FunctionUnlockDB 的行开放功能（开服天数随服务器时间换日）；RedManager 的红点随模块数据亮灭。</summary>
-    public class ProgressTests
+    public class ProgressTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         public ProgressTests()
         {
-            GameHarness.EnterGame();
-            Singleton<FunOpenManager>.Instance.Startup();
+            World.Enter();
         }
 
         [Fact]
@@ -36,8 +37,6 @@ namespace Game.Tests
         [Fact]
         public void UnreadMailLightsTheMailRedDot()
         {
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
-            Singleton<EMailModule>.Instance.Startup();
             Singleton<EMailModule>.Instance.Clear(); // 如重新登录
             const int mailDot = (int)RedPointType.Email; // 主界面的邮件按钮绑的红点（MainView）
 

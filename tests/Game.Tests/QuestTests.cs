@@ -17,7 +17,10 @@ namespace Game.Tests
         public const uint HeroId = 7001;
         private static Dictionary<string, bool> _before;
 
-        public static MainView Enter(int level = 1)
+        public static MainView Enter(int level = 1) => Enter(level, new (PropCode, object)[0]);
+
+        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）。</summary>
+        public static MainView Enter(int level, params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
             _before = GameHarness.Panels();
@@ -25,12 +28,14 @@ namespace Game.Tests
             bool inited = false;
             GameManager.Instance.GameInit(() => inited = true);
             Assert.True(GameHarness.RunFramesUntil(() => inited, 50));
+            GameHarness.Push(ServerCmdDef.BILLBOARD, new Billboard()); // 选角后网关的开始游戏：客户端回登录确认、请求邮件列表（GameModule.OnStartGame）
             GameHarness.LoginServerTime();
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
+            hero.Objprops.Add(Props(props));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
@@ -50,25 +55,25 @@ namespace Game.Tests
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
         }
 
-        /// <summary>进世界（Enter），再推送这些主角属性的变化（Change）。</summary>
-        public static MainView Enter(int level, params (PropCode code, object value)[] props)
-        {
-            MainView main = Enter(level);
-            Change(props);
-            return main;
-        }
-
-        /// <summary>服务器推送主角属性的变化（HERO_PROPERTY_CHANGE，数字或字符串）。</summary>
+        /// <summary>服务器推送主角属性的变化（HERO_PROPERTY_CHANGE）。</summary>
         public static void Change(params (PropCode code, object value)[] props)
         {
             var change = new ObjProperty { ObjID = HeroId };
+            change.Objprops.Add(Props(props));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+        }
+
+        /// <summary>主角属性（数字或字符串）。</summary>
+        private static Google.Protobuf.Collections.RepeatedField<PerProperty> Props((PropCode code, object value)[] props)
+        {
+            var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
             foreach (var p in props)
             {
-                change.Objprops.Add(p.value is string text
+                list.Add(p.value is string text
                     ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
                     : new PerProperty { ProperCode = (int)p.code, IntValue = Convert.ToInt64(p.value) });
             }
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+            return list;
         }
 
         /// <summary>服务器换图：地图属性（载入场景、加载条），appear 里主角出现，跑到切场景的回调重新打开主界面（并关上别的界面）、

@@ -7,12 +7,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>排行榜（任务 48）：榜单请求带上榜号与页（默认到第 100 名），回包按榜号缓存，错误回包不覆盖缓存。</summary>
-    public class RankingTests
+    public class RankingTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RankRequestAndCachedBoard()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var ranking = Singleton<RankingModule>.Instance;
             GameHarness.Drain();
 
@@ -24,7 +26,7 @@ namespace Game.Tests
 
             var board = new GeneralRankList { RankId = 7, PgBeg = 1, PgEnd = 100, MyNo = 2 };
             board.Items.Add(new GeneralRankItem { No = 1, Name = "amy", Uid = "42" });
-            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "9001" });
+            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "7001" });
             GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, board);
             GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, new GeneralRankList { RankId = 7, Res = 2 });
             GeneralRankListInfo cached = ranking.GetNewRankCache(7);
@@ -37,9 +39,7 @@ namespace Game.Tests
         [Fact]
         public void RankingViewListsKindsBoardsAndLikes()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_Job, 1));
-            Singleton<RankingModule>.Instance.Startup();
+            World.Enter(30);
             GameHarness.Drain();
 
             // 怪物攻城快照的排行按钮（MonsterSiegeSnapShootCom）如此打开
@@ -52,7 +52,7 @@ namespace Game.Tests
 
             var board = new CombatAndShineRankList { RankId = 101, MyNo = 2 };
             board.Items.Add(new CombatAndShineRankItem { No = 1, Name = "amy", Job = 1, Level = 40, Uid = "42", Value = 40 });
-            board.Items.Add(new CombatAndShineRankItem { No = 2, Name = "me", Job = 1, Level = 30, Uid = "9001", Value = 30 });
+            board.Items.Add(new CombatAndShineRankItem { No = 2, Name = "me", Job = 1, Level = 30, Uid = "7001", Value = 30 });
             GameHarness.Push(ServerCmdDef.S_RANK_COMBAT_SHINE_RES, board);
             Assert.Equal(2, mid.ranklist.numItems);
             GComponent first = mid.ranklist.GetChildAt(0).asCom;
@@ -74,12 +74,11 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonRankView)));
             Assert.Equal(120, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
             var hurt = new GeneralRankList { RankId = 120, PgBeg = 1, PgEnd = 100, MyNo = 1 };
-            hurt.Items.Add(new GeneralRankItem { No = 1, Name = "me", Uid = "9001" });
+            hurt.Items.Add(new GeneralRankItem { No = 1, Name = "me", Uid = "7001" });
             GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, hurt);
             var common = new MidCommonRankView(UIMgr.Instance.GetPanel(UIDefine.CommonRankView.name).view);
             Assert.Equal(1, common.listRank.numItems);
             Assert.Equal("me", common.listRank.GetChildAt(0).asCom.GetChild("textName").text);
-            GameHarness.CloseAndBackToLogin(UIDefine.ChatTipPlayerView, UIDefine.CommonRankView, UIDefine.RankingView);
         }
     }
 }

@@ -9,15 +9,14 @@ namespace Game.Tests
     /// 充值活动（任务 61）：充值活动界面按 FunctionUnlockDB 3302 的子功能列出页签，右侧菜单的折扣礼包打开到它这一页，
     /// 按 DiscountGiftDB 列出礼包；绑钻不够时不发请求，够了发出购买请求。
     /// </summary>
-    public class RechargeActivityTests
+    public class RechargeActivityTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void DiscountGiftPageBuys()
         {
-            GameHarness.EnterGame();
-            Singleton<DiscountGiftModule>.Instance.Startup();
-            GameHarness.Hero(7701, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            World.Enter(10);
             GameHarness.Drain();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3234)); // 右侧菜单的折扣礼包（跳转 3234：充值活动界面的这一页）
@@ -36,7 +35,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(buy));
             Assert.Null(GameHarness.Next());
             UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
-            GameHarness.Hero(7701, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
+            World.Change(((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
             Assert.True(Stage.inst.SimulateClick(buy));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_BUY_DISCOUNT_GIFT, DiscountGiftBuyAck.Parser).Id);
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);

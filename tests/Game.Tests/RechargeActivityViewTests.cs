@@ -10,15 +10,14 @@ namespace Game.Tests
     /// 领取当天奖励发出请求，回推后翻到下一天。右侧菜单的零元购、消费、七日充值按钮打开充值活动界面的那一页，
     /// 页按它的表列出礼包或每天的奖励，服务器的数据推来后，购买、领取发出请求。每日充值、每日礼包与限时累充页同样。
     /// </summary>
-    public class RechargeActivityViewTests
+    public class RechargeActivityViewTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void FirstChargeClaimsADay()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_Job, 1));
+            World.Enter(10);
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };
             for (int day = 1; day <= 3; day++)
@@ -26,7 +25,6 @@ namespace Game.Tests
                 state.List.Add(new FirstChargeDirPur { Gears = day, State = 1 });
             }
             GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, state);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             // 主界面首充按钮（FunctionUnlockDB 3257 → 跳转 2020）
@@ -48,19 +46,12 @@ namespace Game.Tests
             GameHarness.Frame();
         }
 
-        /// <summary>进世界后：这几页的模块如 GameInit 启动，服务器时间与开服时间（开服第 14 天），主角数据，功能开启如收到主角数据时。</summary>
-        private static void Enter(uint heroId, params (PropCode code, object value)[] props)
+        /// <summary>进世界（World.Enter：GameInit 启动模块），主角 10 级、带这些属性；服务器时间与开服时间（开服第 14 天）。</summary>
+        private static void Enter(params (PropCode code, object value)[] props)
         {
-            GameHarness.EnterGame();
-            Singleton<ZeroBuyModule>.Instance.Startup();
-            Singleton<ConsumptionModule>.Instance.Startup();
-            Singleton<HotUpdate.Scripts.Modules.SevenDayRechargeModule>.Instance.Startup();
-            Singleton<RechargeModule>.Instance.Startup();
+            World.Enter(10, props);
             long sec = new System.DateTimeOffset(2026, 12, 14, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
-            var all = new System.Collections.Generic.List<(PropCode, object)>(props) { (PropCode.Attr_Level, 10) };
-            GameHarness.Hero(heroId, all.ToArray());
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
         }
 
@@ -88,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void ZeroBuyPageBuysThenTakesTheRefund()
         {
-            Enter(7932, ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            Enter(((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
             GList gifts = OpenPage(3265, UIDefine.ZeroBuyView).GetChild("listGift").asList;
             Assert.Equal(2, gifts.numItems); // ZeroGiftDB 的两个礼包
             GComponent gift = gifts.GetChildAt(0).asCom;
@@ -110,7 +101,7 @@ namespace Game.Tests
         [Fact]
         public void ConsumptionPageClaimsAReachedSpend()
         {
-            Enter(7933, (PropCode.Attr_SpecialGiftNum, 150));
+            Enter((PropCode.Attr_SpecialGiftNum, 150));
             GameHarness.Push(ServerCmdDef.S_SPECIAL_GIFT_INFO, new SpecialGiftInfo()); // 服务器：还没有领过的档
             GList prizes = OpenPage(3268, UIDefine.ConsumptionView).GetChild("listPrize").asList;
             Assert.Equal(2, prizes.numItems); // SpecialGiftDB 的两档：消费 100 已达到，300 未达到
@@ -130,7 +121,7 @@ namespace Game.Tests
         [Fact]
         public void SevenDayRechargePageClaimsADay()
         {
-            Enter(7934, (PropCode.Attr_DailyRechargeRMB, 6));
+            Enter((PropCode.Attr_DailyRechargeRMB, 6));
             var days = new NewSevenDayRechargeInfo();
             days.List.Add(new NewSevenDayRecharge { Day = 1, State = 1 });
             days.List.Add(new NewSevenDayRecharge { Day = 2, State = 0 });
@@ -152,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void DailyRechargePageClaimsAReachedAmount()
         {
-            Enter(7935, (PropCode.Attr_DailyRechargeRMB, 10));
+            Enter((PropCode.Attr_DailyRechargeRMB, 10));
             GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_INFO, new DailyRechargeInfo()); // 服务器：今天还没领过
             GList items = OpenPage(3242, UIDefine.DailyRechargeView).GetChild("dailyRechargeItemList").asList;
             Assert.Equal(2, items.numItems); // DailyChargeDB：充 6 元、30 元两档
@@ -176,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void DailyGiftPageTakesTheFreeGift()
         {
-            Enter(7936);
+            Enter();
             GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_INFO, new DailyGiftInfo()); // 服务器：今天还没领过
             GList gifts = OpenPage(3233, UIDefine.DailyGiftView).GetChild("listGift").asList;
             Assert.Equal(2, gifts.numItems); // DailyGiftDB：免费礼包与 6 元礼包
@@ -193,7 +184,7 @@ namespace Game.Tests
         [Fact]
         public void AddUpLimitPageClaimsAReachedTotal()
         {
-            Enter(7937, (PropCode.Attr_TimeLimitActID, 1), (PropCode.Attr_RechargeNum, 10)); // 服务器：限时累充活动 1，已累充 10 元
+            Enter((PropCode.Attr_TimeLimitActID, 1), (PropCode.Attr_RechargeNum, 10)); // 服务器：限时累充活动 1，已累充 10 元
             GameHarness.Push(ServerCmdDef.S_TIMELIMIT_RECHARGE_INFO, new TimeLimitRechargeInfo());
             GList items = OpenPage(3266, UIDefine.AddUpLimitView).GetChild("listPrize").asList;
             Assert.Equal(2, items.numItems); // LimitDailyChargeDB：累充 6 元、30 元两档
