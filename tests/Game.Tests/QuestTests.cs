@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -34,8 +35,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
             var hero = new ObjProperty { ObjID = HeroId };
-            hero.Objprops.Add(Props(level));
-            hero.Objprops.Add(Props(props));
+            var extra = Props(props);
+            hero.Objprops.Add(Props(level).Where(p => !extra.Any(e => e.ProperCode == p.ProperCode))); // 带的属性换下同名的
+            hero.Objprops.Add(extra);
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
@@ -43,7 +45,7 @@ namespace Game.Tests
             SwitchMap(new AppearMapProperty { MapCode = "1001", MapName = "主城" }, () =>
             {
                 var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
-                appear.Objprops.Add(Props(level));
+                appear.Objprops.Add(hero.Objprops); // 主角出现时带着同一份属性（如服务器替身）
                 GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
             }, () => CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using FairyGUI;
 using Proto;
 using UnityEngine;
@@ -9,15 +8,16 @@ namespace Game.Tests
 {
     /// <summary>
     /// 充值（任务 60）：商城充值页列出钻石档位，点一档经 ToolManager.Recharge 到 SDKManager.Payment；计费替身答未支付，
-    /// 游戏记下结果，不发任何请求，钻石不变。
+    /// SDKManager 把未支付交给它的支付回调（SDKListener.PayCB），不发任何请求，钻石不变。
     /// </summary>
-    public class RechargePaymentTests
+    public class RechargePaymentTests : IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RechargeGearGoesToThePaymentAndStaysUnpaid()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(7101, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" };
             // 如首充界面那样打开商城的充值页（页 2）
             Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("StoreView", "2");
@@ -29,12 +29,12 @@ namespace Game.Tests
             GameHarness.Drain();
 
             // 设备上登录过 SDK 时才调起支付（编辑器里不调）
-            TextWriter stdout = Console.Out;
-            var log = new StringWriter();
+            var results = new System.Collections.Generic.List<string>();
+            Action<string> paid = results.Add;
+            SDK.SDKManager.Instance.OnPayCall_cb += paid;
             bool sdkLogin = GlobalVar.isSDKLogin;
             try
             {
-                Console.SetOut(log);
                 Application.SetEditorForTest(false);
                 GlobalVar.isSDKLogin = true;
                 Assert.True(Stage.inst.SimulateClick(charges.GetChildAt(0).asCom.GetChild("charge_btn")));
@@ -43,10 +43,9 @@ namespace Game.Tests
             {
                 Application.SetEditorForTest(true);
                 GlobalVar.isSDKLogin = sdkLogin;
-                Console.SetOut(stdout);
+                SDK.SDKManager.Instance.OnPayCall_cb -= paid;
             }
-            Assert.Contains("[PlatformSDK] pay p1 order", log.ToString());
-            Assert.Contains("支付结果:Unpaid productId:p1", log.ToString());
+            Assert.Equal(new[] { "Unpaid" }, results);
             Assert.Null(GameHarness.Next());
             Assert.Equal(0, Singleton<ItemModel>.Instance.GetItemCount(Constant.MoneyType.Diamond.ItemId));
             UIMgr.Instance.HidePanel(UIDefine.StoreView);

@@ -5,13 +5,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>充值（任务 60）：编辑器里不调起支付；开发者模式下充值档位变成 GM 订单指令，否则什么也不发。</summary>
-    public class RechargeTests
+    public class RechargeTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RechargeInTheEditorSendsAGmOrderOnlyInDeveloperMode()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_Level, 30));
+            World.Enter(30);
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" };
             var meta = DaoManager.Instance.Query(DBName.RechargeDB, 7) as RechargeMeta;
             GameHarness.Drain();

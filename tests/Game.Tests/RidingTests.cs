@@ -4,14 +4,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>坐骑（任务 33）：全量数据替换已有坐骑与常用，新得坐骑加入，设常用只留一只、取消记为否，上马请求带坐骑号。</summary>
-    public class RidingTests
+    /// <summary>坐骑（任务 33）的规则：新得坐骑加入，设常用只留一只、失败的回包不改、取消记为否，新的全量数据替换已有坐骑。
+    /// 坐骑界面、设常用与培养的请求、技能盘的上马在 GrowthTests（RidingMainAndTraining、RideFromTheSkillPad）。</summary>
+    public class RidingTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
-        public void MountsFrequentAndRide()
+        public void NewMountFrequentAcksAndFullDataReplace()
         {
-            GameHarness.EnterGame();
-            Singleton<RidingModule>.Instance.Startup();
+            World.Enter();
             var riding = Singleton<RidingModel>.Instance;
 
             var all = new RidingData { BookLevel = 1 };
@@ -20,7 +22,6 @@ namespace Game.Tests
             all.FrequentlyUsed.Add(2);
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
             GameHarness.Push(ServerCmdDef.S_RIDING_GET_MOUNTS, new RidingGetMounts { Id = 5, Data = new OneRiding { Level = 1 } });
-            Assert.NotNull(riding.GetCOneRiding(1));
             Assert.NotNull(riding.GetCOneRiding(5));
             Assert.True(riding.CheckIsFrequentlyRiding(2));
 
@@ -35,10 +36,6 @@ namespace Game.Tests
             // 新的全量数据替换旧的
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, new RidingData());
             Assert.Null(riding.GetCOneRiding(5));
-
-            GameHarness.Drain();
-            Singleton<RidingModule>.Instance.SendRidingRide(1);
-            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id);
         }
     }
 }

@@ -6,19 +6,15 @@ namespace Game.Tests
 {
     /// <summary>赛季冲榜与开服冲榜（任务 57）：菜单的冲榜打开 SeasonRushRankView，按开着的 SeasonRankingDB 榜分类并请求第一类的榜；
     /// 服务器的榜单按奖励档（SeasonRankingRewardDB）列出名次，够分时显示自己的奖励；开服冲榜（OpenServerRushRankView）按 OpenRankingDB 请求它的榜。</summary>
-    public class RushRankTests
+    public class RushRankTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void SeasonAndOpenServerRushRanks()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            Singleton<RankingModule>.Instance.Startup();
-            // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
-            GameHarness.LoginServerTime();
-            GameHarness.Season();
+            World.Enter(30); // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030)); // 赛季冲榜（FunctionUnlockDB 3221）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
@@ -28,7 +24,7 @@ namespace Game.Tests
             Assert.Equal(130, req.RankId);
             var board = new GeneralRankList { RankId = 130, PgBeg = 1, PgEnd = 100, MyNo = 2, MyValue = "600" };
             board.Items.Add(new GeneralRankItem { No = 1, Name = "amy", Uid = "42", K1 = "1200", Job = 1 });
-            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "9001", K1 = "600", Job = 1 });
+            board.Items.Add(new GeneralRankItem { No = 2, Name = "me", Uid = "7001", K1 = "600", Job = 1 });
             GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, board);
             Assert.Equal(1 + 2, mid.rankList.numItems); // 逐名列到倒数第三档的上限（第 1 名），再加最后两档
             Assert.True(mid.myReward.visible); // 600 分够最后一档的 100 分
@@ -38,8 +34,6 @@ namespace Game.Tests
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2025)); // 开服冲榜（FunctionUnlockDB 3272）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.OpenServerRushRankView), 100, 1));
             Assert.Equal(130, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
-
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

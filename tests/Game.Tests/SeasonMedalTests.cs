@@ -7,22 +7,15 @@ namespace Game.Tests
 {
     /// <summary>赛季勋章（任务 58）：赛季界面的成就按钮打开 SeasonMedalView，成就页请求本赛季的成就数据并按成就表列出；
     /// 服务器的成就数据进模型（完成未领的亮红点），领取请求带上任务；天赋页列出本赛季的天赋，点一个打开 SeasonMedalSkillView。</summary>
-    public class SeasonMedalTests
+    public class SeasonMedalTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void MedalAchievementsFromTheServerAndTalentDetail()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
-                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
-            Singleton<SeasonMedalModule>.Instance.Startup();
-            // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonAchievement);
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonSkill);
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.Season);
-            GameHarness.Season();
+            World.Enter(30, (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
@@ -57,8 +50,6 @@ namespace Game.Tests
             Assert.Equal(2, row.numChildren);
             Assert.True(Stage.inst.SimulateClick(row.GetChildAt(0)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonMedalSkillView), 100, 1));
-
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -9,15 +9,14 @@ namespace Game.Tests
     /// 赛季特权（任务 64）：主界面赛季特权按钮的跳转打开本赛季的特权（SeasonPrivilegeDB），未购时按钮显示充值价；服务器推来
     /// 已购后领取奖励发出请求；增益按钮打开赛季特权增益界面。
     /// </summary>
-    public class SeasonPrivilegeTests
+    public class SeasonPrivilegeTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void SeasonPrivilegeBuyStateRewardAndBuff()
         {
-            GameHarness.EnterGame();
-            Singleton<SeasonPrivilegeModule>.Instance.Startup();
-            GameHarness.Hero(7801, (PropCode.Attr_Level, 10));
-            GameHarness.Season(1);
+            World.Enter(10);
             GameHarness.Drain();
 
             // 主界面赛季特权按钮（FunctionUnlockDB 3311 → 跳转 3311）

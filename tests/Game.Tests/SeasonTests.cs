@@ -6,18 +6,15 @@ namespace Game.Tests
 {
     /// <summary>赛季（任务 57）：主界面菜单的赛季打开 SeasonView，按服务器推送的赛季与阶段显示赛季名、各阶段、军衔；
     /// 各页（赛季、军衔、结算、商店）都能切换，结算页的奖励预览列出结算阶段的奖励，关上之后别的界面照常打开。</summary>
-    public class SeasonTests
+    public class SeasonTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
-                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.MilitaryRank); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            GameHarness.Season();
+            World.Enter(30, (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
@@ -44,7 +41,6 @@ namespace Game.Tests
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -6,25 +6,28 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>设置（任务 70）：角色的设置存进 PlayerPrefs，按角色分开；换个角色是默认值，回到原角色读回改过的值。</summary>
-    public class SettingTests
+    public class SettingTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RoleSettingsPersistPerRole()
         {
-            GameHarness.EnterGame();
             string me = "7" + System.DateTime.UtcNow.Ticks, other = "8" + System.DateTime.UtcNow.Ticks;
             var settings = Singleton<SettingModel>.Instance;
 
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             settings.SetBool(SystemType.ShowTitle, false);
             settings.SetBool(SystemType.LockJoystick, true);
+            World.Leave();
 
-            GameHarness.Hero(2, (PropCode.Attr_PlayerID, other));
+            World.Enter(1, (PropCode.Attr_PlayerID, other));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             Assert.False(settings.GetBool(SystemType.LockJoystick));
+            World.Leave();
 
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             Assert.False(settings.GetBool(SystemType.ShowTitle));
             Assert.True(settings.GetBool(SystemType.LockJoystick));
         }
@@ -34,8 +37,7 @@ namespace Game.Tests
         [Fact]
         public void SettingViewChangesTakeEffect()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks), (PropCode.Attr_Level, 1));
+            World.Enter(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks));
             var settings = Singleton<SettingModel>.Instance;
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2032));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SettingView)));

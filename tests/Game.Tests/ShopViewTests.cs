@@ -9,8 +9,10 @@ namespace Game.Tests
     /// 商城与市场界面（任务 59）：商城绑钻页列出商品与限购，点兑换开通用购买界面；钱不够时弹出货币的道具提示、不发请求，
     /// 钱够时发出购买请求，回包后限购次数更新。市场按页签与分类列出商品，购买走系统商店请求。
     /// </summary>
-    public class ShopViewTests
+    public class ShopViewTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static void Close(UIPanelType panel)
         {
             UIMgr.Instance.HidePanel(panel);
@@ -20,9 +22,7 @@ namespace Game.Tests
         [Fact]
         public void StoreListsGoodsAndBuysThroughTheBuyView()
         {
-            GameHarness.EnterGame();
-            Singleton<StoreModule>.Instance.Startup();
-            GameHarness.Hero(7001, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             GameHarness.Drain();
 
             // 如符文界面那样按名字打开商城的绑钻页（页 1）：先向服务器要已购次数
@@ -46,7 +46,7 @@ namespace Game.Tests
             Close(UIDefine.CommonItemBuyView);
 
             // 有 100 绑钻：买 2 件，发出购买请求（商品、数量、货币、道具）
-            GameHarness.Hero(7001, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
+            World.Change(((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
             Assert.True(Stage.inst.SimulateClick(cell.GetChild("btnExchange")));
             buy = new MidCommonItemBuyView(UIMgr.Instance.GetPanel(UIDefine.CommonItemBuyView.name).view);
             Assert.True(Stage.inst.SimulateClick(buy.proadd.GetChild("btnAdd")));
@@ -74,14 +74,8 @@ namespace Game.Tests
         [Fact]
         public void MarketListsTabsAndBuysFromTheSystemShop()
         {
-            GameHarness.EnterGame();
-            Singleton<MarketModule>.Instance.Startup();
-            GameHarness.Hero(7002, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000), (PropCode.Attr_BinGoPeriod, 1));
-            GameHarness.LoginServerTime();
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 宾果期中：宾果（3220）已开
-            Singleton<MonsterSiegeModule>.Instance.Startup();
+            World.Enter(10, ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000), (PropCode.Attr_BinGoPeriod, 1));
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
-            GameHarness.Season();
             GameHarness.Drain();
 
             // 怪物入侵界面（主界面任务栏的怪物入侵）里首领栏的商店按钮（MonsterSiegeBossMsgCom）

@@ -5,8 +5,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>福利签到（任务 68）：签到请求带上日子与方式（每日 05:00 那一分钟不发）；签到成功的回包把这天记进签到或累计列表，失败的不记；全量列表替换旧的。</summary>
-    public class SignTests
+    public class SignTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static void At(int hour, int minute, int second)
         {
             long sec = new System.DateTimeOffset(2026, 12, 12, hour, minute, second, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
@@ -16,8 +18,7 @@ namespace Game.Tests
         [Fact]
         public void SignRequestAckAndFullList()
         {
-            GameHarness.EnterGame();
-            Singleton<SignModule>.Instance.Startup();
+            World.Enter();
             var sign = Singleton<SignModel>.Instance;
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, new ALLEverydaySignInfo());
             // 服务器时间 05:00:30（每日重置的那一分钟）不许普通签到；12:00 可以

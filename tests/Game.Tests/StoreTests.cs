@@ -5,12 +5,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>商城（任务 59）：购买请求带上商品、数量、货币与对应道具；已购次数按快照替换，买成功的回包在本地累加，失败的不加。</summary>
-    public class StoreTests
+    public class StoreTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void BuyRequestAndLimitCounts()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var store = Singleton<StoreModule>.Instance;
             GameHarness.Drain();
 
