@@ -63,7 +63,8 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, items);
             BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
             var bag = new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view);
-            bag.ctPage.selectedIndex = 1; // 属性页签（页签按钮切换它关联的页控制器）
+            Assert.True(Stage.inst.SimulateClick(bag.list_tab.GetChild("tabAttr"))); // 属性页签（页签列表的选中跟着页控制器）
+            Assert.Equal(1, bag.ctPage.selectedIndex);
             GameHarness.RunFramesUntil(() => false, 30); // 属性列表在 0.2 秒后重建
             var attr = new MidBagAttrSubView(bag.pageAttr);
             Assert.Equal("me", attr.txtName.text);

@@ -296,7 +296,8 @@ namespace Game.Tests
             postures.PostureMap.Add(axe.WeaponType, axe);
             GameHarness.Push(ServerCmdDef.S_POSTURE_ALL, postures);
             Bag(805, 21001, 5);
-            new MidSkillView(view.view).ctPage.selectedIndex = 2;
+            Click(new MidSkillView(view.view).list_tab.GetChild("tabPosture")); // 姿态页签
+            Assert.Equal(2, new MidSkillView(view.view).ctPage.selectedIndex);
             var posture = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
             Assert.Equal("狂怒姿态", posture.txtPostureSkillName1.text);
             GameHarness.Drain();
@@ -305,7 +306,8 @@ namespace Game.Tests
             Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
 
             // 配置页：长按方案按钮打开方案管理（SkillOptView），列出方案；未解锁的方案花钻石解锁发出请求
-            new MidSkillView(view.view).ctPage.selectedIndex = 1;
+            Click(new MidSkillView(view.view).list_tab.GetChild("tabAssemble")); // 配置页签
+            Assert.Equal(1, new MidSkillView(view.view).ctPage.selectedIndex);
             var deployment = new MidSkillDeploymentSubView(new MidSkillView(view.view).pageSelSkillDeployment);
             Assert.True(Stage.inst.SimulatePress(deployment.btnSelOptList.GetChildAt(0)));
             GameHarness.RunUntil(() => false, 0.3f);
@@ -410,7 +412,8 @@ namespace Game.Tests
                 Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
                 view = Shown<WingMainView>(UIDefine.WingMainView);
             }
-            new MidWingMainView(view.view).ctPage.selectedIndex = (int)EWingPageType.PageLuster; // 光辉页签
+            Click(new MidWingMainView(view.view).list_tab.GetChild("tabLuster")); // 光辉页签
+            Assert.Equal((int)EWingPageType.PageLuster, new MidWingMainView(view.view).ctPage.selectedIndex);
             var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
             Assert.Equal(1, luster.listItems.numItems);
             Click(luster.btnTraining);
@@ -452,7 +455,8 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
 
             // 进化页：点主宠位打开宠物选择，列出可进化的宠物
-            view.view.GetController("ctPage").selectedIndex = 2;
+            Click(new MidPetView(view.view).list_tab.GetChild("upstarpage")); // 进化页签
+            Assert.Equal(2, new MidPetView(view.view).ctPage.selectedIndex);
             var evolve = new MidPetEvolveView(view.view.GetChild("petEvolveCom").asCom);
             Click(evolve.btnPetItem_1);
             var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
@@ -491,7 +495,8 @@ namespace Game.Tests
             // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
             view = Shown<PetView>(UIDefine.PetView);
-            new MidPetView(view.view).ctPage.selectedIndex = 3;
+            Click(new MidPetView(view.view).list_tab.GetChild("bookpage")); // 图鉴页签
+            Assert.Equal(3, new MidPetView(view.view).ctPage.selectedIndex);
             var sub = new MidPetBookSubView(view.view.GetChild("petBookCom").asCom);
             Assert.Equal(2, sub.listItems.numItems);
             Click(sub.listItems.GetChildAt(0).asCom.GetChild("btnShow"));
