@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>装备强化（任务 23）：主界面的强化菜单打开强化界面，列出穿着的可强化装备与表里的消耗，强化发出请求，服务器改了强化等级后列表跟着变。</summary>
+    /// <summary>装备强化（任务 23）：主界面的强化菜单打开强化界面，列出穿着的可强化装备与表里的消耗，强化发出请求，服务器改了强化等级后列表跟着变；点升星页签换到升星页，选同款的剑作材料后升星发出请求。</summary>
     public class EquipTests
     {
         [Fact]
@@ -47,6 +47,20 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_EQUIPSTRENGTHEN_RET, new EquipStrengthen { ObjID = 900, Ret = 0 });
             PlayerLoopRunner.RunFrames(2);
             Assert.EndsWith("+1", list.GetChildAt(0).asCom.GetChild("strlevel").asTextField.text);
+
+            // 升星页签：选同款的剑作材料，升星发出请求
+            Assert.True(Stage.inst.SimulateClick(view.GetChild("tabList").asCom.GetChild("upgrade")));
+            Assert.Equal(1, view.GetController("Function").selectedIndex);
+            GComponent star = view.GetChild("upgrade").asCom;
+            Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("costvalue").asCom.GetChild("needitem")));
+            GList pick = star.GetChild("equipSelect").asCom.GetChild("equipList").asList;
+            Assert.Equal(1, pick.numItems);
+            Assert.True(Stage.inst.SimulateClick(pick.GetChildAt(0)));
+            Assert.True(Stage.inst.SimulateClick(star.GetChild("equipSelect").asCom.GetChild("sureBtn")));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("yes")));
+            EquipLvlupStar up = GameHarness.Expect(ClientCmdDef.C_EQUIP_LVLUPSTAR, EquipLvlupStar.Parser);
+            Assert.Equal((900u, 902u), (up.ObjID, up.CostObjId[0]));
 
             BagTests.CloseView(UIDefine.EquipStrengthView);
         }
