@@ -51,13 +51,17 @@ namespace Game.Tests
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
 
-        /// <summary>精炼页列出穿着的挑战者装备的精炼属性（ChallengerEquipAttrDbDB 的精炼库，类型 2）。</summary>
+        /// <summary>点精炼页签：精炼页列出穿着的挑战者装备的精炼属性（ChallengerEquipAttrDbDB 的精炼库，类型 2），精炼发出请求。</summary>
         [Fact]
         public void RefinePageListsTheRefineAttributes()
         {
             MainView main = BagTests.HeroEnters(((PropCode)1016, 1000));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(971, 23111, 1)); // 精炼的材料（ChallengerEquipRefineDB）
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             ObjProperty armor = BagTests.Item(970, 23101, 1);
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = 17 });
+            armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Star, IntValue = 1 }); // 觉醒 1 星：精炼表 1 星的行
             var refined = new ChallengerEquipRefineData { OldRefine = new ChallengerEquipAwakenAttrData(), NewRefine = new ChallengerEquipAwakenAttrData() };
             refined.OldRefine.Attrs.Add(new PerEntry { Key = 1, Val = 1 }); // 精炼库 1 的 1 级
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ChallengerEquipRefineAttrData, ValType = 8, StrValue = Google.Protobuf.MessageExtensions.ToByteString(refined) });
@@ -67,10 +71,14 @@ namespace Game.Tests
 
             BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
             var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
-            view.Function.selectedIndex = 1; // 点精炼页签
+            Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("refine"))); // 点精炼页签
+            Assert.Equal(1, view.Function.selectedIndex);
             GList old = view.refine.GetChild("oldProplist").asList;
             Assert.Equal(1, old.numItems);
             Assert.Equal("物理攻击", old.GetChildAt(0).asCom.GetChild("propName").text);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(view.refine.GetChild("yes")));
+            Assert.Equal(970u, GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_REFINE, ChallengerEquipRefine.Parser).ObjID);
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
     }

@@ -69,7 +69,8 @@ namespace Game.Tests
 
             BagTests.OpenFromMenu(main, EnumFunctionId.GoldEquip);
             var view = new MidGoldEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.GoldEquipFeedView.name).view);
-            view.Function.selectedIndex = (int)GoldEquipSubType.Refine; // 点精炼页签
+            Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("refine"))); // 点精炼页签
+            Assert.Equal((int)GoldEquipSubType.Refine, view.Function.selectedIndex);
             GComponent right = view.refine.GetChild("rightProp").asCom;
             Assert.Equal("金装左手剑", right.GetChild("nowequipname").text);
             Assert.Equal("100", right.GetChild("needmoney").text); // GoldEquipRefineDB：职业 1、一阶、左手位
