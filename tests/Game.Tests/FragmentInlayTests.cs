@@ -6,16 +6,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>碎片镶嵌（任务 27）：主界面的碎片镶嵌菜单打开镶嵌界面，服务器发来碎片背包与孔的解锁；点开着的空孔弹出碎片选择，镶嵌确认后发出请求，服务器回包后孔里是这块碎片。</summary>
+    /// <summary>碎片镶嵌（任务 27）：主界面的碎片镶嵌菜单打开镶嵌界面，服务器发来碎片背包与孔的解锁；点开着的空孔弹出碎片选择，镶嵌确认后发出请求，服务器回包后孔里是这块碎片；点合成页签换到合成页，一键放入三块碎片，合成确认后发出请求。</summary>
     public class FragmentInlayTests
     {
         [Fact]
         public void InlayAFragmentIntoAnOpenHole()
         {
             MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
-            var fragments = new PakageItem { CurPage = 1, TotalPage = 1 };
-            fragments.PakageItem_.Add(BagTests.Item(981, 37001, 1));
-            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, fragments);
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, Fragments(1));
             // 服务器：装备类（1）每个装备位的孔；头盔位的第 1 个孔已解锁、空着
             var equipType = new FragmentInlayTypeData { RefiningLevel = 0 };
             foreach (EnumEquipPos pos in FragmentInlayModel.ShowPosType[FragmentInlayModel.PosType.Equip])
@@ -55,7 +53,28 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
             Assert.Equal("力量碎片", page.listItem.GetChildAt(0).asCom.GetChild("textName").text);
 
+            // 合成页签：合成页列出背包里这一阶的碎片
+            var mainView = new Game.MidFragmentInlayMainView(UIMgr.Instance.GetPanel(UIDefine.FragmentInlayMainView.name).view);
+            Assert.True(Stage.inst.SimulateClick(mainView.listTab.GetChild("tabSynSub")));
+            Assert.Equal(1, mainView.ctrlPage.selectedIndex);
+            Assert.Equal(1, mainView.FragmentInlaySynSubView.GetChild("listItem").asList.numItems);
+            GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, Fragments(3)); // 背包里还有三块力量碎片
+            Assert.True(Stage.inst.SimulateClick(mainView.FragmentInlaySynSubView.GetChild("btnOneClickAdd")));
+            Assert.True(Stage.inst.SimulateClick(mainView.FragmentInlaySynSubView.GetChild("btnCraft")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal(3u, GameHarness.Expect(ClientCmdDef.C_FRAGMENTINLAY_COMPOSITE, FragmentInlayComposite.Parser).ItemIdxMap[37001]);
+
             BagTests.CloseView(UIDefine.FragmentInlayMainView);
+        }
+
+        /// <summary>碎片背包：count 块力量碎片（981）。</summary>
+        private static PakageItem Fragments(int count)
+        {
+            var fragments = new PakageItem { CurPage = 1, TotalPage = 1 };
+            fragments.PakageItem_.Add(BagTests.Item(981, 37001, count));
+            return fragments;
         }
     }
 }
