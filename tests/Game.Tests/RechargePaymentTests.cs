@@ -19,10 +19,12 @@ namespace Game.Tests
             GameHarness.EnterGame();
             GameHarness.Hero(7101, (PropCode.Attr_Level, 10));
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" };
-            // 如首充界面那样打开商城的充值页（页 2）
-            Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("StoreView", "2");
+            // 如主界面的商城菜单那样（跳转 3299）打开商城，点充值页签（页 2）
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3299));
             GameHarness.Frame();
             var mid = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
+            Assert.True(Stage.inst.SimulateClick(mid.list_tab.GetChild("tabRecharge")));
+            Assert.Equal(2, mid.ctPage.selectedIndex);
             GList charges = mid.pageRecharge.GetChild("list_charge").asList;
             Assert.Equal(2, charges.numItems); // RechargeDB 的两个钻石档（安卓与双端渠道）
             Assert.Equal(GlobalVar.MONEY_SYMBOL + "6", charges.GetChildAt(0).asCom.GetChild("charge_btn").asCom.GetChild("price").text);

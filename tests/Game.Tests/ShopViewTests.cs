@@ -25,13 +25,17 @@ namespace Game.Tests
             GameHarness.Hero(7001, (PropCode.Attr_Level, 10));
             GameHarness.Drain();
 
-            // 如符文界面那样按名字打开商城的绑钻页（页 1）：先向服务器要已购次数
-            Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("StoreView", "1");
+            // 如主界面的商城菜单那样（跳转 3299）打开商城，点绑钻页签（页 1）：先向服务器要已购次数
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3299));
             GameHarness.Frame();
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.StoreView));
+            var store = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(store.list_tab.GetChild("tabBind")));
+            Assert.Equal(1, store.ctPage.selectedIndex);
             GameHarness.Expect(ClientCmdDef.C_SHOP_BUY_NUMBER, MallBuyNumberInfo.Parser);
             GameHarness.Drain();
-            var page = new MidStoreBazaarSubView(new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view).pageBind);
+            var page = new MidStoreBazaarSubView(store.pageBind);
             Assert.Equal(2, page.list_item.numItems); // ShoppingDB 种类 8 的两件
             GComponent cell = page.list_item.GetChildAt(0).asCom;
             Assert.Equal((int)EnumLimitBuyType.WeekLimit, cell.GetController("ctLimit").selectedIndex); // 801 每周限购 3 次
