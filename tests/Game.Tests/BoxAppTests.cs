@@ -27,9 +27,9 @@ namespace Game.Tests
             GameHarness.Frame();
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BoxAppView));
             var mid = new MidBoxAppView(UIMgr.Instance.GetPanel(UIDefine.BoxAppView.name).view);
-            // 礼包页签（页签按钮在包里关联 ctPage 的第 1 页）
-            mid.ctPage.selectedIndex = 1;
-            Assert.True(mid.list_tab.GetChild("gift").visible);
+            // 点礼包页签（页签列表在包里跟着 ctPage：第 1 页）
+            Assert.True(Stage.inst.SimulateClick(mid.list_tab.GetChild("gift")));
+            Assert.Equal(1, mid.ctPage.selectedIndex);
             GList gifts = mid.gift.GetChild("list").asList;
             Assert.Equal(4, gifts.numItems);
             GComponent weekly3 = gifts.GetChildAt(2).asCom;
