@@ -64,7 +64,8 @@ namespace Game.Tests
                 code.txt.text = "GIFT2026";
                 Assert.True(Stage.inst.SimulateClick(code.btnOk));
                 Assert.Equal("GIFT2026", GameHarness.Expect(ClientCmdDef.C_ACTIVECODE, NetCmd.ActiveCode.Parser).Code);
-                mid.ctPage.selectedIndex = 1; // 页签（tabSound）切换的页
+                Assert.True(Stage.inst.SimulateClick(mid.tabSound)); // 声音页签
+                Assert.Equal(1, mid.ctPage.selectedIndex);
                 var sound = new MidSettingSoundSubView(mid.viewSound);
                 if (!sound.btnBackground.selected)
                 {
@@ -73,7 +74,8 @@ namespace Game.Tests
                 sound.sliderBackGround.SimulateDrag(80);
                 Assert.Equal(0.4f, MonoSingleton<AudioManager>.Instance.GetMusicVolume(), 3);
 
-                mid.ctPage.selectedIndex = 2;
+                Assert.True(Stage.inst.SimulateClick(mid.tabQuality)); // 画面页签
+                Assert.Equal(2, mid.ctPage.selectedIndex);
                 var frame = new MidSettingQualitySubView(mid.viewQuality).labFrame.GetChild("comboBox").asComboBox;
                 Assert.True(Stage.inst.SimulateClick(frame));
                 Assert.True(Stage.inst.SimulateClick(frame.dropdown.GetChild("list").asList.GetChildAt(2)));
