@@ -395,7 +395,7 @@ namespace Game.Tests
 
             // 累计页签（LibraAddUp：CyclicActivitiesDB 天秤入口的两档）：服务器的累计进度到第一档，领取发出请求
             var view = new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view);
-            view.ctTab.selectedIndex = 1; // 页签按钮切换它关联的页控制器
+            Assert.True(Stage.inst.SimulateClick(view.tab2));
             GList addUp = view.comAddUp.GetChild("listView").asList;
             Assert.Equal(2, addUp.numItems);
             GameHarness.Push(ServerCmdDef.S_CIRCLE_ACTIVITIES_DRAW_INFO, new CircleActivitiesDrawState { Activityid = 9, Currvalue = 10 });

@@ -93,7 +93,16 @@ namespace Game.Tests
             AddRelation apply = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
             Assert.Equal((int)FriendRelationType.ApplyList, apply.RelationType);
             Assert.Equal("cat", apply.RelationList[0].PlayerName);
-            GameHarness.CloseAndBackToLogin(UIDefine.FriendFindView, UIDefine.FriendView);
+            UIMgr.Instance.HidePanel(UIDefine.FriendFindView);
+
+            // 最近页签，再点它的陌生人页签：列出陌生人
+            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.StrangerList, "eve", "fay"));
+            var view = new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view);
+            Assert.True(Stage.inst.SimulateClick(view.btnTab1));
+            var recently = new MidFriendRecentlySubView(view.viewRecently);
+            Assert.True(Stage.inst.SimulateClick(recently.btnTab2));
+            Assert.Equal(2, recently.listInfo.numItems);
+            GameHarness.CloseAndBackToLogin(UIDefine.FriendView);
         }
     }
 }

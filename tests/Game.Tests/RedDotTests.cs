@@ -34,7 +34,7 @@ namespace Game.Tests
         public void AutoFightEmptyDrugSlot()
         {
             var view = WorldJobsTests.OpenAutoAttackView();
-            view.type.selectedIndex = 1; // 物品页签（页签按钮关联的页控制器）
+            Assert.True(Stage.inst.SimulateClick(view.tabItem)); // 物品页签
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(951, 10001, 5)); // 背包里有回血药
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -123,14 +123,14 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            map.type.selectedIndex = 1; // 世界地图页（页签按钮关联的页控制器）：请求领土列表
+            Assert.True(Stage.inst.SimulateClick(map.worldepage)); // 世界地图页（页签按钮关联的页控制器）：请求领土列表
             Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
             var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
             list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
             GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
             var world = new MidMapWorldMapSubView(map.worldMap);
             Assert.True(Red(world.btnTerritory));
-            map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关
+            Assert.True(Stage.inst.SimulateClick(map.bagpage)); // MapView 记住所在页：回到本地图页再关
             BagTests.CloseView(UIDefine.MapView);
         }
     }

@@ -242,7 +242,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            map.type.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(map.worldepage));
             Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
             var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
             list.TerritoryList.Add(first);

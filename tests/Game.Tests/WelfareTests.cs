@@ -114,7 +114,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_INFO, levelGifts);
             GameHarness.Drain();
             OpenWelfare();
-            // 页签切换福利界面的 page 控制器
+            // 在线与等级奖励的页签界面藏着（WelfareView.OnShow），这两页直接切 page 控制器；其余页点页签
             Controller page = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetController("page");
 
             // 在线奖励（OnlineTimeDB）：10 分钟的一档可领，1 小时的未到
@@ -140,10 +140,11 @@ namespace Game.Tests
             Assert.Equal(2, levels.GetChildAt(1).asCom.GetController("Status").selectedIndex);
 
             // 微信好友与积分礼包（GlobalDB 的 WeChatAward、WeChatPointGift）
-            page.selectedIndex = (int)WelfareView.PageType.WeChat;
+            GList tabs = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetChild("tagList").asList;
+            Assert.True(Stage.inst.SimulateClick(tabs.GetChild("WeChat")));
             GameHarness.Frame();
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.WeChatView.name).view.GetChild("awards").asList.numItems);
-            page.selectedIndex = (int)WelfareView.PageType.PointsGift;
+            Assert.True(Stage.inst.SimulateClick(tabs.GetChild("PointGift")));
             GameHarness.Frame();
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.PointGiftView.name).view.GetChild("listItems").asList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);

@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            map.type.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(map.worldepage)); // 世界地图页签
             var world = new MidMapWorldMapSubView(map.worldMap);
             world.ctState.selectedIndex = 0; // 普通的世界地图（MapView 留着上次的领土页时回到它）
             var points = world.objMap.GetChild("worldMap").asCom;
@@ -418,7 +418,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(main.textEff.GetChild("btnSet")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.AutoAttackView), 5));
             var view = new MidAutoAttackView(UIMgr.Instance.GetPanel(UIDefine.AutoAttackView.name).view);
-            view.type.selectedIndex = 1; // 药品页（页签在美术里连着 type 控制器）
+            Assert.True(Stage.inst.SimulateClick(view.tabItem)); // 药品页签
             Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("item0").asCom.GetChild("itemSel")));
             Assert.True(Stage.inst.SimulateClick(view.itemInfo.asCom.GetChild("itemTip").asCom.GetChild("list").asList.GetChildAt(0)));
             Assert.Equal(10001, Singleton<AutoAttackModel>.Instance.GetItemSetting[0].itemId);
