@@ -43,6 +43,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRewardView), 100, 1));
             var reward = new MidChallengerRewardView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRewardView.name).view);
             Assert.Equal(2, reward.rankPerList.numItems); // 个人榜的两档奖励（ChallengerFortressRewardDB 组 2）
+            Assert.True(Stage.inst.SimulateClick(reward.btntab2)); // 第二场的页签：那一场的奖励档
+            Assert.Equal(1, reward.ctReward.selectedIndex);
+            Assert.Equal(2, reward.rankPerList.numItems);
 
             GameHarness.DestroyPanelsSince(panels);
         }

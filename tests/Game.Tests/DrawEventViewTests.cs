@@ -262,6 +262,9 @@ namespace Game.Tests
 
             UIMgr.Instance.HidePanel(UIDefine.PddShopTurnRewardView);
             UIMgr.Instance.HidePanel(UIDefine.PddShopGetCouponView);
+            // 点券货架的页签：列出 PDDShopDB 点券类（ShopType 3）的两件
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view.GetChild("tabCoupon")));
+            Assert.Equal(2, mid.listGoods.numItems);
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
             GameHarness.Frame();
         }

@@ -42,8 +42,10 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(panel.btnTab2));
             var create = new MidGuildCreateView(panel.viewCreate);
             ((GTextInput)create.inputName).SimulateInput("凤阁");
+            Assert.True(Stage.inst.SimulateClick(create.listColor.GetChildAt(2))); // 选第三种颜色
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            Assert.Equal("凤阁", GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser).Name);
+            NewCreateGuild created = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser);
+            Assert.Equal(("凤阁", 3u), (created.Name, created.FlagColorIdx));
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_CREATE_ACK, new NewCreateGuild { Result = 0 });
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
