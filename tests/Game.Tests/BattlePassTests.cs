@@ -99,6 +99,7 @@ namespace Game.Tests
             GComponent done = mid.dailyContentList.GetChildAt(0).asCom;
             Assert.Equal(2, done.GetController("cTaskSatuts").selectedIndex);
             Assert.Equal(0, mid.dailyContentList.GetChildAt(1).asCom.GetController("cTaskSatuts").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(mid.dailyContentList.GetChildAt(1).asCom.GetChild("btnGet"))); // 未完成的：领取藏着
             Assert.True(Stage.inst.SimulateClick(done.GetChild("btnGet")));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETTASKREWARD_REQ, PassPortGetTaskReward.Parser).Taskid);
             GameHarness.Push(ServerCmdDef.S_PASSPORT_GETTASKREWARD_ACK, new PassPortGetTaskReward { Res = 0, Taskid = 1, Level = 1, Exp = 100 });

@@ -59,6 +59,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(20001, 8, 0, 5) });
             GameHarness.Push(ServerCmdDef.S_BOUNTYTASK_FINISHT_TIMES_RES, Info(1));
             Assert.Equal(0, Row(view.list, "清剿骷髅").GetController("ctype").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(Row(view.list, "清剿骷髅").GetChild("btnGet"))); // 已接取：接取按钮藏着
 
             // 刷新：免费次数内确认后发刷新请求
             Assert.Equal(1, view.cFree.selectedIndex);

@@ -42,6 +42,7 @@ namespace Game.Tests
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_DAILY_GIFT_V2_REWARD, DailyGifts.Parser).Gears);
             GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_V2_ACK, new DailyGifts { Ret = 0, Gears = 1 });
             Assert.Equal(1, gifts.GetChildAt(0).asCom.GetController("cGet").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(gifts.GetChildAt(0).asCom.GetChild("btnBuy"))); // 领过的：按钮藏着
 
             UIMgr.Instance.HidePanel(UIDefine.FestivalActivityView);
             GameHarness.Frame();

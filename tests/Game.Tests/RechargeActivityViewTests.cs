@@ -117,6 +117,7 @@ namespace Game.Tests
             GComponent first = prizes.GetChildAt(0).asCom;
             Assert.Equal(1, first.GetController("cStatus").selectedIndex);
             Assert.Equal(0, prizes.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(prizes.GetChildAt(1).asCom.GetChild("btnReceive"))); // 未达到的档：领取按钮藏着
             Assert.True(Stage.inst.SimulateClick(first.GetChild("btnReceive")));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_SPECIAL_GIFT_REWRAD, SpecialGift.Parser).Id);
 
@@ -186,6 +187,7 @@ namespace Game.Tests
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_DAILY_GIFT_REWARD, DailyGifts.Parser).Gears);
             GameHarness.Push(ServerCmdDef.S_DAILY_GIFT_ACK, new DailyGifts { Gears = 1, Ret = 0 });
             Assert.Equal(1, gifts.GetChildAt(0).asCom.GetController("cGet").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(gifts.GetChildAt(0).asCom.GetChild("btnBuy"))); // 领过的：按钮藏着
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             GameHarness.Frame();
         }

@@ -124,6 +124,7 @@ namespace Game.Tests
             Assert.Equal(2, online.numItems);
             Assert.True(GameHarness.RunFramesUntil(() => online.GetChildAt(0).asCom.GetController("claimStatus").selectedIndex == 1)); // 每秒刷新
             Assert.Equal(0, online.GetChildAt(1).asCom.GetController("claimStatus").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(online.GetChildAt(1).asCom.GetChild("btnReceive"))); // 未到的一档：领取按钮藏着
             Assert.True(Stage.inst.SimulateClick(online.GetChildAt(0).asCom.GetChild("btnReceive")));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_ONLINE_TIME_PRIZE, OnlinePrizeReq.Parser).Prizeid);
             // 服务器记下已领（主角的 Attr_OnlinePrizeCount）并回复：领过的排到后面
