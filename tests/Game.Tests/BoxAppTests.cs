@@ -1,4 +1,3 @@
-using System.Text;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -8,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 游戏盒与云手机特权（任务 69）：游戏盒界面经它的跳转打开，礼包页按 SpecialEventsGameBoxDB 列出礼包，进度够的礼包领取发出请求；
+    /// 游戏盒与云手机特权（任务 69）：游戏盒界面、云手机界面由主界面右侧菜单的游戏盒子、云手机（FunctionUnlockDB 3193、3195）打开，礼包页按 SpecialEventsGameBoxDB 列出礼包，进度够的礼包领取发出请求；
     /// 云手机界面按累计充值为够档的档位请求兑换码，两档都列出。
     /// </summary>
     public class BoxAppTests
@@ -16,15 +15,15 @@ namespace Game.Tests
         [Fact]
         public void GameBoxGiftsAndCloudPhoneCodes()
         {
-            GameHarness.EnterGame();
-            // 本周在盒子里运行了 3 次（Attr_GameBoxWeekData），累计充值 100
-            string week = Encoding.UTF8.GetString(new GameBoxWeekData { RunAccount = 3 }.ToByteArray());
-            GameHarness.Hero(7601, (PropCode.Attr_Level, 10), (PropCode.Attr_GameBoxWeekData, week), (PropCode.Attr_RechargeTotalRMB, 100));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            MainView main = World.Enter(10);
+            // 服务器改主角属性：本周在盒子里运行了 3 次（Attr_GameBoxWeekData），累计充值 100
+            var change = new ObjProperty { ObjID = World.HeroId };
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GameBoxWeekData, ValType = 8, StrValue = new GameBoxWeekData { RunAccount = 3 }.ToByteString() });
+            change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_RechargeTotalRMB, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2005));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.BoxAppBuff); // 右侧菜单的游戏盒子
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BoxAppView));
             var mid = new MidBoxAppView(UIMgr.Instance.GetPanel(UIDefine.BoxAppView.name).view);
             // 礼包页签（页签按钮在包里关联 ctPage 的第 1 页）
@@ -41,8 +40,7 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.BoxAppView);
             GameHarness.Frame();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2014));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.BoxAppPhone); // 右侧菜单的云手机
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CloudPhoneView));
             Assert.Equal(68u, GameHarness.Expect(ClientCmdDef.C_CLOUD_MOBILE_CODE, CloudMobileCode.Parser).GradeID);
             Assert.Null(GameHarness.Next()); // 128 档未到

@@ -76,18 +76,17 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
+        /// <summary>任务 35：主界面上方菜单的称号（FunctionUnlockDB 2036，跳转 2036）打开称号界面，列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
-            Enter();
-            Singleton<TitleModule>.Instance.Startup();
+            MainView main = World.Enter();
             var list = new NewTitleList();
             list.Per.Add(new NewTitlePer { Titleid = 30002 });
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_UNWEAR_ACK, new NewTitleWear { Titleid = 30002, Res = 0 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2036));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2036);
             var view = Shown<TitleView>(UIDefine.TitleView);
             var mid = new MidTitleView(view.view);
             GList titles = mid.comTitleList.GetChild("listTitle").asList;
@@ -106,15 +105,13 @@ namespace Game.Tests
 
             // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
             UIMgr.Instance.PreLoadNormalPackages();
-            HeroAppears();
-            var wear = new ObjProperty { ObjID = 1 };
+            var wear = new ObjProperty { ObjID = World.HeroId };
             wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
             var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
             Assert.True(bar.labTitle.visible);
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
@@ -217,18 +214,19 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
-        /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
+        /// <summary>任务 38：主界面上方菜单的祝福（显示守护值，跳转 2004）打开祝福界面，显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
         [Fact]
         public void BlessValueGetAndTargets()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
-            HeroAppears(); // 主角属性的变化经主角实体
+            MainView main = BagTests.HeroEnters((PropCode.Attr_HangingValue, 300));
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2004));
+            // 主界面上方菜单的祝福（FunctionUnlockDB 3192）显示守护值，点开祝福界面
+            GButton menu = main.GetButtonByFunctionId(EnumFunctionId.AllianceWill);
+            Assert.Equal("300/1000", menu.GetChild("custom").text);
+            BagTests.OpenFromMenu(main, EnumFunctionId.AllianceWill);
             var view = Shown<BlessView>(UIDefine.BlessView);
             var mid = new MidBlessView(view.view);
             Assert.Equal(30, mid.pro.value, 3);
@@ -236,7 +234,7 @@ namespace Game.Tests
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
             // 服务器随后加主角的守护值
-            var bless = new ObjProperty { ObjID = 1 };
+            var bless = new ObjProperty { ObjID = World.HeroId };
             bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
             Assert.Equal(40, mid.pro.value, 3);
@@ -247,7 +245,7 @@ namespace Game.Tests
             Assert.Equal(2, tmid.itemList.numItems);
             Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+            GameHarness.LoginServerTime(); // 服务器时间放回
         }
         /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]

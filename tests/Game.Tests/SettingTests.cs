@@ -29,15 +29,14 @@ namespace Game.Tests
             Assert.True(settings.GetBool(SystemType.LockJoystick));
         }
     
-        /// <summary>设置界面（菜单的跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
+        /// <summary>设置界面（主界面固定菜单的设置，FunctionUnlockDB 2032，跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
         /// 激活码空着提示、填了发请求。</summary>
         [Fact]
         public void SettingViewChangesTakeEffect()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks), (PropCode.Attr_Level, 1));
+            MainView main = World.Enter();
             var settings = Singleton<SettingModel>.Instance;
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2032));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2032);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SettingView)));
             var mid = new MidSettingView(UIMgr.Instance.GetPanel(UIDefine.SettingView.name).view);
             try
