@@ -418,13 +418,13 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
-        /// <summary>任务 47：奥克拉净化（行会战）：入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
+        /// <summary>任务 47：奥克拉净化（行会战）：主界面菜单的入口发进图请求（功能已开）；服务器的结算推送开结果界面，行会按积分排名。</summary>
         [Fact]
         public void AoKeLaEntryAndSettlement()
         {
-            World.Enter();
+            MainView main = World.Enter();
             GameHarness.Drain();
-            Singleton<AoKeLaModel>.Instance.EnterAoKeLa();
+            BagTests.OpenFromMenu(main, EnumFunctionId.AoKeLa); // 右侧菜单的奥克拉（跳转 3182，类型 109）
             Assert.Equal((int)AoKeLaOptType.EnterMap, GameHarness.Expect(ClientCmdDef.C_PURIFY_OKLA_OPT_REQ, PurifyOklaOpt.Parser).OptType);
 
             var result = new PurifyOklaOpt { OptType = (int)AoKeLaOptType.Seltment };

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>世界首领（任务 51）：没有首领时世界首领的跳转只提示未开；服务器刷新首领后跳转发出传送请求，传送失败的回包显示它的提示；
+    /// <summary>世界首领（任务 51）：没有首领时右侧菜单的世界首领只提示未开；服务器刷新首领后它发出传送请求，传送失败的回包显示它的提示；首领时段里主界面的首领按钮显示并问要不要去；
     /// 在副本里主界面的伤害排行按钮请求伤害统计，服务器的统计按伤害从高到低列在 MainHurtRankView 里。</summary>
     public class WorldBossTests
     {
@@ -16,7 +16,7 @@ namespace Game.Tests
             var dungeon = Singleton<DungeonModule>.Instance;
             GameHarness.Push(ServerCmdDef.S_GLOBAL_BOSS_REFRESH, new GlobalBossRefreshInfo { Bossid = 0 });
             GameHarness.Drain();
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3264)); // 世界首领（FunctionInterfaceLinkDB 的首领跳转）
+            BagTests.OpenFromMenu(main, EnumFunctionId.GlobalBoss); // 右侧菜单的世界首领（开服第 3 天起，FunctionInterfaceLinkDB 3264 的首领跳转）
             for (var req = GameHarness.Next(); req != null; req = GameHarness.Next())
             {
                 Assert.NotEqual(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, req.Value.id);
@@ -24,9 +24,20 @@ namespace Game.Tests
 
             GameHarness.Push(ServerCmdDef.S_GLOBAL_BOSS_REFRESH, new GlobalBossRefreshInfo { Bossid = 30013 });
             Assert.Equal(30013, dungeon.WorldBossID);
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3264));
+            BagTests.OpenFromMenu(main, EnumFunctionId.GlobalBoss);
             GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser); // 无包体的请求
             GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
+
+            // 首领时段（TimeLimitNoticeDB 400：12:00–12:30）里：主界面的世界首领按钮显示剩余时间，并问要不要去，确定发出传送请求
+            long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 600;
+            GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
+            GButton btnWorldBoss = main.view.GetChild("objChat").asCom.GetChild("btnWorldBoss").asButton;
+            Assert.True(GameHarness.RunFramesUntil(() => btnWorldBoss.visible && UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 300, 5));
+            Assert.Matches(@"^(20:00|19:5\d)$", btnWorldBoss.text); // 到 12:30 还剩二十分钟
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser);
+            GameHarness.LoginServerTime(); // 服务器时间放回
 
             // 首领所在的副本地图：伤害排行
             World.SwitchMap(new AppearMapProperty { MapCode = "2001_101" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "2001");
