@@ -439,5 +439,23 @@ namespace Game.Tests
             Assert.Equal(0, view.rankList.GetChildAt(0).asCom.GetController("ctNo").selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.AoKeLaResultView);
         }
+
+        /// <summary>行会商店：主界面上方菜单的行会商店（FunctionUnlockDB 2022，跳转 2022）在有行会时打开它，按藏馆等级（GuildShopDB 1 级）列出第 1 类的货物，只显示有货的类别页签。</summary>
+        [Fact]
+        public void GuildStoreFromTheMenuListsTheMuseumLevelGoods()
+        {
+            MainView main = World.Enter();
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2022); // 没有行会：只提示先加入（跳转的条件）
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildStorePageView));
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2022);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GuildStorePageView));
+            var mid = new MidGuildStorePageView(UIMgr.Instance.GetPanel(UIDefine.GuildStorePageView.name).view);
+            Assert.Equal(1, mid.GoodsItemList.numItems);
+            Assert.True(mid.btnTag_1.visible && mid.btnTag_2.visible);
+            Assert.False(mid.btnTag_3.visible);
+            BagTests.CloseView(UIDefine.GuildStorePageView);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
     }
 }

@@ -182,7 +182,7 @@ namespace Game.Tests
                     GButton btn = menu.GetChildAt(i).asButton;
                     var meta = (FunctionUnlockMeta)DaoManager.Instance.QueryAll(DBName.FunctionUnlockDB).Find(m => ((FunctionUnlockMeta)m).Name == btn.title);
                     var link = DaoManager.Instance.Query(DBName.FunctionInterfaceLinkDB, meta.InterfaceId, false) as FunctionInterfaceLinkMeta;
-                    string view = meta.FunctionId == EnumFunctionId.Guild ? UIDefine.GuildJoinPanel.name : link?.LinkType == FunctionInterfaceLinkMeta.ELinkType.UI ? link.LinkTarget : null; // 首领、奥克拉的跳转发请求，不开界面
+                    string view = meta.FunctionId == EnumFunctionId.Guild ? UIDefine.GuildJoinPanel.name : link?.LinkType == FunctionInterfaceLinkMeta.ELinkType.UI && InterfaceJumpManager.Instance.CheckInterfaceOpen(link, false) ? link.LinkTarget : null; // 首领、奥克拉的跳转发请求，行会商店要先有行会
                     var output = new System.IO.StringWriter();
                     System.IO.TextWriter stdout = System.Console.Out;
                     System.Console.SetOut(output);
