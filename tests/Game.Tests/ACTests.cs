@@ -5,17 +5,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>区域征服（任务 52）：背包的征服跳转打开 ACView，按本赛季第一章的 AreaConquerDB 目标列出收集物、藏宝图碎片、钥匙与宝箱；
+    /// <summary>区域征服（任务 52）：攻略界面加点页的“去征服”（跳转 2）打开 ACView，按本赛季第一章的 AreaConquerDB 目标列出收集物、藏宝图碎片、钥匙与宝箱；
     /// 服务器的任务进度进模型（可领的目标）；藏宝图打开 ACCollectView，奖励预览打开 ACRewardView。</summary>
     public class ACTests
     {
         [Fact]
         public void ConquerViewTargetsCollectAndRewards()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<ACModule>.Instance.Startup();
-            GameHarness.Season();
+            MainView main = World.Enter(30);
             var task = new AreaConquerOpt { Opt = 0 };
             task.TaskList.Add(new ACTaskData { TaskId = 1001, Progress = 1, State = (int)ACRewardState.CanGet });
             GameHarness.Push(ServerCmdDef.S_AREA_CONQUER_OPT, task); // 登录后服务器给的征服进度
@@ -23,7 +20,10 @@ namespace Game.Tests
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(EnumFunctionInterfaceLinkId.Ac));
+            // 主界面固定菜单的攻略，加点攻略页的“去征服”（跳转 2）
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2034);
+            var strategy = System.Array.Find(UIMgr.Instance.GetPanel(UIDefine.StrategyView.name).view.GetChildren(), c => c is StrategyAttrPointCom) as StrategyAttrPointCom;
+            Assert.True(Stage.inst.SimulateClick(strategy.GetChild("btnToAC")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACView), 100, 1));
             var mid = new MidACView(UIMgr.Instance.GetPanel(UIDefine.ACView.name).view);
             Assert.Equal(2, mid.itemList.numItems); // 第一章的两件收集物

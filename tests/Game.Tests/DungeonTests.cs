@@ -24,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void DetailListsDungeonsEnterCreatesTeamAndSwitchesMap()
         {
-            World.Enter(level: 30);
+            MainView main = World.Enter(level: 30);
             var dungeon = Singleton<DungeonModel>.Instance;
             var list = new DuplicationDateList();
             list.List.Add(new DuplicationDate { DmID = 101, CurTimes = 1, TatolTimes = 1, MinTime = 95400 });
@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.Equal(95, dungeon.GetBestTimeById(101));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3320)); // 主界面菜单的副本（FunctionInterfaceLinkDB）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Duplication); // 右侧菜单的副本（跳转 3320）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonDetailView), 100, 1));
             var mid = new MidDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.DungeonDetailView.name).view);
             Assert.Equal(2, mid.listDungeon.numItems);
