@@ -12,14 +12,11 @@ namespace Game.Tests
         [Fact]
         public void FortressViewRankRequestAndRewardPreview()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<RankingModule>.Instance.Startup();
-            GameHarness.Season();
+            MainView main = World.Enter(30);
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2009)); // 主界面菜单的要塞（FunctionUnlockDB 3274）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Challenger); // 主界面菜单的要塞（FunctionUnlockDB 3274）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
             var mid = new MidChallengerView(UIMgr.Instance.GetPanel(UIDefine.ChallengerView.name).view);
             Assert.Equal(1, Singleton<ChallengerModel>.Instance.GetChallengerFortressControlCfg().ID); // 界面读的场次

@@ -13,14 +13,11 @@ namespace Game.Tests
         [Fact]
         public void WeekTopRankAndTeamView()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<RankingModule>.Instance.Startup();
-            GameHarness.Season();
+            MainView main = World.Enter(30);
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2010)); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Championships); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsView), 100, 1));
             GeneralRankList req = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20301, req.RankId);
