@@ -15,17 +15,14 @@ namespace Game.Tests
         [Fact]
         public void PrivilegeTiersPrizeAndBuff()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Hero(7401, (PropCode.Attr_Level, 10));
+            MainView main = World.Enter(10);
             var held = new PrivilegeList();
             held.Lst.Add(new PrivilegeInfo { Id = 3101 });
             GameHarness.Push(ServerCmdDef.S_PRIVILEGE_LIST, held);
             GameHarness.Drain();
 
             // 主界面特权按钮（FunctionUnlockDB 3185 → 跳转 3185）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3185));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Privilege);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.PrivilegeView));
             var mid = new MidPrivilegeView(UIMgr.Instance.GetPanel(UIDefine.PrivilegeView.name).view);
             Assert.Equal(0, mid.cPrivilegeLevel.selectedIndex);
@@ -56,11 +53,7 @@ namespace Game.Tests
         [Fact]
         public void MonthCardAndGrowthFundPagesClaim()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.Hero(7402, (PropCode.Attr_Level, 10));
-            GameHarness.Season(); // 月卡表（MonthAwardDB）是赛季表
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             // 主界面显示时请求的月卡与基金数据：月卡还有三天、今天未领；基金已买，10 级一档可领，20 级未到
             var cards = new MonthCardListNotify();
             cards.Details.Add(new MonthCardListNotify.Types.Detail { Type = 1, Expire = TimeManager.Instance.ServerTimeSecInt + 3 * 86400 + 100 });
@@ -74,8 +67,7 @@ namespace Game.Tests
             GameHarness.Drain();
 
             // 右侧菜单的月卡（跳转 3288：充值活动界面的月卡页）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3288));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.MonthCard);
             var card = new MidMonthCardView(UIMgr.Instance.GetPanel(UIDefine.MonthCardView.name).view);
             Assert.Equal(1, card.cStatus.selectedIndex);
             Assert.Equal(2, card.dailyList.numItems);
@@ -96,8 +88,7 @@ namespace Game.Tests
             Assert.False(tab.GetChild("redPoint").visible);
 
             // 成长基金（跳转 3289）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3289));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.GrowthFund);
             GList rewards = UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("growthRewardList").asList;
             Assert.Equal(2, rewards.numItems);
             Assert.True(UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("comboBoxType").asCom.GetChild("redPoint").visible); // 有可领的一档：基金的红点（RechargeActivityModel 登记）
