@@ -114,19 +114,18 @@ namespace Game.Tests
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
         }
 
-        /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        /// <summary>任务 33：坐骑界面（主界面上方菜单的坐骑，跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
         [Fact]
         public void RidingMainAndTraining()
         {
-            Enter();
-            Singleton<RidingModule>.Instance.Startup();
+            MainView main = World.Enter();
             var all = new RidingData { BookLevel = 1 };
             all.RidingMap.Add(1, new OneRiding { Level = 1 });
             all.RidingMap.Add(2, new OneRiding { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
             Bag(801, 21001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Riding); // 上方菜单的坐骑（跳转 2028）
             var view = Shown<RidingMainView>(UIDefine.RidingMainView);
             var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
             Assert.Equal(2, dev.listItems.numItems);
@@ -146,18 +145,17 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<RidingModel>.Instance.GetCOneRiding(opt.Id).OnRiding.Level);
             Close(UIDefine.RidingTrainingView, UIDefine.RidingMainView);
         }
-        /// <summary>任务 36：星座界面（跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
+        /// <summary>任务 36：星座界面（主界面上方菜单的星座，跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
         [Fact]
         public void ConstellationStarUp()
         {
-            Enter();
-            Singleton<ConstellationModule>.Instance.Startup();
+            MainView main = World.Enter();
             var stars = new ConstellationStarUpdate();
             stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
             GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
             Bag(802, 1001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2016));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Constell); // 上方菜单的星座（跳转 2016）
             var view = Shown<ConstellationAdvanceView>(UIDefine.ConstellationAdvanceView);
             var mid = new MidConstellationAdvanceView(view.view);
             Assert.Equal(2, mid.listConstellation.numItems);
@@ -173,18 +171,17 @@ namespace Game.Tests
             Close(UIDefine.ConstellationAdvanceView);
         }
 
-        /// <summary>任务 37：战阶界面（跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        /// <summary>任务 37：战阶界面（主界面上方菜单的关卡，跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
         [Fact]
         public void StageTasksAndReward()
         {
-            Enter();
-            Singleton<StageModule>.Instance.Startup();
+            MainView main = World.Enter();
             var info = new WarOrderInfo();
             info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
             GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3317));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Stage); // 上方菜单的关卡（跳转 3317）
             var view = Shown<StageView>(UIDefine.StageView);
             GComponent level = new MidStageView(view.view).battleLevel;
             Assert.Equal(3, level.GetChild("levelList").asList.numItems);
@@ -204,14 +201,12 @@ namespace Game.Tests
             Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
             Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             // 升到第 2 阶（服务器改主角属性）后点回第 1 阶：已过的阶，任务都显示完成
-            HeroAppears();
-            var up = new ObjProperty { ObjID = 1 };
+            var up = new ObjProperty { ObjID = World.HeroId };
             up.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_WarOrderLevel, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, up);
             Click(level.GetChild("levelList").asList.GetChildAt(0));
             Assert.True(tasks.GetChildAt(1).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 38：主界面上方菜单的祝福（显示守护值，跳转 2004）打开祝福界面，显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
@@ -366,19 +361,17 @@ namespace Game.Tests
             Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
+        /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
-            Enter();
-            Singleton<WingModule>.Instance.Startup();
-            HeroAppears(); // 穿戴按主角实体的形态判断
+            MainView main = World.Enter();
             var all = new WingData { BookLevel = 1 };
             all.WingMap.Add(11, new OneWing { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
             Bag(803, 22101, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wing); // 上方菜单的翅膀（跳转 3327）
             var view = Shown<WingMainView>(UIDefine.WingMainView);
             var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
             Assert.Equal(2, dev.listItems.numItems);
@@ -416,14 +409,12 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
+        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
         [Fact]
         public void PetListAndFight()
         {
-            Enter();
-            Singleton<PetModule>.Instance.Startup();
+            MainView main = World.Enter();
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
@@ -432,7 +423,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet); // 上方菜单的宠物（跳转 3293）
             var view = Shown<PetView>(UIDefine.PetView);
             Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
