@@ -13,10 +13,10 @@ namespace Game.Tests
         [Fact]
         public void FortressViewRankRequestAndRewardPreview()
         {
-            World.Enter(30);
+            MainView main = World.Enter(30);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2009)); // 主界面菜单的要塞（FunctionUnlockDB 3274）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Challenger); // 主界面菜单的要塞（FunctionUnlockDB 3274）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
             var mid = new MidChallengerView(UIMgr.Instance.GetPanel(UIDefine.ChallengerView.name).view);
             Assert.Equal(1, Singleton<ChallengerModel>.Instance.GetChallengerFortressControlCfg().ID); // 界面读的场次

@@ -14,10 +14,10 @@ namespace Game.Tests
         [Fact]
         public void WeekTopRankAndTeamView()
         {
-            World.Enter(30);
+            MainView main = World.Enter(30);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2010)); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Championships); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsView), 100, 1));
             GeneralRankList req = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20301, req.RankId);

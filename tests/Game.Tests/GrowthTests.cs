@@ -76,18 +76,17 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
+        /// <summary>任务 35：主界面上方菜单的称号（FunctionUnlockDB 2036，跳转 2036）打开称号界面，列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
-            Enter();
-            Singleton<TitleModule>.Instance.Startup();
+            MainView main = World.Enter();
             var list = new NewTitleList();
             list.Per.Add(new NewTitlePer { Titleid = 30002 });
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_UNWEAR_ACK, new NewTitleWear { Titleid = 30002, Res = 0 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2036));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2036);
             var view = Shown<TitleView>(UIDefine.TitleView);
             var mid = new MidTitleView(view.view);
             GList titles = mid.comTitleList.GetChild("listTitle").asList;
@@ -106,30 +105,27 @@ namespace Game.Tests
 
             // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
             UIMgr.Instance.PreLoadNormalPackages();
-            HeroAppears();
-            var wear = new ObjProperty { ObjID = 1 };
+            var wear = new ObjProperty { ObjID = World.HeroId };
             wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
             var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
             Assert.True(bar.labTitle.visible);
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
-        /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        /// <summary>任务 33：坐骑界面（主界面上方菜单的坐骑，跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
         [Fact]
         public void RidingMainAndTraining()
         {
-            Enter();
-            Singleton<RidingModule>.Instance.Startup();
+            MainView main = World.Enter();
             var all = new RidingData { BookLevel = 1 };
             all.RidingMap.Add(1, new OneRiding { Level = 1 });
             all.RidingMap.Add(2, new OneRiding { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
             Bag(801, 21001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Riding); // 上方菜单的坐骑（跳转 2028）
             var view = Shown<RidingMainView>(UIDefine.RidingMainView);
             var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
             Assert.Equal(2, dev.listItems.numItems);
@@ -149,18 +145,17 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<RidingModel>.Instance.GetCOneRiding(opt.Id).OnRiding.Level);
             Close(UIDefine.RidingTrainingView, UIDefine.RidingMainView);
         }
-        /// <summary>任务 36：星座界面（跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
+        /// <summary>任务 36：星座界面（主界面上方菜单的星座，跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
         [Fact]
         public void ConstellationStarUp()
         {
-            Enter();
-            Singleton<ConstellationModule>.Instance.Startup();
+            MainView main = World.Enter();
             var stars = new ConstellationStarUpdate();
             stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
             GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
             Bag(802, 1001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2016));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Constell); // 上方菜单的星座（跳转 2016）
             var view = Shown<ConstellationAdvanceView>(UIDefine.ConstellationAdvanceView);
             var mid = new MidConstellationAdvanceView(view.view);
             Assert.Equal(2, mid.listConstellation.numItems);
@@ -176,18 +171,17 @@ namespace Game.Tests
             Close(UIDefine.ConstellationAdvanceView);
         }
 
-        /// <summary>任务 37：战阶界面（跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        /// <summary>任务 37：战阶界面（主界面上方菜单的关卡，跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
         [Fact]
         public void StageTasksAndReward()
         {
-            Enter();
-            Singleton<StageModule>.Instance.Startup();
+            MainView main = World.Enter();
             var info = new WarOrderInfo();
             info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
             GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3317));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Stage); // 上方菜单的关卡（跳转 3317）
             var view = Shown<StageView>(UIDefine.StageView);
             GComponent level = new MidStageView(view.view).battleLevel;
             Assert.Equal(3, level.GetChild("levelList").asList.numItems);
@@ -207,28 +201,27 @@ namespace Game.Tests
             Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
             Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             // 升到第 2 阶（服务器改主角属性）后点回第 1 阶：已过的阶，任务都显示完成
-            HeroAppears();
-            var up = new ObjProperty { ObjID = 1 };
+            var up = new ObjProperty { ObjID = World.HeroId };
             up.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_WarOrderLevel, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, up);
             Click(level.GetChild("levelList").asList.GetChildAt(0));
             Assert.True(tasks.GetChildAt(1).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
-        /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
+        /// <summary>任务 38：主界面上方菜单的祝福（显示守护值，跳转 2004）打开祝福界面，显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
         [Fact]
         public void BlessValueGetAndTargets()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
-            HeroAppears(); // 主角属性的变化经主角实体
+            MainView main = BagTests.HeroEnters((PropCode.Attr_HangingValue, 300));
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2004));
+            // 主界面上方菜单的祝福（FunctionUnlockDB 3192）显示守护值，点开祝福界面
+            GButton menu = main.GetButtonByFunctionId(EnumFunctionId.AllianceWill);
+            Assert.Equal("300/1000", menu.GetChild("custom").text);
+            BagTests.OpenFromMenu(main, EnumFunctionId.AllianceWill);
             var view = Shown<BlessView>(UIDefine.BlessView);
             var mid = new MidBlessView(view.view);
             Assert.Equal(30, mid.pro.value, 3);
@@ -236,7 +229,7 @@ namespace Game.Tests
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
             // 服务器随后加主角的守护值
-            var bless = new ObjProperty { ObjID = 1 };
+            var bless = new ObjProperty { ObjID = World.HeroId };
             bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
             Assert.Equal(40, mid.pro.value, 3);
@@ -247,7 +240,7 @@ namespace Game.Tests
             Assert.Equal(2, tmid.itemList.numItems);
             Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
+            GameHarness.LoginServerTime(); // 服务器时间放回
         }
         /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
@@ -371,19 +364,17 @@ namespace Game.Tests
             Close(UIDefine.WardrobePanel);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
+        /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
-            Enter();
-            Singleton<WingModule>.Instance.Startup();
-            HeroAppears(); // 穿戴按主角实体的形态判断
+            MainView main = World.Enter();
             var all = new WingData { BookLevel = 1 };
             all.WingMap.Add(11, new OneWing { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
             Bag(803, 22101, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wing); // 上方菜单的翅膀（跳转 3327）
             var view = Shown<WingMainView>(UIDefine.WingMainView);
             var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
             Assert.Equal(2, dev.listItems.numItems);
@@ -427,14 +418,12 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
+        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
         [Fact]
         public void PetListAndFight()
         {
-            Enter();
-            Singleton<PetModule>.Instance.Startup();
+            MainView main = World.Enter();
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
@@ -443,7 +432,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet); // 上方菜单的宠物（跳转 3293）
             var view = Shown<PetView>(UIDefine.PetView);
             Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
