@@ -7,14 +7,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>组队（任务 42）：建队请求带上目标与等级（高过自己等级的不发），队伍推送进 TeamModel，离队成功才清掉队伍。</summary>
-    public class TeamTests
+    public class TeamTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void CreateTeamUpdateAndLeave()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<TeamModule>.Instance.Startup();
+            World.Enter(30);
             var team = Singleton<TeamModel>.Instance;
             GameHarness.Drain();
 
@@ -31,7 +31,7 @@ namespace Game.Tests
             {
                 Id = 11, TeamTargetIdx = 3, NeedLvl = 20, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo(),
             } };
-            foreach (var (name, id) in new[] { ("me", 9001u), ("amy", 42u) })
+            foreach (var (name, id) in new[] { ("me", World.HeroId), ("amy", 42u) })
             {
                 ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
                 {
@@ -61,9 +61,7 @@ namespace Game.Tests
         [Fact]
         public void JoinPanelListsTeamsAppliesCreatesAndLeaves()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<TeamModule>.Instance.Startup();
+            World.Enter(30);
             GameHarness.Drain();
 
             UIMgr.Instance.ShowPanel(UIDefine.TeamNearView);
@@ -99,7 +97,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(join.btnCreate));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWTEAM_CREATE, NewTeamCreateReq.Parser).TeamInfo.NeedLvl);
             var ntf = new NewTeamAllMemberNtf { TeamInfo = new NewTeamInfo { Id = 12, TeamTargetIdx = 0, NeedLvl = 1, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo() } };
-            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { PlayerName = "me", PlayerId = "9001", Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = 9001 }, CurHandUpInfo = new NewTeamHandUpInfo() });
+            ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { PlayerName = "me", PlayerId = "7001", Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = World.HeroId }, CurHandUpInfo = new NewTeamHandUpInfo() });
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel)));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel));
@@ -118,7 +116,6 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
             Assert.False(Singleton<TeamModel>.Instance.HasTeam());
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel));
-            GameHarness.CloseAndBackToLogin();
         }
     }
 }

@@ -9,17 +9,15 @@ namespace Game.Tests
 {
     /// <summary>领地战（任务 56）：服务器的战场信息按本赛季的 TerritoryDB 行建起这块领地的战况（左右门、水晶的怪物）；
     /// 结算推送打开 TerritoryWarResultView，显示服务器给的各项积分与击杀。</summary>
-    public class TerritoryTests
+    public class TerritoryTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void WarInfoAndSettlement()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<TerritoryModule>.Instance.Startup();
-            GameHarness.Season();
+            World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
             TerriWarInfo war = Singleton<TerritoryModel>.Instance.TerriWarInfo;
@@ -37,8 +35,6 @@ namespace Game.Tests
             var mid = new MidTerritoryWarResultView(UIMgr.Instance.GetPanel(UIDefine.TerritoryWarResultView.name).view);
             Assert.Equal("3", mid.labKillNum.text);
             Assert.Equal("50", mid.labPvPScore.text);
-
-            GameHarness.DestroyPanelsSince(panels);
         }
 
         /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的

@@ -4,8 +4,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>称号（任务 35）：称号列表进 TitleModel（不在新列表里的移除，id 0 不收），佩戴与取消佩戴的回包改变所戴称号，失败的不改。</summary>
-    public class TitleTests
+    public class TitleTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static NewTitleList List(params int[] ids)
         {
             var list = new NewTitleList();
@@ -19,8 +21,7 @@ namespace Game.Tests
         [Fact]
         public void TitleListWearAndUnwear()
         {
-            GameHarness.EnterGame();
-            Singleton<TitleModule>.Instance.Startup();
+            World.Enter();
             var titles = Singleton<TitleModel>.Instance;
 
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, List(5, 6, 0));

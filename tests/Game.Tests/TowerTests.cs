@@ -8,20 +8,17 @@ namespace Game.Tests
     /// <summary>史诗副本与爬塔（任务 50）：史诗副本界面按 DuplicateDB 的史诗类列出副本、显示 EpicDuplicateDB 的首领奖励；塔界面按 DuplicateDB 的阶梯副本列出各层、选中下一层；开始挂塔发出那一层的进入请求；
     /// 宝箱升级按钮打开 TowerBoxLvUpView，按 TreasureBoxLevelDB 显示当前与下一级的上限；
     /// 赛季爬塔界面（DungeonTowerView）按本赛季阶段的血色之塔（SeasonStageDB.BloodDupId）显示三类奖励。</summary>
-    public class TowerTests
+    public class TowerTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void TowerFloorsEnterAndBoxLevel()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_TowerStoreyMax, 1));
-            Singleton<DungeonModule>.Instance.Startup();
+            World.Enter(30, (PropCode.Attr_TowerStoreyMax, 1));
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_DATE_LIST, new DuplicationDateList()); // 登录后服务器给的副本次数（这里都还没打过）
-            GameHarness.Season();
-            Singleton<TeamModule>.Instance.Startup();
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 }); // 不在队伍里（单人层直接进入）
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             UIMgr.Instance.ShowPanel(UIDefine.TowerView);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TowerView), 100, 1));
@@ -49,8 +46,6 @@ namespace Game.Tests
             UIMgr.Instance.ShowPanel(UIDefine.DungeonTowerView);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonTowerView), 100, 1));
             Assert.Equal(3, UIMgr.Instance.GetPanel(UIDefine.DungeonTowerView.name).view.GetChild("rewardList").asList.numItems);
-
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

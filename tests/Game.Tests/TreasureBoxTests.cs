@@ -9,15 +9,14 @@ namespace Game.Tests
     /// 宝箱工坊（任务 67）：主界面菜单的宝箱工坊打开工坊界面，按服务器的槽列表与 TreasureWorkshopDB 显示每个槽（开启中、空、
     /// 未到等级锁着）；等级不够的槽只提示；点空槽选背包里的宝箱放入，发出开始；服务器回推后槽排队，加速界面用加速道具发出加速。
     /// </summary>
-    public class TreasureBoxTests
+    public class TreasureBoxTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void WorkshopPutsInABoxAndSpeedsUp()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<TreasureBoxModule>.Instance.Startup();
-            GameHarness.Hero(7941, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(941, 10801, 2)); // 青铜宝箱：开启 600 秒
             bag.PakageItem_.Add(BagTests.Item(942, TreasureBoxModule.TimeItem, 5)); // 加速道具：每个 600 秒
@@ -30,7 +29,6 @@ namespace Game.Tests
             {
                 slots.List.Add(new TreasureWorkshopInfo { Id = id });
             }
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
             GameHarness.Drain();
             Assert.True(RedManager.Instance.GetRedState(21)); // 背包里有宝箱（道具类型 7）又有空槽：工坊红点亮

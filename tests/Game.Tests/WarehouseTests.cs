@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>仓库（任务 21）：仓库分页数据进 WarehouseModel（最后一页才入格子），入包推送按包号分到仓库或背包，存入请求带上物品与数量。</summary>
-    public class WarehouseTests
+    public class WarehouseTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static ObjProperty Item(uint objId, int count)
         {
             var item = new ObjProperty { ObjID = objId };
@@ -20,9 +22,7 @@ namespace Game.Tests
         [Fact]
         public void StoragePagesParcelsAndDeposit()
         {
-            GameHarness.EnterGame();
-            Singleton<WarehouseModule>.Instance.Startup();
-            Singleton<ItemModule>.Instance.Startup();
+            World.Enter();
             var storage = Singleton<WarehouseModel>.Instance;
 
             var page1 = new StorageItem { CurPage = 1, TotalPage = 2 };

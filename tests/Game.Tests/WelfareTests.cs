@@ -11,8 +11,10 @@ namespace Game.Tests
     /// 在线、等级、微信、积分礼包页按它们的表与服务器的数据列出奖励；在线够了的一档可领，发出领取，服务器记下后显示已领。
     /// 奖励找回按服务器的可找回列表与 RewardRetrievalDB 列出，免费找回发出请求，找回完的一项移走；钻石不够时付费找回只提示。
     /// </summary>
-    public class WelfareTests
+    public class WelfareTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static MidSignView OpenWelfare()
         {
             // 主界面福利按钮的跳转（FunctionInterfaceLinkDB 2040：WelfareView，1 级）
@@ -32,8 +34,7 @@ namespace Game.Tests
             Assert.False(MonoSingleton<LoginModule>.Instance.HasBindPhone);
             // 上一个测试的网关连接关掉之后再进游戏
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isTcpNetworkConnected()));
-            GameHarness.EnterGame();
-            GameHarness.Hero(7202, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             GameHarness.Drain();
 
             UIMgr.Instance.ShowPanel(UIDefine.WelfareView, (int)WelfareView.PageType.BindPhone);
@@ -61,9 +62,7 @@ namespace Game.Tests
         [Fact]
         public void SignInCloseAndSignInAgain()
         {
-            GameHarness.EnterGame();
-            Singleton<SignModule>.Instance.Startup();
-            GameHarness.Hero(7201, (PropCode.Attr_Level, 10));
+            World.Enter(10);
             long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             var list = new ALLEverydaySignInfo();
@@ -104,11 +103,8 @@ namespace Game.Tests
         [Fact]
         public void WelfarePagesListTheirRewardsAndClaimOnlineTime()
         {
-            GameHarness.EnterGame();
-            Singleton<OnlineRewardModule>.Instance.Startup();
-            Singleton<HotUpdate.Scripts.Modules.SignInModule>.Instance.Startup();
-            int login = TimeManager.Instance.ServerTimeSecInt - 700; // 登录了 700 秒
-            GameHarness.Hero(7203, (PropCode.Attr_Level, 10), (PropCode.Attr_LoginTimestamp, login));
+            int login = (int)(GameHarness.ServerNowMs / 1000) - 700; // 登录了 700 秒
+            World.Enter(10, (PropCode.Attr_LoginTimestamp, login));
             var levelGifts = new LevelGiftInfo();
             levelGifts.Levelgiftlist.Add(new LevelGifts { Level = 5 }); // 服务器：5 级礼包已领
             GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_INFO, levelGifts);
@@ -127,7 +123,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(online.GetChildAt(0).asCom.GetChild("btnReceive")));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_ONLINE_TIME_PRIZE, OnlinePrizeReq.Parser).Prizeid);
             // 服务器记下已领（主角的 Attr_OnlinePrizeCount）并回复：领过的排到后面
-            GameHarness.Hero(7203, (PropCode.Attr_Level, 10), (PropCode.Attr_LoginTimestamp, login), (PropCode.Attr_OnlinePrizeCount, "1:1"));
+            World.Change((PropCode.Attr_LoginTimestamp, login), (PropCode.Attr_OnlinePrizeCount, "1:1"));
             GameHarness.Push(ServerCmdDef.S_ONLINE_TIME_RESULT, new OnlinePrizeReq { Prizeid = 1 });
             Assert.Equal(2, online.GetChildAt(1).asCom.GetController("claimStatus").selectedIndex);
 
@@ -153,11 +149,7 @@ namespace Game.Tests
         [Fact]
         public void RewardRecoveryFreeAndShortPurse()
         {
-            GameHarness.EnterGame();
-            Singleton<RewardRecoveryModule>.Instance.Startup();
-            GameHarness.Hero(7204, (PropCode.Attr_Level, 10));
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.RewardRecovery); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            GameHarness.Season();
+            World.Enter(10);
             var list = new RewardRetrievalList { Level = 10 }; // 今天还没有免费找回过（GlobalDB：1-100 级每天 2 次）
             list.List.Add(new RewardRetrievalInfo { Id = 1, Num = 1 });
             list.List.Add(new RewardRetrievalInfo { Id = 2, Num = 2 });

@@ -4,13 +4,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>世界表现（任务 77）：对象出现/消失的消息经 CharModule 到 CharManager，实体按对象 id 建立、放在服务器给的位置、按 MonsterDB 的行命名，消失时移除（模型是美术资源，这里没有）。</summary>
-    public class WorldTests
+    public class WorldTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void MonsterAppearsAtItsPositionAndDisappears()
         {
-            GameHarness.EnterGame();
-            Singleton<CharModule>.Instance.Startup();
+            World.Enter();
             var appear = new ObjAppear { ObjID = 501, ObjType = (int)ObjType.Monster, X = 100000, Y = 200000, H = 5000 };
             appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
