@@ -9,8 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>背包与道具（任务 20）：背包数据推送进 ItemModel：分页累加，新的第一页替换整个背包；丢弃请求指向背包。</summary>
-    public class BagTests
+    public class BagTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         private static PakageItem Page(int page, int total, uint objId, int count)
         {
             var item = new ObjProperty { ObjID = objId };
@@ -24,8 +25,7 @@ namespace Game.Tests
         [Fact]
         public void BagPagesFillItemModelAndAFirstPageReplacesTheBag()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
+            World.Enter();
             var bag = Singleton<ItemModel>.Instance;
 
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, Page(1, 2, 501, 5));

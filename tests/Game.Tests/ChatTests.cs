@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>聊天（任务 39）：收到的聊天按频道进 ChatModule 的列表，附加信息坏了的丢掉；发出的聊天带上发送者与附加信息。</summary>
-    public class ChatTests
+    public class ChatTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static ChatInfo Line(string text, string annexe) => new ChatInfo
         {
             ChatType = (int)ChatType.Family, ChatMsg = text, ChatAnnexe = annexe, SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
@@ -17,9 +19,7 @@ namespace Game.Tests
         [Fact]
         public void FamilyLinesReachTheirChannelAndCorruptAnnexesAreDropped()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
-                (PropCode.Attr_RechargeTotalRMB, 100));
+            World.Enter(50, (PropCode.Attr_RechargeTotalRMB, 100));
             var chat = Singleton<ChatModule>.Instance;
             string sep = ChatModule.PARSE_SPLIT;
             int before = chat.GetChatsByType((int)ChatType.Family, null).Count;
@@ -42,7 +42,7 @@ namespace Game.Tests
             ChatInfo sent = GameHarness.Expect(ClientCmdDef.CHAT, ChatInfo.Parser);
             Assert.Equal("hello", sent.ChatMsg);
             Assert.Equal("me", sent.SendMan);
-            Assert.Equal(9001ul, sent.SendPlayerID);
+            Assert.Equal(World.HeroId, sent.SendPlayerID);
             Assert.Equal("hello", sent.ChatAnnexe.Split(sep)[0]);
             Assert.Equal(8, sent.ChatAnnexe.Split(sep).Length);
         }
@@ -53,12 +53,7 @@ namespace Game.Tests
         [Fact]
         public void ChatViewShowsLinesSendsEmojiFiltersAndScrollsNotices()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
-                (PropCode.Attr_RechargeTotalRMB, 100));
-            Singleton<ChatModule>.Instance.Startup();
-            // 主角数据到来后 CharModule 广播 GET_ROLE_INFO：聊天设置（各频道收不收）读出
-            Singleton<EventCenter>.Instance.Broadcast(EventEnum.GET_ROLE_INFO);
+            World.Enter(50, (PropCode.Attr_RechargeTotalRMB, 100));
             string sep = ChatModule.PARSE_SPLIT;
             // 主界面显示时带页 1 打开聊天窗口，点聊天条展开
             UIMgr.Instance.ShowPanel(UIDefine.ChatView, 1);
@@ -104,7 +99,6 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
             var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
             Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
-            GameHarness.CloseAndBackToLogin(UIDefine.ServerNoticeView, UIDefine.ChatView);
         }
 
         /// <summary>在世界里点聊天行的头像：玩家名片请求角色信息，回包后列出操作，屏蔽确认后发拉黑请求。</summary>

@@ -13,7 +13,6 @@ namespace Game.Tests
         public void ComposeViewListsRecipesAndComposes()
         {
             MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_Energy, 10));
-            Singleton<ComposeModule>.Instance.Startup();
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(951, 10001, 6));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);

@@ -15,7 +15,7 @@ namespace Game.Tests
         [Fact]
         public void PetReleaseReturnsTheItemsOfEachFlag()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var props = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101L), (PropCode.Attr_Pet_Stage, 1L), (PropCode.Attr_Pet_Level, 1L) })
             {
@@ -42,8 +42,7 @@ namespace Game.Tests
         [Fact]
         public void InvadeMonsterPointFollowsItsType()
         {
-            GameHarness.EnterGame();
-            GameHarness.Season(); // 本赛季的阶段定本期入侵怪（MonsterInvadeDB 组 1）
+            World.Enter(); // 登录时推送的本赛季阶段定本期入侵怪（MonsterInvadeDB 组 1）
             var point = new MapPointCom();
             Assert.Equal(MapPointCom.CtType.Invade1, point.GetPointType(ObjType.Monster, "30011")); // 类型 1
             Assert.Equal(MapPointCom.CtType.Invade3, point.GetPointType(ObjType.Monster, "30013")); // 类型 3
@@ -53,15 +52,16 @@ namespace Game.Tests
         [Fact]
         public void TerriWarOpensOnItsUnlockDay()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var row = (FunctionUnlockMeta)DaoManager.Instance.Query(DBName.FunctionUnlockDB, 100028);
             Assert.Equal(TimeManager.Instance.GetServerOpenDayTime() + (row.OpenDay - 1) * 86400, Singleton<TerritoryModel>.Instance.GetTerriWarFunOpenTime());
         }
     }
 
     /// <summary>枚举审计（第 1 部分）：服务器字段按这些枚举的号比较的地方，回答照服务器发的样子推回来。</summary>
-    public class EnumJoinTests
+    public class EnumJoinTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         /// <summary>任务 23 龙印升级（EquipSubDragonView 背包页发 BagType 1，穿着的发 2）：服务器回同一个 BagType，背包里的旧龙印换成新的。</summary>
         [Fact]
         public void DragonEmblemUpgradedInTheBagIsReplacedThere()
@@ -148,8 +148,7 @@ namespace Game.Tests
         [Fact]
         public void Part00SeasonHearsPassiveSkillExp()
         {
-            World.Enter(level: 1);
-            GameHarness.Season(); // 阶段 1：世界等级 1（SeasonStageDB）
+            World.Enter(level: 1); // 赛季阶段 1：世界等级 1（SeasonStageDB）
             Singleton<SeasonModel>.Instance.HasRemindExpFull = false;
             var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ExpMax, IntValue = 100 });

@@ -6,24 +6,25 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>协议表（任务 72）：以前没有解析器或解析成别的类型的服务器消息，经 HallConnector 的收包路径到达模块的监听者。</summary>
-    public class ProtoJoinTests
+    public class ProtoJoinTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void PushesReachTheirModulesListeners()
         {
+            World.Enter();
             bool entered = HallConnector.isEnterGame;
             HallConnector.isEnterGame = true;
             try
             {
                 // 行会 GVE：进入应答置 Enter，离开应答（S_NEWGUILD_LEAVE_GVE_MAP_ACK）置回 None
-                Singleton<GuildModule>.Instance.Startup();
                 Receive(ServerCmdDef.S_NEWGUILD_ENTER_GVE_MAP_ACK, new NewGuildGVEMapEnter { Res = (uint)ErrorCode.Ok });
                 Assert.Equal(GuildGVEState.Enter, Singleton<GuildModule>.Instance.GetGVEState());
                 Receive(ServerCmdDef.S_NEWGUILD_LEAVE_GVE_MAP_ACK, new NewGuildGVEMapEnter());
                 Assert.Equal(GuildGVEState.None, Singleton<GuildModule>.Instance.GetGVEState());
 
                 // 等级礼包：S_LEVEL_GIFT_INFO 的列表记下已领的等级
-                Singleton<SignInModule>.Instance.Startup();
                 var info = new LevelGiftInfo();
                 info.Levelgiftlist.Add(new LevelGifts { Level = 30 });
                 Receive(ServerCmdDef.S_LEVEL_GIFT_INFO, info);
