@@ -15,8 +15,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// 测试共用：一个进程里一局游戏（如播放器）。Boot 启动到登录界面；LoadTables 像登录返回后 GameManager.GameInit 的第一步那样
-    /// 载入配置表；EnterGame 再让游戏按 HallConnector.Connect 连到本机的 TcpListener（测试充当网关），GameManager、GameModule
-    /// 启动，选角之后（isEnterGame）。测试像 GameInit 那样 Startup 要测的模块（模块在 Init 里 AddProtoListener）。Push 按网关的帧格式
+    /// 载入配置表；EnterGame 再让游戏按 HallConnector.Connect 连到本机的 TcpListener（测试充当网关），选角之后（isEnterGame）。
+    /// 测试经 World.Enter 进世界：它像选角之后那样调 GameManager.GameInit 启动全部模块（模块在 Init 里 AddProtoListener）。Push 按网关的帧格式
     /// 发出一条服务器消息，经 HjTcpNetwork → HallConnector.OnReceivePackage 送到监听者；Next 读出客户端发来的请求。
     /// </summary>
     public static class GameHarness
@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.True(RunFramesUntil(() => DaoManager.isLoadedAll, 2000));
         }
 
-        /// <summary>载入配置表、连上本机网关、GameManager 和 GameModule 启动、进游戏（每个测试进程一次）。</summary>
+        /// <summary>载入配置表、连上本机网关、进游戏（每个测试进程一次）；模块由 World.Enter 的 GameManager.GameInit 启动。</summary>
         public static void EnterGame()
         {
             HallConnector.isEnterGame = true;
@@ -88,9 +88,6 @@ namespace Game.Tests
             GlobalVar.serverInfo = GlobalVar.serverInfo ?? new ServerInfo { id = 1, serverId = 1, showName = "本地1服", status = 1 };
             UIMgr.Instance.PreLoadNormalPackages(); // 如点登录时（头顶条、地图点等公共包）
             GameManager.Instance.Startup();
-            Singleton<GameModule>.Instance.StartUp();
-            // GameInit 在主角数据到来前启动行会模型：它在 Init 里注册的红点那时还不判断（好友、聊天经它走）
-            Singleton<GuildModel>.Instance.Startup();
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -9,37 +9,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>角色成长（任务 30–38）：各界面从主界面的入口（InterfaceJumpManager 的跳转、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
-    public class GrowthTests
+    public class GrowthTests : IDisposable
     {
-        /// <summary>进游戏：主角 1 级、职业 1（如 HERO_DATA_INFO 之后），模块如 GameInit 所启。</summary>
-        private static void Enter()
-        {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
-            Singleton<UIModelManager>.Instance.Startup();
-            PlayerLoopRunner.RunFrames(2);
-            // 赛季（如网关在登录时所发：赛季 1 阶段 1）
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
-            // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
-            foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
-                EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
-                EnumFunctionId.WingSkill, EnumFunctionId.WingLuster, EnumFunctionId.WingPosResonance, EnumFunctionId.WingPosUpStar, EnumFunctionId.Riding,
-                EnumFunctionId.RidingBook, EnumFunctionId.Wardobe, EnumFunctionId.Constell, EnumFunctionId.Stage, EnumFunctionId.AllianceWill })
-            {
-                Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
-            }
-        }
+        public void Dispose() => World.Leave();
 
-        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
-        private static void HeroAppears()
+        /// <summary>进世界（World.Enter：GameInit 启动模块，服务器发来赛季、主角数据，主角在主城出现），主角 1 级、职业 1，主角数据还带这些属性。</summary>
+        private static void Enter(params (PropCode code, object value)[] props)
         {
-            Singleton<CharModule>.Instance.StartUp();
-            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
+            World.Enter(1, props);
         }
 
         /// <summary>跑帧直到界面显示，返回它。</summary>
@@ -67,7 +44,6 @@ namespace Game.Tests
         /// <summary>背包里放 count 个 itemId（PACKAGEITEM）。</summary>
         private static void Bag(uint objId, int itemId, int count)
         {
-            Singleton<ItemModule>.Instance.StartUp();
             var item = new ObjProperty { ObjID = objId };
             item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemId });
             item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = count });
@@ -81,7 +57,6 @@ namespace Game.Tests
         public void TitleViewListsAndWears()
         {
             Enter();
-            Singleton<TitleModule>.Instance.Startup();
             var list = new NewTitleList();
             list.Per.Add(new NewTitlePer { Titleid = 30002 });
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
@@ -104,17 +79,14 @@ namespace Game.Tests
             Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
             Close(UIDefine.TitleView);
 
-            // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
-            UIMgr.Instance.PreLoadNormalPackages();
-            HeroAppears();
-            var wear = new ObjProperty { ObjID = 1 };
+            // 主角的头顶条按服务器改的佩戴称号属性显示它
+            var wear = new ObjProperty { ObjID = World.HeroId };
             wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
             var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
             Assert.True(bar.labTitle.visible);
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
@@ -122,7 +94,6 @@ namespace Game.Tests
         public void RidingMainAndTraining()
         {
             Enter();
-            Singleton<RidingModule>.Instance.Startup();
             var all = new RidingData { BookLevel = 1 };
             all.RidingMap.Add(1, new OneRiding { Level = 1 });
             all.RidingMap.Add(2, new OneRiding { Level = 1 });
@@ -154,7 +125,6 @@ namespace Game.Tests
         public void ConstellationStarUp()
         {
             Enter();
-            Singleton<ConstellationModule>.Instance.Startup();
             var stars = new ConstellationStarUpdate();
             stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
             GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
@@ -181,7 +151,6 @@ namespace Game.Tests
         public void StageTasksAndReward()
         {
             Enter();
-            Singleton<StageModule>.Instance.Startup();
             var info = new WarOrderInfo();
             info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
@@ -207,23 +176,19 @@ namespace Game.Tests
             Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
             Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             // 升到第 2 阶（服务器改主角属性）后点回第 1 阶：已过的阶，任务都显示完成
-            HeroAppears();
-            var up = new ObjProperty { ObjID = 1 };
+            var up = new ObjProperty { ObjID = World.HeroId };
             up.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_WarOrderLevel, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, up);
             Click(level.GetChild("levelList").asList.GetChildAt(0));
             Assert.True(tasks.GetChildAt(1).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
         /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
         [Fact]
         public void BlessValueGetAndTargets()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
-            HeroAppears(); // 主角属性的变化经主角实体
+            Enter((PropCode.Attr_HangingValue, 300));
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -236,7 +201,7 @@ namespace Game.Tests
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
             // 服务器随后加主角的守护值
-            var bless = new ObjProperty { ObjID = 1 };
+            var bless = new ObjProperty { ObjID = World.HeroId };
             bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
             Assert.Equal(40, mid.pro.value, 3);
@@ -247,15 +212,12 @@ namespace Game.Tests
             Assert.Equal(2, tmid.itemList.numItems);
             Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10));
-            Singleton<SkillModule>.Instance.Startup();
+            World.Enter(5, (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500));
             var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
             scheme.SkillUpgradeMap.Add(10101, 1);
             var schemes = new AllSkillScheme { CurSchemeID = 1 };
@@ -264,7 +226,6 @@ namespace Game.Tests
             var skills = new AllSkillData();
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            HeroAppears(); // 技能列表按主角实体的形态取技能
 
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
             var view = Shown<SkillView>(UIDefine.SkillView);
@@ -283,12 +244,6 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
-            var heroData = new ObjProperty { ObjID = 1 };
-            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
-            {
-                heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
-            }
-            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, heroData);
             Assert.Equal(EnumWeaponType.Axe, Singleton<SkillModule>.Instance.EquipWeaponType);
             var postures = new AllPosture();
             var axe = new OnePosture { WeaponType = (int)EnumWeaponType.Axe, ActiveSlot = 1 };
@@ -323,15 +278,12 @@ namespace Game.Tests
             Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
             Close(UIDefine.SkillOptView, UIDefine.SkillView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
         [Fact]
         public void WardrobePutOnAndTakeOff()
         {
             Enter();
-            Singleton<ItemModule>.Instance.StartUp();
-            HeroAppears(); // 外观属性的变化经主角实体
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
@@ -361,20 +313,17 @@ namespace Game.Tests
                 Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
                 GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
                 // 服务器随后改主角的外观属性
-                var look = new ObjProperty { ObjID = 1 };
+                var look = new ObjProperty { ObjID = World.HeroId };
                 look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
                 GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
             }
             Close(UIDefine.WardrobePanel);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
             Enter();
-            Singleton<WingModule>.Instance.Startup();
-            HeroAppears(); // 穿戴按主角实体的形态判断
             var all = new WingData { BookLevel = 1 };
             all.WingMap.Add(11, new OneWing { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
@@ -421,14 +370,12 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
         [Fact]
         public void PetListAndFight()
         {
             Enter();
-            Singleton<PetModule>.Instance.Startup();
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
@@ -463,10 +410,7 @@ namespace Game.Tests
         [Fact]
         public void PetBookModelsPreviewAndUpgrade()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_PetBookExp, 100));
-            Singleton<PetModule>.Instance.Startup();
-            HeroAppears(); // 主角属性的变化经主角实体
+            Enter((PropCode.Attr_PetBookExp, 100));
             var pet = new ObjProperty { ObjID = 901 };
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
             {
@@ -504,12 +448,11 @@ namespace Game.Tests
             Click(sub.btnUpLevel);
             GameHarness.Expect(ClientCmdDef.C_PET_BOOK_UPGRADE, PetUpgrade.Parser);
             GameHarness.Push(ServerCmdDef.S_PET_BOOK_UPGRADE, new PetUpgrade { Res = 0 });
-            var change = new ObjProperty { ObjID = 1 };
+            var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBook, ValType = 8, StrValue = new PetBook { BookLevel = 1 }.ToByteString() });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             Assert.Equal("1", sub.textLevel.text);
             Close(UIDefine.PetView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
         [Fact]
