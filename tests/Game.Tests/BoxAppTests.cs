@@ -1,3 +1,4 @@
+using System.Text;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;

@@ -8,15 +8,14 @@ namespace Game.Tests
     /// <summary>史诗副本与爬塔（任务 50）：各界面由主界面右侧菜单的爬塔、史诗副本、血色之塔打开；史诗副本界面按 DuplicateDB 的史诗类列出副本、显示 EpicDuplicateDB 的首领奖励；塔界面按 DuplicateDB 的阶梯副本列出各层、选中下一层；开始挂塔发出那一层的进入请求；
     /// 宝箱升级按钮打开 TowerBoxLvUpView，按 TreasureBoxLevelDB 显示当前与下一级的上限；
     /// 赛季爬塔界面（DungeonTowerView）按本赛季阶段的血色之塔（SeasonStageDB.BloodDupId）显示三类奖励。</summary>
-    public class TowerTests
+    public class TowerTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void TowerFloorsEnterAndBoxLevel()
         {
-            MainView main = World.Enter(30);
-            var tower = new ObjProperty { ObjID = World.HeroId };
-            tower.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_TowerStoreyMax, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, tower);
+            MainView main = World.Enter(30, (PropCode.Attr_TowerStoreyMax, 1));
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_DATE_LIST, new DuplicationDateList()); // 登录后服务器给的副本次数（这里都还没打过）
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 }); // 不在队伍里（单人层直接进入）
             GameHarness.Drain();
@@ -48,7 +47,6 @@ namespace Game.Tests
             BagTests.OpenFromMenu(main, EnumFunctionId.BloodyTower); // 右侧菜单的血色之塔（跳转 3319）
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.DungeonTowerView));
             Assert.Equal(3, UIMgr.Instance.GetPanel(UIDefine.DungeonTowerView.name).view.GetChild("rewardList").asList.numItems);
-            UIMgr.Instance.HidePanel(UIDefine.DungeonTowerView);
         }
     }
 }
