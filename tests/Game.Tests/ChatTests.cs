@@ -192,7 +192,7 @@ namespace Game.Tests
             BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
-            BagTests.CloseView(UIDefine.BagView);
+            UIMgr.Instance.HidePanel(UIDefine.BagView);
             int shown = chat.cShow.selectedIndex;
             Assert.True(Stage.inst.SimulateClick(strip));
             Assert.Equal(1 - shown, chat.cShow.selectedIndex);
