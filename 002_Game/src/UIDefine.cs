@@ -69,7 +69,7 @@ public static class UIDefine
     public static UIPanelType CreateRoleView { get; } = new UIPanelType("Login", "CreateRoleView", UILayerType.Normal, true);
     public static UIPanelType DailyActivitiesView { get; } = new UIPanelType("DailyActivities", "DailyActivitiesView", UILayerType.Normal, true);
     public static UIPanelType DailyDetailView { get; } = new UIPanelType("DailyActivities", "DailyDetailView", UILayerType.Info, false);
-    public static UIPanelType DailyGiftView { get; } = new UIPanelType("RechargeActivity", "DailyGiftView", UILayerType.Normal, false);
+    public static UIPanelType DailyGiftView { get; } = new UIPanelType("RechargeActivity", "DailyGiftView", UILayerType.Normal, false, "DiscountGift");
     public static UIPanelType DailyRechargeView { get; } = new UIPanelType("RechargeActivity", "DailyRechargeView", UILayerType.Normal, false);
     public static UIPanelType DeleteRoleView { get; } = new UIPanelType("Login", "DeleteRoleView", UILayerType.Info, false);
     public static UIPanelType DialogView { get; } = new UIPanelType("Dialog", "DialogView", UILayerType.TipTop, true);

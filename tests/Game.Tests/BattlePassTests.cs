@@ -16,7 +16,8 @@ namespace Game.Tests
         [Fact]
         public void PassRewardsClaimAndLevelBuy()
         {
-            World.Enter(10, ((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
+            World.Enter(10);
+            World.Change(((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000)); // 钱的属性号要等表载入（进世界）后才读得出
             long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
             GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });

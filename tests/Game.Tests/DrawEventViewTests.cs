@@ -68,7 +68,8 @@ namespace Game.Tests
         [Fact]
         public void LuckyBingoDraws()
         {
-            World.Enter(10, (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1), ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1));
+            World.Change(((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100)); // 钱的属性号要等表载入（进世界）后才读得出
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -193,7 +194,8 @@ namespace Game.Tests
         [Fact]
         public void PddShopBuysGoods()
         {
-            World.Enter(10, ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
+            World.Enter(10);
+            World.Change(((PropCode)Constant.MoneyType.Diamond.PropId, 100)); // 钱的属性号要等表载入（进世界）后才读得出
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
@@ -245,7 +247,8 @@ namespace Game.Tests
         [Fact]
         public void QksBoxDraws()
         {
-            World.Enter(10, (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
+            World.Enter(10, (PropCode.Attr_MaxPackage, 40));
+            World.Change(((PropCode)Constant.MoneyType.QksScore.PropId, 100)); // 钱的属性号要等表载入（进世界）后才读得出
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);

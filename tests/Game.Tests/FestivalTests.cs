@@ -62,7 +62,8 @@ namespace Game.Tests
         [Fact]
         public void FestivalPagesClaimAndBuy()
         {
-            World.Enter(10, (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            World.Enter(10, (PropCode.Attr_DailyRechargeRMB, 60));
+            World.Change(((PropCode)Constant.MoneyType.Diamond.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GameHarness.Drain();
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
             GameHarness.Frame();

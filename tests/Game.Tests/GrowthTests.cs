@@ -217,7 +217,8 @@ namespace Game.Tests
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            World.Enter(5, (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500));
+            World.Enter(5, (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011));
+            World.Change(((PropCode)Constant.MoneyType.Diamond.PropId, 500)); // 钱的属性号要等表载入（进世界）后才读得出
             var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
             scheme.SkillUpgradeMap.Add(10101, 1);
             var schemes = new AllSkillScheme { CurSchemeID = 1 };

@@ -79,7 +79,8 @@ namespace Game.Tests
         [Fact]
         public void ZeroBuyPageBuysThenTakesTheRefund()
         {
-            Enter(((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            Enter();
+            World.Change(((PropCode)Constant.MoneyType.Diamond.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GList gifts = OpenPage(3265, UIDefine.ZeroBuyView).GetChild("listGift").asList;
             Assert.Equal(2, gifts.numItems); // ZeroGiftDB 的两个礼包
             GComponent gift = gifts.GetChildAt(0).asCom;

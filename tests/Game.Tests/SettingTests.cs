@@ -14,9 +14,8 @@ namespace Game.Tests
         public void RoleSettingsPersistPerRole()
         {
             string me = "7" + System.DateTime.UtcNow.Ticks, other = "8" + System.DateTime.UtcNow.Ticks;
-            var settings = Singleton<SettingModel>.Instance;
-
             World.Enter(1, (PropCode.Attr_PlayerID, me));
+            var settings = Singleton<SettingModel>.Instance;
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             settings.SetBool(SystemType.ShowTitle, false);
             settings.SetBool(SystemType.LockJoystick, true);

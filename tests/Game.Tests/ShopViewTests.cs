@@ -74,7 +74,8 @@ namespace Game.Tests
         [Fact]
         public void MarketListsTabsAndBuysFromTheSystemShop()
         {
-            World.Enter(10, ((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000), (PropCode.Attr_BinGoPeriod, 1));
+            World.Enter(10, (PropCode.Attr_BinGoPeriod, 1));
+            World.Change(((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
             GameHarness.Drain();
 
