@@ -248,6 +248,7 @@ public class MapModel : Singleton<MapModel>
     /// </summary>
     public bool IsChampionshipsPrepareMap()
     {
+        if (_mapmeta == null) return false; // 进世界时，服务器时间到了而地图还没来（GameManager.Update 每秒经锦标赛模块问它）
         return _mapmeta.ActivityType == EnumSceneType.ChampionshipsPrepare;
     }
 
