@@ -40,7 +40,7 @@ namespace Game.Tests
             hero.Objprops.Add(extra);
             // 登录成功时网关给的角色列表里有这个角色（LoginModel.RefreshData；收到主角数据时按它上报登录）
             var role = new SRoleList();
-            role._astRoleList.Add(new SRoleBasicInfo { _szRoleName = "me", _byJob = 1, _wLevel = (short)level, _szPlayerID = hero.Objprops.Last(p => p.ProperCode == (int)PropCode.Attr_PlayerID).StrValue.ToStringUtf8(), _szCreateTime = "2026-12-01 10:00:00" });
+            role._astRoleList.Add(new SRoleBasicInfo { _szRoleName = "me", _byJob = 1, _bySex = 1, _wLevel = (short)level, _szPlayerID = hero.Objprops.Last(p => p.ProperCode == (int)PropCode.Attr_PlayerID).StrValue.ToStringUtf8(), _szCreateTime = "2026-12-01 10:00:00" });
             Singleton<LoginModel>.Instance.RefreshData(role);
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
