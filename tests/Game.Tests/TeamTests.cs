@@ -108,9 +108,8 @@ namespace Game.Tests
             }
 
             // 空位的加号开邀请界面；点行会页签列出不在队里的行会成员（列表项是按钮，选中跟着点击）
-            Singleton<GuildModule>.Instance.Init();
             var guildMebs = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
-            guildMebs.Members.Add(new NewGuildMember { PlayerId = "7001", Property = "{\"name\":\"me\",\"lvl\":30,\"job\":1,\"sex\":1}" });
+            guildMebs.Members.Add(new NewGuildMember { PlayerId = "7001", Property = "{\"duty\":1,\"name\":\"me\",\"lvl\":30,\"job\":1,\"sex\":1}" });
             guildMebs.Members.Add(new NewGuildMember { PlayerId = "42", Property = "{\"name\":\"amy\",\"lvl\":20,\"job\":1,\"sex\":1}" });
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, guildMebs);
             var teamPanel = new MidTeamPanel(UIMgr.Instance.GetPanel(UIDefine.TeamPanel.name).view);
