@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>日常与周常（任务 18）：主界面的日常按钮打开日常界面，列出服务器给的活动次数（PracticeDailyDB 的行）和活跃度；
-    /// 活动的前往按钮打开它的界面；周常页点一个活动打开它的详情（DailyDetailView）。</summary>
+    /// 周常页签列出周常的次数；活动的前往按钮打开它的界面；周常页点一个活动打开它的详情（DailyDetailView）。</summary>
     public class DailyActivityTests : System.IDisposable
     {
         public void Dispose() => World.Leave();
@@ -44,8 +44,16 @@ namespace Game.Tests
             Assert.Equal("2/5", bounty.GetChild("labProcess").text);
             Assert.Equal(0.75f, ((GImage)daily.ProcessReward.GetChild("processRewardParent").asCom.GetChild("processBar")).fillAmount, 3); // 活跃度 30/40
 
+            // 日常页里的周常页签：列出周常的活动与次数；点回日常页签
+            Assert.True(Stage.inst.SimulateClick(daily.list_Type.GetChild("btnWeekly")));
+            Assert.Equal(1, daily.ctType.selectedIndex);
+            Assert.Equal("4/20", Row(daily.list_Activity, "每周悬赏").GetChild("labProcess").text);
+            Assert.True(Stage.inst.SimulateClick(daily.list_Type.GetChild("btnDaily")));
+            Assert.Equal(2, daily.list_Activity.numItems);
+
             // 周常页：点周一的活动打开它的详情
-            view.ctPage.selectedIndex = 1; // 周常页签（按钮的关联控制器）
+            Assert.True(Stage.inst.SimulateClick(view.list_Tab.GetChild("pageWeekly"))); // 周常页签
+            Assert.Equal(1, view.ctPage.selectedIndex);
             var weekly = new MidWeeklyActivitySubView(view.WeeklyActivitySubView);
             Assert.True(Stage.inst.SimulateClick(weekly.list_ActivityMorning.GetChildAt(0)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DailyDetailView)));
@@ -55,7 +63,7 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.DailyDetailView);
 
             // 日常页：悬赏的前往按钮打开悬赏界面，日常界面关闭
-            view.ctPage.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(view.list_Tab.GetChild("pageDaily")));
             Assert.True(Stage.inst.SimulateClick(Row(daily.list_Activity, "悬赏任务").GetChild("btnGo")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.BountyTaskView)));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DailyActivitiesView));
