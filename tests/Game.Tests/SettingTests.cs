@@ -87,5 +87,30 @@ namespace Game.Tests
                 UIMgr.Instance.HidePanel(UIDefine.SettingView);
             }
         }
+
+        /// <summary>视角（任务 70）：主界面的视角按钮打开视角界面，点 2.5D 的视角选中它，确定后镜头换成 2.5D，按钮跟着显示。</summary>
+        [Fact]
+        public void ViewPointTapSelectsTheCameraView()
+        {
+            MainView main = World.Enter();
+            try
+            {
+                GButton btn3D = main.view.GetChild("objChat").asCom.GetChild("btn3D").asButton;
+                Assert.True(Stage.inst.SimulateClick(btn3D));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ViewPointView)));
+                var mid = new MidViewPointView(UIMgr.Instance.GetPanel(UIDefine.ViewPointView.name).view);
+                Assert.Equal(EnumCameraFollowType.D3, Singleton<GlobalModel>.Instance.GetCameraFollowType());
+                Assert.True(Stage.inst.SimulateClick(mid.viewPort1));
+                Assert.Equal(0, mid.ctType.selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(mid.btnOk));
+                Assert.Equal(EnumCameraFollowType.D2p5, Singleton<GlobalModel>.Instance.GetCameraFollowType());
+                Assert.Equal("2.5D", btn3D.text);
+            }
+            finally
+            {
+                Singleton<GlobalModel>.Instance.SetCameraFollowType(EnumCameraFollowType.Normal);
+                World.Leave();
+            }
+        }
 }
 }
