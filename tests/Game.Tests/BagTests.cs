@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(1, peck.PackId);
         }
 
-        /// <summary>背包界面（任务 20）：列出背包里的道具，点格子出道具提示，使用多个时选数量后发使用请求，服务器改数量后格子跟着变；整理发请求，回包后列表重排。</summary>
+        /// <summary>背包界面（任务 20）：列出背包里的道具，点格子出道具提示，使用多个时选数量后发使用请求，服务器改数量后格子跟着变；分类页签只列出那一类；整理发请求，回包后列表重排。</summary>
         [Fact]
         public void BagViewListsItemsTipUsesAndTidies()
         {
@@ -84,6 +84,15 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = 811 });
             Assert.True(GameHarness.RunFramesUntil(() => FindCell(page.list_item, "5") == null, 50));
             Assert.Equal("[color=#529049]1[/color]/40", page.txtItemCount.text);
+
+            // 道具页签：只列出道具（剩下的一件）和一个待解锁的格子；装备页签：只有待解锁的格子
+            Assert.True(Stage.inst.SimulateClick(page.tabItem));
+            Assert.Equal((int)EnumPackbagType.Item, page.ctType.selectedIndex);
+            Assert.Equal(2, page.list_item.numItems);
+            Assert.True(Stage.inst.SimulateClick(page.tabEquip));
+            Assert.Equal(1, page.list_item.numItems);
+            Assert.True(Stage.inst.SimulateClick(page.tabAll));
+            Assert.Equal(510, page.list_item.numItems);
 
             // 整理
             GameHarness.Drain();

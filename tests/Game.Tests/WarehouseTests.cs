@@ -69,6 +69,13 @@ namespace Game.Tests
             var com = bag.comStorageItem as BagStorageItemCom;
             GComponent cell = com.list_item.GetChildAt(0).asCom;
             Assert.Equal(10002, (cell.GetChild("com_item") as CommonItemCom).GetItemMeta().ItemIdx);
+            // 装备页签：仓库里没有装备，只有待解锁的格子；道具页签又列出药水
+            Assert.True(Stage.inst.SimulateClick(com.tabEquip));
+            Assert.Equal((int)EnumPackbagType.Equip, com.ctType.selectedIndex);
+            Assert.Equal(1, com.list_item.numItems);
+            Assert.True(Stage.inst.SimulateClick(com.tabItem));
+            cell = com.list_item.GetChildAt(0).asCom;
+            Assert.Equal(10002, (cell.GetChild("com_item") as CommonItemCom).GetItemMeta().ItemIdx);
 
             // 点仓库里的药水：提示里取出一个
             Assert.True(Stage.inst.SimulateClick(cell));
