@@ -399,6 +399,13 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+            // 升星页签：材料够时升星发出请求
+            Bag(806, 22102, 1);
+            Click(new MidWingTrainingView(training.view).btnType_2);
+            Assert.Equal(1, new MidWingTrainingView(training.view).ctrlStar.selectedIndex);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpGrade);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPSTAR, WingUpgrade.Parser).Id);
             Close(UIDefine.WingTrainingView);
 
             // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
