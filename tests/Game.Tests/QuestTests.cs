@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FairyGUI;
 using Google.Protobuf;
 using NetCmd;
@@ -17,7 +18,10 @@ namespace Game.Tests
         public const uint HeroId = 7001;
         private static Dictionary<string, bool> _before;
 
-        public static MainView Enter(int level = 1)
+        public static MainView Enter(int level = 1) => Enter(level, new (PropCode, object)[0]);
+
+        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）。</summary>
+        public static MainView Enter(int level, params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
             _before = GameHarness.Panels();
@@ -25,12 +29,15 @@ namespace Game.Tests
             bool inited = false;
             GameManager.Instance.GameInit(() => inited = true);
             Assert.True(GameHarness.RunFramesUntil(() => inited, 50));
+            GameHarness.Push(ServerCmdDef.BILLBOARD, new Billboard()); // 选角后网关的开始游戏：客户端回登录确认、请求邮件列表（GameModule.OnStartGame）
             GameHarness.LoginServerTime();
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
             var hero = new ObjProperty { ObjID = HeroId };
-            hero.Objprops.Add(Props(level));
+            var extra = Props(props);
+            hero.Objprops.Add(Props(level).Where(p => !extra.Any(e => e.ProperCode == p.ProperCode))); // 带的属性换下同名的
+            hero.Objprops.Add(extra);
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告
@@ -38,7 +45,7 @@ namespace Game.Tests
             SwitchMap(new AppearMapProperty { MapCode = "1001", MapName = "主城" }, () =>
             {
                 var appear = new ObjAppear { ObjID = HeroId, ObjType = 0 };
-                appear.Objprops.Add(Props(level));
+                appear.Objprops.Add(hero.Objprops); // 主角出现时带着同一份属性（如服务器替身）
                 GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
             }, () => CharManager.Instance.GetHeroAgent() != null && CharManager.Instance.GetHeroAgent().GetComponent<ComProperty>().propertyData == Singleton<HeroModel>.Instance.heroData);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
@@ -48,6 +55,27 @@ namespace Game.Tests
                 GameHarness.RunFramesUntil(() => false, 2);
             }
             return (MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name);
+        }
+
+        /// <summary>服务器推送主角属性的变化（HERO_PROPERTY_CHANGE）。</summary>
+        public static void Change(params (PropCode code, object value)[] props)
+        {
+            var change = new ObjProperty { ObjID = HeroId };
+            change.Objprops.Add(Props(props));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
+        }
+
+        /// <summary>主角属性（数字或字符串）。</summary>
+        private static Google.Protobuf.Collections.RepeatedField<PerProperty> Props((PropCode code, object value)[] props)
+        {
+            var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
+            foreach (var p in props)
+            {
+                list.Add(p.value is string text
+                    ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
+                    : new PerProperty { ProperCode = (int)p.code, IntValue = Convert.ToInt64(p.value) });
+            }
+            return list;
         }
 
         /// <summary>服务器换图：地图属性（载入场景、加载条），appear 里主角出现，跑到切场景的回调重新打开主界面（并关上别的界面）、
@@ -118,7 +146,7 @@ namespace Game.Tests
 
             var objTask = main.view.GetChild("objTask").asCom;
             GList tracker = objTask.GetChild("objTaskInfo").asCom.GetChild("listTask").asList;
-            Assert.Equal(2, tracker.numItems);
+            Assert.Equal(3, tracker.numItems); // 两个任务 + 悬赏条目（功能开放时加入，任务列表到来后仍在）
             GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
             Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
             Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
@@ -129,7 +157,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TaskView)));
             var taskView = new MidTaskView(UIMgr.Instance.GetPanel(UIDefine.TaskView.name).view);
             Assert.Equal("初入大陆", taskView.taskName.text);
-            Assert.Equal(3, taskView.taskList.numChildren); // 主线标题 + 两个任务
+            Assert.Equal(4, taskView.taskList.numChildren); // 主线标题 + 两个任务 + 悬赏条目
             UIMgr.Instance.HidePanel(UIDefine.TaskView);
 
             // 进度推到完成：点追踪的任务就交任务
@@ -139,7 +167,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
             Assert.Equal(10001, GameHarness.Expect(ClientCmdDef.C_FULFIL_TASK, FulfilTask.Parser).TaskID);
             GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10001, 1, 3, 3) });
-            Assert.Equal(1, tracker.numItems);
+            Assert.Equal(2, tracker.numItems);
 
             // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
             int start = (int)(GameHarness.ServerNowMs / 1000 - 3600);

@@ -6,38 +6,40 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>设置（任务 70）：角色的设置存进 PlayerPrefs，按角色分开；换个角色是默认值，回到原角色读回改过的值。</summary>
-    public class SettingTests
+    public class SettingTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RoleSettingsPersistPerRole()
         {
-            GameHarness.EnterGame();
             string me = "7" + System.DateTime.UtcNow.Ticks, other = "8" + System.DateTime.UtcNow.Ticks;
             var settings = Singleton<SettingModel>.Instance;
 
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             settings.SetBool(SystemType.ShowTitle, false);
             settings.SetBool(SystemType.LockJoystick, true);
+            World.Leave();
 
-            GameHarness.Hero(2, (PropCode.Attr_PlayerID, other));
+            World.Enter(1, (PropCode.Attr_PlayerID, other));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             Assert.False(settings.GetBool(SystemType.LockJoystick));
+            World.Leave();
 
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             Assert.False(settings.GetBool(SystemType.ShowTitle));
             Assert.True(settings.GetBool(SystemType.LockJoystick));
         }
     
-        /// <summary>设置界面（菜单的跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
+        /// <summary>设置界面（主界面固定菜单的设置，FunctionUnlockDB 2032，跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
         /// 激活码空着提示、填了发请求。</summary>
         [Fact]
         public void SettingViewChangesTakeEffect()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks), (PropCode.Attr_Level, 1));
+            MainView main = World.Enter(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks));
             var settings = Singleton<SettingModel>.Instance;
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2032));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2032);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SettingView)));
             var mid = new MidSettingView(UIMgr.Instance.GetPanel(UIDefine.SettingView.name).view);
             try
