@@ -353,6 +353,13 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+            // 升星页签：材料够时升星发出请求
+            Bag(806, 22102, 1);
+            Click(new MidWingTrainingView(training.view).btnType_2);
+            Assert.Equal(1, new MidWingTrainingView(training.view).ctrlStar.selectedIndex);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpGrade);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPSTAR, WingUpgrade.Parser).Id);
             // 关闭培养界面回到翅膀界面
             Click(new MidWingTrainingView(training.view).btnClose);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingMainView)));
