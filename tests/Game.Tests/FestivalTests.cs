@@ -89,6 +89,7 @@ namespace Game.Tests
             claimed.DailyRechargelist.Add(new DailyRecharges { Num = 60 });
             GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_V2_INFO, claimed);
             Assert.Equal(1, charge.listRechargeItems.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(charge.listRechargeItems.GetChildAt(1).asCom.GetChild("btnGet"))); // 领过的一档：领取藏着
 
             var pack = new TALNEZOGame.MidFestivalFashionPackView(Page(mid, 2, UIDefine.FestivalFashionPackView));
             Assert.Equal("节日时装礼包", pack.labelTip1.title);

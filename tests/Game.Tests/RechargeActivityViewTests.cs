@@ -43,6 +43,12 @@ namespace Game.Tests
             state.List[0].State = 2;
             GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, state);
             Assert.Equal(1, mid.DayIndex.selectedIndex);
+            // 第三天的页签：首充当天还领不了第三天，点领取只有提示
+            Assert.True(Stage.inst.SimulateClick(mid.BtnTag3));
+            Assert.Equal(2, mid.DayIndex.selectedIndex);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.BtnBuy));
+            Assert.Null(GameHarness.Next());
 
             UIMgr.Instance.HidePanel(UIDefine.FirstChargeView);
             GameHarness.Frame();
