@@ -171,7 +171,7 @@ namespace FairyGUI
             foreach (XML e in xml.Elements())
             {
                 string childName = e.GetAttribute("name") ?? string.Empty;
-                if (e.name == "gearDisplay")
+                if (e.name == "gearDisplay" || e.name == "Button")
                     continue;
                 if (e.name == "controller")
                 {

@@ -52,18 +52,20 @@ namespace Game.Tests
             GameHarness.Login(mid, "job5");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(create.btnJob3)); // 第三个职业（女武神）
 
             Assert.True(Stage.inst.SimulateClick(create.btnRandom));
             string name = create.inputName.text;
             string[] parts = name.Split('·');
             Assert.Equal(2, parts.Length);
             Assert.Contains(DaoManager.Instance.QueryAll(DBName.CharacterRandomNameDB),
-                m => ((CharacterRandomNameMeta)m).RandomNameMan == parts[0]);
+                m => ((CharacterRandomNameMeta)m).RandomNameWoman == parts[0]); // 女武神：女名
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
 
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
             var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
             Assert.Equal(name, role.Name);
+            Assert.Equal((int)EnumJob.Valkyrie, role.Job);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
 
