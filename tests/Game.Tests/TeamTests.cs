@@ -110,7 +110,7 @@ namespace Game.Tests
             }
 
             // 空位的加号开邀请界面；点行会页签列出不在队里的行会成员（列表项是按钮，选中跟着点击）
-            Singleton<GuildModule>.Instance.Init();
+            Singleton<GuildModule>.Instance.Startup();
             var guildMebs = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
             guildMebs.Members.Add(new NewGuildMember { PlayerId = "9001", Property = "{\"name\":\"me\",\"lvl\":30,\"job\":1,\"sex\":1}" });
             guildMebs.Members.Add(new NewGuildMember { PlayerId = "42", Property = "{\"name\":\"amy\",\"lvl\":20,\"job\":1,\"sex\":1}" });
