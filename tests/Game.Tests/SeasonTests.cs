@@ -41,6 +41,15 @@ namespace Game.Tests
             Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVP)); // 结算页的 PVP 榜页签：请求 PVP 榜
             Assert.Equal(20102, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabShop"))); // 商店页签
+            // 商店的 PVE 页签：本赛季 SeasonShopDB 标签 2 的两件，兑换打开通用购买界面
+            var shop = new MidSeasonShopSubView(mid.pageShop);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.pageShop.GetChild("tabPVE")));
+            Assert.Equal(1, shop.ctShopType.selectedIndex);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(shop.goodsList.GetChildAt(0).asCom.GetChild("btnExchange")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView), 100, 1));
+            UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabSeason")));
             Assert.Equal(0, mid.ctPage.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.SeasonView);
