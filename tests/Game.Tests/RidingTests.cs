@@ -40,5 +40,25 @@ namespace Game.Tests
             Singleton<RidingModule>.Instance.SendRidingRide(1);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id);
         }
+
+        /// <summary>坐骑界面（跳转 2028）的图鉴页签：列出 RidingDB 的坐骑。</summary>
+        [Fact]
+        public void MountViewBookTabListsTheMounts()
+        {
+            GameHarness.EnterGame();
+            Singleton<RidingModule>.Instance.Startup();
+            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_Level, 30));
+            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, new RidingData { BookLevel = 1 });
+            FunOpenManager.Instance.UpdateAllFunOpenInfo();
+            GameHarness.Drain();
+
+            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RidingMainView), 100, 1));
+            var mid = new FairyGUI.MidRidingMainView(UIMgr.Instance.GetPanel(UIDefine.RidingMainView.name).view);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.list_tab.GetChild("tabBook")));
+            Assert.Equal(1, mid.ctPage.selectedIndex);
+            Assert.Equal(2, new FairyGUI.MidRidingBookSubView(mid.ridingBookSubView).listItems.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.RidingMainView);
+        }
     }
 }
