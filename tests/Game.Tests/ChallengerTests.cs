@@ -30,6 +30,7 @@ namespace Game.Tests
             GeneralRankList teamReq = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20202, teamReq.RankId); // 打开时选中队伍榜
 
+            Assert.False(Stage.inst.SimulateClick(rank.tabRes)); // 本局还没有结算：结算页签藏着
             Assert.True(Stage.inst.SimulateClick(rank.tabScore)); // 个人榜页签
             GeneralRankList req = GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser);
             Assert.Equal(20201, req.RankId);

@@ -39,6 +39,9 @@ namespace Game.Tests
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(rank.tabScore)); // 积分榜页签：请求积分榜
             Assert.Equal(20301, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            Assert.True(Stage.inst.SimulateClick(rank.tabWeek)); // 支持榜页签
+            Assert.Equal(20302, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            Assert.True(Stage.inst.SimulateClick(rank.tabScore));
             Assert.True(Stage.inst.SimulateClick(rank.btnPreview));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRewardView), 100, 1));
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRewardView.name).view.GetChild("rankPerList").asList.numItems);
