@@ -28,6 +28,10 @@ namespace Game.Tests
             var mid = new MidTowerView(UIMgr.Instance.GetPanel(UIDefine.TowerView.name).view);
             Assert.Equal(3, mid.TowerLevelList.numItems);
             Assert.Equal(1, mid.rewardList.numItems); // 第 2 层（已过 1 层）的通关奖励
+            Assert.Equal("2", mid.textLevel.parsedText);
+            Assert.True(Stage.inst.SimulateClick(mid.TowerLevelList.GetChildAt(0))); // 点第 1 层：选中它
+            Assert.Equal("1", mid.textLevel.parsedText);
+            Assert.True(Stage.inst.SimulateClick(mid.TowerLevelList.GetChildAt(1)));
 
             Assert.True(Stage.inst.SimulateClick(mid.btnStart));
             DuplicationOpt enter = GameHarness.Expect(ClientCmdDef.C_DUPLICATE_OPTREQ, DuplicationOpt.Parser);
