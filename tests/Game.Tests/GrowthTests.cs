@@ -8,40 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>角色成长（任务 30–38）：各界面从主界面的入口（InterfaceJumpManager 的跳转、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
+    /// <summary>角色成长（任务 30–38）：各界面从世界里主界面的入口（上方菜单的按钮、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
     public class GrowthTests
     {
-        /// <summary>进游戏：主角 1 级、职业 1（如 HERO_DATA_INFO 之后），模块如 GameInit 所启。</summary>
-        private static void Enter()
-        {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
-            Singleton<UIModelManager>.Instance.Startup();
-            PlayerLoopRunner.RunFrames(2);
-            // 赛季（如网关在登录时所发：赛季 1 阶段 1）
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
-            // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
-            foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
-                EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
-                EnumFunctionId.WingSkill, EnumFunctionId.WingLuster, EnumFunctionId.WingPosResonance, EnumFunctionId.WingPosUpStar, EnumFunctionId.Riding,
-                EnumFunctionId.RidingBook, EnumFunctionId.Wardobe, EnumFunctionId.Constell, EnumFunctionId.Stage, EnumFunctionId.AllianceWill })
-            {
-                Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
-            }
-        }
-
-        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
-        private static void HeroAppears()
-        {
-            Singleton<CharModule>.Instance.StartUp();
-            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
-        }
-
         /// <summary>跑帧直到界面显示，返回它。</summary>
         private static T Shown<T>(UIPanelType type) where T : UIPanelBase
         {
@@ -242,13 +211,14 @@ namespace Game.Tests
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
             GameHarness.LoginServerTime(); // 服务器时间放回
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
+        /// <summary>任务 30：技能界面（主界面上方菜单的技能，跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10));
-            Singleton<SkillModule>.Instance.Startup();
+            MainView main = World.Enter(5);
+            var points = new ObjProperty { ObjID = World.HeroId };
+            points.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SkillPoint, IntValue = 10 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, points);
             var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
             scheme.SkillUpgradeMap.Add(10101, 1);
             var schemes = new AllSkillScheme { CurSchemeID = 1 };
@@ -257,9 +227,8 @@ namespace Game.Tests
             var skills = new AllSkillData();
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            HeroAppears(); // 技能列表按主角实体的形态取技能
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Skill); // 上方菜单的技能（跳转 4）
             var view = Shown<SkillView>(UIDefine.SkillView);
             GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
             GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
@@ -276,7 +245,7 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
-            var heroData = new ObjProperty { ObjID = 1 };
+            var heroData = new ObjProperty { ObjID = World.HeroId };
             foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
             {
                 heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
@@ -316,21 +285,18 @@ namespace Game.Tests
             Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
             Close(UIDefine.SkillOptView, UIDefine.SkillView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        /// <summary>任务 34：衣橱（主界面上方菜单的衣橱，跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
         [Fact]
         public void WardrobePutOnAndTakeOff()
         {
-            Enter();
-            Singleton<ItemModule>.Instance.StartUp();
-            HeroAppears(); // 外观属性的变化经主角实体
+            MainView main = World.Enter();
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
             Bag(806, 50102, 1); // 背包里一件还没收入衣橱的时装
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wardobe); // 上方菜单的衣橱（跳转 3）
             var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
             Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
@@ -354,12 +320,11 @@ namespace Game.Tests
                 Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
                 GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
                 // 服务器随后改主角的外观属性
-                var look = new ObjProperty { ObjID = 1 };
+                var look = new ObjProperty { ObjID = World.HeroId };
                 look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
                 GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
             }
             Close(UIDefine.WardrobePanel);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
@@ -449,10 +414,10 @@ namespace Game.Tests
         [Fact]
         public void PetBookModelsPreviewAndUpgrade()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_PetBookExp, 100));
-            Singleton<PetModule>.Instance.Startup();
-            HeroAppears(); // 主角属性的变化经主角实体
+            MainView main = World.Enter();
+            var exp = new ObjProperty { ObjID = World.HeroId };
+            exp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBookExp, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, exp);
             var pet = new ObjProperty { ObjID = 901 };
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
             {
@@ -462,7 +427,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             var view = Shown<PetView>(UIDefine.PetView);
             Click(view.view.GetChild("propCom").asCom.GetChild("stageCom").asCom.GetChild("btnManual"));
             var book = Shown<PetBookView>(UIDefine.PetBookView);
@@ -474,8 +439,8 @@ namespace Game.Tests
             Assert.Equal("小狼", agent.GetComponent<ComPet>().GetName());
             Close(UIDefine.PetBookView);
 
-            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从菜单打开，到图鉴页签
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             view = Shown<PetView>(UIDefine.PetView);
             new MidPetView(view.view).ctPage.selectedIndex = 3;
             var sub = new MidPetBookSubView(view.view.GetChild("petBookCom").asCom);
@@ -490,12 +455,11 @@ namespace Game.Tests
             Click(sub.btnUpLevel);
             GameHarness.Expect(ClientCmdDef.C_PET_BOOK_UPGRADE, PetUpgrade.Parser);
             GameHarness.Push(ServerCmdDef.S_PET_BOOK_UPGRADE, new PetUpgrade { Res = 0 });
-            var change = new ObjProperty { ObjID = 1 };
+            var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBook, ValType = 8, StrValue = new PetBook { BookLevel = 1 }.ToByteString() });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             Assert.Equal("1", sub.textLevel.text);
             Close(UIDefine.PetView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
         [Fact]
