@@ -49,22 +49,18 @@ namespace Game.Tests
 
         private static GComponent View(UIPanelType type) => UIMgr.Instance.GetPanel(type.name)?.view;
 
-        /// <summary>主界面打开的聊天窗口：世界频道收到的一行显示出来；表情面板插入表情，发送带上表情；含敏感词的不发；系统公告走马灯。</summary>
+        /// <summary>世界里主界面的聊天条展开的聊天窗口：世界频道收到的一行显示出来；表情面板插入表情，发送带上表情；含敏感词的不发；系统公告走马灯。</summary>
         [Fact]
         public void ChatViewShowsLinesSendsEmojiFiltersAndScrollsNotices()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
-                (PropCode.Attr_RechargeTotalRMB, 100));
-            Singleton<ChatModule>.Instance.Startup();
-            // 主角数据到来后 CharModule 广播 GET_ROLE_INFO：聊天设置（各频道收不收）读出
-            Singleton<EventCenter>.Instance.Broadcast(EventEnum.GET_ROLE_INFO);
+            MainView main = World.Enter(50);
+            var paid = new ObjProperty { ObjID = World.HeroId };
+            paid.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_RechargeTotalRMB, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, paid);
             string sep = ChatModule.PARSE_SPLIT;
             // 主界面显示时带页 1 打开聊天窗口，点聊天条展开
-            UIMgr.Instance.ShowPanel(UIDefine.ChatView, 1);
-            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
             var mid = new MidChatView(View(UIDefine.ChatView));
-            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("listChat")));
             Assert.Equal(0, mid.cShow.selectedIndex);
             Assert.Equal(0, mid.cChannel.selectedIndex);
 
@@ -104,22 +100,22 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
             var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
             Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
-            GameHarness.CloseAndBackToLogin(UIDefine.ServerNoticeView, UIDefine.ChatView);
+            UIMgr.Instance.HidePanel(UIDefine.ServerNoticeView);
         }
 
         /// <summary>在世界里点聊天行的头像：玩家名片请求角色信息，回包后列出操作，屏蔽确认后发拉黑请求。</summary>
         [Fact]
         public void ChatLineHeadOpensPlayerCardAndBlacks()
         {
-            World.Enter(50);
+            MainView main = World.Enter(50);
             GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo
             {
                 ChatType = (int)ChatType.World, ChatMsg = "yo", SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
                 ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "yo", "1", "1", "0", "0", "0", "0", "0"),
             });
             var chat = new MidChatView(View(UIDefine.ChatView));
-            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
-            chat.cChannel.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("listChat"))); // 聊天条展开聊天窗口
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(0))); // 世界频道
             GComponent line = chat.listChat.GetChildren().Cast<GComponent>().Last(c => c.GetChild("txtChat").text == "yo");
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(line.GetChild("objPlayer")));
