@@ -25,14 +25,21 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<MarketModule>.Instance.GetHasBuyNum(shopId));
         }
 
+        /// <summary>服务器改主角的这些属性（HERO_PROPERTY_CHANGE 的包体）。</summary>
+        private static ObjProperty Props(params (PropCode code, long value)[] props)
+        {
+            var change = new ObjProperty { ObjID = World.HeroId };
+            foreach (var p in props)
+            {
+                change.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+            }
+            return change;
+        }
+
         /// <summary>魔盒（FunctionUnlockDB 3218 → 跳转 2024）：TreviAwardDB 三档奖池，九格都许好愿后免费许愿一次。</summary>
         [Fact]
         public void MagicBoxWishes()
         {
-            const uint hero = 7911;
-            GameHarness.EnterGame();
-            Singleton<MagicBoxModule>.Instance.Startup();
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10));
             var data = new PrayDate();
             for (int level = 1; level <= 3; level++)
             {
@@ -41,12 +48,10 @@ namespace Game.Tests
                     data.List1.Add(new PrayAwardSelete { Pos1 = level, Pos2 = slot, Pos3 = slot });
                 }
             }
-            GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2024));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.MagicBox);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MagicBoxView));
             var mid = new MidMagicBoxView(UIMgr.Instance.GetPanel(UIDefine.MagicBoxView.name).view);
             Assert.True(mid.itemBox_1.GetChild("itemCommon").visible);
@@ -55,7 +60,10 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(mid.btnWish_1));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PRAY_TAKEOUT_AWARD, PrayDrawState.Parser).Count);
             // 服务器：今天与累计许愿各一次（主角属性），抽中的道具
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10), (PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
+            var wished = new ObjProperty { ObjID = World.HeroId };
+            wished.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FontanaDiCount, IntValue = 1 });
+            wished.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FontanaDiTotalCount, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wished);
             var got = new PrayItemList();
             got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
             GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
@@ -70,23 +78,16 @@ namespace Game.Tests
         [Fact]
         public void LuckyBingoDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<LuckyBingoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1),
-                ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
-            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             var board = new BingGoData { OpenDay = 1 };
             board.Idlist.Add(new BingGo { Id = 1 });
-            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1), ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100)));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3220));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.LuckyBingo);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoView));
             var mid = new MidLuckyBingoView(UIMgr.Instance.GetPanel(UIDefine.LuckyBingoView.name).view);
             Assert.Equal(25, mid.bingoItemList.numItems);
@@ -121,14 +122,10 @@ namespace Game.Tests
         [Fact]
         public void WishPoolWishesFree()
         {
-            GameHarness.EnterGame();
-            Singleton<WishModule>.Instance.Startup();
-            GameHarness.Hero(7914, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2041));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wish);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WishView));
             var mid = new MidWishView(UIMgr.Instance.GetPanel(UIDefine.WishView.name).view);
             Assert.Equal(10, mid.prg.max);
@@ -149,18 +146,12 @@ namespace Game.Tests
         [Fact]
         public void TotoroTreasuryOpensABox()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<TotoroTreasuryModule>.Instance.Startup();
-            GameHarness.Hero(7915, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7916, Constant.ItemId.TotoroTreasureKey, 3));
-            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2037));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.TotoroTreasure);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TotoroTreasuryView));
             var mid = new MidTotoroTreasuryView(UIMgr.Instance.GetPanel(UIDefine.TotoroTreasuryView.name).view);
             Assert.Equal("木宝箱", mid.boxName.text);
@@ -184,16 +175,10 @@ namespace Game.Tests
         [Fact]
         public void CandyHouseSignsIn()
         {
-            GameHarness.EnterGame();
-            Singleton<CandyHouseModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
-            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 }));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2007));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.CandyHouse);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CandyHouseView));
             var mid = new MidCandyHouseView(UIMgr.Instance.GetPanel(UIDefine.CandyHouseView.name).view);
             Assert.Equal(2, mid.shopList.numItems);
@@ -213,20 +198,14 @@ namespace Game.Tests
         [Fact]
         public void PddShopBuysGoods()
         {
-            GameHarness.EnterGame();
-            Singleton<PddShopModule>.Instance.Startup();
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
-            GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            MainView main = BagTests.HeroEnters(((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.PddShop);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.PddShopView));
             var mid = new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view);
             Assert.Equal(2, mid.listGoods.numItems);
@@ -270,20 +249,14 @@ namespace Game.Tests
         [Fact]
         public void QksBoxDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<QksBoxModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 }));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props((PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100)));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2026));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalQksBox);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.QksBoxView));
             var mid = new MidQksBoxView(UIMgr.Instance.GetPanel(UIDefine.QksBoxView.name).view);
             Assert.True(mid.item12.visible);
@@ -316,15 +289,10 @@ namespace Game.Tests
         [Fact]
         public void TaoTaoLeDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<TaoTaoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3216));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FuncSwitchNewTTL);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TaoTaoLeView));
             var mid = new MidTaoTaoLeView(UIMgr.Instance.GetPanel(UIDefine.TaoTaoLeView.name).view);
             Assert.Equal(2, mid.listTab.numItems);
@@ -362,16 +330,10 @@ namespace Game.Tests
         [Fact]
         public void LibraActDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<LibraActModule>.Instance.Startup();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
-            GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023));
+            BagTests.OpenFromMenu(main, EnumFunctionId.LibraAct);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
             GameHarness.Expect(ClientCmdDef.C_GREED_SCALES_DATA, GreedScalesData.Parser);
             var data = new GreedScalesData { TotalItemCount = 450 };

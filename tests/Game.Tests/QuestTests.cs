@@ -17,7 +17,8 @@ namespace Game.Tests
         public const uint HeroId = 7001;
         private static Dictionary<string, bool> _before;
 
-        public static MainView Enter(int level = 1)
+        /// <summary>beforeHero：网关在主角数据之前发来的数据（活动的配置与进度），功能开放在主角数据到来时按它们算出。</summary>
+        public static MainView Enter(int level = 1, Action beforeHero = null)
         {
             GameHarness.EnterGame();
             _before = GameHarness.Panels();
@@ -29,6 +30,7 @@ namespace Game.Tests
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
+            beforeHero?.Invoke();
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
