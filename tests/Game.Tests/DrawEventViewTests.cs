@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 抽奖活动（任务 66）的界面：主界面按钮的跳转打开各活动（它的功能由它的表行和服务器推送开启），
+    /// 抽奖活动（任务 66）的界面：主界面右侧菜单的按钮打开各活动（它的功能由它的表行和服务器推送开启），
     /// 按下抽奖发出请求，服务器的回包更新界面。
     /// </summary>
     public class DrawEventViewTests
