@@ -201,7 +201,8 @@ namespace Game.Tests
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
-            MainView main = BagTests.HeroEnters(((PropCode)Constant.MoneyType.Diamond.PropId, 100));
+            MainView main = World.Enter(10);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props(((PropCode)Constant.MoneyType.Diamond.PropId, 100)));
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
             GameHarness.Drain();
 

@@ -16,17 +16,12 @@ namespace Game.Tests
         [Fact]
         public void FestivalTabsAndDailyGift()
         {
-            GameHarness.EnterGame();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
-            GameHarness.Hero(7501, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            MainView main = World.Enter(10);
             Assert.Same(UIDefine.FestivalRechargeDrawView, Singleton<FestivalActivityModel>.Instance.dictSubViewType[EnumFunctionId.FestivalActivityDraw]);
             GameHarness.Drain();
 
             // 主界面节日活动按钮（FunctionUnlockDB 3209 → 跳转 2018）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalActivity);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FestivalActivityView));
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
             Assert.Equal(4, mid.listTab.numItems); // 每日礼包、每日充值、时装礼包、充值抽大奖（按 AreaPosX）
@@ -64,18 +59,12 @@ namespace Game.Tests
         [Fact]
         public void FestivalPagesClaimAndBuy()
         {
-            GameHarness.EnterGame();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            Singleton<DiscountGiftModule>.Instance.Startup();
-            Singleton<UIModelManager>.Instance.Startup(); // 界面里的模型（如 GameInit 所启，模板预设异步载入）
-            UnityEngine.PlayerLoopRunner.RunFrames(2);
-            GameHarness.Season(); // 登录时推送的赛季（每日充值按赛季开）
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7502, (PropCode.Attr_Level, 10), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = BagTests.HeroEnters((PropCode.Attr_DailyRechargeRMB, 60));
+            var diamonds = new ObjProperty { ObjID = World.HeroId }; // 钱的属性号读表，进世界后才有
+            diamonds.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.Diamond.PropId, IntValue = 1000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, diamonds);
             GameHarness.Drain();
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalActivity);
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
 
             var charge = new TALNEZOGame.MidFestivalActivityDailyChargeView(Page(mid, 1, UIDefine.FestivalActivityDailyChargeView));
@@ -112,18 +101,13 @@ namespace Game.Tests
         [Fact]
         public void GodMoonSpinsWithAKey()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7503, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7504, Constant.ItemId.GodMoonKey, 3));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3267));
+            BagTests.OpenFromMenu(main, EnumFunctionId.GodMoon);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GodMoonView), 100, 1));
             var mid = new Game.MidGodMoonView(UIMgr.Instance.GetPanel(UIDefine.GodMoonView.name).view);
             Assert.StartsWith("0/50", mid.allnum.text);
