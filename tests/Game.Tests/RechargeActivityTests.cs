@@ -14,14 +14,10 @@ namespace Game.Tests
         [Fact]
         public void DiscountGiftPageBuys()
         {
-            GameHarness.EnterGame();
-            Singleton<DiscountGiftModule>.Instance.Startup();
-            GameHarness.Hero(7701, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo(); // 如收到主角数据时（CharModule.OnHeroData）
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3234)); // 右侧菜单的折扣礼包（跳转 3234：充值活动界面的这一页）
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.DiscountGift); // 右侧菜单的折扣礼包（跳转 3234：充值活动界面的这一页）
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
             var mid = new MidRechargeActivityView(UIMgr.Instance.GetPanel(UIDefine.RechargeActivityView.name).view);
             Assert.Equal(6, mid.listTab.numItems); // 3302 的子功能：折扣礼包、零元购、月卡、成长基金、每日礼包、每日充值
@@ -36,7 +32,9 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(buy));
             Assert.Null(GameHarness.Next());
             UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
-            GameHarness.Hero(7701, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 100));
+            var bind = new ObjProperty { ObjID = World.HeroId }; // 服务器改主角的绑钻
+            bind.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.BindDiamond.PropId, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bind);
             Assert.True(Stage.inst.SimulateClick(buy));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_BUY_DISCOUNT_GIFT, DiscountGiftBuyAck.Parser).Id);
             UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
