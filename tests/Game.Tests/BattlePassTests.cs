@@ -15,18 +15,21 @@ namespace Game.Tests
         [Fact]
         public void PassRewardsClaimAndLevelBuy()
         {
-            GameHarness.EnterGame();
-            Singleton<BattlePassModule>.Instance.Startup();
-            GameHarness.Hero(7301, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
-            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
-            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
+            // 登录时网关在主角数据之前发来战令与活动战令的配置（功能开放按它们算），之后是进度
+            MainView main = World.Enter(10, () =>
+            {
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 1 });
+            });
             GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new PassPortData { Type = 1, Level = 2, Exp = 200 });
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new PassPortData { Type = 1, Level = 1, Exp = 100 });
+            var bind = new ObjProperty { ObjID = World.HeroId };
+            bind.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.BindDiamond.PropId, IntValue = 5000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bind);
             GameHarness.Drain();
 
             // 主界面战令按钮（FunctionUnlockDB 3190 → 跳转 2003）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pass);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BattlePassView));
             var mid = new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view);
             Assert.Equal(3, mid.rewardList.numItems);
@@ -56,10 +59,7 @@ namespace Game.Tests
             GameHarness.Frame();
 
             // 活动战令（3191 → 2001）
-            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 1 });
-            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new PassPortData { Type = 1, Level = 1, Exp = 100 });
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2001));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.ActivityPass);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ActivityBattlePassView));
             var act = new MidActivityBattlePassView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassView.name).view);
             Assert.Equal(3, act.rewardList.numItems);
@@ -72,21 +72,15 @@ namespace Game.Tests
         [Fact]
         public void PassMissionsClaimADoneTask()
         {
-            GameHarness.EnterGame();
-            Singleton<BattlePassModule>.Instance.Startup();
-            GameHarness.Hero(7302, (PropCode.Attr_Level, 10));
-            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
-            GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
             var data = new PassPortData { Type = 1, Level = 1 };
             data.Task.Add(new PassPortTaskData { Id = 1, Value = 3 }); // 击败 3 个怪物：完成未领
             data.Task.Add(new PassPortTaskData { Id = 2, Value = 1 });
             data.Task.Add(new PassPortTaskData { Id = 3, Value = 7 }); // 登录 7 天（赛季任务）：完成未领
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 }));
             GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2003));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pass);
             GButton btnTask = new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnTask;
             Assert.True(btnTask.GetChild("redPoint").visible); // 完成未领的每日任务：任务按钮与任务界面每日按钮的红点（BattlePassModel 登记）
             Assert.True(Stage.inst.SimulateClick(btnTask));
