@@ -15,10 +15,7 @@ namespace Game.Tests
         [Fact]
         public void FirstChargeClaimsADay()
         {
-            GameHarness.EnterGame();
-            Singleton<RechargeModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_Job, 1));
+            MainView main = World.Enter(10);
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };
             for (int day = 1; day <= 3; day++)
@@ -26,12 +23,10 @@ namespace Game.Tests
                 state.List.Add(new FirstChargeDirPur { Gears = day, State = 1 });
             }
             GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, state);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
             // 主界面首充按钮（FunctionUnlockDB 3257 → 跳转 2020）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2020));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FirstCharge);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FirstChargeView));
             var mid = new TALNEZOGame.MidFirstChargeView(UIMgr.Instance.GetPanel(UIDefine.FirstChargeView.name).view);
             Assert.Equal(0, mid.DayIndex.selectedIndex);
