@@ -11,16 +11,11 @@ namespace Game.Tests
         [Fact]
         public void SeasonAndOpenServerRushRanks()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            Singleton<RankingModule>.Instance.Startup();
-            // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
-            GameHarness.LoginServerTime();
-            GameHarness.Season();
+            MainView main = World.Enter(30); // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030)); // 赛季冲榜（FunctionUnlockDB 3221）
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush); // 右侧菜单的赛季冲榜（FunctionUnlockDB 3221 → 跳转 2030）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
             var mid = new MidSeasonRushRankView(UIMgr.Instance.GetPanel(UIDefine.SeasonRushRankView.name).view);
             Assert.Equal(2, mid.listRankType.numItems);
@@ -35,7 +30,7 @@ namespace Game.Tests
             Assert.Equal(1, mid.myReward.numItems);
 
             GameHarness.Drain();
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2025)); // 开服冲榜（FunctionUnlockDB 3272）
+            BagTests.OpenFromMenu(main, EnumFunctionId.OpenServerRushRank); // 右侧菜单的开服冲榜（FunctionUnlockDB 3272 → 跳转 2025）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.OpenServerRushRankView), 100, 1));
             Assert.Equal(130, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
 

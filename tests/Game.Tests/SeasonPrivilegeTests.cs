@@ -14,15 +14,11 @@ namespace Game.Tests
         [Fact]
         public void SeasonPrivilegeBuyStateRewardAndBuff()
         {
-            GameHarness.EnterGame();
-            Singleton<SeasonPrivilegeModule>.Instance.Startup();
-            GameHarness.Hero(7801, (PropCode.Attr_Level, 10));
-            GameHarness.Season(1);
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
             // 主界面赛季特权按钮（FunctionUnlockDB 3311 → 跳转 3311）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3311));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonPrivilege);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SeasonPrivilegeView));
             var mid = new MidSeasonPrivilegeView(UIMgr.Instance.GetPanel(UIDefine.SeasonPrivilegeView.name).view);
             Assert.Equal("1", mid.txtSeason.text);

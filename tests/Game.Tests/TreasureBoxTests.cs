@@ -14,10 +14,7 @@ namespace Game.Tests
         [Fact]
         public void WorkshopPutsInABoxAndSpeedsUp()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<TreasureBoxModule>.Instance.Startup();
-            GameHarness.Hero(7941, (PropCode.Attr_Level, 10));
+            MainView main = World.Enter(10);
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(941, 10801, 2)); // 青铜宝箱：开启 600 秒
             bag.PakageItem_.Add(BagTests.Item(942, TreasureBoxModule.TimeItem, 5)); // 加速道具：每个 600 秒
@@ -30,14 +27,12 @@ namespace Game.Tests
             {
                 slots.List.Add(new TreasureWorkshopInfo { Id = id });
             }
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
             GameHarness.Drain();
             Assert.True(RedManager.Instance.GetRedState(21)); // 背包里有宝箱（道具类型 7）又有空槽：工坊红点亮
 
             // 主界面菜单的宝箱工坊（FunctionUnlockDB 3212 → 跳转 2038）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2038));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.TreasureBox);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxView));
             var mid = new MidTreasureBoxView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxView.name).view);
             GList boxes = mid.boxTab1.GetChild("boxList").asList;
