@@ -12,19 +12,11 @@ namespace Game.Tests
         [Fact]
         public void MedalAchievementsFromTheServerAndTalentDetail()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
-                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
-            Singleton<SeasonMedalModule>.Instance.Startup();
-            // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonAchievement);
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.SeasonSkill);
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.Season);
-            GameHarness.Season();
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var season = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.True(season.btnAchieve.visible);

@@ -11,15 +11,11 @@ namespace Game.Tests
         [Fact]
         public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
-                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.MilitaryRank); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            GameHarness.Season();
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
             var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var mid = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.Equal("第一赛季", mid.txtSeaonName.text);
@@ -42,7 +38,7 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
 
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
             GameHarness.DestroyPanelsSince(panels);
         }
