@@ -18,10 +18,9 @@ namespace Game.Tests
         public void WelfareSignAndPointGiftTabs()
         {
             Singleton<WeChatPointGiftModel>.Instance.Clear(); // 这次登录还没看过点券页（别的测试看过；换角色时 GameManager 这样清）
-            BagTests.HeroEnters((PropCode.Attr_RechargeTotalRMB, 6), (PropCode.Attr_WeChatScoreStatus, 0));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_RechargeTotalRMB, 6), (PropCode.Attr_WeChatScoreStatus, 0));
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, new ALLEverydaySignInfo());
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2040)); // 主界面福利按钮的跳转
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Fuli); // 主界面的福利按钮
             GList tabs = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetChild("tagList").asList;
             Assert.True(Red(tabs.GetChild("btnSign")));
             Assert.True(tabs.GetChild("PointGift").visible);
@@ -101,14 +100,13 @@ namespace Game.Tests
         [Fact]
         public void DrawEventButtons()
         {
-            BagTests.HeroEnters((PropCode.Attr_GreedScalesFreeCount, 0));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_GreedScalesFreeCount, 0));
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, new MysteriousMerchantData { RemainTurnNum = 1 });
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223)); // 主界面的拼单按钮
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.PddShop); // 主界面的拼单按钮
             Assert.True(Red(new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view).btnGetCoupon));
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023)); // 主界面的天秤按钮
+            BagTests.OpenFromMenu(main, EnumFunctionId.LibraAct); // 主界面的天秤按钮
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
             Assert.True(Red(new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view).tab1));
             BagTests.CloseView(UIDefine.LibraActView);
