@@ -18,10 +18,12 @@ namespace Game.Tests
         public const uint HeroId = 7001;
         private static Dictionary<string, bool> _before;
 
-        public static MainView Enter(int level = 1) => Enter(level, new (PropCode, object)[0]);
+        public static MainView Enter(int level = 1) => Enter(level, null, new (PropCode, object)[0]);
 
-        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）。</summary>
-        public static MainView Enter(int level, params (PropCode code, object value)[] props)
+        public static MainView Enter(int level, params (PropCode code, object value)[] props) => Enter(level, null, props);
+
+        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）；beforeHero：网关在主角数据之前发来的数据（活动的配置与进度），功能开放在主角数据到来时按它们算出。</summary>
+        public static MainView Enter(int level, Action beforeHero, params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
             _before = GameHarness.Panels();
@@ -34,6 +36,7 @@ namespace Game.Tests
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
+            beforeHero?.Invoke();
             var hero = new ObjProperty { ObjID = HeroId };
             var extra = Props(props);
             hero.Objprops.Add(Props(level).Where(p => !extra.Any(e => e.ProperCode == p.ProperCode))); // 带的属性换下同名的

@@ -17,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void FirstChargeClaimsADay()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };
             for (int day = 1; day <= 3; day++)
@@ -28,8 +28,7 @@ namespace Game.Tests
             GameHarness.Drain();
 
             // 主界面首充按钮（FunctionUnlockDB 3257 → 跳转 2020）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2020));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FirstCharge);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FirstChargeView));
             var mid = new TALNEZOGame.MidFirstChargeView(UIMgr.Instance.GetPanel(UIDefine.FirstChargeView.name).view);
             Assert.Equal(0, mid.DayIndex.selectedIndex);

@@ -13,10 +13,10 @@ namespace Game.Tests
         [Fact]
         public void SeasonAndOpenServerRushRanks()
         {
-            World.Enter(30); // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
+            MainView main = World.Enter(30); // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030)); // 赛季冲榜（FunctionUnlockDB 3221）
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush); // 右侧菜单的赛季冲榜（FunctionUnlockDB 3221 → 跳转 2030）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
             var mid = new MidSeasonRushRankView(UIMgr.Instance.GetPanel(UIDefine.SeasonRushRankView.name).view);
             Assert.Equal(2, mid.listRankType.numItems);
@@ -31,7 +31,7 @@ namespace Game.Tests
             Assert.Equal(1, mid.myReward.numItems);
 
             GameHarness.Drain();
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2025)); // 开服冲榜（FunctionUnlockDB 3272）
+            BagTests.OpenFromMenu(main, EnumFunctionId.OpenServerRushRank); // 右侧菜单的开服冲榜（FunctionUnlockDB 3272 → 跳转 2025）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.OpenServerRushRankView), 100, 1));
             Assert.Equal(130, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
         }

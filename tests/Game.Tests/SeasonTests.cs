@@ -13,10 +13,10 @@ namespace Game.Tests
         [Fact]
         public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
         {
-            World.Enter(30, (PropCode.Attr_MilitaryRankLevel, 1));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var mid = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.Equal("第一赛季", mid.txtSeaonName.text);
@@ -54,7 +54,7 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
 
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
         }
     }
