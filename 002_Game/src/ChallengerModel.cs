@@ -212,7 +212,8 @@ public class ChallengerModel : Singleton<ChallengerModel>
             settlement.TeamRank, settlement.CollectScore, settlement.ResidueTeam);
         _hasSettlement = true;
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerResultUpdata);
-        ShowRankUI(3);
+        // 退出倒计时：服务器阶段消息给出的本阶段结束时间还剩的秒数
+        ShowRankUI(3, _endTime > 0 ? _endTime - Singleton<TimeManager>.Instance.ServerTimeSecInt : 0);
     }
 
     /// <summary>
@@ -424,14 +425,14 @@ public class ChallengerModel : Singleton<ChallengerModel>
     #region 界面
 
     /// <summary>
-    /// 打开排行界面的第 sel 页（0 周榜 1 队伍 2 个人 3 结算）；cResult 页 1 表示已有本局结算
+    /// 打开排行界面的第 sel 页（0 周榜 1 队伍 2 个人 3 结算）；cResult 页 1 表示已有本局结算；lastTime 大于 0 时显示退出倒计时
     /// </summary>
-    public void ShowRankUI(int sel)
+    public void ShowRankUI(int sel, int lastTime = 0)
     {
         GameData data = new GameData();
         data["sel"] = sel;
         data["res"] = _hasSettlement ? 1 : 0;
-        data["lastTime"] = 0;
+        data["lastTime"] = lastTime;
         MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.ChallengerRankView, 0, false, data);
     }
 

@@ -27,6 +27,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACView), 100, 1));
             var mid = new MidACView(UIMgr.Instance.GetPanel(UIDefine.ACView.name).view);
             Assert.Equal(2, mid.itemList.numItems); // 第一章的两件收集物
+            Assert.Equal(2, mid.monsterList.numItems); // 第一章的两个征服怪物（组 5）
 
             Assert.True(Stage.inst.SimulateClick(mid.mapItem)); // 没有碎片可用：打开藏宝图收集
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACCollectView), 100, 1));

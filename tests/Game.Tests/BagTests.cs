@@ -94,6 +94,37 @@ namespace Game.Tests
             CloseView(UIDefine.BagView);
         }
 
+        /// <summary>背包的一键开启（任务 20）：普通与随机礼包（礼包类型 1、3）各整叠发一条使用请求，自选礼包（类型 2）不开。</summary>
+        [Fact]
+        public void BagQuickUseOpensAllGifts()
+        {
+            MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(Item(821, 10006, 3));
+            bag.PakageItem_.Add(Item(822, 10007, 2));
+            bag.PakageItem_.Add(Item(823, 10005, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            OpenFromMenu(main, EnumFunctionId.Bag);
+            var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+            GButton openAll = page.quickCom.asCom.GetChild("listQuickUse").asList.GetChildAt(1).asButton;
+            Assert.Equal("一键开启", openAll.title);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(openAll));
+            var used = new Dictionary<uint, uint>();
+            for (var req = GameHarness.Next(); req != null; req = GameHarness.Next())
+            {
+                if (req.Value.id == ClientCmdDef.USE_ITEM)
+                {
+                    UseItem use = UseItem.Parser.ParseFrom(req.Value.body);
+                    used.Add(use.ObjID, use.Num);
+                }
+            }
+            Assert.Equal(new Dictionary<uint, uint> { { 821, 3 }, { 822, 2 } }, used);
+
+            CloseView(UIDefine.BagView);
+        }
+
         /// <summary>点主界面菜单里该功能的按钮（ComMenuView：按功能开放表的 InterfaceId 跳转界面）。</summary>
         public static void OpenFromMenu(MainView main, EnumFunctionId funId)
         {

@@ -15,6 +15,7 @@ namespace Game.Tests
             GameHarness.EnterGame();
             GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
             Singleton<RankingModule>.Instance.Startup();
+            Singleton<ChallengerModule>.Instance.Startup();
             GameHarness.Season();
             GameHarness.Drain();
             var panels = GameHarness.Panels();
@@ -43,6 +44,17 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRewardView), 100, 1));
             var reward = new MidChallengerRewardView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRewardView.name).view);
             Assert.Equal(2, reward.rankPerList.numItems); // 个人榜的两档奖励（ChallengerFortressRewardDB 组 2）
+
+            UIMgr.Instance.HidePanel(UIDefine.ChallengerRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.ChallengerRankView);
+
+            // 结算阶段（阶段 1，ChallengerFortressDB 的 StageTime 给它 60 秒）里来的结算：结算页显示退出按钮，倒计时读本阶段剩下的秒数
+            GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SELECT_STAGE_DATA, new ChallengerFortressStage { Stage = 1, ActivityID = 1, BeginTime = TimeManager.Instance.ServerTimeSecInt });
+            GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SETTLEMENT, new ChallengerFortressSettlement { Rank = 3, Score = 80 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));
+            rank = new MidChallengerRankView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRankView.name).view);
+            Assert.Equal(3, rank.ctRankType.selectedIndex);
+            Assert.True(rank.resultCom.GetChild("btnExit").visible);
 
             GameHarness.DestroyPanelsSince(panels);
         }

@@ -79,6 +79,7 @@ namespace Game.Tests
             var common = new MidCommonRankView(UIMgr.Instance.GetPanel(UIDefine.CommonRankView.name).view);
             Assert.Equal(1, common.listRank.numItems);
             Assert.Equal("me", common.listRank.GetChildAt(0).asCom.GetChild("textName").text);
+            Assert.Equal(2, common.listAward.numItems); // 本阶段世界首领（GlobalBossId 1）的两档奖励（GlobalBossRankDB）
             GameHarness.CloseAndBackToLogin(UIDefine.ChatTipPlayerView, UIDefine.CommonRankView, UIDefine.RankingView);
         }
     }

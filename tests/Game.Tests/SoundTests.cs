@@ -24,5 +24,17 @@ namespace Game.Tests
             Assert.Equal(0.8f, PlayerPrefs.GetFloat("volSound", 0f));
             SettingModel.Instance.SetBoolApp(SystemType.Music, true);
         }
+
+        /// <summary>地图音乐（任务 80）：进世界放主城的音乐（MapDB 的 MusicId），换到野外换成野外的音乐。</summary>
+        [Fact]
+        public void EachMapPlaysItsMusic()
+        {
+            World.Enter();
+            AudioEffect music = AudioManager.Instance.transform.Find("objMusic").GetComponent<AudioEffect>();
+            Assert.True(music.IsSamePath("Audio/music/city.wav"));
+            World.SwitchMap(new NetCmd.AppearMapProperty { MapCode = "1002", MapName = "野外" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "1002");
+            Assert.True(music.IsSamePath("Audio/music/field.wav"));
+            World.Leave();
+        }
     }
 }
