@@ -69,7 +69,7 @@ public partial class LanguageText {
         dictText["FunOpenUnlock_Close_KuaFu"] = "跨服地图中暂未开放";
         dictText["Fun_Open_Errcode_5"] = "等级不足";
         dictText["Fun_Open_Tip1"] = "请先加入公会";
-        dictText["Fun_Open_Tip2"] = "尚未学会该合成配方";
+        dictText["Fun_Open_Tip2"] = "无法使用该合成配方";
         dictText["Fun_Open_Tip3"] = "该副本尚未解锁";
         dictText["Global_BuyItem_5"] = "已拥有该气泡";
         dictText["Global_NoneActivity"] = "活动暂未开启";
@@ -114,7 +114,7 @@ public partial class LanguageText {
         dictText["Guild_Tishi_70"] = "公会名称至少2个字";
         dictText["Guild_Tishi_71"] = "只有会长可以修改";
         dictText["Guild_Tishi_72"] = "没有任何修改";
-        dictText["Guild_Tishi_78"] = "公会光辉不足";
+        dictText["Guild_Tishi_78"] = "没有可兑换的光辉";
         dictText["Guild_Tishi_8"] = "没有权限";
         dictText["Guild_Tishi_9"] = "该成员已是此职务";
         dictText["Guild_Ui_15"] = "[color=#{0}]{1}[/color]";
@@ -125,7 +125,7 @@ public partial class LanguageText {
         dictText["ItemTips2"] = "你还没有加入公会";
         dictText["ItemTipsUI10"] = "道具已解锁";
         dictText["ItemTipsUI9"] = "道具已锁定";
-        dictText["LibraActErr_10912"] = "抽取次数不足";
+        dictText["LibraActErr_10912"] = "传输次数已达活动上限";
         dictText["LimitTimeStr_4"] = "暂无限时活动";
         dictText["LimitTimeStr_5"] = "活动未开启";
         dictText["MiniMap_2"] = "当前地图无法切换线路";
@@ -147,7 +147,7 @@ public partial class LanguageText {
         dictText["Relive_07"] = "没有队友，无法求救";
         dictText["Relive_09"] = "你没有死亡";
         dictText["RidingError_12"] = "当前状态无法骑乘";
-        dictText["RidingText_15"] = "请选择坐骑";
+        dictText["RidingText_15"] = "尚未获得";
         dictText["RidingText_18"] = "请前往获取";
         dictText["RollTaskTip_2"] = "队伍已创建";
         dictText["SeasonMedal_16"] = "没有可洗练的属性";
@@ -216,7 +216,7 @@ public partial class LanguageText {
         dictText["TipsFindWayError"] = "无法到达目标位置";
         dictText["TipsMonsterRefresh_3"] = "领地战中无法寻路";
         dictText["WingError_20"] = "当前状态无法飞行";
-        dictText["WingText_15"] = "请选择光环";
+        dictText["WingText_15"] = "尚未获得";
         dictText["WingText_21"] = "暂无获取途径";
         dictText["WingText_26"] = "请先装备翅膀";
         dictText["WingText_27"] = "尚未学会飞行技能";
@@ -235,7 +235,7 @@ public partial class LanguageText {
         dictText["tips_2"] = "兑换成功";
         dictText["tips_3"] = "该兑换码已使用过";
         dictText["AC_Text29"] = "{0}进度：{1}/{2}";
-        dictText["AC_Text9"] = "悬赏任务已刷新";
+        dictText["AC_Text9"] = "已刷新";
         dictText["AIManager_2"] = "当前没有可攻击的目标";
         dictText["AutoComBat_01"] = "没有可用的药品";
         dictText["AutoComBat_02"] = "生命值已满";
@@ -248,7 +248,7 @@ public partial class LanguageText {
         dictText["BattlePassUI_1"] = "活动已结束";
         dictText["Battle_Invalid_Target"] = "无效的目标";
         dictText["Battle_TooFar"] = "距离太远";
-        dictText["BlessUi_11"] = "祝福值尚未用完";
+        dictText["BlessUi_11"] = "本时段的祝福已领取";
         dictText["BlessUi_13"] = "祝福值已满";
         dictText["BlessUi_16"] = "还未到领取时间";
         dictText["BountyView_5"] = "任务数量已达上限";
@@ -568,7 +568,7 @@ public partial class LanguageText {
         dictText["TerriTory_61"] = "刚离开战场，{0}后才能再次进入";
         dictText["TerriTory_85"] = "{0}后才能再次进入";
         dictText["TerriTory_88"] = "领地战中无法挑战";
-        dictText["TerriTory_90"] = "需要{0}级{1}";
+        dictText["TerriTory_90"] = "{0}-{1}期间无法进入开荒";
         dictText["TerriTory_Strategy_21"] = "{0}次数不足";
         dictText["TerriTory_Strategy_22"] = "{0}只能对自己的领地使用";
         dictText["TerriTory_Strategy_23"] = "该策略已生效";
@@ -711,7 +711,7 @@ public partial class LanguageText {
         dictText["PetUI_55"] = "确定替换技能{0}吗？";
         dictText["Posture_3"] = "确定切换吗？";
         dictText["Posture_4"] = "确定重置吗？";
-        dictText["PrivilegeTips_2"] = "需要{0}特权，是否花费{1}开通？";
+        dictText["PrivilegeTips_2"] = "是否免费开通{0}（{1}天）？";
         dictText["PrivilegeTips_4"] = "当前特权还未到期，确定继续吗？";
         dictText["PrivilegeTips_5"] = "需要{0}，是否前往开通？";
         dictText["PrivilegeView_17"] = "需要{0}，是否前往开通？";
@@ -1161,7 +1161,7 @@ public partial class LanguageText {
         dictText["GoldEquipUI_2"] = "强化+{0}";
         dictText["GoldEquipUI_20"] = "战力：{0}";
         dictText["GoldEquipUI_22"] = "保留强化等级：{0}";
-        dictText["GoldEquipUI_23"] = "保留觉醒星级：{0}~{1}";
+        dictText["GoldEquipUI_23"] = "保留觉醒星级：{1}~{0}";
         dictText["GoldEquipUI_24"] = "保留觉醒星级：{0}";
         dictText["GoldEquipUI_25"] = "保留词条数量：{0}~{1}";
         dictText["GoldEquipUI_26"] = "保留词条数量：{0}";
@@ -2098,5 +2098,14 @@ public partial class LanguageText {
         dictText["PetColorFont_4"] = "紫色";
         dictText["PetColorFont_5"] = "橙色";
         dictText["PetColorFont_6"] = "红色";
+        dictText["StoreBazaarTab_1"] = "道具";
+        dictText["StoreBindTab_1"] = "道具";
+        dictText["StoreRechargeTab_1"] = "钻石";
+        dictText["OpenRankType_130"] = "深渊榜";
+        dictText["OpenRankType_131"] = "妖兽榜";
+        dictText["OpenRankType_132"] = "战力榜";
+        dictText["OpenRankScore_130"] = "深渊层数";
+        dictText["OpenRankScore_131"] = "击杀积分";
+        dictText["OpenRankScore_132"] = "战力";
     }
 }

@@ -24,6 +24,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
             var mid = new MidChallengerView(UIMgr.Instance.GetPanel(UIDefine.ChallengerView.name).view);
             Assert.Equal(1, Singleton<ChallengerModel>.Instance.GetChallengerFortressControlCfg().ID); // 界面读的场次
+            Assert.Equal("开放时间：周二,周四,周六", mid.openTips.text); // 场次的 OpenWeek 2,4,6
 
             Assert.True(Stage.inst.SimulateClick(mid.btnRank));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));

@@ -64,6 +64,10 @@ namespace Game.Tests
             CSRankClickLike like = GameHarness.Expect(ClientCmdDef.C_RANK_CLICK_LIKE, CSRankClickLike.Parser);
             Assert.Equal("42", like.DstPlayerId);
             Assert.Equal(101, like.Rankid);
+            GameHarness.Push(ServerCmdDef.S_RANK_CLICK_LIKE, new CSRankClickLike { DstPlayerId = "42", Rankid = 101, Res = 1 }); // 点赞被拒：提示原因
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+            Assert.True(GameHarness.RunFramesUntil(() => tips.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "今天已经为该玩家点过赞了"), 600));
 
             Assert.True(Stage.inst.SimulateClick(tabs[1]));
             Assert.Equal(102, GameHarness.Expect(ClientCmdDef.C_RANK_COMBAT_SHINE_LIST_REQ, CombatAndShineRankList.Parser).RankId);
