@@ -265,7 +265,7 @@ public class BagItemSubView : UISubViewBase
         int idx = _listBagItems.IndexOf(item);
         if (idx == -1)
         {
-            Singleton<ToolManager>.Instance.ShowLineTip("QuickEquip_2");
+            Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("QuickEquip_2");
             return;
         }
         // Scroll first so the virtual list has a child for idx, then map the item index to that

@@ -12,11 +12,11 @@ public partial class LanguageText {
         dictText["AC_Text34"] = "只能查看当前和上一赛季";
         dictText["AIManager_1"] = "当前没有可攻击的目标";
         dictText["AutoComBat_05"] = "飞行战斗中无法进行此操作";
-        dictText["BagUI_01"] = "起飞准备中无法进行此操作";
+        dictText["BagUI_01"] = "请稍后再试";
         dictText["BindPhone_1"] = "请输入验证码";
         dictText["BindPhone_3"] = "请输入手机号";
         dictText["BindPhone_4"] = "手机绑定成功";
-        dictText["BountyError_2"] = "请选择要购买的次数";
+        dictText["BountyError_2"] = "道具不足";
         dictText["BountyView_1"] = "今日悬赏次数已用完";
         dictText["BountyView_3"] = "剩余悬赏次数不足";
         dictText["CarnivalView_1"] = "次数不足，无法十连抽";
@@ -212,7 +212,7 @@ public partial class LanguageText {
         dictText["TerriTory_Strategy_28"] = "该领地没有进攻方";
         dictText["TerriTory_Strategy_29"] = "该策略已生效";
         dictText["TipLabel_32"] = "购买成功";
-        dictText["Tip_Sensitive_Word"] = "含有敏感字，请重新输入";
+        dictText["Tip_Sensitive_Word"] = "含有敏感字或非法字符，请重新输入";
         dictText["TipsFindWayError"] = "无法到达目标位置";
         dictText["TipsMonsterRefresh_3"] = "领地战中无法寻路";
         dictText["WingError_20"] = "当前状态无法飞行";
@@ -1223,7 +1223,7 @@ public partial class LanguageText {
         dictText["Guild_Tishi_24"] = "公会将于{0}解散";
         dictText["Guild_Tishi_25"] = "解散公会";
         dictText["Guild_Tishi_26"] = "取消解散";
-        dictText["Guild_Tishi_40"] = "确定要将{0}（战力{1}，军衔{2}）移出公会吗？";
+        dictText["Guild_Tishi_40"] = "确定要将该成员移出公会吗？";
         dictText["Guild_Tishi_43"] = "还可输入{0}字";
         dictText["Guild_Tishi_47"] = "选择公会查看详情";
         dictText["Guild_Tishi_48"] = "将向可加入的公会发送申请，是否继续？";
@@ -2107,5 +2107,35 @@ public partial class LanguageText {
         dictText["OpenRankScore_130"] = "深渊层数";
         dictText["OpenRankScore_131"] = "击杀积分";
         dictText["OpenRankScore_132"] = "战力";
+        dictText["EquipTipCom_AddAttrTitle"] = "{0}：";
+        dictText["EquipTipCom_AddAttrTitle2"] = "{0}：";
+        dictText["EquipTipCom_18"] = "{0}";
+        dictText["EquipTipCom_AttrValue2"] = "{0}-{1}";
+        dictText["EquipTipCom_AddAttrTitle3"] = "{0}";
+        dictText["EquipTipCom_AddAttrTitle4"] = "{0}（未激活）";
+        dictText["FragmentInlayLevel_1"] = "1级";
+        dictText["FragmentInlayLevel_2"] = "2级";
+        dictText["FragmentInlayLevel_3"] = "3级";
+        dictText["FragmentInlayLevel_4"] = "4级";
+        dictText["FragmentInlayLevel_5"] = "5级";
+        dictText["FragmentInlayLevel_6"] = "6级";
+        dictText["Guild_Tishi_1"] = "没有可申请的公会";
+        dictText["Guild_Tishi_3"] = "已向可加入的公会发送申请";
+        dictText["MainViewTihsi_3"] = "传送中";
+        dictText["MainViewTihsi_6"] = "重新登录中";
+        dictText["MainViewTihsi_8"] = "离开中";
+        dictText["MainViewTihsi_9"] = "召集中";
+        dictText["MainViewTihsi_10"] = "离队中";
+        dictText["PVP_10"] = "红名惩罚：{0}的强化等级降为+{1}";
+        dictText["PVP_11"] = "{0}的强化等级降为+{1}";
+        dictText["PetUI_48"] = "该宠物正在出战阵位中，确定继续吗？";
+        dictText["PetUI_49"] = "该宠物正在助战阵位中，确定继续吗？";
+        dictText["QuickEquip_2"] = "该装备已不在背包中";
+        dictText["StageTip_8"] = "尚未达到该等级";
+        dictText["TipLine_2"] = "获得{0}×{1}";
+        dictText["TipLine_3"] = "获得{0}×{1}";
+        dictText["StrengthenCode0_0"] = "强化成功";
+        dictText["eErr_LvlupStar_0"] = "升星成功";
+        dictText["NpcShopBuyError_0"] = "购买成功";
     }
 }

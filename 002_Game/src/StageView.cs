@@ -412,7 +412,7 @@ public class StageView : UIPanelBase
         // claim is sent.
         if (selectLevel > level)
         {
-            Singleton<ToolManager>.Instance.ShowLineTip("StageTip_8");
+            Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("StageTip_8");
             return;
         }
 
