@@ -320,6 +320,7 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(optList.GetChildAt(1).asCom.GetChild("btnUnLock"));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.Equal("是否消耗钻石×200解锁新方案？", UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("txtContent").text); // GlobalDB 的 2:200，道具 2 的名字
             Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
             Close(UIDefine.SkillOptView, UIDefine.SkillView);

@@ -57,6 +57,7 @@ namespace Game.Tests
             Assert.Equal(2, row.numChildren);
             Assert.True(Stage.inst.SimulateClick(row.GetChildAt(0)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonMedalSkillView), 100, 1));
+            Assert.Equal("消耗赛季成就点", new FairyGUI.MidSeasonMedalSkillView(UIMgr.Instance.GetPanel(UIDefine.SeasonMedalSkillView.name).view).txtCost.text); // TalentDB 的消耗道具 46
 
             GameHarness.DestroyPanelsSince(panels);
         }
