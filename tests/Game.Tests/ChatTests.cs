@@ -134,7 +134,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.ROLE_INFO, reply);
             var card = new MidChatTipPlayerView(View(UIDefine.ChatTipPlayerView));
             Assert.True(card.listBtns.numItems >= 4);
+            Assert.Equal("查看信息", card.listBtns.GetChildAt(0).asButton.title); // 名片按钮的字：TipPlayerBtn_{按钮类型}
             // 最后一个是屏蔽（不在黑名单里）
+            Assert.Equal("拉黑", card.listBtns.GetChildAt(card.listBtns.numItems - 1).asButton.title);
             Assert.True(Stage.inst.SimulateClick(card.listBtns.GetChildAt(card.listBtns.numItems - 1)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             Assert.True(Stage.inst.SimulateClick(View(UIDefine.CommonCheckView).GetChild("btnOk")));

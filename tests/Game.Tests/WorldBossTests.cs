@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -27,6 +28,9 @@ namespace Game.Tests
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3264));
             GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser); // 无包体的请求
             GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+            Assert.True(GameHarness.RunFramesUntil(() => tips.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "当前状态无法前往世界首领"), 600)); // WorldBossError_3
 
             // 首领所在的副本地图：伤害排行
             World.SwitchMap(new AppearMapProperty { MapCode = "2001_101" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "2001");
