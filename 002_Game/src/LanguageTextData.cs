@@ -150,7 +150,7 @@ public partial class LanguageText {
         dictText["RidingText_15"] = "尚未获得";
         dictText["RidingText_18"] = "请前往获取";
         dictText["RollTaskTip_2"] = "队伍已创建";
-        dictText["SeasonMedal_16"] = "没有可洗练的属性";
+        dictText["SeasonMedal_16"] = "暂无增益属性";
         dictText["SeasonMedal_17"] = "剩余次数不足";
         dictText["SeasonMedal_18"] = "条件不足，无法学习";
         dictText["SeasonMedal_26"] = "尚未激活任何天赋";
@@ -164,7 +164,7 @@ public partial class LanguageText {
         dictText["SelectRoleView_1"] = "请先创建角色";
         dictText["Setting_3"] = "复制成功";
         dictText["SkillModule_1"] = "当前武器无法使用该技能";
-        dictText["SkillModule_2"] = "洞察状态下无法使用";
+        dictText["SkillModule_2"] = "龙化状态下才能使用该技能";
         dictText["SkillModule_3CN"] = "法力不足";
         dictText["SkillView_SkillLackSkillLv"] = "等级不足";
         dictText["SkillView_SkillLackSkilled"] = "熟练度不足";
@@ -255,7 +255,7 @@ public partial class LanguageText {
         dictText["CallBossTips1"] = "只有队长可以召唤";
         dictText["CallBossTips2"] = "积分不足，无法召唤";
         dictText["CallBossTips3"] = "首领已出现";
-        dictText["ChallengerEquipUI_13"] = "请先解锁属性";
+        dictText["ChallengerEquipUI_13"] = "觉醒成功，解锁了新属性";
         dictText["ChallengerEquipUI_15"] = "幻化值不足";
         dictText["ChallengerEquipUI_34"] = "没有可用的{0}";
         dictText["ChallengerEquipUI_49"] = "强化成功";
@@ -276,7 +276,7 @@ public partial class LanguageText {
         dictText["ComposeViewResult_3"] = "请先开启上一个宝箱";
         dictText["ComposeView_6"] = "请选择要合成的物品";
         dictText["ConstellationFloow_0"] = "已开启星座跟随";
-        dictText["ConstellationFloow_1"] = "尚未激活星座";
+        dictText["ConstellationFloow_1"] = "已关闭星座跟随";
         dictText["Constellation_8"] = "已达到满级";
         dictText["Constellation_9"] = "该星座尚未开启";
         dictText["DailyExperience_14"] = "条件不足，无法领取";
@@ -307,7 +307,7 @@ public partial class LanguageText {
         dictText["EquipUpStarUI_1"] = "材料数量不足";
         dictText["EquipUpStarUI_2"] = "已取消选择";
         dictText["EquipUpStarUI_3"] = "装备已满星";
-        dictText["EquipUpStarUI_4"] = "材料已选满";
+        dictText["EquipUpStarUI_4"] = "已升星的纹饰不能作为材料";
         dictText["EquipUpgradeMax"] = "已达到最高等级";
         dictText["FestivalExchange_1"] = "兑换成功";
         dictText["FestivalExchange_2"] = "材料不足，无法兑换";
@@ -350,8 +350,8 @@ public partial class LanguageText {
         dictText["Global_CDText"] = "请{0}秒后再操作";
         dictText["Global_Copy"] = "复制成功";
         dictText["Global_NotEnough"] = "{0}不足";
-        dictText["GoldEquipUI_13"] = "请先解锁属性";
-        dictText["GoldEquipUI_15"] = "进度不足";
+        dictText["GoldEquipUI_13"] = "觉醒成功，解锁了新词条";
+        dictText["GoldEquipUI_15"] = "幻化值不足";
         dictText["GoldEquipUI_34"] = "没有可用的{0}";
         dictText["GrowthFund_1"] = "{0}级才能购买";
         dictText["GuardCErrorCode_1"] = "操作失败";
@@ -452,7 +452,7 @@ public partial class LanguageText {
         dictText["PetUI_37"] = "已喂食";
         dictText["PetUI_38"] = "宠物已满级";
         dictText["PetUI_39"] = "操作失败";
-        dictText["PetUI_41"] = "宠物饱食度已满";
+        dictText["PetUI_41"] = "宠物饱食度已恢复";
         dictText["PetUI_42"] = "没有可用的食物";
         dictText["PetUI_43"] = "饱食度已满";
         dictText["PetUI_44"] = "已达到当前品阶等级上限";
@@ -488,7 +488,7 @@ public partial class LanguageText {
         dictText["RidingText_21"] = "设置成功";
         dictText["RidingText_22"] = "坐骑{0}级才能飞行";
         dictText["RollTaskTip_6"] = "今日跑环任务已完成";
-        dictText["RollTaskTip_7"] = "跑环任务已放弃";
+        dictText["RollTaskTip_7"] = "今日跑环任务已全部完成";
         dictText["RollTaskTip_8"] = "当前地图无法进行";
         dictText["RuneEngraveError_6"] = "已镶嵌同类符文";
         dictText["RuneShopTip"] = "暂未开放";
@@ -609,11 +609,11 @@ public partial class LanguageText {
         dictText["WingText_38"] = "请先装备翅膀";
         dictText["WingText_47"] = "该装备评分较低";
         dictText["WingText_57"] = "冷却中，还需{0}秒";
-        dictText["WishUI_10"] = "条件不足，无法许愿";
+        dictText["WishUI_10"] = "未达到领取条件";
         dictText["WishUI_11"] = "命中{0}倍";
         dictText["WishUI_3"] = "许愿失败";
         dictText["WishUI_8"] = "已锁定";
-        dictText["WishUI_9"] = "已解锁";
+        dictText["WishUI_9"] = "奖励已领取";
         dictText["eErr_LvlupStar_343"] = "请选择装备";
         dictText["eSkillError_125"] = "方案四不能修改";
         dictText["mailLabel_2"] = "没有可领取的附件";
@@ -648,7 +648,7 @@ public partial class LanguageText {
         dictText["BlessUi_17"] = "是否花费[img]{0}[/img]×{1}获得{2}%额外祝福？";
         dictText["BlessUi_19"] = "是否确定领取？";
         dictText["ChallengerEquipUI_38"] = "确定要进行此操作吗？";
-        dictText["Challenger_5"] = "确定要退出挑战吗？";
+        dictText["Challenger_5"] = "确定要进入挑战者要塞吗？";
         dictText["Championships_10"] = "确定要离开吗？";
         dictText["Championships_13"] = "已匹配对手，是否进入观战地图？";
         dictText["ComposeModule_12"] = "体力不足，是否补充体力？";
@@ -748,7 +748,7 @@ public partial class LanguageText {
         dictText["SystemTip_5"] = "提高视距会增加耗电，确定开启吗？";
         dictText["Taotaole_5"] = "{0}不足，是否花费[img]{1}[/img]×{2}补足？";
         dictText["TeamCaptain_5"] = "{0}申请成为队长，是否同意？";
-        dictText["TeamMessage_1"] = "确定召集队员吗？";
+        dictText["TeamMessage_1"] = "队长发起召集，是否前往？";
         dictText["TeamMessage_8"] = "确定要退出队伍吗？";
         dictText["TeamRecruitTishi_3"] = "确定发布招募吗？";
         dictText["TeamTitle_1"] = "召集";
