@@ -2137,5 +2137,18 @@ public partial class LanguageText {
         dictText["StrengthenCode0_0"] = "强化成功";
         dictText["eErr_LvlupStar_0"] = "升星成功";
         dictText["NpcShopBuyError_0"] = "购买成功";
+        dictText["FragmentInlayPosType_1"] = "装备";
+        dictText["FragmentInlayPosType_2"] = "饰品";
+        dictText["PrivilegeName_0"] = "特权一";
+        dictText["PrivilegeName_1"] = "特权二";
+        dictText["PrivilegeName_2"] = "特权三";
+        dictText["PrivilegeNameUI_0"] = "特权一";
+        dictText["PrivilegeNameUI_1"] = "特权二";
+        dictText["PrivilegeNameUI_2"] = "特权三";
+        dictText["Guild_Build_Name_1"] = "公会大厅";
+        dictText["Guild_Build_Name_2"] = "议事厅";
+        dictText["Guild_Build_Name_3"] = "英灵殿";
+        dictText["Guild_Build_Name_4"] = "博物馆";
+        dictText["Guild_Build_Name_5"] = "神殿";
     }
 }
