@@ -20,6 +20,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
             var mid = new MidChallengerView(UIMgr.Instance.GetPanel(UIDefine.ChallengerView.name).view);
             Assert.Equal(1, Singleton<ChallengerModel>.Instance.GetChallengerFortressControlCfg().ID); // 界面读的场次
+            Assert.Equal("开放时间：周二,周四,周六", mid.openTips.text); // 场次的 OpenWeek 2,4,6
 
             Assert.True(Stage.inst.SimulateClick(mid.btnRank));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));
@@ -45,6 +46,16 @@ namespace Game.Tests
             Assert.Equal(1, reward.ctReward.selectedIndex);
             Assert.Equal(2, reward.rankPerList.numItems);
 
+            UIMgr.Instance.HidePanel(UIDefine.ChallengerRewardView);
+            UIMgr.Instance.HidePanel(UIDefine.ChallengerRankView);
+
+            // 结算阶段（阶段 1，ChallengerFortressDB 的 StageTime 给它 60 秒）里来的结算：结算页显示退出按钮，倒计时读本阶段剩下的秒数
+            GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SELECT_STAGE_DATA, new ChallengerFortressStage { Stage = 1, ActivityID = 1, BeginTime = TimeManager.Instance.ServerTimeSecInt });
+            GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SETTLEMENT, new ChallengerFortressSettlement { Rank = 3, Score = 80 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));
+            rank = new MidChallengerRankView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRankView.name).view);
+            Assert.Equal(3, rank.ctRankType.selectedIndex);
+            Assert.True(rank.resultCom.GetChild("btnExit").visible);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -27,6 +28,9 @@ namespace Game.Tests
             BagTests.OpenFromMenu(main, EnumFunctionId.GlobalBoss);
             GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser); // 无包体的请求
             GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+            Assert.True(GameHarness.RunFramesUntil(() => tips.GetChildren().OfType<GLabel>().Any(l => l.visible && l.title == "当前状态无法前往世界首领"), 600)); // WorldBossError_3
 
             // 首领时段（TimeLimitNoticeDB 400：12:00–12:30）里：主界面的世界首领按钮显示剩余时间，并问要不要去，确定发出传送请求
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 600;
