@@ -387,7 +387,7 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
         }
-        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
+        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
         public void PetListAndFight()
         {
@@ -421,7 +421,18 @@ namespace Game.Tests
             Click(evolve.btnPetItem_1);
             var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
             Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
-            Close(UIDefine.PetSelectionView, UIDefine.PetView);
+            Close(UIDefine.PetSelectionView);
+
+            // 连携页：点方案 2 的页签看它，确定后发出选用方案 2 的请求
+            Click(new MidPetView(view.view).list_tab.GetChild("attackpage"));
+            var attack = new MidPetContinuousAttackView(view.view.GetChild("petAttackCom").asCom);
+            Click(attack.btnToggle2);
+            Assert.Equal(2, attack.ctpage.selectedIndex);
+            GameHarness.Drain();
+            Click(attack.btnOk);
+            PetSkillSchemeOpt opt = GameHarness.Expect(ClientCmdDef.C_PET_SKILL_SCHEME_OPT, PetSkillSchemeOpt.Parser);
+            Assert.Equal(((int)EnumPetSchemeOpt.SelScheme, 2), (opt.Opt, opt.SchemeId));
+            Close(UIDefine.PetView);
         }
         /// <summary>任务 31：宠物页的图鉴按钮打开图鉴，每只图鉴宠物的模型按它的 PetDB 行建起；图鉴页的预览打开那只宠物的预览，经验够时升级发出请求，服务器改主角的图鉴属性后等级变了。</summary>
         [Fact]
