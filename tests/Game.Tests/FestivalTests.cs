@@ -18,13 +18,12 @@ namespace Game.Tests
         [Fact]
         public void FestivalTabsAndDailyGift()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             Assert.Same(UIDefine.FestivalRechargeDrawView, Singleton<FestivalActivityModel>.Instance.dictSubViewType[EnumFunctionId.FestivalActivityDraw]);
             GameHarness.Drain();
 
             // 主界面节日活动按钮（FunctionUnlockDB 3209 → 跳转 2018）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalActivity);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FestivalActivityView));
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
             Assert.Equal(4, mid.listTab.numItems); // 每日礼包、每日充值、时装礼包、充值抽大奖（按 AreaPosX）
@@ -63,10 +62,12 @@ namespace Game.Tests
         [Fact]
         public void FestivalPagesClaimAndBuy()
         {
-            World.Enter(10, (PropCode.Attr_DailyRechargeRMB, 60), ((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_DailyRechargeRMB, 60));
+            var diamonds = new ObjProperty { ObjID = World.HeroId }; // 钱的属性号读表，进世界后才有
+            diamonds.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.Diamond.PropId, IntValue = 1000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, diamonds);
             GameHarness.Drain();
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2018));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalActivity);
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
 
             var charge = new TALNEZOGame.MidFestivalActivityDailyChargeView(Page(mid, 1, UIDefine.FestivalActivityDailyChargeView));
@@ -79,6 +80,7 @@ namespace Game.Tests
             claimed.DailyRechargelist.Add(new DailyRecharges { Num = 60 });
             GameHarness.Push(ServerCmdDef.S_DAILY_RECHARGE_V2_INFO, claimed);
             Assert.Equal(1, charge.listRechargeItems.GetChildAt(1).asCom.GetController("cStatus").selectedIndex);
+            Assert.False(Stage.inst.SimulateClick(charge.listRechargeItems.GetChildAt(1).asCom.GetChild("btnGet"))); // 领过的一档：领取藏着
 
             var pack = new TALNEZOGame.MidFestivalFashionPackView(Page(mid, 2, UIDefine.FestivalFashionPackView));
             Assert.Equal("节日时装礼包", pack.labelTip1.title);
@@ -103,13 +105,13 @@ namespace Game.Tests
         [Fact]
         public void GodMoonSpinsWithAKey()
         {
-            World.Enter(10, (PropCode.Attr_MaxPackage, 40));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7504, Constant.ItemId.GodMoonKey, 3));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3267));
+            BagTests.OpenFromMenu(main, EnumFunctionId.GodMoon);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GodMoonView), 100, 1));
             var mid = new Game.MidGodMoonView(UIMgr.Instance.GetPanel(UIDefine.GodMoonView.name).view);
             Assert.StartsWith("0/50", mid.allnum.text);

@@ -8,17 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>角色成长（任务 30–38）：各界面从主界面的入口（InterfaceJumpManager 的跳转、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
-    public class GrowthTests : IDisposable
+    /// <summary>角色成长（任务 30–38）：各界面从世界里主界面的入口（上方菜单的按钮、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
+    public class GrowthTests
     {
-        public void Dispose() => World.Leave();
-
-        /// <summary>进世界（World.Enter：GameInit 启动模块，服务器发来赛季、主角数据，主角在主城出现），主角 1 级、职业 1，主角数据还带这些属性。</summary>
-        private static MainView Enter(params (PropCode code, object value)[] props)
-        {
-            return World.Enter(1, props);
-        }
-
         /// <summary>跑帧直到界面显示，返回它。</summary>
         private static T Shown<T>(UIPanelType type) where T : UIPanelBase
         {
@@ -56,7 +48,7 @@ namespace Game.Tests
         [Fact]
         public void TitleViewListsAndWears()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var list = new NewTitleList();
             list.Per.Add(new NewTitlePer { Titleid = 30002 });
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
@@ -93,7 +85,7 @@ namespace Game.Tests
         [Fact]
         public void RidingMainAndTraining()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var all = new RidingData { BookLevel = 1 };
             all.RidingMap.Add(1, new OneRiding { Level = 1 });
             all.RidingMap.Add(2, new OneRiding { Level = 1 });
@@ -124,7 +116,7 @@ namespace Game.Tests
         [Fact]
         public void ConstellationStarUp()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var stars = new ConstellationStarUpdate();
             stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
             GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
@@ -150,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void StageTasksAndReward()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var info = new WarOrderInfo();
             info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
@@ -188,7 +180,7 @@ namespace Game.Tests
         [Fact]
         public void BlessValueGetAndTargets()
         {
-            MainView main = Enter((PropCode.Attr_HangingValue, 300));
+            MainView main = World.Enter(1, (PropCode.Attr_HangingValue, 300));
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
@@ -216,11 +208,14 @@ namespace Game.Tests
             Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
+        /// <summary>任务 30：技能界面（主界面上方菜单的技能，跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            World.Enter(5, (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500));
+            MainView main = World.Enter(5);
+            var points = new ObjProperty { ObjID = World.HeroId };
+            points.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SkillPoint, IntValue = 10 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, points);
             var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
             scheme.SkillUpgradeMap.Add(10101, 1);
             var schemes = new AllSkillScheme { CurSchemeID = 1 };
@@ -230,7 +225,7 @@ namespace Game.Tests
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Skill); // 上方菜单的技能（跳转 4）
             var view = Shown<SkillView>(UIDefine.SkillView);
             GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
             GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
@@ -247,6 +242,12 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
+            var heroData = new ObjProperty { ObjID = World.HeroId };
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
+            {
+                heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
+            }
+            GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, heroData);
             Assert.Equal(EnumWeaponType.Axe, Singleton<SkillModule>.Instance.EquipWeaponType);
             var postures = new AllPosture();
             var axe = new OnePosture { WeaponType = (int)EnumWeaponType.Axe, ActiveSlot = 1 };
@@ -280,21 +281,22 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(optList.GetChildAt(1).asCom.GetChild("btnUnLock"));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.Equal("是否消耗钻石×200解锁新方案？", UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("txtContent").text); // GlobalDB 的 2:200，道具 2 的名字
             Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
             Close(UIDefine.SkillOptView, UIDefine.SkillView);
         }
-        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        /// <summary>任务 34：衣橱（主界面上方菜单的衣橱，跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
         [Fact]
         public void WardrobePutOnAndTakeOff()
         {
-            Enter();
+            MainView main = World.Enter();
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
             Bag(806, 50102, 1); // 背包里一件还没收入衣橱的时装
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wardobe); // 上方菜单的衣橱（跳转 3）
             var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
             Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
@@ -329,7 +331,7 @@ namespace Game.Tests
         [Fact]
         public void WingPutOnAndTraining()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var all = new WingData { BookLevel = 1 };
             all.WingMap.Add(11, new OneWing { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
@@ -391,7 +393,7 @@ namespace Game.Tests
         [Fact]
         public void PetListAndFight()
         {
-            MainView main = Enter();
+            MainView main = World.Enter();
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
@@ -438,7 +440,10 @@ namespace Game.Tests
         [Fact]
         public void PetBookModelsPreviewAndUpgrade()
         {
-            Enter((PropCode.Attr_PetBookExp, 100));
+            MainView main = World.Enter();
+            var exp = new ObjProperty { ObjID = World.HeroId };
+            exp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBookExp, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, exp);
             var pet = new ObjProperty { ObjID = 901 };
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
             {
@@ -448,7 +453,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             var view = Shown<PetView>(UIDefine.PetView);
             Click(view.view.GetChild("propCom").asCom.GetChild("stageCom").asCom.GetChild("btnManual"));
             var book = Shown<PetBookView>(UIDefine.PetBookView);
@@ -460,8 +465,8 @@ namespace Game.Tests
             Assert.Equal("小狼", agent.GetComponent<ComPet>().GetName());
             Close(UIDefine.PetBookView);
 
-            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从菜单打开，到图鉴页签
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             view = Shown<PetView>(UIDefine.PetView);
             Click(new MidPetView(view.view).list_tab.GetChild("bookpage")); // 图鉴页签
             Assert.Equal(3, new MidPetView(view.view).ctPage.selectedIndex);

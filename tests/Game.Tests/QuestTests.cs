@@ -18,10 +18,12 @@ namespace Game.Tests
         public const uint HeroId = 7001;
         private static Dictionary<string, bool> _before;
 
-        public static MainView Enter(int level = 1) => Enter(level, new (PropCode, object)[0]);
+        public static MainView Enter(int level = 1) => Enter(level, null, new (PropCode, object)[0]);
 
-        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）。</summary>
-        public static MainView Enter(int level, params (PropCode code, object value)[] props)
+        public static MainView Enter(int level, params (PropCode code, object value)[] props) => Enter(level, null, props);
+
+        /// <summary>进世界，服务器的主角数据里还带这些属性（数字或字符串）；beforeHero：网关在主角数据之前发来的数据（活动的配置与进度），功能开放在主角数据到来时按它们算出。</summary>
+        public static MainView Enter(int level, Action beforeHero, params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
             _before = GameHarness.Panels();
@@ -34,10 +36,15 @@ namespace Game.Tests
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
+            beforeHero?.Invoke();
             var hero = new ObjProperty { ObjID = HeroId };
             var extra = Props(props);
             hero.Objprops.Add(Props(level).Where(p => !extra.Any(e => e.ProperCode == p.ProperCode))); // 带的属性换下同名的
             hero.Objprops.Add(extra);
+            // 登录成功时网关给的角色列表里有这个角色（LoginModel.RefreshData；收到主角数据时按它上报登录）
+            var role = new SRoleList();
+            role._astRoleList.Add(new SRoleBasicInfo { _szRoleName = "me", _byJob = 1, _bySex = 1, _wLevel = (short)level, _szPlayerID = hero.Objprops.Last(p => p.ProperCode == (int)PropCode.Attr_PlayerID).StrValue.ToStringUtf8(), _szCreateTime = "2026-12-01 10:00:00" });
+            Singleton<LoginModel>.Instance.RefreshData(role);
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
             GameHarness.Push(ServerCmdDef.S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // 背包的自动回收设置：未开
             Singleton<ClientDataManager>.Instance.SetInt("NEW_SEASON_REMIND", 1); // 这个角色已看过第 1 赛季的开启公告

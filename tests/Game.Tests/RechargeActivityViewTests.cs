@@ -17,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void FirstChargeClaimsADay()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };
             for (int day = 1; day <= 3; day++)
@@ -28,8 +28,7 @@ namespace Game.Tests
             GameHarness.Drain();
 
             // 主界面首充按钮（FunctionUnlockDB 3257 → 跳转 2020）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2020));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FirstCharge);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FirstChargeView));
             var mid = new TALNEZOGame.MidFirstChargeView(UIMgr.Instance.GetPanel(UIDefine.FirstChargeView.name).view);
             Assert.Equal(0, mid.DayIndex.selectedIndex);
@@ -41,6 +40,12 @@ namespace Game.Tests
             state.List[0].State = 2;
             GameHarness.Push(ServerCmdDef.S_FIRST_CHARGE_REWARD_STATE, state);
             Assert.Equal(1, mid.DayIndex.selectedIndex);
+            // 第三天的页签：首充当天还领不了第三天，点领取只有提示
+            Assert.True(Stage.inst.SimulateClick(mid.BtnTag3));
+            Assert.Equal(2, mid.DayIndex.selectedIndex);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(mid.BtnBuy));
+            Assert.Null(GameHarness.Next());
 
             UIMgr.Instance.HidePanel(UIDefine.FirstChargeView);
             GameHarness.Frame();
@@ -79,7 +84,8 @@ namespace Game.Tests
         [Fact]
         public void ZeroBuyPageBuysThenTakesTheRefund()
         {
-            Enter(((PropCode)Constant.MoneyType.Diamond.PropId, 1000));
+            Enter();
+            World.Change(((PropCode)Constant.MoneyType.Diamond.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GList gifts = OpenPage(3265, UIDefine.ZeroBuyView).GetChild("listGift").asList;
             Assert.Equal(2, gifts.numItems); // ZeroGiftDB 的两个礼包
             GComponent gift = gifts.GetChildAt(0).asCom;

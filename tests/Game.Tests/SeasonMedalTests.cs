@@ -14,10 +14,10 @@ namespace Game.Tests
         [Fact]
         public void MedalAchievementsFromTheServerAndTalentDetail()
         {
-            World.Enter(30, (PropCode.Attr_MilitaryRankLevel, 1));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var season = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.True(season.btnAchieve.visible);
@@ -51,6 +51,7 @@ namespace Game.Tests
             Assert.Equal(2, row.numChildren);
             Assert.True(Stage.inst.SimulateClick(row.GetChildAt(0)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonMedalSkillView), 100, 1));
+            Assert.Equal("消耗赛季成就点", new FairyGUI.MidSeasonMedalSkillView(UIMgr.Instance.GetPanel(UIDefine.SeasonMedalSkillView.name).view).txtCost.text); // TalentDB 的消耗道具 46
         }
     }
 }

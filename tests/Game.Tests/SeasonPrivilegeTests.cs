@@ -16,12 +16,11 @@ namespace Game.Tests
         [Fact]
         public void SeasonPrivilegeBuyStateRewardAndBuff()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
             // 主界面赛季特权按钮（FunctionUnlockDB 3311 → 跳转 3311）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3311));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonPrivilege);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.SeasonPrivilegeView));
             var mid = new MidSeasonPrivilegeView(UIMgr.Instance.GetPanel(UIDefine.SeasonPrivilegeView.name).view);
             Assert.Equal("1", mid.txtSeason.text);

@@ -13,10 +13,10 @@ namespace Game.Tests
         [Fact]
         public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
         {
-            World.Enter(30, (PropCode.Attr_MilitaryRankLevel, 1));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var mid = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.Equal("第一赛季", mid.txtSeaonName.text);
@@ -38,6 +38,15 @@ namespace Game.Tests
             Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVP)); // 结算页的 PVP 榜页签：请求 PVP 榜
             Assert.Equal(20102, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabShop"))); // 商店页签
+            // 商店的 PVE 页签：本赛季 SeasonShopDB 标签 2 的两件，兑换打开通用购买界面
+            var shop = new MidSeasonShopSubView(mid.pageShop);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.pageShop.GetChild("tabPVE")));
+            Assert.Equal(1, shop.ctShopType.selectedIndex);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(shop.goodsList.GetChildAt(0).asCom.GetChild("btnExchange")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView), 100, 1));
+            UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabSeason")));
             Assert.Equal(0, mid.ctPage.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.SeasonView);
@@ -45,7 +54,7 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
 
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
         }
     }
