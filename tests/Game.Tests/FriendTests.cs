@@ -52,13 +52,10 @@ namespace Game.Tests
         [Fact]
         public void FriendViewListsFriendsFindsAndAcceptsApplies()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"));
-            Singleton<FriendModule>.Instance.Startup();
-            Singleton<FriendModel>.Instance.Startup();
+            MainView main = World.Enter();
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.FriendView, 1);
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("btnFriend")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
             Assert.Equal((uint)FriendRelationType.BestFriend, GameHarness.Expect(ClientCmdDef.C_RELATION_INFO, RelationInfo.Parser).RelationType);
             GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
