@@ -52,10 +52,10 @@ namespace Game.Tests
         [Fact]
         public void FriendViewListsFriendsFindsAndAcceptsApplies()
         {
-            World.Enter();
+            MainView main = World.Enter();
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.FriendView, 1);
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("btnFriend")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
             Assert.Equal((uint)FriendRelationType.BestFriend, GameHarness.Expect(ClientCmdDef.C_RELATION_INFO, RelationInfo.Parser).RelationType);
             GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
