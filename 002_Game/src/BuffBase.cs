@@ -187,7 +187,7 @@ public class BuffBase
         // Because of the `as` cast, a missing or mistyped row leaves this null. The getters read
         // _buffMeta without a check.
         _buffMeta = Singleton<DaoManager>.Instance.Query(DBName.BuffDB, _buffId, true) as BuffMeta;
-        _buffCombinationMeta = Singleton<DaoManager>.Instance.Query(DBName.BuffCombinationDB, _combinationId, true) as BuffCombinationMeta;
+        _buffCombinationMeta = Singleton<DaoManager>.Instance.Query(DBName.BuffCombinationDB, _combinationId, false) as BuffCombinationMeta;
         _addTime = Singleton<TimeManager>.Instance.ServerTimeSecDouble;
         if(_buffMeta != null)
         {

@@ -164,9 +164,9 @@ namespace FairyGUI
                 GRoot.inst.CheckPopups(target);
             InputEvent evt = NewInputEvent(pos);
             if (target != null)
-                target.BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
+                target.BubbleEvent("onTouchBegin", evt, evt, _touchCapturers);
             else
-                BubbleEvent("onTouchBegin", null, evt, _touchCapturers);
+                BubbleEvent("onTouchBegin", evt, evt, _touchCapturers);
         }
 
         /// <summary>A touch gives the keyboard focus to the text input or combo box it lands in (or takes it away).</summary>
@@ -199,7 +199,7 @@ namespace FairyGUI
                 target.DispatchEvent("onDragMove", null, evt);
             }
             foreach (EventDispatcher d in _touchCapturers.ToArray())
-                d.DispatchEvent("onTouchMove", null, evt);
+                d.DispatchEvent("onTouchMove", evt, evt);
         }
 
         private void TouchEnd(Vector2 pos)
@@ -215,13 +215,13 @@ namespace FairyGUI
             for (EventDispatcher d = target != null ? (EventDispatcher)target : this; d != null; d = d.bubbleParent)
                 chain.Add(d);
             if (target != null)
-                target.BubbleEvent("onTouchEnd", null, evt, null);
+                target.BubbleEvent("onTouchEnd", evt, evt, null);
             else
-                BubbleEvent("onTouchEnd", null, evt, null);
+                BubbleEvent("onTouchEnd", evt, evt, null);
             foreach (EventDispatcher d in capturers)
             {
                 if (!chain.Contains(d))
-                    d.DispatchEvent("onTouchEnd", null, evt);
+                    d.DispatchEvent("onTouchEnd", evt, evt);
             }
             if (_dragged != null)
             {

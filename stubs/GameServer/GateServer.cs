@@ -43,7 +43,7 @@ namespace GameServer
             { "Attr_ObjType", 2 }, { "Attr_DisplayName", 5 }, { "Attr_Level", 101 }, { "Attr_CurHp", 113 },
             { "Attr_SpeedRate", 154 }, { "Attr_CurMp", 509 }, { "Attr_PlayerID", 1001 }, { "Attr_Sex", 1002 },
             { "Attr_HairColor", 1004 }, { "Attr_Job", 1009 }, { "Attr_Face", 400026 }, { "Attr_Hair", 400027 },
-            { "Attr_MaxHp", 400057 }, { "Attr_MaxMp", 400059 }, { "Attr_StatusPoint", 1013 }, { "Attr_MaxPackage", 1048 },
+            { "Attr_MaxHp", 109 }, { "Attr_MaxMp", 361 }, { "Attr_StatusPoint", 1013 }, { "Attr_MaxPackage", 1048 },
             { "Attr_Dura", 8007 }, { "Attr_ItemIdx", 8013 }, { "Attr_MilitaryRankLevel", 1412 },
         };
 
@@ -344,7 +344,7 @@ namespace GameServer
                 SendGame(S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // the bag's auto-recycle: off, no quality chosen
 
                 // the job's starting skills: the first scheme (the client builds the skill pad from it), then the skill list
-                var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
+                var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };
                 var skills = new AllSkillData();
                 if (hero.Skills.TryGetValue(_role.Job, out var skillIds))
                 {
@@ -353,6 +353,11 @@ namespace GameServer
                         scheme.SkillUpgradeMap[skillId] = 1;
                         skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
                     }
+                }
+                if (hero.SkillPad.TryGetValue(_role.Job, out var padIds))
+                {
+                    for (int i = 0; i < padIds.Count; i++)
+                        scheme.SkillDeploymentList.Add(new SkillDeploymentUnit { GroupId = 1, SkillId = padIds[i], SlotId = i + 1 });
                 }
                 var schemes = new AllSkillScheme { CurSchemeID = 1 };
                 schemes.SchemeList.Add(scheme);

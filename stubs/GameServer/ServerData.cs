@@ -83,6 +83,8 @@ namespace GameServer
         public Dictionary<string, long> Props { get; set; } = new Dictionary<string, long>();
         /// <summary>job → the skill ids the hero starts with (level 1, in the first skill scheme)</summary>
         public Dictionary<int, List<int>> Skills { get; set; } = new Dictionary<int, List<int>>();
+        /// <summary>job → the starting skills deployed on the skill pad, in slot order from slot 1 (group 1 of the first scheme)</summary>
+        public Dictionary<int, List<int>> SkillPad { get; set; } = new Dictionary<int, List<int>>();
         /// <summary>the items in the hero's bag at login (PACKAGEITEM)</summary>
         public List<BagItem> Bag { get; set; } = new List<BagItem>();
         /// <summary>the hero's quests at entry (ALL_TASK): accepted, with their targets</summary>

@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.LayerMask: layer names to numbers. Only Unity's built-in layers are known
-// (the project's own layer names live in its project settings, which are not part of this tree);
-// an unknown name is -1, as in Unity.
+// Stand-in for UnityEngine.LayerMask: layer names to numbers. Unity's built-in layers are known, and of
+// the project's own (its project settings are not part of this tree) the map's "Ground", layer 6, as
+// Constant.LayerToEnvironment reads it; an unknown name is -1, as in Unity.
 namespace UnityEngine
 {
     public struct LayerMask
     {
-        private static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        private static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", "Ground" };
 
         public static int NameToLayer(string layerName)
         {

@@ -334,14 +334,16 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
-        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动；松开停下。每步贴地要场景的地面碰撞（美术，这里没有），所以主角不迈步、不发移动。</summary>
+        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。</summary>
         [Fact]
         public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
         {
             var main = new MidMainView(World.Enter().view);
             Entity hero = CharManager.Instance.GetHeroAgent();
             Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            UnityEngine.Vector3 start = hero.GetPos();
             MonoSingleton<AIManager>.Instance.StartAutoFight();
+            GameHarness.Drain();
             GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
             Assert.True(Stage.inst.SimulatePress(pad));
             UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
@@ -350,6 +352,11 @@ namespace Game.Tests
             Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
             Assert.True(hero.GetComponent<ComMove>().isEnable);
             Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
+            Assert.True(hero.GetPos().x > start.x);
+            Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
+            var move = Await(ClientCmdDef.MOVE, ObjMove.Parser);
+            Assert.Equal((int)EnumMoveType.START, move.MoveType);
+            Assert.Equal((int)(SceneObjects.GroundHeight * 10000), move.NowH);
             Stage.inst.SimulateRelease();
             GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(hero.GetComponent<ComMove>().isEnable);
