@@ -1326,7 +1326,8 @@ public class CharModule : Singleton<CharModule>
         {// 受到击杀处理
             Singleton<CharModel>.Instance.OnHeroDie(proto);
             Singleton<HeroModel>.Instance.heroData.SetIntValue(PropCode.Attr_Status, 1);
-            // When someone else killed the hero, all automation and guides are stopped.
+            // When someone else killed the hero, all automation and guides are stopped, and the
+            // death itself is not played from this handler.
             if (proto.KillerID > 0 && proto.KillerID != Singleton<HeroModel>.Instance.GetHeroObjId())
             {
                 MonoSingleton<AIManager>.Instance.StopAutoAttack();
@@ -1335,16 +1336,19 @@ public class CharModule : Singleton<CharModule>
                 Singleton<AIFindPathModel>.Instance.StopFindPath();
                 Singleton<UserGuideModule>.Instance.CutGuide();
             }
-            // During a jump the death is handed to the jump component so it plays after
-            // landing.
-            ComJump jump = agent.GetComponent<ComJump>(false);
-            if (jump != null && jump.isEnable)
-            {
-                jump.AddDie(proto);
-            }
             else
             {
-                DoObjDie(agent, proto);
+                // During a jump the death is handed to the jump component so it plays after
+                // landing.
+                ComJump jump = agent.GetComponent<ComJump>(false);
+                if (jump != null && jump.isEnable)
+                {
+                    jump.AddDie(proto);
+                }
+                else
+                {
+                    DoObjDie(agent, proto);
+                }
             }
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnHeroDie);
         }

@@ -101,8 +101,8 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
                 {
                     // A monster or pet attacker passes only if its master is the hero. For any
                     // non-pet attacker that is not the hero, only positive values pass.
-                    ComMonster aCom = attacker.GetComponent<ComMonster>();
-                    ComPet pCom = attacker.GetComponent<ComPet>();
+                    ComMonster aCom = attacker.GetComponent<ComMonster>(false);
+                    ComPet pCom = attacker.GetComponent<ComPet>(false);
                     if (aCom != null)
                     {
                         Entity master = aCom.GetMaster();
@@ -151,8 +151,8 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
     {
         HurtObj hurtObj = Get();
         bool isHeroSummon = false;//是否是英雄所召唤的怪物或者宠物
-        ComMonster attackerMonsterCom = attacker?.GetComponent<ComMonster>();
-        ComPet attackerPetCom = attacker?.GetComponent<ComPet>();
+        ComMonster attackerMonsterCom = attacker?.GetComponent<ComMonster>(false);
+        ComPet attackerPetCom = attacker?.GetComponent<ComPet>(false);
         Entity Lord = null;
         if (attackerMonsterCom != null)
         {

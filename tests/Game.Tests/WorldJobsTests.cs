@@ -184,7 +184,12 @@ namespace Game.Tests
             Assert.True(monster.GetComponent<ComDie>(true).isEnable);
             Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
-            GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, KillerID = 601 });
+            // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
+            var die = new ObjDie { ObjID = World.HeroId, KillerID = 601 };
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, die);
+            var lethal = new ObjHurtInfoList();
+            lethal.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = World.HeroId, AttackerID = 601, SkillID = 120301, AttackIndex = 1, HpChange = -1000, CurHP = 0, MaxHP = 1000 }, ServerTick = GameHarness.ServerNowMs, IsDead = 1, DieInfo = die });
+            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, lethal);
             // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
             var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
@@ -520,14 +525,14 @@ namespace Game.Tests
             return false;
         }
 
-        /// <summary>场景上层有一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
+        /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
         private static bool HurtText(string value)
         {
             GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
             for (int i = 0; i < layer.numChildren; i++)
             {
                 GObject o = layer.GetChildAt(i);
-                if (o is GLabel label && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
+                if (o is GLabel label && label.visible && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
             }
             return false;
         }
