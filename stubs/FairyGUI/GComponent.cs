@@ -14,6 +14,9 @@ namespace FairyGUI
         public ScrollPane scrollPane { get; set; }
         public bool fairyBatching { get; set; }
 
+        /// <summary>A tap on the component's own area (not on a child) lands on it: true for components from a package, false for one made in code, as in FairyGUI.</summary>
+        internal bool opaque { get; set; }
+
         protected override void CreateDisplayObject()
         {
             container = new Container();

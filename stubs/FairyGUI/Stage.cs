@@ -285,7 +285,7 @@ namespace FairyGUI
                         return hit;
                 }
             }
-            if (obj is GRoot)
+            if (obj is GRoot || (com != null && !com.opaque))
                 return null;
             Vector2 local = obj.GlobalToLocal(pos);
             if (local.x >= 0 && local.y >= 0 && local.x < obj.width && local.y < obj.height)

@@ -230,6 +230,7 @@ namespace FairyGUI
                 }
                 gear.Key.SetDisplayGear(c, pages);
             }
+            com.opaque = true;
             if (com.scrollPane == null)
                 com.scrollPane = new ScrollPane(com);
             com.ConstructExtension(xml);
@@ -271,6 +272,12 @@ namespace FairyGUI
             // visible="false": the child starts hidden, as the package saves it (a mark the code shows)
             if (e.GetAttribute("visible") == "false")
                 obj.visible = false;
+            // size="w,h": the child's size, as the package saves it (where a tap must land on it)
+            if (e.GetAttribute("size") != null)
+            {
+                string[] size = e.GetAttribute("size").Split(',');
+                obj.SetSize(float.Parse(size[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(size[1], System.Globalization.CultureInfo.InvariantCulture));
+            }
             return obj;
         }
 

@@ -41,6 +41,26 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 14 分享位置：本地图上按下分享，玩家点在地图图片上（屏幕上的一点）；那里场景的地面高度（空场景的占位地面）有效，MapSharePosView 打开，带上这个位置。</summary>
+        [Fact]
+        public void LocalMapTapSharesAPositionOnTheGround()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var bigMap = new MidMapBigMapSubView(new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap);
+            Assert.True(Stage.inst.SimulateClick(bigMap.btnTogShare));
+            GObject picture = bigMap.mapArea.GetChild("mapItem");
+            UnityEngine.Vector2 at = picture.LocalToGlobal(new UnityEngine.Vector2(picture.width / 2, picture.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), false);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapSharePosView), 5));
+
+            UIMgr.Instance.HidePanel(UIDefine.MapSharePosView);
+            Stage.inst.SimulateClick(bigMap.btnTogShare);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+        }
+
         /// <summary>任务 14 刷怪点：野外的本地图列出 MonsterRefPositionDB 里本图的两处刷怪点；点一处，主角寻路走过去，发出移动。</summary>
         [Fact]
         public void FieldMapListsItsMonsterRefreshPointsAndWalksToOne()
