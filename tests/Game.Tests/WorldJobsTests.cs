@@ -41,6 +41,26 @@ namespace Game.Tests
             Singleton<AIFindPathModel>.Instance.StopFindPath();
         }
 
+        /// <summary>任务 14 分享位置：本地图上按下分享，玩家点在地图图片上（屏幕上的一点）；那里场景的地面高度（空场景的占位地面）有效，MapSharePosView 打开，带上这个位置。</summary>
+        [Fact]
+        public void LocalMapTapSharesAPositionOnTheGround()
+        {
+            var main = new MidMainView(World.Enter().view);
+            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+            var bigMap = new MidMapBigMapSubView(new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap);
+            Assert.True(Stage.inst.SimulateClick(bigMap.btnTogShare));
+            GObject picture = bigMap.mapArea.GetChild("mapItem");
+            UnityEngine.Vector2 at = picture.LocalToGlobal(new UnityEngine.Vector2(picture.width / 2, picture.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), false);
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapSharePosView), 5));
+
+            UIMgr.Instance.HidePanel(UIDefine.MapSharePosView);
+            Stage.inst.SimulateClick(bigMap.btnTogShare);
+            UIMgr.Instance.HidePanel(UIDefine.MapView);
+        }
+
         /// <summary>任务 14 刷怪点：野外的本地图列出 MonsterRefPositionDB 里本图的两处刷怪点；点一处，主角寻路走过去，发出移动。</summary>
         [Fact]
         public void FieldMapListsItsMonsterRefreshPointsAndWalksToOne()
@@ -184,7 +204,12 @@ namespace Game.Tests
             Assert.True(monster.GetComponent<ComDie>(true).isEnable);
             Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
-            GameHarness.Push(ServerCmdDef.OBJ_DIE, new ObjDie { ObjID = World.HeroId, KillerID = 601 });
+            // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
+            var die = new ObjDie { ObjID = World.HeroId, KillerID = 601 };
+            GameHarness.Push(ServerCmdDef.OBJ_DIE, die);
+            var lethal = new ObjHurtInfoList();
+            lethal.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = World.HeroId, AttackerID = 601, SkillID = 120301, AttackIndex = 1, HpChange = -1000, CurHP = 0, MaxHP = 1000 }, ServerTick = GameHarness.ServerNowMs, IsDead = 1, DieInfo = die });
+            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, lethal);
             // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
             var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
@@ -334,14 +359,16 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
-        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动；松开停下。每步贴地要场景的地面碰撞（美术，这里没有），所以主角不迈步、不发移动。</summary>
+        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。</summary>
         [Fact]
         public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
         {
             var main = new MidMainView(World.Enter().view);
             Entity hero = CharManager.Instance.GetHeroAgent();
             Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            UnityEngine.Vector3 start = hero.GetPos();
             MonoSingleton<AIManager>.Instance.StartAutoFight();
+            GameHarness.Drain();
             GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
             Assert.True(Stage.inst.SimulatePress(pad));
             UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
@@ -350,6 +377,11 @@ namespace Game.Tests
             Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
             Assert.True(hero.GetComponent<ComMove>().isEnable);
             Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
+            Assert.True(hero.GetPos().x > start.x);
+            Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
+            var move = Await(ClientCmdDef.MOVE, ObjMove.Parser);
+            Assert.Equal((int)EnumMoveType.START, move.MoveType);
+            Assert.Equal((int)(SceneObjects.GroundHeight * 10000), move.NowH);
             Stage.inst.SimulateRelease();
             GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(hero.GetComponent<ComMove>().isEnable);
@@ -513,14 +545,14 @@ namespace Game.Tests
             return false;
         }
 
-        /// <summary>场景上层有一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
+        /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
         private static bool HurtText(string value)
         {
             GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
             for (int i = 0; i < layer.numChildren; i++)
             {
                 GObject o = layer.GetChildAt(i);
-                if (o is GLabel label && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
+                if (o is GLabel label && label.visible && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
             }
             return false;
         }
