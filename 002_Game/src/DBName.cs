@@ -1,9 +1,11 @@
 /// <summary>
 /// 配置表名。DaoManager按声明顺序加载 Config/ConfigCN/{名字}.json，并按名字找对应的Dao（名字中的DB换成Dao）。
-/// 构造时要读别的表的排在被读的表后面：ItemDB在ItemEquipDB后，GlobalDB、ComposeDB、DuplicateDB在ItemDB后，SkillDB在SkillMonsterDB、PetSkillDB后，ChallengerFortressDB在ChallengerFortressRewardDB后。
+/// 构造时要读别的表的排在被读的表后面：ItemEquipDB、ItemDB在最前（许多表的奖励经ItemInfo读ItemDB），SkillDB在SkillMonsterDB、PetSkillDB后，ChallengerFortressDB在ChallengerFortressRewardDB后，RuneTabDB在RuneUpLvDB后（它启动的RuneModel读RuneUpLvDB）。
 /// </summary>
 public enum DBName
 {
+    ItemEquipDB,
+    ItemDB,
     AchievementDB,
     ActionDB,
     ActivityConChargeDB,
@@ -123,8 +125,6 @@ public enum DBName
     GuildSummonMonsterDB,
     GuildValhallaDB,
     HangingRewardDB,
-    ItemEquipDB,
-    ItemDB,
     GlobalDB,
     ComposeDB,
     DuplicateDB,
@@ -211,8 +211,8 @@ public enum DBName
     RidingModelDB,
     RidingUpgradeDB,
     RuneCompositeDB,
-    RuneTabDB,
     RuneUpLvDB,
+    RuneTabDB,
     SeasonDB,
     SeasonFunctionUnlockDB,
     SeasonPrivilegeDB,

@@ -81,9 +81,6 @@ public class DaoManager : Singleton<DaoManager>
             // Parsed JSON waits here until GetDB takes it. Dictionary.Add throws if the same table
             // is still present.
             _dictJsons.Add(eName, JsonMapper.ToObject(ta.text));
-            // A table queried while an earlier one loaded (GlobalDB's items check ItemDB in developer
-            // mode) got a Dao with no rows; it is dropped so the Dao is built from these rows.
-            _dictDao.Remove(eName);
             // When GlobalVar.isSH is set, Dao creation waits until the first GetDao, Query or
             // QueryAll call for that table.
             if (!GlobalVar.isSH && !_seasonDB.Contains(eName))

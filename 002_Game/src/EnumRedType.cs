@@ -5,7 +5,8 @@
 /// RedPointType's keys the views bind: the empty drug slot (AutoAttackView's item tab and MainView's fight
 /// setting, 48), the tower box keys ComMenuView's tower button refreshes (17, 49), the military rank (SeasonView's
 /// tab, 40), the season medal and its talent (SeasonView's and SeasonMedalView's buttons, 116, 117), the point gift
-/// (WelfareView's tab, 69).
+/// (WelfareView's tab, 69); SeasonMilitaryReward is SeasonModel's season hint, the key SeasonView and SeasonModule
+/// refresh (39).
 /// </summary>
 public static class EnumRedType
 {
@@ -21,7 +22,7 @@ public static class EnumRedType
     public const int UI_Medal_Talent = (int)RedPointType.SeasonMedalTalent;
     public const int UI_Medal_Success = 159;
     public const int StarGlod = (int)RedPointType.SeasonMedal;
-    public const int SeasonMilitaryReward = 161;
+    public const int SeasonMilitaryReward = (int)RedPointType.Season;
     public const int Militaryadd = (int)RedPointType.SeasonMilitary;
     public const int SeasonPrivilege = 163;
     public const int Wardrobe = (int)RedPointType.Wardrobe;

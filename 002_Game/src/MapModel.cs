@@ -248,6 +248,8 @@ public class MapModel : Singleton<MapModel>
     /// </summary>
     public bool IsChampionshipsPrepareMap()
     {
+        // ChampionshipsModule asks every second once server time is synced, also before the first map arrives.
+        if (_mapmeta == null) return false;
         return _mapmeta.ActivityType == EnumSceneType.ChampionshipsPrepare;
     }
 

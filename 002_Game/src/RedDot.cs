@@ -143,5 +143,8 @@ public enum RedPointType
     PddShop = 119,
     LibraAct = 120,
     LibraActAddUpSub = 121,
-    ACOpen = 122,
+    /// <summary>
+    /// ACModule refreshes it when the AC tasks change: the AC key ACModel registers.
+    /// </summary>
+    ACOpen = AC,
 }

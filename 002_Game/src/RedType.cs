@@ -7,7 +7,8 @@
 /// the gold equipment keys the ones GoldEquipFeedView's tabs and the suit buttons bind (60–67), FragmentInlayAdd
 /// FragmentInlayMainView's tab (97), TerritoryWar the territory key the world map binds (45), the tower keys
 /// TowerView's quick finish and box level buttons (17, 49), Type_Month, Type_BigMonth, Type_GrowthFund and
-/// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7).
+/// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7), Type_Privilege the privilege
+/// key RechargeModule registers (51).
 /// </summary>
 public static class RedType
 {
@@ -27,7 +28,7 @@ public static class RedType
     public const int PetLevelUp = (int)RedPointType.PetLevelUp;
     public const int PetNoneFormations = (int)RedPointType.PetFight;
     public const int PetUpFormation = (int)RedPointType.PetFormationEyeLevelUp;
-    public const int Type_Privilege = 138;
+    public const int Type_Privilege = (int)SubFuncType.ST_RechargePrivilege;
     public const int Type_GrowthFund = (int)RedPointType.GrowthFund;
     public const int Type_DailyRecharge = (int)RedPointType.DailyRecharge;
     public const int Type_Month = (int)RedPointType.MonthCard;

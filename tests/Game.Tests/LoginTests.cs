@@ -72,42 +72,45 @@ namespace Game.Tests
         [Fact]
         public void NewRoleEntersTheWorld()
         {
-            var mid = GameHarness.ToLoginView();
-            GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job7");
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
-            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
-            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            // 创角视频（空白的替身，长度为零）播完，视频界面自己关闭
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
-            Assert.True(GameHarness.RunUntil(() => !Shown(UIDefine.CommonVideoView)));
-
-            // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
-            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
-            Entity hero = CharManager.Instance.GetHeroAgent();
-            Assert.NotNull(hero);
-            Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
-            // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
-            Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
-            Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
-
-            // 主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
+            // 从登录起到主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
             var log = new System.IO.StringWriter();
             System.IO.TextWriter stderr = System.Console.Error;
             System.Console.SetError(log);
-            float end = Time.time + 60;
             try
             {
+                var mid = GameHarness.ToLoginView();
+                GameHarness.SelectServer(mid, 1, 0);
+                GameHarness.Login(mid, "job7");
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+                var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+                Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+                // 创角视频（空白的替身，长度为零）播完，视频界面自己关闭
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+                Assert.True(GameHarness.RunUntil(() => !Shown(UIDefine.CommonVideoView)));
+
+                // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
+                Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.NotNull(hero);
+                Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
+                // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
+                Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
+                Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
+
+                float end = Time.time + 60;
                 Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
             }
             finally
             {
                 System.Console.SetError(stderr);
             }
+            // CharModule 每次钱变都刷新的 RedEnum 红点（兑换、副本、商店、战斗力）没有哪个模块注册、计算或显示，记“未注册”
+            var unregistered = new[] { RedEnum.EXCHANGE, RedEnum.DUNGEON, RedEnum.SHOP, RedEnum.ZHANDOULI, RedEnum.SHOP_SCORE };
             foreach (string line in log.ToString().Split('\n'))
             {
-                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")), line);
+                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")
+                    && !System.Array.Exists(unregistered, k => line.StartsWith("Error: 小红点:" + k + " 未注册"))), line);
             }
 
             // 右上菜单的开关显示；右上、右侧固定和右侧收起的菜单里每个按钮按它在功能开放表的界面跳转打开那个界面

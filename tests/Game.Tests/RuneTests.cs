@@ -49,9 +49,12 @@ namespace Game.Tests
             GButton slot = new[] { mid.Rune1, mid.Rune2, mid.Rune3, mid.Rune4, mid.Rune5 }[req.List[0].Pos];
             Assert.Equal("攻击符文", slot.GetChild("textBg").text);
 
-            // 点镶好的符文：符文提示；升级：升级界面（强化石够），升级发出请求
+            // 点镶好的符文：符文提示；升级：升级界面（强化石够，升 2 级要的另两个同种符文在背包里），升级发出请求
             var bag2 = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag2.PakageItem_.Add(BagTests.Item(962, 10003, 5));
+            ObjProperty second = BagTests.Item(963, 31001, 2);
+            second.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 1 });
+            bag2.PakageItem_.Add(second);
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag2);
             Assert.True(Stage.inst.SimulateClick(slot.GetChild("runeBg").asCom.GetChild("icon")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRuneView)));
