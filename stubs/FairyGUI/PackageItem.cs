@@ -1,4 +1,4 @@
-// Stand-in for FairyGUI's PackageItem: one item (component) of a package.
+// Stand-in for FairyGUI's PackageItem: one item (component or image) of a package.
 using FairyGUI.Utils;
 
 namespace FairyGUI

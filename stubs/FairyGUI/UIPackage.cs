@@ -24,7 +24,7 @@ namespace FairyGUI
         public string id { get; private set; }
         public string assetPath { get; private set; }
 
-        /// <summary>Loads descFilePath + ".xml" (a package element holding component elements); a package already added is returned as it is.</summary>
+        /// <summary>Loads descFilePath + ".xml" (a package element holding component and image elements); a package already added is returned as it is.</summary>
         public static UIPackage AddPackage(string descFilePath)
         {
             string file = descFilePath + ".xml";
@@ -46,6 +46,19 @@ namespace FairyGUI
                 item.id = item.name;
                 item.objectType = (string)e.Attribute("extension");
                 item.componentData = new XML(e, pkgName);
+                if (item.name != null && !pkg._itemsByName.ContainsKey(item.name))
+                    pkg._itemsByName.Add(item.name, item);
+            }
+            // <image name="..." width=".." height=".."/> at package level: an image item (blank, only its pixel size)
+            foreach (XElement e in root.Elements("image"))
+            {
+                PackageItem item = new PackageItem();
+                item.owner = pkg;
+                item.type = PackageItemType.Image;
+                item.name = (string)e.Attribute("name");
+                item.id = item.name;
+                item.width = (int?)e.Attribute("width") ?? 0;
+                item.height = (int?)e.Attribute("height") ?? 0;
                 if (item.name != null && !pkg._itemsByName.ContainsKey(item.name))
                     pkg._itemsByName.Add(item.name, item);
             }

@@ -72,6 +72,7 @@ namespace Game.Tests
             Assert.Equal(5, five.numItems);
             Assert.Equal("力量", five.GetChildAt(0).asCom.GetChild("txtPropName").asCom.GetChild("title").text);
             Assert.Equal("7", five.GetChildAt(0).asCom.GetChild("txtPropValue").asCom.GetChild("title").text);
+            Assert.Equal("当前生命", ((AttributeDisplayMeta)attr.objProp.GetChild("barHp").data).Display); // 血条点开的属性说明
 
             // 改名：输入新名字，确认框里确定，发出改名请求；服务器答复成功（100）后改名界面关上
             Assert.True(Stage.inst.SimulateClick(attr.btnRename));

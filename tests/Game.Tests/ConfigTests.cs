@@ -16,6 +16,8 @@ namespace Game.Tests
             var map = DaoManager.Instance.Query(DBName.MapDB, "1001") as MapMeta;
             Assert.Equal("主城", map.MapName);
             Assert.Null(DaoManager.Instance.Query(DBName.MapDB, "9999", false));
+            // 载入次序：符文栏表的行启动 RuneModel，它读的符文升级表已在它之前载入
+            Assert.NotNull(Singleton<RuneModel>.Instance.GetRuneUpLvMeta(31001, 1));
         }
 
         /// <summary>SensitiveDB 的词（外挂、代练）被找到并替换，词的一部分不算。</summary>
