@@ -8,7 +8,8 @@
 /// FragmentInlayMainView's tab (97), TerritoryWar the territory key the world map binds (45), the tower keys
 /// TowerView's quick finish and box level buttons (17, 49), Type_Month, Type_BigMonth, Type_GrowthFund and
 /// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7), Type_Privilege the privilege
-/// key RechargeModule registers (51).
+/// key RechargeModule registers (51), Type_TimeLimit the time-limited add-up key RechargeActivityModel registers (its
+/// check reads RechargeModule's time-limited list).
 /// </summary>
 public static class RedType
 {
@@ -33,7 +34,7 @@ public static class RedType
     public const int Type_DailyRecharge = (int)RedPointType.DailyRecharge;
     public const int Type_Month = (int)RedPointType.MonthCard;
     public const int Type_BigMonth = (int)RedPointType.BigMonthCard;
-    public const int Type_TimeLimit = 143;
+    public const int Type_TimeLimit = (int)ActivityRedType.AddUpLimit;
     public const int Type_WeekExtract = 144;
     public const int Type_WeedddRech = 145;
     public const int TerritoryWar = (int)RedPointType.TerriKaiHuang;
