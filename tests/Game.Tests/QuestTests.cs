@@ -29,6 +29,10 @@ namespace Game.Tests
             long open = new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
             GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1, BeginTime = (uint)open });
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isPause)); // 赛季的表载入时协议暂停
+            // 网关登录答复的角色列表里有这个角色（主角数据到来时的登录上报按它的创建时间）
+            var roles = new SRoleList();
+            roles._astRoleList.Add(new SRoleBasicInfo { _szRoleName = "me", _byJob = 1, _bySex = 1, _szPlayerID = HeroId.ToString(), _szCreateTime = "2026-12-01 00:00:00", _szDeleteTime = "0" });
+            Singleton<LoginModel>.Instance.RefreshData(roles);
             var hero = new ObjProperty { ObjID = HeroId };
             hero.Objprops.Add(Props(level));
             GameHarness.Push(ServerCmdDef.HERO_DATA_INFO, hero);
