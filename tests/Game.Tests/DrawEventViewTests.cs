@@ -296,6 +296,10 @@ namespace Game.Tests
             drawn.Idlist.Add(new QikasId { Id = 1, Num = 1 });
             GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, drawn);
             Assert.True(mid.item1.GetChild("imageSoldOut").visible);
+            // 十连抽而奇卡斯币不够：按快捷购买（QksBoxDB QuickPurchase → ShoppingDB 903）问是否花钻石补足 6 个
+            Assert.True(Stage.inst.SimulateClick(mid.btnGet10));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
 
             // 商店按钮：神兽商店页（MarketShopDB 种类 99）两件、七七页（种类 97）一件，积分兑换走系统商店请求
             Assert.True(Stage.inst.SimulateClick(mid.btnShop));

@@ -38,6 +38,11 @@ namespace Game.Tests
             Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2025)); // 开服冲榜（FunctionUnlockDB 3272）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.OpenServerRushRankView), 100, 1));
             Assert.Equal(130, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            // 服务器的榜单：列出 100 名，第 100 名也有它那一档（OpenRankingDB 11–100 名）的奖励
+            GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, board);
+            var open = new MidOpenServerRushRankView(UIMgr.Instance.GetPanel(UIDefine.OpenServerRushRankView.name).view);
+            Assert.Equal(100, open.rankList.numItems);
+            Assert.Equal(1, open.rankList.GetChildAt(99).asCom.GetChild("rewardList").asList.numItems);
 
             GameHarness.DestroyPanelsSince(panels);
         }
