@@ -62,6 +62,16 @@ namespace Game.Tests
             var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
             var info = new MidGuildInfoPage(panel.GuildInfoPage);
 
+            // 成员页：成员列表，退出行会的冷却按等级取 GlobalDB LeaveGuildCdTime（分钟）
+            panel.cUi.selectedIndex = 1; // 成员页签（页签按钮切换它关联的页控制器）
+            GComponent members = panel.MembersManagedPage.GetChild("MembersPage").asCom;
+            Assert.Equal("退出公会后12小时内无法加入其他公会", members.GetChild("txtQuitTip").text);
+            var list = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+            list.Members.Add(new NewGuildMember { PlayerId = World.HeroId.ToString(), Property = "{\"duty\":1,\"name\":\"me\",\"id\":\"7001\",\"lvl\":1,\"job\":1,\"sex\":1}" });
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, list);
+            Assert.Equal("me", members.GetChild("PlayerList").asList.GetChildAt(0).asCom.GetChild("NameText").text);
+            panel.cUi.selectedIndex = 0;
+
             Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnPrayer")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityPrayerView)));
             GComponent prayer = UIMgr.Instance.GetPanel(UIDefine.GuildActivityPrayerView.name).view;
