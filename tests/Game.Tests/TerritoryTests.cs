@@ -119,6 +119,7 @@ namespace Game.Tests
                 Assert.Equal(4, world.ctState.selectedIndex);
                 Assert.True(world.comTheirTerritory.internalVisible);
                 Assert.Equal(2, world.comStrategy.GetChild("listStrategy").asList.numItems); // 战略页列出 TerritoryStrategyDB 的两条
+                Assert.Equal(2, world.comTheirTerritory.GetChild("listLevy").asList.numItems); // 领土战副本（DuplicateDB 5002）的行会与成员收益
 
                 // 宣战：确认后发 C_TERRITORY_OPT Attack（领土 2 与出价），服务器回的领土（进攻方是本行会）进模型
                 Assert.True(Stage.inst.SimulateClick(world.comTheirTerritory.GetChild("btnDeclare")));
