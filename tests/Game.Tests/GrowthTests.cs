@@ -281,6 +281,9 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+            Click(study.GetChild("btnTips")); // 技能点说明：本职业本等级（CharacterDB 10005）的技能点
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonTipsView));
+            UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
             var heroData = new ObjProperty { ObjID = 1 };
