@@ -128,6 +128,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView)));
             var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
             GComponent tip = tips.rightEquipTip.visible ? tips.rightEquipTip : tips.leftEquipTip;
+            Assert.Contains("<img src=\"ui://Common/zbpj_d\"", tip.GetChild("infoLabel").text); // 升星各档的评级图（Common 包的空白图，有它的尺寸）
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(tip.GetChild("btnGroup").asCom.GetChild("btnlist").asCom.GetChild("btnEquip")));
             Equip equip = GameHarness.Expect(ClientCmdDef.EQUIP, Equip.Parser);
