@@ -105,7 +105,7 @@ namespace Game.Tests
             {
                 System.Console.SetError(stderr);
             }
-            // CharModule 每次钱变都刷新的 RedEnum 红点（兑换、副本、商店、战斗力）没有哪个模块注册、计算或显示，记“未注册”
+            // CharModule 在主角数据到来和钱变时刷新的 RedEnum 红点（兑换、副本、商店、战斗力）没有哪个模块注册、计算或显示，记“未注册”
             var unregistered = new[] { RedEnum.EXCHANGE, RedEnum.DUNGEON, RedEnum.SHOP, RedEnum.ZHANDOULI, RedEnum.SHOP_SCORE };
             foreach (string line in log.ToString().Split('\n'))
             {
