@@ -7,7 +7,9 @@
 /// the gold equipment keys the ones GoldEquipFeedView's tabs and the suit buttons bind (60–67), FragmentInlayAdd
 /// FragmentInlayMainView's tab (97), TerritoryWar the territory key the world map binds (45), the tower keys
 /// TowerView's quick finish and box level buttons (17, 49), Type_Month, Type_BigMonth, Type_GrowthFund and
-/// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7).
+/// Type_DailyRecharge the recharge keys RechargeActivityModel registers (1, 2, 3, 7), Type_Privilege the privilege
+/// key RechargeModule registers (51), Type_TimeLimit the time-limited add-up key RechargeActivityModel registers (its
+/// check reads RechargeModule's time-limited list).
 /// </summary>
 public static class RedType
 {
@@ -27,12 +29,12 @@ public static class RedType
     public const int PetLevelUp = (int)RedPointType.PetLevelUp;
     public const int PetNoneFormations = (int)RedPointType.PetFight;
     public const int PetUpFormation = (int)RedPointType.PetFormationEyeLevelUp;
-    public const int Type_Privilege = 138;
+    public const int Type_Privilege = (int)SubFuncType.ST_RechargePrivilege;
     public const int Type_GrowthFund = (int)RedPointType.GrowthFund;
     public const int Type_DailyRecharge = (int)RedPointType.DailyRecharge;
     public const int Type_Month = (int)RedPointType.MonthCard;
     public const int Type_BigMonth = (int)RedPointType.BigMonthCard;
-    public const int Type_TimeLimit = 143;
+    public const int Type_TimeLimit = (int)ActivityRedType.AddUpLimit;
     public const int Type_WeekExtract = 144;
     public const int Type_WeedddRech = 145;
     public const int TerritoryWar = (int)RedPointType.TerriKaiHuang;

@@ -110,7 +110,7 @@ namespace Game.Tests
             Assert.Equal(2, search.ctResult.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.GuildSearchAllianceView);
 
-            // 成员页签请求成员并列出服务器的成员；它的事件页签请求行会事件
+            // 成员页签请求成员并列出服务器的成员，退出行会的冷却按等级取 GlobalDB LeaveGuildCdTime（分钟）；它的事件页签请求行会事件
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(panel.TabMemberInfo));
             GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETMEMBER, NewGuildGetMemeber.Parser);
@@ -120,6 +120,7 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
             GComponent membersPage = panel.MembersManagedPage.GetChild("MembersPage").asCom;
             Assert.Equal(2, membersPage.GetChild("PlayerList").asList.numItems);
+            Assert.Equal("退出公会后12小时内无法加入其他公会", membersPage.GetChild("txtQuitTip").text);
             Assert.True(Stage.inst.SimulateClick(panel.MembersManagedPage.GetChild("btnTag2")));
             GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETEVENT, NewGuildGetEvent.Parser);
 
