@@ -18,7 +18,6 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_AREA_CONQUER_OPT, task); // 登录后服务器给的征服进度
             Assert.Equal(ACRewardState.CanGet, Singleton<ACModel>.Instance.GetTargetState(1001));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             // 主界面固定菜单的攻略，加点攻略页的“去征服”（跳转 2）
             BagTests.OpenFromMenu(main, (EnumFunctionId)2034);
@@ -36,7 +35,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(mid.btnPreview)); // 奖励预览
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ACRewardView), 100, 1));
 
-            GameHarness.DestroyPanelsSince(panels);
+            World.Leave(); // 离开世界，进世界后建的界面销毁
         }
     }
 }

@@ -14,7 +14,6 @@ namespace Game.Tests
         {
             MainView main = World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Challenger); // 主界面菜单的要塞（FunctionUnlockDB 3274）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
@@ -41,7 +40,7 @@ namespace Game.Tests
             var reward = new MidChallengerRewardView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRewardView.name).view);
             Assert.Equal(2, reward.rankPerList.numItems); // 个人榜的两档奖励（ChallengerFortressRewardDB 组 2）
 
-            GameHarness.DestroyPanelsSince(panels);
+            World.Leave(); // 离开世界，进世界后建的界面销毁
         }
     }
 }

@@ -15,7 +15,6 @@ namespace Game.Tests
         {
             MainView main = World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Championships); // 主界面菜单的锦标赛（FunctionUnlockDB 3275）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsView), 100, 1));
@@ -52,7 +51,7 @@ namespace Game.Tests
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("listTeam").asList.numItems);
             Assert.Equal(1, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("rewardList").asList.numItems);
 
-            GameHarness.DestroyPanelsSince(panels);
+            World.Leave(); // 离开世界，进世界后建的界面销毁
         }
     }
 }

@@ -13,7 +13,6 @@ namespace Game.Tests
         {
             MainView main = World.Enter(30); // 登录时服务器给的时间与开服日（servers.json 的本地1服 12 月 1 日开服）、赛季
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush); // 右侧菜单的赛季冲榜（FunctionUnlockDB 3221 → 跳转 2030）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
@@ -34,7 +33,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.OpenServerRushRankView), 100, 1));
             Assert.Equal(130, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
 
-            GameHarness.DestroyPanelsSince(panels);
+            BagTests.CloseView(UIDefine.OpenServerRushRankView);
         }
     }
 }

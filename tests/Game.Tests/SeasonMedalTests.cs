@@ -14,7 +14,6 @@ namespace Game.Tests
         {
             MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Season);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
@@ -50,7 +49,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(row.GetChildAt(0)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonMedalSkillView), 100, 1));
 
-            GameHarness.DestroyPanelsSince(panels);
+            World.Leave(); // 离开世界，进世界后建的界面销毁
         }
     }
 }

@@ -13,7 +13,6 @@ namespace Game.Tests
         {
             MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Season); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
@@ -40,7 +39,7 @@ namespace Game.Tests
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
             BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
-            GameHarness.DestroyPanelsSince(panels);
+            World.Leave(); // 离开世界，进世界后建的界面销毁
         }
     }
 }

@@ -37,6 +37,7 @@ namespace Game.Tests
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
             GameHarness.Expect(ClientCmdDef.C_GLOBALBOSS_TRANS_MAP, GlobalBossTransMap.Parser);
+            GameHarness.Push(ServerCmdDef.S_GLOBALBOSS_TRANS_MAP_ACK, new GlobalBossTransMap { Res = 3 });
             GameHarness.LoginServerTime(); // 服务器时间放回
 
             // 首领所在的副本地图：伤害排行
