@@ -9,6 +9,31 @@ namespace Game.Tests
     /// <summary>主城里的任务（9–15、77、78）：从 World.Enter 进入的主城出发，玩家从 MainView 和它打开的界面操作，请求发往网关，网关的回答推回来。</summary>
     public class WorldJobsTests
     {
+        /// <summary>任务 9：主界面显示服务器的数据：主角的血条（上限是服务器发的 Attr_MaxHp），服务器加给主角的 buff（BuffDB 3001）进 buff 条，世界频道收到的一行进聊天条。</summary>
+        [Fact]
+        public void MainScreenShowsTheHerosHpBuffsAndChat()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var hp = main.objRoleInfo.GetChild("barHp").asProgress;
+            Assert.Equal(1000, hp.max);
+            Assert.Equal(1000, hp.value);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 2000));
+            Assert.Equal(2000, hp.max);
+
+            GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 1, BuffId = 3001, ObjID = World.HeroId, TimeRemain = 60000, BuffOverlapCount = 2 });
+            GList buffs = main.objRoleInfo.GetChild("myBuff").asCom.GetChild("lsitBuffFixed").asList;
+            Assert.Equal(1, buffs.numItems);
+            Assert.Equal("2", ((MainBuffItemCom)buffs.GetChildAt(0)).count.text); // 叠两层
+
+            var line = new ChatInfo { ChatType = (int)ChatType.World, ChatMsg = "hi", ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "hi", "1", "1", "0", "0", "0", "0", "0"), SendMan = "bob", SendLevel = 40, SendPlayerID = 77 };
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, line);
+            GList chat = main.objChat.GetChild("listChat").asList;
+            Assert.Contains("bob: [/color][color=#eeeeee]hi", chat.GetChildAt(chat.numChildren - 1).text);
+
+            GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 2, BuffId = 3001, ObjID = World.HeroId });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 1000));
+        }
+
         /// <summary>任务 14 与 10：点小地图打开 MapView，本地图列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
         [Fact]
         public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere()
