@@ -158,6 +158,7 @@ namespace Game.Tests
                 return opened;
             }
             Assert.NotEqual(0, Singleton<SkillModule>.Instance.GetNextNormalSkillId()); // 职业武器的普攻（服务器给的技能列表）
+            Assert.Equal((int)Singleton<HeroModel>.Instance.GetJob() * 10000 + 101, Singleton<SkillModule>.Instance.GetPadSkills()[0].SkillId); // 技能盘第一格：服务器布下的职业起始技能（servers.json 的 skillPad）
             Tap(pad.GetChild("btnAttack"));
             Tap(pad.GetChild("btnJump"));
             Tap(pad.GetChild("btnChangeSkill"));

@@ -246,6 +246,39 @@ namespace Game.Tests
             Arrive("1001", 0, 0); // 回城
         }
 
+        /// <summary>任务 11 技能盘：进世界时服务器的技能方案把起始技能 10101 布在第一格；按下它向锁定的怪放这个技能（发出攻击）。</summary>
+        [Fact]
+        public void SkillPadButtonCastsItsDeployedSkill()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var appear = new ObjAppear { ObjID = 611, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(611).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };
+            scheme.SkillDeploymentList.Add(new SkillDeploymentUnit { GroupId = 1, SkillId = 10101, SlotId = 1 });
+            var skills = new AllSkillData();
+            foreach (int skillId in new[] { 10011, 10101 })
+            {
+                scheme.SkillUpgradeMap[skillId] = 1;
+                skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+            }
+            var schemes = new AllSkillScheme { CurSchemeID = 1 };
+            schemes.SchemeList.Add(scheme);
+            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurMp, 500)); // 技能耗魔 10
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
+            GameHarness.Drain();
+
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnSkill1")));
+            var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
+            Assert.Equal(10101, attack.SkillCode);
+            Assert.Equal(611u, attack.TargetID);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
+        }
+
         /// <summary>任务 11 主城复活：主城（MapDB 1001 的复活方式 RELIVEMODE(3) 自动）里死了、服务器给了自动复活时间，开的是复活倒计时界面（ReliveAutoView）而不是野外的选择界面；服务器的复活应答关掉它。</summary>
         [Fact]
         public void DeathInTheCityShowsTheAutoReviveCountdown()
