@@ -279,6 +279,37 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
         }
 
+        /// <summary>任务 77 别的玩家：主城里出现每个职业、每个性别的玩家（默认外貌取自 AppearanceInitDB），逐个载完模型；之后出现的怪也载完。</summary>
+        [Fact]
+        public void PlayersOfEveryJobAndSexLoadAndSoDoesTheNextMonster()
+        {
+            World.Enter();
+            var ids = new System.Collections.Generic.List<uint>();
+            for (int job = 1; job <= 4; job++)
+            {
+                for (int sex = 1; sex <= 2; sex++)
+                {
+                    var appear = new ObjAppear { ObjID = (uint)(620 + job * 2 + sex), ObjType = (int)ObjType.Player, X = 10000 * job, Y = 10000 * sex };
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = job });
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = sex });
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_DisplayName, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("p" + job + sex) });
+                    GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                    ids.Add(appear.ObjID);
+                }
+            }
+            var monster = new ObjAppear { ObjID = 640, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            monster.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            monster.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, monster);
+            ids.Add(640);
+            Assert.True(GameHarness.RunUntil(() => ids.TrueForAll(id => CharManager.Instance.GetAgentByObjId(id).isInitFinish), 10));
+
+            foreach (uint id in ids)
+            {
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = id });
+            }
+        }
+
         /// <summary>任务 11 主城复活：主城（MapDB 1001 的复活方式 RELIVEMODE(3) 自动）里死了、服务器给了自动复活时间，开的是复活倒计时界面（ReliveAutoView）而不是野外的选择界面；服务器的复活应答关掉它。</summary>
         [Fact]
         public void DeathInTheCityShowsTheAutoReviveCountdown()
