@@ -644,11 +644,11 @@ public class TipsItemView : UIPanelBase
 
         _comItemTip.ShowInfo(param.itemId, param.itemData, param.tipSource, param.customBtnText, param.customFunc);
         // Hidden for one frame, then placed at the finger position after the content above has
-        // been filled in.
+        // been filled in (a tip closed within that frame stays hidden).
         view.visible = false;
         Singleton<TimeManager>.Instance.DelayDoByFrame(1, () =>
         {
-            view.visible = true;
+            view.visible = visible;
             Singleton<UIHelper>.Instance.SetUItoFingerPos(view, UIHelper.PopupPosTyp.UpDown);
         });
     }

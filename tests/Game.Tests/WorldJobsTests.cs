@@ -73,11 +73,14 @@ namespace Game.Tests
             var main = new MidMainView(World.Enter().view);
             Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
-            var bigMap = new MidMapBigMapSubView(new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap);
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 0; // 本地图页（MapView 留着上次的世界地图页时回到它）
+            var bigMap = new MidMapBigMapSubView(map.bigMap);
             Assert.True(Stage.inst.SimulateClick(bigMap.btnTogShare));
             GObject picture = bigMap.mapArea.GetChild("mapItem");
             UnityEngine.Vector2 at = picture.LocalToGlobal(new UnityEngine.Vector2(picture.width / 2, picture.height / 2));
             Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Assert.Same(picture, Stage.inst.touchTarget.gOwner);
             Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), false);
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapSharePosView), 5));
 
