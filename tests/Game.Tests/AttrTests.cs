@@ -63,7 +63,8 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, items);
             BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
             var bag = new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view);
-            bag.ctPage.selectedIndex = 1; // 属性页签（页签按钮切换它关联的页控制器）
+            Assert.True(Stage.inst.SimulateClick(bag.list_tab.GetChild("tabAttr"))); // 属性页签（页签列表的选中跟着页控制器）
+            Assert.Equal(1, bag.ctPage.selectedIndex);
             GameHarness.RunFramesUntil(() => false, 30); // 属性列表在 0.2 秒后重建
             var attr = new MidBagAttrSubView(bag.pageAttr);
             Assert.Equal("me", attr.txtName.text);
@@ -72,6 +73,7 @@ namespace Game.Tests
             Assert.Equal(5, five.numItems);
             Assert.Equal("力量", five.GetChildAt(0).asCom.GetChild("txtPropName").asCom.GetChild("title").text);
             Assert.Equal("7", five.GetChildAt(0).asCom.GetChild("txtPropValue").asCom.GetChild("title").text);
+            Assert.Equal("当前生命", ((AttributeDisplayMeta)attr.objProp.GetChild("barHp").data).Display); // 血条点开的属性说明
 
             // 改名：输入新名字，确认框里确定，发出改名请求；服务器答复成功（100）后改名界面关上
             Assert.True(Stage.inst.SimulateClick(attr.btnRename));

@@ -9,8 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>背包与道具（任务 20）：背包数据推送进 ItemModel：分页累加，新的第一页替换整个背包；丢弃请求指向背包。</summary>
-    public class BagTests
+    public class BagTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         private static PakageItem Page(int page, int total, uint objId, int count)
         {
             var item = new ObjProperty { ObjID = objId };
@@ -24,8 +25,7 @@ namespace Game.Tests
         [Fact]
         public void BagPagesFillItemModelAndAFirstPageReplacesTheBag()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
+            World.Enter();
             var bag = Singleton<ItemModel>.Instance;
 
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, Page(1, 2, 501, 5));
@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(1, peck.PackId);
         }
 
-        /// <summary>背包界面（任务 20）：列出背包里的道具，点格子出道具提示，使用多个时选数量后发使用请求，服务器改数量后格子跟着变；整理发请求，回包后列表重排。</summary>
+        /// <summary>背包界面（任务 20）：列出背包里的道具，点格子出道具提示，使用多个时选数量后发使用请求，服务器改数量后格子跟着变；分类页签只列出那一类；整理发请求，回包后列表重排。</summary>
         [Fact]
         public void BagViewListsItemsTipUsesAndTidies()
         {
@@ -85,11 +85,51 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => FindCell(page.list_item, "5") == null, 50));
             Assert.Equal("[color=#529049]1[/color]/40", page.txtItemCount.text);
 
+            // 道具页签：只列出道具（剩下的一件）和一个待解锁的格子；装备页签：只有待解锁的格子
+            Assert.True(Stage.inst.SimulateClick(page.tabItem));
+            Assert.Equal((int)EnumPackbagType.Item, page.ctType.selectedIndex);
+            Assert.Equal(2, page.list_item.numItems);
+            Assert.True(Stage.inst.SimulateClick(page.tabEquip));
+            Assert.Equal(1, page.list_item.numItems);
+            Assert.True(Stage.inst.SimulateClick(page.tabAll));
+            Assert.Equal(510, page.list_item.numItems);
+
             // 整理
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(page.btnClearUp));
             Assert.Equal(ClientCmdDef.C_AUTOTIDY_PAKAGE_ITEM, GameHarness.Next()?.id);
             GameHarness.Push(ServerCmdDef.S_AUTOTIDY_PAKAGE_ITEM_ACK, null);
+
+            CloseView(UIDefine.BagView);
+        }
+
+        /// <summary>背包的一键开启（任务 20）：普通与随机礼包（礼包类型 1、3）各整叠发一条使用请求，自选礼包（类型 2）不开。</summary>
+        [Fact]
+        public void BagQuickUseOpensAllGifts()
+        {
+            MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40));
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(Item(821, 10006, 3));
+            bag.PakageItem_.Add(Item(822, 10007, 2));
+            bag.PakageItem_.Add(Item(823, 10005, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            OpenFromMenu(main, EnumFunctionId.Bag);
+            var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+            GButton openAll = page.quickCom.asCom.GetChild("listQuickUse").asList.GetChildAt(1).asButton;
+            Assert.Equal("一键开启", openAll.title);
+
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(openAll));
+            var used = new Dictionary<uint, uint>();
+            for (var req = GameHarness.Next(); req != null; req = GameHarness.Next())
+            {
+                if (req.Value.id == ClientCmdDef.USE_ITEM)
+                {
+                    UseItem use = UseItem.Parser.ParseFrom(req.Value.body);
+                    used.Add(use.ObjID, use.Num);
+                }
+            }
+            Assert.Equal(new Dictionary<uint, uint> { { 821, 3 }, { 822, 2 } }, used);
 
             CloseView(UIDefine.BagView);
         }
@@ -128,6 +168,7 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView)));
             var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
             GComponent tip = tips.rightEquipTip.visible ? tips.rightEquipTip : tips.leftEquipTip;
+            Assert.Contains("<img src=\"ui://Common/zbpj_d\"", tip.GetChild("infoLabel").text); // 升星各档的评级图（Common 包的空白图，有它的尺寸）
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(tip.GetChild("btnGroup").asCom.GetChild("btnlist").asCom.GetChild("btnEquip")));
             Equip equip = GameHarness.Expect(ClientCmdDef.EQUIP, Equip.Parser);

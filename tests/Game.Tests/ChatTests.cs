@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>聊天（任务 39）：收到的聊天按频道进 ChatModule 的列表，附加信息坏了的丢掉；发出的聊天带上发送者与附加信息。</summary>
-    public class ChatTests
+    public class ChatTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         private static ChatInfo Line(string text, string annexe) => new ChatInfo
         {
             ChatType = (int)ChatType.Family, ChatMsg = text, ChatAnnexe = annexe, SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
@@ -17,9 +19,7 @@ namespace Game.Tests
         [Fact]
         public void FamilyLinesReachTheirChannelAndCorruptAnnexesAreDropped()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
-                (PropCode.Attr_RechargeTotalRMB, 100));
+            World.Enter(50, (PropCode.Attr_RechargeTotalRMB, 100));
             var chat = Singleton<ChatModule>.Instance;
             string sep = ChatModule.PARSE_SPLIT;
             int before = chat.GetChatsByType((int)ChatType.Family, null).Count;
@@ -42,29 +42,25 @@ namespace Game.Tests
             ChatInfo sent = GameHarness.Expect(ClientCmdDef.CHAT, ChatInfo.Parser);
             Assert.Equal("hello", sent.ChatMsg);
             Assert.Equal("me", sent.SendMan);
-            Assert.Equal(9001ul, sent.SendPlayerID);
+            Assert.Equal(World.HeroId, sent.SendPlayerID);
             Assert.Equal("hello", sent.ChatAnnexe.Split(sep)[0]);
             Assert.Equal(8, sent.ChatAnnexe.Split(sep).Length);
         }
 
         private static GComponent View(UIPanelType type) => UIMgr.Instance.GetPanel(type.name)?.view;
 
-        /// <summary>主界面打开的聊天窗口：世界频道收到的一行显示出来；表情面板插入表情，发送带上表情；含敏感词的不发；系统公告走马灯。</summary>
+        /// <summary>世界里主界面的聊天条展开的聊天窗口：世界频道收到的一行显示出来；表情面板插入表情，发送带上表情；含敏感词的不发；系统公告走马灯。</summary>
         [Fact]
         public void ChatViewShowsLinesSendsEmojiFiltersAndScrollsNotices()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 50),
-                (PropCode.Attr_RechargeTotalRMB, 100));
-            Singleton<ChatModule>.Instance.Startup();
-            // 主角数据到来后 CharModule 广播 GET_ROLE_INFO：聊天设置（各频道收不收）读出
-            Singleton<EventCenter>.Instance.Broadcast(EventEnum.GET_ROLE_INFO);
+            MainView main = World.Enter(50);
+            var paid = new ObjProperty { ObjID = World.HeroId };
+            paid.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_RechargeTotalRMB, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, paid);
             string sep = ChatModule.PARSE_SPLIT;
             // 主界面显示时带页 1 打开聊天窗口，点聊天条展开
-            UIMgr.Instance.ShowPanel(UIDefine.ChatView, 1);
-            GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
             var mid = new MidChatView(View(UIDefine.ChatView));
-            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("listChat")));
             Assert.Equal(0, mid.cShow.selectedIndex);
             Assert.Equal(0, mid.cChannel.selectedIndex);
 
@@ -104,22 +100,22 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
             var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
             Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
-            GameHarness.CloseAndBackToLogin(UIDefine.ServerNoticeView, UIDefine.ChatView);
+            UIMgr.Instance.HidePanel(UIDefine.ServerNoticeView);
         }
 
         /// <summary>在世界里点聊天行的头像：玩家名片请求角色信息，回包后列出操作，屏蔽确认后发拉黑请求。</summary>
         [Fact]
         public void ChatLineHeadOpensPlayerCardAndBlacks()
         {
-            World.Enter(50);
+            MainView main = World.Enter(50);
             GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo
             {
                 ChatType = (int)ChatType.World, ChatMsg = "yo", SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
                 ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "yo", "1", "1", "0", "0", "0", "0", "0"),
             });
             var chat = new MidChatView(View(UIDefine.ChatView));
-            UIMgr.Instance.Broadcast(UIEventType.OnChatSwitch);
-            chat.cChannel.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("listChat"))); // 聊天条展开聊天窗口
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(0))); // 世界频道
             GComponent line = chat.listChat.GetChildren().Cast<GComponent>().Last(c => c.GetChild("txtChat").text == "yo");
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(line.GetChild("objPlayer")));
@@ -134,7 +130,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.ROLE_INFO, reply);
             var card = new MidChatTipPlayerView(View(UIDefine.ChatTipPlayerView));
             Assert.True(card.listBtns.numItems >= 4);
+            Assert.Equal("查看信息", card.listBtns.GetChildAt(0).asButton.title); // 名片按钮的字：TipPlayerBtn_{按钮类型}
             // 最后一个是屏蔽（不在黑名单里）
+            Assert.Equal("拉黑", card.listBtns.GetChildAt(card.listBtns.numItems - 1).asButton.title);
             Assert.True(Stage.inst.SimulateClick(card.listBtns.GetChildAt(card.listBtns.numItems - 1)));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             Assert.True(Stage.inst.SimulateClick(View(UIDefine.CommonCheckView).GetChild("btnOk")));
@@ -165,6 +163,44 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_HIS_CHAT_LIST, history);
             var world = Singleton<ChatModule>.Instance.GetChatsByType((int)ChatType.World, null);
             Assert.Equal(new[] { "earlier", "later" }, world.Skip(world.Count - 2).Select(c => c.ParseInfo.ChatShow));
+        }
+
+        /// <summary>世界里点主界面的聊天条展开聊天窗口；频道页签换频道，那个频道的一行显示出来；皮肤、设置、过滤按钮打开各自的界面。
+        /// 聊天窗口与主界面同层：菜单打开的背包不把它关掉，背包关上后聊天条照样展开收起它。</summary>
+        [Fact]
+        public void ChatStripOpensChannelsAndChatSettings()
+        {
+            MainView main = World.Enter(50);
+            var chat = new MidChatView(View(UIDefine.ChatView));
+            GList strip = main.view.GetChild("objChat").asCom.GetChild("listChat").asList;
+            Assert.Equal(1, chat.cShow.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(strip));
+            Assert.Equal(0, chat.cShow.selectedIndex);
+
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(1)));
+            Assert.Equal(1, chat.cChannel.selectedIndex); // 附近
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo
+            {
+                ChatType = (int)ChatType.Near, ChatMsg = "near", SendMan = "bob", SendLevel = 40, SendPlayerID = 77,
+                ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "near", "1", "1", "0", "0", "0", "0", "0"),
+            });
+            Assert.Equal("near", chat.listChat.GetChildAt(chat.listChat.numChildren - 1).asCom.GetChild("txtChat").text);
+
+            foreach (var (button, type) in new[] { (chat.btnSkin, UIDefine.ChatSkinView), (chat.btnSetting, UIDefine.ChatSettingView), (chat.btnFilter, UIDefine.ChatFilterView) })
+            {
+                Assert.True(Stage.inst.SimulateClick(button));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(type)));
+                UIMgr.Instance.HidePanel(type);
+            }
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.BagView));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChatView));
+            UIMgr.Instance.HidePanel(UIDefine.BagView);
+            int shown = chat.cShow.selectedIndex;
+            Assert.True(Stage.inst.SimulateClick(strip));
+            Assert.Equal(1 - shown, chat.cShow.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(View(UIDefine.ChatView).GetChild("listChannel").asList.GetChildAt(0)));
         }
     }
 }

@@ -7,11 +7,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 抽奖活动（任务 66）的界面：主界面按钮的跳转打开各活动（它的功能由它的表行和服务器推送开启），
+    /// 抽奖活动（任务 66）的界面：主界面右侧菜单的按钮打开各活动（它的功能由它的表行和服务器推送开启），
     /// 按下抽奖发出请求，服务器的回包更新界面。
     /// </summary>
-    public class DrawEventViewTests
+    public class DrawEventViewTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         /// <summary>活动商店（MarketShopDB 的行）的第一件：兑换按钮开通用购买界面，确认发出系统商店购买，服务器回包记下已购。</summary>
         private static void BuysFirst(GList goods, int shopId)
         {
@@ -25,14 +27,21 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<MarketModule>.Instance.GetHasBuyNum(shopId));
         }
 
+        /// <summary>服务器改主角的这些属性（HERO_PROPERTY_CHANGE 的包体）。</summary>
+        private static ObjProperty Props(params (PropCode code, long value)[] props)
+        {
+            var change = new ObjProperty { ObjID = World.HeroId };
+            foreach (var p in props)
+            {
+                change.Objprops.Add(new PerProperty { ProperCode = (int)p.code, IntValue = p.value });
+            }
+            return change;
+        }
+
         /// <summary>魔盒（FunctionUnlockDB 3218 → 跳转 2024）：TreviAwardDB 三档奖池，九格都许好愿后免费许愿一次。</summary>
         [Fact]
         public void MagicBoxWishes()
         {
-            const uint hero = 7911;
-            GameHarness.EnterGame();
-            Singleton<MagicBoxModule>.Instance.Startup();
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10));
             var data = new PrayDate();
             for (int level = 1; level <= 3; level++)
             {
@@ -41,12 +50,10 @@ namespace Game.Tests
                     data.List1.Add(new PrayAwardSelete { Pos1 = level, Pos2 = slot, Pos3 = slot });
                 }
             }
-            GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_PRAY_DATE, data));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2024));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.MagicBox);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.MagicBoxView));
             var mid = new MidMagicBoxView(UIMgr.Instance.GetPanel(UIDefine.MagicBoxView.name).view);
             Assert.True(mid.itemBox_1.GetChild("itemCommon").visible);
@@ -55,7 +62,10 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(mid.btnWish_1));
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PRAY_TAKEOUT_AWARD, PrayDrawState.Parser).Count);
             // 服务器：今天与累计许愿各一次（主角属性），抽中的道具
-            GameHarness.Hero(hero, (PropCode.Attr_Level, 10), (PropCode.Attr_FontanaDiCount, 1), (PropCode.Attr_FontanaDiTotalCount, 1));
+            var wished = new ObjProperty { ObjID = World.HeroId };
+            wished.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FontanaDiCount, IntValue = 1 });
+            wished.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FontanaDiTotalCount, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wished);
             var got = new PrayItemList();
             got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
             GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
@@ -70,23 +80,16 @@ namespace Game.Tests
         [Fact]
         public void LuckyBingoDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<LuckyBingoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7912, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1),
-                ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7913, Constant.ItemId.LuckyBingoCoin, 5));
-            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             var board = new BingGoData { OpenDay = 1 };
             board.Idlist.Add(new BingGo { Id = 1 });
-            GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_BINGGO_INFO, board));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_BinGoPeriod, 1), ((PropCode)Constant.MoneyType.LuckyBingoScore.PropId, 100)));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3220));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.LuckyBingo);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoView));
             var mid = new MidLuckyBingoView(UIMgr.Instance.GetPanel(UIDefine.LuckyBingoView.name).view);
             Assert.Equal(25, mid.bingoItemList.numItems);
@@ -121,14 +124,10 @@ namespace Game.Tests
         [Fact]
         public void WishPoolWishesFree()
         {
-            GameHarness.EnterGame();
-            Singleton<WishModule>.Instance.Startup();
-            GameHarness.Hero(7914, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2041));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wish);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WishView));
             var mid = new MidWishView(UIMgr.Instance.GetPanel(UIDefine.WishView.name).view);
             Assert.Equal(10, mid.prg.max);
@@ -136,8 +135,7 @@ namespace Game.Tests
 
             Assert.True(Stage.inst.SimulateClick(mid.btnBuy)); // 免费许愿
             Assert.Equal(0, GameHarness.Expect(ClientCmdDef.C_ZHAOCAIMAO_EXCHANGE_REQ, ZhaoCaiMaoExchange.Parser).ExchangeType);
-            GameHarness.Hero(7914, (PropCode.Attr_Level, 10), (PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1),
-                (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
+            World.Change((PropCode.Attr_ZhaoCaiMaoDailyExchangeCount, 1), (PropCode.Attr_ZhaoCaiMaoFreeTime, TimeManager.Instance.ServerTimeSecInt + 3600));
             GameHarness.Push(ServerCmdDef.S_ZHAOCAIMAO_EXCHANGE_ACK, new ZhaoCaiMaoExchange { Result = 0, ExchangeType = 0, MultId = 2 });
             Assert.Equal(1, mid.prg.value);
 
@@ -149,18 +147,12 @@ namespace Game.Tests
         [Fact]
         public void TotoroTreasuryOpensABox()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<TotoroTreasuryModule>.Instance.Startup();
-            GameHarness.Hero(7915, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7916, Constant.ItemId.TotoroTreasureKey, 3));
-            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2037));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.TotoroTreasure);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TotoroTreasuryView));
             var mid = new MidTotoroTreasuryView(UIMgr.Instance.GetPanel(UIDefine.TotoroTreasuryView.name).view);
             Assert.Equal("木宝箱", mid.boxName.text);
@@ -184,16 +176,10 @@ namespace Game.Tests
         [Fact]
         public void CandyHouseSignsIn()
         {
-            GameHarness.EnterGame();
-            Singleton<CandyHouseModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7917, (PropCode.Attr_Level, 10));
-            GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_CANDY_HOUSE_DATE, new CandyHouseDate { OpenDaty = 1, SignInState = 0 }));
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2007));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.CandyHouse);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CandyHouseView));
             var mid = new MidCandyHouseView(UIMgr.Instance.GetPanel(UIDefine.CandyHouseView.name).view);
             Assert.Equal(2, mid.shopList.numItems);
@@ -213,20 +199,15 @@ namespace Game.Tests
         [Fact]
         public void PddShopBuysGoods()
         {
-            GameHarness.EnterGame();
-            Singleton<PddShopModule>.Instance.Startup();
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示（服务器列表、公告），这里没有经登录进来
-            GameHarness.Season(); // 登录时服务器推送的赛季（货架按赛季上架）
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7918, (PropCode.Attr_Level, 10), ((PropCode)Constant.MoneyType.Diamond.PropId, 100));
             var data = new MysteriousMerchantData { RemainTurnNum = 1 };
             data.LimitData.Add(new MysteriousMerchantGoodsData { GoodsId = 1, Count = 2 });
+            MainView main = World.Enter(10);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props(((PropCode)Constant.MoneyType.Diamond.PropId, 100)));
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, data);
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.PddShop);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.PddShopView));
             var mid = new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view);
             Assert.Equal(2, mid.listGoods.numItems);
@@ -262,6 +243,9 @@ namespace Game.Tests
 
             UIMgr.Instance.HidePanel(UIDefine.PddShopTurnRewardView);
             UIMgr.Instance.HidePanel(UIDefine.PddShopGetCouponView);
+            // 点券货架的页签：列出 PDDShopDB 点券类（ShopType 3）的两件
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view.GetChild("tabCoupon")));
+            Assert.Equal(2, mid.listGoods.numItems);
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
             GameHarness.Frame();
         }
@@ -270,20 +254,14 @@ namespace Game.Tests
         [Fact]
         public void QksBoxDraws()
         {
-            GameHarness.EnterGame();
-            Singleton<ItemModule>.Instance.Startup();
-            Singleton<QksBoxModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7919, (PropCode.Attr_Level, 10), (PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100));
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(7920, Constant.MoneyType.QksItem_1.ItemId, 5));
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 }));
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, Props((PropCode.Attr_MaxPackage, 40), ((PropCode)Constant.MoneyType.QksScore.PropId, 100)));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, new QikasData { Period = 1 });
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2026));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FestivalQksBox);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.QksBoxView));
             var mid = new MidQksBoxView(UIMgr.Instance.GetPanel(UIDefine.QksBoxView.name).view);
             Assert.True(mid.item12.visible);
@@ -296,6 +274,10 @@ namespace Game.Tests
             drawn.Idlist.Add(new QikasId { Id = 1, Num = 1 });
             GameHarness.Push(ServerCmdDef.S_QIKAS_INFO, drawn);
             Assert.True(mid.item1.GetChild("imageSoldOut").visible);
+            // 十连抽而奇卡斯币不够：按快捷购买（QksBoxDB QuickPurchase → ShoppingDB 903）问是否花钻石补足 6 个
+            Assert.True(Stage.inst.SimulateClick(mid.btnGet10));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
 
             // 商店按钮：神兽商店页（MarketShopDB 种类 99）两件、七七页（种类 97）一件，积分兑换走系统商店请求
             Assert.True(Stage.inst.SimulateClick(mid.btnShop));
@@ -316,15 +298,10 @@ namespace Game.Tests
         [Fact]
         public void TaoTaoLeDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<TaoTaoModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3216));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.FuncSwitchNewTTL);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TaoTaoLeView));
             var mid = new MidTaoTaoLeView(UIMgr.Instance.GetPanel(UIDefine.TaoTaoLeView.name).view);
             Assert.Equal(2, mid.listTab.numItems);
@@ -341,7 +318,7 @@ namespace Game.Tests
 
             // 今天的免费次数用过（主角属性），背包里没有淘淘币：单抽先确认用钻石补足，确认后发出带购买的请求
             Singleton<AlertModel>.Instance.ClearAlert(); // 启动时登录界面排队的提示，这里没有经登录进来
-            GameHarness.Hero(7921, (PropCode.Attr_Level, 10), (PropCode.Attr_TaoTaoLeFree, "1:1"));
+            World.Change((PropCode.Attr_TaoTaoLeFree, "1:1"));
             Assert.True(Stage.inst.SimulateClick(mid.btnBuy1));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 1));
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
@@ -362,16 +339,10 @@ namespace Game.Tests
         [Fact]
         public void LibraActDrawsFree()
         {
-            GameHarness.EnterGame();
-            Singleton<LibraActModule>.Instance.Startup();
-            Singleton<FestivalActivityModule>.Instance.Startup();
-            GameHarness.LoginServerTime(); // 登录时的服务器时间
-            GameHarness.Season(); // 登录时推送的赛季（活动按赛季开）
-            GameHarness.Hero(7922, (PropCode.Attr_Level, 10));
-            Singleton<FunOpenManager>.Instance.UpdateAllFunOpenInfo();
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023));
+            BagTests.OpenFromMenu(main, EnumFunctionId.LibraAct);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
             GameHarness.Expect(ClientCmdDef.C_GREED_SCALES_DATA, GreedScalesData.Parser);
             var data = new GreedScalesData { TotalItemCount = 450 };
@@ -395,7 +366,7 @@ namespace Game.Tests
 
             // 累计页签（LibraAddUp：CyclicActivitiesDB 天秤入口的两档）：服务器的累计进度到第一档，领取发出请求
             var view = new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view);
-            view.ctTab.selectedIndex = 1; // 页签按钮切换它关联的页控制器
+            Assert.True(Stage.inst.SimulateClick(view.tab2));
             GList addUp = view.comAddUp.GetChild("listView").asList;
             Assert.Equal(2, addUp.numItems);
             GameHarness.Push(ServerCmdDef.S_CIRCLE_ACTIVITIES_DRAW_INFO, new CircleActivitiesDrawState { Activityid = 9, Currvalue = 10 });

@@ -15,7 +15,7 @@ namespace Game.Tests
         [Fact]
         public void PetReleaseReturnsTheItemsOfEachFlag()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var props = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101L), (PropCode.Attr_Pet_Stage, 1L), (PropCode.Attr_Pet_Level, 1L) })
             {
@@ -42,8 +42,7 @@ namespace Game.Tests
         [Fact]
         public void InvadeMonsterPointFollowsItsType()
         {
-            GameHarness.EnterGame();
-            GameHarness.Season(); // 本赛季的阶段定本期入侵怪（MonsterInvadeDB 组 1）
+            World.Enter(); // 登录时推送的本赛季阶段定本期入侵怪（MonsterInvadeDB 组 1）
             var point = new MapPointCom();
             Assert.Equal(MapPointCom.CtType.Invade1, point.GetPointType(ObjType.Monster, "30011")); // 类型 1
             Assert.Equal(MapPointCom.CtType.Invade3, point.GetPointType(ObjType.Monster, "30013")); // 类型 3
@@ -53,15 +52,16 @@ namespace Game.Tests
         [Fact]
         public void TerriWarOpensOnItsUnlockDay()
         {
-            GameHarness.EnterGame();
+            World.Enter();
             var row = (FunctionUnlockMeta)DaoManager.Instance.Query(DBName.FunctionUnlockDB, 100028);
             Assert.Equal(TimeManager.Instance.GetServerOpenDayTime() + (row.OpenDay - 1) * 86400, Singleton<TerritoryModel>.Instance.GetTerriWarFunOpenTime());
         }
     }
 
     /// <summary>枚举审计（第 1 部分）：服务器字段按这些枚举的号比较的地方，回答照服务器发的样子推回来。</summary>
-    public class EnumJoinTests
+    public class EnumJoinTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
         /// <summary>任务 23 龙印升级（EquipSubDragonView 背包页发 BagType 1，穿着的发 2）：服务器回同一个 BagType，背包里的旧龙印换成新的。</summary>
         [Fact]
         public void DragonEmblemUpgradedInTheBagIsReplacedThere()
@@ -116,9 +116,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
             var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
 
-            panel.cUi.selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(panel.TabManage));
             var managed = new MidGuildManagedPage(panel.GuildManagedPage);
-            managed.GuildManageIndex.selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(managed.btnTag3)); // 修改权限页签
             GList rows = managed.ModifyPermissionPage.GetChild("PermissionList").asList;
             // 副会长（职位 1）最多勾到开启任务（2）：第 2 行起的职位 1 按钮关上，长老（职位 2）只到第 1 行
             Assert.True(rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetChildAt(0).enabled);
@@ -127,7 +127,7 @@ namespace Game.Tests
             // 职位 1 的权限勾在它那一列；离开该页时有改职位权限的会长把四个职位的权限发给服务器
             Assert.Contains(0, rows.GetChildAt(1).asCom.GetChild("BtnList").asList.GetSelection());
             GameHarness.Drain();
-            managed.GuildManageIndex.selectedIndex = 0;
+            Assert.True(Stage.inst.SimulateClick(managed.btnTag1)); // 入会审批页签
             NewGuildSetAuth req = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_SETAUTH, NewGuildSetAuth.Parser);
             Assert.Equal(new uint[] { 1, 2, 3, 4 }, req.Auths.Select(a => a.Duty).ToArray());
             UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
@@ -148,8 +148,7 @@ namespace Game.Tests
         [Fact]
         public void Part00SeasonHearsPassiveSkillExp()
         {
-            World.Enter(level: 1);
-            GameHarness.Season(); // 阶段 1：世界等级 1（SeasonStageDB）
+            World.Enter(level: 1); // 赛季阶段 1：世界等级 1（SeasonStageDB）
             Singleton<SeasonModel>.Instance.HasRemindExpFull = false;
             var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ExpMax, IntValue = 100 });

@@ -8,40 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>角色成长（任务 30–38）：各界面从主界面的入口（InterfaceJumpManager 的跳转、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
+    /// <summary>角色成长（任务 30–38）：各界面从世界里主界面的入口（上方菜单的按钮、打开它的界面）打开，列出表里的行与服务器的数据，操作发出请求，回包改变界面。</summary>
     public class GrowthTests
     {
-        /// <summary>进游戏：主角 1 级、职业 1（如 HERO_DATA_INFO 之后），模块如 GameInit 所启。</summary>
-        private static void Enter()
-        {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy));
-            // 界面里的模型（如 GameInit 所启，模板预设异步载入）
-            Singleton<UIModelManager>.Instance.Startup();
-            PlayerLoopRunner.RunFrames(2);
-            // 赛季（如网关在登录时所发：赛季 1 阶段 1）
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo { SeasonId = 1, SeasonStageId = 1 });
-            // 功能开放按主角等级重算（如 HERO_DATA_INFO 时），这里只算成长各功能
-            foreach (EnumFunctionId fun in new[] { EnumFunctionId.Skill, EnumFunctionId.Posture, EnumFunctionId.Pet, EnumFunctionId.PetMain, EnumFunctionId.PetFormation,
-                EnumFunctionId.PetEvolve, EnumFunctionId.PetBook, EnumFunctionId.PetAttack, EnumFunctionId.PetSkill, EnumFunctionId.Wing, EnumFunctionId.WingBook,
-                EnumFunctionId.WingSkill, EnumFunctionId.WingLuster, EnumFunctionId.WingPosResonance, EnumFunctionId.WingPosUpStar, EnumFunctionId.Riding,
-                EnumFunctionId.RidingBook, EnumFunctionId.Wardobe, EnumFunctionId.Constell, EnumFunctionId.Stage, EnumFunctionId.AllianceWill })
-            {
-                Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(fun, false, false);
-            }
-        }
-
-        /// <summary>主角出现在地图上（OBJ_APPEAR，如登录时网关所发）；测试末尾用 OBJ_DISAPPEAR 移走。</summary>
-        private static void HeroAppears()
-        {
-            Singleton<CharModule>.Instance.StartUp();
-            var hero = new ObjAppear { ObjID = 1, ObjType = (int)ObjType.Player };
-            hero.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, hero);
-            Assert.NotNull(CharManager.Instance.GetHeroAgent());
-        }
-
         /// <summary>跑帧直到界面显示，返回它。</summary>
         private static T Shown<T>(UIPanelType type) where T : UIPanelBase
         {
@@ -67,7 +36,6 @@ namespace Game.Tests
         /// <summary>背包里放 count 个 itemId（PACKAGEITEM）。</summary>
         private static void Bag(uint objId, int itemId, int count)
         {
-            Singleton<ItemModule>.Instance.StartUp();
             var item = new ObjProperty { ObjID = objId };
             item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemId });
             item.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = count });
@@ -76,18 +44,17 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
         }
 
-        /// <summary>任务 35：称号界面（跳转 2036）列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
+        /// <summary>任务 35：主界面上方菜单的称号（FunctionUnlockDB 2036，跳转 2036）打开称号界面，列出 TitleDB 的称号，选中已有的一个点佩戴发出请求，回包后它显示为已佩戴；主角头顶条显示所戴的称号。</summary>
         [Fact]
         public void TitleViewListsAndWears()
         {
-            Enter();
-            Singleton<TitleModule>.Instance.Startup();
+            MainView main = World.Enter();
             var list = new NewTitleList();
             list.Per.Add(new NewTitlePer { Titleid = 30002 });
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, list);
             GameHarness.Push(ServerCmdDef.S_NEWTITLE_UNWEAR_ACK, new NewTitleWear { Titleid = 30002, Res = 0 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2036));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2036);
             var view = Shown<TitleView>(UIDefine.TitleView);
             var mid = new MidTitleView(view.view);
             GList titles = mid.comTitleList.GetChild("listTitle").asList;
@@ -104,32 +71,28 @@ namespace Game.Tests
             Assert.Equal(1, titles.GetChildAt(1).asCom.GetController("wear").selectedIndex);
             Close(UIDefine.TitleView);
 
-            // 主角的头顶条（登录时 LoginView 预载的公共包）按服务器改的佩戴称号属性显示它
-            UIMgr.Instance.PreLoadNormalPackages();
-            HeroAppears();
-            var wear = new ObjProperty { ObjID = 1 };
+            // 主角的头顶条按服务器改的佩戴称号属性显示它
+            var wear = new ObjProperty { ObjID = World.HeroId };
             wear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Title_Wear, IntValue = 30002 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, wear);
             var bar = (HeadBarPlayer)typeof(ComHeadBar).GetField("_headBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
             Assert.True(bar.labTitle.visible);
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
-        /// <summary>任务 33：坐骑界面（跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
+        /// <summary>任务 33：坐骑界面（主界面上方菜单的坐骑，跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
         [Fact]
         public void RidingMainAndTraining()
         {
-            Enter();
-            Singleton<RidingModule>.Instance.Startup();
+            MainView main = World.Enter();
             var all = new RidingData { BookLevel = 1 };
             all.RidingMap.Add(1, new OneRiding { Level = 1 });
             all.RidingMap.Add(2, new OneRiding { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, all);
             Bag(801, 21001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Riding); // 上方菜单的坐骑（跳转 2028）
             var view = Shown<RidingMainView>(UIDefine.RidingMainView);
             var dev = new MidRidingDevelopmentSubView(view.view.GetChild("ridingDevelopmentSubView").asCom);
             Assert.Equal(2, dev.listItems.numItems);
@@ -149,18 +112,17 @@ namespace Game.Tests
             Assert.Equal(2, Singleton<RidingModel>.Instance.GetCOneRiding(opt.Id).OnRiding.Level);
             Close(UIDefine.RidingTrainingView, UIDefine.RidingMainView);
         }
-        /// <summary>任务 36：星座界面（跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
+        /// <summary>任务 36：星座界面（主界面上方菜单的星座，跳转 2016）显示服务器给的星级，选中一颗星、材料够时进阶发出请求，回包后星级升一级。</summary>
         [Fact]
         public void ConstellationStarUp()
         {
-            Enter();
-            Singleton<ConstellationModule>.Instance.Startup();
+            MainView main = World.Enter();
             var stars = new ConstellationStarUpdate();
             stars.List.Add(new ConStarInfo { ConstellationType = 1, StarIndex = 1, Level = 1 });
             GameHarness.Push(ServerCmdDef.S_CONSTELLATION_INFO_UPDATE, stars);
             Bag(802, 1001, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2016));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Constell); // 上方菜单的星座（跳转 2016）
             var view = Shown<ConstellationAdvanceView>(UIDefine.ConstellationAdvanceView);
             var mid = new MidConstellationAdvanceView(view.view);
             Assert.Equal(2, mid.listConstellation.numItems);
@@ -176,18 +138,17 @@ namespace Game.Tests
             Close(UIDefine.ConstellationAdvanceView);
         }
 
-        /// <summary>任务 37：战阶界面（跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
+        /// <summary>任务 37：战阶界面（主界面上方菜单的关卡，跳转 3317）列出 StageTargetDB 的阶与下一阶的任务（BattleTaskItem），完成的任务点领取发出请求。</summary>
         [Fact]
         public void StageTasksAndReward()
         {
-            Enter();
-            Singleton<StageModule>.Instance.Startup();
+            MainView main = World.Enter();
             var info = new WarOrderInfo();
             info.TaskList.Add(new WarOrderTask { TaskId = 1, CurValue = 10, MaxValue = 10, State = 0 });
             info.TaskList.Add(new WarOrderTask { TaskId = 2, CurValue = 3, MaxValue = 20, State = 0 });
             GameHarness.Push(ServerCmdDef.S_WAR_ORDER_DATA, info);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3317));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Stage); // 上方菜单的关卡（跳转 3317）
             var view = Shown<StageView>(UIDefine.StageView);
             GComponent level = new MidStageView(view.view).battleLevel;
             Assert.Equal(3, level.GetChild("levelList").asList.numItems);
@@ -207,28 +168,27 @@ namespace Game.Tests
             Assert.False(tasks.GetChildAt(0).asCom.GetChild("goReward").visible);
             Assert.True(tasks.GetChildAt(0).asCom.GetChild("rewardedObj").visible);
             // 升到第 2 阶（服务器改主角属性）后点回第 1 阶：已过的阶，任务都显示完成
-            HeroAppears();
-            var up = new ObjProperty { ObjID = 1 };
+            var up = new ObjProperty { ObjID = World.HeroId };
             up.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_WarOrderLevel, IntValue = 1 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, up);
             Click(level.GetChild("levelList").asList.GetChildAt(0));
             Assert.True(tasks.GetChildAt(1).asCom.GetChild("rewardedObj").visible);
             Close(UIDefine.StageView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
 
-        /// <summary>任务 38：祝福界面（跳转 2004）显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
+        /// <summary>任务 38：主界面上方菜单的祝福（显示守护值，跳转 2004）打开祝福界面，显示守护值与本赛季阶段的上限，领取时段内点领取发出请求；目标界面列出获取途径。</summary>
         [Fact]
         public void BlessValueGetAndTargets()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_HangingValue, 300));
-            HeroAppears(); // 主角属性的变化经主角实体
+            MainView main = World.Enter(1, (PropCode.Attr_HangingValue, 300));
             // 服务器时间在第一个领取时段（12 点到 14 点）里
             long noon = Singleton<TimeManager>.Instance.GetServerTodayStartStamp() + 12 * 3600 + 1800;
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = (ulong)noon * 1000 });
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2004));
+            // 主界面上方菜单的祝福（FunctionUnlockDB 3192）显示守护值，点开祝福界面
+            GButton menu = main.GetButtonByFunctionId(EnumFunctionId.AllianceWill);
+            Assert.Equal("300/1000", menu.GetChild("custom").text);
+            BagTests.OpenFromMenu(main, EnumFunctionId.AllianceWill);
             var view = Shown<BlessView>(UIDefine.BlessView);
             var mid = new MidBlessView(view.view);
             Assert.Equal(30, mid.pro.value, 3);
@@ -236,7 +196,7 @@ namespace Game.Tests
             Click(mid.btnGetBless);
             Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_HANGING_GET_DAILY_VALUE, GetDailyHangingValue.Parser).Id);
             // 服务器随后加主角的守护值
-            var bless = new ObjProperty { ObjID = 1 };
+            var bless = new ObjProperty { ObjID = World.HeroId };
             bless.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_HangingValue, IntValue = 400 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bless);
             Assert.Equal(40, mid.pro.value, 3);
@@ -247,15 +207,15 @@ namespace Game.Tests
             Assert.Equal(2, tmid.itemList.numItems);
             Assert.Equal("400/1000", tmid.textNowBless.text);
             Close(UIDefine.BlessTargetView, UIDefine.BlessView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 30：技能界面（跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
+        /// <summary>任务 30：技能界面（主界面上方菜单的技能，跳转 4）按服务器给的方案与技能列出本职业两系的技能，选中一个点升级发出请求，回包后技能升级；姿态页按所装武器列出姿态，升级发出请求。</summary>
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10));
-            Singleton<SkillModule>.Instance.Startup();
+            MainView main = World.Enter(5);
+            var points = new ObjProperty { ObjID = World.HeroId };
+            points.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SkillPoint, IntValue = 10 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, points);
             var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1 };
             scheme.SkillUpgradeMap.Add(10101, 1);
             var schemes = new AllSkillScheme { CurSchemeID = 1 };
@@ -264,9 +224,8 @@ namespace Game.Tests
             var skills = new AllSkillData();
             skills.Skills.Add(new OneSkillData { SkillId = 10101, SkillLevel = 1 });
             GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            HeroAppears(); // 技能列表按主角实体的形态取技能
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Skill));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Skill); // 上方菜单的技能（跳转 4）
             var view = Shown<SkillView>(UIDefine.SkillView);
             GComponent study = new MidSkillView(view.view).pageSelSkillStyle.GetChild("skillStudy").asCom;
             GList factionA = study.GetChild("factionA").asCom.GetChild("skillList").asList;
@@ -281,9 +240,12 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
+            Click(study.GetChild("btnTips")); // 技能点说明：本职业本等级（CharacterDB 10005）的技能点
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonTipsView));
+            UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
-            var heroData = new ObjProperty { ObjID = 1 };
+            var heroData = new ObjProperty { ObjID = World.HeroId };
             foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
             {
                 heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
@@ -296,7 +258,8 @@ namespace Game.Tests
             postures.PostureMap.Add(axe.WeaponType, axe);
             GameHarness.Push(ServerCmdDef.S_POSTURE_ALL, postures);
             Bag(805, 21001, 5);
-            new MidSkillView(view.view).ctPage.selectedIndex = 2;
+            Click(new MidSkillView(view.view).list_tab.GetChild("tabPosture")); // 姿态页签
+            Assert.Equal(2, new MidSkillView(view.view).ctPage.selectedIndex);
             var posture = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
             Assert.Equal("狂怒姿态", posture.txtPostureSkillName1.text);
             GameHarness.Drain();
@@ -305,7 +268,8 @@ namespace Game.Tests
             Assert.Equal(((int)EnumPostureType.PostureSkill, 1), (upgrade.Type, upgrade.Slot));
 
             // 配置页：长按方案按钮打开方案管理（SkillOptView），列出方案；未解锁的方案花钻石解锁发出请求
-            new MidSkillView(view.view).ctPage.selectedIndex = 1;
+            Click(new MidSkillView(view.view).list_tab.GetChild("tabAssemble")); // 配置页签
+            Assert.Equal(1, new MidSkillView(view.view).ctPage.selectedIndex);
             var deployment = new MidSkillDeploymentSubView(new MidSkillView(view.view).pageSelSkillDeployment);
             Assert.True(Stage.inst.SimulatePress(deployment.btnSelOptList.GetChildAt(0)));
             GameHarness.RunUntil(() => false, 0.3f);
@@ -320,29 +284,28 @@ namespace Game.Tests
             GameHarness.Drain();
             Click(optList.GetChildAt(1).asCom.GetChild("btnUnLock"));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
+            Assert.Equal("是否消耗钻石×200解锁新方案？", UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("txtContent").text); // GlobalDB 的 2:200，道具 2 的名字
             Click(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk"));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_SKILL_SCHEME_OPT, SkillSchemeOpt.Parser).SchemeId);
             Close(UIDefine.SkillOptView, UIDefine.SkillView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 34：衣橱（跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
+        /// <summary>任务 34：衣橱（主界面上方菜单的衣橱，跳转 3）按职业与部位列出时装，选中已收入的一件试穿、保存发出带它的请求；再点取消试穿、保存发出空的请求（脱下）。</summary>
         [Fact]
         public void WardrobePutOnAndTakeOff()
         {
-            Enter();
-            Singleton<ItemModule>.Instance.StartUp();
-            HeroAppears(); // 外观属性的变化经主角实体
+            MainView main = World.Enter();
             var room = new DressRoomData();
             room.List.Add(new DressUnit { Idx = 50101 });
             GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, room);
             Bag(806, 50102, 1); // 背包里一件还没收入衣橱的时装
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface((int)EnumFunctionInterfaceLinkId.Wardeobe));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wardobe); // 上方菜单的衣橱（跳转 3）
             var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
             Assert.True(new MidWardrobePanel(panel.view).list_tab.GetChild("tabWardrobe").asCom.GetChild("redPoint").visible); // 衣橱页签的红点（WardrobeModel 登记）
             var mid = new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe);
             var select = (ComSelectFashion)mid.comSelectFashion;
-            select.cType.selectedIndex = 1; // 整套
+            Assert.True(Stage.inst.SimulateClick(select.listType.GetChildAt(1))); // 整套的页签
+            Assert.Equal(1, select.cType.selectedIndex);
             Assert.Equal(2, select.itemList.numItems);
 
             // 启动时留下的对话框（如公告请求失败）先关掉
@@ -361,26 +324,23 @@ namespace Game.Tests
                 Assert.Equal(expected, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(save.Apprlist, u => u.Idx)));
                 GameHarness.Push(ServerCmdDef.S_DRESS_SAVE_APPEAR_ACK, new SaveDressAppr { Res = 0 });
                 // 服务器随后改主角的外观属性
-                var look = new ObjProperty { ObjID = 1 };
+                var look = new ObjProperty { ObjID = World.HeroId };
                 look.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_FashionTotalBodyID, IntValue = expected.Length > 0 ? expected[0] : 0 });
                 GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, look);
             }
             Close(UIDefine.WardrobePanel);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 32：翅膀界面（跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
+        /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
-            Enter();
-            Singleton<WingModule>.Instance.Startup();
-            HeroAppears(); // 穿戴按主角实体的形态判断
+            MainView main = World.Enter();
             var all = new WingData { BookLevel = 1 };
             all.WingMap.Add(11, new OneWing { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
             Bag(803, 22101, 5);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wing); // 上方菜单的翅膀（跳转 3327）
             var view = Shown<WingMainView>(UIDefine.WingMainView);
             var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
             Assert.Equal(2, dev.listItems.numItems);
@@ -397,7 +357,16 @@ namespace Game.Tests
             Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
             GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
             Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
-            Close(UIDefine.WingTrainingView);
+            // 升星页签：材料够时升星发出请求
+            Bag(806, 22102, 1);
+            Click(new MidWingTrainingView(training.view).btnType_2);
+            Assert.Equal(1, new MidWingTrainingView(training.view).ctrlStar.selectedIndex);
+            GameHarness.Drain();
+            Click(new MidWingTrainingView(training.view).btnUpGrade);
+            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPSTAR, WingUpgrade.Parser).Id);
+            // 关闭培养界面回到翅膀界面
+            Click(new MidWingTrainingView(training.view).btnClose);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingMainView)));
 
             // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
             var all2 = new WingData { BookLevel = 1 };
@@ -410,7 +379,8 @@ namespace Game.Tests
                 Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
                 view = Shown<WingMainView>(UIDefine.WingMainView);
             }
-            new MidWingMainView(view.view).ctPage.selectedIndex = (int)EWingPageType.PageLuster; // 光辉页签
+            Click(new MidWingMainView(view.view).list_tab.GetChild("tabLuster")); // 光辉页签
+            Assert.Equal((int)EWingPageType.PageLuster, new MidWingMainView(view.view).ctPage.selectedIndex);
             var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
             Assert.Equal(1, luster.listItems.numItems);
             Click(luster.btnTraining);
@@ -421,14 +391,12 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
-        /// <summary>任务 31：宠物界面（跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物。</summary>
+        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
         public void PetListAndFight()
         {
-            Enter();
-            Singleton<PetModule>.Instance.Startup();
+            MainView main = World.Enter();
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });
@@ -437,7 +405,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet); // 上方菜单的宠物（跳转 3293）
             var view = Shown<PetView>(UIDefine.PetView);
             Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
@@ -452,21 +420,33 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<PetModel>.Instance.GetPetByObjID(901).GetIntValue(PropCode.Attr_Pet_Fight));
 
             // 进化页：点主宠位打开宠物选择，列出可进化的宠物
-            view.view.GetController("ctPage").selectedIndex = 2;
+            Click(new MidPetView(view.view).list_tab.GetChild("upstarpage")); // 进化页签
+            Assert.Equal(2, new MidPetView(view.view).ctPage.selectedIndex);
             var evolve = new MidPetEvolveView(view.view.GetChild("petEvolveCom").asCom);
             Click(evolve.btnPetItem_1);
             var selection = Shown<PetSelectionView>(UIDefine.PetSelectionView);
             Assert.Equal(1, new MidPetSelectionView(selection.view).listItem.numItems);
-            Close(UIDefine.PetSelectionView, UIDefine.PetView);
+            Close(UIDefine.PetSelectionView);
+
+            // 连携页：点方案 2 的页签看它，确定后发出选用方案 2 的请求
+            Click(new MidPetView(view.view).list_tab.GetChild("attackpage"));
+            var attack = new MidPetContinuousAttackView(view.view.GetChild("petAttackCom").asCom);
+            Click(attack.btnToggle2);
+            Assert.Equal(2, attack.ctpage.selectedIndex);
+            GameHarness.Drain();
+            Click(attack.btnOk);
+            PetSkillSchemeOpt opt = GameHarness.Expect(ClientCmdDef.C_PET_SKILL_SCHEME_OPT, PetSkillSchemeOpt.Parser);
+            Assert.Equal(((int)EnumPetSchemeOpt.SelScheme, 2), (opt.Opt, opt.SchemeId));
+            Close(UIDefine.PetView);
         }
         /// <summary>任务 31：宠物页的图鉴按钮打开图鉴，每只图鉴宠物的模型按它的 PetDB 行建起；图鉴页的预览打开那只宠物的预览，经验够时升级发出请求，服务器改主角的图鉴属性后等级变了。</summary>
         [Fact]
         public void PetBookModelsPreviewAndUpgrade()
         {
-            Enter();
-            GameHarness.Hero(1, (PropCode.Attr_Level, 1), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_PetBookExp, 100));
-            Singleton<PetModule>.Instance.Startup();
-            HeroAppears(); // 主角属性的变化经主角实体
+            MainView main = World.Enter();
+            var exp = new ObjProperty { ObjID = World.HeroId };
+            exp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBookExp, IntValue = 100 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, exp);
             var pet = new ObjProperty { ObjID = 901 };
             foreach (var (code, value) in new[] { (PropCode.Attr_Pet_Idx, 101), (PropCode.Attr_Pet_Stage, 1), (PropCode.Attr_Pet_Level, 1) })
             {
@@ -476,7 +456,7 @@ namespace Game.Tests
             pets.Pets.Add(pet);
             GameHarness.Push(ServerCmdDef.S_PET_LIST, pets);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             var view = Shown<PetView>(UIDefine.PetView);
             Click(view.view.GetChild("propCom").asCom.GetChild("stageCom").asCom.GetChild("btnManual"));
             var book = Shown<PetBookView>(UIDefine.PetBookView);
@@ -488,10 +468,11 @@ namespace Game.Tests
             Assert.Equal("小狼", agent.GetComponent<ComPet>().GetName());
             Close(UIDefine.PetBookView);
 
-            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从跳转打开，到图鉴页签
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3293));
+            // 图鉴不带返回地打开，关掉后回不到宠物界面：再从菜单打开，到图鉴页签
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
             view = Shown<PetView>(UIDefine.PetView);
-            new MidPetView(view.view).ctPage.selectedIndex = 3;
+            Click(new MidPetView(view.view).list_tab.GetChild("bookpage")); // 图鉴页签
+            Assert.Equal(3, new MidPetView(view.view).ctPage.selectedIndex);
             var sub = new MidPetBookSubView(view.view.GetChild("petBookCom").asCom);
             Assert.Equal(2, sub.listItems.numItems);
             Click(sub.listItems.GetChildAt(0).asCom.GetChild("btnShow"));
@@ -504,12 +485,11 @@ namespace Game.Tests
             Click(sub.btnUpLevel);
             GameHarness.Expect(ClientCmdDef.C_PET_BOOK_UPGRADE, PetUpgrade.Parser);
             GameHarness.Push(ServerCmdDef.S_PET_BOOK_UPGRADE, new PetUpgrade { Res = 0 });
-            var change = new ObjProperty { ObjID = 1 };
+            var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_PetBook, ValType = 8, StrValue = new PetBook { BookLevel = 1 }.ToByteString() });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
             Assert.Equal("1", sub.textLevel.text);
             Close(UIDefine.PetView);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 1 });
         }
         /// <summary>任务 33：世界里主界面技能盘的上马按钮读条后用常用的坐骑发出上马请求。</summary>
         [Fact]

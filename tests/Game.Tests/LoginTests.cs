@@ -52,18 +52,20 @@ namespace Game.Tests
             GameHarness.Login(mid, "job5");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+            Assert.True(Stage.inst.SimulateClick(create.btnJob3)); // 第三个职业（女武神）
 
             Assert.True(Stage.inst.SimulateClick(create.btnRandom));
             string name = create.inputName.text;
             string[] parts = name.Split('·');
             Assert.Equal(2, parts.Length);
             Assert.Contains(DaoManager.Instance.QueryAll(DBName.CharacterRandomNameDB),
-                m => ((CharacterRandomNameMeta)m).RandomNameMan == parts[0]);
+                m => ((CharacterRandomNameMeta)m).RandomNameWoman == parts[0]); // 女武神：女名
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
 
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
             var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
             Assert.Equal(name, role.Name);
+            Assert.Equal((int)EnumJob.Valkyrie, role.Job);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }
 
@@ -72,42 +74,45 @@ namespace Game.Tests
         [Fact]
         public void NewRoleEntersTheWorld()
         {
-            var mid = GameHarness.ToLoginView();
-            GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job7");
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
-            var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
-            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            // 创角视频（空白的替身，长度为零）播完，视频界面自己关闭
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
-            Assert.True(GameHarness.RunUntil(() => !Shown(UIDefine.CommonVideoView)));
-
-            // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
-            Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
-            Entity hero = CharManager.Instance.GetHeroAgent();
-            Assert.NotNull(hero);
-            Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
-            Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
-            // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
-            Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
-            Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
-
-            // 主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
+            // 从登录起到主界面之后 60 秒的帧：日志里没有错误和异常（模型是美术资源，此处没有：它的 Animator 没有动作状态，编辑器里记一行“动作不存在”）
             var log = new System.IO.StringWriter();
             System.IO.TextWriter stderr = System.Console.Error;
             System.Console.SetError(log);
-            float end = Time.time + 60;
             try
             {
+                var mid = GameHarness.ToLoginView();
+                GameHarness.SelectServer(mid, 1, 0);
+                GameHarness.Login(mid, "job7");
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
+                var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
+                Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+                // 创角视频（空白的替身，长度为零）播完，视频界面自己关闭
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CommonVideoView)));
+                Assert.True(GameHarness.RunUntil(() => !Shown(UIDefine.CommonVideoView)));
+
+                // 加载界面、配置表（角色登录前已载入）、切到服务器给的地图 1001，主角创建
+                Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.NotNull(hero);
+                Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
+                Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
+                // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
+                Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
+                Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
+
+                float end = Time.time + 60;
                 Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
             }
             finally
             {
                 System.Console.SetError(stderr);
             }
+            // CharModule 在主角数据到来和钱变时刷新的 RedEnum 红点（兑换、副本、商店、战斗力）没有哪个模块注册、计算或显示，记“未注册”
+            var unregistered = new[] { RedEnum.EXCHANGE, RedEnum.DUNGEON, RedEnum.SHOP, RedEnum.ZHANDOULI, RedEnum.SHOP_SCORE };
             foreach (string line in log.ToString().Split('\n'))
             {
-                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")), line);
+                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作")
+                    && !System.Array.Exists(unregistered, k => line.StartsWith("Error: 小红点:" + k + " 未注册"))), line);
             }
 
             // 右上菜单的开关显示；右上、右侧固定和右侧收起的菜单里每个按钮按它在功能开放表的界面跳转打开那个界面
@@ -183,7 +188,7 @@ namespace Game.Tests
                     GButton btn = menu.GetChildAt(i).asButton;
                     var meta = (FunctionUnlockMeta)DaoManager.Instance.QueryAll(DBName.FunctionUnlockDB).Find(m => ((FunctionUnlockMeta)m).Name == btn.title);
                     var link = DaoManager.Instance.Query(DBName.FunctionInterfaceLinkDB, meta.InterfaceId, false) as FunctionInterfaceLinkMeta;
-                    string view = meta.FunctionId == EnumFunctionId.Guild ? UIDefine.GuildJoinPanel.name : link?.LinkTarget;
+                    string view = meta.FunctionId == EnumFunctionId.Guild ? UIDefine.GuildJoinPanel.name : link?.LinkType == FunctionInterfaceLinkMeta.ELinkType.UI && InterfaceJumpManager.Instance.CheckInterfaceOpen(link, false) ? link.LinkTarget : null; // 首领、奥克拉的跳转发请求，行会商店要先有行会
                     var output = new System.IO.StringWriter();
                     System.IO.TextWriter stdout = System.Console.Out;
                     System.Console.SetOut(output);

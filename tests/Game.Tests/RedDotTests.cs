@@ -18,10 +18,9 @@ namespace Game.Tests
         public void WelfareSignAndPointGiftTabs()
         {
             Singleton<WeChatPointGiftModel>.Instance.Clear(); // 这次登录还没看过点券页（别的测试看过；换角色时 GameManager 这样清）
-            BagTests.HeroEnters((PropCode.Attr_RechargeTotalRMB, 6), (PropCode.Attr_WeChatScoreStatus, 0));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_RechargeTotalRMB, 6), (PropCode.Attr_WeChatScoreStatus, 0));
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, new ALLEverydaySignInfo());
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2040)); // 主界面福利按钮的跳转
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.Fuli); // 主界面的福利按钮
             GList tabs = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetChild("tagList").asList;
             Assert.True(Red(tabs.GetChild("btnSign")));
             Assert.True(tabs.GetChild("PointGift").visible);
@@ -34,7 +33,7 @@ namespace Game.Tests
         public void AutoFightEmptyDrugSlot()
         {
             var view = WorldJobsTests.OpenAutoAttackView();
-            view.type.selectedIndex = 1; // 物品页签（页签按钮关联的页控制器）
+            Assert.True(Stage.inst.SimulateClick(view.tabItem)); // 物品页签
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(951, 10001, 5)); // 背包里有回血药
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
@@ -101,14 +100,13 @@ namespace Game.Tests
         [Fact]
         public void DrawEventButtons()
         {
-            BagTests.HeroEnters((PropCode.Attr_GreedScalesFreeCount, 0));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_GreedScalesFreeCount, 0));
             GameHarness.Push(ServerCmdDef.S_MYSTERIOUS_MERCHANT_DATA, new MysteriousMerchantData { RemainTurnNum = 1 });
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3223)); // 主界面的拼单按钮
-            GameHarness.Frame();
+            BagTests.OpenFromMenu(main, EnumFunctionId.PddShop); // 主界面的拼单按钮
             Assert.True(Red(new MidPddShopView(UIMgr.Instance.GetPanel(UIDefine.PddShopView.name).view).btnGetCoupon));
             UIMgr.Instance.HidePanel(UIDefine.PddShopView);
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2023)); // 主界面的天秤按钮
+            BagTests.OpenFromMenu(main, EnumFunctionId.LibraAct); // 主界面的天秤按钮
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LibraActView), 100, 1));
             Assert.True(Red(new MidLibraActView(UIMgr.Instance.GetPanel(UIDefine.LibraActView.name).view).tab1));
             BagTests.CloseView(UIDefine.LibraActView);
@@ -123,14 +121,14 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            map.type.selectedIndex = 1; // 世界地图页（页签按钮关联的页控制器）：请求领土列表
+            Assert.True(Stage.inst.SimulateClick(map.worldepage)); // 世界地图页（页签按钮关联的页控制器）：请求领土列表
             Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
             var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
             list.TerritoryList.Add(new TerritoryInfo { Id = 2, OwnerId = 700, OwnerName = "赤炎", Flag = 1, FlagColor = 1 });
             GameHarness.Push(ServerCmdDef.S_TERRITORY_OPT, list);
             var world = new MidMapWorldMapSubView(map.worldMap);
             Assert.True(Red(world.btnTerritory));
-            map.type.selectedIndex = 0; // MapView 记住所在页：回到本地图页再关
+            Assert.True(Stage.inst.SimulateClick(map.bagpage)); // MapView 记住所在页：回到本地图页再关
             BagTests.CloseView(UIDefine.MapView);
         }
     }

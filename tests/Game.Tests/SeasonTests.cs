@@ -6,45 +6,56 @@ namespace Game.Tests
 {
     /// <summary>赛季（任务 57）：主界面菜单的赛季打开 SeasonView，按服务器推送的赛季与阶段显示赛季名、各阶段、军衔；
     /// 各页（赛季、军衔、结算、商店）都能切换，结算页的奖励预览列出结算阶段的奖励，关上之后别的界面照常打开。</summary>
-    public class SeasonTests
+    public class SeasonTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void SeasonViewShowsTheSeasonItsTabsAndClosesClean()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30),
-                (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_MilitaryRankLevel, 1));
-            FunOpenManager.Instance.UpdateFunOpenInfo(EnumFunctionId.MilitaryRank); // 如收到主角数据时（CharModule.OnHeroData 刷新全部功能）
-            GameHarness.Season();
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3206)); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Season); // 主界面菜单的赛季（FunctionUnlockDB 3206 → FunctionInterfaceLinkDB）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
             var mid = new MidSeasonView(UIMgr.Instance.GetPanel(UIDefine.SeasonView.name).view);
             Assert.Equal("第一赛季", mid.txtSeaonName.text);
             Assert.Equal(2, new MidSeasonSubView(mid.pageSeason).stageList.numItems);
             GameHarness.Expect(ClientCmdDef.C_QRY_SEASON_INFO, SeasonInfo.Parser); // 无包体的请求
 
-            mid.ctPage.selectedIndex = 1; // 军衔
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabMilitaryRank"))); // 军衔页签
+            Assert.Equal(1, mid.ctPage.selectedIndex);
             Assert.Equal(3, new MidSeasonMilitaryRankSubView(mid.pageMilitaryRank).gradeList.numItems);
             GameHarness.Expect(ClientCmdDef.C_GET_MILITARYRANK_INFO, SeasonInfo.Parser); // 无包体的请求
-            mid.ctPage.selectedIndex = 2; // 结算
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabJiesuan"))); // 结算页签
             // 结算页的奖励预览：SeasonRankRewardView 列出最近的结算阶段（SeasonStageDB 阶段 1 的 RewardId）行会榜的两档（SeasonRewardDB）
             Assert.True(FairyGUI.Stage.inst.SimulateClick(new FairyGUI.MidSeasonJieSuanSubView(mid.pageJieSuan).btnPreview));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRankRewardView), 100, 1));
             Assert.Equal(2, new MidSeasonRankRewardView(UIMgr.Instance.GetPanel(UIDefine.SeasonRankRewardView.name).view).rankGuildList.numItems);
             UIMgr.Instance.HidePanel(UIDefine.SeasonRankRewardView);
-            mid.ctPage.selectedIndex = 3; // 商店
-            mid.ctPage.selectedIndex = 0;
+            var jieSuan = new FairyGUI.MidSeasonJieSuanSubView(mid.pageJieSuan);
+            GameHarness.Drain();
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVP)); // 结算页的 PVP 榜页签：请求 PVP 榜
+            Assert.Equal(20102, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabShop"))); // 商店页签
+            // 商店的 PVE 页签：本赛季 SeasonShopDB 标签 2 的两件，兑换打开通用购买界面
+            var shop = new MidSeasonShopSubView(mid.pageShop);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.pageShop.GetChild("tabPVE")));
+            Assert.Equal(1, shop.ctShopType.selectedIndex);
+            Assert.Equal(2, shop.goodsList.numItems);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(shop.goodsList.GetChildAt(0).asCom.GetChild("btnExchange")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView), 100, 1));
+            UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
+            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabSeason")));
+            Assert.Equal(0, mid.ctPage.selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.SeasonView);
             GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
 
             // 关上之后别的界面照常打开：赛季冲榜（菜单 3221 → 2030）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2030));
+            BagTests.OpenFromMenu(main, EnumFunctionId.SeasonRush);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonRushRankView), 100, 1));
-            GameHarness.DestroyPanelsSince(panels);
         }
     }
 }

@@ -6,38 +6,39 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>设置（任务 70）：角色的设置存进 PlayerPrefs，按角色分开；换个角色是默认值，回到原角色读回改过的值。</summary>
-    public class SettingTests
+    public class SettingTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void RoleSettingsPersistPerRole()
         {
-            GameHarness.EnterGame();
             string me = "7" + System.DateTime.UtcNow.Ticks, other = "8" + System.DateTime.UtcNow.Ticks;
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             var settings = Singleton<SettingModel>.Instance;
-
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             settings.SetBool(SystemType.ShowTitle, false);
             settings.SetBool(SystemType.LockJoystick, true);
+            World.Leave();
 
-            GameHarness.Hero(2, (PropCode.Attr_PlayerID, other));
+            World.Enter(1, (PropCode.Attr_PlayerID, other));
             Assert.True(settings.GetBool(SystemType.ShowTitle));
             Assert.False(settings.GetBool(SystemType.LockJoystick));
+            World.Leave();
 
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, me));
+            World.Enter(1, (PropCode.Attr_PlayerID, me));
             Assert.False(settings.GetBool(SystemType.ShowTitle));
             Assert.True(settings.GetBool(SystemType.LockJoystick));
         }
     
-        /// <summary>设置界面（菜单的跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
+        /// <summary>设置界面（主界面固定菜单的设置，FunctionUnlockDB 2032，跳转 2032）：基础页的开关存进设置，音量滑条改音乐音量，帧数上限改目标帧率；操作锁定滑到头解锁；
         /// 激活码空着提示、填了发请求。</summary>
         [Fact]
         public void SettingViewChangesTakeEffect()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks), (PropCode.Attr_Level, 1));
+            MainView main = World.Enter(1, (PropCode.Attr_PlayerID, "9" + System.DateTime.UtcNow.Ticks));
             var settings = Singleton<SettingModel>.Instance;
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2032));
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2032);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SettingView)));
             var mid = new MidSettingView(UIMgr.Instance.GetPanel(UIDefine.SettingView.name).view);
             try
@@ -64,7 +65,8 @@ namespace Game.Tests
                 code.txt.text = "GIFT2026";
                 Assert.True(Stage.inst.SimulateClick(code.btnOk));
                 Assert.Equal("GIFT2026", GameHarness.Expect(ClientCmdDef.C_ACTIVECODE, NetCmd.ActiveCode.Parser).Code);
-                mid.ctPage.selectedIndex = 1; // 页签（tabSound）切换的页
+                Assert.True(Stage.inst.SimulateClick(mid.tabSound)); // 声音页签
+                Assert.Equal(1, mid.ctPage.selectedIndex);
                 var sound = new MidSettingSoundSubView(mid.viewSound);
                 if (!sound.btnBackground.selected)
                 {
@@ -73,7 +75,8 @@ namespace Game.Tests
                 sound.sliderBackGround.SimulateDrag(80);
                 Assert.Equal(0.4f, MonoSingleton<AudioManager>.Instance.GetMusicVolume(), 3);
 
-                mid.ctPage.selectedIndex = 2;
+                Assert.True(Stage.inst.SimulateClick(mid.tabQuality)); // 画面页签
+                Assert.Equal(2, mid.ctPage.selectedIndex);
                 var frame = new MidSettingQualitySubView(mid.viewQuality).labFrame.GetChild("comboBox").asComboBox;
                 Assert.True(Stage.inst.SimulateClick(frame));
                 Assert.True(Stage.inst.SimulateClick(frame.dropdown.GetChild("list").asList.GetChildAt(2)));
@@ -83,6 +86,31 @@ namespace Game.Tests
             finally
             {
                 UIMgr.Instance.HidePanel(UIDefine.SettingView);
+            }
+        }
+
+        /// <summary>视角（任务 70）：主界面的视角按钮打开视角界面，点 2.5D 的视角选中它，确定后镜头换成 2.5D，按钮跟着显示。</summary>
+        [Fact]
+        public void ViewPointTapSelectsTheCameraView()
+        {
+            MainView main = World.Enter();
+            try
+            {
+                GButton btn3D = main.view.GetChild("objChat").asCom.GetChild("btn3D").asButton;
+                Assert.True(Stage.inst.SimulateClick(btn3D));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ViewPointView)));
+                var mid = new MidViewPointView(UIMgr.Instance.GetPanel(UIDefine.ViewPointView.name).view);
+                Assert.Equal(EnumCameraFollowType.D3, Singleton<GlobalModel>.Instance.GetCameraFollowType());
+                Assert.True(Stage.inst.SimulateClick(mid.viewPort1));
+                Assert.Equal(0, mid.ctType.selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(mid.btnOk));
+                Assert.Equal(EnumCameraFollowType.D2p5, Singleton<GlobalModel>.Instance.GetCameraFollowType());
+                Assert.Equal("2.5D", btn3D.text);
+            }
+            finally
+            {
+                Singleton<GlobalModel>.Instance.SetCameraFollowType(EnumCameraFollowType.Normal);
+                World.Leave();
             }
         }
 }

@@ -9,17 +9,15 @@ namespace Game.Tests
 {
     /// <summary>领地战（任务 56）：服务器的战场信息按本赛季的 TerritoryDB 行建起这块领地的战况（左右门、水晶的怪物）；
     /// 结算推送打开 TerritoryWarResultView，显示服务器给的各项积分与击杀。</summary>
-    public class TerritoryTests
+    public class TerritoryTests : System.IDisposable
     {
+        public void Dispose() => World.Leave();
+
         [Fact]
         public void WarInfoAndSettlement()
         {
-            GameHarness.EnterGame();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_DisplayName, "me"), (PropCode.Attr_Level, 30));
-            Singleton<TerritoryModule>.Instance.Startup();
-            GameHarness.Season();
+            World.Enter(30);
             GameHarness.Drain();
-            var panels = GameHarness.Panels();
 
             GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
             TerriWarInfo war = Singleton<TerritoryModel>.Instance.TerriWarInfo;
@@ -37,8 +35,6 @@ namespace Game.Tests
             var mid = new MidTerritoryWarResultView(UIMgr.Instance.GetPanel(UIDefine.TerritoryWarResultView.name).view);
             Assert.Equal("3", mid.labKillNum.text);
             Assert.Equal("50", mid.labPvPScore.text);
-
-            GameHarness.DestroyPanelsSince(panels);
         }
 
         /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的
@@ -119,6 +115,7 @@ namespace Game.Tests
                 Assert.Equal(4, world.ctState.selectedIndex);
                 Assert.True(world.comTheirTerritory.internalVisible);
                 Assert.Equal(2, world.comStrategy.GetChild("listStrategy").asList.numItems); // 战略页列出 TerritoryStrategyDB 的两条
+                Assert.Equal(2, world.comTheirTerritory.GetChild("listLevy").asList.numItems); // 领土战副本（DuplicateDB 5002）的行会与成员收益
 
                 // 宣战：确认后发 C_TERRITORY_OPT Attack（领土 2 与出价），服务器回的领土（进攻方是本行会）进模型
                 Assert.True(Stage.inst.SimulateClick(world.comTheirTerritory.GetChild("btnDeclare")));
@@ -242,7 +239,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            map.type.selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(map.worldepage));
             Assert.Equal((int)EnumTdOptType.List, GameHarness.Expect(ClientCmdDef.C_TERRITORY_OPT, TerritoryOpt.Parser).OptType);
             var list = new TerritoryOpt { OptType = (int)EnumTdOptType.List };
             list.TerritoryList.Add(first);
