@@ -9,6 +9,31 @@ namespace Game.Tests
     /// <summary>主城里的任务（9–15、77、78）：从 World.Enter 进入的主城出发，玩家从 MainView 和它打开的界面操作，请求发往网关，网关的回答推回来。</summary>
     public class WorldJobsTests
     {
+        /// <summary>任务 9：主界面显示服务器的数据：主角的血条（上限是服务器发的 Attr_MaxHp），服务器加给主角的 buff（BuffDB 3001）进 buff 条，世界频道收到的一行进聊天条。</summary>
+        [Fact]
+        public void MainScreenShowsTheHerosHpBuffsAndChat()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var hp = main.objRoleInfo.GetChild("barHp").asProgress;
+            Assert.Equal(1000, hp.max);
+            Assert.Equal(1000, hp.value);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 2000));
+            Assert.Equal(2000, hp.max);
+
+            GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 1, BuffId = 3001, ObjID = World.HeroId, TimeRemain = 60000, BuffOverlapCount = 2 });
+            GList buffs = main.objRoleInfo.GetChild("myBuff").asCom.GetChild("lsitBuffFixed").asList;
+            Assert.Equal(1, buffs.numItems);
+            Assert.Equal("2", ((MainBuffItemCom)buffs.GetChildAt(0)).count.text); // 叠两层
+
+            var line = new ChatInfo { ChatType = (int)ChatType.World, ChatMsg = "hi", ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "hi", "1", "1", "0", "0", "0", "0", "0"), SendMan = "bob", SendLevel = 40, SendPlayerID = 77 };
+            GameHarness.Push(ServerCmdDef.CHAT_MSG, line);
+            GList chat = main.objChat.GetChild("listChat").asList;
+            Assert.Contains("bob: [/color][color=#eeeeee]hi", chat.GetChildAt(chat.numChildren - 1).text);
+
+            GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 2, BuffId = 3001, ObjID = World.HeroId });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 1000));
+        }
+
         /// <summary>任务 14 与 10：点小地图打开 MapView，本地图列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
         [Fact]
         public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere()
@@ -48,11 +73,14 @@ namespace Game.Tests
             var main = new MidMainView(World.Enter().view);
             Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
-            var bigMap = new MidMapBigMapSubView(new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view).bigMap);
+            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            map.type.selectedIndex = 0; // 本地图页（MapView 留着上次的世界地图页时回到它）
+            var bigMap = new MidMapBigMapSubView(map.bigMap);
             Assert.True(Stage.inst.SimulateClick(bigMap.btnTogShare));
             GObject picture = bigMap.mapArea.GetChild("mapItem");
             UnityEngine.Vector2 at = picture.LocalToGlobal(new UnityEngine.Vector2(picture.width / 2, picture.height / 2));
             Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Assert.Same(picture, Stage.inst.touchTarget.gOwner);
             Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), false);
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapSharePosView), 5));
 
@@ -219,6 +247,70 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
             Arrive("1001", 0, 0); // 回城
+        }
+
+        /// <summary>任务 11 技能盘：进世界时服务器的技能方案把起始技能 10101 布在第一格；按下它向锁定的怪放这个技能（发出攻击）。</summary>
+        [Fact]
+        public void SkillPadButtonCastsItsDeployedSkill()
+        {
+            var main = new MidMainView(World.Enter().view);
+            var appear = new ObjAppear { ObjID = 611, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(611).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+            var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };
+            scheme.SkillDeploymentList.Add(new SkillDeploymentUnit { GroupId = 1, SkillId = 10101, SlotId = 1 });
+            var skills = new AllSkillData();
+            foreach (int skillId in new[] { 10011, 10101 })
+            {
+                scheme.SkillUpgradeMap[skillId] = 1;
+                skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+            }
+            var schemes = new AllSkillScheme { CurSchemeID = 1 };
+            schemes.SchemeList.Add(scheme);
+            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurMp, 500)); // 技能耗魔 10
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
+            GameHarness.Drain();
+
+            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnSkill1")));
+            var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
+            Assert.Equal(10101, attack.SkillCode);
+            Assert.Equal(611u, attack.TargetID);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
+        }
+
+        /// <summary>任务 77 别的玩家：主城里出现每个职业、每个性别的玩家（默认外貌取自 AppearanceInitDB），逐个载完模型；之后出现的怪也载完。</summary>
+        [Fact]
+        public void PlayersOfEveryJobAndSexLoadAndSoDoesTheNextMonster()
+        {
+            World.Enter();
+            var ids = new System.Collections.Generic.List<uint>();
+            for (int job = 1; job <= 4; job++)
+            {
+                for (int sex = 1; sex <= 2; sex++)
+                {
+                    var appear = new ObjAppear { ObjID = (uint)(620 + job * 2 + sex), ObjType = (int)ObjType.Player, X = 10000 * job, Y = 10000 * sex };
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = job });
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = sex });
+                    appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_DisplayName, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("p" + job + sex) });
+                    GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                    ids.Add(appear.ObjID);
+                }
+            }
+            var monster = new ObjAppear { ObjID = 640, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+            monster.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            monster.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, monster);
+            ids.Add(640);
+            Assert.True(GameHarness.RunUntil(() => ids.TrueForAll(id => CharManager.Instance.GetAgentByObjId(id).isInitFinish), 10));
+
+            foreach (uint id in ids)
+            {
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = id });
+            }
         }
 
         /// <summary>任务 11 主城复活：主城（MapDB 1001 的复活方式 RELIVEMODE(3) 自动）里死了、服务器给了自动复活时间，开的是复活倒计时界面（ReliveAutoView）而不是野外的选择界面；服务器的复活应答关掉它。</summary>
