@@ -328,7 +328,7 @@ namespace Game.Tests
             // 副本菜单：快捷指令
             GameHarness.Drain();
             GComponent menu = mid.objGuildDupMenu.asCom;
-            menu.GetController("ctShowType").selectedIndex = 1;
+            Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnCall"))); // 快捷指令页
             GList calls = menu.GetChild("listCall").asList;
             Assert.Equal(3, calls.numItems);
             Assert.True(Stage.inst.SimulateClick(calls.GetChildAt(1)));
@@ -353,7 +353,7 @@ namespace Game.Tests
             var directs = new DupDirectList { IsEnd = 1 };
             directs.DirectList.Add(new DupDirectInfo { DirectIndex = 1, DirectType = 2, DirectContent = "这里集合", DirectX = direct.DirectInfo.DirectX, DirectY = direct.DirectInfo.DirectY });
             GameHarness.Push(ServerCmdDef.S_DUP_DIRECT_LIST, directs);
-            menu.GetController("ctShowType").selectedIndex = 2;
+            Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnIndicate"))); // 指令页
             GComponent indicate = menu.GetChild("comIndicate").asCom;
             Assert.Equal(0, indicate.GetController("ctEmpty").selectedIndex);
             Assert.Contains("这里集合", indicate.GetChild("listIndicate").asList.GetChildAt(0).asButton.title);
