@@ -14,6 +14,7 @@ namespace Game.Tests
             BagTests.HeroEnters();
             var appear = new ObjAppear { ObjID = 901, ObjType = (int)ObjType.Pet, X = 10000, Y = 10000 };
             appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3101 }); // 服务器按 PetDB 的外观给
             appear.Objprops.Add(new PerProperty { ProperCode = 11, IntValue = World.HeroId }); // 主人
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
             Entity pet = CharManager.Instance.GetAgentByObjId(901);

@@ -14,6 +14,7 @@ namespace Game.Tests
             World.Enter();
             var appear = new ObjAppear { ObjID = 501, ObjType = (int)ObjType.Monster, X = 100000, Y = 200000, H = 5000 };
             appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // 服务器按 MonsterDB 的外观给
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
 
             Entity monster = CharManager.Instance.GetAgentByObjId(501);
