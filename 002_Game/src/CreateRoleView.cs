@@ -382,9 +382,9 @@ public class CreateRoleView : UIPanelBase
         OnRandomName();         // 修改了职业，重新刷新生成随机数名字
 
         _uiMid.ctTab.selectedIndex = 0;
-        // Config id comes from sex index + 1 and job index + 1.
+        // Config id comes from the job's sex (as the preview models and the created role use) and job index + 1.
         int jobIndex = _uiMid.ctJob.selectedIndex + 1;
-        int id = CharacterCreationDao.ConvertId(_uiMid.ctSex.selectedIndex + 1, jobIndex);
+        int id = CharacterCreationDao.ConvertId(GetSelectJobAndSex().sexId, jobIndex);
         _characterCreationMeta = DaoManager.Instance.Query(DBName.CharacterCreationDB, id) as CharacterCreationMeta;
 
         if (_characterCreationMeta != null)
