@@ -218,6 +218,7 @@ public class LoginModel : Singleton<LoginModel>
             data._szDeleteTime = deleteTime;
             _listDeleteRoleData.Add(data);
             MonoSingleton<CharManager>.Instance.RemoveAgentById(data.agent.objId);
+            data.agent = null;
             _listRoleData.RemoveAt(index);
             RefreshListRoleDataIndex();
             ClearSelectChar();
