@@ -58,11 +58,11 @@ namespace Game.Tests
             } };
             ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
             {
-                PlayerName = "me", PlayerId = World.HeroId.ToString(), Level = 30, ObjPros = new ObjProperty { ObjID = World.HeroId }, CurHandUpInfo = new NewTeamHandUpInfo(),
+                PlayerName = "me", PlayerId = World.HeroId.ToString(), Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty { ObjID = World.HeroId }, CurHandUpInfo = new NewTeamHandUpInfo(),
             });
             ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo
             {
-                PlayerName = "amy", PlayerId = "42", Level = 30, ObjPros = new ObjProperty { ObjID = 42 }, CurHandUpInfo = new NewTeamHandUpInfo(),
+                PlayerName = "amy", PlayerId = "42", Level = 30, Job = 2, Sex = 1, ObjPros = new ObjProperty { ObjID = 42 }, CurHandUpInfo = new NewTeamHandUpInfo(),
             });
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
             GameHarness.Push(ServerCmdDef.S_NEWTEAM_CREATE, new NewTeamCreateReq { Result = 0 });

@@ -14,7 +14,7 @@ namespace Game.Tests
         private static AddRelation Add(FriendRelationType type, string name)
         {
             var msg = new AddRelation { RelationType = (int)type };
-            msg.RelationList.Add(new RelationData { PlayerName = name, PlayerID = 42 });
+            msg.RelationList.Add(new RelationData { PlayerName = name, PlayerID = 42, Level = 30, Job = 1, Sex = 1 });
             return msg;
         }
 

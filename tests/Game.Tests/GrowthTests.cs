@@ -246,7 +246,8 @@ namespace Game.Tests
 
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
             var heroData = new ObjProperty { ObjID = World.HeroId };
-            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 5), (PropCode.Attr_Job, 1), (PropCode.Attr_Sex, (int)EnumSex.Boy), (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
+            heroData.Objprops.Add(World.Props(5)); // 主角数据带着玩家 id 等（登录上报按它找角色）
+            foreach (var (code, value) in new[] { (PropCode.Attr_SkillPoint, 10), (PropCode.Attr_WeaponItemID, 20011), ((PropCode)Constant.MoneyType.Diamond.PropId, 500) })
             {
                 heroData.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
             }
