@@ -10,7 +10,10 @@ namespace Game.Tests
         public UITests()
         {
             GameHarness.Boot();
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView); // 当前的 Normal 层面板：登录界面（别的测试可能切走了）
+            if (!UIMgr.Instance.PanelIsShow(UIDefine.LoginView))
+            {
+                UIMgr.Instance.ShowPanel(UIDefine.LoginView); // 当前的 Normal 层面板：登录界面（别的测试可能切走了；已开着时不再开一次）
+            }
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView), 50, 2));
         }
 
