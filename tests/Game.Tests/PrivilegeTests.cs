@@ -89,7 +89,8 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_MONTHCARD_GET_LIST_RES, taken);
             Assert.False(tab.GetChild("redPoint").visible);
 
-            // 成长基金（跳转 3289）
+            // 关上充值活动界面，再点右侧菜单的成长基金（跳转 3289）
+            UIMgr.Instance.HidePanel(UIDefine.RechargeActivityView);
             BagTests.OpenFromMenu(main, EnumFunctionId.GrowthFund);
             GList rewards = UIMgr.Instance.GetPanel(UIDefine.GrowthFundView.name).view.GetChild("growthRewardList").asList;
             Assert.Equal(2, rewards.numItems);
