@@ -51,8 +51,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "等级", "战力" }, tabs.Select(t => t.title));
 
             var board = new CombatAndShineRankList { RankId = 101, MyNo = 2 };
-            board.Items.Add(new CombatAndShineRankItem { No = 1, Name = "amy", Job = 1, Level = 40, Uid = "42", Value = 40 });
-            board.Items.Add(new CombatAndShineRankItem { No = 2, Name = "me", Job = 1, Level = 30, Uid = "7001", Value = 30 });
+            board.Items.Add(new CombatAndShineRankItem { No = 1, Name = "amy", Job = 1, Sex = 1, Level = 40, Uid = "42", Value = 40 });
+            board.Items.Add(new CombatAndShineRankItem { No = 2, Name = "me", Job = 1, Sex = 1, Level = 30, Uid = "7001", Value = 30 });
             GameHarness.Push(ServerCmdDef.S_RANK_COMBAT_SHINE_RES, board);
             Assert.Equal(2, mid.ranklist.numItems);
             GComponent first = mid.ranklist.GetChildAt(0).asCom;
