@@ -155,12 +155,13 @@ namespace Game.Tests
             return panels;
         }
 
-        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），那时显示的界面（如登录界面）再显示：别的测试看到的 UIMgr 如同那之前。</summary>
+        /// <summary>关上并销毁 before 之后建的界面（如切场景后显示的主界面），那时显示的界面（如登录界面）再显示：别的测试看到的 UIMgr 如同那之前。
+        /// 飘字提示条留着，如游戏里（Common 包不卸载，它建好后每帧的计时器一直在）。</summary>
         public static void DestroyPanelsSince(Dictionary<string, bool> before)
         {
             foreach (string name in new List<string>(UIMgr.Instance.dictAllPanel.Keys))
             {
-                if (!before.ContainsKey(name))
+                if (!before.ContainsKey(name) && name != UIDefine.CommonTipLineView.name)
                 {
                     try
                     {
