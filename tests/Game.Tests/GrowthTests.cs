@@ -374,11 +374,6 @@ namespace Game.Tests
             all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
             Bag(804, 22103, 5);
-            if (!UIMgr.Instance.PanelIsShow(UIDefine.WingMainView))
-            {
-                Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3327));
-                view = Shown<WingMainView>(UIDefine.WingMainView);
-            }
             Click(new MidWingMainView(view.view).list_tab.GetChild("tabLuster")); // 光辉页签
             Assert.Equal((int)EWingPageType.PageLuster, new MidWingMainView(view.view).ctPage.selectedIndex);
             var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);

@@ -60,7 +60,6 @@ namespace Game.Tests
             GameHarness.Drain();
         }
 
-        /// <summary>右侧菜单按钮的跳转（FunctionInterfaceLinkDB：充值活动界面，页为功能号）打开的页。</summary>
         /// <summary>充值活动界面里这个功能的页签。</summary>
         private static GComponent Tab(EnumFunctionId funcId)
         {
@@ -72,10 +71,10 @@ namespace Game.Tests
             return null;
         }
 
+        /// <summary>点右侧菜单里这个功能的按钮（FunctionUnlockDB，跳转号即功能号：充值活动界面，页为功能号）打开的页。</summary>
         private static GComponent OpenPage(int funcId, UIPanelType page)
         {
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(funcId));
-            GameHarness.Frame();
+            BagTests.OpenFromMenu((MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name), (EnumFunctionId)funcId);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RechargeActivityView));
             Assert.True(UIMgr.Instance.GetPanel(page.name).visible);
             return UIMgr.Instance.GetPanel(page.name).view;

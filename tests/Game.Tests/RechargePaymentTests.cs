@@ -17,11 +17,10 @@ namespace Game.Tests
         [Fact]
         public void RechargeGearGoesToThePaymentAndStaysUnpaid()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" };
-            // 如主界面的商城菜单那样（跳转 3299）打开商城，点充值页签（页 2）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3299));
-            GameHarness.Frame();
+            // 主界面菜单的商城（FunctionUnlockDB 3299），点充值页签（页 2）
+            BagTests.OpenFromMenu(main, EnumFunctionId.SHOP);
             var mid = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
             Assert.True(Stage.inst.SimulateClick(mid.list_tab.GetChild("tabRecharge")));
             Assert.Equal(2, mid.ctPage.selectedIndex);

@@ -38,19 +38,16 @@ namespace Game.Tests
             Assert.Null(riding.GetCOneRiding(5));
         }
 
-        /// <summary>坐骑界面（跳转 2028）的图鉴页签：列出 RidingDB 的坐骑。</summary>
+        /// <summary>坐骑界面（主界面菜单的坐骑：FunctionUnlockDB 3305 → 跳转 2028）的图鉴页签：列出 RidingDB 的坐骑。</summary>
         [Fact]
         public void MountViewBookTabListsTheMounts()
         {
-            GameHarness.EnterGame();
-            Singleton<RidingModule>.Instance.Startup();
-            GameHarness.Hero(9001, (PropCode.Attr_PlayerID, "9001"), (PropCode.Attr_Level, 30));
+            MainView main = World.Enter(30);
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, new RidingData { BookLevel = 1 });
-            FunOpenManager.Instance.UpdateAllFunOpenInfo();
             GameHarness.Drain();
 
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2028));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RidingMainView), 100, 1));
+            BagTests.OpenFromMenu(main, EnumFunctionId.Riding);
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RidingMainView));
             var mid = new FairyGUI.MidRidingMainView(UIMgr.Instance.GetPanel(UIDefine.RidingMainView.name).view);
             Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.list_tab.GetChild("tabBook")));
             Assert.Equal(1, mid.ctPage.selectedIndex);

@@ -22,12 +22,11 @@ namespace Game.Tests
         [Fact]
         public void StoreListsGoodsAndBuysThroughTheBuyView()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            // 如主界面的商城菜单那样（跳转 3299）打开商城，点绑钻页签（页 1）：先向服务器要已购次数
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3299));
-            GameHarness.Frame();
+            // 主界面菜单的商城（FunctionUnlockDB 3299），点绑钻页签（页 1）：先向服务器要已购次数
+            BagTests.OpenFromMenu(main, EnumFunctionId.SHOP);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.StoreView));
             var store = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
             GameHarness.Drain();

@@ -15,11 +15,10 @@ namespace Game.Tests
     {
         public void Dispose() => World.Leave();
 
-        private static MidSignView OpenWelfare()
+        private static MidSignView OpenWelfare(MainView main)
         {
-            // 主界面福利按钮的跳转（FunctionInterfaceLinkDB 2040：WelfareView，1 级）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(2040));
-            GameHarness.Frame();
+            // 主界面的福利按钮（FunctionUnlockDB 3201 → 跳转 2040：WelfareView，1 级）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Fuli);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.WelfareView));
             UIPanelBase sign = UIMgr.Instance.GetPanel(UIDefine.SignView.name);
             Assert.True(sign.visible);
@@ -34,10 +33,11 @@ namespace Game.Tests
             Assert.False(MonoSingleton<LoginModule>.Instance.HasBindPhone);
             // 上一个测试的网关连接关掉之后再进游戏
             Assert.True(GameHarness.RunUntil(() => !HallConnector.Instance.isTcpNetworkConnected()));
-            World.Enter(10);
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.WelfareView, (int)WelfareView.PageType.BindPhone);
+            OpenWelfare(main);
+            Assert.True(Stage.inst.SimulateClick(new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetChild("tagList").asList.GetChild("bindPhone"))); // 绑定手机页签（功能 3276 开放）
             GameHarness.Frame();
             var mid = new MidWelfareBindPhoneView(UIMgr.Instance.GetPanel(UIDefine.WelfareBindPhoneView.name).view);
             const string phone = "13800000000";
@@ -62,39 +62,38 @@ namespace Game.Tests
         [Fact]
         public void SignInCloseAndSignInAgain()
         {
-            World.Enter(10);
-            long sec = new System.DateTimeOffset(2026, 12, 12, 12, 0, 0, System.TimeSpan.FromHours(8)).ToUnixTimeSeconds();
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (ulong)sec * 1000, TimeZoneOffset = 8 * 3600, ServerOpenTime = "2026-12-01 10:00:00" });
+            MainView main = World.Enter(10);
+            int today = System.DateTimeOffset.FromUnixTimeMilliseconds((long)GameHarness.ServerNowMs).ToOffset(System.TimeSpan.FromHours(8)).Day; // 测试服务器的钟（东八区）的今天
             var list = new ALLEverydaySignInfo();
             list.Daysignlist.Add(new EverydaySignInfo { Day = 1 });
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, list);
             GameHarness.Drain();
 
-            MidSignView mid = OpenWelfare();
+            MidSignView mid = OpenWelfare(main);
             Assert.Equal(31, mid.dayList.numItems); // DailyAttendanceDB 十二月的 31 天
             Assert.Equal(5, mid.rewardList.numItems);
             Assert.Equal(0, mid.dayList.GetChildAt(0).asCom.GetController("signStatus").selectedIndex); // 1 日已签
             Assert.Equal(1, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex); // 2 日漏签
-            GComponent today = mid.dayList.GetChildAt(11).asCom;
-            Assert.Equal(2, today.GetController("signStatus").selectedIndex);
-            Assert.True(Stage.inst.SimulateClick(today));
+            GComponent todayItem = mid.dayList.GetChildAt(today - 1).asCom;
+            Assert.Equal(2, todayItem.GetController("signStatus").selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(todayItem));
             EverydaySign req = GameHarness.Expect(ClientCmdDef.C_EVERYDAY_SIGN, EverydaySign.Parser);
-            Assert.Equal(12, req.Day);
+            Assert.Equal(today, req.Day);
             Assert.Equal(0, req.State);
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_ACK, new EverydaySign { Signack = 1, State = 0 });
-            Assert.Equal(0, mid.dayList.GetChildAt(11).asCom.GetController("signStatus").selectedIndex);
+            Assert.Equal(0, mid.dayList.GetChildAt(today - 1).asCom.GetController("signStatus").selectedIndex);
 
             // 关上：签到页一起隐藏，新列表（2 日补签了）不再刷新它
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);
             GameHarness.Frame();
             Assert.False(UIMgr.Instance.GetPanel(UIDefine.SignView.name).visible);
             list.Daysignlist.Add(new EverydaySignInfo { Day = 2 });
-            list.Daysignlist.Add(new EverydaySignInfo { Day = 12 });
+            list.Daysignlist.Add(new EverydaySignInfo { Day = today });
             GameHarness.Push(ServerCmdDef.S_DAYSSIGN_LIST, list);
             Assert.Equal(1, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
 
             // 再打开：按新列表
-            mid = OpenWelfare();
+            mid = OpenWelfare(main);
             Assert.Equal(0, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);
             GameHarness.Frame();
@@ -104,12 +103,12 @@ namespace Game.Tests
         public void WelfarePagesListTheirRewardsAndClaimOnlineTime()
         {
             int login = (int)(GameHarness.ServerNowMs / 1000) - 700; // 登录了 700 秒
-            World.Enter(10, (PropCode.Attr_LoginTimestamp, login));
+            MainView main = World.Enter(10, (PropCode.Attr_LoginTimestamp, login));
             var levelGifts = new LevelGiftInfo();
             levelGifts.Levelgiftlist.Add(new LevelGifts { Level = 5 }); // 服务器：5 级礼包已领
             GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_INFO, levelGifts);
             GameHarness.Drain();
-            OpenWelfare();
+            OpenWelfare(main);
             // 在线与等级奖励的页签界面藏着（WelfareView.OnShow），这两页直接切 page 控制器；其余页点页签
             Controller page = new MidWelfareView(UIMgr.Instance.GetPanel(UIDefine.WelfareView.name).view).Welfare.GetController("page");
 
@@ -151,16 +150,15 @@ namespace Game.Tests
         [Fact]
         public void RewardRecoveryFreeAndShortPurse()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             var list = new RewardRetrievalList { Level = 10 }; // 今天还没有免费找回过（GlobalDB：1-100 级每天 2 次）
             list.List.Add(new RewardRetrievalInfo { Id = 1, Num = 1 });
             list.List.Add(new RewardRetrievalInfo { Id = 2, Num = 2 });
             GameHarness.Push(ServerCmdDef.S_REWARD_RETRIEVAL_LIST, list);
             GameHarness.Drain();
 
-            // 主界面菜单的奖励找回（跳转 3304）
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3304));
-            GameHarness.Frame();
+            // 主界面菜单的奖励找回（FunctionUnlockDB 3304）
+            BagTests.OpenFromMenu(main, EnumFunctionId.RewardRecovery);
             var mid = new MidRewardRecoveryView(UIMgr.Instance.GetPanel(UIDefine.RewardRecoveryView.name).view);
             Assert.Equal(2, mid.list.numItems);
             GComponent first = mid.list.GetChildAt(0).asCom;
