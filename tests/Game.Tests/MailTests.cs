@@ -39,14 +39,16 @@ namespace Game.Tests
         [Fact]
         public void EMailViewReadsTakesAndDeletes()
         {
-            World.Enter();
+            MainView main = World.Enter();
+            // 开始游戏时客户端要邮件列表（GameModule.OnStartGame），服务器答复（服务器替身不存邮件，替它答复）
+            Assert.Equal(50, GameHarness.Expect(ClientCmdDef.C_GET_MEAIL_LIST, GetEmailListReq.Parser).Finish);
             var list = new GetEmailList();
             list.EmailList.Add(Mail(21, 3));
             list.EmailList.Add(Mail(22, 2));
             GameHarness.Push(ServerCmdDef.S_EMAIL_LIST, list);
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.EMailView);
+            Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objChat.GetChild("btnMail"))); // 聊天条上的邮件按钮
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.EMailView)));
             var mid = new MidEMailView(UIMgr.Instance.GetPanel(UIDefine.EMailView.name).view);
             Assert.Equal(2, mid.MailList.numItems);

@@ -11,16 +11,21 @@ namespace Game.Tests
     {
         public void Dispose() => World.Leave();
 
+        /// <summary>服务器把主角送进本赛季怪物入侵的地图（PvpActivityDB 的 3001），主界面任务栏换到怪物入侵页，点它（MainTaskView.OnClickMonsterSiege）。</summary>
+        internal static void OpenSiege(MainView main)
+        {
+            World.SwitchMap(new AppearMapProperty { MapCode = "3001", MapName = "怪物入侵" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "3001");
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objTask.GetChild("objMonster")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+        }
+
         [Fact]
         public void SiegeViewAsksForMonstersAndScheduleListsRefreshTimes()
         {
-            World.Enter(30);
+            MainView main = World.Enter(30);
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服（本服不跨服：kfConfigDB 无它的行）
-            GameHarness.Drain();
-
-            // 主界面任务栏的怪物入侵（MainTaskView.OnClickMonsterSiege）
-            UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+            OpenSiege(main);
             PvpMonsterInfoReq req = GameHarness.Expect(ClientCmdDef.C_MVPISLAND_MONSTER_REQ, PvpMonsterInfoReq.Parser);
             Assert.Equal("3001", req.Mapcode);
 

@@ -77,14 +77,13 @@ namespace Game.Tests
         [Fact]
         public void MarketListsTabsAndBuysFromTheSystemShop()
         {
-            World.Enter(10, (PropCode.Attr_BinGoPeriod, 1));
+            MainView main = World.Enter(10, (PropCode.Attr_BinGoPeriod, 1));
             World.Change(((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
             GameHarness.Drain();
 
             // 怪物入侵界面（主界面任务栏的怪物入侵）里首领栏的商店按钮（MonsterSiegeBossMsgCom）
-            UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+            MonsterSiegeTests.OpenSiege(main);
             GameHarness.Drain();
             var bossMsg = (GComponent)UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view.GetChild("bossMsg");
             Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnShop")));
