@@ -39,11 +39,13 @@ namespace Game.Tests
         [Fact]
         public void RankingViewListsKindsBoardsAndLikes()
         {
-            World.Enter(30);
+            MainView main = World.Enter(30);
             GameHarness.Drain();
 
-            // 怪物攻城快照的排行按钮（MonsterSiegeSnapShootCom）如此打开
-            UIMgr.Instance.ShowPanel(UIDefine.RankingView);
+            // 怪物入侵界面快照的排行按钮（MonsterSiegeSnapShootCom）
+            MonsterSiegeTests.OpenSiege(main);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view.GetChild("snapShoot").asCom.GetChild("btnRank")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RankingView)));
             var mid = new MidRankingView(UIMgr.Instance.GetPanel(UIDefine.RankingView.name).view);
             Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_RANK_COMBAT_SHINE_LIST_REQ, CombatAndShineRankList.Parser).RankId);
@@ -72,9 +74,17 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(tabs[1]));
             Assert.Equal(102, GameHarness.Expect(ClientCmdDef.C_RANK_COMBAT_SHINE_LIST_REQ, CombatAndShineRankList.Parser).RankId);
 
-            // 主界面的世界首领排行（MainView.OnClickBtnWorldBoss）：本职业的榜（职业 1 是 120）
+            // 主界面的世界首领按钮（MainView.OnClickBtnWorldBoss，TimeLimitNoticeDB 400 的 12:00-12:30 里显示）：本职业的榜（职业 1 是 120）
+            UIMgr.Instance.HidePanel(UIDefine.RankingView);
+            UIMgr.Instance.HidePanel(UIDefine.MonsterSiegeView);
+            ulong now = GameHarness.ServerNowMs;
+            ulong sinceNoon = ((now / 1000 + 8 * 3600) % 86400 - 12 * 3600) * 1000; // 测试服务器的钟离今天 12 点
+            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = now - sinceNoon + 60000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 }); // 服务器的钟到了 12:01
+            GButton worldBoss = new MidMainView(main.view).objChat.GetChild("btnWorldBoss").asButton;
+            Assert.True(GameHarness.RunUntil(() => worldBoss.visible, 5));
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 去世界首领地图的提示（DungeonModel.GotoBossTransMapTips）：不去
             GameHarness.Drain();
-            UIMgr.Instance.ShowPanel(UIDefine.CommonRankView);
+            Assert.True(Stage.inst.SimulateClick(worldBoss));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonRankView)));
             Assert.Equal(120, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
             var hurt = new GeneralRankList { RankId = 120, PgBeg = 1, PgEnd = 100, MyNo = 1 };

@@ -61,10 +61,10 @@ namespace Game.Tests
         [Fact]
         public void JoinPanelListsTeamsAppliesCreatesAndLeaves()
         {
-            World.Enter(30);
+            MainView main = World.Enter(30);
             GameHarness.Drain();
 
-            UIMgr.Instance.ShowPanel(UIDefine.TeamNearView);
+            Assert.True(Stage.inst.SimulateClick(new MidMainView(main.view).objChat.GetChild("btnNear"))); // 聊天条的附近队伍（无队时显示）
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamNearView)));
             Assert.True(Stage.inst.SimulateClick(new MidTeamNearView(UIMgr.Instance.GetPanel(UIDefine.TeamNearView.name).view).btnCheck));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel)));

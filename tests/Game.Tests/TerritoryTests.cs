@@ -68,7 +68,11 @@ namespace Game.Tests
                 var gold = new ObjProperty { ObjID = World.HeroId };
                 gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
                 GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
-                UIMgr.Instance.ShowPanel(UIDefine.TerritoryBuffView);
+                // 战场的增益商人（NpcListDB 60001，类型 107）在主角身旁出现，点它（NpcModule.SendNPCTell）
+                var trader = new ObjAppear { ObjID = 705, ObjType = (int)ObjType.NPC };
+                trader.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = ByteString.CopyFromUtf8("60001") });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, trader);
+                Singleton<AISearchTargetModel>.Instance.OnClickChar(CharManager.Instance.GetAgentByObjId(705));
                 Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryBuffView), 100, 1));
                 var mid = new MidTerritoryBuffView(UIMgr.Instance.GetPanel(UIDefine.TerritoryBuffView.name).view);
                 Assert.Equal(2, mid.listBuff.numItems);
