@@ -43,8 +43,28 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRewardView), 100, 1));
             Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRewardView.name).view.GetChild("rankPerList").asList.numItems);
 
+            // 十六强赛时（ChampionshipCtrlDB 20:20-20:30）对阵页问是否进观战地图，确定后发出请求，服务器送主角进观战地图（ChampionshipDB 的 5002）
+            UIMgr.Instance.HidePanel(UIDefine.ChampionshipsRewardView);
+            GameHarness.ServerClockAt(20, 25);
+            Assert.True(Stage.inst.SimulateClick(rank.tabMatchDetail));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
             GameHarness.Drain();
-            UIMgr.Instance.ShowPanel(UIDefine.ChampionshipsTeamView, 0, false, new MatchTeamInfo(5, (int)EnumChampionStage.RoundSixTeen, 1, 5)); // 如对阵里点队伍（ChampionMatchInfoView.OnClickTeam）
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal((int)EnumChampionshipsOpt.EnterWatchMap, GameHarness.Expect(ClientCmdDef.C_CHAMPIONSHIP_OPT, ChampionshipOpt.Parser).Type);
+            World.SwitchMap(new AppearMapProperty { MapCode = "5002", MapName = "观战" }, DungeonTests.HeroAppears, () => LoadSceneManager.Instance.sceneId == "5002");
+            // 观战地图里再打开对阵页：请求本阶段的对阵，服务器的对阵里点一支队伍（ChampionMatchInfoView.OnClickTeam）
+            BagTests.OpenFromMenu(main, EnumFunctionId.Championships);
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.ChampionshipsView.name).view.GetChild("btnRank")));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRankView), 100, 1));
+            rank = new MidChampionshipsRankView(UIMgr.Instance.GetPanel(UIDefine.ChampionshipsRankView.name).view);
+            Assert.Equal((int)EnumChampionshipsOpt.ReqStageInfo, GameHarness.Expect(ClientCmdDef.C_CHAMPIONSHIP_OPT, ChampionshipOpt.Parser).Type);
+            var stage = new ChampionshipStageInfo { Stage = (uint)EnumChampionStage.RoundSixTeen };
+            stage.BattleList.Add(new ChampionshipBattleInfo { Index = 1, TeamA = new ChampionshipTeamInfo { Id = 5, Name = "3" }, TeamB = new ChampionshipTeamInfo { Id = 6, Name = "4" } });
+            var info = new ChampionshipInfo();
+            info.StageList.Add(stage);
+            GameHarness.Push(ServerCmdDef.S_CHAMPIONSHIP_INFO, info);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(rank.comMatchDetail.GetChild("round16_1").asCom.GetChild("team1")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsTeamView), 100, 1));
             ChampionshipOpt opt = GameHarness.Expect(ClientCmdDef.C_CHAMPIONSHIP_OPT, ChampionshipOpt.Parser);
             Assert.Equal((int)EnumChampionshipsOpt.ReqTeamInfo, opt.Type);

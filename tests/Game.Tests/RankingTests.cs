@@ -77,9 +77,7 @@ namespace Game.Tests
             // 主界面的世界首领按钮（MainView.OnClickBtnWorldBoss，TimeLimitNoticeDB 400 的 12:00-12:30 里显示）：本职业的榜（职业 1 是 120）
             UIMgr.Instance.HidePanel(UIDefine.RankingView);
             UIMgr.Instance.HidePanel(UIDefine.MonsterSiegeView);
-            ulong now = GameHarness.ServerNowMs;
-            ulong sinceNoon = ((now / 1000 + 8 * 3600) % 86400 - 12 * 3600) * 1000; // 测试服务器的钟离今天 12 点
-            GameHarness.Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = now - sinceNoon + 60000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 }); // 服务器的钟到了 12:01
+            GameHarness.ServerClockAt(12, 1);
             GButton worldBoss = new MidMainView(main.view).objChat.GetChild("btnWorldBoss").asButton;
             Assert.True(GameHarness.RunUntil(() => worldBoss.visible, 5));
             UIMgr.Instance.HidePanel(UIDefine.CommonCheckView); // 去世界首领地图的提示（DungeonModel.GotoBossTransMapTips）：不去
