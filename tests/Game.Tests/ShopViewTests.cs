@@ -22,12 +22,11 @@ namespace Game.Tests
         [Fact]
         public void StoreListsGoodsAndBuysThroughTheBuyView()
         {
-            World.Enter(10);
+            MainView main = World.Enter(10);
             GameHarness.Drain();
 
-            // 如主界面的商城菜单那样（跳转 3299）打开商城，点绑钻页签（页 1）：先向服务器要已购次数
-            Assert.True(Singleton<InterfaceJumpManager>.Instance.JumpInterface(3299));
-            GameHarness.Frame();
+            // 主界面菜单的商城（FunctionUnlockDB 3299），点绑钻页签（页 1）：先向服务器要已购次数
+            BagTests.OpenFromMenu(main, EnumFunctionId.SHOP);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.StoreView));
             var store = new MidStoreView(UIMgr.Instance.GetPanel(UIDefine.StoreView.name).view);
             GameHarness.Drain();
@@ -78,14 +77,13 @@ namespace Game.Tests
         [Fact]
         public void MarketListsTabsAndBuysFromTheSystemShop()
         {
-            World.Enter(10, (PropCode.Attr_BinGoPeriod, 1));
+            MainView main = World.Enter(10, (PropCode.Attr_BinGoPeriod, 1));
             World.Change(((PropCode)Constant.MoneyType.GoldCoin.PropId, 1000)); // 钱的属性号要等表载入（进世界）后才读得出
             GlobalVar.serverInfo = new ServerInfo { serverId = 1, showName = "s1" }; // 登录时选的服
             GameHarness.Drain();
 
             // 怪物入侵界面（主界面任务栏的怪物入侵）里首领栏的商店按钮（MonsterSiegeBossMsgCom）
-            UIMgr.Instance.ShowPanel(UIDefine.MonsterSiegeView);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MonsterSiegeView), 100, 1));
+            MonsterSiegeTests.OpenSiege(main);
             GameHarness.Drain();
             var bossMsg = (GComponent)UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view.GetChild("bossMsg");
             Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnShop")));
