@@ -53,8 +53,7 @@ namespace Game.Tests
                 PlayerLoopRunner.RunFrames(2);
                 Assert.True(DeveloperMode.isEnable);
                 Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GMFPSView) && UIMgr.Instance.PanelIsShow(UIDefine.GMLogView));
-                // 开发者模式下按 ` 键或四指触摸打开日志（ComJoyStick.cs:167）；替身的 Input 没有键盘、Stage 只有一指，照它那样直接打开
-                UIMgr.Instance.ShowPanel(UIDefine.GMLogView, 0, false, true, true);
+                UnityEngine.Input.SimulateKeyDown(UnityEngine.KeyCode.BackQuote); // 开发者模式下按 ` 键打开日志页（ComJoyStick）
                 PlayerLoopRunner.RunFrame();
                 var log = new Game.MidGMLogView(UIMgr.Instance.GetPanel(UIDefine.GMLogView.name).view);
                 var fps = new Game.MidGMFPSView(UIMgr.Instance.GetPanel(UIDefine.GMFPSView.name).view);
