@@ -15,6 +15,7 @@ namespace Game.Tests
             MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(961, 23011, 5));
+            bag.PakageItem_.Add(BagTests.Item(962, 23001, 1));
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：左手位（25）穿着一阶金装左手剑，格子已解锁，强化 0 级
             var all = new GoldEquipAllData();
@@ -47,6 +48,11 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
             Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
             Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+
+            // 背包页签：列出背包里的金装
+            Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
+            Assert.Equal(1, list.numItems);
+            Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
 
             BagTests.CloseView(UIDefine.GoldEquipFeedView);
         }
