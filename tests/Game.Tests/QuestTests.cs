@@ -100,6 +100,7 @@ namespace Game.Tests
         public static void Leave()
         {
             if (_before == null) return;
+            Stage.inst.SimulateRelease(); // 测试半途失败时还按着的手指抬起，别的测试的点按不被它挡住
             Singleton<TaskModule>.Instance.Clear();
             Singleton<BountyTaskModule>.Instance.Clear();
             Singleton<DailyActivitiesModule>.Instance.Clear();

@@ -472,6 +472,10 @@ namespace Game.Tests
             Assert.True(hero.GetPos().x > start.x);
             Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
             var move = Await(ClientCmdDef.MOVE, ObjMove.Parser);
+            if (move.MoveType == (int)EnumMoveType.STOP)
+            {
+                move = Await(ClientCmdDef.MOVE, ObjMove.Parser); // 挂机已在走向怪物：先停下那次移动
+            }
             Assert.Equal((int)EnumMoveType.START, move.MoveType);
             Assert.Equal((int)(SceneObjects.GroundHeight * 10000), move.NowH);
             Stage.inst.SimulateRelease();
