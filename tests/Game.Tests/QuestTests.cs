@@ -26,6 +26,7 @@ namespace Game.Tests
         public static MainView Enter(int level, Action beforeHero, params (PropCode code, object value)[] props)
         {
             GameHarness.EnterGame();
+            Stage.inst.SimulateRelease(); // 前一个测试半途失败时还按着的手指抬起，这次的点按不被它挡住
             _before = GameHarness.Panels();
             GlobalVar.serverInfo ??= new ServerInfo { serverId = 1, showName = "本地1服" }; // 登录界面选的服
             bool inited = false;
@@ -100,7 +101,6 @@ namespace Game.Tests
         public static void Leave()
         {
             if (_before == null) return;
-            Stage.inst.SimulateRelease(); // 测试半途失败时还按着的手指抬起，别的测试的点按不被它挡住
             Singleton<TaskModule>.Instance.Clear();
             Singleton<BountyTaskModule>.Instance.Clear();
             Singleton<DailyActivitiesModule>.Instance.Clear();
