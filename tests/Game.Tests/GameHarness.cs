@@ -109,48 +109,6 @@ namespace Game.Tests
             Drain();
         }
 
-        /// <summary>主角数据，如 CharModule 收到 HERO_DATA_INFO 时交给 HeroModel 并读出本角色设置的那样，人在主城（其余的登录后续要整套表）。</summary>
-        public static void Hero(uint objId, params (PropCode code, object value)[] props)
-        {
-            var list = new Google.Protobuf.Collections.RepeatedField<PerProperty>();
-            foreach (var p in props)
-            {
-                list.Add(p.value is string text
-                    ? new PerProperty { ProperCode = (int)p.code, ValType = 8, StrValue = ByteString.CopyFromUtf8(text) }
-                    : new PerProperty { ProperCode = (int)p.code, IntValue = System.Convert.ToInt64(p.value) });
-            }
-            if (!System.Array.Exists(props, p => p.code == PropCode.Attr_Job))
-            {
-                list.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 }); // 角色总有职业（金装、挑战者装备的红点按职业查表）
-            }
-            Singleton<HeroModel>.Instance.InitHeroData(list, objId);
-            Singleton<SettingModel>.Instance.LoadData();
-            // 主城（MapDB 的 1001），如 CharModule 收到 APPEAR_MAP_PROPERTY 时所设
-            Singleton<MapModel>.Instance.SetMapCode("1001", "1001");
-        }
-
-        /// <summary>赛季信息，如登录后服务器替身按 servers.json 推送的 S_SEASON_INFO（赛季 1 阶段 1，一小时前开始）；跑帧到赛季配置表载完。</summary>
-        public static void Season(uint seasonId = 1, uint stageId = 1)
-        {
-            Singleton<SeasonModule>.Instance.Startup();
-            GameHarness.Push(ServerCmdDef.S_SEASON_INFO, new SeasonInfo
-            {
-                SeasonId = seasonId, SeasonStageId = stageId, BeginTime = (uint)TimeManager.Instance.ServerTimeSecInt - 3600,
-            });
-            Assert.True(RunFramesUntil(() => !HallConnector.Instance.isPause, 300, 1));
-        }
-
-        /// <summary>关上测试打开的界面，再显示登录界面（打开普通层界面时它作为当前界面被收起），别的测试看到的如同只启动过。</summary>
-        public static void CloseAndBackToLogin(params UIPanelType[] opened)
-        {
-            foreach (UIPanelType type in opened)
-            {
-                UIMgr.Instance.HidePanel(type);
-            }
-            UIMgr.Instance.ShowPanel(UIDefine.LoginView);
-            RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
-        }
-
         /// <summary>此刻已建的界面与它是否显示（交给 DestroyPanelsSince）。</summary>
         public static Dictionary<string, bool> Panels()
         {
