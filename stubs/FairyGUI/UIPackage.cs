@@ -37,28 +37,27 @@ namespace FairyGUI
             pkg.name = pkgName;
             pkg.id = pkgName;
             pkg.assetPath = descFilePath;
-            foreach (XElement e in root.Elements("component"))
+            // components, and <image name="..." width=".." height=".."/> at package level: an image item (blank, only its pixel size)
+            foreach (XElement e in root.Elements())
             {
+                if (e.Name != "component" && e.Name != "image")
+                    continue;
                 PackageItem item = new PackageItem();
                 item.owner = pkg;
-                item.type = PackageItemType.Component;
                 item.name = (string)e.Attribute("name");
                 item.id = item.name;
-                item.objectType = (string)e.Attribute("extension");
-                item.componentData = new XML(e, pkgName);
-                if (item.name != null && !pkg._itemsByName.ContainsKey(item.name))
-                    pkg._itemsByName.Add(item.name, item);
-            }
-            // <image name="..." width=".." height=".."/> at package level: an image item (blank, only its pixel size)
-            foreach (XElement e in root.Elements("image"))
-            {
-                PackageItem item = new PackageItem();
-                item.owner = pkg;
-                item.type = PackageItemType.Image;
-                item.name = (string)e.Attribute("name");
-                item.id = item.name;
-                item.width = (int?)e.Attribute("width") ?? 0;
-                item.height = (int?)e.Attribute("height") ?? 0;
+                if (e.Name == "component")
+                {
+                    item.type = PackageItemType.Component;
+                    item.objectType = (string)e.Attribute("extension");
+                    item.componentData = new XML(e, pkgName);
+                }
+                else
+                {
+                    item.type = PackageItemType.Image;
+                    item.width = (int?)e.Attribute("width") ?? 0;
+                    item.height = (int?)e.Attribute("height") ?? 0;
+                }
                 if (item.name != null && !pkg._itemsByName.ContainsKey(item.name))
                     pkg._itemsByName.Add(item.name, item);
             }
