@@ -465,7 +465,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulatePress(pad));
             UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
             Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
-            GameHarness.RunFramesUntil(() => hero.GetPos().x > start.x, 50);
+            GameHarness.RunFramesUntil(() => !MonoSingleton<AIManager>.Instance.IsAutoFighting() && hero.GetComponent<ComMove>().isEnable && hero.GetPos().x > start.x, 50);
             Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
             Assert.True(hero.GetComponent<ComMove>().isEnable);
             Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
