@@ -350,6 +350,29 @@ namespace Game.Tests
             return done;
         }
 
+        /// <summary>跑一段玩家的步骤，其间的日志里没有错误和异常：模型没有动作状态（美术，“的动作…不存在”）、README 列出的没有模块注册的红点、
+        /// kfConfigDB 里查不到本服（跨服配置，README 所说）除外。</summary>
+        public static void Clean(Action steps)
+        {
+            var log = new StringWriter();
+            TextWriter stderr = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                Console.SetError(stderr);
+            }
+            var unregistered = new[] { 203, 204, 205, 207, 208, 209, 210, 250 };
+            foreach (string line in log.ToString().Split('\n'))
+            {
+                Assert.False(line.StartsWith("Exception: ") || (line.StartsWith("Error: ") && !line.Contains("的动作") && !line.Contains("kfConfigDB")
+                    && !Array.Exists(unregistered, k => line.StartsWith("Error: 小红点:" + k + " 未注册"))), line);
+            }
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
