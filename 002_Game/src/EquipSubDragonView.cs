@@ -218,7 +218,7 @@ public class EquipSubDragonView : UISubViewBase {
         // Materials are checked before currency. The first shortfall stops the request, so the
         // server is only asked when every cost passes locally.
         for (int i = 0; i < itemDatas.Count; i++) {
-            var toolList = ToolManager.Instance.ConvertStringToListInt(itemDatas[i]);
+            var toolList = ToolManager.Instance.ConvertStringToListInt(itemDatas[i], ":");
             var itemId = toolList[0];
             var itemCount = toolList[1];
 
@@ -259,7 +259,7 @@ public class EquipSubDragonView : UISubViewBase {
 
 
         for (int i = 0; i < moneyDatas.Count; i++) {
-            var toolList = ToolManager.Instance.ConvertStringToListInt(moneyDatas[i]);
+            var toolList = ToolManager.Instance.ConvertStringToListInt(moneyDatas[i], ":");
             var itemId = toolList[0];
             var itemCount = toolList[1];
 

@@ -64,5 +64,50 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.EquipStrengthView);
         }
+
+        /// <summary>强化页的共鸣按钮列出普通装备共鸣表（EquipResonanceDB）在主角区间的两档；龙爪页签列出穿着的龙爪，显示它这级与下一级的属性和消耗（DragonClawDB），强化发出请求。</summary>
+        [Fact]
+        public void ResonanceAndDragonClawPages()
+        {
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(901, 10003, 5));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            var worn = new EquipItem();
+            foreach (var (objId, itemIdx, pos) in new[] { (900u, 20001, EnumEquipPos.Weapon), (903u, 20401, EnumEquipPos.DragonClaw) })
+            {
+                ObjProperty equip = BagTests.Item(objId, itemIdx, 1);
+                equip.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = (int)pos });
+                worn.EquipItem_.Add(equip);
+            }
+            GameHarness.Push(ServerCmdDef.EQUIPMENT, worn);
+
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
+                GComponent view = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view;
+                // 共鸣：1 级一条物理攻击，2 级物理攻击与物理防御
+                GComponent intensify = view.GetChild("Intensify").asCom;
+                Assert.True(Stage.inst.SimulateClick(intensify.GetChild("resonanceBtn")));
+                GList tiers = intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
+                Assert.Equal(2, tiers.numItems);
+                GList props = tiers.GetChildAt(1).asCom.GetChild("propList").asList;
+                Assert.Equal(2, props.numItems);
+                Assert.Contains("物理防御", props.GetChildAt(1).asCom.GetChild("propname").text);
+
+                // 龙爪页签：穿着的龙爪，0 级到 1 级的两条属性，消耗 1 块强化石与 100 金币
+                Assert.True(Stage.inst.SimulateClick(view.GetChild("tabList").asCom.GetChild("dragon")));
+                Assert.Equal(3, view.GetController("Function").selectedIndex);
+                Assert.Equal(1, view.GetChild("equiplist").asList.numItems);
+                GComponent right = view.GetChild("dragon").asCom.GetChild("rightprop").asCom;
+                Assert.Equal("龙爪", right.GetChild("nowequipname").text);
+                Assert.Equal(2, right.GetChild("proplist").asList.numItems);
+                Assert.Equal(1, right.GetChild("costList").asList.numItems);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+                Assert.Equal(903u, GameHarness.Expect(ClientCmdDef.C_BADGE_UPLEVEL_REQ, BadgeUp.Parser).ItemObj);
+            });
+            BagTests.CloseView(UIDefine.EquipStrengthView);
+        }
     }
 }
