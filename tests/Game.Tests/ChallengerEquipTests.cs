@@ -15,6 +15,7 @@ namespace Game.Tests
             MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(971, 23111, 5));
+            bag.PakageItem_.Add(BagTests.Item(972, 23150, 1)); // 挑战者战袍：套装 1
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：套装位（17）穿着一阶挑战者战甲，强化 0 级
             var all = new ChallengerEquipAllData();
@@ -48,6 +49,26 @@ namespace Game.Tests
             Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
             Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
+            GameHarness.Clean(() =>
+            {
+                // 共鸣按钮：一阶的两档共鸣（ChallengerEquipResonanceDB），第 2 档两条属性
+                Assert.True(Stage.inst.SimulateClick(view.Intensify.GetChild("resonanceBtn")));
+                GList tiers = view.Intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
+                Assert.Equal(2, tiers.numItems);
+                Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
+
+                // 背包页签里的挑战者战袍：点它，再点强化页的装备图标，装备提示的套装按钮展开它的两档套装属性（ChallengerEquipSuitDB 1，一阶）
+                Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
+                Assert.Equal(1, list.numItems);
+                Assert.True(Stage.inst.SimulateClick(list.GetChildAt(0)));
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
+                Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
+                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+            });
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
 

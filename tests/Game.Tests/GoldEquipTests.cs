@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -16,6 +17,7 @@ namespace Game.Tests
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(961, 23011, 5));
             bag.PakageItem_.Add(BagTests.Item(962, 23001, 1));
+            bag.PakageItem_.Add(BagTests.Item(963, 23050, 1)); // 金装左手刃：套装 1
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：左手位（25）穿着一阶金装左手剑，格子已解锁，强化 0 级
             var all = new GoldEquipAllData();
@@ -48,11 +50,31 @@ namespace Game.Tests
             PlayerLoopRunner.RunFrames(2);
             Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
             Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+            GameHarness.Clean(() =>
+            {
+                // 共鸣按钮：一阶的两档共鸣（GoldEquipResonanceDB），第 2 档两条属性
+                Assert.True(Stage.inst.SimulateClick(view.Intensify.GetChild("resonanceBtn")));
+                GList tiers = view.Intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
+                Assert.Equal(2, tiers.numItems);
+                Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
+            });
 
             // 背包页签：列出背包里的金装
             Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-            Assert.Equal(1, list.numItems);
-            Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
+            Assert.Equal(2, list.numItems);
+            GameHarness.Clean(() =>
+            {
+                // 点金装左手刃，再点强化页的装备图标：装备提示的套装按钮展开它的两档套装属性（GoldEquipSuitDB 1，一阶）
+                GObject blade = Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手刃");
+                Assert.True(Stage.inst.SimulateClick(blade));
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
+                Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
+                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+            });
 
             BagTests.CloseView(UIDefine.GoldEquipFeedView);
         }
