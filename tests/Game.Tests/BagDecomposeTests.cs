@@ -18,9 +18,34 @@ namespace Game.Tests
             bag.PakageItem_.Add(BagTests.Item(821, 10010, 3)); // 残破符石：分解得 2 个星辰石
             bag.PakageItem_.Add(BagTests.Item(822, 10001, 1));
             bag.PakageItem_.Add(BagTests.Item(823, 10010, 1));
+            bag.PakageItem_.Add(BagTests.Item(824, 20002, 1)); // 布甲：套装 1，分解得 ItemDecomposeDB 的两样
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             BagTests.OpenFromMenu(main, EnumFunctionId.Bag);
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
+
+            GameHarness.Clean(() =>
+            {
+                // 点布甲：装备提示的评分（AttributeScoreDB：物理防御 10 点 10 分），套装按钮展开两档套装属性；分解的确认列出两样所得，确认后发出分解它
+                GObject armor = Enumerable.Range(0, page.list_item.numChildren).Select(page.list_item.GetChildAt)
+                    .Single(c => (c.asCom.GetChild("com_item") as CommonItemCom).GetItemMeta()?.ItemIdx == 20002);
+                Assert.True(Stage.inst.SimulateClick(armor));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+                Assert.Equal("10", tips.rightEquipTip.GetChild("score").text);
+                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
+                Assert.Equal("布衣套装", tips.rightSuitInfo.GetChild("suitname").text);
+                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
+                Assert.True(Stage.inst.SimulateClick(tips.rightEquipTip.GetChild("btnGroup").asCom.GetChild("btnlist").asCom.GetChild("btnResolve")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                GComponent check = UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view;
+                Assert.Equal(2, check.GetChild("itemList").asList.numItems);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(check.GetChild("btnOk")));
+                Assert.Equal(new uint[] { 824 }, GameHarness.Expect(ClientCmdDef.SPLIT_ITEM, SplitItem.Parser).List);
+                GameHarness.Push(ServerCmdDef.SPLIT_ITEM_ACK, new SplitItem { Result = 0 });
+                GameHarness.Push(ServerCmdDef.TAKEBACK_ITEM, new DeductItem { ParcelId = 1, ObjID = 824 });
+                UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            });
 
             // 点三个一堆的残破符石：道具提示的分解，确认后发出分解它（SPLIT_ITEM），服务器收回后背包里没有它了
             GComponent cell = null;
