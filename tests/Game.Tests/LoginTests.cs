@@ -208,6 +208,9 @@ namespace Game.Tests
                     {
                         Assert.True(output.ToString().Contains("####打开界面->" + view), btn.title + " -> " + view);
                         UIPanelBase opened = UIMgr.Instance.GetPanel(view);
+                        // 界面的说明按钮显示它在 GlobalTextDB 里的说明
+                        GObject help = opened == null ? null : System.Array.Find(new[] { "btnHelp", "btnTips", "btnTip", "help", "btnQuestion" }, n => opened.view.GetChild(n)?.touchReachable == true) is string name ? opened.view.GetChild(name) : null;
+                        if (help != null) GameHarness.Clean(() => { Assert.True(Stage.inst.SimulateClick(help)); GameHarness.RunFramesUntil(() => false, 5); });
                         try
                         {
                             if (opened != null) UIMgr.Instance.HidePanel(opened.panelType);
