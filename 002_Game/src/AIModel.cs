@@ -53,7 +53,7 @@ public class AIModel : Singleton<AIModel>
     public void PreLoad()
     {
         // Loads asynchronously; the marker fields stay null until the load finishes, and the touch
-        // methods rely on them.
+        // methods rely on them. Kept through CleanUp: the first scene switch may come before the load finishes.
         MonoSingleton<GameObjectMgr>.Instance.LoadGameObjectAsync("Prefab/Decal/URPDecalProjector.prefab", (go,info) =>
         {
             if (go != null)
@@ -63,7 +63,7 @@ public class AIModel : Singleton<AIModel>
                 _goSkillRange.transform.SetParent(MonoSingleton<GameObjectMgr>.Instance.CacheRootTransform);
                 _decalProjector = _goSkillRange.GetComponent<DecalProjector>();
             }
-        });
+        }, null, true);
     }
 
     public void SetHeroAgent(Entity agent)

@@ -168,6 +168,7 @@ namespace Game.Tests
             Tap(pad.GetChild("btnJump"));
             Tap(pad.GetChild("btnChangeSkill"));
             Tap(pad.GetChild("btnTarget"));
+            Tap(pad.GetChild("btnSkill1")); // 技能格：技能范围的标记在进图换场景之前载入，换场景时留着
             Tap(chat.GetChild("btnAuto"));
             Assert.Equal(UIDefine.FriendView.name, Tap(chat.GetChild("btnFriend")));
             Assert.Equal(UIDefine.EMailView.name, Tap(chat.GetChild("btnMail")));
