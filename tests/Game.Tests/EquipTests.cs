@@ -23,45 +23,58 @@ namespace Game.Tests
             worn.EquipItem_.Add(sword);
             GameHarness.Push(ServerCmdDef.EQUIPMENT, worn);
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.EquipStrengthView));
-            GComponent view = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view;
-            GList list = view.GetChild("equiplist").asList;
-            Assert.Equal(1, list.numItems);
-            GTextField level = list.GetChildAt(0).asCom.GetChild("strlevel").asTextField;
-            Assert.EndsWith("+0", level.text);
-            Assert.True(view.GetChild("tabList").asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 石头与金币够：强化页签的红点（EquipStrengthModule 登记）
-            Assert.True(view.GetChild("tabList").asCom.GetChild("upgrade").asCom.GetChild("redPoint").visible); // 有同款的剑可升星：升星页签的红点
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.EquipStrengthView));
+                GComponent view = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view;
+                GList list = view.GetChild("equiplist").asList;
+                Assert.Equal(1, list.numItems);
+                GTextField level = list.GetChildAt(0).asCom.GetChild("strlevel").asTextField;
+                Assert.EndsWith("+0", level.text);
+                Assert.True(view.GetChild("tabList").asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 石头与金币够：强化页签的红点（EquipStrengthModule 登记）
+                Assert.True(view.GetChild("tabList").asCom.GetChild("upgrade").asCom.GetChild("redPoint").visible); // 有同款的剑可升星：升星页签的红点
 
-            // 强化：石头与金币够（EquipStrengthenDB 10105：1 块强化石、100 金币），发出请求
-            GameHarness.Drain();
-            var right = view.GetChild("Intensify").asCom.GetChild("rightprop").asCom;
-            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
-            EquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_EQUIP_STRENGTHEN_REQ, EquipStrengthen.Parser);
-            Assert.Equal(900u, req.ObjID);
+                // 强化：石头与金币够（EquipStrengthenDB 10105：1 块强化石、100 金币），发出请求
+                GameHarness.Drain();
+                var right = view.GetChild("Intensify").asCom.GetChild("rightprop").asCom;
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+                EquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_EQUIP_STRENGTHEN_REQ, EquipStrengthen.Parser);
+                Assert.Equal(900u, req.ObjID);
 
-            // 服务器：强化成功，穿着的剑强化等级 1
-            var change = new ItemProperChange { ParcelId = 2, ItemProp = new ObjProperty { ObjID = 900 } };
-            change.ItemProp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_EquipStrengthenLv, IntValue = 1 });
-            GameHarness.Push(ServerCmdDef.ITEM_PROPERTY_CHANGE, change);
-            GameHarness.Push(ServerCmdDef.S_EQUIPSTRENGTHEN_RET, new EquipStrengthen { ObjID = 900, Ret = 0 });
-            PlayerLoopRunner.RunFrames(2);
-            Assert.EndsWith("+1", list.GetChildAt(0).asCom.GetChild("strlevel").asTextField.text);
+                // 服务器：强化成功，穿着的剑强化等级 1
+                var change = new ItemProperChange { ParcelId = 2, ItemProp = new ObjProperty { ObjID = 900 } };
+                change.ItemProp.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_EquipStrengthenLv, IntValue = 1 });
+                GameHarness.Push(ServerCmdDef.ITEM_PROPERTY_CHANGE, change);
+                GameHarness.Push(ServerCmdDef.S_EQUIPSTRENGTHEN_RET, new EquipStrengthen { ObjID = 900, Ret = 0 });
+                PlayerLoopRunner.RunFrames(2);
+                Assert.EndsWith("+1", list.GetChildAt(0).asCom.GetChild("strlevel").asTextField.text);
 
-            // 升星页签：选同款的剑作材料，升星发出请求
-            Assert.True(Stage.inst.SimulateClick(view.GetChild("tabList").asCom.GetChild("upgrade")));
-            Assert.Equal(1, view.GetController("Function").selectedIndex);
-            GComponent star = view.GetChild("upgrade").asCom;
-            Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("costvalue").asCom.GetChild("needitem")));
-            GList pick = star.GetChild("equipSelect").asCom.GetChild("equipList").asList;
-            Assert.Equal(1, pick.numItems);
-            Assert.True(Stage.inst.SimulateClick(pick.GetChildAt(0)));
-            Assert.True(Stage.inst.SimulateClick(star.GetChild("equipSelect").asCom.GetChild("sureBtn")));
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("yes")));
-            EquipLvlupStar up = GameHarness.Expect(ClientCmdDef.C_EQUIP_LVLUPSTAR, EquipLvlupStar.Parser);
-            Assert.Equal((900u, 902u), (up.ObjID, up.CostObjId[0]));
+                // 升星页签：选同款的剑作材料，升星发出请求
+                Assert.True(Stage.inst.SimulateClick(view.GetChild("tabList").asCom.GetChild("upgrade")));
+                Assert.Equal(1, view.GetController("Function").selectedIndex);
+                GComponent star = view.GetChild("upgrade").asCom;
+                Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("costvalue").asCom.GetChild("needitem")));
+                GList pick = star.GetChild("equipSelect").asCom.GetChild("equipList").asList;
+                Assert.Equal(1, pick.numItems);
+                Assert.True(Stage.inst.SimulateClick(pick.GetChildAt(0)));
+                Assert.True(Stage.inst.SimulateClick(star.GetChild("equipSelect").asCom.GetChild("sureBtn")));
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(star.GetChild("rightprop").asCom.GetChild("yes")));
+                EquipLvlupStar up = GameHarness.Expect(ClientCmdDef.C_EQUIP_LVLUPSTAR, EquipLvlupStar.Parser);
+                Assert.Equal((900u, 902u), (up.ObjID, up.CostObjId[0]));
 
+                // 追加页签：穿着的剑的追加（EquipStrengthenDB 10105 的 Additional*：1 块强化石、100 金币），点列表里的剑，追加发出请求
+                Assert.True(Stage.inst.SimulateClick(view.GetChild("tabList").asCom.GetChild("feed")));
+                Assert.Equal(2, view.GetController("Function").selectedIndex);
+                GComponent add = view.GetChild("add").asCom.GetChild("rightprop").asCom;
+                Assert.Equal("铁剑", add.GetChild("nowequipname").text);
+                Assert.Equal("100", add.GetChild("costvalue").asCom.GetChild("needmoney").text);
+                Assert.True(Stage.inst.SimulateClick(list.GetChildAt(0)));
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(add.GetChild("yes")));
+                Assert.Equal(900u, GameHarness.Expect(ClientCmdDef.C_EQUIP_ADDTO, EquipStrengthen.Parser).ObjID);
+            });
             BagTests.CloseView(UIDefine.EquipStrengthView);
         }
     }
