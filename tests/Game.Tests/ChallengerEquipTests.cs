@@ -24,30 +24,45 @@ namespace Game.Tests
             all.GradeMap.Add(1, grade);
             GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChallengerEquipFeedView));
-            var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
-            GList list = view.equipListCom.GetChild("equiplist").asList;
-            Assert.Equal(9, list.numItems);
-            Assert.Equal("挑战者战甲", list.GetChildAt(0).asCom.GetChild("equipName").text);
-            GComponent right = view.Intensify.GetChild("rightprop").asCom;
-            Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
-            Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
-            Assert.True(list.GetChildAt(0).asCom.GetChild("redPoint").visible); // 列表里这件的红点（ChallengerEquipListCom 也按金币查银币消耗）
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChallengerEquipFeedView));
+                var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
+                GList list = view.equipListCom.GetChild("equiplist").asList;
+                Assert.Equal(9, list.numItems);
+                Assert.Equal("挑战者战甲", list.GetChildAt(0).asCom.GetChild("equipName").text);
+                GComponent right = view.Intensify.GetChild("rightprop").asCom;
+                Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
+                Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
+                Assert.True(list.GetChildAt(0).asCom.GetChild("redPoint").visible); // 列表里这件的红点（ChallengerEquipListCom 也按金币查银币消耗）
 
-            // 强化：发出请求（一阶、套装位）
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
-            ChallengerEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ChallengerEquipStrengthen.Parser);
-            Assert.Equal(1u, req.Grade);
-            Assert.Equal(17u, req.Pos);
+                // 强化：发出请求（一阶、套装位）
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+                ChallengerEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ChallengerEquipStrengthen.Parser);
+                Assert.Equal(1u, req.Grade);
+                Assert.Equal(17u, req.Pos);
 
-            // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
-            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_STRENGTHEN, new ChallengerEquipStrengthen { Grade = 1, Pos = 17, StrengthenLv = 1, Ret = 0 });
-            PlayerLoopRunner.RunFrames(2);
-            Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
-            Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+                // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
+                GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_STRENGTHEN, new ChallengerEquipStrengthen { Grade = 1, Pos = 17, StrengthenLv = 1, Ret = 0 });
+                PlayerLoopRunner.RunFrames(2);
+                Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
+                Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
+                // 进化页签：九个部位各列出本阶的挑战者装备（ItemDB），点没有装备的勋章位与穿着的套装位：本阶与下一阶的装备，进化的消耗
+                Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("evolve")));
+                Assert.Equal(3, view.Function.selectedIndex); // 进化页
+                GList rows = view.evolve.GetChild("challengerList").asList;
+                Assert.Equal(9, rows.numItems);
+                Assert.Equal("挑战者战甲", rows.GetChildAt(0).asButton.title);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(1)));
+                Assert.Equal("挑战者勋章", view.evolve.GetChild("nowName").text);
+                Assert.Equal("二阶挑战者勋章", view.evolve.GetChild("nextName").text);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(0)));
+                Assert.Equal("二阶挑战者战甲", view.evolve.GetChild("nextName").text);
+                Assert.Equal(1, view.evolve.GetChild("costCom").asCom.GetChild("costList").asList.numItems); // ChallengerEquipEvolutionDB 二阶：1 块挑战者强化石
+            });
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
 

@@ -26,34 +26,48 @@ namespace Game.Tests
             all.GradeMap.Add(1, grade);
             GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_ALLDATA, all);
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.GoldEquip);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GoldEquipFeedView));
-            var view = new MidGoldEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.GoldEquipFeedView.name).view);
-            GList list = view.equipListCom.GetChild("equiplist").asList;
-            Assert.Equal(9, list.numItems);
-            Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
-            GComponent right = view.Intensify.GetChild("rightprop").asCom;
-            Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // GoldEquipStrengthenDB：1 级 100 金币
-            Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.GoldEquip);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.GoldEquipFeedView));
+                var view = new MidGoldEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.GoldEquipFeedView.name).view);
+                GList list = view.equipListCom.GetChild("equiplist").asList;
+                Assert.Equal(9, list.numItems);
+                Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
+                GComponent right = view.Intensify.GetChild("rightprop").asCom;
+                Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // GoldEquipStrengthenDB：1 级 100 金币
+                Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
 
-            // 强化：发出请求（一阶、左手位）
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
-            GoldEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_GOLDEQUIP_STRENGTHEN, GoldEquipStrengthen.Parser);
-            Assert.Equal(1u, req.Grade);
-            Assert.Equal(25u, req.Pos);
+                // 强化：发出请求（一阶、左手位）
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+                GoldEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_GOLDEQUIP_STRENGTHEN, GoldEquipStrengthen.Parser);
+                Assert.Equal(1u, req.Grade);
+                Assert.Equal(25u, req.Pos);
 
-            // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
-            GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_STRENGTHEN, new GoldEquipStrengthen { Grade = 1, Pos = 25, StrengthenLv = 1, Ret = 0 });
-            PlayerLoopRunner.RunFrames(2);
-            Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
-            Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+                // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
+                GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_STRENGTHEN, new GoldEquipStrengthen { Grade = 1, Pos = 25, StrengthenLv = 1, Ret = 0 });
+                PlayerLoopRunner.RunFrames(2);
+                Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
+                Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
-            // 背包页签：列出背包里的金装
-            Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-            Assert.Equal(1, list.numItems);
-            Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
+                // 背包页签：列出背包里的金装
+                Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
+                Assert.Equal(1, list.numItems);
+                Assert.Equal("金装左手剑", list.GetChildAt(0).asCom.GetChild("equipName").text);
 
+                // 进化页签：九个部位各列出本阶的金装（ItemDB），点没有装备的项链位与穿着的左手位：本阶与下一阶的金装
+                Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("evolve")));
+                Assert.Equal((int)GoldEquipSubType.Evolve, view.Function.selectedIndex);
+                GList rows = view.evolve.GetChild("goldList").asList;
+                Assert.Equal(9, rows.numItems);
+                Assert.Equal("金装左手剑", rows.GetChildAt(0).asButton.title);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(1)));
+                Assert.Equal("金装项链", view.evolve.GetChild("nowName").text);
+                Assert.Equal("二阶金装项链", view.evolve.GetChild("nextName").text);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(0)));
+                Assert.Equal("二阶金装左手剑", view.evolve.GetChild("nextName").text);
+            });
             BagTests.CloseView(UIDefine.GoldEquipFeedView);
         }
 
