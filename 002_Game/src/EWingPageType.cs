@@ -4,6 +4,6 @@ public enum EWingPageType
     PageSkill = 1,
     PageBook = 2,
     PageLuster = 3,
-    PageResonance = 4,
-    PageUpStar = 5,
+    PageUpStar = 4,
+    PageResonance = 5,
 }
