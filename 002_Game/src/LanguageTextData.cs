@@ -2150,5 +2150,9 @@ public partial class LanguageText {
         dictText["Guild_Build_Name_3"] = "英灵殿";
         dictText["Guild_Build_Name_4"] = "博物馆";
         dictText["Guild_Build_Name_5"] = "神殿";
+        dictText["EquipPos_101"] = "翼骨";
+        dictText["EquipPos_102"] = "翼羽";
+        dictText["EquipPos_103"] = "翼冠";
+        dictText["EquipPos_104"] = "翼心";
     }
 }
