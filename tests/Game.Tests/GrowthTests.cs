@@ -331,62 +331,122 @@ namespace Game.Tests
             }
             Close(UIDefine.WardrobePanel);
         }
-        /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了。</summary>
+        /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了；
+        /// 技能页列出两个协战翅膀主技能（WingSkillDB）与其下的技能树，学习发出请求；部位升星页列出穿着的部位装备与升星消耗（WingEquipUpgradeDB），升星发出请求；
+        /// 部位共鸣页显示四个部位与下一级共鸣的属性（WingEquipResonanceDB），共鸣光效列出已达与下一级，使用发出请求。一路日志没有错误与异常。</summary>
         [Fact]
         public void WingPutOnAndTraining()
         {
-            MainView main = World.Enter();
-            var all = new WingData { BookLevel = 1 };
-            all.WingMap.Add(11, new OneWing { Level = 1 });
-            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
-            Bag(803, 22101, 5);
+            MainView main = World.Enter(1, (PropCode.Attr_WingSkillPoint, 3));
+            GameHarness.Clean(() =>
+            {
+                var all = new WingData { BookLevel = 1 };
+                all.WingMap.Add(11, new OneWing { Level = 1 });
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+                Bag(803, 22101, 5);
+                // 穿着的部位装备（101、102 位）与部位背包里的一件（升星消耗同名装备）
+                ObjProperty Piece(uint objId, int itemId)
+                {
+                    var piece = new ObjProperty { ObjID = objId };
+                    piece.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemId });
+                    piece.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 });
+                    return piece;
+                }
+                var equips = new WingEquipAllData { AddSkillPoint = 1, ResonanceLvl = 1 };
+                equips.EquipMap.Add(101, Piece(901, 22301));
+                equips.EquipMap.Add(102, Piece(902, 22302));
+                GameHarness.Push(ServerCmdDef.S_WING_EQUIP_ALLDATA, equips);
+                var pieces = new PakageItem { CurPage = 1, TotalPage = 1 };
+                pieces.PakageItem_.Add(Piece(903, 22301));
+                GameHarness.Push(ServerCmdDef.S_WING_EQUIP_PKG, pieces);
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.Wing); // 上方菜单的翅膀（跳转 3327）
-            var view = Shown<WingMainView>(UIDefine.WingMainView);
-            var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
-            Assert.Equal(2, dev.listItems.numItems);
-            Assert.True(new MidWingMainView(view.view).list_tab.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（WingModel 登记）
-            GameHarness.Drain();
-            Click(dev.btnPutOn);
-            var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
-            Assert.Equal((11, 1), (opt.Id, opt.Opt));
+                BagTests.OpenFromMenu(main, EnumFunctionId.Wing); // 上方菜单的翅膀（跳转 3327）
+                var view = Shown<WingMainView>(UIDefine.WingMainView);
+                var dev = new MidWingDevelopmentSubView(new MidWingMainView(view.view).wingDevelopmentSubView);
+                Assert.Equal(2, dev.listItems.numItems);
+                Assert.True(new MidWingMainView(view.view).list_tab.GetChild("tabDevelopment").asCom.GetChild("redPoint").visible); // 材料够升级：培养页签的红点（WingModel 登记）
+                GameHarness.Drain();
+                Click(dev.btnPutOn);
+                var opt = GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser);
+                Assert.Equal((11, 1), (opt.Id, opt.Opt));
 
-            Click(dev.btnTraining);
-            var training = Shown<WingTrainingView>(UIDefine.WingTrainingView);
-            GameHarness.Drain();
-            Click(new MidWingTrainingView(training.view).btnUpLevel);
-            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
-            GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
-            Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
-            // 升星页签：材料够时升星发出请求
-            Bag(806, 22102, 1);
-            Click(new MidWingTrainingView(training.view).btnType_2);
-            Assert.Equal(1, new MidWingTrainingView(training.view).ctrlStar.selectedIndex);
-            GameHarness.Drain();
-            Click(new MidWingTrainingView(training.view).btnUpGrade);
-            Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPSTAR, WingUpgrade.Parser).Id);
-            // 关闭培养界面回到翅膀界面
-            Click(new MidWingTrainingView(training.view).btnClose);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingMainView)));
+                Click(dev.btnTraining);
+                var training = Shown<WingTrainingView>(UIDefine.WingTrainingView);
+                GameHarness.Drain();
+                Click(new MidWingTrainingView(training.view).btnUpLevel);
+                Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPGRADE, WingUpgrade.Parser).Id);
+                GameHarness.Push(ServerCmdDef.S_WING_UPGRADE_ACK, new WingUpgrade { Ret = 0, Id = 11, Level = 2 });
+                Assert.Equal(2, Singleton<WingModel>.Instance.GetCOneWing(11).Level);
+                // 升星页签：材料够时升星发出请求
+                Bag(806, 22102, 1);
+                Click(new MidWingTrainingView(training.view).btnType_2);
+                Assert.Equal(1, new MidWingTrainingView(training.view).ctrlStar.selectedIndex);
+                GameHarness.Drain();
+                Click(new MidWingTrainingView(training.view).btnUpGrade);
+                Assert.Equal(11, GameHarness.Expect(ClientCmdDef.C_WING_UPSTAR, WingUpgrade.Parser).Id);
+                // 关闭培养界面回到翅膀界面
+                Click(new MidWingTrainingView(training.view).btnClose);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.WingMainView)));
 
-            // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
-            var all2 = new WingData { BookLevel = 1 };
-            all2.WingMap.Add(11, new OneWing { Level = 2 });
-            all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
-            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
-            Bag(804, 22103, 5);
-            Click(new MidWingMainView(view.view).list_tab.GetChild("tabLuster")); // 光辉页签
-            Assert.Equal((int)EWingPageType.PageLuster, new MidWingMainView(view.view).ctPage.selectedIndex);
-            var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
-            Assert.Equal(1, luster.listItems.numItems);
-            Click(luster.btnTraining);
-            var lusterTraining = Shown<WingLusterTrainingView>(UIDefine.WingLusterTrainingView);
-            GameHarness.Drain();
-            Click(new MidWingLusterTrainingView(lusterTraining.view).btnUpGrade);
-            Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_WING_LUSTER_UPSTAR, WingLusterUpStar.Parser).Id);
-            GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
-            Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
-            Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
+                // 光辉页：已得的光辉由它的培养按钮打开光辉培养，材料够时升星发出请求，回包后星级变了
+                var all2 = new WingData { BookLevel = 1 };
+                all2.WingMap.Add(11, new OneWing { Level = 2 });
+                all2.WingLusterMap.Add(101, new OneWingLuster { StarLevel = 0 });
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all2);
+                Bag(804, 22103, 5);
+                Click(new MidWingMainView(view.view).list_tab.GetChild("tabLuster")); // 光辉页签
+                Assert.Equal((int)EWingPageType.PageLuster, new MidWingMainView(view.view).ctPage.selectedIndex);
+                var luster = new MidWingLusterSubView(new MidWingMainView(view.view).wingLusterSubView);
+                Assert.Equal(1, luster.listItems.numItems);
+                Click(luster.btnTraining);
+                var lusterTraining = Shown<WingLusterTrainingView>(UIDefine.WingLusterTrainingView);
+                GameHarness.Drain();
+                Click(new MidWingLusterTrainingView(lusterTraining.view).btnUpGrade);
+                Assert.Equal(101, GameHarness.Expect(ClientCmdDef.C_WING_LUSTER_UPSTAR, WingLusterUpStar.Parser).Id);
+                GameHarness.Push(ServerCmdDef.S_WING_LUSTER_UPSTAR_ACK, new WingLusterUpStar { Ret = 0, Id = 101, StarLevel = 1 });
+                Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
+                Click(new MidWingLusterTrainingView(lusterTraining.view).btnClose);
+
+                // 光辉培养关上回到主界面（光辉页打开它时不记返回），再点上方菜单的翅膀
+                // 技能页：两个主技能，选中的第一个下面三格技能树；学习主技能发出请求
+                BagTests.OpenFromMenu(main, EnumFunctionId.Wing);
+                var mid = new MidWingMainView(Shown<WingMainView>(UIDefine.WingMainView).view);
+                Click(mid.list_tab.GetChild("tabskill"));
+                var skills = new MidWingSkillTreeView(mid.tabSkillCom);
+                Assert.Equal(2, skills.skillList.numItems);
+                Assert.Equal(6, skills.skillTree.numItems); // 主技能一行，子技能一行
+                Assert.Equal("协战翅膀一", skills.skillList.GetChildAt(0).asCom.GetChild("name").text);
+                GameHarness.Drain();
+                Click(skills.msgCom.GetChild("btnUse"));
+                Assert.Equal(80100, GameHarness.Expect(ClientCmdDef.C_WING_SKILL_UPGRADE, WingSkillUpgrade.Parser).SkillId);
+                GameHarness.Push(ServerCmdDef.S_WING_SKILL_UPGRADE_ACK, new WingSkillUpgrade { Ret = 0, SkillId = 80100 });
+
+                // 部位升星页：穿着的两件，选中的第一件下一星的消耗；升星发出请求
+                Click(mid.list_tab.GetChild("tabPosUpStar"));
+                var upStar = new MidwingPosUpStarSubView(mid.wingPosUpstarSubView);
+                Assert.Equal(2, upStar.listPos.numItems);
+                Assert.Equal(1, upStar.costList.numItems);
+                Assert.Equal(2, upStar.proplist.numItems);
+                GameHarness.Drain();
+                Click(upStar.yes);
+                var upgrade = GameHarness.Expect(ClientCmdDef.C_WING_EQUIP_UPGRADE, WingEquipUpgrade.Parser);
+                Assert.Equal((1u, 101u), (upgrade.BagType, upgrade.Value));
+
+                // 部位共鸣页：四个部位（穿着两件），下一级共鸣的属性；共鸣光效列出已达的 1 级与下一级，使用 1 级发出请求
+                Click(mid.list_tab.GetChild("tabPosResonance"));
+                var resonance = new MidWingPosResonanceSubView(mid.wingPosResonanceView);
+                Assert.Equal("翼冠", resonance.wingPos3.GetChild("equipName").text); // 空着的部位显示部位名
+                Assert.Equal(2, resonance.listAttr.numItems);
+                Assert.Equal("2", resonance.textNextLevel.text);
+                Click(resonance.btnChange);
+                GList effects = resonance.comWingEffectSelect.GetChild("listItem").asList;
+                Assert.Equal(2, effects.numItems);
+                GameHarness.Drain();
+                Click(effects.GetChildAt(0).asCom.GetChild("btnUse"));
+                var choose = GameHarness.Expect(ClientCmdDef.C_WING_EQUIP_CHOOSE_RESONANCE, WingEquipOpt.Parser);
+                Assert.Equal((1, 1), (choose.Level, choose.Opt));
+                Close(UIDefine.WingMainView);
+            });
         }
         /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
