@@ -29,7 +29,7 @@ namespace GameServer
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
         private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461, S_FIRST_CHARGE_REWARD_STATE = 904;
         private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624;
-        private const int S_FRAGMENTINLAY_ALLDATA = 1834;
+        private const int S_FRAGMENTINLAY_ALLDATA = 1834, S_MONSTER_INVADE_INFO = 1432;
 
         // Fixed string widths of CliGgProto
         private const int ROLENAME = 32, TIME = 20, PLAYERID = 21, PTID = 33, ACCOUNT = 33, PASSWORD = 33, INVITE = 12, EQUIP = 1024;
@@ -305,7 +305,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, fragment inlay holes, the map, the hero appearing on it, its quests, its first-charge state.
+            /// The pushes after the login confirm: server time, the season, hero data, the hero's bag and its auto-recycle settings, skill schemes and skills, fragment inlay holes, the treasure workshop's slots, the map, the hero appearing on it, its quests, its first-charge state.
             /// </summary>
             private void EnterWorld()
             {
@@ -378,6 +378,11 @@ namespace GameServer
                     inlay.TypeMap.Add(type.Key, typeData);
                 }
                 SendGame(S_FRAGMENTINLAY_ALLDATA, inlay);
+                // the treasure workshop's slots (the client never asks for them): TreasureWorkshopDB ids, none unlocked yet
+                var workshop = new TreasureWorkshopList();
+                foreach (int slot in hero.TreasureWorkshop)
+                    workshop.List.Add(new TreasureWorkshopInfo { Id = slot });
+                SendGame(S_MONSTER_INVADE_INFO, workshop);
                 SendGame(APPEAR_MAP_PROPERTY, new AppearMapProperty { MapCode = hero.MapCode, MapName = hero.MapName });
                 var appear = new ObjAppear { ObjID = _role.ObjId, ObjType = 0, Rotation = hero.Rotation, X = hero.X, Y = hero.Y, H = hero.H };
                 appear.Objprops.Add(props);

@@ -95,6 +95,8 @@ namespace GameServer
         public Dictionary<int, Dictionary<int, List<int>>> FragmentInlay { get; set; } = new Dictionary<int, Dictionary<int, List<int>>>();
         /// <summary>the first-charge reward state per day at login (S_FIRST_CHARGE_REWARD_STATE); nothing charged yet</summary>
         public List<int> FirstChargeDays { get; set; } = new List<int>();
+        /// <summary>the treasure workshop's slots at login, TreasureWorkshopDB ids: four normal, four privilege (S_MONSTER_INVADE_INFO)</summary>
+        public List<int> TreasureWorkshop { get; set; } = new List<int>();
     }
 
     /// <summary>

@@ -6,8 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 宝箱工坊（任务 67）：主界面菜单的宝箱工坊打开工坊界面，按服务器的槽列表与 TreasureWorkshopDB 显示每个槽（开启中、空、
-    /// 未到等级锁着）；等级不够的槽只提示；点空槽选背包里的宝箱放入，发出开始；服务器回推后槽排队，加速界面用加速道具发出加速。
+    /// 宝箱工坊（任务 67）：主界面菜单的宝箱工坊打开工坊界面，按服务器登录时发的槽与 TreasureWorkshopDB 显示每个槽（可开、锁着）；
+    /// 点可开的槽发出开槽；等级不够的槽只提示；点空槽选背包里的宝箱放入，发出开始；服务器回推后槽开启中，加速界面用加速道具发出加速。
     /// </summary>
     public class TreasureBoxTests : System.IDisposable
     {
@@ -17,66 +17,76 @@ namespace Game.Tests
         public void WorkshopPutsInABoxAndSpeedsUp()
         {
             MainView main = World.Enter(10);
-            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
-            bag.PakageItem_.Add(BagTests.Item(941, 10801, 2)); // 青铜宝箱：开启 600 秒
-            bag.PakageItem_.Add(BagTests.Item(942, TreasureBoxModule.TimeItem, 5)); // 加速道具：每个 600 秒
-            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
-            int now = TimeManager.Instance.ServerTimeSecInt;
+            // 网关登录时发的宝箱工坊的槽（如服务器替身按 servers.json 的 treasureWorkshop）：普通与特权各四个，都还没开
             var slots = new TreasureWorkshopList();
-            slots.List.Add(new TreasureWorkshopInfo { Id = 1, State = 2, ItemId = 10801, StartTime = now - 300, OpenTime = now + 300 });
-            slots.List.Add(new TreasureWorkshopInfo { Id = 2, State = 1 });
-            foreach (int id in new[] { 3, 4, 101, 102, 103, 104 })
+            foreach (int id in new[] { 1, 2, 3, 4, 101, 102, 103, 104 })
             {
                 slots.List.Add(new TreasureWorkshopInfo { Id = id });
             }
             GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(941, 10801, 2)); // 青铜宝箱：开启 600 秒
+            bag.PakageItem_.Add(BagTests.Item(942, TreasureBoxModule.TimeItem, 5)); // 加速道具：每个 600 秒
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             GameHarness.Drain();
-            Assert.True(RedManager.Instance.GetRedState(21)); // 背包里有宝箱（道具类型 7）又有空槽：工坊红点亮
+            Assert.True(RedManager.Instance.GetRedState(21)); // 第一个槽可以开：工坊红点亮
+            int now = TimeManager.Instance.ServerTimeSecInt;
 
-            // 主界面菜单的宝箱工坊（FunctionUnlockDB 3212 → 跳转 2038）
-            BagTests.OpenFromMenu(main, EnumFunctionId.TreasureBox);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxView));
-            var mid = new MidTreasureBoxView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxView.name).view);
-            GList boxes = mid.boxTab1.GetChild("boxList").asList;
-            Assert.Equal(4, boxes.numItems);
-            int[] states = new int[4];
-            for (int i = 0; i < 4; i++)
+            GameHarness.Clean(() =>
             {
-                states[i] = boxes.GetChildAt(i).asCom.GetController("boxState").selectedIndex;
-            }
-            Assert.Equal(new[] { TreasurState.LoadState, TreasurState.OpenedState, TreasurState.LockState, TreasurState.LockState }, states);
+                // 主界面菜单的宝箱工坊（FunctionUnlockDB 3212 → 跳转 2038）
+                BagTests.OpenFromMenu(main, EnumFunctionId.TreasureBox);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxView));
+                var mid = new MidTreasureBoxView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxView.name).view);
+                GList boxes = mid.boxTab1.GetChild("boxList").asList;
+                Assert.Equal(4, boxes.numItems);
+                Assert.Equal(4, mid.boxTab2.GetChild("boxList").asList.numItems);
+                int State(int i) => boxes.GetChildAt(i).asCom.GetController("boxState").selectedIndex;
+                Assert.Equal(new[] { TreasurState.Wait, TreasurState.LockState, TreasurState.LockState, TreasurState.LockState }, new[] { State(0), State(1), State(2), State(3) });
 
-            // 第三个槽要 20 级：只提示
-            Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(2)));
-            Assert.Null(GameHarness.Next());
+                // 点第一个槽：开槽
+                Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(0)));
+                Assert.Equal((TreasurOp.Open, 1), Opt());
+                GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 1 });
+                Assert.Equal(new[] { TreasurState.OpenedState, TreasurState.Wait, TreasurState.LockState }, new[] { State(0), State(1), State(2) });
 
-            // 点空槽：选宝箱放入
-            Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(1)));
-            Assert.True(mid.selectBox.visible);
-            Assert.Equal(1, mid.selectBox.GetChild("hasBoxList").asList.numItems);
-            Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
-            TreasureWorkshopOpt put = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
-            Assert.Equal((EnumTreasorOp.InsertItem, 2, 941u), (put.Opt, put.Id, put.ObjID));
+                // 第三个槽要 20 级：只提示
+                Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(2)));
+                Assert.Null(GameHarness.Next());
 
-            // 服务器：宝箱在第二个槽排队
-            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 2, State = 3, ItemId = 10801 });
-            Assert.Equal(TreasurState.Open, boxes.GetChildAt(1).asCom.GetController("boxState").selectedIndex);
+                // 点空槽：选宝箱放入
+                Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(0)));
+                Assert.True(mid.selectBox.visible);
+                Assert.Equal(1, mid.selectBox.GetChild("hasBoxList").asList.numItems);
+                Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
+                TreasureWorkshopOpt put = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+                Assert.Equal((EnumTreasorOp.InsertItem, 1, 941u), (put.Opt, put.Id, put.ObjID));
 
-            // 加速：默认用开启中那一箱要的个数
-            Assert.True(Stage.inst.SimulateClick(mid.boxTab1.GetChild("speedBtn")));
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxSpeedView));
-            var speed = new MidTreasureBoxSpeedView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxSpeedView.name).view);
-            Assert.True(Stage.inst.SimulateClick(speed.btnOk));
+                // 服务器：宝箱在第一个槽开启中
+                GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 2, ItemId = 10801, StartTime = now, OpenTime = now + 600 });
+                Assert.Equal(TreasurState.LoadState, State(0));
+
+                // 加速：默认用开启中那一箱要的个数
+                Assert.True(Stage.inst.SimulateClick(mid.boxTab1.GetChild("speedBtn")));
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TreasureBoxSpeedView));
+                var speed = new MidTreasureBoxSpeedView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxSpeedView.name).view);
+                Assert.True(Stage.inst.SimulateClick(speed.btnOk));
+                TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+                Assert.Equal((EnumTreasorOp.Speed, 942u, 1u, 1), (req.Opt, req.ObjID, req.Num, req.Group));
+
+                // 服务器：那箱开完了；工坊显示它待领，并向服务器刷新它的状态（操作 7）
+                GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 4, ItemId = 10801, StartTime = now, OpenTime = now + 600 });
+                Assert.Equal(TreasurState.GetReward, State(0));
+                Assert.Equal((7, 1), Opt());
+                UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
+                GameHarness.Frame();
+            });
+        }
+
+        private static (int, int) Opt()
+        {
             TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
-            Assert.Equal((EnumTreasorOp.Speed, 942u, 1u, 1), (req.Opt, req.ObjID, req.Num, req.Group));
-
-            // 服务器：开启中的那箱开完了；工坊显示它待领，并向服务器刷新它的状态（操作 7）
-            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 4, ItemId = 10801, StartTime = now - 300, OpenTime = now + 300 });
-            Assert.Equal(TreasurState.GetReward, boxes.GetChildAt(0).asCom.GetController("boxState").selectedIndex);
-            TreasureWorkshopOpt refresh = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
-            Assert.Equal((7, 1), (refresh.Opt, refresh.Id));
-            UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
-            GameHarness.Frame();
+            return (req.Opt, req.Id);
         }
     }
 }
