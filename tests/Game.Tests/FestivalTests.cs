@@ -9,7 +9,7 @@ namespace Game.Tests
     /// 节日活动（任务 65）：主界面节日活动按钮的跳转打开节日活动界面，页签是 FunctionUnlockDB 100064 列出的已开活动；
     /// 每日礼包页按 FestivalDailyGiftDB 列出礼包，领免费礼包发出请求，回包后记为已领。充值抽大奖的功能指向
     /// 它的界面类 FestivalRechargeDrawView（UIDefine 里原来的 FestivalActivityDrawView 没有界面类）。
-    /// 每日充值、时装礼包、充值抽大奖页从各自的页签打开；神月转盘从主界面的跳转打开。
+    /// 每日充值、时装礼包、充值抽大奖、连续充值、积分兑换、节日刷怪、寻找商人页从各自的页签打开；神月转盘从主界面的跳转打开。
     /// </summary>
     public class FestivalTests : System.IDisposable
     {
@@ -26,7 +26,7 @@ namespace Game.Tests
             BagTests.OpenFromMenu(main, EnumFunctionId.FestivalActivity);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.FestivalActivityView));
             var mid = new TALNEZOGame.MidFestivalActivityView(UIMgr.Instance.GetPanel(UIDefine.FestivalActivityView.name).view);
-            Assert.Equal(4, mid.listTab.numItems); // 每日礼包、每日充值、时装礼包、充值抽大奖（按 AreaPosX）
+            Assert.Equal(8, mid.listTab.numItems); // 每日礼包、每日充值、时装礼包、充值抽大奖、连续充值、积分兑换、节日刷怪、寻找商人（按 AreaPosX）
             Assert.Equal(EnumFunctionId.FestivalDailyGift, (EnumFunctionId)mid.listTab.GetChildAt(0).data);
             UIPanelBase page = UIMgr.Instance.GetPanel(UIDefine.FestivalDailyGiftView.name);
             Assert.True(page.visible);
@@ -96,6 +96,45 @@ namespace Game.Tests
             Assert.StartsWith("0/50", draw.allnum.text); // 充值活动的每日上限
             Assert.Equal("2", draw.award1.title);
             Assert.Equal("充值得转盘次数", draw.des.text);
+
+            GameHarness.Clean(() =>
+            {
+                // 连续充值页：ActivityConChargeDB 两天；服务器的每日记录里第 1 天可领，点领取
+                var conCharge = new TALNEZOGame.MidFestivalActivityConChargeView(Page(mid, 4, UIDefine.FestivalActivityConChargeView));
+                var days = new NewSevenDayRechargeInfo();
+                days.List.Add(new NewSevenDayRecharge { Day = 1, State = (int)NewSevenDayRecharge.Types.State.Complete });
+                GameHarness.Push(ServerCmdDef.S_NEW_SEVENDAY_RECHARGE_V2, days);
+                Assert.Equal(2, conCharge.listRechargeItems.numItems);
+                Assert.Equal("连续充值2天", conCharge.textDayDisplay.text);
+                GComponent day1 = conCharge.listRechargeItems.GetChildAt(0).asCom;
+                Assert.Equal(2, day1.GetController("cStatus").selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(day1.GetChild("btnGet")));
+                Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_RECEIVE_NEW_SERVER_DAY_RECHARGE_V2, NewSevenDayRecharge.Parser).Day);
+
+                // 积分兑换页：FestivalExchangeDB 活动 1 的两项
+                var exchange = new TALNEZOGame.MidFestivalExchangeView(Page(mid, 5, UIDefine.FestivalExchangeView));
+                Assert.Equal(2, exchange.listItem.numItems);
+                Assert.Equal("可兑换：5/5", exchange.listItem.GetChildAt(0).asCom.GetChild("textDes").text);
+                Assert.True(Stage.inst.SimulateClick(exchange.btnTips)); // 说明：GlobalTextDB 的 FestivalExchange_Tips
+
+                // 节日刷怪页：RefMonsterCtrlDB 刷出的两种怪与它们的活动掉落（EventDropDB）；打开时向服务器要击杀数
+                var refMonster = new TALNEZOGame.MidFestivalRefMonsterView(Page(mid, 6, UIDefine.FestivalRefMonsterView));
+                GameHarness.Expect(ClientCmdDef.C_GET_REF_MONSTER_ACTIVITY_INFO, RefMonsterActivityInfo.Parser);
+                var kills = new RefMonsterActivityInfo();
+                kills.RefMonsterList.Add(new NetCmd.RefMonsterInfo { MonsterId = 1203, MonsterCount = 3 });
+                GameHarness.Push(ServerCmdDef.S_GET_REF_MONSTER_ACTIVITY_INFO, kills);
+                Assert.Equal(2, refMonster.listItem.numItems);
+                GComponent monster = refMonster.listItem.GetChildAt(0).asCom;
+                Assert.Equal("骷髅兵", monster.GetChild("textTitle").text);
+                Assert.Equal("3", monster.GetChild("textDes").text);
+                Assert.Equal(2, monster.GetChild("listReward").asList.numItems);
+
+                // 寻找商人页：FindNPCCtrlDB 两个时段各一个商人
+                var findNpc = new TALNEZOGame.MidFestivalFindNpcView(Page(mid, 7, UIDefine.FestivalFindNpcView));
+                Assert.Equal(2, findNpc.listItem.numItems);
+                Assert.Equal("杂货商人", findNpc.listItem.GetChildAt(0).asCom.GetChild("textTitle").text);
+                Assert.Equal(1, findNpc.listItem.GetChildAt(0).asCom.GetChild("listReward").asList.numItems);
+            });
 
             UIMgr.Instance.HidePanel(UIDefine.FestivalActivityView);
             GameHarness.Frame();
