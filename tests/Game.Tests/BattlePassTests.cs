@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// 战令（任务 63）：服务器推来战令配置与数据后，主界面战令按钮的跳转打开战令界面，按 PassRewardDB 列出各级奖励；
     /// 领取已到等级的普通奖励发出请求，回包后这级记为已领；买等级界面按级数算出经验与绑钻，确认发出购买经验。
-    /// 活动战令同样由它的配置推送打开。战令任务界面按 PassTaskDB 与服务器的任务进度列出每日与赛季任务，完成的领取发出请求，回包后记为已领。
+    /// 活动战令同样由它的配置推送打开，它的任务界面按 ActivityPassTaskDB 列出任务，完成的领取发出请求。战令任务界面按 PassTaskDB 与服务器的任务进度列出每日与赛季任务，完成的领取发出请求，回包后记为已领。
     /// </summary>
     public class BattlePassTests : System.IDisposable
     {
@@ -23,7 +23,9 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 1 });
             });
             GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, new PassPortData { Type = 1, Level = 2, Exp = 200 });
-            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, new PassPortData { Type = 1, Level = 1, Exp = 100 });
+            var actData = new PassPortData { Type = 1, Level = 1, Exp = 100 };
+            actData.Task.Add(new PassPortTaskData { Id = 1, Value = 3 }); // 活动任务：击败 3 个怪物，完成未领
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_V2_NTF, actData);
             var bind = new ObjProperty { ObjID = World.HeroId };
             bind.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.BindDiamond.PropId, IntValue = 5000 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bind);
@@ -66,6 +68,20 @@ namespace Game.Tests
             Assert.Equal(3, act.rewardList.numItems);
             Assert.True(act.btnClaim.GetChild("redPoint").visible);
             Assert.True(act.btnExp.GetChild("redPoint").visible);
+            // 活动战令的任务界面：ActivityPassTaskDB 活动 1 的每日与赛季任务，领完成的那个
+            GameHarness.Clean(() =>
+            {
+                Assert.True(Stage.inst.SimulateClick(act.btnTask));
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ActivityBattlePassMissionView));
+                var missions = new MidActivityBattlePassMissionView(UIMgr.Instance.GetPanel(UIDefine.ActivityBattlePassMissionView.name).view);
+                Assert.Equal(2, missions.dailyContentList.numItems);
+                Assert.Equal(1, missions.seasonContentList.numItems);
+                GComponent done = missions.dailyContentList.GetChildAt(0).asCom;
+                Assert.Equal(2, done.GetController("cTaskSatuts").selectedIndex);
+                Assert.True(Stage.inst.SimulateClick(done.GetChild("btnGet")));
+                Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_PASSPORT_GETTASKREWARD_V2_REQ, PassPortGetTaskReward.Parser).Taskid);
+                UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassMissionView);
+            });
             UIMgr.Instance.HidePanel(UIDefine.ActivityBattlePassView);
             GameHarness.Frame();
         }
