@@ -388,11 +388,38 @@ namespace Game.Tests
             Assert.Equal(1, Singleton<WingModel>.Instance.GetOneWingLuster(101).StarLevel);
             Close(UIDefine.WingLusterTrainingView, UIDefine.WingMainView);
         }
-        /// <summary>任务 31：宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
+        /// <summary>任务 31：没有宠物的新玩家打开宠物界面，宠物页是空布局（ctNull 1）：成长面板与舞台上要选中宠物的按钮不显示，只留图鉴；各页签点来日志无错，连携页点锁着的位置提示 PetSkillDeploymentDB 的解锁等级。
+        /// 宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
         public void PetListAndFight()
         {
             MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_PET_LIST, new PetList()); // 服务器给的宠物全量：还没有宠物
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
+                var empty = new MidPetView(Shown<PetView>(UIDefine.PetView).view);
+                GComponent stage = empty.propCom.GetChild("stageCom").asCom;
+                Assert.Equal(1, empty.propCom.GetController("ctNull").selectedIndex);
+                Assert.False(empty.propCom.GetChild("infoCom").internalVisible);
+                Assert.False(Stage.inst.SimulateClick(stage.GetChild("btnGoto")));
+                Assert.False(Stage.inst.SimulateClick(stage.GetChild("btnDiscard")));
+                Click(stage.GetChild("btnManual"));
+                Shown<PetBookView>(UIDefine.PetBookView);
+                Close(UIDefine.PetBookView);
+                BagTests.OpenFromMenu(main, EnumFunctionId.Pet);
+                foreach (string tab in new[] { "battlepage", "upstarpage", "bookpage", "attackpage" })
+                {
+                    Click(empty.list_tab.GetChild(tab));
+                }
+                Click(new MidPetContinuousAttackView(empty.petAttackCom).btnSkill2);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+                GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+                Assert.True(GameHarness.RunFramesUntil(() => System.Linq.Enumerable.Any(tips.GetChildren(), l => l.visible && l.text == "技能2需要角色10级"), 600));
+                Click(empty.list_tab.GetChild("petpage"));
+                Close(UIDefine.PetView);
+            });
+
             var pet = new ObjProperty { ObjID = 901 };
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
             pet.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Stage, IntValue = 1 });

@@ -38,7 +38,8 @@ namespace Game.Tests
             Assert.Null(riding.GetCOneRiding(5));
         }
 
-        /// <summary>坐骑界面（主界面菜单的坐骑：FunctionUnlockDB 3305 → 跳转 2028）的图鉴页签：列出 RidingDB 的坐骑。</summary>
+        /// <summary>没有坐骑的新玩家打开坐骑界面（主界面菜单的坐骑：FunctionUnlockDB 3305 → 跳转 2028）：培养页是空布局（ctrlType 0），只显示没有坐骑的提示，
+        /// 要选中坐骑的培养、常用、飞行按钮不显示；图鉴页签列出 RidingDB 的坐骑；其间日志无错。</summary>
         [Fact]
         public void MountViewBookTabListsTheMounts()
         {
@@ -46,13 +47,23 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, new RidingData { BookLevel = 1 });
             GameHarness.Drain();
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.Riding);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RidingMainView));
-            var mid = new FairyGUI.MidRidingMainView(UIMgr.Instance.GetPanel(UIDefine.RidingMainView.name).view);
-            Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.list_tab.GetChild("tabBook")));
-            Assert.Equal(1, mid.ctPage.selectedIndex);
-            Assert.Equal(2, new FairyGUI.MidRidingBookSubView(mid.ridingBookSubView).listItems.numItems);
-            UIMgr.Instance.HidePanel(UIDefine.RidingMainView);
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.Riding);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RidingMainView));
+                var mid = new FairyGUI.MidRidingMainView(UIMgr.Instance.GetPanel(UIDefine.RidingMainView.name).view);
+                var dev = new FairyGUI.MidRidingDevelopmentSubView(mid.ridingDevelopmentSubView);
+                Assert.Equal(0, dev.ctrlType.selectedIndex);
+                Assert.True(dev.textNoRiding.internalVisible);
+                Assert.False(FairyGUI.Stage.inst.SimulateClick(dev.btnTraining));
+                Assert.False(FairyGUI.Stage.inst.SimulateClick(dev.btnSetDefault));
+                Assert.False(FairyGUI.Stage.inst.SimulateClick(dev.btnOpt));
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.list_tab.GetChild("tabBook")));
+                Assert.Equal(1, mid.ctPage.selectedIndex);
+                Assert.Equal(2, new FairyGUI.MidRidingBookSubView(mid.ridingBookSubView).listItems.numItems);
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.list_tab.GetChild("tabDevelopment")));
+                UIMgr.Instance.HidePanel(UIDefine.RidingMainView);
+            });
         }
     }
 }
