@@ -28,7 +28,7 @@ namespace GameServer
         private const int CONFIRM_ON_LOGIN = 0x65, QUIT = 0x66, C_SERVER_TIME_REQ = 0x106;
         private const int BILLBOARD = 100, HERO_DATA_INFO = 101, ENTER_GS_NOTIFY = 102, APPEAR_MAP_PROPERTY = 103;
         private const int OBJ_APPEAR = 104, ALL_TASK = 120, S_QUIT_ACK = 184, PACKAGEITEM = 200, S_SERVER_TIME_ACK = 267, S_SEASON_INFO = 1461, S_FIRST_CHARGE_REWARD_STATE = 904;
-        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624;
+        private const int S_SKILL_LIST = 300, S_SKILL_SCHEME_ALL = 308, S_AUTORECYCLING_SETTINGS = 1624, S_PET_LIST = 1170;
         private const int S_FRAGMENTINLAY_ALLDATA = 1834;
 
         // Fixed string widths of CliGgProto
@@ -342,6 +342,7 @@ namespace GameServer
                 }
                 SendGame(PACKAGEITEM, bag);
                 SendGame(S_AUTORECYCLING_SETTINGS, new AutoRecyclingSettings()); // the bag's auto-recycle: off, no quality chosen
+                SendGame(S_PET_LIST, new PetList()); // the role's pets (the client never asks for them): none yet
 
                 // the job's starting skills: the first scheme (the client builds the skill pad from it), then the skill list
                 var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };

@@ -99,6 +99,7 @@ namespace Game.Tests
                 // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
                 Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
                 Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
+                Assert.NotNull(Singleton<PetModel>.Instance.GetAttackPets()); // 网关登录时发的宠物全量（还没有宠物）：宠物连携的方案按它建起
 
                 float end = Time.time + 60;
                 Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
