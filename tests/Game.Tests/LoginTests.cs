@@ -100,6 +100,7 @@ namespace Game.Tests
                 Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
                 Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
                 Assert.Equal(4, TreasureBoxModule.Instance.GetBoxListData(2).Count); // 网关登录时发的宝箱工坊的槽（servers.json 的 treasureWorkshop：普通与特权各四个）
+                Assert.NotNull(Singleton<PetModel>.Instance.GetAttackPets()); // 网关登录时发的宠物全量（还没有宠物）：宠物连携的方案按它建起
 
                 float end = Time.time + 60;
                 Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
