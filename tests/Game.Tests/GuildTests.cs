@@ -161,59 +161,86 @@ namespace Game.Tests
             return new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
         }
 
-        /// <summary>任务 44：建筑页：议事厅列出 GuildAssemblyHallDB 的增益（补到六格），点一个开增益提示，购买发请求，服务器的行会数据里的在用增益列出；英灵殿列出行会技能（GuildValhallaDB → SkillDB），学习发请求，回包与新的技能属性后等级变；升级按钮发建筑升级。</summary>
+        /// <summary>任务 43：管理页的入会审批列出服务器的申请人，选中一行同意、一行拒绝各发审批。任务 44：建筑页：议事厅列出 GuildAssemblyHallDB 的增益（补到六格），点一个开增益提示，购买发请求，服务器的行会数据里的在用增益列出；英灵殿列出行会技能（GuildValhallaDB → SkillDB），学习发请求，回包与新的技能属性后等级变；升级按钮发建筑升级。</summary>
         [Fact]
         public void BuildPageChamberBuysBuffsAndValhallaLearnsSkills()
         {
             MainView main = World.Enter();
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
-            MeAsLeader();
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_APPLYINFO_NTF, new NewGuildApplyInfo { ApplyInfo = "{\"8001\":{\"name\":\"他\"}}" });
-            GameHarness.Drain();
-            var panel = OpenMyGuild(main);
-            Assert.True(panel.TabManage.GetChild("redPoint").visible); // 有人申请入会、我是会长：管理页签的红点（GuildModel 登记）
-            Assert.True(panel.TabBuild.GetChild("redPoint").visible); // 有可买的增益或可学的行会技能：建设页签的红点
-            Assert.True(Stage.inst.SimulateClick(panel.TabBuild));
-            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabChamber"))); // 议事厅
-            GComponent chamber = panel.GuildBuildPage.GetChild("viewChamber").asCom;
-            GList buffs = chamber.GetChild("listSkill").asList;
-            Assert.Equal(6, buffs.numItems);
-            Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
-            Assert.Equal("行会增益，攻击提升20%", new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view).labDec.text);
-            UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
-            Assert.Contains("800", chamber.GetChild("labCost").text);
-            Assert.True(Stage.inst.SimulateClick(chamber.GetChild("btnBuy")));
-            Assert.Equal(102u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUY_BUFF, NewGuildBuyBuff.Parser).Id);
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_BUY_BUFF_ACK, new NewGuildBuyBuff { Result = 0 });
-            var bought = Guild(503, "凤阁", 1);
-            bought.BaseData.Property = bought.BaseData.Property.Replace("\"buff\":[]", "\"buff\":[[102,1800]]");
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, bought);
-            Assert.Equal("行会增益二", chamber.GetChild("listSkill2").asList.GetChildAt(0).asCom.GetChild("title").text);
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+                MeAsLeader();
+                // 服务器的申请列表：玩家号 → [职业, 等级, 战力, 过期时间, 名字, 性别, 发型]
+                long expire = (long)(GameHarness.ServerNowMs / 1000) + 3600;
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_APPLYINFO_NTF, new NewGuildApplyInfo
+                {
+                    ApplyInfo = "{\"8001\":[1,30,5000," + expire + ",\"他\",1,1],\"8002\":[2,28,4000," + expire + ",\"客\",1,1]}",
+                });
+                GameHarness.Drain();
+                var panel = OpenMyGuild(main);
+                Assert.True(panel.TabManage.GetChild("redPoint").visible); // 有人申请入会、我是会长：管理页签的红点（GuildModel 登记）
+                Assert.True(panel.TabBuild.GetChild("redPoint").visible); // 有可买的增益或可学的行会技能：建设页签的红点
 
-            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabValhalla"))); // 英灵殿
-            GComponent valhalla = panel.GuildBuildPage.GetChild("viewValhalla").asCom;
-            GList skills = valhalla.GetChild("listSkill").asList;
-            Assert.Equal(2, skills.numItems);
-            Assert.Equal("Lv：0", valhalla.GetChild("labLevel").text);
-            Assert.Equal("100", valhalla.GetChild("labCost").text);
-            Assert.True(Stage.inst.SimulateClick(valhalla.GetChild("btnBuy")));
-            Assert.Equal(90001, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_LEARN_SKILL, NewGuildLearnSkill.Parser).Skillid);
-            var learnt = new ObjProperty { ObjID = World.HeroId };
-            learnt.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GuildSkills, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:1") });
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
-            Assert.Equal("Lv：1", valhalla.GetChild("labLevel").text);
-            Assert.Equal("200", valhalla.GetChild("labCost").text);
-            learnt.Objprops[0].StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:2");
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
-            Assert.Equal("300", valhalla.GetChild("labCost").text); // 英灵殿 2 级（GuildValhallaDB 第 2 行）：这个技能可学到 3 级
+                // 任务 43：管理页的入会审批页列出申请人；选中一行点同意发审批（同意），一行的拒绝按钮发审批（拒绝）
+                Assert.True(Stage.inst.SimulateClick(panel.TabManage));
+                Assert.True(Stage.inst.SimulateClick(panel.GuildManagedPage.GetChild("btnTag1")));
+                GComponent conform = panel.GuildManagedPage.GetChild("EnterConformPage").asCom;
+                GList applicants = conform.GetChild("PlayerList").asList;
+                Assert.Equal(2, applicants.numItems);
+                Assert.Equal("客", applicants.GetChildAt(1).asCom.GetChild("NameText").text);
+                Assert.Equal("28", applicants.GetChildAt(1).asCom.GetChild("LevelText").text);
+                Assert.True(Stage.inst.SimulateClick(applicants.GetChildAt(1)));
+                Assert.True(Stage.inst.SimulateClick(conform.GetChild("btnConform")));
+                NewGuildApproveConfirm approve = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_MASTERAPPROVE, NewGuildApproveConfirm.Parser);
+                Assert.Equal(new[] { "8002" }, approve.PlayerId);
+                Assert.Equal(1u, approve.IsAgree);
+                Assert.True(Stage.inst.SimulateClick(applicants.GetChildAt(0).asCom.GetChild("btnRefuse")));
+                NewGuildApproveConfirm refuse = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_MASTERAPPROVE, NewGuildApproveConfirm.Parser);
+                Assert.Equal(new[] { "8001" }, refuse.PlayerId);
+                Assert.Equal(0u, refuse.IsAgree);
 
-            Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("BtnUpGrade")));
-            Assert.Equal((int)GuildBuildMsgType.Hero, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUILDUPLV, NewGuildBuildUpLv.Parser).Id);
-            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+                Assert.True(Stage.inst.SimulateClick(panel.TabBuild));
+                Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabChamber"))); // 议事厅
+                GComponent chamber = panel.GuildBuildPage.GetChild("viewChamber").asCom;
+                GList buffs = chamber.GetChild("listSkill").asList;
+                Assert.Equal(6, buffs.numItems);
+                Assert.True(Stage.inst.SimulateClick(buffs.GetChildAt(1)));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSkillTipView)));
+                Assert.Equal("行会增益，攻击提升20%", new MidGuildSkillTipView(UIMgr.Instance.GetPanel(UIDefine.GuildSkillTipView.name).view).labDec.text);
+                UIMgr.Instance.HidePanel(UIDefine.GuildSkillTipView);
+                Assert.Contains("800", chamber.GetChild("labCost").text);
+                Assert.True(Stage.inst.SimulateClick(chamber.GetChild("btnBuy")));
+                Assert.Equal(102u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUY_BUFF, NewGuildBuyBuff.Parser).Id);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_BUY_BUFF_ACK, new NewGuildBuyBuff { Result = 0 });
+                var bought = Guild(503, "凤阁", 1);
+                bought.BaseData.Property = bought.BaseData.Property.Replace("\"buff\":[]", "\"buff\":[[102,1800]]");
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, bought);
+                Assert.Equal("行会增益二", chamber.GetChild("listSkill2").asList.GetChildAt(0).asCom.GetChild("title").text);
+
+                Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("tabValhalla"))); // 英灵殿
+                GComponent valhalla = panel.GuildBuildPage.GetChild("viewValhalla").asCom;
+                GList skills = valhalla.GetChild("listSkill").asList;
+                Assert.Equal(2, skills.numItems);
+                Assert.Equal("Lv：0", valhalla.GetChild("labLevel").text);
+                Assert.Equal("100", valhalla.GetChild("labCost").text);
+                Assert.True(Stage.inst.SimulateClick(valhalla.GetChild("btnBuy")));
+                Assert.Equal(90001, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_LEARN_SKILL, NewGuildLearnSkill.Parser).Skillid);
+                var learnt = new ObjProperty { ObjID = World.HeroId };
+                learnt.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_GuildSkills, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:1") });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
+                Assert.Equal("Lv：1", valhalla.GetChild("labLevel").text);
+                Assert.Equal("200", valhalla.GetChild("labCost").text);
+                learnt.Objprops[0].StrValue = Google.Protobuf.ByteString.CopyFromUtf8("90001:2");
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, learnt);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_LEARN_SKILL_ACK, new NewGuildLearnSkill { Result = 0 });
+                Assert.Equal("300", valhalla.GetChild("labCost").text); // 英灵殿 2 级（GuildValhallaDB 第 2 行）：这个技能可学到 3 级
+
+                Assert.True(Stage.inst.SimulateClick(panel.GuildBuildPage.GetChild("BtnUpGrade")));
+                Assert.Equal((int)GuildBuildMsgType.Hero, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_BUILDUPLV, NewGuildBuildUpLv.Parser).Id);
+                UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+            });
         }
 
         /// <summary>任务 45：信息页的召唤按钮开召唤首领界面，列出本赛季本图的 GuildSummonMonsterDB 首领；在这张图里召唤要确认花费，确认发请求，成功回包关界面。货币栏奥克拉分数的加号开兑换界面：没有光辉不发，有了按兑换比例发。</summary>
