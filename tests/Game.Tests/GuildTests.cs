@@ -17,127 +17,155 @@ namespace Game.Tests
             return data;
         }
 
-        /// <summary>任务 43：没有行会时联盟菜单开加入界面，请求并列出行会，申请第一个；创建页填名字创建，建成后换成成员管理界面。</summary>
+        /// <summary>任务 43：没有行会时联盟菜单开加入界面，请求并列出行会，申请第一个；创建页选旗显示旗名（GuildBadgeDB），填名字创建，建成后换成成员管理界面。</summary>
         [Fact]
         public void JoinPanelListsAppliesAndCreates()
         {
             MainView main = World.Enter();
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel)));
-            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETLIST, NewGuildGetList.Parser);
-            var panel = new MidGuildJoinPanel(UIMgr.Instance.GetPanel(UIDefine.GuildJoinPanel.name).view);
-            var join = new MidGuildJoinView(panel.viewJoin);
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel)));
+                GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETLIST, NewGuildGetList.Parser);
+                var panel = new MidGuildJoinPanel(UIMgr.Instance.GetPanel(UIDefine.GuildJoinPanel.name).view);
+                var join = new MidGuildJoinView(panel.viewJoin);
 
-            var list = new NewGuildGetList { StartIdx = 0, IsEnd = 1 };
-            list.GuildList.Add(Guild(501, "龙城", 2));
-            list.GuildList.Add(Guild(502, "虎门", 3));
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_GETLIST_NTF, list);
-            Assert.Equal(2, join.listInfo.numItems);
-            Assert.Equal("虎门", join.listInfo.GetChildAt(0).asCom.GetChild("labGuildName").text);
-            Assert.True(Stage.inst.SimulateClick(join.viewInfo.GetChild("btnApply")));
-            Assert.Equal(502u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_APPLYJOIN, NewGuildApplyJoin.Parser).Guildid);
+                var list = new NewGuildGetList { StartIdx = 0, IsEnd = 1 };
+                list.GuildList.Add(Guild(501, "龙城", 2));
+                list.GuildList.Add(Guild(502, "虎门", 3));
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_GETLIST_NTF, list);
+                Assert.Equal(2, join.listInfo.numItems);
+                Assert.Equal("虎门", join.listInfo.GetChildAt(0).asCom.GetChild("labGuildName").text);
+                Assert.True(Stage.inst.SimulateClick(join.viewInfo.GetChild("btnApply")));
+                Assert.Equal(502u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_APPLYJOIN, NewGuildApplyJoin.Parser).Guildid);
 
-            // 创建页签（页签按钮在包里连着 cUi）
-            Assert.True(Stage.inst.SimulateClick(panel.btnTab2));
-            var create = new MidGuildCreateView(panel.viewCreate);
-            ((GTextInput)create.inputName).SimulateInput("凤阁");
-            Assert.True(Stage.inst.SimulateClick(create.listColor.GetChildAt(2))); // 选第三种颜色
-            Assert.True(Stage.inst.SimulateClick(create.btnCreate));
-            NewCreateGuild created = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser);
-            Assert.Equal(("凤阁", 3u), (created.Name, created.FlagColorIdx));
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_CREATE_ACK, new NewCreateGuild { Result = 0 });
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
-            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
+                // 创建页签（页签按钮在包里连着 cUi）
+                Assert.True(Stage.inst.SimulateClick(panel.btnTab2));
+                var create = new MidGuildCreateView(panel.viewCreate);
+                Assert.True(Stage.inst.SimulateClick(create.listFalg.GetChildAt(1))); // 第二面旗：GuildBadgeDB 2 的名字
+                Assert.Equal("苍鹰", create.labFalgName.text);
+                ((GTextInput)create.inputName).SimulateInput("凤阁");
+                Assert.True(Stage.inst.SimulateClick(create.listColor.GetChildAt(2))); // 选第三种颜色
+                Assert.True(Stage.inst.SimulateClick(create.btnCreate));
+                NewCreateGuild created = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser);
+                Assert.Equal(("凤阁", 3u), (created.Name, created.FlagColorIdx));
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_CREATE_ACK, new NewCreateGuild { Result = 0 });
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.GuildJoinPanel));
+            });
         }
 
-        /// <summary>任务 43–46：有行会时联盟菜单开成员管理界面，结盟页列出盟友；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页的藏宝阁，副本按钮开行会副本详情；最后行会解散。</summary>
+        /// <summary>任务 43–46：有行会时联盟菜单开成员管理界面，结盟页列出盟友，会长的改名界面显示行会的旗名（GuildBadgeDB），事件页列出服务器的事件（GuildEventDB）；行会信息页的祈祷、捐献按钮开各自界面并发请求（祈祷次数按 GuildActivityDB），商店按钮切到建筑页的藏宝阁，副本按钮开行会副本详情；最后行会解散。</summary>
         [Fact]
         public void MembersPanelActivitiesStoreAndDungeon()
         {
             MainView main = World.Enter();
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
-            var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
-            var info = new MidGuildInfoPage(panel.GuildInfoPage);
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.GetButtonByFunctionId(EnumFunctionId.Guild)));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildMembersManagedPanel)));
+                var panel = new MidGuildMembersManagedPanel(UIMgr.Instance.GetPanel(UIDefine.GuildMembersManagedPanel.name).view);
+                var info = new MidGuildInfoPage(panel.GuildInfoPage);
 
-            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnPrayer")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityPrayerView)));
-            GComponent prayer = UIMgr.Instance.GetPanel(UIDefine.GuildActivityPrayerView.name).view;
-            Assert.Contains("3[/color]/3", prayer.GetChild("labCount").text);
-            Assert.True(Stage.inst.SimulateClick(prayer.GetChild("viewItem1").asCom.GetChild("btnPrayer1")));
-            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
-            UIMgr.Instance.HidePanel(UIDefine.GuildActivityPrayerView);
+                Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnPrayer")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityPrayerView)));
+                GComponent prayer = UIMgr.Instance.GetPanel(UIDefine.GuildActivityPrayerView.name).view;
+                Assert.Contains("3[/color]/3", prayer.GetChild("labCount").text);
+                Assert.True(Stage.inst.SimulateClick(prayer.GetChild("viewItem1").asCom.GetChild("btnPrayer1")));
+                Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
+                UIMgr.Instance.HidePanel(UIDefine.GuildActivityPrayerView);
 
-            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDonation")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityDonationView)));
-            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.GuildActivityDonationView.name).view.GetChild("btnDonation")));
-            Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
-            UIMgr.Instance.HidePanel(UIDefine.GuildActivityDonationView);
+                Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDonation")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildActivityDonationView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.GuildActivityDonationView.name).view.GetChild("btnDonation")));
+                Assert.Equal(3, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_PRAYORDONATE, NewGuildPrayOrDonate.Parser).Type);
+                UIMgr.Instance.HidePanel(UIDefine.GuildActivityDonationView);
 
-            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnShop")));
-            Assert.True(GameHarness.RunFramesUntil(() => panel.cUi.selectedIndex == 3));
-            // 建筑页的藏宝阁（商店）：GuildShopDB 1 级的两件货，购买开通用购买界面
-            GComponent museum = panel.GuildBuildPage.GetChild("viewMuseum").asCom;
-            Assert.Equal(2, museum.GetChild("ShowItemsList").asList.numItems);
-            Assert.True(Stage.inst.SimulateClick(museum.GetChild("BtnBuy")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView)));
-            UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
+                Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnShop")));
+                Assert.True(GameHarness.RunFramesUntil(() => panel.cUi.selectedIndex == 3));
+                // 建筑页的藏宝阁（商店）：GuildShopDB 1 级的两件货，购买开通用购买界面
+                GComponent museum = panel.GuildBuildPage.GetChild("viewMuseum").asCom;
+                Assert.Equal(2, museum.GetChild("ShowItemsList").asList.numItems);
+                Assert.True(Stage.inst.SimulateClick(museum.GetChild("BtnBuy")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonItemBuyView)));
+                UIMgr.Instance.HidePanel(UIDefine.CommonItemBuyView);
 
-            // 任务 43：结盟页列出盟友（服务器的盟友列表），空位补到三格
-            var allies = new GuildFriendInfoList();
-            allies.InfoList.Add(new GuildFriendInfo { GuildId = 777, GuildName = "狼堡" });
-            GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_LIST, allies);
-            Assert.True(Stage.inst.SimulateClick(panel.TabAlliance));
-            GList allyList = panel.GuildAllianceView.GetChild("listMyGuildFriend").asList;
-            Assert.Equal(3, allyList.numItems);
-            Assert.Equal("狼堡", allyList.GetChildAt(0).asLabel.title);
-            Assert.Equal(1, allyList.GetChildAt(1).asCom.GetController("ctAlliance").selectedIndex);
-            // 会长的结盟按钮开查找行会：输入行会号查找，服务器回同一种操作带上找到的行会，界面显示它
-            MeAsLeader();
-            Assert.True(Stage.inst.SimulateClick(panel.GuildAllianceView.GetChild("btnInvite")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSearchAllianceView)));
-            var search = new MidGuildSearchAllianceView(UIMgr.Instance.GetPanel(UIDefine.GuildSearchAllianceView.name).view);
-            ((GTextInput)search.inputFindId).SimulateInput("888");
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(search.btnFind));
-            GuildFriend find = GameHarness.Expect(ClientCmdDef.C_GUILD_FRIEND_OPT_REQ, GuildFriend.Parser);
-            Assert.Equal(888u, find.FriendId);
-            GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_ACK, new GuildFriend { Opt = find.Opt, FriendId = 888, GuildName = "鹰巢" });
-            Assert.Equal(2, search.ctResult.selectedIndex);
-            UIMgr.Instance.HidePanel(UIDefine.GuildSearchAllianceView);
+                // 任务 43：结盟页列出盟友（服务器的盟友列表），空位补到三格
+                var allies = new GuildFriendInfoList();
+                allies.InfoList.Add(new GuildFriendInfo { GuildId = 777, GuildName = "狼堡" });
+                GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_LIST, allies);
+                Assert.True(Stage.inst.SimulateClick(panel.TabAlliance));
+                GList allyList = panel.GuildAllianceView.GetChild("listMyGuildFriend").asList;
+                Assert.Equal(3, allyList.numItems);
+                Assert.Equal("狼堡", allyList.GetChildAt(0).asLabel.title);
+                Assert.Equal(1, allyList.GetChildAt(1).asCom.GetController("ctAlliance").selectedIndex);
+                // 会长的结盟按钮开查找行会：输入行会号查找，服务器回同一种操作带上找到的行会，界面显示它
+                MeAsLeader();
+                Assert.True(Stage.inst.SimulateClick(panel.GuildAllianceView.GetChild("btnInvite")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSearchAllianceView)));
+                var search = new MidGuildSearchAllianceView(UIMgr.Instance.GetPanel(UIDefine.GuildSearchAllianceView.name).view);
+                ((GTextInput)search.inputFindId).SimulateInput("888");
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(search.btnFind));
+                GuildFriend find = GameHarness.Expect(ClientCmdDef.C_GUILD_FRIEND_OPT_REQ, GuildFriend.Parser);
+                Assert.Equal(888u, find.FriendId);
+                GameHarness.Push(ServerCmdDef.S_GUILD_FRIEND_ACK, new GuildFriend { Opt = find.Opt, FriendId = 888, GuildName = "鹰巢" });
+                Assert.Equal(2, search.ctResult.selectedIndex);
+                UIMgr.Instance.HidePanel(UIDefine.GuildSearchAllianceView);
 
-            // 成员页签请求成员并列出服务器的成员，退出行会的冷却按等级取 GlobalDB LeaveGuildCdTime（分钟）；它的事件页签请求行会事件
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(panel.TabMemberInfo));
-            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETMEMBER, NewGuildGetMemeber.Parser);
-            var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
-            members.Members.Add(Member(World.HeroId.ToString(), 1, "me"));
-            members.Members.Add(Member("8001", 5, "他"));
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
-            GComponent membersPage = panel.MembersManagedPage.GetChild("MembersPage").asCom;
-            Assert.Equal(2, membersPage.GetChild("PlayerList").asList.numItems);
-            Assert.Equal("退出公会后12小时内无法加入其他公会", membersPage.GetChild("txtQuitTip").text);
-            Assert.True(Stage.inst.SimulateClick(panel.MembersManagedPage.GetChild("btnTag2")));
-            GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETEVENT, NewGuildGetEvent.Parser);
+                // 会长（职位 0）在信息页点改名：改名界面选中行会的旗（flag 1），显示 GuildBadgeDB 1 的名字
+                var president = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+                president.Members.Add(Member(World.HeroId.ToString(), 0, "me"));
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, president);
+                Assert.True(Stage.inst.SimulateClick(panel.TabInfo));
+                Assert.True(Stage.inst.SimulateClick(info.btnRename));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildRenameView)));
+                Assert.Equal("雄狮", new MidGuildRenameView(UIMgr.Instance.GetPanel(UIDefine.GuildRenameView.name).view).labFalgName.text);
+                UIMgr.Instance.HidePanel(UIDefine.GuildRenameView);
 
-            // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
-            Assert.True(Stage.inst.SimulateClick(panel.TabInfo));
-            Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDungeon")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
-            var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
-            Assert.Equal(1, detail.tablist.numItems);
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
-            Assert.Null(GameHarness.Next());
-            UIMgr.Instance.HidePanel(UIDefine.GuildDungeonDetailView);
+                // 成员页签请求成员并列出服务器的成员，退出行会的冷却按等级取 GlobalDB LeaveGuildCdTime（分钟）；它的事件页签请求行会事件并列出服务器的事件
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(panel.TabMemberInfo));
+                GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETMEMBER, NewGuildGetMemeber.Parser);
+                var members = new NewGuildMemeberList { StartIdx = 0, IsEnd = 1 };
+                members.Members.Add(Member(World.HeroId.ToString(), 1, "me"));
+                members.Members.Add(Member("8001", 5, "他"));
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_MEMBERLIST_NTF, members);
+                GComponent membersPage = panel.MembersManagedPage.GetChild("MembersPage").asCom;
+                Assert.Equal(2, membersPage.GetChild("PlayerList").asList.numItems);
+                Assert.Equal("退出公会后12小时内无法加入其他公会", membersPage.GetChild("txtQuitTip").text);
+                Assert.True(Stage.inst.SimulateClick(panel.MembersManagedPage.GetChild("btnTag2")));
+                GameHarness.Expect(ClientCmdDef.C_NEWGUILD_GETEVENT, NewGuildGetEvent.Parser);
+                // 服务器的事件（新的在后）：事件页倒序列出，按 GuildEventDB 的文字填参数（事件 6 的建筑号换成建筑名）
+                long now = (long)(GameHarness.ServerNowMs / 1000);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_EVENT_NTF, new NewGuildEventList
+                {
+                    Events = "[{\"id\":1,\"t\":" + (now - 60) + ",\"param\":[\"他\"]},{\"id\":6,\"t\":" + now + ",\"param\":[\"me\",\"2\",\"3\"]}]",
+                });
+                GList events = panel.MembersManagedPage.GetChild("EventPage").asCom.GetChild("EventList").asList;
+                Assert.Equal(2, events.numItems);
+                Assert.Equal("me将英灵殿升到了3级", events.GetChildAt(0).asCom.GetChild("EventDesText").text);
+                Assert.Equal("他加入了公会", events.GetChildAt(1).asCom.GetChild("EventDesText").text);
 
-            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
-            Assert.False(Singleton<GuildModel>.Instance.HasGuild());
-            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+                // 任务 46：信息页的副本按钮开行会副本详情：本阶段的行会副本（SeasonStageDB → GuildDuplicateDB 1 → DuplicateDB 3001）；不是会长不能开启
+                Assert.True(Stage.inst.SimulateClick(panel.TabInfo));
+                Assert.True(Stage.inst.SimulateClick(info.listBtn.GetChild("btnDungeon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
+                var detail = new MidGuildDungeonDetailView(UIMgr.Instance.GetPanel(UIDefine.GuildDungeonDetailView.name).view);
+                Assert.Equal(1, detail.tablist.numItems);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(detail.btnEnter));
+                Assert.Null(GameHarness.Next());
+                UIMgr.Instance.HidePanel(UIDefine.GuildDungeonDetailView);
+
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+                Assert.False(Singleton<GuildModel>.Instance.HasGuild());
+                UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            });
         }
 
         /// <summary>服务器的成员列表：我（职位 1；行会属性 auth 给职位 1 的权限 255）。</summary>
