@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>领地战（任务 56）：服务器的战场信息按本赛季的 TerritoryDB 行建起这块领地的战况（左右门、水晶的怪物）；
-    /// 结算推送打开 TerritoryWarResultView，显示服务器给的各项积分与击杀。</summary>
+    /// 结算推送打开 TerritoryWarResultView，显示服务器给的各项积分与击杀、这档积分的奖励（TerritoryWarPvpRewardDB）与行会奖励。</summary>
     public class TerritoryTests : System.IDisposable
     {
         public void Dispose() => World.Leave();
@@ -17,27 +17,35 @@ namespace Game.Tests
         public void WarInfoAndSettlement()
         {
             World.Enter(30);
-            GameHarness.Drain();
-
-            GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
-            TerriWarInfo war = Singleton<TerritoryModel>.Instance.TerriWarInfo;
-            Assert.Equal(6012, war.leftDoorId);
-            Assert.Equal(6013, war.rightDoorId);
-            Assert.Equal(6011, war.crystalId);
-            Assert.Equal(6014, war.shadowCrystalId);
-
-            GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_SETTLEMENT, new TerritoryWarSettlement
+            GameHarness.Clean(() =>
             {
-                TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10, MyHelpKillScore = 5, MyCrystalScore = 15, MyCollectScore = 20,
+                GameHarness.Drain();
+
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
+                TerriWarInfo war = Singleton<TerritoryModel>.Instance.TerriWarInfo;
+                Assert.Equal(6012, war.leftDoorId);
+                Assert.Equal(6013, war.rightDoorId);
+                Assert.Equal(6011, war.crystalId);
+                Assert.Equal(6014, war.shadowCrystalId);
+
+                GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_SETTLEMENT, new TerritoryWarSettlement
+                {
+                    TerritoryId = 2, Result = 1, MyKillNum = 3, MyKillScore = 10, MyHelpKillScore = 5, MyCrystalScore = 15, MyCollectScore = 20,
             });
             Assert.True(war.isOver);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryWarResultView), 100, 1));
             var mid = new MidTerritoryWarResultView(UIMgr.Instance.GetPanel(UIDefine.TerritoryWarResultView.name).view);
             Assert.Equal("3", mid.labKillNum.text);
             Assert.Equal("50", mid.labPvPScore.text);
+            // 积分 50 落在 TerritoryWarPvpRewardDB 1（TerritoryDB 的 PvpRewardId）0-99 一档：胜利的积分奖励与 TerritoryDB 的行会胜利奖励
+            Assert.Equal(0, mid.ctReward.selectedIndex);
+            Assert.Equal("5", mid.listScoreReward.GetChildAt(0).asCom.GetChild("txt_count").text);
+            Assert.Equal("30", mid.listGuildReward.GetChildAt(0).asCom.GetChild("txt_count").text);
+            UIMgr.Instance.HidePanel(UIDefine.TerritoryWarResultView);
+            });
         }
 
-        /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的
+        /// <summary>主界面的行会战条只在领地战（ctState 2）显示领地战的部分；战场的积分奖励菜单列出 TerritoryWarPvpRewardDB 的各档；战场的增益商人（NpcModule 打开 TerritoryBuffView）列出本赛季的
         /// TerritoryWarShopDB 行，买一项确认后发 C_BUY_TERRITORY_WAR_SHOP_GOODS，服务器的回复与主角属性使这一行成已买。</summary>
         [Fact]
         public void WarStripAndBuffShop()
@@ -45,52 +53,63 @@ namespace Game.Tests
             MainView main = World.Enter(level: 30);
             try
             {
-                var strip = main.view.GetChild("objTask").asCom.GetChild("objSeasonDungeon").asCom;
-                Assert.False(strip.GetChild("comFightTerriWar").internalVisible);
-                // 进领地战场（TerritoryDB 的 WarMapCode 6001），服务器推战场信息
-                // 场景载入后主界面显示，任务条换成行会战条，领地战的部分（ctState 2）
-                World.SwitchMap(new AppearMapProperty { MapCode = "6001" }, () =>
+                GameHarness.Clean(() =>
                 {
-                    DungeonTests.HeroAppears();
-                    GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
-                }, () => LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2);
-                Assert.True(Singleton<TerritoryModel>.Instance.IsInTerriWar());
-                Assert.True(strip.internalVisible);
-                Assert.True(strip.GetChild("comFightTerriWar").internalVisible);
-                Assert.False(strip.GetChild("comFightNormal").internalVisible);
-                Assert.False(strip.GetChild("comFightPrepare").internalVisible);
-                // 点左门：主角寻路去 TerritoryDB 的左门怪物处
-                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent()?.isInitFinish == true, 5)); // 主角的模型载完才能走
-                Assert.True(Stage.inst.SimulateClick(strip.GetChild("comFightTerriWar").asCom.GetChild("labLeftDoor")));
-                Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
-                Singleton<AIFindPathModel>.Instance.StopFindPath();
+                    var strip = main.view.GetChild("objTask").asCom.GetChild("objSeasonDungeon").asCom;
+                    Assert.False(strip.GetChild("comFightTerriWar").internalVisible);
+                    // 进领地战场（TerritoryDB 的 WarMapCode 6001），服务器推战场信息
+                    // 场景载入后主界面显示，任务条换成行会战条，领地战的部分（ctState 2）
+                    World.SwitchMap(new AppearMapProperty { MapCode = "6001" }, () =>
+                    {
+                        DungeonTests.HeroAppears();
+                        GameHarness.Push(ServerCmdDef.S_TERRITORY_WAR_INFO, new TerritoryWarInfo { TerritoryId = 2, DefPlayerNum = 12, AtkPlayerNum = 9, RemainTime = 600 });
+                    }, () => LoadSceneManager.Instance.sceneId == "6001" && strip.GetController("ctState").selectedIndex == 2);
+                    Assert.True(Singleton<TerritoryModel>.Instance.IsInTerriWar());
+                    Assert.True(strip.internalVisible);
+                    Assert.True(strip.GetChild("comFightTerriWar").internalVisible);
+                    Assert.False(strip.GetChild("comFightNormal").internalVisible);
+                    Assert.False(strip.GetChild("comFightPrepare").internalVisible);
+                    // 战场的积分奖励菜单：点开列出这块领地 PvpRewardId 的各档（TerritoryWarPvpRewardDB 1），每档的起始积分与奖励
+                    GComponent menu = new MidMainView(main.view).objTerriWarMenu;
+                    Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnScore")));
+                    GList rewards = menu.GetChild("listItem").asList;
+                    Assert.Equal(2, rewards.numItems);
+                    Assert.Equal("积分达到100", rewards.GetChildAt(1).asLabel.title);
+                    Assert.Equal("10", rewards.GetChildAt(1).asCom.GetChild("listReward").asList.GetChildAt(0).asCom.GetChild("txt_count").text);
+                    Assert.True(Stage.inst.SimulateClick(menu.GetChild("btnMask")));
+                    // 点左门：主角寻路去 TerritoryDB 的左门怪物处
+                    Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent()?.isInitFinish == true, 5)); // 主角的模型载完才能走
+                    Assert.True(Stage.inst.SimulateClick(strip.GetChild("comFightTerriWar").asCom.GetChild("labLeftDoor")));
+                    Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+                    Singleton<AIFindPathModel>.Instance.StopFindPath();
 
-                var gold = new ObjProperty { ObjID = World.HeroId };
-                gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
-                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
-                // 战场的增益商人（NpcListDB 60001，类型 107）在主角身旁出现，点它（NpcModule.SendNPCTell）
-                var trader = new ObjAppear { ObjID = 705, ObjType = (int)ObjType.NPC };
-                trader.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = ByteString.CopyFromUtf8("60001") });
-                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, trader);
-                Singleton<AISearchTargetModel>.Instance.OnClickChar(CharManager.Instance.GetAgentByObjId(705));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryBuffView), 100, 1));
-                var mid = new MidTerritoryBuffView(UIMgr.Instance.GetPanel(UIDefine.TerritoryBuffView.name).view);
-                Assert.Equal(2, mid.listBuff.numItems);
-                var row = mid.listBuff.GetChildAt(0).asCom;
-                Assert.Equal("100", row.GetChild("btnBuy").asButton.title);
-                GameHarness.Drain();
-                Assert.True(Stage.inst.SimulateClick(row.GetChild("btnBuy")));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
-                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
-                Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_BUY_TERRITORY_WAR_SHOP_GOODS, BuyTerWarShopGoods.Parser).GoodsId);
+                    var gold = new ObjProperty { ObjID = World.HeroId };
+                    gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
+                    GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
+                    // 战场的增益商人（NpcListDB 60001，类型 107）在主角身旁出现，点它（NpcModule.SendNPCTell）
+                    var trader = new ObjAppear { ObjID = 705, ObjType = (int)ObjType.NPC };
+                    trader.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = ByteString.CopyFromUtf8("60001") });
+                    GameHarness.Push(ServerCmdDef.OBJ_APPEAR, trader);
+                    Singleton<AISearchTargetModel>.Instance.OnClickChar(CharManager.Instance.GetAgentByObjId(705));
+                    Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TerritoryBuffView), 100, 1));
+                    var mid = new MidTerritoryBuffView(UIMgr.Instance.GetPanel(UIDefine.TerritoryBuffView.name).view);
+                    Assert.Equal(2, mid.listBuff.numItems);
+                    var row = mid.listBuff.GetChildAt(0).asCom;
+                    Assert.Equal("100", row.GetChild("btnBuy").asButton.title);
+                    GameHarness.Drain();
+                    Assert.True(Stage.inst.SimulateClick(row.GetChild("btnBuy")));
+                    Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                    Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                    Assert.Equal(1u, GameHarness.Expect(ClientCmdDef.C_BUY_TERRITORY_WAR_SHOP_GOODS, BuyTerWarShopGoods.Parser).GoodsId);
 
-                var buff = new ObjProperty { ObjID = World.HeroId };
-                buff.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_TerritoryWarBuff, ValType = 8, StrValue = ByteString.CopyFromUtf8("1") });
-                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, buff);
-                GameHarness.Push(ServerCmdDef.S_BUY_TERRITORY_WAR_SHOP_GOODS, new BuyTerWarShopGoods { GoodsId = 1, RetCode = 0 });
-                Assert.Equal(1, mid.listBuff.GetChildAt(0).asCom.GetController("cState").selectedIndex);
-                Assert.Equal(0, mid.listBuff.GetChildAt(1).asCom.GetController("cState").selectedIndex);
-                UIMgr.Instance.HidePanel(UIDefine.TerritoryBuffView);
+                    var buff = new ObjProperty { ObjID = World.HeroId };
+                    buff.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_TerritoryWarBuff, ValType = 8, StrValue = ByteString.CopyFromUtf8("1") });
+                    GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, buff);
+                    GameHarness.Push(ServerCmdDef.S_BUY_TERRITORY_WAR_SHOP_GOODS, new BuyTerWarShopGoods { GoodsId = 1, RetCode = 0 });
+                    Assert.Equal(1, mid.listBuff.GetChildAt(0).asCom.GetController("cState").selectedIndex);
+                    Assert.Equal(0, mid.listBuff.GetChildAt(1).asCom.GetController("cState").selectedIndex);
+                    UIMgr.Instance.HidePanel(UIDefine.TerritoryBuffView);
+                });
             }
             finally
             {
