@@ -197,56 +197,60 @@ namespace Game.Tests
             Arrive("1001", 0, 0);
         }
 
-        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
+        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开（野外有 MapReliveDB 的安全复活点），点安全复活发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
         public void TargetAttackDamageDeathAndRevive()
         {
             var main = new MidMainView(World.Enter().view);
-            Arrive("1002", 0, 0);
-            var appear = new ObjAppear { ObjID = 601, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // ModelDB 的模型
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_CurHp, IntValue = 100 });
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MaxHp, IntValue = 100 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-            Entity monster = CharManager.Instance.GetAgentByObjId(601);
-            Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null && monster.isInitFinish, 5)); // 头顶条，模型载完
+            GameHarness.Clean(() =>
+            {
+                Arrive("1002", 0, 0);
+                var appear = new ObjAppear { ObjID = 601, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // ModelDB 的模型
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_CurHp, IntValue = 100 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MaxHp, IntValue = 100 });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Entity monster = CharManager.Instance.GetAgentByObjId(601);
+                Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null && monster.isInitFinish, 5)); // 头顶条，模型载完
 
-            var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
-            skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
-            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
-            Assert.Same(monster, Singleton<AISearchTargetModel>.Instance.GetLockTarget());
-            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnAttack")));
-            var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
-            Assert.Equal(601u, attack.TargetID);
-            Assert.Equal(10011, attack.SkillCode);
+                var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
+                skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
+                GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+                Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
+                Assert.Same(monster, Singleton<AISearchTargetModel>.Instance.GetLockTarget());
+                Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnAttack")));
+                var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
+                Assert.Equal(601u, attack.TargetID);
+                Assert.Equal(10011, attack.SkillCode);
 
-            var hurt = new ObjHurtInfoList();
-            hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = GameHarness.ServerNowMs });
-            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
-            Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
-            Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
-            Assert.False(monster.GetComponent<ComDie>(true).isEnable);
-            GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
-            Assert.True(monster.GetComponent<ComDie>(true).isEnable);
-            Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
+                var hurt = new ObjHurtInfoList();
+                hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = GameHarness.ServerNowMs });
+                GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
+                Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
+                Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+                Assert.False(monster.GetComponent<ComDie>(true).isEnable);
+                GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
+                Assert.True(monster.GetComponent<ComDie>(true).isEnable);
+                Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
-            // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
-            var die = new ObjDie { ObjID = World.HeroId, KillerID = 601 };
-            GameHarness.Push(ServerCmdDef.OBJ_DIE, die);
-            var lethal = new ObjHurtInfoList();
-            lethal.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = World.HeroId, AttackerID = 601, SkillID = 120301, AttackIndex = 1, HpChange = -1000, CurHP = 0, MaxHP = 1000 }, ServerTick = GameHarness.ServerNowMs, IsDead = 1, DieInfo = die });
-            GameHarness.Push(ServerCmdDef.S_OBJ_HURT, lethal);
-            // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
-            var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
-            Assert.True(Stage.inst.SimulateClick(relive.btnBack));
-            Assert.Equal(5, Await(ClientCmdDef.RELIVE, PlayerRelive.Parser).Type);
-            GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 5 });
-            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
-            Arrive("1001", 0, 0); // 回城
+                // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
+                var die = new ObjDie { ObjID = World.HeroId, KillerID = 601 };
+                GameHarness.Push(ServerCmdDef.OBJ_DIE, die);
+                var lethal = new ObjHurtInfoList();
+                lethal.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = World.HeroId, AttackerID = 601, SkillID = 120301, AttackIndex = 1, HpChange = -1000, CurHP = 0, MaxHP = 1000 }, ServerTick = GameHarness.ServerNowMs, IsDead = 1, DieInfo = die });
+                GameHarness.Push(ServerCmdDef.S_OBJ_HURT, lethal);
+                // 野外（MapDB 1002 RELIVEMODE(1)）死了开复活界面；死亡动作的动画是美术（没有），CharModel 等它至多 6 秒
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
+                var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
+                Assert.Equal(3, relive.cBtnType.selectedIndex); // 野外有安全复活点（MapReliveDB 2），又能原地复活：回城、安全复活、原地复活
+                Assert.True(Stage.inst.SimulateClick(relive.btnBackSafe));
+                Assert.Equal(6, Await(ClientCmdDef.RELIVE, PlayerRelive.Parser).Type);
+                GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 6 });
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
+                Arrive("1001", 0, 0); // 回城
+            });
         }
 
         /// <summary>任务 11 技能盘：进世界时服务器的技能方案把起始技能 10101 布在第一格；按下它向锁定的怪放这个技能（发出攻击）。</summary>
