@@ -34,14 +34,14 @@ namespace Game.Tests
         /// 之后的帧里不会因前一个测试留下的钟而换日。</summary>
         public static void LoginServerTime()
         {
-            Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
+            Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = ServerNowMs, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600, KfServerId = 1 });
         }
 
         /// <summary>服务器的钟走到测试服务器钟的今天（东八区）hour:minute，如按钟点开的活动时段里。</summary>
         public static void ServerClockAt(int hour, int minute)
         {
             ulong day = (ServerNowMs / 1000 + 8 * 3600) / 86400 * 86400 - 8 * 3600;
-            Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (day + (ulong)(hour * 3600 + minute * 60)) * 1000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600 });
+            Push(ServerCmdDef.ENTER_GS_NOTIFY, new EnterGsNotify { ServerTime = (day + (ulong)(hour * 3600 + minute * 60)) * 1000, ServerOpenTime = "2026-12-01 00:00:00", TimeZoneOffset = 8 * 3600, KfServerId = 1 });
         }
 
         /// <summary>播放器启动（Program.Boot），按真实时间逐帧运行到登录界面显示（game.json 在后台读取）。</summary>
