@@ -147,48 +147,55 @@ namespace Game.Tests
         public void ServerQuestsAreTrackedPathedTurnedInAndAbandoned()
         {
             MainView main = World.Enter();
-            var all = new AllTask();
-            all.Tasks.Add(World.Task(10001, 1, 0, 3));
-            all.CanAcceptTasks.Add(World.Task(10002, 2, 0, 0));
-            GameHarness.Push(ServerCmdDef.ALL_TASK, all);
+            GameHarness.Clean(() =>
+            {
+                var all = new AllTask();
+                all.Tasks.Add(World.Task(10001, 1, 0, 3));
+                all.CanAcceptTasks.Add(World.Task(10002, 2, 0, 0));
+                all.Tasks.Add(World.Task(30001, 12, 0, 5)); // 今天的赛季事件（SeasonTaskDB：赛季第 14 天 5:00-22:00）
+                GameHarness.Push(ServerCmdDef.ALL_TASK, all);
 
-            var objTask = main.view.GetChild("objTask").asCom;
-            GList tracker = objTask.GetChild("objTaskInfo").asCom.GetChild("listTask").asList;
-            Assert.Equal(3, tracker.numItems); // 两个任务 + 悬赏条目（功能开放时加入，任务列表到来后仍在）
-            GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
-            Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
-            Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
+                var objTask = main.view.GetChild("objTask").asCom;
+                GList tracker = objTask.GetChild("objTaskInfo").asCom.GetChild("listTask").asList;
+                Assert.Equal(4, tracker.numItems); // 三个任务 + 悬赏条目（功能开放时加入，任务列表到来后仍在）
+                // 赛季事件：标题带【赛季】，倒计时到它的结束（22:00）
+                GButton seasonEvent = Enumerable.Range(0, tracker.numChildren).Select(i => tracker.GetChildAt(i).asCom.GetChild("btnTask").asButton).First(b => b.GetChild("txtTitle").text.Contains("【赛季】骷髅来袭"));
+                Assert.True(GameHarness.RunUntil(() => seasonEvent.GetChild("labTime").text?.StartsWith("剩余时间：") == true, 3));
+                GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
+                Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
+                Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
 
-            // 任务界面（追踪栏的任务页签打开）列出同样的任务
-            Assert.True(Stage.inst.SimulateClick(objTask.GetChild("tabTask")));
-            Assert.True(Stage.inst.SimulateClick(objTask.GetChild("objTaskInfo").asCom.GetChild("btnTask")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TaskView)));
-            var taskView = new MidTaskView(UIMgr.Instance.GetPanel(UIDefine.TaskView.name).view);
-            Assert.Equal("初入大陆", taskView.taskName.text);
-            Assert.Equal(4, taskView.taskList.numChildren); // 主线标题 + 两个任务 + 悬赏条目
-            UIMgr.Instance.HidePanel(UIDefine.TaskView);
+                // 任务界面（追踪栏的任务页签打开）列出同样的任务
+                Assert.True(Stage.inst.SimulateClick(objTask.GetChild("tabTask")));
+                Assert.True(Stage.inst.SimulateClick(objTask.GetChild("objTaskInfo").asCom.GetChild("btnTask")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TaskView)));
+                var taskView = new MidTaskView(UIMgr.Instance.GetPanel(UIDefine.TaskView.name).view);
+                Assert.Equal("初入大陆", taskView.taskName.text);
+                Assert.Equal(5, taskView.taskList.numChildren); // 主线标题 + 三个任务 + 悬赏条目
+                UIMgr.Instance.HidePanel(UIDefine.TaskView);
 
-            // 进度推到完成：点追踪的任务就交任务
-            var opt = new NetCmd.TaskOpt { Opt = 3, CurTask = World.Task(10001, 1, 3, 3) };
-            GameHarness.Push(ServerCmdDef.TASK_OPT, opt);
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
-            Assert.Equal(10001, GameHarness.Expect(ClientCmdDef.C_FULFIL_TASK, FulfilTask.Parser).TaskID);
-            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10001, 1, 3, 3) });
-            Assert.Equal(2, tracker.numItems);
+                // 进度推到完成：点追踪的任务就交任务
+                var opt = new NetCmd.TaskOpt { Opt = 3, CurTask = World.Task(10001, 1, 3, 3) };
+                GameHarness.Push(ServerCmdDef.TASK_OPT, opt);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
+                Assert.Equal(10001, GameHarness.Expect(ClientCmdDef.C_FULFIL_TASK, FulfilTask.Parser).TaskID);
+                GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10001, 1, 3, 3) });
+                Assert.Equal(3, tracker.numItems);
 
-            // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
-            int start = (int)(GameHarness.ServerNowMs / 1000 - 3600);
-            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10003, 2, 0, 5, start) });
-            Assert.Equal(10003, GameHarness.Expect(ClientCmdDef.C_TASK_ABANDON, FulfilTask.Parser).TaskID);
-            GameHarness.Push(ServerCmdDef.S_TASK_ABANDON, new FulfilTask { TaskID = 10003, Result = 0 });
-            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10003, 2, 0, 5, start) });
+                // 限时任务（600 秒）开始于一小时前：追踪栏显示时放弃
+                int start = (int)(GameHarness.ServerNowMs / 1000 - 3600);
+                GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10003, 2, 0, 5, start) });
+                Assert.Equal(10003, GameHarness.Expect(ClientCmdDef.C_TASK_ABANDON, FulfilTask.Parser).TaskID);
+                GameHarness.Push(ServerCmdDef.S_TASK_ABANDON, new FulfilTask { TaskID = 10003, Result = 0 });
+                GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 2, CurTask = World.Task(10003, 2, 0, 5, start) });
 
-            // 点追踪的任务：主角寻路去任务目标（主城 30, 40）
-            GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10001, 1, 0, 3) });
-            Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
-            Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
-            Singleton<AIFindPathModel>.Instance.StopFindPath();
+                // 点追踪的任务：主角寻路去任务目标（主城 30, 40）
+                GameHarness.Push(ServerCmdDef.TASK_OPT, new NetCmd.TaskOpt { Opt = 1, CurTask = World.Task(10001, 1, 0, 3) });
+                Assert.True(Stage.inst.SimulateClick(tracker.GetChildAt(0).asCom.GetChild("btnTask")));
+                Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
+                Singleton<AIFindPathModel>.Instance.StopFindPath();
+            });
         }
     }
 }
