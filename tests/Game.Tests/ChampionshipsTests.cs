@@ -77,6 +77,13 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_CHAMPIONSHIP_OPT, new ChampionshipOpt { Type = opt.Type, Team = team });
                 Assert.Equal(2, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("listTeam").asList.numItems);
                 Assert.Equal(1, UIMgr.Instance.GetPanel(UIDefine.ChampionshipsTeamView.name).view.GetChild("rewardList").asList.numItems);
+
+                // 服务器送主角进本场对决（ChampionshipDB 的副本 5101）：主界面倒计时到本阶段（十六强，20:20 起）的下一波怪，
+                // ChampionshipStageDB 阶段 2 的怪物组 1（ChampionshipMonsterDB）第二波在开赛 420 秒后
+                World.SwitchMap(new AppearMapProperty { MapCode = "5002_5101", MapName = "锦标赛" }, DungeonTests.HeroAppears, () => Singleton<ChampionshipsModel>.Instance.IsBattle());
+                GButton stageTime = main.view.GetChild("btnChampionStage").asButton;
+                Assert.True(GameHarness.RunUntil(() => stageTime.visible && !string.IsNullOrEmpty(stageTime.title), 3));
+                Assert.Equal(Singleton<ChampionshipsModel>.Instance.GetStageBeginTime(EnumChampionStage.RoundSixTeen) + 420, Singleton<ChampionshipsModel>.Instance.GetNextRefMonsterTime());
             });
         }
     }
