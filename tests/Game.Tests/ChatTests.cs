@@ -94,13 +94,23 @@ namespace Game.Tests
             Assert.Equal("卖外挂", mid.inputChat.text);
             mid.inputChat.text = "";
 
-            // 系统消息：走马灯公告
-            var notice = new ChatInfo { ChatType = (int)ChatType.System, ChatMsg = "停服维护", ChatAnnexe = sep, Presys = 1 };
-            GameHarness.Push(ServerCmdDef.CHAT_MSG, notice);
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
-            var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
-            Assert.True(GameHarness.RunFramesUntil(() => tip.text == "停服维护", 300, 2));
-            UIMgr.Instance.HidePanel(UIDefine.ServerNoticeView);
+            GameHarness.Clean(() =>
+            {
+                // 系统消息：走马灯公告，内容是 PromptDB 的 1 号填上服务器给的参数（玩家名、地图）
+                var notice = new ChatInfo { ChatType = (int)ChatType.System, MsgID = 1, ChatAnnexe = sep, Presys = 1 };
+                notice.ArgList.Add(new[] { "0", "amy", "3", "1001" });
+                GameHarness.Push(ServerCmdDef.CHAT_MSG, notice);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ServerNoticeView)));
+                var tip = View(UIDefine.ServerNoticeView).GetChild("objTip").asCom.GetChild("title");
+                Assert.True(GameHarness.RunFramesUntil(() => tip.text == "amy在主城击败了世界首领", 300, 2));
+                // 服务器的提示码：NewPromptDB 的 1000102 填上参数，走马灯播出
+                var code = new GeneralCode { Code = 1000102, ChatType = 9 };
+                code.ParamList.Add(new GeneralCodeParam { ParamType = 0, Param = "amy" });
+                code.ParamList.Add(new GeneralCodeParam { ParamType = 11, Param = "1" });
+                GameHarness.Push(ServerCmdDef.S_GENERAL_SERVER_CODE_NEW, code);
+                Assert.True(GameHarness.RunFramesUntil(() => tip.text == "amy的行会占领了黑石要塞", 600, 2));
+                UIMgr.Instance.HidePanel(UIDefine.ServerNoticeView);
+            });
         }
 
         /// <summary>在世界里点聊天行的头像：玩家名片请求角色信息，回包后列出操作，屏蔽确认后发拉黑请求。</summary>
