@@ -48,13 +48,13 @@ namespace Game.Tests
             Assert.Equal(MapPointCom.CtType.Invade3, point.GetPointType(ObjType.Monster, "30013")); // 类型 3
         }
 
-        /// <summary>领地战的开放时间取 FunctionUnlockDB 100028 的开放天（赛季表没有它的行时）。</summary>
+        /// <summary>领地战的开放时间取本赛季 SeasonFunctionUnlockDB 里 100028 的赛季天（第 4 天，从赛季开始算）。</summary>
         [Fact]
         public void TerriWarOpensOnItsUnlockDay()
         {
             World.Enter();
-            var row = (FunctionUnlockMeta)DaoManager.Instance.Query(DBName.FunctionUnlockDB, 100028);
-            Assert.Equal(TimeManager.Instance.GetServerOpenDayTime() + (row.OpenDay - 1) * 86400, Singleton<TerritoryModel>.Instance.GetTerriWarFunOpenTime());
+            var row = (SeasonFunctionUnlockMeta)DaoManager.Instance.Query(DBName.SeasonFunctionUnlockDB, SeasonFunctionUnlockDao.ConvertId(1, 100028));
+            Assert.Equal((int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime() + (row.SeasonDay - 1) * 86400, Singleton<TerritoryModel>.Instance.GetTerriWarFunOpenTime());
         }
     }
 
