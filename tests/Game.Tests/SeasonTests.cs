@@ -30,6 +30,22 @@ namespace Game.Tests
                 Assert.Equal(2, worldEvent.GetChild("listReward").asList.numItems);
                 Assert.Equal(3, season.listTerri.numItems);
                 GameHarness.Expect(ClientCmdDef.C_QRY_SEASON_INFO, SeasonInfo.Parser); // 无包体的请求
+                // 最后一阶段还没到：点它只提示，仍选着本阶段；新赛季预览打开 SeasonNewSeasonView
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(season.stageList.GetChildAt(1)));
+                Assert.Equal(0, season.stageList.selectedIndex);
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(season.btnShowPreview));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonNewSeasonView), 100, 1));
+                UIMgr.Instance.HidePanel(UIDefine.SeasonNewSeasonView);
+                // 服务器给了主角这个事件的任务：前往关上赛季界面，主角去做它（寻路到任务目标），再从菜单打开赛季
+                var all = new AllTask();
+                all.Tasks.Add(World.Task(30001, 12, 0, 5));
+                GameHarness.Push(ServerCmdDef.ALL_TASK, all);
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(season.comNormal.GetChild("btnGo")));
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.SeasonView));
+                Assert.Equal(AIData.EnumFindPathState.FindIng, Singleton<AIFindPathModel>.Instance.GetIsFinding());
+                Singleton<AIFindPathModel>.Instance.StopFindPath();
+                BagTests.OpenFromMenu(main, EnumFunctionId.Season);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.SeasonView), 100, 1));
 
                 Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabMilitaryRank"))); // 军衔页签
                 Assert.Equal(1, mid.ctPage.selectedIndex);
