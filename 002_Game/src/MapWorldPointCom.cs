@@ -228,7 +228,7 @@ public class MapWorldPointCom : GButton
         if (!Singleton<TerritoryModel>.Instance.GetIsTerriOpen(territoryMeta, out leftOpenTime))
         {
             string content = LanguageManager.GetFormat("TerriTory_24", territoryMeta.TerritoryLv,
-                    Singleton<TimeManager>.Instance.GetCountdownTime2(leftOpenTime));
+                    Singleton<TimeManager>.Instance.GetCountdownTime2(leftOpenTime, false));
             Singleton<ToolManager>.Instance.ShowCheck(temp_mapMeta.MapName, content, null, null, UIParamTipCheck.CtType.OnlyOk, "", "", 0, UIParamTipCheck.KeepType.Cancel, "");
             relatedController.selectedIndex = relatedController.previousIndex;
             return;

@@ -310,7 +310,7 @@ public class TerriInfoView : UIViewBase
             {
                 _kaihuangTimer = (Timer) Singleton<TimeManager>.Instance.StartTimer(
                     remainTime - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1, OnKaiHuangTimer, true, "");
-                var timeStr = Singleton<TimeManager>.Instance.GetCountdownTime2(remainTime);
+                var timeStr = Singleton<TimeManager>.Instance.GetCountdownTime2(remainTime, false);
                 liveStr = LanguageManager.GetZFormat("TerriTory_28", curTerritory.TerritoryName, timeStr);
             }
             else

@@ -771,7 +771,7 @@ public class TimeManager : Singleton<TimeManager>
     /// <summary>
     /// 获取时间差描述（返回如 2小时23分钟而不是 02:23）
     /// </summary>
-    public string GetCountdownTime2(int time, bool isLeftTime = false)
+    public string GetCountdownTime2(int time, bool isLeftTime = true)
     {
         string str = "";
         int CountTime = isLeftTime ? time : time - ServerTimeSecInt;

@@ -161,6 +161,7 @@ namespace Game.Tests
                 // 赛季事件：标题带【赛季】，倒计时到它的结束（22:00）
                 GButton seasonEvent = Enumerable.Range(0, tracker.numChildren).Select(i => tracker.GetChildAt(i).asCom.GetChild("btnTask").asButton).First(b => b.GetChild("txtTitle").text.Contains("【赛季】骷髅来袭"));
                 Assert.True(GameHarness.RunUntil(() => seasonEvent.GetChild("labTime").text?.StartsWith("剩余时间：") == true, 3));
+                Assert.Contains("小时", seasonEvent.GetChild("labTime").text); // 计时器给的是剩下的秒数（测试服务器的钟 14:00 起，还有八个来小时）
                 GButton first = tracker.GetChildAt(0).asCom.GetChild("btnTask").asButton;
                 Assert.Contains("初入大陆", first.GetChild("txtTitle").text);
                 Assert.Contains("击败骷髅兵(0/3)", first.GetChild("txtDes").text);
