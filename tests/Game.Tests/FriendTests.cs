@@ -53,52 +53,60 @@ namespace Game.Tests
         public void FriendViewListsFriendsFindsAndAcceptsApplies()
         {
             MainView main = World.Enter();
-            GameHarness.Drain();
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Drain();
 
-            Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("btnFriend")));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
-            Assert.Equal((uint)FriendRelationType.BestFriend, GameHarness.Expect(ClientCmdDef.C_RELATION_INFO, RelationInfo.Parser).RelationType);
-            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
-            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.Black, "dan"));
-            var best = new MidFriendBestFriendSubView(new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view).viewBest);
-            var cells = best.listInfo.GetChildren().Cast<GComponent>().ToList();
-            // 好友组展开（组头、两个好友），黑名单组收起（组头）
-            Assert.Equal(4, cells.Count);
-            Assert.Equal("2/" + Singleton<FriendModel>.Instance.GetMaxCount(FriendRelationType.BestFriend), cells[0].GetChild("labListCount").text);
-            Assert.Equal(new[] { "amy", "ann" }, cells.Skip(1).Take(2).Select(c => c.GetChild("labName").text).OrderBy(n => n));
-            Assert.StartsWith("1/", cells[3].GetChild("labListCount").text);
+                Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("btnFriend")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
+                Assert.Equal((uint)FriendRelationType.BestFriend, GameHarness.Expect(ClientCmdDef.C_RELATION_INFO, RelationInfo.Parser).RelationType);
+                GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
+                GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.Black, "dan"));
+                var best = new MidFriendBestFriendSubView(new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view).viewBest);
+                var cells = best.listInfo.GetChildren().Cast<GComponent>().ToList();
+                // 好友组展开（组头、两个好友），黑名单组收起（组头）
+                Assert.Equal(4, cells.Count);
+                Assert.Equal("2/" + Singleton<FriendModel>.Instance.GetMaxCount(FriendRelationType.BestFriend), cells[0].GetChild("labListCount").text);
+                Assert.Equal(new[] { "amy", "ann" }, cells.Skip(1).Take(2).Select(c => c.GetChild("labName").text).OrderBy(n => n));
+                Assert.StartsWith("1/", cells[3].GetChild("labListCount").text);
+                // 还没选好友：聊天的空布局（cUi 0）藏起要选中的人的按钮；点一个好友，聊天页显出来
+                var chat = new MidFriendChatSubView(new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view).viewChat);
+                Assert.False(chat.btnSend.touchReachable || chat.btnClear.touchReachable || chat.btnAdd.touchReachable);
+                Assert.True(Stage.inst.SimulateClick(cells[1]));
+                Assert.True(chat.btnSend.touchReachable && chat.btnClear.touchReachable);
 
-            Assert.True(Stage.inst.SimulateClick(best.btnAdd));
-            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendFindView)));
-            var find = new MidFriendFindView(UIMgr.Instance.GetPanel(UIDefine.FriendFindView.name).view);
-            GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "bob"));
-            Assert.Equal(1, find.listAdd.numItems);
-            Assert.True(best.btnAdd.GetChild("redPoint").visible); // 申请列表有人：好友页的加好友按钮亮（16，FriendModel 登记的申请键）
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(find.listAdd.GetChildAt(0).asCom.GetChild("btnYes")));
-            AddRelation ack = GameHarness.Expect(ClientCmdDef.C_ACK_RELATION, AddRelation.Parser);
-            Assert.Equal("bob", ack.RelationList[0].PlayerName);
-            Assert.Equal((int)EnumTicketStatus.Ticket_Agree, ack.Status);
+                Assert.True(Stage.inst.SimulateClick(best.btnAdd));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendFindView)));
+                var find = new MidFriendFindView(UIMgr.Instance.GetPanel(UIDefine.FriendFindView.name).view);
+                GameHarness.Push(ServerCmdDef.S_ADD_RELATION, Add(FriendRelationType.ApplyList, "bob"));
+                Assert.Equal(1, find.listAdd.numItems);
+                Assert.True(best.btnAdd.GetChild("redPoint").visible); // 申请列表有人：好友页的加好友按钮亮（16，FriendModel 登记的申请键）
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(find.listAdd.GetChildAt(0).asCom.GetChild("btnYes")));
+                AddRelation ack = GameHarness.Expect(ClientCmdDef.C_ACK_RELATION, AddRelation.Parser);
+                Assert.Equal("bob", ack.RelationList[0].PlayerName);
+                Assert.Equal((int)EnumTicketStatus.Ticket_Agree, ack.Status);
 
-            ((GTextInput)find.inputFindName).SimulateInput("cat");
-            Assert.True(Stage.inst.SimulateClick(find.btnFind));
-            Assert.Equal("cat", GameHarness.Expect(ClientCmdDef.C_RELATION_FIND, RelationData.Parser).PlayerName);
-            GameHarness.Push(ServerCmdDef.S_RELATION_FIND, new RelationData { PlayerName = "cat", PlayerID = 60, Level = 20, Job = 1, Sex = 1 });
-            Assert.Equal(1, find.listFind.numItems);
-            Assert.Equal("cat", find.listFind.GetChildAt(0).asCom.GetChild("labName").text);
-            Assert.True(Stage.inst.SimulateClick(find.listFind.GetChildAt(0).asCom.GetChild("btnAdd")));
-            AddRelation apply = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
-            Assert.Equal((int)FriendRelationType.ApplyList, apply.RelationType);
-            Assert.Equal("cat", apply.RelationList[0].PlayerName);
-            UIMgr.Instance.HidePanel(UIDefine.FriendFindView);
+                ((GTextInput)find.inputFindName).SimulateInput("cat");
+                Assert.True(Stage.inst.SimulateClick(find.btnFind));
+                Assert.Equal("cat", GameHarness.Expect(ClientCmdDef.C_RELATION_FIND, RelationData.Parser).PlayerName);
+                GameHarness.Push(ServerCmdDef.S_RELATION_FIND, new RelationData { PlayerName = "cat", PlayerID = 60, Level = 20, Job = 1, Sex = 1 });
+                Assert.Equal(1, find.listFind.numItems);
+                Assert.Equal("cat", find.listFind.GetChildAt(0).asCom.GetChild("labName").text);
+                Assert.True(Stage.inst.SimulateClick(find.listFind.GetChildAt(0).asCom.GetChild("btnAdd")));
+                AddRelation apply = GameHarness.Expect(ClientCmdDef.C_REQ_RELATION, AddRelation.Parser);
+                Assert.Equal((int)FriendRelationType.ApplyList, apply.RelationType);
+                Assert.Equal("cat", apply.RelationList[0].PlayerName);
+                UIMgr.Instance.HidePanel(UIDefine.FriendFindView);
 
-            // 最近页签，再点它的陌生人页签：列出陌生人
-            GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.StrangerList, "eve", "fay"));
-            var view = new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view);
-            Assert.True(Stage.inst.SimulateClick(view.btnTab1));
-            var recently = new MidFriendRecentlySubView(view.viewRecently);
-            Assert.True(Stage.inst.SimulateClick(recently.btnTab2));
-            Assert.Equal(2, recently.listInfo.numItems);
+                // 最近页签，再点它的陌生人页签：列出陌生人
+                GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.StrangerList, "eve", "fay"));
+                var view = new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view);
+                Assert.True(Stage.inst.SimulateClick(view.btnTab1));
+                var recently = new MidFriendRecentlySubView(view.viewRecently);
+                Assert.True(Stage.inst.SimulateClick(recently.btnTab2));
+                Assert.Equal(2, recently.listInfo.numItems);
+            });
         }
     }
 }

@@ -198,11 +198,11 @@ namespace Game.Tests
             {
                 GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 1));
                 MeAsLeader();
-                // 服务器的申请列表：玩家号 → [职业, 等级, 战力, 过期时间, 名字, 性别, 发型]
+                // 服务器的申请列表：玩家号 → [职业, 等级, 战力, 过期时间, 名字, 性别, 发型]（客是女法师：头像查 CharacterCreationDB 22）
                 long expire = (long)(GameHarness.ServerNowMs / 1000) + 3600;
                 GameHarness.Push(ServerCmdDef.S_NEWGUILD_APPLYINFO_NTF, new NewGuildApplyInfo
                 {
-                    ApplyInfo = "{\"8001\":[1,30,5000," + expire + ",\"他\",1,1],\"8002\":[2,28,4000," + expire + ",\"客\",1,1]}",
+                    ApplyInfo = "{\"8001\":[1,30,5000," + expire + ",\"他\",1,1],\"8002\":[2,28,4000," + expire + ",\"客\",2,1]}",
                 });
                 GameHarness.Drain();
                 var panel = OpenMyGuild(main);

@@ -84,6 +84,7 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_MEAIL_DELETE, deleted);
                 Assert.Equal(0, mid.MailList.numItems);
                 Assert.Equal(1, mid.showC.selectedIndex);
+                Assert.False(mid.getBtn.touchReachable); // 没有邮件的空布局（showC 1）藏起领取按钮
             });
         }
     }

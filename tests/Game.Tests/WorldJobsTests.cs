@@ -244,6 +244,7 @@ namespace Game.Tests
                 Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ReliveView), 10));
                 var relive = new MidReliveView(UIMgr.Instance.GetPanel(UIDefine.ReliveView.name).view);
                 Assert.Equal(3, relive.cBtnType.selectedIndex); // 野外有安全复活点（MapReliveDB 2），又能原地复活：回城、安全复活、原地复活
+                Assert.Equal((true, true, false), (relive.btnBack.touchReachable, relive.btnRelive.touchReachable, relive.btnTeamMeb.touchReachable)); // 组队复活只在挑战图（页 4）
                 Assert.True(Stage.inst.SimulateClick(relive.btnBackSafe));
                 Assert.Equal(6, Await(ClientCmdDef.RELIVE, PlayerRelive.Parser).Type);
                 GameHarness.Push(ServerCmdDef.RELIVE_ACK, new PlayerRelive { Ret = 0, ObjID = World.HeroId, Type = 6 });
