@@ -199,7 +199,7 @@ namespace Game.Tests
 
         /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
-        public void TargetAttackDamageDeathAndRevive()
+        public void TargetAttackDamageDeathAndRevive() => GameHarness.Clean(() =>
         {
             var main = new MidMainView(World.Enter().view);
             Arrive("1002", 0, 0);
@@ -247,11 +247,11 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveView));
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 601 });
             Arrive("1001", 0, 0); // 回城
-        }
+        });
 
         /// <summary>任务 11 技能盘：进世界时服务器的技能方案把起始技能 10101 布在第一格；按下它向锁定的怪放这个技能（发出攻击）。</summary>
         [Fact]
-        public void SkillPadButtonCastsItsDeployedSkill()
+        public void SkillPadButtonCastsItsDeployedSkill() => GameHarness.Clean(() =>
         {
             var main = new MidMainView(World.Enter().view);
             var appear = new ObjAppear { ObjID = 611, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
@@ -280,7 +280,7 @@ namespace Game.Tests
             Assert.Equal(10101, attack.SkillCode);
             Assert.Equal(611u, attack.TargetID);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
-        }
+        });
 
         /// <summary>任务 77 别的玩家：主城里出现每个职业、每个性别的玩家（默认外貌取自 AppearanceInitDB），逐个载完模型；之后出现的怪也载完。</summary>
         [Fact]
@@ -451,13 +451,15 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
-        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。</summary>
+        /// <summary>任务 10 与 77：拿着战斧（20011，外观 1101 是斧）的主角站着，待一会儿播休闲动作；挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，
+        /// 每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
-        public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
+        public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight() => GameHarness.Clean(() =>
         {
-            var main = new MidMainView(World.Enter().view);
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
             Entity hero = CharManager.Instance.GetHeroAgent();
             Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+            Assert.True(GameHarness.RunFramesUntil(() => hero.GetComponent<ComAction>().GetCurActionType() == EnumActionType.Play, 1000)); // 站 8 到 12 秒
             UnityEngine.Vector3 start = hero.GetPos();
             MonoSingleton<AIManager>.Instance.StartAutoFight();
             GameHarness.Drain();
@@ -468,6 +470,7 @@ namespace Game.Tests
             GameHarness.RunFramesUntil(() => !MonoSingleton<AIManager>.Instance.IsAutoFighting() && hero.GetComponent<ComMove>().isEnable && hero.GetPos().x > start.x, 50);
             Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
             Assert.True(hero.GetComponent<ComMove>().isEnable);
+            Assert.Equal(EnumActionType.Run, hero.GetComponent<ComAction>().GetCurActionType());
             Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
             Assert.True(hero.GetPos().x > start.x);
             Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
@@ -481,13 +484,14 @@ namespace Game.Tests
             Stage.inst.SimulateRelease();
             GameHarness.RunFramesUntil(() => false, 2);
             Assert.False(hero.GetComponent<ComMove>().isEnable);
-        }
+        });
 
-        /// <summary>任务 10 骑乘：有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，再点则发出下马。</summary>
+        /// <summary>任务 10、33 与 77 骑乘：拿着战斧、有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，
+        /// 骑着站一会儿播休闲动作、摇杆走；再点则发出下马。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
-        public void RideButtonMountsTheDefaultMountAndDismounts()
+        public void RideButtonMountsTheDefaultMountAndDismounts() => GameHarness.Clean(() =>
         {
-            var main = new MidMainView(World.Enter().view);
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
             var mounts = new RidingData { BookLevel = 1 };
             mounts.RidingMap.Add(2, new OneRiding { Level = 1 });
             GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, mounts);
@@ -499,18 +503,20 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_RIDING_RIDE_ACK, new RidingOpt { Ret = 0, Id = 2 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 2));
             Assert.Equal(2, hero.GetComponent<ComPlayer>().GetRidingId());
+            IdleAndWalk(main, hero);
 
             Assert.True(Stage.inst.SimulateClick(ride));
             Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_RIDING_UNRIDE, RidingOpt.Parser).Id);
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
             Assert.Equal(0, hero.GetComponent<ComPlayer>().GetRidingId());
-        }
+        });
 
-        /// <summary>任务 10 滑翔：穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，再点发出降落。</summary>
+        /// <summary>任务 10、32 与 77 滑翔：拿着战斧、穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，
+        /// 飞着停一会儿播休闲动作、摇杆飞；再点发出降落。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
-        public void RideButtonFliesWithTheWornWingAndLands()
+        public void RideButtonFliesWithTheWornWingAndLands() => GameHarness.Clean(() =>
         {
-            var main = new MidMainView(World.Enter().view);
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
             var wings = new WingData();
             wings.WingMap.Add(11, new OneWing { Level = 1 });
             wings.FrequentlyUsed.Add(11);
@@ -524,13 +530,14 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WING_FLY_ACK, new INT { IntValue = 0 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 1));
             Assert.True(hero.GetComponent<ComPlayer>().IsGetFlying());
+            IdleAndWalk(main, hero);
 
             Assert.True(Stage.inst.SimulateClick(ride));
             Assert.True(Sent(ClientCmdDef.C_WING_LAND));
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 0));
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
             GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
-        }
+        });
 
         /// <summary>任务 78 自动吃药：挂机设置的药品页给第一格（血量 90% 以下）选上背包里的药水；主角掉血到一半，挂机循环用掉一瓶（USE_ITEM 那格药水）。</summary>
         [Fact]
@@ -607,6 +614,20 @@ namespace Game.Tests
             }, () => CharManager.Instance.GetHeroAgent() != null);
             UIMgr.Instance.HidePanel(UIDefine.LoadingView);
             GameHarness.Drain();
+        }
+
+        /// <summary>主角站到播出休闲动作（站 8 到 12 秒），再按住摇杆向右拖几帧（跑），松开停下。</summary>
+        private static void IdleAndWalk(MidMainView main, Entity hero)
+        {
+            ComAction action = hero.GetComponent<ComAction>();
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Play, 1000));
+            GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+            Assert.True(Stage.inst.SimulatePress(pad));
+            UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Run, 50));
+            Stage.inst.SimulateRelease();
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Idle, 50));
         }
 
         /// <summary>服务器改主角的一个属性。</summary>
