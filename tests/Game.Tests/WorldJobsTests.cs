@@ -138,14 +138,24 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.MapView);
         }
 
-        /// <summary>任务 15：小地图的传送按钮打开 TransmitView（ConveyDB 的城市）；点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
+        /// <summary>任务 15：小地图的传送按钮打开 TransmitView：世界页签（ConveyDB 的城市）之后是本赛季的两个区域页签（ConveyAreaDB），各列出本区域的传送点；
+        /// 回世界页签点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
         [Fact]
-        public void TransmitViewAndPortalSwitchMaps()
+        public void TransmitViewAndPortalSwitchMaps() => GameHarness.Clean(() =>
         {
             var main = new MidMainView(World.Enter().view);
             Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("transfer")));
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TransmitView)));
             var transmit = new MidTransmitView(UIMgr.Instance.GetPanel(UIDefine.TransmitView.name).view);
+            Assert.Equal(3, transmit.areaList.numItems);
+            foreach (var (tab, area, point) in new[] { (1, "北境", "监狱"), (2, "南境", "野外营地") })
+            {
+                Assert.Equal(area, transmit.areaList.GetChildAt(tab).asCom.GetChild("title").text);
+                Assert.True(Stage.inst.SimulateClick(transmit.areaList.GetChildAt(tab)));
+                Assert.Equal(1, transmit.transmitList.numItems);
+                Assert.Equal(point, transmit.transmitList.GetChildAt(0).asCom.GetChild("title").text);
+            }
+            Assert.True(Stage.inst.SimulateClick(transmit.areaList.GetChildAt(0)));
             Assert.Equal(2, transmit.transmitList.numItems);
             var field = transmit.transmitList.GetChildAt(1).asCom;
             Assert.Equal("野外", field.GetChild("title").text);
@@ -160,7 +170,7 @@ namespace Game.Tests
             Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
             Arrive("1001", 0, 0);
             Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
-        }
+        });
 
         /// <summary>任务 15 翅膀航线：点野外的翅膀祭坛（NpcListDB 20003，类型 110）打开 WingAltarView，列出从它起飞的两条航线（WingFlyRouteDB）；
         /// 穿着翅膀点前往，起飞条走完发出定点飞行；服务器应答后主角沿航线飞，落在终点（WingFlyPointDB 3）。</summary>
