@@ -14,7 +14,7 @@ namespace Game.Tests
         public void Dispose() => World.Leave();
 
         [Fact]
-        public void WorkshopPutsInABoxAndSpeedsUp()
+        public void WorkshopPutsInABoxAndSpeedsUp() => GameHarness.Clean(() =>
         {
             MainView main = World.Enter(10);
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
@@ -53,7 +53,20 @@ namespace Game.Tests
             // 点空槽：选宝箱放入
             Assert.True(Stage.inst.SimulateClick(boxes.GetChildAt(1)));
             Assert.True(mid.selectBox.visible);
-            Assert.Equal(1, mid.selectBox.GetChild("hasBoxList").asList.numItems);
+            GList has = mid.selectBox.GetChild("hasBoxList").asList;
+            Assert.Equal(1, has.numItems);
+            // 选中的宝箱展开奖励预览：它的掉落组（道具 TypeValue 的 1，DropCommonDB）分两组，必得的一组（万分比）与按权重二选一的一组
+            GList groups = has.GetChildAt(0).asCom.GetChild("rewardPreview").asCom.GetChild("rewardList").asList;
+            Assert.Equal(2, groups.numItems);
+            Assert.Equal("100%", groups.GetChildAt(0).asCom.GetChild("list").asList.GetChildAt(0).asCom.GetChild("rateText").text);
+            GList second = groups.GetChildAt(1).asCom.GetChild("list").asList;
+            Assert.Equal(new[] { "30%", "70%" }, new[] { second.GetChildAt(0).asCom.GetChild("rateText").text, second.GetChildAt(1).asCom.GetChild("rateText").text });
+            // 宝箱的提示同样列出两组
+            Assert.True(Stage.inst.SimulateClick(has.GetChildAt(0).asCom.GetChild("itemCom")));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView));
+            var tip = new MidTipsItemView(UIMgr.Instance.GetPanel(UIDefine.TipsItemView.name).view);
+            Assert.Equal(2, tip.itemTip.GetChild("rewardPreview").asCom.GetChild("rewardList").asList.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
             Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
             TreasureWorkshopOpt put = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
             Assert.Equal((EnumTreasorOp.InsertItem, 2, 941u), (put.Opt, put.Id, put.ObjID));
@@ -77,6 +90,6 @@ namespace Game.Tests
             Assert.Equal((7, 1), (refresh.Opt, refresh.Id));
             UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
             GameHarness.Frame();
-        }
+        });
     }
 }
