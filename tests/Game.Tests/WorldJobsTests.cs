@@ -34,9 +34,9 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 1000));
         }
 
-        /// <summary>任务 14 与 10：点小地图打开 MapView，本地图列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
+        /// <summary>任务 14 与 10：点小地图打开 MapView，本地图标出本图的两个地点（MiniMapPointDB），列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
         [Fact]
-        public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere()
+        public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere() => GameHarness.Clean(() =>
         {
             var main = new MidMainView(World.Enter().view);
             Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5)); // 主角的模型载完才能走
@@ -44,6 +44,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
 
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+            GComponent dups = ((MapMsgAreaCom)map.bigMap.GetChild("mapArea")).mapItemCom.GetChild("objDups").asCom;
+            var points = dups.GetChildren().OfType<MapDupPointCom>().Where(p => p.visible).Select(p => p.GetChild("dupSpPoint").asLabel.title);
+            Assert.Equal(new System.Collections.Generic.HashSet<string> { "铁匠铺", "训练场" }, points.ToHashSet());
             var tree = (GTree)map.bigMap.GetChild("msgListView").asCom.GetChild("msgList");
             MapMsgItemCom npcRow = null;
             for (int i = 0; i < tree.numChildren; i++)
@@ -64,7 +67,7 @@ namespace Game.Tests
 
             UIMgr.Instance.HidePanel(UIDefine.MapView);
             Singleton<AIFindPathModel>.Instance.StopFindPath();
-        }
+        });
 
         /// <summary>任务 14 分享位置：本地图上按下分享，玩家点在地图图片上（屏幕上的一点）；那里场景的地面高度（空场景的占位地面）有效，MapSharePosView 打开，带上这个位置。</summary>
         [Fact]
