@@ -210,7 +210,8 @@ namespace Game.Tests
             Arrive("1001", 0, 0);
         }
 
-        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
+        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血，怪头顶喊出开战的话、死时喊出临死的话（MonsterTalkDB）；
+        /// 主角被杀，复活界面打开，点回城发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
         public void TargetAttackDamageDeathAndRevive() => GameHarness.Clean(() =>
         {
@@ -240,9 +241,11 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
             Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
             Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+            Assert.True(Talks("活人的气息！"));
             Assert.False(monster.GetComponent<ComDie>(true).isEnable);
             GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
             Assert.True(monster.GetComponent<ComDie>(true).isEnable);
+            Assert.True(Talks("我还会回来的……"));
             Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
             // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
@@ -673,6 +676,13 @@ namespace Game.Tests
                 if (GameHarness.Next()?.id == id) return true;
             }
             return false;
+        }
+
+        /// <summary>场景层里一个头顶条的说话框显示着 text。</summary>
+        private static bool Talks(string text)
+        {
+            GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.Scene);
+            return Enumerable.Range(0, layer.numChildren).Select(i => layer.GetChildAt(i).asCom?.GetChild("talkCom")).Any(t => t != null && t.visible && t.asCom.GetChild("txtTalk").text == text);
         }
 
         /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
