@@ -342,11 +342,15 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView));
         }
 
-        /// <summary>任务 13 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。</summary>
+        /// <summary>任务 13、16 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。
+        /// 接着的对话以任务动作开头（TaskActionDB 1，进行中的委托 10002）：它一句、主角一句，点遮罩翻过，最后列出动作的按钮，点了发出 NPC 命令。</summary>
         [Fact]
-        public void NpcTapOpensDialogWhoseShopFunctionGoesToTheServer()
+        public void NpcTapOpensDialogWhoseShopFunctionGoesToTheServer() => GameHarness.Clean(() =>
         {
             World.Enter();
+            var tasks = new AllTask();
+            tasks.Tasks.Add(World.Task(10002, 2, 0, 3));
+            GameHarness.Push(ServerCmdDef.ALL_TASK, tasks);
             var appear = new ObjAppear { ObjID = 701, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
             appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
             GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
@@ -366,8 +370,20 @@ namespace Game.Tests
 
             GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DialogView));
+
+            GameHarness.Push(ServerCmdDef.NPC_TELL, new NpcCommand { ObjID = 701, StrCommand = "$委托:DoAction&1@接下:acceptaction&1\n@离开:exit" });
+            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DialogView), 5));
+            Assert.True(GameHarness.RunUntil(() => dialog.talkContent.text.StartsWith("城里的骷髅越来越多了"), 5));
+            Assert.True(Stage.inst.SimulateClick(dialog.btnMask));
+            Assert.StartsWith("交给我吧。", dialog.talkContent.text);
+            Assert.Equal(1, dialog.listCmds.numItems);
+            Assert.Equal("接下委托", dialog.listCmds.GetChildAt(0).asButton.title.TrimEnd());
+            Assert.True(Stage.inst.SimulateClick(dialog.listCmds.GetChildAt(0)));
+            Assert.Equal("acceptaction&1", Await(ClientCmdDef.NPC_COMMAND, NpcCommand.Parser).StrCommand);
+            GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
-        }
+            Singleton<TaskModule>.Instance.Clear();
+        });
 
         /// <summary>进世界，点主界面的挂机，挂机条上的战斗设置打开 AutoAttackView。</summary>
         internal static MidAutoAttackView OpenAutoAttackView()
