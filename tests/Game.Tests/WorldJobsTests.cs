@@ -142,7 +142,8 @@ namespace Game.Tests
         }
 
         /// <summary>任务 15：小地图的传送按钮打开 TransmitView：世界页签（ConveyDB 的城市）之后是本赛季的两个区域页签（ConveyAreaDB），各列出本区域的传送点；
-        /// 回世界页签点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
+        /// 回世界页签点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现），野外立着它的空气墙（MapDynamicBlockDB 1），服务器再立起、撤下一道阻挡（2）；
+        /// 踩上野外的传送门发出进门请求，服务器送回主城。</summary>
         [Fact]
         public void TransmitViewAndPortalSwitchMaps() => GameHarness.Clean(() =>
         {
@@ -167,6 +168,11 @@ namespace Game.Tests
 
             Arrive("1002", 100000, 0);
             Assert.Equal("1002", Singleton<MapModel>.Instance.mapCode);
+            Assert.True(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 80f))); // 走不进空气墙（ComMove 按它挡住）
+            GameHarness.Push(ServerCmdDef.S_OBSTACLE_APPEAR, new ObstacleAppear { Id = "2", Type = 1 });
+            Assert.True(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 70f)));
+            GameHarness.Push(ServerCmdDef.S_OBSTACLE_APPEAR, new ObstacleAppear { Id = "2", Type = 2 });
+            Assert.False(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 70f)));
             Entity portal = Assert.Single(CharManager.Instance.GetDictMapTrans().Values); // 野外回主城的门
             GameHarness.RunFramesUntil(() => false, 10); // 门每 10 帧看一次主角：先看到它在门外
             CharManager.Instance.GetHeroAgent().SetPos(portal.GetPos()); // 主角走到门上

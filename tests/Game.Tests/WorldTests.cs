@@ -26,9 +26,8 @@ namespace Game.Tests
 
             Assert.True(GameHarness.RunFramesUntil(() => monster.isInitFinish, 300));
             GameHarness.Push(ServerCmdDef.OBJ_MOVE, new ObjMove { ObjID = 501, MoveType = (int)EnumMoveType.RUN, NewX = 150000, NewY = 200000 });
-            AudioEffect Run() => System.Array.Find(AudioManager.Instance.GetComponentsInChildren<AudioEffect>(), a => a.IsSamePath("Audio/monster/m3001_run.wav"));
-            Assert.True(GameHarness.RunFramesUntil(() => Run() != null, 30));
-            Assert.True(Run().GetIsLoop());
+            AudioEffect Run() => System.Array.Find(AudioManager.Instance.GetComponentsInChildren<AudioEffect>(), a => a.IsSamePath("Audio/monster/m3001_run.wav") && a.GetIsLoop());
+            Assert.True(GameHarness.RunFramesUntil(() => Run() != null, 30)); // 跑动中
 
             GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 501 });
             Assert.Null(CharManager.Instance.GetAgentByObjId(501));
