@@ -15,6 +15,7 @@ namespace Game.Tests
             MainView main = BagTests.HeroEnters(((PropCode)1016, 1000)); // 1016：金币的属性
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(971, 23111, 5));
+            bag.PakageItem_.Add(BagTests.Item(972, 23150, 1)); // 挑战者战袍：套装 1
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：套装位（17）穿着一阶挑战者战甲，强化 0 级
             var all = new ChallengerEquipAllData();
@@ -24,30 +25,63 @@ namespace Game.Tests
             all.GradeMap.Add(1, grade);
             GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
 
-            BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
-            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChallengerEquipFeedView));
-            var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
-            GList list = view.equipListCom.GetChild("equiplist").asList;
-            Assert.Equal(9, list.numItems);
-            Assert.Equal("挑战者战甲", list.GetChildAt(0).asCom.GetChild("equipName").text);
-            GComponent right = view.Intensify.GetChild("rightprop").asCom;
-            Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
-            Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
-            Assert.True(list.GetChildAt(0).asCom.GetChild("redPoint").visible); // 列表里这件的红点（ChallengerEquipListCom 也按金币查银币消耗）
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
+                Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.ChallengerEquipFeedView));
+                var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
+                GList list = view.equipListCom.GetChild("equiplist").asList;
+                Assert.Equal(9, list.numItems);
+                Assert.Equal("挑战者战甲", list.GetChildAt(0).asCom.GetChild("equipName").text);
+                GComponent right = view.Intensify.GetChild("rightprop").asCom;
+                Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text); // ChallengerEquipStrengthenDB：1 级 100 金币
+                Assert.True(view.tabList.asCom.GetChild("strength").asCom.GetChild("redPoint").visible); // 材料与金币够：强化页签的红点（模型登记）
+                Assert.True(list.GetChildAt(0).asCom.GetChild("redPoint").visible); // 列表里这件的红点（ChallengerEquipListCom 也按金币查银币消耗）
 
-            // 强化：发出请求（一阶、套装位）
-            GameHarness.Drain();
-            Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
-            ChallengerEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ChallengerEquipStrengthen.Parser);
-            Assert.Equal(1u, req.Grade);
-            Assert.Equal(17u, req.Pos);
+                // 强化：发出请求（一阶、套装位）
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("yes")));
+                ChallengerEquipStrengthen req = GameHarness.Expect(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ChallengerEquipStrengthen.Parser);
+                Assert.Equal(1u, req.Grade);
+                Assert.Equal(17u, req.Pos);
 
-            // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
-            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_STRENGTHEN, new ChallengerEquipStrengthen { Grade = 1, Pos = 17, StrengthenLv = 1, Ret = 0 });
-            PlayerLoopRunner.RunFrames(2);
-            Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
-            Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+                // 服务器：强化到 1 级；强化页显示 1 级与 2 级的消耗
+                GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_STRENGTHEN, new ChallengerEquipStrengthen { Grade = 1, Pos = 17, StrengthenLv = 1, Ret = 0 });
+                PlayerLoopRunner.RunFrames(2);
+                Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
+                Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
+                // 共鸣按钮：一阶的两档共鸣（ChallengerEquipResonanceDB），第 2 档两条属性
+                Assert.True(Stage.inst.SimulateClick(view.Intensify.GetChild("resonanceBtn")));
+                GList tiers = view.Intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
+                Assert.Equal(2, tiers.numItems);
+                Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
+
+                // 背包页签里的挑战者战袍：点它，再点强化页的装备图标，装备提示的套装按钮展开它的两档套装属性（ChallengerEquipSuitDB 1，一阶）
+                Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
+                Assert.Equal(1, list.numItems);
+                Assert.True(Stage.inst.SimulateClick(list.GetChildAt(0)));
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
+                Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
+                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+
+                // 进化页签：九个部位各列出本阶的挑战者装备（ItemDB），点没有装备的勋章位与穿着的套装位：本阶与下一阶的装备，进化的消耗
+                Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("evolve")));
+                Assert.Equal(3, view.Function.selectedIndex); // 进化页
+                GList rows = view.evolve.GetChild("challengerList").asList;
+                Assert.Equal(9, rows.numItems);
+                Assert.Equal("挑战者战甲", rows.GetChildAt(0).asButton.title);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(1)));
+                Assert.Equal("挑战者勋章", view.evolve.GetChild("nowName").text);
+                Assert.Equal("二阶挑战者勋章", view.evolve.GetChild("nextName").text);
+                Assert.True(Stage.inst.SimulateClick(rows.GetChildAt(0)));
+                Assert.Equal("二阶挑战者战甲", view.evolve.GetChild("nextName").text);
+                Assert.Equal(1, view.evolve.GetChild("costCom").asCom.GetChild("costList").asList.numItems); // ChallengerEquipEvolutionDB 二阶：1 块挑战者强化石
+            });
             BagTests.CloseView(UIDefine.ChallengerEquipFeedView);
         }
 

@@ -99,6 +99,8 @@ namespace Game.Tests
                 // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
                 Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
                 Assert.Equal(3, Singleton<FirstChargeModel>.Instance.GetData().List.Count); // 网关登录时发的首充状态（未首充，三天）
+                Assert.Equal(4, TreasureBoxModule.Instance.GetBoxListData(2).Count); // 网关登录时发的宝箱工坊的槽（servers.json 的 treasureWorkshop：普通与特权各四个）
+                Assert.NotNull(Singleton<PetModel>.Instance.GetAttackPets()); // 网关登录时发的宠物全量（还没有宠物）：宠物连携的方案按它建起
 
                 float end = Time.time + 60;
                 Assert.True(GameHarness.RunFramesUntil(() => Time.time >= end, 10000));
@@ -168,6 +170,7 @@ namespace Game.Tests
             Tap(pad.GetChild("btnJump"));
             Tap(pad.GetChild("btnChangeSkill"));
             Tap(pad.GetChild("btnTarget"));
+            Tap(pad.GetChild("btnSkill1")); // 技能格：技能范围的标记在进图换场景之前载入，换场景时留着
             Tap(chat.GetChild("btnAuto"));
             Assert.Equal(UIDefine.FriendView.name, Tap(chat.GetChild("btnFriend")));
             Assert.Equal(UIDefine.EMailView.name, Tap(chat.GetChild("btnMail")));
@@ -208,6 +211,9 @@ namespace Game.Tests
                     {
                         Assert.True(output.ToString().Contains("####打开界面->" + view), btn.title + " -> " + view);
                         UIPanelBase opened = UIMgr.Instance.GetPanel(view);
+                        // 界面的说明按钮显示它在 GlobalTextDB 里的说明
+                        GObject help = opened == null ? null : System.Array.Find(new[] { "btnHelp", "btnTips", "btnTip", "help", "btnQuestion" }, n => opened.view.GetChild(n)?.touchReachable == true) is string name ? opened.view.GetChild(name) : null;
+                        if (help != null) GameHarness.Clean(() => { Assert.True(Stage.inst.SimulateClick(help)); GameHarness.RunFramesUntil(() => false, 5); });
                         try
                         {
                             if (opened != null) UIMgr.Instance.HidePanel(opened.panelType);

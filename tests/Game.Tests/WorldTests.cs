@@ -10,28 +10,31 @@ namespace Game.Tests
         public void Dispose() => World.Leave();
 
         [Fact]
-        public void MonsterAppearsAtItsPositionAndDisappears() => GameHarness.Clean(() =>
+        public void MonsterAppearsAtItsPositionAndDisappears()
         {
             World.Enter(); // 主城的场景（空场景的占位地面在高 0.1 处）
-            var appear = new ObjAppear { ObjID = 501, ObjType = (int)ObjType.Monster, X = 100000, Y = 200000, H = 5000 };
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // 服务器按 MonsterDB 的外观给
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            GameHarness.Clean(() =>
+            {
+                var appear = new ObjAppear { ObjID = 501, ObjType = (int)ObjType.Monster, X = 100000, Y = 200000, H = 5000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 }); // 服务器按 MonsterDB 的外观给
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
 
-            Entity monster = CharManager.Instance.GetAgentByObjId(501);
-            Assert.NotNull(monster);
-            Assert.Equal(new UnityEngine.Vector3(10f, 0f, 20f), UnityEngine.Vector3.Scale(monster.GetPos(), new UnityEngine.Vector3(1f, 0f, 1f))); // 万分之一米
-            Assert.Equal(SceneObjects.GroundHeight, monster.GetPos().y, 3); // 服务器的高 0.5 落到它下面的地面
-            Assert.Equal("骷髅兵", monster.GetComponent<ComMonster>().GetName());
+                Entity monster = CharManager.Instance.GetAgentByObjId(501);
+                Assert.NotNull(monster);
+                Assert.Equal(new UnityEngine.Vector3(10f, 0f, 20f), UnityEngine.Vector3.Scale(monster.GetPos(), new UnityEngine.Vector3(1f, 0f, 1f))); // 万分之一米
+                Assert.Equal(SceneObjects.GroundHeight, monster.GetPos().y, 3); // 服务器的高 0.5 落到它下面的地面
+                Assert.Equal("骷髅兵", monster.GetComponent<ComMonster>().GetName());
 
-            Assert.True(GameHarness.RunFramesUntil(() => monster.isInitFinish, 300));
-            GameHarness.Push(ServerCmdDef.OBJ_MOVE, new ObjMove { ObjID = 501, MoveType = (int)EnumMoveType.RUN, NewX = 150000, NewY = 200000 });
-            AudioEffect Run() => System.Array.Find(AudioManager.Instance.GetComponentsInChildren<AudioEffect>(), a => a.IsSamePath("Audio/monster/m3001_run.wav") && a.GetIsLoop());
-            Assert.True(GameHarness.RunFramesUntil(() => Run() != null, 30)); // 跑动中
+                Assert.True(GameHarness.RunFramesUntil(() => monster.isInitFinish, 300));
+                GameHarness.Push(ServerCmdDef.OBJ_MOVE, new ObjMove { ObjID = 501, MoveType = (int)EnumMoveType.RUN, NewX = 150000, NewY = 200000 });
+                AudioEffect Run() => System.Array.Find(AudioManager.Instance.GetComponentsInChildren<AudioEffect>(), a => a.IsSamePath("Audio/monster/m3001_run.wav") && a.GetIsLoop());
+                Assert.True(GameHarness.RunFramesUntil(() => Run() != null, 30)); // 跑动中
 
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 501 });
-            Assert.Null(CharManager.Instance.GetAgentByObjId(501));
-            Assert.Null(Run());
-        });
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 501 });
+                Assert.Null(CharManager.Instance.GetAgentByObjId(501));
+                Assert.Null(Run());
+            });
+        }
     }
 }
