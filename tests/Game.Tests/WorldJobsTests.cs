@@ -34,36 +34,42 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_MaxHp, 1000));
         }
 
-        /// <summary>任务 14 与 10：点小地图打开 MapView，本地图列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
+        /// <summary>任务 14 与 10：点小地图打开 MapView，本地图标出本图的两个地点（MiniMapPointDB），列出 NpcListDB 里本图的 NPC 和传送阵；点 NPC 一行，主角寻路走过去，发出移动。</summary>
         [Fact]
         public void MiniMapOpensTheLocalMapWhoseNpcRowWalksThere()
         {
             var main = new MidMainView(World.Enter().view);
-            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5)); // 主角的模型载完才能走
-            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
-
-            var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
-            var tree = (GTree)map.bigMap.GetChild("msgListView").asCom.GetChild("msgList");
-            MapMsgItemCom npcRow = null;
-            for (int i = 0; i < tree.numChildren; i++)
+            GameHarness.Clean(() =>
             {
-                if (tree.GetChildAt(i) is MapMsgItemCom row && row.GetChild("name").text == "杂货商人")
+                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetHeroAgent().isInitFinish, 5)); // 主角的模型载完才能走
+                Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("mapItemCom")));
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.MapView)));
+
+                var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
+                GComponent dups = ((MapMsgAreaCom)map.bigMap.GetChild("mapArea")).mapItemCom.GetChild("objDups").asCom;
+                var points = dups.GetChildren().OfType<MapDupPointCom>().Where(p => p.visible).Select(p => p.GetChild("dupSpPoint").asLabel.title);
+                Assert.Equal(new System.Collections.Generic.HashSet<string> { "铁匠铺", "训练场" }, points.ToHashSet());
+                var tree = (GTree)map.bigMap.GetChild("msgListView").asCom.GetChild("msgList");
+                MapMsgItemCom npcRow = null;
+                for (int i = 0; i < tree.numChildren; i++)
                 {
-                    npcRow = row;
+                    if (tree.GetChildAt(i) is MapMsgItemCom row && row.GetChild("name").text == "杂货商人")
+                    {
+                        npcRow = row;
+                    }
                 }
-            }
-            Assert.NotNull(npcRow);
-            Assert.Equal(2, tree.rootNode.GetChildAt(1).numChildren); // 主城的两个 NPC
-            Assert.Equal(1, tree.rootNode.GetChildAt(0).numChildren); // 去野外的传送阵
+                Assert.NotNull(npcRow);
+                Assert.Equal(2, tree.rootNode.GetChildAt(1).numChildren); // 主城的两个 NPC
+                Assert.Equal(1, tree.rootNode.GetChildAt(0).numChildren); // 去野外的传送阵
 
-            Assert.True(Stage.inst.SimulateClick(npcRow));
-            Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
-            var move = GameHarness.Expect(ClientCmdDef.MOVE, ObjMove.Parser);
-            Assert.Equal((int)EnumMoveType.START, move.MoveType);
+                Assert.True(Stage.inst.SimulateClick(npcRow));
+                Assert.True(Singleton<AIFindPathModel>.Instance.IsFindingPath());
+                var move = GameHarness.Expect(ClientCmdDef.MOVE, ObjMove.Parser);
+                Assert.Equal((int)EnumMoveType.START, move.MoveType);
 
-            UIMgr.Instance.HidePanel(UIDefine.MapView);
-            Singleton<AIFindPathModel>.Instance.StopFindPath();
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+                Singleton<AIFindPathModel>.Instance.StopFindPath();
+            });
         }
 
         /// <summary>任务 14 分享位置：本地图上按下分享，玩家点在地图图片上（屏幕上的一点）；那里场景的地面高度（空场景的占位地面）有效，MapSharePosView 打开，带上这个位置。</summary>
@@ -138,28 +144,47 @@ namespace Game.Tests
             UIMgr.Instance.HidePanel(UIDefine.MapView);
         }
 
-        /// <summary>任务 15：小地图的传送按钮打开 TransmitView（ConveyDB 的城市）；点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现）；踩上野外的传送门发出进门请求，服务器送回主城。</summary>
+        /// <summary>任务 15：小地图的传送按钮打开 TransmitView：世界页签（ConveyDB 的城市）之后是本赛季的两个区域页签（ConveyAreaDB），各列出本区域的传送点；
+        /// 回世界页签点野外，传送条走完发出一键传送；服务器换图（加载条、场景 1002、主角出现），野外立着它的空气墙（MapDynamicBlockDB 1），服务器再立起、撤下一道阻挡（2）；
+        /// 踩上野外的传送门发出进门请求，服务器送回主城。</summary>
         [Fact]
         public void TransmitViewAndPortalSwitchMaps()
         {
             var main = new MidMainView(World.Enter().view);
-            Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("transfer")));
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TransmitView)));
-            var transmit = new MidTransmitView(UIMgr.Instance.GetPanel(UIDefine.TransmitView.name).view);
-            Assert.Equal(2, transmit.transmitList.numItems);
-            var field = transmit.transmitList.GetChildAt(1).asCom;
-            Assert.Equal("野外", field.GetChild("title").text);
-            Assert.True(Stage.inst.SimulateClick(field.GetChild("btnTransmit")));
-            Assert.Equal(2u, Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser).TransID); // 传送条走完才发
+            GameHarness.Clean(() =>
+            {
+                Assert.True(Stage.inst.SimulateClick(main.objMiniMap.GetChild("transfer")));
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TransmitView)));
+                var transmit = new MidTransmitView(UIMgr.Instance.GetPanel(UIDefine.TransmitView.name).view);
+                Assert.Equal(3, transmit.areaList.numItems);
+                foreach (var (tab, area, point) in new[] { (1, "北境", "监狱"), (2, "南境", "野外营地") })
+                {
+                    Assert.Equal(area, transmit.areaList.GetChildAt(tab).asCom.GetChild("title").text);
+                    Assert.True(Stage.inst.SimulateClick(transmit.areaList.GetChildAt(tab)));
+                    Assert.Equal(1, transmit.transmitList.numItems);
+                    Assert.Equal(point, transmit.transmitList.GetChildAt(0).asCom.GetChild("title").text);
+                }
+                Assert.True(Stage.inst.SimulateClick(transmit.areaList.GetChildAt(0)));
+                Assert.Equal(2, transmit.transmitList.numItems);
+                var field = transmit.transmitList.GetChildAt(1).asCom;
+                Assert.Equal("野外", field.GetChild("title").text);
+                Assert.True(Stage.inst.SimulateClick(field.GetChild("btnTransmit")));
+                Assert.Equal(2u, Await(ClientCmdDef.C_QUICK_TRANS, QuickTrans.Parser).TransID); // 传送条走完才发
 
-            Arrive("1002", 100000, 0);
-            Assert.Equal("1002", Singleton<MapModel>.Instance.mapCode);
-            Entity portal = Assert.Single(CharManager.Instance.GetDictMapTrans().Values); // 野外回主城的门
-            GameHarness.RunFramesUntil(() => false, 10); // 门每 10 帧看一次主角：先看到它在门外
-            CharManager.Instance.GetHeroAgent().SetPos(portal.GetPos()); // 主角走到门上
-            Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
-            Arrive("1001", 0, 0);
-            Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
+                Arrive("1002", 100000, 0);
+                Assert.Equal("1002", Singleton<MapModel>.Instance.mapCode);
+                Assert.True(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 80f))); // 走不进空气墙（ComMove 按它挡住）
+                GameHarness.Push(ServerCmdDef.S_OBSTACLE_APPEAR, new ObstacleAppear { Id = "2", Type = 1 });
+                Assert.True(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 70f)));
+                GameHarness.Push(ServerCmdDef.S_OBSTACLE_APPEAR, new ObstacleAppear { Id = "2", Type = 2 });
+                Assert.False(CharManager.Instance.IsInObstacleFromConfig(new UnityEngine.Vector3(80f, 0f, 70f)));
+                Entity portal = Assert.Single(CharManager.Instance.GetDictMapTrans().Values); // 野外回主城的门
+                GameHarness.RunFramesUntil(() => false, 10); // 门每 10 帧看一次主角：先看到它在门外
+                CharManager.Instance.GetHeroAgent().SetPos(portal.GetPos()); // 主角走到门上
+                Assert.Equal(2u, Await(ClientCmdDef.C_TRANS_MAP, TransMap.Parser).TransID);
+                Arrive("1001", 0, 0);
+                Assert.Equal("1001", Singleton<MapModel>.Instance.mapCode);
+            });
         }
 
         /// <summary>任务 15 翅膀航线：点野外的翅膀祭坛（NpcListDB 20003，类型 110）打开 WingAltarView，列出从它起飞的两条航线（WingFlyRouteDB）；
@@ -197,7 +222,7 @@ namespace Game.Tests
             Arrive("1001", 0, 0);
         }
 
-        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血；主角被杀，复活界面打开（野外有 MapReliveDB 的安全复活点），点安全复活发出复活，服务器的复活应答关掉它。</summary>
+        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血，怪头顶喊出开战的话、死时喊出临死的话（MonsterTalkDB）；主角被杀，复活界面打开（野外有 MapReliveDB 的安全复活点），点安全复活发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
         public void TargetAttackDamageDeathAndRevive()
         {
@@ -229,9 +254,11 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
                 Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
                 Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
+                Assert.True(Talks("活人的气息！"));
                 Assert.False(monster.GetComponent<ComDie>(true).isEnable);
                 GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
                 Assert.True(monster.GetComponent<ComDie>(true).isEnable);
+                Assert.True(Talks("我还会回来的……"));
                 Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
                 // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
@@ -259,32 +286,35 @@ namespace Game.Tests
         public void SkillPadButtonCastsItsDeployedSkill()
         {
             var main = new MidMainView(World.Enter().view);
-            var appear = new ObjAppear { ObjID = 611, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-            Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(611).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
-            var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };
-            scheme.SkillDeploymentList.Add(new SkillDeploymentUnit { GroupId = 1, SkillId = 10101, SlotId = 1 });
-            var skills = new AllSkillData();
-            foreach (int skillId in new[] { 10011, 10101 })
+            GameHarness.Clean(() =>
             {
-                scheme.SkillUpgradeMap[skillId] = 1;
-                skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
-            }
-            var schemes = new AllSkillScheme { CurSchemeID = 1 };
-            schemes.SchemeList.Add(scheme);
-            GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
-            GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurMp, 500)); // 技能耗魔 10
-            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
-            GameHarness.Drain();
+                var appear = new ObjAppear { ObjID = 611, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(611).isInitFinish && CharManager.Instance.GetHeroAgent().isInitFinish, 5));
+                var scheme = new OneSkillScheme { SchemeId = 1, FactionId = 1, CurSkillGroup = 1 };
+                scheme.SkillDeploymentList.Add(new SkillDeploymentUnit { GroupId = 1, SkillId = 10101, SlotId = 1 });
+                var skills = new AllSkillData();
+                foreach (int skillId in new[] { 10011, 10101 })
+                {
+                    scheme.SkillUpgradeMap[skillId] = 1;
+                    skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+                }
+                var schemes = new AllSkillScheme { CurSchemeID = 1 };
+                schemes.SchemeList.Add(scheme);
+                GameHarness.Push(ServerCmdDef.S_SKILL_SCHEME_ALL, schemes);
+                GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_CurMp, 500)); // 技能耗魔 10
+                Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
+                GameHarness.Drain();
 
-            Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnSkill1")));
-            var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
-            Assert.Equal(10101, attack.SkillCode);
-            Assert.Equal(611u, attack.TargetID);
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
+                Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnSkill1")));
+                var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
+                Assert.Equal(10101, attack.SkillCode);
+                Assert.Equal(611u, attack.TargetID);
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 611 });
+            });
         }
 
         /// <summary>任务 77 别的玩家：主城里出现每个职业、每个性别的玩家（默认外貌取自 AppearanceInitDB），逐个载完模型；之后出现的怪也载完。</summary>
@@ -331,31 +361,50 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView));
         }
 
-        /// <summary>任务 13 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。</summary>
+        /// <summary>任务 13、16 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。
+        /// 接着的对话以任务动作开头（TaskActionDB 1，进行中的委托 10002）：它一句、主角一句，点遮罩翻过，最后列出动作的按钮，点了发出 NPC 命令。</summary>
         [Fact]
         public void NpcTapOpensDialogWhoseShopFunctionGoesToTheServer()
         {
             World.Enter();
-            var appear = new ObjAppear { ObjID = 701, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
-            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
-            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
-            Entity npc = CharManager.Instance.GetAgentByObjId(701);
-            Assert.Equal("杂货商人", npc.GetComponent<ComNpc>().GetName());
-            Assert.True(GameHarness.RunUntil(() => npc.GetComponent<ComHeadBar>(false) != null && npc.GetComponent<ComNpcInteractive>(false) != null, 5));
+            GameHarness.Clean(() =>
+            {
+                var tasks = new AllTask();
+                tasks.Tasks.Add(World.Task(10002, 2, 0, 3));
+                GameHarness.Push(ServerCmdDef.ALL_TASK, tasks);
+                var appear = new ObjAppear { ObjID = 701, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Entity npc = CharManager.Instance.GetAgentByObjId(701);
+                Assert.Equal("杂货商人", npc.GetComponent<ComNpc>().GetName());
+                Assert.True(GameHarness.RunUntil(() => npc.GetComponent<ComHeadBar>(false) != null && npc.GetComponent<ComNpcInteractive>(false) != null, 5));
 
-            Singleton<AISearchTargetModel>.Instance.OnClickChar(npc);
-            Assert.Equal(701u, Await(ClientCmdDef.CLICK_NPC, ClickNpc.Parser).ObjID);
-            GameHarness.Push(ServerCmdDef.NPC_TELL, new NpcCommand { ObjID = 701, StrCommand = "@商店:npcshop&1\n@离开:exit" });
-            Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DialogView), 5));
-            var dialog = new MidDialogView(UIMgr.Instance.GetPanel(UIDefine.DialogView.name).view);
-            Assert.True(GameHarness.RunUntil(() => dialog.listCmds.numItems == 1, 5)); // 最后的“离开”不成按钮
-            Assert.Equal("商店", dialog.listCmds.GetChildAt(0).asButton.title.TrimEnd()); // 不是文本表的键，原样显示
-            Assert.True(Stage.inst.SimulateClick(dialog.listCmds.GetChildAt(0)));
-            Assert.Equal("npcshop&1", Await(ClientCmdDef.NPC_COMMAND, NpcCommand.Parser).StrCommand);
+                Singleton<AISearchTargetModel>.Instance.OnClickChar(npc);
+                Assert.Equal(701u, Await(ClientCmdDef.CLICK_NPC, ClickNpc.Parser).ObjID);
+                GameHarness.Push(ServerCmdDef.NPC_TELL, new NpcCommand { ObjID = 701, StrCommand = "@商店:npcshop&1\n@离开:exit" });
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DialogView), 5));
+                var dialog = new MidDialogView(UIMgr.Instance.GetPanel(UIDefine.DialogView.name).view);
+                Assert.True(GameHarness.RunUntil(() => dialog.listCmds.numItems == 1, 5)); // 最后的“离开”不成按钮
+                Assert.Equal("商店", dialog.listCmds.GetChildAt(0).asButton.title.TrimEnd()); // 不是文本表的键，原样显示
+                Assert.True(Stage.inst.SimulateClick(dialog.listCmds.GetChildAt(0)));
+                Assert.Equal("npcshop&1", Await(ClientCmdDef.NPC_COMMAND, NpcCommand.Parser).StrCommand);
 
-            GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
-            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DialogView));
-            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
+                GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
+                Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.DialogView));
+
+                GameHarness.Push(ServerCmdDef.NPC_TELL, new NpcCommand { ObjID = 701, StrCommand = "$委托:DoAction&1@接下:acceptaction&1\n@离开:exit" });
+                Assert.True(GameHarness.RunUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DialogView), 5));
+                Assert.True(GameHarness.RunUntil(() => dialog.talkContent.text.StartsWith("城里的骷髅越来越多了"), 5));
+                Assert.True(Stage.inst.SimulateClick(dialog.btnMask));
+                Assert.StartsWith("交给我吧。", dialog.talkContent.text);
+                Assert.Equal(1, dialog.listCmds.numItems);
+                Assert.Equal("接下委托", dialog.listCmds.GetChildAt(0).asButton.title.TrimEnd());
+                Assert.True(Stage.inst.SimulateClick(dialog.listCmds.GetChildAt(0)));
+                Assert.Equal("acceptaction&1", Await(ClientCmdDef.NPC_COMMAND, NpcCommand.Parser).StrCommand);
+                GameHarness.Push(ServerCmdDef.NPC_CLOSE, null);
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 701 });
+                Singleton<TaskModule>.Instance.Clear();
+            });
         }
 
         /// <summary>进世界，点主界面的挂机，挂机条上的战斗设置打开 AutoAttackView。</summary>
@@ -456,85 +505,101 @@ namespace Game.Tests
             Assert.True(GameHarness.RunUntil(() => Banner() == null, 5));
         }
 
-        /// <summary>任务 10：挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。</summary>
+        /// <summary>任务 10 与 77：拿着战斧（20011，外观 1101 是斧）的主角站着，待一会儿播休闲动作；挂机中按住摇杆向右拖：挂机停下，主角转向右（相对镜头）开始摇杆移动，
+        /// 每步贴着场景的地面（空场景的占位地面）迈出，发出移动；松开停下。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
         public void JoyStickDragTurnsTheHeroAndTakesOverFromAutoFight()
         {
-            var main = new MidMainView(World.Enter().view);
-            Entity hero = CharManager.Instance.GetHeroAgent();
-            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
-            UnityEngine.Vector3 start = hero.GetPos();
-            MonoSingleton<AIManager>.Instance.StartAutoFight();
-            GameHarness.Drain();
-            GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
-            Assert.True(Stage.inst.SimulatePress(pad));
-            UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
-            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
-            GameHarness.RunFramesUntil(() => !MonoSingleton<AIManager>.Instance.IsAutoFighting() && hero.GetComponent<ComMove>().isEnable && hero.GetPos().x > start.x, 50);
-            Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
-            Assert.True(hero.GetComponent<ComMove>().isEnable);
-            Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
-            Assert.True(hero.GetPos().x > start.x);
-            Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
-            var move = Await(ClientCmdDef.MOVE, ObjMove.Parser);
-            if (move.MoveType == (int)EnumMoveType.STOP)
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
+            GameHarness.Clean(() =>
             {
-                move = Await(ClientCmdDef.MOVE, ObjMove.Parser); // 挂机已在走向怪物：先停下那次移动
-            }
-            Assert.Equal((int)EnumMoveType.START, move.MoveType);
-            Assert.Equal((int)(SceneObjects.GroundHeight * 10000), move.NowH);
-            Stage.inst.SimulateRelease();
-            GameHarness.RunFramesUntil(() => false, 2);
-            Assert.False(hero.GetComponent<ComMove>().isEnable);
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+                Assert.True(GameHarness.RunFramesUntil(() => hero.GetComponent<ComAction>().GetCurActionType() == EnumActionType.Play, 1000)); // 站 8 到 12 秒
+                UnityEngine.Vector3 start = hero.GetPos();
+                MonoSingleton<AIManager>.Instance.StartAutoFight();
+                GameHarness.Drain();
+                GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+                Assert.True(Stage.inst.SimulatePress(pad));
+                UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
+                Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+                GameHarness.RunFramesUntil(() => !MonoSingleton<AIManager>.Instance.IsAutoFighting() && hero.GetComponent<ComMove>().isEnable && hero.GetPos().x > start.x, 50);
+                Assert.False(MonoSingleton<AIManager>.Instance.IsAutoFighting());
+                Assert.True(hero.GetComponent<ComMove>().isEnable);
+                Assert.Equal(EnumActionType.Run, hero.GetComponent<ComAction>().GetCurActionType());
+                Assert.Equal(ComCameraFollow.cameraAngleY + 90, hero.GetComponent<ComTweenDir>().GetTargetAngle(), 1);
+                Assert.True(hero.GetPos().x > start.x);
+                Assert.Equal(SceneObjects.GroundHeight, hero.GetPos().y, 3); // 贴着地面
+                var move = Await(ClientCmdDef.MOVE, ObjMove.Parser);
+                if (move.MoveType == (int)EnumMoveType.STOP)
+                {
+                    move = Await(ClientCmdDef.MOVE, ObjMove.Parser); // 挂机已在走向怪物：先停下那次移动
+                }
+                Assert.Equal((int)EnumMoveType.START, move.MoveType);
+                Assert.Equal((int)(SceneObjects.GroundHeight * 10000), move.NowH);
+                Stage.inst.SimulateRelease();
+                GameHarness.RunFramesUntil(() => false, 2);
+                Assert.False(hero.GetComponent<ComMove>().isEnable);
+            });
         }
 
-        /// <summary>任务 10 骑乘：有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，再点则发出下马。</summary>
+        /// <summary>任务 10、33 与 77 骑乘：拿着战斧、有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，
+        /// 骑着站一会儿播休闲动作、摇杆走；再点则发出下马。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
         public void RideButtonMountsTheDefaultMountAndDismounts()
         {
-            var main = new MidMainView(World.Enter().view);
-            var mounts = new RidingData { BookLevel = 1 };
-            mounts.RidingMap.Add(2, new OneRiding { Level = 1 });
-            GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, mounts);
-            Entity hero = CharManager.Instance.GetHeroAgent();
-            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
-            GObject ride = main.objSkillPad.GetChild("btnRide");
-            Assert.True(Stage.inst.SimulateClick(ride));
-            Assert.Equal(2, Await(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id); // 召唤条 3 秒走完才发
-            GameHarness.Push(ServerCmdDef.S_RIDING_RIDE_ACK, new RidingOpt { Ret = 0, Id = 2 });
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 2));
-            Assert.Equal(2, hero.GetComponent<ComPlayer>().GetRidingId());
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
+            GameHarness.Clean(() =>
+            {
+                var mounts = new RidingData { BookLevel = 1 };
+                mounts.RidingMap.Add(2, new OneRiding { Level = 1 });
+                GameHarness.Push(ServerCmdDef.S_RIDING_ALL_DATA, mounts);
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+                GObject ride = main.objSkillPad.GetChild("btnRide");
+                Assert.True(Stage.inst.SimulateClick(ride));
+                Assert.Equal(2, Await(ClientCmdDef.C_RIDING_RIDE, RidingOpt.Parser).Id); // 召唤条 3 秒走完才发
+                GameHarness.Push(ServerCmdDef.S_RIDING_RIDE_ACK, new RidingOpt { Ret = 0, Id = 2 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 2));
+                Assert.Equal(2, hero.GetComponent<ComPlayer>().GetRidingId());
+                IdleAndWalk(main, hero);
 
-            Assert.True(Stage.inst.SimulateClick(ride));
-            Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_RIDING_UNRIDE, RidingOpt.Parser).Id);
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
-            Assert.Equal(0, hero.GetComponent<ComPlayer>().GetRidingId());
+                Assert.True(Stage.inst.SimulateClick(ride));
+                Assert.Equal(2, GameHarness.Expect(ClientCmdDef.C_RIDING_UNRIDE, RidingOpt.Parser).Id);
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
+                Assert.Equal(0, hero.GetComponent<ComPlayer>().GetRidingId());
+            });
         }
 
-        /// <summary>任务 10 滑翔：穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，再点发出降落。</summary>
+        /// <summary>任务 10、32 与 77 滑翔：拿着战斧、穿着翅膀（常用翅膀，主角的 Attr_WingID）时技能盘的骑乘键改为起飞，起飞条走完发出起飞；服务器改主角的飞行状态，
+        /// 飞着停一会儿播休闲动作、摇杆飞；再点发出降落。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
         public void RideButtonFliesWithTheWornWingAndLands()
         {
-            var main = new MidMainView(World.Enter().view);
-            var wings = new WingData();
-            wings.WingMap.Add(11, new OneWing { Level = 1 });
-            wings.FrequentlyUsed.Add(11);
-            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
-            Entity hero = CharManager.Instance.GetHeroAgent();
-            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
-            GObject ride = main.objSkillPad.GetChild("btnRide");
-            Assert.True(Stage.inst.SimulateClick(ride));
-            Await(ClientCmdDef.C_WING_FLY, INT.Parser); // 起飞条 3 秒走完才发
-            GameHarness.Push(ServerCmdDef.S_WING_FLY_ACK, new INT { IntValue = 0 });
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 1));
-            Assert.True(hero.GetComponent<ComPlayer>().IsGetFlying());
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
+            GameHarness.Clean(() =>
+            {
+                var wings = new WingData();
+                wings.WingMap.Add(11, new OneWing { Level = 1 });
+                wings.FrequentlyUsed.Add(11);
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, wings);
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 11));
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+                GObject ride = main.objSkillPad.GetChild("btnRide");
+                Assert.True(Stage.inst.SimulateClick(ride));
+                Await(ClientCmdDef.C_WING_FLY, INT.Parser); // 起飞条 3 秒走完才发
+                GameHarness.Push(ServerCmdDef.S_WING_FLY_ACK, new INT { IntValue = 0 });
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 1));
+                Assert.True(hero.GetComponent<ComPlayer>().IsGetFlying());
+                IdleAndWalk(main, hero);
 
-            Assert.True(Stage.inst.SimulateClick(ride));
-            Assert.True(Sent(ClientCmdDef.C_WING_LAND));
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 0));
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
-            GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+                Assert.True(Stage.inst.SimulateClick(ride));
+                Assert.True(Sent(ClientCmdDef.C_WING_LAND));
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_FlyStatus, 0));
+                GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_WingID, 0));
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, new WingData());
+            });
         }
 
         /// <summary>任务 78 自动吃药：挂机设置的药品页给第一格（血量 90% 以下）选上背包里的药水；主角掉血到一半，挂机循环用掉一瓶（USE_ITEM 那格药水）。</summary>
@@ -614,6 +679,20 @@ namespace Game.Tests
             GameHarness.Drain();
         }
 
+        /// <summary>主角站到播出休闲动作（站 8 到 12 秒），再按住摇杆向右拖几帧（跑），松开停下。</summary>
+        private static void IdleAndWalk(MidMainView main, Entity hero)
+        {
+            ComAction action = hero.GetComponent<ComAction>();
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Play, 1000));
+            GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+            Assert.True(Stage.inst.SimulatePress(pad));
+            UnityEngine.Vector2 at = pad.LocalToGlobal(new UnityEngine.Vector2(pad.width / 2 + 60, pad.height / 2));
+            Stage.inst.SetCustomInput(new UnityEngine.Vector2(at.x, Stage.inst.height - at.y), true); // 屏幕坐标 y 朝上
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Run, 50));
+            Stage.inst.SimulateRelease();
+            Assert.True(GameHarness.RunFramesUntil(() => action.GetCurActionType() == EnumActionType.Idle, 50));
+        }
+
         /// <summary>服务器改主角的一个属性。</summary>
         private static ObjProperty HeroProp(PropCode code, long value)
         {
@@ -644,6 +723,13 @@ namespace Game.Tests
                 if (GameHarness.Next()?.id == id) return true;
             }
             return false;
+        }
+
+        /// <summary>场景层里一个头顶条的说话框显示着 text。</summary>
+        private static bool Talks(string text)
+        {
+            GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.Scene);
+            return Enumerable.Range(0, layer.numChildren).Select(i => layer.GetChildAt(i).asCom?.GetChild("talkCom")).Any(t => t != null && t.visible && t.asCom.GetChild("txtTalk").text == text);
         }
 
         /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
