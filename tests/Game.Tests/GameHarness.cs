@@ -63,11 +63,17 @@ namespace Game.Tests
                 PlayerLoopRunner.RunFrame();
             }
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LoginView));
-            // game.json 的读取在协程里设中心服地址，同一帧里登录界面就去取公告（帧钩子在协程之前）：那次失败的提示关掉，地址指回测试的服务器
+            // game.json 的读取在协程里设中心服地址，同一帧里登录界面就去取公告、查手机绑定（帧钩子在协程之前）：那次失败的提示关掉，
+            // 查绑定失败的日志等到并略去（不落进随后的测试），地址指回测试的服务器
             if (UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView))
             {
                 UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
             }
+            var log = new StringWriter();
+            TextWriter stderr = Console.Error;
+            Console.SetError(log);
+            RunFramesUntil(() => log.ToString().Contains("获取验证码失败"), 300, 1);
+            Console.SetError(stderr);
             GlobalVar.centerUrl = GlobalVar.sdkUrl = _centerUrl;
             PlayerLoopRunner.RealTime = realTime;
         }
