@@ -70,8 +70,12 @@ namespace Game.Tests
             got.Itemlist.Add(new PrayItemInfo { ItemId = 10001, ItemNum = 1, Time = TimeManager.Instance.ServerTimeSecInt });
             GameHarness.Push(ServerCmdDef.S_PRAY_ITEM, got);
             Assert.Equal("1", mid.textTimes.text);
-
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+
+            // 概率说明：TreviAwardDB 首行的说明文字
+            GameHarness.Clean(() => Assert.True(Stage.inst.SimulateClick(mid.btnProbability)));
+            Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonTipsView));
+            UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
             UIMgr.Instance.HidePanel(UIDefine.MagicBoxView);
             GameHarness.Frame();
         }
@@ -107,6 +111,10 @@ namespace Game.Tests
             Assert.Equal(1, mid.bingoItemList.GetChildAt(1).asCom.GetController("ctSelect").selectedIndex);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.LuckyBingoRewardView));
             UIMgr.Instance.HidePanel(UIDefine.LuckyBingoRewardView);
+            // 十连：五枚宾果币不够，快捷购买（BingoDB QuickPurchase → ShoppingDB 905，十钻石一枚）问是否花钻石补足缺的五枚
+            GameHarness.Clean(() => Assert.True(Stage.inst.SimulateClick(mid.ten)));
+            Assert.Equal("是否花费50钻石购买？", UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("txtContent").text);
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
 
             // 商店按钮：MarketShopDB 种类 0 的两件，宾果积分兑换，走系统商店请求
             Assert.True(Stage.inst.SimulateClick(mid.btnShop));
