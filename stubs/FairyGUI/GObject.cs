@@ -351,10 +351,13 @@ namespace FairyGUI
             _gearPages = pages;
         }
 
-        /// <summary>Visible and, with a display gear, its controller on one of the gear's pages.</summary>
+        /// <summary>The group it belongs to (a sibling GGroup): hidden while the group is hidden, as FairyGUI's group members.</summary>
+        public GGroup group { get; set; }
+
+        /// <summary>Visible, its group (if any) visible and, with a display gear, its controller on one of the gear's pages.</summary>
         public bool internalVisible
         {
-            get { return _visible && (_gearController == null || _gearPages.Contains(_gearController.selectedIndex)); }
+            get { return _visible && (group == null || group.internalVisible) && (_gearController == null || _gearPages.Contains(_gearController.selectedIndex)); }
         }
 
         public bool visible

@@ -180,6 +180,7 @@ namespace FairyGUI
         private void Construct(GComponent com, XML xml)
         {
             List<KeyValuePair<GObject, XML>> gears = new List<KeyValuePair<GObject, XML>>();
+            List<KeyValuePair<GObject, XML>> members = new List<KeyValuePair<GObject, XML>>();
             foreach (XML e in xml.Elements())
             {
                 string childName = e.GetAttribute("name") ?? string.Empty;
@@ -209,7 +210,12 @@ namespace FairyGUI
                 }
                 if (e.GetAttribute("selectionController") != null)
                     gears.Add(new KeyValuePair<GObject, XML>(child, e));
+                if (e.GetAttribute("group") != null)
+                    members.Add(new KeyValuePair<GObject, XML>(child, e));
             }
+            // group="g" in a child's element: the child is a member of the component's group g and hides with it
+            foreach (KeyValuePair<GObject, XML> member in members)
+                member.Key.group = com.GetChild(member.Value.GetAttribute("group")) as GGroup;
             // <gearDisplay controller="c" pages="0,2"/> in a child's element: the child shows only on those pages of the component's controller c
             // <Button controller="c" page="1"/> in a button's element: a tap moves c to that page; a list's selectionController="c": its selection and c follow each other
             foreach (KeyValuePair<GObject, XML> gear in gears)

@@ -244,6 +244,16 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonTipsView));
             UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
 
+            // 姿态页，还没装武器：只有没有武器的提示，详情组（升级、切换、重置）随组藏起，点不到
+            GameHarness.Clean(() =>
+            {
+                Click(new MidSkillView(view.view).list_tab.GetChild("tabPosture"));
+                var bare = new MidSkillPostureSubView(new MidSkillView(view.view).pageSelSkillPosture);
+                Assert.True(bare.txtTipsNoWeapon.visible);
+                Assert.False(Stage.inst.SimulateClick(bare.btnUpgrade) || Stage.inst.SimulateClick(bare.btnSwitch) || Stage.inst.SimulateClick(bare.btnReset));
+                Click(new MidSkillView(view.view).list_tab.GetChild("tabInitiative"));
+            });
+
             // 姿态页：主角数据里装备的战斧（外观 1101 是斧）的姿态，服务器给的槽位等级；选中的姿态升级发出请求
             var heroData = new ObjProperty { ObjID = World.HeroId };
             heroData.Objprops.Add(World.Props(5)); // 主角数据带着玩家 id 等（登录上报按它找角色）
