@@ -66,6 +66,17 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
             Assert.Equal(3u, GameHarness.Expect(ClientCmdDef.C_FRAGMENTINLAY_COMPOSITE, FragmentInlayComposite.Parser).ItemIdxMap[37001]);
 
+            // 饰品页签：问过是否清空放入的碎片，换到饰品类的一阶（FragmentCompositeDB 类型 2），背包里没有饰品类碎片
+            GameHarness.Clean(() =>
+            {
+                GComponent syn = mainView.FragmentInlaySynSubView;
+                Assert.True(Stage.inst.SimulateClick(syn.GetChild("btnEquipPosType_2")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+                Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+                Assert.Equal(1, syn.GetChild("listTab").asList.numItems);
+                Assert.True(syn.GetChild("textNoItems").visible);
+            });
+
             BagTests.CloseView(UIDefine.FragmentInlayMainView);
         }
 
