@@ -13,6 +13,15 @@ namespace Game.Tests
         public void StrengthenWornEquipment()
         {
             MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 1000)); // 1016：金币的属性（Constant.MoneyType.GoldCoin）
+            // 还没穿装备：强化页只有没有装备的提示，右侧面板（材料的加减）随 strength 组藏起，点不到
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
+                GComponent intensify = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view.GetChild("Intensify").asCom;
+                Assert.True(intensify.GetChild("NoEquipTips").visible);
+                Assert.False(Stage.inst.SimulateClick(intensify.GetChild("rightprop").asCom.GetChild("costvalue").asCom.GetChild("proadd").asCom.GetChild("jian")));
+                UIMgr.Instance.HidePanel(UIDefine.EquipStrengthView);
+            });
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(901, 10003, 5));
             bag.PakageItem_.Add(BagTests.Item(902, 20001, 1)); // 同款的剑：升星的材料（EquipAscendingStarDB 101：1 件、100 金币）
