@@ -70,10 +70,20 @@ namespace Game.Tests
         [Fact]
         public void RefinePageListsTheRefineAttributes()
         {
-            MainView main = BagTests.HeroEnters(((PropCode)1016, 1000));
+            MainView main = World.Enter(81, ((PropCode)1016, (object)1000)); // 81 级：第一赛季末阶段的等级之上，二阶（ChallengerEquipGradeDB 第 2 赛季）也开了
+            GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_ALLDATA, new GoldEquipAllData()); // 服务器：黄金装备（没有穿的），背包一变就算它的红点
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(971, 23111, 1)); // 精炼的材料（ChallengerEquipRefineDB）
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            // 还没有挑战者装备：精炼页只有没有装备的提示，精炼按钮随 refine 组藏起，点不到
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
+                var bare = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
+                Assert.True(Stage.inst.SimulateClick(bare.tabList.GetChild("refine")));
+                Assert.False(Stage.inst.SimulateClick(bare.refine.GetChild("yes")));
+                UIMgr.Instance.HidePanel(UIDefine.ChallengerEquipFeedView);
+            });
             ObjProperty armor = BagTests.Item(970, 23101, 1);
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SavePos, IntValue = 17 });
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Star, IntValue = 1 }); // 觉醒 1 星：精炼表 1 星的行
@@ -82,7 +92,7 @@ namespace Game.Tests
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ChallengerEquipRefineAttrData, ValType = 8, StrValue = Google.Protobuf.MessageExtensions.ToByteString(refined) });
             var all = new ChallengerEquipAllData();
             all.EquipMap.Add(17, armor);
-            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
+            GameHarness.Clean(() => GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all)); // 红点：两阶的幻化（ChallengerEquipIllusionDB）
 
             BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
             var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
