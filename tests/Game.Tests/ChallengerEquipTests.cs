@@ -78,6 +78,7 @@ namespace Game.Tests
             // 还没有挑战者装备：精炼页只有没有装备的提示，精炼按钮随 refine 组藏起，点不到
             GameHarness.Clean(() =>
             {
+                GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, new ChallengerEquipAllData()); // 服务器：还没有挑战者装备；红点算到两阶的幻化（ChallengerEquipIllusionDB）
                 BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
                 var bare = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);
                 Assert.True(Stage.inst.SimulateClick(bare.tabList.GetChild("refine")));
@@ -92,7 +93,7 @@ namespace Game.Tests
             armor.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ChallengerEquipRefineAttrData, ValType = 8, StrValue = Google.Protobuf.MessageExtensions.ToByteString(refined) });
             var all = new ChallengerEquipAllData();
             all.EquipMap.Add(17, armor);
-            GameHarness.Clean(() => GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all)); // 红点：两阶的幻化（ChallengerEquipIllusionDB）
+            GameHarness.Push(ServerCmdDef.S_CHALLENGEREQUIP_ALLDATA, all);
 
             BagTests.OpenFromMenu(main, EnumFunctionId.ChallengerEquip);
             var view = new MidChallengerEquipFeedView(UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name).view);

@@ -16,6 +16,7 @@ namespace Game.Tests
             // 还没穿装备：强化页只有没有装备的提示，右侧面板（材料的加减）随 strength 组藏起，点不到
             GameHarness.Clean(() =>
             {
+                GameHarness.Push(ServerCmdDef.EQUIPMENT, new EquipItem()); // 服务器：穿着的装备，没有
                 BagTests.OpenFromMenu(main, EnumFunctionId.EquipStrength);
                 GComponent intensify = UIMgr.Instance.GetPanel(UIDefine.EquipStrengthView.name).view.GetChild("Intensify").asCom;
                 Assert.True(intensify.GetChild("NoEquipTips").visible);
