@@ -942,7 +942,9 @@ public class EquipTipCom
 			if (equipBaseAndStrengthenPropDict.ContainsKey(propKey))
 			{
 				list.Add(equipBaseAndStrengthenPropDict[propKey]);
-				if (_itemEquipMeta.Cultivate == 1)
+				// Only EQUIP kind has EquipStrengthenDB rows; gold and challenger gear have no max level
+				// here (as in GetEquipMaxScore) and take the else branch.
+				if (_itemEquipMeta.Cultivate == 1 && _itemMeta.Kind == EnumItemKind.EQUIP)
 				{
 					Dictionary<int, int> strengthenPropDict = Singleton<EquipStrengthModel>.Instance.GetStrengthenPropDict(_itemEquipMeta, _itemEquipMeta.StrengthenLevelMax);
 					if (strengthenPropDict?.ContainsKey(propKey) == true)
