@@ -152,7 +152,14 @@ namespace Game.Tests
             MainView main = HeroEnters((PropCode.Attr_MaxPackage, 40), ((PropCode)1016, 5000)); // 1016：金币的属性
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(Item(813, 20001, 1));
+            bag.PakageItem_.Add(Item(814, 23001, 1)); // 金装左手剑（可培养）
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            // 服务器：左手位（25）穿着一阶金装左手剑，格子已解锁
+            var gold = new GoldEquipAllData();
+            gold.EquipMap.Add(25, Item(815, 23001, 1));
+            gold.GradeMap.Add(1, new GoldEquipOneGradeBag());
+            gold.GradeMap[1].SlotUnlockMap.Add(25, true);
+            GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_ALLDATA, gold);
             OpenFromMenu(main, EnumFunctionId.Bag);
             var page = new MidBagItemSubView(new MidBagView(UIMgr.Instance.GetPanel(UIDefine.BagView.name).view).pageBag);
 
@@ -177,6 +184,18 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.ITEM_EQUIP_ACK, new Equip { ObjID = 813, Pos = (uint)EnumEquipPos.Weapon, Ret = 0 });
             Assert.Equal(813u, Singleton<EquipModel>.Instance.GetEquipDataByPos((int)EnumEquipPos.Weapon).ObjId);
             UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+
+            // 背包里的金装左手剑：装备提示与穿着的左手剑对比（左边是穿着的），穿上发出金装穿戴请求
+            GameHarness.Clean(() =>
+            {
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, page.list_item.numChildren).Select(i => page.list_item.GetChildAt(i).asCom).First(c => (c.GetChild("com_item") as CommonItemCom).GetItemMeta()?.ItemIdx == 23001)));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                Assert.Contains("金装左手剑", tips.leftEquipTip.GetChild("txtName").text);
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(tips.rightEquipTip.GetChild("btnGroup").asCom.GetChild("btnlist").asCom.GetChild("btnEquip")));
+                Assert.Equal(814u, GameHarness.Expect(ClientCmdDef.C_GOLDEQUIP_EQUIP, GoldEquipPutOn.Parser).ObjID);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+            });
 
             // 第 41 格锁着：确认 1000 金币（GlobalDB 的 PackageUnlock）后发出解锁到第 41 格的请求
             Assert.True(Stage.inst.SimulateClick(page.list_item.GetChildAt(40)));

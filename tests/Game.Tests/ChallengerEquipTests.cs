@@ -1,3 +1,4 @@
+using System.Linq;
 using FairyGUI;
 using NetCmd;
 using Proto;
@@ -16,6 +17,7 @@ namespace Game.Tests
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(971, 23111, 5));
             bag.PakageItem_.Add(BagTests.Item(972, 23150, 1)); // 挑战者战袍：套装 1
+            bag.PakageItem_.Add(BagTests.Item(973, 23101, 1)); // 挑战者战甲（可培养）
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：套装位（17）穿着一阶挑战者战甲，强化 0 级
             var all = new ChallengerEquipAllData();
@@ -57,10 +59,16 @@ namespace Game.Tests
                 Assert.Equal(2, tiers.numItems);
                 Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
 
-                // 背包页签里的挑战者战袍：点它，再点强化页的装备图标，装备提示的套装按钮展开它的两档套装属性（ChallengerEquipSuitDB 1，一阶）
+                // 背包页签里的挑战者战甲：点它，再点强化页的装备图标，装备提示与穿着的战甲对比（左边是穿着的）
                 Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-                Assert.Equal(1, list.numItems);
-                Assert.True(Stage.inst.SimulateClick(list.GetChildAt(0)));
+                Assert.Equal(2, list.numItems);
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "挑战者战甲")));
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible));
+                Assert.Contains("挑战者战甲", new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view).leftEquipTip.GetChild("txtName").text);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+                // 挑战者战袍：点它，再点装备图标，装备提示的套装按钮展开它的两档套装属性（ChallengerEquipSuitDB 1，一阶）
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "挑战者战袍")));
                 Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
                 Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
                 var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);

@@ -62,6 +62,12 @@ namespace Game.Tests
                 // 背包页签：列出背包里的金装
                 Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
                 Assert.Equal(2, list.numItems);
+                // 点背包里的金装左手剑（可培养），再点装备图标：装备提示与穿着的左手剑对比（左边是穿着的）
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手剑")));
+                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible));
+                Assert.Contains("金装左手剑", new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view).leftEquipTip.GetChild("txtName").text);
+                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
                 // 点金装左手刃，再点强化页的装备图标：装备提示的套装按钮展开它的两档套装属性（GoldEquipSuitDB 1，一阶）
                 GObject blade = Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手刃");
                 Assert.True(Stage.inst.SimulateClick(blade));
