@@ -34,7 +34,7 @@ namespace Game.Tests
             float start = Time.realtimeSinceStartup;
             Assert.True(GameHarness.RunFramesUntil(() => fired, 200));
             Assert.InRange(Time.realtimeSinceStartup - start, 0.99f, 1.05f);
-            Assert.Equal(1796054401, TimeManager.Instance.ServerTimeSecInt);
+            Assert.True(GameHarness.RunFramesUntil(() => TimeManager.Instance.ServerTimeSecInt == 1796054401, 5)); // 计时器与服务器钟各按自己的帧时间取整：可差一帧
 
             // 时间应答（每 30 秒请求一次）重新对时
             GameHarness.Push(ServerCmdDef.S_SERVER_TIME_ACK, new ServerTime { Time = serverMs + 100000 });
