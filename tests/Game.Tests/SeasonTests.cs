@@ -66,6 +66,7 @@ namespace Game.Tests
                 GameHarness.Drain();
                 Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVP)); // 结算页的 PVP 榜页签：请求 PVP 榜
                 Assert.Equal(20102, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+                Assert.True(FairyGUI.Stage.inst.SimulateClick(jieSuan.tabPVE)); // PVE 榜页签：它的称号（SeasonDB 的 PveTitle）
                 Assert.True(FairyGUI.Stage.inst.SimulateClick(mid.tabList.GetChild("tabShop"))); // 商店页签
                 // 商店的 PVE 页签：本赛季 SeasonShopDB 标签 2 的两件，兑换打开通用购买界面
                 var shop = new MidSeasonShopSubView(mid.pageShop);
