@@ -127,6 +127,7 @@ namespace Game.Tests
             var map = new MidMapView(UIMgr.Instance.GetPanel(UIDefine.MapView.name).view);
             Assert.True(Stage.inst.SimulateClick(map.worldepage)); // 世界地图页签
             var world = new MidMapWorldMapSubView(map.worldMap);
+            Assert.False(world.debugCom.visible); // 调试面板只在开发者点调试按钮后显示
             world.ctState.selectedIndex = 0; // 普通的世界地图（MapView 留着上次的领土页时回到它）
             var points = world.objMap.GetChild("worldMap").asCom;
             var field = Enumerable.Range(0, points.numChildren).Select(i => points.GetChildAt(i)).OfType<MapWorldPointCom>().Single(p => p.meta.MapCode == 1002);
