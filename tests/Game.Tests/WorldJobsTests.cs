@@ -222,11 +222,11 @@ namespace Game.Tests
             Arrive("1001", 0, 0);
         }
 
-        /// <summary>任务 11 与 77：野外出现一只怪（头顶条）；技能盘的选目标锁定它，普攻发出攻击；服务器的伤害飘字、扣血，怪头顶喊出开战的话、死时喊出临死的话（MonsterTalkDB）；主角被杀，复活界面打开（野外有 MapReliveDB 的安全复活点），点安全复活发出复活，服务器的复活应答关掉它。</summary>
+        /// <summary>任务 11 与 77：拿着战斧（20011，武器类型 11）的主角在野外遇到一只怪（头顶条）；技能盘的选目标锁定它，普攻发出斧的普攻；服务器的伤害飘字、扣血，怪头顶喊出开战的话、死时喊出临死的话（MonsterTalkDB）；主角被杀，复活界面打开（野外有 MapReliveDB 的安全复活点），点安全复活发出复活，服务器的复活应答关掉它。</summary>
         [Fact]
         public void TargetAttackDamageDeathAndRevive()
         {
-            var main = new MidMainView(World.Enter().view);
+            var main = new MidMainView(World.Enter(1, (PropCode.Attr_WeaponItemID, 20011)).view);
             GameHarness.Clean(() =>
             {
                 Arrive("1002", 0, 0);
@@ -239,18 +239,21 @@ namespace Game.Tests
                 Entity monster = CharManager.Instance.GetAgentByObjId(601);
                 Assert.True(GameHarness.RunUntil(() => monster.GetComponent<ComHeadBar>(false) != null && monster.isInitFinish, 5)); // 头顶条，模型载完
 
-                var skills = new AllSkillData(); // 进世界时服务器发的技能（含普攻 10011）
-                skills.Skills.Add(new OneSkillData { SkillId = 10011, SkillLevel = 1 });
+                var skills = new AllSkillData(); // 进世界时服务器发的技能（含空手普攻 10011、斧的普攻 11011）
+                foreach (int skillId in new[] { 10011, 11011 })
+                {
+                    skills.Skills.Add(new OneSkillData { SkillId = skillId, SkillLevel = 1 });
+                }
                 GameHarness.Push(ServerCmdDef.S_SKILL_LIST, skills);
                 Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnTarget")));
                 Assert.Same(monster, Singleton<AISearchTargetModel>.Instance.GetLockTarget());
                 Assert.True(Stage.inst.SimulateClick(main.objSkillPad.GetChild("btnAttack")));
                 var attack = Await(ClientCmdDef.ATTACK, ObjAttack.Parser);
                 Assert.Equal(601u, attack.TargetID);
-                Assert.Equal(10011, attack.SkillCode);
+                Assert.Equal(11011, attack.SkillCode);
 
                 var hurt = new ObjHurtInfoList();
-                hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 10011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = GameHarness.ServerNowMs });
+                hurt.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 11011, AttackIndex = attack.AttackIndex, HpChange = -30, CurHP = 70, MaxHP = 100, Flag = (int)AttrEnum.AE_Default }, ServerTick = GameHarness.ServerNowMs });
                 GameHarness.Push(ServerCmdDef.S_OBJ_HURT, hurt);
                 Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
                 Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
