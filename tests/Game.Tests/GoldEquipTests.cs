@@ -18,6 +18,7 @@ namespace Game.Tests
             bag.PakageItem_.Add(BagTests.Item(961, 23011, 5));
             bag.PakageItem_.Add(BagTests.Item(962, 23001, 1));
             bag.PakageItem_.Add(BagTests.Item(963, 23050, 1)); // 金装左手刃：套装 1
+            bag.PakageItem_.Add(BagTests.Item(964, 23002, 1)); // 金装项链：项链位（19）
             GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
             // 服务器：左手位（25）穿着一阶金装左手剑，格子已解锁，强化 0 级
             var all = new GoldEquipAllData();
@@ -61,7 +62,7 @@ namespace Game.Tests
 
                 // 背包页签：列出背包里的金装
                 Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-                Assert.Equal(2, list.numItems);
+                Assert.Equal(3, list.numItems);
                 // 点背包里的金装左手剑（可培养），再点装备图标：装备提示与穿着的左手剑对比（左边是穿着的）
                 Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手剑")));
                 Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
@@ -78,6 +79,14 @@ namespace Game.Tests
                 Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
                 Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
                 UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+                // 点金装项链（项链位）：强化页是它的 1 级消耗，精炼、觉醒页签是它的行（各表的项链位）
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装项链")));
+                Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
+                Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("refine")));
+                Assert.Equal("金装项链", view.refine.GetChild("rightProp").asCom.GetChild("nowequipname").text);
+                Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("awaken")));
+                Assert.Equal("金装项链", view.awaken.GetChild("rightprop").asCom.GetChild("nowequipname").text);
+                Assert.Equal("100", view.awaken.GetChild("rightprop").asCom.GetChild("costvalue").asCom.GetChild("needmoney").text); // GoldEquipAwakenDB：项链位 1 星
 
                 // 进化页签：九个部位各列出本阶的金装（ItemDB），点没有装备的项链位与穿着的左手位：本阶与下一阶的金装
                 Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("evolve")));
