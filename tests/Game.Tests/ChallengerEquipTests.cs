@@ -53,29 +53,8 @@ namespace Game.Tests
                 Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
                 Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
-                // 共鸣按钮：一阶的两档共鸣（ChallengerEquipResonanceDB），第 2 档两条属性
-                Assert.True(Stage.inst.SimulateClick(view.Intensify.GetChild("resonanceBtn")));
-                GList tiers = view.Intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
-                Assert.Equal(2, tiers.numItems);
-                Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
-
-                // 背包页签里的挑战者战甲：点它，再点强化页的装备图标，装备提示与穿着的战甲对比（左边是穿着的）
-                Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-                Assert.Equal(2, list.numItems);
-                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "挑战者战甲")));
-                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible));
-                Assert.Contains("挑战者战甲", new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view).leftEquipTip.GetChild("txtName").text);
-                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
-                // 挑战者战袍：点它，再点装备图标，装备提示的套装按钮展开它的两档套装属性（ChallengerEquipSuitDB 1，一阶）
-                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "挑战者战袍")));
-                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
-                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
-                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
-                Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
-                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
-                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+                // 共鸣按钮（ChallengerEquipResonanceDB），背包页签里的挑战者战甲（与穿着的对比）与挑战者战袍（ChallengerEquipSuitDB 1）的装备提示
+                GoldEquipTests.ResonanceAndBagTips(view.Intensify, view.equipListCom, 2, "挑战者战甲", "挑战者战袍");
 
                 // 进化页签：九个部位各列出本阶的挑战者装备（ItemDB），点没有装备的勋章位与穿着的套装位：本阶与下一阶的装备，进化的消耗
                 Assert.True(Stage.inst.SimulateClick(view.tabList.GetChild("evolve")));

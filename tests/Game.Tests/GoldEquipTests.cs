@@ -54,31 +54,8 @@ namespace Game.Tests
                 Assert.Equal("1", right.GetChild("leveltip").asCom.GetChild("nowlevel").text);
                 Assert.Equal("200", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
 
-                // 共鸣按钮：一阶的两档共鸣（GoldEquipResonanceDB），第 2 档两条属性
-                Assert.True(Stage.inst.SimulateClick(view.Intensify.GetChild("resonanceBtn")));
-                GList tiers = view.Intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
-                Assert.Equal(2, tiers.numItems);
-                Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
-
-                // 背包页签：列出背包里的金装
-                Assert.True(Stage.inst.SimulateClick(view.equipListCom.GetChild("tabBag")));
-                Assert.Equal(3, list.numItems);
-                // 点背包里的金装左手剑（可培养），再点装备图标：装备提示与穿着的左手剑对比（左边是穿着的）
-                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手剑")));
-                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible));
-                Assert.Contains("金装左手剑", new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view).leftEquipTip.GetChild("txtName").text);
-                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
-                // 点金装左手刃，再点强化页的装备图标：装备提示的套装按钮展开它的两档套装属性（GoldEquipSuitDB 1，一阶）
-                GObject blade = Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装左手刃");
-                Assert.True(Stage.inst.SimulateClick(blade));
-                Assert.True(Stage.inst.SimulateClick(right.GetChild("nowequipicon")));
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
-                var tips = new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
-                Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
-                Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
-                Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
-                UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+                // 共鸣按钮（GoldEquipResonanceDB），背包页签里的金装左手剑（与穿着的对比）与金装左手刃（GoldEquipSuitDB 1）的装备提示
+                ResonanceAndBagTips(view.Intensify, view.equipListCom, 3, "金装左手剑", "金装左手刃");
                 // 点金装项链（项链位）：强化页是它的 1 级消耗，精炼、觉醒页签是它的行（各表的项链位）
                 Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == "金装项链")));
                 Assert.Equal("100", right.GetChild("costvalue").asCom.GetChild("needmoney").text);
@@ -101,6 +78,33 @@ namespace Game.Tests
                 Assert.Equal("二阶金装左手剑", view.evolve.GetChild("nextName").text);
             });
             BagTests.CloseView(UIDefine.GoldEquipFeedView);
+        }
+
+        /// <summary>金装与挑战者装备的强化页一样的几步：共鸣按钮列出一阶的两档共鸣（第 2 档两条属性）；背包页签（bagCount 件）里点 compared，再点装备图标，
+        /// 装备提示与穿着的同名装备对比（左边是穿着的）；点 suit，装备提示的套装按钮展开它一阶的两档套装属性。</summary>
+        internal static void ResonanceAndBagTips(GComponent intensify, GComponent equipListCom, int bagCount, string compared, string suit)
+        {
+            GList list = equipListCom.GetChild("equiplist").asList;
+            Assert.True(Stage.inst.SimulateClick(intensify.GetChild("resonanceBtn")));
+            GList tiers = intensify.GetChild("resonanceTips").asCom.GetChild("proplist").asList;
+            Assert.Equal(2, tiers.numItems);
+            Assert.Equal(2, tiers.GetChildAt(1).asCom.GetChild("propList").asList.numItems);
+            Assert.True(Stage.inst.SimulateClick(equipListCom.GetChild("tabBag")));
+            Assert.Equal(bagCount, list.numItems);
+            MidTipsEquipView Tip(string name)
+            {
+                Assert.True(Stage.inst.SimulateClick(Enumerable.Range(0, list.numItems).Select(list.GetChildAt).Single(o => o.asCom.GetChild("equipName").text == name)));
+                Assert.True(Stage.inst.SimulateClick(intensify.GetChild("rightprop").asCom.GetChild("nowequipicon")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsEquipView) && UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view.visible)); // 排好位置后显示
+                return new MidTipsEquipView(UIMgr.Instance.GetPanel(UIDefine.TipsEquipView.name).view);
+            }
+            Assert.Contains(compared, Tip(compared).leftEquipTip.GetChild("txtName").text);
+            UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
+            var tips = Tip(suit);
+            Assert.True(Stage.inst.SimulateClick(tips.rightSwitchBtn));
+            Assert.Equal("一阶", tips.rightSuitInfo.GetChild("suitname").text);
+            Assert.Equal(2, tips.rightSuitInfo.GetChild("proplist").asList.numItems);
+            UIMgr.Instance.HidePanel(UIDefine.TipsEquipView);
         }
 
         /// <summary>精炼页：列表选中的穿着金装显示它的精炼属性与表里的消耗；精炼发出请求（一阶、穿着、物品号），服务器改了装备的精炼属性后新属性列出、可替换。</summary>
