@@ -123,6 +123,19 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RuneCompoundView)));
             var mid = new MidRuneCompoundView(UIMgr.Instance.GetPanel(UIDefine.RuneCompoundView.name).view);
             Assert.Equal(2, mid.listTab.numItems); // RuneCompositeDB 的 1、2 级，高的在前
+            // 2 级合成的说明：列出可得的两种 3 级符文，点一个看它的提示（RuneUpLvDB 3 级的属性）
+            GameHarness.Clean(() =>
+            {
+                Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChildAt(0)));
+                Assert.True(Stage.inst.SimulateClick(mid.btnTip));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.RuneCompoundInfoView)));
+                GList items = UIMgr.Instance.GetPanel(UIDefine.RuneCompoundInfoView.name).view.GetChild("listItem").asList;
+                Assert.Equal(2, items.numItems);
+                Assert.True(GameHarness.RunFramesUntil(() => items.touchReachable)); // 打开的动画走完
+                Assert.True(Stage.inst.SimulateClick(items.GetChildAt(0).asCom.GetChild("itemCom")));
+                PlayerLoopRunner.RunFrames(2);
+                UIMgr.Instance.HidePanel(UIDefine.RuneCompoundInfoView);
+            });
             Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChildAt(1)));
             Assert.Equal(1, mid.listItem.numItems);
             Assert.Equal("攻击符文", mid.listItem.GetChildAt(0).asCom.GetChild("textName").text);
