@@ -27,9 +27,9 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChatTipPlayerView)));
             Assert.Equal("bob", GameHarness.Expect(ClientCmdDef.ROLE_INFO, RequestRoleInfo.Parser).TargetName);
 
-            // 服务器的角色信息：40 级、职业 1、性别 1，武器位上一把铁剑
+            // 服务器的角色信息：40 级、职业 3（装备栏的模型页按职业）、性别 1，武器位上一把铁剑
             var reply = new RequestRoleInfo { TargetName = "bob", TargetPlayerId = "77", Prop = new ObjProperty { ObjID = 77 }, Equip = new EquipItem() };
-            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 40L), (PropCode.Attr_Job, 1L), (PropCode.Attr_Sex, 1L) })
+            foreach (var (code, value) in new[] { (PropCode.Attr_Level, 40L), (PropCode.Attr_Job, 3L), (PropCode.Attr_Sex, 1L) })
             {
                 reply.Prop.Objprops.Add(new PerProperty { ProperCode = (int)code, IntValue = value });
             }

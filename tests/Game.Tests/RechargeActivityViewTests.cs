@@ -17,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void FirstChargeClaimsADay()
         {
-            MainView main = World.Enter(10);
+            MainView main = World.Enter(10, (PropCode.Attr_Job, 4L)); // 职业 4：界面按职业换页
             // 已首充（今天），三天的奖励都可领
             var state = new FirstChargeDirPurDate { Firstdate = (uint)TimeManager.Instance.ServerTimeSecInt - 10 };
             for (int day = 1; day <= 3; day++)
