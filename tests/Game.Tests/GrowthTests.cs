@@ -212,7 +212,7 @@ namespace Game.Tests
         [Fact]
         public void SkillViewListsAndUpgrades()
         {
-            MainView main = World.Enter(5);
+            MainView main = World.Enter(12);
             var points = new ObjProperty { ObjID = World.HeroId };
             points.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_SkillPoint, IntValue = 10 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, points);
@@ -240,7 +240,7 @@ namespace Game.Tests
             ack.List.Add(new OneSkillUpgrade { SkillId = 10101, Level = 2 });
             GameHarness.Push(ServerCmdDef.S_SKILL_UPGRADE, ack);
             Assert.Equal(2, Singleton<SkillModule>.Instance.GetSkillLevel(10101));
-            Click(study.GetChild("btnTips")); // 技能点说明：本职业本等级（CharacterDB 10005）的技能点
+            Click(study.GetChild("btnTips")); // 技能点说明：本职业本等级（CharacterDB 10012）的技能点
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonTipsView));
             UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
 

@@ -13,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void RunesViewAutoEngravesFromTheBag()
         {
-            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_MaxPackage, 40), (PropCode.Attr_Level, 50));
             ObjProperty rune = BagTests.Item(961, 31001, 1);
             rune.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 1 });
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
@@ -32,6 +32,7 @@ namespace Game.Tests
             BagTests.OpenFromMenu(main, EnumFunctionId.Rune);
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.RunesView));
             var mid = new MidRunesView(UIMgr.Instance.GetPanel(UIDefine.RunesView.name).view);
+            Assert.Equal(4, mid.ListRune.numItems); // 50 级开的三栏，与下一栏（RuneTabDB 4，未开）
 
             GameHarness.Drain();
             Assert.True(Stage.inst.SimulateClick(mid.BtnAutoAdd));
