@@ -238,7 +238,7 @@ public class ACRewardView : UIPanelBase
             StopExtraTimer();
             // With no pending countdown, the text is cleared once the last extra reward is
             // claimable or claimed.
-            if (_timerIndex == -1)
+            if (_timerIndex == -1 && _extraMeta.Count > 0)
             {
                 var extraState =
                     Singleton<ACModel>.Instance.GetRewardState(_extraMeta[_extraMeta.Count - 1]);
@@ -271,8 +271,8 @@ public class ACRewardView : UIPanelBase
         else
         {
             _uiMid.txtTime.text = LanguageManager.Get("AC_Text2");
-            RefreshUI();
             StopExtraTimer();
+            RefreshUI();
         }
     }
 
