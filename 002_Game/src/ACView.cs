@@ -883,6 +883,10 @@ public class ACView : UIPanelBase
                     // hidden.
                     _boxs.Add(_boxs.Count, button);
                 }
+                foreach (var box in _boxs.Values)
+                {
+                    box.visible = true;
+                }
             }
             else
             {
@@ -1022,6 +1026,7 @@ public class ACView : UIPanelBase
             _ctIsUnlock.selectedIndex = 1;
             _txtMonsterName.text = LanguageManager.Get("AC_Text28");
             _txtCondition.text = "???";
+            return;
         }
 
         _ctIsUnlock.selectedIndex = 0;
