@@ -433,6 +433,8 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
                 else
                 {
                     LineRenderer lr = _lrs[i];
+                    if (lr.sharedMaterial != null && lr.sharedMaterial != _navMat1)
+                        UnityEngine.Object.Destroy(lr.sharedMaterial);
                     lr.material = _navMat1;
                     if (lr.material.HasProperty(ShaderProps.Texture_ST)) //修改贴图平铺，长度匹配
                     {
@@ -490,6 +492,8 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
                 else
                 {
                     LineRenderer lr2 = _lrs2[i];
+                    if (lr2.sharedMaterial != null && lr2.sharedMaterial != _navMat2)
+                        UnityEngine.Object.Destroy(lr2.sharedMaterial);
                     lr2.material = _navMat2;
                     if (lr2.material.HasProperty(ShaderProps.Texture_ST)) //修改贴图平铺，长度匹配
                     {
