@@ -706,7 +706,10 @@ public class AIManager : MonoSingleton<AIManager>
 
         //上一次技能释放条件(普攻每次都可以使用)
         if (null == atkTarget || !AtkBattlePanelCheck(atkTarget))
-            return (null, 0f);
+        {
+            Singleton<AISearchTargetModel>.Instance.LockTargetData.ClearTarget();
+            return (null, -1f);
+        }
 
         SkillData skillData = null;
 
