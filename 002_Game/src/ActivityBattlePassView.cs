@@ -200,7 +200,7 @@ public class ActivityBattlePassView : UIPanelBase
             }
         }
 
-        simpleComItem.visible = simpleReward.itemId != 0;
+        simpleComItem.visible = simpleReward != null && simpleReward.itemId != 0;
 
         // Advanced status: 2 is claimed, 1 is claimable only when the level is reached and the
         // premium pass is owned, 0 otherwise.
@@ -499,7 +499,7 @@ public class ActivityBattlePassView : UIPanelBase
         {
             // data holds the row index set in OnRewardListRender; the highest among the live
             // children is used.
-            int showLevel = (int)children[i].data;
+            int showLevel = (int)children[i].data + 1;
             if(showLevel > maxLevel)
             {
                 maxLevel = showLevel;
