@@ -113,6 +113,11 @@ public class ActivityLevelBuyView : UIPanelBase
     /// </summary>
     private void OnNumControlTextChanged(EventContext context)
     {
+        int typedNum;
+        if (!int.TryParse(textNumExpBuy.text, out typedNum))
+        {
+            textNumExpBuy.text = "1";
+        }
         if (int.Parse(textNumExpBuy.text) >= AddLimit)
         {
             textNumExpBuy.text = AddLimit.ToString();
@@ -131,6 +136,10 @@ public class ActivityLevelBuyView : UIPanelBase
         // run first.
         RefreshPage();
         textNumExpBuy.text = "1";
+        if (nowActCfg == null)
+        {
+            return;
+        }
         RefreshBuyBtnPrice();
     }
 
