@@ -18,7 +18,7 @@ public class AudioEffect : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (!isFinish && !isPause && adSource != null && !adSource.isPlaying)
+        if (!isFinish && !isPause && !_isUsing && adSource != null && !adSource.isPlaying)
         {
             isFinish = true;
             cBackFinish?.Invoke();
