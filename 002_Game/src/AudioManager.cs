@@ -75,7 +75,12 @@ public class AudioManager : MonoSingleton<AudioManager>
                 {
                     _dictAudioClip.Add(path, ac);
                 }
-                adEff.Play(ac, delay);
+                // Stop clears the source's path, and a later request sets another one, so a
+                // stopped or replaced request does not start when its clip arrives.
+                if (adEff.IsSamePath(path))
+                {
+                    adEff.Play(ac, delay);
+                }
                 adEff.SetIsUsing(false);
             });
         }
