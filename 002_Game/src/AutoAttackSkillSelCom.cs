@@ -55,7 +55,7 @@ public class AutoAttackSkillSelCom : GComponent
 
     /// <summary>
     /// UpdateMySkill must be called first. If no row holds a skill, cNull index 1 shows the empty
-    /// state. Otherwise the row matching skillId, or row 0 when none matches, is clicked so the
+    /// state. Otherwise the row matching skillId, or the first row holding a skill when none matches, is clicked so the
     /// detail texts fill in.
     /// </summary>
     public void UpdateBottomList(int skillId)
@@ -68,7 +68,7 @@ public class AutoAttackSkillSelCom : GComponent
         {
             if (_mySkills[i].skillId != 0)
             {
-                if (_mySkills[i].skillId == skillId)
+                if (_mySkills[i].skillId == skillId || allNull)
                 {
                     selItemI = i;
                 }
