@@ -203,7 +203,7 @@ public class AwakenIllusionView : UIPanelBase {
         FashionMeta modelFashionMeta=null;;
         
         //循环拿到时装形象===========
-        for (var i = 1; i < currentGoldEquipIllusionMeta.LvMax; i++)
+        for (var i = 1; i <= currentGoldEquipIllusionMeta.LvMax; i++)
         {
             var id = GoldEquipIllusionDao.ConvertId(currentJob, grade, i);
             var cfgMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipIllusionDB, id) as GoldEquipIllusionMeta;
