@@ -295,7 +295,7 @@ public class BattlePassModel : Singleton<BattlePassModel>
 
         int nowSvrTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         PassTimeData passtime = GetSeasonNowPassTime();
-        bool IsMaxLevel = GetIsSeasonBattlePassMaxLevel();
+        bool IsMaxLevel = !IsSeasonBattlePassFuncOpen() || GetIsSeasonBattlePassMaxLevel();
 
         // After endTime, or once max level is reached, finished tasks no longer light the dot.
         if (nowSvrTime <= passtime.endTime && !IsMaxLevel)
@@ -337,7 +337,7 @@ public class BattlePassModel : Singleton<BattlePassModel>
 
         int nowSvrTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         PassTimeData passtime = GetSeasonNowPassTime();
-        bool IsMaxLevel = GetIsSeasonBattlePassMaxLevel();
+        bool IsMaxLevel = !IsSeasonBattlePassFuncOpen() || GetIsSeasonBattlePassMaxLevel();
         if (nowSvrTime <= passtime.endTime && !IsMaxLevel)
         {
             List<PassPortTaskData> taskList = GetSeasonBattlePassTaskList();
@@ -595,7 +595,7 @@ public class BattlePassModel : Singleton<BattlePassModel>
 
         int nowSvrTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         PassTimeData passtime = GetActivityNowPassTime();
-        bool IsMaxLevel = GetIsActivityBattlePassMaxLevel();
+        bool IsMaxLevel = !IsActivityBattlePassFuncOpen() || GetIsActivityBattlePassMaxLevel();
 
         if (nowSvrTime <= passtime.endTime && !IsMaxLevel)
         {
@@ -634,7 +634,7 @@ public class BattlePassModel : Singleton<BattlePassModel>
 
         int nowSvrTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         PassTimeData passtime = GetActivityNowPassTime();
-        bool IsMaxLevel = GetIsActivityBattlePassMaxLevel();
+        bool IsMaxLevel = !IsActivityBattlePassFuncOpen() || GetIsActivityBattlePassMaxLevel();
         if (nowSvrTime <= passtime.endTime && !IsMaxLevel)
         {
             List<PassPortTaskData> taskList = GetActivityBattlePassTaskList();
