@@ -68,8 +68,7 @@ public class BattlePassView : UIPanelBase
         showItem_3.AddClickShowTip();
         showItem_4.AddClickShowTip();
 
-        // InitBtnCost must run before the first RefreshPage, because RefreshPage reads
-        // _battlePassMeta.ID before it reassigns the meta.
+        // InitBtnCost sets _battlePassMeta before the first RefreshPage runs.
         InitBtnCost();
         // Each red-dot binding made here is removed in OnDestroy, so add and remove them in pairs.
         Singleton<RedManager>.Instance.AddObjectBind(_uiMid.btnTask, new HashSet<int> { 25, 26 }, 0, 0);
@@ -202,7 +201,7 @@ public class BattlePassView : UIPanelBase
             // Each locked row asks for a preview refresh, but only one timer runs at a time.
             UpdataPhasedDisplayOnItemRenderer();
         }
-        reward1.visible = simpleReward.itemId != 0;
+        reward1.visible = simpleReward != null && simpleReward.itemId != 0;
         //高级奖励
         if (proReaward > 0)
         {
@@ -369,9 +368,6 @@ public class BattlePassView : UIPanelBase
         var backUpNowLevel = _nowLevel;
         // 准备数据
         // 当前通行证控制器信息
-        var id = PassControlDao.ConvertId(Constant.EnumBattlePass.Season, _battlePassMeta.ID);
-        // The id above was built from the meta stored before this line. The phased map is
-        // therefore looked up with the previous meta's ID.
         _battlePassMeta = Singleton<BattlePassModel>.Instance.GetSeasonNowPassConfig();
         // 通行证天数据
         _mPassTime = Singleton<BattlePassModel>.Instance.GetSeasonNowPassTime();
@@ -381,8 +377,6 @@ public class BattlePassView : UIPanelBase
         //经验
         _nowExp = Singleton<BattlePassModel>.Instance.GetSeasonNowPassExp();
 
-        _phasedDisplayMap = (Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB) as PassRewardDao).phasedDisplayMap[id];
-
         // A missing config or an endTime of 0 is treated as no running season, and the panel
         // hides.
         if (_battlePassMeta == null || _mPassTime.endTime == 0)
@@ -391,6 +385,9 @@ public class BattlePassView : UIPanelBase
             Hide();
             return;
         }
+
+        var id = PassControlDao.ConvertId(Constant.EnumBattlePass.Season, _battlePassMeta.ID);
+        _phasedDisplayMap = (Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB) as PassRewardDao).phasedDisplayMap[id];
 
         //根据控制器的ID获取所有奖励
         //所有通行证任务
@@ -542,7 +539,7 @@ public class BattlePassView : UIPanelBase
             if (index > maxNormalLv)
                 maxNormalLv = index;
         }
-        UpdataPhasedDisplay(GetPhasedDisplayLevel(maxNormalLv));
+        UpdataPhasedDisplay(GetPhasedDisplayLevel(maxNormalLv + 1));
     }
     #endregion
 
