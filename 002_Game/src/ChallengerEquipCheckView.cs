@@ -68,7 +68,8 @@ public class ChallengerEquipCheckView : UIPanelBase
 
     public override void OnHide()
     {
-
+        // However the dialog closes, its countdown stops so it cannot press a button later.
+        Timers.inst.Remove(OnTimersUpdate);
     }
 
     public override void OnDisable()
