@@ -96,7 +96,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
             }
         }
 
-        viewpos = Math.Clamp(viewpos, 0, ChallengerEquipModel.ShowEquipPos.Count);
+        viewpos = Math.Clamp(viewpos, 0, ChallengerEquipModel.ShowEquipPos.Count - 1);
        
         _challengerList.selectedIndex = viewpos;
         // Calling the click handler runs the same refresh as a tap. selectedIndex must be set
