@@ -59,6 +59,7 @@ public class ChallengerEquipListCom : GComponent
     public override void Dispose()
     {
         Singleton<RedManager>.Instance.RemoveObjectBind(_btnSuit, null);
+        base.Dispose();
     }
 
     public void OnHide()
