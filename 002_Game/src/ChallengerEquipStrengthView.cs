@@ -295,10 +295,10 @@ public class ChallengerEquipStrengthView : UISubViewBase
             // gives 3 + 20 + 5000 = 5023. Keys stay distinct only while Job is below 10 and Grade
             // below 100.
             int key = meta.Job + meta.Grade * 10 + meta.ResonanceLevel * 1000;
-            // An entry is created under exactly the job and grade test used below, so dict[key] at
-            // the Add further down always exists. A tier with an empty ResonanceType still gets an
-            // entry, holding an empty list.
-            if (!dict.ContainsKey(key) && meta.Job == job && meta.Grade == equipGrade)
+            // An entry is created under exactly the job, grade and type test used below, so
+            // dict[key] at the Add further down always exists. A tier with an empty ResonanceType
+            // gets no entry.
+            if (!dict.ContainsKey(key) && meta.Job == job && meta.Grade == equipGrade && meta.ResonanceType != "")
             {
                 dict.Add(key, new List<EquipStrengthView.ResonanceData>());
             }
