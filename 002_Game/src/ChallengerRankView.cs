@@ -254,12 +254,18 @@ public class ChallengerRankView : UIPanelBase
         if (data.rank_id == 20202)
         {
             _teamData = data.items == null ? new List<RankDataInfo>() : data.items;
-            UpdateTeam();
+            if (_uiMid.ctRankType.selectedIndex == (int)EnumCtRankType.Team)
+            {
+                UpdateTeam();
+            }
         }
         else if (data.rank_id == 20201)//个人榜数据显示
         {
             _playerData = data.items == null ? new List<RankDataInfo>() : data.items;
-            UpdatePlayer();
+            if (_uiMid.ctRankType.selectedIndex == (int)EnumCtRankType.Player)
+            {
+                UpdatePlayer();
+            }
         }
     }
 
