@@ -124,6 +124,7 @@ public class ChallengerResultCom : GComponent
         // hidden.
         if (_endTime < Singleton<TimeManager>.Instance.ServerTimeSecInt)
         {
+            _endTime = 0;
             _btnExit.onClick.Call();
             _btnExit.visible = false;
         }
