@@ -61,15 +61,19 @@ public class ChallengerRewardView : UIPanelBase
         challengerFortressControlMeta = challengerFortressControlMetas[_uiMid.ctReward.selectedIndex];
 
         ChallengerFortressMeta challengerFortressMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerFortressDB, challengerFortressControlMeta.ID) as ChallengerFortressMeta;
-        // When this session has no entry for the type, _rewardMetaList keeps the list from the
-        // previously shown session.
+        // When this session has no entry for the type, _rewardMetaList is cleared and the list
+        // shows no rows.
+        _rewardMetaList = null;
         if(challengerFortressMeta.RankRewardMetaDic.ContainsKey(rewardType))
         {
             _rewardMetaList = challengerFortressMeta.RankRewardMetaDic[rewardType];    
         }
     
         if (_rewardMetaList == null)
+        {
+            _uiMid.rankPerList.numItems = 0;
             return;
+        }
         _uiMid.rankPerList.numItems = _rewardMetaList.Count;
     }
 
