@@ -689,6 +689,10 @@ public class ChampionshipsModel : Singleton<ChampionshipsModel>
                     lastWeekDay = data.OpenWeekday[i - 1];
                     break;
                 }
+                else if (data.OpenWeekday.Count > i && data.OpenWeekday[i] < weakDay)
+                {
+                    lastWeekDay = data.OpenWeekday[i];
+                }
             }
             // Today is an open day and today's final has already ended, so today's end time is the
             // answer.
@@ -710,7 +714,7 @@ public class ChampionshipsModel : Singleton<ChampionshipsModel>
             }
             else
             {
-                // Today is not open or is the first listed day, so this wraps to last week's final
+                // No open day comes before today this week, so this wraps to last week's final
                 // open day. Example: today is 2 and the last day is 6, giving end - (2+1)*86400.
                 lastWeekDay = data.OpenWeekday[data.OpenWeekday.Count-1];
                 sec = GetStageEndTime(EnumChampionStage.RoundFinal) - (weakDay+(7-lastWeekDay))*86400;
