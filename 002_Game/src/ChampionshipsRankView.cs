@@ -188,12 +188,18 @@ public class ChampionshipsRankView : UIPanelBase
         if (rankInfo.rank_id == 20302)
         {
             _supportData = rankInfo.items == null ? new List<RankDataInfo>() : rankInfo.items;
-            UpdateSupportRank();
+            if (_uiMid.ctRankType.selectedIndex == 2)
+            {
+                UpdateSupportRank();
+            }
         }
         else if (rankInfo.rank_id == 20301)
         {
             _scoreRankData = rankInfo.items == null ? new List<RankDataInfo>() : rankInfo.items;
-            UpdateScoreRank();
+            if (_uiMid.ctRankType.selectedIndex == 1)
+            {
+                UpdateScoreRank();
+            }
         }
     }
 
