@@ -66,6 +66,7 @@ public class CharModel : Singleton<CharModel>
 
     #region 玩家坐标
     private Dictionary<ulong, PlayerPos> _dicPlayerPos = new Dictionary<ulong, PlayerPos>();
+    private bool _playerPosListEnded = true;
     #endregion
 
     public HeroDieData heroDieData { get; private set; }
@@ -87,11 +88,16 @@ public class CharModel : Singleton<CharModel>
     #region 玩家位置
 
     /// <summary>
-    /// Each call replaces the whole map. Listeners are notified only when IsEnd is 1.
+    /// The first packet of a list replaces the whole map; later packets add to it until IsEnd is 1.
+    /// Listeners are notified only when IsEnd is 1.
     /// </summary>
     public void SetPlayerPosList(NetCmd.PlayerPosList posList)
     {
-        _dicPlayerPos.Clear();
+        if (_playerPosListEnded)
+        {
+            _dicPlayerPos.Clear();
+        }
+        _playerPosListEnded = posList.IsEnd == 1;
         for (int i = 0; i < posList.Lst.Count; i++)
         {
             PlayerPos pos = posList.Lst[i];
