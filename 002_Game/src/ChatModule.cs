@@ -1299,7 +1299,7 @@ public class ChatModule : Singleton<ChatModule>
 
 	public void ClearPrivateInfos(string playerName)
 	{
-		if (!string.IsNullOrEmpty(playerName) && _privateInfos.ContainsKey(playerName)) {
+		if (!string.IsNullOrEmpty(playerName)) {
 			_privateInfos.Remove(playerName);
 		} else {
 			_privateInfos = new Dictionary<string, PrivateChatInfo>();
