@@ -60,7 +60,7 @@ public class ChatSkinView : UIPanelBase {
 		var loaderDecoration = obj.GetChild("decoration").asLoader;
 		// Unowned bubbles are grayed but still clickable. OnHide refuses to save a bubble the
 		// player does not own.
-		obj.grayed = !Singleton<ChatModel>.Instance.IsHaveBubble(data.id);
+		obj.grayed = (SkinType)this._curType == SkinType.Bubble && !Singleton<ChatModel>.Instance.IsHaveBubble(data.id);
 		this.SetIcon(obj, (SkinType)this._curType, data.id, index, null, null, loaderDecoration);
 	}
 	
@@ -97,8 +97,10 @@ public class ChatSkinView : UIPanelBase {
 			loaderDecoration.url = decorationUrl;
 		}
 		
-		this._uiMid.imgCurrent.icon = obj.icon;
-		this._uiMid.decoration.url = decorationUrl;
+		if (obj == this._uiMid.imgCurrent) {
+			this._uiMid.imgCurrent.icon = obj.icon;
+			this._uiMid.decoration.url = decorationUrl;
+		}
 	}
 	
 	private void OnTypeChange(EventContext context) {
@@ -132,8 +134,10 @@ public class ChatSkinView : UIPanelBase {
 	
 	private void UpdateUI() {
 		// Throws KeyNotFoundException if the skin table has no rows of this type. OnSelectItem
-		// then throws if the list is empty or _selectedIndex is past its end.
+		// then throws if the list is empty.
 		_curDatas = this._datas[_curType];
+		int curId = (SkinType)this._curType == SkinType.Icon ? this._curSkin.iconId : (SkinType)this._curType == SkinType.Frame ? this._curSkin.frameId : this._curSkin.bubbleId;
+		this._selectedIndex = Math.Max(0, this._curDatas.FindIndex(d => d.id == curId));
 		this._uiMid.listObjs.numItems = this._curDatas.Count;
 		this._uiMid.listObjs.selectedIndex = this._selectedIndex;
 		OnSelectItem(this._selectedIndex);
