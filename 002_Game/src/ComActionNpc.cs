@@ -288,7 +288,7 @@ public class ComActionNpc : ComAction
             {
                 EnumActionType actionType = actionInfo.actionType;
                 int step = actionInfo.step;
-                _timer = Singleton<TimeManager>.Instance.DelayDoByTime(GetAnimLengthByAnimName(actionInfo.animName), delegate
+                _timer = Singleton<TimeManager>.Instance.DelayDoByTime(GetAnimLengthByAnimName(actionInfo.animName) / animSpeed, delegate
                 {
                     if (_agent == null || _agent.isDestroy || !_agent.isInitFinish)
                     {
