@@ -657,14 +657,13 @@ public class ComActionPlayer : ComAction
             {
                 _curStateName = animName;
             }
-            // A layer-0 play cancels a pending overlay end, since the overlay weight was just set
-            // to 0 above.
+            // A layer-0 play cancels the pending follow-up timer of the previous layer-0 action.
             if (layer == 0 && _timer != null)
             {
-                if (_timer1 != null)
+                if (_timer != null)
                 {
-                    _timer1.Stop();
-                    _timer1 = null;
+                    _timer.Stop();
+                    _timer = null;
                 }
             }
             else if (layer == 1 && _timer1 != null)
