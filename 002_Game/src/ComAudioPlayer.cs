@@ -148,9 +148,9 @@ public class ComAudioPlayer : ComBase
         if (newEnv != _lastEnv)
         {
             _lastEnv = newEnv;
-            // An environment change replays a sound with step 1, which passes the Jump step check.
-            // WALK maps to Jump and any other move type maps to Die.
-            var actionType = _agent.GetComponent<ComMove>().moveType==EnumMoveType.WALK?EnumActionType.Jump:EnumActionType.Die;
+            // An environment change replays the footstep sound so the loop matches the new environment.
+            // WALK maps to Walk and any other move type maps to Run.
+            var actionType = _agent.GetComponent<ComMove>().moveType==EnumMoveType.WALK?EnumActionType.Walk:EnumActionType.Run;
             PlayActionAudio(actionType,1);
         }
         // The following sound is only moved on sampled frames, so it can trail the entity by up to
