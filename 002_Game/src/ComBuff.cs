@@ -132,7 +132,7 @@ public class ComBuff : ComBase
                 || sameBuff.GetBuffReplaceData().flag == EnumBuffReplaceFlag.OverlapPartTime
                 || sameBuff.GetBuffReplaceData().flag == EnumBuffReplaceFlag.None)
             {
-                _listBuff.Remove(sameBuff);
+                DelBuffDispose(sameBuff);
             }
         }
 
