@@ -799,6 +799,10 @@ public class ComCameraFollow : ComBase
 
     private void FocusOnAgent(Entity agent)
     {
+        if (!_isLock)
+        {
+            return;
+        }
         // 隐藏所有角色
         MonoSingleton<CharManager>.Instance.HideAllCharExcept(agent);
         // 需要在角色生成后获得角色朝向才可锁定
