@@ -1062,7 +1062,7 @@ public class ComChar : ComBase
                     if (apprType == EnumApprType.Weapon)
                         return "R_weapon";
                     else
-                        return "L_weapon ";
+                        return "L_weapon";
                 }
                 else
                     return "R_weapon01";
