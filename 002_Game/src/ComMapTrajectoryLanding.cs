@@ -43,7 +43,7 @@ public class ComMapTrajectoryLanding : ComBase
             _go = gObj;
             _agent.SetChild(_go.transform);
             _agent.SetHide(false, "Load");
-            _go.transform.localPosition = this._effectMeta.Offset;
+            _go.transform.localPosition = this._effectMeta != null ? this._effectMeta.Offset : Vector3.zero;
             _go.transform.localRotation = Quaternion.identity;
             _go.transform.localScale = Vector3.one;
             // The landing effect starts hidden until at least one such player is nearby.
