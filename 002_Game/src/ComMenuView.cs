@@ -759,14 +759,14 @@ public class ComMenuView
             {
                 col = canOpenList.Count;
             }
-            _gListChild.width = col * itemWidth + (col - 1) * (-_gListChild.columnGap - 2 * itemWidth);
+            _gListChild.width = col * itemWidth + (col - 1) * _gListChild.columnGap;
         }
         else
         {
             // For non-top menus the list fills by rows first, so columns are the ceiling of count
             // over lineCount, and rows are capped by the item count.
             int col = (canOpenList.Count -1) / _gListChild.lineCount + 1;
-            _gListChild.width = col * itemWidth + (col - 1) * (-_gListChild.columnGap - 2 * itemWidth);
+            _gListChild.width = col * itemWidth + (col - 1) * _gListChild.columnGap;
             
             int row = _gListChild.lineCount;
             if (canOpenList.Count < row)
