@@ -533,6 +533,12 @@ public class ComMove : ComBase
     {
         var path = FindPathByNavigation(_tempPath[_tempPath.Count - 1], _findPathTargetPos, _isFindNearest, _sampleMaxDistance, _isShowFailTips);
         _findPathCount++;
+        if (path == null || path.Length == 0)
+        {
+            _isFindingPath = false;
+            _findPathCallback(_tempPath.ToArray());
+            return;
+        }
         // At most four searches in total. The last round, or one that reaches the target, appends
         // its whole path and returns the joined list.
         if (_findPathCount >= 4 || Singleton<ToolManager>.Instance.CalcDistanceSquare(_findPathTargetPos, path[path.Length - 1], true) < 0.01f)
@@ -768,6 +774,10 @@ public class ComMove : ComBase
                     _isContinuePlayAction = true;
                     HandleProtoEnd();
                     _continuePlayActionEndTime = Time.realtimeSinceStartup + 0.1f;
+                }
+                else
+                {
+                    isEnable = false;
                 }
             }
         }
