@@ -1162,6 +1162,7 @@ public class ComPlayer : ComChar
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_WeaponThread, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_CoatShoulder, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.PA_Wing, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Weapon, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Helm, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Chest, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Hand, OnApprChange);
@@ -1173,13 +1174,35 @@ public class ComPlayer : ComChar
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Back, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_VehiclesSkin, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_BodyManifestation, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1089, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1090, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1091, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1092, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1093, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1094, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1095, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1096, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 1468, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21089, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21090, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21091, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21092, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21093, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21094, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21095, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21096, OnApprChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, 21468, OnApprChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_ConstellationCallOut, OnApprChange);
 
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Action, OnActionChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_RunSpeedRate, OnSpeedRateChange);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_ConstellationCallOut, OnConstellationCallOutIDChange);
         //骑乘
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_Appr, OnRidingChanged);
         Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_WingLuster, OnWingLusterChanged);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_WingID, OnWingChanged);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_WingEquip, ChangeWingState);
+        Singleton<PropertyObserverManager>.Instance.RemoveListener(_agent.objId, PropCode.Attr_WingFlight, ChangeWingFlyState);
 
         if (!_agent.isInUI)
         {
