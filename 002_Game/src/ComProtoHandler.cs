@@ -414,6 +414,7 @@ public class ComProtoHandler : ComBase
     {
         // Stays Vector3.zero when no move is queued.
         Vector3 buffPos = Vector3.zero;
+        ObjDie protoDie = null;
         // 反向遍历 清除掉Move，给出最后一次Move的坐标，供buff释放位移使用
         for (int i = _list.Count - 1; i >= 0; i--)
         {
@@ -426,12 +427,20 @@ public class ComProtoHandler : ComBase
                     ObjMove objMove = _list[i].proto as ObjMove;
                     buffPos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
                 }
+                if (_list[i].protoDie != null)
+                {
+                    protoDie = _list[i].protoDie;
+                }
                 _list.RemoveAt(i);
             }
         }
 
         _agent.GetComponent<ComMove>(false)?.StopMove(false, false, true);
         _agent.GetComponent<ComJump>(false)?.StopJump();
+        if (protoDie != null)
+        {
+            Singleton<CharModule>.Instance.DoObjDie(_agent, protoDie);
+        }
         return buffPos;
     }
 
