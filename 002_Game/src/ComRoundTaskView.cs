@@ -330,6 +330,11 @@ public class ComRoundTaskView : UIViewBase
     void OnNewTask(object obj)
     {
         //切换下一个任务
+        if (Singleton<TaskModule>.Instance.currentRollData == null)
+        {
+            Hide();
+            return;
+        }
         if (Singleton<TaskModule>.Instance.currentRollData.rollId == 10 && Singleton<TaskModule>.Instance.currentRollData.IsTaskOver())
         {
             Hide();
