@@ -116,7 +116,10 @@ public class ComSceneEffect:ComChar
         }
         else if(_type==EnumSceneEffectType.Effect)
         {
-          this._effectOnChar.OnDestroy();
+          if (this._effectOnChar != null)
+          {
+              this._effectOnChar.OnDestroy();
+          }
           this._effectOnChar = null;
         }
         base.OnDestroy();
