@@ -283,7 +283,7 @@ public class ComSkill : ComBase
     {
         if (!isEnable)
         {
-            _agent.SetServerPos(_targetPos, true);
+            _agent.SetServerPos(targetPos, true);
             return;
         }
             
@@ -297,7 +297,7 @@ public class ComSkill : ComBase
     {
         if (!isEnable)
         {
-            _agent.SetServerPos(_targetPos, true);
+            _agent.SetServerPos(targetPos, true);
             return;
         }
             
