@@ -430,9 +430,9 @@ public class CommonCheckView : UIPanelBase
     
     private void OnItemRenderer(int index, GObject item)
     {
-        // Renders from itemList whenever it is non-null, otherwise from itemList2. Each cell must
+        // Renders from itemList whenever it is non-empty, otherwise from itemList2. Each cell must
         // be a CommonItemCom.
-        if (parm.itemList != null)
+        if (parm.itemList != null && parm.itemList.Count > 0)
         {
             OnItemRendererByItemInfo(index, item);
             return;
