@@ -154,6 +154,7 @@ public class CommonEquipCom : GButton
         }
         // This path sets Preview as the source and does not re-check requirement graying.
         _tipsSource = ItemEquipTipSource.Preview;
+        _itemData = null;
 
         _itemCom.SetData(itemMeta.ItemIdx);
         _itemCom.ShowBG(true);
