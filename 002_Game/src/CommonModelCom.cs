@@ -90,11 +90,11 @@ public class CommonModelCom : GComponent
 
     public void PlayActionByPriority(EnumActionType enumActionType)
     {
-        _uiModelInfo.GetComAction()?.PlayActionByPriority(enumActionType);
+        _uiModelInfo?.GetComAction()?.PlayActionByPriority(enumActionType);
     }
 
     public void StopActionByPriority(EnumActionType enumActionType)
     {
-        _uiModelInfo.GetComAction()?.StopActionByPriority(enumActionType);
+        _uiModelInfo?.GetComAction()?.StopActionByPriority(enumActionType);
     }
 }
