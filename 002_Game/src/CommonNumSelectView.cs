@@ -45,7 +45,8 @@ public class CommonNumSelectView : UIPanelBase
     {
         if (!string.IsNullOrEmpty(_uiMid.txtCount.text))
         {
-            _curNum = Math.Clamp(int.Parse(_uiMid.txtCount.text), 1, _maxNum);
+            if (int.TryParse(_uiMid.txtCount.text, out int inputNum))
+                _curNum = Math.Clamp(inputNum, 1, _maxNum);
         }
         else
         {
