@@ -129,8 +129,9 @@ public class CommonNumberControlCom2
     }
     void OnTouchEndAdd(EventContext context)
     {
-        // Ticks after release change nothing because the touch type is None.
+        // Release stops the repeating timer.
         _curTouchType = TouchType.None;
+        StopTimer();
     }
 
     void OnTouchBeginSub(EventContext context)
@@ -145,6 +146,7 @@ public class CommonNumberControlCom2
     void OnTouchEndSub(EventContext context)
     {
         _curTouchType = TouchType.None;
+        StopTimer();
     }
     #endregion
 
