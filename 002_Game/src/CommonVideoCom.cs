@@ -21,6 +21,8 @@ public class CommonVideoCom
     private bool _isClick2Close;
 
     private Action _onCloseCallback;
+
+    private int _loadId;
     
     public CommonVideoCom(GComponent root)
     {
@@ -72,9 +74,10 @@ public class CommonVideoCom
         // not load videoPath again.
         if (_videoPlayer == null)
         {
+            var loadId = _loadId;
             MonoSingleton<ResourcesManager>.Instance.LoadAsync<GameObject>(_videoPath, (go) =>
             {
-                if (go != null)
+                if (go != null && loadId == _loadId)
                 {
                     _root.visible = true;
                     var videoGo = UnityEngine.Object.Instantiate(go);
@@ -122,6 +125,7 @@ public class CommonVideoCom
             var vol = PlayerPrefs.GetFloat("volMusic", 0.25f);
             _videoPlayer.SetDirectAudioVolume(0, vol);
         }
+        _root.visible = true;
         _videoPlayer.Play();
     }
 
@@ -139,6 +143,7 @@ public class CommonVideoCom
     /// </summary>
     public void OnHide()
     {
+        _loadId++;
         if (_videoPlayer != null)
         {
             _videoPlayer.Stop();
