@@ -179,7 +179,10 @@ public class ComposeView : UIPanelBase
         List<ComposeMenuMeta> topListHasLearned = GetHasLearnedTopList(list);
 
         selectedIdx = _uiMid.listTopMenu.selectedIndex;
-        SelectTopMenu(topListHasLearned[selectedIdx].MainKind);
+        if (selectedIdx >= 0 && selectedIdx < topListHasLearned.Count)
+        {
+            SelectTopMenu(topListHasLearned[selectedIdx].MainKind);
+        }
         UpdateComposeDetail();
     }
 
@@ -275,7 +278,10 @@ public class ComposeView : UIPanelBase
         List<ComposeMenuMeta> topListHasLearned = GetHasLearnedTopList(list);
 
         selectedIdx = _uiMid.listTopMenu.selectedIndex;
-        SelectTopMenu(topListHasLearned[selectedIdx].MainKind);
+        if (selectedIdx >= 0 && selectedIdx < topListHasLearned.Count)
+        {
+            SelectTopMenu(topListHasLearned[selectedIdx].MainKind);
+        }
         RefreshComposeDetail();
         UpdateConsumeItems();
     }
@@ -444,6 +450,7 @@ public class ComposeView : UIPanelBase
         // selectedIdx. It is cleared when the player clicks a top tab.
         if (topSelectIndex > 0 && topListHasLearned.Count > topSelectIndex)
         {
+            selectedIdx = topSelectIndex;
             SelectTopMenu(topListHasLearned[topSelectIndex].MainKind);
         }
         else if (topListHasLearned.Count > selectedIdx)
@@ -1061,6 +1068,11 @@ public class ComposeView : UIPanelBase
         if (res > 0)
         {
             num2 = res / energy1;
+        }
+        if (num1 == 0 && (num2 == 0 || item2 == 0))
+        {
+            EndAutoCompose();
+            return;
         }
         // Each use is capped at the stack size found in the bag, so a shortfall simply uses
         // everything that is there.
