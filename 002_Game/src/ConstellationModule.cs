@@ -566,7 +566,7 @@ public class ConstellationModule : Singleton<ConstellationModule>
             }
             else
             {
-				ConstellationStarExtraMeta temp = metaList[1];
+				ConstellationStarExtraMeta temp = metaList[0];
 				if (temp != null)
 				{
 					return temp.AddProperty.Split(",");
@@ -634,9 +634,14 @@ public class ConstellationModule : Singleton<ConstellationModule>
     public Dictionary<int, int> GetAllConstellatioAttr()
     {
         Dictionary<int, int> dictionary = new();
+        HashSet<int> countedIds = new();
         for (int i = 0; i < constellationMeta.Count; i++)
         {
             int constellationId = (constellationMeta[i] as ConstellationStarMeta).ConstellationType;
+            if (!countedIds.Add(constellationId))
+            {
+                continue;
+            }
 			var dic = GetConstellatioAttr(constellationId);
 			foreach (var kv in dic)
 			{
