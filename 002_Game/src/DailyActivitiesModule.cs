@@ -157,13 +157,15 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
     }
 
     /// <summary>
-    /// Milestone half of JudgeDailyRewardIsCompleted only, queried with whatever practice id the
-    /// season returns.
+    /// Milestone half of JudgeDailyRewardIsCompleted only, with the same check of the practice id.
     /// </summary>
     public bool IsDailyProcessCanGet()
     {
         GameData param = new GameData();
-        param["stageId"] = Singleton<SeasonModel>.Instance.GetCurPracticeId();
+        int practiceId = Singleton<SeasonModel>.Instance.GetCurPracticeId();
+        if (practiceId <= 0) { return false; }
+
+        param["stageId"] = practiceId;
         param["type"] = 1;
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
         string[] strArray = meta.Schedule.Split("|");
@@ -226,7 +228,10 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
     public bool IsWeekProcessCanGet()
     {
         GameData param = new GameData();
-        param["stageId"] = Singleton<SeasonModel>.Instance.GetCurPracticeId();
+        int practiceId = Singleton<SeasonModel>.Instance.GetCurPracticeId();
+        if (practiceId <= 0) { return false; }
+
+        param["stageId"] = practiceId;
         param["type"] = 2;
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
         string[] strArray = meta.Schedule.Split("|");
