@@ -83,14 +83,23 @@ public class DailyDetailView : UIPanelBase
 
     public void UpdateView(object obj = null)
     {
-        // When the day has no entries, the row count is left unchanged.
+        // When the day has no entries, the list is emptied.
         if (_dicAllWeeklyMetas.TryGetValue(_curIndex,out _curWeeklyMetas))
         {
             _uiMid.list_Reservation.numItems = _curWeeklyMetas.Count;
         }
-        // The selected row position carries over when switching days.
-        _uiMid.list_Reservation.selectedIndex = _curSelectedIndex;
-        _uiMid.list_Reservation.ScrollToView(_curSelectedIndex);
+        else
+        {
+            _curWeeklyMetas = new List<PracticeWeeklyMeta>();
+            _uiMid.list_Reservation.numItems = 0;
+        }
+        // The selected row position carries over when switching days, limited to the new day's rows.
+        if (_curWeeklyMetas.Count > 0)
+        {
+            _curSelectedIndex = Math.Min(_curSelectedIndex, _curWeeklyMetas.Count - 1);
+            _uiMid.list_Reservation.selectedIndex = _curSelectedIndex;
+            _uiMid.list_Reservation.ScrollToView(_curSelectedIndex);
+        }
 
         _curWeekDate.Clear();
         // FromUnixTimeSeconds yields offset zero, so these are UTC dates.
@@ -123,7 +132,13 @@ public class DailyDetailView : UIPanelBase
     {
         // The list's selected row is used as a position within the current day's entries.
         int activityId = _uiMid.list_Reservation.selectedIndex;
-        PracticeWeeklyMeta meta = _dicAllWeeklyMetas[_curIndex][activityId];
+        if (activityId < 0 || activityId >= _curWeeklyMetas.Count)
+        {
+            labDes.text = "";
+            _uiMid.list_Reward.numItems = 0;
+            return;
+        }
+        PracticeWeeklyMeta meta = _curWeeklyMetas[activityId];
         labDes.text = meta.Introduce;
         // Same "id:count;id:count" format read by OnRewardItemRender, assigned before numItems.
         _rewardArry = meta.Award.Split(';');
