@@ -42,10 +42,10 @@ public class DailyRechargeView : UIPanelBase
 	}
 
     /// <summary>
-    /// For each claimed entry, +1000 goes to the side whose threshold matches (x is checked first).
-    /// +10 goes to the side with the larger threshold (x on ties). Claimed tiers end up after
+    /// For each claimed entry, +1000 goes to each side whose threshold matches.
+    /// +10 goes to the side with the larger threshold (neither on ties). Claimed tiers end up after
     /// unclaimed ones, with lower thresholds first. Example: x = 50 and y = 100 with one unrelated
-    /// entry give 0 against 10, so x comes first. With no entries, every pair compares equal.
+    /// entry give 0 against 10, so x comes first. Equal thresholds compare equal.
     /// </summary>
     private int SortFunc(DailyChargeMeta x, DailyChargeMeta y)
     {
@@ -58,18 +58,18 @@ public class DailyRechargeView : UIPanelBase
             {
                 scoreX += 1000;
             }
-            else if (rewards[i].Num == int.Parse(y.Reward))
+            if (rewards[i].Num == int.Parse(y.Reward))
             {
                 scoreY += 1000;
             }
-            if (int.Parse(x.Reward) < int.Parse(y.Reward))
-            {
-                scoreY += 10;
-            }
-            else
-            {
-                scoreX += 10;
-            }
+        }
+        if (int.Parse(x.Reward) < int.Parse(y.Reward))
+        {
+            scoreY += 10;
+        }
+        else if (int.Parse(x.Reward) > int.Parse(y.Reward))
+        {
+            scoreX += 10;
         }
         return scoreX.CompareTo(scoreY);
     }
