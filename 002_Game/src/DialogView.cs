@@ -1193,6 +1193,9 @@ public class DialogView : UIPanelBase
     /// <param name="param">参数</param>
     private void OnClientNpcTell(ParamClientNpcTell param)
     {
+        _isVrConversation = false;
+        _autoType = AutoType.None;
+        _lastClickTime = Time.time;
         //获取对话action
         var dao = DaoManager.Instance.GetDao(DBName.TaskActionDB) as TaskActionDao;
         _cNpcTellActions = dao.QueryByActionId(param.taskActionId);
