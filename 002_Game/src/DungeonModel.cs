@@ -827,7 +827,10 @@ public class DungeonModel : Singleton<DungeonModel>
 			var hurt = proto.HurtList[i];
 			// ISZip marks damage sent divided by 100, so 1234 becomes 123400.
 			if (hurt.ISZip > 0)
+			{
 				hurt.Hurt *= 100;
+				hurt.ISZip = 0;
+			}
 			hurtList.Add(hurt);
 		}
 
@@ -864,7 +867,10 @@ public class DungeonModel : Singleton<DungeonModel>
 		{
 			var hurt = proto.HurtList[i];
 			if (hurt.ISZip > 0)
+			{
 				hurt.Hurt *= 100;
+				hurt.ISZip = 0;
+			}
 			hurtList.Add(hurt);
 		}
 
