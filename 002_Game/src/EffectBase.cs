@@ -275,6 +275,10 @@ public class EffectBase
         _tfEff.gameObject.SetActive(true);
         PlayWeaponTrail();
         OnInitPosition();
+        if (_step == EnumSkillEffectStep.Destroy)
+        {
+            return;
+        }
         PlayEffectAudio();
     }
 
@@ -305,7 +309,7 @@ public class EffectBase
     public virtual void FindBone(PropertyData.Property prop = null, uint objId = 0)
     {
         // OnAppr effects are never reparented here.
-        if (_meta.Type == EnumEffectType.OnAppr)
+        if (_tfRoot == null || _meta.Type == EnumEffectType.OnAppr)
         {
             return;
         }
