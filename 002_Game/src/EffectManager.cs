@@ -64,6 +64,11 @@ public class EffectManager : Singleton<EffectManager>
         }
 
         Entity agent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
+        if (agent == null)
+        {
+            if (callback != null) callback();
+            return null;
+        }
 
         // Role targets must be live, visible and within 15 units of the hero. Pos targets need
         // only the distance check.
