@@ -121,6 +121,7 @@ public class EnterConformPage : UIViewBase
         // Cleared before the rebuild so old selected indices cannot point at different applicants
         // in the new list.
         _playerList.ClearSelection();
+        _selectMembersList.Clear();
         Dictionary<string, JsonData> list = Singleton<GuildModel>.Instance.GetMyGuildApplyList();
         
         _applicationList.Clear();
