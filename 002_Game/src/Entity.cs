@@ -744,7 +744,7 @@ public class Entity
                 MonoSingleton<HurtDisplayManager>.Instance.AddHurt(this, attacker, EnumHurtType.Miss, proto.HpChange, proto.SkillID);
                 break;
             case 2:
-                MonoSingleton<HurtDisplayManager>.Instance.AddHurt(this, attacker, EnumHurtType.Critical, proto.HpChange, proto.SkillID);
+                MonoSingleton<HurtDisplayManager>.Instance.AddHurt(this, attacker, EnumHurtType.Critical, hp, proto.SkillID);
                 if (elementHurt != 0)
                     MonoSingleton<HurtDisplayManager>.Instance.AddHurt(this, attacker, EnumHurtType.HP, elementHurt, proto.SkillID, skillEle);
                 break;
