@@ -130,7 +130,7 @@ public class EquipAscendingStarMeta : IMeta
                         if (arriList.Count >= 4)
                         {
                             sb.Append(dicValDes[buff.Key]);
-                            int buffCombination = arriList[4];
+                            int buffCombination = arriList.Count > 4 ? arriList[4] : 0;
                             // A value of 0 means no buff combination, so nothing is queried or
                             // appended for it.
                             if (buffCombination!=0)
