@@ -212,7 +212,7 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
     }
 
     /// <summary>
-    /// One entry per star, keyed 2 to 10.
+    /// One entry per star that has a row, keyed 2 to 10.
     /// </summary>
     public Dictionary<int, int> GetEquipStarDict(int equipAscendingStarId)
     {
@@ -222,7 +222,11 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
             if (equipAscendingStarId != 0)
             {
                 int starId = equipAscendingStarId * 100 + i;
-                EquipAscendingStarMeta starMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId) as EquipAscendingStarMeta;
+                EquipAscendingStarMeta starMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
+                if (starMeta == null)
+                {
+                    continue;
+                }
                 string[] attrs = starMeta.AttrList.Split(",");
                 Dictionary<int, int> attrDict = new Dictionary<int, int>();
                 int val = 0;
