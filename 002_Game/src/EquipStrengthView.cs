@@ -217,6 +217,10 @@ public class EquipStrengthView : UIPanelBase
         // The next strengthen row must exist, and ExpendMat must read "kind:id" with two integers.
         // For example "3:1001" gives kind 3 and id 1001. Otherwise this throws while the row
         // renders.
+        if (data.GetEquipStrengthenLv() >= data.GetEquipMeta().StrengthenLevelMax)
+        {
+            return false;
+        }
         int nextKey = data.GetEquipStrengthNextKey(false);
         EquipStrengthenMeta meta = Singleton<DaoManager>.Instance.Query(DBName.EquipStrengthenDB, nextKey) as EquipStrengthenMeta;
         int expendkind = int.Parse(meta.ExpendMat.Split(":")[0]);
