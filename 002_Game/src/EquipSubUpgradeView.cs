@@ -325,8 +325,11 @@ public class EquipSubUpgradeView : UISubViewBase
             EquipAscendingStarMeta meta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, id) as EquipAscendingStarMeta;
             // If mPropertyData is null, UpstarCost and NeedMoney keep their previous values.
             // UpdateUI returns early in that case, so they are not shown.
-            UpstarCost = meta.UpstarCost; //消耗升级材料数量
-            NeedMoney = meta.ExpendMoney; //消耗资金数量
+            if (meta != null)
+            {
+                UpstarCost = meta.UpstarCost; //消耗升级材料数量
+                NeedMoney = meta.ExpendMoney; //消耗资金数量
+            }
 
         }
 
