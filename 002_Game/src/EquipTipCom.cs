@@ -869,7 +869,7 @@ public class EquipTipCom
 
 	private void ClickHideTipsView()
 	{
-		(_parent as TipsEquipView).HideTipsView();
+		(_parent as TipsEquipView)?.HideTipsView();
 	}
 
 	public void HideEquipLock()
@@ -1071,12 +1071,10 @@ public class EquipTipCom
 				value2.Add(addPropDict[item.Key]);
 			}
 		}
-		foreach (KeyValuePair<int, List<int>> item2 in dictionary)
+		foreach (KeyValuePair<int, List<int>> item2 in dictionary2)
 		{
-			if (dictionary2.ContainsKey(item2.Key))
-			{
-				item2.Value.Add(dictionary2[item2.Key][0]);
-			}
+			dictionary.Add(item2.Key, new List<int> { item2.Value[0] });
+			Enqueue(item2.Value);
 		}
 		return dictionary;
 	}
@@ -1152,6 +1150,7 @@ public class EquipTipCom
 			int value = addProp[prop];
 			string text = string.Empty;
 			string text2 = string.Empty;
+			attributeDisplayMeta = null;
 			PropCode propCode = (PropCode)prop;
 			if (propCode != PropCode.Attr_Faction1 && propCode != PropCode.Attr_Faction2)
 			{
@@ -1162,7 +1161,15 @@ public class EquipTipCom
 				}
 			}
 			List<int> list = GetCompareList?.Invoke(prop);
-			text = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
+			if (attributeDisplayMeta == null)
+			{
+				SkillFactionType skillFactionType = ((propCode == PropCode.Attr_Faction1) ? SkillFactionType.Fa0 : SkillFactionType.Fa1);
+				text = LanguageManager.GetFormat(titleKey, Singleton<SkillModule>.Instance.GetSkillFactionMeta((EnumJob)(int)Singleton<HeroModel>.Instance.GetJob(), skillFactionType).FactionName);
+			}
+			else
+			{
+				text = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
+			}
 			text2 = LanguageManager.GetFormat(valKey, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)prop, value));
 			// Marker rules: up when there is nothing to compare, or when the worn value is 0 or
 			// lower than this item's; com_tb_hs when the worn value is higher; no marker when
@@ -1769,17 +1776,17 @@ public class EquipTipCom
 				// entry, given the same dictionary order as when the text was built.
 				for (int j = 0; j < list.Count; j++)
 				{
-					if (list[j].Val < 7)
+					if (list[j].Val >= 7)
 					{
-						_challengerLevel[j].visible = false;
-					}
-					else
-					{
-						_challengerLevel[j].visible = true;
-						_challengerLevel[j].position = allIconsFromRichText[num].position;
-						_challengerLevel[j].text = list[j].Val.ToString();
+						_challengerLevel[num].visible = true;
+						_challengerLevel[num].position = allIconsFromRichText[num].position;
+						_challengerLevel[num].text = list[j].Val.ToString();
 						num++;
 					}
+				}
+				for (int k = num; k < _challengerLevel.Count; k++)
+				{
+					_challengerLevel[k].visible = false;
 				}
 				_infoLabel.ChangeChildrenOrder(_challengerLevelObj);
 			}
