@@ -52,9 +52,9 @@ public class FestivalActivityDailyChargeView : UIPanelBase
     }
     /// <summary>
     /// Each Reward must parse as an int. For every entry in the list, a matching Num adds 1000 to
-    /// that side, and the larger Reward gets 10 (ties go to x). Heavier rows sort later. With one
+    /// that side, and the larger Reward gets 10 once (ties get nothing). Heavier rows sort later. With one
     /// entry of Num 30, x "30" gets 1000 and y "60" gets 10, so x goes after y. With an empty list
-    /// both are 0.
+    /// only the larger Reward gets 10.
     /// </summary>
     private int SortFunc(DailyChargeV2Meta x,DailyChargeV2Meta y)
     {
@@ -67,19 +67,19 @@ public class FestivalActivityDailyChargeView : UIPanelBase
             {
                 weightX += 1000;
             }
-            else if (list[i].Num == int.Parse(y.Reward))
+            if (list[i].Num == int.Parse(y.Reward))
             {
                 weightY += 1000;
             }
+        }
 
-            if (int.Parse(x.Reward)<int.Parse(y.Reward))
-            {
-                weightY += 10;
-            }
-            else
-            {
-                weightX += 10;
-            }
+        if (int.Parse(x.Reward)<int.Parse(y.Reward))
+        {
+            weightY += 10;
+        }
+        else if (int.Parse(x.Reward)>int.Parse(y.Reward))
+        {
+            weightX += 10;
         }
         return weightX.CompareTo(weightY);
     }
