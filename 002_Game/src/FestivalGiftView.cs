@@ -107,6 +107,7 @@ public class FestivalGiftView : UIPanelBase
         {
             // Only the first cost entry is shown on the button.
             var info = listCostsItems[0];
+            btnBuy.visible = true;
             btnBuy.icon = Singleton<ToolManager>.Instance.GetItemIconById(info.itemId);
             btnBuy.title = info.itemCount.ToString();
         }
