@@ -143,8 +143,8 @@ public class FestivalRechargeDrawView : UIPanelBase
     }
 
     /// <summary>
-    /// Type 2 needs 10 stored draws and type 1 needs 1. Any open type other than Recharge returns
-    /// false, so Extract sends no request for it.
+    /// Type 2 needs 10 stored draws and type 1 needs 1 for the Recharge open type. Any other open
+    /// type returns true and the request is sent.
     /// </summary>
     bool CheckNunItem(int type)
     {
@@ -165,7 +165,7 @@ public class FestivalRechargeDrawView : UIPanelBase
             }
             return true;
         }
-        return false;
+        return true;
     }
 
     private void ShowHelpTip()
