@@ -547,7 +547,7 @@ public class FestivalWeaponPackView : UIPanelBase
         {
             _uiMid.textDes_1.text = "";
         }
-        var lastMeta = Singleton<FestivalFashionPackModel>.Instance.GetMeta(lastMetaId);
+        var lastMeta = Singleton<FestivalWeaponPackModel>.Instance.GetMeta(lastMetaId);
         if(lastMeta != null)
         {
             var lastDiscountGiftMeta = lastMeta as DiscountGiftMeta;
