@@ -190,12 +190,15 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     public List<FragmentCompositeMeta> GetFragmentCompositeMetas(PosType posType, bool needLv = false)
     {
         IEnumerable<FragmentCompositeMeta> listMeta = Singleton<DaoManager>.Instance.QueryAll(DBName.FragmentCompositeDB).OfType<FragmentCompositeMeta>();
-        // The posType filter is applied only together with the level filter. Without needLv, every
-        // type's rows are returned.
+        // Rows are filtered by posType. Without needLv, All returns every type's rows.
         if (needLv)
         {
             int heroLevel = Singleton<HeroModel>.Instance.GetLevel();
             listMeta = listMeta.Where((FragmentCompositeMeta meta) => { return heroLevel >= meta.NeedLv && meta.Type == (int)posType; });
+        }
+        else if (posType != PosType.All)
+        {
+            listMeta = listMeta.Where((FragmentCompositeMeta meta) => { return meta.Type == (int)posType; });
         }
         
         // Highest Level first.
