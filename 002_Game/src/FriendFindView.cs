@@ -63,6 +63,7 @@ public class FriendFindView : UIPanelBase
     void OnBtnBackClick(EventContext context)
     {
         _midFriendFindView.cUi.selectedIndex = 0;
+        UpdateApplyView();
     }
 
 
