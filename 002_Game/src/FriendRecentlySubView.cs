@@ -172,7 +172,7 @@ public class FriendRecentlySubView : UISubViewBase
             // If the selected name is not in the new stranger list, a null selection is broadcast
             // so listeners drop the player. This includes an empty list or no selection at all.
             bool needClear = true;
-            if (_curList.Count > 0)
+            if (_curList != null && _curList.Count > 0)
             {
                 for (int i = 0; i < _curList.Count; i++)
                 {
