@@ -539,7 +539,7 @@ public class FunOpenManager : Singleton<FunOpenManager>
     // 在玩家获取的玩家手机号绑定奖励后触发功能开启检查
     private void OnGetOneTimeReward(PropertyData.Property obj)
     {
-        UpdateFunOpenInfo(EnumFunctionId.BindPhone);
+        UpdateFunOpenInfo(EnumFunctionId.BindPhone, true);
     }
 
     private void UpdateSkillSlot()
