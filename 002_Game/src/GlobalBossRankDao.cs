@@ -24,15 +24,19 @@ public class GlobalBossRankDao : DaoBase
     }
 
     /// <summary>
-    /// Only the ranking comes from the caller. The current season stage is used as the groupId part
+    /// Only the ranking comes from the caller. The current stage's GlobalBossId is used as the groupId part
     /// of the key, so the result changes when the stage changes.
     /// </summary>
     public override IMeta Query(int key)
     {
         int topRanking = key;
-        int stage = SeasonModel.Instance.GetCurStage();
+        SeasonStageMeta stageMeta = SeasonModel.Instance.GetCurStageMeta();
+        if (stageMeta == null)
+        {
+            return null;
+        }
         GlobalBossRankMeta meta;
-        _dictData.TryGetValue(ConvertId(topRanking, stage), out meta);
+        _dictData.TryGetValue(ConvertId(topRanking, stageMeta.GlobalBossId), out meta);
         return meta;
     }
 
