@@ -290,8 +290,8 @@ public class GodMoonView : UIPanelBase {
             // so the ten extra turns are always visible.
             tw = GTween.To((_uiMid.pointer.rotation % 360), anglenum, 7f);
             tw.SetEase(EaseType.CubicInOut);
-            // Input stays locked under the "CrazyRoll" key for the 7 s spin. Only OnComplete
-            // releases it.
+            // Input is locked under the "CrazyRoll" key, timing out after 1 s. OnComplete releases
+            // it, or OnDisable when the panel closes mid-spin.
             MonoSingleton<UIMgr>.Instance.ShowUILockMask("CrazyRoll", 1);
             tw.OnUpdate(() => {
                 _uiMid.pointer.rotation = (int)tw.value.d + 0.1f;
@@ -517,9 +517,11 @@ public class GodMoonView : UIPanelBase {
             tw.Kill(false);
             tw = null;
 
-            // Kill(false) skips OnComplete, so the pointer is snapped to the result slot here
-            // instead.
+            // Kill(false) skips OnComplete, so the pointer is snapped to the result slot, the lock
+            // released and the rewards shown here instead.
             _uiMid.pointer.rotation = _curRewardIdx * 36;
+            MonoSingleton<UIMgr>.Instance.HideUILockMask("CrazyRoll");
+            Settlement();
         }
     }
 }
