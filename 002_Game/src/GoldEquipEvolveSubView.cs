@@ -166,7 +166,7 @@ public class GoldEquipEvolveSubView : UISubViewBase
 
         int nextGrade = nowGrade + 1;
         Logger.Log($"点击Pos {pos} Grade{nowGrade}");
-        SetReview(nowGrade);
+        SetReview(nextGrade);
         var meta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipGradeDB, nextGrade, false);
 
         // No config row for the next grade means the current grade is the last one.
@@ -209,7 +209,12 @@ public class GoldEquipEvolveSubView : UISubViewBase
     {
         _ctShowReView.selectedIndex = 0;
         GoldEquipEvolutionMeta meta = (GoldEquipEvolutionMeta)Singleton<DaoManager>.Instance.Query(
-            DBName.GoldEquipEvolutionDB, grade);
+            DBName.GoldEquipEvolutionDB, grade, false);
+        if (meta == null)
+        {
+            _reList.numItems = 0;
+            return;
+        }
         _strengthenParallel = meta.StrengthenParallel;
 
         _reList.numItems = _strengthenParallel.Count;
