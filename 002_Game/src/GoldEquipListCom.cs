@@ -38,6 +38,7 @@ public class GoldEquipListCom : GComponent
     {
         // This releases the badge binding added in ConstructFromXML.
         RedManager.Instance.RemoveObjectBind(_btnSuit, null);
+        base.Dispose();
     }
 
     public void OnHide()
