@@ -148,9 +148,10 @@ public class GrowthFundView : UIPanelBase
 
         growthFundPers.Clear();
         rewardCfgForShow.Clear();
+        _uiMid.growthRewardList.numItems = 0;
 
-        // When this returns null, nothing below runs, and the list and buy button keep their
-        // previous state.
+        // When this returns null, nothing below runs, so the list stays empty and the buy button
+        // keeps its previous state.
         GrowthFundList = RechargeModule.Instance.GetGetGrowthFund(curTypeMeta.TypeID);
 
         if (GrowthFundList != null)
