@@ -336,13 +336,13 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
     public void SetDirectInfo(NetCmd.DupDirectList proto)
     {
         // A list can arrive in several parts, and the UI is notified only on the part with IsEnd
-        // 1. A repeated DirectIndex makes Add throw. These entries do not count as new.
+        // 1. A repeated DirectIndex replaces the held entry. These entries do not count as new.
         if (proto != null)//初次
         {
             for (int i = 0; i < proto.DirectList.Count; i++)
             {
                 NetCmd.DupDirectInfo info = proto.DirectList[i];
-                _directList.Add(info.DirectIndex, info);
+                _directList[info.DirectIndex] = info;
             }
             if (proto.IsEnd == 1)
             {
