@@ -153,7 +153,7 @@ public class GuildModel : Singleton<GuildModel>
         {
             return;
         }
-        foreach (var data in _applyGuildList)
+        foreach (var data in _applyGuildList.ToList())
         {
             // An apply time of 0 means not applied, so nonzero entries are still pending.
             if (data.Value != 0)
@@ -759,11 +759,15 @@ public class GuildModel : Singleton<GuildModel>
                 {
                     return 1;
                 }
-                if ((int)a.Property["d_p_t"] >= (int)b.Property["d_p_t"])
+                if ((int)a.Property["d_p_t"] > (int)b.Property["d_p_t"])
                 {
                     return -1;
                 }
-                return 1;
+                else if ((int)a.Property["d_p_t"] < (int)b.Property["d_p_t"])
+                {
+                    return 1;
+                }
+                return 0;
             });
         }
         return temp;
