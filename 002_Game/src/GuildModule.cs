@@ -750,7 +750,7 @@ public class GuildModule : Singleton<GuildModule>
         {
             if (ack.Reslut == (int)ErrorCode.Ok)
             {
-                if (ack.GetType != (int)FindPlayerType.Relation)
+                if (ack.GetType != (int)FindPlayerType.Relation && ack.GetType != (int)FindPlayerType.Guild)
                     return;
 
                 string roleName = ack.RoleName;
