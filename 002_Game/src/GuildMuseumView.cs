@@ -93,7 +93,7 @@ public class GuildMuseumView : UIViewBase {
             };
             _itemList.Add(temp);
         }
-        GuildShopMeta last_one = _lookLevelConfig[_lookLevelConfig.Count -1];
+        GuildShopMeta last_one = _lookLevelConfig[_lookLevelConfig.Keys.Max()];
         _maxLevelShopCfg = LitJson.JsonMapper.ToObject(last_one.Shop);
         // Items already listed from the current level are skipped, so each item id appears at most
         // once in the list.
@@ -351,7 +351,7 @@ public class GuildMuseumView : UIViewBase {
     private void OnRefreshGuildStore(object obj = null)
     {
         // Re-renders the existing list without rebuilding it, so only the bought counts change.
-        _showItemsList.numItems = _itemList.Count;
+        _showItemsList.numItems = _itemList != null ? _itemList.Count : 0;
         RefreshDes();
     }
     public override void OnAddUIListener() {
