@@ -141,6 +141,7 @@ public class GuildStorePageView : UIPanelBase
         int nowBuyCount = 0;
         if (data != null)
         {
+            limitText.visible = data.Type != EnumLimitBuyType.None;
             if (data.Type == EnumLimitBuyType.None)
                 limitText.visible = false;
             else if (data.Type == EnumLimitBuyType.DayLimit)
