@@ -203,10 +203,10 @@ public class GuildValhallaView : UIViewBase
         _listSkill.numItems = _skillShowList.Count;
 
         // A selection is only forced when none exists, so a refresh keeps the player's choice.
-        if (_listSkill.selectedIndex == -1)
+        if (_listSkill.selectedIndex == -1 && _skillShowList.Count > 0)
         {
             _listSkill.selectedIndex = 0;
-            _skillId = (int)guildDatas[0][0];
+            _skillId = _skillShowList[0].Id;
         }
 
         UpdateSkillInfo();
