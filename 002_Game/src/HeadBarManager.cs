@@ -137,6 +137,11 @@ public class HeadBarManager : Singleton<HeadBarManager>
 
     public void Clear()
     {
+        // Recycle stops each bar's timers and listeners; it also removes the bar from _listInUse.
+        for (int i = _listInUse.Count - 1; i >= 0; i--)
+        {
+            _listInUse[i].Recycle();
+        }
         _listInUse.Clear();
         foreach (var item in _headBarPool)
         {
