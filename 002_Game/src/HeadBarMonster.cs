@@ -101,6 +101,10 @@ public class HeadBarMonster : HeadBarChar
 			{
 				_timerEnd = paramLeftTime;
 				bossTimeText.visible = true;
+				if (bossLeftTimer != null)
+				{
+					bossLeftTimer.Stop();
+				}
 				bossLeftTimer = Singleton<TimeManager>.Instance.StartTimer(0, 1.0f, OnBossLeftTimer, true);
 			}
 			else
@@ -126,6 +130,10 @@ public class HeadBarMonster : HeadBarChar
 				    DuplicateDao.IsHaveBossTime(paramSeasonStageMeta.BloodDupId, paramMonsterId))
 				{
 					bossTimeText.visible = true;
+					if (bossLeftTimer != null)
+					{
+						bossLeftTimer.Stop();
+					}
 					bossLeftTimer =
 						Singleton<TimeManager>.Instance.StartTimer(0, 1.0f, OnBossLeftTimer, true);
 				}
