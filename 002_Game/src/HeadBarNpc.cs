@@ -92,7 +92,7 @@ public class HeadBarNpc : HeadBarChar
 
 	private void OnTerriWarDoorStateUpdate(object obj)
 	{
-		if (agent.GetComponent<ComNpc>(true).GetNpcType() == EnumNpcType.TerriWarDoorSwitch)
+		if (agent.GetComponent<ComNpc>(true)?.GetNpcType() == EnumNpcType.TerriWarDoorSwitch)
 		{
 			objDoor.visible = true;
 			// Missing war info gets the same icon page as doorState 0.
