@@ -38,7 +38,7 @@ public  class HeadBarPlayer : HeadBarChar
 
         objGuildName = (listObj as GComponent).GetChild("objGuildName").asLabel;
 
-        objHp = (listObj as GComponent).GetChild("objHp").asLabel;
+        objHp = (listObj as GComponent).GetChild("objHp")?.asLabel;
         // The HP child is optional, so hpBar stays null when it is missing and OnHpUpdate skips
         // it.
         if (objHp != null)
@@ -305,7 +305,7 @@ public  class HeadBarPlayer : HeadBarChar
 	    this.CancelTextTime();
 	    this.CancelDoorActionTime();
 	    this.objMilitaryRank.visible = false; //军衔
-	    this.labTitle.visible = false; //称号
+	    if (this.labTitle != null) this.labTitle.visible = false; //称号
 	    this.objDoor.visible = false;
     }
 
@@ -384,6 +384,7 @@ public  class HeadBarPlayer : HeadBarChar
 
     private void OnTerriWarTitleUpdate(System.Object obj = null)
     {
+        if (labTitle == null) return;
         var entity = (agent.GetComponent<ComPlayer>()).comProp.propertyData;
         string buff = entity.GetStrValue(PropCode.Attr_TerritoryWarBuff);
         // An empty buff string or "0" means no war title.
@@ -610,10 +611,13 @@ public  class HeadBarPlayer : HeadBarChar
     void OnObserveChange(System.Object obj)
     {
         // The HP bar shows only on other players' bars while observing a championship battle.
-        if (Singleton<HeroModel>.Instance.IsObMod() && Singleton<ChampionshipsModel>.Instance.IsBattle() && agent.isHero == false)
-            objHp.visible = true;
-        else
-            objHp.visible = false;
+        if (objHp != null)
+        {
+            if (Singleton<HeroModel>.Instance.IsObMod() && Singleton<ChampionshipsModel>.Instance.IsBattle() && agent.isHero == false)
+                objHp.visible = true;
+            else
+                objHp.visible = false;
+        }
 
         // Only the UI event passes null; that case rebuilds the name so the observed-team icon
         // updates.
