@@ -155,7 +155,11 @@ public class SkillFactionListCom : GComponent
 		objSkillItemLineIndex = 0;
 		var heroAgent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
 
-		if (heroAgent == null) return;
+		if (heroAgent == null)
+		{
+			moveToIndex = 0;
+			return;
+		}
 		
 		var isDragon = heroAgent.GetComponent<ComPlayer>().IsTransChangeToDragon();
 		
@@ -224,6 +228,8 @@ public class SkillFactionListCom : GComponent
         // Click the last met skill above the header, or the first skill when the header is at the
         // top.
         var selIndex = objSkillItemLineIndex == 0 ? 1 : objSkillItemLineIndex - 1;
+        if (selIndex >= _skillList.numItems)
+            return;
         // Virtual lists recycle children, so the item index must be converted before GetChildAt.
         var cindex = _skillList.ItemIndexToChildIndex(selIndex);
         _skillList.GetChildAt(cindex).onClick.Call();
