@@ -35,6 +35,7 @@ public class ItemInfo
         }
         this.itemId = itemId;
         this.itemCount = itemCount;
+        this.itemBind = itemBind;
         this.runeLevel = runeLevel;
         this.isShowEffect = isShowEffect;
     }
