@@ -1403,7 +1403,7 @@ public class ItemModel : Singleton<ItemModel>
                 //检查该类型道具是否存在
                 ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, result) as ItemMeta;
                //只操作镶嵌和符文数据
-                if (itemMeta.Kind == EnumItemKind.FRAGMENT_INLAY || itemMeta.Kind == EnumItemKind.RUNE)
+                if (itemMeta != null && (itemMeta.Kind == EnumItemKind.FRAGMENT_INLAY || itemMeta.Kind == EnumItemKind.RUNE))
                 {
                     SetLockItemData(result, true, false, false);
                 }
