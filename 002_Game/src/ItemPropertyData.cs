@@ -601,9 +601,10 @@ public class ItemPropertyData : PropertyData
         int awakenStar = GetAwakenStar();
         if (awakenStar > 0)
         {
-            // The job comes from the local hero, not from the item's NeedJob. GetResolveItems
-            // builds the same kind of id from NeedJob[0].
-            EnumJob job = Singleton<HeroModel>.Instance.GetJob();
+            // The job is the viewed player's when detail info is set, else the local hero's.
+            // NeedJob may list several jobs, so it cannot name the wearer's.
+            var playerDetailInfo = GetPlayerDetailInfo();
+            EnumJob job = playerDetailInfo != null ? playerDetailInfo.playerData.GetJob() : Singleton<HeroModel>.Instance.GetJob();
             var equipMeta = GetEquipMeta();
             var grade = equipMeta.Grade;
             var pos =  (int)equipMeta.EquipPos;
