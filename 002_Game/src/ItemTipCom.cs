@@ -968,6 +968,7 @@ public class ItemTipCom
                     // The row index selects the drop group by the dictionary's enumeration order,
                     // the same order whose Count sized the rows in UpdateRewardList.
                     metas = temp[index].Value;
+                    GList_GiftBag.data = metas;
                     
                     int dropCount = metas.Count;
                     GList_GiftBag.numItems = dropCount;
@@ -1048,8 +1049,9 @@ public class ItemTipCom
                 {
                     int dropId = int.Parse(_itemMeta.TypeValue.Split(',')[0]);
                     
-                        // Reads the drop entries that OnRenderRewardList stored in the shared
-                        // metas field for the row being filled.
+                        // Reads the drop entries that OnRenderRewardList stored on this cell's
+                        // row list.
+                        metas = item.parent.data as List<DropCommonMeta>;
                         comItem.SetData(metas[index].ItemId, metas[index].Num, true, true, false);
                         comItem.AddClickShowTip();
 
@@ -1207,9 +1209,16 @@ public class ItemTipCom
         ItemMeta metaD = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
         if (metaD.Kind == EnumItemKind.RUNE && !string.IsNullOrEmpty(_itemMeta.TypeValue))
         {
-            // The level comes from field index 3 of this gift's own TypeValue split on ':', so
-            // every rune reward in the gift shows the same level.
-            return int.Parse(_itemMeta.TypeValue.Split(':')[3]);
+            // The level comes from field index 3 of this rune's own '|' entry in the gift's
+            // TypeValue, split on ':'.
+            foreach (var entry in _itemMeta.TypeValue.Split('|'))
+            {
+                var fields = entry.Split(':');
+                if (fields.Length > 3 && fields[0] == itemId.ToString() && int.TryParse(fields[3], out var lv))
+                {
+                    return lv;
+                }
+            }
         }
 
         return 0;
