@@ -132,6 +132,8 @@ public class JoyStickView : UIViewBase
                 || vec.y > (_initY + _initScaleW * 0.5f))
             {
                 _isValid = false;
+                _isTouchJoy = false;
+                ToolManager.Instance.SetUITouchState(false);
                 return;
             }
         }
@@ -151,6 +153,7 @@ public class JoyStickView : UIViewBase
 
         Singleton<EventCenter>.Instance.Broadcast(EventEnum.JoyStickDown, Vector2.zero);
 
+        _lastAngle = double.MaxValue;
         _lastAngleTime = Time.time;
     }
 
