@@ -251,6 +251,7 @@ public class LevelBuyView : UIPanelBase
         // For example, with 30 levels at level 12, at most 18 levels can be bought.
         AddLimit = rewardAllCfg[rewardAllCfg.Count - 1].Level - nowLevel;
         textNumExpBuy.text = "1";
+        RefreshBuyBtnPrice();
     }
 
     private void RefreshOnChangeValue()
