@@ -84,6 +84,8 @@ public class LoadSceneManager : MonoSingleton<LoadSceneManager>
 
         if (isSameRes)
         {
+            _sceneId = sceneId;
+            _meta = mapMeta;
             ClearSceneObj(false);
             LoadMapTrans(mapMeta.MapCode);
             LoadMapTrajectory(mapMeta.MapCode);
@@ -313,6 +315,10 @@ public class LoadSceneManager : MonoSingleton<LoadSceneManager>
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnSceneChangeFinish, null);
         Logger.LogDebug("Broadcast OnSceneChangeFinish 完成");
         yield return null;
+        if (_isLoading)
+        {
+            yield break;
+        }
 
         if (_sceneId != "52")
         {
@@ -320,6 +326,10 @@ public class LoadSceneManager : MonoSingleton<LoadSceneManager>
             MonoSingleton<CharManager>.Instance.ResetCharPos();
             Logger.LogDebug("ResetCharPos 完成");
             yield return null;
+            if (_isLoading)
+            {
+                yield break;
+            }
         }
 
         if (_switchSceneCallback != null)
