@@ -133,6 +133,7 @@ public class LockTargetData
         if (_target != target || (target != null && target.objType == ObjType.NPC))
         {
             _target = target;
+            HideEffect();
             if (_target != null)
             {
                 if (_target.objType == ObjType.Monster)
