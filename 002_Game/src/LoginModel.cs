@@ -222,8 +222,8 @@ public class LoginModel : Singleton<LoginModel>
             _listRoleData.RemoveAt(index);
             RefreshListRoleDataIndex();
             ClearSelectChar();
-            // Places roles by list position: x = (2 - i) * RoleDX, e.g. i = 0 gives 2 and i = 3
-            // gives -1. Every remaining role needs a non-null agent.
+            // Places roles by slot: x = (2 - GetUIIndexByRoleIndex(i)) * RoleDX, e.g. i = 0 gives 0
+            // and i = 3 gives 2. Every remaining role needs a non-null agent.
             ResetRolePos();
         }
         else
@@ -512,7 +512,7 @@ public class LoginModel : Singleton<LoginModel>
     {
         for (int i = 0, len = _listRoleData.Count; i < len; i++)
         {
-            _listRoleData[i].agent.SetPos(new Vector3((2 - i) * RoleDX, 0, 0));
+            _listRoleData[i].agent.SetPos(new Vector3((2 - GetUIIndexByRoleIndex(i)) * RoleDX, 0, 0));
         }
     }
 
