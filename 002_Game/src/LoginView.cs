@@ -508,6 +508,7 @@ public class LoginView : UIPanelBase
         EventCenter.Instance.AddListener(EventEnum.REFRESH_ACCOUNT_BACK, RefreshAccount);
         EventCenter.Instance.AddListener(EventEnum.REFRESH_SERVERS_BACK, RefreshServer);
         EventCenter.Instance.AddListener(EventEnum.GET_NOTICE_BACK, OnNoticeData);
+        EventCenter.Instance.AddListener(EventEnum.LoginShowChooseArea, OnShowChooseArea);
         // Every show resets the picker, progress and login state, because the panel can be shown
         // again after a failed login.
         _uiMid.ctShowServer.selectedIndex = 0;
