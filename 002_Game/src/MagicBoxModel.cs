@@ -98,7 +98,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
         }
         retDatas.Sort((a, b) =>
         {
-            return -1;
+            return (b as TreviAwardMeta).activityID.CompareTo((a as TreviAwardMeta).activityID);
         });
         return retDatas;
     }
