@@ -317,6 +317,12 @@ using UnityEngine;
             {
                 TreviTotalAwardMeta tempMeta = allTotalAwards[i] as TreviTotalAwardMeta;
                 GButton btn;
+                if (totalCount < tempMeta.Show)
+                {
+                    if (nodeBtns.TryGetValue(tempMeta.Count, out btn))
+                        btn.visible = false;
+                    continue;
+                }
                 // Buttons are cached by Count and reused across refreshes. Two metas with the same
                 // Count would share one button.
                 if (!nodeBtns.TryGetValue(tempMeta.Count, out btn))
@@ -399,8 +405,8 @@ using UnityEngine;
             // countdown.
             if (startTime == 0 && endTime == 0)
             {
-                _uiMid.textTime.text = LanguageManager.Get("TreviAward_1");
                 this.StopTimer();
+                _uiMid.textTime.text = LanguageManager.Get("TreviAward_1");
                 return;
             }
             this.endTime = endTime;
@@ -474,7 +480,7 @@ using UnityEngine;
                 int haveNum = (int)Singleton<ItemModel>.Instance.GetItemCount(costItemId);
                 ShoppingMeta _shopCfg = Singleton<DaoManager>.Instance.Query(DBName.ShoppingDB, treviAwardMeta.QuickPurchase) as ShoppingMeta;
                 int oneItemPrice = _shopCfg.OriginalPrice.itemCount;
-                int _needNum = times - haveNum;
+                int _needNum = oneWishCost * times - haveNum;
                 // The price shown is _needNum times the shop's unit price. For example, 4 items at
                 // 60 each shows 240.
                 Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("Store_7", _needNum * oneItemPrice), () =>
