@@ -55,13 +55,15 @@ public class MainBuffItemCom : FairyGUI.GLabel
 
     void SetTime()
     {
+        // The list reuses items, so the previous flash, bar and timers are cleared before re-arming.
+        RemoveRefreshTimeCall();
+        timeBar.visible = false;
+        FairyGUI.Timers.inst.Remove(RefreshTimeBarCall);
+
         // A buff with no last-time threshold, or with a negative end time, gets no flashing or
         // timers.
         if (buffBase.GetBuffLastTime() <= 0 || buffBase.GetEndTime() < 0)
             return;
-
-        // The list reuses items, so the previous flash and timer are cleared before re-arming.
-        RemoveRefreshTimeCall();
 
         var endTime = (int)buffBase.GetEndTime();
         var curTime = TimeManager.Instance.GetSurplusTimeByTime(endTime);
@@ -102,11 +104,12 @@ public class MainBuffItemCom : FairyGUI.GLabel
     }
     void RefreshTimeBarCall(object refreshTime)
     {
-        // Remaining milliseconds become seconds, capped at 10. For example, 4000 ms gives dura 4;
-        // with 1 s since the add time, the fill is 0.75.
+        // Remaining milliseconds at the add time become seconds, capped at 10. For example, 4000 ms
+        // gives dura 4; with 1 s since the add time, the fill is 0.75. A longer buff fills over its
+        // last 10 seconds.
         var dura = Math.Min(buffBase.GetTimeRemain() * 0.001f, 10f);
         var passTime = TimeManager.Instance.ServerTimeSecDouble - buffBase.GetAddTime();
-        timeBar.fillAmount = (float)((dura - passTime) / dura);
+        timeBar.fillAmount = (float)((buffBase.GetTimeRemain() * 0.001f - passTime) / dura);
 
         if (timeBar.fillAmount <= 0)
         {
