@@ -149,7 +149,7 @@ public class MainChampionTeamView : UIViewBase
     {
         // A change of the observed player switches to the spectator layout and asks again for both
         // teams.
-        if (Singleton<HeroModel>.Instance.IsObMod() || _ctMode.selectedIndex == 0)
+        if (Singleton<HeroModel>.Instance.IsObMod())
         {
             _ctMode.selectedIndex = 1;
             ReqObTeamInfo();
