@@ -373,6 +373,8 @@ public class MainRankListCom : GComponent {
 	public void Clear() {
 		_listAggro.numItems = 0;
 		_listDamage.numItems = 0;
+		_cacheDamage = null;
+		_cacheHate = null;
 		_lastUpdataDamageTime = 0;
 		_objId = 0;
 		_cacheMonsterMeta = null;
