@@ -376,6 +376,7 @@ public class MainTaskView : UIViewBase
         var isAccept = data.GetTaskIsAccept();
         if(isAccept)
         {
+            StopTimer(data.TaskID);
             if(taskType == TaskTypes.Everyday)
             {
                 content = LanguageManager.Get("TaskType_" + t.Type) + LanguageManager.Get("MainTaskView_title");
@@ -771,6 +772,7 @@ public class MainTaskView : UIViewBase
         _listTask.numItems = _showTasks.Count;
         if (_isRemoveSeasonPreview)
         {
+            _isRemoveSeasonPreview = false;
             Singleton<TaskModule>.Instance.RemovePreviewSeasonTask();
         }
 
