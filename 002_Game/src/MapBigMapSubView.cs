@@ -196,12 +196,20 @@ public class MapBigMapSubView : UISubViewBase
             _uiMid.ctShowType.selectedIndex = 0;
             _uiMid.btnOpenCommand.selected = false;
         }
+        if (_uiMid.btnTogShare.selected)
+        {
+            _uiMid.ctShowType.selectedIndex = 2;
+        }
 
 
         EnumMapClickOptType clickOptType;
 
-        // The mode comes from the command toggle alone.
-        if (_uiMid.btnOpenCommand.selected)
+        // Sharing sets the mode while on; otherwise it comes from the command toggle.
+        if (_uiMid.btnTogShare.selected)
+        {
+            clickOptType = EnumMapClickOptType.SharePos;
+        }
+        else if (_uiMid.btnOpenCommand.selected)
         {
             clickOptType = EnumMapClickOptType.Direct;
         }
