@@ -110,6 +110,7 @@ public class MapCCharsPanel : MapPointBasePanel
                 if (!dictPoints.TryGetValue(mpId, out point))
                 {
                     point = GetPointCom();
+                    point.IsEntity = false;
                     dictPoints.Add(mpId, point);
                 }
                 MapPointCom.CtType cType = point.GetPointType(ObjType.NPC, meta.NpcCode);
@@ -121,6 +122,8 @@ public class MapCCharsPanel : MapPointBasePanel
                 {
                     point.Show(mpId, cType, false, "", ObjType.NPC, "", false);
                 }
+                _tempPos.Set(meta.Xpot * 0.0001f, meta.Hpot * 0.0001f, meta.Ypot * 0.0001f);
+                mapItemCom.SetPointPos(point, _tempPos);
             }
         }
     }
