@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Dungeon hint markers and commands. Static hint ids are 0 or negative, command ids are negative
-/// multiples of 100, and territory-war ids count up from 0.
+/// multiples of 100, and territory-war ids count up from 1.
 /// </summary>
 public class MapDupsPanel : MapPointBasePanel
 {
@@ -182,7 +182,7 @@ public class MapDupsPanel : MapPointBasePanel
         this.ClearDupPointsByObjType(ObjType.TerriWarSpPoint);//清理领土战的标点
 
         List<TerriWarMiniPointInfo> pointInfos = Singleton<TerritoryModel>.Instance.GetAllTeriWarMiniPoint();
-        int index = 0;
+        int index = 1;
         if (pointInfos.Count > 0) 
         {
             for (int i = 0; i < pointInfos.Count; i++) 
@@ -191,7 +191,7 @@ public class MapDupsPanel : MapPointBasePanel
                 MapDupPointCom point = GetPointDup();
                 point.IsEntity = false;
                 MapDupPointCom.CtType cType = point.GetPointType(ObjType.TerriWarSpPoint);
-                // Ids are list positions 0..n-1, so they are rebuilt after the old territory-war
+                // Ids are list positions plus one, 1..n, so they are rebuilt after the old territory-war
                 // points have been cleared.
                 long id = index;
                 index++;
