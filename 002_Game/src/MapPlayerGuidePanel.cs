@@ -201,9 +201,9 @@ public class MapPlayerGuidePanel : MapPointBasePanel
     /// </summary>
     public override void Clear()
     {
-        // Only keys up to uint.MaxValue (4294967295) are released, and larger ids stay. ToList
+        // Every key is released. ToList
         // copies the keys so removing inside the loop is allowed.
-        List<ulong> removeList = dictPoints.Keys.Where(key => key <= uint.MaxValue).ToList();
+        List<ulong> removeList = dictPoints.Keys.ToList();
         foreach (ulong id in removeList)
         {
             EnqueuePointCom(dictPoints[id]);
