@@ -176,6 +176,12 @@ public class MapTerriStrategyOptView : UIPanelBase
         private bool CheckCostEnough(out int cost)
         {
             int stragetyId = _param.strategyId;
+            cost = 0;
+            if (_costMeta == null)
+            {
+                return false;
+            }
+
             // The table cost is the default. Strategy id 1 uses the player's amount, whose range
             // UpdateUI sets from the base cost.
             cost = _costMeta.CostOklaScore;
@@ -199,6 +205,10 @@ public class MapTerriStrategyOptView : UIPanelBase
             // A null argument keeps the previous _param and texts.
             if (obj == null)
             {
+                if (_costMeta == null)
+                {
+                    _costMeta = Singleton<DaoManager>.Instance.Query(DBName.TerritoryStrategyCostDB, TerritoryStrategyCostDao.ConvertId(_param.strategyId, _param.terriId)) as TerritoryStrategyCostMeta;
+                }
                 return;
             }
 
