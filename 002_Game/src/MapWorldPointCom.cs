@@ -150,7 +150,7 @@ public class MapWorldPointCom : GButton
                 _ctTerriState.selectedIndex = (int)EnumTerriSelState.MyOccupy;
             }
         }
-        else if (terriInfo.AttackerId == guildId)//我攻打下 
+        else if (guildId > 0 && terriInfo.AttackerId == guildId)//我攻打下 
         {
             if (terriMode == EnumTerriModeState.Declare)
             {
