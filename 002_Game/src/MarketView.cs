@@ -120,7 +120,7 @@ public class MarketView : UIPanelBase
             if (openFunc && openDay && playerLevel >= meta.OpenLevel)
             {
                 //可以解锁
-                if (metaMarket.LimitType == EnumLimitBuyType.TotalLimit)
+                if (metaMarket != null && metaMarket.LimitType == EnumLimitBuyType.TotalLimit)
                 {
                     //总数限制
                     if (Singleton<MarketModule>.Instance.GetHasBuyNum(metaMarket.ShopID) == metaMarket.LimitNumber)
@@ -446,7 +446,9 @@ public class MarketView : UIPanelBase
         var limitType = EnumLimitBuyType.NoLimit;
         if (data.isNpcShop)
         {
-            Logger.LogError("不支持的商店类型");
+            limitNum = data.npcShopMeta.LimitNumber;
+            hasBuyCount = Singleton<NpcModule>.Instance.GetHasBuyNum(data.npcShopMeta.ShopID);
+            limitType = (EnumLimitBuyType)data.npcShopMeta.LimitType;
         }
         else
         {
