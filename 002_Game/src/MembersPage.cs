@@ -618,6 +618,8 @@ public class MembersPage : UISubViewBase
 		if (newListCopy != null && sortModType != null)
 		{
 			_newCopyList = new List<GuildMemberData>();
+			_nowSelectPlayerIndex = -1;
+			_btnKick.enabled = false;
 			foreach (var item in newListCopy) //复制一份排序用的数据,不要操作old的进行排序;
 			{
 				GuildMemberData copyObj = new GuildMemberData();
