@@ -358,7 +358,7 @@ public class MiniMapView : UIViewBase
     private void OnChannelSelect(EventContext context)
     {
         int selectGSIndex = int.Parse(cbChannel.value);
-        if (GetCurChannel() != selectGSIndex)
+        if (GetCurChannel() != selectGSIndex && selectGSIndex < 10000)
         {
             MonoSingleton<AIManager>.Instance.StopAutoAttack();
             MonoSingleton<AIManager>.Instance.StopAutoFight();
