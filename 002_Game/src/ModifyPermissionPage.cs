@@ -85,7 +85,7 @@ public class ModifyPermissionPage : UIViewBase
 				}
 				else
 				{
-					paramBtn.enabled = true;
+					paramBtn.enabled = !(j == 6 && (paramId == 3 || paramId == 4));
 					ctCanCheck.selectedIndex = 0;
 				}
 
