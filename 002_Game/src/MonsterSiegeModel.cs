@@ -69,9 +69,15 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
         _npcList.Clear();
         _AllNpcList.Clear();
         _NpcCountByType.Clear();
-        // An empty snapshot leaves all three collections empty and broadcasts nothing.
+        // An empty snapshot leaves all three collections empty and broadcasts the count event, plus
+        // the info event when monsters were shown before.
         if (list.Count == 0)
         {
+            MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.MonsterInvadeNpcCount);
+            if (count != 0)
+            {
+                MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.MonsterInvadeNpcInfo);
+            }
             return;
         }
 
@@ -135,6 +141,11 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
         _NpcCountByType.Clear();
         if (list.Count == 0)
         {
+            MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.MonsterInvadeNpcCount);
+            if (count != 0)
+            {
+                MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.MonsterInvadeNpcInfo);
+            }
             return;
         }
 
@@ -372,7 +383,7 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
         }
 
         // Groups are ordered by interval, earliest time of day first.
-        var list = npcDic.Values.ToList();
+        var list = npcDic.Values.Where(a => a.Count > 0).ToList();
         list.Sort((a, b) =>
         {
             return a[0].timeValue.CompareTo(b[0].timeValue);
