@@ -145,7 +145,10 @@ public class MonsterSiegeMsgItemCom : GComponent
     {
         RemoveRefreshTimeCall();
         int surplusTime = TimeManager.Ins.GetSurplusTimeByTime(refreshTime);
-        Timers.inst.Add(1f, surplusTime, RefreshTimeCall, refreshTime);
+        if (surplusTime > 0)
+        {
+            Timers.inst.Add(1f, surplusTime, RefreshTimeCall, refreshTime);
+        }
         this.RefreshTimeCall(refreshTime);
     }
 
