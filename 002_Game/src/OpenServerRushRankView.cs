@@ -243,6 +243,12 @@ using Newtonsoft.Json;
 				index++;
 				continue;
 			}
+			// With no open category, the first row is selected.
+			if (index == _rankMetas.Count && _rankMetas.Count > 0)
+			{
+				index = 0;
+				type = _rankMetas.First().Value[0].Type;
+			}
 			_uiMid.listRankType.numItems = _rankMetas.Count;
 			_uiMid.listRankType.selectedIndex = index;
 			OnSelectRankType(type);
