@@ -133,7 +133,7 @@ public class PddShopView:UIPanelBase
         int limit = Singleton<PddShopModel>.Instance.GetLimitNum(meta.ID);
         // Remaining buys are clamped to 0..limit. For example, limit 5 with 7 already bought gives
         // 0.
-        int curCanBuy = Math.Clamp((limit - hasBuyed), 0, limit);
+        int curCanBuy = Math.Clamp((limit - hasBuyed), 0, Math.Max(limit, 0));
         // A limit of 0 or less means no limit, so the range is 9999 and no limit text is shown.
         if (limit <=0)
         {
@@ -188,6 +188,7 @@ public class PddShopView:UIPanelBase
         {
             _uiMid.listGoods.numItems = _shopMetas2.Count;
         }
+        OnSelectNumChange();
     }
 
     private void OnSelectNumChange()
