@@ -97,11 +97,15 @@ public class PetAttackStageCom: GComponent
             {
                 _desText.text = data.Meta.SkillText;
             }
-            else
+            else if (data != null)
             {
                 // Non-fighting pets show the combo CD line above the skill text.
                 _desText.text = LanguageManager.GetFormat("PetUI_58",((SkillPetMeta) data.Meta).ComboCD) + "\n" +
                                 data.Meta.SkillText;
+            }
+            else
+            {
+                _desText.text = "";
             }
         }
 
