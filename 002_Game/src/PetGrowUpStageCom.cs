@@ -407,7 +407,7 @@ public class PetGrowUpStageCom : GComponent
         var meta = _pet.GetMeta();
         int grade = _pet.GetGrade();
         var stepMeta = Singleton<PetModel>.Instance.GetPetStepUpMeta(meta, grade);
-        ItemMeta iMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, stepMeta.StepCost[0]) as ItemMeta;
+        ItemMeta iMeta = stepMeta.StepCost.Count > 0 ? Singleton<DaoManager>.Instance.Query(DBName.ItemDB, stepMeta.StepCost[0]) as ItemMeta : null;
         int costOrder = 0;
         // The level is checked first, then the pet counts. The item amount is checked only after
         // the player confirms the dialog.
@@ -427,9 +427,9 @@ public class PetGrowUpStageCom : GComponent
         }
 
         Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("PetUI_14",
-        iMeta.Name, stepMeta.StepCost[1]), () =>
+        iMeta?.Name, stepMeta.StepCost.Count > 1 ? stepMeta.StepCost[1] : 0), () =>
         {
-            if (Singleton<ItemModel>.Instance.CheckItemCount(stepMeta.StepCost[0], stepMeta.StepCost[1]))
+            if (stepMeta.StepCost.Count < 2 || Singleton<ItemModel>.Instance.CheckItemCount(stepMeta.StepCost[0], stepMeta.StepCost[1]))
             {
                 // Self-pick pets come first, followed by designated pets, in one list.
                 List<uint> ons = new List<uint>(_selfPets);
