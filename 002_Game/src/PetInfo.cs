@@ -178,7 +178,7 @@ public class PetPropertyData : CharPropertyData
     // 是否满血
     public bool IsFullHp()
     {
-        return GetCurMp() == GetMaxHp();
+        return GetCurHp() == GetMaxHp();
     }
 
 	//获得宠物固有技能的等级
