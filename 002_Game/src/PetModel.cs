@@ -106,7 +106,7 @@ public class PetModel : Singleton<PetModel> {
         List<PetPropertyData> petPropertyDatas = new List<PetPropertyData>();
         OnePetSkillCombo nowPetSkillCombo = GetNowPetSkillCombo();
         if (nowPetSkillCombo != null) {
-            for (int i = 0; i < 5; i++) {
+            for (int i = 1; i <= 5; i++) {
                 PetSkillComboSlot petSkillComboSlot;
                 if (nowPetSkillCombo.slotMap.TryGetValue(i, out petSkillComboSlot)) {
                     if (petSkillComboSlot.pet != null) {
@@ -209,7 +209,7 @@ public class PetModel : Singleton<PetModel> {
                         pet?.mainSkill?.ResetCD();
                         OnePetSkillCombo nowPetSkillCombo = GetNowPetSkillCombo();
                         if (nowPetSkillCombo != null) {
-                            for (int j = 0; j < 5; j++) {
+                            for (int j = 1; j <= 5; j++) {
                                 PetSkillComboSlot petSkillComboSlot;
                                 if (nowPetSkillCombo.slotMap.TryGetValue(j, out petSkillComboSlot)) {
                                     if (petSkillComboSlot.pet != null) {
