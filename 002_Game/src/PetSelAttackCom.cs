@@ -62,12 +62,7 @@ public class PetSelAttackCom : GComponent
             }
             else
             {
-                if (element1 != null)
-                {
-                    return 1;
-                }
-
-                return -1;
+                return (element1 != null).CompareTo(element2 != null);
             }
         });
         _selList.numItems = _pets.Count;
@@ -125,14 +120,7 @@ public class PetSelAttackCom : GComponent
 
         comboArray.RemoveAt(0);
         //sort
-        comboArray.Sort((a, b) => {
-            if (a.pet == null || b.pet == null)
-            {
-                return a.pet == null ? 1 : -1;
-            }
-
-            return 0;
-        });
+        comboArray = comboArray.OrderBy(a => a.pet == null).ToList();
         //to combo
         var comboSchemeChild = new Dictionary<int, PetSkillComboSlot>();
         // The remaining slots are rekeyed from 2 upward and sent as the whole scheme.
