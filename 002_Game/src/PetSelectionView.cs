@@ -73,6 +73,7 @@ public class PetSelectionView : UIPanelBase
                 return;
             }
             _uiMid.comBg.title = LanguageManager.Get("PetEvolveText_9");
+            excludeId.Add(_mainPet.ObjId);
             // MinorId in the main pet's evolve row lists the config ids accepted as the secondary
             // pet.
             PetEvolveMeta petEvolveMeta= DaoManager.Instance.Query(DBName.PetEvolveDB, _mainPet.GetPetCfgId()) as PetEvolveMeta;
