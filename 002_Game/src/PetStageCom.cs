@@ -169,7 +169,7 @@ public class PetStageCom : GComponent
         }
 
         var qua = Singleton<PetModel>.Instance.GetPetQuaStar(_pet.GetGrade());
-        var colorStr = LanguageManager.Get("PetColorFont_" + qua[0]+1);
+        var colorStr = LanguageManager.Get("PetColorFont_" + (qua[0] + 1));
 
         // When release returns items, the confirm dialog lists them. Otherwise a plain confirm is
         // shown.
