@@ -31,7 +31,10 @@ public class PostureDao : DaoBase
             }
             catch (System.Exception ex)
             {
-                Logger.LogError(string.Format("初始化配置(PostureDB)失败 Type:{0} WeaponType:{1} Slot:{2} Level:{3}\n{4}", (int)meta.Type, meta.WeaponType, meta.Slot, meta.Level, ex.Message));
+                if (meta == null)
+                    Logger.LogError(string.Format("初始化配置(PostureDB)失败\n{0}", ex.Message));
+                else
+                    Logger.LogError(string.Format("初始化配置(PostureDB)失败 Type:{0} WeaponType:{1} Slot:{2} Level:{3}\n{4}", (int)meta.Type, meta.WeaponType, meta.Slot, meta.Level, ex.Message));
             }
         }
     }
