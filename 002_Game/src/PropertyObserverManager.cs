@@ -35,9 +35,9 @@ public class PropertyObserverManager : Singleton<PropertyObserverManager>
 
     public void AddListener(uint objId, int propId, Action<PropertyData.Property, uint> func)
     {
-        // The key must be built exactly as in BroadcastAll, objId text followed by property code
+        // The key must be built exactly as in BroadcastAll, objId text, a separator, then property code
         // text, or the listener never fires.
-        string key = objId.ToString() + propId.ToString();
+        string key = objId.ToString() + "_" + propId.ToString();
         _propMessager.AddListener(key, func);
     }
 
@@ -48,7 +48,7 @@ public class PropertyObserverManager : Singleton<PropertyObserverManager>
 
     public void RemoveListener(uint objId, int propId, Action<PropertyData.Property, uint> func)
     {
-        string key = objId.ToString() + propId.ToString();
+        string key = objId.ToString() + "_" + propId.ToString();
         _propMessager.RemoveListener(key, func);
     }
 
@@ -67,7 +67,7 @@ public class PropertyObserverManager : Singleton<PropertyObserverManager>
     /// </summary>
     public void BroadcastAll(uint objId, PropertyData.Property prop)
     {
-        string key = objId.ToString() + ((int)prop.propCode).ToString();
+        string key = objId.ToString() + "_" + ((int)prop.propCode).ToString();
         _propMessager.Broadcast(key, prop, objId);
     }
 }
