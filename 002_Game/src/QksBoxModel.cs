@@ -151,8 +151,8 @@ public class QksBoxModel : Singleton<QksBoxModel>
     }
 
     /// <summary>
-    /// Returns true at the first shop item that is unlocked by level, not unlimited, and
-    /// affordable. Currency is "moneyId:count".
+    /// Returns true at the first shop item that is unlocked by level, not unlimited, bought fewer
+    /// times than its limit (NoLimit items have none), and affordable. Currency is "moneyId:count".
     /// </summary>
     public bool CheckRedPointShop()
     {
@@ -167,7 +167,7 @@ public class QksBoxModel : Singleton<QksBoxModel>
                 int hasBuyNum = Singleton<MarketModule>.Instance.GetHasBuyNum(shopMeta.ShopID);
                 int limitNum = shopMeta.LimitNumber;
 
-                if (shopMeta.LimitType != EnumLimitBuyType.Infinite)
+                if (shopMeta.LimitType != EnumLimitBuyType.Infinite && (shopMeta.LimitType == EnumLimitBuyType.NoLimit || hasBuyNum < limitNum))
                 {
                     string[] currencyArr = shopMeta.Currency.Split(':');
                     int moneyId = Convert.ToInt32(currencyArr[0]);
