@@ -79,6 +79,7 @@ public class RankingView : UIPanelBase
             // height.
             btnTab.onClick.Set(() =>
             {
+                _curKind = _uiMid.typelist.GetChildIndex(com) + 1;
                 OnClickKindItem(item.Value[0], listType);
                 if (!btnTab.selected)
                 {
@@ -197,11 +198,12 @@ public class RankingView : UIPanelBase
     public void UpdateRankList(object rankId)
     {
         int num = (int) rankId;
-        rankingDatas = Singleton<RankingModule>.Instance.GetRankingData(num);
+        List<RankingData> newDatas = Singleton<RankingModule>.Instance.GetRankingData(num);
         // With no data, the rows from the previous board stay. The player's own panel is refreshed
         // regardless.
-        if (rankingDatas != null)
+        if (newDatas != null)
         {
+            rankingDatas = newDatas;
             _uiMid.ranklist.numItems = rankingDatas.Count;
             _uiMid.ranklist.ScrollToView(0);
         }
