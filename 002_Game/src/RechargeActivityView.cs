@@ -10,6 +10,8 @@ public class RechargeActivityView : UIPanelBase
 
 	private Dictionary<EnumFunctionId, UIPanelBase> _dictSubView = new Dictionary<EnumFunctionId, UIPanelBase>();
 
+	private HashSet<EnumFunctionId> _pendingSubView = new HashSet<EnumFunctionId>();
+
 	private bool _isLimitTime;
 	private EnumFunctionId _curFuncId;
 
@@ -91,10 +93,11 @@ public class RechargeActivityView : UIPanelBase
 				_listOpenFunc.Add(temp);
 			}
 		}
-		// With no open functions this returns before the tabs, sub view and money bar are updated,
-		// so they keep their previous state.
+		// With no open functions the tabs are cleared and this returns before the sub view and
+		// money bar are updated, so they keep their previous state.
 		if (_listOpenFunc.Count == 0)
 		{
+			_uiMid.listTab.numItems = 0;
 			return;
 		}
 		//排序功能顺序
@@ -219,13 +222,27 @@ public class RechargeActivityView : UIPanelBase
 
         // dictSubViewType must contain key2. The panel is added to the cache and container only
         // when the callback runs.
+        if (_pendingSubView.Contains(key2))
+        {
+            return;
+        }
+        _pendingSubView.Add(key2);
         MonoSingleton<UIMgr>.Instance.CreatePanel(Singleton<RechargeActivityModel>.Instance.dictSubViewType[key2], (UIPanelBase uiPanel) =>
 		{
+            _pendingSubView.Remove(key2);
             _dictSubView.Add(key2, uiPanel);
 			_uiMid.panelContainer.AddChild(uiPanel.view);
 			uiPanel.view.SetXY(0f, 0f);
 			uiPanel.view.scale = Vector3.one;
-			uiPanel.Show(0, _curFuncId);
+			var curKey = _curFuncId;
+			if (curKey == EnumFunctionId.BigMonthCard)
+				curKey = EnumFunctionId.MonthCard;
+			if (curKey == EnumFunctionId.ContinuousRecharge)
+				curKey = EnumFunctionId.MengXinRecharge;
+			if (curKey == key2)
+			{
+				uiPanel.Show(0, _curFuncId);
+			}
 		});
 	}
 
