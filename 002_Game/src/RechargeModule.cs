@@ -198,6 +198,8 @@ public class RechargeModule : Singleton<RechargeModule>
             }
         }
 
+        // Rebuild the sums from the entries that are still active.
+        InitPrivilege();
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.PrivilgeInfoUpdate);
     }
 
