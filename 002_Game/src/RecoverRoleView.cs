@@ -125,10 +125,11 @@ public class RecoverRoleView : UIPanelBase
             return;
         }
         // Permanent deletion goes through a confirm dialog and is only requested from its
-        // callback. selectedIndex is read when the dialog is confirmed, not when it opened.
+        // callback. selectedIndex is read when the dialog opens, together with the role.
+        int index = _uiMid.list_role.selectedIndex;
         ToolManager.Instance.ShowCheck("", LanguageManager.Get("DelectRoleView_7"), () =>
         {
-            LoginModule.Instance.DeleteRoleReq(role._szRoleName, _uiMid.list_role.selectedIndex, 1);
+            LoginModule.Instance.DeleteRoleReq(role._szRoleName, index, 1);
         });
     }
 
