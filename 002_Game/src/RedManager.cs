@@ -158,7 +158,9 @@ public class RedManager : Singleton<RedManager>
             // A time point fires once when it falls in (last check, now]. Example: last 100, now
             // 130, so key 120 fires and key 100 does not. The first check starts from 0 and fires
             // every key from 1 up to now.
-            if (_lastUpdateTimeSecond < kv.Key && kv.Key <= todayTimeSecond)
+            if (todayTimeSecond < _lastUpdateTimeSecond
+                    ? (_lastUpdateTimeSecond < kv.Key || kv.Key <= todayTimeSecond)
+                    : (_lastUpdateTimeSecond < kv.Key && kv.Key <= todayTimeSecond))
             {
                 foreach (var info in kv.Value)
                 {
@@ -297,9 +299,6 @@ public class RedManager : Singleton<RedManager>
             if (kv.Value.funId == funId)
             {
                 UpdateRedType(kv.Key);
-                // Stops at the first matching type, so other types sharing this funId are not
-                // refreshed here.
-                break;
             }
         }
     }
