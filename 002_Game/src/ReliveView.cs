@@ -106,9 +106,9 @@ public class ReliveView : UIPanelBase
 		}
 		else if (type == 4)
 		{
-			_uiMid.btnBack.x = _uiMid.txtContent1.x + 160;
-			_uiMid.btnTeamMeb.x = _uiMid.txtContent1.x - 160;
-			_uiMid.btnRelive.x = _uiMid.txtContent1.x + 160;
+			_uiMid.btnBack.x = _uiMid.txtContent1.x;
+			_uiMid.btnTeamMeb.x = _uiMid.txtContent1.x - 300;
+			_uiMid.btnRelive.x = _uiMid.txtContent1.x + 300;
 		}
 	}
 
