@@ -34,6 +34,7 @@ public class RewardRecoveryItemCom : GComponent
     public override void Dispose()
     {
         Singleton<RedManager>.Instance.RemoveObjectBind(_btnFree);
+        base.Dispose();
     }
 
     public void SetData(int id, int num)
