@@ -688,12 +688,12 @@ public class RuneCompoundView : UIPanelBase
                     {
                         if (info == null)
                         {
-                            _dicMaterialItemInfo[key] = new ItemInfo(item.itemId, 1);
+                            _dicMaterialItemInfo[key] = new ItemInfo(item.itemId, 1) { runeLevel = _curRuneCompositeMeta.Level };
                         }
                     }
                     else
                     {
-                        _dicMaterialItemInfo.Add(key, new ItemInfo(item.itemId, 1));
+                        _dicMaterialItemInfo.Add(key, new ItemInfo(item.itemId, 1) { runeLevel = _curRuneCompositeMeta.Level });
                     }
                     if (uniqueItemWithNum.TryGetValue(item.itemId, out var count))
                     {
