@@ -170,7 +170,7 @@ public class RuneDisolveView : UIPanelBase
         }
 
         // Marked rune: unmark it. Its picked count stays in mSelectDict until the rune is picked
-        // again.
+        // again or the list changes.
         selectImg.visible = false;
         RefreshAll();
     }
@@ -252,6 +252,11 @@ public class RuneDisolveView : UIPanelBase
 
     private void OnClickColorBtn(int option)
     {
+        for (int i = 0; i < mDisolveItems.Count; i++)
+        {
+            mDisolveItems[i].GetChild("n9").asImage.visible = false;
+        }
+        mSelectDict.Clear();
         RefreshAll();
     }
         
@@ -273,6 +278,7 @@ public class RuneDisolveView : UIPanelBase
         {
             mDisolveItems[i].GetChild("n9").asImage.visible = false;
         }
+        mSelectDict.Clear();
         UpdateUI();
     }
 
