@@ -229,6 +229,7 @@ public class RuneUpgradeView : UIPanelBase
 
     public void UpdateUI(object obj = null)
     {
+        if (_mRuneUnit == null) return;
         var item  = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _mRuneUnit.Idx, true) as ItemMeta;
         var range = (Singleton<DaoManager>.Instance.GetDao(DBName.RuneUpLvDB) as RuneUpLvDao).GetRuneLvRange(_mRuneUnit.Idx);
         var lv    = Mathf.Clamp(_mRuneUnit.Level + 1, range[0], range[1]);
