@@ -276,6 +276,7 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
                     Progress = data.Progress,
                     State = (AchievementTaskState)dataData.State,
                     FinishTime = dataData.Time,
+                    SeasonId = (uint)Singleton<SeasonModel>.Instance.GetCurSeason(),
                 };
                 _allTaskDatas.Add(dataData.TaskId, taskData);
             }
@@ -481,7 +482,7 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
                 }
             }
         }
-        return false;
+        return meta.Precondition.Count == 0 && !GetIsTalentActive(meta.PointId);
     }
 
     public int GetSeasonMedalBuffId()
