@@ -170,6 +170,7 @@ public class SeasonModel : Singleton<SeasonModel>
         _buyInfos.Clear();
         _militaryDailyFlag = -1;
         _seasonTaskState.Clear();
+        _seasonTaskCloseTime.Clear();
         HasRemindExpFull = false;
         _nextNoticeTime = string.Empty;
         _seasonBrawlBeginTime = 0;
@@ -224,6 +225,11 @@ public class SeasonModel : Singleton<SeasonModel>
         _curSeasonId = (int)proto.SeasonId;
         _curStage = (int)proto.SeasonStageId;
         _seasonBeginTime = proto.BeginTime;
+        if (isNewSeason)
+        {
+            _lastJiesuanStage = -1;
+            _seasonTaskCloseTime.Clear();
+        }
         _seasonBrawlBeginTime = proto.BrawlBeginTime;
         // A brawl begin time earlier than the season begin is treated as unset (0).
         if (_seasonBrawlBeginTime != 0 && _seasonBrawlBeginTime < _seasonBeginTime)
