@@ -380,7 +380,7 @@ public class SeasonRushRankView : UIPanelBase
                 {
                     myRank = rewardMetas[rewardMetas.Count-1].RankRange[1];
                 }
-                var rewardMeta = GetRankMeta(myRank);
+                var rewardMeta = myRank == _realRankInfoNum + 2 ? rewardMetas.FirstOrDefault(m => m.InRange(myRank)) : GetRankMeta(myRank);
                 var itemList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(rewardMeta.Reward, "|", ":");
                 Singleton<UIHelper>.Instance.SetItemList(_uiMid.myReward, itemList);
                 _uiMid.myReward.visible = true;
