@@ -720,7 +720,7 @@ public class ComActionPlayer : ComAction
                     }
 					// Down, Collect and Fish step 1 continue into looping step 2. They do so only
 					// if that action is still current and nothing is queued.
-					_timer = Singleton<TimeManager>.Instance.DelayDoByTime(GetAnimLengthByAnimId(actionInfo.animId), () =>
+					_timer = Singleton<TimeManager>.Instance.DelayDoByTime(GetAnimLengthByAnimId(actionInfo.animId) / animSpeed, () =>
 		            {
 			            if (curActionType == EnumActionType.Damage)
 			            {
