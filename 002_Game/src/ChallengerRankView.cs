@@ -158,8 +158,8 @@ public class ChallengerRankView : UIPanelBase
     }
 
     /// <summary>
-    /// Shows only entry 0 of the configured reward list for the tab's reward type. The result tab
-    /// or a missing key returns early and leaves rewardList as it was.
+    /// Shows only entry 0 of the configured reward list for the tab's reward type. A missing key
+    /// empties rewardList.
     /// </summary>
     private void UpdateReward()
     {
@@ -190,6 +190,7 @@ public class ChallengerRankView : UIPanelBase
         }
         if (rewardMeta == null)
         {
+            _uiMid.rewardList.numItems = 0;
             return;
         }
         Singleton<UIHelper>.Instance.SetItemList(_uiMid.rewardList, rewardMeta.Rewards);
