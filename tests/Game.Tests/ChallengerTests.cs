@@ -10,6 +10,30 @@ namespace Game.Tests
     public class ChallengerTests : System.IDisposable
     {
         public void Dispose() => World.Leave();
+        /// <summary>队伍榜的回复在切到个人榜之后才到：它只存起来，个人榜的列表不按队伍榜的行数去读个人榜的数据。</summary>
+        [Fact]
+        public void LateTeamRankReplyAfterSwitchingToThePlayerTab()
+        {
+            MainView main = World.Enter(30);
+            GameHarness.Drain();
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.Challenger);
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerView), 100, 1));
+                Assert.True(Stage.inst.SimulateClick(new MidChallengerView(UIMgr.Instance.GetPanel(UIDefine.ChallengerView.name).view).btnRank));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));
+                var rank = new MidChallengerRankView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRankView.name).view);
+                Assert.Equal(20202, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+                Assert.True(Stage.inst.SimulateClick(rank.tabScore)); // 队伍榜还没回就切到个人榜
+                Assert.Equal(20201, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+                var team = new GeneralRankList { RankId = 20202, PgBeg = 1, PgEnd = 100 };
+                team.Items.Add(new GeneralRankItem { No = 1, Name = "5", TeamCaptainName = "amy" });
+                GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, team);
+                Assert.Equal(0, rank.personalRankList.numItems);
+                UIMgr.Instance.HidePanel(UIDefine.ChallengerRankView);
+            });
+        }
+
         [Fact]
         public void FortressViewRankRequestAndRewardPreview()
         {
