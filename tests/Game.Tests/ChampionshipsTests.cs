@@ -39,6 +39,11 @@ namespace Game.Tests
                 Assert.Equal(20301, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
                 Assert.True(Stage.inst.SimulateClick(rank.tabWeek)); // 支持榜页签
                 Assert.Equal(20302, GameHarness.Expect(ClientCmdDef.C_GENERALRANK_REQ, GeneralRankList.Parser).RankId);
+                // 积分榜的回复在切到支持榜之后才到：支持榜的列表不按积分榜的行数去读支持榜的数据
+                var late = new GeneralRankList { RankId = 20301, PgBeg = 1, PgEnd = 100 };
+                late.Items.Add(new GeneralRankItem { No = 1, Name = "amy", TeamName = "7" });
+                GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, late);
+                Assert.Equal(0, rank.rankList.numItems);
                 Assert.True(Stage.inst.SimulateClick(rank.tabScore));
                 Assert.True(Stage.inst.SimulateClick(rank.btnPreview));
                 Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChampionshipsRewardView), 100, 1));
