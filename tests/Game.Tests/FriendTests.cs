@@ -48,6 +48,30 @@ namespace Game.Tests
             return msg;
         }
 
+        /// <summary>ann 发来一句私聊；好友界面里选中还没有私聊的 amy 清空聊天，只清 amy 的：再选 ann，她那句还在。</summary>
+        [Fact]
+        public void ClearingOneChatKeepsTheOtherPrivateChats()
+        {
+            MainView main = World.Enter();
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Drain();
+                Assert.True(Stage.inst.SimulateClick(main.view.GetChild("objChat").asCom.GetChild("btnFriend")));
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
+                GameHarness.Push(ServerCmdDef.S_RELATION_INFO, Info(FriendRelationType.BestFriend, "amy", "ann"));
+                GameHarness.Push(ServerCmdDef.CHAT_MSG, new ChatInfo { ChatType = (int)ChatType.Private, ChatMsg = "hi", SendMan = "ann", RecieveMan = "me", SendLevel = 30, SendPlayerID = 51,
+                    ChatAnnexe = string.Join(ChatModule.PARSE_SPLIT, "hi", "1", "1", "0", "0", "0", "0", "0") });
+                var view = new MidFriendView(UIMgr.Instance.GetPanel(UIDefine.FriendView.name).view);
+                var best = new MidFriendBestFriendSubView(view.viewBest);
+                var chat = new MidFriendChatSubView(view.viewChat);
+                GComponent Cell(string name) => best.listInfo.GetChildren().Cast<GComponent>().First(c => c.GetChild("labName")?.text == name);
+                Assert.True(Stage.inst.SimulateClick(Cell("amy")));
+                Assert.True(Stage.inst.SimulateClick(chat.btnClear));
+                Assert.True(Stage.inst.SimulateClick(Cell("ann")));
+                Assert.Equal(1, chat.listChat.numItems);
+            });
+        }
+
         /// <summary>主界面的好友按钮打开好友界面（页 1）：请求关系列表，好友进树；加好友界面接受申请、查找玩家并申请。</summary>
         [Fact]
         public void FriendViewListsFriendsFindsAndAcceptsApplies()
