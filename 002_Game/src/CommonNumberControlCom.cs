@@ -122,8 +122,9 @@ public class CommonNumberControlCom
     }
     void OnTouchEndAdd(EventContext context)
     {
-        // The timer keeps ticking after release, but with the type None it changes nothing.
+        // Release stops the repeating timer.
         _curTouchType = TouchType.None;
+        StopTimer();
     }
 
     void OnTouchBeginSub(EventContext context)
@@ -138,6 +139,7 @@ public class CommonNumberControlCom
     void OnTouchEndSub(EventContext context)
     {
         _curTouchType = TouchType.None;
+        StopTimer();
     }
     #endregion
 
