@@ -74,6 +74,8 @@ namespace Game.Tests
             Assert.True(UIMgr.Instance.PanelIsShow(UIDefine.CommonNumSelectView));
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TipsItemView));
             var num = new MidCommonNumSelectView(UIMgr.Instance.GetPanel(UIDefine.CommonNumSelectView.name).view);
+            num.txtCount.SimulateInput("5a"); // 数量框里多打了个字母：数量不变
+            Assert.Equal("5", num.txtCount.text);
             Assert.True(Stage.inst.SimulateClick(num.btnOk));
             UseItem use = GameHarness.Expect(ClientCmdDef.USE_ITEM, UseItem.Parser);
             Assert.Equal(811u, use.ObjID);
