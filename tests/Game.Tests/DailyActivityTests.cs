@@ -60,6 +60,14 @@ namespace Game.Tests
             var detail = new MidDailyDetailView(UIMgr.Instance.GetPanel(UIDefine.DailyDetailView.name).view);
             Assert.Equal("全服玩家共同挑战世界首领。", detail.labDesCom.GetChild("labDes").text);
             Assert.Equal(2, detail.list_Reward.numItems);
+            // 下一天：周二没有活动，列表与详情空着；再下一天：周三的怪物攻城
+            Assert.True(Stage.inst.SimulateClick(detail.btnNextDay));
+            Assert.Equal(0, detail.list_Reservation.numItems);
+            Assert.Equal("", detail.labDesCom.GetChild("labDes").text);
+            Assert.Equal(0, detail.list_Reward.numItems);
+            Assert.True(Stage.inst.SimulateClick(detail.btnNextDay));
+            Assert.Equal(1, detail.list_Reservation.numItems);
+            Assert.Equal("怪物攻城", detail.list_Reservation.GetChildAt(0).asCom.GetChild("labTitle").text);
             UIMgr.Instance.HidePanel(UIDefine.DailyDetailView);
 
             // 日常页：悬赏的前往按钮打开悬赏界面，日常界面关闭
