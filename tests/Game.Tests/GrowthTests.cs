@@ -127,6 +127,9 @@ namespace Game.Tests
             var mid = new MidConstellationAdvanceView(view.view);
             Assert.Equal(2, mid.listConstellation.numItems);
             Assert.Equal("白羊座", mid.labTitle.text);
+            // 还没开启：下一阶的加成是第一阶的（ConstellationStarExtraDB 的 400057:100）
+            Assert.Equal(1, mid.listNextAttr.numItems);
+            Assert.Equal("[color=#a49d8e]生命[/color]: [color=#628d3e]100[/color]", mid.listNextAttr.GetChildAt(0).asCom.GetChild("labAttr").text);
             Click(mid.StarsComs.GetChildAt(0));
             Assert.True(mid.btnAdvance.visible);
             GameHarness.Drain();
