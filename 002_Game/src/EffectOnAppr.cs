@@ -19,9 +19,9 @@ public class EffectOnAppr : EffectBase
 
     public override void FindBone(PropertyData.Property prop = null,uint objId = 0)
     {
-        // Returns without destroying while the appearance is still loading, so it can be called
-        // again later.
-        if (_apprInfo == null || _apprInfo.isLoadFinish == false)
+        // Returns without destroying while the effect or the appearance is still loading, so it
+        // can be called again later.
+        if (_tfRoot == null || _apprInfo == null || _apprInfo.isLoadFinish == false)
         {
             return;
         }
