@@ -1132,7 +1132,7 @@ public class CharModule : Singleton<CharModule>
                     MonoSingleton<HurtDisplayManager>.Instance.AddHurt(beHiter, attacker, EnumHurtType.Rebound, hurt.HpMp.HpChange, hurt.HpMp.SkillID);
                     break;
                 case (int)AttrEnum.AE_Critical:
-                    MonoSingleton<HurtDisplayManager>.Instance.AddHurt(beHiter, attacker, EnumHurtType.Critical, hurt.HpMp.HpChange, hurt.HpMp.SkillID);
+                    MonoSingleton<HurtDisplayManager>.Instance.AddHurt(beHiter, attacker, EnumHurtType.Critical, normalTotal, hurt.HpMp.SkillID);
 
                     if (eleNega != 0)
                     {
