@@ -251,6 +251,10 @@ public class EquipStrengthView : UIPanelBase
     {
         // Same rule as the strengthen check, but it uses the additional level key and the
         // Additional* fields of the next row.
+        if (data.GetEquipAddToLevel() >= data.GetEquipMeta().AdditionalLevelMax)
+        {
+            return false;
+        }
         int nextKey = data.GetEquipStrengthNextKey(true);
         EquipStrengthenMeta meta = Singleton<DaoManager>.Instance.Query(DBName.EquipStrengthenDB, nextKey) as EquipStrengthenMeta;
         int expendkind = int.Parse(meta.AdditionalExpendMat.Split(":")[0]);
