@@ -450,7 +450,7 @@ namespace Game.Tests
 
             // 服务器的结算（失败）：结算界面按伤害排名，我的名次与伤害；离开发离开副本
             var over = new DuplicationSettlement { OptType = (int)DuplicationSettlementType.Fail, DmID = 3002 };
-            over.HurtList.Add(new DuplicationHurt { PlayerName = "me", Hurt = 500, Rank = 2 });
+            over.HurtList.Add(new DuplicationHurt { PlayerName = "me", Hurt = 5, Rank = 2, ISZip = 1 }); // ISZip：伤害除以 100 发来，5 即 500
             over.HurtList.Add(new DuplicationHurt { PlayerName = "bob", Hurt = 900, Rank = 1 });
             GameHarness.Push(ServerCmdDef.S_DUPLICATE_SETTLEMENT, over);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonResultView)));
