@@ -222,6 +222,9 @@ namespace Game.Tests
                 NewGuildApproveConfirm approve = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_MASTERAPPROVE, NewGuildApproveConfirm.Parser);
                 Assert.Equal(new[] { "8002" }, approve.PlayerId);
                 Assert.Equal(1u, approve.IsAgree);
+                GameHarness.Push(ServerCmdDef.S_NEWGUILD_APPLYINFO_NTF, new NewGuildApplyInfo { ApplyInfo = "{\"8001\":[1,30,5000," + expire + ",\"他\",1,1]}" }); // 客已批：列表重排，没有选中的人
+                Assert.Equal(1, applicants.numItems);
+                Assert.True(Stage.inst.SimulateClick(conform.GetChild("btnConform"))); // 不再把批过的客发去审批（下面第一条审批是拒绝）
                 Assert.True(Stage.inst.SimulateClick(applicants.GetChildAt(0).asCom.GetChild("btnRefuse")));
                 NewGuildApproveConfirm refuse = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_MASTERAPPROVE, NewGuildApproveConfirm.Parser);
                 Assert.Equal(new[] { "8001" }, refuse.PlayerId);
