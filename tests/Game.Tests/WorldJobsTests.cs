@@ -259,6 +259,12 @@ namespace Game.Tests
                 Assert.True(GameHarness.RunUntil(() => HurtText("-30"), 5));
                 Assert.Equal(70, monster.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurHp));
                 Assert.True(Talks("活人的气息！"));
+                var crit = new ObjHurtInfoList(); // 暴击带元素伤害：暴击的数字不含元素那份（-25 里元素 5：暴击 -20）
+                crit.HurtList.Add(new ObjHurtInfo { HpMp = new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 11011, AttackIndex = attack.AttackIndex, HpChange = -25, ElementHurt = 5, CurHP = 45, MaxHP = 100, Flag = (int)AttrEnum.AE_Critical }, ServerTick = GameHarness.ServerNowMs });
+                GameHarness.Push(ServerCmdDef.S_OBJ_HURT, crit);
+                Assert.True(GameHarness.RunUntil(() => HurtText("-20", "critical"), 5));
+                GameHarness.Push(ServerCmdDef.HP_MP_CHANGE, new ObjHpMp { ObjID = 601, AttackerID = World.HeroId, SkillID = 11011, HpChange = -17, ElementHurt = 4, CurHP = 28, MaxHP = 100, Flag = 2 }); // 不走攻击的血量变化，同样
+                Assert.True(GameHarness.RunUntil(() => HurtText("-13", "critical"), 5));
                 Assert.False(monster.GetComponent<ComDie>(true).isEnable);
                 GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
                 Assert.True(monster.GetComponent<ComDie>(true).isEnable);
@@ -736,14 +742,14 @@ namespace Game.Tests
             return Enumerable.Range(0, layer.numChildren).Select(i => layer.GetChildAt(i).asCom?.GetChild("talkCom")).Any(t => t != null && t.visible && t.asCom.GetChild("txtTalk").text == text);
         }
 
-        /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），文字含 value。</summary>
-        private static bool HurtText(string value)
+        /// <summary>场景上层显示着一个伤害飘字（飘完回到池里隐藏），font 字体（普通 com、暴击 critical）的文字含 value。</summary>
+        private static bool HurtText(string value, string font = "com")
         {
             GComponent layer = UIMgr.Instance.GetLayerComponent(UILayerType.SceneTop);
             for (int i = 0; i < layer.numChildren; i++)
             {
                 GObject o = layer.GetChildAt(i);
-                if (o is GLabel label && label.visible && label.GetChild("title") is GLabel text && text.GetChild("com").text.Contains(value)) return true;
+                if (o is GLabel label && label.visible && label.GetChild("title") is GLabel text && text.GetChild(font).text.Contains(value)) return true;
             }
             return false;
         }
