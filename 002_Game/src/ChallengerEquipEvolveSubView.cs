@@ -171,7 +171,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
         var grade = Singleton<ChallengerEquipModel>.Instance.GetGridUnLockGrade(pos);
         var nextGrade = grade + 1;
         Logger.Log($"点击Pos {pos} Grade{grade}");
-        SetReview(grade);
+        SetReview(nextGrade);
         if (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipGradeDB, nextGrade, false) == null)
         {
             SetGradeMax(pos, grade);
@@ -205,12 +205,18 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
     }
 
     /// <summary>
-    /// The carry-over table comes from the current grade's evolution row, not the target's.
+    /// The carry-over table comes from the target grade's evolution row, as the kept level in
+    /// SetEquipUp does. Past the last grade there is no row and the table is empty.
     /// </summary>
     private void SetReview(int grade)
     {
         _ctShowReView.selectedIndex = 0;
-        var gradeMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipEvolutionDB, grade) as ChallengerEquipEvolutionMeta;
+        var gradeMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipEvolutionDB, grade, false) as ChallengerEquipEvolutionMeta;
+        if (gradeMeta == null)
+        {
+            _reList.numItems = 0;
+            return;
+        }
 
         _strengthenParallel = gradeMeta.StrengthenParallel;
         _reList.numItems = _strengthenParallel.Count;
