@@ -39,6 +39,13 @@ namespace Game.Tests
                 Assert.Equal("虎门", join.listInfo.GetChildAt(0).asCom.GetChild("labGuildName").text);
                 Assert.True(Stage.inst.SimulateClick(join.viewInfo.GetChild("btnApply")));
                 Assert.Equal(502u, GameHarness.Expect(ClientCmdDef.C_NEWGUILD_APPLYJOIN, NewGuildApplyJoin.Parser).Guildid);
+                // 私聊会长：按会长名要离线资料（行会查询），服务器原样带回查询类型；会长在线，开好友界面
+                Assert.True(Stage.inst.SimulateClick(join.viewInfo.GetChild("btnChat")));
+                GetOfflineRelationInfo ask = GameHarness.Expect(ClientCmdDef.C_GET_OFFLINE_DATA, GetOfflineRelationInfo.Parser);
+                Assert.Equal(("boss", (int)FindPlayerType.Guild), (ask.RoleName, ask.GetType));
+                GameHarness.Push(ServerCmdDef.S_GET_OFFLINE_DATA, new GetOfflineRelationInfo { RoleName = "boss", GetType = ask.GetType, Data = new RelationData { PlayerID = 8001, PlayerName = "boss", Level = 30, Job = 1, Sex = 1, OnLine = 1 } });
+                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.FriendView)));
+                UIMgr.Instance.HidePanel(UIDefine.FriendView);
 
                 // 创建页签（页签按钮在包里连着 cUi）
                 Assert.True(Stage.inst.SimulateClick(panel.btnTab2));
