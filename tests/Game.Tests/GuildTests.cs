@@ -422,6 +422,9 @@ namespace Game.Tests
             GComponent indicate = menu.GetChild("comIndicate").asCom;
             Assert.Equal(0, indicate.GetController("ctEmpty").selectedIndex);
             Assert.Contains("这里集合", indicate.GetChild("listIndicate").asList.GetChildAt(0).asButton.title);
+            // 菜单每次打开都再要列表：回来的列表里有已有的这条，换掉它，不多一条
+            GameHarness.Push(ServerCmdDef.S_DUP_DIRECT_LIST, directs);
+            Assert.Single(Singleton<GuildDungeonModel>.Instance.GetDirectList());
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
