@@ -163,8 +163,15 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_WEEKENDTURN_DRAWLIST_V2_ACK, drawn);
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 1000));
 
+            // 再转一次，转盘还在转时关上界面：奖励照样弹出
             UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
+            Assert.True(Stage.inst.SimulateClick(mid.chou));
+            GameHarness.Expect(ClientCmdDef.C_WEEKENDTURN_V2, WeedendTurnReq.Parser);
+            GameHarness.Push(ServerCmdDef.S_WEEKENDTURN_DRAWLIST_V2_ACK, drawn);
             UIMgr.Instance.HidePanel(UIDefine.GodMoonView);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TipsRewardView), 10));
+
+            UIMgr.Instance.HidePanel(UIDefine.TipsRewardView);
             GameHarness.Frame();
         }
     }
