@@ -29,6 +29,9 @@ namespace Game.Tests
             Assert.Equal(1 + 2, mid.rankList.numItems); // 逐名列到倒数第三档的上限（第 1 名），再加最后两档
             Assert.True(mid.myReward.visible); // 600 分够最后一档的 100 分
             Assert.Equal(1, mid.myReward.numItems);
+            // 第 3 名在 2–3 名那档（10001 ×5），不是最后一档（4–10 名，×2）
+            GameHarness.Push(ServerCmdDef.S_GENERALRANK_ACK, new GeneralRankList { RankId = 130, PgBeg = 1, PgEnd = 100, MyNo = 3, MyValue = "600" });
+            Assert.Equal("5", mid.myReward.GetChildAt(0).asCom.GetChild("txt_count").text);
 
             GameHarness.Drain();
             BagTests.OpenFromMenu(main, EnumFunctionId.OpenServerRushRank); // 右侧菜单的开服冲榜（FunctionUnlockDB 3272 → 跳转 2025）
