@@ -506,6 +506,11 @@ namespace Game.Tests
             Assert.True(new MidPetView(view.view).list_tab.GetChild("battlepage").asCom.GetChild("redPoint").visible); // 有闲着的宠物、阵型有空位：阵型页签的红点（PetModel 登记）
             GComponent info = view.view.GetChild("propCom").asCom;
             Assert.Equal(1, info.GetChild("listCom").asCom.GetChild("petList").asList.numItems);
+            // 放生：确认框说出它的品质色与星级（1 阶：白色 1 星）
+            Click(info.GetChild("stageCom").asCom.GetChild("btnDiscard"));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            Assert.StartsWith("确定放生白色1星的", UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("txtContent").text);
+            UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
             GameHarness.Drain();
             Click(info.GetChild("stageCom").asCom.GetChild("btnGoto"));
             Assert.Equal(901u, GameHarness.Expect(ClientCmdDef.C_PET_FIGHT, PetFight.Parser).Objid);
