@@ -14,7 +14,7 @@ namespace Game.Tests
         [Fact]
         public void MedalAchievementsFromTheServerAndTalentDetail()
         {
-            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1));
+            MainView main = BagTests.HeroEnters((PropCode.Attr_Level, 30), (PropCode.Attr_MilitaryRankLevel, 1), (PropCode.Attr_SeasonAchievementPoint, 1));
             GameHarness.Drain();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Season);
@@ -43,6 +43,8 @@ namespace Game.Tests
             AchievementOpt getAll = GameHarness.Expect(ClientCmdDef.C_ACHIEVEMENT_OPT, AchievementOpt.Parser);
             Assert.Equal(3u, getAll.OptType);
 
+            // 天赋页签的红点：有 1 个赛季成就点，够点第一个天赋（TalentDB 1：无前置，消耗 46×1）
+            Assert.True(mid.listTab.GetChild("tabSkill").asCom.GetChild("redPoint").visible);
             // 天赋页：本赛季的天赋排成一行，点第一个打开它的详情
             Assert.True(Stage.inst.SimulateClick(mid.listTab.GetChild("tabSkill")));
             Assert.Equal(1, mid.ctPage.selectedIndex);
