@@ -40,6 +40,12 @@ namespace Game.Tests
 
             var view = UIMgr.Instance.GetPanel(UIDefine.MonsterSiegeView.name).view;
             var bossMsg = (GComponent)view.GetChild("bossMsg");
+            GObject count = bossMsg.GetChild("monsterInfo").asCom.GetChild("monster1").asCom.GetChild("count");
+            Assert.Equal("3", count.text);
+            // 怪都被打完：服务器的快照为空，这一行不再显示 3 只
+            GameHarness.Push(ServerCmdDef.S_MVPISLAND_MONSTER_ACK, new PvpMonsterInfoReq { Mapcode = "3001" });
+            Assert.Equal(0, siege.GetMonsterCount(1));
+            Assert.NotEqual("3", count.text);
             Assert.True(Stage.inst.SimulateClick(bossMsg.GetChild("btnSchedule")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ScheduleView), 100, 1));
             var schedule = new FairyGUI.MidScheduleView(UIMgr.Instance.GetPanel(UIDefine.ScheduleView.name).view);
