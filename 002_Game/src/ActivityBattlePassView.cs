@@ -68,8 +68,7 @@ public class ActivityBattlePassView : UIPanelBase
         showItem_2.AddClickShowTip();
         showItem_3.AddClickShowTip();
         showItem_4.AddClickShowTip();
-        // Must run before the first RefreshPage, because it loads _battlePassMeta, whose ID
-        // RefreshPage reads before reassigning it.
+        // InitBtnCost sets _battlePassMeta before the first RefreshPage runs.
         InitBtnCost();
         // Lights up from either mission tab's red dot (30 daily, 31 season in
         // ActivityBattlePassMissionView).
@@ -347,17 +346,10 @@ public class ActivityBattlePassView : UIPanelBase
         _rewardCfgDicts.Clear();
         _rewardCfgs.Clear();
         var lastLevel = _nowLevel;
-        // Reads _battlePassMeta before the reassignment below, so the preview map belongs to the
-        // config loaded by InitBtnCost or by the previous refresh.
-        var activityId = PassControlDao.ConvertId(Constant.EnumBattlePass.Activity, _battlePassMeta.ID);
-
         _battlePassMeta = Singleton<BattlePassModel>.GetInstance().GetActivityNowPassConfig();
         _mPassTime = Singleton<BattlePassModel>.GetInstance().GetActivityNowPassTime();
         _nowLevel = Singleton<BattlePassModel>.GetInstance().GetActivityNowPassLevel();
         _nowExp = Singleton<BattlePassModel>.GetInstance().GetActivityNowPassExp();
-
-        // The phasedDisplayMap indexer throws when activityId has no entry.
-        _phasedDisplayMap = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).phasedDisplayMap[activityId];
 
         // An endTime of 0 means there is no time data, so the panel closes.
         if (_battlePassMeta == null || _mPassTime.endTime == 0)
@@ -365,6 +357,10 @@ public class ActivityBattlePassView : UIPanelBase
             Hide();
             return;
         }
+
+        var activityId = PassControlDao.ConvertId(Constant.EnumBattlePass.Activity, _battlePassMeta.ID);
+        // The phasedDisplayMap indexer throws when activityId has no entry.
+        _phasedDisplayMap = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).phasedDisplayMap[activityId];
 
         var tempList = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).QueryAllBattlePassMeta(Constant.EnumBattlePass.Activity);
         for (int i = 0; i < tempList.Count; i++)
