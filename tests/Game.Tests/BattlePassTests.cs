@@ -86,6 +86,24 @@ namespace Game.Tests
             GameHarness.Frame();
         }
 
+        /// <summary>战令结束：开着的战令与活动战令收到 Id 0 的配置推送（没有开），红点照常重算，不出错。</summary>
+        [Fact]
+        public void PassClosingPushLeavesNoError()
+        {
+            World.Enter(10, () =>
+            {
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 });
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 1 });
+            });
+            GameHarness.Clean(() =>
+            {
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 0 });
+                GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_V2_NTF, new PassPortConfig { Id = 0 });
+            });
+            Assert.False(BattlePassModel.Instance.IsSeasonBattlePassFuncOpen());
+            Assert.False(BattlePassModel.Instance.IsActivityBattlePassFuncOpen());
+        }
+
         [Fact]
         public void PassMissionsClaimADoneTask()
         {
