@@ -25,6 +25,19 @@ namespace Game.Tests
             SettingModel.Instance.SetBoolApp(SystemType.Music, true);
         }
 
+        /// <summary>还在加载的循环音效被停掉（如引导换步停掉上一步的语音），片子加载完也不响，音源回到空闲。</summary>
+        [Fact]
+        public void ASoundStoppedWhileLoadingStaysSilent()
+        {
+            GameHarness.Boot();
+            SettingModel.Instance.SetBoolApp(SystemType.Sound, true);
+            AudioManager.Instance.ClearCache(); // 片子还没加载
+            AudioEffect effect = AudioManager.Instance.Play2DSound("Audio/ui/click.wav", isLoop: true);
+            effect.Stop();
+            Assert.True(GameHarness.RunFramesUntil(() => effect.IsPlayFinish(), 30)); // 加载完
+            Assert.False(effect.GetComponent<AudioSource>().isPlaying);
+        }
+
         /// <summary>地图音乐（任务 80）：进世界放主城的音乐（MapDB 的 MusicId），换到野外换成野外的音乐。</summary>
         [Fact]
         public void EachMapPlaysItsMusic()
