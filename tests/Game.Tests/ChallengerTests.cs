@@ -85,8 +85,8 @@ namespace Game.Tests
                 UIMgr.Instance.HidePanel(UIDefine.CommonTipsView);
                 GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SELECT_SAFE_RANGE, new ChallengerFortressSafeRange { X = 10000, Y = 10000, Range = 3000, BeginTime = TimeManager.Instance.ServerTimeSecInt, ActivityID = 1 });
                 Assert.Equal(0, Singleton<ChallengerModel>.Instance.ChallengerFortressSafeRangeData.Stage);
-                Assert.True(GameHarness.RunUntil(() => main.view.GetChild("btnChallengerSafe").visible, 3));
-                Assert.Contains("09:5", main.view.GetChild("btnChallengerSafe").text);
+                // 每秒的刷新可能还落在推送的那一秒（10:00），等到下一秒
+                Assert.True(GameHarness.RunUntil(() => main.view.GetChild("btnChallengerSafe").visible && main.view.GetChild("btnChallengerSafe").text.Contains("09:5"), 3));
 
                 // 结算阶段（阶段 1，ChallengerFortressDB 的 StageTime 给它 60 秒）里来的结算：结算页显示退出按钮，倒计时读本阶段剩下的秒数
                 GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SELECT_STAGE_DATA, new ChallengerFortressStage { Stage = 1, ActivityID = 1, BeginTime = TimeManager.Instance.ServerTimeSecInt });
