@@ -623,7 +623,8 @@ public class ItemPropertyData : PropertyData
         int awakenStar = GetChallengerAwakenStar();
         if (awakenStar > 0)
         {
-            EnumJob job = Singleton<HeroModel>.Instance.GetJob();
+            var playerDetailInfo = GetPlayerDetailInfo();
+            EnumJob job = playerDetailInfo != null ? playerDetailInfo.playerData.GetJob() : Singleton<HeroModel>.Instance.GetJob();
             var equipMeta = GetEquipMeta();
             var grade = equipMeta.Grade;
             var pos =  (int)equipMeta.EquipPos;
