@@ -237,6 +237,7 @@ public class TreasureSelectBox
                 // Row index picks the drop group entry by the dictionary's enumeration order,
                 // which must match the count used in UpdateRewardList.
                 metas = list[index].Value;
+                itemList.data = metas;
                 itemList.numItems = metas.Count;
             }
         }
@@ -260,6 +261,7 @@ public class TreasureSelectBox
                 if (!string.IsNullOrEmpty(_itemMeta.TypeValue))
                 { 
                 var groupId = int.Parse(_itemMeta.TypeValue.Split(',')[0]);
+                    metas = item.parent.data as List<DropCommonMeta>;
                     comItem.SetData(metas[index].ItemId, metas[index].Num);
                     comItem.AddClickShowTip();
                 if (metas[index].Group == 0)
