@@ -104,6 +104,31 @@ namespace Game.Tests
             Assert.False(BattlePassModel.Instance.IsActivityBattlePassFuncOpen());
         }
 
+        /// <summary>买等级界面加到 2 级后服务器推来战令数据：级数回到 1，价格与买的经验也回到 1 级的。</summary>
+        [Fact]
+        public void LevelBuyFollowsTheCountAfterAPassRefresh()
+        {
+            MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 }));
+            var data = new PassPortData { Type = 1, Level = 1, Exp = 100 };
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
+            var bind = new ObjProperty { ObjID = World.HeroId };
+            bind.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.BindDiamond.PropId, IntValue = 5000 });
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bind);
+            GameHarness.Drain();
+
+            BagTests.OpenFromMenu(main, EnumFunctionId.Pass);
+            Assert.True(Stage.inst.SimulateClick(new MidBattlePassView(UIMgr.Instance.GetPanel(UIDefine.BattlePassView.name).view).btnExp));
+            var buy = new MidLevelBuyView(UIMgr.Instance.GetPanel(UIDefine.LevelBuyView.name).view);
+            Assert.True(Stage.inst.SimulateClick(buy.numControl.GetChild("btnAdd")));
+            Assert.Equal("2000", buy.btnPrice.text); // 到 3 级要 200 经验
+            GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
+            Assert.Equal("1000", buy.btnPrice.text);
+            Assert.True(Stage.inst.SimulateClick(buy.btnPrice));
+            Assert.Equal(100, GameHarness.Expect(ClientCmdDef.C_PASSPORT_BUYEXP_REQ, PassPortBuyExp.Parser).Value);
+            UIMgr.Instance.HidePanel(UIDefine.BattlePassView);
+            GameHarness.Frame();
+        }
+
         [Fact]
         public void PassMissionsClaimADoneTask()
         {
