@@ -221,6 +221,7 @@ public class ActivityLevelBuyView : UIPanelBase
         // Example: last row level 50 and current level 42 give at most 8 levels.
         AddLimit = rewardAllCfg[rewardAllCfg.Count - 1].Level - nowPersonalLevel;
         textNumExpBuy.text = "1";
+        RefreshBuyBtnPrice();
     }
 
     private void RefreshOnChangeValue()
