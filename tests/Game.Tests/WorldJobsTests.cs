@@ -553,6 +553,25 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>按住摇杆不拖过 1.5 秒：没有方向，不提示自动跑；松开后主角也不自己跑起来。</summary>
+        [Fact]
+        public void JoyStickHeldWithoutDragOffersNoAutoRun()
+        {
+            var main = new MidMainView(World.Enter(1).view);
+            GameHarness.Clean(() =>
+            {
+                Entity hero = CharManager.Instance.GetHeroAgent();
+                Assert.True(GameHarness.RunUntil(() => hero.isInitFinish, 5));
+                GObject pad = main.objJoyStick.asCom.GetChild("graph_move");
+                Assert.True(Stage.inst.SimulatePress(pad));
+                GameHarness.RunFramesUntil(() => false, 120); // 2 秒
+                Assert.NotEqual(LanguageManager.Get("MainView_105"), main.objJoyStick.asCom.GetChild("txtTip").text);
+                Stage.inst.SimulateRelease();
+                GameHarness.RunFramesUntil(() => false, 30);
+                Assert.False(hero.GetComponent<ComMove>().isEnable);
+            });
+        }
+
         /// <summary>任务 10、33 与 77 骑乘：拿着战斧、有坐骑的主角点技能盘的骑乘，召唤条走完发出上马（默认坐骑）；服务器改主角的外观为坐骑号，
         /// 骑着站一会儿播休闲动作、摇杆走；再点则发出下马。日志里没有错误（模型没有的动作是美术）。</summary>
         [Fact]
