@@ -692,24 +692,16 @@ namespace Game.Tests
             Assert.Equal(2, line.items.Length);
             Assert.True(Stage.inst.SimulateClick(line.dropdown.GetChild("list").asList.GetChildAt(1)));
             Assert.Equal(1u, Await(ClientCmdDef.C_JUMPGS, JumpGs.Parser).DesGs);
-        }
 
-        /// <summary>任务 15 换线：服务器说断开的线（GsStatus.Status 1）在下拉框里选了也不发换线。</summary>
-        [Fact]
-        public void LineSwitchSkipsADisconnectedLine()
-        {
-            var main = new MidMainView(World.Enter().view);
-            GameHarness.Drain();
-            var line = (GComboBox)main.objMiniMap.GetChild("btnChannel");
+            // 服务器说断开的线（GsStatus.Status 1）在下拉框里选了也不发换线
             Assert.True(Stage.inst.SimulateClick(line));
             Assert.True(Sent(ClientCmdDef.C_GET_CHANNEL_STATUS));
-            var lines = new AllGsStatus();
-            lines.AllGs.Add(new GsStatus { GsIdx = 0 });
-            lines.AllGs.Add(new GsStatus { GsIdx = 1, Status = (int)EnumGsState.Disconnect });
+            lines.AllGs[0].Status = (int)EnumGsState.Disconnect;
             GameHarness.Push(ServerCmdDef.S_CHANNEL_STATUS_NTF, lines);
-            Assert.True(Stage.inst.SimulateClick(line.dropdown.GetChild("list").asList.GetChildAt(1)));
+            Assert.True(Stage.inst.SimulateClick(line.dropdown.GetChild("list").asList.GetChildAt(0)));
             Assert.False(Sent(ClientCmdDef.C_JUMPGS));
         }
+
 
         /// <summary>服务器换图：地图属性（载入场景、加载条）之后主角在 (x, y) 出现。</summary>
         private static void Arrive(string mapCode, int x, int y)
