@@ -41,7 +41,7 @@ public class SeasonTaskDao: DaoBase
 		//如果找不到，那么找一下后置任务，如果有的话，返回该后置任务的赛季任务
 		foreach (var data in _dictData.Values)
 		{
-			if (data.PostTask.Contains(taskId))
+			if (data.SeasonId == seasonId && data.PostTask.Contains(taskId))
 			{
 				return data;
 			}
