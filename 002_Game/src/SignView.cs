@@ -203,6 +203,8 @@ public class SignView : UIPanelBase
         }
         else
         {
+            item.onTouchBegin.Remove(OnTouchBegin);
+            item.onTouchEnd.Remove(OnTouchEnd);
             item.onClick.Set(() => OnClickSigned(showIdx));
         }
     }
