@@ -182,19 +182,7 @@ public class SkillAddAttrView : UIPanelBase
         _keys = Singleton<SkillModule>.Instance.DictMySkillSchemeData.Keys.ToList();
         _uiMid.btnSelOptList.numItems = Singleton<SkillModule>.Instance.DictMySkillSchemeData.Count;
 
-        _uiMid.selList.numItems = _characterPointsSuggestMetas.Count;
-        // Without a valid selection, the first plan is selected and its click is fired so the
-        // title gets filled in.
-        if (_uiMid.selList.selectedIndex == -1 || _uiMid.selList.selectedIndex + 1>_characterPointsSuggestMetas.Count)
-        {
-            _uiMid.selList.AddSelection(0, false);
-            _uiMid.selList.GetChildAt(0).onClick.Call();
-        }
-        else
-        {
-            var meta = _characterPointsSuggestMetas[_uiMid.selList.selectedIndex];
-            (_uiMid.selTitle as CommonScrollingTextCom).SetData(meta.SuggestPlanName, 22);
-        }
+        UpdateSelList();
 
         
             var gen = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0, true) as GlobalMeta;
@@ -352,6 +340,24 @@ public class SkillAddAttrView : UIPanelBase
     void OnLevelUpdata(PropertyData.Property property)
     {
         UpdataPointMeta();
+        UpdateSelList();
+    }
+
+    private void UpdateSelList()
+    {
+        _uiMid.selList.numItems = _characterPointsSuggestMetas.Count;
+        // Without a valid selection, the first plan is selected and its click is fired so the
+        // title gets filled in.
+        if (_uiMid.selList.selectedIndex == -1 || _uiMid.selList.selectedIndex + 1>_characterPointsSuggestMetas.Count)
+        {
+            _uiMid.selList.AddSelection(0, false);
+            _uiMid.selList.GetChildAt(0).onClick.Call();
+        }
+        else
+        {
+            var meta = _characterPointsSuggestMetas[_uiMid.selList.selectedIndex];
+            (_uiMid.selTitle as CommonScrollingTextCom).SetData(meta.SuggestPlanName, 22);
+        }
     }
 
     #region OnClick
