@@ -141,7 +141,7 @@ public class SkillBaseMeta : IMeta
         // WeaponType is a ';'-separated list of enum codes: "1;3" gives two entries. Every entry
         // must parse as an integer.
         WeaponType = new List<EnumWeaponType>();
-        string[] temp = ((string)jsonData["WeaponType"]).Split(';');
+        string[] temp = ((string)jsonData["WeaponType"]).Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
         if (temp.Length > 0)
         {
             for (int i = 0, imax = temp.Length; i < imax; i++)
