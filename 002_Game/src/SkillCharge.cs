@@ -128,6 +128,11 @@ public class SkillCharge : SkillBase
                     radius += target.GetComponent<ComPlayer>(true).GetRadius();
                 }
                 
+                // A one-point path starts its final segment at the owner.
+                if (pathList.Count == 1)
+                {
+                    pathList.Insert(0, _owner.GetPos());
+                }
                 distance = Singleton<ToolManager>.Instance.CalcDistanceSquare(pathList[pathList.Count - 2], pathList[pathList.Count - 1]);
 
                 // A final segment shorter than the radius is dropped. Otherwise its end point is
