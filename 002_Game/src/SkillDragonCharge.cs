@@ -84,10 +84,10 @@ public class SkillDragonCharge : SkillBase
                     {
                         dir = points[i] - points[i - 1];
                     }
-                    dis2 += (dir.x + dir.y + dir.z);
+                    dis2 += dir.magnitude;
                 }
                 // dis is a squared distance, so dis * 4 is the square of twice the straight-line
-                // distance. Squaring dis2 makes a negative sum count by its size. Example: a
+                // distance. dis2 is the path length, so it is squared for the comparison. Example: a
                 // straight distance of 5 gives a limit of 10.
                 if (dis2 * dis2 > dis * 4)
                 {
@@ -106,6 +106,10 @@ public class SkillDragonCharge : SkillBase
                 else if (target.objType == ObjType.Player)
                 {
                     extraDis += target.GetComponent<ComPlayer>(true).GetRadius();
+                }
+                if (points.Count == 1)
+                {
+                    points.Insert(0, _owner.GetPos());
                 }
                 dis = Singleton<ToolManager>.Instance.CalcDistanceSquare(points[points.Count - 2], points[points.Count - 1]);
                 // If the last segment is shorter than the combined radii, the charge ends at the
