@@ -202,13 +202,13 @@ public class SkillJumpBack : SkillBase
     }
 
     /// <summary>
-    /// Unlike the other skills, a successful cast is also torn down if the landing callback has not
-    /// run yet.
+    /// Only a cast that was not successfully released is torn down; a successful leap is left to
+    /// reach its landing.
     /// </summary>
     public override void CancelSkill()
     {
         // 未成功释放时取消，表现端马上结束。成功时表现端未到位置，服务器已到位置
-        if (!_isSuccess || !_isJumpBackFinish)
+        if (!_isSuccess)
         {
             DestroyEff();
             _owner.GetComponent<ComSkill>(true).OnFinish(this);
