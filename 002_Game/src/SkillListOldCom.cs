@@ -434,9 +434,12 @@ public class SkillListOldCom
             baseLevel = 1;
         }
         _skillMsgInfoCom.SetSkillInfo(skillMeta.SkillID, baseLevel);
+        key["skillId"] = skillMeta.SkillID;
+        key["level"] = skillLevel < skillMeta.MaxLevel ? skillLevel + 1 : skillLevel;
+        var nextSkillMeta = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, key, true) as SkillPlayerMeta;
         // Page 1 flags that the upgrade cost is above the free skill points.
-        cCost.selectedIndex = skillMeta.UpPoint > totalPoints ? 1 : 0;
-        levelUpCost.text = string.Format(LanguageManager.Get("SkillView_SkillLevelCost"), skillMeta.UpPoint);
+        cCost.selectedIndex = nextSkillMeta.UpPoint > totalPoints ? 1 : 0;
+        levelUpCost.text = string.Format(LanguageManager.Get("SkillView_SkillLevelCost"), nextSkillMeta.UpPoint);
         if (skillLevel == 0)
         {
             btnLevelUp.title = LanguageManager.Get("Skill_05");
