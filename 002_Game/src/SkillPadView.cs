@@ -789,6 +789,8 @@ public class SkillPadView : UIViewBase
 		{
 			if (_curTouchSkillBtn.ctLock.selectedIndex != 0)
 			{
+				_curTouchSkillBtn = null;
+				Singleton<ToolManager>.Instance.SetUITouchState(false);
 				return;
 			}
 			// While the skill scheme cannot be used, a release is turned into either an offer to
@@ -807,6 +809,8 @@ public class SkillPadView : UIViewBase
 				{
 					Singleton<SkillModule>.Instance.ReqSelSkillSchemeOpt(1);
 				}
+				_curTouchSkillBtn = null;
+				Singleton<ToolManager>.Instance.SetUITouchState(false);
 				return;
 			}
 			Singleton<AIModel>.Instance.OnSkillTouchEnd(_curTouchSkillBtn.skillData);
