@@ -201,7 +201,7 @@ public class SkillPlayerMeta : SkillMeta
                     }
                 }
                 // 是否是变身技能
-                if (SpecialType == EnumSkillSpecialType.DragonTransfiguration && SpecialTypeArg.Length > 1)
+                if (SpecialType == EnumSkillSpecialType.DragonTransfiguration && SpecialTypeArg != null && SpecialTypeArg.Length > 1)
                 {
                     // A second arg of "1" or "2" marks a transfiguration skill. IsDragonSkill uses
                     // "2" or "4", so "2" counts as both.
@@ -244,7 +244,7 @@ public class SkillPlayerMeta : SkillMeta
         // Dragon-transfiguration skills are decided by their second arg alone. Every other special
         // type falls back to whether the base weapon types include Dragon.
         if (SpecialType == EnumSkillSpecialType.DragonTransfiguration &&
-            SpecialTypeArg.Length > 1 && (SpecialTypeArg[1] == "2" || SpecialTypeArg[1] == "4"))
+            SpecialTypeArg != null && SpecialTypeArg.Length > 1 && (SpecialTypeArg[1] == "2" || SpecialTypeArg[1] == "4"))
         {
             isDragon = true;
         }
