@@ -146,6 +146,7 @@ public class SkillStudyCom : GComponent
             nextLevelMeta = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, _skillKey) as SkillPlayerMeta;
             _lvTipsNext.text = LanguageManager.GetFormat("Skill_19", nextLevelMeta.Lv);
             _nextMsg.title = nextLevelMeta.SkillText;
+            _levelUpCost.data = nextLevelMeta.UpPoint;
             UpdateUISkillPoint(nextLevelMeta.UpPoint);
         }
         else
