@@ -139,7 +139,7 @@ public class SuitInfoCom
             foreach (var item in Singleton<GoldEquipModel>.Instance.EquipMapData)
             {
                 int itemsuitId = item.Value.GetItemMeta().GetSuitId();
-                ItemEquipMeta equipMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemEquipDB, meta.ItemIdx) as ItemEquipMeta;
+                ItemEquipMeta equipMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemEquipDB, item.Value.GetItemMeta().ItemIdx) as ItemEquipMeta;
                 if(itemsuitId == suitId && equipMeta.NeedJob[0] == (int)Singleton<HeroModel>.Instance.GetJob())
                 {
                     onsuitnum += 1;
@@ -165,7 +165,7 @@ public class SuitInfoCom
             foreach (var item in Singleton<ChallengerEquipModel>.Instance.EquipMapData)
             {
                 int itemsuitId = item.Value.GetItemMeta().GetSuitId();
-                ItemEquipMeta equipMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemEquipDB, meta.ItemIdx) as ItemEquipMeta;
+                ItemEquipMeta equipMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemEquipDB, item.Value.GetItemMeta().ItemIdx) as ItemEquipMeta;
                 if(itemsuitId == suitId && equipMeta.NeedJob[0] == (int)Singleton<HeroModel>.Instance.GetJob())
                 {
                     onsuitnum += 1;
