@@ -63,9 +63,8 @@ public class TaskData
         {
             SubTarget data = new SubTarget(perTask.TaskID, perTask.TaskTarget[i].TaskSubID, 0, perTask.TaskTarget[i].CurStatus, perTask.TaskTarget[i].TotalTaskState, (int)perTask.TaskTarget[i].StartTime);
             taskTarget.Add(data);
-            // Called after the add, so the index the step resolves to is already present. An
-            // argument of 0 resolves to the current step.
-            UpdateShowTaskStep(i);
+            // Called after the add, so the index the step resolves to is already present.
+            UpdateShowTaskStep(i + 1);
         }
     }
 
@@ -600,11 +599,15 @@ public class TaskData
                 for (int index = 0; index < taskTarget.Count; index++)     // 遍历每一条子任务的描述
                 {
                     SubTarget subTask = taskTarget[index];
-                    TaskMeta taskMeta = GetTaskMeta(index);
+                    TaskMeta taskMeta = GetTaskMeta(index + 1);
                     if (taskMeta != null)
                     {
                         string targetNotes = taskMeta.Target;
-                        value = GetDes(subTask, taskMeta) + "\n\r" + targetNotes;
+                        if (!string.IsNullOrEmpty(value))
+                        {
+                            value += "\n\r";
+                        }
+                        value += GetDes(subTask, taskMeta) + "\n\r" + targetNotes;
                     }
                 }
             }
