@@ -1389,6 +1389,7 @@ public class TaskModule : Singleton<TaskModule>
                 _autoGoToMapCache.Item2 = taskStep;
                 _autoGoToMapCache.Item3 = backFunc;
                 comHeroSkill.SetOnFinishOrCancel(OnSkillOnFinishOrCancel);
+                return;
             }
             if (mapCode != currMapCode)
             {
