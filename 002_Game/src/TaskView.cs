@@ -363,19 +363,22 @@ public class TaskView : UIPanelBase
             return;
         }
         
-        // Whatever branch runs here, execution still reaches the StartHandleTask call and Hide at
-        // the end.
+        // Whatever branch runs here, execution still reaches Hide at the end. The StartHandleTask
+        // call at the end runs only when no branch has already handled the task.
+        bool handled = false;
         if (_currentTask.SourceType == TaskSourceType.Roll)
         {
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ON_NEW_TASK,_currentTask);
             if (Singleton<TaskModule>.Instance.isAutoRollTask)
             {
                 Singleton<TaskModule>.Instance.StartHandleTask(_currentTask);
+                handled = true;
             }
             
         }
         else if (_currentTask.SourceType == TaskSourceType.DailyRoll)
         {
+            handled = true;
             if ( Singleton<TaskModule>.Instance.currentRollData ==null)
             {
                 Singleton<AIFindPathModel>.Instance.StartFindPath("1", new Vector3(122f, 14.7f, 187f), null, 0,null);
@@ -392,7 +395,10 @@ public class TaskView : UIPanelBase
             MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.BountyTaskView,needBack:true);
         }
         
-        Singleton<TaskModule>.Instance.StartHandleTask(_currentTask);
+        if (!handled)
+        {
+            Singleton<TaskModule>.Instance.StartHandleTask(_currentTask);
+        }
         Hide();
     }
 
