@@ -316,7 +316,7 @@ public class TeamJoinPanel : UIPanelBase
 
             if (teams1 != null)
             {
-                if (index > teams1.Count)
+                if (index >= teams1.Count - 1)
                 {
                     Singleton<TeamModel>.Instance.SendGetTeamList(_targetIdx, false); // 下拉刷新
                 }
