@@ -851,6 +851,7 @@ public class TeamModule : Singleton<TeamModule>
         req.TeamInfo = new NetCmd.NewTeamInfo();
         req.TeamInfo.Id = id;
         req.Agree = 0;
+        if (isAgree) req.Agree = 1;
         MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_NEWTEAM_INVITEACK, req);
     }
 
