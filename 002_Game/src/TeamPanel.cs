@@ -186,6 +186,10 @@ public class TeamPanel : UIPanelBase
         TeamMebItem showItem;
         if (_listResultCurItem != null && _listResultItem.TryGetValue(_listResultCurItem, out showItem))
         {
+            if (showItem.HasMeb() && Singleton<TeamModel>.Instance.IsTeamLeader() && showItem.IsMe() == false)
+            {
+                _midTeamPanel.ckick.selectedIndex = 1;
+            }
             // Tapping your own slot shows no tips.
             if (showItem.IsMe() == false)
             {
@@ -256,11 +260,11 @@ public class TeamPanel : UIPanelBase
             UpdateArrow();
         }
         // Kick UI (ckick 1) needs all of these: the selected cell holds a member, the viewer is
-        // leader, and that cell reports IsMe.
+        // leader, and that cell is not the viewer's own.
         if (_listResultCurItem != null)
         {
             TeamMebItem showItem;
-            if (_listResultItem.TryGetValue(_listResultCurItem, out showItem) && showItem.HasMeb() && Singleton<TeamModel>.Instance.IsTeamLeader() && showItem.IsMe())
+            if (_listResultItem.TryGetValue(_listResultCurItem, out showItem) && showItem.HasMeb() && Singleton<TeamModel>.Instance.IsTeamLeader() && !showItem.IsMe())
             {
                 _midTeamPanel.ckick.selectedIndex = 1;
             }
