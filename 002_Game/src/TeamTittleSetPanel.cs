@@ -292,7 +292,7 @@ public class TeamTittleSetPanel : UIPanelBase
                     _oldSelectIdx = _midTeamTittleSetPanel.treeType.selectedIndex;
                     _targetIdx = meta.Idx;
                     TeamInfo info = Singleton<TeamModel>.Instance.GetTeamInfo();
-                    if (info.TeamTargetIdx == _targetIdx)
+                    if (info != null && info.TeamTargetIdx == _targetIdx)
                         _inputNum.text = info.NeedLevel.ToString();
                     else
                     {
