@@ -331,7 +331,7 @@ public class TerriInfoView : UIViewBase
             _txtContent.text += LanguageManager.GetZFormat("TerriTory_55", _allMyAttack) +
                                 LanguageManager.GetZFormat("TerriTory_56", _allMyDefend);
         }
-        else if (_terriState == EnumTerriModeState.Declare)
+        else if (_terriState == EnumTerriModeState.Battle)
         {
             _txtContent.text += LanguageManager.GetZFormat("TerriTory_53", _allMyAttack) +
                                 LanguageManager.GetZFormat("TerriTory_54", _allMyDefend);
@@ -512,7 +512,7 @@ public class TerriInfoView : UIViewBase
                 text += LanguageManager.GetZFormat("TerriTory_55", _allMyAttack) +
                         LanguageManager.GetZFormat("TerriTory_56", _allMyDefend);
             }
-            else if (_terriState == EnumTerriModeState.Declare)
+            else if (_terriState == EnumTerriModeState.Battle)
             {
                 text += LanguageManager.GetZFormat("TerriTory_53", _allMyAttack) +
                         LanguageManager.GetZFormat("TerriTory_54", _allMyDefend);
@@ -555,8 +555,8 @@ public class TerriInfoView : UIViewBase
         }
         else
         {
-            UpdateCurInfo();
             StopDeclareTimer();
+            UpdateCurInfo();
         }
     }
 
