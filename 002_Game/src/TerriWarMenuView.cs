@@ -35,9 +35,12 @@ public class TerriWarMenuView : UIViewBase
         // Page 0 is the closed state, so only opening triggers a refresh.
         if (_ctShow.selectedIndex == 1)
         {
-            // The score is re-read on every open. It expects TerritoryModel.TerriWarInfo to be
+            // The score is re-read on every open while TerritoryModel.TerriWarInfo is
             // set.
-            UpdateMyScore();
+            if (Singleton<TerritoryModel>.Instance.TerriWarInfo != null)
+            {
+                UpdateMyScore();
+            }
             InitShow();
         }
     }
