@@ -43,7 +43,7 @@ public class TimeLimitNoticeDao : DaoBase
     /// <summary>
     /// Sets meta and time only while the current second of day falls inside one of the notice's
     /// send/close windows; otherwise they stay null and 0. Week entries are matched against
-    /// GetCurWeekDay() + 1.
+    /// GetCurWeekDay(), with a weekday of 0 folded to 7.
     /// </summary>
     public void queryOneByTime(int id, out TimeLimitNoticeMeta meta, out int time)
     {
@@ -67,7 +67,11 @@ public class TimeLimitNoticeDao : DaoBase
 
         List<int> weekList = timeLimitNoticeMeta.Week;
         int curTimeStamp = TimeManager.Instance.ServerTimeSecInt;
-        int curWeekDay = TimeManager.Instance.GetCurWeekDay() + 1;
+        int curWeekDay = TimeManager.Instance.GetCurWeekDay();
+        if (curWeekDay == 0)
+        {
+            curWeekDay = 7;
+        }
         if (!weekList.Contains(curWeekDay))
         {
             return;
@@ -223,7 +227,7 @@ public class TimeLimitNoticeDao : DaoBase
             }
             else if (todayTimeStamp < sendTime)
             {
-                data.nextTime = TimeManager.Instance.GetServerTodayStartStamp() + sendTime;
+                data.nextTime = todayStamp + sendTime;
                 data.state = EnumEventState.Next;
                 // StartTime is indexed like SendTime and needs at least as many entries.
                 data.showTime = timeLimitNoticeMeta.StartTime[i];
