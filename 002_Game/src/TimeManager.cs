@@ -1031,11 +1031,11 @@ public class TimeManager : Singleton<TimeManager>
         var curTime = GetTodayTimeSecond();
         var start = ConvertStringTimeToSecond(startTime);
         var end = ConvertStringTimeToSecond(endTime);
-        //如果需要跨周期，则此处补充时间
+        //如果需要跨周期，则此处分段判断
         // 形式上：早6-晚2
         if (end < start)
         {
-            end += 24 * 60 * 60 - start;
+            return curTime >= start || curTime <= end;
         }
 
         return curTime >= start && curTime <= end;
