@@ -410,13 +410,13 @@ public class TipsEquipView : UIPanelBase
         _isClickClose = false;
 
         // The caller's callback runs on every hide, with the item id and its data.
-        paramCache.customFunc?.Invoke(paramCache.itemId, paramCache.itemData);
+        paramCache?.customFunc?.Invoke(paramCache.itemId, paramCache.itemData);
     }
 
     private void UpdateEquipSkill(ItemPropertyData compareData, ItemMeta itemMeta, ItemPropertyData equipData)
     {
         EquipSkillCom comSkill1 = _uiMid.rightEquipSkill as EquipSkillCom;
-        EquipSkillCom comSkill2 = _uiMid.rightEquipSkill as EquipSkillCom;
+        EquipSkillCom comSkill2 = _uiMid.leftEquipSkill as EquipSkillCom;
 
         if (compareData != null)
         {
