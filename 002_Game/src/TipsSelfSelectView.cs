@@ -165,9 +165,9 @@ public class TipsSelfSelectView : UIPanelBase {
                 foreach (var item in _dicSelected) {
                     if (item.Value > 0) {
                         uint itemId = (uint)_awards[item.Key].itemId;
-                        // If two rows hold the same item id, the later row's count replaces the
-                        // earlier one.
-                        useDic[itemId] = (uint)item.Value;
+                        // If two rows hold the same item id, their counts are added together.
+                        useDic.TryGetValue(itemId, out var prevCount);
+                        useDic[itemId] = prevCount + (uint)item.Value;
                     }
                 }
                 // The total sent is the sum over all rows.
@@ -180,7 +180,8 @@ public class TipsSelfSelectView : UIPanelBase {
         foreach (var item in _dicSelected) {
             if (item.Value > 0) {
                 uint itemId = (uint)_awards[item.Key].itemId;
-                tempUseDic[itemId] = (uint)item.Value;
+                tempUseDic.TryGetValue(itemId, out var prevCount);
+                tempUseDic[itemId] = prevCount + (uint)item.Value;
             }
         }
         Singleton<ItemModule>.Instance.UseSelfSelectItem(_itemData.ObjId, (uint)_itemData.GetItemId(), (uint)_curSelectedNum, tempUseDic);
