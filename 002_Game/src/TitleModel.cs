@@ -166,10 +166,10 @@ public class TitleModel : Singleton<TitleModel>
 
     public NewTitlePer GetWearTitle()
     {
-        // mWearId must be a key of mTitleInfos, or the indexer throws KeyNotFoundException.
+        // Returns null when mWearId is not a key of mTitleInfos.
         if (mWearId != 0)
         {
-            return mTitleInfos[mWearId];
+            return GetTitleInfo(mWearId);
         }
         return null;
     }
