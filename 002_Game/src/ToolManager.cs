@@ -2371,7 +2371,16 @@ public class ToolManager : Singleton<ToolManager>
                 bytes[bytes.Length - 1]
             }, 0);
             value = new byte[dataLength];
-            unzip.Read(value, 0, dataLength);
+            int offset = 0;
+            while (offset < dataLength)
+            {
+                int read = unzip.Read(value, offset, dataLength - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
             unzip.Close();
         }
 
