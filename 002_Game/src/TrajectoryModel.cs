@@ -129,7 +129,11 @@ public class TrajectoryModel : Singleton<TrajectoryModel>
         }
         // metadata is null for an unknown id, and the skill point check below then throws.
         var metadata = meta == null ? GetTrajectoryMeta(id) : meta;
-        // Cooldown is read by id, so when only meta is passed it is looked up with id 0.
+        if (id == 0)
+        {
+            id = metadata.FlyRouteID;
+        }
+        // Cooldown is read by id; when only meta is passed, id is taken from meta.
         if (Singleton<HeroModel>.Instance.GetTrajectoryCDTime(id) > Singleton<TimeManager>.Instance.ServerTimeSecInt)
         {
             if (showTips)
