@@ -228,7 +228,7 @@ public class TransfornProgramBarView : UIViewBase
     {         
         Entity player = MonoSingleton<CharManager>.Instance.GetHeroAgent();
         // The hero may be gone after the 0.5 s delay.
-        if (player == null || player.isDestroy)
+        if (player == null || player.isDestroy || _isInerrupt)
         {
             return;
         }
