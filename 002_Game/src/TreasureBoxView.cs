@@ -138,7 +138,7 @@ public class TreasureBoxView : UIPanelBase
                 isShowSelect = true;
             }
         }
-        else if (haveNotOpenSpecial > 0)
+        else if (haveNotOpenSpecial > 0 && Singleton<RechargeModule>.Instance.GetPrivilege("treasureworkshopslot") > 0)
         {
             if (itemlist.Count > 0)
             {
