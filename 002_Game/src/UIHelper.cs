@@ -221,7 +221,7 @@ public class UIHelper : Singleton<UIHelper>
     /// <returns></returns>
     public string GetLevelIcon(int level)
     {
-        level = Mathf.Clamp(level, 0, Constant.RuneQuality_Icon.Length - 1);
+        level = Mathf.Clamp(level, 0, Constant.LevelIcon.Length - 1);
         return Constant.LevelIcon[level];
     }
 
@@ -417,7 +417,7 @@ public class UIHelper : Singleton<UIHelper>
     public bool IsClickOtherUI(GComponent com, GObject touchTarget, bool InvalidWhenTCPIsLost = false)
     {
         // True only when the touch lands on UI that is neither com nor its descendant, and its x
-        // lies between 0 and the root width.
+        // lies between 0 and the stage width.
         bool isDestory = false;
 
         // 如果这个不是自身或者子集，返回false
@@ -427,7 +427,7 @@ public class UIHelper : Singleton<UIHelper>
         {
             Vector2 pos = Stage.inst.touchPosition;
             // 触摸超出屏幕不做处理
-            if (!(pos.x < 0 || pos.x > GRoot.inst.width))
+            if (!(pos.x < 0 || pos.x > Stage.inst.size.x))
             {
                 // TCP网络连接断开
                 if (!MonoSingleton<HallConnector>.Instance.isTcpNetworkConnected() && !InvalidWhenTCPIsLost)
@@ -436,7 +436,7 @@ public class UIHelper : Singleton<UIHelper>
                 }
                 else
                 {
-                    isDestory = true;
+                    isDestory = MonoSingleton<HallConnector>.Instance.isTcpNetworkConnected();
                 }
             }
         }
