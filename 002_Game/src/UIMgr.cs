@@ -48,10 +48,13 @@ public class UIMgr : MonoSingleton<UIMgr>
 
     public UserGuideState UserGuideState;
 
+    private int _stageListenerCount;
+
     public void AddListener(UIEventType eType, Action<object> eListener)
     {
-        // The stage click and touch handlers are added on every AddListener call and removed on
-        // every RemoveListener call, alongside the per-event listener.
+        // The stage click and touch handlers are added on every AddListener call and removed
+        // only when RemoveListener has balanced every AddListener call.
+        _stageListenerCount++;
         Stage.inst.onClick.Add(OnClickButton);
         Stage.inst.onTouchBegin.Add(OnClickToggleBegin);
         _uiMessager.AddListener(eType.ToString(), eListener);
@@ -64,8 +67,13 @@ public class UIMgr : MonoSingleton<UIMgr>
 
     public void RemoveListener(UIEventType eType, Action<object> eListener)
     {
-        Stage.inst.onClick.Remove(OnClickButton);
-        Stage.inst.onTouchBegin.Remove(OnClickToggleBegin);
+        _stageListenerCount--;
+        if (_stageListenerCount <= 0)
+        {
+            _stageListenerCount = 0;
+            Stage.inst.onClick.Remove(OnClickButton);
+            Stage.inst.onTouchBegin.Remove(OnClickToggleBegin);
+        }
         _uiMessager.RemoveListener(eType.ToString(), eListener);
     }
     
