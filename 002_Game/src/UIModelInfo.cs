@@ -54,6 +54,7 @@ public class UIModelInfo
         if (_agent == null)
         {
             _agent = UIModelManager.Instance.GetOrCreateEntity(playerPropertyData.ObjId, objType, this);
+            _agent.SetUIModelInfo(this);
             if (objType == ObjType.Player)
             {
                 _agent.GetComponent<ComPlayer>(true, playerPropertyData);
