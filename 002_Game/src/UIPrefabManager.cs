@@ -47,14 +47,18 @@ public class UIPrefabManager : Singleton<UIPrefabManager>
         if(holder.data!=null)
         {
             cur = (UIPrefabData)holder.data;
-            // The same path without forceUpdate reuses the current instance. The callback runs
-            // here only if the instance is already loaded; otherwise the pending load will call
-            // it.
-            if(cur.path == path && !forceUpdate)
+            // The same path without forceUpdate reuses the current instance unless it is flagged
+            // for destroy. The callback runs here only if the instance is already loaded;
+            // otherwise the pending load will call it.
+            if(cur.path == path && !forceUpdate && !cur.needDestroy)
             {
                 if(cur.wrapper!=null && func!=null)
                 {
                     func.Invoke(cur.wrapper.wrapTarget);
+                }
+                else if(cur.isLoading)
+                {
+                    cur.func += func;
                 }
                 return;
             }
