@@ -82,7 +82,7 @@ public class UIResManager
 				{
 					// On a null bundle the entry stays unloaded, so queued callbacks never run and
 					// later requests keep queuing.
-					if (abFui != null)
+					if (abFui != null && _dictLoadUIPackageData.ContainsKey(uiPackageName) && _dictLoadUIPackageData[uiPackageName] == loadUIPackageData2)
 					{
 						if (Application.isEditor)
 						{
@@ -105,7 +105,7 @@ public class UIResManager
 					{
 						ResLoadManager.LoadAsync(string.Format("{0}_fui", path), delegate(AssetBundle abFui)
 						{
-							if (abFui != null)
+							if (abFui != null && _dictLoadUIPackageData.ContainsKey(uiPackageName) && _dictLoadUIPackageData[uiPackageName] == loadUIPackageData2)
 							{
 								if (Application.isEditor)
 								{
