@@ -207,7 +207,10 @@ public class UserGuideModule : Singleton<UserGuideModule>
 			    // 引导任务是否已经完成
 			    if (CheckGuideFinish(id))
 			    {
-				    SetGuideFinish(guideId);
+				    if (_curGuideId == 0 || _curGuideId == guideId)
+				    {
+					    SetGuideFinish(guideId);
+				    }
 				    continue;
 			    }
 
@@ -239,6 +242,7 @@ public class UserGuideModule : Singleton<UserGuideModule>
                     info.SetData(triggerType, parm, guideId);
                     _nextGuide.Enqueue(info);
                     Singleton<EventCenter>.Instance.Broadcast(EventEnum.UserguildWaitUpdata);
+                    return;
                 }
 
 				var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
