@@ -403,6 +403,7 @@ public class UserGuideView : UIPanelBase
             _btnFinger.cTransparent.selectedIndex = transparentMask;
             SetFullMaskAlpah(0f);
             _btnFinger.SetFingerMaskAlpha(alpha);
+            ShowFinger(oprParam);
             CheckGuideFinish();
         }
         else if (_oprType == UserGuideOprType.Event)
@@ -1009,7 +1010,7 @@ public class UserGuideView : UIPanelBase
 
         if (index > curCom.numChildren)
         {
-            curCom.ScrollToView(Mathf.Min(0, index));
+            curCom.ScrollToView(Mathf.Max(0, index));
         }
 
         if (curCom.isVirtual)
@@ -1178,7 +1179,7 @@ public class UserGuideView : UIPanelBase
     }
 
     /// <summary>
-    /// Unity screen y grows upward and FairyGUI y grows downward, so y is flipped against the root
+    /// Unity screen y grows upward and FairyGUI y grows downward, so y is flipped against the screen
     /// height. A missing or destroyed NPC hides the guide and leaves (0, 0).
     /// </summary>
     private void GetNpcPos(string npcId, out float x, out float y)
@@ -1195,7 +1196,7 @@ public class UserGuideView : UIPanelBase
 
         var pos = entity.GetPos();
         var vector = Camera.main.WorldToScreenPoint(pos);
-        vector.y = GRoot.inst.height - vector.y;
+        vector.y = Screen.height - vector.y;
         var target = new Vector2(vector.x, vector.y);
         var localTarget = view.GlobalToLocal(target);
         x = localTarget.x;
@@ -1442,6 +1443,10 @@ public class UserGuideView : UIPanelBase
         if (_weakIndex == _multiButtons.Count - 1)
         {
             OnNextStep();
+        }
+        else
+        {
+            _weakIndex = int.MinValue;
         }
     }
 
