@@ -127,7 +127,7 @@ public class WardrobeLevelTipsView : UIPanelBase
         {
             cIsHighestLevel.selectedIndex = 1;
             FashionShinerewardMeta highestReward = ShinerewardList[ShinerewardList.Count - 1] as FashionShinerewardMeta;
-            shineItem_2.text = highestReward.ShineRewardID.ToString();
+            shineItem_2.GetChild("level").asTextField.text = highestReward.ShineRewardID.ToString();
             shineItem_2.grayed = false;
             // At max level the next-tier side shows the last row's rewards ungrayed, and desStr1
             // stays empty.
