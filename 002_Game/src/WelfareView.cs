@@ -39,6 +39,7 @@ public class WelfareView : UIPanelBase
 
     private Dictionary<PageType, UIPanelBase> _dictSubView = new Dictionary<PageType, UIPanelBase>();
     private PageType _curPage = PageType.Default;
+    private HashSet<PageType> _pendingPages = new HashSet<PageType>();
     
     public override void OnInitUIMid()
     {
@@ -89,14 +90,21 @@ public class WelfareView : UIPanelBase
         }
 
         // 未创建界面 显示
-        MonoSingleton<UIMgr>.Instance.CreatePanel(mPanelDict[(int)_curPage], (uiPanel) =>
+        var page = _curPage;
+        if (!_pendingPages.Add(page))
+            return;
+        MonoSingleton<UIMgr>.Instance.CreatePanel(mPanelDict[(int)page], (uiPanel) =>
         {
+            _pendingPages.Remove(page);
             // Creation finishes in this callback, and only then is the panel cached and added to
             // the container.
-            _dictSubView.Add(_curPage, uiPanel);
+            _dictSubView.Add(page, uiPanel);
             m_panelContanier.AddChild(uiPanel.view);
             uiPanel.view.scale = Vector3.one;
-            uiPanel.Show();
+            if (_curPage == page)
+                uiPanel.Show();
+            else
+                uiPanel.Hide();
         });
     }
     
