@@ -13,9 +13,8 @@ public class WingLusterEffectMeta : IMeta
         WingId = (int)jsonData["WingId"];
 
         SpecialEffect = new List<int>();
-        // Comma-separated effect IDs. Every entry must parse as an int, so an empty string makes
-        // int.Parse throw.
-        string[] ids = ((string)jsonData["SpecialEffect"]).Split(',');
+        // Comma-separated effect IDs. Empty entries are skipped, so an empty string yields no effects.
+        string[] ids = ((string)jsonData["SpecialEffect"]).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < ids.Length; i++)
         {
             SpecialEffect.Add(int.Parse(ids[i]));
