@@ -222,8 +222,8 @@ public class WingLusterTrainingView : UIPanelBase
             _costItemList = nextMeta.CostItem;
             _uiMid.listCostItems.numItems = _costItemList.Count;
             var needWingLv = nextMeta.NeedWingLv;
-            // The description is only rewritten when a wing level is required. Otherwise textDes_1
-            // keeps its earlier text.
+            // The wing-level line is only shown when a wing level is required. Otherwise textDes_1
+            // shows only the exp and skill-point lines.
             if (needWingLv > 0)
             {
                 var totalWingLv = Singleton<WingModel>.Instance.GetWingTotalLv();
@@ -247,6 +247,10 @@ public class WingLusterTrainingView : UIPanelBase
                     var text_3 = LanguageManager.GetFormat("WingText_33", getSkillPoint);
                     _uiMid.textDes_1.text = text_1 + "\n" + text_2 + "\n" + text_3;
                 }
+            }
+            else
+            {
+                _uiMid.textDes_1.text = LanguageManager.GetFormat("WingText_19", nextMeta.GetBookExp) + "\n" + LanguageManager.GetFormat("WingText_33", nextMeta.GetSkillPoint);
             }
         }
     }
