@@ -234,6 +234,18 @@ public class WingLusterView : UISubViewBase
     //设置左侧的翅膀列表
     private void UpdateaWingList()
     {
+        bool hadSelection = false;
+        int prevLusterIdx = 0;
+        if (_allLusterss != null)
+        {
+            int prevSel = _uiMid.listItems.selectedIndex;
+            if (prevSel >= 0 && prevSel < _allLusterss.Count)
+            {
+                prevLusterIdx = _allLusterss[prevSel].WingLusterIdx;
+                hadSelection = true;
+            }
+        }
+
         _allLusterss = Singleton<WingModel>.Instance.GetAllWingLusterMetas();
         // Sort order is owned wings first, then quality from high to low, then ascending
         // WingLusterIdx. For example, owned (q5, idx 9), owned (q3, idx 5) and unowned (q6, idx 1)
@@ -266,6 +278,16 @@ public class WingLusterView : UISubViewBase
         // Set the count only after sorting. The renderer and both selection getters read
         // _allLusterss by list index, so the list rows and this order must stay in step.
         _uiMid.listItems.numItems = _allLusterss.Count;
+
+        //保持原先选中的翅膀
+        if (hadSelection)
+        {
+            int newSel = _allLusterss.FindIndex(m => m.WingLusterIdx == prevLusterIdx);
+            if (newSel >= 0)
+            {
+                _uiMid.listItems.selectedIndex = newSel;
+            }
+        }
     }
 
     //更新具体的界面.
