@@ -31,8 +31,8 @@ public class WingMainView : UIPanelBase
         dictPage.Add((int)EWingPageType.PageUpStar, new WingPosUpStarSubView());//第2个升星
 
         dictPage[(int)EWingPageType.PageDevelopment].Awake((int)EWingPageType.PageDevelopment, _uiMid.list_tab.GetChild("tabDevelopment").asButton, _uiMid.wingDevelopmentSubView, EnumFunctionId.None, this);
-        dictPage[(int)EWingPageType.PageSkill].Awake((int)EWingPageType.PageDevelopment, _uiMid.list_tab.GetChild("tabskill").asButton, _uiMid.tabSkillCom, EnumFunctionId.WingSkill, this);
-        dictPage[(int)EWingPageType.PageBook].Awake((int)EWingPageType.PageSkill, _uiMid.list_tab.GetChild("tabBook").asButton, _uiMid.wingBookSubView, EnumFunctionId.None, this);
+        dictPage[(int)EWingPageType.PageSkill].Awake((int)EWingPageType.PageSkill, _uiMid.list_tab.GetChild("tabskill").asButton, _uiMid.tabSkillCom, EnumFunctionId.WingSkill, this);
+        dictPage[(int)EWingPageType.PageBook].Awake((int)EWingPageType.PageBook, _uiMid.list_tab.GetChild("tabBook").asButton, _uiMid.wingBookSubView, EnumFunctionId.None, this);
         dictPage[(int)EWingPageType.PageLuster].Awake((int)EWingPageType.PageLuster, _uiMid.list_tab.GetChild("tabLuster").asButton, _uiMid.wingLusterSubView, EnumFunctionId.WingLuster, this);
         dictPage[(int)EWingPageType.PageResonance].Awake((int)EWingPageType.PageResonance, _uiMid.list_tab.GetChild("tabPosResonance").asButton, _uiMid.wingPosResonanceView, EnumFunctionId.WingPosResonance, this);
         dictPage[(int)EWingPageType.PageUpStar].Awake((int)EWingPageType.PageUpStar, _uiMid.list_tab.GetChild("tabPosUpStar").asButton, _uiMid.wingPosUpstarSubView, EnumFunctionId.WingPosUpStar, this);
