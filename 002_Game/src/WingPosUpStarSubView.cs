@@ -193,6 +193,11 @@ public class WingPosUpStarSubView : UISubViewBase
                     _selectObjId = 0;
                     OnSelectItem(index);
                 }
+                else
+                {
+                    _uiMid.listPos.selectedIndex = 0;
+                    OnSelectItem(0);
+                }
             }
             else
             {
