@@ -107,6 +107,10 @@ public class WingSkillMsgCom : GComponent{
         WingSkillMeta meta = _nextSkillMeta.WingSkillMeta;
         List<int> precondition = meta.Precondition;
         int skillId = 0;
+        if(precondition.Count == 0){
+            _txtUnlock.text = string.Format("[color=#ff0000]{0}[/color]", LanguageManager.GetFormat("Posture_1", _nextSkillMeta.NeedLv));
+            return;
+        }
         if(precondition[0] == 0){
             if(meta.IsMainSkill == true){
                 skillId = meta.SkillID;
