@@ -107,7 +107,24 @@ public class WingSkillTreeView : UISubViewBase
         var itemCom = item as WingSkillGridItemCom;
         int line = index / 3;
         int col = index % 3 + 1;
-        var dicId2Skill = Singleton<WingModel>.Instance.dicWingSkillTree[selMainSkillId];
+        if (!Singleton<WingModel>.Instance.dicWingSkillTree.TryGetValue(selMainSkillId, out var dicId2Skill))
+        {
+            // A main skill with no tree entry shows only itself, in the middle of the first line.
+            if (line == 0 && col == 2)
+            {
+                itemCom.SetMain();
+                itemCom.SetData(selMainSkillId);
+                itemCom.onClickAction = () =>
+                {
+                    _msgCom.SetData(selMainSkillId);
+                };
+            }
+            else
+            {
+                itemCom.SetNull();
+            }
+            return;
+        }
         if (line == 0)
         {
             if (col == 2)
