@@ -286,6 +286,10 @@ public class WingTrainingView : UIPanelBase {
                     _uiMid.textDes_1.text= needLevelText + "\n" + bookExpText + "\n" + skillPointText;
                     return;
                 }
+            }else{
+                string bookExpText = LanguageManager.GetFormat("WingText_19", upStarMate.GetBookExp);
+                string skillPointText = LanguageManager.GetFormat("WingText_33", upStarMate.GetSkillPoint);
+                _uiMid.textDes_1.text = bookExpText + "\n" + skillPointText;
             }
         }
     }
