@@ -82,6 +82,10 @@ public class ZeroBuyView:UIPanelBase
            _uiMid.wordLable.text = LanguageManager.Get("ZeroBuy_2");
            _isTimerBuy = false;
        }
+        if (_timerBuy == null)
+        {
+            StartTimer();
+        }
         _uiMid.listGift.numItems = _metas.Count;
     }
     
