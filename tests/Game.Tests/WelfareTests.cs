@@ -95,6 +95,12 @@ namespace Game.Tests
             // 再打开：按新列表
             mid = OpenWelfare(main);
             Assert.Equal(0, mid.dayList.GetChildAt(1).asCom.GetController("signStatus").selectedIndex);
+            // 补签过的 2 日按住 1 秒以上：不再弹出补签确认
+            Assert.True(Stage.inst.SimulatePress(mid.dayList.GetChildAt(1)));
+            GameHarness.RunUntil(() => false, 1.5f);
+            Stage.inst.SimulateRelease();
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView));
+            UIMgr.Instance.HidePanel(UIDefine.TipsItemView);
             UIMgr.Instance.HidePanel(UIDefine.WelfareView);
             GameHarness.Frame();
         }
