@@ -51,14 +51,14 @@ public class SkillAutoData
         // Release's wait does not apply.
         if(skillData.Meta.SpecialType == EnumSkillSpecialType.DragonTransfiguration && skillData.Meta.Type == EnumSkillType.Normal)
         {
-            if((skillData.Meta as SkillPlayerMeta).SpecialTypeArg.Length > 1 && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg[1] == "2")
+            if((skillData.Meta as SkillPlayerMeta).SpecialTypeArg != null && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg.Length > 1 && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg[1] == "2")
             {
                 return false;
             }
         }
         if (skillData.Meta.SpecialType == EnumSkillSpecialType.DragonTransfiguration && skillData.Meta.Type == EnumSkillType.Normal)
         {
-            if ((skillData.Meta as SkillPlayerMeta).SpecialTypeArg.Length > 1 && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg[1] == "1")
+            if ((skillData.Meta as SkillPlayerMeta).SpecialTypeArg != null && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg.Length > 1 && (skillData.Meta as SkillPlayerMeta).SpecialTypeArg[1] == "1")
             {
                 return true;
             }
