@@ -121,7 +121,7 @@ public class SkillAttrMsgView : UIPanelBase
                     SkillPlayerMeta skill = arr2[j];
 
                     //屏蔽属性技能条目
-                    if (skill.SpecialType == DragonTransfiguration && (skill.SpecialTypeArg[1] == "1" || skill.SpecialTypeArg[1] == "3"))
+                    if (skill.SpecialType == DragonTransfiguration && skill.SpecialTypeArg != null && skill.SpecialTypeArg.Length > 1 && (skill.SpecialTypeArg[1] == "1" || skill.SpecialTypeArg[1] == "3"))
                     {
                         continue;
                     }
