@@ -236,6 +236,8 @@ namespace Game.Tests
             Assert.True(view.view.GetChild("list_tab").asCom.GetChild("tabInitiative").asCom.GetChild("redPoint").visible); // 有技能点可升级：技能页签的红点（SkillModule 登记）
             Click(factionA.GetChildAt(0));
             GameHarness.Drain();
+            World.Change((PropCode.Attr_SkillPoint, 9)); // 技能点变了：消耗仍是升到 2 级的 2 点（SkillDB）
+            Assert.EndsWith("9/2", study.GetChild("levelUpCost").text);
             Click(study.GetChild("btnLevelUp"));
             var up = GameHarness.Expect(ClientCmdDef.C_SKILL_UPGRADE, SkillUpgrade.Parser);
             Assert.Equal((10101, 2), (up.List[0].SkillId, up.List[0].Level));
