@@ -57,6 +57,59 @@ namespace Game.Tests
             return team;
         }
 
+        /// <summary>组队大厅的一类玩法（野外组队）按页取队伍：列表显示到第一页的末一支队时请求下一页。</summary>
+        [Fact]
+        public void JoinPanelRequestsNextPageAtListEnd()
+        {
+            World.Enter(30);
+            GameHarness.Drain();
+            UIMgr.Instance.ShowPanel(UIDefine.TeamJoinPanel, 0, false, 1);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamJoinPanel)));
+            var join = new MidTeamJoinPanel(UIMgr.Instance.GetPanel(UIDefine.TeamJoinPanel.name).view);
+            Assert.Equal(1, GameHarness.Expect(ClientCmdDef.C_NEWTEAM_GET_TEAMLIST, GetNewTeamList.Parser).ReqPageIdx);
+
+            var page = new GetNewTeamList { ReqPageIdx = 1, TotalTeamPage = 2, TargetIdx = 1 };
+            for (uint i = 0; i < 5; i++)
+            {
+                page.TeamInfo.Add(Sample(40 + i, "cap" + i, ""));
+            }
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_GET_TEAMLIST, page);
+            Assert.Equal(5, join.listTeams.numItems);
+            GetNewTeamList next = GameHarness.Expect(ClientCmdDef.C_NEWTEAM_GET_TEAMLIST, GetNewTeamList.Parser);
+            Assert.Equal((2, 1), (next.ReqPageIdx, next.TargetIdx));
+            UIMgr.Instance.HidePanel(UIDefine.TeamJoinPanel);
+        }
+
+        /// <summary>队长在队伍界面点另一名队员：踢人按钮出现（ckick 1），点它发 C_NEWTEAM_KICK 踢这名队员；点自己的格子不出现。</summary>
+        [Fact]
+        public void LeaderKicksTappedMember()
+        {
+            World.Enter(30);
+            GameHarness.Drain();
+            var ntf = new NewTeamAllMemberNtf { TeamInfo = new NewTeamInfo { Id = 13, TeamTargetIdx = 1, NeedLvl = 1, PrepareHandUpInfo = new NewTeamHandUpInfo(), CurHandUpInfo = new NewTeamHandUpInfo() } };
+            foreach (var (name, id, captain) in new[] { ("me", "7001", 1), ("amy", "42", 0) })
+            {
+                ntf.TeamInfo.MemberList.Add(new NewTeamMemberInfo { Captain = captain, PlayerName = name, PlayerId = id, Level = 30, Job = 1, Sex = 1, ObjPros = new ObjProperty(), CurHandUpInfo = new NewTeamHandUpInfo() });
+            }
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_UPDATE_NTF, ntf);
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel)));
+            var panel = new MidTeamPanel(UIMgr.Instance.GetPanel(UIDefine.TeamPanel.name).view);
+            Assert.True(Singleton<TeamModel>.Instance.IsTeamLeader());
+
+            Assert.True(Stage.inst.SimulateClick(panel.listResult.GetChildAt(0)));
+            Assert.Equal(0, panel.ckick.selectedIndex);
+            Assert.True(Stage.inst.SimulateClick(panel.listResult.GetChildAt(1)));
+            Assert.Equal(1, panel.ckick.selectedIndex);
+            GameHarness.Drain();
+            Assert.True(Stage.inst.SimulateClick(panel.btnKick));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView)));
+            Assert.True(Stage.inst.SimulateClick(UIMgr.Instance.GetPanel(UIDefine.CommonCheckView.name).view.GetChild("btnOk")));
+            Assert.Equal("42", GameHarness.Expect(ClientCmdDef.C_NEWTEAM_KICK, NewTeamKick.Parser).BeKicker.PlayerId);
+
+            GameHarness.Push(ServerCmdDef.S_NEWTEAM_LEAVE, new NewTeamLeave { Result = 0 });
+            Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.TeamPanel));
+        }
+
         /// <summary>主界面聊天条的附近按钮开 TeamNearView，查看开组队大厅：按 TeamDB 列玩法，队伍列表；申请无密码的队，有密码的经输入密码面板；建队后队伍界面显示，退出关掉。</summary>
         [Fact]
         public void JoinPanelListsTeamsAppliesCreatesAndLeaves()
