@@ -192,6 +192,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>领地战时段（20:00-21:00）的领土信息页：本行会的领土，进攻与防守按领地战的说法列出（TerriTory_53、54）。</summary>
+        [Fact]
+        public void TerritoryInfoInBattle()
+        {
+            var main = World.Enter(level: 30);
+            try
+            {
+                GameHarness.ServerClockAt(20, 30);
+                MyGuild(0);
+                var map = OpenWorldMap(main, new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁" });
+                var info = new MidMapWorldMapSubView(map.worldMap).comTerritoryInfo;
+                Assert.Equal("领地战进行中", info.GetChild("comContent").asCom.GetChild("txtBase").text);
+                Assert.Equal("已占领：黑石要塞\n开荒中：暂无\n进攻目标：暂无\n防守领地：暂无", info.GetChild("txtContent").text);
+                map.type.selectedIndex = 0;
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
+
         /// <summary>他人领土页的战略（TerriStrategyView）：赤炎有两块领土，点轰击开 MapTerriStrategyOptView，显示 TerritoryStrategyCostDB 这块领土的花费；
         /// 行会积分不足时确认只提示“积分不足”；积分够时确认后发 C_TERRITORY_STRATEGY_USE_REQ（领土、战略、花费），服务器的回复把轰击记进这块领土，
         /// 界面关上，生效中的战略列出它。</summary>
