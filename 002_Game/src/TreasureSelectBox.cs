@@ -364,10 +364,11 @@ public class TreasureSelectBox
         selectBoxData = Singleton<ItemModel>.Instance.GetBagItemsByKind(EnumItemKind.GIFTBAG);
         selectBoxData.RemoveAll(i => { return !CheckIsBoxType(i.GetItemId()); });
         selectBoxData.Sort(SortBox);
-        // If the list shrank below the selection, it returns to the first entry only while this
-        // row still has a NotOpen slot.
+        // If the list shrank below the selection, it clears, and returns to the first entry only
+        // while this row still has a NotOpen slot.
         if (selectIndex >= selectBoxData.Count)
         {
+            selectIndex = -1;
             SetSelectIndex();
         }
         hasBoxList.numItems = selectBoxData.Count;
