@@ -96,6 +96,45 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>放入后选框还开着（特权一排还有开着的空槽）：本排已没有空槽、背包里的宝箱少了一箱，再点放入只提示先选宝箱，不发请求。</summary>
+        [Fact]
+        public void PutInAgainAfterTheBoxListShrinks()
+        {
+            MainView main = World.Enter(10);
+            var slots = new TreasureWorkshopList();
+            foreach (int id in new[] { 1, 2, 3, 4, 101, 102, 103, 104 })
+            {
+                slots.List.Add(new TreasureWorkshopInfo { Id = id, State = id == 1 || id == 101 ? 1 : 0 });
+            }
+            GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_INFO, slots);
+            var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
+            bag.PakageItem_.Add(BagTests.Item(941, 10801, 1));
+            bag.PakageItem_.Add(BagTests.Item(943, 10801, 1));
+            GameHarness.Push(ServerCmdDef.PACKAGEITEM, bag);
+            int now = TimeManager.Instance.ServerTimeSecInt;
+
+            GameHarness.Clean(() =>
+            {
+                BagTests.OpenFromMenu(main, EnumFunctionId.TreasureBox);
+                var mid = new MidTreasureBoxView(UIMgr.Instance.GetPanel(UIDefine.TreasureBoxView.name).view);
+                GList has = mid.selectBox.GetChild("hasBoxList").asList;
+                Assert.Equal(2, has.numItems);
+                Assert.True(Stage.inst.SimulateClick(has.GetChildAt(1))); // 选列在最后的一箱
+                Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
+                TreasureWorkshopOpt put = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
+                Assert.Equal((EnumTreasorOp.InsertItem, 1), (put.Opt, put.Id));
+                Assert.True(mid.selectBox.visible);
+
+                GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = put.ObjID });
+                GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 2, ItemId = 10801, StartTime = now, OpenTime = now + 600 });
+                Assert.Equal(1, has.numItems);
+                Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
+                Assert.Null(GameHarness.Next());
+                UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
+                GameHarness.Frame();
+            });
+        }
+
         private static (int, int) Opt()
         {
             TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
