@@ -79,6 +79,12 @@ namespace Game.Tests
                 .GetValue(CharManager.Instance.GetHeroAgent().GetComponent<ComHeadBar>());
             Assert.True(bar.labTitle.visible);
             Assert.Equal("UI/Title/t02.png", ((GLoader)bar.labTitle.GetChild("comTitle").asCom.GetChild("loaderTitle")).url);
+
+            // 所戴的称号过期（新列表里没有它）后再打开称号界面
+            GameHarness.Push(ServerCmdDef.S_NEWTITLE_GETLIST_ACK, new NewTitleList());
+            BagTests.OpenFromMenu(main, (EnumFunctionId)2036);
+            Shown<TitleView>(UIDefine.TitleView);
+            Close(UIDefine.TitleView);
         }
 
         /// <summary>任务 33：坐骑界面（主界面上方菜单的坐骑，跳转 2028）列出服务器给的坐骑，设常用发出请求；培养界面由它打开，材料够时升级发出请求，回包后等级变了。</summary>
