@@ -143,14 +143,15 @@ public class TreasureSelectBox
     }
 
     /// <summary>
-    /// Tries the row the picker was opened for, then falls back to the other row.
+    /// Tries the row the picker was opened for, then falls back to the other row; the privilege
+    /// row only while the slot privilege is above 0.
     /// </summary>
     int GetBoxId()
     {
         if (boxType == 1)
         {
             int pos = GetBoxIdByType(1);
-            if (pos == 0)
+            if (pos == 0 && Singleton<RechargeModule>.Instance.GetPrivilege("treasureworkshopslot") > 0)
             {
                 pos = GetBoxIdByType(2);
             }
