@@ -96,7 +96,7 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>放入后选框还开着（特权一排还有开着的空槽）：本排已没有空槽、背包里的宝箱少了一箱，再点放入只提示先选宝箱，不发请求。</summary>
+        /// <summary>放入后选框还开着（特权一排还有开着的空槽，但没有特权）：本排已没有空槽、背包里的宝箱少了一箱，再点放入只提示先选宝箱，不发请求；选了剩下的一箱也不放进特权一排。</summary>
         [Fact]
         public void PutInAgainAfterTheBoxListShrinks()
         {
@@ -128,6 +128,10 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.S_DELETE_ITEM_ACK, new DeleteItem { ItemobjID = put.ObjID });
                 GameHarness.Push(ServerCmdDef.S_MONSTER_INVADE_LIST, new TreasureWorkshopInfo { Id = 1, State = 2, ItemId = 10801, StartTime = now, OpenTime = now + 600 });
                 Assert.Equal(1, has.numItems);
+                Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
+                Assert.Null(GameHarness.Next());
+                // 选了剩下的一箱再放入：没有特权，特权一排的空槽不收
+                Assert.True(Stage.inst.SimulateClick(has.GetChildAt(0)));
                 Assert.True(Stage.inst.SimulateClick(mid.selectBox.GetChild("putInBtn")));
                 Assert.Null(GameHarness.Next());
                 UIMgr.Instance.HidePanel(UIDefine.TreasureBoxView);
