@@ -637,7 +637,7 @@ public class UserGuideView : UIPanelBase
     }
 
     /// <summary>
-    /// Ignores taps inside this view and touches outside the root width. Losing the network hides
+    /// Ignores taps inside this view and touches outside the stage width. Losing the network hides
     /// the guide, and in an Arrow step a tap hides the tip.
     /// </summary>
     private void OnClickOtherUI(object obj)
@@ -650,7 +650,7 @@ public class UserGuideView : UIPanelBase
         if (Stage.isTouchOnUI)
         {
             var point = Stage.inst.touchPosition;
-            if (point.x < 0 || point.x > GRoot.inst.width)
+            if (point.x < 0 || point.x > Stage.inst.size.x)
             {
                 return;
             }
@@ -801,7 +801,7 @@ public class UserGuideView : UIPanelBase
     }
 
     /// <summary>
-    /// Picks the first candidate whose global origin x lies within the root width and which is
+    /// Picks the first candidate whose global origin x lies within the stage width and which is
     /// visible and active in the hierarchy. When none qualifies, obj is null and index is 0.
     /// </summary>
     private void GetWeakFingerObj(out GButton obj, out int index)
@@ -820,7 +820,7 @@ public class UserGuideView : UIPanelBase
 
                 var isVisible = true;
                 Vector2 globalPos = tempObj.LocalToGlobal(Vector2.zero);
-                if (globalPos.x < 0 || globalPos.x > GRoot.inst.width)
+                if (globalPos.x < 0 || globalPos.x > Stage.inst.size.x)
                 {
                     isVisible = false;
                 }
