@@ -64,6 +64,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClickOnUIStillReachesAListenerAfterAnotherOneIsRemoved()
+        {
+            object heard = null;
+            System.Action<object> stays = o => heard = o;
+            System.Action<object> leaves = o => { };
+            UIMgr.Instance.AddListener(UIEventType.OnClickOrToggleBeginOrdinaryUi, stays);
+            UIMgr.Instance.AddListener(UIEventType.OnClickOrToggleBeginOrdinaryUi, leaves);
+            UIMgr.Instance.RemoveListener(UIEventType.OnClickOrToggleBeginOrdinaryUi, leaves);
+            GObject tips = View(UIDefine.LoginView).GetChild("txtVersion");
+            Assert.True(Stage.inst.SimulateClick(tips));
+            UIMgr.Instance.RemoveListener(UIEventType.OnClickOrToggleBeginOrdinaryUi, stays);
+            Assert.Same(tips, heard);
+        }
+
+        [Fact]
         public void TipLineShowsItsTextThenGoes()
         {
             ToolManager.Instance.ShowLineTip("已保存");
