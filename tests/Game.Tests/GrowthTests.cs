@@ -352,6 +352,21 @@ namespace Game.Tests
             }
             Close(UIDefine.WardrobePanel);
         }
+        /// <summary>衣橱的闪耀提示（衣橱属性栏的提示按钮）：闪耀等级已是 FashionShinerewardDB 的最高一阶 2 时，右侧显示这一阶的等级。</summary>
+        [Fact]
+        public void WardrobeShineTipsAtTheHighestTier()
+        {
+            MainView main = World.Enter();
+            GameHarness.Push(ServerCmdDef.S_DRESSROOM_DATA, new DressRoomData { Shine = 30, Shinelevel = 2 });
+            BagTests.OpenFromMenu(main, EnumFunctionId.Wardobe);
+            var panel = Shown<WardrobePanel>(UIDefine.WardrobePanel);
+            var attr = (ComWardrobeAttr)new MidWardrobe(new MidWardrobePanel(panel.view).Wardrobe).comWardrobeAttr;
+            Click(attr.btnOpenTips);
+            var tips = new MidWardrobeLevelTipsView(Shown<WardrobeLevelTipsView>(UIDefine.WardrobeLevelTipsView).view);
+            Assert.Equal(1, tips.cIsHighestLevel.selectedIndex);
+            Assert.Equal("2", tips.item2.GetChild("level").text);
+            Close(UIDefine.WardrobeLevelTipsView, UIDefine.WardrobePanel);
+        }
         /// <summary>任务 32：翅膀界面（主界面上方菜单的翅膀，跳转 3327）列出本职业的翅膀，选中已得的一只穿戴发出请求；培养与光辉培养界面由它打开，材料够时升级、升星发出请求，回包后等级、星级变了；
         /// 技能页列出两个协战翅膀主技能（WingSkillDB）与其下的技能树，学习发出请求；部位升星页列出穿着的部位装备与升星消耗（WingEquipUpgradeDB），升星发出请求；
         /// 部位共鸣页显示四个部位与下一级共鸣的属性（WingEquipResonanceDB），共鸣光效列出已达与下一级，使用发出请求。一路日志没有错误与异常。</summary>
