@@ -310,6 +310,8 @@ public class WingDevelopmentSubView : UISubViewBase
     /// </summary>
     private void updateaWingList()
     {
+        int selIndex = _uiMid.listItems.selectedIndex;
+        int selWingIdx = _allWingMetaList != null && selIndex >= 0 && selIndex < _allWingMetaList.Count ? (_allWingMetaList[selIndex] as WingMeta).WingIdx : 0;
         _allWingMetaList = WingModel.Instance.GetAllWingMetasFotHeroJob();
         // Owned wings come before unowned ones. Within each group higher Quality comes first, and
         // equal Quality falls back to ascending WingIdx. Example: owned (q3, idx 12), owned (q5,
@@ -338,9 +340,14 @@ public class WingDevelopmentSubView : UISubViewBase
             }
         }
         );
-        // This is set only after sorting, so the renderer reads the sorted list. selectedIndex is
-        // not reset here, so after a re-sort the same index can point at a different wing.
+        // This is set only after sorting, so the renderer reads the sorted list. The selection
+        // follows the selected wing to its new row.
         _uiMid.listItems.numItems = _allWingMetaList.Count;
+        selIndex = _allWingMetaList.FindIndex(m => (m as WingMeta).WingIdx == selWingIdx);
+        if (selIndex >= 0)
+        {
+            _uiMid.listItems.selectedIndex = selIndex;
+        }
     }
 
     /// <summary>
