@@ -484,6 +484,26 @@ namespace Game.Tests
                 Close(UIDefine.WingMainView);
             });
         }
+        /// <summary>任务 32：翅膀界面选中未得的羽翼12 时得到它，列表重排（已得的按品质排前），选中的仍是它，穿戴发出它的请求。</summary>
+        [Fact]
+        public void WingListKeepsTheChosenWingWhenItIsGot()
+        {
+            MainView main = World.Enter();
+            GameHarness.Clean(() =>
+            {
+                var all = new WingData { BookLevel = 1 };
+                all.WingMap.Add(11, new OneWing { Level = 1 });
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+                BagTests.OpenFromMenu(main, EnumFunctionId.Wing);
+                var dev = new MidWingDevelopmentSubView(new MidWingMainView(Shown<WingMainView>(UIDefine.WingMainView).view).wingDevelopmentSubView);
+                Click(dev.listItems.GetChildAt(1)); // 未得的羽翼12
+                GameHarness.Push(ServerCmdDef.S_WING_GET_NEW, new WingGetNew { Id = 12, Data = new OneWing { Level = 1 } });
+                GameHarness.Drain();
+                Click(dev.btnPutOn);
+                Assert.Equal(12, GameHarness.Expect(ClientCmdDef.C_WING_PUTON, WingOpt.Parser).Id);
+                Close(UIDefine.WingMainView);
+            });
+        }
         /// <summary>任务 31：没有宠物的新玩家打开宠物界面，宠物页是空布局（ctNull 1）：成长面板与舞台上要选中宠物的按钮不显示，只留图鉴；各页签点来日志无错，连携页点锁着的位置提示 PetSkillDeploymentDB 的解锁等级。
         /// 宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
