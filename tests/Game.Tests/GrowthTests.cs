@@ -504,6 +504,40 @@ namespace Game.Tests
                 Close(UIDefine.WingMainView);
             });
         }
+        /// <summary>任务 32：部位背包里一件部位装备的提示里点升星（EquipTipCom 打开翅膀界面的部位升星页并带上它），穿着的部位页选中第一件，升星发出它的请求。</summary>
+        [Fact]
+        public void WingPosUpStarFromABagPiece()
+        {
+            World.Enter();
+            GameHarness.Clean(() =>
+            {
+                ObjProperty Piece(uint objId, int itemId)
+                {
+                    var piece = new ObjProperty { ObjID = objId };
+                    piece.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_ItemIdx, IntValue = itemId });
+                    piece.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Dura, IntValue = 1 });
+                    return piece;
+                }
+                var all = new WingData { BookLevel = 1 };
+                all.WingMap.Add(11, new OneWing { Level = 1 });
+                GameHarness.Push(ServerCmdDef.S_WING_ALL_DATA, all);
+                var equips = new WingEquipAllData { AddSkillPoint = 1, ResonanceLvl = 1 };
+                equips.EquipMap.Add(101, Piece(901, 22301));
+                GameHarness.Push(ServerCmdDef.S_WING_EQUIP_ALLDATA, equips);
+                var pieces = new PakageItem { CurPage = 1, TotalPage = 1 };
+                pieces.PakageItem_.Add(Piece(903, 22301));
+                GameHarness.Push(ServerCmdDef.S_WING_EQUIP_PKG, pieces);
+
+                UIMgr.Instance.ShowPanel(UIDefine.WingMainView, (int)EWingPageType.PageUpStar, false, 903u);
+                var upStar = new MidwingPosUpStarSubView(new MidWingMainView(Shown<WingMainView>(UIDefine.WingMainView).view).wingPosUpstarSubView);
+                Assert.Equal(0, upStar.listPos.selectedIndex);
+                GameHarness.Drain();
+                Click(upStar.yes);
+                var upgrade = GameHarness.Expect(ClientCmdDef.C_WING_EQUIP_UPGRADE, WingEquipUpgrade.Parser);
+                Assert.Equal((1u, 101u), (upgrade.BagType, upgrade.Value));
+                Close(UIDefine.WingMainView);
+            });
+        }
         /// <summary>任务 31：没有宠物的新玩家打开宠物界面，宠物页是空布局（ctNull 1）：成长面板与舞台上要选中宠物的按钮不显示，只留图鉴；各页签点来日志无错，连携页点锁着的位置提示 PetSkillDeploymentDB 的解锁等级。
         /// 宠物界面（主界面上方菜单的宠物，跳转 3293）列出服务器给的宠物，出战发出请求，回包与宠物属性变化后它在出战；进化页的主宠位打开宠物选择，列出可进化的宠物；连携页点方案页签换方案，确定发出选用它的请求。</summary>
         [Fact]
