@@ -111,9 +111,7 @@ namespace Game.Tests
             MainView main = World.Enter(10, () => GameHarness.Push(ServerCmdDef.S_PASSPORT_CONFIG_NTF, new PassPortConfig { Id = 1 }));
             var data = new PassPortData { Type = 1, Level = 1, Exp = 100 };
             GameHarness.Push(ServerCmdDef.S_PASSPORT_DATA_NTF, data);
-            var bind = new ObjProperty { ObjID = World.HeroId };
-            bind.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.BindDiamond.PropId, IntValue = 5000 });
-            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, bind);
+            World.Change(((PropCode)Constant.MoneyType.BindDiamond.PropId, 5000));
             GameHarness.Drain();
 
             BagTests.OpenFromMenu(main, EnumFunctionId.Pass);
