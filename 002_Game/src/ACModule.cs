@@ -56,12 +56,12 @@ public class ACModule : Singleton<ACModule>
             {
                 ACTaskInfo taskInfo = new ACTaskInfo()
                 {
-                    progress = (int) t.Progress,
+                    progress = t.Progress,
                     state = t.State,
                     hadFindBack = t.IsFound == 1
                 };
                 // The last argument is true only for responses to a Refresh option.
-                Singleton<ACModel>.Instance.SetACTaskInfo((int) t.TaskId, taskInfo, info.Opt == (int)ACTaskOptType.Refresh);
+                Singleton<ACModel>.Instance.SetACTaskInfo(t.TaskId, taskInfo, info.Opt == (int)ACTaskOptType.Refresh);
             }
             
             // The UI broadcast and red-point update run 6 frames after the model has been updated.
@@ -79,7 +79,7 @@ public class ACModule : Singleton<ACModule>
         var info = msg as ACMonsterRefresh;
         if (info != null)
         {
-            Singleton<ACModel>.Instance.SetMonsterRefreshTime((int) info.MonsterIdx, (int) info.Time);
+            Singleton<ACModel>.Instance.SetMonsterRefreshTime(info.MonsterIdx, info.Time);
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.AcMonsterRefresh);
         }
         
@@ -93,7 +93,7 @@ public class ACModule : Singleton<ACModule>
             foreach (var i in info.List)
             {
                 // All times are stored first, then one broadcast covers the whole list.
-                Singleton<ACModel>.Instance.SetMonsterRefreshTime((int) i.MonsterIdx, (int) i.Time);
+                Singleton<ACModel>.Instance.SetMonsterRefreshTime(i.MonsterIdx, i.Time);
             }
             
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.AcMonsterRefresh);

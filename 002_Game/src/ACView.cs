@@ -433,7 +433,7 @@ public class ACView : UIPanelBase
             }
 
         });
-        list.numItems = (int)meta.Step;
+        list.numItems = meta.Step;
         // Height is the rows of cells plus the gaps plus the title. Example: Step 12 with 5 per
         // row gives 3 rows * 97 + 2 gaps * 4 + 32 = 331.
         item.height = Mathf.CeilToInt(meta.Step / _perRowCount) * _itemSize + Mathf.FloorToInt(meta.Step / _perRowCount) * _listSpace + _titleHeight;

@@ -797,7 +797,7 @@ public class AIManager : MonoSingleton<AIManager>
         {
             var skillId = Singleton<SkillModule>.Instance.GetNextNormalSkillId();
 
-            var data = Singleton<SkillModule>.Instance.GetSkillData(skillId) as SkillData;
+            var data = Singleton<SkillModule>.Instance.GetSkillData(skillId);
 
             if (null != data
                 && (data.Meta as SkillPlayerMeta).Kind == SkillKind.Damage)
@@ -1166,7 +1166,7 @@ public class AIManager : MonoSingleton<AIManager>
         if (skill.Meta.SpecialType == EnumSkillSpecialType.Derivant && playerSkillMeta.SpecialTypeArg != null &&
             MonoSingleton<CharManager>.Instance.GetMyDerivantByIsFollow((EnumisFollowerType)int.Parse(playerSkillMeta.SpecialTypeArg[0])) == null)
         {
-            var petSkillData = Singleton<SkillModule>.Instance.GetSkillData(int.Parse(playerSkillMeta.SpecialTypeArg[1])) as SkillData;
+            var petSkillData = Singleton<SkillModule>.Instance.GetSkillData(int.Parse(playerSkillMeta.SpecialTypeArg[1]));
             // This writes the field directly so the derivant guard and the UI broadcast are both
             // bypassed.
             _skillDataCache = null;

@@ -124,7 +124,7 @@ public class ActivityBattlePassView : UIPanelBase
         {
             return;
         }
-        PassRewardMeta rewardCfg = (PassRewardMeta)_rewardCfgDicts[level];
+        PassRewardMeta rewardCfg = _rewardCfgDicts[level];
 
         int simpleRewardStatus = Singleton<BattlePassModel>.GetInstance().GetActivityNormalRewardStatus(level);
         int proRewardStatus = Singleton<BattlePassModel>.GetInstance().GetActivityProRewardStatus(level);
@@ -453,8 +453,8 @@ public class ActivityBattlePassView : UIPanelBase
         // An unknown level hides showItem_2 and showItem_3.
         if (!_rewardCfgDicts.ContainsKey(nowShowLevel))
         {
-            ((GObject)showItem_2).visible = false;
-            ((GObject)showItem_3).visible = false;
+            showItem_2.visible = false;
+            showItem_3.visible = false;
             return;
         }
 
@@ -467,13 +467,13 @@ public class ActivityBattlePassView : UIPanelBase
         var advancedSecond = rewardCfg.AdvancedRewards.Count > 1 ? rewardCfg.AdvancedRewards[1] : null;
 
         showItem_2.SetData(ordinaryFirst);
-        ((GObject)showItem_2).visible = ordinaryFirst != null;
+        showItem_2.visible = ordinaryFirst != null;
 
         showItem_3.SetData(advancedFirst);
-        ((GObject)showItem_3).visible = advancedFirst != null;
+        showItem_3.visible = advancedFirst != null;
 
         showItem_4.SetData(advancedSecond);
-        ((GObject)showItem_4).visible = advancedSecond != null;
+        showItem_4.visible = advancedSecond != null;
     }
 
     public void UpdataPhasedDisplayOnItemRenderer()

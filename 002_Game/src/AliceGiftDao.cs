@@ -56,7 +56,7 @@ public class AliceGiftDao : DaoBase
         int lastMinID = 0;
         foreach (var gift in _dictData)
         {
-            AliceGiftMeta meta = gift.Value as AliceGiftMeta;
+            AliceGiftMeta meta = gift.Value;
             // 开启需求时间判断
             int needOpenDay = Singleton<TimeManager>.Instance.ConvertDateStrToStamp(meta.OpenTimevalue);
             if (serverOpenDay > needOpenDay)

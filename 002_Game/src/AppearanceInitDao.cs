@@ -34,10 +34,10 @@ public class AppearanceInitDao : DaoBase
 
     string ParseId(int id)
     {
-        int job = (int)id / 10;
+        int job = id / 10;
         id -= job * 10;
 
-        int gender = (int)id;
+        int gender = id;
 
         return string.Format("{{gender:{0},job:{1}}}", gender, job);
     }

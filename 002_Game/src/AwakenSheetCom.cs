@@ -102,7 +102,7 @@ public class AwakenSheetCom : GComponent {
         var attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attributeDisplayId) as AttributeDisplayMeta;
         _name.text = attrMeta.Display;
         // Odds are weight over total weight, e.g. 25 of 400 shows "6.250%".
-        _per.text = $"{((float)per/(float)wight)*100:f3}%";
+        _per.text = $"{(per / (float)wight)*100:f3}%";
         _val.text = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attributeDisplayId,val);
         _btnSave.selected = Singleton<GoldEquipModel>.Instance.GetSaveAwakenAttrTip(job,equipPos,(int)attrMeta.Attribute);
         _btnSave.onClick.Set(() =>

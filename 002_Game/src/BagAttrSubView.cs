@@ -50,7 +50,7 @@ public class BagAttrSubView:UISubViewBase
                     .ToList();
                 foreach (AttributeDisplayMeta attributeDisplayMeta in union)
                 {
-                    PropCode propCode = (PropCode)attributeDisplayMeta.Attribute;
+                    PropCode propCode = attributeDisplayMeta.Attribute;
                     switch (propCode)
                     {
                         // Level, Job and the max ratios are left out here because they have their

@@ -261,7 +261,7 @@ public class BagEquipInfo : GComponent
 				commonEquipCom.SetData(equip, ItemEquipTipSource.Preview, true);
 				commonEquipCom.ResetItemComGrayed();
 			}
-			if (equip.GetItemMeta().Quality == (int)ItemQuality.Orange)
+			if (equip.GetItemMeta().Quality == ItemQuality.Orange)
 			{
 				commonEquipCom.ShowBG2(true);
 			}
@@ -314,7 +314,7 @@ public class BagEquipInfo : GComponent
 				equip.SetPlayerDetailInfo(_playerDetailInfo);
 				commonEquipCom.SetData(equip, ItemEquipTipSource.Preview, true);
 			}
-			if (equip.GetItemMeta().Quality == (int)ItemQuality.Orange)
+			if (equip.GetItemMeta().Quality == ItemQuality.Orange)
 			{
 				commonEquipCom.ShowBG2(true);
 			}
@@ -385,7 +385,7 @@ public class BagEquipInfo : GComponent
 				equip.SetPlayerDetailInfo(_playerDetailInfo);
 				commonEquipCom.SetData(equip, ItemEquipTipSource.Preview, true);
 			}
-			if (equip.GetItemMeta().Quality == (int)ItemQuality.Orange)
+			if (equip.GetItemMeta().Quality == ItemQuality.Orange)
 			{
 				commonEquipCom.ShowBG2(true);
 			}

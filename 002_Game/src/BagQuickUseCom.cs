@@ -35,7 +35,7 @@ public class BagQuickUseCom : GComponent
     {
         // The button data holds the row index set by the renderer. 0 uses all AC items, 1 uses all
         // gift items, and any other index does nothing.
-        var type = (int)((context.data as GButton).data as object);
+        var type = (int)(context.data as GButton).data;
         if (type == 0)
             Singleton<ItemModel>.Instance.UseAllACItem();
         else if (type == 1)
@@ -55,7 +55,7 @@ public class BagQuickUseCom : GComponent
     private void OnClickQuickEquip(EventContext context)
     {
         // Only type 0 is handled; other rows do nothing.
-        var type = (int)((context.data as GButton).data as object);
+        var type = (int)(context.data as GButton).data;
         if (type == 0)
             Singleton<ItemModel>.Instance.UseAllEquip();
     }

@@ -175,7 +175,7 @@ public class BuffBase
     {
         _owner = owner;
         _buffId = buffData.BuffId;
-        _combinationId = (int)buffData.CombinationId;
+        _combinationId = buffData.CombinationId;
         _sendObjID = buffData.SendobjID;
         _timeRemain = buffData.TimeRemain;
         _buffOverlapCount = buffData.BuffOverlapCount;

@@ -338,7 +338,7 @@ public class ChallengerEquipAwakenIllusionView : UIPanelBase
             // Progress is capped at the requirement, e.g. 150 against 100 fills the bar and shows
             // "100/100".
             mValueBar.value = value >= mValueBar.max ? mValueBar.max : value;
-            processText.text = System.Math.Clamp((double) value, 0d, mValueBar.max) + "/" + mValueBar.max;
+            processText.text = System.Math.Clamp(value, 0d, mValueBar.max) + "/" + mValueBar.max;
         }
 
         mRewardItemList.numItems = mRewardDatas.Count;

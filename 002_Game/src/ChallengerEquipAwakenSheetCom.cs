@@ -40,7 +40,7 @@ public class ChallengerEquipAwakenSheetCom : GComponent
             // Chance is weight over total weight, with three decimals. E.g. 25 of 200 shows
             // "12.500%". This is float division, so a zero total gives NaN or infinity text, not
             // an exception.
-            _per.text = $"{((float)per / (float)wight) * 100f:f3}%";
+            _per.text = $"{(per / (float)wight) * 100f:f3}%";
             _val.text = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrId, val);
         }
     }

@@ -240,7 +240,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
         {
             var itemData = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipItemMeta(pos, grade);
             _maxName.text = itemData.Name;
-            _maxEquip.SetData((ItemMeta)null);
+            _maxEquip.SetData(null);
             _maxEquip.SetPosBg(pos);
             _maxEquip.SetEquipName(pos );
         }
@@ -354,7 +354,7 @@ public class ChallengerEquipEvolveSubView : UISubViewBase
             _retainLv.text = LanguageManager.GetFormat("ChallengerEquipUI_22", 0);
             _retainAwaken.text = LanguageManager.Get("ChallengerEquipUI_66");
             _nowName.text = myItemData.Name;
-            _nowEquip.SetData((ItemMeta)null);
+            _nowEquip.SetData(null);
             _nowEquip.SetPosBg(pos);
             _nowEquip.SetEquipName(pos);
         }

@@ -62,7 +62,7 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
                     if (pos == (int) EnumEquipPos.WEAPON)
                     {
                         var data = GetEquipDataByPos(pos);
-                        if (data != null && (int) itemEquipMeta.WeaponType != 0 &&
+                        if (data != null && itemEquipMeta.WeaponType != 0 &&
                             itemEquipMeta.WeaponType != data.GetEquipMeta().WeaponType)
                         {
                             continue;
@@ -413,7 +413,7 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
         }
 
         //动态计算装备对应的属性 
-        int id = ChallengerEquipStrengthenDao.ConvertId((int) itemEquipMeta.NeedJob[0], (int) itemEquipMeta.Grade,
+        int id = ChallengerEquipStrengthenDao.ConvertId(itemEquipMeta.NeedJob[0], itemEquipMeta.Grade,
             strengthenLv, (int) itemEquipMeta.EquipPos);
 
         var challengerEquipStrengthenMeta =
@@ -681,10 +681,10 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
             foreach (var equipData in equipMapData.Values)
             {
                 ChallengerEquipData ceData =
-                    ChallengerEquipData[(int) equipData.GetEquipMeta().Grade];
+                    ChallengerEquipData[equipData.GetEquipMeta().Grade];
                 if (ceData.StrengthenMap.ContainsKey(equipData.GetEquipPos()))
                 {
-                    iTotalLevel += ceData.StrengthenMap[(int) equipData.GetEquipPos()];
+                    iTotalLevel += ceData.StrengthenMap[equipData.GetEquipPos()];
                 }
             }
         }
@@ -702,7 +702,7 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
         {
             if (grade == 0 || grade > equipData.GetEquipMeta().Grade)
             {
-                grade = (int)equipData.GetEquipMeta().Grade;
+                grade = equipData.GetEquipMeta().Grade;
             }
         }
         return grade;

@@ -343,7 +343,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
             {
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipUnLock);
             }
-            Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)response.Ret, "ChallengerEquip_Error_{0}");
+            Singleton<ToolManager>.Instance.ShowGeneralErrorCode(response.Ret, "ChallengerEquip_Error_{0}");
             return;
         }
 
@@ -351,7 +351,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         var equip = new ItemPropertyData(response.Equip.Objprops, response.Equip.ObjID);
         int grade = equip.GetEquipMeta().Grade;
         //解锁信息
-        Singleton<ChallengerEquipModel>.Instance.UpDataUnLockSolt((int)response.Pos, grade, (int)response.StrengthenLevel);
+        Singleton<ChallengerEquipModel>.Instance.UpDataUnLockSolt((int)response.Pos, grade, response.StrengthenLevel);
         Singleton<ChallengerEquipModel>.Instance.ChallengerEquipUnlockSlotSucceed(equip);
         Singleton<ChallengerEquipModel>.Instance.AddEquipData((int)response.Pos, equip);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipWear);

@@ -152,7 +152,7 @@ public class ChallengerEquipRefineView : UISubViewBase
         if (equipMeta == null)
             return;
 
-        _refineSheetCom.SetData((int)Singleton<HeroModel>.Instance.GetJob(), (int)equipMeta.EquipPos, equipMeta.Grade, (int)mPropertyData.GetChallengerAwakenStar());
+        _refineSheetCom.SetData((int)Singleton<HeroModel>.Instance.GetJob(), (int)equipMeta.EquipPos, equipMeta.Grade, mPropertyData.GetChallengerAwakenStar());
     }
 
     private void OnClickLockAttr(int index, PropData propData, GButton btn)
@@ -191,7 +191,7 @@ public class ChallengerEquipRefineView : UISubViewBase
         var equipMeta = mPropertyData.GetEquipMeta();
         int grade = equipMeta.Grade;
 
-        int level = (int)mPropertyData.GetChallengerAwakenStar();
+        int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
 
         if (refineMeta != null)
@@ -243,7 +243,7 @@ public class ChallengerEquipRefineView : UISubViewBase
 
         int job = (int)Singleton<HeroModel>.Instance.GetJob();
         int grade = mPropertyData.GetEquipMeta().Grade;
-        int level = (int)mPropertyData.GetChallengerAwakenStar();
+        int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
         // A missing refine row for this star level is treated as having reached the grade's star
         // cap.
@@ -292,11 +292,11 @@ public class ChallengerEquipRefineView : UISubViewBase
         foreach (var item in d)
         {
             // 获取属性
-            int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, (int)item.Value.Key, (int)item.Value.Val);
+            int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, item.Value.Key, item.Value.Val);
 
             // A valued entry adds to the warning only when its row is not locked. Locked rows are
             // found by item.Key + 1, the same 1-based key the old list uses.
-            if (Singleton<ChallengerEquipModel>.Instance.GetSaveRefineAttrTip(job, mEquipPos, grade, (int)item.Value.Key) && !_dicLockPropData.TryGetValue(item.Key + 1, out PropData pp))
+            if (Singleton<ChallengerEquipModel>.Instance.GetSaveRefineAttrTip(job, mEquipPos, grade, item.Value.Key) && !_dicLockPropData.TryGetValue(item.Key + 1, out PropData pp))
             {
                 string[] attribute = (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, attrDb, true) as ChallengerEquipAttrDbMeta).Attribute.Split(":");
                 int prop = int.Parse(attribute[0]);
@@ -367,7 +367,7 @@ public class ChallengerEquipRefineView : UISubViewBase
         }
         int job = (int)Singleton<HeroModel>.Instance.GetJob();
         int grade = mPropertyData.GetEquipMeta().Grade;
-        int level = (int)mPropertyData.GetChallengerAwakenStar();
+        int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
 
         Dictionary<int, PerEntry> d = mPropertyData.GetChallengerEquipRefineOldAttrData();
@@ -377,10 +377,10 @@ public class ChallengerEquipRefineView : UISubViewBase
         foreach (var item in d)
         {
             // 获取属性
-            int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, (int)item.Value.Key, (int)item.Value.Val);
+            int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, item.Value.Key, item.Value.Val);
 
             // Locked rows are not excluded from this warning, so any valued old entry raises it.
-            if (Singleton<ChallengerEquipModel>.Instance.GetSaveRefineAttrTip(job, mEquipPos, grade, (int)item.Value.Key))
+            if (Singleton<ChallengerEquipModel>.Instance.GetSaveRefineAttrTip(job, mEquipPos, grade, item.Value.Key))
             {
                 string[] attribute = (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, attrDb, true) as ChallengerEquipAttrDbMeta).Attribute.Split(":");
                 int prop = int.Parse(attribute[0]);
@@ -470,7 +470,7 @@ public class ChallengerEquipRefineView : UISubViewBase
     {
         int job = (int)Singleton<HeroModel>.Instance.GetJob();
         int grade = mPropertyData.GetEquipMeta().Grade;
-        int level = (int)mPropertyData.GetChallengerAwakenStar();
+        int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
 
         if (refineMeta != null)
@@ -542,7 +542,7 @@ public class ChallengerEquipRefineView : UISubViewBase
     {
         int job = (int)Singleton<HeroModel>.Instance.GetJob();
         int grade = mPropertyData.GetEquipMeta().Grade;
-        int level = (int)mPropertyData.GetChallengerAwakenStar();
+        int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
         // With no refine row at this star level, the change button is disabled even if a new set
         // exists.
@@ -735,12 +735,12 @@ public class ChallengerEquipRefineView : UISubViewBase
                 PerEntry entry = dicAttrData[(int)AttrType.Old][i];
                 // An entry's Key and Val together select the attribute row. Val is also shown as
                 // the row's level.
-                int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, (int)entry.Key, (int)entry.Val);
+                int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, entry.Key, entry.Val);
                 ChallengerEquipAttrDbMeta attrDbMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, attrDb, true) as ChallengerEquipAttrDbMeta;
 
                 PropData propData = new PropData();
 
-                int level = (int)entry.Val;
+                int level = entry.Val;
                 // Attribute is read as "propId:value". int.Parse throws if either part is not an
                 // integer.
                 string[] attribute = attrDbMeta.Attribute.Split(":");
@@ -748,8 +748,8 @@ public class ChallengerEquipRefineView : UISubViewBase
                 int value = int.Parse(attribute[1]);
                 AttributeDisplayMeta displayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, prop, true) as AttributeDisplayMeta;
 
-                propData.key = (int)entry.Key;
-                propData.value = (int)entry.Val;
+                propData.key = entry.Key;
+                propData.value = entry.Val;
                 propData.PropCode = prop;
                 propData.PropLv = level;
                 propData.PropName = displayMeta.Display;
@@ -765,19 +765,19 @@ public class ChallengerEquipRefineView : UISubViewBase
             for (int i = 0; i < dicAttrData[(int)AttrType.New].Count; i++)
             {
                 PerEntry entry = dicAttrData[(int)AttrType.New][i];
-                int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, (int)entry.Key, (int)entry.Val);
+                int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, entry.Key, entry.Val);
                 ChallengerEquipAttrDbMeta attrDbMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, attrDb, true) as ChallengerEquipAttrDbMeta;
 
                 PropData propData = new PropData();
 
-                int level = (int)entry.Val;
+                int level = entry.Val;
                 string[] attribute = attrDbMeta.Attribute.Split(":");
                 int prop = int.Parse(attribute[0]);
                 int value = int.Parse(attribute[1]);
                 AttributeDisplayMeta displayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, prop, true) as AttributeDisplayMeta;
 
-                propData.key = (int)entry.Key;
-                propData.value = (int)entry.Val;
+                propData.key = entry.Key;
+                propData.value = entry.Val;
                 propData.PropCode = prop;
                 propData.PropLv = level;
                 propData.PropName = displayMeta.Display;

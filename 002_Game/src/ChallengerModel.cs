@@ -139,7 +139,7 @@ public class ChallengerModel : Singleton<ChallengerModel>
     {
         for (int i = 0; i < _memberInfoList.Count; i++)
         {
-            if ((ulong)_memberInfoList[i].PlayerID == playerId)
+            if (_memberInfoList[i].PlayerID == playerId)
             {
                 return _memberInfoList[i].LifeCount > 0;
             }

@@ -110,7 +110,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
         }
 
         Singleton<ChallengerModel>.Instance.OnChallengerFortressSelectSafeRange(ack.X, ack.Y, ack.H,
-            ack.Range, (int)ack.BeginTime, ack.ActivityID);
+            ack.Range, ack.BeginTime, ack.ActivityID);
     }
 
     private void OnChallengerFortressSelectStageData(IMessage message)
@@ -120,7 +120,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
         {
             return;
         }
-        Singleton<ChallengerModel>.Instance.OnChallengerFortressSelectStageData(ack.Stage, ack.ActivityID, (int)ack.BeginTime);
+        Singleton<ChallengerModel>.Instance.OnChallengerFortressSelectStageData(ack.Stage, ack.ActivityID, ack.BeginTime);
     }
 
     void OnChallengerFortressCollect(IMessage message)
@@ -145,7 +145,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
             return;
         }
 
-        Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)ack.RetCode, "Challenger_Error{0}");
+        Singleton<ToolManager>.Instance.ShowGeneralErrorCode(ack.RetCode, "Challenger_Error{0}");
 
     }
 
@@ -288,7 +288,7 @@ public class ChallengerModule : Singleton<ChallengerModule>
             for (int i = 0; i < meta.CircleTimeNotice.Count; i++)
             {
                 // Entries are matched against the circle's own Stage, not ChallengerModel.Stage.
-                if (meta.CircleTimeNotice[i].type == (int)safeRangeData.Stage)
+                if (meta.CircleTimeNotice[i].type == safeRangeData.Stage)
                 {
                     int delta = curTime - meta.CircleTimeNotice[i].time;
                     // This is a three-second window. An entry with time 30 matches curTime 29, 30

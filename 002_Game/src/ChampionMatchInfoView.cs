@@ -170,7 +170,7 @@ public class ChampionMatchInfoView : UIViewBase
         var myTeamID = ChampionshipsModel.Instance.GetMyTeamId();
         // A team id of 0 means the player has no team, so neither side is highlighted.
         var isSelftTeamA = info != null && (myTeamID > 0) && (info.TeamA.Id == myTeamID);
-        UpdateTeamItem(team1, team1Result, team1State, info != null ? info.TeamA.Score : (uint)0, isSelftTeamA);
+        UpdateTeamItem(team1, team1Result, team1State, info != null ? info.TeamA.Score : 0, isSelftTeamA);
         if (info != null && info.TeamB.Id > 0)
         {
             team2.title = ChampionshipsModel.Instance.FormatTeamName(info.TeamB.Name);
@@ -190,7 +190,7 @@ public class ChampionMatchInfoView : UIViewBase
         }
 
         var isSelftTeamB = info != null && (myTeamID > 0) && (info.TeamB.Id == myTeamID);
-        UpdateTeamItem(team2, team2Result, team2State, info != null ? info.TeamB.Score : (uint)0, isSelftTeamB);
+        UpdateTeamItem(team2, team2Result, team2State, info != null ? info.TeamB.Score : 0, isSelftTeamB);
     }
 
     private void UpdateRound8()

@@ -177,7 +177,7 @@ public class ChampionshipsModel : Singleton<ChampionshipsModel>
             {
                 ChampionshipBattleInfo battleInfo = stageInfo.BattleList[j];
                 // If a stage appears twice, its battles merge by index and the later one wins.
-                _championshipStageInfo[(EnumChampionStage)stageInfo.Stage][(uint)battleInfo.Index] = battleInfo;
+                _championshipStageInfo[(EnumChampionStage)stageInfo.Stage][battleInfo.Index] = battleInfo;
                 //最后一个就是当前阶段的信息--后端规则
                 if (i == info.StageList.Count - 1)
                 {

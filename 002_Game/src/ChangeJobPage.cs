@@ -384,7 +384,7 @@ public class ChangeJobPage : UIViewBase
         _playerGuildInfo = GuildModel.Instance.GetMyInfo();
         // _playerGuildInfo must be fetched first, because ResetData reads it to decide edit
         // permission.
-        SetEventListItemCountAndRefresh((int?)null);
+        SetEventListItemCountAndRefresh(null);
 
         InitTitle();
     }
@@ -423,7 +423,7 @@ public class ChangeJobPage : UIViewBase
         // The cast selects the int? overload. Calling with an uncast argument from this object
         // overload would risk calling itself. This overload has the object signature used by the
         // member-change listener.
-        SetEventListItemCountAndRefresh((int?)null);
+        SetEventListItemCountAndRefresh(null);
     }
     // 重设列表数量并刷新
     private void SetEventListItemCountAndRefresh(int? num)

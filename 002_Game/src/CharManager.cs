@@ -1005,7 +1005,7 @@ public class CharManager : MonoSingleton<CharManager>
         }
 
         // Scale is stored in hundredths, so a value of 150 becomes 1.5.
-        CreateMapObstacle(pos, meta.Type, meta.Scale * 0.01f, (float)meta.Angle, size);
+        CreateMapObstacle(pos, meta.Type, meta.Scale * 0.01f, meta.Angle, size);
     }
 
     //创建地图障碍物

@@ -329,7 +329,7 @@ public class CharModel : Singleton<CharModel>
         if (!MonoSingleton<UIMgr>.Instance.PanelIsShow(UIDefine.ReliveAutoView))
         {
             // A zero or negative delay in the proto skips the countdown view and revives at once.
-            if ((int)heroDieData.Proto.Time > 0)
+            if (heroDieData.Proto.Time > 0)
             {
                 MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.ReliveAutoView);
             }
@@ -553,8 +553,8 @@ public class HeroDieData
             this.PenaltyTime = Singleton<HeroModel>.Instance.GetPenaltyTime();
             this.PenaltyEndTime = Singleton<HeroModel>.Instance.GetPenaltyTime() + Singleton<TimeManager>.Instance.ServerTimeSecInt;
 
-            this.AutoReliveTime = (int)this.Proto.Time;
-            this.AutoReliveEndTime = (int)this.Proto.Time + Singleton<TimeManager>.Instance.ServerTimeSecInt;
+            this.AutoReliveTime = Proto.Time;
+            this.AutoReliveEndTime = Proto.Time + Singleton<TimeManager>.Instance.ServerTimeSecInt;
             this.KillerID = this.Proto.KillerID;
             if (this.KillerID == 0)
             {

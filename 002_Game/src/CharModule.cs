@@ -83,7 +83,7 @@ public class CharModule : Singleton<CharModule>
     private void OnNameColor(IMessage message)
     {
         ObjNameColor proto = message as ObjNameColor;
-        Entity entity = CharManager.Instance.GetAgentByObjId((uint)proto.ObjID);
+        Entity entity = CharManager.Instance.GetAgentByObjId(proto.ObjID);
         if (entity == null)
         {
             return;
@@ -191,7 +191,7 @@ public class CharModule : Singleton<CharModule>
             {
                 MonoSingleton<UIMgr>.Instance.HidePanel(UIDefine.MapView);
 
-                ConveyMeta move_meta = (ConveyMeta)Singleton<DaoManager>.Instance.Query(DBName.ConveyDB, (int)proto.TransID) as ConveyMeta;
+                ConveyMeta move_meta = (ConveyMeta)Singleton<DaoManager>.Instance.Query(DBName.ConveyDB, (int)proto.TransID);
                 if (move_meta != null)
                 {
                     MonoSingleton<CharManager>.Instance.GetHeroAgent()?.SetAngleY(move_meta.Direction);
@@ -1242,7 +1242,7 @@ public class CharModule : Singleton<CharModule>
         if (!beHiter.IsHide() && (attacker == null || !attacker.IsHide()))
         {
             int addHurtCount = 1;
-            beHiter.GetComponent<ComChar>().OnBeHit((int)hurt.HpMp.SkillID, addHurtCount);
+            beHiter.GetComponent<ComChar>().OnBeHit(hurt.HpMp.SkillID, addHurtCount);
         }
 
         //屏幕震动

@@ -604,7 +604,7 @@ public class ChatModule : Singleton<ChatModule>
             break;
           case 501:
             var targetaspect = 1920.0f / 1080.0f;//1.7777778f
-            var windowaspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+            var windowaspect = Screen.width / (float)UnityEngine.Screen.height;
             // Keeps the window's aspect ratio and fits it to 1080 lines high or 1920 columns wide.
             // For example, a 2400x1000 window (aspect 2.4) becomes 2592x1080.
             if (windowaspect > targetaspect) {

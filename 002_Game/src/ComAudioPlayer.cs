@@ -94,7 +94,7 @@ public class ComAudioPlayer : ComBase
                        var moveComponent = _agent.GetComponent<ComMove>();
                        // Any other action stops the following loop only when ComMove exists and is
                        // disabled. A missing ComMove leaves the loop playing.
-                       if (moveComponent?.isEnable==false&& (Object)_audioEffect !=null)
+                       if (moveComponent?.isEnable==false&& _audioEffect != null)
                        {
                            
                            _audioEffect.StopLoop();

@@ -213,7 +213,7 @@ public class ComChar : ComBase
             result = "E24535";
         }
         // 行会颜色 
-        else if (!_agent.isHero && Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend((uint) _agent.GetPlayerData().GetUnionId()))
+        else if (!_agent.isHero && Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend(_agent.GetPlayerData().GetUnionId()))
         {
             result = "52a1ff";
         }

@@ -250,7 +250,7 @@ public class ComDrop : ComChar
             return true;
         }
 
-        if (privilege > 0 && num * num + num2 * num2 + num3 * num3 < (float)(num4 * num4))
+        if (privilege > 0 && num * num + num2 * num2 + num3 * num3 < num4 * num4)
         {
             return true;
         }

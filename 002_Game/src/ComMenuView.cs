@@ -654,8 +654,8 @@ public class ComMenuView
             _custom.text = "";
             _custom.visible = false;
         }
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.RunCheckPower);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.RunCheckPower2);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.RunCheckPower);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.RunCheckPower2);
         if (_funMeta.FunctionId == EnumFunctionId.Tower)
         {
             _custom.text = Singleton<DungeonModel>.Instance.GetTowerExpDes();
@@ -1117,7 +1117,7 @@ public class ComMenuView
         }
         else
         {
-            _timer = Singleton<TimeManager>.Instance.StartTimer( (int)openTime - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1, OnTimer);
+            _timer = Singleton<TimeManager>.Instance.StartTimer(openTime - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1, OnTimer);
             _custom.visible = true;
         }
     }

@@ -90,15 +90,15 @@ public class ComNpc : ComChar
 
     public override string GetName()
     {
-        return (_npcListMeta as NpcListMeta).NpcName;
+        return _npcListMeta.NpcName;
     }
     public EnumNpcType GetNpcType()
     {
-        return (_npcListMeta as NpcListMeta).NpcType;
+        return _npcListMeta.NpcType;
     }
     public string GetNpcScript()
     {
-        return (_npcListMeta as NpcListMeta).Script;
+        return _npcListMeta.Script;
     }
     public override Vector3 GetLightRot()
     {
@@ -106,12 +106,12 @@ public class ComNpc : ComChar
     }
     public string GetNpcTop()
     {
-        return (_npcListMeta as NpcListMeta).NpcTop;
+        return _npcListMeta.NpcTop;
     }
 
     public string GetNpcClientParam()
     {
-        return (_npcListMeta as NpcListMeta).ClientParam;
+        return _npcListMeta.ClientParam;
     }
     public override string GetHeadPath()
     {
@@ -149,7 +149,7 @@ public class ComNpc : ComChar
 
     public void InitScale()
     {
-        float scale = (_npcListMeta as NpcListMeta).ApprScale;
+        float scale = _npcListMeta.ApprScale;
         metaSize.Set(scale, scale, scale);
         _agent.SetScale(metaSize);
     }

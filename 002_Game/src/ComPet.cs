@@ -124,7 +124,7 @@ public class ComPet : ComChar
         {
             return;
         }
-        float scale =(_petMeta as PetMeta).ApprScale;
+        float scale =_petMeta.ApprScale;
         metaSize.Set(scale, scale, scale);
         _agent.SetScale(metaSize);
     }
@@ -132,7 +132,7 @@ public class ComPet : ComChar
 
     public override void InitUIScale()
     {
-        float scale = (_petMeta as PetMeta).ApprScaleUI;
+        float scale = _petMeta.ApprScaleUI;
         metaSize.Set(scale, scale, scale);
         _agent.SetScale(metaSize);
     }

@@ -212,7 +212,7 @@ public class ComPlayer : ComChar
         {
             return true;
         }
-        if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend((uint)_agent.GetPlayerData().GetUnionId()))
+        if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend(_agent.GetPlayerData().GetUnionId()))
         {
             return false;
         }
@@ -256,7 +256,7 @@ public class ComPlayer : ComChar
         {
             return true;
         }
-        if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend((uint)_agent.GetPlayerData().GetUnionId()))
+        if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend(_agent.GetPlayerData().GetUnionId()))
         {
             return false;
         }

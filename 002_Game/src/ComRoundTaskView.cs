@@ -210,7 +210,7 @@ public class ComRoundTaskView : UIViewBase
             curProg = mTaskData.rollId - 1;
         }
         mTaskProcess.value = curProg;
-        mProcessNum.text = Math.Min(curProg, 10).ToString() + "/" + ((int)10).ToString();
+        mProcessNum.text = Math.Min(curProg, 10).ToString() + "/" + 10.ToString();
 
         // The claimed marker shows once all 10 steps are done.
         mIsGet.visible = curProg >= 10;

@@ -50,7 +50,7 @@ public class CommonEquipCom : GButton
     {
         base.ConstructFromXML(xml);
         _itemCom = GetChild("com_item").asCom as CommonItemCom;
-        _itemCom.SetBgType((int)ItemBgType.ItemBg_Bg1);
+        _itemCom.SetBgType(ItemBgType.ItemBg_Bg1);
         _bg = GetChild("bg");
         _posIcon = GetChild("posIcon").asLoader;
         _equipName = GetChild("equipName").asTextField;

@@ -50,7 +50,7 @@ public class ComposeModule : Singleton<ComposeModule>
 
         // UpdateRedPoint becomes the compose red-dot function, so RedManager refreshes can rebuild
         // _dictRedState.
-        Singleton<RedManager>.Instance.AddRedPointFun((int) EnumRedType.Compose, UpdateRedPoint, EnumFunctionId.Compose);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.Compose, UpdateRedPoint, EnumFunctionId.Compose);
 
         InitData();
     }
@@ -58,7 +58,7 @@ public class ComposeModule : Singleton<ComposeModule>
     private void OnDayChange(object obj)
     {
         composeCountDict.Clear();
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.Compose);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.Compose);
     }
 
     /// <summary>
@@ -84,8 +84,8 @@ public class ComposeModule : Singleton<ComposeModule>
             updateLevel.Add(meta.Level);
         }
         // Every cost item id and unlock level is handed to RedManager under the compose red type.
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.Compose, updateItemIds);
-        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels((int)EnumRedType.Compose, updateLevel);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.Compose, updateItemIds);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(EnumRedType.Compose, updateLevel);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ public class ComposeModule : Singleton<ComposeModule>
             }
         }
         
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.Compose);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.Compose);
     }
 
     /// <summary>
@@ -404,7 +404,7 @@ public class ComposeModule : Singleton<ComposeModule>
             if (state == EComposeRedState.Add || state == EComposeRedState.Make)
             {
                 _dictRedState[composeId] = EComposeRedState.Read;
-                Singleton<RedManager>.Instance.UpdateRedType((int) EnumRedType.Compose);
+                Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.Compose);
             }
         }
     }

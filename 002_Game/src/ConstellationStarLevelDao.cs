@@ -63,7 +63,7 @@ public class ConstellationStarLevelDao : DaoBase
         // row matches.
         foreach (var item in _dictData.Values)
         {
-            ConstellationStarLevelMeta meta = item as ConstellationStarLevelMeta;
+            ConstellationStarLevelMeta meta = item;
             if (meta.ConstellationType == constellationType && meta.StarIndex == starIndex && meta.StarLevel == starLevel)
             {
                 return meta.StarUpCost;
@@ -77,7 +77,7 @@ public class ConstellationStarLevelDao : DaoBase
         // Same scan as GetStarUpCost. An empty string means no matching row.
         foreach (var item in _dictData.Values)
         {
-            ConstellationStarLevelMeta meta = item as ConstellationStarLevelMeta;
+            ConstellationStarLevelMeta meta = item;
             if (meta.ConstellationType == constellationType && meta.StarIndex == starIndex && meta.StarLevel == starLevel)
             {
                 return meta.AddProperty;
@@ -91,7 +91,7 @@ public class ConstellationStarLevelDao : DaoBase
         List<ConstellationStarLevelMeta> resultMetas = new List<ConstellationStarLevelMeta>();
         foreach (var item in _dictData.Values)
         {
-            ConstellationStarLevelMeta meta = item as ConstellationStarLevelMeta;
+            ConstellationStarLevelMeta meta = item;
             if (meta.ConstellationType == constellationId)
             {
                 resultMetas.Add(meta);

@@ -157,7 +157,7 @@ public class CreateRoleView : UIPanelBase
         _isLoadingRole = true;
         _isInTryOn = false;
         _entities = InitRoleList();
-        UpdateUI((int)0);
+        UpdateUI(0);
     }
 
     private List<Entity> InitRoleList()
@@ -515,7 +515,7 @@ public class CreateRoleView : UIPanelBase
             CharacterCreationMeta meta = DaoManager.Instance.Query(DBName.CharacterCreationDB, characterId) as CharacterCreationMeta;
             if (meta != null)
             {
-                int k = (int)0;
+                int k = 0;
                 // Skips positions beyond the number of models that were created.
                 if (_entities.Count >= i)
                 {

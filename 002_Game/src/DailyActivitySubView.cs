@@ -234,7 +234,7 @@ public class DailyActivitySubView : UISubViewBase
 
         // The casts avoid integer division, which would give 0 below the maximum. For example, 45
         // of 60 gives 0.75.
-        processBar.fillAmount = (float)_curProcess / (float)_maxProcess;
+        processBar.fillAmount = _curProcess / (float)_maxProcess;
 
         // Setting numItems re-runs OnActivityRenderer. ScrollToView(0) is skipped for an empty
         // list because row 0 would not exist.

@@ -53,7 +53,7 @@ public class DailyChargeDao : DaoBase
         int serverWeeNum = Singleton<SeasonModel>.Instance.GetCurSeason();
         foreach (var item in _dictData.Values)
         {
-            meta = item as DailyChargeMeta;
+            meta = item;
             var flag = false;
             if (meta.timetype == EnumTimeType.OpenServerDay || meta.timetype == EnumTimeType.ServerDayRange)
             {

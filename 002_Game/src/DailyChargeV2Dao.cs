@@ -54,7 +54,7 @@ public class DailyChargeV2Dao : DaoBase
         int serverOpenTime = TimeManager.Instance.GetServerOpenDayTime();
         foreach (var item in _dictData.Values)
         {
-            meta = item as DailyChargeV2Meta;
+            meta = item;
             //检查赛季范围
             if (!meta.SeasonRange.Contains(serverWeeNum))
                 continue;

@@ -52,7 +52,7 @@ public class DailyGiftDao : DaoBase
         var serverNum = Singleton<SeasonModel>.Instance.GetCurSeason();
         foreach (var item in _dictData.Values)
         {
-            meta = item as DailyGiftMeta;
+            meta = item;
             var flag = false;
             if (meta.timetype == EnumTimeType.OpenServerDay || meta.timetype == EnumTimeType.ServerDayRange)
             {

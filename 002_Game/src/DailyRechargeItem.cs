@@ -47,7 +47,7 @@ public class DailyRechargeItem
         ItemInfo itemInfo = rewardCfgs[index];
         var item = go as CommonItemCom;
         item.SetData(itemInfo.itemId, itemInfo.itemCount, false, true, false);
-        ((CommonItemCom)item).AddClickShowTip();
+        item.AddClickShowTip();
     }
 
 	public void SetData(int index, DailyChargeMeta dailyChargeMeta)

@@ -76,7 +76,7 @@ public class DragonClawDao : DaoBase
         Dictionary<int, int> dic = new Dictionary<int, int>();
         foreach (var item in _dictData.Values)
         {
-            DragonClawMeta meta = item as DragonClawMeta;
+            DragonClawMeta meta = item;
             if (meta.ItemIdx == itemIdx && meta.Level == level)
             {
                 // AddAttribute reads "id:value|id:value", e.g. "1:50|3:20" gives {1:50, 3:20}. A
@@ -108,7 +108,7 @@ public class DragonClawDao : DaoBase
         int level = 0;
         foreach (var item in _dictData.Values)
         {
-            DragonClawMeta meta = item as DragonClawMeta;
+            DragonClawMeta meta = item;
             if (meta.ItemIdx == itemIdx)
             {
                 level += 1;

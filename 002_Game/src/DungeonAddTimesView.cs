@@ -19,7 +19,7 @@ public class DungeonAddTimesView : UIPanelBase
         _comNumControl = new CommonNumberControlCom(_uiMid.com, OnNumChange);
         _uiMid.quxiao.onClick.Add(() => { Hide(); });
         _uiMid.queding.onClick.Add(OnClickConfirm);
-        ((GComponent)_uiMid.labHasNum).GetChild("icon").asLoader.onClick.Add(() => { Singleton<ToolManager>.Instance.ShowItemTip(_itemMeta.ItemIdx); });
+        _uiMid.labHasNum.GetChild("icon").asLoader.onClick.Add(() => { Singleton<ToolManager>.Instance.ShowItemTip(_itemMeta.ItemIdx); });
     }
 
     private void OnClickConfirm(EventContext context)

@@ -68,9 +68,9 @@ public class DungeonDetailView : UIPanelBase
         _btnOk.onClick.Set(BtnCommonTipConfirm);
         _btnCancel.onClick.Set(BtnCommonTipClose);
 
-        _txtRewardCount = ((GComponent)_uiMid.labRewardTimes).GetChild("txtRewardCount").asTextField;
-        _txtPRewardCount = ((GComponent)_uiMid.labRewardTimes).GetChild("txtPRewardCount").asTextField;
-        _btnAdd = ((GComponent)_uiMid.labRewardTimes).GetChild("btnAdd").asButton;
+        _txtRewardCount = _uiMid.labRewardTimes.GetChild("txtRewardCount").asTextField;
+        _txtPRewardCount = _uiMid.labRewardTimes.GetChild("txtPRewardCount").asTextField;
+        _btnAdd = _uiMid.labRewardTimes.GetChild("btnAdd").asButton;
         _btnAdd.onClick.Add(OnClickAdd);
     }
 

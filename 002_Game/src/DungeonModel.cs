@@ -875,7 +875,7 @@ public class DungeonModel : Singleton<DungeonModel>
 		}
 
 		parm.hurtList = hurtList;
-		parm.showFirstKill = (int)proto.IsFirstFinish;
+		parm.showFirstKill = proto.IsFirstFinish;
 		parm.isGuildDungeon = 0;
 		parm.time = TimeManager.Instance.ServerTimeSecInt;
 		parm.dupName = curDungeonMeta.Title;
@@ -912,7 +912,7 @@ public class DungeonModel : Singleton<DungeonModel>
 				else if (_curDungeonMeta.Type == EnumDungeonType.TerritoryKaiHuang && proto.TerritoryId > 0)
 				{
 					var sessionId = Singleton<SeasonModel>.Instance.GetCurSeason();
-					long key = TerritoryDao.ConvertKey(sessionId, (int)proto.TerritoryId);
+					long key = TerritoryDao.ConvertKey(sessionId, proto.TerritoryId);
 					TerritoryMeta terrMeta = Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, key) as TerritoryMeta;
 					if (terrMeta == null)
 						return;

@@ -59,7 +59,7 @@ public class DungeonRecordView : UIPanelBase
             _uiMid.txtDungeonName.text = string.Format("{0}:{1}", name1, meta.Title);
         }
         // Time arrives in milliseconds, e.g. 95000 shows as 95 seconds.
-        _uiMid.txtTime.text = LanguageManager.GetFormat("DungeonRecord_1", Singleton<TimeManager>.Instance.ConvertSecToTimeStr((int)_proto.Time / 1000));
+        _uiMid.txtTime.text = LanguageManager.GetFormat("DungeonRecord_1", Singleton<TimeManager>.Instance.ConvertSecToTimeStr(_proto.Time / 1000));
         _uiMid.listRank.numItems = _proto.HurtList.Count;
     }
 

@@ -144,7 +144,7 @@ public class EMailModule : Singleton<EMailModule>
             {
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_MAIL_LIST, MailOpt.onLine);
             }
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.Mail);
+            Singleton<RedManager>.Instance.UpdateRedType(RedDotType.Mail);
         }
     }
 
@@ -215,7 +215,7 @@ public class EMailModule : Singleton<EMailModule>
 
             }
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NET_MAIL_INFO, data);
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.Mail);
+            Singleton<RedManager>.Instance.UpdateRedType(RedDotType.Mail);
         }
     }
 
@@ -239,7 +239,7 @@ public class EMailModule : Singleton<EMailModule>
                 }
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NET_MAIL_DRAW, cmd.MailId);
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_MAIL_LIST,MailOpt.Updata);
-                Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.Mail);
+                Singleton<RedManager>.Instance.UpdateRedType(RedDotType.Mail);
             }
             else
             {
@@ -266,7 +266,7 @@ public class EMailModule : Singleton<EMailModule>
                 _mailIds.Add(cmd.RowID);
             }
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_MAIL_LIST, MailOpt.Add);
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.Mail);
+            Singleton<RedManager>.Instance.UpdateRedType(RedDotType.Mail);
         }
 
     }

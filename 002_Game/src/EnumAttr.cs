@@ -1,6 +1,6 @@
 public enum EnumAttr
 {
-    MilitaryRankLv = (int)PropCode.Attr_MilitaryRankLevel,
-    SkillExp = (int)PropCode.Attr_PassiveSkillExp,
+    MilitaryRankLv = PropCode.Attr_MilitaryRankLevel,
+    SkillExp = PropCode.Attr_PassiveSkillExp,
     CountSign = 2,
 }

@@ -10,5 +10,5 @@ public enum EnumDungeonType
     TaskDup = 7,
     Normal = 8,
     // MainView compares it with DungeonModel.GetDungeonType(), the dungeon's sub type (DmTab).
-    Epic = (int)EnumDungeonSubType.EpicDungeon,
+    Epic = EnumDungeonSubType.EpicDungeon,
 }

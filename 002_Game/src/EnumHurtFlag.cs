@@ -3,5 +3,5 @@
 /// </summary>
 public enum EnumHurtFlag
 {
-    Critical = (int)AttrEnum.AE_Critical,
+    Critical = AttrEnum.AE_Critical,
 }

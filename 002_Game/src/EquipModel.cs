@@ -316,7 +316,7 @@ public class EquipModel : Singleton<EquipModel>
                     int temp;
                     if (attrScoreData.JobScore.TryGetValue(job, out temp))
                     {
-                        score += temp * 0.0001f * (int)System.Math.Ceiling((double)((int)val * per));
+                        score += temp * 0.0001f * (int)System.Math.Ceiling((double)(val * per));
                     }
                 }
             }

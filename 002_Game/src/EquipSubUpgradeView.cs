@@ -616,7 +616,7 @@ public class EquipSubUpgradeView : UISubViewBase
 
         if (this.mSelectEquipData != null)
         {
-            mCommonItemCom.SetData((int)mSelectEquipData.GetItemId());
+            mCommonItemCom.SetData(mSelectEquipData.GetItemId());
             mCommonItemCom.SetCountText(this.mSelectIndexs.Count.ToString());
             addImg.visible = false;
         }

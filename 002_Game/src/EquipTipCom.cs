@@ -133,25 +133,25 @@ public class EquipTipCom
 		_posName = _root.GetChild("posName").asTextField;
 		_imgQuality2 = _root.GetChild("imgQuality2").asLoader;
 		_infoLabel = _root.GetChild("infoLabel").asLabel;
-		_infoLabelTitle = ((GComponent)_infoLabel).GetChild("title").asRichTextField;
+		_infoLabelTitle = _infoLabel.GetChild("title").asRichTextField;
 		_itemCom = _root.GetChild("equipCom") as CommonItemCom;
 		_btnGroup = _root.GetChild("btnGroup").asCom;
 		_btnList = _btnGroup.GetChild("btnlist").asList;
-		_btnEquip = ((GComponent)_btnList).GetChild("btnEquip").asButton;
-		((GObject)_btnEquip).onClick.Set(OnClickEquip);
-		_btnUnEquip = ((GComponent)_btnList).GetChild("btnUnEquip").asButton;
-		((GObject)_btnUnEquip).onClick.Set(OnClickUnEquip);
-		_btnFeed = ((GComponent)_btnList).GetChild("btnFeed").asButton;
-		((GObject)_btnFeed).onClick.Set(OnClickFoster);
-		_btnResolve = ((GComponent)_btnList).GetChild("btnResolve").asButton;
-		((GObject)_btnResolve).onClick.Set(OnClickResolve);
-		_btnToStorage = ((GComponent)_btnList).GetChild("btnToStorage").asButton;
-		((GObject)_btnToStorage).onClick.Set(OnClickToStorage);
-		_btnToBag = ((GComponent)_btnList).GetChild("btnToBag").asButton;
-		((GObject)_btnToBag).onClick.Set(OnClickToBag);
+		_btnEquip = _btnList.GetChild("btnEquip").asButton;
+        _btnEquip.onClick.Set(OnClickEquip);
+		_btnUnEquip = _btnList.GetChild("btnUnEquip").asButton;
+        _btnUnEquip.onClick.Set(OnClickUnEquip);
+		_btnFeed = _btnList.GetChild("btnFeed").asButton;
+        _btnFeed.onClick.Set(OnClickFoster);
+		_btnResolve = _btnList.GetChild("btnResolve").asButton;
+        _btnResolve.onClick.Set(OnClickResolve);
+		_btnToStorage = _btnList.GetChild("btnToStorage").asButton;
+        _btnToStorage.onClick.Set(OnClickToStorage);
+		_btnToBag = _btnList.GetChild("btnToBag").asButton;
+        _btnToBag.onClick.Set(OnClickToBag);
 		_btnLock = _root.GetChild("btnLock").asButton;
-		((GObject)_btnLock).onClick.Set((EventCallback0)OnClickBtnLock);
-		_cLock = ((GComponent)_btnLock).GetController("clock");
+        _btnLock.onClick.Set(OnClickBtnLock);
+		_cLock = _btnLock.GetController("clock");
 		_ctTips = _root.GetController("ctTips");
 		_currentUp = _root.GetChild("currentUp").asLoader;
 		_maxUp = _root.GetChild("maxUp").asLoader;
@@ -209,13 +209,13 @@ public class EquipTipCom
 					if (attributeDisplayMeta.PercentDisplay == 0)
 					{
 						// Percent of the maximum, truncated: 30 of 120 shows 25%.
-						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, goldEquipAwakePropData.PropNowVal, (int)((float)goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
+						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, goldEquipAwakePropData.PropNowVal, (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
 					}
 					else
 					{
 						// When percent display is on, the value is divided by Rules and rounded to
 						// two places: 1234 with Rules 100 shows 12.34.
-						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, MathF.Round((float)goldEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2), (int)((float)goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
+						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, MathF.Round(goldEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2), (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
 					}
 				}
 				text += text2 + "[/color]";
@@ -247,11 +247,11 @@ public class EquipTipCom
 					AttributeDisplayMeta attributeDisplayMeta2 = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, challengerEquipAwakePropData.PropCode) as AttributeDisplayMeta;
 					if (attributeDisplayMeta2.PercentDisplay == 0)
 					{
-						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, challengerEquipAwakePropData.PropNowVal, (int)((float)challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
+						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, challengerEquipAwakePropData.PropNowVal, (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
 					}
 					else
 					{
-						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, MathF.Round((float)challengerEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta2.Rules, 2), (int)((float)challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
+						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, MathF.Round(challengerEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta2.Rules, 2), (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
 					}
 				}
 				text3 += text4 + "[/color]";
@@ -526,7 +526,7 @@ public class EquipTipCom
 			// When this piece's best score beats the worn one but its current score does not, it
 			// is equipped only if it is of higher quality. Equal quality asks for confirmation
 			// first, and lower quality sends nothing.
-			if (_itemPropertyData.GetEquipMaxScore() > num6 && (double)equipScore2 < num6)
+			if (_itemPropertyData.GetEquipMaxScore() > num6 && equipScore2 < num6)
 			{
 				if (_compareData.GetItemMeta().Quality == _itemPropertyData.GetItemMeta().Quality)
 				{
@@ -1609,7 +1609,7 @@ public class EquipTipCom
 				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, num5);
 				// Shows the current value as a whole percent of the value at LvMax, truncated: 30
 				// of 40 shows 75%.
-				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)((float)num5 / (float)num6 * 100f)}%)[/color]");
+				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(num5 / (float)num6 * 100f)}%)[/color]");
 			}
 			else if (k == count)
 			{
@@ -1690,7 +1690,7 @@ public class EquipTipCom
 				int num4 = int.Parse(array2[1]);
 				AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, (int)propCode) as AttributeDisplayMeta;
 				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, num3);
-				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)((float)num3 / (float)num4 * 100f)}%)[/color]");
+				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(num3 / (float)num4 * 100f)}%)[/color]");
 			}
 			else if (j == count)
 			{
@@ -1714,14 +1714,14 @@ public class EquipTipCom
 		_infosSb.AppendLine(stringBuilder.ToString());
 		foreach (KeyValuePair<int, PerEntry> item in challengerEquipRefineOldAttrData)
 		{
-			int id = ChallengerEquipAttrDbDao.ConvertId(2, (int)item.Value.Key, (int)item.Value.Val);
+			int id = ChallengerEquipAttrDbDao.ConvertId(2, item.Value.Key, item.Value.Val);
 			string[] array = (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta).Attribute.Split(":");
 			int key = int.Parse(array[0]);
 			int value = int.Parse(array[1]);
 			AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, key) as AttributeDisplayMeta;
 			string display = attributeDisplayMeta.Display;
 			string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(attributeDisplayMeta.Attribute, value);
-			int val = (int)item.Value.Val;
+			int val = item.Value.Val;
 			if (val > 6)
 			{
 				_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag("ui://Tips/icon_ds") + "  [color=#DE9A49]" + display + ":[/color]  " + propValueById);

@@ -183,7 +183,7 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
         if (newSevenDayCurDay == 0) return showRedPoint;
         for (int i = 0; i < newSevenDayRechargeList.Count; i++)
         {
-            NewSevenDayRecharge meta = newSevenDayRechargeList[i] as NewSevenDayRecharge;
+            NewSevenDayRecharge meta = newSevenDayRechargeList[i];
             if (meta.Day == newSevenDayCurDay && meta.State == 1)
             {
                 showRedPoint = true;

@@ -46,7 +46,7 @@ public class FestivalDailyGiftDao : DaoBase
         int curSeason = SeasonModel.Instance.GetCurSeason();
         foreach (var meta in _dictData.Values)
         {
-            giftMeta = meta as FestivalDailyGiftMeta;
+            giftMeta = meta;
             bool fastServer = false;
             // Gifts timed by open-server day or server day range are skipped whenever the current
             // season is past 1.

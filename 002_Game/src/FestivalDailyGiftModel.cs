@@ -16,7 +16,7 @@ public class FestivalDailyGiftModel : Singleton<FestivalDailyGiftModel>
 
     public override void Init()
     {
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.FestivalDairyGift, CheckRed, EnumFunctionId.FestivalDailyGift);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.FestivalDairyGift, CheckRed, EnumFunctionId.FestivalDailyGift);
     }
 
     public void Clear()
@@ -57,7 +57,7 @@ public class FestivalDailyGiftModel : Singleton<FestivalDailyGiftModel>
         }
 
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FestivalDailyGiftChange);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalDairyGift);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalDairyGift);
     }
 
     public void OnDailyGiftReward(NetCmd.DailyGifts proto)

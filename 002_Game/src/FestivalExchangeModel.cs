@@ -34,9 +34,9 @@ public class FestivalExchangeModel : Singleton<FestivalExchangeModel> {
             ids.Add(showItemIdList[i]);
         }
 
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.FestivalExchangeNormal, ids);
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.FestivalExchangeShop, ids);
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.FestivalExchangeTimed, ids);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.FestivalExchangeNormal, ids);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.FestivalExchangeShop, ids);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.FestivalExchangeTimed, ids);
 
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnBagInit, OnUpdateForItem);
 
@@ -48,9 +48,9 @@ public class FestivalExchangeModel : Singleton<FestivalExchangeModel> {
     }
     private void OnUpdateForItem(object obj)
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeNormal);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeShop);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeTimed);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeNormal);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeShop);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeTimed);
     }
 
     public List<IMeta> GetAllOpenMetas(EnumFestivalExchangeType type)
@@ -287,9 +287,9 @@ public class FestivalExchangeModel : Singleton<FestivalExchangeModel> {
             // Add throws if the same NID appears twice in one message.
             _dicInfo.Add(info.NID, info);
         }
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeNormal);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeShop);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalExchangeTimed);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeNormal);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeShop);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalExchangeTimed);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FestivalExchangeDataChanged);
     }
 

@@ -126,7 +126,7 @@ public class FestivalExchangeView : UIPanelBase {
         Singleton<RedManager>.Instance.SetBtnRedPointState(btnGet, isCanDo);
 
         // 点击兑换中
-        ((FairyGUI.GObject)btnGet).onClick.Set(() => {
+        btnGet.onClick.Set(() => {
             if (isMaxCount) {
                 Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("FestivalExchange_3"));
                 return;

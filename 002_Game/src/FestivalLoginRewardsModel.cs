@@ -184,7 +184,7 @@ public class FestivalLoginRewardsModel : Singleton<FestivalLoginRewardsModel>
                 }
             }
         }
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.FestivalLoginRewards);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.FestivalLoginRewards);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.FestivalLoginRewardsDataChanged);
 
     }

@@ -94,8 +94,8 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
 
         // FragmentInlay is tied to the FragmentInlayAdd function id, while FragmentInlayAdd is
         // registered with None.
-        Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.FragmentInlay, GetFragmentInlayRedDot, EnumFunctionId.FragmentInlayAdd);
-        Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.FragmentInlayAdd, GetFragmentInlayAddRedDot, EnumFunctionId.None);
+        Singleton<RedManager>.Instance.AddRedPointFun(RedType.FragmentInlay, GetFragmentInlayRedDot, EnumFunctionId.FragmentInlayAdd);
+        Singleton<RedManager>.Instance.AddRedPointFun(RedType.FragmentInlayAdd, GetFragmentInlayAddRedDot, EnumFunctionId.None);
     }
 
     public void Clear()
@@ -343,7 +343,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         {
             List<ItemInfo> ls = new List<ItemInfo>()
             {
-                new ItemInfo((int)data.GetItemIdx, 1)
+                new ItemInfo(data.GetItemIdx, 1)
             };
             Singleton<ToolManager>.Instance.ShowItemReward(ls);
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("FragmentInlayText_33"));
@@ -353,7 +353,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         {
             List<ItemInfo> ls = new List<ItemInfo>()
             {
-                new ItemInfo((int)data.RetItemIdx, 1)
+                new ItemInfo(data.RetItemIdx, 1)
             };
             Singleton<ToolManager>.Instance.ShowItemReward(ls);
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("FragmentInlayText_34"));
@@ -1020,7 +1020,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     public void SetBagItemProp(NetCmd.ObjProperty objProp)
     {
         // ObjID is cast to uint to match the bag's key type.
-        ItemPropertyData data = GetItemPropertyDataInBagByObjId((uint)objProp.ObjID);
+        ItemPropertyData data = GetItemPropertyDataInBagByObjId(objProp.ObjID);
         if (null != data)
         {
             data.UpdateProperties(objProp.Objprops);
@@ -1106,7 +1106,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     }
     public void UpdateFragmentInlayRedDot()
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.FragmentInlay);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.FragmentInlay);
     }
 
     public bool GetFragmentInlayAddRedDot()
@@ -1140,7 +1140,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     }
     public void UpdateFragmentInlayAddRedDot()
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.FragmentInlayAdd);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.FragmentInlayAdd);
     }
 
     // 检测碎片是否满足镶嵌的条件

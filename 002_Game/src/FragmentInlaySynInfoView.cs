@@ -102,7 +102,7 @@ public class FragmentInlaySynInfoView : UIPanelBase
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemID) as ItemMeta;
             // Truncates, not rounds, to two decimals: weights 1 and 2 (sum 3) give 3333.33 -> 3333
             // -> 33.33%, so shown chances can total under 100%.
-            decimal protDig = Math.Truncate((decimal)itemPro / (decimal)sumValue * 100 * 100) / 100;
+            decimal protDig = Math.Truncate(itemPro / (decimal)sumValue * 100 * 100) / 100;
             digSum += protDig;
             ItemProData itemProData = new ItemProData()
             {

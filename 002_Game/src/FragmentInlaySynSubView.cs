@@ -620,7 +620,7 @@ public class FragmentInlaySynSubView : UISubViewBase
             if (_dicMaterialItemInfo.TryGetValue(kvp.Key, out var value))
             {
                 kvp.Value.SetAdd(false);
-                kvp.Value.SetData(value.itemId, (int)value.itemCount, false, true, false);
+                kvp.Value.SetData(value.itemId, value.itemCount, false, true, false);
                 kvp.Value.UpdateItemLock();
             }
             else

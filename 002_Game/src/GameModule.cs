@@ -196,7 +196,7 @@ public class GameModule : Singleton<GameModule>
         {
             // Server indices are 0-based and channels are numbered from 1: GsIdx 0 becomes channel
             // 1.
-            channelList.Add(new ChannelData((int)item.GsIdx + 1, (EnumGsState)item.Status));
+            channelList.Add(new ChannelData(item.GsIdx + 1, (EnumGsState)item.Status));
         }
 
         // Replaced, not merged, since each notice carries the full list.
@@ -341,7 +341,7 @@ public class GameModule : Singleton<GameModule>
         SelfDefData ackMsg = message as SelfDefData;
         if(ackMsg.Result != 0)
         {
-            Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)ackMsg.Result);
+            Singleton<ToolManager>.Instance.ShowGeneralErrorCode(ackMsg.Result);
         }
     }
 

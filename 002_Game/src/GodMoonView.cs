@@ -361,7 +361,7 @@ public class GodMoonView : UIPanelBase {
 
     public override void OnUpdate() {
         int endSec = Singleton<RechargeModule>.Instance.GetWeekExtractCloseTime();
-        int curSec = (int)Singleton<TimeManager>.Instance.ServerTimeSecInt;
+        int curSec = Singleton<TimeManager>.Instance.ServerTimeSecInt;
         int time = endSec - curSec;
         // Once the close time has passed, a fixed text replaces the countdown.
         if (time > 0) {

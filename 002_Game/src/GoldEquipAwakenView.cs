@@ -465,12 +465,12 @@ public class GoldEquipAwakenView : UISubViewBase
             // The first ConvertId argument is fixed at 1. One row is read at the current level and
             // one at LvMax, and both hold "type:value". Example: "5:120" now and "5:300" at max
             // give a 120/300 bar.
-            var id = GoldEquipAttributeDatabaseDao.ConvertId((int)1, grade, d.Key, d.Value);
+            var id = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, d.Key, d.Value);
             GoldEquipAttributeDatabaseMeta nMeta =
                 Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, id) as
                     GoldEquipAttributeDatabaseMeta;
 
-            var maxid = GoldEquipAttributeDatabaseDao.ConvertId((int)1, grade, d.Key, nMeta.LvMax);
+            var maxid = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, d.Key, nMeta.LvMax);
             GoldEquipAttributeDatabaseMeta maxMeta =
                 Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, maxid) as
                     GoldEquipAttributeDatabaseMeta;

@@ -71,7 +71,7 @@ public class GoldEquipEvolveResultView : UIPanelBase
             if (attributeDisplayMeta.PercentDisplay != 0)
             {
                 _affixBars[i].GetChild("title").asTextField.text =
-                    $"{MathF.Round((float)awakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2)}/{MathF.Round((float)awakePropData.PropMaxVal / (float)attributeDisplayMeta.Rules, 2)}%";
+                    $"{MathF.Round(awakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2)}/{MathF.Round(awakePropData.PropMaxVal / (float)attributeDisplayMeta.Rules, 2)}%";
             }
 
             _affixTxts[i].text = awakePropData.PropName;

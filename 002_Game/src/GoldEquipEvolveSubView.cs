@@ -236,7 +236,7 @@ public class GoldEquipEvolveSubView : UISubViewBase
         {
             var meta = Singleton<GoldEquipModel>.Instance.GetGoldEquipItemMeta(pos, grade);
             _maxName.text = meta.Name;
-            _maxEquip.SetData((ItemMeta)null);
+            _maxEquip.SetData(null);
             _maxEquip.SetPosBg(pos);
             _maxEquip.SetEquipName(pos);
         }
@@ -290,7 +290,7 @@ public class GoldEquipEvolveSubView : UISubViewBase
                 if (attributeDisplayMeta.PercentDisplay != 0)
                 {
                     _affixBars[i].GetChild("title").asTextField.text =
-                        $"{MathF.Round((float)awakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2)}/{MathF.Round((float)awakePropData.PropMaxVal / (float)attributeDisplayMeta.Rules, 2)}%";
+                        $"{MathF.Round(awakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2)}/{MathF.Round(awakePropData.PropMaxVal / (float)attributeDisplayMeta.Rules, 2)}%";
                 }
                 
                 _affixTxts[i].text = awakePropData.PropName;
@@ -396,7 +396,7 @@ public class GoldEquipEvolveSubView : UISubViewBase
             _retainCaffixCount.text = LanguageManager.GetFormat("GoldEquipUI_26",0);
             _retainCaffixLv.text = LanguageManager.GetFormat("GoldEquipUI_28",0);
             _nowName.text = meta.Name;
-            _nowEquip.SetData((ItemMeta)null);
+            _nowEquip.SetData(null);
             _nowEquip.SetPosBg(pos);
             _nowEquip.SetEquipName(pos);
         }

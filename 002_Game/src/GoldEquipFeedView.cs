@@ -167,7 +167,7 @@ public class GoldEquipFeedView : UIPanelBase
         AddListener(UIEventType.OnBagChange, UpdateUI);
         AddListener(UIEventType.OnEquipChange, UpdateUI);
 
-        Singleton<PropertyObserverManager>.Instance.AddMineListener((int)EnumPropertyId.LEVEL, OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.AddMineListener(EnumPropertyId.LEVEL, OnLevelChange);
     }
 
 	public override void OnRemoveUIListener()
@@ -179,7 +179,7 @@ public class GoldEquipFeedView : UIPanelBase
         RemoveListener(UIEventType.OnBagChange, UpdateUI);
         RemoveListener(UIEventType.OnEquipChange, UpdateUI);
 
-        Singleton<PropertyObserverManager>.Instance.RemoveMineListener((int)EnumPropertyId.LEVEL, OnLevelChange);
+        Singleton<PropertyObserverManager>.Instance.RemoveMineListener(EnumPropertyId.LEVEL, OnLevelChange);
     }
 
     private void OnLevelChange(PropertyData.Property property)

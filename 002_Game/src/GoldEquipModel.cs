@@ -31,12 +31,12 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 	public override void Init()
 	{
 		//红点绑定
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipUpGrade, UpdateGoldFeedRed, EnumFunctionId.GoldEquip);
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipGetAttribute, UpdateGoldEquipStrengthRed, EnumFunctionId.GoldEquip);
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipAwakenUp, UpdateGoldEquipAwakenUpRed,EnumFunctionId.GoldEquipAwaken);
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipIllusionUp, UpdateGoldEquipAwakenIllusion, EnumFunctionId.GoldEquipAwaken);
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipRefine, UpdateGoldEquipRefine, EnumFunctionId.GoldEquipRefine);
-		Singleton<RedManager>.Instance.AddRedPointFun((int)RedType.GoldEquipEvolution, UpdataGoldEquipEvolve, EnumFunctionId.GoldEquipEvolve);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipUpGrade, UpdateGoldFeedRed, EnumFunctionId.GoldEquip);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipGetAttribute, UpdateGoldEquipStrengthRed, EnumFunctionId.GoldEquip);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipAwakenUp, UpdateGoldEquipAwakenUpRed,EnumFunctionId.GoldEquipAwaken);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipIllusionUp, UpdateGoldEquipAwakenIllusion, EnumFunctionId.GoldEquipAwaken);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipRefine, UpdateGoldEquipRefine, EnumFunctionId.GoldEquipRefine);
+		Singleton<RedManager>.Instance.AddRedPointFun(RedType.GoldEquipEvolution, UpdataGoldEquipEvolve, EnumFunctionId.GoldEquipEvolve);
 		//守望末日窗口当初始化，数据改变时，更新红点
 		MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnBagChange, UpdateAllRed);
 		MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnBagInit, UpdateAllRed);
@@ -51,18 +51,18 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		// refreshed.
 		Singleton<PropertyObserverManager>.Instance.AddMineListener((int)ObserverPropertyType.Level, (property) =>
 		{
-			Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipEvolution);
+			Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipEvolution);
 		});
 	}
 
 	public void UpdateAllRed(object obj = null)
 	{
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipUpGrade);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipGetAttribute);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipAwakenUp);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipIllusionUp);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipRefine);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipEvolution);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipUpGrade);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipGetAttribute);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipAwakenUp);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipIllusionUp);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipRefine);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipEvolution);
 	}
 	/// <summary>
 	/// 读取末日精炼红点
@@ -82,8 +82,8 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		// Both of the dots below read _hasRefineRedDot, so they are recomputed after it changes.
 		MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GoldEquipRefineRedDot);
 		//影响一键升阶和末日进阶
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipUpGrade);
-		Singleton<RedManager>.Instance.UpdateRedType((int)RedType.GoldEquipRefine);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipUpGrade);
+		Singleton<RedManager>.Instance.UpdateRedType(RedType.GoldEquipRefine);
 	}
 	/// <summary>
 	/// 根据赛季开放情况获取阶数配置

@@ -197,8 +197,8 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         {
             // Value and level both come from the same reply, so the grade's illusion data is never
             // half updated.
-            Singleton<GoldEquipModel>.Instance.SetIllusionValue((int)goldEquip.Illusion, (int)goldEquip.Grade);
-            Singleton<GoldEquipModel>.Instance.SetIllusionLevel((int)goldEquip.IllusionLv, (int)goldEquip.Grade);
+            Singleton<GoldEquipModel>.Instance.SetIllusionValue(goldEquip.Illusion, (int)goldEquip.Grade);
+            Singleton<GoldEquipModel>.Instance.SetIllusionLevel(goldEquip.IllusionLv, (int)goldEquip.Grade);
         }
         else
         {
@@ -307,7 +307,7 @@ public class GoldEquipModule : Singleton<GoldEquipModule>
         // The grade comes from the returned equipment's config, not from the request.
         int grade = equip.GetEquipMeta().Grade;
         // Slot state is written before the success hook receives the equipment.
-        Singleton<GoldEquipModel>.Instance.UpDataUnLockSolt((int)data.Pos, grade, (int)data.StrengthenLevel);
+        Singleton<GoldEquipModel>.Instance.UpDataUnLockSolt((int)data.Pos, grade, data.StrengthenLevel);
         Singleton<GoldEquipModel>.Instance.GoldEquipUnlockSlotSucceed(equip);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GoldEquipUnLock);
     }

@@ -371,7 +371,7 @@ public class GoldEquipStrengthView : UISubViewBase
         // This must be the same level and row lookup as UpdateUI so the checks match the costs
         // shown.
         var level = Math.Clamp(Singleton<GoldEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
-        var id = GoldEquipStrengthenDao.ConvertId((int)enumJob, _equipGrade, (int)level, this.mEquipPos);
+        var id = GoldEquipStrengthenDao.ConvertId((int)enumJob, _equipGrade, level, this.mEquipPos);
         GoldEquipStrengthenMeta goldEquipStrengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipStrengthenDB, id, true) as GoldEquipStrengthenMeta;
         // ExpendMat is "itemId:count".
         string[] array = goldEquipStrengthenMeta.ExpendMat.Split(':');
@@ -459,7 +459,7 @@ public class GoldEquipStrengthView : UISubViewBase
         }
         EnumJob enumJob = Singleton<HeroModel>.Instance.GetJob(true);
         var level = Math.Clamp(Singleton<GoldEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
-        var id = GoldEquipStrengthenDao.ConvertId((int)enumJob, _equipGrade, (int)level, this.mEquipPos);
+        var id = GoldEquipStrengthenDao.ConvertId((int)enumJob, _equipGrade, level, this.mEquipPos);
         GoldEquipStrengthenMeta goldEquipStrengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipStrengthenDB, id, true) as GoldEquipStrengthenMeta;
 
         // The max-level tip and the cost panel are shown in opposite cases, so exactly one of them

@@ -99,7 +99,7 @@ public class GoldSuitCom : GComponent
         if (level < goldEquipIllusionMeta.LvMax)
         {
             // Next level's row. From level 3 with LvMax 10, this reads row 4.
-            var lv = Math.Clamp((int)level + 1, 1, goldEquipIllusionMeta.LvMax);
+            var lv = Math.Clamp(level + 1, 1, goldEquipIllusionMeta.LvMax);
             GoldEquipIllusionMeta temp = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipIllusionDB, GoldEquipIllusionDao.ConvertId(job, _grade, lv), true) as GoldEquipIllusionMeta;
             // Red point when the collected illusion value reaches the next level's GetIllusion
             // requirement.

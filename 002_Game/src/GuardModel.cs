@@ -38,7 +38,7 @@ public class GuardModel : Singleton<GuardModel>
     /// </summary>
     public void UpdateAllData(NetCmd.GuardAllData proto)
     {
-        _selSlot = (int)proto.SelectSlot;
+        _selSlot = proto.SelectSlot;
         // Cleared first so slots missing from the full snapshot do not linger from earlier data.
         _items.Clear();
         foreach (var obj in proto.ItemMap)

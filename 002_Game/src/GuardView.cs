@@ -148,7 +148,7 @@ public class GuardView : UIPanelBase
             // An unowned slot shows its item meta grayed and without flowing light.
             if (equip == null)
             {
-                com.SetData((ItemMeta)null); //清空
+                com.SetData(null); //清空
                 com.SetData(gemIdxList[index]);
                 com.HideFlowingLight();
 

@@ -197,7 +197,7 @@ public class GuildAllianceView : UISubViewBase
 
     private void CheckCD()
     {
-        if ((uint)Singleton<GuildModel>.Instance.DeleteFriendCDEnd - Singleton<TimeManager>.Instance.ServerTimeSecInt > 0)
+        if (Singleton<GuildModel>.Instance.DeleteFriendCDEnd - Singleton<TimeManager>.Instance.ServerTimeSecInt > 0)
         {
             StopTimer();
             // Ticks once per second and stops itself in OnTimer once the cooldown has passed.
@@ -211,7 +211,7 @@ public class GuildAllianceView : UISubViewBase
 
     private void OnTimer(float arg1, bool arg2)
     {
-        if ((uint)Singleton<GuildModel>.Instance.DeleteFriendCDEnd - Singleton<TimeManager>.Instance.ServerTimeSecInt > 0)
+        if (Singleton<GuildModel>.Instance.DeleteFriendCDEnd - Singleton<TimeManager>.Instance.ServerTimeSecInt > 0)
         {
             _uiMid.txtCD.text = LanguageManager.GetFormat("Guild_Ui_44",
                 Singleton<TimeManager>.Instance.GetCountdownTime((int)Singleton<GuildModel>.Instance.DeleteFriendCDEnd, showSec: true));

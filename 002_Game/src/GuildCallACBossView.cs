@@ -248,7 +248,7 @@ public class GuildCallACBossView : UIPanelBase
     {
         // Seconds left: lastCall + cd − now, e.g. 1000 + 600 − 1500 = 100. The timer starts only
         // if this is positive and none is running.
-        int left = Singleton<GuildModel>.Instance.GetLastCallMonsterTime() + (int)GlobalDao.GetGlobal().GuildSummonMonsterCd - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+        int left = Singleton<GuildModel>.Instance.GetLastCallMonsterTime() + GlobalDao.GetGlobal().GuildSummonMonsterCd - Singleton<TimeManager>.Instance.ServerTimeSecInt;
         if (left > 0 && _timer == null)
         {
             _timer = Singleton<TimeManager>.Instance.StartTimer(left, 1, OnTimer);

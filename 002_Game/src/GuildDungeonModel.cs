@@ -32,7 +32,7 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
     {
         // Registers the badge check under the guild function, and wipes all directives after every
         // scene change.
-        Singleton<RedManager>.Instance.AddRedPointFun((int)RedTypes.GUILD_DUNGEON_REMAIN, UpdateRemainTimeRedPoint, EnumFunctionId.Guild);
+        Singleton<RedManager>.Instance.AddRedPointFun(RedTypes.GUILD_DUNGEON_REMAIN, UpdateRemainTimeRedPoint, EnumFunctionId.Guild);
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.OnSceneChangeFinish, OnSceneChangeFinish);
     }
     private void OnSceneChangeFinish(object obj)
@@ -156,7 +156,7 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
     {
         _hasRemindTimes = hasRemind;
         // Re-evaluates the badge at once so the new flag shows.
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedTypes.GUILD_DUNGEON_REMAIN);
+        Singleton<RedManager>.Instance.UpdateRedType(RedTypes.GUILD_DUNGEON_REMAIN);
     }
 
     public bool IsHaveAuthority()

@@ -72,7 +72,7 @@ using System.Linq;
         {
             var _item = item as GButton;
             var _data = _directInfo[index];
-            var _btnGo = (_item as GComponent).GetChild("btnGo").asButton;
+            var _btnGo = _item.GetChild("btnGo").asButton;
             if (_data.DirectType == 2)
             {
                 _btnGo.visible = true;

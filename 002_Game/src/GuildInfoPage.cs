@@ -144,7 +144,7 @@ public class GuildInfoPage : UISubViewBase
 
         // The cast relies on Hall, Meeting, Hero and Lib having the values 0 to 3 in the same
         // order as btnBuild1 to btnBuild4.
-        int pType = (int) index;
+        int pType = index;
         int pLv = GuildModel.Instance.GetGuildBuildLevelByType(pType);
         var meta = GuildBuildModule.Instance.GetBufidCfg((GuildBuildMsgType) pType, pLv);
 
@@ -257,7 +257,7 @@ public class GuildInfoPage : UISubViewBase
         GuildEnumDuty pDuty = GuildModel.Instance.GetMyDuty();
         // Only a duty value of 0 or VicePresident may edit the notice; for everyone else the field
         // ignores touches and the edit title is hidden.
-        if ((int)pDuty == 0 || pDuty == GuildEnumDuty.VicePresident)
+        if (pDuty == 0 || pDuty == GuildEnumDuty.VicePresident)
         {
             canEditNotice = true;
         }

@@ -1395,7 +1395,7 @@ public class GuildModel : Singleton<GuildModel>
             info.Id = (int)jd[i]["id"];
             info.Time = (int)jd[i]["t"];
             info.Params = new List<string>();
-            foreach (object str in (IEnumerable)jd[i]["param"])
+            foreach (object str in jd[i]["param"])
             {
                 info.Params.Add(str.ToString());
             }

@@ -1017,7 +1017,7 @@ public class GuildModule : Singleton<GuildModule>
             _nowGVEStatus = new List<int>();
             foreach (var item in msg.List)
             {
-                _nowGVEStatus.Add((int) item.Idx);
+                _nowGVEStatus.Add(item.Idx);
             }
 
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GuildGveStatusRefresh);
@@ -1079,7 +1079,7 @@ public class GuildModule : Singleton<GuildModule>
         {
             //搜索结果
             if (proto.ServerId > 0 &&
-                !Singleton<GuildModel>.Instance.CheckIsCanAddGuildFriend((int) proto.ServerId))
+                !Singleton<GuildModel>.Instance.CheckIsCanAddGuildFriend(proto.ServerId))
             {
                 Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Ui_47");
             }

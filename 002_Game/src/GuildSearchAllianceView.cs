@@ -20,7 +20,7 @@ public class GuildSearchAllianceView : UIPanelBase {
     public override void OnCreate(object obj = null) {
         InitMaskLayer();
         _uiMid.btnFind.onClick.Set(OnClickFind);
-        _btnInvite = (_uiMid.guildItem as FairyGUI.GComponent).GetChild("btnInvite").asButton;
+        _btnInvite = _uiMid.guildItem.GetChild("btnInvite").asButton;
         _btnInvite.onClick.Set(OnClickInvite);
         _uiMid.btnBack.onClick.Set(OnClickBack);
         _viewBg = _uiMid.viewBg as CommmonBgCom2;

@@ -34,7 +34,7 @@ public class GuildStorePageView : UIPanelBase
     {
         int level = Singleton<GuildModel>.Instance.GetMyMuseumLevel();
         // The museum level is used directly as the GuildShopDB key.
-        var DBValue = Singleton<DaoManager>.Instance.Query(DBName.GuildShopDB, (int)level);
+        var DBValue = Singleton<DaoManager>.Instance.Query(DBName.GuildShopDB, level);
         GuildShopMeta tempMeta = DBValue as GuildShopMeta;
 
         if (tempMeta == null)

@@ -69,11 +69,11 @@ public class HeadBarBase : UIViewBase
 		if (agent.objType == ObjType.Item)
 		{
 			// Items are drawn at 80% of the UI scale.
-			view.scale = (Vector2)MonoSingleton<UIMgr>.Instance.GetUIScale() * 0.8f;
+			view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale() * 0.8f;
 		}
 		else
 		{
-			view.scale = (Vector2)MonoSingleton<UIMgr>.Instance.GetUIScale();
+			view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale();
 		}
 	}
 

@@ -147,7 +147,7 @@ public class HeadBarMonster : HeadBarChar
 
 	string GetMonsterName()
 	{
-		var monsterType = (EnumMonsterType)(agent.GetComponent<ComMonster>(true).GetMonsterType());
+		var monsterType = agent.GetComponent<ComMonster>(true).GetMonsterType();
 		if (monsterType == EnumMonsterType.Boss || monsterType == EnumMonsterType.EliteBoss ||
 		    monsterType == EnumMonsterType.Lucky)
 		{
@@ -213,7 +213,7 @@ public class HeadBarMonster : HeadBarChar
 				stringBuilder.Append(string.Format("[size=55][img]{0}[/img][/size] ", Constant.HeadFriendIcon));
 				objName.titleColor = Singleton<ToolManager>.Instance.GetColorByCode("3DEE34");
 			}
-			else if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend((uint)master.GetPlayerData().GetUnionId()))
+			else if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend(master.GetPlayerData().GetUnionId()))
 			{
 				stringBuilder.Append(string.Format("[size=55][img]{0}[/img][/size] ", Constant.HeadGuideIcon));
 				objName.titleColor = Singleton<ToolManager>.Instance.GetColorByCode("3DEE34");

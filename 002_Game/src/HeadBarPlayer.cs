@@ -29,21 +29,21 @@ public  class HeadBarPlayer : HeadBarChar
 
         // The title label may be absent from the layout; the door and guild name children are
         // required.
-        labTitle = (listObj as GComponent).GetChild("objTitle")?.asLabel;
-        objDoor = (listObj as GComponent).GetChild("objDoor").asLabel;
-        imgMask = (objDoor as GComponent).GetChild("imgMask").asImage;
-        progOpen = (objDoor as GComponent).GetChild("progOpen").asImage;
-        progClose = (objDoor as GComponent).GetChild("progClose").asImage;
-        ctIcon = (objDoor as GComponent).GetController("ctIcon");
+        labTitle = listObj.GetChild("objTitle")?.asLabel;
+        objDoor = listObj.GetChild("objDoor").asLabel;
+        imgMask = objDoor.GetChild("imgMask").asImage;
+        progOpen = objDoor.GetChild("progOpen").asImage;
+        progClose = objDoor.GetChild("progClose").asImage;
+        ctIcon = objDoor.GetController("ctIcon");
 
-        objGuildName = (listObj as GComponent).GetChild("objGuildName").asLabel;
+        objGuildName = listObj.GetChild("objGuildName").asLabel;
 
-        objHp = (listObj as GComponent).GetChild("objHp")?.asLabel;
+        objHp = listObj.GetChild("objHp")?.asLabel;
         // The HP child is optional, so hpBar stays null when it is missing and OnHpUpdate skips
         // it.
         if (objHp != null)
         {
-            this.hpBar = (objHp as GComponent).GetChild("hpBar").asProgress;
+            this.hpBar = objHp.GetChild("hpBar").asProgress;
             // The range is 0 to 1 because OnHpUpdate writes GetHpPercent straight into value.
             this.hpBar.max = 1;
             objHp.visible = false;
@@ -141,7 +141,7 @@ public  class HeadBarPlayer : HeadBarChar
             {
                 sb.Append(string.Format("[size=55][img]{0}[/img][/size] ", Constant.HeadFriendIcon));
             }
-            else if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend((uint)agent.GetPlayerData().GetUnionId()) && !agent.GetPlayerData().InTeamMode())
+            else if (Singleton<GuildModel>.Instance.IsMyMebsOrGuildFriend(agent.GetPlayerData().GetUnionId()) && !agent.GetPlayerData().InTeamMode())
             {
                 sb.Append(string.Format("[size=55][img]{0}[/img][/size] ", Constant.HeadGuideIcon));
             }

@@ -654,7 +654,7 @@ public class ItemPropertyData : PropertyData
             // Awaken affixes are looked up with type 1. The refine power methods use type 2.
             var type = 1;
             // Each entry's Key and Val, together with the grade, select one attribute row.
-            var id = GoldEquipAttributeDatabaseDao.ConvertId(type, grade, (int)keyVal.Key, (int)keyVal.Val);
+            var id = GoldEquipAttributeDatabaseDao.ConvertId(type, grade, keyVal.Key, keyVal.Val);
             GoldEquipAttributeDatabaseMeta data = DaoManager.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, id) as GoldEquipAttributeDatabaseMeta;
             // Attribute holds "code:value". For example, "12:300" adds property 12 with value 300.
             // Each affix must map to a distinct code, because Add throws on a repeat.
@@ -687,7 +687,7 @@ public class ItemPropertyData : PropertyData
         {
             var type = 1;
             // The challenger attribute id takes no grade.
-            var id = ChallengerEquipAttrDbDao.ConvertId(type, (int)keyVal.Key, (int)keyVal.Val);
+            var id = ChallengerEquipAttrDbDao.ConvertId(type, keyVal.Key, keyVal.Val);
             ChallengerEquipAttrDbMeta data = DaoManager.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta;
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
@@ -1103,7 +1103,7 @@ public class ItemPropertyData : PropertyData
         GoldEquipAwakenAttrData wordPropData = GoldEquipAwakenAttrData.Parser.ParseFrom(goldEquipAttri);
         foreach (PerEntry keyVal in wordPropData.Attrs)
         {
-            attrData.Add((int)keyVal.Key,(int)keyVal.Val);
+            attrData.Add(keyVal.Key, keyVal.Val);
         }
         return attrData;
     }
@@ -1121,7 +1121,7 @@ public class ItemPropertyData : PropertyData
         ChallengerEquipAwakenAttrData wordPropData = ChallengerEquipAwakenAttrData.Parser.ParseFrom(goldEquipAttri);
         foreach (PerEntry keyVal in wordPropData.Attrs)
         {
-            attrData.Add((int)keyVal.Key,(int)keyVal.Val);
+            attrData.Add(keyVal.Key, keyVal.Val);
         }
         return attrData;
     }
@@ -1147,14 +1147,14 @@ public class ItemPropertyData : PropertyData
             {
                 foreach (PerEntry keyVal in refineA.OldRefine.Attrs)
                 {
-                    goldEquipAttrData.Add((int)keyVal.Key,(int)keyVal.Val);
+                    goldEquipAttrData.Add(keyVal.Key, keyVal.Val);
                 }
             }
             else
             {
                 foreach (PerEntry keyVal in refineA.NewRefine.Attrs)
                 {
-                    goldEquipAttrData.Add((int)keyVal.Key,(int)keyVal.Val);
+                    goldEquipAttrData.Add(keyVal.Key, keyVal.Val);
                 }
             }
             goldEquipRefineData.Add(i,goldEquipAttrData);
@@ -1182,14 +1182,14 @@ public class ItemPropertyData : PropertyData
             {
                 foreach (var keyVal in refineA.OldRefine.Attrs)
                 {
-                    goldEquipAttrData.Add((int)keyVal.Key,(int)keyVal.Val);
+                    goldEquipAttrData.Add(keyVal.Key, keyVal.Val);
                 }
             }
             else
             {
                 foreach (var keyVal in refineA.NewRefine.Attrs)
                 {
-                    goldEquipAttrData.Add((int)keyVal.Key,(int)keyVal.Val);
+                    goldEquipAttrData.Add(keyVal.Key, keyVal.Val);
                 }
             }
             goldEquipRefineData.Add(i,goldEquipAttrData);
@@ -1244,7 +1244,7 @@ public class ItemPropertyData : PropertyData
         GoldEquipRefineData refineA = GoldEquipRefineData.Parser.ParseFrom(goldEquipRefineAttri);
         foreach (PerEntry keyVal in refineA.OldRefine.Attrs)
         {
-            attrData.Add((int)keyVal.Key,(int)keyVal.Val);
+            attrData.Add(keyVal.Key, keyVal.Val);
         }
         return attrData;
     }
@@ -1286,7 +1286,7 @@ public class ItemPropertyData : PropertyData
         GoldEquipRefineData refineA = GoldEquipRefineData.Parser.ParseFrom(goldEquipRefineAttri);
         foreach (PerEntry keyVal in refineA.NewRefine.Attrs)
         {
-            attrData.Add((int)keyVal.Key,(int)keyVal.Val);
+            attrData.Add(keyVal.Key, keyVal.Val);
         }
         return attrData;
     }
@@ -1344,7 +1344,7 @@ public class ItemPropertyData : PropertyData
         foreach (var keyVal in oldRefineAttriData)
         {
             var type = 2;
-            var id = ChallengerEquipAttrDbDao.ConvertId(type, (int)keyVal.Value.Key,(int)keyVal.Value.Val);
+            var id = ChallengerEquipAttrDbDao.ConvertId(type, keyVal.Value.Key, keyVal.Value.Val);
             ChallengerEquipAttrDbMeta data = DaoManager.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta;
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
@@ -1377,7 +1377,7 @@ public class ItemPropertyData : PropertyData
         foreach (var keyVal in oldRefineAttriData)
         {
             // The star count is the sum of each entry's Val. For example, Vals 3, 2 and 5 give 10.
-            starNum += (int)keyVal.Value.Val ;
+            starNum += keyVal.Value.Val;
         }
         return starNum;
     }
@@ -1413,7 +1413,7 @@ public class ItemPropertyData : PropertyData
         foreach (var keyVal in dic)
         {
             var type = 2;
-            var id = ChallengerEquipAttrDbDao.ConvertId(type, (int)keyVal.Value.Key,(int)keyVal.Value.Val);
+            var id = ChallengerEquipAttrDbDao.ConvertId(type, keyVal.Value.Key, keyVal.Value.Val);
             ChallengerEquipAttrDbMeta data = DaoManager.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta;
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
@@ -1444,7 +1444,7 @@ public class ItemPropertyData : PropertyData
         foreach (var keyVal in dic)
         {
             // Same sum as the old star count, taken over the new refine entries.
-            starNum += (int)keyVal.Value.Val ;
+            starNum += keyVal.Value.Val;
         }
         return starNum;
     }

@@ -1067,7 +1067,7 @@ public class ItemTipCom
                             int oppNum = dao.GetDropGroupOppCount(dropId, metas[index].Group);
                             // 本掉落数量 ／ 该组总数量 * 100
                             rateText.text =
-                                $"{Math.Round((float) metas[index].Opp / (float) oppNum * 100, 2):f2}%";
+                                $"{Math.Round(metas[index].Opp / (float) oppNum * 100, 2):f2}%";
                         }
                 }
                 else
@@ -1087,9 +1087,9 @@ public class ItemTipCom
                         EnumSex sexS = (EnumSex) int.Parse(itemSplit[5]);
                         EnumJob job = Singleton<HeroModel>.Instance.GetJob();
                         EnumSex sex = Singleton<HeroModel>.Instance.GetSex();
-                        if (job == jobS || (int) jobS == 0)
+                        if (job == jobS || jobS == 0)
                         {
-                            if (sex == sexS || (int) sexS == 0)
+                            if (sex == sexS || sexS == 0)
                             {
                                 newItems.Add(new ProbabilitiesItem(int.Parse(itemSplit[0]),
                                     int.Parse(itemSplit[1]), int.Parse(itemSplit[3])));
@@ -1113,7 +1113,7 @@ public class ItemTipCom
                         // Percent is this entry's weight over the sum of all entries' weights,
                         // including entries filtered out for job or sex. Weights 20, 30 and 50
                         // give 30 / 100 * 100 = "30%"; the "0.##" format drops trailing zeros.
-                        rateText.text = $"{(float) newItems[index].itemProbabil / (float) rateAll * 100:0.##}%";
+                        rateText.text = $"{newItems[index].itemProbabil / (float) rateAll * 100:0.##}%";
                     }
                     else
                     {

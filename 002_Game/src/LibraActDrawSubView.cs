@@ -93,7 +93,7 @@ public class LibraActDrawSubView : UISubViewBase
 
             // Each share is rounded to two decimals. If sumProb is zero while the pool has items,
             // decimal division throws, so the pool needs at least one positive rate.
-            var tipRate = System.Math.Round((decimal)lItemMeta.probInfo.rate / (decimal)sumProb * 100m, 2);
+            var tipRate = System.Math.Round(lItemMeta.probInfo.rate / (decimal)sumProb * 100m, 2);
 
             // The last item takes the remainder so the listed shares add to exactly 100. Three
             // equal weights give 33.33, 33.33, then 100 - 66.66 = 33.34.

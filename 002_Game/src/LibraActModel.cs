@@ -299,7 +299,7 @@ public class LibraActModel : Singleton<LibraActModel>
         _rewardEvents.Add(message);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnLibraActRewardEvent);
 
-        long id = LibraItemDao.ConvertId(PoolId, (int)message.ItemIdx);
+        long id = LibraItemDao.ConvertId(PoolId, message.ItemIdx);
         var libraItem = DaoManager.Instance.Query(DBName.LibraItemDB, id) as LibraItemMeta;
         // Events whose item has no LibraItemMeta in this pool get no announcement.
         if (libraItem != null && libraItem.IsGrand == 1)
@@ -342,7 +342,7 @@ public class LibraActModel : Singleton<LibraActModel>
     {
         string dataTime = TimeManager.Instance.ConvertToDateTimeStr(eventItem.Time, "yyyy-MM-dd HH:mm:ss");
 
-        LibraItemMeta meta = DaoManager.Instance.Query(DBName.LibraItemDB, LibraItemDao.ConvertId(PoolId, (int)eventItem.ItemIdx)) as LibraItemMeta;
+        LibraItemMeta meta = DaoManager.Instance.Query(DBName.LibraItemDB, LibraItemDao.ConvertId(PoolId, eventItem.ItemIdx)) as LibraItemMeta;
         string itemName = ToolManager.Instance.GetItemNameById(meta.ItemId);
         string content = LanguageManager.GetFormat("LibraAct_02", dataTime, eventItem.PlayerName, itemName, eventItem.ItemCount);
         return content;

@@ -31,7 +31,7 @@ public class LibraItemDao : DaoBase
     /// </summary>
     public static long ConvertId(int poolId, int prizeId)
     {
-        return (long)poolId * 100000000 + (long)prizeId;
+        return (long)poolId * 100000000 + prizeId;
     }
 
 

@@ -49,7 +49,7 @@ public class LimitDailyChargeDao : DaoBase
         int endTime = 0;
         foreach (var val in _dictData.Values)
         {
-            meta = val as LimitDailyChargeMeta;
+            meta = val;
             bool isIgore = false;
             // Offers timed by open-server day or server day range are skipped once the current
             // season is past 1.

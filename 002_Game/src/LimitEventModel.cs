@@ -385,11 +385,11 @@ public class LimitEventModel : Singleton<LimitEventModel>
             {
                 var data = allMyWarTerri[index];
                 bool isAtker = data.AttackerId == myGuildId;
-                var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int)data.Id);
+                var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), data.Id);
                 var meta = Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, key) as TerritoryMeta;
                 LimitEventData eventData = new LimitEventData();
                 // Keyed by territory id, not 11001; RemoveTerriFightEvent removes by these ids.
-                eventData.id = (int)data.Id;
+                eventData.id = data.Id;
                 eventData.name = isAtker ? LanguageManager.GetFormat("TerriTory_57",meta.TerritoryName) : LanguageManager.GetFormat("TerriTory_58", meta.TerritoryName);
                 eventData.startTime = starttime;
                 eventData.closeTime = closetime;

@@ -666,7 +666,7 @@ public class LoginModule : MonoSingleton<LoginModule>
                 // Both values are byte counts and the division is done in double. For example
                 // 5242880 of 20971520 gives prog 0.25 and the text "25.00", "5.00", "20.00" (MiB).
                 // A totalSize of 0 gives NaN or infinity instead of throwing.
-                var prog = (float)((double)curSize / (double)totalSize);
+                var prog = (float)(curSize / (double)totalSize);
                 string format;
                 if (GlobalVar.isChannelBanshu)
                 {
@@ -677,7 +677,7 @@ public class LoginModule : MonoSingleton<LoginModule>
                     format = LanguageManager.Get("HotUpdate_5");
                 }
 
-                string info = string.Format(format, ((double)curSize / (double)totalSize * 100).ToString("f2"),
+                string info = string.Format(format, (curSize / (double)totalSize * 100).ToString("f2"),
                     (curSize / 1024.0 / 1024.0).ToString("f2"), (totalSize / 1024.0 / 1024.0).ToString("f2"));
 
                 UIEventParm.UpdatePrg info1 = new UIEventParm.UpdatePrg(prog, info);

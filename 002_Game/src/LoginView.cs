@@ -476,7 +476,7 @@ public class LoginView : UIPanelBase
         var subArea = (EnumSubArea)PlayerPrefs.GetInt("Area", 0);
         Logger.LogDebug($"subArea:{subArea}");
         // Area 0 means none chosen yet, so the area picker opens.
-        if ((int)subArea == 0)
+        if (subArea == 0)
         {
             _uiMid.groupArea.visible = true;
         }

@@ -181,7 +181,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
         {
             PrayItemInfo itemInfo = _proto.Itemlist[i];
             //添加记录
-            SetSaveOneWishRecord(itemInfo.ItemId, itemInfo.ItemNum, (int)itemInfo.Time);
+            SetSaveOneWishRecord(itemInfo.ItemId, itemInfo.ItemNum, itemInfo.Time);
             ItemInfo info = new ItemInfo(itemInfo.ItemId, itemInfo.ItemNum);
             items.Add(info);
         }

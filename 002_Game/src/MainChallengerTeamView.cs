@@ -264,7 +264,7 @@ public partial class MainChallengerTeamView : UIViewBase
         {
             // The local player can be missing from team data. That row is then filled from hero
             // data, and ulong.Parse throws if the player id is not numeric.
-            if ((ulong)cTeamMember.PlayerID == ulong.Parse(HeroModel.Instance.GetPlayerId()))
+            if (cTeamMember.PlayerID == ulong.Parse(HeroModel.Instance.GetPlayerId()))
             {
                 imageLeader.visible = false;
                 loaderJob.url = ToolManager.Instance.GetJobIconUrl(HeroModel.Instance.GetJob(true));
@@ -447,7 +447,7 @@ public partial class MainChallengerTeamView : UIViewBase
         {
             // With no team entry, only the local player gets an HP value. Other rows keep their
             // previous bar value.
-            if ((ulong)cTeamMember.PlayerID == ulong.Parse(HeroModel.Instance.GetPlayerId()))
+            if (cTeamMember.PlayerID == ulong.Parse(HeroModel.Instance.GetPlayerId()))
             {
                 proHp.value = HeroModel.Instance.heroData.GetHpPercent() * 100;
             }

@@ -87,7 +87,7 @@ public class MainRankListCom : GComponent {
 
 		// The bar is scaled to the first entry, which the descending sort keeps highest, so the
 		// leader always shows a full bar.
-		bar.fillAmount = (float)data.hate / (float)_cacheHate[0].hate;
+		bar.fillAmount = data.hate / (float)_cacheHate[0].hate;
 		title.text = data.showName;
 		idx.visible = false;
 		cSelf.selectedIndex = ulong.Parse(HeroModel.Instance.GetPlayerId()) == data.playerid ? 1 : 0;
@@ -103,7 +103,7 @@ public class MainRankListCom : GComponent {
 
 		// The bar is a share of the summed hurt of the shown rows. For example, hurts of 600 and
 		// 400 give bars of 0.6 and 0.4.
-		bar.fillAmount = (float)data.hurt / (float)_sumHurt;
+		bar.fillAmount = data.hurt / (float)_sumHurt;
 		title.text = data.playerName;
 		idx.text = (index + 1) +  ".";
 		cSelf.selectedIndex = ulong.Parse(HeroModel.Instance.GetPlayerId()) == data.playerid ? 1 : 0;

@@ -591,7 +591,7 @@ public class MainTeamView : UIViewBase
             {
                 // Player info with a sex or job of 0 is not opened. The view is also skipped while
                 // the chat player tip is showing.
-                if ((int)info.playerData.GetSex() == 0 || (int)info.playerData.GetJob() == 0)
+                if (info.playerData.GetSex() == 0 || info.playerData.GetJob() == 0)
                 {
                     return;
                 }

@@ -744,7 +744,7 @@ public class MainView : UIPanelBase {
 		} else {
 			_uiMid.barExp.value = curExp;
 		}
-		double _curExp = (float)curExp / (float)exp * 100;
+		double _curExp = curExp / (float)exp * 100;
 		_txtExp.text = LanguageManager.GetFormat("MainView_102", Math.Floor(_curExp));
 	}
 
@@ -941,7 +941,7 @@ public class MainView : UIPanelBase {
 		}
 		else
 		{
-			ct.selectedIndex = (int)info.ChatType;
+			ct.selectedIndex = info.ChatType;
 		}
 	}
 
@@ -1275,10 +1275,10 @@ public class MainView : UIPanelBase {
 			int openDay;
 			if(i < cfg.OpenWeek.Count)
 			{
-				openDay = (int) cfg.OpenWeek[i];
+				openDay = cfg.OpenWeek[i];
 			}else
 			{
-				openDay = (int)cfg.OpenWeek[0] + 7;
+				openDay = cfg.OpenWeek[0] + 7;
 			}
 			// Example: week start W and openDay 3 give a day start of W + 172800. With an open
 			// time of T seconds into that day and DurationTime 3600, the window is W + 172800 + T
@@ -2043,7 +2043,7 @@ public class MainView : UIPanelBase {
 					}, null, true);
 			}
 			if (Singleton<AutoAttackModel>.Instance.GetReviveType != AutoAttackReviveType.None &&
-			    Singleton<MapModel>.Instance.ReliveMode()==(int)MapReliveMode.BornPoint)
+			    Singleton<MapModel>.Instance.ReliveMode()== MapReliveMode.BornPoint)
 			{
 				_uiMid.btnStopAutoRelive.visible = true;
 				_uiMid.imgStopAutoRelive.visible = true;
@@ -2672,7 +2672,7 @@ public class MainView : UIPanelBase {
 		var isInRelive = MonoSingleton<UIMgr>.Instance.PanelIsShow(UIDefine.ReliveView);
 		var isDie = Singleton<HeroModel>.Instance.GetIsDie();
 		if (Singleton<AutoAttackModel>.Instance.GetReviveType != AutoAttackReviveType.None
-		    && Singleton<MapModel>.Instance.ReliveMode() == (int)MapReliveMode.BornPoint)
+		    && Singleton<MapModel>.Instance.ReliveMode() == MapReliveMode.BornPoint)
 		{
 			if(_uiMid.imgStopAutoRelive!=null)
 				_uiMid.imgStopAutoRelive.visible = !isInRelive & isDie;

@@ -66,9 +66,9 @@ public class MapMsgListCom : GComponent
         base.ConstructFromXML(xml);
 
         _msgList = this.GetChild("msgList") as GTree;
-        tabTrans = (GTreeNode)_msgList.GetChild("trans").treeNode;
-        tabNpc = (GTreeNode)_msgList.GetChild("npc").treeNode;
-        tabMonsters = (GTreeNode)_msgList.GetChild("monsters").treeNode;
+        tabTrans = _msgList.GetChild("trans").treeNode;
+        tabNpc = _msgList.GetChild("npc").treeNode;
+        tabMonsters = _msgList.GetChild("monsters").treeNode;
         _msgList.treeNodeRender = RenderTreeNode;
         tabTrans.expanded = true;
         tabNpc.expanded = true;

@@ -89,8 +89,8 @@ public class MapWorldPointCom : GButton
                     || _ctTerriState.selectedIndex == (int)EnumTerriSelState.MyOccupy)  //如果是占领状态
                     {
                         _txtGuildName.text = info.OwnerName;  //设置公会名字
-                        _guildIcon.url = Singleton<GuildModel>.Instance.GetCompleteFlagIconUrl((int)info.Flag); //设置旗帜
-                        _guildIconBg.url = Singleton<GuildModel>.Instance.GetFlagBgUrl((int)info.FlagColor);  //设置背景
+                        _guildIcon.url = Singleton<GuildModel>.Instance.GetCompleteFlagIconUrl(info.Flag); //设置旗帜
+                        _guildIconBg.url = Singleton<GuildModel>.Instance.GetFlagBgUrl(info.FlagColor);  //设置背景
                     }
                     // These returns skip the grayed reset, which happens only in Normal mode.
                     return;
@@ -135,7 +135,7 @@ public class MapWorldPointCom : GButton
     /// </summary>
     private void SetTerriState(TerritoryInfo terriInfo)
     {
-        EnumTerriModeState terriMode = Singleton<TerritoryModel>.Instance.GetTerriModeState((int)terriInfo.Id);
+        EnumTerriModeState terriMode = Singleton<TerritoryModel>.Instance.GetTerriModeState(terriInfo.Id);
         uint guildId = Singleton<GuildModel>.Instance.GetGuildId();
         bool guildState = terriMode == EnumTerriModeState.Declare || terriMode == EnumTerriModeState.DeclareLock || terriMode == EnumTerriModeState.Battle;
 

@@ -422,7 +422,7 @@ public class MiniMapView : UIViewBase
             {
                 range = (EnumPVPRange)(int)HeroModel.Instance.GetIntProp(PropCode.Attr_BattleAreaType);
                 // A battle-area type of 0 is displayed as Freedom.
-                if ((int)range == 0)
+                if (range == 0)
                 {
                     range = EnumPVPRange.Freedom;
                 }

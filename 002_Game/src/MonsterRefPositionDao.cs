@@ -41,7 +41,7 @@ public class MonsterRefPositionDao : DaoBase
     /// </summary>
     public override IMeta Query(GameData key)
     {
-        GameData gd = key as GameData;
+        GameData gd = key;
         int mapID = (int)gd["mapID"];
         int positionID = (int)gd["positionID"];
 

@@ -151,7 +151,7 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
 
         foreach (var monsterData in list)
         {
-            var meta = DaoManager.Instance.Query(DBName.MonsterInvadeDB, (int)monsterData.MonsterId, true) as MonsterInvadeMeta;
+            var meta = DaoManager.Instance.Query(DBName.MonsterInvadeDB, monsterData.MonsterId, true) as MonsterInvadeMeta;
             var npcType = (int)(meta.MonsterType);
 
             if (!_npcList.TryGetValue(npcType, out var list1))

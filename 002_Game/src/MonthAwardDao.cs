@@ -35,7 +35,7 @@ public class MonthAwardDao : DaoBase
             {
                 // Any failure ends the load. Rows added before it remain, and the log shows the
                 // MonthType of the last meta created, or null if none was created.
-                Logger.LogError(string.Format("初始化配置(MonthAwardDB)失败 ID:{0}\n{1}", meta != null ? (object)meta.MonthType : "null", ex.Message));
+                Logger.LogError(string.Format("初始化配置(MonthAwardDB)失败 ID:{0}\n{1}", meta != null ? meta.MonthType : "null", ex.Message));
             }
         }
     }

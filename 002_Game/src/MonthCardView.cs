@@ -77,12 +77,12 @@ public class MonthCardView : UIPanelBase
         if (funcId == EnumFunctionId.MonthCard)
         {
             //月卡
-            cfgMonthCard = Singleton<DaoManager>.Instance.Query(DBName.MonthAwardDB, (int)1) as MonthAwardMeta;
+            cfgMonthCard = Singleton<DaoManager>.Instance.Query(DBName.MonthAwardDB, 1) as MonthAwardMeta;
             monthCardType = 1;
         }
         else
         {
-            cfgMonthCard = Singleton<DaoManager>.Instance.Query(DBName.MonthAwardDB, (int)2) as MonthAwardMeta;
+            cfgMonthCard = Singleton<DaoManager>.Instance.Query(DBName.MonthAwardDB, 2) as MonthAwardMeta;
             monthCardType = 2;
         }
 
@@ -125,7 +125,7 @@ public class MonthCardView : UIPanelBase
             else
             if (cardInfo.Expire > 0)
             {
-                var serverTime = (int)Singleton<TimeManager>.Instance.ServerTimeSecInt;
+                var serverTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
                 // The value is cast to long before subtracting, and integer division drops partial
                 // days. Example: 200000 s left / 86400 gives 2.
                 var day = (int)(((long)cardInfo.Expire - serverTime) / (24 * 60 * 60));

@@ -219,7 +219,7 @@ using Newtonsoft.Json;
 		{
 			OpenRankingMeta meta = _rankMetas[type][0];
 			start = end = 0;
-			Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref start, ref end);
+			Singleton<TimeManager>.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref start, ref end);
 		}
 
 		private void IinitMetas()

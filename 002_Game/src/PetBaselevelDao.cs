@@ -38,7 +38,7 @@ public class PetBaselevelDao : DaoBase
 
     public override IMeta Query(GameData key)
     {
-        var keyDict = (GameData)key;
+        var keyDict = key;
         var level = (int)keyDict["level"];
         var stage = (int)keyDict["stage"];
         PetBaselevelMeta meta;

@@ -378,7 +378,7 @@ public class PetBookPreviewView : UIPanelBase
             }
 
             // A stored level of 0 shows and looks up as level 1.
-            level = (int)Mathf.Max(level, 1);
+            level = Mathf.Max(level, 1);
             icon.visible = true;
             lv.text = LanguageManager.GetFormat("PetUI_18", level);
             icon.url = Singleton<PetModel>.Instance.GetSkillUrl(skillId, level);
@@ -441,7 +441,7 @@ public class PetBookPreviewView : UIPanelBase
                 return;
             }
 
-            level = (int)Mathf.Max(level, 1);
+            level = Mathf.Max(level, 1);
             icon.visible = true;
             lv.text = LanguageManager.GetFormat("PetUI_18", level);
             icon.url = Singleton<PetModel>.Instance.GetSkillUrl(skillId, level);

@@ -75,12 +75,12 @@ public class PetGrowUpPropCom : GComponent
         var baseAttr = pet.GetBaseAttrs();
         var baseBattle = pet.GetBattleAttrs();
 
-        var curEx = (int)Mathf.Max(0, pet.GetCurExp());
+        var curEx = Mathf.Max(0, pet.GetCurExp());
         // Max is at least 1, so a bar never gets a zero maximum; negative current values show as
         // 0.
-        var maxEx = (int)Mathf.Max(1, pet.GetMaxExp());
-        var curFood = (int)Mathf.Max(0, pet.GetCurFood());
-        var maxFood = (int)Mathf.Max(1, pet.GetMaxFood());
+        var maxEx = Mathf.Max(1, pet.GetMaxExp());
+        var curFood = Mathf.Max(0, pet.GetCurFood());
+        var maxFood = Mathf.Max(1, pet.GetMaxFood());
 
         // Red dots appear only for pets in a formation or assist formation; other pets have them
         // cleared.
@@ -200,14 +200,14 @@ public class PetGrowUpPropCom : GComponent
     private void OnFormationBgItemRenderer(int index, GObject item)
     {
         // Formation stripes start visible (1,0,1,0…), the reverse of the base list.
-        item.alpha = (float)((index + 1) % 2);
+        item.alpha = (index + 1) % 2;
     }
 
     private void OnBaseBgItemRenderer(int index, GObject item)
     {
         // Base stripes alternate hidden and shown starting hidden (0,1,0,1…), opposite in phase to
         // the formation stripes.
-        item.alpha = (float)(index % 2);
+        item.alpha = index % 2;
     }
 
     private void OnFormationScroll(EventContext context)

@@ -300,7 +300,7 @@ public class PetModel : Singleton<PetModel> {
             int maxLv = dao.GetMaxLvByPos(i);
             int thisLv = 1;
             if (_formationEyeLevel.ContainsKey(i)) {
-                thisLv = (int)_formationEyeLevel[i];
+                thisLv = _formationEyeLevel[i];
             }
 
             if (thisLv == maxLv) {
@@ -634,7 +634,7 @@ public class PetModel : Singleton<PetModel> {
         Vector3 targetPos = target == null ? Vector3.zero : target.GetPos();
         // With no target, position zero and id 0 are sent. The Y angle is rounded to the nearest
         // integer.
-        uint targetId = (uint?)target?.objId ?? 0;
+        uint targetId = (target?.objId) ?? 0;
         MonoSingleton<AIManager>.Instance.isGotoRelPetSkill = false;
         Singleton<PetModule>.Instance.SendPetAttack(Singleton<CharModule>.Instance.GetProtoIndex(),
             skillData.Meta.SkillID, targetPos, targetId, (int)Mathf.Round(pet.GetAngleY()));
@@ -835,7 +835,7 @@ public class PetModel : Singleton<PetModel> {
         // Empty property bytes mean no book data, which gives level 0.
         if (data.Length > 0) {
             PetBook petbook = PetBook.Parser.ParseFrom(data);
-            BookLevel = (int)petbook.BookLevel;
+            BookLevel = petbook.BookLevel;
         }
 
         return BookLevel;

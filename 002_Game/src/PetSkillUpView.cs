@@ -40,7 +40,7 @@ public class PetSkillUpView : UIPanelBase
         _index = skillData.index;
         // The level is clamped to at least 1 because the skill table is queried by level;
         // SkillLevel 0 is shown as level 1.
-        _level = (int)Mathf.Max(skillData.SkillLevel, 1);
+        _level = Mathf.Max(skillData.SkillLevel, 1);
         _skillId = skillData.SkillId;
         _pet = writePet;
         UpdataUI();

@@ -52,7 +52,7 @@ public class PetStepUpDao : DaoBase
 
     public override IMeta Query(GameData key)
     {
-        var keyDict = (GameData)key;
+        var keyDict = key;
         var Id = (int)keyDict["Id"];
         var Stage = (int)keyDict["Stage"];
         PetStepUpMeta meta;

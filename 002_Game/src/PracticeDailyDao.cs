@@ -45,7 +45,7 @@ public class PracticeDailyDao : DaoBase
     {
         foreach (PracticeDailyMeta item in _dictData.Values)
         {
-            PracticeDailyMeta meta = item as PracticeDailyMeta;
+            PracticeDailyMeta meta = item;
             if (meta.SeasonStageId == seasonStage && meta.EventType == type)
             {
                 return meta;

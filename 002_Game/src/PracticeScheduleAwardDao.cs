@@ -33,7 +33,7 @@ public class PracticeScheduleAwardDao : DaoBase
 
     public override IMeta Query(GameData key)
     {
-        var keyDict = (GameData)key;
+        var keyDict = key;
         var stageId = (int)keyDict["stageId"];
         var type = (int)keyDict["type"];
         // Built the same way as the keys stored by the constructor.

@@ -590,12 +590,12 @@ public class PrivilegeView : UIPanelBase
         {
             if (freeId == nowPrivilegeList[i].Id)
             {
-                maxActiveDay = (int) nowPrivilegeList[i].ExpiredTime;
+                maxActiveDay = nowPrivilegeList[i].ExpiredTime;
                 break;
             }
         }
 
-        int leftTime = maxActiveDay - (int) Singleton<TimeManager>.Instance.ServerTimeSecInt;
+        int leftTime = maxActiveDay - Singleton<TimeManager>.Instance.ServerTimeSecInt;
         if (leftTime > 0)
         {
             _uiMid.countTimeText.text = string.Format(LanguageManager.Get("PrivilegeView_13"),

@@ -4,5 +4,5 @@
 public enum PropEnum
 {
     /// <summary>The object's row id in its table (a pet's PetDB row): PropCode.Attr_Pet_Idx, which PetPropertyData and ComPet read.</summary>
-    Kind = (int)PropCode.Attr_Pet_Idx,
+    Kind = PropCode.Attr_Pet_Idx,
 }

@@ -115,7 +115,7 @@ public class QksBoxView : UIPanelBase
             // reward.
             for (int i = 0; i < data.Idlist.Count; i++)
             {
-                int curId = (int)data.Idlist[i].Id;
+                int curId = data.Idlist[i].Id;
                 for (int j = 0; j < _listBoxItems.Count; j++)
                 {
                     QksBoxItem item = _listBoxItems[j];
@@ -495,7 +495,7 @@ public class QksBoxView : UIPanelBase
             StopTimer();
             return;
         }
-        _uiMid.textTime.text = LanguageManager.GetFormat("FestivalQksBox_4", Singleton<TimeManager>.Instance.GetCountdownTime((int)leftsec));
+        _uiMid.textTime.text = LanguageManager.GetFormat("FestivalQksBox_4", Singleton<TimeManager>.Instance.GetCountdownTime(leftsec));
 
     }
 

@@ -189,7 +189,7 @@ public class RankingView : UIPanelBase
 
     private void OnClickRankItem(EventContext context)
     {
-        int index = (int) ((context.data as GComponent).data as object);
+        int index = (int) (context.data as GComponent).data;
         RankingData rankingData = rankingDatas[index];
         Singleton<ToolManager>.Instance.ShowPlayerTips((EnumJob)rankingData.GetJob(), (EnumSex)rankingData.GetSex(),
             rankingData.GetName(), rankingData.GetLevel(), rankingData.GetUid());

@@ -56,7 +56,7 @@ public class RechargeDao : DaoBase
         for (int i = 0; i < Rechargelist.Count; i++)
         {
             RechargeMeta data = Rechargelist[i] as RechargeMeta;
-            if ((data as RechargeMeta).ProductType == product)
+            if (data.ProductType == product)
             {
                 // Only iPhone builds take iOS rows. Every other platform, editor and desktop
                 // included, takes Android rows. ANDROIDANDIOS rows pass on both.
@@ -88,7 +88,7 @@ public class RechargeDao : DaoBase
         for (int i = 0; i < Rechargelist.Count; i++)
         {
             RechargeMeta data = Rechargelist[i] as RechargeMeta;
-            if ((data as RechargeMeta).ProductType == product)
+            if (data.ProductType == product)
             {
                 if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
                 {

@@ -100,7 +100,7 @@ public class RechargeModule : Singleton<RechargeModule>
         HashSet<int> necessaryParam = new HashSet<int>();
         necessaryParam.Add(openMeta.Level);
 
-        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels((int)RedType.Type_Privilege, necessaryParam);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(RedType.Type_Privilege, necessaryParam);
 
         //充值礼包每日充值红点逻辑
         HallConnector.Instance.AddProtoListener(ServerCmdDef.S_DAILY_RECHARGE_INFO, OnAddUpInfo);
@@ -230,7 +230,7 @@ public class RechargeModule : Singleton<RechargeModule>
             privilegeList.Add(privilegeInfo);
             if (privilegeInfo.ExpiredTime > Singleton<TimeManager>.Instance.ServerTimeSecInt)
             {
-                int leftTime = (int)(privilegeInfo.ExpiredTime - Singleton<TimeManager>.Instance.ServerTimeSecInt);
+                int leftTime = privilegeInfo.ExpiredTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
                 // One delayed clear is scheduled per unexpired entry. The field keeps only the
                 // handle from the last one scheduled.
                 privilegeTimer = Singleton<TimeManager>.Instance.DelayDoByTime(leftTime, ClearExpiredPrivilege);
@@ -351,7 +351,7 @@ public class RechargeModule : Singleton<RechargeModule>
         }
 
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.CHARGE_GROWTHFUND_REFRESH);
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_GrowthFund);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_GrowthFund);
     }
 
     public void SendGetGrowthFundPrize(int type, int id)
@@ -453,7 +453,7 @@ public class RechargeModule : Singleton<RechargeModule>
             adduplist.Add(item);
         }
 
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_DailyRecharge);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_DailyRecharge);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.RefreshDailyRechargePage);
     }
 
@@ -466,7 +466,7 @@ public class RechargeModule : Singleton<RechargeModule>
     //加载领取状态
     private void NotifyPriviledRedUpdate(PropertyData.Property property)
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_Privilege);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_Privilege);
     }
     private bool IsPrivileRed()
     {
@@ -604,8 +604,8 @@ public class RechargeModule : Singleton<RechargeModule>
                 }
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.CHARGE_MONTHCARD_REFRESH);
 
-                Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_Month);
-                Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_BigMonth);
+                Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_Month);
+                Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_BigMonth);
             }
         }
 
@@ -639,11 +639,11 @@ public class RechargeModule : Singleton<RechargeModule>
             // order used when the list arrives.
             if (ack.Cardtype == (int)MonthCardType.MonthCard)
             {
-                Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_Month);
+                Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_Month);
             }
             else if (ack.Cardtype == (int)MonthCardType.WeekCard)
             {
-                Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_BigMonth);
+                Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_BigMonth);
             }
         }
     }
@@ -984,7 +984,7 @@ public class RechargeModule : Singleton<RechargeModule>
             }
         }
 
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_TimeLimit);
+        Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_TimeLimit);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_LIMITADDUPRECHARGE_DATA);
     }
 
@@ -1044,7 +1044,7 @@ public class RechargeModule : Singleton<RechargeModule>
         // Only the first row with the player's act id is used.
         var meta = mOpDays[0]; //活动实际上只有一个，有效期内
 
-        if ((EnumTimeType)meta.timetype == EnumTimeType.Open)
+        if (meta.timetype == EnumTimeType.Open)
         {
             int day = Singleton<TimeManager>.Instance.GetServerOpenDayCount();
             if (day < meta.OpendayStart || day > meta.OpendayEnd)
@@ -1187,7 +1187,7 @@ public class RechargeModule : Singleton<RechargeModule>
         var list = new HashSet<int>();
         list.Add(itemId);
         // Registering the item id lets the red point refresh when that item's count changes.
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)RedType.Type_WeekExtract, list);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(RedType.Type_WeekExtract, list);
     }
 
     /// <summary>
@@ -1399,9 +1399,9 @@ public class RechargeModule : Singleton<RechargeModule>
         }
         // Only Item and Recharge have red points to refresh; other types refresh none here.
         if(_openType == CarnivalOpenType.Item)
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_WeekExtract);
+            Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_WeekExtract);
         else if (_openType == CarnivalOpenType.Recharge)
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_WeedddRech);
+            Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_WeedddRech);
         
     }
 
@@ -1428,7 +1428,7 @@ public class RechargeModule : Singleton<RechargeModule>
         if (proto.Req == 0)
         {
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.WEEK_EXTRACT_NOEDRED);
-            Singleton<RedManager>.Instance.UpdateRedType((int)RedType.Type_WeekExtract);
+            Singleton<RedManager>.Instance.UpdateRedType(RedType.Type_WeekExtract);
         }
         // The tip is shown for success as well, keyed by the code including 0, so a key is needed
         // for every code.
@@ -1440,7 +1440,7 @@ public class RechargeModule : Singleton<RechargeModule>
         // Gives 0 while the activity is closed or before hero data exists.
         if (CheckGodMoonOpen(_openType) && Singleton<HeroModel>.Instance.heroData != null)
         {
-            return (long)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_WeekTurnTableDayTimesV2);
+            return Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_WeekTurnTableDayTimesV2);
         }
         return 0;
     }

@@ -259,7 +259,7 @@ public class ReliveView : UIPanelBase
 
 	private void ReliveBuffTextUpdata()
 	{
-		var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, (int)0) as GlobalMeta;
+		var globalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0) as GlobalMeta;
 		if (globalMeta.RestorePvpScoreOnReliveActivityType.Contains((int)Singleton<MapModel>.Instance.GetSceneType())
 		    && !Singleton<MapModel>.Instance.IsChallengerMap())
 		{

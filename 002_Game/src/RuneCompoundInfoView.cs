@@ -119,7 +119,7 @@ public class RuneCompoundInfoView : UIPanelBase
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemid) as ItemMeta;
             // Truncated, not rounded, to two decimals. Example: weight 1 of 3 → 3333.33 → 3333 →
             // 33.33%. The shown chances can therefore total slightly under 100%.
-            decimal item_pro = (decimal)itempro / (decimal)sum_pro * 100 * 100;
+            decimal item_pro = itempro / (decimal)sum_pro * 100 * 100;
             item_pro = Math.Truncate(item_pro) / 100;
 
             sum_allpro += item_pro;

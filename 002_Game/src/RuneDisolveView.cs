@@ -187,7 +187,7 @@ public class RuneDisolveView : UIPanelBase
         int itemId = int.Parse(split[0]);
         
         Singleton<ToolManager>.Instance.ShowItemTip(itemId,
-            ((ItemPropertyData) null),
+            null,
             ItemEquipTipSource.Preview,
             true);
     }

@@ -110,7 +110,7 @@ public class RuneIcon
             if (mRuneUnit != null && mRuneUnit.Idx > 0)
             {
                 Singleton<ToolManager>.Instance.ShowItemTip(mRuneUnit.Idx,
-                    ((ItemPropertyData) null),
+                    null,
                     ItemEquipTipSource.Rune,
                     false,
                     "",

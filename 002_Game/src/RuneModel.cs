@@ -1233,7 +1233,7 @@ public class RuneModel : Singleton<RuneModel>
         {
             if (mRuneUnits[i].Level < level)
             {
-                level = (int)mRuneUnits[i].Level;
+                level = mRuneUnits[i].Level;
             }
 
             //1表示未开启栏位 0 则是表示空白栏位

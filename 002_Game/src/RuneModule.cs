@@ -188,7 +188,7 @@ public class RuneModule : Singleton<RuneModule>
 			{
 				List<ItemInfo> itemInfos = new List<ItemInfo>
 				{
-					new ItemInfo((int)runeComposite.GetItemIdx, 1, itemBind: true, checkSafetyCap: true, runeCompositeMeta.CompositeLevel)
+					new ItemInfo(runeComposite.GetItemIdx, 1, itemBind: true, checkSafetyCap: true, runeCompositeMeta.CompositeLevel)
 				};
 				Singleton<ToolManager>.Instance.ShowItemReward(itemInfos);
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Rune_UI_33"));
@@ -198,7 +198,7 @@ public class RuneModule : Singleton<RuneModule>
 			{
 				List<ItemInfo> itemInfos2 = new List<ItemInfo>
 				{
-					new ItemInfo((int)runeComposite.RetItemIdx, 1, itemBind: true, checkSafetyCap: true, (int)runeComposite.Level)
+					new ItemInfo(runeComposite.RetItemIdx, 1, itemBind: true, checkSafetyCap: true, (int)runeComposite.Level)
 				};
 				Singleton<ToolManager>.Instance.ShowItemReward(itemInfos2);
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Rune_UI_34"));

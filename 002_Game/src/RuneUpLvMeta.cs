@@ -37,7 +37,7 @@ public class RuneUpLvMeta : IMeta
             sb.Append(Singleton<ToolManager>.Instance.GetPropNameById(attrInfo.id)).Append(":").AppendLine(Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrInfo.id, attrInfo.value));
             // SortPropId takes the first attribute's id and stays 0 when Prop is empty.
             if (i == 0) {
-                SortPropId = (int) attrInfo.id;
+                SortPropId = attrInfo.id;
             }
         }
         PropDes = sb.ToString();

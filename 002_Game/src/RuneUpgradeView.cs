@@ -194,7 +194,7 @@ public class RuneUpgradeView : UIPanelBase
     {
         var data    = (RuneUpLv)obj;
         _mRuneUnit = data.Ackdata;
-        if (_mContext == 1) _mObjId = (int)data.Objack;
+        if (_mContext == 1) _mObjId = data.Objack;
         UpdateUI();
     }
 

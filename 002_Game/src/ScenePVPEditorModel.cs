@@ -513,7 +513,7 @@ public class ScenePVPEditorModel : Singleton<ScenePVPEditorModel>
 
     public void AddPoint(Vector3 point)
     {
-        AddPoint(point, (int)gridWidth, (int)gridRange);
+        AddPoint(point, gridWidth, gridRange);
     }
 
     public void AddPoint(Vector3 point,int wide,int range, int rangeKey = -1)

@@ -39,11 +39,11 @@ public class SeasonJieSuanSubView : UISubViewBase
 		_uiMid.personalRankList.itemRenderer = OnPersonalItemRender;
 		_uiMid.guildRankList.onClickItem.Set(OnClickGuildItem);
 		_uiMid.personalRankList.onClickItem.Set(OnClickPersonal);
-		_txtMyRank = ((GComponent)_uiMid.labCurRank).GetChild("txtRank").asTextField;
-		_btnDetail = ((GComponent)_uiMid.labCurRank).GetChild("btnDetail").asButton;
-		_btnGetWay = ((GComponent)_uiMid.labCurRank).GetChild("btnGetWay").asButton;
-		_ctIsGuild = ((GComponent)_uiMid.labCurRank).GetController("ctIsGuild");
-		_txtRankInGuild = ((GComponent)_uiMid.labCurRank).GetChild("txtRankInGuild").asTextField;
+		_txtMyRank = _uiMid.labCurRank.GetChild("txtRank").asTextField;
+		_btnDetail = _uiMid.labCurRank.GetChild("btnDetail").asButton;
+		_btnGetWay = _uiMid.labCurRank.GetChild("btnGetWay").asButton;
+		_ctIsGuild = _uiMid.labCurRank.GetController("ctIsGuild");
+		_txtRankInGuild = _uiMid.labCurRank.GetChild("txtRankInGuild").asTextField;
 		_uiMid.btnPreview.onClick.Set(OnClickPreview);
 		_btnDetail.onClick.Set(OnClickDetail);
 		_btnGetWay.onClick.Set(OnClickGetWay);
@@ -190,13 +190,13 @@ public class SeasonJieSuanSubView : UISubViewBase
 	{
 		RankDataInfo rankDataInfo = _guildData[index];
 		GLabel gLabel = item as GLabel;
-		GTextField gTextField = ((GComponent)gLabel).GetChild("txtRank").asTextField;
-		GTextField gTextField2 = ((GComponent)gLabel).GetChild("txtGuildName").asTextField;
-		GTextField gTextField3 = ((GComponent)gLabel).GetChild("txtCapacity").asTextField;
-		GTextField gTextField4 = ((GComponent)gLabel).GetChild("txtMembersNum").asTextField;
-		GTextField gTextField5 = ((GComponent)gLabel).GetChild("txtSeasonScore").asTextField;
-		Controller controller = ((GComponent)gLabel).GetController("ctNo");
-		Controller controller2 = ((GComponent)gLabel).GetController("ctCamp");
+		GTextField gTextField = gLabel.GetChild("txtRank").asTextField;
+		GTextField gTextField2 = gLabel.GetChild("txtGuildName").asTextField;
+		GTextField gTextField3 = gLabel.GetChild("txtCapacity").asTextField;
+		GTextField gTextField4 = gLabel.GetChild("txtMembersNum").asTextField;
+		GTextField gTextField5 = gLabel.GetChild("txtSeasonScore").asTextField;
+		Controller controller = gLabel.GetController("ctNo");
+		Controller controller2 = gLabel.GetController("ctCamp");
 		if (rankDataInfo.no <= 3)
 		{
 			controller.selectedIndex = rankDataInfo.no - 1;

@@ -24,9 +24,9 @@ public class SeasonJieSuanTipView : UIPanelBase
 		InitMaskLayer();
 		InitBtnClose(_uiMid.btnClose);
 		InitBackImg(_uiMid.imgBg, "UI/Season/sj_jzjs.png");
-		_guildReward = ((GComponent)_uiMid.guildReward).GetChild("itemList").asList;
-		_pvpReward = ((GComponent)_uiMid.pvpReward).GetChild("itemList").asList;
-		_pveReward = ((GComponent)_uiMid.pveReward).GetChild("itemList").asList;
+		_guildReward = _uiMid.guildReward.GetChild("itemList").asList;
+		_pvpReward = _uiMid.pvpReward.GetChild("itemList").asList;
+		_pveReward = _uiMid.pveReward.GetChild("itemList").asList;
 		_uiMid.btnGo.onClick.Set(OnClickBtnGo);
 	}
 

@@ -66,10 +66,10 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
         InitTalentRedItems();
         
         // Registers the badge checks. The combined StarGlod badge reuses the two checks below.
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.UI_Medal_Talent, HasTalentRed, EnumFunctionId.Season);
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.UI_Medal_Success, HasAchievementRed, EnumFunctionId.Season);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.UI_Medal_Talent, HasTalentRed, EnumFunctionId.Season);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.UI_Medal_Success, HasAchievementRed, EnumFunctionId.Season);
         //赛季勋章红点
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.StarGlod, HasRed, EnumFunctionId.Season);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.StarGlod, HasRed, EnumFunctionId.Season);
     }
 
     private void InitTalentRedItems()
@@ -86,7 +86,7 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
                 _talentRedItems.Add(meta.Consume.itemId);
         }
         // The talent badge is rechecked when any of these consume items change count.
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.UI_Medal_Talent, _talentRedItems);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.UI_Medal_Talent, _talentRedItems);
     }
 
     public bool HasRed()
@@ -244,12 +244,12 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
                     SeasonId = data.SeasonId,
                 };
                 // The indexer overwrites, so a resent task replaces its earlier entry.
-                _allTaskDatas[(uint)dataData.TaskId] = taskData;
+                _allTaskDatas[dataData.TaskId] = taskData;
             }
         }
         UIMgr.Instance.Broadcast(UIEventType.OnSeasonAchievementData);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.UI_Medal_Success);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.StarGlod);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.UI_Medal_Success);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.StarGlod);
     }
 
     public void OnAchievementTaskData(NetCmd.AchievementData data)
@@ -292,8 +292,8 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
         }
         
         UIMgr.Instance.Broadcast(UIEventType.OnSeasonAchievementData);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.UI_Medal_Success);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.StarGlod);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.UI_Medal_Success);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.StarGlod);
     }
 
     public bool IsReqedSeason(int seasonId)
@@ -349,8 +349,8 @@ public class SeasonMedalModel : Singleton<SeasonMedalModel>
         // This must run after the active ids are filled, because it counts active talents.
         UpdateBuffAndReliveCount();
         UIMgr.Instance.Broadcast(UIEventType.OnSeasonMedalTalentData);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.UI_Medal_Talent);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.StarGlod);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.UI_Medal_Talent);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.StarGlod);
     }
 
     private void UpdateBuffAndReliveCount()

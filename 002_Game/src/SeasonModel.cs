@@ -125,8 +125,8 @@ public class SeasonModel : Singleton<SeasonModel>
 
     public override void Init()
     {
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.SeasonMilitaryReward, HasRed, EnumFunctionId.Season);
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.Militaryadd, UpdateRedPoint, EnumFunctionId.Season);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.SeasonMilitaryReward, HasRed, EnumFunctionId.Season);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.Militaryadd, UpdateRedPoint, EnumFunctionId.Season);
     }
     /// <summary>
     /// 军衔红点
@@ -669,7 +669,7 @@ public class SeasonModel : Singleton<SeasonModel>
     public void SetMilitaryDailyRewardFlag(int flag)
     {
         _militaryDailyFlag = flag;
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.Militaryadd);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.Militaryadd);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnMilitaryInfo);
     }
 

@@ -42,10 +42,10 @@ public class SeasonModule : Singleton<SeasonModule>
         {
             // The argument order must match SetMilitaryDataInfo's parameters. All seven values
             // come from the message's unsigned fields and are cast to int.
-            Singleton<SeasonModel>.Instance.SetMilitaryDataInfo((int)response.AddExp, (int)response.SubExpMin, (int)response.AddTerExp,
-                (int)response.AddWildExp, (int)response.AddExpMax, (int)response.AddTerExpMax, (int)response.AddWildExpMax);
+            Singleton<SeasonModel>.Instance.SetMilitaryDataInfo(response.AddExp, response.SubExpMin, response.AddTerExp,
+                response.AddWildExp, response.AddExpMax, response.AddTerExpMax, response.AddWildExpMax);
 
-            Singleton<SeasonModel>.Instance.SetMilitaryDailyRewardFlag((int)response.DailyGiftState);
+            Singleton<SeasonModel>.Instance.SetMilitaryDailyRewardFlag(response.DailyGiftState);
         }
 
     }

@@ -28,7 +28,7 @@ public class SeasonPrivilegeModel : Singleton<SeasonPrivilegeModel>
 
     public override void Init()
     {
-        Singleton<RedManager>.Instance.AddRedPointFun(((int)EnumRedType.SeasonPrivilege), UpdateRedPoint, EnumFunctionId.SeasonPrivilege);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.SeasonPrivilege, UpdateRedPoint, EnumFunctionId.SeasonPrivilege);
     }
 
     private bool UpdateRedPoint()
@@ -82,24 +82,24 @@ public class SeasonPrivilegeModel : Singleton<SeasonPrivilegeModel>
             _prizeList.Add(info);
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnSeasonPrivilegeInfo);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.SeasonPrivilege);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.SeasonPrivilege);
 	}
     public void SetBuffNum(uint num)
     {
         _buffNum = num;
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.SeasonPrivilege);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.SeasonPrivilege);
 	}
     public void SetLastRewardTime(uint time)
     {
         _lastRewardTime = time;
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.SeasonPrivilege);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.SeasonPrivilege);
 	}
     public void SetPrizeState(uint rechargeId)
     {
         // A repeated id changes nothing and triggers no hint refresh.
         if (_prizeList.Contains(rechargeId)) return;
         _prizeList.Add(rechargeId);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.SeasonPrivilege);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.SeasonPrivilege);
 	}
 
     /// <summary>

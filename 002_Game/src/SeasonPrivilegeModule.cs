@@ -63,7 +63,7 @@ public class SeasonPrivilegeModule : Singleton<SeasonPrivilegeModule>
         if (seasonPrivilegeOpt.ItemIdx > 0 && seasonPrivilegeOpt.ItemCount > 0)
         {
             // 飘字
-            ItemInfo itemInfo = new ItemInfo((int)seasonPrivilegeOpt.ItemIdx, (int)seasonPrivilegeOpt.ItemCount);
+            ItemInfo itemInfo = new ItemInfo((int)seasonPrivilegeOpt.ItemIdx, seasonPrivilegeOpt.ItemCount);
             Singleton<ToolManager>.Instance.ShowItemReward(new System.Collections.Generic.List<ItemInfo>{itemInfo});
         }
 

@@ -180,7 +180,7 @@ public class SettingQualitySubView : UISubViewBase
 
     private void OnComboBoxFrameChanged()
     {
-        int index = (_comboBoxFrame as GComboBox).selectedIndex;
+        int index = _comboBoxFrame.selectedIndex;
         // Index 1 gives 45 fps and 2 gives 60. Any other index, including -1, falls back to 30.
         // The index, not the rate, is stored.
         if (index == 1)

@@ -194,11 +194,11 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
         }
 
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NewSevenDayRechargeChange);
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.NewSevenDayRecharge);
+        Singleton<RedManager>.Instance.UpdateRedType(RedDotType.NewSevenDayRecharge);
     }
 
     private void OnUpdateDailyRecharge(PropertyData.Property property)
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)RedDotType.NewSevenDayRecharge);
+        Singleton<RedManager>.Instance.UpdateRedType(RedDotType.NewSevenDayRecharge);
     }
 }

@@ -406,7 +406,7 @@ public class SkillAddAttrView : UIPanelBase
                         int parValue = kv.Value;
                         if (PointLoc.ContainsKey(kv.Key))
                         {
-                            parValue = (int)Mathf.Max(0, parValue - PointLoc[kv.Key]);
+                            parValue = Mathf.Max(0, parValue - PointLoc[kv.Key]);
                         }
                         int pointLoc = myPoint - parValue;
                         if (pointLoc < 0)

@@ -209,7 +209,7 @@ public class SkillBase
             // A fresh protocol index becomes the cast index. DoHurt matches the server's
             // AttackIndex against it to tell this cast's damage from others.
             _skillIndex = Singleton<CharModule>.Instance.GetProtoIndex();
-            Singleton<CharModule>.Instance.SendAttack(_skillIndex, _meta.SkillID, _targetPos, (uint)(target != null ? target.objId : 0), (int)Mathf.Round(_owner.GetAngleY()));
+            Singleton<CharModule>.Instance.SendAttack(_skillIndex, _meta.SkillID, _targetPos, target != null ? target.objId : 0, (int)Mathf.Round(_owner.GetAngleY()));
         }
     }
 

@@ -152,7 +152,7 @@ public class SkillCharge : SkillBase
                 Logger.LogDebug("请求施放技能:" + _meta.Name);
                 _skillIndex = Singleton<CharModule>.Instance.GetProtoIndex();
                 // Sends the shortened end point, not _targetPos.
-                Singleton<CharModule>.Instance.SendAttack(_skillIndex, _meta.SkillID, pathList[pathList.Count - 1], (uint)(target != null ? target.objId : 0), (int)Mathf.Round(_owner.GetAngleY()));
+                Singleton<CharModule>.Instance.SendAttack(_skillIndex, _meta.SkillID, pathList[pathList.Count - 1], target != null ? target.objId : 0, (int)Mathf.Round(_owner.GetAngleY()));
             },
             true, 100, false);
 

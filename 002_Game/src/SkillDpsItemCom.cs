@@ -41,7 +41,7 @@ public class SkillDpsItemCom : GComponent
 
         _count.text = skillDpsData.relCount.ToString();
         // Abs shows the magnitude whatever the sign of the stored value.
-        _damage.text = Mathf.Abs((float)skillDpsData.GetDamage()).ToString();
+        _damage.text = Mathf.Abs(skillDpsData.GetDamage()).ToString();
         _dps.text = Mathf.Abs(skillDpsData.GetDps()).ToString();
         // One decimal place: 12.36 shows as "12.4%".
         _per.text = string.Format("{0:0.0}%", skillDpsData.GetPer());

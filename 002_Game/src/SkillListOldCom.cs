@@ -106,7 +106,7 @@ public class SkillListOldCom
         // must be a key of DictMySkillSchemeData, or the indexer throws KeyNotFoundException.
         if (Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Level) < meta.SkillSchemeUnlockFactionLevel)
         {
-            cLockStyle.selectedIndex = (int)Singleton<SkillModule>.Instance.DictMySkillSchemeData[NowSchemeId].factionId;
+            cLockStyle.selectedIndex = Singleton<SkillModule>.Instance.DictMySkillSchemeData[NowSchemeId].factionId;
             return;
         }
         cLockStyle.selectedIndex = 0;

@@ -1155,9 +1155,9 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
         }
         foreach (var one in data.SkillDeploymentList)
         {
-            int groupId = (int) one.GroupId;
-            int slotId = (int) one.SlotId - 1;
-            int skillId = (int) one.SkillId;
+            int groupId = one.GroupId;
+            int slotId = one.SlotId - 1;
+            int skillId = one.SkillId;
             rootmap[groupId][slotId].skillId = skillId;
         }
 

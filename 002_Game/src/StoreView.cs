@@ -539,7 +539,7 @@ public class StoreRechargeSubView : UISubViewBase
 		gObject.data = index;
 		gObject.onClick.Set(OnClickItem);
 		GButton gButton = gComponent.GetChild("charge_btn").asButton;
-		GTextField gTextField = (gButton as GComponent).GetChild("price").asTextField;
+		GTextField gTextField = gButton.GetChild("price").asTextField;
 		gTextField.text = $"{GlobalVar.MONEY_SYMBOL}{rechargeMeta.RmbNum}";
 		gButton.data = index;
 		gButton.onClick.Set(OnClickItem);
@@ -613,14 +613,14 @@ public class StoreView : UIPanelBase
 		dictPage.Add(1, new StoreBindSubView());
 		dictPage.Add(2, new StoreRechargeSubView());
 		dictPage.Add(3, new StorePrivilegeSubView());
-		(_uiMid.list_tab as GComponent).GetChild("tabFashion").asButton.visible = false;
-		(_uiMid.list_tab as GComponent).GetChild("tabGift").asButton.visible = false;
-		(_uiMid.list_tab as GComponent).GetChild("tabRedDiamond").asButton.visible = false;
-		(_uiMid.list_tab as GComponent).GetChild("tabGold").asButton.visible = false;
-		dictPage[0].Awake(0, (_uiMid.list_tab as GComponent).GetChild("tabBazaar").asButton, _uiMid.pageBazaar);
-		dictPage[1].Awake(1, (_uiMid.list_tab as GComponent).GetChild("tabBind").asButton, _uiMid.pageBind);
-		dictPage[2].Awake(2, (_uiMid.list_tab as GComponent).GetChild("tabRecharge").asButton, _uiMid.pageRecharge);
-		dictPage[3].Awake(3, (_uiMid.list_tab as GComponent).GetChild("tabPrivilege").asButton, _uiMid.pagePrivilege);
+		_uiMid.list_tab.GetChild("tabFashion").asButton.visible = false;
+		_uiMid.list_tab.GetChild("tabGift").asButton.visible = false;
+		_uiMid.list_tab.GetChild("tabRedDiamond").asButton.visible = false;
+		_uiMid.list_tab.GetChild("tabGold").asButton.visible = false;
+		dictPage[0].Awake(0, _uiMid.list_tab.GetChild("tabBazaar").asButton, _uiMid.pageBazaar);
+		dictPage[1].Awake(1, _uiMid.list_tab.GetChild("tabBind").asButton, _uiMid.pageBind);
+		dictPage[2].Awake(2, _uiMid.list_tab.GetChild("tabRecharge").asButton, _uiMid.pageRecharge);
+		dictPage[3].Awake(3, _uiMid.list_tab.GetChild("tabPrivilege").asButton, _uiMid.pagePrivilege);
 	}
 
 	public override void OnShow(int pageIdx, object obj = null)

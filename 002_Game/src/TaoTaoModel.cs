@@ -123,7 +123,7 @@ public class TaoTaoModel : Singleton<TaoTaoModel>
         {
             foreach (var meta in list)
             {
-                TaoTaoMeta taoTaoMeta = meta as TaoTaoMeta;
+                TaoTaoMeta taoTaoMeta = meta;
                 if (taoTaoMeta != null)
                 {
                     TaoTaoMeta taoTaoMeta1 = taoTaoMeta;

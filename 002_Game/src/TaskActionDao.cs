@@ -44,7 +44,7 @@ public class TaskActionDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

@@ -45,7 +45,7 @@ public class TaskDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

@@ -61,7 +61,7 @@ public class TaskData
         taskTarget.Clear();
         for (int i = 0; i < perTask.TaskTarget.Count; i++)
         {
-            SubTarget data = new SubTarget(perTask.TaskID, perTask.TaskTarget[i].TaskSubID, 0, perTask.TaskTarget[i].CurStatus, perTask.TaskTarget[i].TotalTaskState, (int)perTask.TaskTarget[i].StartTime);
+            SubTarget data = new SubTarget(perTask.TaskID, perTask.TaskTarget[i].TaskSubID, 0, perTask.TaskTarget[i].CurStatus, perTask.TaskTarget[i].TotalTaskState, perTask.TaskTarget[i].StartTime);
             taskTarget.Add(data);
             // Called after the add, so the index the step resolves to is already present.
             UpdateShowTaskStep(i + 1);

@@ -23,7 +23,7 @@ public class TeamDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        var id = (int)key;
+        var id = key;
         _dictData.TryGetValue(id, out TeamMeta result);
         return result;
     }
@@ -33,7 +33,7 @@ public class TeamDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

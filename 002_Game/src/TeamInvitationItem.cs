@@ -84,7 +84,7 @@ public class TeamInvitationItem : UIViewBase
         {
             return;
         }
-        Singleton<ToolManager>.Instance.ShowPlayerTips((EnumJob)_data.Job, _data.Sex, _data.PlayerName,_data.Level,"");
+        Singleton<ToolManager>.Instance.ShowPlayerTips(_data.Job, _data.Sex, _data.PlayerName,_data.Level,"");
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ public class TeamInvitationItem : UIViewBase
         this._labGuildName.text = string.IsNullOrEmpty(data.GuildName)
             ? LanguageManager.Get("NullGuideName")
             : data.GuildName;
-        Singleton<TeamModel>.Instance.SetTeamHead(this._viewHead,(EnumJob)data.Job,data.Level,(EnumSex)data.Sex,data.Hair);
+        Singleton<TeamModel>.Instance.SetTeamHead(this._viewHead, data.Job, data.Level, data.Sex, data.Hair);
 
         // cInviteText page 1 for offline players, page 0 otherwise.
         if (data.isOffLine)

@@ -64,7 +64,7 @@ public class TeamJoinJobIconItem : UIViewBase
             return;
         }
         
-        Singleton<TeamModel>.Instance.SetTeamHead(_viewHead,(EnumJob)data.Job,data.Level,data.Sex,data.Hair);
+        Singleton<TeamModel>.Instance.SetTeamHead(_viewHead, data.Job, data.Level,data.Sex,data.Hair);
 
         // 是否是队长
         this.cUi.selectedIndex = data.IsCaption >= 2 ? 2 : data.IsCaption;

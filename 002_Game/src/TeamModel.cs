@@ -794,7 +794,7 @@ public class TeamModel : Singleton<TeamModel>
     public void UpdateTeamInfo(NewTeamInfo proto, bool isUpdateMebs)
     {
         _teamProtoInfo = proto;
-        Singleton<TeamModule>.Instance.lastConveneTime = (int)proto.NextCallMemberTime;
+        Singleton<TeamModule>.Instance.lastConveneTime = proto.NextCallMemberTime;
 
         if (isUpdateMebs)
         {
@@ -820,8 +820,8 @@ public class TeamModel : Singleton<TeamModel>
         }
         // The apply-captain fields are refreshed on both paths.
         _teamInfo.allowApply = proto.AllowApplyCaption;
-        _teamInfo.applyCD =(int)proto.ApplyCaptionCDTime;
-        _teamInfo.applyCaptionTime = (int)proto.ApplyCaptionTime;
+        _teamInfo.applyCD = proto.ApplyCaptionCDTime;
+        _teamInfo.applyCaptionTime = proto.ApplyCaptionTime;
         UpdateOfflineTime();
         SortMebList(_teamInfo);
         UpdateOldMebs();

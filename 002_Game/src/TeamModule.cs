@@ -590,7 +590,7 @@ public class TeamModule : Singleton<TeamModule>
         if (proto == null)
             return;
 
-        Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)proto.Result, "TeamMsgError_{0}");
+        Singleton<ToolManager>.Instance.ShowGeneralErrorCode(proto.Result, "TeamMsgError_{0}");
     }
 
     public void SendCaptainCall()
@@ -659,7 +659,7 @@ public class TeamModule : Singleton<TeamModule>
         if (proto == null || proto.Result == 0)
             return;
 
-        Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)proto.Result, "TeamMsgError_{0}");
+        Singleton<ToolManager>.Instance.ShowGeneralErrorCode(proto.Result, "TeamMsgError_{0}");
     }
 
     public void OnCallMemberNtf(IMessage obj)
@@ -675,7 +675,7 @@ public class TeamModule : Singleton<TeamModule>
         {
             // The server's next allowed summon time replaces the local value, so GetConveneCd
             // counts down from the server's figure.
-            lastConveneTime = (int)proto.NextCallMemberTime;
+            lastConveneTime = proto.NextCallMemberTime;
             Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("TeamTitle_1"), LanguageManager.Get("TeamMessage_1"),
                 () =>
                 {
@@ -716,7 +716,7 @@ public class TeamModule : Singleton<TeamModule>
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)proto.Result, "TeamMsgError_{0}");
+            Singleton<ToolManager>.Instance.ShowGeneralErrorCode(proto.Result, "TeamMsgError_{0}");
         }
     }
 
@@ -728,7 +728,7 @@ public class TeamModule : Singleton<TeamModule>
 
         if (proto.Result != 0)
         {
-            Singleton<ToolManager>.Instance.ShowGeneralErrorCode((int)proto.Result, "TeamMsgError_{0}");
+            Singleton<ToolManager>.Instance.ShowGeneralErrorCode(proto.Result, "TeamMsgError_{0}");
         }
     }
 

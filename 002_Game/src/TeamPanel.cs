@@ -128,7 +128,7 @@ public class TeamPanel : UIPanelBase
     {
         int idx = Singleton<TeamModel>.Instance.GetTargetIdx();
         TeamMeta meta = Singleton<DaoManager>.Instance.Query(DBName.TeamDB, idx) as TeamMeta;
-        if ((int)meta.DungeonValue == 0)
+        if (meta.DungeonValue == 0)
             return;
         // Tower targets are entered through enterBtn and limitEnterBtn instead.
         if (meta.DungeonValue == EnumTeamType.DungeonTower)

@@ -235,7 +235,7 @@ public class TerriInfoView : UIViewBase
             StopDeclareTimer();
             // Seconds left in the current phase, given to the timer as a relative count.
             int count = Singleton<TerritoryModel>.Instance.GetTerriStateRemainTime(_terriState);
-            _declareTimer = (Timer) Singleton<TimeManager>.Instance.StartTimer(count, 1, OnDeclareTimer, true, "");
+            _declareTimer = Singleton<TimeManager>.Instance.StartTimer(count, 1, OnDeclareTimer, true, "");
         }
 
         // This must stay after GetDetailStr and GetRaidDetailStr. They set _allMyAttack and
@@ -308,7 +308,7 @@ public class TerriInfoView : UIViewBase
             StopKaiHuangTimer();
             if (remainTime > Singleton<TimeManager>.Instance.ServerTimeSecInt)
             {
-                _kaihuangTimer = (Timer) Singleton<TimeManager>.Instance.StartTimer(
+                _kaihuangTimer = Singleton<TimeManager>.Instance.StartTimer(
                     remainTime - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1, OnKaiHuangTimer, true, "");
                 var timeStr = Singleton<TimeManager>.Instance.GetCountdownTime2(remainTime, false);
                 liveStr = LanguageManager.GetZFormat("TerriTory_28", curTerritory.TerritoryName, timeStr);
@@ -361,7 +361,7 @@ public class TerriInfoView : UIViewBase
             zstring own = isOwner
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.OwnerName)
                 : (zstring)terri.OwnerName;
-            var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int) terri.Id);
+            var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), terri.Id);
             var terriName = (Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, key) as TerritoryMeta).TerritoryName;
             if (_terriState == EnumTerriModeState.Declare)
             {
@@ -439,7 +439,7 @@ public class TerriInfoView : UIViewBase
             zstring own = isOwner
                 ? LanguageManager.GetZFormat("TerriTory_49", terri.OwnerName)
                 : (zstring)terri.OwnerName;
-            var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int) terri.Id);
+            var key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), terri.Id);
             var terriName = (Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, key) as TerritoryMeta).TerritoryName;
             // The DeclareLock line format is always used here, whatever the current state.
             sb.AppendLine(LanguageManager.GetZFormat("TerriTory_51", att, terriName, own));

@@ -135,7 +135,7 @@ public class TerriMyInfoView : UIViewBase
         var territoryInfo = Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(_meta.TerritoryId);
         // With no server info the state falls back to KaiHuang, which together with the null check
         // selects page 0.
-        var state = territoryInfo != null ? Singleton<TerritoryModel>.Instance.GetTerriModeState((int)territoryInfo.Id) : EnumTerriModeState.KaiHuang;
+        var state = territoryInfo != null ? Singleton<TerritoryModel>.Instance.GetTerriModeState(territoryInfo.Id) : EnumTerriModeState.KaiHuang;
         // The declaration page needs an attacker name and a state other than KaiHuang; Battle uses
         // TerriTory_43 and any other state uses TerriTory_42.
         if (territoryInfo != null && !string.IsNullOrEmpty(territoryInfo.AttackerName) && state != EnumTerriModeState.KaiHuang)

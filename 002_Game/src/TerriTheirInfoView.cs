@@ -272,7 +272,7 @@ public class TerriTheirInfoView : UIViewBase
         TerritoryInfo curTerriInfo = Singleton<TerritoryModel>.Instance.GetTerriInfoByTerriId(_meta.TerritoryId);
         _txtOwner.text = curTerriInfo.OwnerName; // 占领者
 
-        EnumTerriModeState state = Singleton<TerritoryModel>.Instance.GetTerriModeState((int)curTerriInfo.Id);
+        EnumTerriModeState state = Singleton<TerritoryModel>.Instance.GetTerriModeState(curTerriInfo.Id);
         // State 0 is kept only when the method reaches the bid setup at the end. Every closed
         // state switches to 1 and returns.
         _ctState.selectedIndex = 0;
@@ -308,7 +308,7 @@ public class TerriTheirInfoView : UIViewBase
                 {
                     // If this guild owns the type 5 strategy entry here, it sees a different lock
                     // message from other non-attacking guilds.
-                    TerriStrategyInfo strategyInfo = Singleton<TerritoryModel>.Instance.GetTerriStrategyInfo((int)curTerriInfo.Id, 5);
+                    TerriStrategyInfo strategyInfo = Singleton<TerritoryModel>.Instance.GetTerriStrategyInfo(curTerriInfo.Id, 5);
                     if(strategyInfo!=null && strategyInfo.guildId == Singleton<GuildModel>.Instance.GetGuildId())
                         _labDeclare.title = LanguageManager.Get("TerriTory_98");//你发出的召唤声明已成功得到领地的回应... 胜利在望
                     else

@@ -35,7 +35,7 @@ public class TerritoryActivityDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

@@ -42,7 +42,7 @@ public class TerritoryDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

@@ -156,7 +156,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
     public void UpdateTerriInfo(TerritoryInfo info)
     {
         // The whole entry is replaced, and no fields are merged.
-        _territoryInfoList[(int) info.Id] = info;
+        _territoryInfoList[info.Id] = info;
     }
 
     /// <summary>
@@ -509,7 +509,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             if (info.OwnerId == myGuildId)
             {
                 MyTerriInfo mt = new MyTerriInfo();
-                mt.terrId = (int) info.Id;
+                mt.terrId = info.Id;
                 mt.lastLevyTime = info.IncomeTime;
                 terriList.Add(mt);
             }
@@ -797,7 +797,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             }
 
 
-            TerriStrategyInfo stgInfo = GetTerriStrategyInfo((int) info.Id, 5);
+            TerriStrategyInfo stgInfo = GetTerriStrategyInfo(info.Id, 5);
             // 无协助防守时自己是防守方 || 自己是协助防守方
             if (stgInfo == null && guildId == info.OwnerId || (stgInfo != null && stgInfo.guildId == guildId))
             {
@@ -986,7 +986,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             TerritoryWarNpc n = npcs[i];
 
             // Every NpcId must have an NpcListDB row. The direct cast is used instead of as.
-            if ((EnumNpcType) ((NpcListMeta) Singleton<DaoManager>.Instance.Query(DBName.NpcListDB, n.NpcId))
+            if (((NpcListMeta)Singleton<DaoManager>.Instance.Query(DBName.NpcListDB, n.NpcId))
                 .NpcType == EnumNpcType.TerriWarDoor)
             {
                 //State=0 关闭  State=1开启 
@@ -1019,7 +1019,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
                     break;
                 }
 
-                if ((EnumNpcType) ((NpcListMeta) Singleton<DaoManager>.Instance.Query(DBName.NpcListDB, npc.NpcId))
+                if (((NpcListMeta)Singleton<DaoManager>.Instance.Query(DBName.NpcListDB, npc.NpcId))
                     .NpcType == EnumNpcType.TerriWarDoor)
                 {
                     //State=0 关闭  State=1开启 
@@ -1375,8 +1375,8 @@ public class TerritoryModel : Singleton<TerritoryModel>
             var monList = Singleton<DungeonModel>.Instance.curDungeonInfo.MonList;
             for (int i = 0; i < monList.Count; i++)
             {
-                cur += (int) monList[i].CurKillNum;
-                max += (int) monList[i].MaxKillNum;
+                cur += monList[i].CurKillNum;
+                max += monList[i].MaxKillNum;
             }
 
             _energyMonsterNum = max;
@@ -1394,7 +1394,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             // Triggers with MonsterIdx 0 are not counted as monsters.
             if (metas[i].Statues == statues && metas[i].MonsterIdx != 0)
             {
-                n += (int) metas[i].MonNum;
+                n += metas[i].MonNum;
             }
         }
 

@@ -58,7 +58,7 @@ public class TerritoryModule : Singleton<TerritoryModule>
                     var item = info.Strategy[i];
                     // The extra true is passed for every entry in a use or confirm reply. The
                     // territory-list refresh in OnTerritoryOpt leaves it at its default.
-                    Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo((int)item.TerritoryId, item.Strategy, true);
+                    Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo(item.TerritoryId, item.Strategy, true);
                 }
             }
             // The success tip, the broadcast and the closing of the option view run even when the
@@ -159,7 +159,7 @@ public class TerritoryModule : Singleton<TerritoryModule>
                     // untouched.
                     if(!string.IsNullOrEmpty(proto.TerritoryList[i].Strategy))
                     {
-                        Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo((int)proto.TerritoryList[i].Id,proto.TerritoryList[i].Strategy);
+                        Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo(proto.TerritoryList[i].Id, proto.TerritoryList[i].Strategy);
                     }
                 }
                 // The red dot and both broadcasts fire once after the whole list, not once per
@@ -468,7 +468,7 @@ public class TerritoryModule : Singleton<TerritoryModule>
                 for (int i = 0; i < info.Strategy.Count;i++)
                 {
                     var item = info.Strategy[i];
-                    Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo((int)item.TerritoryId, item.Strategy,true);
+                    Singleton<TerritoryModel>.Instance.UpdateTerriStrategyInfo(item.TerritoryId, item.Strategy,true);
                 }
             }
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("TerriTory_Strategy_18");

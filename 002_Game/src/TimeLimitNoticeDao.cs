@@ -25,7 +25,7 @@ public class TimeLimitNoticeDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int id = (int)key;
+        int id = key;
         _dictData.TryGetValue(id, out TimeLimitNoticeMeta result);
         return result;
     }
@@ -35,7 +35,7 @@ public class TimeLimitNoticeDao : DaoBase
         List<IMeta> list = new List<IMeta>();
         foreach (var item in _dictData.Values)
         {
-            list.Add((IMeta)item);
+            list.Add(item);
         }
         return list;
     }

@@ -925,7 +925,7 @@ public class TimeManager : Singleton<TimeManager>
                     int season = Singleton<SeasonModel>.Instance.GetCurSeason();
                     int configSeason = int.Parse(arrValue[0]);
                     // 配置的赛季不是当前赛季时，活动不开启
-                    if ((int)season != configSeason)
+                    if (season != configSeason)
                     {
                         // int.MaxValue as the start makes CheckActivityIsOpen return false.
                         startTime = int.MaxValue;
@@ -948,7 +948,7 @@ public class TimeManager : Singleton<TimeManager>
                     int season = Singleton<SeasonModel>.Instance.GetCurSeason();
                     int configSeason = int.Parse(arrValue[0]);
                     // A brawl begin time of 0 is treated as not started.
-                    if ((int)season != configSeason || (int)Singleton<SeasonModel>.Instance.SeasonBrawlBeginTime == 0)
+                    if (season != configSeason || (int)Singleton<SeasonModel>.Instance.SeasonBrawlBeginTime == 0)
                     {
                         startTime = int.MaxValue;
                         endTime = int.MaxValue;

@@ -147,7 +147,7 @@ public class TipsBuffView : UIPanelBase
     private void OnBuffItemRenaderer(int index, GObject gObject)
     {
         var renderItem = gObject as BuffTipsItemCom;
-        GList parentList = ((GComponent)gObject.parent).asList;
+        GList parentList = gObject.parent.asList;
         renderItem.buffBase = ((List<BuffBase>)parentList.data)[index];
     }
 }

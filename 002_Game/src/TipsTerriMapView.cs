@@ -26,11 +26,11 @@ public class TipsTerriMapView : UIPanelBase
         }
         var item = obj as NetCmd.TerritoryInfo;
         _uiMid.txtGuildName.text = item.OwnerName;
-        _uiMid.imgFlagColor.url = Singleton<GuildModel>.Instance.GetFlagBgUrl((int)item.FlagColor);
-        _uiMid.imgFlag.url = Singleton<GuildModel>.Instance.GetCompleteFlagIconUrl((int)item.Flag);
+        _uiMid.imgFlagColor.url = Singleton<GuildModel>.Instance.GetFlagBgUrl(item.FlagColor);
+        _uiMid.imgFlag.url = Singleton<GuildModel>.Instance.GetCompleteFlagIconUrl(item.Flag);
         // The lookup key combines the current season with the territory id. If no record is found,
         // the previous content text stays.
-        long key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), (int)item.Id);
+        long key = TerritoryDao.ConvertKey(Singleton<SeasonModel>.Instance.GetCurSeason(), item.Id);
         var itemMeta = Singleton<DaoManager>.Instance.Query(DBName.TerritoryDB, key) as TerritoryMeta;
         if (itemMeta != null)
         {

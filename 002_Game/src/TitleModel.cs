@@ -124,7 +124,7 @@ public class TitleModel : Singleton<TitleModel>
     {
         if (CheckLimitState(id))
         {
-            int res = (int)mTitleInfos[id].Expire - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+            int res = mTitleInfos[id].Expire - Singleton<TimeManager>.Instance.ServerTimeSecInt;
             return Mathf.Max(0, res);
         }
         return 0;
@@ -135,7 +135,7 @@ public class TitleModel : Singleton<TitleModel>
         if (CheckLimitState(id))
         {
             int res = GetRemainTime(id);
-            return Singleton<TimeManager>.Instance.GetCountdownTime((int)mTitleInfos[id].Expire, false, true);
+            return Singleton<TimeManager>.Instance.GetCountdownTime(mTitleInfos[id].Expire, false, true);
         }
         else
         {

@@ -210,17 +210,17 @@ public class ToolManager : Singleton<ToolManager>
                 if (errorCode == 10080 || errorCode == 10082)
                 {
                     ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 36) as ItemMeta;
-                    tip = LanguageManager.GetZFormat($"ErrorCode_{(int)errorCode}", itemMeta.Name);
+                    tip = LanguageManager.GetZFormat($"ErrorCode_{errorCode}", itemMeta.Name);
                 }
                 else
                 {
-                    tip = LanguageManager.Get($"ErrorCode_{(int)errorCode}");
+                    tip = LanguageManager.Get($"ErrorCode_{errorCode}");
                 }
                 // A code with no text of its own falls back to the generic Global_2 message, which
                 // shows the number.
                 if (zstring.IsNullOrEmpty(tip))
                 {
-                    ShowLineTip(LanguageManager.GetZFormat("Global_2", (int)errorCode));
+                    ShowLineTip(LanguageManager.GetZFormat("Global_2", errorCode));
                     return;
                 }
                 ShowLineTip(tip);
@@ -229,14 +229,14 @@ public class ToolManager : Singleton<ToolManager>
             // With a prefix, three attempts are made in order. First the prefix is used as a key
             // template, so "X_{0}" with code 5 looks up "X_5". Next the prefix's own text is
             // formatted with the code. Last comes the generic Global_2 message.
-            tip = LanguageManager.Get(zstring.Format(prefix, (int)errorCode));
+            tip = LanguageManager.Get(zstring.Format(prefix, errorCode));
             if (string.IsNullOrEmpty(tip))
             {
-                tip = LanguageManager.GetZFormat(prefix, (int)errorCode);
+                tip = LanguageManager.GetZFormat(prefix, errorCode);
             }
             if (string.IsNullOrEmpty(tip))
             {
-                tip = LanguageManager.GetZFormat("Global_2", (int)errorCode);
+                tip = LanguageManager.GetZFormat("Global_2", errorCode);
             }
             ShowLineTip(tip);
         }
@@ -1201,7 +1201,7 @@ public class ToolManager : Singleton<ToolManager>
         // pos is 1-based, so the mask is 1 << (pos - 1). For example, pos 3 gives mask 4 (binary
         // 100): binaryNum 6 (110) returns true and 5 (101) returns false. C# masks an int shift
         // count to its low five bits, so pos 33 tests the same bit as pos 1.
-        return (binaryNum & ((int)(1) << (pos - 1))) == ((int)(1) << (pos - 1));
+        return (binaryNum & (1 << (pos - 1))) == (1 << (pos - 1));
     }
 
     /// <summary>
@@ -1417,17 +1417,17 @@ public class ToolManager : Singleton<ToolManager>
             // exception.
             if (attributeDisplayInfo.PercentDisplay == 1)
             {
-                double num = Math.Round((float)propValue / (float)attributeDisplayInfo.Rules, 2);
+                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
                 return string.Format("{0}%", num);
             }
             else if (attributeDisplayInfo.PercentDisplay == 2)
             {
-                double num = Math.Round((float)propValue / (float)attributeDisplayInfo.Rules, 0);
+                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 0);
                 return string.Format("{0}%", num);
             }
             else if (attributeDisplayInfo.PercentDisplay == 3)
             {
-                double num = Math.Round((float)propValue / (float)attributeDisplayInfo.Rules, 2);
+                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
                 return string.Format("{0}", num);
             }
         }
@@ -1445,17 +1445,17 @@ public class ToolManager : Singleton<ToolManager>
         {
             if (attributeMeta.PercentDisplay == 1)
             {
-                double num = Math.Round((float)propValue / (float)attributeMeta.Rules, 2);
+                double num = Math.Round(propValue / (float)attributeMeta.Rules, 2);
                 return string.Format("{0}%", num);
             }
             else if (attributeMeta.PercentDisplay == 2)
             {
-                double num = Math.Round((float)propValue / (float)attributeMeta.Rules, 0);
+                double num = Math.Round(propValue / (float)attributeMeta.Rules, 0);
                 return string.Format("{0}%", num);
             }
             else if (attributeMeta.PercentDisplay == 3)
             {
-                double num = Math.Round((float)propValue / (float)attributeMeta.Rules, 2);
+                double num = Math.Round(propValue / (float)attributeMeta.Rules, 2);
                 return string.Format("{0}", num);
             }
         }

@@ -191,7 +191,7 @@ public class TotoroTreasuryView : UIPanelBase
             long curFloors =  Singleton<TotoroTreasuryModel>.Instance.GetCurFloors();
 
             _uiMid.prog.max = value;
-            _uiMid.prog.value = (double)curFloors;
+            _uiMid.prog.value = curFloors;
             _uiMid.lblProgress.visible = true;
             _uiMid.groupNextTip.visible = true;
             // Level types 1 and 2 use different text keys; ReqOpenBox additionally blocks type 2
@@ -472,7 +472,7 @@ public class TotoroTreasuryView : UIPanelBase
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB,int.Parse(kvs[0])) as ItemMeta;
             // Each share is rounded to 2 decimals. The last row takes 100 minus the rest so the
             // list sums to exactly 100, e.g. 1/3 each gives 33.33, 33.33, 33.34.
-            decimal rate = decimal.Round((decimal)treasureAwardMeta.Rate / (decimal)rateMax * 100, 2);
+            decimal rate = decimal.Round(treasureAwardMeta.Rate / (decimal)rateMax * 100, 2);
             if (i == idleBoxs.Count - 1)
             {
                 rate = 100- sum;
@@ -493,7 +493,7 @@ public class TotoroTreasuryView : UIPanelBase
             var treasureAwardMeta = normalBoxs[i];
             string[] kvs = treasureAwardMeta.Reward.Split(':');
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB,int.Parse(kvs[0])) as ItemMeta;
-            decimal rate = decimal.Round((decimal)treasureAwardMeta.Rate / (decimal)rate2Max * 100, 2);
+            decimal rate = decimal.Round(treasureAwardMeta.Rate / (decimal)rate2Max * 100, 2);
             if (i == normalBoxs.Count - 1)
             {
                 rate = 100- sum;
@@ -513,7 +513,7 @@ public class TotoroTreasuryView : UIPanelBase
             var treasureAwardMeta = advanceBoxs[i];
             string[] kvs = treasureAwardMeta.Reward.Split(':');
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB,int.Parse(kvs[0])) as ItemMeta;
-            decimal rate = decimal.Round((decimal)treasureAwardMeta.Rate / (decimal)rate3Max * 100, 2);
+            decimal rate = decimal.Round(treasureAwardMeta.Rate / (decimal)rate3Max * 100, 2);
             if (i == advanceBoxs.Count - 1)
             {
                 rate = 100- sum;

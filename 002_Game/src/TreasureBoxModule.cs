@@ -381,7 +381,7 @@ public class TreasureBoxModule : Singleton<TreasureBoxModule>
                 // Within one list the last slot in state 4 wins, not the shortest. The result is
                 // the smaller positive of the two lists (t1 120, t2 45 gives 45), or 0 if neither
                 // list has one.
-                t1 = (int)r.OpenTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+                t1 = r.OpenTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
             }
         }
         
@@ -391,7 +391,7 @@ public class TreasureBoxModule : Singleton<TreasureBoxModule>
             int state = GetBoxState(2, i);
             if (state == 4)
             {
-                t2 = (int)r.OpenTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+                t2 = r.OpenTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
             }
         }
 

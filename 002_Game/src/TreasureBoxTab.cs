@@ -55,7 +55,7 @@ public class TreasureBoxTab
         this.parent = parent;
         boxList = parent.GetChild("boxList").asList;
         boxList.itemRenderer = OnBoxListItemRender;
-        cSelectTab = (Controller)parent.GetController("selectTabIndex");
+        cSelectTab = parent.GetController("selectTabIndex");
         nameText = parent.GetChild("nameText").asTextField;
         timeText = parent.GetChild("timeText").asTextField;
         timeText.text = "";
@@ -307,7 +307,7 @@ public class TreasureBoxTab
             GLoader boxIcon = jindu.GetChild("load_box").asLoader;
             jindu.GetChild("btnRClose").asButton.onClick.Set(OnClickCanelLoadBtn);
             timeProcess = jindu.GetChild("timeProcess").asProgress;
-            timeItemText = ((GComponent)timeProcess).GetChild("timeText").asTextField;
+            timeItemText = timeProcess.GetChild("timeText").asTextField;
           
             if (info != null)
             {
@@ -318,7 +318,7 @@ public class TreasureBoxTab
 
                 // Only one loading slot is tracked. Each LoadState render overwrites these fields,
                 // and both timers read them.
-                openTime = (int)info.OpenTime;
+                openTime = info.OpenTime;
                 loadTimeBoxId = info.Id;
                 // Both timers are restarted on every LoadState render, so at most one of each is
                 // running.

@@ -111,7 +111,7 @@ public class TreasureBoxView : UIPanelBase
         int haveNotOpenNormal = 0;
         for (int i = 0; i < 4; i++)
         {
-            if (Singleton<TreasureBoxModule>.Instance.GetBoxState( 1, i) == (byte)TreasurState.NotOpen)
+            if (Singleton<TreasureBoxModule>.Instance.GetBoxState( 1, i) == TreasurState.NotOpen)
             {
                 haveNotOpenNormal++;
             }
@@ -119,7 +119,7 @@ public class TreasureBoxView : UIPanelBase
         int haveNotOpenSpecial = 0;
         for (int i = 0; i < 4; i++)
         {
-            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(2,i) == (byte)TreasurState.NotOpen)
+            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(2,i) == TreasurState.NotOpen)
             {
                 haveNotOpenSpecial++;
             }

@@ -102,7 +102,7 @@ public class TreasureSelectBox
         for (int i = 0; i < 4; i++)
         {
             var state = Singleton<TreasureBoxModule>.Instance.GetBoxState(1,i);
-            if (state == (int)TreasurState.NotOpen)
+            if (state == TreasurState.NotOpen)
             {
                 haveNotOpen++;
             }
@@ -110,7 +110,7 @@ public class TreasureSelectBox
         for (int i = 0; i < 4; i++)
         {
             var state = Singleton<TreasureBoxModule>.Instance.GetBoxState(2, i);
-            if (state == (int)TreasurState.NotOpen)
+            if (state == TreasurState.NotOpen)
             {
                 haveNotOpen++;
             }
@@ -275,7 +275,7 @@ public class TreasureSelectBox
                     // total 3 shows 33%. Math.Round rounds halves to even, so 12.5 shows 12.
                     var allDropMeta = (Singleton<DaoManager>.Instance.GetDao(DBName.DropCommonDB) as DropCommonDao).GetDropGroupOppCount(groupId, metas[index].Group);
                     int total = allDropMeta;
-                    var _rate = (float)metas[index].Opp / (float)total;
+                    var _rate = metas[index].Opp / (float)total;
                     rateText.text = (System.Math.Round( _rate * 100,0)).ToString()+"%";
                 }
             }
@@ -395,7 +395,7 @@ public class TreasureSelectBox
     {
         for (int i = 0; i < 4; i++)
         {
-            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType,i) == (int)TreasurState.NotOpen)
+            if (Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType,i) == TreasurState.NotOpen)
             {
                 selectIndex = 0;
                 return;

@@ -1418,7 +1418,7 @@ public class UserGuideView : UIPanelBase
         if (_ctHideNext.selectedIndex == 1 || _oprType == UserGuideOprType.ArrowClose)
         {
             // Example: a step that started at 50.0 advances on a tap at 50.7 but not at 50.4.
-            if (_curStepStartTime + (double)_maskClickCD < TimeManager.Instance.ServerTimeSecDouble)
+            if (_curStepStartTime + _maskClickCD < TimeManager.Instance.ServerTimeSecDouble)
             {
                 ClosePanel();
                 OnNextStep();

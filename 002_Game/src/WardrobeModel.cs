@@ -322,10 +322,10 @@ public class WardrobeModel : Singleton<WardrobeModel>
             InitFashionList();
         }
 
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.Wardrobe, UpdateWardrobeRed,
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.Wardrobe, UpdateWardrobeRed,
             EnumFunctionId.Wardobe);
 
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.WardrobeLevelUp, UpateWardrobeLevelUp,
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.WardrobeLevelUp, UpateWardrobeLevelUp,
             EnumFunctionId.Wardobe);
 
         //刷新红点
@@ -338,7 +338,7 @@ public class WardrobeModel : Singleton<WardrobeModel>
             FashionMeta fashionObj = fashionMetas[i] as FashionMeta;
             itemIds.Add(fashionObj.ItemIdx);
         }
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds((int)EnumRedType.Wardrobe, itemIds);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(EnumRedType.Wardrobe, itemIds);
     }
 
     public Dictionary<uint, ItemPropertyData> GetFashionArray()
@@ -651,7 +651,7 @@ public class WardrobeModel : Singleton<WardrobeModel>
     /// </summary>
     public void CheckIsHaveWardrobeLevelUpRed()
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.WardrobeLevelUp);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.WardrobeLevelUp);
     }
 
     /// <summary>
@@ -659,7 +659,7 @@ public class WardrobeModel : Singleton<WardrobeModel>
     /// </summary>
     public void CheckIsHaveWardrobeRed()
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.Wardrobe);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.Wardrobe);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.CLOTHING_ENCHANT_RED);
     }
 

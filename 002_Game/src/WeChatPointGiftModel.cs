@@ -19,7 +19,7 @@ public class WeChatPointGiftModel : Singleton<WeChatPointGiftModel>
         Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_WeChatScoreStatus, OnWeChatPointGiftStatusChanged);
         Singleton<PropertyObserverManager>.Instance.AddMineListener(PropCode.Attr_RechargeTotalRMB, OnRechargeTotalRMB);
         
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.WeChatPointGift, CheckRedDot, EnumFunctionId.Fuli);
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.WeChatPointGift, CheckRedDot, EnumFunctionId.Fuli);
         
         UpdateRedPoint();
     }
@@ -73,7 +73,7 @@ public class WeChatPointGiftModel : Singleton<WeChatPointGiftModel>
 
     public void UpdateRedPoint()
     {
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.WeChatPointGift);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.WeChatPointGift);
     }
 
     public void CheckView()

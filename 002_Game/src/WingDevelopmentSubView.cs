@@ -649,7 +649,7 @@ public class WingDevelopmentSubView : UISubViewBase
         {
             isUp = WingModel.Instance.CheckWingCanUpLevel(curWing) || WingModel.Instance.CheckWingCanUpStar(curWing);
         }
-        var redDotObj = ((_uiMid.btnTraining as GComponent).GetChild("ImageRedDot"));
+        var redDotObj = (_uiMid.btnTraining.GetChild("ImageRedDot"));
         redDotObj.visible = isUp; 
     }
 

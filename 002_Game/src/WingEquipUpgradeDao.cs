@@ -15,7 +15,7 @@ public class WingEquipUpgradeDao : DaoBase
             {
                 var meta = new WingEquipUpgradeMeta();
                 meta.Init(jsonData[i]);
-                _dictData.Add((int) meta.ItemIdx, meta);
+                _dictData.Add(meta.ItemIdx, meta);
             }
     }
 

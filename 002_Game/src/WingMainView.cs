@@ -38,13 +38,13 @@ public class WingMainView : UIPanelBase
         dictPage[(int)EWingPageType.PageUpStar].Awake((int)EWingPageType.PageUpStar, _uiMid.list_tab.GetChild("tabPosUpStar").asButton, _uiMid.wingPosUpstarSubView, EnumFunctionId.WingPosUpStar, this);
 
         //红点处理
-        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabDevelopment").asButton, new HashSet<int> { 109 }, (float)0, (float)0);
+        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabDevelopment").asButton, new HashSet<int> { 109 }, 0, 0);
         // The book tab shares red dot id 109 with the development tab, so a 109 hint lights both
         // tabs. The skill tab gets no red dot binding.
-        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabBook").asButton, new HashSet<int> { 110, 109 }, (float)0, (float)0);
-        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabLuster").asButton, new HashSet<int> { 111 }, (float)0, (float)0);
-        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabPosResonance").asButton, new HashSet<int> { 112 }, (float)0, (float)0);
-        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabPosUpStar").asButton, new HashSet<int> { 113 }, (float)0, (float)0);
+        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabBook").asButton, new HashSet<int> { 110, 109 }, 0, 0);
+        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabLuster").asButton, new HashSet<int> { 111 }, 0, 0);
+        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabPosResonance").asButton, new HashSet<int> { 112 }, 0, 0);
+        Singleton<RedManager>.Instance.AddObjectBind(_uiMid.list_tab.GetChild("tabPosUpStar").asButton, new HashSet<int> { 113 }, 0, 0);
     }
 
     public override void OnDestroy()

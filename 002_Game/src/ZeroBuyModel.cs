@@ -18,7 +18,7 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
     public override void Init()
     {
         // Registers HasRed, so ZeroBuyRed is evaluated again on each UpdateRedType call below.
-        Singleton<RedManager>.Instance.AddRedPointFun((int)EnumRedType.ZeroBuyRed,
+        Singleton<RedManager>.Instance.AddRedPointFun(EnumRedType.ZeroBuyRed,
             HasRed,EnumFunctionId.ZeroBuy);
     }
 
@@ -126,7 +126,7 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
 
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnZeroBuyInfoData);
         Singleton<FunOpenManager>.Instance.UpdateFunOpenInfo(EnumFunctionId.ZeroBuy,false);
-        Singleton<RedManager>.Instance.UpdateRedType((int)EnumRedType.ZeroBuyRed);
+        Singleton<RedManager>.Instance.UpdateRedType(EnumRedType.ZeroBuyRed);
     }
 
     /// <summary>
