@@ -18,11 +18,11 @@ namespace Game.Tests
         {
             var mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job3");
+            GameHarness.Login(mid, "typedAccount");
 
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             Assert.False(Shown(UIDefine.LoginView));
-            Assert.Equal("job3", PlayerPrefs.GetString("muAccount"));
+            Assert.Equal("typedAccount", PlayerPrefs.GetString("muAccount"));
             Assert.Empty(Singleton<LoginModel>.Instance.GetRoleList());
         }
 
@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             var mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job5");
+            GameHarness.Login(mid, "newRole");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             Assert.True(Stage.inst.SimulateClick(create.btnJob3)); // 第三个职业（女武神）
@@ -63,7 +63,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(create.btnCreate));
 
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
-            var role = Assert.Single(GameHarness.Accounts.Roles("job5", 1));
+            var role = Assert.Single(GameHarness.Accounts.Roles("newRole", 1));
             Assert.Equal(name, role.Name);
             Assert.Equal((int)EnumJob.Valkyrie, role.Job);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
@@ -82,7 +82,7 @@ namespace Game.Tests
             {
                 var mid = GameHarness.ToLoginView();
                 GameHarness.SelectServer(mid, 1, 0);
-                GameHarness.Login(mid, "job7");
+                GameHarness.Login(mid, "enterWorld");
                 Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
                 var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
                 Assert.True(Stage.inst.SimulateClick(create.btnCreate));
@@ -94,7 +94,7 @@ namespace Game.Tests
                 Assert.True(GameHarness.RunUntil(() => LoadSceneManager.Instance.sceneId == "1001" && !LoadSceneManager.Instance.isLoading, 30));
                 Entity hero = CharManager.Instance.GetHeroAgent();
                 Assert.NotNull(hero);
-                Assert.Equal(GameHarness.Accounts.Roles("job7", 1)[0].ObjId, hero.objId);
+                Assert.Equal(GameHarness.Accounts.Roles("enterWorld", 1)[0].ObjId, hero.objId);
                 Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.MainView)));
                 // 服务器替身登录时发的碎片镶嵌数据（servers.json 的 fragmentInlay）：头盔位的第 1 个孔已解锁
                 Assert.True(FragmentInlayModel.Instance.CheckPosIsUnlock(FragmentInlayModel.Instance.GetEquipPosData(FragmentInlayModel.PosType.Equip, (int)EnumEquipPos.Helm), 1));
@@ -232,7 +232,7 @@ namespace Game.Tests
         {
             var mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job6");
+            GameHarness.Login(mid, "deleteRole");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             string name = create.inputName.text;
@@ -241,7 +241,7 @@ namespace Game.Tests
 
             mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job6");
+            GameHarness.Login(mid, "deleteRole");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
             var select = new MidSelectRoleView(UIMgr.Instance.GetPanel(UIDefine.SelectRoleView.name).view);
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
@@ -253,7 +253,7 @@ namespace Game.Tests
             delete.inputNum.SimulateInput(code);
             Assert.True(Stage.inst.SimulateClick(delete.btnConfirm));
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 0));
-            Assert.Equal(1, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+            Assert.Equal(1, GameHarness.Accounts.Roles("deleteRole", 1)[0].Delete);
 
             Assert.True(Stage.inst.SimulateClick(select.btnRecover));
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.RecoverRoleView)));
@@ -261,7 +261,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(recover.list_role.GetChildAt(0)));
             Assert.True(Stage.inst.SimulateClick(recover.btnConfirm));
             Assert.True(GameHarness.RunUntil(() => Singleton<LoginModel>.Instance.GetRoleList().Count == 1));
-            Assert.Equal(0, GameHarness.Accounts.Roles("job6", 1)[0].Delete);
+            Assert.Equal(0, GameHarness.Accounts.Roles("deleteRole", 1)[0].Delete);
         }
 
         /// <summary>任务 8：在世界里退出游戏（GameModule.QuitGame，服务器回 QUIT），回到登录界面；再登录同一账号进选角界面，角色还在。</summary>
@@ -270,7 +270,7 @@ namespace Game.Tests
         {
             var mid = GameHarness.ToLoginView();
             GameHarness.SelectServer(mid, 1, 0);
-            GameHarness.Login(mid, "job8");
+            GameHarness.Login(mid, "relogin");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.CreateRoleView)));
             var create = new MidCreateRoleView(UIMgr.Instance.GetPanel(UIDefine.CreateRoleView.name).view);
             string name = create.inputName.text;
@@ -284,7 +284,7 @@ namespace Game.Tests
 
             mid = new MidLoginView(UIMgr.Instance.GetPanel(UIDefine.LoginView.name).view);
             Assert.True(GameHarness.RunUntil(() => mid.loginpanel.visible));
-            GameHarness.Login(mid, "job8");
+            GameHarness.Login(mid, "relogin");
             Assert.True(GameHarness.RunUntil(() => Shown(UIDefine.SelectRoleView)));
             Assert.Equal(name, Assert.Single(Singleton<LoginModel>.Instance.GetRoleList())._szRoleName);
         }

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// 不能在此端到端驱动的界面（JOBS.md）：代码完整且接上——UIDefine 的每个界面经 UIMgr.ShowPanel 打开，
+    /// 不能在此端到端驱动的界面：代码完整且接上——UIDefine 的每个界面经 UIMgr.ShowPanel 打开，
     /// 包里有它，Mid 绑定找到每个子元件。
     /// </summary>
     public class PanelTests
