@@ -36,16 +36,16 @@ namespace FairyGUI
         {
             if (target == null)
                 return false;
-            bool flag = false;
+            bool killed = false;
             foreach (GTweener tweener in _activeTweens.ToArray())
             {
                 if (tweener.target == target && !tweener._killed && (propType == TweenPropType.None || tweener._propType == propType))
                 {
                     tweener.Kill(completed);
-                    flag = true;
+                    killed = true;
                 }
             }
-            return flag;
+            return killed;
         }
 
         private static void Update(object param)
