@@ -1220,8 +1220,8 @@ public class ToolManager : Singleton<ToolManager>
     }
 
     /// <summary>
-    /// This is a weighted pick. num lies in [0, total), and the first key whose running sum passes
-    /// num wins. With {1:30, 2:70}, num 0..29 gives key 1 and 30..99 gives key 2. An empty
+    /// This is a weighted pick. roll lies in [0, total), and the first key whose running sum passes
+    /// roll wins. With {1:30, 2:70}, roll 0..29 gives key 1 and 30..99 gives key 2. An empty
     /// dictionary or all-zero weights makes Random.Range(0, 0) return 0, no sum ever passes it, and
     /// the result is -1. The result depends on the dictionary's enumeration order.
     /// </summary>
@@ -1229,11 +1229,11 @@ public class ToolManager : Singleton<ToolManager>
     {
         int totalPoints = configList.Aggregate(0, (all, next) => all = all + next.Value);
         int cur = 0;
-        int num = UnityEngine.Random.Range(0, totalPoints);
+        int roll = UnityEngine.Random.Range(0, totalPoints);
         foreach (var item in configList)
         {
             cur += item.Value;
-            if (cur > num)
+            if (cur > roll)
             {
                 return item.Key;
             }
@@ -1417,18 +1417,18 @@ public class ToolManager : Singleton<ToolManager>
             // exception.
             if (attributeDisplayInfo.PercentDisplay == 1)
             {
-                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
-                return string.Format("{0}%", num);
+                double rounded = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
+                return string.Format("{0}%", rounded);
             }
             else if (attributeDisplayInfo.PercentDisplay == 2)
             {
-                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 0);
-                return string.Format("{0}%", num);
+                double rounded = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 0);
+                return string.Format("{0}%", rounded);
             }
             else if (attributeDisplayInfo.PercentDisplay == 3)
             {
-                double num = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
-                return string.Format("{0}", num);
+                double rounded = Math.Round(propValue / (float)attributeDisplayInfo.Rules, 2);
+                return string.Format("{0}", rounded);
             }
         }
         return propValue.ToString();
@@ -1445,18 +1445,18 @@ public class ToolManager : Singleton<ToolManager>
         {
             if (attributeMeta.PercentDisplay == 1)
             {
-                double num = Math.Round(propValue / (float)attributeMeta.Rules, 2);
-                return string.Format("{0}%", num);
+                double rounded = Math.Round(propValue / (float)attributeMeta.Rules, 2);
+                return string.Format("{0}%", rounded);
             }
             else if (attributeMeta.PercentDisplay == 2)
             {
-                double num = Math.Round(propValue / (float)attributeMeta.Rules, 0);
-                return string.Format("{0}%", num);
+                double rounded = Math.Round(propValue / (float)attributeMeta.Rules, 0);
+                return string.Format("{0}%", rounded);
             }
             else if (attributeMeta.PercentDisplay == 3)
             {
-                double num = Math.Round(propValue / (float)attributeMeta.Rules, 2);
-                return string.Format("{0}", num);
+                double rounded = Math.Round(propValue / (float)attributeMeta.Rules, 2);
+                return string.Format("{0}", rounded);
             }
         }
         return propValue.ToString();

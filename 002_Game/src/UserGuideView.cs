@@ -897,10 +897,10 @@ public class UserGuideView : UIPanelBase
     /// </summary>
     private void ShowFingerById(string oprParam)
     {
-        var array = oprParam.Split("|");
+        var parts = oprParam.Split("|");
 
-        var panel = array[1];
-        int.TryParse(array[2], out var itemId);
+        var panel = parts[1];
+        int.TryParse(parts[2], out var itemId);
         if (panel == "Bag")
         {
             GetBagItemById(itemId);
@@ -935,16 +935,16 @@ public class UserGuideView : UIPanelBase
     /// </summary>
     private GComponent GetComObj(string parm)
     {
-        var array = parm.Split(':');
+        var segments = parm.Split(':');
         GComponent com = null;
         GObject obj;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < segments.Length; i++)
         {
-            var ary_str = array[i];
+            var segment = segments[i];
 
             if (i == 0)
             {
-                var uiPanel = MonoSingleton<UIMgr>.Instance.GetPanel(ary_str);
+                var uiPanel = MonoSingleton<UIMgr>.Instance.GetPanel(segment);
                 if (uiPanel != null && uiPanel.visible)
                 {
                     com = uiPanel.view;
@@ -952,26 +952,26 @@ public class UserGuideView : UIPanelBase
                 }
                 else
                 {
-                    UserGuideModule.Instance.DebugLog($"要查找的组件窗口未显示或不存在{ary_str}参数{parm}跳过该跳指引", LogType.Error);
+                    UserGuideModule.Instance.DebugLog($"要查找的组件窗口未显示或不存在{segment}参数{parm}跳过该跳指引", LogType.Error);
                     return null;
                 }
             }
             else
             {
-                if (int.TryParse(ary_str, out var temp))
+                if (int.TryParse(segment, out var itemIndex))
                 {
-                    com = GetListItem(com?.asList, temp);
+                    com = GetListItem(com?.asList, itemIndex);
                 }
                 else
                 {
-                    obj = com?.GetChild(ary_str);
+                    obj = com?.GetChild(segment);
                     if (obj != null)
                     {
                         com = obj as GComponent;
                     }
                     else
                     {
-                        UserGuideModule.Instance.DebugLog($"要查找的组件不存在{ary_str}参数{parm}跳过该跳指引", LogType.Error);
+                        UserGuideModule.Instance.DebugLog($"要查找的组件不存在{segment}参数{parm}跳过该跳指引", LogType.Error);
                         return null;
                     }
                 }
@@ -1077,11 +1077,11 @@ public class UserGuideView : UIPanelBase
             return (true, type);
         }
 
-        var array = param.Split(":");
+        var parts = param.Split(":");
 
-        if (array.Length > 0)
+        if (parts.Length > 0)
         {
-            var name = array[0];
+            var name = parts[0];
             UIPanelBase panelBase = MonoSingleton<UIMgr>.Instance.GetPanel(name);
             if (panelBase == null)
             {
@@ -1195,9 +1195,9 @@ public class UserGuideView : UIPanelBase
         }
 
         var pos = entity.GetPos();
-        var vector = Camera.main.WorldToScreenPoint(pos);
-        vector.y = Screen.height - vector.y;
-        var target = new Vector2(vector.x, vector.y);
+        var screenPos = Camera.main.WorldToScreenPoint(pos);
+        screenPos.y = Screen.height - screenPos.y;
+        var target = new Vector2(screenPos.x, screenPos.y);
         var localTarget = view.GlobalToLocal(target);
         x = localTarget.x;
         y = localTarget.y;
@@ -1513,12 +1513,12 @@ public class UserGuideView : UIPanelBase
                 return;
             }
 
-            var temp = _lastBtn;
-            while (temp.parent != bagView.view)
+            var node = _lastBtn;
+            while (node.parent != bagView.view)
             {
-                _gRootScale.x = _gRootScale.x * temp.scaleX;
-                _gRootScale.y = _gRootScale.y * temp.scaleY;
-                temp = temp.parent;
+                _gRootScale.x = _gRootScale.x * node.scaleX;
+                _gRootScale.y = _gRootScale.y * node.scaleY;
+                node = node.parent;
             }
         }
         else
@@ -1542,12 +1542,12 @@ public class UserGuideView : UIPanelBase
                 return;
             }
 
-            var temp = _lastBtn;
-            while (temp.parent != bagView.view)
+            var node = _lastBtn;
+            while (node.parent != bagView.view)
             {
-                _gRootScale.x = _gRootScale.x * temp.scaleX;
-                _gRootScale.y = _gRootScale.y * temp.scaleY;
-                temp = temp.parent;
+                _gRootScale.x = _gRootScale.x * node.scaleX;
+                _gRootScale.y = _gRootScale.y * node.scaleY;
+                node = node.parent;
             }
         }
         else
