@@ -74,9 +74,9 @@ public class CandyHouseModel : Singleton<CandyHouseModel>
             return false;
         }
 
-        bool ret = CheckShopRed();
-        bool ret1 =CheckSingRed();
-        return ret||ret1;
+        bool shopRed = CheckShopRed();
+        bool singRed =CheckSingRed();
+        return shopRed||singRed;
     }
 
     public bool CheckSingRed()
@@ -266,11 +266,11 @@ public class CandyHouseModel : Singleton<CandyHouseModel>
 
     public bool IsOpen()
     {
-        bool flag = false;
+        bool isOpen = false;
         CandyChargeDao chargeDao = Singleton<DaoManager>.Instance.GetDao(DBName.CandyChargeDB) as CandyChargeDao;
         List<CandyChargeMeta> chargeData = chargeDao.QueryAllOpened();
-        if (chargeData.Count > 0) flag = true;
-        return flag;
+        if (chargeData.Count > 0) isOpen = true;
+        return isOpen;
     }
 
     /// <summary>

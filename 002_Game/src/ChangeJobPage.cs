@@ -360,13 +360,13 @@ public class ChangeJobPage : UIViewBase
     // members 成员列表渲染
     private void OnListRenderer(int index, GObject item)
     {
-        GComponent item2 = item as GComponent;
-        if (item2 != null)
+        GComponent itemCom = item as GComponent;
+        if (itemCom != null)
         {
             // A new MemberListItem wraps the recycled list object on every render. It receives the
             // row's id and copied Property plus the current sort mode and edit flag.
             MemberListItem memListItem = new MemberListItem();
-            memListItem.Awake(item2, this);
+            memListItem.Awake(itemCom, this);
             GuildMemberData guildMemberData = this._playerDataList[index];
             GameData memData = new GameData();
             memData["id"] = guildMemberData.PlayerId;
@@ -426,18 +426,18 @@ public class ChangeJobPage : UIViewBase
         SetEventListItemCountAndRefresh(null);
     }
     // 重设列表数量并刷新
-    private void SetEventListItemCountAndRefresh(int? num)
+    private void SetEventListItemCountAndRefresh(int? maxRows)
     {
         // ResetData must run before numItems is set. Setting numItems makes the virtual list call
         // OnListRenderer, which indexes _playerDataList, so the rebuilt and sorted rows must
         // already be in place.
         this.ResetData();
         List<GuildMemberData> mebDataList = GuildModel.Instance.GetMebs();
-        if (num != null)
+        if (maxRows != null)
         {
-            // num caps the row count without exceeding the member count. For example, 30 members
-            // with num 20 show 20 rows, and with num 50 they show 30 rows.
-            if (mebDataList != null) this._playerList.numItems = mebDataList.Count > num ? (int)num : mebDataList.Count;
+            // maxRows caps the row count without exceeding the member count. For example, 30 members
+            // with maxRows 20 show 20 rows, and with maxRows 50 they show 30 rows.
+            if (mebDataList != null) this._playerList.numItems = mebDataList.Count > maxRows ? (int)maxRows : mebDataList.Count;
             else this._playerList.numItems = 0;
         }
         else this._playerList.numItems = mebDataList?.Count ?? 0;

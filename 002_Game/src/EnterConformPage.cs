@@ -149,16 +149,16 @@ public class EnterConformPage : UIViewBase
     }
 
     /// <summary>
-    /// 传入num则不让统计数初始为1
+    /// 传入maxRows则不让统计数初始为1
     /// </summary>
-    /// <param name="num">统计数</param>
-    void SetEventListItemCountAndRefresh(int? num = null)
+    /// <param name="maxRows">统计数</param>
+    void SetEventListItemCountAndRefresh(int? maxRows = null)
     {
-        // A non-null num caps the row count. For example, 10 requests with num 5 show 5 rows.
-        if (num != null)
+        // A non-null maxRows caps the row count. For example, 10 requests with maxRows 5 show 5 rows.
+        if (maxRows != null)
         {
             //避免配置的统计量大于实际数据的统计量
-            _playerList.numItems = _applicationList.Count > num ? (int)num : _applicationList.Count;
+            _playerList.numItems = _applicationList.Count > maxRows ? (int)maxRows : _applicationList.Count;
         }
         else
         {
