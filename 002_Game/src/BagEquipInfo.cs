@@ -188,9 +188,9 @@ public class BagEquipInfo : GComponent
 
 	private void OnRenderListEquipItem(int index, GObject item)
 	{
-		GComponent item1 = item.asCom;
-		CommonEquipCom commonEquipCom = item1.GetChild("com_equip").asCom as CommonEquipCom;
-		GTextField textField = item1.GetChild("equipName").asTextField;
+		GComponent cell = item.asCom;
+		CommonEquipCom commonEquipCom = cell.GetChild("com_equip").asCom as CommonEquipCom;
+		GTextField textField = cell.GetChild("equipName").asTextField;
 		int equipPos;
 		// An index past the list maps to index + 1.
 		if (index >= EquipModel.ShowEquipPos.Count)
@@ -282,10 +282,10 @@ public class BagEquipInfo : GComponent
 
 	private void OnRenderListGoldEquipItem(int index, GObject item)
 	{
-		GComponent item1 = item.asCom;
-		CommonEquipCom commonEquipCom = item1.GetChild("com_equip").asCom as CommonEquipCom;
-		GTextField textField = item1.GetChild("equipName").asTextField;
-		Controller gradeCtrl = item1.GetController("cGrade");
+		GComponent cell = item.asCom;
+		CommonEquipCom commonEquipCom = cell.GetChild("com_equip").asCom as CommonEquipCom;
+		GTextField textField = cell.GetChild("equipName").asTextField;
+		Controller gradeCtrl = cell.GetController("cGrade");
 		// The index is always below ShowEquipPos.Count, since SetData sets numItems to that count.
 		int equipPos = GoldEquipModel.ShowEquipPos[index];
 		item.data = equipPos;
@@ -335,7 +335,7 @@ public class BagEquipInfo : GComponent
 			commonEquipCom.Clear();
 			commonEquipCom.ShowBG2(false);
 			textField.text = LanguageManager.Get($"EquipPos_{equipPos}");
-			GTextField gradeText = item1.GetChild("grade").asTextField;
+			GTextField gradeText = cell.GetChild("grade").asTextField;
 			// Only the local player sees the unlock hint. Grade 3 formats "GoldEquipUI_41" with
 			// "Global_Numb_3". Other players get index 0 and no hint.
 			if (_type == EnumType.Mine)
@@ -353,10 +353,10 @@ public class BagEquipInfo : GComponent
 
 	private void OnRenderListChallengerEquipItem(int index, GObject item)
 	{
-		GComponent item1 = item.asCom;
-		CommonEquipCom commonEquipCom = item1.GetChild("com_equip").asCom as CommonEquipCom;
-		GTextField textField = item1.GetChild("equipName").asTextField;
-		Controller gradeCtrl = item1.GetController("cGrade");
+		GComponent cell = item.asCom;
+		CommonEquipCom commonEquipCom = cell.GetChild("com_equip").asCom as CommonEquipCom;
+		GTextField textField = cell.GetChild("equipName").asTextField;
+		Controller gradeCtrl = cell.GetController("cGrade");
 		// Same layout rules as the gold list, using ChallengerEquipModel.
 		int equipPos = ChallengerEquipModel.ShowEquipPos[index];
 		item.data = equipPos;
@@ -405,7 +405,7 @@ public class BagEquipInfo : GComponent
 			commonEquipCom.Clear();
 			commonEquipCom.ShowBG2(false);
 			textField.text = LanguageManager.Get($"EquipPos_{equipPos}");
-			GTextField gradeText = item1.GetChild("grade").asTextField;
+			GTextField gradeText = cell.GetChild("grade").asTextField;
 			if (_type == EnumType.Mine)
 			{
 				gradeCtrl.selectedIndex = 1;

@@ -445,15 +445,15 @@ public class CommonCheckView : UIPanelBase
     
     private void OnItemRendererByItemInfo(int index, GObject item)
     {
-        var item1 = parm.itemList[index];
-        (item as CommonItemCom).SetData(item1.itemId, item1.itemCount);
+        var itemInfo = parm.itemList[index];
+        (item as CommonItemCom).SetData(itemInfo.itemId, itemInfo.itemCount);
         (item as CommonItemCom).AddClickShowTip();
     }
     
     private void OnItemRendererByItemProperty(int index, GObject item)
     {
-        var item1 = parm.itemList2[index];
-        (item as CommonItemCom).SetData(item1);
+        var itemData = parm.itemList2[index];
+        (item as CommonItemCom).SetData(itemData);
         (item as CommonItemCom).AddClickShowTip();
     }
 }

@@ -91,13 +91,13 @@ public class WeeklyActivitySubView : UISubViewBase
 
     private void OnDateRenderer(int index, GObject item)
     {
-        GComponent item1 = item.asCom;
+        GComponent cell = item.asCom;
         // data keeps the zero-based index. The date uses index + 1 days after the week start, so
         // cell 0 shows start + 86400 s.
-        item1.data = index;
+        cell.data = index;
         index++;
-        GTextField textDate = item1.GetChild("labDate") as GTextField;
-        GTextField labWeek = item1.GetChild("labWeek") as GTextField;
+        GTextField textDate = cell.GetChild("labDate") as GTextField;
+        GTextField labWeek = cell.GetChild("labWeek") as GTextField;
         // FromUnixTimeSeconds works in UTC, so Day and DayOfWeek are UTC values.
         DateTime time = DateTimeOffset.FromUnixTimeSeconds((_timestamp + 86400 * index)).DateTime;
         textDate.text = time.Day.ToString();
@@ -107,16 +107,16 @@ public class WeeklyActivitySubView : UISubViewBase
 
     private void OnActvityRender(int index, GObject item)
     {
-        GComponent item1 = item.asCom;
-        GTextField labTime = item1.GetChild("labTime") as GTextField;
-        GTextField labDuration = item1.GetChild("labDuration") as GTextField;
-        GTextField labActivity = item1.GetChild("labActivity") as GTextField;
+        GComponent cell = item.asCom;
+        GTextField labTime = cell.GetChild("labTime") as GTextField;
+        GTextField labDuration = cell.GetChild("labDuration") as GTextField;
+        GTextField labActivity = cell.GetChild("labActivity") as GTextField;
         if (_activityMetas.TryGetValue(index, out var meta)) {
             labTime.text = meta.OPTime;
             labDuration.text = $"{meta.Duration}h";
             labActivity.text = meta.ActName;
             // Set replaces any earlier handler, so recycled cells do not stack clicks.
-            item1.onClick.Set(delegate() {
+            cell.onClick.Set(delegate() {
                 MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.DailyDetailView,0,false,meta,true,false);
             });
         }
