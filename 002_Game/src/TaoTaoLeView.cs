@@ -252,30 +252,30 @@ public class TaoTaoLeView : UIPanelBase
         for (int i = 0; i < parts.Length; i++)
         {
             string part = parts[i];
-            string[] s = part.Split(':');
-            int t = int.Parse(s[0]);
-            int id = int.Parse(s[1]);
-            int qua = int.Parse(s[2]);
-            int c = int.Parse(s[3]);
-            bool rare1 = false;
+            string[] fields = part.Split(':');
+            int type = int.Parse(fields[0]);
+            int id = int.Parse(fields[1]);
+            int quality = int.Parse(fields[2]);
+            int count = int.Parse(fields[3]);
+            bool isRare = false;
             {
                 {
                     // The first box lists entries of quality 3 or 4.
-                    if(qua == 3 || qua== 4)
+                    if(quality == 3 || quality== 4)
                     {
-                        DataForRewardPool obj1 = new DataForRewardPool(t, id, qua, c, rare1);
+                        DataForRewardPool entry = new DataForRewardPool(type, id, quality, count, isRare);
                         for (int j = 0; j < parts2.Length; j++)
                         {
-                            string part2 = parts2[j];
-                            string[] s2 = part2.Split(':');
-                            int t2 = int.Parse(s2[0]);
-                            if (obj1.itemId == t2)
+                            string rarePart = parts2[j];
+                            string[] rareFields = rarePart.Split(':');
+                            int rareItemId = int.Parse(rareFields[0]);
+                            if (entry.itemId == rareItemId)
                             {
                                 //限定物品
-                                obj1.isRare = true;
+                                entry.isRare = true;
                             }
                         }
-                        dataList.Add(obj1);
+                        dataList.Add(entry);
                     }
                 }
             }
@@ -293,33 +293,33 @@ public class TaoTaoLeView : UIPanelBase
         for (int i = 0; i < parts.Length; i++)
         {
             string part = parts[i];
-            string[] s = part.Split(':');
-            int t = int.Parse(s[0]);
-            int id = int.Parse(s[1]);
-            int qua = int.Parse(s[2]);
-            int c = int.Parse(s[3]);
-            bool rare1 = false;
+            string[] fields = part.Split(':');
+            int type = int.Parse(fields[0]);
+            int id = int.Parse(fields[1]);
+            int quality = int.Parse(fields[2]);
+            int count = int.Parse(fields[3]);
+            bool isRare = false;
 
             // The second box lists only quality 4 entries.
-            if (qua == 4)
+            if (quality == 4)
             {
                 //橙色
                 {
                     {
                         {
-                            DataForRewardPool obj1 = new DataForRewardPool(t, id, qua, c, rare1);
+                            DataForRewardPool entry = new DataForRewardPool(type, id, quality, count, isRare);
                             for (int j = 0; j < parts2.Length; j++)
                             {
-                                string part2 = parts2[j];
-                                string[] s2 = part2.Split(':');
-                                int t2 = int.Parse(s2[0]);
-                                if (obj1.itemId == t2)
+                                string rarePart = parts2[j];
+                                string[] rareFields = rarePart.Split(':');
+                                int rareItemId = int.Parse(rareFields[0]);
+                                if (entry.itemId == rareItemId)
                                 {
                                     //限定物品
-                                    obj1.isRare = true;
+                                    entry.isRare = true;
                                 }
                             }
-                            dataList.Add(obj1);
+                            dataList.Add(entry);
                         }
                     }
                 }
@@ -338,12 +338,12 @@ public class TaoTaoLeView : UIPanelBase
         for (int i = 0; i < parts.Length; i++)
         {
             string part = parts[i];
-            string[] s = part.Split(':');
-            int t = int.Parse(s[0]);
-            int id = int.Parse(s[1]);
-            int qua = int.Parse(s[2]);
-            int c = int.Parse(s[3]);
-            bool rare1 = false;
+            string[] fields = part.Split(':');
+            int type = int.Parse(fields[0]);
+            int id = int.Parse(fields[1]);
+            int quality = int.Parse(fields[2]);
+            int count = int.Parse(fields[3]);
+            bool isRare = false;
 
 
             {
@@ -353,19 +353,19 @@ public class TaoTaoLeView : UIPanelBase
                         // appears in RareReward.
                         for (int j = 0; j < parts2.Length; j++)
                         {
-                            string part2 = parts2[j];
-                            string[] s2 = part2.Split(':');
-                            int t2 = int.Parse(s2[0]);
-                            if (id == t2)
+                            string rarePart = parts2[j];
+                            string[] rareFields = rarePart.Split(':');
+                            int rareItemId = int.Parse(rareFields[0]);
+                            if (id == rareItemId)
                             {
                                 //限定物品
-                                rare1 = true;
+                                isRare = true;
                             }
                         }
-                        if(rare1)
+                        if(isRare)
                         {
-                            DataForRewardPool obj1 = new DataForRewardPool(t, id, qua, c, rare1);
-                            dataList.Add(obj1);
+                            DataForRewardPool entry = new DataForRewardPool(type, id, quality, count, isRare);
+                            dataList.Add(entry);
                         }
                     }
                 }
@@ -403,9 +403,9 @@ public class TaoTaoLeView : UIPanelBase
         string[] strs = taotaoleInfo.BottomNum.Split('|');
 
 
-        if (int.TryParse(strs[0], out int a))
+        if (int.TryParse(strs[0], out int orangeMax))
         {
-            _uiMid.barCount1.max = a;
+            _uiMid.barCount1.max = orangeMax;
             _uiMid.lab1.text = "";
         }
         else
@@ -414,9 +414,9 @@ public class TaoTaoLeView : UIPanelBase
             _uiMid.lab1.text = "";
         }
 
-        if (int.TryParse(strs[1], out int b))
+        if (int.TryParse(strs[1], out int pinkMax))
         {
-            _uiMid.barCount2.max = b;
+            _uiMid.barCount2.max = pinkMax;
             _uiMid.lab2.text = "";
         }
         else
@@ -425,9 +425,9 @@ public class TaoTaoLeView : UIPanelBase
             _uiMid.lab2.text = "";
         }
 
-        if (int.TryParse(strs[2], out int c))
+        if (int.TryParse(strs[2], out int bigFloorsMax))
         {
-            _uiMid.barCount3.max = c;
+            _uiMid.barCount3.max = bigFloorsMax;
             _uiMid.lab3.text = "";
         }
         else
@@ -468,35 +468,35 @@ public class TaoTaoLeView : UIPanelBase
         for (int i = 0; i < parts.Length; i++)
         {
             string part = parts[i];
-            string[] s = part.Split(':');
-            int t = int.Parse(s[0]);
-            int id = int.Parse(s[1]);
-            int qua = int.Parse(s[2]);
-            int c = int.Parse(s[3]);
-            bool rare1 = false;
-            DataForRewardPool obj1 = new DataForRewardPool(t, id, qua, c, rare1);
+            string[] fields = part.Split(':');
+            int type = int.Parse(fields[0]);
+            int id = int.Parse(fields[1]);
+            int quality = int.Parse(fields[2]);
+            int count = int.Parse(fields[3]);
+            bool isRare = false;
+            DataForRewardPool entry = new DataForRewardPool(type, id, quality, count, isRare);
             // No break after a match, so duplicate ids in RareReward just set isRare again.
             for (int j = 0; j < parts2.Length; j++)
             {
-                string part2 = parts2[j];
-                string[] s2 = part2.Split(':');
-                int t2 = int.Parse(s2[0]);
-                if (obj1.itemId == t2)
+                string rarePart = parts2[j];
+                string[] rareFields = rarePart.Split(':');
+                int rareItemId = int.Parse(rareFields[0]);
+                if (entry.itemId == rareItemId)
                 {
                     //限定物品
-                    obj1.isRare = true;
+                    entry.isRare = true;
                 }
             }
-            if(obj1.isRare)
+            if(entry.isRare)
             {
-                showBigRewardPoolList.Add(obj1);
+                showBigRewardPoolList.Add(entry);
             }
             else
             {
-                showRewardPoolList.Add(obj1);
+                showRewardPoolList.Add(entry);
             }
 
-            rewardPoolList.Add(obj1);
+            rewardPoolList.Add(entry);
         }
         
         _uiMid.listReward.numItems = showRewardPoolList.Count;
@@ -547,9 +547,9 @@ public class TaoTaoLeView : UIPanelBase
     private void UpdateLuckDrawCount()
     {
         var datas = TaoTaoModule.Instance.GetTaotaoleDataList();
-        int cound1 = 0;
-        int cound2 = 0;
-        int cound3 = 0;
+        int orangeCount = 0;
+        int pinkCount = 0;
+        int bigFloorsCount = 0;
         if (datas != null && datas.Count > 0)
         {
             for (int i = 0; i < datas.Count; i++)
@@ -559,18 +559,18 @@ public class TaoTaoLeView : UIPanelBase
                 // three bars tween back to 0.
                 if (info.Poolid == taotaoleType)
                 {
-                    cound1 = info.Orange;
-                    cound2 = info.Pink;
-                    cound3 = info.BigFloors;
+                    orangeCount = info.Orange;
+                    pinkCount = info.Pink;
+                    bigFloorsCount = info.BigFloors;
                 }
             }
         }
 
         // Orange feeds bar 1, Pink bar 2 and BigFloors bar 3. The max of each bar comes from
         // BottomNum.
-        _uiMid.barCount1.TweenValue(cound1, 0.5f);
-        _uiMid.barCount2.TweenValue(cound2, 0.5f);
-        _uiMid.barCount3.TweenValue(cound3, 0.5f);
+        _uiMid.barCount1.TweenValue(orangeCount, 0.5f);
+        _uiMid.barCount2.TweenValue(pinkCount, 0.5f);
+        _uiMid.barCount3.TweenValue(bigFloorsCount, 0.5f);
     }
 
     private void UpdateTimeDes()
