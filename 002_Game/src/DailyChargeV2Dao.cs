@@ -50,13 +50,13 @@ public class DailyChargeV2Dao : DaoBase
         DailyChargeV2Meta meta = null;
         int start = 0;
         int end = 0;
-        int serverWeeNum = Singleton<SeasonModel>.Instance.GetCurSeason();
+        int curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
         int serverOpenTime = TimeManager.Instance.GetServerOpenDayTime();
         foreach (var item in _dictData.Values)
         {
             meta = item;
             //检查赛季范围
-            if (!meta.SeasonRange.Contains(serverWeeNum))
+            if (!meta.SeasonRange.Contains(curSeason))
                 continue;
             //检查开服时间 开服时间在该时间之前不开启
             if (!string.IsNullOrEmpty(meta.OpenTimevalue))
@@ -68,13 +68,13 @@ public class DailyChargeV2Dao : DaoBase
                     continue;
             }
 
-            var flag = false;
+            var skipForSeason = false;
             if (meta.timetype == EnumTimeType.OpenServerDay || meta.timetype == EnumTimeType.ServerDayRange)
             {
                 // Server-day-timed rows only apply while the season is 1 or lower.
-                flag = serverWeeNum > 1;
+                skipForSeason = curSeason > 1;
             }
-            if (!flag)
+            if (!skipForSeason)
             {
                 TimeManager.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref start, ref end);
                 if (TimeManager.Instance.CheckActivityIsOpen(start, end))

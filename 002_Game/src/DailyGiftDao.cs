@@ -33,9 +33,8 @@ public class DailyGiftDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int key2 = key;
         DailyGiftMeta value;
-        _dictData.TryGetValue(key2, out value);
+        _dictData.TryGetValue(key, out value);
         return value;
     }
 
@@ -49,16 +48,16 @@ public class DailyGiftDao : DaoBase
         DailyGiftMeta meta = null;
         int start = 0;
         int end = 0;
-        var serverNum = Singleton<SeasonModel>.Instance.GetCurSeason();
+        var curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
         foreach (var item in _dictData.Values)
         {
             meta = item;
-            var flag = false;
+            var skipForSeason = false;
             if (meta.timetype == EnumTimeType.OpenServerDay || meta.timetype == EnumTimeType.ServerDayRange)
             {
-                flag = serverNum > 1;
+                skipForSeason = curSeason > 1;
             }
-            if (!flag)
+            if (!skipForSeason)
             {
                 TimeManager.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref start, ref end);
                 if (TimeManager.Instance.CheckActivityIsOpen(start, end))
