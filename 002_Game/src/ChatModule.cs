@@ -198,14 +198,14 @@ public class ChatModule : Singleton<ChatModule>
       return;
     }
     //解析消息
-    var data2 = UnParseMsgInfo(chatInfo.ChatMsg, chatInfo.ChatAnnexe);
-    if (data2 == null) {
+    var parseInfo = UnParseMsgInfo(chatInfo.ChatMsg, chatInfo.ChatAnnexe);
+    if (parseInfo == null) {
       return;
     }
-    data2.SendPlayerId = chatInfo.SendPlayerID.ToString();
-		info.ParseInfo = data2;
+    parseInfo.SendPlayerId = chatInfo.SendPlayerID.ToString();
+		info.ParseInfo = parseInfo;
 		info.IsCopy = false;
-    // Horn messages carry the sender name inside the shown text. data2 is the same object as
+    // Horn messages carry the sender name inside the shown text. parseInfo is the same object as
     // info.ParseInfo, so the duplicate check below compares the prefixed text.
     if (chatInfo.DupDirectType == (int)EnumDupHornType.DupHornType_TopBelowAll || chatInfo.DupDirectType == (int)EnumDupHornType.DupHornType_BelowAll) {
       info.ParseInfo.ChatShow = info.SendMan + ":" + info.ParseInfo.ChatShow;
@@ -214,7 +214,7 @@ public class ChatModule : Singleton<ChatModule>
     // IsCopy is set when an identical shown text is already among the stored messages of this
     // type. The message is still stored.
     foreach (var msg in chatList) {
-			if (data2.ChatShow == msg.ParseInfo.ChatShow) {
+			if (parseInfo.ChatShow == msg.ParseInfo.ChatShow) {
 				info.IsCopy = true;
 				break;
 			}
@@ -1145,8 +1145,7 @@ public class ChatModule : Singleton<ChatModule>
     // sex, [3] icon, [4] frame, [5] bubble, [6] hair, [7] title. Both hair and title are sent as
     // 0. If the text itself contains PARSE_SPLIT, it adds extra parts; receivers then get more
     // than 8 parts and drop the message.
-    var chatMsg2 = string.Join(PARSE_SPLIT, list);
-    return chatMsg2;
+    return string.Join(PARSE_SPLIT, list);
 	}
 
 	/// <summary>
@@ -1159,26 +1158,26 @@ public class ChatModule : Singleton<ChatModule>
 	{
 		var data = new ChatData();
 		// The split keeps empty parts, so positions stay fixed even when a field is empty.
-		var data2 = chatAnnexe.Split(new string[] { ChatModule.PARSE_SPLIT }, StringSplitOptions.None);
+		var fields = chatAnnexe.Split(new string[] { ChatModule.PARSE_SPLIT }, StringSplitOptions.None);
     // More than 8 parts means the annexe cannot be read as the player layout, and the message is
     // dropped entirely.
-    if (data2.Length > 8) {
+    if (fields.Length > 8) {
       return null;
     }
 		// With 7 parts there is no title, so sendTitleId stays 0. With 8 parts, the title must
 		// also parse as an int. Any other count of 6 or fewer, including the two parts that a bare
 		// PARSE_SPLIT produces, is treated as plain text with no avatar data.
-		if (data2.Length == 7 || data2.Length == 8) {
+		if (fields.Length == 7 || fields.Length == 8) {
 			int job, sex, iconId, frameId, bubbleId, hairId;
 			int sendTitleId = 0;
-			if (!int.TryParse(data2[1], out job) || !int.TryParse(data2[2], out sex) ||
-			    !int.TryParse(data2[3], out iconId) || !int.TryParse(data2[4], out frameId) ||
-			    !int.TryParse(data2[5], out bubbleId) || !int.TryParse(data2[6], out hairId) ||
-			    (data2.Length == 8 && !int.TryParse(data2[7], out sendTitleId))) {
+			if (!int.TryParse(fields[1], out job) || !int.TryParse(fields[2], out sex) ||
+			    !int.TryParse(fields[3], out iconId) || !int.TryParse(fields[4], out frameId) ||
+			    !int.TryParse(fields[5], out bubbleId) || !int.TryParse(fields[6], out hairId) ||
+			    (fields.Length == 8 && !int.TryParse(fields[7], out sendTitleId))) {
 				//聊天数据有损坏
 				return null;
 			}
-			data.ChatShow = data2[0];
+			data.ChatShow = fields[0];
 			data.ChatEdit = chatMsg;
 			data.Job = (EnumJob)job;
       data.Sex = (EnumSex)sex;
@@ -1454,12 +1453,12 @@ public class ChatModule : Singleton<ChatModule>
     }
 
     //解析消息
-    var data2 = UnParseMsgInfo(proto.ChatMsg, proto.ChatAnnexe);
-    if (data2 == null) {
+    var parseInfo = UnParseMsgInfo(proto.ChatMsg, proto.ChatAnnexe);
+    if (parseInfo == null) {
       return null;
     }
-    data2.SendPlayerId = proto.SendPlayerID.ToString();
-    info.ParseInfo = data2;
+    parseInfo.SendPlayerId = proto.SendPlayerID.ToString();
+    info.ParseInfo = parseInfo;
     info.IsCopy = false;
     return info;
   }

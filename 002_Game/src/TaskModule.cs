@@ -476,9 +476,9 @@ public class TaskModule : Singleton<TaskModule>
                 {
                     if (Singleton<AIModel>.Instance.InIdle() || MonoSingleton<AIManager>.Instance.IsAutoFighting())
                     {
-                        if (task.TaskID != _currTaskId && _taskDic.TryGetValue(task.TaskID, out TaskData taskData1))
+                        if (task.TaskID != _currTaskId && _taskDic.TryGetValue(task.TaskID, out TaskData acceptedTask))
                         {
-                            CheckAutoDoTask(taskData1);
+                            CheckAutoDoTask(acceptedTask);
                         }
                     }
                 });
