@@ -72,10 +72,10 @@ public class FriendBestFriendSubView : UISubViewBase
             // Group nodes are found by their index in GetFriendGroup, matching the order InitList
             // added them.
             GTreeNode treeNode = _midFriendBestFriendSubView.listInfo.asTree.rootNode.GetChildAt(groups.IndexOf(group));
-            int num = treeNode.numChildren;
-            if (num > 0)
+            int childCount = treeNode.numChildren;
+            if (childCount > 0)
             {
-                treeNode.RemoveChildren(0, num - 1);
+                treeNode.RemoveChildren(0, childCount - 1);
             }
         }
 
@@ -221,9 +221,9 @@ public class FriendBestFriendSubView : UISubViewBase
         obj.GetController("cUi").selectedIndex = 1;
         obj.data = node.data;
         
-        if (node.data is RelationClassData data1)
+        if (node.data is RelationClassData relation)
         {
-           Singleton<FriendModel>.Instance.SetItemRender(obj, data1);
+           Singleton<FriendModel>.Instance.SetItemRender(obj, relation);
         }
         obj.height = 136;
     }

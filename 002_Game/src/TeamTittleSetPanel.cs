@@ -53,9 +53,9 @@ public class TeamTittleSetPanel : UIPanelBase
     /// </summary>
     void OnFocusOutInputNum(EventContext context)
     {
-        int num;
-        int.TryParse(_inputNum.text, out num);
-        _inputNum.text = Mathf.Max(1, num).ToString();
+        int value;
+        int.TryParse(_inputNum.text, out value);
+        _inputNum.text = Mathf.Max(1, value).ToString();
     }
 
     /// <summary>
@@ -88,9 +88,9 @@ public class TeamTittleSetPanel : UIPanelBase
         for (int i = 0; i < parentMetaList.Count; i++)
         {
             GTreeNode subNode = _midTeamTittleSetPanel.treeType.asTree.rootNode.GetChildAt(i);
-            int num = subNode.numChildren;
-            if (num > 0)
-                subNode.RemoveChildren(0, num - 1);
+            int childCount = subNode.numChildren;
+            if (childCount > 0)
+                subNode.RemoveChildren(0, childCount - 1);
         }
     }
 
