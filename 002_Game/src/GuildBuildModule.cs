@@ -120,11 +120,11 @@ public class GuildBuildModule : Singleton<GuildBuildModule>
                 // no colon or a non-numeric part makes the index or int.Parse throw.
                 if (!string.IsNullOrEmpty(item))
                 {
-                    string[] list2 = item.Split(':');
-                    int serSkill = int.Parse(list2[0]);
+                    string[] pair = item.Split(':');
+                    int serSkill = int.Parse(pair[0]);
                     if (serSkill == skillid)
                     {
-                        return int.Parse(list2[1]);
+                        return int.Parse(pair[1]);
                     }
                 }
             }

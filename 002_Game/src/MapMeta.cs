@@ -125,10 +125,10 @@ public class MapMeta : IMeta
         // close the entry. Because an empty value skips that trimming, "A()" keeps the key "A()".
         // A repeated key makes Add throw ArgumentException. A value cannot contain ','.
         Dictionary<string, string> values = new Dictionary<string, string>();
-        string[] array = Property.Split(',');
+        string[] entries = Property.Split(',');
         string expression = @"(?i)(?<=\()(.*)(?=\))";
         Regex regex = new Regex(expression);
-        foreach (string str in array)
+        foreach (string str in entries)
         {
             string key = regex.Replace(str, "");
             string value = regex.Match(str).Value;

@@ -74,8 +74,8 @@ public class OnlineRewardModule : Singleton<OnlineRewardModule>
     /// <summary> 返回领取结果 </summary>
     private void OnReceivedRewardResult(IMessage obj)
     {
-        var array = obj as NetCmd.OnlinePrizeReq;
-        if (array == null) return;
+        var prizeReq = obj as NetCmd.OnlinePrizeReq;
+        if (prizeReq == null) return;
         // No local state is changed here. The refresh broadcast lets listeners read the updated
         // hero properties again.
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_ONLINEREWARD, null);
@@ -96,11 +96,11 @@ public class OnlineRewardModule : Singleton<OnlineRewardModule>
             if (idstr != "0" && idstr != "")
             {
                 var idArray = idstr.Split(';');
-                foreach (var sitem in idArray)
+                foreach (var entry in idArray)
                 {
-                    var item = sitem.Split(':');
-                    int gid = System.Convert.ToInt32(item[0]);
-                    int gtype = System.Convert.ToInt32(item[1]);
+                    var pair = entry.Split(':');
+                    int gid = System.Convert.ToInt32(pair[0]);
+                    int gtype = System.Convert.ToInt32(pair[1]);
                     if (gid == id && gtype == 1)
                     {
                         return 2;

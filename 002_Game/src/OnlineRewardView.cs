@@ -150,9 +150,9 @@ public class OnlineRewardView : UIPanelBase
         com.data = index;
         // Each entry is "id:count", for example "1001:5" gives id 1001 and count 5. A missing
         // count or a non-numeric part throws.
-        string[] array = _rewardArry[index].Split(":");
-        int itemId = Convert.ToInt32(array[0]);
-        int itemCount = Convert.ToInt32(array[1]);
+        string[] parts = _rewardArry[index].Split(":");
+        int itemId = Convert.ToInt32(parts[0]);
+        int itemCount = Convert.ToInt32(parts[1]);
         (com.GetChild("com_item") as CommonItemCom).SetData(itemId, itemCount, false);
         com.onClick.Set(
             delegate()
