@@ -75,12 +75,12 @@ public class ChatTipPlayerView : UIPanelBase {
 			break;
 
 		case BtnType.ApplyGuild:
-			long num = Singleton<GuildModel>.Instance.GetQuitGuildCDEndTime();
+			long cdEndTime = Singleton<GuildModel>.Instance.GetQuitGuildCDEndTime();
 			// Inside the quit-guild cooldown, only the remaining time is shown and no request is
 			// sent.
-			if (Singleton<TimeManager>.Instance.ServerTimeSecInt < num) {
-				string str2 = Singleton<TimeManager>.Instance.GetCountdownTime((int)num, false, false);
-				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("Guild_Tishi_46", str2, null, null, null, null));
+			if (Singleton<TimeManager>.Instance.ServerTimeSecInt < cdEndTime) {
+				string countdown = Singleton<TimeManager>.Instance.GetCountdownTime((int)cdEndTime, false, false);
+				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("Guild_Tishi_46", countdown, null, null, null, null));
 			} else {
 				if (Singleton<MapModel>.Instance.IsKFMap()) {
 					Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("FunOpenUnlock_Close_KuaFu");

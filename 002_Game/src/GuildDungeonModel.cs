@@ -92,9 +92,9 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
         }
         // Remaining equals configured PreparationNum minus times used. For example, 5 allowed and
         // 2 used gives 3. The result is not clamped at zero.
-        int num = meta.PreparationNum;
+        int preparationNum = meta.PreparationNum;
         int remainTimes = Singleton<GuildModel>.Instance.GetBaseDataNumProperty("sdpreparetimes");
-        return num - remainTimes;
+        return preparationNum - remainTimes;
     }
 
     public GuildDuplicateMeta GetCurDupMeta()

@@ -353,7 +353,7 @@ public class InterfaceJumpManager : Singleton<InterfaceJumpManager>
     /// </summary>
     private PracticeWeeklyMeta GetPracticeWeekMeta(int funcId, int weekDay, int curDay)
     {
-        int num = curDay == 0 ? 7 : curDay;
+        int stopDay = curDay == 0 ? 7 : curDay;
         List<IMeta> metas = Singleton<DaoManager>.Instance.QueryAll(DBName.PracticeWeeklyDB);
         PracticeWeeklyMeta result = null;
         int curPracticeId = Singleton<SeasonModel>.Instance.GetCurPracticeId();
@@ -382,12 +382,12 @@ public class InterfaceJumpManager : Singleton<InterfaceJumpManager>
             {
                 weekDay = 1;
             }
-            if (weekDay == num)
+            if (weekDay == stopDay)
             {
                 return null;
             }
-            // num is passed on as curDay, so every recursive call keeps the same stop day.
-            result = this.GetPracticeWeekMeta(funcId, weekDay, num);
+            // stopDay is passed on as curDay, so every recursive call keeps the same stop day.
+            result = this.GetPracticeWeekMeta(funcId, weekDay, stopDay);
         }
         return result;
     }

@@ -95,20 +95,20 @@ public class QuickEquipCom : FairyGUI.GComponent
         _attrList.numItems = 0;
         foreach (var item in _equipAllProp)
         {
-            int num = item.Value;
+            int gain = item.Value;
             // The row shows the difference from worn gear. With new attack 120 and worn 100 it
             // shows 20. With worn 130 there is no row. A stat only on the worn item never appears.
             if (_beforeEquipAllProp.TryGetValue(item.Key, out int beforeNum))
             {
-                num -= beforeNum;
+                gain -= beforeNum;
             }
-            if (num > 0)
+            if (gain > 0)
             {
                 FairyGUI.GLabel glabel = _attrList.AddItemFromPool() as FairyGUI.GLabel;
                 // Every stat key needs an AttributeDisplayDB entry, because the result is used
                 // without a null check.
                 var staticMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, item.Key) as AttributeDisplayMeta;
-                glabel.text = LanguageManager.GetFormat("QuickEquip_1", staticMeta.Display, num);
+                glabel.text = LanguageManager.GetFormat("QuickEquip_1", staticMeta.Display, gain);
             }
         }
 

@@ -577,7 +577,7 @@ public class WingLusterView : UISubViewBase
     //更新培养按钮红点
     private void UpdateUpStarRedDot()
     {
-        bool flag = false;
+        bool canUpStar = false;
 
         WingLusterMeta meta = GetCurSelectedLusterMeta();
         COneWingLuster cWing = GetCurselectedLuster();
@@ -585,10 +585,10 @@ public class WingLusterView : UISubViewBase
         // never show it.
         if (meta != null && cWing != null)
         {
-            flag = Singleton<WingModel>.Instance.CheckWingLusterCanUpStar(cWing);
+            canUpStar = Singleton<WingModel>.Instance.CheckWingLusterCanUpStar(cWing);
         }
 
-        _uiMid.btnTraining.GetChild("ImageRedDot").visible = flag;
+        _uiMid.btnTraining.GetChild("ImageRedDot").visible = canUpStar;
     }
 
     //获得当前选择的翅膀, 理论上一定存在，至少都是显示成灰色
