@@ -67,11 +67,11 @@ public class TreasureBoxView : UIPanelBase
     public void UpdateUI()
     {
         //格子的道具
-        _uiMid.loader_icon.url = Singleton<ToolManager>.Instance.GetItemIconById(100003);
-        _uiMid.speedText.text = Singleton<ItemModel>.Instance.GetItemCount(100003, false).ToString();
+        _uiMid.loader_icon.url = Singleton<ToolManager>.Instance.GetItemIconById(TreasureBoxModule.TimeItem);
+        _uiMid.speedText.text = Singleton<ItemModel>.Instance.GetItemCount(TreasureBoxModule.TimeItem, false).ToString();
 
-        int num = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_TreasureWorkshopOpenTimes);
-        _uiMid.tipsText.text = string.Format( LanguageManager.Get("TreasureBox_Tips10") , openBoxMax - num, openBoxMax);
+        int openTimes = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_TreasureWorkshopOpenTimes);
+        _uiMid.tipsText.text = string.Format( LanguageManager.Get("TreasureBox_Tips10") , openBoxMax - openTimes, openBoxMax);
 
         // The normal row is always usable. The privilege row is usable only while the slot
         // privilege value is above 0, and the UnOpen overlay covers it otherwise.
