@@ -1034,10 +1034,10 @@ public class GuildModule : Singleton<GuildModule>
     /// </summary>
     private void OnGuildSummonMonsterAck(IMessage message)
     {
-        GuildSummonMonster tmp = message as GuildSummonMonster;
-        if (tmp.RetCode != 0)
+        GuildSummonMonster ack = message as GuildSummonMonster;
+        if (ack.RetCode != 0)
         {
-            Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Error_" + tmp.RetCode);
+            Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Error_" + ack.RetCode);
         }
         else
         {

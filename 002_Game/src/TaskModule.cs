@@ -1869,11 +1869,10 @@ public class TaskModule : Singleton<TaskModule>
             return;
         if (funID == EnumFunctionId.None || Singleton<FunOpenManager>.Instance.CheckFunOpen(funID, false))
         {
-            PerTask t = new PerTask() { TaskID = taskId, TaskType = (int)type };
+            PerTask perTask = new PerTask() { TaskID = taskId, TaskType = (int)type };
             // A single empty target is added so the entry has a step 0 like server tasks.
-            PerTaskTarget a = new PerTaskTarget();
-            t.TaskTarget.Add(a);
-            TaskData taskData = new TaskData(t, sourcesType);
+            perTask.TaskTarget.Add(new PerTaskTarget());
+            TaskData taskData = new TaskData(perTask, sourcesType);
             _taskDic.Add(taskId, taskData);
             if (fireEvent)
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NtfUpdateTaskOpt, new UIEventParm.UpdateTaskOpt(TaskOpt.ADD, taskId));
