@@ -545,9 +545,9 @@ public class ACModel : Singleton<ACModel>
 
     public string GetChapterProgressPercent(int chapter)
     {
-        var v = GetChapterProgress(chapter);
-        int curCount = v.Item1;
-        int countAll = v.Item2;
+        var progress = GetChapterProgress(chapter);
+        int curCount = progress.Item1;
+        int countAll = progress.Item2;
 
         // Rounded to one decimal, 1 of 3 gives "33.3%".
         return Math.Round(Convert.ToDouble(curCount) / Convert.ToDouble(countAll) * 100, 1).ToString("F1") + "%";
@@ -565,9 +565,9 @@ public class ACModel : Singleton<ACModel>
         int curNum = 0;
         foreach (var meta in list)
         {
-            var v = GetChapterProgress(meta.ChapterId);
-            int curCount = v.Item1;
-            int countAll = v.Item2;
+            var progress = GetChapterProgress(meta.ChapterId);
+            int curCount = progress.Item1;
+            int countAll = progress.Item2;
             allNum += countAll;
             curNum += curCount;
         }

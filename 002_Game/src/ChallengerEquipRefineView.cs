@@ -286,10 +286,10 @@ public class ChallengerEquipRefineView : UISubViewBase
         }
 
         // 获取属性列表
-        Dictionary<int, PerEntry> d = mPropertyData.GetChallengerEquipRefineNewAttrData();
+        Dictionary<int, PerEntry> newAttrs = mPropertyData.GetChallengerEquipRefineNewAttrData();
         // 精炼提示
         string tips = "";
-        foreach (var item in d)
+        foreach (var item in newAttrs)
         {
             // 获取属性
             int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, item.Value.Key, item.Value.Val);
@@ -370,11 +370,11 @@ public class ChallengerEquipRefineView : UISubViewBase
         int level = mPropertyData.GetChallengerAwakenStar();
         ChallengerEquipRefineMeta refineMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipRefineMeta(job, mEquipPos, level);
 
-        Dictionary<int, PerEntry> d = mPropertyData.GetChallengerEquipRefineOldAttrData();
+        Dictionary<int, PerEntry> oldAttrs = mPropertyData.GetChallengerEquipRefineOldAttrData();
 
         // 精炼提示
         string tips = "";
-        foreach (var item in d)
+        foreach (var item in oldAttrs)
         {
             // 获取属性
             int attrDb = ChallengerEquipAttrDbDao.ConvertId((int)GenerateType.Refine, item.Value.Key, item.Value.Val);

@@ -626,7 +626,7 @@ public class ComCameraFollow : ComBase
 
         // Pitch is saved and written back and roll is zeroed, so RotateTowards only changes yaw,
         // at RotationSpeed degrees per second.
-        float temp = _tfParent3.eulerAngles.x;
+        float pitch = _tfParent3.eulerAngles.x;
         // 摄像机只需要改变水平位置就可，不用理会垂直位置的情况
         var rotation = Quaternion.LookRotation(_agent.GetForward());
         _tfParent3.rotation = Quaternion.RotateTowards(
@@ -634,7 +634,7 @@ public class ComCameraFollow : ComBase
             to: rotation,
             RotationSpeed * Time.deltaTime
         );
-        _tfParent3.eulerAngles = new Vector3(temp, _tfParent3.eulerAngles.y, 0f);
+        _tfParent3.eulerAngles = new Vector3(pitch, _tfParent3.eulerAngles.y, 0f);
         _moveType = _tempDistance < _curDistance ?
             EnumCameraMoveType.ZoomOut : EnumCameraMoveType.Normal;
 
