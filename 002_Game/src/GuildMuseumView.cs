@@ -63,9 +63,9 @@ public class GuildMuseumView : UIViewBase {
         //level = 1 说明配表顺序正确 所以可以直接通过List【 level-1】
         foreach (var meta in DBValue)
         {
-            var temp = meta as GuildShopMeta;
-            if (temp != null)
-                _lookLevelConfig[temp.Level] = temp;
+            var shopMeta = meta as GuildShopMeta;
+            if (shopMeta != null)
+                _lookLevelConfig[shopMeta.Level] = shopMeta;
         }
         int level = Singleton<GuildModel>.Instance.GetMyMuseumLevel();
         // Returning here leaves _itemList as it was: null before the first build, or the previous
@@ -81,7 +81,7 @@ public class GuildMuseumView : UIViewBase {
         for (int i = 0; i < tempJsonData.Count; i++)
         {
             var itemJson = tempJsonData[i];
-            GuildShopData temp = new GuildShopData
+            GuildShopData shopData = new GuildShopData
             {
                 Idx = (int) itemJson[0],
                 Type = (EnumLimitBuyType) (int) itemJson[1],
@@ -91,10 +91,10 @@ public class GuildMuseumView : UIViewBase {
                 Num = (int) itemJson[5],
                 isLocked = false,
             };
-            _itemList.Add(temp);
+            _itemList.Add(shopData);
         }
-        GuildShopMeta last_one = _lookLevelConfig[_lookLevelConfig.Keys.Max()];
-        _maxLevelShopCfg = LitJson.JsonMapper.ToObject(last_one.Shop);
+        GuildShopMeta topLevelMeta = _lookLevelConfig[_lookLevelConfig.Keys.Max()];
+        _maxLevelShopCfg = LitJson.JsonMapper.ToObject(topLevelMeta.Shop);
         // Items already listed from the current level are skipped, so each item id appears at most
         // once in the list.
         for (int i = 0; i < _maxLevelShopCfg.Count; i++)
@@ -102,7 +102,7 @@ public class GuildMuseumView : UIViewBase {
             var itemJson = _maxLevelShopCfg[i];
             if (!ItHasContent((int)itemJson[0]))
             {
-                GuildShopData temp = new GuildShopData
+                GuildShopData shopData = new GuildShopData
                 {
                     Idx = (int)itemJson[0],
                     Type = (EnumLimitBuyType)(int)itemJson[1],
@@ -112,7 +112,7 @@ public class GuildMuseumView : UIViewBase {
                     Num = (int)itemJson[5],
                     isLocked = true,
                 };
-                _itemList.Add(temp);
+                _itemList.Add(shopData);
             }
         }
         // Linear scan per lookup, which makes the merge quadratic in the number of shop entries.
