@@ -49,9 +49,9 @@ public class BlessTargetView : UIPanelBase
             com.data = index;
             com.GetChild("textNum").text = "X" + meta.blessNum;
             com.GetChild("textDes").text = meta.title;
-            var item1 = com.GetChild("itemCom") as CommonItemCom;
-            item1.AddClickShowTip();
-            item1.SetData(99, meta.blessNum, false);
+            var itemCom = com.GetChild("itemCom") as CommonItemCom;
+            itemCom.AddClickShowTip();
+            itemCom.SetData(99, meta.blessNum, false);
             // The type maps onto the two cType pages and is clamped into that range. For example,
             // type 1 gives page 0, and types 2 and 3 both give page 1.
             var type = meta.type - 1;

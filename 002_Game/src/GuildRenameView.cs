@@ -150,8 +150,8 @@ public class GuildRenameView : UIPanelBase
         int flag = (int) data.GetIntValue("flag");
         int flagc = (int) data.GetIntValue("flagc");
         bool bName = gName != _uiMid.inputName.text;
-        bool blag = flag != _uiMid.listFalg.selectedIndex + 1 || flagc != _uiMid.listColor.selectedIndex+1;
-        if (!bName && !blag)
+        bool bFlag = flag != _uiMid.listFalg.selectedIndex + 1 || flagc != _uiMid.listColor.selectedIndex+1;
+        if (!bName && !bFlag)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Tishi_72");
             return;

@@ -197,8 +197,7 @@ public class RankingView : UIPanelBase
 
     public void UpdateRankList(object rankId)
     {
-        int num = (int) rankId;
-        List<RankingData> newDatas = Singleton<RankingModule>.Instance.GetRankingData(num);
+        List<RankingData> newDatas = Singleton<RankingModule>.Instance.GetRankingData((int) rankId);
         // With no data, the rows from the previous board stay. The player's own panel is refreshed
         // regardless.
         if (newDatas != null)

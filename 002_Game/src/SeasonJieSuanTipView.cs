@@ -52,10 +52,10 @@ public class SeasonJieSuanTipView : UIPanelBase
 		if (seasonStageMeta != null)
 		{
 			_jiesuanTime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
-			string[] array = seasonStageMeta.RewardTime.Split(',');
+			string[] rewardTimeParts = seasonStageMeta.RewardTime.Split(',');
 			// Same formula as the settlement view: begin + 86400 × (day − 1) + time-of-day seconds
 			// − 18000.
-			_jiesuanTime += 86400 * (int.Parse(array[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(array[1]) - 18000;
+			_jiesuanTime += 86400 * (int.Parse(rewardTimeParts[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(rewardTimeParts[1]) - 18000;
 			// A past time is shown as a fixed date. Otherwise a countdown runs, and when it ends
 			// it switches to the same date text.
 			if (_jiesuanTime < Singleton<TimeManager>.Instance.ServerTimeSecInt)
