@@ -125,10 +125,10 @@ public class ComDrop : ComChar
                     text = string.Format("{0}+{1}", text, intValue);
                 }
 
-                int num = (int)this.comProp.propertyData.GetIntValue(PropCode.Attr_EquipStar, false);
-                if (num > 0)
+                int star = (int)this.comProp.propertyData.GetIntValue(PropCode.Attr_EquipStar, false);
+                if (star > 0)
                 {
-                    EquipTierMeta equipTierMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipTierDB, num, true) as EquipTierMeta;
+                    EquipTierMeta equipTierMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipTierDB, star, true) as EquipTierMeta;
                     text = string.Format("({0}){1}", equipTierMeta.TierName, text);
                 }
             }
@@ -264,11 +264,11 @@ public class ComDrop : ComChar
     public float GetDistSquareWithHero()
     {
         Vector3 pos = _agent.GetPos();
-        Vector3 pos2 = MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos();
-        float num = pos.x - pos2.x;
-        float num2 = pos.y - pos2.y;
-        float num3 = pos.z - pos2.z;
-        return num * num + num2 * num2 + num3 * num3;
+        Vector3 heroPos = MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos();
+        float dx = pos.x - heroPos.x;
+        float dy = pos.y - heroPos.y;
+        float dz = pos.z - heroPos.z;
+        return dx * dx + dy * dy + dz * dz;
     }
 
     public float GetDistSquareWithAutoFightPos()
@@ -276,23 +276,23 @@ public class ComDrop : ComChar
         Vector3 pos = _agent.GetPos();
         // In a normal dungeon the distance is measured from the hero. Elsewhere it is measured
         // from the auto-fight centre.
-        Vector3 vector = (!Singleton<DungeonModel>.Instance.CheckInNormalDungeon()) ? MonoSingleton<AIManager>.Instance.autoFightCentre : MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos();
-        float num = pos.x - vector.x;
-        float num2 = pos.y - vector.y;
-        float num3 = pos.z - vector.z;
-        return num * num + num2 * num2 + num3 * num3;
+        Vector3 centre = (!Singleton<DungeonModel>.Instance.CheckInNormalDungeon()) ? MonoSingleton<AIManager>.Instance.autoFightCentre : MonoSingleton<CharManager>.Instance.GetHeroAgent().GetPos();
+        float dx = pos.x - centre.x;
+        float dy = pos.y - centre.y;
+        float dz = pos.z - centre.z;
+        return dx * dx + dy * dy + dz * dz;
     }
 
     public void InitScale()
     {
         ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, this.GetItemId(), true) as ItemMeta;
-        float num = itemMeta.DropScale;
+        float scale = itemMeta.DropScale;
         // A DropScale of 0 is treated as 1, so an unset scale never shrinks the model to nothing.
-        if (num == 0f)
+        if (scale == 0f)
         {
-            num = 1f;
+            scale = 1f;
         }
-        _agent.SetScale(new Vector3(num, num, num));
+        _agent.SetScale(new Vector3(scale, scale, scale));
     }
 
     /// <summary>

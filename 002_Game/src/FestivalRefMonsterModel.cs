@@ -22,23 +22,23 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
     {
         RefMonsterActivityDao dao = Singleton<DaoManager>.Instance.GetDao<RefMonsterActivityDao>(DBName.RefMonsterActivityDB);
         int openDayCount = Singleton<TimeManager>.Instance.GetServerOpenDayCount();
-        List<IMeta> list = dao.QueryAll();
-        List<IMeta> list2 = new List<IMeta>();
-        for (int i = 0; i < list.Count; i++)
+        List<IMeta> allMetas = dao.QueryAll();
+        List<IMeta> openMetas = new List<IMeta>();
+        for (int i = 0; i < allMetas.Count; i++)
         {
-            RefMonsterActivityMeta refMonsterActivityMeta = list[i] as RefMonsterActivityMeta;
+            RefMonsterActivityMeta refMonsterActivityMeta = allMetas[i] as RefMonsterActivityMeta;
             string openTimevalue = refMonsterActivityMeta.OpenTimevalue;
             if (Singleton<FestivalActivityModel>.Instance.CheckIfServerTimeIsReached(openTimevalue) && Singleton<TimeManager>.Instance.CheckActivityIsOpen((EnumTimeType)refMonsterActivityMeta.timetype, refMonsterActivityMeta.timevalue))
             {
-                list2.Add(refMonsterActivityMeta);
+                openMetas.Add(refMonsterActivityMeta);
             }
         }
-        list2.Sort((IMeta a, IMeta b) =>
+        openMetas.Sort((IMeta a, IMeta b) =>
         {
-            RefMonsterActivityMeta refMonsterActivityMeta2 = a as RefMonsterActivityMeta;
-            return refMonsterActivityMeta2.RefMonGrpId - ((b as RefMonsterActivityMeta)).RefMonGrpId;
+            RefMonsterActivityMeta metaA = a as RefMonsterActivityMeta;
+            return metaA.RefMonGrpId - ((b as RefMonsterActivityMeta)).RefMonGrpId;
         });
-        return list2;
+        return openMetas;
     }
 
     public IMeta GetMeta(int id)
@@ -72,10 +72,10 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
     /// </summary>
     public int GetEndTime()
     {
-        int num = 0;
+        int latestEndTime = 0;
         if (!IsOpen())
         {
-            return num;
+            return latestEndTime;
         }
         List<IMeta> allOpenMetas = GetAllOpenMetas();
         for (int i = 0; i < allOpenMetas.Count; i++)
@@ -89,27 +89,27 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
                 continue;
             }
             Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)refMonsterActivityMeta.timetype, refMonsterActivityMeta.timevalue, ref begintime, ref endtime);
-            if (endtime > num)
+            if (endtime > latestEndTime)
             {
-                num = endtime;
+                latestEndTime = endtime;
             }
         }
-        return num;
+        return latestEndTime;
     }
 
     public List<RefMonsterCtrlMeta> GetMonsterCtrlMetasForGroupId(int refMonGrpId)
     {
-        List<RefMonsterCtrlMeta> list = new List<RefMonsterCtrlMeta>();
-        List<IMeta> list2 = Singleton<DaoManager>.Instance.GetDao<RefMonsterCtrlDao>(DBName.RefMonsterCtrlDB).QueryAll();
-        for (int i = 0; i < list2.Count; i++)
+        List<RefMonsterCtrlMeta> groupMetas = new List<RefMonsterCtrlMeta>();
+        List<IMeta> allMetas = Singleton<DaoManager>.Instance.GetDao<RefMonsterCtrlDao>(DBName.RefMonsterCtrlDB).QueryAll();
+        for (int i = 0; i < allMetas.Count; i++)
         {
-            RefMonsterCtrlMeta refMonsterCtrlMeta = list2[i] as RefMonsterCtrlMeta;
+            RefMonsterCtrlMeta refMonsterCtrlMeta = allMetas[i] as RefMonsterCtrlMeta;
             if (refMonsterCtrlMeta.GroupId == refMonGrpId)
             {
-                list.Add(refMonsterCtrlMeta);
+                groupMetas.Add(refMonsterCtrlMeta);
             }
         }
-        return list;
+        return groupMetas;
     }
 
     /// <summary>
@@ -119,21 +119,21 @@ public class FestivalRefMonsterModel : Singleton<FestivalRefMonsterModel>
     /// </summary>
     public List<int> GetMonsterIdList(RefMonsterActivityMeta meta)
     {
-        List<RefMonsterCtrlMeta> list = GetMonsterCtrlMetasForGroupId(meta.RefMonGrpId);
-        HashSet<int> hashSet = new HashSet<int>(list.Count * 2);
-        foreach (RefMonsterCtrlMeta item in list)
+        List<RefMonsterCtrlMeta> ctrlMetas = GetMonsterCtrlMetasForGroupId(meta.RefMonGrpId);
+        HashSet<int> monsterIds = new HashSet<int>(ctrlMetas.Count * 2);
+        foreach (RefMonsterCtrlMeta item in ctrlMetas)
         {
-            string[] array = item.RefMonster.Split(',');
-            foreach (string text in array)
+            string[] entries = item.RefMonster.Split(',');
+            foreach (string entry in entries)
             {
-                string[] array2 = text.Split(':');
-                if (array2.Length >= 1 && int.TryParse(array2[0], out int result))
+                string[] parts = entry.Split(':');
+                if (parts.Length >= 1 && int.TryParse(parts[0], out int monsterId))
                 {
-                    hashSet.Add(result);
+                    monsterIds.Add(monsterId);
                 }
             }
         }
-        return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(hashSet, (int x) => x));
+        return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(monsterIds, (int x) => x));
     }
 
     public void OnRetMonsterActivityInfo(RefMonsterActivityInfo proto)

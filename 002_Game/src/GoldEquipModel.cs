@@ -804,9 +804,9 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		if(isMeetGrade)
 		{
 			var seasonDao = Singleton<DaoManager>.Instance.GetDao(DBName.SeasonStageDB) as SeasonStageDao;
-			List<SeasonStageMeta> list1 = seasonDao.QueryAllBySeason(gradeConfig.Season);
+			List<SeasonStageMeta> seasonStages = seasonDao.QueryAllBySeason(gradeConfig.Season);
 			// The hero level must be above the LevelLimit of the last stage of that season.
-			if (list1[list1.Count - 1].LevelLimit + 1 > Singleton<HeroModel>.Instance.GetLevel())
+			if (seasonStages[seasonStages.Count - 1].LevelLimit + 1 > Singleton<HeroModel>.Instance.GetLevel())
 			{
 				isMeetGrade = false;
 			}
@@ -1032,13 +1032,13 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		}
 		int nowGrade = toGrade - 1;
 		
-		var pos2 = (int) pos;
+		var posId = (int) pos;
 		var outLeveConsume = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipEvolutionDB, nowGrade) as GoldEquipEvolutionMeta;
 		//1 尝试升格子(已经满足了)
-		if (IsGradeMeet(pos2, toGrade))
+		if (IsGradeMeet(posId, toGrade))
 		{
 			//开槽给你
-			Singleton<GoldEquipModule>.Instance.SendGoldEquipUnlockSlot(pos2, 0, false);
+			Singleton<GoldEquipModule>.Instance.SendGoldEquipUnlockSlot(posId, 0, false);
 			Singleton<TimeManager>.Instance.DelayDoByTime(0.2f, () =>
 			{
 				//截止格子+1继续尝试解锁
@@ -1048,9 +1048,9 @@ public class GoldEquipModel : Singleton<GoldEquipModel>
 		}
 		//2 尝试强化&&4继续强化
 		var golds = GetGoldEquipDatas();
-		var gold = golds[pos2];
-		if (golds.ContainsKey(pos2)) {
-			gold = golds[pos2];
+		var gold = golds[posId];
+		if (golds.ContainsKey(posId)) {
+			gold = golds[posId];
 		}
 		if(gold == null)
 		{
