@@ -74,19 +74,19 @@ public class ConstellationModule : Singleton<ConstellationModule>
                 if (resultMessage.List[i].Level > 0)
                 {
                     int key = (int)resultMessage.List[i].ConstellationType;
-                    int key2 = (int)resultMessage.List[i].StarIndex;
+                    int starIndex = (int)resultMessage.List[i].StarIndex;
 					if (!ConstellationList.ContainsKey(key))
 					{
 						ConstellationList.Add(key, new Dictionary<int, ConStarInfo>());
 					}
-					Dictionary<int, ConStarInfo> dictionary = ConstellationList[key];
-					if (!dictionary.ContainsKey(key2))
+					Dictionary<int, ConStarInfo> stars = ConstellationList[key];
+					if (!stars.ContainsKey(starIndex))
 					{
-						dictionary.Add(key2, resultMessage.List[i]);
+						stars.Add(starIndex, resultMessage.List[i]);
 					}
 					else
 					{
-						dictionary[key2] = resultMessage.List[i];
+						stars[starIndex] = resultMessage.List[i];
 					}
 				}
             }
@@ -184,8 +184,8 @@ public class ConstellationModule : Singleton<ConstellationModule>
 				foreach (var consumeStr in consumeArray)
                 {
                     int itemId = int.Parse(consumeStr.Split(":")[0]);
-                    int num = int.Parse(consumeStr.Split(":")[1]);
-                    if (!Singleton<ItemModel>.Instance.CheckItemCount(itemId, num, false))
+                    int count = int.Parse(consumeStr.Split(":")[1]);
+                    if (!Singleton<ItemModel>.Instance.CheckItemCount(itemId, count, false))
                     {
                         return false;
                     }
@@ -309,11 +309,11 @@ public class ConstellationModule : Singleton<ConstellationModule>
 			{
 				for (int i = 0; i < metaList.Count; i++)
 				{
-					ConstellationStarExtraMeta temp = metaList[i];
-					int srarLevel = temp.StarLevel;
-					if (constellationLevel >= srarLevel)
+					ConstellationStarExtraMeta tier = metaList[i];
+					int starLevel = tier.StarLevel;
+					if (constellationLevel >= starLevel)
 					{
-						return temp.BuffText;
+						return tier.BuffText;
 					}
 				}
 			}
@@ -335,11 +335,11 @@ public class ConstellationModule : Singleton<ConstellationModule>
 				constellationLevel = 1;
 				for (int i = 0; i < metaList.Count; i++)
 				{
-					ConstellationStarExtraMeta temp = metaList[i];
-					int srarLevel = temp.StarLevel;
-					if (constellationLevel >= srarLevel)
+					ConstellationStarExtraMeta tier = metaList[i];
+					int starLevel = tier.StarLevel;
+					if (constellationLevel >= starLevel)
 					{
-						return temp.BuffText;
+						return tier.BuffText;
 					}
 				}
             }
@@ -347,11 +347,11 @@ public class ConstellationModule : Singleton<ConstellationModule>
 			{
 				for (int i = 0; i < metaList.Count; i++)
 				{
-					ConstellationStarExtraMeta temp = metaList[i];
-					int srarLevel = temp.StarLevel;
-					if (constellationLevel >= srarLevel)
+					ConstellationStarExtraMeta tier = metaList[i];
+					int starLevel = tier.StarLevel;
+					if (constellationLevel >= starLevel)
 					{
-						return temp.NextBuffText;
+						return tier.NextBuffText;
 					}
 				}
 			}
@@ -376,30 +376,30 @@ public class ConstellationModule : Singleton<ConstellationModule>
                 int nextStarLevel = 0;
                 for (int i = 0; i < metaList.Count; i++)
                 {
-                    ConstellationStarExtraMeta temp = metaList[i];
-                    ConstellationStarExtraMeta temp2 = null;
+                    ConstellationStarExtraMeta tier = metaList[i];
+                    ConstellationStarExtraMeta nextTier = null;
                     if (i + 1 < metaList.Count)
                     {
-                        temp2 = metaList[i + 1];
+                        nextTier = metaList[i + 1];
                     }
-                    if (temp2 == null)
+                    if (nextTier == null)
                     {
-                        if (constellationLevel >= temp.StarLevel)
+                        if (constellationLevel >= tier.StarLevel)
                         {
                             return constellationLevel;
                         }
                     }
                     else
                     {
-                        if (constellationLevel >= temp.StarLevel && constellationLevel < temp2.StarLevel)
+                        if (constellationLevel >= tier.StarLevel && constellationLevel < nextTier.StarLevel)
                         {
-                            return temp2.StarLevel;
+                            return nextTier.StarLevel;
                         }
                     }
-                    int srarLevel = temp.StarLevel;
-                    if (constellationLevel >= srarLevel)
+                    int starLevel = tier.StarLevel;
+                    if (constellationLevel >= starLevel)
                     {
-                        nextStarLevel = temp.NextLevel;
+                        nextStarLevel = tier.NextLevel;
                     }
                 }
                 // Fallback when no tier bracket matched: the NextLevel of the last tier reached.
@@ -504,24 +504,24 @@ public class ConstellationModule : Singleton<ConstellationModule>
 			{
                 for (int i = 0; i < metaList.Count; i++)
                 {
-                    ConstellationStarExtraMeta temp = metaList[i];
-					ConstellationStarExtraMeta temp2 = null;
+                    ConstellationStarExtraMeta tier = metaList[i];
+					ConstellationStarExtraMeta nextTier = null;
                     if (i + 1 < metaList.Count)
                     {
-                        temp2 = metaList[i + 1];
+                        nextTier = metaList[i + 1];
                     }
-					if (temp2 == null)
+					if (nextTier == null)
 					{
-						if (constellationLevel >= temp.StarLevel)
+						if (constellationLevel >= tier.StarLevel)
 						{
-							return temp.AddProperty.Split(",");
+							return tier.AddProperty.Split(",");
 						}
 					}
 					else
 					{
-						if (constellationLevel >= temp.StarLevel && constellationLevel < temp2.StarLevel)
+						if (constellationLevel >= tier.StarLevel && constellationLevel < nextTier.StarLevel)
 						{
-							return temp.AddProperty.Split(",");
+							return tier.AddProperty.Split(",");
 						}
 					}
                 }
@@ -541,15 +541,15 @@ public class ConstellationModule : Singleton<ConstellationModule>
             {
                 for (int i = 0; i < metaList.Count; i++)
                 {
-                    ConstellationStarExtraMeta temp = metaList[i];
-					ConstellationStarExtraMeta temp2 = null;
+                    ConstellationStarExtraMeta tier = metaList[i];
+					ConstellationStarExtraMeta nextTier = null;
 					if (i + 1 < metaList.Count)
 					{
-						temp2 = metaList[i + 1];
+						nextTier = metaList[i + 1];
 					}
-					if (temp2 == null)
+					if (nextTier == null)
 					{
-						if (constellationLevel >= temp.StarLevel)
+						if (constellationLevel >= tier.StarLevel)
 						{
 							// At the last tier there is no next bonus, so this returns null.
 							return null;
@@ -557,19 +557,19 @@ public class ConstellationModule : Singleton<ConstellationModule>
 					}
 					else
 					{
-						if (constellationLevel >= temp.StarLevel && constellationLevel < temp2.StarLevel)
+						if (constellationLevel >= tier.StarLevel && constellationLevel < nextTier.StarLevel)
 						{
-							return temp2.AddProperty.Split(",");
+							return nextTier.AddProperty.Split(",");
 						}
 					}
                 }
             }
             else
             {
-				ConstellationStarExtraMeta temp = metaList[0];
-				if (temp != null)
+				ConstellationStarExtraMeta firstTier = metaList[0];
+				if (firstTier != null)
 				{
-					return temp.AddProperty.Split(",");
+					return firstTier.AddProperty.Split(",");
 				}
 			}
         }
@@ -582,7 +582,7 @@ public class ConstellationModule : Singleton<ConstellationModule>
 	/// </summary>
 	public Dictionary<int, int> GetConstellatioAttr(int constellationId)
     {
-		Dictionary<int, int> dictionary = new();
+		Dictionary<int, int> attrs = new();
 		ConstellationStarDao ConstellationStarDao = Singleton<DaoManager>.Instance.GetDao(DBName.ConstellationStarDB) as ConstellationStarDao;
 		List<ConstellationStarMeta> allMateData = ConstellationStarDao.GetMetasByConstellationId(constellationId);
 		for (int i = 0; i < allMateData.Count; i++)
@@ -596,35 +596,35 @@ public class ConstellationModule : Singleton<ConstellationModule>
                 {
                     int propCode = int.Parse(attrArray[j].Split(":")[0]);
                     int attrValue = int.Parse(attrArray[j].Split(":")[1]);
-                    if (!dictionary.ContainsKey(propCode))
+                    if (!attrs.ContainsKey(propCode))
                     {
-                        dictionary[propCode] = attrValue;
+                        attrs[propCode] = attrValue;
                     }
                     else
                     {
-                        dictionary[propCode] += attrValue;
+                        attrs[propCode] += attrValue;
                     }
 				}
 			}
         }
-		string[] attrArray2 = GetCurConstellationAttrList(constellationId);
-		if (attrArray2 != null && attrArray2.Length > 0)
+		string[] tierAttrArray = GetCurConstellationAttrList(constellationId);
+		if (tierAttrArray != null && tierAttrArray.Length > 0)
 		{
-			for (int j = 0; j < attrArray2.Length; j++)
+			for (int j = 0; j < tierAttrArray.Length; j++)
 			{
-				int propCode = int.Parse(attrArray2[j].Split(":")[0]);
-				int attrValue = int.Parse(attrArray2[j].Split(":")[1]);
-				if (!dictionary.ContainsKey(propCode))
+				int propCode = int.Parse(tierAttrArray[j].Split(":")[0]);
+				int attrValue = int.Parse(tierAttrArray[j].Split(":")[1]);
+				if (!attrs.ContainsKey(propCode))
 				{
-					dictionary[propCode] = attrValue;
+					attrs[propCode] = attrValue;
 				}
 				else
 				{
-					dictionary[propCode] += attrValue;
+					attrs[propCode] += attrValue;
 				}
 			}
 		}
-		return dictionary;
+		return attrs;
 	}
 
     /// <summary>
@@ -633,7 +633,7 @@ public class ConstellationModule : Singleton<ConstellationModule>
     /// </summary>
     public Dictionary<int, int> GetAllConstellatioAttr()
     {
-        Dictionary<int, int> dictionary = new();
+        Dictionary<int, int> attrs = new();
         HashSet<int> countedIds = new();
         for (int i = 0; i < constellationMeta.Count; i++)
         {
@@ -647,17 +647,17 @@ public class ConstellationModule : Singleton<ConstellationModule>
 			{
                 int key = kv.Key;
 				int value = kv.Value;
-				if (!dictionary.ContainsKey(key))
+				if (!attrs.ContainsKey(key))
 				{
-					dictionary[key] = value;
+					attrs[key] = value;
 				}
 				else
 				{
-					dictionary[key] += value;
+					attrs[key] += value;
 				}
 			}
         }
-		return dictionary;
+		return attrs;
     }
 
 
@@ -665,10 +665,10 @@ public class ConstellationModule : Singleton<ConstellationModule>
 	{
 		if (ConstellationList.ContainsKey(constellationId))
 		{
-			Dictionary<int, ConStarInfo> dictionary = ConstellationList[constellationId];
-			if (dictionary.ContainsKey(starId))
+			Dictionary<int, ConStarInfo> stars = ConstellationList[constellationId];
+			if (stars.ContainsKey(starId))
 			{
-				return (int)dictionary[starId].Level;
+				return (int)stars[starId].Level;
 			}
 		}
 		return 0;
