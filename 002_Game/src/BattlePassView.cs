@@ -119,10 +119,10 @@ public class BattlePassView : UIPanelBase
     //动态数据加载时调用
     private void OnRewardListRender(int index, GObject item)
     {
-        var obj = item as GComponent;
+        var row = item as GComponent;
         // The index is stored before any early return, because OnUpdataPhasedDisplayOnItemRenderer
         // casts every child's data to int.
-        obj.data = index;
+        row.data = index;
         var level = index + 1;
         // Levels with no config leave the row untouched.
         if(!_rewardCfgDicts.ContainsKey(level))
@@ -134,17 +134,17 @@ public class BattlePassView : UIPanelBase
         var proReaward = Singleton<BattlePassModel>.Instance.GetSeasonProRewardStatus(level);
         var nowPassLevel = Singleton<BattlePassModel>.Instance.GetSeasonNowPassLevel();
 
-        var reward1 = obj.GetChild("reward1").asCom;
-        var reward2 = obj.GetChild("reward2").asCom;
-        var reward3 = obj.GetChild("reward3").asCom;
-        var item1 = reward1 as CommonItemCom;
-        var item2 = reward2 as CommonItemCom;
-        var item3 = reward3 as CommonItemCom;
+        var reward1 = row.GetChild("reward1").asCom;
+        var reward2 = row.GetChild("reward2").asCom;
+        var reward3 = row.GetChild("reward3").asCom;
+        var simpleItem = reward1 as CommonItemCom;
+        var proItem1 = reward2 as CommonItemCom;
+        var proItem2 = reward3 as CommonItemCom;
 
-        var textLevel = obj.GetChild("textLevelNum").asTextField;
-        var cCount = obj.GetController("cProRewardNum");
-        var cSimpleState = obj.GetController("cSimpleRewaredStatus");
-        var cProState = obj.GetController("cProRewaredStatus");
+        var textLevel = row.GetChild("textLevelNum").asTextField;
+        var cCount = row.GetController("cProRewardNum");
+        var cSimpleState = row.GetController("cSimpleRewaredStatus");
+        var cProState = row.GetController("cProRewaredStatus");
 
         // Only the first ordinary reward and the first two advanced rewards are shown; further
         // entries are ignored.
@@ -153,8 +153,8 @@ public class BattlePassView : UIPanelBase
         var proReward2 = rewardCfg.AdvancedRewards.Count > 1 ? rewardCfg.AdvancedRewards[1] : null;
 
         textLevel.SetVar("level", rewardCfg.Level.ToString()).FlushVars();
-        item1.SetData(simpleReward);
-        item2.SetData(proReward1);
+        simpleItem.SetData(simpleReward);
+        proItem1.SetData(proReward1);
         // Controller index 0 shows one premium slot and 1 shows two. The third item only gets data
         // when a second premium reward exists.
         if (proReward2 == null)
@@ -164,17 +164,17 @@ public class BattlePassView : UIPanelBase
         else
         {
             cCount.selectedIndex = 1;
-            item3.SetData(proReward2);
+            proItem2.SetData(proReward2);
         }
         //初始奖励1
-        item1.onClick.Clear();
+        simpleItem.onClick.Clear();
         // The virtual list reuses row components, so the handler is cleared above before one is
         // added; otherwise handlers would stack. A status above zero means already claimed.
         if (simpleReaward > 0)
         {
             //已领取
             cSimpleState.selectedIndex = 2;
-            item1.onClick.Add(() =>
+            simpleItem.onClick.Add(() =>
             {
                 Singleton<ToolManager>.Instance.ShowItemTip(simpleReward.itemId);
             });
@@ -183,7 +183,7 @@ public class BattlePassView : UIPanelBase
         {
             ///未领取
             cSimpleState.selectedIndex = 1;
-            item1.onClick.Add(() =>
+            simpleItem.onClick.Add(() =>
             {
                 // Type 1 claims the free reward. The premium slots send 2, and the claim-all
                 // button sends 3.
@@ -194,7 +194,7 @@ public class BattlePassView : UIPanelBase
         {
             ///未解锁
             cSimpleState.selectedIndex = 0;
-            item1.onClick.Add(() =>
+            simpleItem.onClick.Add(() =>
             {
                 Singleton<ToolManager>.Instance.ShowItemTip(simpleReward.itemId);
             });
@@ -228,20 +228,20 @@ public class BattlePassView : UIPanelBase
             cProState.selectedIndex = 0;
         }
         //高级奖励
-        item2.onClick.Clear();
-        item3.onClick.Clear();
+        proItem1.onClick.Clear();
+        proItem2.onClick.Clear();
         // States 0 and 2 only show item tips. State 1 claims, and both premium slots send the same
         // request for this level.
         if (cProState.selectedIndex == 0 || cProState.selectedIndex == 2)
         {
             //未解锁 显示详情
-            item2.onClick.Add(() =>
+            proItem1.onClick.Add(() =>
             {
                 Singleton<ToolManager>.Instance.ShowItemTip(proReward1.itemId);
             });
             if (proReward2 != null)
             {
-                item3.onClick.Add(() =>
+                proItem2.onClick.Add(() =>
                 {
                     Singleton<ToolManager>.Instance.ShowItemTip(proReward2.itemId);
                 });
@@ -251,13 +251,13 @@ public class BattlePassView : UIPanelBase
         else if (cProState.selectedIndex == 1)
         {
             //解锁并且未领取 领取
-            item2.onClick.Add(() =>
+            proItem1.onClick.Add(() =>
             {
                 //领取高级
                 Singleton<BattlePassModule>.Instance.SendGetPassRewardReq(level, 2);
 
             });
-            item3.onClick.Add(() =>
+            proItem2.onClick.Add(() =>
             {
                 //领取高级
                 Singleton<BattlePassModule>.Instance.SendGetPassRewardReq(level, 2);

@@ -53,10 +53,10 @@ public class SeasonJieSuanSubView : UISubViewBase
 	private void OnClickPersonal(EventContext context)
 	{
 		// The item's data holds the row index stored by OnPersonalItemRender, not the rank number.
-		int num = (int)(context.data as GLabel).data;
+		int rowIndex = (int)(context.data as GLabel).data;
 		// Any tab other than 1 reads the PVE list, so this must match the choice made in
 		// OnPersonalItemRender.
-		RankDataInfo rankDataInfo = (_uiMid.ctRankType.selectedIndex != 1) ? _pveData[num] : _pvpData[num];
+		RankDataInfo rankDataInfo = (_uiMid.ctRankType.selectedIndex != 1) ? _pveData[rowIndex] : _pvpData[rowIndex];
 		// Clicking your own entry does nothing.
 		if (rankDataInfo.uid == Singleton<HeroModel>.Instance.GetPlayerId())
 		{
@@ -109,17 +109,17 @@ public class SeasonJieSuanSubView : UISubViewBase
 	private void OnClickGetWay()
 	{
 		// The item tip id follows the tab: 10 guild, 11 PVP, 12 PVE.
-		int num = 10;
+		int tipItemId = 10;
 		switch (_uiMid.ctRankType.selectedIndex)
 		{
 		case 1:
-			num = 11;
+			tipItemId = 11;
 			break;
 		case 2:
-			num = 12;
+			tipItemId = 12;
 			break;
 		}
-		Singleton<ToolManager>.Instance.ShowItemTip(num);
+		Singleton<ToolManager>.Instance.ShowItemTip(tipItemId);
 	}
 
 	private void OnPersonalItemRender(int index, GObject item)
@@ -127,12 +127,12 @@ public class SeasonJieSuanSubView : UISubViewBase
 		RankDataInfo rankDataInfo = (_uiMid.ctRankType.selectedIndex != 1) ? _pveData[index] : _pvpData[index];
 		(item as GLabel).data = index;
 		GComponent gComponent = item as GLabel;
-		GTextField gTextField = gComponent.GetChild("txtRank").asTextField;
-		GTextField gTextField2 = gComponent.GetChild("txtPlayerName").asTextField;
-		GTextField gTextField3 = gComponent.GetChild("txtCapacity").asTextField;
-		GTextField gTextField4 = gComponent.GetChild("txtLv").asTextField;
-		GTextField gTextField5 = gComponent.GetChild("txtGuild").asTextField;
-		GTextField gTextField6 = gComponent.GetChild("txtScore").asTextField;
+		GTextField txtRank = gComponent.GetChild("txtRank").asTextField;
+		GTextField txtPlayerName = gComponent.GetChild("txtPlayerName").asTextField;
+		GTextField txtCapacity = gComponent.GetChild("txtCapacity").asTextField;
+		GTextField txtLv = gComponent.GetChild("txtLv").asTextField;
+		GTextField txtGuild = gComponent.GetChild("txtGuild").asTextField;
+		GTextField txtScore = gComponent.GetChild("txtScore").asTextField;
 		Controller controller = gComponent.GetController("ctNo");
 		// ctNo pages 0 to 2 mark ranks 1 to 3. Every other rank uses page 3.
 		if (rankDataInfo.no <= 3)
@@ -143,19 +143,19 @@ public class SeasonJieSuanSubView : UISubViewBase
 		{
 			controller.selectedIndex = 3;
 		}
-		gTextField.text = rankDataInfo.no.ToString();
-		gTextField2.text = rankDataInfo.name;
-		gTextField3.text = rankDataInfo.scoring;
-		gTextField4.text = rankDataInfo.level.ToString();
+		txtRank.text = rankDataInfo.no.ToString();
+		txtPlayerName.text = rankDataInfo.name;
+		txtCapacity.text = rankDataInfo.scoring;
+		txtLv.text = rankDataInfo.level.ToString();
 		if (string.IsNullOrEmpty(rankDataInfo.guild_name))
 		{
-			gTextField5.text = LanguageManager.Get("Season_23");
+			txtGuild.text = LanguageManager.Get("Season_23");
 		}
 		else
 		{
-			gTextField5.text = rankDataInfo.guild_name;
+			txtGuild.text = rankDataInfo.guild_name;
 		}
-		gTextField6.text = rankDataInfo.k1;
+		txtScore.text = rankDataInfo.k1;
 	}
 
 	private void OnClickDetail()
@@ -190,13 +190,13 @@ public class SeasonJieSuanSubView : UISubViewBase
 	{
 		RankDataInfo rankDataInfo = _guildData[index];
 		GLabel gLabel = item as GLabel;
-		GTextField gTextField = gLabel.GetChild("txtRank").asTextField;
-		GTextField gTextField2 = gLabel.GetChild("txtGuildName").asTextField;
-		GTextField gTextField3 = gLabel.GetChild("txtCapacity").asTextField;
-		GTextField gTextField4 = gLabel.GetChild("txtMembersNum").asTextField;
-		GTextField gTextField5 = gLabel.GetChild("txtSeasonScore").asTextField;
+		GTextField txtRank = gLabel.GetChild("txtRank").asTextField;
+		GTextField txtGuildName = gLabel.GetChild("txtGuildName").asTextField;
+		GTextField txtCapacity = gLabel.GetChild("txtCapacity").asTextField;
+		GTextField txtMembersNum = gLabel.GetChild("txtMembersNum").asTextField;
+		GTextField txtSeasonScore = gLabel.GetChild("txtSeasonScore").asTextField;
 		Controller controller = gLabel.GetController("ctNo");
-		Controller controller2 = gLabel.GetController("ctCamp");
+		Controller ctCamp = gLabel.GetController("ctCamp");
 		if (rankDataInfo.no <= 3)
 		{
 			controller.selectedIndex = rankDataInfo.no - 1;
@@ -206,28 +206,28 @@ public class SeasonJieSuanSubView : UISubViewBase
 			controller.selectedIndex = 3;
 		}
 		gLabel.data = index;
-		gTextField.text = rankDataInfo.no.ToString();
-		gTextField2.text = rankDataInfo.name;
-		gTextField3.text = rankDataInfo.scoring.ToString();
-		gTextField4.text = rankDataInfo.guild_mem_num.ToString();
-		gTextField5.text = rankDataInfo.k1;
+		txtRank.text = rankDataInfo.no.ToString();
+		txtGuildName.text = rankDataInfo.name;
+		txtCapacity.text = rankDataInfo.scoring.ToString();
+		txtMembersNum.text = rankDataInfo.guild_mem_num.ToString();
+		txtSeasonScore.text = rankDataInfo.k1;
 		// Guild entry uids must parse as uint, or this throws. Friend status is checked before
 		// whether the alliance function is open.
 		if (Singleton<GuildModel>.Instance.IsMyGuildFriend(uint.Parse(rankDataInfo.uid)))
 		{
-			controller2.selectedIndex = 2;
+			ctCamp.selectedIndex = 2;
 		}
 		else if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.GuildAlliance))
 		{
-			controller2.selectedIndex = 3;
+			ctCamp.selectedIndex = 3;
 		}
 		else if (!Singleton<GuildModel>.Instance.CheckIsCanAddGuildFriend((int)rankDataInfo.serverId))
 		{
-			controller2.selectedIndex = 0;
+			ctCamp.selectedIndex = 0;
 		}
 		else
 		{
-			controller2.selectedIndex = 1;
+			ctCamp.selectedIndex = 1;
 		}
 	}
 
@@ -276,8 +276,8 @@ public class SeasonJieSuanSubView : UISubViewBase
 		}
 		else if (_uiMid.ctRankType.selectedIndex == 2)
 		{
-			TitleMeta titleMeta2 = Singleton<DaoManager>.Instance.Query(DBName.TitleDB, _curSeasonMeta.PveTitle) as TitleMeta;
-			_titleCom.scale = new Vector2(titleMeta2.Scale1, titleMeta2.Scale1);
+			TitleMeta titleMeta = Singleton<DaoManager>.Instance.Query(DBName.TitleDB, _curSeasonMeta.PveTitle) as TitleMeta;
+			_titleCom.scale = new Vector2(titleMeta.Scale1, titleMeta.Scale1);
 			_titleCom.SetData(_curSeasonMeta.PveTitle);
 		}
 	}
@@ -358,8 +358,8 @@ public class SeasonJieSuanSubView : UISubViewBase
 		List<ItemInfo> rewardList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(contributionRewardMeta.Reward, ";", ":");
 		// Takes the first ';' segment, then the part after its first '|', as a ','-separated item
 		// list. For example "A|101:5,102:1;B|..." gives "101:5,102:1".
-		string[] array = seasonRewardMeta.Reward.Split(';')[0].Split("|");
-		List<ItemInfo> itemList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(array[1], ",", ":");
+		string[] rewardParts = seasonRewardMeta.Reward.Split(';')[0].Split("|");
+		List<ItemInfo> itemList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(rewardParts[1], ",", ":");
 		// Rank items and guild contribution items are merged into one preview list.
 		List<ItemInfo> rewards = Singleton<ToolManager>.Instance.MergeItemRewards(itemList, rewardList);
 		Singleton<UIHelper>.Instance.SetItemList(_uiMid.rewardList, rewards);
@@ -526,7 +526,7 @@ public class SeasonJieSuanSubView : UISubViewBase
 		// Settlement time = season begin + 86400 × (day − 1) + the time-of-day part in seconds −
 		// 18000. For "3,12:00:00", if the time part converts to 43200, that is begin + 172800 +
 		// 43200 − 18000 = begin + 198000.
-		int num = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
+		int jiesuanTime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
 		SeasonStageMeta nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(allowNull: true);
 		if (nearestJiesuanStage == null)
 		{
@@ -535,17 +535,17 @@ public class SeasonJieSuanSubView : UISubViewBase
 		else
 		{
 			_isFinalJiesaun = Singleton<SeasonModel>.Instance.GetIsLastJiesuanStage(nearestJiesuanStage.SeasonstageId);
-			string[] array = nearestJiesuanStage.RewardTime.Split(',');
-			num += 86400 * (int.Parse(array[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(array[1]) - 18000;
+			string[] rewardTimeParts = nearestJiesuanStage.RewardTime.Split(',');
+			jiesuanTime += 86400 * (int.Parse(rewardTimeParts[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(rewardTimeParts[1]) - 18000;
 			// If that moment has already passed, the matching stage of the next season is used and
 			// the time is recomputed.
-			if (num <= Singleton<TimeManager>.Instance.ServerTimeSecInt)
+			if (jiesuanTime <= Singleton<TimeManager>.Instance.ServerTimeSecInt)
 			{
 				nearestJiesuanStage = Singleton<SeasonModel>.Instance.GetNearestJiesuanStage(allowNull: true, justNext: true);
 				if (nearestJiesuanStage != null)
 				{
-					array = nearestJiesuanStage.RewardTime.Split(',');
-					num = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime() + 86400 * (int.Parse(array[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(array[1]) - 18000;
+					rewardTimeParts = nearestJiesuanStage.RewardTime.Split(',');
+					jiesuanTime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime() + 86400 * (int.Parse(rewardTimeParts[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(rewardTimeParts[1]) - 18000;
 				}
 			}
 			if (nearestJiesuanStage != null)
@@ -553,7 +553,7 @@ public class SeasonJieSuanSubView : UISubViewBase
 				// Any previous timer is stopped first, so repeated calls (show, day reset) don't
 				// run two countdowns.
 				StopTimer();
-				_timer = Singleton<TimeManager>.Instance.StartTimer(num - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1f, OnTimer);
+				_timer = Singleton<TimeManager>.Instance.StartTimer(jiesuanTime - Singleton<TimeManager>.Instance.ServerTimeSecInt, 1f, OnTimer);
 				// The merge tip appears only before a non-final settlement, and only when a merge
 				// is needed.
 				if (!_isFinalJiesaun && Singleton<SeasonModel>.Instance.CheckIsNeedMergeServer())
