@@ -902,7 +902,7 @@ public class ACView : UIPanelBase
             // one.
             var couldShowCount = metac != null && (metac.SeasonstageId <= Singleton<SeasonModel>.Instance.GetCurStage() || metac.SeasonstageId == 0);
             bool hasTimmer = false;
-            _acMetas.TryGetValue(6, out var rewards2);
+            _acMetas.TryGetValue(6, out var group6Rewards);
             for (int i = 0; i < _boxs.Count; i++)
             {
                 if (_boxs[i].visible)
@@ -912,18 +912,18 @@ public class ACView : UIPanelBase
                     // A box merges its group 7 reward with the group 6 reward at the same index:
                     // CanGet wins, then UnFinish, then HasGet; otherwise the group 7 state, such
                     // as OutDate, stays.
-                    if (rewards2 != null && rewards2.Count > i)
+                    if (group6Rewards != null && group6Rewards.Count > i)
                     {
-                        var stauts2 = Singleton<ACModel>.Instance.GetRewardState(rewards2[i]);
-                        if (stauts == ACRewardState.CanGet || stauts2 == ACRewardState.CanGet)
+                        var group6Stauts = Singleton<ACModel>.Instance.GetRewardState(group6Rewards[i]);
+                        if (stauts == ACRewardState.CanGet || group6Stauts == ACRewardState.CanGet)
                         {
                             stauts = ACRewardState.CanGet;
                         }
-                        else if (stauts == ACRewardState.UnFinish || stauts2 == ACRewardState.UnFinish)
+                        else if (stauts == ACRewardState.UnFinish || group6Stauts == ACRewardState.UnFinish)
                         {
                             stauts = ACRewardState.UnFinish;
                         }
-                        else if (stauts == ACRewardState.HasGet || stauts2 == ACRewardState.HasGet)
+                        else if (stauts == ACRewardState.HasGet || group6Stauts == ACRewardState.HasGet)
                         {
                             stauts = ACRewardState.HasGet;
                         }

@@ -64,8 +64,8 @@ public class FestivalRechargeDrawView : UIPanelBase
         _uiMid.gotype.selectedIndex = 0;
         for (int i = 1; i <= 10; i++)
         {
-            string awardName2 = string.Format("award{0}", i);
-            awardbtnlist.Add(view.GetChild(awardName2).asButton);
+            string awardName = string.Format("award{0}", i);
+            awardbtnlist.Add(view.GetChild(awardName).asButton);
         }
         _nodeBar = _uiMid.comBar.GetChild("nodebar").asProgress;
     }
@@ -210,15 +210,15 @@ public class FestivalRechargeDrawView : UIPanelBase
     private void ShowJdList()
     {
         if (_nodeBtns.Count == 0) return;
-        foreach (System.Collections.Generic.KeyValuePair<int, GButton> list in _nodeBtns)
+        foreach (System.Collections.Generic.KeyValuePair<int, GButton> pair in _nodeBtns)
         {
-            GButton obj = list.Value;
-            GodMoonTotalMeta meta = _nodeAwards[list.Key];
-            obj.title = meta.Count.ToString();
+            GButton nodeBtn = pair.Value;
+            GodMoonTotalMeta meta = _nodeAwards[pair.Key];
+            nodeBtn.title = meta.Count.ToString();
             //设置图片数量
             var quantityList = meta.Reward.Split(':');
-            ((obj.GetChild("icon") as GLabel).icon) = Singleton<ToolManager>.Instance.GetItemIconById(int.Parse(quantityList[0]));
-            (obj.GetChild("txtCount") as GTextField).text = quantityList[1].ToString();
+            ((nodeBtn.GetChild("icon") as GLabel).icon) = Singleton<ToolManager>.Instance.GetItemIconById(int.Parse(quantityList[0]));
+            (nodeBtn.GetChild("txtCount") as GTextField).text = quantityList[1].ToString();
             // Total draws decide whether a node is reached. The claimed string holds node IDs
             // separated by ';'.
             long hasnum = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_WeekTurnTableTotalTimesV2);
@@ -228,7 +228,7 @@ public class FestivalRechargeDrawView : UIPanelBase
             // The node sits at draws × _unintWidth along the bar. With _unintWidth 18, a 20-draw
             // node goes at x 360.
             float tot = _unintWidth * curCount;
-            obj.SetXY(tot, -60);
+            nodeBtn.SetXY(tot, -60);
 
             int id = meta.ID;
             // ctState: 0 is not reached, 1 is reached and claimed, 2 is reached and claimable.
@@ -249,23 +249,23 @@ public class FestivalRechargeDrawView : UIPanelBase
                 }
                 if (!isLqed)
                 {
-                    obj.GetController("ctState").selectedIndex = 2;
+                    nodeBtn.GetController("ctState").selectedIndex = 2;
                 }
                 else
                 {
-                    obj.GetController("ctState").selectedIndex = 1;
+                    nodeBtn.GetController("ctState").selectedIndex = 1;
                 }
             }
             else
             {
-                obj.GetController("ctState").selectedIndex = 0;
+                nodeBtn.GetController("ctState").selectedIndex = 0;
             }
             // Set replaces the previous handler, so repeated refreshes leave one handler per
-            // button. Each foreach iteration has its own list variable, so each button keeps its
+            // button. Each foreach iteration has its own pair variable, so each button keeps its
             // own key.
-            obj.onClick.Set(() =>
+            nodeBtn.onClick.Set(() =>
             {
-                OnClickAwardItem(list.Key);
+                OnClickAwardItem(pair.Key);
             });
         }
     }
@@ -361,8 +361,8 @@ public class FestivalRechargeDrawView : UIPanelBase
     //返还刷新转盘ui
     private void ExtractSucceedBack(object obj = null)
     {
-        long num = Singleton<RechargeModule>.Instance.GetWeekTurnTableDayTimes();
-        _uiMid.allnum.text = string.Format("{0}/{1} {2}", num, _dayCountLimit, LanguageManager.Get("CarnivalView_2"));
+        long dayTimes = Singleton<RechargeModule>.Instance.GetWeekTurnTableDayTimes();
+        _uiMid.allnum.text = string.Format("{0}/{1} {2}", dayTimes, _dayCountLimit, LanguageManager.Get("CarnivalView_2"));
         _uiMid.txtCount.text = LanguageManager.GetFormat("FestivalRechargeDraw_1", Singleton<RechargeModule>.Instance.GetWeekExtractNum());
         _uiMid.textDailyRechargeNum.text = string.Format("{0}{1}", GlobalVar.MONEY_SYMBOL, Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_DailyRechargeRMB).ToString());  
 
@@ -374,28 +374,28 @@ public class FestivalRechargeDrawView : UIPanelBase
         _uiMid.nodenum.text = hasnum.ToString();
         _nodeBar.value = hasnum;
         List<WeedendTurnReq> pbinfo = Singleton<RechargeModule>.Instance.GetWeekExtractAward();
-        int num2 = 0;
+        int awardIndex = 0;
         // Only the last returned entry sets the pointer slot. An empty list leaves 0, which
         // becomes index -1.
         foreach (WeedendTurnReq info in pbinfo)
         {
-            num2 = info.Reward;
+            awardIndex = info.Reward;
         }
         // With either checkbox on, the reward popup shows right away and the wheel snaps.
         // Otherwise Settlement runs when the spin ends.
         if (_uiMid.slcheckbox.selected)
         {
             Settlement();
-            ExtractBack(num2, true);
+            ExtractBack(awardIndex, true);
         }
         else if (_uiMid.checkbox.selected)
         {
             Settlement();
-            ExtractBack(num2, true);
+            ExtractBack(awardIndex, true);
         }
         else
         {
-            ExtractBack(num2);
+            ExtractBack(awardIndex);
         }
     }
 
@@ -470,8 +470,8 @@ public class FestivalRechargeDrawView : UIPanelBase
         // requires at least one GodMoonDB row for the act.
         var firstMeta = _turnAwards[0];
         _dayCountLimit = firstMeta.Count;
-        long num = Singleton<RechargeModule>.Instance.GetWeekTurnTableDayTimes();
-        _uiMid.allnum.text = string.Format("{0}/{1} {2}", num, _dayCountLimit, LanguageManager.Get("CarnivalView_2"));
+        long dayTimes = Singleton<RechargeModule>.Instance.GetWeekTurnTableDayTimes();
+        _uiMid.allnum.text = string.Format("{0}/{1} {2}", dayTimes, _dayCountLimit, LanguageManager.Get("CarnivalView_2"));
         _uiMid.txtCount.text = LanguageManager.GetFormat("FestivalRechargeDraw_1", Singleton<RechargeModule>.Instance.GetWeekExtractNum());
         _uiMid.textDailyRechargeNum.text = string.Format("{0}{1}", GlobalVar.MONEY_SYMBOL, Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_DailyRechargeRMB).ToString());
 

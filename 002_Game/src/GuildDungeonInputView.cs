@@ -27,19 +27,19 @@ public class GuildDungeonInputView : UIPanelBase
         }
         // Coordinates are scaled by 10000 and rounded to int. For example, x = 1.23456 is sent as
         // 12346. Magnitudes above about 214748 overflow Convert.ToInt32 and throw.
-        float num = 10000;//策划要求乘以10000
+        float scale = 10000;//策划要求乘以10000
         if (Singleton<TerritoryModel>.Instance.IsInTerriWar())
         {
             // Arguments go in the order x, z, y.
             Singleton<GuildDungeonModule>.Instance.SendAddDirectNew(_uiMid.input.text,
-                System.Convert.ToInt32(_clickPos.x*num),
-                System.Convert.ToInt32(_clickPos.z*num), System.Convert.ToInt32(_clickPos.y*num));
+                System.Convert.ToInt32(_clickPos.x*scale),
+                System.Convert.ToInt32(_clickPos.z*scale), System.Convert.ToInt32(_clickPos.y*scale));
         }
         else
         {
             Singleton<GuildDungeonModule>.Instance.SendAddDirect(_uiMid.input.text,
-                System.Convert.ToInt32(_clickPos.x*num),
-                System.Convert.ToInt32(_clickPos.z*num), System.Convert.ToInt32(_clickPos.y*num));  
+                System.Convert.ToInt32(_clickPos.x*scale),
+                System.Convert.ToInt32(_clickPos.z*scale), System.Convert.ToInt32(_clickPos.y*scale));  
         }
 
         Hide();

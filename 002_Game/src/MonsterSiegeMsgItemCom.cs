@@ -59,20 +59,20 @@ public class MonsterSiegeMsgItemCom : GComponent
         // Type 3 maps to bit 1 (mask 1), type 4 to bit 2 (mask 2), and so on. The bit is cleared
         // if set, otherwise set. For example, mask 1 with type 4 becomes 3.
         int typeToByte = type - 2;
-        int num = (int)HeroModel.Ins.GetIntProp(PropCode.Attr_MonInvRewardSet);
-        if (ToolManager.Ins.GetBitNumberJudgment(num, typeToByte))
+        int mask = (int)HeroModel.Ins.GetIntProp(PropCode.Attr_MonInvRewardSet);
+        if (ToolManager.Ins.GetBitNumberJudgment(mask, typeToByte))
         {
-            num -= 1 << (typeToByte - 1);
+            mask -= 1 << (typeToByte - 1);
         }
         else
         {
-            num += 1 << (typeToByte - 1);
+            mask += 1 << (typeToByte - 1);
         }
 
-        // The button reflects the stored setting, which num does not change. Only the new mask is
+        // The button reflects the stored setting, which mask does not change. Only the new mask is
         // sent to the server.
         _btnSel.selected = !MonsterSiegeModel.Ins.IsSelRewardMode((EnumMonsterInvadeType)type);
-        MonsterSiegeModule.Ins.SendBossRewardMode((uint)num);
+        MonsterSiegeModule.Ins.SendBossRewardMode((uint)mask);
     }
 
     private void OnRewardRenderer(int index, GObject item)
