@@ -15,14 +15,14 @@ public class BuffReplaceData
     {
         // If the count is missing, it stays 0. An empty ReplaceFlag still gives one empty piece,
         // and Enum.Parse throws on it.
-        var array = val.Split(":", StringSplitOptions.None);
-        if (array.Length > 0)
+        var parts = val.Split(":", StringSplitOptions.None);
+        if (parts.Length > 0)
         {
-            flag = (EnumBuffReplaceFlag)Enum.Parse(typeof(EnumBuffReplaceFlag), array[0]);
+            flag = (EnumBuffReplaceFlag)Enum.Parse(typeof(EnumBuffReplaceFlag), parts[0]);
         }
-        if (array.Length > 1)
+        if (parts.Length > 1)
         {
-            count = int.Parse(array[1]);
+            count = int.Parse(parts[1]);
         }
     }
 }

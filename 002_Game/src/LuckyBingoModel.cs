@@ -68,8 +68,8 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
         var cfg = GetCfgMeta();
         string[] arr = cfg.Cost.Split(":");
         int itemId = int.Parse(arr[0]);
-        int num = int.Parse(arr[1]);
-        if (Singleton<ItemModel>.Instance.CheckItemCount(itemId, num))
+        int count = int.Parse(arr[1]);
+        if (Singleton<ItemModel>.Instance.CheckItemCount(itemId, count))
         {
             isShow = true;
         }
@@ -93,7 +93,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
         var cfg = GetCfgMeta();
         string[] arr = cfg.Cost.Split(":");
         int id = int.Parse(arr[0]);
-        int num = int.Parse(arr[1]);
+        int count = int.Parse(arr[1]);
         if(itemId!= id)
         {
             return;
@@ -115,7 +115,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
             var cfg = GetCfgMeta();
             string[] arr = cfg.Cost.Split(":");
             int id = int.Parse(arr[0]);
-            int num = int.Parse(arr[1]);
+            int count = int.Parse(arr[1]);
             foreach (int slotIndex in changedSlots)
             {
                if(slotIndex == id)
@@ -168,8 +168,7 @@ public class LuckyBingoModel : Singleton<LuckyBingoModel>
                 if (sOpenDay >= startDate && sOpenDay <= endDate)
                 {
                     Singleton<TimeManager>.Instance.ConvertActivityOpenTime((EnumTimeType)meta.timetype, meta.timevalue, ref startTime, ref endTime);
-                    bool result = Singleton<TimeManager>.Instance.CheckActivityIsOpen(startTime, endTime);
-                    if (result)
+                    if (Singleton<TimeManager>.Instance.CheckActivityIsOpen(startTime, endTime))
                     {
                         ret.Add(meta);
                     }

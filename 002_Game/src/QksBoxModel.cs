@@ -133,7 +133,7 @@ public class QksBoxModel : Singleton<QksBoxModel>
         var meta = metas[0] as QksBoxMeta;
         var consumeArr = meta.Consume.Split(":");
         var itemId = int.Parse(consumeArr[0]);
-        var num = int.Parse(consumeArr[1]);
+        var count = int.Parse(consumeArr[1]);
         if (Singleton<ItemModel>.Instance.CheckItemCount(itemId, 1, false))
         {
             isShow = true;;
@@ -208,7 +208,7 @@ public class QksBoxModel : Singleton<QksBoxModel>
         var meta = metas[0] as QksBoxMeta;
         var consumeArr = meta.Consume.Split(":");
         var itemId = int.Parse(consumeArr[0]);
-        var num = int.Parse(consumeArr[1]);
+        var count = int.Parse(consumeArr[1]);
         if (evenItemId != itemId)
         {
             return;
@@ -396,7 +396,7 @@ public class QksBoxModel : Singleton<QksBoxModel>
     public int GetRemainItemCount()
     {
         var metas = GetAllOpenMetas();
-        var num = 0;
+        var remainCount = 0;
         for (int i = 0; i < metas.Count; i++)
         {
             var meta = metas[i] as QksBoxMeta;
@@ -407,9 +407,9 @@ public class QksBoxModel : Singleton<QksBoxModel>
             {
                 sendCount = temp.Num;
             }
-            num += limitCount - sendCount;
+            remainCount += limitCount - sendCount;
         }
-        return num;
+        return remainCount;
     }
     /// <summary>
     /// type 0 selects kind 99, type 1 kind 97, and any other type kind -1. NewOrder is written onto
