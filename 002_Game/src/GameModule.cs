@@ -623,9 +623,9 @@ public class GameModule : Singleton<GameModule>
         string encryptStr = ToolManager.CompressZText(bytes);    // 发送给服务器的字串
         byte[] encryptBytes = System.Text.Encoding.Default.GetBytes(encryptStr);
         Logger.Log($"原文字节 : {bytes.Length}压缩字节 : {encryptBytes.Length}\n原文本：\n{originalStr}");
-        SelfDefData data1 = new SelfDefData();
-        data1.Data = encryptStr;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_SAVE_SELF_DATA, data1);
+        SelfDefData selfDefData = new SelfDefData();
+        selfDefData.Data = encryptStr;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_SAVE_SELF_DATA, selfDefData);
     }
 
     public void SetSelfSaveData(object obj = null)

@@ -680,8 +680,7 @@ public class LoginModule : MonoSingleton<LoginModule>
                 string info = string.Format(format, (curSize / (double)totalSize * 100).ToString("f2"),
                     (curSize / 1024.0 / 1024.0).ToString("f2"), (totalSize / 1024.0 / 1024.0).ToString("f2"));
 
-                UIEventParm.UpdatePrg info1 = new UIEventParm.UpdatePrg(prog, info);
-                UIMgr.Instance.Broadcast(UIEventType.UpdateHotUpdatePrg, info1);
+                UIMgr.Instance.Broadcast(UIEventType.UpdateHotUpdatePrg, new UIEventParm.UpdatePrg(prog, info));
             }),
             () =>
             {

@@ -38,11 +38,11 @@ public class SkillModule : Singleton<SkillModule>
             if (Singleton<MapModel>.Instance.IsUseSkillScheme4() &&
                 !_dictMySkillSchemeData.ContainsKey(4))
             {
-                if (Singleton<TimeManager>.Instance.ServerTimeSecInt - tryOptScheme4 > 0)
+                if (Singleton<TimeManager>.Instance.ServerTimeSecInt - _nextScheme4OptTime > 0)
                 {
                     // This throttles the requests: the next pair goes out only after server time
                     // passes now+5. It keeps retrying until a server reply adds scheme 4.
-                    tryOptScheme4 = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
+                    _nextScheme4OptTime = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
                     ReqUnLockSkillSchemeOpt(4);
                     ReqReNameSkillSchemeOpt(4, LanguageManager.Get("Skill_36"));
                 }
@@ -59,7 +59,7 @@ public class SkillModule : Singleton<SkillModule>
     private Dictionary<EnumWeaponType, List<SkillData>> _dictNormalSkill = new Dictionary<EnumWeaponType, List<SkillData>>();
 
     private GameData gd = new GameData();
-    private int tryOptScheme4 = 0;
+    private int _nextScheme4OptTime = 0;
 
     private EnumWeaponType _curWeaponType = EnumWeaponType.None;
 
@@ -96,7 +96,7 @@ public class SkillModule : Singleton<SkillModule>
         if (isSucceed)
         {
             //出招成功设置普通cd
-            SkillMeta skillMeta1 = null;
+            SkillMeta skillMeta = null;
             // A skillId of 0 skips the table lookup. Note that 0 counts as a normal attack id, so
             // the default call gets the 0.15 s delay.
             if (skillId != 0)
@@ -104,12 +104,12 @@ public class SkillModule : Singleton<SkillModule>
                 gd.Clear();
                 gd["skillId"] = skillId;
                 gd["level"] = 1;
-                skillMeta1 = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, gd, true) as SkillMeta;
+                skillMeta = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, gd, true) as SkillMeta;
             }
             //流星火雨之变身召唤物技能不设置CD
-            if (skillMeta1 != null && skillMeta1.SpecialType == EnumSkillSpecialType.Derivant && skillMeta1.Type == EnumSkillType.Player)
+            if (skillMeta != null && skillMeta.SpecialType == EnumSkillSpecialType.Derivant && skillMeta.Type == EnumSkillType.Player)
             {
-                if ((skillMeta1 as SkillPlayerMeta).SpecialTypeArg == null)
+                if ((skillMeta as SkillPlayerMeta).SpecialTypeArg == null)
                 {
                     return;
                 }
@@ -983,13 +983,13 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
 
                     break;
                 case SkillSchemeOptType.OptUse:
-                    if (_dictMySkillSchemeData.TryGetValue(data.SchemeId, out var schemeData0))
+                    if (_dictMySkillSchemeData.TryGetValue(data.SchemeId, out var usedSchemeData))
                     {
-                        schemeData0.factionId = data.FactionId;
-                        if (schemeData0.curskillGroup == 0)
+                        usedSchemeData.factionId = data.FactionId;
+                        if (usedSchemeData.curskillGroup == 0)
                         {
                             // A curskillGroup of 0 is treated as 1.
-                            schemeData0.curskillGroup = 1; //old数据吧curskillGroup = 0 转换 1
+                            usedSchemeData.curskillGroup = 1; //old数据吧curskillGroup = 0 转换 1
                         }
                     }
                     else
@@ -1017,9 +1017,9 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
                         data.CurSkillGroup, factionId);
                     break;
                 case SkillSchemeOptType.OptGroup:
-                    if (_dictMySkillSchemeData.TryGetValue(data.SchemeId, out var schemeData1))
+                    if (_dictMySkillSchemeData.TryGetValue(data.SchemeId, out var groupSchemeData))
                     {
-                        schemeData1.curskillGroup = data.CurSkillGroup;
+                        groupSchemeData.curskillGroup = data.CurSkillGroup;
                     }
 
                     break;

@@ -198,8 +198,7 @@ public class TeamModel : Singleton<TeamModel>
             }
             if (!infoCfg.ContainsKey(teamMeta.KindName))
             {
-                List<TeamMeta> dataList2 = new List<TeamMeta>();
-                infoCfg.Add(teamMeta.KindName, dataList2);
+                infoCfg.Add(teamMeta.KindName, new List<TeamMeta>());
             }
             infoCfg[teamMeta.KindName].Add(teamMeta);
         }
