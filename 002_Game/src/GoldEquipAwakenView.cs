@@ -291,20 +291,20 @@ public class GoldEquipAwakenView : UISubViewBase
             return;
         }
 
-        var jod = Singleton<HeroModel>.Instance.GetJob(true);
+        var job = Singleton<HeroModel>.Instance.GetJob(true);
         var grade = mPropertyData.GetEquipMeta().Grade;
         var star = mPropertyData.GetAwakenStar();
 
         // Star 0 is looked up as star 1, so ConvertId always gets a star of at least 1. MaxStar is
         // read from that row.
-        var nowid = GoldEquipAwakenDao.ConvertId((int)jod, grade, star == 0 ? 1 : star, mEquipPos);
+        var nowid = GoldEquipAwakenDao.ConvertId((int)job, grade, star == 0 ? 1 : star, mEquipPos);
         GoldEquipAwakenMeta nowMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, nowid) as GoldEquipAwakenMeta;
         // The next star is the current star plus one, kept within [1, MaxStar]. With MaxStar 5:
         // star 0 gives 1, star 3 gives 4, star 5 stays 5.
         var maxstar = Math.Clamp(mPropertyData.GetAwakenStar() + 1, 1, nowMeta.MaxStar);
 
-        var nextid = GoldEquipAwakenDao.ConvertId((int)jod, grade, maxstar, mEquipPos);
+        var nextid = GoldEquipAwakenDao.ConvertId((int)job, grade, maxstar, mEquipPos);
         GoldEquipAwakenMeta nextMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, nextid) as GoldEquipAwakenMeta;
 
@@ -354,7 +354,7 @@ public class GoldEquipAwakenView : UISubViewBase
                     if (itemEquipMeta != null)
                     {
                         var equipPos = (int)itemEquipMeta.EquipPos;
-                        if (!Singleton<GoldEquipModel>.Instance.GetSaveAwakenAttrTip((int)jod, equipPos,
+                        if (!Singleton<GoldEquipModel>.Instance.GetSaveAwakenAttrTip((int)job, equipPos,
                                 (int)attributeMeta.Attribute))
                         {
                             var tips = LanguageManager.Get("GoldEquipUI_48");
@@ -532,16 +532,16 @@ public class GoldEquipAwakenView : UISubViewBase
 
         var equipMeta = this.mPropertyData.GetEquipMeta();
         mEquipPos = (int)equipMeta.EquipPos;
-        var jod = Singleton<HeroModel>.Instance.GetJob(true);
+        var job = Singleton<HeroModel>.Instance.GetJob(true);
         var grade = this.mPropertyData.GetEquipMeta().Grade;
         var star = this.mPropertyData.GetAwakenStar();
 
-        var nowid = GoldEquipAwakenDao.ConvertId((int)jod, grade, star == 0 ? 1 : star, mEquipPos);
+        var nowid = GoldEquipAwakenDao.ConvertId((int)job, grade, star == 0 ? 1 : star, mEquipPos);
         GoldEquipAwakenMeta nowMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, nowid) as GoldEquipAwakenMeta;
         var maxstar = Math.Clamp(this.mPropertyData.GetAwakenStar() + 1, 1, nowMeta.MaxStar);
 
-        var nextid = GoldEquipAwakenDao.ConvertId((int)jod, grade, maxstar, mEquipPos);
+        var nextid = GoldEquipAwakenDao.ConvertId((int)job, grade, maxstar, mEquipPos);
         GoldEquipAwakenMeta nextMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, nextid) as GoldEquipAwakenMeta;
 
@@ -576,7 +576,7 @@ public class GoldEquipAwakenView : UISubViewBase
         for (int i = 0; i < nextMeta.MaxStar; i++)
         {
             var tip = Singleton<GoldEquipModel>.Instance.GetUnlockAttributeStar(
-                GoldEquipAwakenDao.ConvertId((int)jod, grade, i + 1, mEquipPos));
+                GoldEquipAwakenDao.ConvertId((int)job, grade, i + 1, mEquipPos));
             if (tip > 0 && this.mPropertyData.GetAwakenStar() < tip)
             {
                 this.tipDatas.Add(tip);
@@ -620,11 +620,11 @@ public class GoldEquipAwakenView : UISubViewBase
         var illusionlv = Singleton<GoldEquipModel>.Instance.GetIllusionLevel(grade);
         // Illusion level 0 is looked up as level 1. The next level is clamped to LvMax, so at the
         // top level the next layer is the same row.
-        var illusionId = GoldEquipIllusionDao.ConvertId((int)jod, grade, illusionlv == 0 ? 1 : illusionlv);
+        var illusionId = GoldEquipIllusionDao.ConvertId((int)job, grade, illusionlv == 0 ? 1 : illusionlv);
         GoldEquipIllusionMeta lastlayerMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipIllusionDB, illusionId) as GoldEquipIllusionMeta;
         var nextIllusionlv = Math.Clamp(illusionlv + 1, 1, lastlayerMeta.LvMax);
-        var nextIllusionId = GoldEquipIllusionDao.ConvertId((int)jod, grade, nextIllusionlv);
+        var nextIllusionId = GoldEquipIllusionDao.ConvertId((int)job, grade, nextIllusionlv);
         GoldEquipIllusionMeta nextlayerMeta =
             Singleton<DaoManager>.Instance.Query(DBName.GoldEquipIllusionDB, nextIllusionId) as
                 GoldEquipIllusionMeta;

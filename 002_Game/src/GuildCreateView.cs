@@ -174,11 +174,11 @@ public class GuildCreateView : UISubViewBase
         int maxValue = 5;
         System.Random random = new System.Random();
         // Next's upper bound is exclusive, so each value is 0–4, matching the five items.
-        int randomValue = random.Next(minValue, maxValue);
-        int randomValue2 = random.Next(minValue, maxValue);
+        int colorIndex = random.Next(minValue, maxValue);
+        int flagIndex = random.Next(minValue, maxValue);
 
-        _midGuildCreateView.listColor.selectedIndex = randomValue;
-        _midGuildCreateView.listFalg.selectedIndex = randomValue2;
+        _midGuildCreateView.listColor.selectedIndex = colorIndex;
+        _midGuildCreateView.listFalg.selectedIndex = flagIndex;
     }
 
     private void InitViewNoticeDefault()

@@ -59,12 +59,12 @@ public class MapModel : Singleton<MapModel>
     {
         _mapMonsterRefList = new List<int>();
         _fogTriggerList = new List<FogTrigger>();
-        Dictionary<string, Queue<MapPointBaseCom>> dic = new Dictionary<string, Queue<MapPointBaseCom>>();
-        dic.Add("Range", new Queue<MapPointBaseCom>());
-        dic.Add("Com", new Queue<MapPointBaseCom>());
-        dic.Add("Dup", new Queue<MapPointBaseCom>());
-        dic.Add("Challenger", new Queue<MapPointBaseCom>());
-        _poinrPoolDict = dic;
+        Dictionary<string, Queue<MapPointBaseCom>> pointPools = new Dictionary<string, Queue<MapPointBaseCom>>();
+        pointPools.Add("Range", new Queue<MapPointBaseCom>());
+        pointPools.Add("Com", new Queue<MapPointBaseCom>());
+        pointPools.Add("Dup", new Queue<MapPointBaseCom>());
+        pointPools.Add("Challenger", new Queue<MapPointBaseCom>());
+        _poinrPoolDict = pointPools;
     }
 
     public override void Init()

@@ -1184,10 +1184,10 @@ public class RechargeModule : Singleton<RechargeModule>
     public void SetNeedItem(int itemId)
     {
         _needItem = itemId;
-        var list = new HashSet<int>();
-        list.Add(itemId);
+        var itemIds = new HashSet<int>();
+        itemIds.Add(itemId);
         // Registering the item id lets the red point refresh when that item's count changes.
-        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(RedType.Type_WeekExtract, list);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(RedType.Type_WeekExtract, itemIds);
     }
 
     /// <summary>
