@@ -101,11 +101,11 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
                 {
                     // A monster or pet attacker passes only if its master is the hero. For any
                     // non-pet attacker that is not the hero, only positive values pass.
-                    ComMonster aCom = attacker.GetComponent<ComMonster>(false);
-                    ComPet pCom = attacker.GetComponent<ComPet>(false);
-                    if (aCom != null)
+                    ComMonster monsterCom = attacker.GetComponent<ComMonster>(false);
+                    ComPet petCom = attacker.GetComponent<ComPet>(false);
+                    if (monsterCom != null)
                     {
-                        Entity master = aCom.GetMaster();
+                        Entity master = monsterCom.GetMaster();
                         if (master == null || !master.isHero)
                         {
                             return;
@@ -113,9 +113,9 @@ public class HurtDisplayManager : MonoSingleton<HurtDisplayManager>
                     }
 
                     //宠物主人是英雄，显示伤害
-                    if (pCom != null)
+                    if (petCom != null)
                     {
-                        Entity master = pCom.GetMaster();
+                        Entity master = petCom.GetMaster();
                         if (master == null || !master.isHero)
                         {
                             return;

@@ -1210,18 +1210,18 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
 
     public List<SkillData> GetSkillFlyBattleList()
     {
-        List<SkillData> list = new List<SkillData>();
+        List<SkillData> flySkills = new List<SkillData>();
         foreach (var skill in _dictMySkillData.Values)
         {
             var _ = skill.Meta.SpecialType;
             var type = (skill.Meta as SkillPlayerMeta).WingSubType;
             if (type is EnumSkillSpecialWingSubType.FlyPositive or EnumSkillSpecialWingSubType.FlyTarget)
             {
-                list.Add(skill);
+                flySkills.Add(skill);
             }
         }
 
-        return list;
+        return flySkills;
     }
 
     public SkillData GetSkillFly()
@@ -1691,7 +1691,7 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
     public List<SkillPlayerMeta> GetJobAllSkill(EnumJob job)
     {
         List<IMeta> skills = Singleton<DaoManager>.Instance.QueryAll(DBName.SkillDB);
-        List<SkillPlayerMeta> list = new List<SkillPlayerMeta>();
+        List<SkillPlayerMeta> jobSkills = new List<SkillPlayerMeta>();
         for (int i = 0; i < skills.Count; i++)
         {
             var data = skills[i] as SkillPlayerMeta;
@@ -1699,12 +1699,12 @@ public void ReqSkillDeployment(int groupId, Dictionary<int, SkillDeploymentData>
             {
                 if (data.Job.Contains(((int)job).ToString()))
                 {
-                    list.Add(data);
+                    jobSkills.Add(data);
                 }
             }
         }
 
-        return list;
+        return jobSkills;
     }
     
 

@@ -222,10 +222,10 @@ public class StageModule : Singleton<StageModule>
             //奖励任务已完成
             if (task.Value != null && task.Value.State == 1)
             {
-                StageTaskMeta db = null;
-                db = Singleton<DaoManager>.Instance.Query(DBName.StageTaskDB, task.Value.TaskId) as StageTaskMeta;
+                StageTaskMeta stageTaskMeta = null;
+                stageTaskMeta = Singleton<DaoManager>.Instance.Query(DBName.StageTaskDB, task.Value.TaskId) as StageTaskMeta;
                 // Reputation must be an integer string, otherwise int.Parse throws.
-                fame += int.Parse(db.Reputation);
+                fame += int.Parse(stageTaskMeta.Reputation);
             }
         }
         return fame;
@@ -268,11 +268,11 @@ public class StageModule : Singleton<StageModule>
     /// <returns></returns>
     public bool IsDailyRed()
     {
-        int cur = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_WarOrderLevel);
-        bool get = StageDailyRewardIsGet();
+        int warOrderLevel = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_WarOrderLevel);
+        bool isGet = StageDailyRewardIsGet();
         // The daily hint needs level 2 or higher and an unclaimed day. Level 1 gives false; level
         // 3 with DayState 0 gives true.
-        return !(get || cur < 2);
+        return !(isGet || warOrderLevel < 2);
     }
     /// <summary>
     /// 检查每日奖励
