@@ -128,20 +128,20 @@ public class WingBookSubView : UISubViewBase
 	{
 		// At max level the next-level text is left untouched; controller index 1 shows the
 		// max-level field instead.
-		bool num = Singleton<WingModel>.Instance.IsBookMaxLevel();
+		bool isMaxLevel = Singleton<WingModel>.Instance.IsBookMaxLevel();
 		int bookLevel = Singleton<WingModel>.Instance.GetBookLevel();
 		int bookCurExp = Singleton<WingModel>.Instance.GetBookCurExp();
 		int bookCurLevelMaxExp = Singleton<WingModel>.Instance.GetBookCurLevelMaxExp();
-		if (num)
+		if (isMaxLevel)
 		{
 			_uiMid.textMaxLevel.text = bookLevel.ToString();
 			_uiMid.ctrlLevelType.selectedIndex = 1;
 		}
 		else
 		{
-			int num2 = bookLevel + 1;
+			int nextLevel = bookLevel + 1;
 			_uiMid.textCurLevel.text = bookLevel.ToString();
-			_uiMid.textNextLevel.text = num2.ToString();
+			_uiMid.textNextLevel.text = nextLevel.ToString();
 			_uiMid.ctrlLevelType.selectedIndex = 0;
 		}
 		_uiMid.textLevel.text = bookLevel.ToString();
@@ -160,91 +160,91 @@ public class WingBookSubView : UISubViewBase
 
 	private void ListItemsRenderer(int index, GObject item)
 	{
-		GLoader gLoader = item.asCom.GetChild("loaderBg") as GLoader;
-		GLoader gLoader2 = item.asCom.GetChild("loaderIcon") as GLoader;
-		GTextField gTextField = item.asCom.GetChild("textAttrSpeed") as GTextField;
-		GTextField gTextField2 = item.asCom.GetChild("textDes") as GTextField;
-		GComponent component = item.asCom.GetChild("comStras") as GComponent;
-		GButton gButton = item.asCom.GetChild("btnTraining") as GButton;
-		GButton gButton2 = item.asCom.GetChild("btnGet") as GButton;
+		GLoader loaderBg = item.asCom.GetChild("loaderBg") as GLoader;
+		GLoader loaderIcon = item.asCom.GetChild("loaderIcon") as GLoader;
+		GTextField textAttrSpeed = item.asCom.GetChild("textAttrSpeed") as GTextField;
+		GTextField textDes = item.asCom.GetChild("textDes") as GTextField;
+		GComponent comStars = item.asCom.GetChild("comStras") as GComponent;
+		GButton btnTraining = item.asCom.GetChild("btnTraining") as GButton;
+		GButton btnGet = item.asCom.GetChild("btnGet") as GButton;
 		int star = 0;
 		IMeta meta = null;
 		if (index < _allWingMeta.Count)
 		{
 			WingMeta wingMeta = _allWingMeta[index] as WingMeta;
-			COneWing cOneWing = Singleton<WingModel>.Instance.GetCOneWing(wingMeta.WingIdx);
-			gLoader.url = _dicItemBgForQuality[wingMeta.Quality];
-			gLoader2.url = string.Format(_bookIconPath, wingMeta?.WingBookname);
+			COneWing oneWing = Singleton<WingModel>.Instance.GetCOneWing(wingMeta.WingIdx);
+			loaderBg.url = _dicItemBgForQuality[wingMeta.Quality];
+			loaderIcon.url = string.Format(_bookIconPath, wingMeta?.WingBookname);
 			// WingAttrList holds "id:value" pairs separated by commas; only the first pair is
 			// shown, and an empty or missing list leaves the text blank.
-			string text = (wingMeta?.WingAttrList ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? string.Empty;
-			if (!string.IsNullOrEmpty(text))
+			string firstAttr = (wingMeta?.WingAttrList ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? string.Empty;
+			if (!string.IsNullOrEmpty(firstAttr))
 			{
-				int index2 = Convert.ToInt32(text.Split(':')[0]);
-				int value = Convert.ToInt32(text.Split(':')[1]);
-				string text2 = LanguageManager.Get("WingText_7");
-				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)index2, value);
-				gTextField.text = $"{text2}:+{propValueById}";
+				int attrId = Convert.ToInt32(firstAttr.Split(':')[0]);
+				int attrValue = Convert.ToInt32(firstAttr.Split(':')[1]);
+				string attrLabel = LanguageManager.Get("WingText_7");
+				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrId, attrValue);
+				textAttrSpeed.text = $"{attrLabel}:+{propValueById}";
 			}
 			else
 			{
-				gTextField.text = "";
+				textAttrSpeed.text = "";
 			}
-			if (cOneWing != null)
+			if (oneWing != null)
 			{
-				_ = cOneWing.Level;
-				star = cOneWing.StarLevel;
+				_ = oneWing.Level;
+				star = oneWing.StarLevel;
 			}
 			meta = wingMeta;
-			gTextField2.visible = cOneWing == null;
-			bool active = Singleton<WingModel>.Instance.CheckWingCanUpLevel(cOneWing) || Singleton<WingModel>.Instance.CheckWingCanUpStar(cOneWing);
-			Singleton<RedManager>.Instance.SetBtnRedPointState(gButton, active, 20f, 0f);
+			textDes.visible = oneWing == null;
+			bool active = Singleton<WingModel>.Instance.CheckWingCanUpLevel(oneWing) || Singleton<WingModel>.Instance.CheckWingCanUpStar(oneWing);
+			Singleton<RedManager>.Instance.SetBtnRedPointState(btnTraining, active, 20f, 0f);
 		}
 		else
 		{
 			WingLusterMeta wingLusterMeta = _allWingLusterMeta[index - _allWingMeta.Count];
 			COneWingLuster oneWingLuster = Singleton<WingModel>.Instance.GetOneWingLuster(wingLusterMeta.WingLusterIdx);
-			gLoader.url = _dicItemBgForQuality[wingLusterMeta.Quality];
-			gLoader2.url = string.Format(_bookIconPath, wingLusterMeta.WingBookname);
-			gTextField.text = "";
-			gTextField2.visible = oneWingLuster == null;
+			loaderBg.url = _dicItemBgForQuality[wingLusterMeta.Quality];
+			loaderIcon.url = string.Format(_bookIconPath, wingLusterMeta.WingBookname);
+			textAttrSpeed.text = "";
+			textDes.visible = oneWingLuster == null;
 			if (oneWingLuster != null)
 			{
 				star = oneWingLuster.StarLevel;
 			}
 			meta = wingLusterMeta;
-			bool active2 = Singleton<WingModel>.Instance.CheckWingLusterCanUpStar(oneWingLuster);
-			Singleton<RedManager>.Instance.SetBtnRedPointState(gButton, active2, 20f, 0f);
+			bool active = Singleton<WingModel>.Instance.CheckWingLusterCanUpStar(oneWingLuster);
+			Singleton<RedManager>.Instance.SetBtnRedPointState(btnTraining, active, 20f, 0f);
 		}
-		RefreshComStars(component, star);
-		gTextField2.text = LanguageManager.Get("WingText_15");
+		RefreshComStars(comStars, star);
+		textDes.text = LanguageManager.Get("WingText_15");
 		// onClick.Set replaces the previous handler, so recycled rows do not stack callbacks; each
 		// closure holds this row's meta.
-		gButton.onClick.Set(delegate()
+		btnTraining.onClick.Set(delegate()
 		{
-			WingMeta wingMeta2 = meta as WingMeta;
-			if (wingMeta2 != null)
+			WingMeta wingMeta = meta as WingMeta;
+			if (wingMeta != null)
 			{
-				MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView, 0, needBack: false, wingMeta2.WingIdx);
+				MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingTrainingView, 0, needBack: false, wingMeta.WingIdx);
 			}
 			else
 			{
-				WingLusterMeta wingLusterMeta2 = meta as WingLusterMeta;
-				if (wingLusterMeta2 != null)
+				WingLusterMeta wingLusterMeta = meta as WingLusterMeta;
+				if (wingLusterMeta != null)
 				{
-					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingLusterTrainingView, 0, needBack: false, wingLusterMeta2.WingLusterIdx);
+					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.WingLusterTrainingView, 0, needBack: false, wingLusterMeta.WingLusterIdx);
 				}
 			}
 		});
-		gButton2.onClick.Set(delegate()
+		btnGet.onClick.Set(delegate()
 		{
-			if (meta is WingMeta wingMeta2)
+			if (meta is WingMeta wingMeta)
 			{
-				Singleton<ToolManager>.Instance.ShowItemTip(wingMeta2.ItemIdx);
+				Singleton<ToolManager>.Instance.ShowItemTip(wingMeta.ItemIdx);
 			}
-			else if (meta is WingLusterMeta wingLusterMeta2)
+			else if (meta is WingLusterMeta wingLusterMeta)
 			{
-				Singleton<ToolManager>.Instance.ShowItemTip(wingLusterMeta2.ItemIdx);
+				Singleton<ToolManager>.Instance.ShowItemTip(wingLusterMeta.ItemIdx);
 			}
 			else
 			{
@@ -255,27 +255,27 @@ public class WingBookSubView : UISubViewBase
 
 	private void RefreshComStars(GComponent com, int star)
 	{
-		GList gList = com.GetChild("listStars") as GList;
-		GGroup gGroup = com.GetChild("groupStar") as GGroup;
-		GTextField gTextField = com.GetChild("textStarNum") as GTextField;
+		GList listStars = com.GetChild("listStars") as GList;
+		GGroup groupStar = com.GetChild("groupStar") as GGroup;
+		GTextField textStarNum = com.GetChild("textStarNum") as GTextField;
 		// Zero or fewer stars hides both; 1 to 5 draws one icon each; above 5 shows a single icon
 		// with the number.
 		if (star <= 0)
 		{
-			gList.visible = false;
-			gGroup.visible = false;
+			listStars.visible = false;
+			groupStar.visible = false;
 		}
 		else if (star > 5)
 		{
-			gList.visible = false;
-			gGroup.visible = true;
-			gTextField.text = star.ToString();
+			listStars.visible = false;
+			groupStar.visible = true;
+			textStarNum.text = star.ToString();
 		}
 		else
 		{
-			gList.visible = true;
-			gGroup.visible = false;
-			gList.numItems = star;
+			listStars.visible = true;
+			groupStar.visible = false;
+			listStars.numItems = star;
 		}
 	}
 
@@ -285,59 +285,59 @@ public class WingBookSubView : UISubViewBase
 	public void UpdateWingBookAttrInfo()
 	{
 		int bookLevel = Singleton<WingModel>.Instance.GetBookLevel();
-		List<string> bookAttrList = Singleton<WingModel>.Instance.GetBookAttrList(bookLevel);
-		List<string> bookAttrList2 = Singleton<WingModel>.Instance.GetBookAttrList(bookLevel + 1);
-		Dictionary<int, WingAttrChange> dictionary = new Dictionary<int, WingAttrChange>();
-		for (int i = 0; i < bookAttrList.Count; i++)
+		List<string> curAttrList = Singleton<WingModel>.Instance.GetBookAttrList(bookLevel);
+		List<string> nextAttrList = Singleton<WingModel>.Instance.GetBookAttrList(bookLevel + 1);
+		Dictionary<int, WingAttrChange> attrChanges = new Dictionary<int, WingAttrChange>();
+		for (int i = 0; i < curAttrList.Count; i++)
 		{
-			string text = bookAttrList[i];
-			int num = Convert.ToInt32(text.Split(':')[0]);
-			int num2 = Convert.ToInt32(text.Split(':')[1]);
-			int num3 = 0;
-			for (int j = 0; j < bookAttrList2.Count; j++)
+			string curAttr = curAttrList[i];
+			int attrId = Convert.ToInt32(curAttr.Split(':')[0]);
+			int curValue = Convert.ToInt32(curAttr.Split(':')[1]);
+			int nextValue = 0;
+			for (int j = 0; j < nextAttrList.Count; j++)
 			{
-				string text2 = bookAttrList2[j];
-				int num4 = Convert.ToInt32(text2.Split(':')[0]);
-				if (num == num4)
+				string nextAttr = nextAttrList[j];
+				int nextAttrId = Convert.ToInt32(nextAttr.Split(':')[0]);
+				if (attrId == nextAttrId)
 				{
-					num3 = Convert.ToInt32(text2.Split(':')[1]);
+					nextValue = Convert.ToInt32(nextAttr.Split(':')[1]);
 				}
 			}
-			if (dictionary.TryGetValue(num, out var value))
+			if (attrChanges.TryGetValue(attrId, out var existing))
 			{
-				value.CurValue += num2;
-				value.NextValue += num3;
+				existing.CurValue += curValue;
+				existing.NextValue += nextValue;
 				// WingAttrChange is a value type, so the modified copy must be written back into
 				// the dictionary.
-				dictionary[num] = value;
+				attrChanges[attrId] = existing;
 			}
 			else
 			{
-				WingAttrChange value2 = default(WingAttrChange);
-				value2.AttrID = num;
-				value2.CurValue = num2;
-				value2.NextValue = num3;
-				dictionary.Add(num, value2);
+				WingAttrChange change = default(WingAttrChange);
+				change.AttrID = attrId;
+				change.CurValue = curValue;
+				change.NextValue = nextValue;
+				attrChanges.Add(attrId, change);
 			}
 		}
 		// Attributes that first appear at the next level get a current value of 0.
-		for (int k = 0; k < bookAttrList2.Count; k++)
+		for (int k = 0; k < nextAttrList.Count; k++)
 		{
-			string text3 = bookAttrList2[k];
-			int num5 = Convert.ToInt32(text3.Split(':')[0]);
-			int num6 = Convert.ToInt32(text3.Split(':')[1]);
-			int num7 = 0;
-			if (!dictionary.TryGetValue(num5, out var _))
+			string nextAttr = nextAttrList[k];
+			int attrId = Convert.ToInt32(nextAttr.Split(':')[0]);
+			int nextValue = Convert.ToInt32(nextAttr.Split(':')[1]);
+			int curValue = 0;
+			if (!attrChanges.TryGetValue(attrId, out var _))
 			{
-				WingAttrChange value3 = default(WingAttrChange);
-				value3.AttrID = num5;
-				value3.CurValue = num7;
-				value3.NextValue = num6;
-				dictionary.Add(num5, value3);
+				WingAttrChange change = default(WingAttrChange);
+				change.AttrID = attrId;
+				change.CurValue = curValue;
+				change.NextValue = nextValue;
+				attrChanges.Add(attrId, change);
 			}
 		}
 		_bookAttrChangeList = new List<WingAttrChange>();
-		foreach (KeyValuePair<int, WingAttrChange> item in dictionary)
+		foreach (KeyValuePair<int, WingAttrChange> item in attrChanges)
 		{
 			_bookAttrChangeList.Add(item.Value);
 		}
@@ -347,43 +347,41 @@ public class WingBookSubView : UISubViewBase
 	private void ListAttrRenderdr(int index, GObject item)
 	{
 		Controller controller = item.asCom.GetController("ctrlType");
-		GTextField gTextField = item.asCom.GetChild("textName") as GTextField;
-		GTextField gTextField2 = item.asCom.GetChild("textCurValue") as GTextField;
-		GTextField gTextField3 = item.asCom.GetChild("textNextValue") as GTextField;
-		GTextField gTextField4 = item.asCom.GetChild("textMaxValue") as GTextField;
+		GTextField textName = item.asCom.GetChild("textName") as GTextField;
+		GTextField textCurValue = item.asCom.GetChild("textCurValue") as GTextField;
+		GTextField textNextValue = item.asCom.GetChild("textNextValue") as GTextField;
+		GTextField textMaxValue = item.asCom.GetChild("textMaxValue") as GTextField;
 		WingAttrChange wingAttrChange = _bookAttrChangeList[index];
 		int attrID = wingAttrChange.AttrID;
 		int curValue = wingAttrChange.CurValue;
 		int nextValue = wingAttrChange.NextValue;
-		gTextField.text = Singleton<ToolManager>.Instance.GetPropNameById(attrID);
+		textName.text = Singleton<ToolManager>.Instance.GetPropNameById(attrID);
 		// No next value or no change shows one value in the max-value field.
 		if (nextValue == 0 || curValue == nextValue)
 		{
 			controller.selectedIndex = 1;
-			string propValueById = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, curValue);
-			gTextField4.text = propValueById;
+			textMaxValue.text = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, curValue);
 			return;
 		}
 		controller.selectedIndex = 0;
-		string propValueById2 = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, curValue);
-		string propValueById3 = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, nextValue);
+		string curValueText = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, curValue);
+		string nextValueText = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, nextValue);
 		// Example: current 100, next 150 shows the next value with its gain of 50.
 		if (nextValue > curValue)
 		{
-			string propValueById4 = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, nextValue - curValue);
-			gTextField2.text = propValueById2;
-			gTextField3.text = LanguageManager.GetFormat("WingText_9", propValueById3, propValueById4);
+			string gainText = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrID, nextValue - curValue);
+			textCurValue.text = curValueText;
+			textNextValue.text = LanguageManager.GetFormat("WingText_9", nextValueText, gainText);
 		}
 		else
 		{
-			gTextField2.text = propValueById2;
-			gTextField3.text = propValueById3;
+			textCurValue.text = curValueText;
+			textNextValue.text = nextValueText;
 		}
 	}
 
 	private void UpdateBtnState()
 	{
-		bool interactable = Singleton<WingModel>.Instance.CheckBookLevelCanUp();
-		_uiMid.btnUpLevel.enabled = interactable;
+		_uiMid.btnUpLevel.enabled = Singleton<WingModel>.Instance.CheckBookLevelCanUp();
 	}
 }
