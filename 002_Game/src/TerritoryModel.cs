@@ -326,11 +326,11 @@ public class TerritoryModel : Singleton<TerritoryModel>
         }
 
         // A TimeLimitNoticeDB row must exist for the chosen id, since SecondSort is read from it.
-        var meta2 = Singleton<DaoManager>.Instance.Query(DBName.TimeLimitNoticeDB, data.id) as TimeLimitNoticeMeta;
-        data.meta = meta2;
+        var noticeMeta = Singleton<DaoManager>.Instance.Query(DBName.TimeLimitNoticeDB, data.id) as TimeLimitNoticeMeta;
+        data.meta = noticeMeta;
         data.state = EnumEventState.During;
         data.jumpId = -2;
-        data.sort = meta2.SecondSort;
+        data.sort = noticeMeta.SecondSort;
         Singleton<LimitEventModel>.Instance.AddEvent(data);
     }
 
@@ -1403,7 +1403,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
 
     public int GetKillAvaterCount()
     {
-        int num = 0;
+        int count = 0;
         List<DuplicateTriggerMeta> allMetas =
             ((DuplicateTriggerDao) Singleton<DaoManager>.Instance.GetDao(DBName.DuplicateTriggerDB)).GetTriggerMetas(
                 Singleton<DungeonModel>.Instance.curDungeonInfo.DmID);
@@ -1414,7 +1414,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             if (m.MarkType == EnumDupStatuesMarkType.AddBuff &&
                 m.Statues <= Singleton<DungeonModel>.Instance.curDungeonInfo.State)
             {
-                num++;
+                count++;
             }
             else if (Singleton<DungeonModel>.Instance.curDungeonInfo.State < m.Statues)
             {
@@ -1423,7 +1423,7 @@ public class TerritoryModel : Singleton<TerritoryModel>
             }
         }
 
-        return num;
+        return count;
     }
 
     public EnumGuildDupState GetGuildDupAvaterState()
@@ -1512,12 +1512,12 @@ public class TerritoryModel : Singleton<TerritoryModel>
             return "[color=#628d3e]100%[/color]";
         }
 
-        int num = 0;
+        int ownerTerriCount = 0;
         foreach (TerritoryInfo inf in _territoryInfoList.Values)
         {
             if (inf.OwnerId == info.OwnerId)
             {
-                num += 1;
+                ownerTerriCount += 1;
             }
         }
 
@@ -1526,10 +1526,10 @@ public class TerritoryModel : Singleton<TerritoryModel>
         long hpStgValue = stgInfo == null ? 0 : stgInfo.effectValue;
         // TerHpPctFixed is keyed by how many territories the owner holds. For example, 2 held,
         // fixed[2] = 10 and bombard 5 give 85%.
-        if (gm.TerHpPctFixed.ContainsKey(num))
+        if (gm.TerHpPctFixed.ContainsKey(ownerTerriCount))
         {
             //负数有颜色-号 所以要+
-            return string.Format("[color=#{0}]{1}%[/color]", "a73939", 100 - gm.TerHpPctFixed[num] - hpStgValue);
+            return string.Format("[color=#{0}]{1}%[/color]", "a73939", 100 - gm.TerHpPctFixed[ownerTerriCount] - hpStgValue);
         }
         else if (hpStgValue > 0)
         {
@@ -1828,16 +1828,16 @@ public class TerritoryModel : Singleton<TerritoryModel>
     /// </summary>   
     public int GetHaveTerriCount(uint guildId)
     {
-        int num = 0;
+        int count = 0;
         foreach (TerritoryInfo info in _territoryInfoList.Values)
         {
             if (info.OwnerId == guildId)
             {
-                num += 1;
+                count += 1;
             }
         }
 
-        return num;
+        return count;
     }
 
     public void SetBuyBuffList(HashSet<uint> buyList)
