@@ -202,9 +202,9 @@ public class StoreBazaarSubView : UISubViewBase
 
 	private void OnTabRenderer(int index, GObject item)
 	{
-		GObject gObject = item.asCom;
-		gObject.data = index;
-		gObject.text = LanguageManager.Get("StoreBazaarTab_" + (index + 1));
+		GObject tab = item.asCom;
+		tab.data = index;
+		tab.text = LanguageManager.Get("StoreBazaarTab_" + (index + 1));
 	}
 
 	private void OnItemRenderer(int index, GObject item)
@@ -290,9 +290,9 @@ public class StoreBindSubView : UISubViewBase
 
 	private void OnTabRenderer(int index, GObject item)
 	{
-		GObject gObject = item.asCom;
-		gObject.data = index;
-		gObject.text = LanguageManager.Get("StoreBindTab_" + (index + 1));
+		GObject tab = item.asCom;
+		tab.data = index;
+		tab.text = LanguageManager.Get("StoreBindTab_" + (index + 1));
 	}
 
 	private void OnItemRenderer(int index, GObject item)
@@ -442,12 +442,12 @@ public class StorePrivilegeSubView : UISubViewBase
 
 	private void OnTabRenderer(int index, GObject item)
 	{
-		GObject gObject = item.asCom;
-		gObject.data = index;
+		GObject tab = item.asCom;
+		tab.data = index;
 		int key = ShowPrivilegeType[index];
 		PrivilegeV3Dao privilegeV3Dao = Singleton<DaoManager>.Instance.GetDao(DBName.PrivilegeV3DB) as PrivilegeV3Dao;
 		// The tab label is the privilege description for that key from PrivilegeV3Dao.
-		gObject.text = privilegeV3Dao.GetPrivilDes(key);
+		tab.text = privilegeV3Dao.GetPrivilDes(key);
 	}
 
 	private void OnItemRenderer(int index, GObject item)
@@ -515,9 +515,9 @@ public class StoreRechargeSubView : UISubViewBase
 
 	private void OnTabRenderer(int index, GObject item)
 	{
-		GObject gObject = item.asCom;
-		gObject.data = index;
-		gObject.text = LanguageManager.Get("StoreRechargeTab_" + (index + 1));
+		GObject tab = item.asCom;
+		tab.data = index;
+		tab.text = LanguageManager.Get("StoreRechargeTab_" + (index + 1));
 	}
 
 	private void OnClickTab(EventContext context)
@@ -529,35 +529,35 @@ public class StoreRechargeSubView : UISubViewBase
 	{
 		item.data = index;
 		RechargeMeta rechargeMeta = mRechargeMetas[index];
-		GComponent gComponent = item as GComponent;
+		GComponent row = item as GComponent;
 		(item as GComponent).GetChild("charge_loader").asLoader.url = ((index >= chargeIcon.Count) ? chargeIcon[5] : chargeIcon[index]);
-		CommonItemCountCom commonItemCountCom = gComponent.GetChild("comItemCount") as CommonItemCountCom;
+		CommonItemCountCom commonItemCountCom = row.GetChild("comItemCount") as CommonItemCountCom;
 		commonItemCountCom.SetData(2, rechargeMeta.YbNum, isClickShowTips: true);
-		GObject gObject = gComponent.GetChild("graphClick").asGraph;
+		GObject graphClick = row.GetChild("graphClick").asGraph;
 		// Both the graphClick area and charge_btn hold the row index in data and share
 		// OnClickItem, so either one starts the same payment.
-		gObject.data = index;
-		gObject.onClick.Set(OnClickItem);
-		GButton gButton = gComponent.GetChild("charge_btn").asButton;
-		GTextField gTextField = gButton.GetChild("price").asTextField;
-		gTextField.text = $"{GlobalVar.MONEY_SYMBOL}{rechargeMeta.RmbNum}";
-		gButton.data = index;
-		gButton.onClick.Set(OnClickItem);
-		GComponent gComponent2 = gComponent.GetChild("limit_time").asCom;
-		CommonItemCountCom commonItemCountCom2 = gComponent2.GetChild("comItemCount") as CommonItemCountCom;
+		graphClick.data = index;
+		graphClick.onClick.Set(OnClickItem);
+		GButton btnCharge = row.GetChild("charge_btn").asButton;
+		GTextField textPrice = btnCharge.GetChild("price").asTextField;
+		textPrice.text = $"{GlobalVar.MONEY_SYMBOL}{rechargeMeta.RmbNum}";
+		btnCharge.data = index;
+		btnCharge.onClick.Set(OnClickItem);
+		GComponent limitTime = row.GetChild("limit_time").asCom;
+		CommonItemCountCom giftItemCount = limitTime.GetChild("comItemCount") as CommonItemCountCom;
 		// Gear numbers are the row index plus 1, so the row order from GetDataByType must match
 		// the gear numbering. A charged gear hides the gift box and skips parsing Gift.
 		if (Singleton<RechargeModule>.Instance.GearIsCharge(index + 1))
 		{
-			gComponent2.visible = false;
+			limitTime.visible = false;
 			return;
 		}
-		gComponent2.visible = true;
+		limitTime.visible = true;
 		// Gift is read as "itemId:count". A missing colon or a non-number throws.
-		string[] array = rechargeMeta.Gift.Split(":");
-		int itemId = int.Parse(array[0]);
-		int itemCount = int.Parse(array[1]);
-		commonItemCountCom2.SetData(itemId, itemCount, isClickShowTips: true);
+		string[] gift = rechargeMeta.Gift.Split(":");
+		int itemId = int.Parse(gift[0]);
+		int itemCount = int.Parse(gift[1]);
+		giftItemCount.SetData(itemId, itemCount, isClickShowTips: true);
 	}
 
 	private void OnClickItem(EventContext context)
