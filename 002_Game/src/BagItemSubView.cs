@@ -354,12 +354,12 @@ public class BagItemSubView : UISubViewBase
         int orginMaxNum = (int) Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_MaxPackage);
         // Taken before the loop moves orginMaxNum, so the dialog shows the full number of slots
         // being unlocked.
-        int num = index - orginMaxNum;
+        int unlockCount = index - orginMaxNum;
 
         // Each sorted key starts a price tier that runs up to one below the next key; the last
         // tier has no top (-1). The old maximum moves up tier by tier. With keys {50,100}, 90
         // slots owned and index 120: tier 50 charges 9 slots (91..99), tier 100 charges 21, so 30
-        // in total, matching num.
+        // in total, matching unlockCount.
         for (int i = 0; i < listNum.Count; i++)
         {
             List<ItemInfo> thisCostData = dictCostData[listNum[i]];
@@ -407,7 +407,7 @@ public class BagItemSubView : UISubViewBase
 
         if (costList.Count > 0)
         {
-            Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("BagUI_02", num), () =>
+            Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("BagUI_02", unlockCount), () =>
             {
                 // 检查消耗够不够
                 int bindIdx = -1;
@@ -445,7 +445,7 @@ public class BagItemSubView : UISubViewBase
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("BagUI_03", num), () =>
+            Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("BagUI_03", unlockCount), () =>
             {
                 Singleton<ItemModule>.Instance.SendUnlockPackage(index);
             }, null, UIParamTipCheck.CtType.OkAndCancel);

@@ -145,7 +145,7 @@ public class EquipSubDragonView : UISubViewBase {
         if (itemDatas[index].Split(":").Length >= 3) {
             bool isContinue = false;
             var lv = int.Parse(itemDatas[index].Split(":")[2]);
-            var num = 0;
+            var qualifyingCount = 0;
             for (int i = 0; i < items.Count; i++) {
                 var vo = items[i];
                 // Only other dragon-claw pieces with the same item id count toward this cost. The
@@ -153,7 +153,7 @@ public class EquipSubDragonView : UISubViewBase {
                 // level or lock-equipped.
                 if (vo.GetEquipMeta().EquipPos == EnumEquipPos.DragonClaw && vo.GetItemId() == itemId && vo.ObjId != mPropertyData.ObjId && vo.GetEquipStrengthenLv() >= lv && !EquipModel.Instance.IsLockEquiped(vo.GetUniqueId())) {
                     isContinue = true;
-                    num++;
+                    qualifyingCount++;
                 }
             }
 
@@ -163,7 +163,7 @@ public class EquipSubDragonView : UISubViewBase {
                 curCount = 0;
             }
             else {
-                curCount = num;
+                curCount = qualifyingCount;
             }
         }
 
@@ -441,10 +441,10 @@ public class EquipSubDragonView : UISubViewBase {
 
         // Breakthrough entries are always added as materials, whatever their id.
         if (!string.IsNullOrEmpty(dragonClawMeta.Breakthrough)) {
-            var items2 = dragonClawMeta.Breakthrough.Split("|");
-            for (int i = 0; i < items2.Length; i++) {
-                if (!string.IsNullOrEmpty(items2[i])) {
-                    itemDatas.Add(items2[i]);
+            var breakthroughItems = dragonClawMeta.Breakthrough.Split("|");
+            for (int i = 0; i < breakthroughItems.Length; i++) {
+                if (!string.IsNullOrEmpty(breakthroughItems[i])) {
+                    itemDatas.Add(breakthroughItems[i]);
                 }
             }
         }

@@ -282,7 +282,7 @@ public class RidingDevelopmentSubView : UISubViewBase
                     // A string[] passes as the params object[], so the colon fields fill {0}, {1}
                     // and so on in order. A row with fewer fields than its placeholders throws
                     // FormatException.
-                    var strList = string.Format(strFormat, valStrList);
+                    var tierText = string.Format(strFormat, valStrList);
 
                     if (!string.IsNullOrEmpty(data.AddBuffGroup))
                     {
@@ -306,33 +306,33 @@ public class RidingDevelopmentSubView : UISubViewBase
                                 }
                             }
 
-                            strList += otherStr;
+                            tierText += otherStr;
                         }
                     }
 
-                    var num = int.Parse(valStrList[0]);
+                    var tierLv = int.Parse(valStrList[0]);
                     // Tiers below the current one are left plain. The current tier is shown in
                     // green. Higher tiers get a suffix naming the first level that unlocks them.
-                    if (num >= curBuffLv)
+                    if (tierLv >= curBuffLv)
                     {
-                        if (num == curBuffLv)
+                        if (tierLv == curBuffLv)
                         {
-                            strList = "[color=#529049]" + strList + "[/color]";
+                            tierText = "[color=#529049]" + tierText + "[/color]";
                         }
                         else
                         {
                             var addStr = LanguageManager.GetFormat("RidingText_23", data.Level);
-                            strList += addStr;
+                            tierText += addStr;
                         }
                     }
 
                     if (string.IsNullOrEmpty(str))
                     {
-                        str = strList;
+                        str = tierText;
                     }
                     else
                     {
-                        str = str + "\n" + strList;
+                        str = str + "\n" + tierText;
                     }
                 }
             }
@@ -543,15 +543,15 @@ public class RidingDevelopmentSubView : UISubViewBase
     /// </summary>
     private void UpdateUpLevelRedDot()
     {
-        var flag = false;
+        var canUpLevel = false;
         var curRidingMeta = GetCurSelectedRidingMeta();
         var curMeta = GetCurselectedRiding();
         if (curRidingMeta != null && curMeta != null)
         {
-            flag = Singleton<RidingModel>.Instance.CheckRidingCanUpLevel(curMeta);
+            canUpLevel = Singleton<RidingModel>.Instance.CheckRidingCanUpLevel(curMeta);
         }
         
-        _uiMid.btnTraining.GetChild("ImageRedDot").visible = flag;
+        _uiMid.btnTraining.GetChild("ImageRedDot").visible = canUpLevel;
     }
     #endregion
     
