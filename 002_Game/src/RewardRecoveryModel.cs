@@ -60,24 +60,24 @@ public class RewardRecoveryModel : Singleton<RewardRecoveryModel>
         // inclusive, and the first matching row wins. With rows {0:[1,30,2], 1:[31,60,3]}, level
         // 45 gets 3.
         int level = Singleton<HeroModel>.Instance.GetLevel();
-        int num = 0;
+        int freeNum = 0;
         Dictionary<int, List<int>> dict = (Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0, true) as GlobalMeta).FreeRewardRetrievalNum;
         // Keys are read as 0..Count-1, so the table must be keyed densely from 0. A level outside
         // every row gives 0 before any privilege bonus.
         for (int i = 0; i < dict.Count; i++)
         {
-            List<int> list = dict[i];
-            if (level >= list[0] && level <= list[1])
+            List<int> row = dict[i];
+            if (level >= row[0] && level <= row[1])
             {
-                num = list[2];
+                freeNum = row[2];
                 break;
             }
         }
         if (Singleton<SeasonPrivilegeModel>.Instance.HasBuyCurSeasonPrivilege())
         {
-            num += Singleton<SeasonPrivilegeModel>.Instance.GetPrivilege("rewardretrievalnum");
+            freeNum += Singleton<SeasonPrivilegeModel>.Instance.GetPrivilege("rewardretrievalnum");
         }
-        return num;
+        return freeNum;
     }
 
     /// <summary>

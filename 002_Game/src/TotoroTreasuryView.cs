@@ -157,13 +157,13 @@ public class TotoroTreasuryView : UIPanelBase
     {
         var cost = Singleton<TotoroTreasuryModel>.Instance.GetCostByLevel(level);
         int id = cost.Item1;
-        int num = cost.Item2;
+        int costCount = cost.Item2;
         _uiMid.OneCost.icon = Singleton<ToolManager>.Instance.GetItemIconById(id);
         _uiMid.TenCost.icon = Singleton<ToolManager>.Instance.GetItemIconById(id);
-        _uiMid.OneCost.title = "X" + (num).ToString();
+        _uiMid.OneCost.title = "X" + (costCount).ToString();
         // The ten-open price is the single price times 10, matching ReqOpenBox(10). For example, 3
         // keys per open shows X30.
-        _uiMid.TenCost.title = "X" + (num * 10).ToString();
+        _uiMid.TenCost.title = "X" + (costCount * 10).ToString();
     }
     List<TreasureAwardMeta> metas = new List<TreasureAwardMeta>();
     private void ShowListByLevel(int level)
@@ -185,12 +185,12 @@ public class TotoroTreasuryView : UIPanelBase
 
         if (level == curLevel)
         {
-            var valueTuple = Singleton<TotoroTreasuryModel>.Instance.GetCurLevelTypeAndValue();
-            int levelType = valueTuple.Item1;
-            int value = valueTuple.Item2;
+            var levelTypeAndValue = Singleton<TotoroTreasuryModel>.Instance.GetCurLevelTypeAndValue();
+            int levelType = levelTypeAndValue.Item1;
+            int levelValue = levelTypeAndValue.Item2;
             long curFloors =  Singleton<TotoroTreasuryModel>.Instance.GetCurFloors();
 
-            _uiMid.prog.max = value;
+            _uiMid.prog.max = levelValue;
             _uiMid.prog.value = curFloors;
             _uiMid.lblProgress.visible = true;
             _uiMid.groupNextTip.visible = true;
@@ -198,12 +198,12 @@ public class TotoroTreasuryView : UIPanelBase
             // once floors reach the value.
             if (levelType == 1)
             {
-                _uiMid.lblProgress.text = LanguageManager.GetFormat("TotoroTreasury_101", curFloors, value);
+                _uiMid.lblProgress.text = LanguageManager.GetFormat("TotoroTreasury_101", curFloors, levelValue);
                 _uiMid.txtTip.text = LanguageManager.Get("TotoroTreasury_107");
             }
             else
             {
-                _uiMid.lblProgress.text = LanguageManager.GetFormat("TotoroTreasury_102", curFloors, value);
+                _uiMid.lblProgress.text = LanguageManager.GetFormat("TotoroTreasury_102", curFloors, levelValue);
                 _uiMid.txtTip.text = LanguageManager.Get("TotoroTreasury_108");
             }
         }
