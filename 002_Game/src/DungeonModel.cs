@@ -624,17 +624,17 @@ public class DungeonModel : Singleton<DungeonModel>
 	/// </summary>
 	private int ConvertTimeStrToSec(string time)
 	{
-		string[] s = time.Split(":");
-		int hour = int.Parse(s[0]) * 3600;
+		string[] parts = time.Split(":");
+		int hour = int.Parse(parts[0]) * 3600;
 		int minute = 0;
-		if (s[1] != "00")
+		if (parts[1] != "00")
 		{
-			minute = int.Parse(s[1]) * 60;
+			minute = int.Parse(parts[1]) * 60;
 		}
 		int second = 0;
-		if (s[2] != "00")
+		if (parts[2] != "00")
 		{
-			second = int.Parse(s[2]);
+			second = int.Parse(parts[2]);
 		}
 		return hour + minute + second;
 	}

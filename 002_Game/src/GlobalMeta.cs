@@ -163,21 +163,21 @@ public class GlobalMeta : IMeta
 
         // Format a:b:c:d. Keys a and b both map to a list holding the item built from c and d; a
         // equal to b makes Dictionary.Add throw. "1:2:100:50" gives keys 1 and 2.
-        string s5 = (string)jsonData["WarehouseUnlock"];
+        string unlockText = (string)jsonData["WarehouseUnlock"];
         WarehouseUnlock = new Dictionary<int, List<ItemInfo>>();
-        string[] s6 = s5.Split(':');
-        ItemInfo info = new ItemInfo(int.Parse(s6[2]), int.Parse(s6[3]), true, true, 0, false);
-        WarehouseUnlock.Add(int.Parse(s6[0]), new List<ItemInfo>() { info });
-        WarehouseUnlock.Add(int.Parse(s6[1]), new List<ItemInfo>() { info });
+        string[] unlockFields = unlockText.Split(':');
+        ItemInfo info = new ItemInfo(int.Parse(unlockFields[2]), int.Parse(unlockFields[3]), true, true, 0, false);
+        WarehouseUnlock.Add(int.Parse(unlockFields[0]), new List<ItemInfo>() { info });
+        WarehouseUnlock.Add(int.Parse(unlockFields[1]), new List<ItemInfo>() { info });
         // Entries split on ',', each on ';': field 0 is the reward type, field 1 is skipped, field
         // 2 holds items split on '|' and ':'. A repeated type keeps its first entry.
         string[] stype = ((string)jsonData["OneTimeReward"]).Split(',');
         OneTimeReward = new Dictionary<EnumOneTimeRewardType, List<ItemInfo>>();
         for (int j = 0; j < stype.Length; j++)
         {
-            string[] s = stype[j].Split(';');
-            var itemType = (EnumOneTimeRewardType)int.Parse(s[0]);
-            var reward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(s[2], "|", ":", true);
+            string[] fields = stype[j].Split(';');
+            var itemType = (EnumOneTimeRewardType)int.Parse(fields[0]);
+            var reward = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(fields[2], "|", ":", true);
             if (!OneTimeReward.ContainsKey(itemType))
             {
                 OneTimeReward.Add(itemType, reward);

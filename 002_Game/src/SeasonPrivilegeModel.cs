@@ -35,11 +35,11 @@ public class SeasonPrivilegeModel : Singleton<SeasonPrivilegeModel>
     {
         // No hint while the privilege feature is locked.
         if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.SeasonPrivilege)) return false;
-        bool v1 = HasUnGetReward();
-        bool v2 = CheckCanGetACItems();
-        bool v3 = IsCanGetBuff();
+        bool hasUnGetReward = HasUnGetReward();
+        bool canGetACItems = CheckCanGetACItems();
+        bool canGetBuff = IsCanGetBuff();
 
-        return v1 || v2 || v3;
+        return hasUnGetReward || canGetACItems || canGetBuff;
 
     }
 
@@ -216,13 +216,13 @@ public class SeasonPrivilegeModel : Singleton<SeasonPrivilegeModel>
     /// <returns></returns>
     public int GetCanGetACItemsNum()
     {
-        int time = (int)System.Math.Floor((Singleton<TimeManager>.Instance.ServerTimeSecInt - GetLastRewardTime()) / 60f);
-        int miniTIme = GlobalDao.GetGlobal().HangingRewardTime[1];
-        int time2 = System.Math.Min(time, miniTIme);
-        int miniTIme2 = GlobalDao.GetGlobal().HangingRewardTime[0];
+        int elapsedMinutes = (int)System.Math.Floor((Singleton<TimeManager>.Instance.ServerTimeSecInt - GetLastRewardTime()) / 60f);
+        int maxMinutes = GlobalDao.GetGlobal().HangingRewardTime[1];
+        int cappedMinutes = System.Math.Min(elapsedMinutes, maxMinutes);
+        int stepMinutes = GlobalDao.GetGlobal().HangingRewardTime[0];
         // Claim count = floor(min(elapsed minutes, HangingRewardTime[1]) / HangingRewardTime[0]).
         // Example: 130 minutes elapsed, a cap of 480 and a step of 60 give 2.
-        return (int)System.Math.Floor(time2 / (float)miniTIme2);
+        return (int)System.Math.Floor(cappedMinutes / (float)stepMinutes);
 
     }
 }
