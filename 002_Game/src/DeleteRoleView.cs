@@ -69,11 +69,11 @@ public class DeleteRoleView : UIPanelBase
 
     private void OnClickConfirm()
     {
-        int num;
+        int enteredNum;
         // Non-numeric input gets the same tip as a wrong number.
-        if (int.TryParse(_uiMid.inputNum.text, out num))
+        if (int.TryParse(_uiMid.inputNum.text, out enteredNum))
         {
-            if (num != _checkNum)
+            if (enteredNum != _checkNum)
             {
                 Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("DelectRoleView_2");
             }

@@ -161,10 +161,10 @@ public class FestivalRefMonsterView : UIPanelBase
         // The renderer is replaced on each row render because it captures this row's listItems.
         lr.itemRenderer = (itemIndex, itemObj) =>
         {
-            var item1 = itemObj as CommonItemCom;
+            var itemCom = itemObj as CommonItemCom;
             var itemInfo = listItems[itemIndex];
-            item1.SetData(itemInfo, true);
-            item1.AddClickShowTip();
+            itemCom.SetData(itemInfo, true);
+            itemCom.AddClickShowTip();
         };
         lr.SetVirtual();
         lr.numItems = listItems.Count;

@@ -95,14 +95,14 @@ public class GuildJoinView : UISubViewBase
         // OnClickItem and OnViewFindClick read the guild back from here.
         gComponent.data = data;
         BaseGuildData baseData = data.BaseData;
-        long man = baseData.GetIntValue("num");
+        long memberCount = baseData.GetIntValue("num");
         GuildHallDao dao = Singleton<DaoManager>.Instance.GetDao<GuildHallDao>(DBName.GuildHallDB);
         gComponent.GetChild("labGuildName").text = baseData.GetStrValue("name");
         gComponent.GetChild("labLevel").text = baseData.GetIntValue("lvl").ToString();
         gComponent.GetChild("labBuild").text = baseData.GetIntValue("degree").ToString();
         // Shows current over maximum members. For example, 12 members in a guild whose level caps
         // it at 30 reads "12/ 30".
-        gComponent.GetChild("labCount").text = string.Format("{0}/ {1}",man, 
+        gComponent.GetChild("labCount").text = string.Format("{0}/ {1}",memberCount, 
             dao.GetMaximumByLevel((int)baseData.GetIntValue("lvl")));
         gComponent.GetChild("labActive").text = Singleton<GuildModel>.Instance
             .GetGuildActiveName((int) baseData.GetIntValue("active"));

@@ -49,10 +49,10 @@ public class TipsBoxPreview : UIPanelBase
 
     private void ItemRender(int index, GObject item)
     {
-        var item1 = item.asCom as CommonItemCom;
+        var itemCom = item.asCom as CommonItemCom;
         var data = _dataList[index];
-        item1.SetData(data.itemId, data.itemCount, data.itemBind, true, false);
-        item1.AddClickShowTip();
+        itemCom.SetData(data.itemId, data.itemCount, data.itemBind, true, false);
+        itemCom.AddClickShowTip();
     }
 
     public override void OnClickMask()
