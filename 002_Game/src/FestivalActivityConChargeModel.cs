@@ -67,11 +67,11 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
                     string[] serverArr = meta.ServerId.Split('|');
                     int serverId = GlobalVar.serverInfo.serverId;
                     int min, max;
-                    for (int i1 = 0; i1 < serverArr.Length; i1++)
+                    for (int j = 0; j < serverArr.Length; j++)
                     {
-                        if (serverArr[i1].Contains('~'))
+                        if (serverArr[j].Contains('~'))
                         {
-                            string[] rangeArr = serverArr[i1].Split("~");
+                            string[] rangeArr = serverArr[j].Split("~");
                             min = int.Parse(rangeArr[0]);
                             max = int.Parse(rangeArr[1]);
                             if (serverId > max || serverId < min)
@@ -84,7 +84,7 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
                         }
                         else
                         {
-                            if (int.Parse(serverArr[i1]) == serverId)
+                            if (int.Parse(serverArr[j]) == serverId)
                             {
                                 isServerMatch = true;
                                 break;
@@ -119,8 +119,8 @@ public class FestivalActivityConChargeModel : Singleton<FestivalActivityConCharg
                                 string[] seasons = seasonStr.Split(","); // 赛季时间
                                 foreach (var season in seasons)
                                 {
-                                    int num;
-                                    if (int.TryParse(season, out num) && curSeason == num)
+                                    int parsedSeason;
+                                    if (int.TryParse(season, out parsedSeason) && curSeason == parsedSeason)
                                     {
                                         inSeasonTime = true;
                                     }

@@ -504,9 +504,9 @@ public class TerriInfoView : UIViewBase
         // The timer stops itself once leftTime reaches zero, and the text keeps its last value.
         if (leftTime > 0)
         {
-            using var timePool1 = zstring.Block();
-            var time1 = Singleton<TimeManager>.Instance.GetCountdownTime2((int) leftTime, true);
-            var text = LanguageManager.GetZFormat("TerriTory_2", _allTerriName, _curTerriName, time1);
+            using var timePool = zstring.Block();
+            var countdown = Singleton<TimeManager>.Instance.GetCountdownTime2((int) leftTime, true);
+            var text = LanguageManager.GetZFormat("TerriTory_2", _allTerriName, _curTerriName, countdown);
             if (_terriState == EnumTerriModeState.Declare || _terriState == EnumTerriModeState.DeclareLock)
             {
                 text += LanguageManager.GetZFormat("TerriTory_55", _allMyAttack) +

@@ -165,25 +165,25 @@ public class TerriTheirInfoView : UIViewBase
         
         // This is true when the server time falls inside the early-lock window. It only changes
         // the wording of the confirmation; the attack request is sent either way.
-        bool timeIn21 = Singleton<TimeManager>.Instance.JudgeInTime2(string.Format("{0}:{1}",hourInt,minShow),lockTime);
+        bool inEarlyLock = Singleton<TimeManager>.Instance.JudgeInTime2(string.Format("{0}:{1}",hourInt,minShow),lockTime);
 
         // The guild that already holds the top bid gets its own confirmation text. Both branches
         // send the same Attack request with the entered bid.
         if (Singleton<GuildModel>.Instance.GetGuildId() == curTerriInfo.AttackerId)
         {
-            string str7 = timeIn21? LanguageManager.GetFormat("TerriTory_94", territoryActivityMeta.EarlyLockDeclareMin) :
+            string confirmText = inEarlyLock? LanguageManager.GetFormat("TerriTory_94", territoryActivityMeta.EarlyLockDeclareMin) :
                 LanguageManager.Get("TerriTory_76");
-            Singleton<ToolManager>.Instance.ShowCheck("", str7, delegate
+            Singleton<ToolManager>.Instance.ShowCheck("", confirmText, delegate
             {
                 Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTdOptType.Attack, (uint)_meta.TerritoryId, (uint)curMyBid);
             }, null, UIParamTipCheck.CtType.OkAndCancel, "", "");
         }
         else
         {
-            string str7 = timeIn21 ? 
+            string confirmText = inEarlyLock ? 
                 LanguageManager.GetFormat("TerriTory_93", territoryActivityMeta.EarlyLockDeclareMin, curMyBid): 
                 LanguageManager.GetFormat("TerriTory_80", curMyBid);
-            Singleton<ToolManager>.Instance.ShowCheck("", str7, delegate
+            Singleton<ToolManager>.Instance.ShowCheck("", confirmText, delegate
             {
                 Singleton<TerritoryModule>.Instance.SendTerritoryOpt((int)EnumTdOptType.Attack, (uint)_meta.TerritoryId, (uint)curMyBid);
             }, null, UIParamTipCheck.CtType.OkAndCancel, "", "");
