@@ -378,13 +378,13 @@ public class DialogView : UIPanelBase
     {
         // Only the first "exit" whose task state is None moves to the end. Everything else keeps
         // its order, so [exit, A, exit, B] becomes [A, exit, B, exit].
-        List<NpcTellCmd> temp = new List<NpcTellCmd>();
+        List<NpcTellCmd> sorted = new List<NpcTellCmd>();
         NpcTellCmd exitCmd = null;
         for (int i = 0; i < sCmd.Count; i++)
         {
             if (GetTaskState(sCmd[i]) != TaskState.None)
             {
-                temp.Add(sCmd[i]);
+                sorted.Add(sCmd[i]);
             }
             else
             {
@@ -394,15 +394,15 @@ public class DialogView : UIPanelBase
                 }
                 else
                 {
-                    temp.Add(sCmd[i]);
+                    sorted.Add(sCmd[i]);
                 }
             }
         }
         if (exitCmd != null)
         {
-            temp.Add(exitCmd);
+            sorted.Add(exitCmd);
         }
-        return temp;
+        return sorted;
     }
 
     /// <summary>
@@ -484,7 +484,7 @@ public class DialogView : UIPanelBase
             // infos 0 and 2 get the texts A and B, and info 1 stays only if it is "exit", which
             // gets the localized Exit label. The infos of _npcTellCmd are changed in place.
             string[] content = meta.Content.Split(';');
-            List<NpcTellCmd> temp = new List<NpcTellCmd>();
+            List<NpcTellCmd> cmds = new List<NpcTellCmd>();
             for (int i = 0; i < _npcTellCmd.finishInfos.Count; i++)
             {
                 if (i <= content.Length - 1 && !string.IsNullOrEmpty(content[i]))
@@ -492,24 +492,24 @@ public class DialogView : UIPanelBase
                     _npcTellCmd.finishInfos[i].content = content[i];
                     var tempCmd = new NpcTellCmd();
                     tempCmd.cmd = _npcTellCmd.finishInfos[i];
-                    temp.Add(tempCmd);
+                    cmds.Add(tempCmd);
                 }
                 else if(_npcTellCmd.finishInfos[i].type == "exit")
                 {
                     _npcTellCmd.finishInfos[i].content = LanguageManager.Get("Exit");
                     var tempCmd = new NpcTellCmd();
                     tempCmd.cmd = _npcTellCmd.finishInfos[i];
-                    temp.Add(tempCmd);
+                    cmds.Add(tempCmd);
                 }
             }
-            _sCmd = temp;
+            _sCmd = cmds;
             ShowCmdBtn();
             _autoAction = false;
         }
         else if(actionType == 6)
         {
             string[] content = meta.Content.Split(';');
-            List<NpcTellCmd> temp = new List<NpcTellCmd>();
+            List<NpcTellCmd> cmds = new List<NpcTellCmd>();
             for (int i = 0; i < _npcTellCmd.finishInfos.Count; i++)
             {
                 if(i <= content.Length - 1 && !string.IsNullOrEmpty(content[i]))
@@ -526,7 +526,7 @@ public class DialogView : UIPanelBase
                         _npcTellCmd.finishInfos[i].parms[1] = meta.ActionStep.ToString();
                     }
                     tempCmd.cmd = _npcTellCmd.finishInfos[i];
-                    temp.Add(tempCmd);
+                    cmds.Add(tempCmd);
                 }
                 else
                 {
@@ -535,7 +535,7 @@ public class DialogView : UIPanelBase
                         _npcTellCmd.finishInfos[i].content = LanguageManager.Get("Exit");
                         var tempCmd = new NpcTellCmd();
                         tempCmd.cmd = _npcTellCmd.finishInfos[i];
-                        temp.Add(tempCmd);
+                        cmds.Add(tempCmd);
                     }
                     // The "checkActionType" info is rewritten even when it gets no button here.
                     if(_npcTellCmd.finishInfos[i].type == "checkActionType")
@@ -546,7 +546,7 @@ public class DialogView : UIPanelBase
                     }
                 }
             }
-            _sCmd = temp;
+            _sCmd = cmds;
             ShowCmdBtn();
             _autoAction = false;
         }
@@ -570,7 +570,7 @@ public class DialogView : UIPanelBase
         {//点击跳过以及最后步骤用以下逻辑
             gameData["index"] = _actionIndex;
             gameData["step"] = lastStep;
-            TaskActionMeta temp = DaoManager.Instance.Query(DBName.TaskActionDB, gameData) as TaskActionMeta;
+            TaskActionMeta lastMeta = DaoManager.Instance.Query(DBName.TaskActionDB, gameData) as TaskActionMeta;
             int preStep = lastStep - 1;
             gameData["index"] = _actionIndex;
             gameData["step"] = preStep;
@@ -586,7 +586,7 @@ public class DialogView : UIPanelBase
                     SetTalkPos();
                 }
             }
-            return temp;
+            return lastMeta;
         }
     }
     private void ShowBackFunc()
@@ -644,7 +644,7 @@ public class DialogView : UIPanelBase
         // Each line is split on '&' and only the part before the first '&' is used as the key.
         // Found keys are joined with '\n', so "k1&x\nk2" gives "T1\nT2". An unknown key is
         // appended raw with a trailing '\n', and empty keys are dropped.
-        string[] keyValue = key.Split('\n');
+        string[] lines = key.Split('\n');
         StringBuilder value = new StringBuilder();
         string temp = string.Empty;
         //与跳过状态一致 针对战斗剧情对话
@@ -654,14 +654,14 @@ public class DialogView : UIPanelBase
         }
         else
         {
-            foreach (var item in keyValue)
+            foreach (var item in lines)
             {
                 temp = item;
                 string[] sValue = temp.Split("&");
-                string v = sValue[0];
-                if (!string.IsNullOrEmpty(v))
+                string textKey = sValue[0];
+                if (!string.IsNullOrEmpty(textKey))
                 {
-                    var globalTextMeta = DaoManager.Instance.Query(DBName.GlobalTextDB, v, false) as GlobalTextMeta;
+                    var globalTextMeta = DaoManager.Instance.Query(DBName.GlobalTextDB, textKey, false) as GlobalTextMeta;
                     if (globalTextMeta != null)
                     {
                         temp = globalTextMeta.TalkShow;
@@ -679,7 +679,7 @@ public class DialogView : UIPanelBase
                     else
                     {
                         //临时加上找不到数据原样输出
-                        value.Append(v);
+                        value.Append(textKey);
                         value.Append('\n');
                     }
                 }
