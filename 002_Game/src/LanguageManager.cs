@@ -79,42 +79,34 @@ public class LanguageManager
     {
         if (val >= 100000000000000)
         {
-            double value = val / 1000000000000.0;
-            return value.ToString("0.#兆");
+            return (val / 1000000000000.0).ToString("0.#兆");
         }
         else if (val >= 10000000000000)
         {
-            double value = val / 1000000000000.0;
-            return value.ToString("0.##兆");
+            return (val / 1000000000000.0).ToString("0.##兆");
         }
         else if (val >= 1000000000000)
         {
-            double value = val / 1000000000000.0;
-            return value.ToString("0.###兆");
+            return (val / 1000000000000.0).ToString("0.###兆");
         }
         else if (val >= 100000000000)
         {
-            double value = val / 100000000.0;
-            return value.ToString("0亿");
+            return (val / 100000000.0).ToString("0亿");
         }
         else if (val >= 10000000000)
         {
-            double value = val / 100000000.0;
-            return value.ToString("0.#亿");
+            return (val / 100000000.0).ToString("0.#亿");
         }
         else if (val >= 1000000000)
         {
-            double value = val / 100000000.0;
-            return value.ToString("0.##亿");
+            return (val / 100000000.0).ToString("0.##亿");
         }
         else if (val >= 100000000)
         {
-            double value = val / 100000000.0;
-            return value.ToString("0.###亿");
+            return (val / 100000000.0).ToString("0.###亿");
         }else if (val >= 10000000)
         {
-            double value = val / 10000.0;
-            return value.ToString("0万");
+            return (val / 10000.0).ToString("0万");
         }else if (val >= 10000 && val % 10000 == 0)
         {
             return (val / 10000.0).ToString("0万");
