@@ -311,7 +311,7 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
     /// <returns></returns>
     public Dictionary<uint, Entity> GetAllHurtMePlayers()
     {
-        Dictionary<uint, Entity> dictionary = new Dictionary<uint, Entity>();
+        Dictionary<uint, Entity> players = new Dictionary<uint, Entity>();
         var keys = _hurtMePlayers.Keys.ToList();
         for (int i = 0; i < keys.Count; i++)
         {
@@ -323,9 +323,9 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
                 continue;
             }
             // Add throws on a repeated key, so live entries are expected to have distinct objIds.
-            dictionary.Add(keys[i].objId, keys[i]);
+            players.Add(keys[i].objId, keys[i]);
         }
-        return dictionary;
+        return players;
     }
 
 
@@ -1021,10 +1021,10 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
                 {
                     if (Singleton<ToolManager>.Instance.CalcDistanceSquare(MonoSingleton<AIManager>.Instance.autoFightCentre,player.GetPos(), true) < dis*dis)
                     {
-                        var tempInt = player.GetPlayerData().GetCurHp();
-                        if (tempInt < minHp)
+                        var curHp = player.GetPlayerData().GetCurHp();
+                        if (curHp < minHp)
                         {
-                            minHp = tempInt;
+                            minHp = curHp;
                             friendEntity = player;   
                         }
                     }

@@ -122,12 +122,12 @@ public class CommonItemBuyView : UIPanelBase
                 string[] itemArr = itemMeta.TypeValue.Split("|");
                 foreach (var item in itemArr)
                 {
-                    string[] temp = item.Split(":");
+                    string[] fields = item.Split(":");
 
                     // 顺便过滤掉非本职业的装备
-                    if (temp.Length < 5 || (int.TryParse(temp[4], out int targetJobId) && targetJobId == (int)Singleton<HeroModel>.Instance.GetJob()))
+                    if (fields.Length < 5 || (int.TryParse(fields[4], out int targetJobId) && targetJobId == (int)Singleton<HeroModel>.Instance.GetJob()))
                     {
-                        if (int.TryParse(temp[0], out int id))
+                        if (int.TryParse(fields[0], out int id))
                         {
                             ItemMeta itemMetaTemp = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, id) as ItemMeta;
                             if (itemMetaTemp.Kind == EnumItemKind.CLOTHING)

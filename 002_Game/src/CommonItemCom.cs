@@ -357,12 +357,12 @@ public class CommonItemCom : GComponent
         // Only a three-element TypeValue yields a level icon, and the level is taken from index 1.
         // Any other length leaves the level loader as UpdateUI reset it, but the quality frame is
         // still set.
-        List<int> list = Singleton<ItemModel>.Instance.GetFragmentInlayTypeValue(_itemMeta.TypeValue);
+        List<int> typeValues = Singleton<ItemModel>.Instance.GetFragmentInlayTypeValue(_itemMeta.TypeValue);
         int lv = 0;
-        if(list.Count == 3)
+        if(typeValues.Count == 3)
         {
-            lv = list[1];
-            int jieduan = list[2];
+            lv = typeValues[1];
+            int jieduan = typeValues[2];
             _runeLevelload.url = Singleton<UIHelper>.Instance.GetRuneLevelIcon(lv);
             _runeLevelload.visible = true;
         }

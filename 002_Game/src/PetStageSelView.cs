@@ -247,7 +247,7 @@ public class PetStageSelView : UIPanelBase
         // Maps itemId to its index in items, so returns from several growth pets merge. Two pets
         // returning 5 of the same item give one entry of 10. The first ItemInfo for an id is kept
         // and later counts are added into it.
-        Dictionary<int, int> keyValuePairs = new Dictionary<int, int>();
+        Dictionary<int, int> itemIndexById = new Dictionary<int, int>();
         for (int i = 0; i < sels.Count; i++)
         {
             var pet = list[sels[i]];
@@ -255,18 +255,18 @@ public class PetStageSelView : UIPanelBase
             if (pet.IsGrowth())
             {
                 isGrowth = true;
-                var temp = pet.GetReturnItem(3u);
-                for (int j = 0; j < temp.Count; j++)
+                var returnItems = pet.GetReturnItem(3u);
+                for (int j = 0; j < returnItems.Count; j++)
                 {
-                    if (keyValuePairs.TryGetValue(temp[j].itemId, out var idx))
+                    if (itemIndexById.TryGetValue(returnItems[j].itemId, out var idx))
                     {
-                        items[idx].itemCount += temp[j].itemCount;
+                        items[idx].itemCount += returnItems[j].itemCount;
                     }
                     else
                     {
                         idx = items.Count;
-                        keyValuePairs.Add(temp[j].itemId, idx);
-                        items.Add(temp[j]);
+                        itemIndexById.Add(returnItems[j].itemId, idx);
+                        items.Add(returnItems[j]);
                     }
                 }
             }
