@@ -1183,8 +1183,7 @@ public class DungeonModel : Singleton<DungeonModel>
 
 		// This is a percent of the first item limit at this box level, held to 0 to 100. A current
 		// 4 against a limit of 10 gives 40.
-		var result = Math.Clamp(Math.Min((int)Math.Floor(cur *100f / limit),100),0,100);
-		return result;
+		return Math.Clamp(Math.Min((int)Math.Floor(cur *100f / limit),100),0,100);
 	}
 
 	public void GotoNextLevel()

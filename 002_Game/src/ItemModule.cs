@@ -120,8 +120,7 @@ public class ItemModule : Singleton<ItemModule>
             }
             //时装背包传来的objid全部储存在wardrobe中
             //将背包物品加入时装背包中
-            var tmpItem = new ItemPropertyData(Item.DresspakageItem[i].Objprops, Item.DresspakageItem[i].ObjID);
-            Singleton<WardrobeModel>.Instance.SetFashionPosNum(EnumFashionPosType.Wardrobe, false, tmpItem);
+            Singleton<WardrobeModel>.Instance.SetFashionPosNum(EnumFashionPosType.Wardrobe, false, new ItemPropertyData(Item.DresspakageItem[i].Objprops, Item.DresspakageItem[i].ObjID));
         }
     }
     /// <summary>
