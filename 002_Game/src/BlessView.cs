@@ -335,9 +335,9 @@ public class BlessView : UIPanelBase
 
     private void UpdateGetBlessTime(int blessId, GTextField gText, GTextField title)
     {
-        var tmpMeta = Singleton<DaoManager>.Instance.Query(DBName.DailyHangingValueDB, blessId) as DailyHangingValueMeta;
-        var extraMin = int.Parse(tmpMeta.GetTime.Split(":")[0]);
-        var extraMax = int.Parse(tmpMeta.GetTime.Split(":")[1]);
+        var hangingMeta = Singleton<DaoManager>.Instance.Query(DBName.DailyHangingValueDB, blessId) as DailyHangingValueMeta;
+        var extraMin = int.Parse(hangingMeta.GetTime.Split(":")[0]);
+        var extraMax = int.Parse(hangingMeta.GetTime.Split(":")[1]);
         // The hours are shown as whole hours. For example, 12 and 14 give "12:00-14:00".
         gText.text = string.Format("{0}:00-{1}:00", extraMin, extraMax);
         ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 99) as ItemMeta;
@@ -346,12 +346,12 @@ public class BlessView : UIPanelBase
         {
             // With a bonus, the title shows the total and then the split. For example, Num 50 with
             // a bonus of 10 gives "<name>x60(50+10)".
-            title.text = string.Format("{0}x{1}{2}", itemMeta.Name, tmpMeta.Num + extraBlessPersent,
-                string.Format("({0}+[color=#529049]{1}[/color])", tmpMeta.Num, extraBlessPersent));
+            title.text = string.Format("{0}x{1}{2}", itemMeta.Name, hangingMeta.Num + extraBlessPersent,
+                string.Format("({0}+[color=#529049]{1}[/color])", hangingMeta.Num, extraBlessPersent));
         }
         else
         {
-            title.text = string.Format("{0}x{1}", itemMeta.Name, tmpMeta.Num);
+            title.text = string.Format("{0}x{1}", itemMeta.Name, hangingMeta.Num);
         }
         
     }

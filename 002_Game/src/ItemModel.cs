@@ -1441,14 +1441,14 @@ public class ItemModel : Singleton<ItemModel>
     {
         // Colon-separated integers, e.g. "3:5:7" gives [3, 5, 7]. Null or empty gives an empty
         // list, and a non-numeric part makes int.Parse throw.
-        List<int> tempList = new List<int>();
-        if (string.IsNullOrEmpty(typeValue)) return tempList;
+        List<int> values = new List<int>();
+        if (string.IsNullOrEmpty(typeValue)) return values;
         string[] typeValues = typeValue.Split(":");
         for (var i = 0; i < typeValues.Length; i++)
         {
-            tempList.Add(int.Parse(typeValues[i]));
+            values.Add(int.Parse(typeValues[i]));
         }
-        return tempList;
+        return values;
     }
 
     public ItemPropertyData GetItemInAllBagByObjId(uint objID)

@@ -254,16 +254,16 @@ public class RidingDevelopmentSubView : UISubViewBase
                 var upLvData = Singleton<RidingModel>.Instance.GetUpgradeMeta(riding.Id, i);
                 if (!string.IsNullOrEmpty(upLvData.BuffDes))
                 {
-                    int temLv = int.Parse(upLvData.DesVal.Split(":")[0]);
+                    int tierLv = int.Parse(upLvData.DesVal.Split(":")[0]);
                     RidingUpgradeMeta curData;
-                    if (!dict.TryGetValue(temLv, out curData))
+                    if (!dict.TryGetValue(tierLv, out curData))
                     {
-                        dict.Add(temLv, upLvData);
+                        dict.Add(tierLv, upLvData);
                     }
 
                     if (upLvData.Level == riding.OnRiding.Level)
                     {
-                        curBuffLv = temLv;
+                        curBuffLv = tierLv;
                     }
                 }
             
