@@ -888,8 +888,8 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
                     
                     // Squared distances avoid a square root; with the default float.MaxValue the
                     // squared limit overflows to infinity, so nothing is excluded by range.
-                    float tempDis = Singleton<ToolManager>.Instance.CalcDistanceSquare(_hero.GetPos(),entitys[i].GetPos(),true);
-                    if (tempDis > dis*dis)
+                    float distSq = Singleton<ToolManager>.Instance.CalcDistanceSquare(_hero.GetPos(),entitys[i].GetPos(),true);
+                    if (distSq > dis*dis)
                         continue;
                     
                     //筛选掉战斗队列之外的对象（可能是归属等其他状态导致）
@@ -905,7 +905,7 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
 			            }
                     }
                     
-                    if (nearestDis > tempDis)
+                    if (nearestDis > distSq)
                     {
                         //根据规则找出最近的怪物
                         // 1、任务目标（挂机状态）
@@ -914,13 +914,13 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
                         {
                             if (aimMonsterId.Contains(entitys[i].GetComponent<ComMonster>().GetMonsterId()))
                             {
-                                nearestDis = tempDis;
+                                nearestDis = distSq;
                                 entity = entitys[i];
                             }
                         }
                         else
                         {
-                            nearestDis = tempDis;
+                            nearestDis = distSq;
                             entity = entitys[i];
                         }
                     }
@@ -957,16 +957,16 @@ public class AISearchTargetModel : Singleton<AISearchTargetModel>
                     continue;
                 if (player.GetComponent<ComChar>().CheckAttackAllow())
                 {
-                    float tempDis = Singleton<ToolManager>.Instance.CalcDistanceSquare(_hero.GetPos(), player.GetPos(), true); 
-                    if(tempDis > dis*dis)
+                    float distSq = Singleton<ToolManager>.Instance.CalcDistanceSquare(_hero.GetPos(), player.GetPos(), true); 
+                    if(distSq > dis*dis)
                         continue;
                     //搜索合法目标
                     if (!MonoSingleton<AIManager>.Instance.AtkBattlePanelCheck(player))
                         continue;
                     //实际搜索最近目标
-                    if ( nearestDis > tempDis)
+                    if ( nearestDis > distSq)
                     {
-                        nearestDis = tempDis;
+                        nearestDis = distSq;
                         entity = player;
                     }
                 }
