@@ -178,8 +178,7 @@ public class EquipTipCom
 			{
 				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), LanguageManager.Get("Resolve_UI_6"), delegate
 				{
-					List<uint> list5 = new List<uint> { _itemPropertyData.ObjId };
-					Singleton<ItemModule>.Instance.SendItemResolve(list5);
+					Singleton<ItemModule>.Instance.SendItemResolve(new List<uint> { _itemPropertyData.ObjId });
 					ClickHideTipsView();
 				}, null, UIParamTipCheck.CtType.OkAndCancel, LanguageManager.Get("Global_OKCD"), "", 5, UIParamTipCheck.KeepType.OKHold, "", 0, "", resolveItems, null);
 			}
@@ -187,8 +186,7 @@ public class EquipTipCom
 			{
 				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), LanguageManager.Get("Resolve_UI_6"), delegate
 				{
-					List<uint> list4 = new List<uint> { _itemPropertyData.ObjId };
-					Singleton<ItemModule>.Instance.SendItemResolve(list4);
+					Singleton<ItemModule>.Instance.SendItemResolve(new List<uint> { _itemPropertyData.ObjId });
 					ClickHideTipsView();
 				}, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, "", 0, "", resolveItems, null);
 			}
@@ -200,8 +198,8 @@ public class EquipTipCom
 			// maximum.
 			if (goldEquipAwakePropDataList.Count > 0)
 			{
-				string text = LanguageManager.Get("Resolve_UI_9");
-				string text2 = "[color=#DE9A49]";
+				string confirmText = LanguageManager.Get("Resolve_UI_9");
+				string awakeText = "[color=#DE9A49]";
 				for (int i = 0; i < goldEquipAwakePropDataList.Count; i++)
 				{
 					GoldEquipAwakePropData goldEquipAwakePropData = goldEquipAwakePropDataList[i];
@@ -209,17 +207,17 @@ public class EquipTipCom
 					if (attributeDisplayMeta.PercentDisplay == 0)
 					{
 						// Percent of the maximum, truncated: 30 of 120 shows 25%.
-						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, goldEquipAwakePropData.PropNowVal, (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
+						awakeText += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, goldEquipAwakePropData.PropNowVal, (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
 					}
 					else
 					{
 						// When percent display is on, the value is divided by Rules and rounded to
 						// two places: 1234 with Rules 100 shows 12.34.
-						text2 += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, MathF.Round(goldEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2), (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
+						awakeText += string.Format("\n{0}：{1}（{2}%）", goldEquipAwakePropData.PropName, MathF.Round(goldEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2), (int)(goldEquipAwakePropData.PropNowVal / (float)goldEquipAwakePropData.PropMaxVal * 100f));
 					}
 				}
-				text += text2 + "[/color]";
-				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), text, delegate
+				confirmText += awakeText + "[/color]";
+				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), confirmText, delegate
 				{
 					Singleton<GoldEquipModule>.Instance.ReqGoldEquipSpilit(_itemPropertyData.ObjId);
 					ClickHideTipsView();
@@ -239,23 +237,23 @@ public class EquipTipCom
 			List<GoldEquipAwakePropData> challengerEquipAwakePropDataList = _itemPropertyData.GetChallengerEquipAwakePropDataList();
 			if (challengerEquipAwakePropDataList.Count > 0)
 			{
-				string text3 = LanguageManager.Get("Resolve_UI_9");
-				string text4 = "[color=#DE9A49]";
+				string confirmText = LanguageManager.Get("Resolve_UI_9");
+				string awakeText = "[color=#DE9A49]";
 				for (int j = 0; j < challengerEquipAwakePropDataList.Count; j++)
 				{
 					GoldEquipAwakePropData challengerEquipAwakePropData = challengerEquipAwakePropDataList[j];
-					AttributeDisplayMeta attributeDisplayMeta2 = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, challengerEquipAwakePropData.PropCode) as AttributeDisplayMeta;
-					if (attributeDisplayMeta2.PercentDisplay == 0)
+					AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, challengerEquipAwakePropData.PropCode) as AttributeDisplayMeta;
+					if (attributeDisplayMeta.PercentDisplay == 0)
 					{
-						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, challengerEquipAwakePropData.PropNowVal, (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
+						awakeText += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, challengerEquipAwakePropData.PropNowVal, (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
 					}
 					else
 					{
-						text4 += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, MathF.Round(challengerEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta2.Rules, 2), (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
+						awakeText += string.Format("\n{0}：{1}（{2}%）", challengerEquipAwakePropData.PropName, MathF.Round(challengerEquipAwakePropData.PropNowVal / (float)attributeDisplayMeta.Rules, 2), (int)(challengerEquipAwakePropData.PropNowVal / (float)challengerEquipAwakePropData.PropMaxVal * 100f));
 					}
 				}
-				text3 += text4 + "[/color]";
-				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), text3, delegate
+				confirmText += awakeText + "[/color]";
+				Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), confirmText, delegate
 				{
 					Singleton<ChallengerEquipModule>.Instance.ReqChallengerEquipSpilit(_itemPropertyData.ObjId);
 					ClickHideTipsView();
@@ -274,8 +272,7 @@ public class EquipTipCom
 		{
 			Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_13"), LanguageManager.Get("Resolve_UI_6"), delegate
 			{
-				List<uint> list3 = new List<uint> { _itemPropertyData.ObjId };
-				Singleton<ItemModule>.Instance.SendItemResolve(list3);
+				Singleton<ItemModule>.Instance.SendItemResolve(new List<uint> { _itemPropertyData.ObjId });
 				ClickHideTipsView();
 			}, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, "", 0, "", resolveItems, null);
 		}
@@ -322,16 +319,16 @@ public class EquipTipCom
 		}
 		// Picks the strengthen-view tab: 3 for DragonClaw, 1 for WenShi and Guard, 0 for the rest.
 		// Each tab is gated by its own function-open check.
-		int num = 0;
+		int tabIndex = 0;
 		if (_itemEquipMeta.EquipPos == EnumEquipPos.DragonClaw)
 		{
-			num = 3;
+			tabIndex = 3;
 		}
 		else if (_itemEquipMeta.EquipPos == EnumEquipPos.WenShi || _itemEquipMeta.EquipPos == EnumEquipPos.Guard)
 		{
-			num = 1;
+			tabIndex = 1;
 		}
-		if (num == 0)
+		if (tabIndex == 0)
 		{
 			if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.EquipStrength))
 			{
@@ -339,7 +336,7 @@ public class EquipTipCom
 				return;
 			}
 		}
-		else if (num == 1)
+		else if (tabIndex == 1)
 		{
 			if (!Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.EquipUpgrade))
 			{
@@ -347,13 +344,13 @@ public class EquipTipCom
 				return;
 			}
 		}
-		else if (num == 3 && !Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.EquipDragon))
+		else if (tabIndex == 3 && !Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.EquipDragon))
 		{
 			Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("FunOpenUnlock_Close"));
 			return;
 		}
 		// The parameter reads like "equipType:1|objId:123"; objId is 0 when no item is set.
-		Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("EquipStrengthView", num.ToString(), $"equipType:{equipType}|objId:{_itemPropertyData?.ObjId ?? 0}");
+		Singleton<InterfaceJumpManager>.Instance.ShowUIByNameParam("EquipStrengthView", tabIndex.ToString(), $"equipType:{equipType}|objId:{_itemPropertyData?.ObjId ?? 0}");
 		ClickHideTipsView();
 	}
 
@@ -402,18 +399,17 @@ public class EquipTipCom
 			Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("EquipTipCom_01"));
 			return;
 		}
-		bool flag = true;
+		bool meetsAttrNeeds = true;
 		// Stops at the first required attribute the hero falls short of.
 		foreach (KeyValuePair<int, int> needAttrPoint in _itemEquipMeta.NeedAttrPoints)
 		{
-			int num = needAttrPoint.Key;
-			if (Singleton<HeroModel>.Instance.GetIntProp((PropCode)num) < needAttrPoint.Value)
+			if (Singleton<HeroModel>.Instance.GetIntProp((PropCode)needAttrPoint.Key) < needAttrPoint.Value)
 			{
-				flag = false;
+				meetsAttrNeeds = false;
 				break;
 			}
 		}
-		if (!flag)
+		if (!meetsAttrNeeds)
 		{
 			Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("EquipTips_ShowAttrPanel"), delegate
 			{
@@ -431,10 +427,10 @@ public class EquipTipCom
 			if (_itemMeta.Kind == EnumItemKind.GOLD_EQUIP)
 			{
 				int posWare = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-				uint num2 = (uint)_itemPropertyData.GetEquipMeta().Grade;
+				uint grade = (uint)_itemPropertyData.GetEquipMeta().Grade;
 				// Equips only when the slot's unlocked grade is at least the item's grade;
 				// otherwise it offers to open the feed view at tab 3 for that slot.
-				if (Singleton<GoldEquipModel>.Instance.GetGridUnLockGrade(posWare) >= num2)
+				if (Singleton<GoldEquipModel>.Instance.GetGridUnLockGrade(posWare) >= grade)
 				{
 					Singleton<GoldEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare);
 				}
@@ -451,11 +447,11 @@ public class EquipTipCom
 			}
 			else if (_itemMeta.Kind == EnumItemKind.CHALLENGER_EQUIP)
 			{
-				int posWare2 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-				uint num3 = (uint)_itemPropertyData.GetEquipMeta().Grade;
-				if (Singleton<ChallengerEquipModel>.Instance.GetGridUnLockGrade(posWare2) >= num3)
+				int posWare = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+				uint grade = (uint)_itemPropertyData.GetEquipMeta().Grade;
+				if (Singleton<ChallengerEquipModel>.Instance.GetGridUnLockGrade(posWare) >= grade)
 				{
-					Singleton<ChallengerEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare2);
+					Singleton<ChallengerEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare);
 				}
 				else
 				{
@@ -471,33 +467,33 @@ public class EquipTipCom
 			}
 			else
 			{
-				int posIndex2 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-				Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex2);
+				int posIndex = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+				Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex);
 			}
 		}
 		else if (_itemMeta.Kind == EnumItemKind.GOLD_EQUIP)
 		{
-			int posWare2 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-			uint num4 = (uint)_itemPropertyData.GetEquipMeta().Grade;
-			if (Singleton<GoldEquipModel>.Instance.GetGridUnLockGrade(posWare2) >= num4)
+			int posWare = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+			uint grade = (uint)_itemPropertyData.GetEquipMeta().Grade;
+			if (Singleton<GoldEquipModel>.Instance.GetGridUnLockGrade(posWare) >= grade)
 			{
-				Singleton<GoldEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare2);
+				Singleton<GoldEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare);
 			}
 			else
 			{
 				Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("GoldEquipUI_38"), delegate
 				{
-					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GoldEquipFeedView, 3, false, posWare2);
+					MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GoldEquipFeedView, 3, false, posWare);
 				}, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel);
 			}
 		}
 		else if (_itemMeta.Kind == EnumItemKind.CHALLENGER_EQUIP)
 		{
-			int posWare3 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-			uint num5 = (uint)_itemPropertyData.GetEquipMeta().Grade;
-			if (Singleton<ChallengerEquipModel>.Instance.GetGridUnLockGrade(posWare3) >= num5)
+			int posWare = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+			uint grade = (uint)_itemPropertyData.GetEquipMeta().Grade;
+			if (Singleton<ChallengerEquipModel>.Instance.GetGridUnLockGrade(posWare) >= grade)
 			{
-				Singleton<ChallengerEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare3);
+				Singleton<ChallengerEquipModule>.Instance.ReqEquip(_itemPropertyData.ObjId, (uint)posWare);
 			}
 			else
 			{
@@ -515,34 +511,34 @@ public class EquipTipCom
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("WingText_47"));
 				return;
 			}
-			int posIndex3 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-			Singleton<WingModule>.Instance.SendWingEquipPutOn(_itemPropertyData.ObjId, (uint)posIndex3);
+			int posIndex = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+			Singleton<WingModule>.Instance.SendWingEquipPutOn(_itemPropertyData.ObjId, (uint)posIndex);
 		}
 		else
 		{
-			double num6 = _compareData.GetEquipScore();
-			int posIndex4 = (int)_itemPropertyData.GetEquipMeta().EquipPos;
+			double wornScore = _compareData.GetEquipScore();
+			int posIndex = (int)_itemPropertyData.GetEquipMeta().EquipPos;
 			int equipScore2 = _itemPropertyData.GetEquipScore();
 			// When this piece's best score beats the worn one but its current score does not, it
 			// is equipped only if it is of higher quality. Equal quality asks for confirmation
 			// first, and lower quality sends nothing.
-			if (_itemPropertyData.GetEquipMaxScore() > num6 && equipScore2 < num6)
+			if (_itemPropertyData.GetEquipMaxScore() > wornScore && equipScore2 < wornScore)
 			{
 				if (_compareData.GetItemMeta().Quality == _itemPropertyData.GetItemMeta().Quality)
 				{
 					Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("EquipTipReplace"), delegate
 					{
-						Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex4);
+						Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex);
 					}, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel);
 				}
 				else if (_itemPropertyData.GetItemMeta().Quality > _compareData.GetItemMeta().Quality)
 				{
-					Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex4);
+					Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex);
 				}
 			}
 			else
 			{
-				Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex4);
+				Singleton<ItemModule>.Instance.SendUseEquip(_itemPropertyData.ObjId, (uint)posIndex);
 			}
 		}
 		// Every branch above comes here, including those that only opened a dialog.
@@ -796,9 +792,9 @@ public class EquipTipCom
 
 	private void ShowOptStorageBtn()
 	{
-		bool flag = _itemPropertyData.GetItemMeta().Storage == 1;
-		_btnToStorage.visible = flag && _tipSource == ItemEquipTipSource.BagToStorage;
-		_btnToBag.visible = flag && _tipSource == ItemEquipTipSource.StorageToBag;
+		bool canStore = _itemPropertyData.GetItemMeta().Storage == 1;
+		_btnToStorage.visible = canStore && _tipSource == ItemEquipTipSource.BagToStorage;
+		_btnToBag.visible = canStore && _tipSource == ItemEquipTipSource.StorageToBag;
 	}
 
 	private void ShowUseEquipBtn()
@@ -808,24 +804,24 @@ public class EquipTipCom
 		{
 			return;
 		}
-		int num = 0;
+		int btnCount = 0;
 		if (_itemMeta.Kind != EnumItemKind.DaLei_WingEquip)
 		{
 			_btnUnEquip.visible = true;
-			num++;
+			btnCount++;
 		}
 		if (_itemEquipMeta.Cultivate == 1 || _itemEquipMeta.EquipPos == EnumEquipPos.DragonClaw || _itemMeta.Kind == EnumItemKind.DaLei_WingEquip)
 		{
 			_btnFeed.visible = true;
-			num++;
+			btnCount++;
 		}
 		// A 120 gap is used only when two buttons share the list.
-		_btnList.columnGap = ((num == 2) ? 120 : 0);
+		_btnList.columnGap = ((btnCount == 2) ? 120 : 0);
 	}
 
 	private void ShowBagEquipBtn()
 	{
-		int num = 0;
+		int btnCount = 0;
 		if (_itemMeta.Disassemble.Count > 0)
 		{
 			// Break down shows from the bag, or for a new item when a worn piece exists. It counts
@@ -834,14 +830,14 @@ public class EquipTipCom
 			{
 				_btnResolve.visible = true;
 			}
-			num++;
+			btnCount++;
 		}
 		if (_itemEquipMeta.CheckJobAvailable(Singleton<HeroModel>.Instance.heroData.GetJob()))
 		{
 			_btnEquip.visible = true;
-			num++;
+			btnCount++;
 		}
-		_btnList.columnGap = ((num == 2) ? 120 : 0);
+		_btnList.columnGap = ((btnCount == 2) ? 120 : 0);
 	}
 
 	private bool IsValidTipSourceForBtns(ItemEquipTipSource tipSource)
@@ -885,8 +881,8 @@ public class EquipTipCom
 	/// </summary>
 	private void UpdataPropSubGroup(ref List<int> propList, Dictionary<int, int> dictProp)
 	{
-		List<int> list;
-		List<int> collection;
+		List<int> movedProps;
+		List<int> groupValues;
 		foreach (KeyValuePair<int, List<int>> item in _propSubGroup)
 		{
 			// The lists filled by the previous call are recycled here, so SetPropSubGroup must
@@ -894,32 +890,32 @@ public class EquipTipCom
 			Enqueue(item.Value);
 		}
 		_propSubGroup.Clear();
-		list = DequeueList();
-		foreach (int item2 in propList)
+		movedProps = DequeueList();
+		foreach (int propCode in propList)
 		{
-			if (!_subByTheMain.TryGetValue(item2, out var value))
+			if (!_subByTheMain.TryGetValue(propCode, out var groupKey))
 			{
-				value = -1;
+				groupKey = -1;
 			}
-			if (value == -1)
+			if (groupKey == -1)
 			{
 				continue;
 			}
-			if (!_propSubGroup.TryGetValue(value, out collection))
+			if (!_propSubGroup.TryGetValue(groupKey, out groupValues))
 			{
-				collection = DequeueList();
-				_propSubGroup.Add(value, collection);
+				groupValues = DequeueList();
+				_propSubGroup.Add(groupKey, groupValues);
 			}
-			list.Add(item2);
-			collection.Add(dictProp[item2]);
+			movedProps.Add(propCode);
+			groupValues.Add(dictProp[propCode]);
 		}
 		// Removal waits until the loop is done because changing propList while the foreach walks
 		// it would throw.
-		foreach (int item3 in list)
+		foreach (int propCode in movedProps)
 		{
-			propList.Remove(item3);
+			propList.Remove(propCode);
 		}
-		Enqueue(list);
+		Enqueue(movedProps);
 	}
 
 	/// <summary>
@@ -963,12 +959,12 @@ public class EquipTipCom
 		if (_itemEquipMeta.Cultivate == 1)
 		{
 			Dictionary<int, int> addPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_itemEquipMeta, _itemEquipMeta.AdditionalLevelMax);
-			Dictionary<int, int> addPropDict2 = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, isNext: false);
-			if (addPropDict2.ContainsKey(propKey))
+			Dictionary<int, int> wornAddPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, isNext: false);
+			if (wornAddPropDict.ContainsKey(propKey))
 			{
-				list.Add(addPropDict2[propKey]);
+				list.Add(wornAddPropDict[propKey]);
 			}
-			else if (addPropDict2.Count == 0)
+			else if (wornAddPropDict.Count == 0)
 			{
 				list.Add(0);
 			}
@@ -990,31 +986,29 @@ public class EquipTipCom
 	{
 		if (_equipTipsPos != EnumEquipTipsPos.Left)
 		{
-			Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
+			Dictionary<int, List<int>> tierDict = new Dictionary<int, List<int>>();
 			int equipStar = _itemPropertyData.GetEquipStar();
 			for (int i = 2; i <= 10; i++)
 			{
-				Dictionary<int, int> dictionary2 = null;
+				Dictionary<int, int> wornStarDict = null;
 				if (_compareData != null)
 				{
-					dictionary2 = Singleton<EquipStrengthModel>.Instance.GetEquipStarDict(_compareData.GetEquipMeta().EquipAscendingStarId);
+					wornStarDict = Singleton<EquipStrengthModel>.Instance.GetEquipStarDict(_compareData.GetEquipMeta().EquipAscendingStarId);
 				}
 				Dictionary<int, int> equipStarDict = Singleton<EquipStrengthModel>.Instance.GetEquipStarDict(_itemEquipMeta.EquipAscendingStarId);
-				List<int> list = new List<int>();
-				dictionary.Add(i, list);
-				if (dictionary2 == null)
+				List<int> tierValues = new List<int>();
+				tierDict.Add(i, tierValues);
+				if (wornStarDict == null)
 				{
-					list.Add(-1);
+					tierValues.Add(-1);
 				}
 				else
 				{
-					int item = ((_compareData.GetEquipStar() >= i) ? dictionary2[i] : (-1));
-					list.Add(item);
+					tierValues.Add((_compareData.GetEquipStar() >= i) ? wornStarDict[i] : (-1));
 				}
-				int item2 = ((equipStar >= i) ? equipStarDict[i] : (-1));
-				list.Add(item2);
+				tierValues.Add((equipStar >= i) ? equipStarDict[i] : (-1));
 			}
-			return dictionary;
+			return tierDict;
 		}
 		return null;
 	}
@@ -1026,24 +1020,24 @@ public class EquipTipCom
 			return null;
 		}
 		Dictionary<int, int> equipBaseAndStrengthenPropDict = _compareData.GetEquipBaseAndStrengthenPropDict();
-		Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
-		foreach (KeyValuePair<int, int> item2 in equipBaseAndStrengthenPropDict)
+		Dictionary<int, List<int>> subGroupDict = new Dictionary<int, List<int>>();
+		foreach (KeyValuePair<int, int> item in equipBaseAndStrengthenPropDict)
 		{
-			if (!_subByTheMain.TryGetValue(item2.Key, out var value))
+			if (!_subByTheMain.TryGetValue(item.Key, out var groupKey))
 			{
-				value = -1;
+				groupKey = -1;
 			}
-			if (value != -1)
+			if (groupKey != -1)
 			{
-				if (!dictionary.TryGetValue(value, out var value2))
+				if (!subGroupDict.TryGetValue(groupKey, out var groupValues))
 				{
-					value2 = DequeueList();
-					dictionary.Add(value, value2);
+					groupValues = DequeueList();
+					subGroupDict.Add(groupKey, groupValues);
 				}
-				value2.Add(equipBaseAndStrengthenPropDict[item2.Key]);
+				groupValues.Add(equipBaseAndStrengthenPropDict[item.Key]);
 			}
 		}
-		return dictionary;
+		return subGroupDict;
 	}
 
 	private Dictionary<int, List<int>> GetSubGroupPropDict()
@@ -1052,31 +1046,31 @@ public class EquipTipCom
 		{
 			return null;
 		}
-		Dictionary<int, List<int>> dictionary = new Dictionary<int, List<int>>();
+		Dictionary<int, List<int>> subGroupDict = new Dictionary<int, List<int>>();
 		Dictionary<int, int> addPropDict = Singleton<EquipStrengthModel>.Instance.GetAddPropDict(_compareData, isNext: false);
-		Dictionary<int, List<int>> dictionary2 = new Dictionary<int, List<int>>();
+		Dictionary<int, List<int>> groupValuesDict = new Dictionary<int, List<int>>();
 		foreach (KeyValuePair<int, int> item in addPropDict)
 		{
-			if (!_subByTheMain.TryGetValue(item.Key, out var value))
+			if (!_subByTheMain.TryGetValue(item.Key, out var groupKey))
 			{
-				value = -1;
+				groupKey = -1;
 			}
-			if (value != -1)
+			if (groupKey != -1)
 			{
-				if (!dictionary2.TryGetValue(value, out var value2))
+				if (!groupValuesDict.TryGetValue(groupKey, out var groupValues))
 				{
-					value2 = DequeueList();
-					dictionary2.Add(value, value2);
+					groupValues = DequeueList();
+					groupValuesDict.Add(groupKey, groupValues);
 				}
-				value2.Add(addPropDict[item.Key]);
+				groupValues.Add(addPropDict[item.Key]);
 			}
 		}
-		foreach (KeyValuePair<int, List<int>> item2 in dictionary2)
+		foreach (KeyValuePair<int, List<int>> group in groupValuesDict)
 		{
-			dictionary.Add(item2.Key, new List<int> { item2.Value[0] });
-			Enqueue(item2.Value);
+			subGroupDict.Add(group.Key, new List<int> { group.Value[0] });
+			Enqueue(group.Value);
 		}
-		return dictionary;
+		return subGroupDict;
 	}
 
 	private void BindMultiLinkClickEvent()
@@ -1148,8 +1142,8 @@ public class EquipTipCom
 		foreach (int prop in propList)
 		{
 			int value = addProp[prop];
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string titleText = string.Empty;
+			string valueText = string.Empty;
 			attributeDisplayMeta = null;
 			PropCode propCode = (PropCode)prop;
 			if (propCode != PropCode.Attr_Faction1 && propCode != PropCode.Attr_Faction2)
@@ -1160,39 +1154,39 @@ public class EquipTipCom
 					continue;
 				}
 			}
-			List<int> list = GetCompareList?.Invoke(prop);
+			List<int> compareList = GetCompareList?.Invoke(prop);
 			if (attributeDisplayMeta == null)
 			{
 				SkillFactionType skillFactionType = ((propCode == PropCode.Attr_Faction1) ? SkillFactionType.Fa0 : SkillFactionType.Fa1);
-				text = LanguageManager.GetFormat(titleKey, Singleton<SkillModule>.Instance.GetSkillFactionMeta((EnumJob)(int)Singleton<HeroModel>.Instance.GetJob(), skillFactionType).FactionName);
+				titleText = LanguageManager.GetFormat(titleKey, Singleton<SkillModule>.Instance.GetSkillFactionMeta((EnumJob)(int)Singleton<HeroModel>.Instance.GetJob(), skillFactionType).FactionName);
 			}
 			else
 			{
-				text = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
+				titleText = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
 			}
-			text2 = LanguageManager.GetFormat(valKey, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)prop, value));
+			valueText = LanguageManager.GetFormat(valKey, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)prop, value));
 			// Marker rules: up when there is nothing to compare, or when the worn value is 0 or
 			// lower than this item's; com_tb_hs when the worn value is higher; no marker when
 			// equal. WenShi and Guard items never get markers.
-			if (list == null || _itemEquipMeta.EquipPos == EnumEquipPos.WenShi || _itemEquipMeta.EquipPos == EnumEquipPos.Guard)
+			if (compareList == null || _itemEquipMeta.EquipPos == EnumEquipPos.WenShi || _itemEquipMeta.EquipPos == EnumEquipPos.Guard)
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]");
 			}
-			else if (list.Count == 0 || list[0] == 0)
+			else if (compareList.Count == 0 || compareList[0] == 0)
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
 			}
-			else if (list[0] < value)
+			else if (compareList[0] < value)
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
 			}
-			else if (list[0] > value)
+			else if (compareList[0] > value)
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_hs' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_hs' width='16' height='23'/>");
 			}
 			else
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]");
 			}
 		}
 	}
@@ -1211,29 +1205,29 @@ public class EquipTipCom
 			{
 				continue;
 			}
-			string text = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
-			string text2 = LanguageManager.GetFormat(valKey, item.Value.ConvertAll((int s) => s.ToString()).ToArray());
+			string titleText = LanguageManager.GetFormat(titleKey, attributeDisplayMeta.Display);
+			string valueText = LanguageManager.GetFormat(valKey, item.Value.ConvertAll((int s) => s.ToString()).ToArray());
 			if (subDict == null)
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]");
 				continue;
 			}
-			if (!subDict.TryGetValue(item.Key, out var value))
+			if (!subDict.TryGetValue(item.Key, out var compareValues))
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
 				continue;
 			}
-			if (value.Count > 0 && value[0] < item.Value[0])
+			if (compareValues.Count > 0 && compareValues[0] < item.Value[0])
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
 				continue;
 			}
-			if (value.Count > 0 && item.Value[0] < value[0])
+			if (compareValues.Count > 0 && item.Value[0] < compareValues[0])
 			{
-				_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]     <img src='ui://Common/com_tb_hs' width='16' height='23'/>");
+				_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]     <img src='ui://Common/com_tb_hs' width='16' height='23'/>");
 				continue;
 			}
-			_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]");
+			_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]");
 		}
 	}
 
@@ -1263,14 +1257,14 @@ public class EquipTipCom
 			}
 			else
 			{
-				int num = _itemEquipMeta.NeedJob[0];
-				if ((int)Singleton<HeroModel>.Instance.GetJob() == num)
+				int needJob = _itemEquipMeta.NeedJob[0];
+				if ((int)Singleton<HeroModel>.Instance.GetJob() == needJob)
 				{
-					_infosSb.AppendLine(LanguageManager.Get("EquipTipCom_JobTitle") + "[color=#EAE6D0]" + Singleton<ToolManager>.Instance.GetJobStrName((EnumJob)num) + "[/color]");
+					_infosSb.AppendLine(LanguageManager.Get("EquipTipCom_JobTitle") + "[color=#EAE6D0]" + Singleton<ToolManager>.Instance.GetJobStrName((EnumJob)needJob) + "[/color]");
 				}
 				else
 				{
-					_infosSb.AppendLine(LanguageManager.Get("EquipTipCom_JobTitle") + "[color=#A83A3A]" + Singleton<ToolManager>.Instance.GetJobStrName((EnumJob)num) + "[/color]");
+					_infosSb.AppendLine(LanguageManager.Get("EquipTipCom_JobTitle") + "[color=#A83A3A]" + Singleton<ToolManager>.Instance.GetJobStrName((EnumJob)needJob) + "[/color]");
 				}
 			}
 		}
@@ -1303,25 +1297,25 @@ public class EquipTipCom
 		if (_itemEquipMeta.NeedAttrPoints.Count > 0)
 		{
 			int jobId = (int)Singleton<HeroModel>.Instance.GetJob();
-			bool flag = false;
+			bool isHeroJob = false;
 			if (_itemEquipMeta.NeedJob.Count > 0)
 			{
 				for (int i = 0; i < _itemEquipMeta.NeedJob.Count; i++)
 				{
 					if ((int)Singleton<HeroModel>.Instance.GetJob() == _itemEquipMeta.NeedJob[i])
 					{
-						flag = true;
+						isHeroJob = true;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = true;
+				isHeroJob = true;
 			}
 			// Faction names are looked up for the hero's job when it qualifies or there is no job
 			// limit; otherwise for the first required job.
-			if (!flag)
+			if (!isHeroJob)
 			{
 				jobId = _itemEquipMeta.NeedJob[0];
 			}
@@ -1330,8 +1324,8 @@ public class EquipTipCom
 			{
 				int key = needAttrPoint.Key;
 				int value = needAttrPoint.Value;
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string titleText = string.Empty;
+				string valueText = string.Empty;
 				attributeDisplayMeta = null;
 				PropCode propCode = (PropCode)key;
 				if (propCode != PropCode.Attr_Faction1 && propCode != PropCode.Attr_Faction2)
@@ -1347,21 +1341,21 @@ public class EquipTipCom
 					EnumJob job = (EnumJob)((jobId != -1) ? jobId : ((int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Job)));
 					SkillFactionType skillFactionType = ((propCode == PropCode.Attr_Faction1) ? SkillFactionType.Fa0 : SkillFactionType.Fa1);
 					SkillFactionMeta skillFactionMeta = Singleton<SkillModule>.Instance.GetSkillFactionMeta(job, skillFactionType);
-					text = LanguageManager.GetFormat("EquipTipCom_PropTitle", skillFactionMeta.FactionName);
+					titleText = LanguageManager.GetFormat("EquipTipCom_PropTitle", skillFactionMeta.FactionName);
 				}
 				else
 				{
-					text = LanguageManager.GetFormat("EquipTipCom_PropTitle", attributeDisplayMeta.Display);
+					titleText = LanguageManager.GetFormat("EquipTipCom_PropTitle", attributeDisplayMeta.Display);
 				}
-				text2 = LanguageManager.GetFormat("EquipTipCom_PropValueTips", Singleton<ToolManager>.Instance.GetPropValueById((PropCode)key, value));
+				valueText = LanguageManager.GetFormat("EquipTipCom_PropValueTips", Singleton<ToolManager>.Instance.GetPropValueById((PropCode)key, value));
 				// Red when the hero's attribute is below the requirement.
 				if (Singleton<HeroModel>.Instance.GetIntProp((PropCode)key) >= value)
 				{
-					_infosSb.AppendLine(text + "[color=#EAE6D0]" + text2 + "[/color]");
+					_infosSb.AppendLine(titleText + "[color=#EAE6D0]" + valueText + "[/color]");
 				}
 				else
 				{
-					_infosSb.AppendLine(text + "[color=#A83A3A]" + text2 + "[/color]");
+					_infosSb.AppendLine(titleText + "[color=#A83A3A]" + valueText + "[/color]");
 				}
 			}
 		}
@@ -1404,12 +1398,12 @@ public class EquipTipCom
 			return;
 		}
 		AddCommomLine();
-		bool flag = false;
+		bool showCultivateNote = false;
 		if (_equipTipsPos != EnumEquipTipsPos.Left)
 		{
 			// The extra note appears when the worn piece is not cultivatable but this one is and
 			// can be upgraded, or when there is no worn piece.
-			flag = ((_compareData != null) ? (_compareData.GetEquipMeta().Cultivate == 0 && _itemEquipMeta.Cultivate == 1 && _itemEquipMeta.AdditionalLevelMax != 0) : (_itemEquipMeta.Cultivate == 1 && _itemEquipMeta.AdditionalLevelMax != 0));
+			showCultivateNote = ((_compareData != null) ? (_compareData.GetEquipMeta().Cultivate == 0 && _itemEquipMeta.Cultivate == 1 && _itemEquipMeta.AdditionalLevelMax != 0) : (_itemEquipMeta.Cultivate == 1 && _itemEquipMeta.AdditionalLevelMax != 0));
 		}
 		int equipAddToLevel = _itemPropertyData.GetEquipAddToLevel();
 		// At the highest added level, the level is shown with the EquipTipCom_06 format.
@@ -1421,7 +1415,7 @@ public class EquipTipCom
 		{
 			_infosSb.Append(LanguageManager.GetFormat("EquipTipCom_03", $"[color=#EAE6D0]{equipAddToLevel}[/color]") ?? "");
 		}
-		if (flag)
+		if (showCultivateNote)
 		{
 			_infosSb.AppendLine("   " + LanguageManager.Get("EquipTipCom_13"));
 		}
@@ -1441,14 +1435,14 @@ public class EquipTipCom
 		{
 			AddCommomLine();
 			_infosSb.Append(LanguageManager.GetFormat("EquipTipCom_04", ""));
-			bool flag = false;
+			bool showCultivateNote = false;
 			// The note appears in the right-side tip when there is no worn piece or the worn piece
 			// is not cultivatable.
 			if (_equipTipsPos != EnumEquipTipsPos.Left && (_compareData == null || _compareData.GetEquipMeta().Cultivate == 0))
 			{
-				flag = true;
+				showCultivateNote = true;
 			}
-			if (flag)
+			if (showCultivateNote)
 			{
 				_infosSb.AppendLine("   " + LanguageManager.Get("EquipTipCom_13"));
 			}
@@ -1465,25 +1459,25 @@ public class EquipTipCom
 				equipStarProp[i] = "[color=#529049]" + equipStarProp[i] + "[/color]";
 			}
 			// Tier number of the current entry; the first entry is tier 2.
-			int num2 = 2;
+			int tier = 2;
 			foreach (string item in equipStarProp)
 			{
-				string arg = LanguageManager.GetFormat((_itemPropertyData.GetEquipStar() >= num2) ? "EquipTipCom_AddAttrTitle3" : "EquipTipCom_AddAttrTitle4", item);
-				string pathUrl = Singleton<UIHelper>.Instance.GetItemQualityFontUrl(num2);
+				string arg = LanguageManager.GetFormat((_itemPropertyData.GetEquipStar() >= tier) ? "EquipTipCom_AddAttrTitle3" : "EquipTipCom_AddAttrTitle4", item);
+				string pathUrl = Singleton<UIHelper>.Instance.GetItemQualityFontUrl(tier);
 				Dictionary<int, List<int>> equipTierDict = GetEquipTierDict();
 				if (equipTierDict == null || Singleton<OrnamentModel>.Instance.IsOrnamentByItemIdx(_itemEquipMeta.ItemIdx) || Singleton<GuardModel>.Instance.IsGuardByItemIdx(_itemEquipMeta.ItemIdx))
 				{
 					_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag(pathUrl) + arg);
 				}
-				else if (equipTierDict.TryGetValue(num2, out var value) && value[0] == -1 && value[1] > -1)
+				else if (equipTierDict.TryGetValue(tier, out var tierValues) && tierValues[0] == -1 && tierValues[1] > -1)
 				{
 					_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag(pathUrl) + arg + "     <img src='ui://Common/com_tb_up' width='16' height='23'/>  " + LanguageManager.Get("EquipTipCom_14"));
 				}
-				else if (value[1] > value[0])
+				else if (tierValues[1] > tierValues[0])
 				{
 					_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag(pathUrl) + arg + "     <img src='ui://Common/com_tb_up' width='16' height='23'/>");
 				}
-				else if (value[0] > value[1])
+				else if (tierValues[0] > tierValues[1])
 				{
 					_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag(pathUrl) + arg + "     <img src='ui://Common/com_tb_hs' width='16' height='23'/>");
 				}
@@ -1491,30 +1485,30 @@ public class EquipTipCom
 				{
 					_infosSb.AppendLine(Singleton<UIHelper>.Instance.GenerateAutoScaleImageTag(pathUrl) + arg);
 				}
-				num2++;
+				tier++;
 			}
 			int equipAscendingStarId = _itemEquipMeta.EquipAscendingStarId;
 			int key = 0;
-			string text = string.Empty;
+			string skillDesText = string.Empty;
 			Dictionary<int, string> equipSkillDes = Singleton<EquipStrengthModel>.Instance.GetEquipSkillDes(equipAscendingStarId);
 			string equipSkillDesName = Singleton<EquipStrengthModel>.Instance.GetEquipSkillDesName(equipAscendingStarId);
 			{
 				// Picks the description with the highest key not above the current star. For
 				// example, keys {3, 6, 9} with star 7 give the text for 6. Nothing is appended if
 				// no key has been reached.
-				foreach (KeyValuePair<int, string> item2 in equipSkillDes)
+				foreach (KeyValuePair<int, string> skillDes in equipSkillDes)
 				{
-					if (item2.Key <= equipStar && (key == 0 || key < item2.Key))
+					if (skillDes.Key <= equipStar && (key == 0 || key < skillDes.Key))
 					{
-						text = item2.Value;
-						key = item2.Key;
+						skillDesText = skillDes.Value;
+						key = skillDes.Key;
 					}
 				}
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(skillDesText))
 				{
 					return;
 				}
-				_infosSb.AppendLine(LanguageManager.GetFormat("EquipTipCom_08", equipSkillDesName, text));
+				_infosSb.AppendLine(LanguageManager.GetFormat("EquipTipCom_08", equipSkillDesName, skillDesText));
 				return;
 			}
 		}
@@ -1528,17 +1522,17 @@ public class EquipTipCom
 			FashionData fashionDataById = Singleton<WardrobeModel>.Instance.GetFashionDataById(appr);
 			// A look not yet in the wardrobe links to the awaken view; otherwise the link opens
 			// the wardrobe.
-			bool flag = fashionDataById == null || !fashionDataById.isInWardrobe;
-			string text = (flag ? LanguageManager.Get("EquipTipCom_15") : LanguageManager.Get("EquipTipCom_16"));
-			string text2 = (flag ? "ShowGoldAwaken" : "ShowGoldWardrobe");
-			text = "<a href=" + text2 + "><img src='ui://Tips/com_tips_look' width='24' height='24'/>" + text + "</a>";
-			_infosSb.AppendLine(text);
+			bool notInWardrobe = fashionDataById == null || !fashionDataById.isInWardrobe;
+			string linkText = (notInWardrobe ? LanguageManager.Get("EquipTipCom_15") : LanguageManager.Get("EquipTipCom_16"));
+			string linkHref = (notInWardrobe ? "ShowGoldAwaken" : "ShowGoldWardrobe");
+			linkText = "<a href=" + linkHref + "><img src='ui://Tips/com_tips_look' width='24' height='24'/>" + linkText + "</a>";
+			_infosSb.AppendLine(linkText);
 		}
 	}
 
 	private void UpdateGoldEquipAwakenPropInfos()
 	{
-		int num = _itemEquipMeta.NeedJob[0];
+		int needJob = _itemEquipMeta.NeedJob[0];
 		Dictionary<int, int> goldEquipAwakenBasePropDict = _itemPropertyData.GetGoldEquipAwakenBasePropDict();
 		if (goldEquipAwakenBasePropDict.Count == 0)
 		{
@@ -1547,14 +1541,14 @@ public class EquipTipCom
 		AddCommomLine();
 		int grade = _itemEquipMeta.Grade;
 		int equipWare = (int)_itemEquipMeta.EquipPos;
-		int num2 = _itemPropertyData.GetAwakenStar();
+		int awakenStar = _itemPropertyData.GetAwakenStar();
 		// Awaken rows are looked up by a composite id built from the first required job, grade,
 		// awaken star and slot. That is why NeedJob must have at least one entry.
-		int num3 = GoldEquipAwakenDao.ConvertId(num, grade, num2, equipWare);
-		GoldEquipAwakenMeta goldEquipAwakenMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, num3) as GoldEquipAwakenMeta;
+		int awakenId = GoldEquipAwakenDao.ConvertId(needJob, grade, awakenStar, equipWare);
+		GoldEquipAwakenMeta goldEquipAwakenMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAwakenDB, awakenId) as GoldEquipAwakenMeta;
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.Append("[color=#47B9D5]").Append(LanguageManager.Get("EquipTipCom_AwakenLevel")).Append(" (")
-			.Append(num2)
+			.Append(awakenStar)
 			.Append('/')
 			.Append(goldEquipAwakenMeta.MaxStar)
 			.Append(")[/color]  ");
@@ -1563,7 +1557,7 @@ public class EquipTipCom
 		// ★★★☆☆.
 		for (int i = 1; i <= goldEquipAwakenMeta.MaxStar; i++)
 		{
-			if (i <= num2)
+			if (i <= awakenStar)
 			{
 				stringBuilder.Append("★");
 			}
@@ -1580,36 +1574,36 @@ public class EquipTipCom
 		SetPropSubGroup("EquipTipCom_AddAttrTitle2", "EquipTipCom_AttrValue2", _propSubGroup, null);
 		SetPropSingleGroup("EquipTipCom_AddAttrTitle2", "EquipTipCom_18", propList, goldEquipAwakenBasePropDict, null);
 		_infosSb.AppendLine($"[color=#B99B5C]{LanguageManager.Get("EquipTipCom_AwakenWord")}[/color]");
-		List<KeyValuePair<int, int>> list = _itemPropertyData.GetGoldEquipAwakenAttrData().ToList();
-		int count = list.Count;
-		int num4 = 0;
+		List<KeyValuePair<int, int>> awakenAttrs = _itemPropertyData.GetGoldEquipAwakenAttrData().ToList();
+		int count = awakenAttrs.Count;
+		int unlockedSlots = 0;
 		// Counts awaken-word slots unlocked at stars 1 to MaxStar-1. Filled slots are listed, the
 		// first empty unlocked slot gets a hint row, and later empty slots are not shown.
 		for (int j = 1; j < goldEquipAwakenMeta.MaxStar; j++)
 		{
-			if (Singleton<GoldEquipModel>.Instance.GetUnlockAttributeStar(GoldEquipAwakenDao.ConvertId(num, grade, j, equipWare)) > 0)
+			if (Singleton<GoldEquipModel>.Instance.GetUnlockAttributeStar(GoldEquipAwakenDao.ConvertId(needJob, grade, j, equipWare)) > 0)
 			{
-				num4++;
+				unlockedSlots++;
 			}
 		}
-		for (int k = 0; k < num4; k++)
+		for (int k = 0; k < unlockedSlots; k++)
 		{
 			if (k < count)
 			{
-				int id = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, list[k].Key, list[k].Value);
+				int id = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, awakenAttrs[k].Key, awakenAttrs[k].Value);
 				GoldEquipAttributeDatabaseMeta goldEquipAttributeDatabaseMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, id) as GoldEquipAttributeDatabaseMeta;
-				int id2 = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, list[k].Key, goldEquipAttributeDatabaseMeta.LvMax);
-				GoldEquipAttributeDatabaseMeta goldEquipAttributeDatabaseMeta2 = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, id2) as GoldEquipAttributeDatabaseMeta;
-				string[] array = goldEquipAttributeDatabaseMeta.Attribute.Split(":");
-				string[] array2 = goldEquipAttributeDatabaseMeta2.Attribute.Split(":");
-				PropCode propCode = (PropCode)int.Parse(array[0]);
-				int num5 = int.Parse(array[1]);
-				int num6 = int.Parse(array2[1]);
+				int maxLvId = GoldEquipAttributeDatabaseDao.ConvertId(1, grade, awakenAttrs[k].Key, goldEquipAttributeDatabaseMeta.LvMax);
+				GoldEquipAttributeDatabaseMeta maxLvAttributeMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipAttributeDatabaseDB, maxLvId) as GoldEquipAttributeDatabaseMeta;
+				string[] attrParts = goldEquipAttributeDatabaseMeta.Attribute.Split(":");
+				string[] maxLvAttrParts = maxLvAttributeMeta.Attribute.Split(":");
+				PropCode propCode = (PropCode)int.Parse(attrParts[0]);
+				int attrValue = int.Parse(attrParts[1]);
+				int maxLvAttrValue = int.Parse(maxLvAttrParts[1]);
 				AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, (int)propCode) as AttributeDisplayMeta;
-				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, num5);
+				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, attrValue);
 				// Shows the current value as a whole percent of the value at LvMax, truncated: 30
 				// of 40 shows 75%.
-				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(num5 / (float)num6 * 100f)}%)[/color]");
+				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(attrValue / (float)maxLvAttrValue * 100f)}%)[/color]");
 			}
 			else if (k == count)
 			{
@@ -1625,17 +1619,17 @@ public class EquipTipCom
 		if (appr != 0)
 		{
 			FashionData fashionDataById = Singleton<WardrobeModel>.Instance.GetFashionDataById(appr);
-			bool flag = fashionDataById == null || !fashionDataById.isInWardrobe;
-			string text = (flag ? LanguageManager.Get("EquipTipCom_15") : LanguageManager.Get("EquipTipCom_16"));
-			string text2 = (flag ? "ShowChallengerAwaken" : "ShowChallengerWardrobe");
-			text = "<a href=" + text2 + "><img src='ui://Tips/com_tips_look' width='24' height='24'/>" + text + "</a>";
-			_infosSb.AppendLine(text);
+			bool notInWardrobe = fashionDataById == null || !fashionDataById.isInWardrobe;
+			string linkText = (notInWardrobe ? LanguageManager.Get("EquipTipCom_15") : LanguageManager.Get("EquipTipCom_16"));
+			string linkHref = (notInWardrobe ? "ShowChallengerAwaken" : "ShowChallengerWardrobe");
+			linkText = "<a href=" + linkHref + "><img src='ui://Tips/com_tips_look' width='24' height='24'/>" + linkText + "</a>";
+			_infosSb.AppendLine(linkText);
 		}
 	}
 
 	private void UpdateChallengerEquipAwakenPropInfos()
 	{
-		int num = _itemEquipMeta.NeedJob[0];
+		int needJob = _itemEquipMeta.NeedJob[0];
 		Dictionary<int, int> challengerEquipAwakenBasePropDict = _itemPropertyData.GetChallengerEquipAwakenBasePropDict();
 		if (challengerEquipAwakenBasePropDict.Count == 0)
 		{
@@ -1665,32 +1659,32 @@ public class EquipTipCom
 		SetPropSubGroup("EquipTipCom_AddAttrTitle2", "EquipTipCom_AttrValue2", _propSubGroup, null);
 		SetPropSingleGroup("EquipTipCom_AddAttrTitle2", "EquipTipCom_18", propList, challengerEquipAwakenBasePropDict, null);
 		_infosSb.AppendLine($"[color=#B99B5C]{LanguageManager.Get("EquipTipCom_AwakenWord")}[/color]");
-		List<KeyValuePair<int, int>> list = _itemPropertyData.GetChallengerEquipAwakenAttrData().ToList();
-		int count = list.Count;
-		int num2 = 0;
+		List<KeyValuePair<int, int>> awakenAttrs = _itemPropertyData.GetChallengerEquipAwakenAttrData().ToList();
+		int count = awakenAttrs.Count;
+		int unlockedSlots = 0;
 		for (int i = 1; i < challengerEquipGradeMeta.MaxStar; i++)
 		{
-			if (Singleton<ChallengerEquipModel>.Instance.GetUnlockAttributeStar(ChallengerEquipAwakenDao.ConvertId(num, i, equipWare)) > 0)
+			if (Singleton<ChallengerEquipModel>.Instance.GetUnlockAttributeStar(ChallengerEquipAwakenDao.ConvertId(needJob, i, equipWare)) > 0)
 			{
-				num2++;
+				unlockedSlots++;
 			}
 		}
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < unlockedSlots; j++)
 		{
 			if (j < count)
 			{
-				int id = ChallengerEquipAttrDbDao.ConvertId(1, list[j].Key, list[j].Value);
+				int id = ChallengerEquipAttrDbDao.ConvertId(1, awakenAttrs[j].Key, awakenAttrs[j].Value);
 				ChallengerEquipAttrDbMeta challengerEquipAttrDbMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta;
-				int id2 = ChallengerEquipAttrDbDao.ConvertId(1, list[j].Key, challengerEquipGradeMeta.LvMax);
-				ChallengerEquipAttrDbMeta challengerEquipAttrDbMeta2 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id2) as ChallengerEquipAttrDbMeta;
-				string[] array = challengerEquipAttrDbMeta.Attribute.Split(":");
-				string[] array2 = challengerEquipAttrDbMeta2.Attribute.Split(":");
-				PropCode propCode = (PropCode)int.Parse(array[0]);
-				int num3 = int.Parse(array[1]);
-				int num4 = int.Parse(array2[1]);
+				int maxLvId = ChallengerEquipAttrDbDao.ConvertId(1, awakenAttrs[j].Key, challengerEquipGradeMeta.LvMax);
+				ChallengerEquipAttrDbMeta maxLvAttrDbMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, maxLvId) as ChallengerEquipAttrDbMeta;
+				string[] attrParts = challengerEquipAttrDbMeta.Attribute.Split(":");
+				string[] maxLvAttrParts = maxLvAttrDbMeta.Attribute.Split(":");
+				PropCode propCode = (PropCode)int.Parse(attrParts[0]);
+				int attrValue = int.Parse(attrParts[1]);
+				int maxLvAttrValue = int.Parse(maxLvAttrParts[1]);
 				AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, (int)propCode) as AttributeDisplayMeta;
-				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, num3);
-				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(num3 / (float)num4 * 100f)}%)[/color]");
+				string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(propCode, attrValue);
+				_infosSb.AppendLine($"[color=#DE9A49]{attributeDisplayMeta.Display}:  {propValueById}[/color]  [color=#DE9A49]({(int)(attrValue / (float)maxLvAttrValue * 100f)}%)[/color]");
 			}
 			else if (j == count)
 			{
@@ -1715,9 +1709,9 @@ public class EquipTipCom
 		foreach (KeyValuePair<int, PerEntry> item in challengerEquipRefineOldAttrData)
 		{
 			int id = ChallengerEquipAttrDbDao.ConvertId(2, item.Value.Key, item.Value.Val);
-			string[] array = (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta).Attribute.Split(":");
-			int key = int.Parse(array[0]);
-			int value = int.Parse(array[1]);
+			string[] attrParts = (Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id) as ChallengerEquipAttrDbMeta).Attribute.Split(":");
+			int key = int.Parse(attrParts[0]);
+			int value = int.Parse(attrParts[1]);
 			AttributeDisplayMeta attributeDisplayMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, key) as AttributeDisplayMeta;
 			string display = attributeDisplayMeta.Display;
 			string propValueById = Singleton<ToolManager>.Instance.GetPropValueById(attributeDisplayMeta.Attribute, value);
@@ -1769,22 +1763,22 @@ public class EquipTipCom
 						_challengerLevelObj.Add(gTextField);
 					}
 				}
-				List<PerEntry> list = _itemPropertyData.GetChallengerEquipRefineOldAttrData().Values.ToList();
-				int num = 0;
-				// j indexes the refine entries and num indexes the plain icons. Plain icons appear
-				// only for values of 7 or more, so the num-th icon belongs to the num-th such
+				List<PerEntry> refineEntries = _itemPropertyData.GetChallengerEquipRefineOldAttrData().Values.ToList();
+				int iconIndex = 0;
+				// j indexes the refine entries and iconIndex indexes the plain icons. Plain icons appear
+				// only for values of 7 or more, so the iconIndex-th icon belongs to the iconIndex-th such
 				// entry, given the same dictionary order as when the text was built.
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < refineEntries.Count; j++)
 				{
-					if (list[j].Val >= 7)
+					if (refineEntries[j].Val >= 7)
 					{
-						_challengerLevel[num].visible = true;
-						_challengerLevel[num].position = allIconsFromRichText[num].position;
-						_challengerLevel[num].text = list[j].Val.ToString();
-						num++;
+						_challengerLevel[iconIndex].visible = true;
+						_challengerLevel[iconIndex].position = allIconsFromRichText[iconIndex].position;
+						_challengerLevel[iconIndex].text = refineEntries[j].Val.ToString();
+						iconIndex++;
 					}
 				}
-				for (int k = num; k < _challengerLevel.Count; k++)
+				for (int k = iconIndex; k < _challengerLevel.Count; k++)
 				{
 					_challengerLevel[k].visible = false;
 				}
