@@ -33,18 +33,18 @@ public class BagDecomposeView : UIPanelBase
 				// (grade 11 and 99) plus one row per grade from 1 to the highest grade. For
 				// example, a highest grade of 8 gives 10 rows.
 				_gradeListCount = 2;
-				int num = 0;
+				int maxGrade = 0;
 				List<IMeta> metaList = Singleton<DaoManager>.Instance.QueryAll(DBName.ItemEquipDB);
 				for (int i = 0; i < metaList.Count; i++)
 				{
 					ItemEquipMeta itemEquipMeta = metaList[i] as ItemEquipMeta;
 					// Grade 99 is left out of the maximum because it has its own fixed row.
-					if (num < itemEquipMeta.Grade && itemEquipMeta.Grade != 99)
+					if (maxGrade < itemEquipMeta.Grade && itemEquipMeta.Grade != 99)
 					{
-						num = itemEquipMeta.Grade;
+						maxGrade = itemEquipMeta.Grade;
 					}
 				}
-				_gradeListCount += num;
+				_gradeListCount += maxGrade;
 			}
 			return _gradeListCount;
 		}
@@ -104,18 +104,18 @@ public class BagDecomposeView : UIPanelBase
 			{
 				if (_uiMid.cboxQuality4.selected && itemMeta.Quality == 4)
 				{
-					int num = 1;
+					int grade = 1;
 					if (itemMeta.Kind == EnumItemKind.EQUIP || itemMeta.Kind == EnumItemKind.GOLD_EQUIP)
 					{
-						num = itemPropertyData.GetEquipMeta().Grade;
+						grade = itemPropertyData.GetEquipMeta().Grade;
 					}
 					else
 					{
 						// Items that are not equipment have no grade, so they match only the
 						// grade-11 row.
-						num = 11;
+						grade = 11;
 					}
-					if (itemMeta.AutoResolve && !_dictDecompose.ContainsKey(itemPropertyData.ObjId) && !itemPropertyData.GetHasDevelop() && prupleGradeList.Contains(num) && itemMeta.Quality == 4 && !itemPropertyData.GetEquipPowerHasUp())
+					if (itemMeta.AutoResolve && !_dictDecompose.ContainsKey(itemPropertyData.ObjId) && !itemPropertyData.GetHasDevelop() && prupleGradeList.Contains(grade) && itemMeta.Quality == 4 && !itemPropertyData.GetEquipPowerHasUp())
 					{
 						_dictDecompose.Add(itemPropertyData.ObjId, itemPropertyData.GetResolveItems());
 					}
@@ -159,17 +159,17 @@ public class BagDecomposeView : UIPanelBase
 	private void OnClickGradeBox(EventContext context)
 	{
 		GButton gButton = context.sender as GButton;
-		int item = (int)gButton.data;
+		int clickedGrade = (int)gButton.data;
 		if (gButton.selected)
 		{
-			if (!prupleGradeList.Contains(item))
+			if (!prupleGradeList.Contains(clickedGrade))
 			{
-				prupleGradeList.Add(item);
+				prupleGradeList.Add(clickedGrade);
 			}
 		}
-		else if (prupleGradeList.Contains(item))
+		else if (prupleGradeList.Contains(clickedGrade))
 		{
-			prupleGradeList.Remove(item);
+			prupleGradeList.Remove(clickedGrade);
 		}
 		// The quality-4 box mirrors whether any grade is chosen.
 		_uiMid.cboxQuality4.selected = prupleGradeList.Count > 0;
@@ -181,20 +181,20 @@ public class BagDecomposeView : UIPanelBase
 			{
 				if (_uiMid.cboxQuality4.selected)
 				{
-					int num = 1;
+					int grade = 1;
 					if (itemMeta.Kind == EnumItemKind.EQUIP || itemMeta.Kind == EnumItemKind.GOLD_EQUIP)
 					{
-						num = itemPropertyData.GetEquipMeta().Grade;
+						grade = itemPropertyData.GetEquipMeta().Grade;
 					}
 					else
 					{
-						num = 11;
+						grade = 11;
 					}
-					if (itemMeta.AutoResolve && !_dictDecompose.ContainsKey(itemPropertyData.ObjId) && !itemPropertyData.GetHasDevelop() && prupleGradeList.Contains(num) && itemMeta.Quality == 4 && !itemPropertyData.GetEquipPowerHasUp())
+					if (itemMeta.AutoResolve && !_dictDecompose.ContainsKey(itemPropertyData.ObjId) && !itemPropertyData.GetHasDevelop() && prupleGradeList.Contains(grade) && itemMeta.Quality == 4 && !itemPropertyData.GetEquipPowerHasUp())
 					{
 						_dictDecompose.Add(itemPropertyData.ObjId, itemPropertyData.GetResolveItems());
 					}
-					else if (!prupleGradeList.Contains(num) && _dictDecompose.ContainsKey(itemPropertyData.ObjId) && itemMeta.Quality == 4)
+					else if (!prupleGradeList.Contains(grade) && _dictDecompose.ContainsKey(itemPropertyData.ObjId) && itemMeta.Quality == 4)
 					{
 						_dictDecompose.Remove(itemPropertyData.ObjId);
 					}
@@ -213,8 +213,8 @@ public class BagDecomposeView : UIPanelBase
 	private void OnClickGradeHideBtn(EventContext context)
 	{
 		_uiMid.grade.visible = false;
-		bool flag = false;
-		bool flag2 = false;
+		bool needResend = false;
+		bool hasSavedQuality4 = false;
 		NetCmd.AutoRecyclingSettings autoRecyclingSettings = Singleton<ItemModule>.Instance.AutoRecyclingSettings;
 		if (autoRecyclingSettings.QualityList.Count > 0)
 		{
@@ -222,30 +222,30 @@ public class BagDecomposeView : UIPanelBase
 			{
 				if (autoRecyclingSettings.QualityList[i].Quality == 4)
 				{
-					flag2 = true;
+					hasSavedQuality4 = true;
 					// The settings are resent only when the chosen grades differ from the saved
 					// quality-4 grades, or when no quality-4 entry was saved. Comparing the counts
 					// catches saved grades that were removed here.
 					if (prupleGradeList.Count != autoRecyclingSettings.QualityList[i].GradeList.Count)
 					{
-						flag = true;
+						needResend = true;
 					}
 					for (int j = 0; j < prupleGradeList.Count; j++)
 					{
 						if (!autoRecyclingSettings.QualityList[i].GradeList.Contains(prupleGradeList[j]))
 						{
-							flag = true;
+							needResend = true;
 						}
 					}
 					break;
 				}
 			}
 		}
-		if (!flag2)
+		if (!hasSavedQuality4)
 		{
-			flag = true;
+			needResend = true;
 		}
-		if (flag)
+		if (needResend)
 		{
 			AutoResolve();
 		}
@@ -301,17 +301,17 @@ public class BagDecomposeView : UIPanelBase
 			return;
 		}
 		// One developed item in the batch is enough to require a confirmation before sending.
-		bool flag = false;
-		for (int num = 0; num < list.Count; num++)
+		bool hasDeveloped = false;
+		for (int i = 0; i < list.Count; i++)
 		{
-			ItemPropertyData itemPropertyDataInBagByObjId = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(list[num]);
+			ItemPropertyData itemPropertyDataInBagByObjId = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(list[i]);
 			if (itemPropertyDataInBagByObjId != null && itemPropertyDataInBagByObjId.GetHasDevelop())
 			{
-				flag = true;
+				hasDeveloped = true;
 				break;
 			}
 		}
-		if (flag)
+		if (hasDeveloped)
 		{
 			Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("Resolve_UI_1"), delegate
 			{
@@ -446,18 +446,18 @@ public class BagDecomposeView : UIPanelBase
 			_uiMid.cboxAuto.selected = false;
 			return;
 		}
-		bool flag = false;
+		bool anySelected = false;
 		foreach (KeyValuePair<int, GButton> item in _dictQualityBtn)
 		{
 			if (item.Value.selected)
 			{
-				flag = true;
+				anySelected = true;
 				break;
 			}
 		}
 		// Auto-recycle cannot be turned on with no quality selected. The box is reverted and a tip
 		// is shown.
-		if (!flag && _uiMid.cboxAuto.selected)
+		if (!anySelected && _uiMid.cboxAuto.selected)
 		{
 			_uiMid.cboxAuto.selected = false;
 			Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Resolve_UI_2"));
@@ -534,8 +534,8 @@ public class BagDecomposeView : UIPanelBase
 	private void OnClickItem(EventContext context)
 	{
 		GButton gButton = context.data as GButton;
-		int num = (int)gButton.data;
-		ItemPropertyData itemPropertyDataByIdx = GetItemPropertyDataByIdx(num);
+		int index = (int)gButton.data;
+		ItemPropertyData itemPropertyDataByIdx = GetItemPropertyDataByIdx(index);
 		if (itemPropertyDataByIdx != null)
 		{
 			if (gButton.selected)
@@ -547,7 +547,7 @@ public class BagDecomposeView : UIPanelBase
 					// from the dictionary.
 					if (itemPropertyDataByIdx.GetItemKind() == EnumItemKind.EQUIP && itemPropertyDataByIdx.GetItemMeta().Quality >= 5)
 					{
-						_uiMid.listItem.RemoveSelection(num);
+						_uiMid.listItem.RemoveSelection(index);
 						if (!_dictDecompose.ContainsKey(itemPropertyDataByIdx.ObjId))
 						{
 							_dictDecompose.Add(itemPropertyDataByIdx.ObjId, itemPropertyDataByIdx.GetResolveItems());
@@ -577,7 +577,7 @@ public class BagDecomposeView : UIPanelBase
 		else
 		{
 			// The clicked row has no item, so its selection is dropped.
-			_uiMid.listItem.RemoveSelection(num);
+			_uiMid.listItem.RemoveSelection(index);
 		}
 	}
 
