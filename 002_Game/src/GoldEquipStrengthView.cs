@@ -285,14 +285,14 @@ public class GoldEquipStrengthView : UISubViewBase
                 string[] propTypeArr = item.ResonanceType.Split('|');
                 for (int i = 0; i < propTypeArr.Length; i++)
                 {
-                    string[] array = propTypeArr[i].Split(':');
+                    string[] attrParts = propTypeArr[i].Split(':');
 
                     EquipStrengthView.ResonanceData data = new EquipStrengthView.ResonanceData();
                     data.resonceLevel = item.ResonanceLevel;
                     // The attribute id picks the display name and the value format.
-                    AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(array[0]), true) as AttributeDisplayMeta;
+                    AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(attrParts[0]), true) as AttributeDisplayMeta;
                     data.attrName = attrMeta.Display;
-                    data.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, int.Parse(array[1]));
+                    data.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, int.Parse(attrParts[1]));
                     data.levelSegment = 1;
 
                     dict[key].Add(data);
@@ -374,9 +374,9 @@ public class GoldEquipStrengthView : UISubViewBase
         var id = GoldEquipStrengthenDao.ConvertId((int)enumJob, _equipGrade, level, this.mEquipPos);
         GoldEquipStrengthenMeta goldEquipStrengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.GoldEquipStrengthenDB, id, true) as GoldEquipStrengthenMeta;
         // ExpendMat is "itemId:count".
-        string[] array = goldEquipStrengthenMeta.ExpendMat.Split(':');
-        int materialID = int.Parse(array[0]);
-        int itemUseNum = int.Parse(array[1]);
+        string[] matParts = goldEquipStrengthenMeta.ExpendMat.Split(':');
+        int materialID = int.Parse(matParts[0]);
+        int itemUseNum = int.Parse(matParts[1]);
         // Checks run in order: material, then coins, then the max level. The request is sent only
         // if all three pass.
         if (!Singleton<ItemModel>.Instance.CheckItemCount(materialID, itemUseNum, true))
@@ -428,10 +428,10 @@ public class GoldEquipStrengthView : UISubViewBase
             propData.propNow = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, item.Value);
             // The next-level dictionary must contain every attribute key of the current one, or
             // the indexer throws KeyNotFoundException.
-            int num = this.mEquipPropNext[item.Key];
-            propData.propNext = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, num);
-            propData.propAddNum = "(+" + (num - item.Value).ToString() + ")";
-            propData.isUp = (num - item.Value > 0);
+            int nextValue = this.mEquipPropNext[item.Key];
+            propData.propNext = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, nextValue);
+            propData.propAddNum = "(+" + (nextValue - item.Value).ToString() + ")";
+            propData.isUp = (nextValue - item.Value > 0);
             // Attributes mapped in mSubByTheMain are shown under the mapped main attribute's name,
             // with the raw current value.
             if (!this.mSubByTheMain.ContainsKey(item.Key))
@@ -495,10 +495,10 @@ public class GoldEquipStrengthView : UISubViewBase
         }
         mEquipStrengthBtn.enabled = mPropertyData != null;
         UpdataSuccess(goldEquipStrengthenMeta.MaxMatNum, goldEquipStrengthenMeta.SuccessRate);
-        string[] array = goldEquipStrengthenMeta.ExpendMat.Split(':');
-        int needMatID = int.Parse(array[0]);
+        string[] matParts = goldEquipStrengthenMeta.ExpendMat.Split(':');
+        int needMatID = int.Parse(matParts[0]);
         this.needMatId = needMatID;
-        int needMatItemNum = int.Parse(array[1]);
+        int needMatItemNum = int.Parse(matParts[1]);
         mNeedItemIcon.icon = Singleton<ItemModel>.Instance.GetItemImageById(needMatID);
         needComItem.SetData(needMatID, -1, false, true);
         // Shown as owned/required.

@@ -1351,9 +1351,9 @@ public class ItemPropertyData : PropertyData
             int propVal = int.Parse(attribute[1]);
             // Repeated property codes are summed here. The gold version uses Add and needs
             // distinct codes.
-            if (allPropDic.TryGetValue(propkey ,out int num) )
+            if (allPropDic.TryGetValue(propkey ,out int curVal) )
             {
-                allPropDic[propkey] = num + propVal;
+                allPropDic[propkey] = curVal + propVal;
             }
             else
             {
@@ -1418,9 +1418,9 @@ public class ItemPropertyData : PropertyData
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
             int propVal = int.Parse(attribute[1]);
-            if (allPropDic.TryGetValue(propkey ,out int num) )
+            if (allPropDic.TryGetValue(propkey ,out int curVal) )
             {
-                allPropDic[propkey] = num + propVal;
+                allPropDic[propkey] = curVal + propVal;
             }
             else
             {

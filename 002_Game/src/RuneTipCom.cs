@@ -242,12 +242,12 @@ public class RuneTipCom
 
     void OnClickToStorage(EventContext context)
     {
-        int num = _itemData.GetItemCount();
+        int itemCount = _itemData.GetItemCount();
         // For a stack, the player picks an amount capped at the stack size. A single item is sent
         // without a count.
-        if (num > 1)
+        if (itemCount > 1)
         {
-            Singleton<ToolManager>.Instance.ShowNumSelectByMaxNum(num, delegate(int curNum)
+            Singleton<ToolManager>.Instance.ShowNumSelectByMaxNum(itemCount, delegate(int curNum)
             {
                 Singleton<WarehouseModule>.Instance.SendItemBagToWarehouse(_itemData.ObjId, curNum);
                 _parent.Hide();
@@ -262,10 +262,10 @@ public class RuneTipCom
 
     void OnClickToBag(EventContext context)
     {
-        int num = _itemData.GetItemCount();
-        if (num > 1)
+        int itemCount = _itemData.GetItemCount();
+        if (itemCount > 1)
         {
-            Singleton<ToolManager>.Instance.ShowNumSelectByMaxNum(num, delegate(int curNum)
+            Singleton<ToolManager>.Instance.ShowNumSelectByMaxNum(itemCount, delegate(int curNum)
             {
                 Singleton<WarehouseModule>.Instance.SendItemWarehouseToBag(_itemData.ObjId, curNum);
                 _parent.Hide();
@@ -281,15 +281,15 @@ public class RuneTipCom
     void OnClickToStorageAll(EventContext context)
     {
         // The "All" variants send the whole stack without asking.
-        int num = _itemData.GetItemCount();
-        Singleton<WarehouseModule>.Instance.SendItemBagToWarehouse(_itemData.ObjId, num);
+        int itemCount = _itemData.GetItemCount();
+        Singleton<WarehouseModule>.Instance.SendItemBagToWarehouse(_itemData.ObjId, itemCount);
         _parent.Hide();
     }
 
     void OnClickToBagAll(EventContext context)
     {
-        int num = _itemData.GetItemCount();
-        Singleton<WarehouseModule>.Instance.SendItemWarehouseToBag(_itemData.ObjId, num);
+        int itemCount = _itemData.GetItemCount();
+        Singleton<WarehouseModule>.Instance.SendItemWarehouseToBag(_itemData.ObjId, itemCount);
         _parent.Hide();
     }
 
