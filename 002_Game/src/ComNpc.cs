@@ -261,14 +261,14 @@ public class ComNpc : ComChar
             {
                 // The left weapon shows only for Dragon with DragonSword or Valkyrie with Crossbow
                 // in the Weapon slot. That slot's weapon type must already be set when this runs.
-                bool flag = false;
+                bool showLeftWeapon = false;
                 EnumJob job = GetJob();
                 if (job == EnumJob.Dragon)
                 {
                     if (_dictApprInfos.ContainsKey(EnumApprType.Weapon)
                         && _dictApprInfos[EnumApprType.Weapon].weaponType == EnumWeaponType.DragonSword)
                     {
-                        flag = true;
+                        showLeftWeapon = true;
                     }
                 }
                 else if (job == EnumJob.Valkyrie)
@@ -276,11 +276,11 @@ public class ComNpc : ComChar
                     if (_dictApprInfos.ContainsKey(EnumApprType.Weapon)
                         && _dictApprInfos[EnumApprType.Weapon].weaponType == EnumWeaponType.Crossbow)
                     {
-                        flag = true;
+                        showLeftWeapon = true;
                     }
 
                 }
-                if (flag == false)
+                if (showLeftWeapon == false)
                 {
                     info.UnLoad();
                 }

@@ -293,19 +293,19 @@ public class ReliveView : UIPanelBase
 	{
 		if (Singleton<MapModel>.Instance.IsChallengerMap()) return;
 		var reliveMode = Singleton<MapModel>.Instance.ReliveMode();
-		var flag = Singleton<AutoAttackModel>.Instance.GetReviveType;
+		var reviveType = Singleton<AutoAttackModel>.Instance.GetReviveType;
 		var count = (Singleton<DaoManager>.Instance.GetDao(DBName.MapReliveDB) as MapReliveDao).GetMapReliveCount(Singleton<MapModel>.Instance.mapCode);
 		var hasMapRelive = count > 0;
 		var hasLocalRelive = reliveMode == 1;
-		if (flag == AutoAttackReviveType.Back)
+		if (reviveType == AutoAttackReviveType.Back)
 		{
 			Singleton<CharModule>.Instance.SendRelive(5);
 		}
-		else if (flag == AutoAttackReviveType.Safe && hasMapRelive)
+		else if (reviveType == AutoAttackReviveType.Safe && hasMapRelive)
 		{
 			Singleton<CharModule>.Instance.SendRelive(6);
 		}
-		else if (flag == AutoAttackReviveType.Revive && hasLocalRelive)
+		else if (reviveType == AutoAttackReviveType.Revive && hasLocalRelive)
 		{
 			if (!Singleton<ItemModel>.Instance.CheckItemCount((int) EnumItemMgr.DIAMOND, 1, false)) return;
 			Singleton<CharModule>.Instance.SendRelive(3);

@@ -220,9 +220,9 @@ public class RidingTrainingView : UIPanelBase
             }
 
             RidingAttrChange data;
-            bool flag = dic.TryGetValue(attrId, out data);
+            bool exists = dic.TryGetValue(attrId, out data);
             // A repeated id in the current list adds its value to the existing entry.
-            if (flag)
+            if (exists)
             {
                 data.CurValue += attrValue;
                 data.NextValue += nextAttrValue;
@@ -252,8 +252,8 @@ public class RidingTrainingView : UIPanelBase
 
             int curAttrValue = 0;
             RidingAttrChange data;
-            bool flag = dic.TryGetValue(attrId, out data);
-            if (flag == false)
+            bool exists = dic.TryGetValue(attrId, out data);
+            if (exists == false)
             {
                 data = new RidingAttrChange();
                 data.AttrID = attrId;
