@@ -125,13 +125,13 @@ public class ComHero : ComPlayer
             return false;
         }
 
-        float num;
-        float num2;
-        float num3;
-        Singleton<HeroModel>.Instance.GetFlyBattleTime(out num, out num2, out num3);
+        float lastTime;
+        float maxTime;
+        float flyPercent;
+        Singleton<HeroModel>.Instance.GetFlyBattleTime(out lastTime, out maxTime, out flyPercent);
         // A fly battle time strictly between 0 and 0.5 blocks movement. A time of 0 does not block
         // it.
-        if (num > 0f && num < 0.5f)
+        if (lastTime > 0f && lastTime < 0.5f)
         {
             return false;
         }

@@ -65,14 +65,14 @@ public class ComMapTrajectoryLanding : ComBase
             Entity heroAgent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
             if (heroAgent != null)
             {
-                float num = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
+                float distSq = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
                 ComHeadBar comHeadBar = _agent.GetComponent<ComHeadBar>(true, null);
                 // Players are counted only within 30 units (squared 900). Beyond 32 units (squared
                 // 1024) everything is hidden. Between those distances the last state is kept.
-                if (num < 900f)
+                if (distSq < 900f)
                 {
                     _isInRange = true;
-                    int num2 = 0;
+                    int nearbyCount = 0;
                     List<Entity> allPlayers = MonoSingleton<CharManager>.Instance.GetAllPlayers();
                     for (int i = 0; i < allPlayers.Count; i++)
                     {
@@ -88,18 +88,18 @@ public class ComMapTrajectoryLanding : ComBase
                                 {
                                     if (Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), entity.GetPos(), true) < 9f)
                                     {
-                                        num2++;
+                                        nearbyCount++;
                                     }
                                 }
                             }
                         }
                     }
-                    if (num2 > 0)
+                    if (nearbyCount > 0)
                     {
                         this._go.SetVisible(true);
                         // The count goes into the name text, and OnNameUpdate makes the head bar
                         // read it through GetName.
-                        name = LanguageManager.GetFormat("WingText_59", num2, null, null, null, null);
+                        name = LanguageManager.GetFormat("WingText_59", nearbyCount, null, null, null, null);
                         comHeadBar.OnNameUpdate();
                         comHeadBar.SetHide(false, "landing");
                     }
@@ -109,7 +109,7 @@ public class ComMapTrajectoryLanding : ComBase
                         comHeadBar.SetHide(true, "landing");
                     }
                 }
-                else if (num > 1024f)
+                else if (distSq > 1024f)
                 {
                     _isInRange = false;
                     this._go.SetVisible(false);

@@ -175,7 +175,7 @@ public class SeasonPrivilegeBuffView : UIPanelBase
     float GetBuffRemainTime()
     {
         Entity entity = MonoSingleton<CharManager>.Instance.GetHeroAgent();
-        float num = 0f;
+        float remainMinutes = 0f;
         if (entity != null)
         {
             ComBuff comBuff = entity.GetComponent<ComBuff>();
@@ -191,12 +191,12 @@ public class SeasonPrivilegeBuffView : UIPanelBase
                 {
                     // Remaining minutes are clamped at 0. The first matching buff decides the
                     // result.
-                    num = Mathf.Max(num, (float)(list[i].GetEndTime() - Singleton<TimeManager>.Instance.ServerTimeSecDouble) / 60.0f);
-                    return num;
+                    remainMinutes = Mathf.Max(remainMinutes, (float)(list[i].GetEndTime() - Singleton<TimeManager>.Instance.ServerTimeSecDouble) / 60.0f);
+                    return remainMinutes;
                 }
             }
         }
-        return num;
+        return remainMinutes;
     }
 
     void UpdateText(object obj = null)
