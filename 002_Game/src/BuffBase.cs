@@ -100,8 +100,8 @@ public class BuffBase
             foreach (var kv in slotDic)
             {
                 var propCode = kv.Key;
-                var num = kv.Value;
-                sb.Append(Singleton<ToolManager>.Instance.GetPropNameById(propCode)).Append("+").Append(Singleton<ToolManager>.Instance.GetPropValueById((PropCode)propCode, num)).Append(",");
+                var propValue = kv.Value;
+                sb.Append(Singleton<ToolManager>.Instance.GetPropNameById(propCode)).Append("+").Append(Singleton<ToolManager>.Instance.GetPropValueById((PropCode)propCode, propValue)).Append(",");
             }
             if (sb.Length > 0) {
                 // This drops the trailing comma. An empty slotDic leaves "", so {0} becomes empty

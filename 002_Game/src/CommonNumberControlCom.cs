@@ -251,12 +251,12 @@ public class CommonNumberControlCom
             // Empty text becomes 0, which then clamps up to _minNum.
             _inputNum.text = "0";
         }
-        int num;
+        int inputValue;
         // Non-numeric text, or digits beyond int range, fail to parse and restore the current
         // value.
-        if (int.TryParse(_inputNum.text, out num))
+        if (int.TryParse(_inputNum.text, out inputValue))
         {
-            SetValue(num);
+            SetValue(inputValue);
         }
         else
         {

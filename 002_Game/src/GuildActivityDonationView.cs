@@ -67,13 +67,13 @@ public class GuildActivityDonationView : UIPanelBase
         });
 
         //计算捐赠次数
-        long num = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildDonateNum);
+        long donateNum = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildDonateNum);
         // The double group is shown only while the donation count is zero.
-        _uiMid.groupDouble.visible = num == 0;
+        _uiMid.groupDouble.visible = donateNum == 0;
 
         // Progress is donations times cost per donation. For example, 2 donations at 50 each shows
         // "100/NumOfTimes".
-        _uiMid.labPro.text = string.Format("{0}/{1}", num * consumes[1], data.NumOfTimes);
+        _uiMid.labPro.text = string.Format("{0}/{1}", donateNum * consumes[1], data.NumOfTimes);
 
         _labGet1.text = data.PreReward[0].itemCount.ToString();
         _labGet2.text = data.GroupReward[0].itemCount.ToString();

@@ -83,8 +83,8 @@ public class RankingRewardView : UIPanelBase
         foreach (string strItem in items)
         {
             int id = System.Convert.ToInt32(strItem.Split(":")[0]);
-            int num = System.Convert.ToInt32(strItem.Split(":")[1]);
-            (giftsList.GetChildAt(i).asCom as CommonItemCom).SetData(id, num);
+            int count = System.Convert.ToInt32(strItem.Split(":")[1]);
+            (giftsList.GetChildAt(i).asCom as CommonItemCom).SetData(id, count);
             i++;
         }
     }
