@@ -59,16 +59,14 @@ public class LevelBuyView : UIPanelBase
         // ListPass rows wrap the item under a child named "item", while ListReward rows are the
         // item itself.
         var com = item.asCom.GetChild("item") as CommonItemCom;
-        var item1 = proPassRewardList[index];
-        com.SetData(item1);
+        com.SetData(proPassRewardList[index]);
         com.AddClickShowTip();
     }
 
     private void OnListRewardRender(int index, GObject item)
     {
         var com = item as CommonItemCom;
-        var item1 = canGetRewardList[index];
-        com.SetData(item1);
+        com.SetData(canGetRewardList[index]);
         com.AddClickShowTip();
     }
 

@@ -296,12 +296,12 @@ public class GeneralRankListInfo
     }
     public GeneralRankListInfo(GeneralRankList proto)
     {
-        List<RankDataInfo> item = new List<RankDataInfo>();
-        foreach (var item1 in proto.Items)
+        List<RankDataInfo> rankItems = new List<RankDataInfo>();
+        foreach (var protoItem in proto.Items)
         {
-            item.Add(new RankDataInfo(item1));
+            rankItems.Add(new RankDataInfo(protoItem));
         }
-        items = item;
+        items = rankItems;
         rank_id = proto.RankId;
         version = proto.Version;
         pg_beg = proto.PgBeg;
