@@ -149,10 +149,10 @@ public class ChallengerModule : Singleton<ChallengerModule>
 
     }
 
-    public void SendChallengerFortressSelectObserve(UInt32 num)
+    public void SendChallengerFortressSelectObserve(UInt32 teamPos)
     {
         var message = new ChallengerFortressSelectObserve();
-        message.TeamPos = num;
+        message.TeamPos = teamPos;
         HallConnector.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGER_FORTRESS_SELECT_OBSERVE, message);
     }
 

@@ -404,16 +404,16 @@ public class LibraActModel : Singleton<LibraActModel>
             if(listMeta[i] is CyclicActivitiesMeta mata)
             {
                 int startTime = 0;
-                int endTime2 = 0;
+                int metaEndTime = 0;
                 string timeCondi = mata.OpenTimevalue;
                 if (!FestivalActivityModel.Instance.CheckIfServerTimeIsReached(timeCondi))
                 {
                     continue;
                 }
-                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)mata.timetype, mata.timevalue, ref startTime, ref endTime2);
-                if(endTime2 > endTime)
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)mata.timetype, mata.timevalue, ref startTime, ref metaEndTime);
+                if(metaEndTime > endTime)
                 {
-                    endTime = endTime2;
+                    endTime = metaEndTime;
                 }
             }
         }

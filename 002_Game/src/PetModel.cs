@@ -515,16 +515,16 @@ public class PetModel : Singleton<PetModel> {
     public bool GetFormationHavePetIdx(int idx, int pos, int obj) {
         PetPropertyData pet = GetFormation();
         if (pet != null) {
-            PetMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.PetDB, idx) as PetMeta;
-            PetMeta meta2 = pet.GetMeta();
+            PetMeta checkMeta = Singleton<DaoManager>.Instance.Query(DBName.PetDB, idx) as PetMeta;
+            PetMeta petMeta = pet.GetMeta();
             // If either pet has no mutex group, the config id must match; otherwise the groups
             // must match. Position 1, or the same object, never counts as a clash.
-            if (meta1.MutexPetID == 0 || meta2.MutexPetID == 0) {
-                if (meta2.PetIdx == idx) {
+            if (checkMeta.MutexPetID == 0 || petMeta.MutexPetID == 0) {
+                if (petMeta.PetIdx == idx) {
                     return pet.ObjId != obj && pos != 1;
                 }
             } else {
-                if (meta1.MutexPetID == meta2.MutexPetID) {
+                if (checkMeta.MutexPetID == petMeta.MutexPetID) {
                     return pet.ObjId != obj && pos != 1;
                 }
             }
@@ -541,12 +541,12 @@ public class PetModel : Singleton<PetModel> {
     /// <param name="obj">宠物Id</param>
     /// <returns></returns>
     public bool GetAssistHavePetIdx(int idx, int pos, int obj) {
-        PetMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.PetDB, idx) as PetMeta;
+        PetMeta checkMeta = Singleton<DaoManager>.Instance.Query(DBName.PetDB, idx) as PetMeta;
         foreach (PetPropertyData pet in GetAssistFormationPets().Values) {
-            PetMeta meta2 = pet.GetMeta();
+            PetMeta petMeta = pet.GetMeta();
             // For positions other than 1, a matching pet in a different assist position clashes.
             // For position 1, any other matching object clashes.
-            if (meta2.MutexPetID == 0 || meta1.MutexPetID == 0) {
+            if (petMeta.MutexPetID == 0 || checkMeta.MutexPetID == 0) {
                 if (pet.GetPetCfgId() == idx && pet.GetAssistFormationPos() != pos && pos != 1) {
                     return true;
                 }
@@ -555,7 +555,7 @@ public class PetModel : Singleton<PetModel> {
                     return true;
                 }
             } else {
-                if (meta1.MutexPetID == meta2.MutexPetID) {
+                if (checkMeta.MutexPetID == petMeta.MutexPetID) {
                     if (pet.GetAssistFormationPos() != pos && pos != 1) {
                         return true;
                     }

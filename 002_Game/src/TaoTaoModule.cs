@@ -73,10 +73,10 @@ public class TaoTaoModule : Singleton<TaoTaoModule>
             return false;
         }
         //遍历
-        string[] array = ("" + free.ToString()).Split(';');
-        for (int i = 0; i < array.Length; i++)
+        string[] entries = ("" + free.ToString()).Split(';');
+        for (int i = 0; i < entries.Length; i++)
         {
-            string str = array[i];
+            string str = entries[i];
             if (!string.IsNullOrWhiteSpace(str))
             {
                 string[] arr = str.Split(':');

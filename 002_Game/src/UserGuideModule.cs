@@ -594,14 +594,14 @@ public class UserGuideModule : Singleton<UserGuideModule>
 			InitData();
 		}
 
-		if (!_guideDatas.TryGetValue(triggerType, out Dictionary<string, List<int>> keyValuePairs))
+		if (!_guideDatas.TryGetValue(triggerType, out Dictionary<string, List<int>> triggerGuides))
 		{
 			return;
 		}
 
 		//完全匹配
 
-		if (keyValuePairs.ContainsKey(parm))
+		if (triggerGuides.ContainsKey(parm))
 		{
 			StartGuide(triggerType, parm);
 			return;
@@ -617,16 +617,16 @@ public class UserGuideModule : Singleton<UserGuideModule>
 				DebugLog($"指引配置错误：无法转为int，TriggerParm：{parm}  ", LogType.Error);
 			}
 
-			foreach (var keyValuePair in keyValuePairs)
+			foreach (var triggerGuide in triggerGuides)
 			{
-				if (!int.TryParse(keyValuePair.Key, out int pLvCfg))
+				if (!int.TryParse(triggerGuide.Key, out int pLvCfg))
 				{
-					DebugLog($"指引配置错误：无法转为int，TriggerParm：{keyValuePair.Key}  ", LogType.Error);
+					DebugLog($"指引配置错误：无法转为int，TriggerParm：{triggerGuide.Key}  ", LogType.Error);
 				}
 
 				if (pLv >= pLvCfg)
 				{
-					StartGuide(triggerType, keyValuePair.Key);
+					StartGuide(triggerType, triggerGuide.Key);
 				}
 			}
 
