@@ -503,9 +503,9 @@ public class BagDecomposeView : UIPanelBase
 		{
 			// This is reached only when the auto box is unchecked with privilege. It switches
 			// auto-recycle off and sends no qualities.
-			NetCmd.AutoRecyclingSettings autoRecyclingSettings2 = new NetCmd.AutoRecyclingSettings();
-			autoRecyclingSettings2.IsOpen = 0;
-			Singleton<ItemModule>.Instance.SendAutoResolve(autoRecyclingSettings2);
+			NetCmd.AutoRecyclingSettings autoRecyclingSettings = new NetCmd.AutoRecyclingSettings();
+			autoRecyclingSettings.IsOpen = 0;
+			Singleton<ItemModule>.Instance.SendAutoResolve(autoRecyclingSettings);
 		}
 	}
 

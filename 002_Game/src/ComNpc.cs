@@ -238,17 +238,17 @@ public class ComNpc : ComChar
                 //这里只有龙鸣后面需要挎剑
                 if (job == EnumJob.Dragon)
                 {
-                    string path2 = string.Empty;
+                    string path = string.Empty;
                     EnumSex sex = charPropData.GetSex();
                     if (sex == EnumSex.Boy)
                     {
-                        path2 = string.Format("Prefab/WeaponEx/{0}Back.prefab", job);
+                        path = string.Format("Prefab/WeaponEx/{0}Back.prefab", job);
                     }
                     else if (sex == EnumSex.Girl)
                     {
-                        path2 = string.Format("Prefab/WeaponEx/{0}Back_W.prefab", job);
+                        path = string.Format("Prefab/WeaponEx/{0}Back_W.prefab", job);
                     }
-                    info.Load(path2, EnumWeaponType.None);
+                    info.Load(path, EnumWeaponType.None);
                 }
                 else
                 {

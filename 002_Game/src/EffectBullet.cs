@@ -124,10 +124,10 @@ public class EffectBullet : EffectBase
                 dot = 8;
                 // A hidden caster's bullet starts 10000 units above the bone, not at its visible
                 // spot.
-                var v3 = _tfRoot.position;
+                var rootPos = _tfRoot.position;
                 var add = new Vector3(0, 10000, 0);
-                v3 += add;
-                _tfRoot.position = v3;
+                rootPos += add;
+                _tfRoot.position = rootPos;
             }
 
             _tfRoot.rotation = _agentFrom.GetRotation();

@@ -1010,8 +1010,8 @@ public class ItemPropertyData : PropertyData
                 {
                     // Key is starId * 100 + current star. For example, starId 12 at star 3 gives
                     // 1203, which assumes the star stays below 100.
-                    var lDy2 = GetEquipMeta().EquipAscendingStarId*100 +GetEquipStar();
-                    EquipAscendingStarMeta equipAscendingStarMeta  = DaoManager.Instance.Query(DBName.EquipAscendingStarDB, lDy2) as EquipAscendingStarMeta;
+                    var starKey = GetEquipMeta().EquipAscendingStarId*100 +GetEquipStar();
+                    EquipAscendingStarMeta equipAscendingStarMeta  = DaoManager.Instance.Query(DBName.EquipAscendingStarDB, starKey) as EquipAscendingStarMeta;
                     if (equipAscendingStarMeta.AddDisassemble.Count > 0)
                     {
                         resolveList.AddRange(equipAscendingStarMeta.AddDisassemble);
@@ -1221,12 +1221,12 @@ public class ItemPropertyData : PropertyData
 
         if (refineA.NewRefine != null)
         {
-            List<PerEntry> goldEquipAttrData1 = new List<PerEntry>();
+            List<PerEntry> goldEquipAttrData = new List<PerEntry>();
             for (int j = 0; j < refineA.NewRefine.Attrs.Count; j++)
             {
-                goldEquipAttrData1.Add(refineA.NewRefine.Attrs[j]);
+                goldEquipAttrData.Add(refineA.NewRefine.Attrs[j]);
             }
-            goldEquipRefineData.Add(1,goldEquipAttrData1);
+            goldEquipRefineData.Add(1,goldEquipAttrData);
         }
         return goldEquipRefineData;
     }
