@@ -375,10 +375,10 @@ public class PetModel : Singleton<PetModel> {
         // Constant.PetColot holds the number of steps in each quality. Steps are subtracted tier
         // by tier, and a step that exactly fills a tier stays in that tier. With {3,4}: step 3
         // gives 0, step 5 gives 1, step 0 gives 0, and anything past 7 gives the last index.
-        for (int country = 0; country < Constant.PetColot.Count; country++) {
-            step -= Constant.PetColot[country];
+        for (int quality = 0; quality < Constant.PetColot.Count; quality++) {
+            step -= Constant.PetColot[quality];
             if (step <= 0) {
-                return country;
+                return quality;
             }
         }
 
@@ -391,20 +391,20 @@ public class PetModel : Singleton<PetModel> {
     /// </summary>
     public string GetPetQuaStarText(int step) {
         int[] petQuaStar = GetPetQuaStar(step);
-        int a = petQuaStar[0];
-        int b = petQuaStar[1];
+        int quality = petQuaStar[0];
+        int stepsLeft = petQuaStar[1];
         int total = Constant.PetColot[petQuaStar[0]];
-        int[] c = new int[total];
+        int[] digits = new int[total];
         for (int i = 0; i < total; i++) {
-            if (b > 0) {
-                b--;
-                c[i] = a + 1;
+            if (stepsLeft > 0) {
+                stepsLeft--;
+                digits[i] = quality + 1;
             } else {
-                c[i] = 0;
+                digits[i] = 0;
             }
         }
 
-        return string.Join("", c);
+        return string.Join("", digits);
     }
 
     /// <summary>
@@ -412,10 +412,10 @@ public class PetModel : Singleton<PetModel> {
     /// remainder 2, so the result is [1,2].
     /// </summary>
     public int[] GetPetQuaStar(int step) {
-        int a = GetQuaStarByStep(step);
-        int b = GetPetCostStep(a);
-        int c = step - b;
-        return new[] { a, c };
+        int quality = GetQuaStarByStep(step);
+        int costStep = GetPetCostStep(quality);
+        int remainder = step - costStep;
+        return new[] { quality, remainder };
     }
 
     public PetStepUpMeta GetPetStepUpMeta(PetMeta petMeta, int step) {
