@@ -1474,10 +1474,10 @@ public class ItemPropertyData : PropertyData
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
             int nowPropVal = int.Parse(attribute[1]);
-            string[] attribute2 = maxData.Attribute.Split(":");
+            string[] maxAttribute = maxData.Attribute.Split(":");
             // Only the value part of the max attribute is used; its code is assumed to match the
             // current one.
-            int maxPropVal = int.Parse(attribute2[1]);
+            int maxPropVal = int.Parse(maxAttribute[1]);
             
             // The attribute display row gives the name, the formatted value and the sort order.
             AttributeDisplayMeta display = DaoManager.Instance.Query(DBName.AttributeDisplayDB, propkey) as AttributeDisplayMeta;
@@ -1524,8 +1524,8 @@ public class ItemPropertyData : PropertyData
             string[] attribute = data.Attribute.Split(":");
             int propkey = int.Parse(attribute[0]);
             int nowPropVal = int.Parse(attribute[1]);
-            string[] attribute2 = maxData.Attribute.Split(":");
-            int maxPropVal = int.Parse(attribute2[1]);
+            string[] maxAttribute = maxData.Attribute.Split(":");
+            int maxPropVal = int.Parse(maxAttribute[1]);
             
             AttributeDisplayMeta display = DaoManager.Instance.Query(DBName.AttributeDisplayDB, propkey) as AttributeDisplayMeta;
 

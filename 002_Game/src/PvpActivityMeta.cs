@@ -40,10 +40,10 @@ public class PvpActivityMeta : IMeta
                     // Entries are 'id,items|id,items'; with id 102, '101,1001:5|102,1001:8' yields
                     // the items from '1001:8'. The first match wins.
                     string[] jsonArr = json.Split("|");
-                    foreach (var json2 in jsonArr) {
-                        string[] jsonArr2 = json2.Split(",");
-                        if (int.Parse(jsonArr2[0]) == id) {
-                            Reward.Add(key, Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(jsonArr2[1], ";", ":", true));
+                    foreach (var entry in jsonArr) {
+                        string[] entryParts = entry.Split(",");
+                        if (int.Parse(entryParts[0]) == id) {
+                            Reward.Add(key, Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(entryParts[1], ";", ":", true));
                             break;
                         }
                     }
