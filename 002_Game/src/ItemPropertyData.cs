@@ -877,17 +877,17 @@ public class ItemPropertyData : PropertyData
             return false;
         }
         //可以穿戴的职业
-        var p = GetEquipMeta();
-        var hj = (int)Singleton<HeroModel>.Instance.GetJob();
-        if (!p.NeedJob.Contains(hj))
+        var equipMeta = GetEquipMeta();
+        var heroJob = (int)Singleton<HeroModel>.Instance.GetJob();
+        if (!equipMeta.NeedJob.Contains(heroJob))
         {
             return false;
         }
         //永久属性
-        foreach (var item in p.NeedAttrPoints)
+        foreach (var item in equipMeta.NeedAttrPoints)
         {
-            var c =(PropCode) item.Key;
-            var val = Singleton<HeroModel>.Instance.GetIntProp(c);
+            var propCode =(PropCode) item.Key;
+            var val = Singleton<HeroModel>.Instance.GetIntProp(propCode);
             if (val < item.Value)
             {
                 return false;

@@ -219,9 +219,9 @@ public class MarketView : UIPanelBase
 
     private void OnHelpDesRender(int index, FairyGUI.GObject item)
     {
-        var  g = item.asCom.GetChildAt(index) ;
+        var  child = item.asCom.GetChildAt(index) ;
         var friendPointDestext = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "FriendPoint_Tip") as GlobalTextMeta;
-        g.text = friendPointDestext.TalkShow;
+        child.text = friendPointDestext.TalkShow;
     }
     
     private void OnTabItemRender(int index, FairyGUI.GObject item)

@@ -245,11 +245,11 @@ public class ReliveView : UIPanelBase
 			}
 			return;
 		}
-		int t = Singleton<DungeonModel>.Instance.curAllDeadTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
-		if (t > 0)
+		int leftSec = Singleton<DungeonModel>.Instance.curAllDeadTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+		if (leftSec > 0)
 		{
 			_uiMid.cdTime.visible = true;
-			_uiMid.cdTime.text = LanguageManager.GetFormat("Relive_01", t);
+			_uiMid.cdTime.text = LanguageManager.GetFormat("Relive_01", leftSec);
 		}
 		else
 		{
