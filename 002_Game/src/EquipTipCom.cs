@@ -504,9 +504,9 @@ public class EquipTipCom
 		}
 		else if (_itemMeta.Kind == EnumItemKind.DaLei_WingEquip)
 		{
-			int equipScore = Singleton<WingModel>.Instance.GetWingEquipData((int)_itemPropertyData.GetEquipMeta().EquipPos)?.GetEquipScore() ?? 0;
+			int wornScore = Singleton<WingModel>.Instance.GetWingEquipData((int)_itemPropertyData.GetEquipMeta().EquipPos)?.GetEquipScore() ?? 0;
 			// A wing piece that does not score above the worn one is not equipped.
-			if (_itemPropertyData.GetEquipScore() <= equipScore)
+			if (_itemPropertyData.GetEquipScore() <= wornScore)
 			{
 				Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("WingText_47"));
 				return;
@@ -518,11 +518,11 @@ public class EquipTipCom
 		{
 			double wornScore = _compareData.GetEquipScore();
 			int posIndex = (int)_itemPropertyData.GetEquipMeta().EquipPos;
-			int equipScore2 = _itemPropertyData.GetEquipScore();
+			int equipScore = _itemPropertyData.GetEquipScore();
 			// When this piece's best score beats the worn one but its current score does not, it
 			// is equipped only if it is of higher quality. Equal quality asks for confirmation
 			// first, and lower quality sends nothing.
-			if (_itemPropertyData.GetEquipMaxScore() > wornScore && equipScore2 < wornScore)
+			if (_itemPropertyData.GetEquipMaxScore() > wornScore && equipScore < wornScore)
 			{
 				if (_compareData.GetItemMeta().Quality == _itemPropertyData.GetItemMeta().Quality)
 				{
@@ -653,10 +653,10 @@ public class EquipTipCom
 			}
 			else
 			{
-				int equipScore2 = _compareData.GetEquipScore();
-				_currentUp.visible = equipScore > equipScore2;
-				int equipMaxScore2 = _compareData.GetEquipMaxScore();
-				_maxUp.visible = equipMaxScore > equipMaxScore2 && _itemMeta.Quality >= 4;
+				int wornScore = _compareData.GetEquipScore();
+				_currentUp.visible = equipScore > wornScore;
+				int wornMaxScore = _compareData.GetEquipMaxScore();
+				_maxUp.visible = equipMaxScore > wornMaxScore && _itemMeta.Quality >= 4;
 			}
 		}
 		else
