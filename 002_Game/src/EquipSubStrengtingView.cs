@@ -71,7 +71,7 @@ public class EquipSubStrengtingView : UISubViewBase
         mCostImg = costvalue.GetChild("n54").asImage;
         mCostImg.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(3);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin);
         });
 
         var needItem = costvalue.GetChild("needitem").asButton;
@@ -135,10 +135,10 @@ public class EquipSubStrengtingView : UISubViewBase
             int maxNum = Mathf.Min(next.MaxMatNum, 20);
             if (itemCount > 0)
             {
-                var str = LanguageManager.Get("EquipStrengthen_1");
+                var rateLabel = LanguageManager.Get("EquipStrengthen_1");
                 // SuccessRate is scaled by 100 in the table. For example, 8500 is shown as "85%".
-                var str2 = (next.SuccessRate / 100).ToString() + "%";
-                var str3 = "";
+                var baseRate = (next.SuccessRate / 100).ToString() + "%";
+                var bonusRate = "";
                 // The add button always yields at least 1 and at most the cap. It runs only while
                 // at least one boosting material is owned.
                 var finalNum = Mathf.Clamp(int.Parse(mProNumText.text) + 1, 1, maxNum);
@@ -146,15 +146,15 @@ public class EquipSubStrengtingView : UISubViewBase
                 mProItemNum.text = itemCount.ToString() + "/" + finalNum.ToString();
                 if (int.Parse(mProNumText.text) == 0)
                 {
-                    str3 = "";
+                    bonusRate = "";
                 }
                 else
                 {
                     // Each boosting material adds 5 points to the label. For example, 3 materials
                     // show "(15%)".
-                    str3 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+                    bonusRate = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
                 }
-                mSuccess.text = $"{str}[color=#628D3E]{str2}{str3}[/color]";
+                mSuccess.text = $"{rateLabel}[color=#628D3E]{baseRate}{bonusRate}[/color]";
             }
         }
     }
@@ -170,18 +170,18 @@ public class EquipSubStrengtingView : UISubViewBase
         mProNumText.text = finalNum.ToString();
         mProItemNum.text = itemCount.ToString() + "/" + finalNum.ToString();
             
-        var str = LanguageManager.Get("EquipStrengthen_1");
-        var str2 = (next.SuccessRate / 100).ToString() + "%";
-        var str3 = (int.Parse(mProNumText.text) * 5).ToString() + "%";
+        var rateLabel = LanguageManager.Get("EquipStrengthen_1");
+        var baseRate = (next.SuccessRate / 100).ToString() + "%";
+        var bonusRate = (int.Parse(mProNumText.text) * 5).ToString() + "%";
         if (int.Parse(mProNumText.text) == 0)
         {
-            str3 = "";
+            bonusRate = "";
         }
         else
         {
-            str3 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+            bonusRate = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
         }
-        mSuccess.text = $"{str}[color=#628D3E]{str2}{str3}[/color]";
+        mSuccess.text = $"{rateLabel}[color=#628D3E]{baseRate}{bonusRate}[/color]";
     }
 
     private void InitResonanceTips()
@@ -255,26 +255,26 @@ public class EquipSubStrengtingView : UISubViewBase
         {
             // Metas with the same segment and level pair share one key, so they merge into one
             // popup row.
-            int fix = EquipResonanceDao.ConvertId(item.LevelSegment, item.ResonanceLevel);
-            if (!dict.ContainsKey(fix))
+            int groupKey = EquipResonanceDao.ConvertId(item.LevelSegment, item.ResonanceLevel);
+            if (!dict.ContainsKey(groupKey))
             {
-                dict.Add(fix, new List<EquipStrengthView.ResonanceData>());
+                dict.Add(groupKey, new List<EquipStrengthView.ResonanceData>());
             }
             if (item.ResonanceType != "")
             {
                 // ResonanceType holds "attrId:value" pairs joined by "|". For example,
                 // "5:100|7:20" yields two entries.
                 string[] attrs = item.ResonanceType.Split("|");
-                foreach (string str in attrs)
+                foreach (string attr in attrs)
                 {
-                    string[] str1 = str.Split(":");
+                    string[] attrParts = attr.Split(":");
                     EquipStrengthView.ResonanceData data = new EquipStrengthView.ResonanceData();
                     data.resonceLevel = item.ResonanceLevel;
-                    AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(str1[0])) as AttributeDisplayMeta;
+                    AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(attrParts[0])) as AttributeDisplayMeta;
                     data.attrName = meta.Display;
-                    data.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(meta.Attribute, int.Parse(str1[1]));
+                    data.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(meta.Attribute, int.Parse(attrParts[1]));
                     data.levelSegment = item.LevelSegment;
-                    dict[fix].Add(data);
+                    dict[groupKey].Add(data);
                 }
             }
             // A special entry is added with its text as the name and an empty value.
@@ -285,7 +285,7 @@ public class EquipSubStrengtingView : UISubViewBase
                 data.attrName = item.SpecialEntryClient;
                 data.attrVal = "";
                 data.levelSegment = item.LevelSegment;
-                dict[fix].Add(data);
+                dict[groupKey].Add(data);
             }
         }
         foreach (var item in dict)
@@ -395,7 +395,7 @@ public class EquipSubStrengtingView : UISubViewBase
         }
         // Item id 3 is the same id whose tip the cost image shows, and it is checked against
         // ExpendMoney.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, next.ExpendMoney))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, next.ExpendMoney))
         {
             return;
         }
@@ -487,9 +487,9 @@ public class EquipSubStrengtingView : UISubViewBase
 
         mNowequipname.text = itemMeta.Name;
         (mNowequip as CommonEquipCom).SetData(mPropertyData, ItemEquipTipSource.Preview, true);
-        var str = LanguageManager.Get("EquipStrengthen_1");
-        var str2 = (next.SuccessRate / 100).ToString() + "%";
-        var str3 = "";
+        var rateLabel = LanguageManager.Get("EquipStrengthen_1");
+        var baseRate = (next.SuccessRate / 100).ToString() + "%";
+        var bonusRate = "";
         var maxNum = Mathf.Min(next.MaxMatNum, 20);
         // Clamps the count again because the newly selected item or level may allow fewer boosting
         // materials. The count survives in the label text across selections.
@@ -497,14 +497,14 @@ public class EquipSubStrengtingView : UISubViewBase
         mProNumText.text = finalConsumeNum.ToString();
         if (int.Parse(mProNumText.text) == 0)
         {
-            str3 = "";
+            bonusRate = "";
         }
         else
         {
-            str3 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+            bonusRate = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
         }
 
-        mSuccess.text = $"{str}[color=#628D3E]{str2}{str3}[/color]";
+        mSuccess.text = $"{rateLabel}[color=#628D3E]{baseRate}{bonusRate}[/color]";
         var matid = int.Parse(next.ExpendMat.Split(":")[0]);
         needMatId = matid;
         var matNum = int.Parse(next.ExpendMat.Split(":")[1]);

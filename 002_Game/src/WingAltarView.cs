@@ -59,43 +59,43 @@ public class WingAltarView : UIPanelBase
 		for (int i = 0; i < _metas.Count; i++)
 		{
 			WingFlyRouteMeta wingFlyRouteMeta = _metas[i];
-			FairyGUI.GButton gButton = _dicBtnGo[i];
-			FairyGUI.GButton gButton2 = _dicBtnCd[i];
-			int value;
+			FairyGUI.GButton btnGo = _dicBtnGo[i];
+			FairyGUI.GButton btnCd = _dicBtnCd[i];
+			int cdEndTime;
 			// Cooldown map values are server-time seconds when the route becomes usable. Example:
 			// ends at 1000, now 940, label shows 60.
-			if (_dicCdMap.TryGetValue(wingFlyRouteMeta.FlyRouteID, out value) && value > Singleton<TimeManager>.Instance.ServerTimeSecDouble)
+			if (_dicCdMap.TryGetValue(wingFlyRouteMeta.FlyRouteID, out cdEndTime) && cdEndTime > Singleton<TimeManager>.Instance.ServerTimeSecDouble)
 			{
-				gButton.visible = false;
-				gButton2.visible = true;
-				gButton2.text = LanguageManager.GetFormat("WingText_29", value - Singleton<TimeManager>.Instance.ServerTimeSecInt);
+				btnGo.visible = false;
+				btnCd.visible = true;
+				btnCd.text = LanguageManager.GetFormat("WingText_29", cdEndTime - Singleton<TimeManager>.Instance.ServerTimeSecInt);
 			}
 			else
 			{
-				gButton.visible = true;
-				gButton2.visible = false;
+				btnGo.visible = true;
+				btnCd.visible = false;
 			}
 		}
 	}
 
 	private void OnListItemRenderer(int index, FairyGUI.GObject item)
 	{
-		FairyGUI.GComponent gComponent = item as FairyGUI.GComponent;
-		FairyGUI.GTextField gTextField = gComponent.GetChild("name") as FairyGUI.GTextField;
-		FairyGUI.GTextField gTextField2 = gComponent.GetChild("val") as FairyGUI.GTextField;
-		FairyGUI.GButton gButton = gComponent.GetChild("btnGo") as FairyGUI.GButton;
-		FairyGUI.GButton gButton2 = gComponent.GetChild("btnCd") as FairyGUI.GButton;
+		FairyGUI.GComponent row = item as FairyGUI.GComponent;
+		FairyGUI.GTextField nameText = row.GetChild("name") as FairyGUI.GTextField;
+		FairyGUI.GTextField valText = row.GetChild("val") as FairyGUI.GTextField;
+		FairyGUI.GButton btnGo = row.GetChild("btnGo") as FairyGUI.GButton;
+		FairyGUI.GButton btnCd = row.GetChild("btnCd") as FairyGUI.GButton;
 		WingFlyRouteMeta wingFlyRouteMeta = _metas[index];
 		// TryAdd keeps the first button recorded per row index.
-		_dicBtnGo.TryAdd(index, gButton);
-		_dicBtnCd.TryAdd(index, gButton2);
-		gTextField.text = wingFlyRouteMeta.FlyRouteName;
-		gTextField2.text = Singleton<ToolManager>.Instance.GetCostStr(Singleton<WingModel>.Instance.GetTotalSkillPoint(), wingFlyRouteMeta.NeedSkillPoint, false);
-		gButton.title = LanguageManager.GetFormat("WingText_58", wingFlyRouteMeta.RouteCD);
-		gButton.data = index;
-		gButton2.data = index;
-		gButton.onClick.Set(OnClickGo);
-		gButton2.onClick.Set(OnClickCd);
+		_dicBtnGo.TryAdd(index, btnGo);
+		_dicBtnCd.TryAdd(index, btnCd);
+		nameText.text = wingFlyRouteMeta.FlyRouteName;
+		valText.text = Singleton<ToolManager>.Instance.GetCostStr(Singleton<WingModel>.Instance.GetTotalSkillPoint(), wingFlyRouteMeta.NeedSkillPoint, false);
+		btnGo.title = LanguageManager.GetFormat("WingText_58", wingFlyRouteMeta.RouteCD);
+		btnGo.data = index;
+		btnCd.data = index;
+		btnGo.onClick.Set(OnClickGo);
+		btnCd.onClick.Set(OnClickCd);
 	}
 
 	private void OnClickGo(FairyGUI.EventContext context)
@@ -128,10 +128,10 @@ public class WingAltarView : UIPanelBase
 	{
 		int index = (int)((context.sender as FairyGUI.GButton).data);
 		WingFlyRouteMeta wingFlyRouteMeta = _metas[index];
-		int value;
-		if (_dicCdMap.TryGetValue(wingFlyRouteMeta.FlyRouteID, out value) && value > Singleton<TimeManager>.Instance.ServerTimeSecDouble)
+		int cdEndTime;
+		if (_dicCdMap.TryGetValue(wingFlyRouteMeta.FlyRouteID, out cdEndTime) && cdEndTime > Singleton<TimeManager>.Instance.ServerTimeSecDouble)
 		{
-			Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("WingText_57", value - Singleton<TimeManager>.Instance.ServerTimeSecInt));
+			Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("WingText_57", cdEndTime - Singleton<TimeManager>.Instance.ServerTimeSecInt));
 		}
 	}
 }
