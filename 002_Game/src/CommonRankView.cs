@@ -151,10 +151,10 @@ public class CommonRankView : UIPanelBase
             var list = DaoManager.Instance.QueryAll(DBName.GlobalBossRankDB);
             foreach (GlobalBossRankMeta item in list)
             {
-                var lowMin = item.TopRanking;
-                var lowMax = item.LowRanking;
-                var datas = item.Rewards;
-                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(lowMin, lowMax, datas));
+                var rankMin = item.TopRanking;
+                var rankMax = item.LowRanking;
+                var rewards = item.Rewards;
+                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(rankMin, rankMax, rewards));
             }
         }
         else if (_pageType == CommonRankPageType.GuildDungeon)
@@ -170,10 +170,10 @@ public class CommonRankView : UIPanelBase
             {
                 // Rank holds the tier's [top, low] pair. Reward entries are split on "," and
                 // fields on ":".
-                var lowMin = item.Rank[0];
-                var lowMax = item.Rank[1];
-                var datas = ToolManager.Instance.ConverStringToDicListInt(item.Reward, ",", ":");
-                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(lowMin, lowMax, datas));
+                var rankMin = item.Rank[0];
+                var rankMax = item.Rank[1];
+                var rewards = ToolManager.Instance.ConverStringToDicListInt(item.Reward, ",", ":");
+                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(rankMin, rankMax, rewards));
             }
         }
         else if (_pageType == CommonRankPageType.TerriKaiHuang)
@@ -182,10 +182,10 @@ public class CommonRankView : UIPanelBase
             var list = (DaoManager.Instance.GetDao(DBName.CommonRankingDB) as CommonRankingDao).QueryAllByRewardId(meta.RankrewardID);
             foreach (var item in list)
             {
-                var lowMin = item.Rank[0];
-                var lowMax = item.Rank[1];
-                var datas = ToolManager.Instance.ConverStringToDicListInt(item.Reward, ",", ":");
-                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(lowMin, lowMax, datas));
+                var rankMin = item.Rank[0];
+                var rankMax = item.Rank[1];
+                var rewards = ToolManager.Instance.ConverStringToDicListInt(item.Reward, ",", ":");
+                _rankAwardDatas.Add(RankingModule.Instance.CreateRankAwardData(rankMin, rankMax, rewards));
             }
         }
         // Tiers are listed by their top rank, whatever order the table returns them in.
@@ -328,15 +328,15 @@ public class CommonRankView : UIPanelBase
 
     private void OnClickBtnTip()
     {
-        string str = "";
+        string tipText = "";
         if (_pageType == CommonRankPageType.WorldBoss)
         {
             var meta = DaoManager.Instance.Query(DBName.GlobalTextDB, "worldboss_tip", true) as GlobalTextMeta;
             if (meta != null)
             {
-                str = meta.TalkShow;
+                tipText = meta.TalkShow;
             }
-            ToolManager.Instance.ShowInterfaceHelpById(null, null, str);
+            ToolManager.Instance.ShowInterfaceHelpById(null, null, tipText);
         }
         else if (_pageType == CommonRankPageType.GuildDungeon)
         {

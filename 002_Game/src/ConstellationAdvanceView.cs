@@ -203,13 +203,13 @@ public class ConstellationAdvanceView : UIPanelBase
     {
         // The list has already moved its selection when this handler runs. A rejected click
         // restores lastSelectedIndex and leaves the rest of the view unchanged.
-        int tempIndex = _uiMid.listConstellation.selectedIndex + 1;
-        ConstellationStarMeta tempMeta = constellationMeta[tempIndex][0];
+        int constellationId = _uiMid.listConstellation.selectedIndex + 1;
+        ConstellationStarMeta firstStarMeta = constellationMeta[constellationId][0];
         advanceInfo["starId"] = 0;
-        int needPlayerLevel = tempMeta.OpenLevel;
+        int needPlayerLevel = firstStarMeta.OpenLevel;
         int curPlayerLevel = Singleton<HeroModel>.Instance.GetLevel();
         int needStarTotalLevel = Singleton<ConstellationModule>.Instance.GetNormalStarTotalLevel();
-        int needOpenExLevel = tempMeta.OpenNLevel;
+        int needOpenExLevel = firstStarMeta.OpenNLevel;
         // OpenLevel is the required player level and OpenNLevel is the required total normal-star
         // level. A value of 0 means there is no requirement. These four branches must stay in step
         // with the matching ones in UpdateConstellState and OnItemRender.
@@ -259,7 +259,7 @@ public class ConstellationAdvanceView : UIPanelBase
         // UpdateStarPosition goes first because it writes advanceInfo["constellationId"], which
         // the following updates read.
         UpdateStarPosition();
-        UpdateTitle(tempIndex);
+        UpdateTitle(constellationId);
         UpdateAdvanceConsume();
         UpdateConstellState();
     }
@@ -318,12 +318,12 @@ public class ConstellationAdvanceView : UIPanelBase
             ConstellationStarDao dao = Singleton<DaoManager>.Instance.GetDao(DBName.ConstellationStarDB) as ConstellationStarDao;
             // Metas are indexed by starId - 1, so the list must be ordered by star index starting
             // at 1.
-            ConstellationStarMeta tempMeta = dao.GetMetasByConstellationId(constellationId)[starId - 1];
+            ConstellationStarMeta starMeta = dao.GetMetasByConstellationId(constellationId)[starId - 1];
             // MaxLevel is a comma-separated list of "extraLevel:cap" pairs. The cap is taken from
             // the pair whose first number equals the constellation's current extra level. For
             // example, with "0:10,1:20" and extra level 1, the cap is 20. If no pair matches, the
             // cap stays 0.
-            string[] limitLevelArray = tempMeta.MaxLevel.Split(',');
+            string[] limitLevelArray = starMeta.MaxLevel.Split(',');
             int needConstellationExLevel = 0;
             for (int i = 0; i < limitLevelArray.Length; i++)
             {
@@ -389,14 +389,14 @@ public class ConstellationAdvanceView : UIPanelBase
     private void UpdateTitle(int constellationId)
     {
         int starId = (int)advanceInfo["starId"];
-        List<ConstellationStarMeta> tempMeta = constellationMeta[constellationId];
+        List<ConstellationStarMeta> starMetas = constellationMeta[constellationId];
         _uiMid.labStage.text = "";
         int constellationLevel = Singleton<ConstellationModule>.Instance.GetConstellationLevel(constellationId);
         if (constellationLevel > 0)
         {
             _uiMid.labStage.text = Singleton<ConstellationModule>.Instance.ConvertLevelToStr(constellationLevel);
         }
-        _uiMid.labTitle.text = tempMeta[0].Name;
+        _uiMid.labTitle.text = starMetas[0].Name;
     }
 
     private void UpdateConstellState()
@@ -408,13 +408,13 @@ public class ConstellationAdvanceView : UIPanelBase
         _uiMid.btnFlow.visible = starId == 0;
         _uiMid.labState.visible = starId == 0;
         _uiMid.btnAdvance.visible = starId != 0;
-        ConstellationStarMeta tempMeta = constellationMeta[constellationId][0];
+        ConstellationStarMeta firstStarMeta = constellationMeta[constellationId][0];
 
         bool isOpen = Singleton<ConstellationModule>.Instance.JudgeConstellationIsOpen(constellationId);
-        int needPlayerLevel = tempMeta.OpenLevel;
+        int needPlayerLevel = firstStarMeta.OpenLevel;
         int curPlayerLevel = Singleton<HeroModel>.Instance.GetLevel();
         int needStarTotalLevel = Singleton<ConstellationModule>.Instance.GetNormalStarTotalLevel();
-        int needOpenExLevel = tempMeta.OpenNLevel;
+        int needOpenExLevel = firstStarMeta.OpenNLevel;
         // An open constellation shows as open whatever its requirements are. Otherwise the label
         // reflects the same rules the selection click enforces.
         if (isOpen)
@@ -477,22 +477,22 @@ public class ConstellationAdvanceView : UIPanelBase
     {
         _uiMid.ctShow.selectedIndex = 0;
         int constellationIndex = _uiMid.listConstellation.selectedIndex + 1;
-        List<ConstellationStarMeta> tempMeta = constellationMeta[constellationIndex];
+        List<ConstellationStarMeta> starMetas = constellationMeta[constellationIndex];
         // The id is written here from the meta's ConstellationType. UpdateAdvanceConsume,
         // UpdateConstellState and UpdateAttrList read it back, so this method must run before
         // them.
-        advanceInfo["constellationId"] = tempMeta[0].ConstellationType;
-        if (tempMeta != null)
+        advanceInfo["constellationId"] = starMetas[0].ConstellationType;
+        if (starMetas != null)
         {
-            _uiMid.starbg.icon = tempMeta[0].Underlay;
-            // Every one of the MAX_STAR_COUNT slots reads tempMeta[i], so each constellation needs
+            _uiMid.starbg.icon = starMetas[0].Underlay;
+            // Every one of the MAX_STAR_COUNT slots reads starMetas[i], so each constellation needs
             // at least that many star metas.
             for (int i = 0; i < starPositionCom.Count; i++)
             {
                 if (starPositionCom[i] != null)
                 {
-                    int constellationId = tempMeta[i].ConstellationType;
-                    int starId = tempMeta[i].StarIndex;
+                    int constellationId = starMetas[i].ConstellationType;
+                    int starId = starMetas[i].StarIndex;
                     int starLevel = Singleton<ConstellationModule>.Instance.GetStarLevel(constellationId, starId);
                     Controller ctQuality = starPositionCom[i].asCom.GetController("ctQuality");
                     Controller ctRed = starPositionCom[i].asCom.GetController("ctRed");
@@ -527,7 +527,7 @@ public class ConstellationAdvanceView : UIPanelBase
                     string starLevelStr = Singleton<ConstellationModule>.Instance.GetStarLevelStr(constellationId, starId);
                     starPositionCom[i].asCom.GetChild("title").asTextField.text = Singleton<ConstellationModule>.Instance.GetStarLevelStr(constellationId, starId);
 
-                    string[] xyStr = tempMeta[i].Xy2.Split(":");
+                    string[] xyStr = starMetas[i].Xy2.Split(":");
                     // Xy2 is "x:y" in integers. Anything else makes the parse throw.
                     starPositionCom[i].SetXY(int.Parse(xyStr[0]), int.Parse(xyStr[1]));
                     GameData data = new GameData();
@@ -579,9 +579,9 @@ public class ConstellationAdvanceView : UIPanelBase
                 nextAttrList = nextAttrStr.Split(",");
             }
             int curConstellationLevel = Singleton<ConstellationModule>.Instance.GetConstellationLevel(constellationId);
-            List<ConstellationStarMeta> tempMeta = constellationMeta[constellationId];
+            List<ConstellationStarMeta> starMetas = constellationMeta[constellationId];
             // starIdDict covers only star ids 1 to 5. Any other id makes this lookup throw.
-            _comScrollingLabLevel.SetData(string.Format(LanguageManager.Get("Constellation_24"), tempMeta[0].Name, starIdDict[starId],
+            _comScrollingLabLevel.SetData(string.Format(LanguageManager.Get("Constellation_24"), starMetas[0].Name, starIdDict[starId],
                 Singleton<ConstellationModule>.Instance.GetStarLevelStr(constellationId, starId)));
             _uiMid.ctNextProp.selectedIndex = 1;
         }
@@ -596,9 +596,9 @@ public class ConstellationAdvanceView : UIPanelBase
             }
             else
             {
-                string str = string.Format(LanguageManager.Get("Constellation_23"), Singleton<ConstellationModule>.Instance.ConvertLevelToStr(curConstellationLevel));
+                string levelText = string.Format(LanguageManager.Get("Constellation_23"), Singleton<ConstellationModule>.Instance.ConvertLevelToStr(curConstellationLevel));
                 // Level 0 is shown in the highlight colour to mark that no stage is reached.
-                _comScrollingLabLevel.SetData(string.Format("[color=#ff3c00]{0}[/color]", str));
+                _comScrollingLabLevel.SetData(string.Format("[color=#ff3c00]{0}[/color]", levelText));
             }
             int nextLevel = Singleton<ConstellationModule>.Instance.GetConstellationNextLevel(constellationId);
             int maxLevel = Singleton<ConstellationModule>.Instance.GetMaxStarLevel(constellationId);
@@ -635,10 +635,10 @@ public class ConstellationAdvanceView : UIPanelBase
             _uiMid.listNextAttr.numItems = 0;
         }
         ConstellationStarDao dao = Singleton<DaoManager>.Instance.GetDao(DBName.ConstellationStarDB) as ConstellationStarDao;
-        List<ConstellationStarMeta> tempBase = dao.GetMetasByConstellationId(constellationId);
-        if (tempBase != null && tempBase.Count > 0)
+        List<ConstellationStarMeta> constellationStarMetas = dao.GetMetasByConstellationId(constellationId);
+        if (constellationStarMetas != null && constellationStarMetas.Count > 0)
         {
-            _uiMid.labName.text = tempBase[0].Name;
+            _uiMid.labName.text = constellationStarMetas[0].Name;
         }
     }
 
@@ -650,10 +650,10 @@ public class ConstellationAdvanceView : UIPanelBase
         int constellationId = (int)advanceInfo["constellationId"];
         int starId = (int)advanceInfo["starId"];
         mCloseSelectBtn.visible = starId > 0;
-        int tempStarLevel = Singleton<ConstellationModule>.Instance.GetStarLevel(constellationId, starId);
+        int starLevel = Singleton<ConstellationModule>.Instance.GetStarLevel(constellationId, starId);
         int maxLevel = Singleton<ConstellationModule>.Instance.GetMaxStarLevel(constellationId);
         // Costs are listed only for a selected star below max level. ctShow stays at 0 otherwise.
-        if (tempStarLevel < maxLevel && constellationId > 0 && starId > 0)
+        if (starLevel < maxLevel && constellationId > 0 && starId > 0)
         {
             string starConsume = Singleton<ConstellationModule>.Instance.GetStarUpConsume(constellationId, starId);
             if (!string.IsNullOrEmpty(starConsume))
@@ -692,9 +692,9 @@ public class ConstellationAdvanceView : UIPanelBase
         GTextField labState = content.GetChild("labState") as GTextField;
         Controller ctRed = content.GetController("ctRed");
         GLoader itemIcon = content.GetChild("itemLoader").asLoader;
-        ConstellationStarMeta tempMeta = constellationMeta[constellationId][0];
-        itemIcon.url = tempMeta.Icon;
-        int index_constellationId = tempMeta.ConstellationType;
+        ConstellationStarMeta firstStarMeta = constellationMeta[constellationId][0];
+        itemIcon.url = firstStarMeta.Icon;
+        int index_constellationId = firstStarMeta.ConstellationType;
         int constellationCount = Singleton<ConstellationModule>.Instance.GetConstellationStarCount(index_constellationId);
         bool isOpen = Singleton<ConstellationModule>.Instance.JudgeConstellationIsOpen(index_constellationId);
 
@@ -717,13 +717,13 @@ public class ConstellationAdvanceView : UIPanelBase
         {
             ctRed.selectedIndex = 0;
         }
-        item.icon = tempMeta.Icon;
-        labName.text = tempMeta.Name;
+        item.icon = firstStarMeta.Icon;
+        labName.text = firstStarMeta.Name;
         labCount.text = string.Format(LanguageManager.Get("Constellation_6"), constellationCount, MAX_STAR_COUNT);
-        int needPlayerLevel = tempMeta.OpenLevel;
+        int needPlayerLevel = firstStarMeta.OpenLevel;
         int curPlayerLevel = Singleton<HeroModel>.Instance.GetLevel();
         int needStarTotalLevel = Singleton<ConstellationModule>.Instance.GetNormalStarTotalLevel();
-        int needOpenExLevel = tempMeta.OpenNLevel;
+        int needOpenExLevel = firstStarMeta.OpenNLevel;
         if (isOpen)
         {
             labState.text = LanguageManager.Get("Constellation_5");
@@ -746,7 +746,7 @@ public class ConstellationAdvanceView : UIPanelBase
                 labState.text = LanguageManager.Get("Constellation_17");
                 // Appends progress toward the star-total requirement, for example "(12/30)" for 12
                 // of 30 levels.
-                labName.text = tempMeta.Name + string.Format("[color=#FF3C00]({0}/{1})[/color]", needStarTotalLevel, needOpenExLevel);
+                labName.text = firstStarMeta.Name + string.Format("[color=#FF3C00]({0}/{1})[/color]", needStarTotalLevel, needOpenExLevel);
             }
             else
             {
@@ -758,7 +758,7 @@ public class ConstellationAdvanceView : UIPanelBase
             if (needStarTotalLevel < needOpenExLevel)
             {
                 labState.text = LanguageManager.Get("Constellation_17");
-                labName.text = tempMeta.Name + string.Format("[color=#FF3C00]({0}/{1})[/color]", needStarTotalLevel, needOpenExLevel);
+                labName.text = firstStarMeta.Name + string.Format("[color=#FF3C00]({0}/{1})[/color]", needStarTotalLevel, needOpenExLevel);
             }
             else
             {
@@ -791,8 +791,8 @@ public class ConstellationAdvanceView : UIPanelBase
         // missing colon or a non-numeric part throws.
         int attrType = int.Parse(attrForamt.Split(":")[0]);
         int attrValueData = int.Parse(attrForamt.Split(":")[1]);
-        AttributeDisplayMeta tempMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attrType) as AttributeDisplayMeta;
-        attrValue.text = string.Format("[color=#a49d8e]{0}[/color]: [color=#628d3e]{1}[/color]", tempMeta.Display, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrType, attrValueData));
+        AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attrType) as AttributeDisplayMeta;
+        attrValue.text = string.Format("[color=#a49d8e]{0}[/color]: [color=#628d3e]{1}[/color]", attrMeta.Display, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrType, attrValueData));
         (com.GetChild("n25") as GImage).visible = index % 2 == 0;
     }
 
@@ -804,8 +804,8 @@ public class ConstellationAdvanceView : UIPanelBase
         string attrForamt = nextAttrList[index];
         int attrType = int.Parse(attrForamt.Split(":")[0]);
         int attrValueData = int.Parse(attrForamt.Split(":")[1]);
-        AttributeDisplayMeta tempMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attrType) as AttributeDisplayMeta;
-        attrValue.text = string.Format("[color=#a49d8e]{0}[/color]: [color=#628d3e]{1}[/color]", tempMeta.Display, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrType, attrValueData));
+        AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attrType) as AttributeDisplayMeta;
+        attrValue.text = string.Format("[color=#a49d8e]{0}[/color]: [color=#628d3e]{1}[/color]", attrMeta.Display, Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrType, attrValueData));
 
         (com.GetChild("n25") as GImage).visible = index % 2 == 0;
     }
@@ -839,8 +839,8 @@ public class ConstellationAdvanceView : UIPanelBase
         // Key is the property id and Value is the amount. Both are looked up for display.
         int propId = attrList[index].Key;
         int propValue = attrList[index].Value;
-        AttributeDisplayMeta tempMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, propId) as AttributeDisplayMeta;
-        labContent.text = tempMeta.Display;
+        AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, propId) as AttributeDisplayMeta;
+        labContent.text = attrMeta.Display;
         labValue.text = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)propId, propValue);
     }
 }

@@ -91,10 +91,10 @@ public class TipsBuffView : UIPanelBase
     
     private void OnLockTargertChange(object obj)
     {
-        var tempTarget = AIManager.Instance.GetLockTarget();
+        var lockTarget = AIManager.Instance.GetLockTarget();
         // The tip belongs to the locked target, so it closes when the lock is cleared or moves to
         // another entity.
-        if (tempTarget == null || tempTarget.isDestroy || tempTarget.objId != _agent.objId)
+        if (lockTarget == null || lockTarget.isDestroy || lockTarget.objId != _agent.objId)
         {
             Hide();
         }
@@ -144,10 +144,10 @@ public class TipsBuffView : UIPanelBase
         Timers.inst.Remove(RefreshTimeCall);
     }
     
-    private void OnBuffItemRenaderer(int index, GObject gObject)
+    private void OnBuffItemRenaderer(int index, GObject item)
     {
-        var renderItem = gObject as BuffTipsItemCom;
-        GList parentList = gObject.parent.asList;
+        var renderItem = item as BuffTipsItemCom;
+        GList parentList = item.parent.asList;
         renderItem.buffBase = ((List<BuffBase>)parentList.data)[index];
     }
 }
