@@ -428,19 +428,19 @@ public class FragmentInlayAddSubView : UISubViewBase
         Dictionary<int, AttrChange> dicAttrChange = new Dictionary<int, AttrChange>();
         for (int i = 0; i < curAdds.Length; i++)
         {
-            string tempAttrValue = curAdds[i];
-            int curAttrId = Convert.ToInt32(tempAttrValue.Split(":")[0]);
-            int curValue = Convert.ToInt32(tempAttrValue.Split(":")[1]);
+            string curAdd = curAdds[i];
+            int curAttrId = Convert.ToInt32(curAdd.Split(":")[0]);
+            int curValue = Convert.ToInt32(curAdd.Split(":")[1]);
             int nextValue = 0;
             
             // If an id appears more than once in the next level, the last one wins.
             for (int j = 0; j < nextAdds.Length; j++)
             {
-                string tempAttrValue2 = nextAdds[j];
-                int attrId = Convert.ToInt32(tempAttrValue2.Split(":")[0]);
+                string nextAdd = nextAdds[j];
+                int attrId = Convert.ToInt32(nextAdd.Split(":")[0]);
                 if (curAttrId == attrId)
                 {
-                    nextValue = Convert.ToInt32(tempAttrValue2.Split(":")[1]);
+                    nextValue = Convert.ToInt32(nextAdd.Split(":")[1]);
                 }
             }
 
@@ -468,9 +468,9 @@ public class FragmentInlayAddSubView : UISubViewBase
         // Attributes that are new at the next level get a row with a current value of 0.
         for (int j = 0; j < nextAdds.Length; j++)
         {
-            string tempAttrValue2 = nextAdds[j];
-            int attrId =Convert.ToInt32(tempAttrValue2.Split(":")[0]);
-            int nextValue = Convert.ToInt32(tempAttrValue2.Split(":")[1]);
+            string nextAdd = nextAdds[j];
+            int attrId =Convert.ToInt32(nextAdd.Split(":")[0]);
+            int nextValue = Convert.ToInt32(nextAdd.Split(":")[1]);
             int curValue = 0;
             if (dicAttrChange.TryGetValue(attrId, out var attrChange) ==  false)
             {
@@ -502,11 +502,11 @@ public class FragmentInlayAddSubView : UISubViewBase
     //装备类型格子
     private void OnListEquipTypeRenderer(int index, GObject item)
     {
-        GComponent gComponent = item.asCom;
-        CommonEquipCom com = gComponent.GetChild("comEquip").asCom as CommonEquipCom;
+        GComponent row = item.asCom;
+        CommonEquipCom com = row.GetChild("comEquip").asCom as CommonEquipCom;
         EnumEquipPos equipPos = GetEquipPosList()[index];
-        GTextField textTitle = gComponent.GetChild("textTitle") as GTextField;
-        GList listItem = gComponent.GetChild("listItem") as GList;
+        GTextField textTitle = row.GetChild("textTitle") as GTextField;
+        GList listItem = row.GetChild("listItem") as GList;
             
         ItemPropertyData itemData = Singleton<EquipModel>.Instance.GetEquipDataByPos((int)equipPos);
         com.Clear();
@@ -680,20 +680,20 @@ public class FragmentInlayAddSubView : UISubViewBase
         else
         {
             ctrl.selectedIndex = 0;
-            string curValue1 = Singleton<ToolManager>.Instance.GetPropValueById((PropCode) attrId, curValue);
-            string nextValue1 = Singleton<ToolManager>.Instance.GetPropValueById((PropCode) attrId, nextValue);
+            string curValueText = Singleton<ToolManager>.Instance.GetPropValueById((PropCode) attrId, curValue);
+            string nextValueText = Singleton<ToolManager>.Instance.GetPropValueById((PropCode) attrId, nextValue);
             // The bracketed gain is shown only for increases; a drop shows both values without it.
             if (nextValue > curValue)
             {
                 string add = Singleton<ToolManager>.Instance.GetPropValueById((PropCode) attrId, nextValue - curValue);
-                textCurValue.text = curValue1;
-                textNextValue.text = nextValue1;
+                textCurValue.text = curValueText;
+                textNextValue.text = nextValueText;
                 textAddValue.text = "(" + add + ")";
             }
             else
             {
-                textCurValue.text = curValue1;
-                textNextValue.text = nextValue1;
+                textCurValue.text = curValueText;
+                textNextValue.text = nextValueText;
                 textAddValue.text = "";
             }
         }
@@ -831,8 +831,7 @@ public class FragmentInlayAddSubView : UISubViewBase
     {
         //拿到需要展示的装备部位
         FragmentInlayModel.PosType curPosType = GetCurPosType();
-        List<EnumEquipPos> list = FragmentInlayModel.ShowPosType[curPosType];
-        return list;
+        return FragmentInlayModel.ShowPosType[curPosType];
     }
     
     #endregion
@@ -947,18 +946,18 @@ public class FragmentInlayAddSubView : UISubViewBase
         Dictionary<int, AttrChange> dicAttrChange = new Dictionary<int, AttrChange>();
         for (int i = 0; i < curAdds.Length; i++)
         {
-            string tempAttrValue = curAdds[i];
-            int curAttrId = Convert.ToInt32(tempAttrValue.Split(":")[0]);
-            int curValue = Convert.ToInt32(tempAttrValue.Split(":")[1]);
+            string curAdd = curAdds[i];
+            int curAttrId = Convert.ToInt32(curAdd.Split(":")[0]);
+            int curValue = Convert.ToInt32(curAdd.Split(":")[1]);
             int nextValue = 0;
             
             for (int j = 0; j < nextAdds.Length; j++)
             {
-                string tempAttrValue2 = nextAdds[j];
-                int attrId = Convert.ToInt32(tempAttrValue2.Split(":")[0]);
+                string nextAdd = nextAdds[j];
+                int attrId = Convert.ToInt32(nextAdd.Split(":")[0]);
                 if (curAttrId == attrId)
                 {
-                    nextValue = Convert.ToInt32(tempAttrValue2.Split(":")[1]);
+                    nextValue = Convert.ToInt32(nextAdd.Split(":")[1]);
                 }
             }
 
@@ -983,9 +982,9 @@ public class FragmentInlayAddSubView : UISubViewBase
 
         for (int j = 0; j < nextAdds.Length; j++)
         {
-            string tempAttrValue2 = nextAdds[j];
-            int attrId =Convert.ToInt32(tempAttrValue2.Split(":")[0]);
-            int nextValue = Convert.ToInt32(tempAttrValue2.Split(":")[1]);
+            string nextAdd = nextAdds[j];
+            int attrId =Convert.ToInt32(nextAdd.Split(":")[0]);
+            int nextValue = Convert.ToInt32(nextAdd.Split(":")[1]);
             int curValue = 0;
             if (dicAttrChange.TryGetValue(attrId, out var attrChange) ==  false)
             {
