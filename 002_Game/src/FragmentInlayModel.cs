@@ -65,22 +65,21 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         {
             FragmentPropertyMeta meta = listMeta[i] as FragmentPropertyMeta;
             var type = meta.Type;
-            if (_dicFragmentPropertyMeta.TryGetValue(type, out var list))
+            if (_dicFragmentPropertyMeta.TryGetValue(type, out var typeMetas))
             {
-                list.Add(meta);
+                typeMetas.Add(meta);
             }
             else
             {
-                var newList = new List<FragmentPropertyMeta> { meta };
-                _dicFragmentPropertyMeta.Add(type, newList);
+                _dicFragmentPropertyMeta.Add(type, new List<FragmentPropertyMeta> { meta });
             }
         }
 
-        foreach (var kv in _dicFragmentPropertyMeta)
+        foreach (var typeEntry in _dicFragmentPropertyMeta)
         {
             // Ascending NeedPoint order is required by GetTypeProperty, GetTypeNextProperty and
             // GetOneLevelProperty, which pick tiers by position in these lists.
-            kv.Value.Sort((a, b) =>
+            typeEntry.Value.Sort((a, b) =>
             {
                 return a.NeedPoint.CompareTo(b.NeedPoint);
             });
@@ -119,7 +118,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     /// <returns></returns>
     public List<FragmentHoleMeta> GetFragmentHoleCfg(PosType posType)
     {
-        List<FragmentHoleMeta> tempList = new List<FragmentHoleMeta>();
+        List<FragmentHoleMeta> holeMetas = new List<FragmentHoleMeta>();
 
         var listMeta = Singleton<DaoManager>.Instance.QueryAll(DBName.FragmentHoleDB);
         for (int i = 0; i < listMeta.Count; i++)
@@ -127,17 +126,17 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
             var meta = listMeta[i] as FragmentHoleMeta;
             if (meta.Type == (int)posType)
             {
-                tempList.Add(meta);
+                holeMetas.Add(meta);
             }
         }
 
         // Rows are sorted by ascending Hole. The table is queried again on every call.
-        tempList.Sort((a, b) =>
+        holeMetas.Sort((a, b) =>
         {
             return a.Hole.CompareTo(b.Hole);
         });
 
-        return tempList;
+        return holeMetas;
     }
 
     /// <summary>
@@ -179,12 +178,12 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     /// <returns></returns>
     public List<ItemInfo> GetFragmentRemoveCost()
     {
-        List<ItemInfo> tempList = new List<ItemInfo>();
+        List<ItemInfo> removeCost = new List<ItemInfo>();
 
         var globalDao = GlobalDao.GetGlobal();
         var costValue = globalDao.FragmentRemove;
-        tempList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(costValue);
-        return tempList;
+        removeCost = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(costValue);
+        return removeCost;
     }
 
     public List<FragmentCompositeMeta> GetFragmentCompositeMetas(PosType posType, bool needLv = false)
@@ -226,34 +225,34 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     #region 网络
     public void OnFragmentInlayAllData(NetCmd.FragmentInlayAllData data)
     {
-        foreach (var kv in data.TypeMap)
+        foreach (var typeEntry in data.TypeMap)
         {
-            _dicRefiningLevel[(FragmentInlayModel.PosType)kv.Key] = kv.Value.RefiningLevel;
-            _dicRefiningValue[(FragmentInlayModel.PosType)kv.Key] = kv.Value.RefiningValue;
+            _dicRefiningLevel[(FragmentInlayModel.PosType)typeEntry.Key] = typeEntry.Value.RefiningLevel;
+            _dicRefiningValue[(FragmentInlayModel.PosType)typeEntry.Key] = typeEntry.Value.RefiningValue;
 
             Dictionary<int, ClientFragmentInlayOnePosData> dataMap = new Dictionary<int, ClientFragmentInlayOnePosData>();
-            foreach (var kv2 in kv.Value.PosMap)
+            foreach (var posEntry in typeEntry.Value.PosMap)
             {
-                var subK2 = kv2.Key;
-                var subV2 = kv2.Value;
+                var pos = posEntry.Key;
+                var posData = posEntry.Value;
 
 
                 ClientFragmentInlayOnePosData onePosData = new ClientFragmentInlayOnePosData();
-                foreach (var kv3 in subV2.UnlockMap)
+                foreach (var unlockEntry in posData.UnlockMap)
                 {
-                    onePosData._dicUnlock.Add(kv3.Key, kv3.Value);
+                    onePosData._dicUnlock.Add(unlockEntry.Key, unlockEntry.Value);
                 }
-                foreach (var kv3 in subV2.HoleMap)
+                foreach (var holeEntry in posData.HoleMap)
                 {
-                    onePosData._dicHole.Add(kv3.Key, (int)kv3.Value);
+                    onePosData._dicHole.Add(holeEntry.Key, (int)holeEntry.Value);
                 }
 
-                dataMap.Add(subK2, onePosData);
+                dataMap.Add(pos, onePosData);
             }
 
             // Each type's position map is replaced as a whole. Types absent from the message keep
             // their previous state.
-            _dicTypePosMap[(FragmentInlayModel.PosType)kv.Key] = dataMap;
+            _dicTypePosMap[(FragmentInlayModel.PosType)typeEntry.Key] = dataMap;
         }
 
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnFragmentInlayAllData);
@@ -508,13 +507,13 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         }
 
         // 取出所有孔的信息
-        foreach (var kv in data._dicHole)
+        foreach (var holeEntry in data._dicHole)
         {
             ItemMeta itemMeta = null;
             // An item id of 0 or one missing from the item table counts as an empty hole.
-            if (kv.Value != 0)
+            if (holeEntry.Value != 0)
             {
-                itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, kv.Value) as ItemMeta;
+                itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, holeEntry.Value) as ItemMeta;
             }
 
             if (itemMeta != null)
@@ -582,15 +581,15 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         // row for that level, the limit is 0 and no tier is reached.
         typePoint = Mathf.Min(typePoint, maxPoint);
 
-        if (_dicFragmentPropertyMeta.TryGetValue(type, out var list))
+        if (_dicFragmentPropertyMeta.TryGetValue(type, out var typeMetas))
         {
             // This keeps the last tier whose NeedPoint is at or below the points, so it relies on
             // the ascending sort in Init. For example, with tiers 10, 20 and 30, 40 points and a
             // PointLimit of 25, the points are capped to 25 and the 20 tier is returned. It
             // returns null below the first tier.
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < typeMetas.Count; i++)
             {
-                var meta = list[i];
+                var meta = typeMetas[i];
                 if (typePoint >= meta.NeedPoint)
                 {
                     curProPerty = meta;
@@ -620,15 +619,15 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         var maxPoint = GetCurMaxPointValue(posType);
         typePoint = Mathf.Min(typePoint, maxPoint);
 
-        if (_dicFragmentPropertyMeta.TryGetValue(type, out var list))
+        if (_dicFragmentPropertyMeta.TryGetValue(type, out var typeMetas))
         {
             // This walks from the highest NeedPoint down and keeps overwriting, so it ends on the
             // lowest tier still above the capped points. It relies on the ascending sort done in
             // Init. For example, with tiers 10, 20 and 30 and 15 points, it returns the 20 tier.
             // It returns null once the points reach the top tier.
-            for (int i = list.Count - 1; i >= 0; i--)
+            for (int i = typeMetas.Count - 1; i >= 0; i--)
             {
-                var meta = list[i];
+                var meta = typeMetas[i];
                 if (typePoint < meta.NeedPoint)
                 {
                     nextCurProPerty = meta;
@@ -648,11 +647,11 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
         // With 0 points this returns the first type 1 tier whose NeedPoint is above zero.
         typePoint = Mathf.Min(typePoint, maxPoint);
 
-        if (_dicFragmentPropertyMeta.TryGetValue(1, out var list))
+        if (_dicFragmentPropertyMeta.TryGetValue(1, out var typeMetas))
         {
-            for (int i = list.Count - 1; i >= 0; i--)
+            for (int i = typeMetas.Count - 1; i >= 0; i--)
             {
-                var meta = list[i];
+                var meta = typeMetas[i];
                 if (typePoint < meta.NeedPoint)
                 {
                     oneCurProperty = meta;
@@ -666,7 +665,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
     // 得到满足基础条件的道具列表
     public List<ItemPropertyData> GetItemPropertyDatas(PosType posType, int type = 0, int level = 0)
     {
-        List<ItemPropertyData> tempList = new List<ItemPropertyData>();
+        List<ItemPropertyData> fragmentDatas = new List<ItemPropertyData>();
 
         var listBagPropertyData = this.ListBagItemPropertyData;
         for (int i = 0; i < listBagPropertyData.Count; i++)
@@ -700,7 +699,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
             // have type and level 0, so they pass only unfiltered queries.
             if ((type == 0 || type == dataType) && (level == 0 || level == dataLevel))
             {
-                tempList.Add(data);
+                fragmentDatas.Add(data);
             }
             else
             {
@@ -708,7 +707,7 @@ public class FragmentInlayModel : Singleton<FragmentInlayModel>
             }
 
         }
-        return tempList;
+        return fragmentDatas;
     }
 
     public List<int> GetFragmentInlayTypeValue(string typeValue)

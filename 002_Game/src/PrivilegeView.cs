@@ -250,8 +250,8 @@ public class PrivilegeView : UIPanelBase
 
     private void OnPrivilegeListRenderer(int index, GObject item)
     {
-        string str = privilegeStr[index];
-        ((item as GComponent).GetChild("title").asTextField).text = str;
+        string title = privilegeStr[index];
+        ((item as GComponent).GetChild("title").asTextField).text = title;
     }
 
     /// <summary>
