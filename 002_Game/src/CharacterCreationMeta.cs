@@ -115,9 +115,9 @@ public class CharacterCreationMeta : IMeta
         SelectAmin = (int) jsonData["SelectAmin"];
         LoginAmin = (int) jsonData["LoginAmin"];
         JobTxt = (string) jsonData["JobTxt"];
-        string SKILLOPEN = (string)jsonData["SkillOpen"];
+        string skillOpenText = (string)jsonData["SkillOpen"];
         // Passes '|' and ',' as separators, where other tables here pass ',' and ':', so this
         // column's format differs from theirs.
-        SkillOpen = Singleton<ToolManager>.Instance.ConverStringToDicInt(SKILLOPEN, "|", ",");
+        SkillOpen = Singleton<ToolManager>.Instance.ConverStringToDicInt(skillOpenText, "|", ",");
     }
 }

@@ -24,10 +24,10 @@ public class ConstellationStarDao : DaoBase
     public override IMeta Query(int key)
     {
         // The int key is widened to the long dictionary key. An unknown key returns null.
-        long key2 = key;
-        ConstellationStarMeta value;
-        _dictData.TryGetValue(key2, out value);
-        return value;
+        long longKey = key;
+        ConstellationStarMeta meta;
+        _dictData.TryGetValue(longKey, out meta);
+        return meta;
     }
 
     public override List<IMeta> QueryAll()

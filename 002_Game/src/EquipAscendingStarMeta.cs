@@ -116,8 +116,8 @@ public class EquipAscendingStarMeta : IMeta
                         
                         // For entries "A{0};B{0}/{1}" and key 1 with values 5 and 10, the result
                         // is "B5/10".
-                        var temp1 = buffDesList[desVal.Key];
-                        dicValDes.Add(desVal.Key, string.Format(temp1, valList.ToArray()));
+                        var desFormat = buffDesList[desVal.Key];
+                        dicValDes.Add(desVal.Key, string.Format(desFormat, valList.ToArray()));
                     }
 
                     StringBuilder sb = new StringBuilder();
@@ -135,18 +135,18 @@ public class EquipAscendingStarMeta : IMeta
                             // appended for it.
                             if (buffCombination!=0)
                             {
-                                var comins=  (Singleton<DaoManager>.Instance.Query(DBName.BuffCombinationDB, buffCombination) as BuffCombinationMeta);
+                                var combinationMeta=  (Singleton<DaoManager>.Instance.Query(DBName.BuffCombinationDB, buffCombination) as BuffCombinationMeta);
 
-                                foreach (var kv in comins.DesVal)
+                                foreach (var buffDesVal in combinationMeta.DesVal)
                                 {
-                                    var buffId = kv.Key;
-                                    var t = Singleton<DaoManager>.Instance.Query(DBName.BuffDB, buffId) as BuffMeta;
-                                    sb.Append(string.Format(t.BuffDes, kv.Value));
+                                    var buffId = buffDesVal.Key;
+                                    var buffMeta = Singleton<DaoManager>.Instance.Query(DBName.BuffDB, buffId) as BuffMeta;
+                                    sb.Append(string.Format(buffMeta.BuffDes, buffDesVal.Value));
                                     // BuffName keeps the name of the first buff found and is never
                                     // overwritten.
                                     if (string.IsNullOrEmpty(BuffName))
                                     {
-                                        BuffName = t.Name;
+                                        BuffName = buffMeta.Name;
                                     }
                                 }
                             }

@@ -51,9 +51,8 @@ public class GoldEquipStrengthenDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int key0 = key;
         GoldEquipStrengthenMeta meta;
-        _dictData.TryGetValue(key0, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 
@@ -63,9 +62,9 @@ public class GoldEquipStrengthenDao : DaoBase
     public override List<IMeta> QueryAll()
     {
         List<IMeta> result = new List<IMeta>();
-        foreach (IMeta v in _dictData.Values)
+        foreach (IMeta meta in _dictData.Values)
         {
-            result.Add(v);
+            result.Add(meta);
         }
         return result;
     }

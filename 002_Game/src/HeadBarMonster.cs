@@ -170,12 +170,12 @@ public class HeadBarMonster : HeadBarChar
 		else
 		{
 			//时间已过持续时间
-			var dungeon_state = Singleton<DungeonModel>.Instance.GetDungeonState();
+			var dungeonState = Singleton<DungeonModel>.Instance.GetDungeonState();
 			// Dungeon start = overTime - Times. Example: overTime 1000, Times 600 gives start 400;
 			// at now 550, passTime = 150.
 			var passTime = Singleton<TimeManager>.Instance.ServerTimeSecInt -
 				(Singleton<DungeonModel>.Instance.curDungeonOverTime - Singleton<DungeonModel>.Instance.curDungeonMeta.Times);
-			var bossTime = DuplicateDao.GetBossTime(Singleton<DungeonModel>.Instance.curDungeonId, dungeon_state, passTime);
+			var bossTime = DuplicateDao.GetBossTime(Singleton<DungeonModel>.Instance.curDungeonId, dungeonState, passTime);
 
 			var meta = Singleton<DaoManager>.Instance.Query(DBName.DuplicateDB, Singleton<DungeonModel>.Instance.curDungeonId) as DuplicateMeta;
 

@@ -138,11 +138,11 @@ public class ItemEquipMeta : IMeta
 		}
 		// Entries are "type:value" separated by ',', e.g. "3:120,7:45" gives {3: 120, 7: 45}. A
 		// repeated type throws.
-		var listStr = AttrList.Split(",");
-		int len = listStr.Length;
+		var attrEntries = AttrList.Split(",");
+		int len = attrEntries.Length;
 		for (int i = 0; i < len; i++)
 		{
-			string[] attrAndValue = listStr[i].Split(":");
+			string[] attrAndValue = attrEntries[i].Split(":");
 			int attrType = int.Parse(attrAndValue[0]);
 			int attrValueAndStep = int.Parse(attrAndValue[1]);
 			_equipPropDict.Add(attrType, attrValueAndStep);

@@ -47,9 +47,9 @@ public class UserGuideMaskCom : GButton
 
     public void SetFingerMaskAlpha(float alpha)
     {
-        foreach (var gButton in _objFingerMasks)
+        foreach (var fingerMask in _objFingerMasks)
         {
-            gButton.alpha = alpha;
+            fingerMask.alpha = alpha;
         }
     }
 
