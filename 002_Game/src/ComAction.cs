@@ -264,10 +264,10 @@ public class ComAction : ComBase
             // A non-forced request is rejected if any stored action ranks higher. The comparison
             // is strict, so a request of the same type always passes. A rejected looping action is
             // still stored, so it can resume once the higher ones stop.
-            foreach (ActionInfo tmpActionInfo in _dictActionInfo.Values)
+            foreach (ActionInfo storedActionInfo in _dictActionInfo.Values)
             {
                 //优先级判断
-                if (_aniPriority.IndexOf(actionInfo.actionType) > _aniPriority.IndexOf(tmpActionInfo.actionType))
+                if (_aniPriority.IndexOf(actionInfo.actionType) > _aniPriority.IndexOf(storedActionInfo.actionType))
                 {
                     //保存动作
                     if (actionInfo.wrapMode == WrapMode.Loop)
@@ -413,9 +413,9 @@ public class ComAction : ComBase
     public override void OnDestroy()
     {
         // Returns every stored entry and the current action to the shared pool before clearing.
-        foreach (var tempValue in _dictActionInfo.Values)
+        foreach (var storedActionInfo in _dictActionInfo.Values)
         {
-            RecycleActionInfo(tempValue, _agent);
+            RecycleActionInfo(storedActionInfo, _agent);
         }
 
         _dictActionInfo.Clear();

@@ -158,15 +158,15 @@ public class EffectManager : Singleton<EffectManager>
         }
 
         // Per-character lists stay in the dictionary even when empty, until DestroyAll clears it.
-        foreach (var list in _dictEffectOnChar.Values)
+        foreach (var charEffects in _dictEffectOnChar.Values)
         {
-            for (int i = list.Count - 1; i >= 0; i--)
+            for (int i = charEffects.Count - 1; i >= 0; i--)
             {
-                list[i].OnUpdate(deltaTime);
+                charEffects[i].OnUpdate(deltaTime);
 
-                if (list[i].IsDestroy())
+                if (charEffects[i].IsDestroy())
                 {
-                    list.RemoveAt(i);
+                    charEffects.RemoveAt(i);
                 }
             }
         }
@@ -253,14 +253,14 @@ public class EffectManager : Singleton<EffectManager>
 
         _listEffectOnPos.Clear();
 
-        foreach (var list in _dictEffectOnChar.Values)
+        foreach (var charEffects in _dictEffectOnChar.Values)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < charEffects.Count; i++)
             {
-                list[i].OnDestroy();
+                charEffects[i].OnDestroy();
             }
 
-            list.Clear();
+            charEffects.Clear();
         }
 
         _dictEffectOnChar.Clear();

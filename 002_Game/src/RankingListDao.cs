@@ -44,24 +44,23 @@ public class RankingListDao : DaoBase
     /// </summary>
     public Dictionary<string, List<RankingListMeta>> QuaryAllByType()
     {
-        Dictionary<string, List<RankingListMeta>> exsitType = new Dictionary<string, List<RankingListMeta>>();
-        foreach (KeyValuePair<long, RankingListMeta> keyvalue in _dictData)
+        Dictionary<string, List<RankingListMeta>> groupsByKind = new Dictionary<string, List<RankingListMeta>>();
+        foreach (KeyValuePair<long, RankingListMeta> entry in _dictData)
         {
-            RankingListMeta listMeta = keyvalue.Value;
+            RankingListMeta listMeta = entry.Value;
             string kindName = listMeta.RankingKindName;
             if (listMeta.RankingKind == 1)
             {
-                if (!exsitType.ContainsKey(kindName))
+                if (!groupsByKind.ContainsKey(kindName))
                 {
-                    List<RankingListMeta> tableList = new List<RankingListMeta>();
-                    exsitType.Add(kindName, tableList);
+                    groupsByKind.Add(kindName, new List<RankingListMeta>());
                 }
 
                 // Rows within each group follow the dictionary's enumeration order.
-                exsitType[kindName].Add(listMeta);
+                groupsByKind[kindName].Add(listMeta);
             }
         }
 
-        return exsitType;
+        return groupsByKind;
     }
 }
