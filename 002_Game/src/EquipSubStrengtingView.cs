@@ -445,8 +445,8 @@ public class EquipSubStrengtingView : UISubViewBase
             }
             else
             {
-                var subTypeValue = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, mSubByTheMain[item.Key]) as AttributeDisplayMeta;
-                data.propName = subTypeValue.Display;
+                var mappedAttrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, mSubByTheMain[item.Key]) as AttributeDisplayMeta;
+                data.propName = mappedAttrMeta.Display;
                 data.propNow = item.Value.ToString();
                 mPropDataList.Add(data);
                 // Stops the loop at the first mapped attribute, so properties enumerated after it

@@ -236,9 +236,9 @@ public class FragmentInlayAddSubView : UISubViewBase
 
         int listEquipIndex = _uiMid.listEquipType.selectedIndex;
         EnumEquipPos equipPos = GetEquipPosList()[listEquipIndex];
-        var tuple = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
-        int PType = tuple.Item1;
-        int PValue = tuple.Item2;
+        var typeAndValue = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
+        int PType = typeAndValue.Item1;
+        int PValue = typeAndValue.Item2;
         int holeIndex = 1;
         FragmentHoleMeta fragmentHoleMeta = Singleton<FragmentInlayModel>.Instance.GetFragmentHoleCfgFroIndex(GetCurPosType(), holeIndex);
         // With no points in the slot the button does nothing. Otherwise the selection panel opens
@@ -311,8 +311,8 @@ public class FragmentInlayAddSubView : UISubViewBase
     {
         int listEquipIndex = _uiMid.listEquipType.selectedIndex;
         EnumEquipPos equipPos = GetEquipPosList()[listEquipIndex];
-        var tuple = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
-        int PType = tuple.Item1;
+        var typeAndValue = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
+        int PType = typeAndValue.Item1;
         FragmentPropertyMeta meta = Singleton<FragmentInlayModel>.Instance.GetTypeProperty(GetCurPosType(),  PType);
         FragmentPropertyMeta nextMeta = Singleton<FragmentInlayModel>.Instance.GetTypeNextProperty(GetCurPosType(), PType);
         // No level reached yet: current shows 0 and the target is the first level's NeedPoint. A
@@ -371,9 +371,9 @@ public class FragmentInlayAddSubView : UISubViewBase
     {
         int listEquipIndex = _uiMid.listEquipType.selectedIndex;
         EnumEquipPos equipPos = GetEquipPosList()[listEquipIndex];
-        var tuple = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
-        int PType = tuple.Item1;
-        int PValue = tuple.Item2;
+        var typeAndValue = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
+        int PType = typeAndValue.Item1;
+        int PValue = typeAndValue.Item2;
         // Type 0 means no fragment is set in this slot. The info button is hidden, so
         // OnClickBtnInfo cannot be reached.
         if (PType == 0)
@@ -397,8 +397,8 @@ public class FragmentInlayAddSubView : UISubViewBase
         int listIndexEquipType = _uiMid.listEquipType.selectedIndex;
         EnumEquipPos equipPos = GetEquipPosList()[listIndexEquipType];
         
-        var tuple = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
-        int PType = tuple.Item1;
+        var typeAndValue = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
+        int PType = typeAndValue.Item1;
         _fragmentPropertyMeta = Singleton<FragmentInlayModel>.Instance.GetTypeProperty(GetCurPosType(), PType);
 
         if (_fragmentPropertyMeta == null)
@@ -523,8 +523,8 @@ public class FragmentInlayAddSubView : UISubViewBase
 
         //碎片信息 
         
-        var tuple = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
-        int PType = tuple.Item1;
+        var typeAndValue = Singleton<FragmentInlayModel>.Instance.GetPropertyTypeAndValue(GetCurPosType(), (int)equipPos);
+        int PType = typeAndValue.Item1;
         if (PType == 0)
         {
             textTitle.text = LanguageManager.Get("FragmentInlayText_19");
