@@ -355,7 +355,7 @@ public class ItemTipCom
         var itemInfos = Singleton<ItemModel>.Instance.GetBagItemsByKind(EnumItemKind.GIFTBAG);
         // Keeps only gift bags in the bag whose type is 7, which are opened through the treasure
         // box view.
-        itemInfos.RemoveAll((i) => !CheckIsBoxType(i.GetItemId()));
+        itemInfos.RemoveAll((bagItem) => !CheckIsBoxType(bagItem.GetItemId()));
         // Item 100003 opens the treasure box view even when it is not in that filtered list.
         if (_itemData.GetItemId() == 100003 &&
             Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.TreasureBox))
@@ -381,10 +381,10 @@ public class ItemTipCom
         // AddLimit 10 allows at most 10 per use.
         if (_itemData.GetItemCount() > 1)
         {
-            var count = _itemData.GetItemMeta().AddLimit;
-            var maxNum = Math.Min(_itemData.GetItemCount(), count);
+            var addLimit = _itemData.GetItemMeta().AddLimit;
+            var maxNum = Math.Min(_itemData.GetItemCount(), addLimit);
             Singleton<ToolManager>.Instance.ShowNumSelectByMaxNum(maxNum,
-                (num) => { Singleton<ItemModel>.Instance.UseItem(_itemData.ObjId, num); });
+                (useNum) => { Singleton<ItemModel>.Instance.UseItem(_itemData.ObjId, useNum); });
         }
         else
         {
@@ -915,11 +915,11 @@ public class ItemTipCom
 
     private void OnRenderListSources(int index,GObject item)
     {
-        var str = jumpStrList[index];
-        var linkMeta = Singleton<ItemModel>.Instance.GetJumpInterfaceLinkMeta(str);
+        var jumpStr = jumpStrList[index];
+        var linkMeta = Singleton<ItemModel>.Instance.GetJumpInterfaceLinkMeta(jumpStr);
         if (linkMeta!=null)
         {
-            (item as GButton).data = str;
+            (item as GButton).data = jumpStr;
             (item as GButton).title = linkMeta.TargetName;
         }
     }
@@ -964,10 +964,10 @@ public class ItemTipCom
                     dao = Singleton<DaoManager>.Instance.GetDao(DBName.DropCommonDB) as DropCommonDao;
                     
                     // 获取掉落组 
-                    var temp = dao.GetDictMetasByGroupId(dropId).ToList();
+                    var dropGroups = dao.GetDictMetasByGroupId(dropId).ToList();
                     // The row index selects the drop group by the dictionary's enumeration order,
                     // the same order whose Count sized the rows in UpdateRewardList.
-                    metas = temp[index].Value;
+                    metas = dropGroups[index].Value;
                     GList_GiftBag.data = metas;
                     
                     int dropCount = metas.Count;
@@ -975,11 +975,11 @@ public class ItemTipCom
                 }
                 else
                 {
-                    string[] itemSplit0 = _itemMeta.TypeValue.Split('|');
+                    string[] itemEntries = _itemMeta.TypeValue.Split('|');
                     List<ProbabilitiesItem> newItems = new List<ProbabilitiesItem>();
-                    for (int i = 0; i < itemSplit0.Length; i++)
+                    for (int i = 0; i < itemEntries.Length; i++)
                     {
-                        string[] itemSplit = itemSplit0[i].Split(':');
+                        string[] itemSplit = itemEntries[i].Split(':');
                         EnumJob job = Singleton<HeroModel>.Instance.GetJob();
                         int sex = (int) Singleton<HeroModel>.Instance.GetSex();
                         // Type 3 entries are "id:count:?:weight:job:sex" separated by '|'. A job
@@ -1072,12 +1072,12 @@ public class ItemTipCom
                 }
                 else
                 {
-                    string[] itemSplit0 = _itemMeta.TypeValue.Split('|');
+                    string[] itemEntries = _itemMeta.TypeValue.Split('|');
                     List<ProbabilitiesItem> newItems = new List<ProbabilitiesItem>();
                     bool allUse = true;
-                    for (int i = 0; i < itemSplit0.Length; i++)
+                    for (int i = 0; i < itemEntries.Length; i++)
                     {
-                        string[] itemSplit = itemSplit0[i].Split(':');
+                        string[] itemSplit = itemEntries[i].Split(':');
                         EnumJob jobS = (EnumJob) int.Parse(itemSplit[4]);
                         if (jobS > 0)
                         {
@@ -1100,9 +1100,9 @@ public class ItemTipCom
                     comItem.SetData(newItems[index].itemId, newItems[index].itemCount);
                     comItem.AddClickShowTip();
                     int rateAll = 0;
-                    for (int i = 0; i < itemSplit0.Length; i++)
+                    for (int i = 0; i < itemEntries.Length; i++)
                     {
-                        string[] itemSplit = itemSplit0[i].Split(':');
+                        string[] itemSplit = itemEntries[i].Split(':');
                         rateAll += int.Parse(itemSplit[3]);
                     }
 

@@ -513,11 +513,11 @@ public class SkillPostureSubView : UISubViewBase
                 _uiMid.txtDetailName.text = string.Format("{0}  {1}",
                     _selectedPassiveSkillData.slotPostureMeta.Name,
                     LanguageManager.GetFormat("CommonLvShow", _selectedPassiveSkillData.level));
-                var cur = _selectedPassiveSkillData.level;
-                var next = cur + 1;
+                var curLevel = _selectedPassiveSkillData.level;
+                var nextLevel = curLevel + 1;
                 int id = PostureDao.ConvertId(EnumPostureType.PassiveSkill, (int)Singleton<HeroModel>.Instance.GetJob(),
                     _selectedPassiveSkillData.slotPostureMeta.Slot,
-                    next);
+                    nextLevel);
                 PostureMeta nextLevelMeta =
                     Singleton<DaoManager>.Instance.Query(DBName.PostureDB, id) as PostureMeta;
                 if (_selectedPassiveSkillData.level > 0)
@@ -528,7 +528,7 @@ public class SkillPostureSubView : UISubViewBase
                     if (nextLevelMeta == null)
                     {
                         var sb = new StringBuilder();
-                        sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                        sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                             .Append(_selectedPassiveSkillData.curPostureMeta.Desc).Append("\n\n")
                             .Append(LanguageManager.Get("Global_FullLevel"));
                         _uiMid.txtDesc.text = sb.ToString();
@@ -539,9 +539,9 @@ public class SkillPostureSubView : UISubViewBase
                     else
                     {
                         var sb = new StringBuilder();
-                        sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                        sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                             .Append(_selectedPassiveSkillData.curPostureMeta.Desc).Append("\n\n")
-                            .Append(LanguageManager.GetFormat("Skill_19", next)).Append("\n")
+                            .Append(LanguageManager.GetFormat("Skill_19", nextLevel)).Append("\n")
                             .Append(nextLevelMeta.Desc);
                         _uiMid.txtDesc.text = sb.ToString();
 
@@ -615,9 +615,9 @@ public class SkillPostureSubView : UISubViewBase
                     // without a null check.
                     _uiMid.txtUnlock.visible = true;
                     var sb = new StringBuilder();
-                    sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                    sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                         .Append(LanguageManager.Get("Global_Lock")).Append("\n\n")
-                        .Append(LanguageManager.GetFormat("Skill_19", next)).Append("\n")
+                        .Append(LanguageManager.GetFormat("Skill_19", nextLevel)).Append("\n")
                         .Append(nextLevelMeta.Desc);
                     _uiMid.txtDesc.text = sb.ToString();
 
@@ -684,8 +684,8 @@ public class SkillPostureSubView : UISubViewBase
                 _uiMid.txtDetailName.text = string.Format("{0}  {1}",
                     _selectedPostureSkillData.slotPostureMeta.Name,
                     LanguageManager.GetFormat("CommonLvShow", _selectedPostureSkillData.level));
-                var cur = _selectedPostureSkillData.level;
-                var next = cur + 1;
+                var curLevel = _selectedPostureSkillData.level;
+                var nextLevel = curLevel + 1;
                 int id = PostureDao.ConvertId(EnumPostureType.PostureSkill, (int)_curWeaponType,
                     _selectedPostureSkillData.slotPostureMeta.Slot,
                     _selectedPostureSkillData.level + 1);
@@ -697,7 +697,7 @@ public class SkillPostureSubView : UISubViewBase
                     if (nextLevelMeta == null)
                     {
                         var sb = new StringBuilder();
-                        sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                        sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                             .Append(_selectedPostureSkillData.curPostureMeta.Desc).Append("\n\n")
                             .Append(LanguageManager.Get("Global_FullLevel"));
                         _uiMid.txtDesc.text = sb.ToString();
@@ -708,9 +708,9 @@ public class SkillPostureSubView : UISubViewBase
                     else
                     {
                         var sb = new StringBuilder();
-                        sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                        sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                             .Append(_selectedPostureSkillData.curPostureMeta.Desc).Append("\n\n")
-                            .Append(LanguageManager.GetFormat("Skill_19", next)).Append("\n")
+                            .Append(LanguageManager.GetFormat("Skill_19", nextLevel)).Append("\n")
                             .Append(nextLevelMeta.Desc);
                         _uiMid.txtDesc.text = sb.ToString();
 
@@ -782,9 +782,9 @@ public class SkillPostureSubView : UISubViewBase
                 {
                     _uiMid.txtUnlock.visible = true;
                     var sb = new StringBuilder();
-                    sb.Append(LanguageManager.GetFormat("Skill_18", cur)).Append("\n")
+                    sb.Append(LanguageManager.GetFormat("Skill_18", curLevel)).Append("\n")
                         .Append(LanguageManager.Get("Global_Lock")).Append("\n\n")
-                        .Append(LanguageManager.GetFormat("Skill_19", next)).Append("\n")
+                        .Append(LanguageManager.GetFormat("Skill_19", nextLevel)).Append("\n")
                         .Append(nextLevelMeta.Desc);
                     _uiMid.txtDesc.text = sb.ToString();
 
@@ -996,12 +996,12 @@ public class SkillPostureSubView : UISubViewBase
         // Previewing means the shown weapon is not the equipped one and a stance skill is
         // selected. Passive skill ids use the job, not the weapon, so passive actions stay allowed
         // during a preview.
-        var b = _curWeaponType != Singleton<SkillModule>.Instance.EquipWeaponType && _selectedPostureType == EnumPostureType.PostureSkill;
-        if (b && showTips)
+        var isPreviewing = _curWeaponType != Singleton<SkillModule>.Instance.EquipWeaponType && _selectedPostureType == EnumPostureType.PostureSkill;
+        if (isPreviewing && showTips)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("Skill_33"));
         }
-        return b;
+        return isPreviewing;
     }
 
 }
