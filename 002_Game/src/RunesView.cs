@@ -178,7 +178,7 @@ public class RunesView : UIPanelBase
 
     private void RefreshMiddle()
     {
-        var dataBytab = Singleton<RuneModel>.Instance.GetRuneDataByTab(_mCurrentTab);
+        var tabRunes = Singleton<RuneModel>.Instance.GetRuneDataByTab(_mCurrentTab);
         RuneTabMeta tabMeta = (Singleton<DaoManager>.Instance.Query(DBName.RuneTabDB, _mCurrentTab, true) as RuneTabMeta);
         
         for (int i = 0; i < _mRunIcon.Count; i++)
@@ -204,23 +204,23 @@ public class RunesView : UIPanelBase
             }
         }
 
-        var result = false;
+        var canReplace = false;
         // This assumes the tab holds at most five units, one per slot, because it indexes
         // _mRunIcon directly.
-        for (int i = 0; i < dataBytab.Count; i++)
+        for (int i = 0; i < tabRunes.Count; i++)
         {
-            _mRunIcon[i].mRuneIcon.SetData(dataBytab[i], _mCurrentTab);
+            _mRunIcon[i].mRuneIcon.SetData(tabRunes[i], _mCurrentTab);
             // Idx 0 marks an empty slot.
-            if (dataBytab[i].Idx > 0)
+            if (tabRunes[i].Idx > 0)
             {
                 ItemMeta dbData =
-                    Singleton<DaoManager>.Instance.Query(DBName.ItemDB, dataBytab[i].Idx, true) as ItemMeta;
+                    Singleton<DaoManager>.Instance.Query(DBName.ItemDB, tabRunes[i].Idx, true) as ItemMeta;
                 _mRunIcon[i].mNameText.text = dbData.Name;
                 _mRunIcon[i].mLvup.visible =
-                    Singleton<RuneModel>.Instance.CheckRuneCanLvup(dataBytab[i].Idx, dataBytab[i].Level + 1, dataBytab[i]);
+                    Singleton<RuneModel>.Instance.CheckRuneCanLvup(tabRunes[i].Idx, tabRunes[i].Level + 1, tabRunes[i]);
                 _mRunIcon[i].mIsReplaceImg.visible =
-                    Singleton<RuneModel>.Instance.CheckTabRuneIsReplace(_mCurrentTab, dataBytab[i].Idx, i);
-                result = _mRunIcon[i].mIsReplaceImg.visible;
+                    Singleton<RuneModel>.Instance.CheckTabRuneIsReplace(_mCurrentTab, tabRunes[i].Idx, i);
+                canReplace = _mRunIcon[i].mIsReplaceImg.visible;
             }
             else
             {
@@ -238,9 +238,9 @@ public class RunesView : UIPanelBase
 
         _mCombatEffecttiveText.text = Singleton<RuneModel>.Instance.GetRuneTabScore(_mCurrentTab).ToString();
         var count = 0;
-        for (int i = 0; i < dataBytab.Count; i++)
+        for (int i = 0; i < tabRunes.Count; i++)
         {
-            if (dataBytab[i].Idx > 0)
+            if (tabRunes[i].Idx > 0)
             {
                 count++;
             }
@@ -256,7 +256,7 @@ public class RunesView : UIPanelBase
             _midUIRunesView.BtnAutoAdd.title = LanguageManager.Get("Rune_UI_1");
         }
 
-        Singleton<RedManager>.Instance.SetBtnRedPointState(_midUIRunesView.BtnAutoAdd, result, 10f, 0f);
+        Singleton<RedManager>.Instance.SetBtnRedPointState(_midUIRunesView.BtnAutoAdd, canReplace, 10f, 0f);
     }
 
     private int _curGetLevel;
@@ -282,14 +282,14 @@ public class RunesView : UIPanelBase
         }
 
         RunTabVirationData runTabVirationData = null;
-        foreach (var t in _mRuneDescList)
+        foreach (var descData in _mRuneDescList)
         {
             // Takes the first tier whose level equals the reached level and whose quality
             // requirement the tab meets. This is the same test OnRenderResonceItem uses for
             // highlighting.
-            if (_curGetLevel == t.level && curQuality >= t.quality)
+            if (_curGetLevel == descData.level && curQuality >= descData.quality)
             {
-                runTabVirationData = t;
+                runTabVirationData = descData;
                 break;
             }
         }
@@ -300,13 +300,13 @@ public class RunesView : UIPanelBase
         }
 
         Google.Protobuf.Collections.RepeatedField<RuneUnit> dataByTab = Singleton<RuneModel>.Instance.GetRuneDataByTab(_mCurrentTab);
-        foreach (var t in dataByTab)
+        foreach (var runeUnit in dataByTab)
         {
-            if (t.Idx > 0)
+            if (runeUnit.Idx > 0)
             {
                 GameData data = new GameData();
-                data["Id"] = t.Idx;
-                data["Level"] = t.Level;
+                data["Id"] = runeUnit.Idx;
+                data["Level"] = runeUnit.Level;
                 RuneUpLvMeta dbRuneLvUpData =
                     Singleton<DaoManager>.Instance.Query(DBName.RuneUpLvDB, data, true) as RuneUpLvMeta;
                 ParseAndAddAttributes(dbRuneLvUpData.Prop, dicAttr);
@@ -367,10 +367,10 @@ public class RunesView : UIPanelBase
     private void GenerateSortedAttributeDescriptions(Dictionary<int, int> dicAttr)
     {
         // Sorting by attribute id keeps the totals list in a stable order between refreshes.
-        var list = dicAttr.Keys.OrderBy(id => id).ToList();
-        for (var i = 0; i < list.Count; i++)
+        var sortedIds = dicAttr.Keys.OrderBy(id => id).ToList();
+        for (var i = 0; i < sortedIds.Count; i++)
         {
-            var propId = list[i];
+            var propId = sortedIds[i];
             var propValue = dicAttr[propId];
 
             var attributeDisplayMeta =
@@ -534,15 +534,15 @@ public class RunesView : UIPanelBase
         // Each buff row is 34 high, and a tier with a special effect reserves two extra rows,
         // except the first item. For example, three attributes plus a special at index 2 gives 5 *
         // 34 = 170. At index 0 it gives 3 * 34 = 102.
-        var heigh = _mAttrDescList.Count;
+        var rowCount = _mAttrDescList.Count;
         if (descData.isHaveSpecial)
         {
-            heigh = _mAttrDescList.Count + 2;
+            rowCount = _mAttrDescList.Count + 2;
         }
 
         if (index > 0)
         {
-            listBuff.height = heigh * 34;
+            listBuff.height = rowCount * 34;
         }
         else
         {
@@ -553,9 +553,9 @@ public class RunesView : UIPanelBase
     private void OnRenderTotalBuffItem(int index, GObject item)
     {
         var com = item.asCom;
-        var att = com.GetChild("n24").asTextField;
+        var attrText = com.GetChild("n24").asTextField;
         var attrDesc = _mAttrAllPreview[index];
-        att.text = attrDesc;
+        attrText.text = attrDesc;
 
         // Even rows show the stripe background, which alternates the rows.
         com.GetChild("n25").asImage.visible = index % 2 == 0;
@@ -563,9 +563,9 @@ public class RunesView : UIPanelBase
 
     private void OnRenderBuffItem(int index, GObject item)
     {
-        GTextField att = item.asCom.GetChild("n24").asTextField;
+        GTextField attrText = item.asCom.GetChild("n24").asTextField;
         var attrDesc = _mAttrDescList[index];
-        att.text = attrDesc;
+        attrText.text = attrDesc;
     }
 
     private void OnClickSelectRune(EventContext context)
@@ -702,14 +702,14 @@ public class RunesView : UIPanelBase
         GImage isCanReplaceImg = itemCom.GetChild("IsCanReplace").asImage;
 
         bool isHave = Singleton<RuneModel>.Instance.CheckTabRuneByItemId(_mCurrentTab, itemId, _mCurrentOpenPos);
-        bool result = Singleton<RuneModel>.Instance.CheckBagIsReplace(_mCurrentTab,
+        bool canReplace = Singleton<RuneModel>.Instance.CheckBagIsReplace(_mCurrentTab,
             propertyDatas[index].GetItemId(), _mCurrentOpenPos,
             propertyDatas[index].GetRuneLevel());
 
         // "Already inlaid" text is hidden whenever the replace marker is shown, so the two never
         // appear together.
-        textHasInlay.visible = isHave && result == false;
-        isCanReplaceImg.visible = result == true;
+        textHasInlay.visible = isHave && canReplace == false;
+        isCanReplaceImg.visible = canReplace == true;
 
         ItemMeta dbItem = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId, true) as ItemMeta;
         textName.text = dbItem.Name;
