@@ -14,7 +14,7 @@ public class GodMoonView : UIPanelBase {
     private MidGodMoonView _uiMid;
     private bool isOpenCd = false;
     private GTweener tw;
-    private float anglenum;
+    private float _targetAngle;
     private List<GButton> awardbtnlist = new List<GButton>();   //获得奖励奖励列表
     private int _curRewardIdx = 0;
     private Dictionary<int, GButton> _nodeBtns = new Dictionary<int, GButton>();
@@ -73,8 +73,8 @@ public class GodMoonView : UIPanelBase {
             _uiMid.gotype.selectedIndex = 1;
         }
         // Row 1 of the activity holds the item shown on the panel.
-        int mid = GodMoonDao.ConvertId(Singleton<RechargeModule>.Instance.GetGodMoonActId(), 1);
-        GodMoonMeta meta = Singleton<DaoManager>.Instance.Query(DBName.GodMoonDB, mid) as GodMoonMeta;
+        int metaId = GodMoonDao.ConvertId(Singleton<RechargeModule>.Instance.GetGodMoonActId(), 1);
+        GodMoonMeta meta = Singleton<DaoManager>.Instance.Query(DBName.GodMoonDB, metaId) as GodMoonMeta;
         ItemMeta itemCfg = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, meta.ItemDisplay) as ItemMeta;
         _uiMid.loader_item.url = meta.PictureDisplay;
         _uiMid.text_item_name.text = itemCfg.Name;
@@ -211,8 +211,8 @@ public class GodMoonView : UIPanelBase {
                 bool isExtract = false;
                 if (!string.IsNullOrEmpty(awardCounts)) {
                     string[] data = awardCounts.Split(';');
-                    foreach (var strs in data) {
-                        if (int.Parse(strs) == id) {
+                    foreach (var claimedId in data) {
+                        if (int.Parse(claimedId) == id) {
                             isExtract = true;
                             break;
                         }
@@ -247,8 +247,8 @@ public class GodMoonView : UIPanelBase {
         if (count >= awardCount) {
             bool isExtract = false;
             string[] data = awardCounts.Split(';');
-            foreach (var strs in data) {
-                if (strs == id.ToString()) {
+            foreach (var claimedId in data) {
+                if (claimedId == id.ToString()) {
                     isExtract = true;
                     break;
                 }
@@ -275,20 +275,20 @@ public class GodMoonView : UIPanelBase {
             _uiMid.select.visible = true;
             _uiMid.pointer.rotation = awardindex * 36;
         } else {
-            int cir = 8;
-            int randnum = UnityEngine.Random.Range(-15, 15);
+            int fullTurns = 8;
+            int jitter = UnityEngine.Random.Range(-15, 15);
             // Ten full turns plus the slot angle plus a jitter. Slots are 36° apart (10 slots), so
             // reward 3 gives index 2 and 8*360 + 72 + r = 2952 + r, where r is from -15 to 14
             // because the int Range excludes its max.
-            anglenum = cir * 360 + awardindex * 36 + randnum;
-            // While a spin is running, a new result only updates _curRewardIdx and anglenum. No
+            _targetAngle = fullTurns * 360 + awardindex * 36 + jitter;
+            // While a spin is running, a new result only updates _curRewardIdx and _targetAngle. No
             // second tween starts.
             if (tw != null && !tw.completed) {
                 return;
             }
             // Starting from rotation % 360 keeps the tween within one turn of the current pointer,
             // so the ten extra turns are always visible.
-            tw = GTween.To((_uiMid.pointer.rotation % 360), anglenum, 7f);
+            tw = GTween.To((_uiMid.pointer.rotation % 360), _targetAngle, 7f);
             tw.SetEase(EaseType.CubicInOut);
             // Input is locked under the "CrazyRoll" key, timing out after 1 s. OnComplete releases
             // it, or OnDisable when the panel closes mid-spin.
@@ -344,12 +344,12 @@ public class GodMoonView : UIPanelBase {
     }
 
     private void Settlement() {   //结算
-        List<NetCmd.WeedendTurnReq> list = Singleton<RechargeModule>.Instance.GetWeekExtractAward();
+        List<NetCmd.WeedendTurnReq> extractRewards = Singleton<RechargeModule>.Instance.GetWeekExtractAward();
         List<ItemInfo> itemList = new List<ItemInfo>();
         int actId = Singleton<RechargeModule>.Instance.GetGodMoonActId();
-        foreach (NetCmd.WeedendTurnReq item in list) {
-            int mid = GodMoonDao.ConvertId(actId, item.Reward);
-            GodMoonMeta meta = Singleton<DaoManager>.Instance.Query(DBName.GodMoonDB, mid) as GodMoonMeta;
+        foreach (NetCmd.WeedendTurnReq item in extractRewards) {
+            int metaId = GodMoonDao.ConvertId(actId, item.Reward);
+            GodMoonMeta meta = Singleton<DaoManager>.Instance.Query(DBName.GodMoonDB, metaId) as GodMoonMeta;
             if (meta != null) {
                 ItemInfo info = Singleton<ToolManager>.Instance.ConvertStringToItemInfo(meta.Reward);
                 itemList.Add(info);
@@ -490,11 +490,11 @@ public class GodMoonView : UIPanelBase {
         _nodeBar.max = _curMaxCount;
         ShowJdList();
         var scroll = _uiMid.comBar.scrollPane;
-        var cw = scroll.contentWidth;
+        var contentWidth = scroll.contentWidth;
         // contentWidth can still be 0 before layout, so the bar width is used instead.
-        if (cw == 0) cw = _nodeBar.width;
+        if (contentWidth == 0) contentWidth = _nodeBar.width;
         // Scroll to the right end so the newest node is in view.
-        scroll.posX = cw - scroll.viewWidth;
+        scroll.posX = contentWidth - scroll.viewWidth;
     }
 
     private void InitNodeBtns(int key) {
