@@ -47,9 +47,9 @@ public class GuardSelMatCom: GComponent
 
 	private void OnClickItem(EventContext context)
 	{
-		var gObject = context.sender as GComponent;
+		var itemCom = context.sender as GComponent;
 		// The selection is not cleared by SetData and stays until the next click.
-		_selItem = gObject.data as ItemPropertyData;
+		_selItem = itemCom.data as ItemPropertyData;
 		_selAct?.Invoke();
 	}
 

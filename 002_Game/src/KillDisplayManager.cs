@@ -117,10 +117,10 @@ public class KillDisplayManager : MonoSingleton<KillDisplayManager>
             var dInfo = kd.Dequeue();
             
             ko.SetText(dInfo.killNum, dInfo.displayType,kd.player.GetComponent<ComPlayer>().GetHeadPath());
-            Vector2 v2 = p.GetComponent<ComHeadBar>(true).GetHeadBarXY();
+            Vector2 headBarXY = p.GetComponent<ComHeadBar>(true).GetHeadBarXY();
             // The banner is placed 155 units above the head bar position read when the banner
             // starts.
-            ko.gLable.SetXY(v2.x, v2.y - 155);
+            ko.gLable.SetXY(headBarXY.x, headBarXY.y - 155);
             ko.curShow.Play(() => {
                 // On finish the label goes back to the pool and this player's next banner starts.
                 kd.isPlaying = false;

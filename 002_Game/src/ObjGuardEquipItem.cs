@@ -12,13 +12,13 @@ internal class ObjGuardEquipItem
     public GTextField name;
     public GTextField power;
         
-    public ObjGuardEquipItem(GComponent gComponent)
+    public ObjGuardEquipItem(GComponent itemCom)
     {
-        com = gComponent;
-        ctContrast = gComponent.GetController("ctContrast");
-        ctType = gComponent.GetController("ctType");
-        name = gComponent.GetChild("name").asTextField;
-        power = gComponent.GetChild("power").asTextField;
-        equipCom = gComponent.GetChild("equipCom") as CommonEquipCom;
+        com = itemCom;
+        ctContrast = itemCom.GetController("ctContrast");
+        ctType = itemCom.GetController("ctType");
+        name = itemCom.GetChild("name").asTextField;
+        power = itemCom.GetChild("power").asTextField;
+        equipCom = itemCom.GetChild("equipCom") as CommonEquipCom;
     }
 }

@@ -21,19 +21,19 @@ public class RuneIcon
     public GLoader mLevelLoader;
     public GComponent mRuneCom;
     public Controller ctFrame;
-    public RuneIcon(GComponent gComponent,int pos)
+    public RuneIcon(GComponent runeCom,int pos)
     {
-        mRuneCom = gComponent;
-        qualityLoader = gComponent.GetChild("quality").asLoader;
+        mRuneCom = runeCom;
+        qualityLoader = runeCom.GetChild("quality").asLoader;
         // The "icon" child is both the click button and the holder of the inner "icon" loader.
-        var iconCom = gComponent.GetChild("icon").asCom;
+        var iconCom = runeCom.GetChild("icon").asCom;
         iconBtn = iconCom.asButton;
         iconBtn.onClick.Add(OnClickIconBtn);
         iconLoader = iconCom.GetChild("icon").asLoader;
-        levelText = gComponent.GetChild("level").asTextField;
-        numText = gComponent.GetChild("num").asTextField;
-        mLevelLoader = gComponent.GetChild("levelIcon").asLoader;
-        ctFrame = gComponent.GetController("ctFrame");
+        levelText = runeCom.GetChild("level").asTextField;
+        numText = runeCom.GetChild("num").asTextField;
+        mLevelLoader = runeCom.GetChild("levelIcon").asLoader;
+        ctFrame = runeCom.GetController("ctFrame");
         mRunePos = pos;
     }
     

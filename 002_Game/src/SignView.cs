@@ -113,11 +113,11 @@ public class SignView : UIPanelBase
             if(null != gameData)
             {
                 int day = int.Parse(gameData["day"].ToString());
-                GObject gObject = rewardComs[day];
+                GObject rewardCom = rewardComs[day];
                 bool isReceived = Singleton<SignModel>.Instance.JudgeIsReceivedReward(day);
                 if (isReceived)
                 {
-                    gObject.asCom.GetController("receiveStatus").selectedIndex = 2;
+                    rewardCom.asCom.GetController("receiveStatus").selectedIndex = 2;
                 }
             }
         }
