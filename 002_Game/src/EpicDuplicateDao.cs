@@ -11,13 +11,13 @@ public class EpicDuplicateDao : DaoBase
 
     public EpicDuplicateDao()
     {
-        JsonData jd = DaoManager.Instance.GetDB(DBName.EpicDuplicateDB);
-        if (jd != null)
+        JsonData jsonData = DaoManager.Instance.GetDB(DBName.EpicDuplicateDB);
+        if (jsonData != null)
         {
-            for (int i = 0, count = jd.Count; i < count; ++i)
+            for (int i = 0, count = jsonData.Count; i < count; ++i)
             {
                 EpicDuplicateMeta meta = new EpicDuplicateMeta();
-                meta.Init(jd[i]);
+                meta.Init(jsonData[i]);
                 _dictData.Add(meta.DuplicateId, meta);
             }
         }

@@ -67,18 +67,18 @@ public class FunctionUnlockDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        EnumFunctionId key0 = (EnumFunctionId)key;
+        EnumFunctionId functionId = (EnumFunctionId)key;
         FunctionUnlockMeta meta;
-        _dictData.TryGetValue(key0, out meta);
+        _dictData.TryGetValue(functionId, out meta);
         return meta;
     }
 
     public override List<IMeta> QueryAll()
     {
         List<IMeta> result = new List<IMeta>();
-        foreach (IMeta v in _dictData.Values)
+        foreach (IMeta meta in _dictData.Values)
         {
-            result.Add(v);
+            result.Add(meta);
         }
         return result;
     }

@@ -27,20 +27,20 @@ public class MonsterTalkDao : DaoBase
     {
         // The int key widens to long to match the dictionary.
         long convertId = key;
-        MonsterTalkMeta _out = null;
+        MonsterTalkMeta meta = null;
 
-        _dictData.TryGetValue(convertId, out _out);
+        _dictData.TryGetValue(convertId, out meta);
 
-        return _out;
+        return meta;
     }
 
     public override List<IMeta> QueryAll()
     {
         List<IMeta> metas = new List<IMeta>();
 
-        foreach (var e in _dictData.Values)
+        foreach (var meta in _dictData.Values)
         {
-            metas.Add(e);
+            metas.Add(meta);
         }
 
         return metas;
@@ -52,17 +52,17 @@ public class MonsterTalkDao : DaoBase
     /// </summary>
     public string GetMonsterTalkMsg(int monsterId, Constant.MonsterTalkType monsterTalkType)
     {
-        List<MonsterTalkMeta> list = new List<MonsterTalkMeta>();
+        List<MonsterTalkMeta> talks = new List<MonsterTalkMeta>();
 
-        foreach (var e in _dictData.Values)
+        foreach (var meta in _dictData.Values)
         {
-            if(monsterId == e.MonsterIdx && (int)monsterTalkType == e.TalkType)
+            if(monsterId == meta.MonsterIdx && (int)monsterTalkType == meta.TalkType)
             {
-                list.Add(e);
+                talks.Add(meta);
             }
         }
 
-        int count = list.Count;
+        int count = talks.Count;
         if (count == 0)
         {
             return "";
@@ -72,6 +72,6 @@ public class MonsterTalkDao : DaoBase
         // The upper bound is exclusive, so rand is always a valid index.
         int rand = random.Next(0, count);
 
-        return list[rand].Talk;
+        return talks[rand].Talk;
     }
 }

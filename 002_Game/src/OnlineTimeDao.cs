@@ -27,20 +27,20 @@ public class OnlineTimeDao : DaoBase
     {
         // The int key widens to long to match the dictionary.
         long convertId = key;
-        OnlineTimeMeta _out = null;
+        OnlineTimeMeta meta = null;
 
-        _dictData.TryGetValue(convertId, out _out);
+        _dictData.TryGetValue(convertId, out meta);
 
-        return _out;
+        return meta;
     }
 
     public override List<IMeta> QueryAll()
     {
         List<IMeta> metas = new List<IMeta>();
 
-        foreach (var e in _dictData.Values)
+        foreach (var meta in _dictData.Values)
         {
-            metas.Add(e);
+            metas.Add(meta);
         }
 
         return metas;

@@ -26,9 +26,9 @@ public class PetLevelUpDao : DaoBase
     public override IMeta Query(int key)
     {
         // Widened to long to match the dictionary key type.
-        long idx = key;
+        long grade = key;
         PetLevelUpMeta meta;
-        _dictData.TryGetValue(idx, out meta);
+        _dictData.TryGetValue(grade, out meta);
         return meta;
     }
 

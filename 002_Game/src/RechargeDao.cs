@@ -26,10 +26,8 @@ public class RechargeDao : DaoBase
     public override IMeta Query(int key) //@
     {
         // A missing key gives null.
-        var iKey = key;
-
         RechargeMeta meta = null;
-        _dictData.TryGetValue(iKey, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 
@@ -51,11 +49,11 @@ public class RechargeDao : DaoBase
     /// </summary>
     public List<RechargeMeta> GetDataByType(EnumProductType product)
     {
-        List<RechargeMeta> meta = new List<RechargeMeta>();
-        var Rechargelist = Singleton<DaoManager>.Instance.QueryAll(DBName.RechargeDB);
-        for (int i = 0; i < Rechargelist.Count; i++)
+        List<RechargeMeta> result = new List<RechargeMeta>();
+        var rechargeMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.RechargeDB);
+        for (int i = 0; i < rechargeMetas.Count; i++)
         {
-            RechargeMeta data = Rechargelist[i] as RechargeMeta;
+            RechargeMeta data = rechargeMetas[i] as RechargeMeta;
             if (data.ProductType == product)
             {
                 // Only iPhone builds take iOS rows. Every other platform, editor and desktop
@@ -64,48 +62,48 @@ public class RechargeDao : DaoBase
                 {
                     if (data.Channel == EnumRechargeChannel.IOS || data.Channel == EnumRechargeChannel.ANDROIDANDIOS)
                     {
-                        meta.Add(data);
+                        result.Add(data);
                     }
                 }
                 else
                 {
                     if (data.Channel == EnumRechargeChannel.ANDROID || data.Channel == EnumRechargeChannel.ANDROIDANDIOS)
                     {
-                        meta.Add(data);
+                        result.Add(data);
                     }
                 }
             }
         }
-        return meta;
+        return result;
     }
     /// <summary>
     /// Same filter as GetDataByType, but keyed by TuIdx. Add throws if two kept rows share a TuIdx.
     /// </summary>
     public Dictionary<int, RechargeMeta> GetDataByTypeDict(EnumProductType product)
     {
-        Dictionary<int, RechargeMeta> meta = new Dictionary<int, RechargeMeta>();
-        var Rechargelist = Singleton<DaoManager>.Instance.QueryAll(DBName.RechargeDB);
-        for (int i = 0; i < Rechargelist.Count; i++)
+        Dictionary<int, RechargeMeta> result = new Dictionary<int, RechargeMeta>();
+        var rechargeMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.RechargeDB);
+        for (int i = 0; i < rechargeMetas.Count; i++)
         {
-            RechargeMeta data = Rechargelist[i] as RechargeMeta;
+            RechargeMeta data = rechargeMetas[i] as RechargeMeta;
             if (data.ProductType == product)
             {
                 if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
                 {
                     if (data.Channel == EnumRechargeChannel.IOS || data.Channel == EnumRechargeChannel.ANDROIDANDIOS)
                     {
-                        meta.Add(data.TuIdx, data);
+                        result.Add(data.TuIdx, data);
                     }
                 }
                 else
                 {
                     if (data.Channel == EnumRechargeChannel.ANDROID || data.Channel == EnumRechargeChannel.ANDROIDANDIOS)
                     {
-                        meta.Add(data.TuIdx, data);
+                        result.Add(data.TuIdx, data);
                     }
                 }
             }
         }
-        return meta;
+        return result;
     }
 }

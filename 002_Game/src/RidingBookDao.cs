@@ -26,10 +26,8 @@ public class RidingBookDao : DaoBase
     public override IMeta Query(int key) //@
     {
         // A missing level gives null.
-        int iKey = key;
-
         RidingBookMeta meta = null;
-        _dictData.TryGetValue(iKey, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 

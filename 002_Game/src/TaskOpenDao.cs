@@ -47,17 +47,17 @@ public class TaskOpenDao : DaoBase
         int result = 0;
         foreach (var item in _dictData)
         {
-            int taid = int.Parse(item.Value.Taskid);
-            if (taid != taskId)
+            int rowTaskId = int.Parse(item.Value.Taskid);
+            if (rowTaskId != taskId)
             {
-                if (!TaskModule.Instance.CheckTaskIsFinish(taid))
+                if (!TaskModule.Instance.CheckTaskIsFinish(rowTaskId))
                 {
                     result++;
                 }
             }
             else 
             {
-                if (TaskModule.Instance.CheckTaskIsFinish(taid))
+                if (TaskModule.Instance.CheckTaskIsFinish(rowTaskId))
                 {
                     break;
                 }
