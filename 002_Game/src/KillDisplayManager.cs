@@ -91,10 +91,10 @@ public class KillDisplayManager : MonoSingleton<KillDisplayManager>
 
             if(displayType!=EnumDisplayType.None)
             {
-                DisPlayInfo info2 = new DisPlayInfo();
-                info2.displayType = displayType;
-                info2.killNum = killNum;
-                _dicKills[player.objId].Enqueue(info2);
+                DisPlayInfo milestoneInfo = new DisPlayInfo();
+                milestoneInfo.displayType = displayType;
+                milestoneInfo.killNum = killNum;
+                _dicKills[player.objId].Enqueue(milestoneInfo);
             }
         }
     }
@@ -104,20 +104,20 @@ public class KillDisplayManager : MonoSingleton<KillDisplayManager>
         {
             if (kd.isPlaying)
                 return;
-            Entity p = kd.player;
+            Entity player = kd.player;
             // An empty queue or a destroyed player drops the entry, and the next AddKill creates a
             // fresh one.
-            if(kd.killObjs.Count == 0||p.isDestroy)
+            if(kd.killObjs.Count == 0||player.isDestroy)
             {
                 _dicKills.Remove(objId);
                 return;
             }
             kd.isPlaying = true;
             var ko = Get();
-            var dInfo = kd.Dequeue();
+            var killInfo = kd.Dequeue();
             
-            ko.SetText(dInfo.killNum, dInfo.displayType,kd.player.GetComponent<ComPlayer>().GetHeadPath());
-            Vector2 headBarXY = p.GetComponent<ComHeadBar>(true).GetHeadBarXY();
+            ko.SetText(killInfo.killNum, killInfo.displayType,kd.player.GetComponent<ComPlayer>().GetHeadPath());
+            Vector2 headBarXY = player.GetComponent<ComHeadBar>(true).GetHeadBarXY();
             // The banner is placed 155 units above the head bar position read when the banner
             // starts.
             ko.gLable.SetXY(headBarXY.x, headBarXY.y - 155);

@@ -149,9 +149,9 @@ public class UIModelManager : Singleton<UIModelManager>
     /// </summary>
     public void Clear()
     {
-        foreach (var ele in _dictEntity)
+        foreach (var pair in _dictEntity)
         {
-            ele.Value.OnDestroy();
+            pair.Value.OnDestroy();
         }
         _dictEntity.Clear();
     }
