@@ -145,10 +145,10 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
         // Schedule holds "|"-separated thresholds; e.g. "20|40|60" with 20 claimed and progress 45
         // returns true because 40 is unclaimed and reached.
-        string[] strArray = meta.Schedule.Split("|");
-        foreach (var item in strArray)
+        string[] stageTexts = meta.Schedule.Split("|");
+        foreach (var stageText in stageTexts)
         {
-            int stage = Convert.ToInt32(item);
+            int stage = Convert.ToInt32(stageText);
             if (JudgeIsReviceReward(DailyType.Day, stage)) { continue; }
             if (_dailyProcessValue >=stage) { return true; }
         }
@@ -168,10 +168,10 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
         param["stageId"] = practiceId;
         param["type"] = 1;
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
-        string[] strArray = meta.Schedule.Split("|");
-        foreach (var item in strArray)
+        string[] stageTexts = meta.Schedule.Split("|");
+        foreach (var stageText in stageTexts)
         {
-            int stage = Convert.ToInt32(item);
+            int stage = Convert.ToInt32(stageText);
             if (JudgeIsReviceReward(DailyType.Day, stage)) { continue; }
             if (_dailyProcessValue >= stage) { return true; }
         }
@@ -212,10 +212,10 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
         param["stageId"] = practiceId;
         param["type"] = 2;
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
-        string[] strArray = meta.Schedule.Split("|");
-        foreach (var item in strArray)
+        string[] stageTexts = meta.Schedule.Split("|");
+        foreach (var stageText in stageTexts)
         {
-            int stage = Convert.ToInt32(item);
+            int stage = Convert.ToInt32(stageText);
             if (JudgeIsReviceReward(DailyType.Week, stage)) { continue; }
              if (_weeklyProcessValue >= stage) { return true; }
         }
@@ -234,10 +234,10 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
         param["stageId"] = practiceId;
         param["type"] = 2;
         PracticeScheduleAwardMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeScheduleAwardDB, param) as PracticeScheduleAwardMeta;
-        string[] strArray = meta.Schedule.Split("|");
-        foreach (var item in strArray)
+        string[] stageTexts = meta.Schedule.Split("|");
+        foreach (var stageText in stageTexts)
         {
-            int stage = Convert.ToInt32(item);
+            int stage = Convert.ToInt32(stageText);
             if (JudgeIsReviceReward(DailyType.Week, stage)) { continue; }
             if (_weeklyProcessValue >= stage) { return true; }
         }
@@ -282,11 +282,11 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
             }
             else
             {
-                DailyActivityData data1 = new DailyActivityData();
-                data1.ActivityId = item.Id;
-                data1.FinishCount = item.Num;
-                data1.State = item.Get;
-                _dicActivityDatas.Add(item.Id, data1);
+                DailyActivityData newActivityData = new DailyActivityData();
+                newActivityData.ActivityId = item.Id;
+                newActivityData.FinishCount = item.Num;
+                newActivityData.State = item.Get;
+                _dicActivityDatas.Add(item.Id, newActivityData);
                 // Metas of any other TypeID are kept in the dictionary but appear in neither list.
                 if (activityMeta.TypeID == DailyType.Day)
                 {
@@ -327,9 +327,9 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
     }
 
     //根据id获取活动完成次数
-    public int GetActivityFinishCount(int cctivityId)
+    public int GetActivityFinishCount(int activityId)
     {
-        DailyActivityData data = GetActivityData(cctivityId);
+        DailyActivityData data = GetActivityData(activityId);
         if (data != null)
         {
             return data.FinishCount;
@@ -337,7 +337,7 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
 
         // Fallback for ids without server data: EventType 112 reports the current roll id from
         // TaskModule, 0 when there is no roll; every other type reports 0.
-        PracticeDailyMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeDailyDB, cctivityId) as PracticeDailyMeta;
+        PracticeDailyMeta meta = Singleton<DaoManager>.Instance.Query(DBName.PracticeDailyDB, activityId) as PracticeDailyMeta;
 
         if (meta.EventType == 112)
         {
@@ -352,9 +352,9 @@ public class DailyActivitiesModule : Singleton<DailyActivitiesModule>
     }
 
     //根据id获取活动状态
-    public int GetActivityState(int cctivityId)
+    public int GetActivityState(int activityId)
     {
-        DailyActivityData data = GetActivityData(cctivityId);
+        DailyActivityData data = GetActivityData(activityId);
         if (data != null)
         {
             return data.State;
