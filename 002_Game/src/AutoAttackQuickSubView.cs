@@ -79,20 +79,20 @@ public class AutoAttackQuickSubView : UISubViewBase
         {
             GComponent kindView = ItemKindList[i];
             // The dictionary must hold a list for every rendered kind, or this lookup throws.
-            var        list     = ItemKindDataList[(EnumFastUse)i + 1];
+            var        kindItems     = ItemKindDataList[(EnumFastUse)i + 1];
 
             // Example: 23 items give ceil(23 / 11) = 3 lines, so the height is 63 + 3 * 112 = 399.
-            int      line = Mathf.CeilToInt(list.Count / 11f);
-            kindView.height = titleHeight + line * cellHeight;
+            int      lineCount = Mathf.CeilToInt(kindItems.Count / 11f);
+            kindView.height = titleHeight + lineCount * cellHeight;
 
             GList itemScrollView = kindView.GetChild("list").asList;
             itemScrollView.RemoveChildrenToPool();
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < kindItems.Count; j++)
             {
                 CommonItemCom itemCom = itemScrollView.AddItemFromPool() as CommonItemCom;
-                list[j].GetItemMeta();
-                itemCom.data = list[j];
-                itemCom.SetData(list[j]);
+                kindItems[j].GetItemMeta();
+                itemCom.data = kindItems[j];
+                itemCom.SetData(kindItems[j]);
             }
 
             itemScrollView.ResizeToFit();

@@ -374,11 +374,11 @@ public class BagAttrSubView:UISubViewBase
 
     private void InitHPMPClick()
     {
-        Dictionary<PropCode, GComponent> dict = new Dictionary<PropCode, GComponent>();
-        dict.Add(PropCode.Attr_CurHp, _barHp);
-        dict.Add(PropCode.Attr_CurSd, _barSd);
-        dict.Add(PropCode.Attr_CurMp, _barMp);
-        foreach (var kv in dict)
+        Dictionary<PropCode, GComponent> barsByProp = new Dictionary<PropCode, GComponent>();
+        barsByProp.Add(PropCode.Attr_CurHp, _barHp);
+        barsByProp.Add(PropCode.Attr_CurSd, _barSd);
+        barsByProp.Add(PropCode.Attr_CurMp, _barMp);
+        foreach (var kv in barsByProp)
         {
             // Looks up the display meta using the prop code as the row id.
             AttributeDisplayMeta meta =

@@ -55,7 +55,7 @@ public class ChallengerEquipRefineSheetCom : GComponent
         // than three fields or a non-integer field are skipped and add nothing to the total
         // weight.
         string[] refineArr = challengerEquipRefineMeta.AttributeData.Split(",");
-        Dictionary<int, ChallengerEquipRefineAttr> dic = new Dictionary<int, ChallengerEquipRefineAttr>();
+        Dictionary<int, ChallengerEquipRefineAttr> attrsById = new Dictionary<int, ChallengerEquipRefineAttr>();
         _sumWeight = 0;
 
         for (int i = 0; i < refineArr.Length; i++)
@@ -71,23 +71,23 @@ public class ChallengerEquipRefineSheetCom : GComponent
                 // Repeated attrIds merge into one row: weights add up and the highest maxLevel
                 // wins. For example, "1:30:2,1:10:5,2:60:1" gives attr 1 weight 40 and level 5,
                 // attr 2 weight 60, and a total of 100.
-                if (dic.TryGetValue(attrId, out var refineAttr))
+                if (attrsById.TryGetValue(attrId, out var refineAttr))
                 {
                     refineAttr.SumWeight += weight;
                     refineAttr.MaxLevel = Math.Max(refineAttr.MaxLevel, maxLevel);
                     // Writes the entry back so the change is kept even if
                     // ChallengerEquipRefineAttr is a value type.
-                    dic[attrId] = refineAttr;
+                    attrsById[attrId] = refineAttr;
                 }
                 else
                 {
-                    dic.Add(attrId, new ChallengerEquipRefineAttr()
+                    attrsById.Add(attrId, new ChallengerEquipRefineAttr()
                         { AttrId = attrId, SumWeight = weight, MaxLevel = maxLevel });
                 }
             }
         }
 
-        refineAttrList = dic.Values.ToList();
+        refineAttrList = attrsById.Values.ToList();
         // Sorting by AttrId keeps row order independent of dictionary order.
         refineAttrList.Sort((a, b) => { return a.AttrId.CompareTo(b.AttrId); });
         // Setting numItems makes the list render its rows, so the list must be filled first.

@@ -230,7 +230,7 @@ public class SignView : UIPanelBase
     private void OnTouchBegin(EventContext context)
     {
         GObject item = context.sender as GObject;
-        int index = ((int)item.data) + 1; isTouch = true;
+        int day = ((int)item.data) + 1; isTouch = true;
 
         if (timer == null && isTouch == true)
         {
@@ -239,7 +239,7 @@ public class SignView : UIPanelBase
                 Singleton<ToolManager>.Instance.ShowCheck(LanguageManager.Get("ToolManager_1"), LanguageManager.Get("Sign_5"),
                     () =>
                     {
-                        Singleton<SignModule>.Instance.SendEverydaySign(index, 1);
+                        Singleton<SignModule>.Instance.SendEverydaySign(day, 1);
                         timer.Stop();
                         timer = null;
                     }, 
@@ -259,11 +259,11 @@ public class SignView : UIPanelBase
     private void OnTouchEnd(EventContext context)
     {
         GObject item = context.sender as GObject;
-        int index = ((int)item.data) + 1;
+        int day = ((int)item.data) + 1;
 
         if (timer != null && !timer.IsOver())
         {
-            OnClickSigned(index);
+            OnClickSigned(day);
             timer.Stop();
             timer = null;
         }
