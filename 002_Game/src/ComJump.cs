@@ -235,10 +235,10 @@ public class ComJump : ComBase
 
 	void ShowBall(GameObject goParnet, Vector3 pos, Color col)
 	{
-		Transform comp = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
-		comp.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-		comp.position = pos;
-		comp.SetParent(goParnet.transform);
+		Transform ball = GameObject.CreatePrimitive(PrimitiveType.Sphere).transform;
+		ball.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+		ball.position = pos;
+		ball.SetParent(goParnet.transform);
 	}
 
 	/// <summary>

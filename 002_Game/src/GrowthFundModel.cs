@@ -21,24 +21,24 @@ public class GrowthFundModel : Singleton<GrowthFundModel>
         // not TypeID.
         List<IMeta> all = Singleton<DaoManager>.Instance.QueryAll(DBName.GrowthFundDB);
 
-        Dictionary<int, List<GrowthFundMeta>> dic = new Dictionary<int, List<GrowthFundMeta>>();
+        Dictionary<int, List<GrowthFundMeta>> metasByType = new Dictionary<int, List<GrowthFundMeta>>();
         foreach (IMeta meta in all)
         {
 
-            GrowthFundMeta m = meta as GrowthFundMeta;
-            if (m != null && ((meta as GrowthFundMeta).Title <= Singleton<SeasonModel>.Instance.GetCurSeason()))
+            GrowthFundMeta fundMeta = meta as GrowthFundMeta;
+            if (fundMeta != null && ((meta as GrowthFundMeta).Title <= Singleton<SeasonModel>.Instance.GetCurSeason()))
             {
-                if (!dic.ContainsKey(m.TypeID))
+                if (!metasByType.ContainsKey(fundMeta.TypeID))
                 {
-                    dic[m.TypeID] = new List<GrowthFundMeta>();
+                    metasByType[fundMeta.TypeID] = new List<GrowthFundMeta>();
                 }
-                dic[m.TypeID].Add(m);
+                metasByType[fundMeta.TypeID].Add(fundMeta);
             }
         }
 
         List<List<GrowthFundMeta>> retList = new List<List<GrowthFundMeta>>();
 
-        foreach (var list in dic.Values)
+        foreach (var list in metasByType.Values)
         {
             // 对每个列表进行排序
             list.Sort((GrowthFundMeta a, GrowthFundMeta b) => { return a.Idx.CompareTo(b.Idx); });

@@ -86,23 +86,23 @@ public class SkillSchemeData
     /// </summary>
     public Dictionary<int, SkillDeploymentData> GetSkillDeploymentDatasByGroupId(int groupId)
     {
-        Dictionary<int, SkillDeploymentData> skillGroup_dict;
+        Dictionary<int, SkillDeploymentData> groupSlots;
         // A missing group is created on first request and stored. Later calls return the same
         // instance, so edits to its slots persist.
-        if (!skillDeploymentDatas.TryGetValue(groupId, out skillGroup_dict))
+        if (!skillDeploymentDatas.TryGetValue(groupId, out groupSlots))
         {
-            skillGroup_dict = new Dictionary<int, SkillDeploymentData>();
+            groupSlots = new Dictionary<int, SkillDeploymentData>();
             // 创建8个空技能部署数据
             for (int i = 0; i < 8; i++)
             {
                 // Eight empty slots keyed 0 to 7, each holding the group id, its slot index and a
                 // 0.
-                skillGroup_dict.Add(i, new SkillDeploymentData(groupId, i, 0));
+                groupSlots.Add(i, new SkillDeploymentData(groupId, i, 0));
             }
-            skillDeploymentDatas.Add(groupId, skillGroup_dict);
+            skillDeploymentDatas.Add(groupId, groupSlots);
         }
 
-        return skillGroup_dict;
+        return groupSlots;
     }
     /// <summary>
     /// 获取当前技能组的技能部署数据
