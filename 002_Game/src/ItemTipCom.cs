@@ -617,16 +617,16 @@ public class ItemTipCom
         _txtDes.text = _itemMeta.Description;
         if (_itemMeta.Kind == EnumItemKind.FRAGMENT_INLAY)
         {
-            var meta = Singleton<ItemModel>.Instance.GetFragmentInlayTypeValue(_itemMeta.TypeValue);
+            var typeValues = Singleton<ItemModel>.Instance.GetFragmentInlayTypeValue(_itemMeta.TypeValue);
             var posType = 0;
             var level = 0;
             // A fragment's TypeValue must parse to exactly three numbers: position type, level and
             // a third unused value. Anything else shows level 0 and no type name.
-            if (meta.Count == 3)
+            if (typeValues.Count == 3)
             {
-                posType = meta[0];
-                level = meta[1];
-                var _ = meta[2];
+                posType = typeValues[0];
+                level = typeValues[1];
+                var _ = typeValues[2];
             }
 
             var typeMeta = Singleton<FragmentInlayModel>.Instance.GetFragmentTypeMeta(posType);
@@ -877,13 +877,13 @@ public class ItemTipCom
                 if (_itemData.GetItemMeta().Kind == EnumItemKind.FRAGMENT_INLAY
                     && Singleton<FunOpenManager>.Instance.CheckFunOpen(EnumFunctionId.FragmentInlaySyn))
                 {
-                    List<int> meta = Singleton<FragmentInlayModel>.Instance
+                    List<int> typeValues = Singleton<FragmentInlayModel>.Instance
                         .GetFragmentInlayTypeValue(_itemData.GetItemMeta().TypeValue);
                     // The upgrade button appears only when a composite recipe exists for this
                     // position type and level.
-                    if (meta.Count == 3)
+                    if (typeValues.Count == 3)
                     {
-                        var level = meta[1];
+                        var level = typeValues[1];
                         if (Singleton<FragmentInlayModel>.Instance.GetFragmentCompositeMeta(
                             (FragmentInlayModel.PosType) _itemMeta.Type, level) != null)
                         {
@@ -926,11 +926,11 @@ public class ItemTipCom
 
     private void OnRenderRewardList(int index, GObject item)
     {
-        GList GList_GiftBag = item.asCom.GetChild("list").asList;
+        GList giftBagList = item.asCom.GetChild("list").asList;
         // Row header number is 1-based: the first row shows 1.
         item.asCom.GetChild("text").asTextField.text = string.Format(LanguageManager.Get("ItemTips1"),index+1);
-        GList_GiftBag.itemRenderer = OnItemRender;
-        GList_GiftBag.SetVirtual();
+        giftBagList.itemRenderer = OnItemRender;
+        giftBagList.SetVirtual();
 
         if (_itemMeta.Kind != EnumItemKind.GIFTBAG 
             || (_itemMeta.Type != 3 && _itemMeta.Type != 4 &&
@@ -952,7 +952,7 @@ public class ItemTipCom
                 itemInfos = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(_itemMeta.TypeValue, "|", ":",
                     true);
             }
-            GList_GiftBag.numItems = itemInfos.Count;
+            giftBagList.numItems = itemInfos.Count;
         }
         else
         {
@@ -968,10 +968,10 @@ public class ItemTipCom
                     // The row index selects the drop group by the dictionary's enumeration order,
                     // the same order whose Count sized the rows in UpdateRewardList.
                     metas = dropGroups[index].Value;
-                    GList_GiftBag.data = metas;
+                    giftBagList.data = metas;
                     
                     int dropCount = metas.Count;
-                    GList_GiftBag.numItems = dropCount;
+                    giftBagList.numItems = dropCount;
                 }
                 else
                 {
@@ -994,7 +994,7 @@ public class ItemTipCom
                         }
                     }
 
-                    GList_GiftBag.numItems = newItems.Count;
+                    giftBagList.numItems = newItems.Count;
                 }
             }
         }
@@ -1132,73 +1132,73 @@ public class ItemTipCom
     private List<ItemInfo> GetSelfSelectGiftItems()
     {
         List<ItemInfo> ret = new List<ItemInfo>();
-        List<ItemInfo> itemlist = new List<ItemInfo>();
-        var oneLevel = Singleton<HeroModel>.Instance.GetLevel();
+        List<ItemInfo> lockedItems = new List<ItemInfo>();
+        var heroLevel = Singleton<HeroModel>.Instance.GetLevel();
         var items = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(_itemMeta.TypeValue, "|", ":", true);
         for (int i = 0; i < items.Count; i++)
         {
             ItemMeta itemmeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, items[i].itemId) as ItemMeta;
             // An item with no ShowValue entry is always eligible; one with an entry is hidden
             // until the hero reaches that level.
-            if (!_itemMeta.ShowValue.TryGetValue(itemmeta.ItemIdx, out var showLv) || showLv <= oneLevel)
+            if (!_itemMeta.ShowValue.TryGetValue(itemmeta.ItemIdx, out var showLv) || showLv <= heroLevel)
             {
-                if (itemmeta.NeedLv <= oneLevel)
+                if (itemmeta.NeedLv <= heroLevel)
                 {
                     ret.Add(items[i]);
                 }
                 else
                 {
-                    itemlist.Add(items[i]);
+                    lockedItems.Add(items[i]);
                 }
             }
         }
 
-        if (itemlist.Count == 0)
+        if (lockedItems.Count == 0)
         {
             return ret;
         }
-        else if (itemlist.Count <= 2)
+        else if (lockedItems.Count <= 2)
         {
-            ret.AddRange(itemlist);
+            ret.AddRange(lockedItems);
             return ret;
         }
         else
         {
-            Dictionary<int, List<ItemInfo>> gro = new Dictionary<int, List<ItemInfo>>();
-            List<int> lessOneLevel = new List<int>();
-            for (int i = 0; i < itemlist.Count; i++)
+            Dictionary<int, List<ItemInfo>> itemsByNeedLv = new Dictionary<int, List<ItemInfo>>();
+            List<int> lockedLevels = new List<int>();
+            for (int i = 0; i < lockedItems.Count; i++)
             {
-                ItemMeta itemmeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemlist[i].itemId) as ItemMeta;
-                if (gro.ContainsKey(itemmeta.NeedLv))
+                ItemMeta itemmeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, lockedItems[i].itemId) as ItemMeta;
+                if (itemsByNeedLv.ContainsKey(itemmeta.NeedLv))
                 {
-                    gro[itemmeta.NeedLv].Add(itemlist[i]);
+                    itemsByNeedLv[itemmeta.NeedLv].Add(lockedItems[i]);
                 }
                 else
                 {
-                    gro.Add(itemmeta.NeedLv, new List<ItemInfo>() {itemlist[i]});
-                    lessOneLevel.Add(itemmeta.NeedLv);
+                    itemsByNeedLv.Add(itemmeta.NeedLv, new List<ItemInfo>() {lockedItems[i]});
+                    lockedLevels.Add(itemmeta.NeedLv);
                 }
             }
 
             // With three or more locked items, only the lowest required level is previewed, plus
             // the next level when the lowest has a single item. At hero level 30 with locked items
             // needing 40, 50, 50 and 60, the preview adds the 40 item and both 50 items.
-            if (lessOneLevel.Count == 1)
+            if (lockedLevels.Count == 1)
             {
-                ret.AddRange(gro[lessOneLevel[0]]);
+                ret.AddRange(itemsByNeedLv[lockedLevels[0]]);
                 return ret;
             }
 
-            lessOneLevel.Sort();
-            if (gro[lessOneLevel[0]].Count >= 2)
+            lockedLevels.Sort();
+            if (itemsByNeedLv[lockedLevels[0]].Count >= 2)
             {
-                ret.AddRange(gro[lessOneLevel[0]]);
+                ret.AddRange(itemsByNeedLv[lockedLevels[0]]);
                 return ret;
             }
             else
             {
-                ret.AddRange(gro[lessOneLevel[0]]);
-                ret.AddRange(gro[lessOneLevel[1]]);
+                ret.AddRange(itemsByNeedLv[lockedLevels[0]]);
+                ret.AddRange(itemsByNeedLv[lockedLevels[1]]);
                 return ret;
             }
         }
@@ -1206,8 +1206,8 @@ public class ItemTipCom
 
     private int GetRuneLv(int itemId)
     {
-        ItemMeta metaD = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
-        if (metaD.Kind == EnumItemKind.RUNE && !string.IsNullOrEmpty(_itemMeta.TypeValue))
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
+        if (itemMeta.Kind == EnumItemKind.RUNE && !string.IsNullOrEmpty(_itemMeta.TypeValue))
         {
             // The level comes from field index 3 of this rune's own '|' entry in the gift's
             // TypeValue, split on ':'.
@@ -1229,8 +1229,8 @@ public class ItemTipCom
     /// </summary>
     private bool CheckIsBoxType(int itemId)
     {
-        ItemMeta metaD = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
-        if (metaD.Type == 7)
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId) as ItemMeta;
+        if (itemMeta.Type == 7)
         {
             return true;
         }
