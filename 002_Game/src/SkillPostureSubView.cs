@@ -63,8 +63,8 @@ public class SkillPostureSubView : UISubViewBase
 
     private void OnClickTips(EventContext context)
     {
-        var _meta = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "Skill_Tips1") as GlobalTextMeta;
-        Singleton<ToolManager>.Instance.ShowDescription(LanguageManager.Get("ToolManager_11"), _meta.TalkShow,
+        var tipsMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "Skill_Tips1") as GlobalTextMeta;
+        Singleton<ToolManager>.Instance.ShowDescription(LanguageManager.Get("ToolManager_11"), tipsMeta.TalkShow,
             _uiMid.btnTips);
     }
 
@@ -266,8 +266,8 @@ public class SkillPostureSubView : UISubViewBase
                     }
                     else
                     {
-                        string[] strArray = nextLevelMeta.Precondition.Split(':');
-                        if (_curWeaponPostureData.dictPostureSkillData.TryGetValue(int.Parse(strArray[0]), out var preSlotData) && preSlotData.level >= int.Parse(strArray[1]))
+                        string[] precondition = nextLevelMeta.Precondition.Split(':');
+                        if (_curWeaponPostureData.dictPostureSkillData.TryGetValue(int.Parse(precondition[0]), out var preSlotData) && preSlotData.level >= int.Parse(precondition[1]))
                         {
                             Singleton<RedManager>.Instance.SetBtnRedPointState(com, false);
                             for (int j = 0; j < nextLevelMeta.UpgradeConsume.Count; j++)
@@ -464,8 +464,8 @@ public class SkillPostureSubView : UISubViewBase
         // Precondition has the form "slot:level": the skill at that slot must reach that level.
         // Example: "1:3" needs slot 1 at level 3 or higher. A missing prerequisite slot leaves the
         // dot off, and a malformed string throws in int.Parse.
-        string[] strArray = nextLevelMeta.Precondition.Split(':');
-        if (_curDictPassiveSkillData.TryGetValue(int.Parse(strArray[0]), out var preSlotData) && preSlotData.level >= int.Parse(strArray[1]))
+        string[] precondition = nextLevelMeta.Precondition.Split(':');
+        if (_curDictPassiveSkillData.TryGetValue(int.Parse(precondition[0]), out var preSlotData) && preSlotData.level >= int.Parse(precondition[1]))
         {
             Singleton<RedManager>.Instance.SetBtnRedPointState(com, Singleton<ItemModel>.Instance.CheckItemCount(nextLevelMeta.UpgradeConsume), 30, 15);
         }
@@ -480,9 +480,9 @@ public class SkillPostureSubView : UISubViewBase
         GObject clickBtn = eventContext.data as GObject;
         // The child index plus one is the slot, which holds only while children stay in item
         // order. That slot must exist in the passive dictionary.
-        var index = _uiMid.listPassive.GetChildIndex(clickBtn) + 1;
+        var slot = _uiMid.listPassive.GetChildIndex(clickBtn) + 1;
         _selectedPostureType = EnumPostureType.PassiveSkill;
-        _selectedPassiveSkillData = _curDictPassiveSkillData[index];
+        _selectedPassiveSkillData = _curDictPassiveSkillData[slot];
         UpdateDetail();
 
         _selectedPostureSkillData = null;
@@ -562,9 +562,9 @@ public class SkillPostureSubView : UISubViewBase
 
                         if (!string.IsNullOrEmpty(nextLevelMeta.Precondition))
                         {
-                            string[] strArray = nextLevelMeta.Precondition.Split(":");
-                            var preSlot = int.Parse(strArray[0]);
-                            var preSlotLevel = int.Parse(strArray[1]);
+                            string[] precondition = nextLevelMeta.Precondition.Split(":");
+                            var preSlot = int.Parse(precondition[0]);
+                            var preSlotLevel = int.Parse(precondition[1]);
                             // The prerequisite slot must be in the passive dictionary; the indexer
                             // throws otherwise.
                             var preSlotData = _curDictPassiveSkillData[preSlot];
@@ -638,9 +638,9 @@ public class SkillPostureSubView : UISubViewBase
 
                     if (!string.IsNullOrEmpty(nextLevelMeta.Precondition))
                     {
-                        string[] strArray = nextLevelMeta.Precondition.Split(":");
-                        var preSlot = int.Parse(strArray[0]);
-                        var preSlotLevel = int.Parse(strArray[1]);
+                        string[] precondition = nextLevelMeta.Precondition.Split(":");
+                        var preSlot = int.Parse(precondition[0]);
+                        var preSlotLevel = int.Parse(precondition[1]);
                         var preSlotData = _curDictPassiveSkillData[preSlot];
                         if (preSlotData.level < preSlotLevel)
                         {
@@ -731,9 +731,9 @@ public class SkillPostureSubView : UISubViewBase
 
                         if (!string.IsNullOrEmpty(nextLevelMeta.Precondition))
                         {
-                            string[] strArray = nextLevelMeta.Precondition.Split(":");
-                            var preSlot = int.Parse(strArray[0]);
-                            var preSlotLevel = int.Parse(strArray[1]);
+                            string[] precondition = nextLevelMeta.Precondition.Split(":");
+                            var preSlot = int.Parse(precondition[0]);
+                            var preSlotLevel = int.Parse(precondition[1]);
                             // The prerequisite is looked up among this weapon's stance slots and
                             // must exist there.
                             var preSlotData = _curWeaponPostureData.dictPostureSkillData[preSlot];
@@ -805,9 +805,9 @@ public class SkillPostureSubView : UISubViewBase
 
                     if (!string.IsNullOrEmpty(nextLevelMeta.Precondition))
                     {
-                        string[] strArray = nextLevelMeta.Precondition.Split(":");
-                        var preSlot = int.Parse(strArray[0]);
-                        var preSlotLevel = int.Parse(strArray[1]);
+                        string[] precondition = nextLevelMeta.Precondition.Split(":");
+                        var preSlot = int.Parse(precondition[0]);
+                        var preSlotLevel = int.Parse(precondition[1]);
                         var preSlotData = _curWeaponPostureData.dictPostureSkillData[preSlot];
                         if (preSlotData.level < preSlotLevel)
                         {
