@@ -210,8 +210,8 @@ public class GodMoonView : UIPanelBase {
             if (count >= awardCount) {
                 bool isExtract = false;
                 if (!string.IsNullOrEmpty(awardCounts)) {
-                    string[] data = awardCounts.Split(';');
-                    foreach (var claimedId in data) {
+                    string[] claimedIds = awardCounts.Split(';');
+                    foreach (var claimedId in claimedIds) {
                         if (int.Parse(claimedId) == id) {
                             isExtract = true;
                             break;
@@ -246,8 +246,8 @@ public class GodMoonView : UIPanelBase {
         // A reached, unclaimed node is claimed. Any other node just shows its reward item.
         if (count >= awardCount) {
             bool isExtract = false;
-            string[] data = awardCounts.Split(';');
-            foreach (var claimedId in data) {
+            string[] claimedIds = awardCounts.Split(';');
+            foreach (var claimedId in claimedIds) {
                 if (claimedId == id.ToString()) {
                     isExtract = true;
                     break;

@@ -462,7 +462,7 @@ public class RunesView : UIPanelBase
 
     private void OnClickAutoAddBtn()
     {
-        List<RuneEngraveUnit> data = new List<RuneEngraveUnit>();
+        List<RuneEngraveUnit> engraveUnits = new List<RuneEngraveUnit>();
         // Each dictionary entry becomes one engrave unit, keyed by slot position. All of them go
         // in a single request.
         var autoAddRunes = Singleton<RuneModel>.Instance.GetAutoAddRunesData(_mCurrentTab);
@@ -472,10 +472,10 @@ public class RunesView : UIPanelBase
             runeEngraveUnit.Id = _mCurrentTab;
             runeEngraveUnit.Pos = autoAddRune.Key;
             runeEngraveUnit.Runeobj = autoAddRune.Value.ObjId;
-            data.Add(runeEngraveUnit);
+            engraveUnits.Add(runeEngraveUnit);
         }
 
-        Singleton<RuneModule>.Instance.ReqRuneEngrave(data);
+        Singleton<RuneModule>.Instance.ReqRuneEngrave(engraveUnits);
     }
 
     private void OnRenderResonceItem(int index, GObject item)
