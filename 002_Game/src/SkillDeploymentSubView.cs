@@ -618,7 +618,7 @@ public class SkillDeploymentSubView : UISubViewBase
         // Counts skills of faction 1 minus skills of faction 2, and the list opens on the faction
         // with more. For example, 3 against 5 gives -2 and selects the second tab. A tie picks the
         // first. The click runs SetSkillList through the handler added in InitBtnScheme.
-        int zideng = 0;
+        int factionBalance = 0;
 
         foreach (var item in Singleton<SkillModule>.Instance.NowSkillSchemeData.dictSkillUpgradeMap)
         {
@@ -627,11 +627,11 @@ public class SkillDeploymentSubView : UISubViewBase
             var config = (SkillPlayerMeta)Singleton<DaoManager>.Instance.Query(DBName.SkillDB, _skillKey);
             if (config != null)
             {
-                if (config.Faction == 1) zideng += 1;
-                else if (config.Faction == 2) zideng -= 1;
+                if (config.Faction == 1) factionBalance += 1;
+                else if (config.Faction == 2) factionBalance -= 1;
             }
         }
-        if (zideng >= 0)
+        if (factionBalance >= 0)
         {
             _sLToggle.GetChildAt(0).onClick.Call();
         }
@@ -639,7 +639,7 @@ public class SkillDeploymentSubView : UISubViewBase
         {
             _sLToggle.GetChildAt(1).onClick.Call();
         }
-        _sLToggle.selectedIndex = zideng >= 0 ? 0 : 1;
+        _sLToggle.selectedIndex = factionBalance >= 0 ? 0 : 1;
     }
 
 
@@ -703,21 +703,21 @@ public class SkillDeploymentSubView : UISubViewBase
         if (target != null)
         {
             var getTarget = target;
-            GButton gButton = null;
+            GButton targetButton = null;
             while (getTarget != null)
             {
-                gButton = getTarget as GButton;
-                if (gButton != null) break;
+                targetButton = getTarget as GButton;
+                if (targetButton != null) break;
                 getTarget = getTarget.parent;
             }
-            if(gButton != null && gButton.name.Contains("btnSkill"))
+            if(targetButton != null && targetButton.name.Contains("btnSkill"))
             {
                 // Pad buttons are named "btnSkill1" to "btnSkill8", and "btnSkill" is 8 characters
                 // long. Substring(8) therefore leaves the 1-based number, and subtracting 1 gives
                 // the slot key: "btnSkill3" becomes slot 2.
-                int slot = int.Parse(gButton.name.Substring(8)) - 1;
+                int slot = int.Parse(targetButton.name.Substring(8)) - 1;
                 (int skillId, int skillLv) = ((int skillId, int skillLv))sender.data;
-                (int targetSkillId, int targetSkillLv) = ((int skillId, int skillLv))gButton.data;
+                (int targetSkillId, int targetSkillLv) = ((int skillId, int skillLv))targetButton.data;
                 // Dropping a skill onto the slot that already holds it cancels the drag without
                 // changing anything.
                 if (skillId == targetSkillId)
@@ -768,17 +768,17 @@ public class SkillDeploymentSubView : UISubViewBase
         if (target != null)
         {
             var getTarget = target;
-            GButton gButton = null;
+            GButton targetButton = null;
             while (getTarget != null)
             {
-                gButton = getTarget as GButton;
-                if (gButton != null) break;
+                targetButton = getTarget as GButton;
+                if (targetButton != null) break;
                 getTarget = getTarget.parent;
             }
-            if (gButton != null && gButton.name.Contains("btnSkill"))
+            if (targetButton != null && targetButton.name.Contains("btnSkill"))
             {
-                int slot = int.Parse(gButton.name.Substring(8)) - 1;
-                (int targetSkillId, int targetSkillLv) = ((int skillId, int skillLv))gButton.data;
+                int slot = int.Parse(targetButton.name.Substring(8)) - 1;
+                (int targetSkillId, int targetSkillLv) = ((int skillId, int skillLv))targetButton.data;
                 if (skillId == targetSkillId)
                 {
                     _onDraw = false;
@@ -881,8 +881,8 @@ public class SkillDeploymentSubView : UISubViewBase
         // already deployed. For example, with free slots 2 and 5 and three undeployed skills, the
         // first two by Order are placed.
         var cSkillSchemeData = Singleton<SkillModule>.Instance.NowSkillSchemeData;
-        var list = _optCache.GetSkillLeisureSlot();
-        if (list.Count == 0) return;
+        var freeSlots = _optCache.GetSkillLeisureSlot();
+        if (freeSlots.Count == 0) return;
         List<SkillPlayerMeta> skillIds = new List<SkillPlayerMeta>();
         foreach (var item in cSkillSchemeData.dictSkillUpgradeMap)
         {
@@ -901,13 +901,13 @@ public class SkillDeploymentSubView : UISubViewBase
         foreach (var item in skillIds)
         {
             // Stops as soon as no free slot is left.
-            if (list.Count == 0) break;
+            if (freeSlots.Count == 0) break;
             var skillId = item.SkillID;
 
             if (_optCache.GetSkillDeploymentSlot(skillId) < 0)
             {
-                int nst = list.Dequeue();
-                _optCache.SetSkillDeployment(skillId, nst);
+                int slot = freeSlots.Dequeue();
+                _optCache.SetSkillDeployment(skillId, slot);
             }
         }
         OnSkillDeployment();
@@ -1005,15 +1005,15 @@ public class SkillDeploymentSubView : UISubViewBase
     /// </summary>
     private void OnChangeUpdata()
     {
-        GObject temp = _uiMid.btnOk.GetChild("sel");
+        GObject sel = _uiMid.btnOk.GetChild("sel");
         // Keeps the change marker hidden while the cooldown grays the button.
         if (_uiMid.btnOk.grayed)
         {
-            temp.visible = false;
+            sel.visible = false;
             return;
         }
 
-        temp.visible = _optCache.IsChange || _optCache.IsPageChange;
+        sel.visible = _optCache.IsChange || _optCache.IsPageChange;
     }
 
     private void OnClickSelOpt(EventContext context)
@@ -1037,12 +1037,12 @@ public class SkillDeploymentSubView : UISubViewBase
     private void OnSelOptItemRenderer(int index, GObject item)
     {
         GButton row = item as GButton;
-        Controller c = (item as GButton).GetController("sel");
+        Controller sel = (item as GButton).GetController("sel");
         // _keys is a snapshot of the scheme dictionary's keys and must be refreshed whenever
         // numItems is set.
         int key = _keys[index];
         SkillSchemeData data = Singleton<SkillModule>.Instance.DictMySkillSchemeData[key];
-        c.selectedIndex = data.schemeId == Singleton<SkillModule>.Instance.NowSchemeId ? 1 : 0;
+        sel.selectedIndex = data.schemeId == Singleton<SkillModule>.Instance.NowSchemeId ? 1 : 0;
         row.title = Singleton<SkillModule>.Instance.GetSchemeName(data.schemeName, data.schemeId);
         row.data = data.schemeId;
         row.onTouchEnd.Add(OnClickSelOpt);
