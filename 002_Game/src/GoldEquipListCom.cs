@@ -79,24 +79,24 @@ public class GoldEquipListCom : GComponent
 
     private void OnClickEquipByStrength(EventContext context)
     {
-        var obj = context.data as GButton;
-        this._selObjId = (uint)obj.data;
+        var row = context.data as GButton;
+        this._selObjId = (uint)row.data;
         // This takes the row's child index as its list index.
-        this._selIndex = _equiplist.GetChildIndex(obj);
+        this._selIndex = _equiplist.GetChildIndex(row);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ClickGoldEquipItem, this._selObjId);
     }
     private void OnClickEquipByRefine(EventContext context)
     {
-        var obj = context.data as GButton;
-        this._selObjId = (uint)obj.data;
-        this._selIndex = _equiplist.GetChildIndex(obj);
+        var row = context.data as GButton;
+        this._selObjId = (uint)row.data;
+        this._selIndex = _equiplist.GetChildIndex(row);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ClickGoldEquipRefineItem, this._selObjId);
     }
     private void OnClickEquipByAwaken(EventContext context)
     {
-        var obj = context.data as GButton;
-        this._selObjId = (uint)obj.data;
-        this._selIndex = _equiplist.GetChildIndex(obj);
+        var row = context.data as GButton;
+        this._selObjId = (uint)row.data;
+        this._selIndex = _equiplist.GetChildIndex(row);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ClickGoldEquipAwakenItem, this._selObjId);
     }
 

@@ -209,7 +209,7 @@ public class PetBookSubView : UISubViewBase
         List<string> cAttrs = Singleton<PetModel>.Instance.GetBookAttrList(level);
         // nextAttrList
         List<string> nAttrs = Singleton<PetModel>.Instance.GetBookAttrList(level + 1);
-        var dic = new Dictionary<int, PetAttrChange>();
+        var attrChanges = new Dictionary<int, PetAttrChange>();
         for (int i = 0; i < cAttrs.Count; i++) 
         {
             string itemCAttr = cAttrs[i];
@@ -220,20 +220,20 @@ public class PetBookSubView : UISubViewBase
             for (int j = 0; j < nAttrs.Count; j++) 
             {
                 string itemNAttr = nAttrs[j];
-                int nStr = Convert.ToInt32(itemNAttr.Split(':')[0]);
-                if (cAttrID == nStr) 
+                int nAttrID = Convert.ToInt32(itemNAttr.Split(':')[0]);
+                if (cAttrID == nAttrID) 
                 {
                     nAttrValue = Convert.ToInt32(itemNAttr.Split(':')[1]);
                 }
             }
             // Repeated ids on the current side are summed, and each repeat adds the next value
             // again.
-            if(dic.TryGetValue(cAttrID, out PetAttrChange cell))
+            if(attrChanges.TryGetValue(cAttrID, out PetAttrChange cell))
             {
                 cell.CurValue += cAttrValue;
                 cell.NextValue += nAttrValue;
 
-                dic[cAttrID] = cell;
+                attrChanges[cAttrID] = cell;
             } else
             {
                 PetAttrChange change = new PetAttrChange() {
@@ -241,7 +241,7 @@ public class PetBookSubView : UISubViewBase
                     CurValue = cAttrValue,
                     NextValue = nAttrValue};
 
-                dic.Add(cAttrID, change);
+                attrChanges.Add(cAttrID, change);
             }
         }
 
@@ -252,7 +252,7 @@ public class PetBookSubView : UISubViewBase
             int nAttrID = Convert.ToInt32(itemNAttr.Split(':')[0]);
             int nAttrValue = Convert.ToInt32(itemNAttr.Split(':')[1]);
             int cAttrValue = 0;
-            if(!dic.TryGetValue(nAttrID, out PetAttrChange cell))
+            if(!attrChanges.TryGetValue(nAttrID, out PetAttrChange cell))
             {
                 PetAttrChange change = new PetAttrChange()
                 {
@@ -261,11 +261,11 @@ public class PetBookSubView : UISubViewBase
                     NextValue = nAttrValue
                 };
 
-                dic.Add(nAttrID, change);
+                attrChanges.Add(nAttrID, change);
             }
         }
         _bookAttrChangeList = new List<PetAttrChange>();
-        foreach (var item in dic)
+        foreach (var item in attrChanges)
         {
             _bookAttrChangeList.Add(item.Value);
         }

@@ -91,11 +91,11 @@ public class PetGrowUpStageCom : GComponent
         var pm = pet.GetMeta();
         int grade = pet.GetGrade();
         var meta = Singleton<PetModel>.Instance.GetPetStepUpMeta(pm, grade);
-        int que = petStepUpDao.GetMiniStep(meta.ConsumeId);
+        int minStep = petStepUpDao.GetMiniStep(meta.ConsumeId);
         _pet = pet;
         _btnAddSelf.petCom.SetData(pet);
         // The self-pick slot shows the minimum stage that ConsumeId accepts.
-        _btnAddSelf.petCom.SetQue(que);
+        _btnAddSelf.petCom.SetQue(minStep);
         _btnAddSelf.petCom.SetService(0);
         _btnAddSelf.petCom.SetLock(0);
         _btnAddSelf.petCom.HideLv(true);
@@ -252,8 +252,8 @@ public class PetGrowUpStageCom : GComponent
         int count = 0;
         
         var stepMeta = Singleton<PetModel>.Instance.GetPetStepUpMeta(meta, grade);
-        var _starSoul = _btnAddOrder.btn.GetChild("star").asTextField;
-        var _starProp = _btnAddOrder.btn.GetChild("prop").asLoader;
+        var star = _btnAddOrder.btn.GetChild("star").asTextField;
+        var prop = _btnAddOrder.btn.GetChild("prop").asLoader;
         _ctNeedSelf.selectedIndex = stepMeta.ConsumeNum > 0 ? 1 : 0;
         if (stepMeta.ConsumeNum > 0)
         {
@@ -261,7 +261,7 @@ public class PetGrowUpStageCom : GComponent
             // the pet being raised, so no pet is counted for both slots.
             List<uint> pets = new List<uint>(_orderPets);
             pets.Add(_pet.ObjId);
-            var consunme = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0,
+            var candidates = Singleton<PetModel>.Instance.GetPetByConsume((int)_pet.GetPetElementProperty(), 0,
                 pets, null, stepMeta.ConsumeId).Values.ToList().Where(a =>
                 {
                     // Only pets still at their base grade, and not placed in a formation, an
@@ -286,7 +286,7 @@ public class PetGrowUpStageCom : GComponent
                 }).ToList();
             // The red point only says that enough candidates exist; it is independent of how many
             // the player has picked so far.
-            if (consunme.Count >= stepMeta.ConsumeNum)
+            if (candidates.Count >= stepMeta.ConsumeNum)
             {
                 count++;
                 Singleton<RedManager>.Instance.SetBtnRedPointState(_btnAddSelf.btn, true, 20);
@@ -306,17 +306,17 @@ public class PetGrowUpStageCom : GComponent
         {
             _ctNeedOrder.selectedIndex = 1;
             costOrder = stepMeta.Consume[2];
-            _starSoul.text = Singleton<PetModel>.Instance.GetPetQuaStarText(stepMeta.Consume[1]);
-            _starProp.url = Singleton<PetModel>.Instance.GetPetEleIcon(stepMeta.Consume[0]);
-            _starSoul.visible = true;
-            _starProp.visible = true;
+            star.text = Singleton<PetModel>.Instance.GetPetQuaStarText(stepMeta.Consume[1]);
+            prop.url = Singleton<PetModel>.Instance.GetPetEleIcon(stepMeta.Consume[0]);
+            star.visible = true;
+            prop.visible = true;
             // This mirrors the self-pick check. The already chosen self-pick pets and the pet
             // itself are excluded, and the pet's PetIdx and ConsumeId are passed as the cost
             // filter.
             List<uint> pets = new List<uint>(_selfPets);
             pets.Add(_pet.ObjId);
             List<int> cost = new List<int>(){_pet.GetMeta().PetIdx, stepMeta.ConsumeId};
-            var consunme = Singleton<PetModel>.Instance.GetPetByConsume(stepMeta.Consume[0], stepMeta.Consume[1],
+            var candidates = Singleton<PetModel>.Instance.GetPetByConsume(stepMeta.Consume[0], stepMeta.Consume[1],
                 pets, cost).Values.ToList().Where(a =>
                 {
                     if (a.IsFormation())//阵法上的不能吃
@@ -333,7 +333,7 @@ public class PetGrowUpStageCom : GComponent
                     }
                     return true;
                 }).ToList();
-            if (consunme.Count >= stepMeta.Consume[2])
+            if (candidates.Count >= stepMeta.Consume[2])
             {
                 count++;
                 Singleton<RedManager>.Instance.SetBtnRedPointState(_btnAddOrder.btn, true, 20);
