@@ -313,10 +313,10 @@ public class EquipModel : Singleton<EquipModel>
                 AttributeScoreMeta attrScoreData = Singleton<DaoManager>.Instance.Query(DBName.AttributeScoreDB, id, false) as AttributeScoreMeta;
                 if (attrScoreData != null)
                 {
-                    int temp;
-                    if (attrScoreData.JobScore.TryGetValue(job, out temp))
+                    int jobScore;
+                    if (attrScoreData.JobScore.TryGetValue(job, out jobScore))
                     {
-                        score += temp * 0.0001f * (int)System.Math.Ceiling((double)(val * per));
+                        score += jobScore * 0.0001f * (int)System.Math.Ceiling((double)(val * per));
                     }
                 }
             }

@@ -197,11 +197,11 @@ public class GoldEquipEvolveSubView : UISubViewBase
         // 0..Count-1. Entry [0] is the current level and [1] the level kept.
         List<string> reList = _strengthenParallel[index];
         GComponent com=item.asCom;
-        GTextField t0=com.GetChild("nowLevel").asTextField;
-        GTextField t1 = com.GetChild("nextLevel").asTextField;
+        GTextField nowLevel=com.GetChild("nowLevel").asTextField;
+        GTextField nextLevel = com.GetChild("nextLevel").asTextField;
 
-        t0.text = reList[0];
-        t1.text = reList[1];
+        nowLevel.text = reList[0];
+        nextLevel.text = reList[1];
     }
 
     //显示强化覆盖映射表

@@ -38,16 +38,16 @@ public class PDDMeta : IMeta
     public void Init(LitJson.JsonData jsonData)
     {
         ID = (int)jsonData["ID"];
-        string str = (string)jsonData["RechargeNum"];
+        string rechargeNumText = (string)jsonData["RechargeNum"];
         RechargeNum = new List<int>();
         ShopId = (int)jsonData["ShopId"];
         TurntableId = (int)jsonData["TurntableId"];
         // Split never returns zero parts; an empty cell becomes one empty string and int.Parse
         // throws.
-        string[] NumArr = str.Split(':');
-        foreach (string str1 in NumArr)
+        string[] numParts = rechargeNumText.Split(':');
+        foreach (string part in numParts)
         {
-            RechargeNum.Add(int.Parse(str1));
+            RechargeNum.Add(int.Parse(part));
         }
 
         RechargeNum.Sort();

@@ -42,51 +42,51 @@ public class SuitInfoCom
         string[] data = propData[index].Split("|");
         string[] propvalue = data[1].Split(";");
         string showstr = LanguageManager.Get("EquipSuit");
-        string str1 = "";
-        string str2 = "";
+        string propNames = "";
+        string propValues = "";
 
         for (int i = 0; i < propvalue.Length; i++)
         {
-            string[] huifu = propvalue[i].Split(":");
+            string[] attrPair = propvalue[i].Split(":");
             AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB,
-                int.Parse(huifu[0])) as AttributeDisplayMeta;
-            if (str1 == "")
+                int.Parse(attrPair[0])) as AttributeDisplayMeta;
+            if (propNames == "")
             {
-                str1 = meta.Display;
+                propNames = meta.Display;
             }
             else
             {
-                str1 += "\n" + meta.Display;
+                propNames += "\n" + meta.Display;
             }
 
-            if (str2 == "")
+            if (propValues == "")
             {
                 if (meta.PercentDisplay == 1)
                 {
                     // Percent values are stored in hundredths and integer-divided. For example,
                     // 550 shows "+5%" and the remainder is dropped.
-                    str2 = "+" + (int.Parse(huifu[1]) / 100).ToString() + "%";
+                    propValues = "+" + (int.Parse(attrPair[1]) / 100).ToString() + "%";
                 }
                 else
                 {
-                    str2 = "+" + huifu[1];
+                    propValues = "+" + attrPair[1];
                 }
             }
             else
             {
                 if (meta.PercentDisplay == 1)
                 {
-                    str2 += "\n+" + (int.Parse(huifu[1]) / 100).ToString() + "%";
+                    propValues += "\n+" + (int.Parse(attrPair[1]) / 100).ToString() + "%";
                 }
                 else
                 {
-                    str2 += "\n+" + huifu[1];
+                    propValues += "\n+" + attrPair[1];
                 }
             }
         }
 
         GTextField suitsort = item.asCom.GetChild("suitsort").asTextField;
-        item.asCom.GetChild("propname").asTextField.text = str1;
+        item.asCom.GetChild("propname").asTextField.text = propNames;
         GTextField propvalest = item.asCom.GetChild("propvalue").asTextField;
 
         // A tier counts as reached when its piece count is no more than the equipped count. For
@@ -94,12 +94,12 @@ public class SuitInfoCom
         if (int.Parse(data[0]) <= onsuitnum)
         {
             suitsort.text = string.Format("[color=#d6cd7e]({0}){1}[/color]", data[0], showstr + ":");
-            propvalest.text = string.Format("[color=#529049]{0}[/color]", str2);
+            propvalest.text = string.Format("[color=#529049]{0}[/color]", propValues);
         }
         else
         {
             suitsort.text = string.Format("[color=#7b7972]({0}){1}[/color]", data[0], showstr + ":");
-            propvalest.text = string.Format("[color=#7b7972]{0}[/color]", str2);
+            propvalest.text = string.Format("[color=#7b7972]{0}[/color]", propValues);
         }
     }
 
