@@ -42,10 +42,10 @@ public class ByteDanceLogManager : MonoSingleton<ByteDanceLogManager>
         // reply leaves it off, with no retry.
         if (request.error == null)
         {
-            string t = request.downloadHandler.text;
+            string responseText = request.downloadHandler.text;
             try
             {
-                JsonData json = JsonMapper.ToObject(t);
+                JsonData json = JsonMapper.ToObject(responseText);
                 if ((int)json["status"] == 1)
                 {
 
@@ -194,10 +194,10 @@ public class ByteDanceLogManager : MonoSingleton<ByteDanceLogManager>
         {
             if (debugPrint)
             {
-                string t = request.downloadHandler.text;
+                string responseText = request.downloadHandler.text;
                 try
                 {
-                    JsonData json = JsonMapper.ToObject(t);
+                    JsonData json = JsonMapper.ToObject(responseText);
                     Debug.LogFormat($"SubmitByteDanceEvent_{eventName}_{(int)json["code"]}_{(string)json["message"]}");
                 }
                 catch (Exception e)

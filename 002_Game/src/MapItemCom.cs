@@ -317,7 +317,7 @@ public class MapItemCom : GComponent
     /// values with %10==8 (38, 48…) refresh paths and points every 0.5 s. The two sets never
     /// coincide.
     /// </summary>
-    private void UpDate(object callback1)
+    private void UpDate(object param)
     {
         if (!this.ShowMap)
             return;

@@ -79,13 +79,13 @@ public class OlympicModule : Singleton<OlympicModule>
     public Dictionary<int, AwardInfo> GetAliceInfo()
     {
         // New dictionary, but the AwardInfo objects are shared with the cache.
-        var _infos = new Dictionary<int, AwardInfo>();
+        var infos = new Dictionary<int, AwardInfo>();
         foreach (var kv in AliceInfoList)
         {
-            _infos.Add(kv.Key, kv.Value);
+            infos.Add(kv.Key, kv.Value);
         }
 
-        return _infos;
+        return infos;
     }
 
     public int GetAliceOpenDay()

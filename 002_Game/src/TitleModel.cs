@@ -124,8 +124,8 @@ public class TitleModel : Singleton<TitleModel>
     {
         if (CheckLimitState(id))
         {
-            int res = mTitleInfos[id].Expire - Singleton<TimeManager>.Instance.ServerTimeSecInt;
-            return Mathf.Max(0, res);
+            int remainTime = mTitleInfos[id].Expire - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+            return Mathf.Max(0, remainTime);
         }
         return 0;
     }
@@ -134,7 +134,7 @@ public class TitleModel : Singleton<TitleModel>
     {
         if (CheckLimitState(id))
         {
-            int res = GetRemainTime(id);
+            int remainTime = GetRemainTime(id);
             return Singleton<TimeManager>.Instance.GetCountdownTime(mTitleInfos[id].Expire, false, true);
         }
         else
