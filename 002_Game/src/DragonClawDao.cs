@@ -49,9 +49,8 @@ public class DragonClawDao : DaoBase
     /// </summary>
     public override IMeta Query(long key)
     {
-        long key2 = key;
         DragonClawMeta value;
-        _dictData.TryGetValue(key2, out value);
+        _dictData.TryGetValue(key, out value);
         return value;
     }
 

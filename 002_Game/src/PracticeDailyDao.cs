@@ -24,9 +24,8 @@ public class PracticeDailyDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int idx = key;
         PracticeDailyMeta meta;
-        _dictData.TryGetValue(idx, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 

@@ -26,10 +26,8 @@ public class RidingDao : DaoBase
     public override IMeta Query(int key) //@
     {
         // A missing key gives null.
-        int iKey = key;
-
         RidingMeta meta = null;
-        _dictData.TryGetValue(iKey, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 
