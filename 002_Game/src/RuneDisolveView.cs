@@ -145,9 +145,9 @@ public class RuneDisolveView : UIPanelBase
 
     private void OnClickDisolveItem(EventContext context)
     {
-        GComponent gObject = context.data as GComponent;
-        int index = (int)gObject.data;
-        GImage selectImg = gObject.GetChild("n9").asImage;
+        GComponent rootCom = context.data as GComponent;
+        int index = (int)rootCom.data;
+        GImage selectImg = rootCom.GetChild("n9").asImage;
         if (!selectImg.visible)
         {
             // Unmarked rune: ask how many to break down, capped at the owned count. The rune is
@@ -238,16 +238,16 @@ public class RuneDisolveView : UIPanelBase
 
     private void OnClickDisolve()
     {
-        List<NetCmd.RuneSplitUnit> list = new List<NetCmd.RuneSplitUnit>();
+        List<NetCmd.RuneSplitUnit> splitUnits = new List<NetCmd.RuneSplitUnit>();
         // Relies on mSelectItems and mSelectCount keeping the same length and order.
         for (int i = 0; i < mSelectItems.Count; i++)
         {
             NetCmd.RuneSplitUnit unit = new NetCmd.RuneSplitUnit();
             unit.Obj = mSelectItems[i].ObjId;
             unit.Num = mSelectCount[i];
-            list.Add(unit);
+            splitUnits.Add(unit);
         }
-        Singleton<RuneModule>.Instance.ReqRuneSplit(list);
+        Singleton<RuneModule>.Instance.ReqRuneSplit(splitUnits);
     }
 
     private void OnClickColorBtn(int option)

@@ -94,19 +94,19 @@ public class TerritoryMeta :IMeta
         // it throws.
         var monsters = RefMonster.Split(",");
         RefMonsterInfo info;
-        foreach (var s in monsters)
+        foreach (var entry in monsters)
         {
             info = new RefMonsterInfo();
             // Each entry is "monsterId:type:x:y:h". For example, "2001:1:10:20:0" stores monster
             // 2001 at (10, 20, 0) under type 1. Fewer than five fields throws
             // IndexOutOfRangeException.
-            var words = s.Split(":");
-            info.monsterId = int.Parse(words[0]);
-            info.posX=int.Parse(words[2]);
-            info.posY=int.Parse(words[3]);
-            info.posH=int.Parse(words[4]);
+            var fields = entry.Split(":");
+            info.monsterId = int.Parse(fields[0]);
+            info.posX=int.Parse(fields[2]);
+            info.posY=int.Parse(fields[3]);
+            info.posH=int.Parse(fields[4]);
             // Dictionary.Add throws ArgumentException when two entries share a type.
-            dicMonsters.Add((EnumTerriMonsterType)int.Parse(words[1]),info);
+            dicMonsters.Add((EnumTerriMonsterType)int.Parse(fields[1]),info);
         }
         PvpRewardId =(int)jsonData["PvpRewardId"];
         CollectNumMax =(int)jsonData["CollectNumMax"];
