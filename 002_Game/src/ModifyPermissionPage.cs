@@ -49,9 +49,9 @@ public class ModifyPermissionPage : UIViewBase
 
 	public void Reset()
 	{
-		foreach (var gList in _permissionBtnsList)
+		foreach (var btnList in _permissionBtnsList)
 		{
-			gList.enabled = true;
+			btnList.enabled = true;
 		}
 	}
 	public override void OnShow(object obj = null)
@@ -59,13 +59,13 @@ public class ModifyPermissionPage : UIViewBase
 		var authorityId = Singleton<GuildModel>.Instance.GetMyAuthority();
 		if (Singleton<GuildModel>.Instance.IsHaveAuthorityByIndex(authorityId, (int)EmGuildAuthority.MOD_DUTY_AUTHORITY))
 		{
-			foreach (var gList in _permissionBtnsList)
-				gList.ClearSelection();
+			foreach (var btnList in _permissionBtnsList)
+				btnList.ClearSelection();
 		}
 		else
 		{
-			foreach (var gList in _permissionBtnsList)
-				gList.enabled = false;
+			foreach (var btnList in _permissionBtnsList)
+				btnList.enabled = false;
 		}
 		
 		for (var paramId = 1; paramId <= (int)EmDutyLevel.COMMANDER; paramId++)

@@ -94,9 +94,9 @@ public class SelectJobView : UIPanelBase
     /// </summary>
     public void OnControllerChanged()
     {
-        int index = curSelectedIndex + 1;
+        int jobId = curSelectedIndex + 1;
         CharacterCreationMeta characterCreationMeta;
-        if (_dicCharacterCreationMeta.TryGetValue(index, out characterCreationMeta))
+        if (_dicCharacterCreationMeta.TryGetValue(jobId, out characterCreationMeta))
         {
             if (characterCreationMeta != null)
             {
