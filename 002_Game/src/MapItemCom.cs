@@ -246,20 +246,20 @@ public class MapItemCom : GComponent
         pos.x = pos.x - _curMapOffset.x;
         pos.y = MapManager.Instance.MAP_IMG_SIZE.y - _curMapOffset.y - pos.y;
 
-        Vector3 tempPos = new Vector3(pos.x, 0, pos.y);
+        Vector3 worldPos = new Vector3(pos.x, 0, pos.y);
         // Height is sampled from the scene. SharePos below treats a height above 0 as a valid
         // spot.
-        tempPos.y = MapManager.Instance.GetHeightFromScene(tempPos, 200, 400);
+        worldPos.y = MapManager.Instance.GetHeightFromScene(worldPos, 200, 400);
 
         if (_optType == EnumMapClickOptType.Direct)
         {
-            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildDungeonInputView, 0, false, tempPos);
+            MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildDungeonInputView, 0, false, worldPos);
         }
         else if (_optType == EnumMapClickOptType.SharePos)
         {
-            if (tempPos.y > 0)
+            if (worldPos.y > 0)
             {
-                MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.MapSharePosView, 0, false, tempPos);
+                MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.MapSharePosView, 0, false, worldPos);
             }
             else
             {
@@ -280,7 +280,7 @@ public class MapItemCom : GComponent
                 {
                     // The squared world distance is compared against ClickDis divided by the
                     // horizontal map scale.
-                    if (listClick[i].isClick && Singleton<ToolManager>.Instance.CalcDistanceSquare(tempPos, listClick[i].ClickPos, true) < (listClick[i].ClickDis / _mapScale.x))
+                    if (listClick[i].isClick && Singleton<ToolManager>.Instance.CalcDistanceSquare(worldPos, listClick[i].ClickPos, true) < (listClick[i].ClickDis / _mapScale.x))
                     {
                         listClick[i].OnClickCall( context );
                         return;
@@ -292,13 +292,13 @@ public class MapItemCom : GComponent
             MonoSingleton<AIManager>.Instance.StopAutoFight();
             MonoSingleton<AIManager>.Instance.StopAutoAttack();
             MonoSingleton<AIManager>.Instance.StopFollow();
-            Singleton<AIFindPathModel>.Instance.StartFindPath(tempPos, 0f, null, false, true, true, true, true, 100f);
+            Singleton<AIFindPathModel>.Instance.StartFindPath(worldPos, 0f, null, false, true, true, true, true, 100f);
 
             // Shown with truncated coordinates in full-width brackets, e.g. (123.7, 45.2) becomes
             // "（123,45）".
-            dotPanel.SetEndPosStr(string.Format("（{0},{1}）", (int)tempPos.x, (int)tempPos.z));
+            dotPanel.SetEndPosStr(string.Format("（{0},{1}）", (int)worldPos.x, (int)worldPos.z));
 
-            Logger.Log(string.Format("#####点击坐标 {0},{1},{2}", tempPos.x, tempPos.y, tempPos.z));
+            Logger.Log(string.Format("#####点击坐标 {0},{1},{2}", worldPos.x, worldPos.y, worldPos.z));
         }
     }
 

@@ -159,13 +159,13 @@ public class SkillDeploymentSubView : UISubViewBase
         {
             // Returns free slots in the dictionary's enumeration order. Despite the name, this is
             // a FIFO queue.
-            var list = DepData.Values.ToList();
-            Queue<int> resultStack = new Queue<int>();
-            foreach (var item in list)
+            var slots = DepData.Values.ToList();
+            Queue<int> freeSlots = new Queue<int>();
+            foreach (var item in slots)
             {
-                if (item.skillId == 0) resultStack.Enqueue(item.slotId);
+                if (item.skillId == 0) freeSlots.Enqueue(item.slotId);
             }
-            return resultStack;
+            return freeSlots;
         }
     }
 
@@ -589,10 +589,10 @@ public class SkillDeploymentSubView : UISubViewBase
         _uiMid.cUse.selectedIndex = _optCache.GetSkillIsDeployment(skillId) ? 1 : 0;
 
         //跳转到技能选择列表选中技能
-        var list = _sLSkillList.data as List<SkillPlayerMeta>;
-        for (int i = 0; i < list.Count; i++)
+        var skills = _sLSkillList.data as List<SkillPlayerMeta>;
+        for (int i = 0; i < skills.Count; i++)
         {
-            if (list[i].SkillID == skillId)
+            if (skills[i].SkillID == skillId)
             {
                 _sLSkillList.selectedIndex = i;
                 break;
