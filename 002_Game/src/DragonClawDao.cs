@@ -72,7 +72,7 @@ public class DragonClawDao : DaoBase
     /// <returns>属性<属性id:属性值></returns>
     public Dictionary<int, int> GetDragClawPropDict(int itemIdx, int level)
     {
-        Dictionary<int, int> dic = new Dictionary<int, int>();
+        Dictionary<int, int> propDict = new Dictionary<int, int>();
         foreach (var item in _dictData.Values)
         {
             DragonClawMeta meta = item;
@@ -88,16 +88,16 @@ public class DragonClawDao : DaoBase
                     {
                         var proId = int.Parse(pro[i].Split(":")[0]);
                         var proValue = int.Parse(pro[i].Split(":")[1]);
-                        if (!dic.ContainsKey(proId))
+                        if (!propDict.ContainsKey(proId))
                         {
-                            dic.Add(proId, proValue);
+                            propDict.Add(proId, proValue);
                         }
                     }
                 }
             }
         }
 
-        return dic;
+        return propDict;
     }
 
     public int GetDragClawMaxLevel(int itemIdx)

@@ -211,12 +211,12 @@ public class TitleModel : Singleton<TitleModel>
                 ComBine(map, title.GetWearAttributeList());
             }
         }
-        List<TitleAttrData> res = new List<TitleAttrData>();
+        List<TitleAttrData> attrs = new List<TitleAttrData>();
         foreach (var item in map)
         {
-            res.Add(item.Value);
+            attrs.Add(item.Value);
         }
-        return res;
+        return attrs;
     }
 
     public ItemPropertyData GetAddTimeItemData(int id)
@@ -238,16 +238,16 @@ public class TitleModel : Singleton<TitleModel>
 
     public List<TitleMeta> GetAllTitleByTab(int tab)
     {
-        List<TitleMeta> res = new List<TitleMeta>();
+        List<TitleMeta> titles = new List<TitleMeta>();
         foreach (var item in Singleton<DaoManager>.Instance.QueryAll(DBName.TitleDB))
         {
             TitleMeta title = item as TitleMeta;
             if (title.Tab == tab)
             {
-                res.Add(title);
+                titles.Add(title);
             }
         }
-        return res;
+        return titles;
     }
 
     public List<TitleAttrData> GetActiveAttributeList(int id)
