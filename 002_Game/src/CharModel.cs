@@ -1067,10 +1067,10 @@ public class CharPropertyData : PropertyData
         }
         else if (apprType == EnumApprType.Riding)
         {
-            int monutId = (int)GetIntValue(PropCode.Attr_Appr);
-            if (monutId > 0)
+            int mountId = (int)GetIntValue(PropCode.Attr_Appr);
+            if (mountId > 0)
             {
-                apprId = monutId;
+                apprId = mountId;
             }
         }
         // Gated on Normal because in the fallback branches fashionId holds an equipment id, not a
