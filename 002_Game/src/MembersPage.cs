@@ -156,96 +156,96 @@ public class MembersPage : UISubViewBase
 				// as 0, and present values are read with an explicit int conversion of the
 				// JsonData. The pair for each key differs only in direction.
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("combat") ? (int)a.Property["combat"] : 0;
-				var v2 = b.Property.ContainsKey("combat") ? (int)b.Property["combat"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("combat") ? (int)a.Property["combat"] : 0;
+				var bValue = b.Property.ContainsKey("combat") ? (int)b.Property["combat"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("combat") ? (int)a.Property["combat"] : 0;
-				var v2 = b.Property.ContainsKey("combat") ? (int)b.Property["combat"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				var aValue = a.Property.ContainsKey("combat") ? (int)a.Property["combat"] : 0;
+				var bValue = b.Property.ContainsKey("combat") ? (int)b.Property["combat"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("weeklyctb") ? (int)a.Property["weeklyctb"] : 0;
-				var v2 = b.Property.ContainsKey("weeklyctb") ? (int)b.Property["weeklyctb"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("weeklyctb") ? (int)a.Property["weeklyctb"] : 0;
+				var bValue = b.Property.ContainsKey("weeklyctb") ? (int)b.Property["weeklyctb"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("weeklyctb") ? (int)a.Property["weeklyctb"] : 0;
-				var v2 = b.Property.ContainsKey("weeklyctb") ? (int)b.Property["weeklyctb"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				var aValue = a.Property.ContainsKey("weeklyctb") ? (int)a.Property["weeklyctb"] : 0;
+				var bValue = b.Property.ContainsKey("weeklyctb") ? (int)b.Property["weeklyctb"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("wfund") ? (int)a.Property["wfund"] : 0;
-				var v2 = b.Property.ContainsKey("wfund") ? (int)b.Property["wfund"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("wfund") ? (int)a.Property["wfund"] : 0;
+				var bValue = b.Property.ContainsKey("wfund") ? (int)b.Property["wfund"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("wfund") ? (int)a.Property["wfund"] : 0;
-				var v2 = b.Property.ContainsKey("wfund") ? (int)b.Property["wfund"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				var aValue = a.Property.ContainsKey("wfund") ? (int)a.Property["wfund"] : 0;
+				var bValue = b.Property.ContainsKey("wfund") ? (int)b.Property["wfund"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("seasonscore") ? (int)a.Property["seasonscore"] : 0;
-				var v2 = b.Property.ContainsKey("seasonscore") ? (int)b.Property["seasonscore"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("seasonscore") ? (int)a.Property["seasonscore"] : 0;
+				var bValue = b.Property.ContainsKey("seasonscore") ? (int)b.Property["seasonscore"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("seasonscore") ? (int)a.Property["seasonscore"] : 0;
-				var v2 = b.Property.ContainsKey("seasonscore") ? (int)b.Property["seasonscore"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				var aValue = a.Property.ContainsKey("seasonscore") ? (int)a.Property["seasonscore"] : 0;
+				var bValue = b.Property.ContainsKey("seasonscore") ? (int)b.Property["seasonscore"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("duty") ? (int)a.Property["duty"] : 0;
-				var v2 = b.Property.ContainsKey("duty") ? (int)b.Property["duty"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				var aValue = a.Property.ContainsKey("duty") ? (int)a.Property["duty"] : 0;
+				var bValue = b.Property.ContainsKey("duty") ? (int)b.Property["duty"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("duty") ? (int)a.Property["duty"] : 0;
-				var v2 = b.Property.ContainsKey("duty") ? (int)b.Property["duty"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("duty") ? (int)a.Property["duty"] : 0;
+				var bValue = b.Property.ContainsKey("duty") ? (int)b.Property["duty"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("seasonpvpscore") ? (int)a.Property["seasonpvpscore"] : 0;
-				var v2 = b.Property.ContainsKey("seasonpvpscore") ? (int)b.Property["seasonpvpscore"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? -1 : 1;
+				var aValue = a.Property.ContainsKey("seasonpvpscore") ? (int)a.Property["seasonpvpscore"] : 0;
+				var bValue = b.Property.ContainsKey("seasonpvpscore") ? (int)b.Property["seasonpvpscore"] : 0;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? -1 : 1;
 			},
 			(a, b) =>
 			{
 				if (a == null || b == null) return -1;
-				var v1 = a.Property.ContainsKey("seasonpvpscore") ? (int)a.Property["seasonpvpscore"] : 0;
-				var v2 = b.Property.ContainsKey("seasonpvpscore") ? (int)b.Property["seasonpvpscore"] : 0;
+				var aValue = a.Property.ContainsKey("seasonpvpscore") ? (int)a.Property["seasonpvpscore"] : 0;
+				var bValue = b.Property.ContainsKey("seasonpvpscore") ? (int)b.Property["seasonpvpscore"] : 0;
 				if (v1 == v2) return 0;
 				return v1 < v2 ? 1 : -1;
 			}
@@ -254,7 +254,7 @@ public class MembersPage : UISubViewBase
 
 	private void OnListRenderer(int index, GObject item)
 	{
-        if (item is GComponent playerData)
+        if (item is GComponent rowCom)
         {
             if (_newCopyList == null)
             {
@@ -263,9 +263,9 @@ public class MembersPage : UISubViewBase
             
             // A virtual list reuses row objects, so a fresh wrapper is built on every render. The
             // map always holds the wrapper last rendered for each row index.
-            var condition = new MemberListItem();
-            condition.Awake(playerData);
-            _itemList[index] = condition;
+            var memberItem = new MemberListItem();
+            memberItem.Awake(rowCom);
+            _itemList[index] = memberItem;
 			
             GameData data = new GameData();
 
@@ -278,8 +278,8 @@ public class MembersPage : UISubViewBase
             
             data["Name"] = _newCopyList[index].Property["name"].ToString();
             data["Property"] = _newCopyList[index].Property;
-            condition.SetData(index, data, false, _nowSortMod);
-            condition.Show();
+            memberItem.SetData(index, data, false, _nowSortMod);
+            memberItem.Show();
             
             //添加item上的数据记录;
             item.data = index;
@@ -612,15 +612,15 @@ public class MembersPage : UISubViewBase
 	//刷新一下列表的排序;
 	private void RefreshListSort(NowSortModType? sortModType)
 	{
-		List<GuildMemberData> newListCopy = Singleton<GuildModel>.Instance.GetMebs();
+		List<GuildMemberData> members = Singleton<GuildModel>.Instance.GetMebs();
         
 		// A null mode leaves _newCopyList as it was and only refreshes and scrolls the list.
-		if (newListCopy != null && sortModType != null)
+		if (members != null && sortModType != null)
 		{
 			_newCopyList = new List<GuildMemberData>();
 			_nowSelectPlayerIndex = -1;
 			_btnKick.enabled = false;
-			foreach (var item in newListCopy) //复制一份排序用的数据,不要操作old的进行排序;
+			foreach (var item in members) //复制一份排序用的数据,不要操作old的进行排序;
 			{
 				GuildMemberData copyObj = new GuildMemberData();
 				copyObj.PlayerId = item.PlayerId;
@@ -679,32 +679,32 @@ public class MembersPage : UISubViewBase
 		//获取退出数据;
 	
 		var isSystemGuild = Singleton<GuildModel>.Instance.IsSystemGuild();
-		var time = GlobalDao.GetGlobal().LeaveGuildCdTime;
+		var cdConfig = GlobalDao.GetGlobal().LeaveGuildCdTime;
 		var yourLevel = Singleton<HeroModel>.Instance.GetLevel();
 		
 		// The config is comma-separated entries of "min:max:value". A system guild takes the first
 		// entry with at least two fields. Any other guild takes the first entry whose level range
 		// includes the player's level, inclusive at both ends. Each used entry needs a third
 		// field.
-		var times = time.Split(',');
+		var cdEntries = cdConfig.Split(',');
 		var tminutes = "";
-		for (var i = 0; i < times.Length; i ++)
+		for (var i = 0; i < cdEntries.Length; i ++)
 		{
-			var dayInfo = times[i].Split(":");
-			if (dayInfo.Length > 1)
+			var entryFields = cdEntries[i].Split(":");
+			if (entryFields.Length > 1)
 			{
 				if (isSystemGuild)
 				{
-					tminutes = dayInfo[2];
+					tminutes = entryFields[2];
 					break;
 				}
 				else
 				{
-					var min = int.Parse(dayInfo[0]);
-					var max = int.Parse(dayInfo[1]);
+					var min = int.Parse(entryFields[0]);
+					var max = int.Parse(entryFields[1]);
 					if (min <= yourLevel && max >= yourLevel)
 					{
-						tminutes = dayInfo[2];
+						tminutes = entryFields[2];
 						break;	
 					}
 				}
@@ -741,21 +741,21 @@ public class MembersPage : UISubViewBase
 	}
 
 	/// <summary>
-	/// num caps the row count. Null shows every member, and a missing member list gives 0 rows.
+	/// maxRows caps the row count. Null shows every member, and a missing member list gives 0 rows.
 	/// </summary>
-	private void SetEventListItemCountAndRefresh(int? num)
+	private void SetEventListItemCountAndRefresh(int? maxRows)
 	{
 		//曝露一个总行数,用于限制行数,不传 则为当前总行数;
 		RefreshListSort(_nowSortMod);
-		var list = Singleton<GuildModel>.Instance.GetMebs();
+		var members = Singleton<GuildModel>.Instance.GetMebs();
 		
-		if (num != null && list != null)
+		if (maxRows != null && members != null)
 		{
-			_playerList.numItems = list.Count > num ? (int) num : list.Count;
+			_playerList.numItems = members.Count > maxRows ? (int) maxRows : members.Count;
 		}
 		else
 		{
-			_playerList.numItems = list?.Count ?? 0;
+			_playerList.numItems = members?.Count ?? 0;
 		}
 	}
 
