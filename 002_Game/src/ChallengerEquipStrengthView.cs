@@ -78,15 +78,15 @@ public class ChallengerEquipStrengthView : UISubViewBase
         mTips = view.GetChild("tips").asTextField;
         _grade = view.GetChild("grade").asTextField;
 
-        var mNowCom = view.GetChild("rightprop").asCom;
+        var rightProp = view.GetChild("rightprop").asCom;
 
-        mNowequipname = mNowCom.GetChild("nowequipname").asTextField;
-        mNowequip = mNowCom.GetChild("nowequipicon").asCom;
+        mNowequipname = rightProp.GetChild("nowequipname").asTextField;
+        mNowequip = rightProp.GetChild("nowequipicon").asCom;
 
-        costvalue = mNowCom.GetChild("costvalue").asCom;
+        costvalue = rightProp.GetChild("costvalue").asCom;
 
-        _goEvolve = mNowCom.GetChild("GoEvolve").asButton;
-        _ctunLock = mNowCom.GetController("ctunLock");
+        _goEvolve = rightProp.GetChild("GoEvolve").asButton;
+        _ctunLock = rightProp.GetController("ctunLock");
 
         mSuccess = costvalue.GetChild("success").asTextField;
         mCostImg = costvalue.GetChild("n54").asImage;
@@ -95,8 +95,8 @@ public class ChallengerEquipStrengthView : UISubViewBase
 
         _goEvolve.onClick.Add(OnGoEvolve);
 
-        var mNeedItem = costvalue.GetChild("needitem").asButton;
-        mNeedItem.onClick.Add(() =>
+        var needItem = costvalue.GetChild("needitem").asButton;
+        needItem.onClick.Add(() =>
         {
             if (needMatId != 0)
             {
@@ -104,12 +104,12 @@ public class ChallengerEquipStrengthView : UISubViewBase
             }
         });
 
-        mNeedItemIcon = mNeedItem.GetChild("needicon").asLoader;
-        needComItem = mNeedItem.GetChild("comItem") as CommonItemCom;
+        mNeedItemIcon = needItem.GetChild("needicon").asLoader;
+        needComItem = needItem.GetChild("comItem") as CommonItemCom;
         needComItem.AddClickShowTip();
-        mNeedItemNum = mNeedItem.GetChild("num").asTextField;
-        var mProItem = costvalue.GetChild("proitem").asButton;
-        mProItem.onClick.Add(() =>
+        mNeedItemNum = needItem.GetChild("num").asTextField;
+        var proItem = costvalue.GetChild("proitem").asButton;
+        proItem.onClick.Add(() =>
         {
             if (addMatId != 0)
             {
@@ -117,25 +117,25 @@ public class ChallengerEquipStrengthView : UISubViewBase
             }
         });
 
-        mProItemIcon = mProItem.GetChild("needicon").asLoader;
-        proComItem = mProItem.GetChild("comItem") as CommonItemCom;
+        mProItemIcon = proItem.GetChild("needicon").asLoader;
+        proComItem = proItem.GetChild("comItem") as CommonItemCom;
         proComItem.AddClickShowTip();
-        mProItemNum = mProItem.GetChild("num").asTextField;
-        var mProAdd = costvalue.GetChild("proadd").asCom;
+        mProItemNum = proItem.GetChild("num").asTextField;
+        var proAdd = costvalue.GetChild("proadd").asCom;
         // Add and subtract only change the counter and the success text. The chosen number is sent
         // when strengthening.
-        mProAdd.GetChild("jia").asButton.onClick.Add(OnClickAddBtn);
-        mProAdd.GetChild("jian").asButton.onClick.Add(OnClickSubBtn);
-        mProNumText = mProAdd.GetChild("addnum").asTextField;
+        proAdd.GetChild("jia").asButton.onClick.Add(OnClickAddBtn);
+        proAdd.GetChild("jian").asButton.onClick.Add(OnClickSubBtn);
+        mProNumText = proAdd.GetChild("addnum").asTextField;
         // The counter starts at 0, and UpdateUI and the buttons parse this text as a number.
         mProNumText.text = "0";
         mNeedMoney = costvalue.GetChild("needmoney").asTextField;
         mItemicon = costvalue.GetChild("itemicon").asLoader;
-        var mleveltip = mNowCom.GetChild("leveltip").asCom;
-        mNowlevel = mleveltip.GetChild("nowlevel").asTextField;
-        mNextlevel = mleveltip.GetChild("nextlevel").asTextField;
-        mStrengthTips = mleveltip.GetChild("tips").asTextField;
-        mPropList = mNowCom.GetChild("proplist").asList;
+        var levelTip = rightProp.GetChild("leveltip").asCom;
+        mNowlevel = levelTip.GetChild("nowlevel").asTextField;
+        mNextlevel = levelTip.GetChild("nextlevel").asTextField;
+        mStrengthTips = levelTip.GetChild("tips").asTextField;
+        mPropList = rightProp.GetChild("proplist").asList;
         mPropList.itemRenderer = OnRenderPropItem;
         mEquipStrengthBtn = mNowCom.GetChild("yes").asButton;
         mEquipStrengthBtn.onClick.Add(OnClickEquipBtn);
@@ -146,10 +146,10 @@ public class ChallengerEquipStrengthView : UISubViewBase
     private void OnGoEvolve(EventContext context)
     {
         // If the feed panel is not open, nothing happens.
-        ChallengerEquipFeedView view = UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name)as ChallengerEquipFeedView;
-        if (view != null)
+        ChallengerEquipFeedView feedView = UIMgr.Instance.GetPanel(UIDefine.ChallengerEquipFeedView.name)as ChallengerEquipFeedView;
+        if (feedView != null)
         {
-            view.ctPage.selectedIndex = 3;
+            feedView.ctPage.selectedIndex = 3;
         }
     }
 
@@ -164,33 +164,33 @@ public class ChallengerEquipStrengthView : UISubViewBase
             // queried.
             int level = Math.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
             int id = ChallengerEquipStrengthenDao.ConvertId((int)job, _equipGrade, level, mEquipPos);
-            ChallengerEquipStrengthenMeta metas = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
+            ChallengerEquipStrengthenMeta strengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
 
-            string s = LanguageManager.Get("ChallengerEquipUI_52");
+            string successLabel = LanguageManager.Get("ChallengerEquipUI_52");
             // The success rate is divided by 100 for display, e.g. 7500 shows as "75%".
-            string rate = (metas.SuccessRate / 100).ToString() + "%";
-            string s2 = "";
+            string rate = (strengthenMeta.SuccessRate / 100).ToString() + "%";
+            string bonusText = "";
             // At most 20 extra materials can be chosen. At 5% each, the bonus text tops out at
             // "(100%)".
-            int maxMatNum = Mathf.Min(metas.MaxMatNum, 20);
+            int maxMatNum = Mathf.Min(strengthenMeta.MaxMatNum, 20);
             if (count > 0)
             {
                 // The counter only grows when at least one material is owned. The lower bound of 1
                 // makes the first press from 0 show 1.
-                var oldVal = Mathf.Clamp(int.Parse(mProNumText.text) + 1, 1, maxMatNum);
-                mProNumText.text = oldVal.ToString();
-                mProItemNum.text = count.ToString() + "/" + oldVal.ToString();
+                var chosenNum = Mathf.Clamp(int.Parse(mProNumText.text) + 1, 1, maxMatNum);
+                mProNumText.text = chosenNum.ToString();
+                mProItemNum.text = count.ToString() + "/" + chosenNum.ToString();
                 if (int.Parse(mProNumText.text) == 0)
                 {
-                    s2 = "";
+                    bonusText = "";
                 }
                 else
                 {
-                    s2 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+                    bonusText = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
                 }
             }
             // The success text is rewritten on every press, even when the counter did not change.
-            mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", s, rate, s2);
+            mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", successLabel, rate, bonusText);
         }
     }
     private void OnClickSubBtn()
@@ -199,25 +199,25 @@ public class ChallengerEquipStrengthView : UISubViewBase
         EnumJob job = Singleton<HeroModel>.Instance.GetJob();
          int level = Math.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
         int id = ChallengerEquipStrengthenDao.ConvertId((int)job, _equipGrade, level, mEquipPos);
-        ChallengerEquipStrengthenMeta metas = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
-        int maxMatNum = Mathf.Min(metas.MaxMatNum, 20);
+        ChallengerEquipStrengthenMeta strengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
+        int maxMatNum = Mathf.Min(strengthenMeta.MaxMatNum, 20);
         // Unlike the add button, the floor here is 0, so the bonus part of the text can disappear
         // again.
-        var oldVal = Mathf.Clamp(int.Parse(mProNumText.text) - 1, 0, maxMatNum);
-        mProNumText.text = oldVal.ToString();
-        mProItemNum.text = count.ToString() + "/" + oldVal.ToString();
-        string s = LanguageManager.Get("ChallengerEquipUI_52");
-        string rate = (metas.SuccessRate / 100).ToString() + "%";
-        string s2 = (int.Parse(mProNumText.text) * 5).ToString() + "%";
+        var chosenNum = Mathf.Clamp(int.Parse(mProNumText.text) - 1, 0, maxMatNum);
+        mProNumText.text = chosenNum.ToString();
+        mProItemNum.text = count.ToString() + "/" + chosenNum.ToString();
+        string successLabel = LanguageManager.Get("ChallengerEquipUI_52");
+        string rate = (strengthenMeta.SuccessRate / 100).ToString() + "%";
+        string bonusText = (int.Parse(mProNumText.text) * 5).ToString() + "%";
         if (int.Parse(mProNumText.text) == 0)
         {
-            s2 = "";
+            bonusText = "";
         }
         else
         {
-            s2 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+            bonusText = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
         }
-        mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", s, rate, s2);
+        mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", successLabel, rate, bonusText);
     }
 
     private void InitResonanceTips()
@@ -285,7 +285,7 @@ public class ChallengerEquipStrengthView : UISubViewBase
     /// <returns></returns>
     private List<List<EquipStrengthView.ResonanceData>> GetResonanceDatas()
     {
-        List<List<EquipStrengthView.ResonanceData>> list = new List<List<EquipStrengthView.ResonanceData>>();
+        List<List<EquipStrengthView.ResonanceData>> tiers = new List<List<EquipStrengthView.ResonanceData>>();
         Dictionary<int, List<EquipStrengthView.ResonanceData>> dict = new Dictionary<int, List<EquipStrengthView.ResonanceData>>();
         int job = (int)Singleton<HeroModel>.Instance.GetJob();
         int equipGrade = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipResonceGrade();
@@ -306,25 +306,25 @@ public class ChallengerEquipStrengthView : UISubViewBase
             {
                 // ResonanceType is read as "attrId:value" pairs joined by '|'. Each pair becomes
                 // one row in the tier.
-                string[] Property = meta.ResonanceType.Split("|");
-                foreach (var t in Property)
+                string[] pairs = meta.ResonanceType.Split("|");
+                foreach (var pair in pairs)
                 {
-                    string[] t1 = t.Split(":");
+                    string[] pairFields = pair.Split(":");
                     EquipStrengthView.ResonanceData resonanceData = new EquipStrengthView.ResonanceData();
                     resonanceData.resonceLevel = meta.ResonanceLevel;
-                    AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(t1[0])) as AttributeDisplayMeta;
+                    AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(pairFields[0])) as AttributeDisplayMeta;
                     resonanceData.attrName = attrMeta.Display;
-                    resonanceData.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, int.Parse(t1[1]));
+                    resonanceData.attrVal = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, int.Parse(pairFields[1]));
                     resonanceData.levelSegment = 1;
                     dict[key].Add(resonanceData);
                 }
             }
         }
-        foreach (var dcitval in dict)
+        foreach (var entry in dict)
         {
-            list.Add(dcitval.Value);
+            tiers.Add(entry.Value);
         }
-        return list;
+        return tiers;
     }
 
     private void OnClickResonanceBtn()
@@ -349,9 +349,9 @@ public class ChallengerEquipStrengthView : UISubViewBase
         // Resonance rows are reloaded from the table on each selection, so GetResonanceDatas
         // always reads a fresh list.
         resonanceMetas.Clear();
-        foreach (ChallengerEquipResonanceMeta t in Singleton<DaoManager>.Instance.QueryAll(DBName.ChallengerEquipResonanceDB))
+        foreach (ChallengerEquipResonanceMeta meta in Singleton<DaoManager>.Instance.QueryAll(DBName.ChallengerEquipResonanceDB))
         {
-            resonanceMetas.Add(t);
+            resonanceMetas.Add(meta);
         }
         mResonanceDatas = GetResonanceDatas();
     }
@@ -359,8 +359,8 @@ public class ChallengerEquipStrengthView : UISubViewBase
     {
         // Requires the ChallengerEquipFeedView panel to be open, since its selected object id
         // drives this page.
-        ChallengerEquipFeedView view = UIMgr.Instance.GetPanel("ChallengerEquipFeedView") as ChallengerEquipFeedView;
-        _selObjId = view.GetSelObjId();
+        ChallengerEquipFeedView feedView = UIMgr.Instance.GetPanel("ChallengerEquipFeedView") as ChallengerEquipFeedView;
+        _selObjId = feedView.GetSelObjId();
         InitProperData();
         UpdateUI();
 
@@ -370,17 +370,17 @@ public class ChallengerEquipStrengthView : UISubViewBase
     private void OnRenderPropItem(int index, GObject obj)
     {
         GComponent item = obj.asCom;
-        GTextField mPropName = item.GetChild("propname").asTextField;
-        GTextField mPropNowLv = item.GetChild("propnowlevel").asTextField;
-        GTextField mPropNextLv = item.GetChild("propnextlevel").asTextField;
-        GTextField mAddNum = item.GetChild("addnum").asTextField;
-        GImage mJiantou = item.GetChild("upjiantou").asImage;
+        GTextField propName = item.GetChild("propname").asTextField;
+        GTextField propNowLv = item.GetChild("propnowlevel").asTextField;
+        GTextField propNextLv = item.GetChild("propnextlevel").asTextField;
+        GTextField addNum = item.GetChild("addnum").asTextField;
+        GImage upJiantou = item.GetChild("upjiantou").asImage;
         var data = mPropDataList[index];
-        mPropName.text = data.propName;
-        mPropNowLv.text = data.propNow;
-        mPropNextLv.text = data.propNext;
-        mAddNum.text = data.propAddNum;
-        mJiantou.visible = data.isUp;
+        propName.text = data.propName;
+        propNowLv.text = data.propNow;
+        propNextLv.text = data.propNext;
+        addNum.text = data.propAddNum;
+        upJiantou.visible = data.isUp;
     }
 
 
@@ -392,17 +392,17 @@ public class ChallengerEquipStrengthView : UISubViewBase
         EnumJob job = Singleton<HeroModel>.Instance.GetJob();
         int level = Math.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
         int id = ChallengerEquipStrengthenDao.ConvertId((int)job, _equipGrade, level, mEquipPos);
-        ChallengerEquipStrengthenMeta metas = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
+        ChallengerEquipStrengthenMeta strengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
         // ExpendMat is read as "itemId:count".
-        int id1 = int.Parse(metas.ExpendMat.Split(":")[0]);
-        int expendNum = int.Parse(metas.ExpendMat.Split(":")[1]);
+        int expendMatId = int.Parse(strengthenMeta.ExpendMat.Split(":")[0]);
+        int expendNum = int.Parse(strengthenMeta.ExpendMat.Split(":")[1]);
 
         // If materials or coins run short, the method returns before the max-level check and sends
         // no request.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(id1, expendNum)) return;
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(expendMatId, expendNum)) return;
         // Coins are checked as item 3, the same id whose tip the cost image shows.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, metas.ExpendMoney)) return;
-        if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= metas.Max)
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, strengthenMeta.ExpendMoney)) return;
+        if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= strengthenMeta.Max)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("EquipUpgradeMax"));
             return;
@@ -431,27 +431,27 @@ public class ChallengerEquipStrengthView : UISubViewBase
         }
         foreach (var p in mEquipProp)
         {
-            PropData propertie = new PropData();
+            PropData propData = new PropData();
             AttributeDisplayMeta attrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, p.Key) as AttributeDisplayMeta;
-            propertie.propName = attrMeta.Display;
-            propertie.propNow = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, p.Value);
+            propData.propName = attrMeta.Display;
+            propData.propNow = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, p.Value);
             int next = mEquipPropNext[p.Key];
-            propertie.propNext = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, next);
-            propertie.propAddNum = "(+" + (next - p.Value).ToString() + ")";
-            propertie.isUp = (next - p.Value) > 0;
+            propData.propNext = Singleton<ToolManager>.Instance.GetPropValueById(attrMeta.Attribute, next);
+            propData.propAddNum = "(+" + (next - p.Value).ToString() + ")";
+            propData.isUp = (next - p.Value) > 0;
             // A key found in mSubByTheMain is shown under the mapped attribute's name with its raw
             // value. The loop stops after the first such key, so any later attributes are not
             // listed.
             if (!mSubByTheMain.ContainsKey(p.Key))
             {
-                mPropDataList.Add(propertie);
+                mPropDataList.Add(propData);
             }
             else
             {
-                AttributeDisplayMeta attrMeta1 = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, mSubByTheMain[p.Key]) as AttributeDisplayMeta;
-                propertie.propName = attrMeta1.Display;
-                propertie.propNow = p.Value.ToString();
-                mPropDataList.Add(propertie);
+                AttributeDisplayMeta mainAttrMeta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, mSubByTheMain[p.Key]) as AttributeDisplayMeta;
+                propData.propName = mainAttrMeta.Display;
+                propData.propNow = p.Value.ToString();
+                mPropDataList.Add(propData);
                 break;
             }
         }
@@ -471,13 +471,13 @@ public class ChallengerEquipStrengthView : UISubViewBase
         int level = Math.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, 15);
         int id = ChallengerEquipStrengthenDao.ConvertId((int)job, _equipGrade, level, mEquipPos);
         
-        ChallengerEquipStrengthenMeta metas = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
+        ChallengerEquipStrengthenMeta strengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id) as ChallengerEquipStrengthenMeta;
         // The max-level tip and the cost panel use opposite tests, so exactly one of them is
         // visible.
-        mQhMaxTips.visible = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= metas.Max;
+        mQhMaxTips.visible = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= strengthenMeta.Max;
         mNoEquipTips.visible = false;
-        costvalue.visible = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) < metas.Max;
-        CommonEquipCom mNowequip1 = mNowequip as CommonEquipCom;
+        costvalue.visible = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) < strengthenMeta.Max;
+        CommonEquipCom nowEquipCom = mNowequip as CommonEquipCom;
 
         // Controller page 0 when the grid is unlocked up to this equipment's grade, page 1
         // otherwise.
@@ -493,50 +493,50 @@ public class ChallengerEquipStrengthView : UISubViewBase
         {
             ItemEquipMeta equipMeta = mPropertyData.GetEquipMeta();
             mNowequipname.text = equipMeta.Name;
-            mNowequip1.SetData(mPropertyData, ItemEquipTipSource.Preview,true);
+            nowEquipCom.SetData(mPropertyData, ItemEquipTipSource.Preview,true);
         }
         else
         {
-            mNowequip1.Clear(); mNowequip1.ShowBG2(false);
-            mNowequip1.SetPosBg(mEquipPos);
-            mNowequip1.SetEquipName(mEquipPos);
-            mNowequip1.SetPosBg(mEquipPos);
+            nowEquipCom.Clear(); nowEquipCom.ShowBG2(false);
+            nowEquipCom.SetPosBg(mEquipPos);
+            nowEquipCom.SetEquipName(mEquipPos);
+            nowEquipCom.SetPosBg(mEquipPos);
         }
-        string s = LanguageManager.Get("ChallengerEquipUI_52");
+        string successLabel = LanguageManager.Get("ChallengerEquipUI_52");
         mEquipStrengthBtn.enabled = mPropertyData != null;
-        string rate = (metas.SuccessRate / 100).ToString() + "%";
-        int maxMatNum = Mathf.Min(metas.MaxMatNum, 20);
+        string rate = (strengthenMeta.SuccessRate / 100).ToString() + "%";
+        int maxMatNum = Mathf.Min(strengthenMeta.MaxMatNum, 20);
         // The counter survives selection changes and bag refreshes. It is clamped again because
         // the newly shown equipment may allow fewer extra materials.
         mProNumText.text = Mathf.Clamp(int.Parse(mProNumText.text), 0, maxMatNum).ToString();
-        string s2 = "";
+        string bonusText = "";
         if (int.Parse(mProNumText.text) == 0)
         {
-            s2 = "";
+            bonusText = "";
         }
         else
         {
-            s2 = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
+            bonusText = "(" + (int.Parse(mProNumText.text) * 5).ToString() + "%)";
         }
-        mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", s, rate, s2);
+        mSuccess.text = string.Format("{0}[color=#628D3E]{1}{2}[/color]", successLabel, rate, bonusText);
        
-        int id1 = int.Parse(metas.ExpendMat.Split(":")[0]);
+        int expendMatId = int.Parse(strengthenMeta.ExpendMat.Split(":")[0]);
         // These ids back the click tips set in OnCreate. They stay 0, and clicks do nothing, until
         // the first refresh.
-        needMatId = id1;
-        int expendNum = int.Parse(metas.ExpendMat.Split(":")[1]);
-        mNeedItemIcon.icon = Singleton<ItemModel>.Instance.GetItemImageById(id1);
-        needComItem.SetData(id1, (-1),false,true,false);
-        mNeedItemNum.text = Singleton<ItemModel>.Instance.GetItemCount(id1).ToString() + "/" + expendNum.ToString();
-        addMatId = metas.MatID;
-        mProItemIcon.icon = Singleton<ItemModel>.Instance.GetItemImageById(metas.MatID);
-        mProItemNum.text = Singleton<ItemModel>.Instance.GetItemCount(metas.MatID).ToString() + "/" + mProNumText.text;
-        proComItem.SetData(metas.MatID,(-1),false,true,false);
-        mNeedMoney.text = metas.ExpendMoney.ToString();
+        needMatId = expendMatId;
+        int expendNum = int.Parse(strengthenMeta.ExpendMat.Split(":")[1]);
+        mNeedItemIcon.icon = Singleton<ItemModel>.Instance.GetItemImageById(expendMatId);
+        needComItem.SetData(expendMatId, (-1),false,true,false);
+        mNeedItemNum.text = Singleton<ItemModel>.Instance.GetItemCount(expendMatId).ToString() + "/" + expendNum.ToString();
+        addMatId = strengthenMeta.MatID;
+        mProItemIcon.icon = Singleton<ItemModel>.Instance.GetItemImageById(strengthenMeta.MatID);
+        mProItemNum.text = Singleton<ItemModel>.Instance.GetItemCount(strengthenMeta.MatID).ToString() + "/" + mProNumText.text;
+        proComItem.SetData(strengthenMeta.MatID,(-1),false,true,false);
+        mNeedMoney.text = strengthenMeta.ExpendMoney.ToString();
         SetPropData();
         mPropList.numItems = mPropDataList.Count;
         mNowlevel.text = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade).ToString();
-        if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= metas.Max)
+        if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= strengthenMeta.Max)
         {
             mNextlevel.visible = false;
             mEquipStrengthBtn.visible = false;
@@ -546,15 +546,15 @@ public class ChallengerEquipStrengthView : UISubViewBase
         {
             mNextlevel.visible = true;
             // Clamped to Max so the next level never reads past the cap.
-            mNextlevel.text = Mathf.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, metas.Max).ToString();
+            mNextlevel.text = Mathf.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) + 1, 1, strengthenMeta.Max).ToString();
             mEquipStrengthBtn.visible = true;
             // The strength tip is shown only for rows whose LevelReduce is 0.
-            mStrengthTips.visible = (metas.LevelReduce == 0);
+            mStrengthTips.visible = (strengthenMeta.LevelReduce == 0);
         }
         //谐振信息
-        int equipLevel = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipResonceLevel();
-        mResonanceNum.text = equipLevel.ToString();
-        mResonanceLevel.text = string.Format(LanguageManager.Get("EquipResonceLevel"), equipLevel.ToString());
+        int resonanceLevel = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipResonceLevel();
+        mResonanceNum.text = resonanceLevel.ToString();
+        mResonanceLevel.text = string.Format(LanguageManager.Get("EquipResonceLevel"), resonanceLevel.ToString());
         mResonanceLevelSeg.text = LanguageManager.GetFormat("ChallengerEquipUI_41", LanguageManager.Get($"Global_Numb_{Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipResonceGrade()}"));
         // Setting numItems re-renders every resonance tier from mResonanceDatas, which
         // InitProperData rebuilt.
