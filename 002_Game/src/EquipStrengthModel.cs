@@ -22,15 +22,15 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
         Singleton<RedManager>.Instance.AddRedPointFun(RedTypes.DragonClawFeed,
             IsDragonClawHaveRed, EnumFunctionId.Feed);
         //等级
-        HashSet<int> list = new HashSet<int>(){1,50};
+        HashSet<int> levels = new HashSet<int>(){1,50};
         //道具
         HashSet<int> items = new HashSet<int>() {1000, 31011301, 32011301, 33011301, 34011301,
             31021301, 32021301, 33021301, 34021301};
 
-        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(RedTypes.DragonClaw, list);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(RedTypes.DragonClaw, levels);
         Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(RedTypes.DragonClaw, items);
         
-        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(RedTypes.DragonClawFeed, list);
+        Singleton<RedManager>.Instance.AddRedTypeUpdateLevels(RedTypes.DragonClawFeed, levels);
         Singleton<RedManager>.Instance.AddRedTypeUpdateItemIds(RedTypes.DragonClawFeed, items);
         
         MonoSingleton<UIMgr>.Instance.AddListener(UIEventType.SetEquipData, UpdateRed);
@@ -66,16 +66,16 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
             Logger.LogError("强化等级超过了配置最高等级");
             strengthenLv = itemEquipMeta.StrengthenLevelMax;
         }
-        Dictionary<int, int> dic = itemEquipMeta.GetEquipPropDict();
+        Dictionary<int, int> baseProps = itemEquipMeta.GetEquipPropDict();
         if (strengthenLv <= 0)
         {
-            return dic;
+            return baseProps;
         }
         int equipPos = (int)itemEquipMeta.EquipPos;
         int key = EquipStrengthenDao.GetKey(itemEquipMeta.Grade, strengthenLv, equipPos);
         EquipStrengthenMeta strenData = Singleton<DaoManager>.Instance.Query(DBName.EquipStrengthenDB, key) as EquipStrengthenMeta;
-        Dictionary<int, int> temp = new Dictionary<int, int>();
-        foreach (var item in dic)
+        Dictionary<int, int> strengthenedProps = new Dictionary<int, int>();
+        foreach (var item in baseProps)
         {
             int addPer = 0;
             int addNum = 0;
@@ -87,9 +87,9 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
             {
                 addNum = strenData.PropValue[item.Key];
             }
-            temp.Add(item.Key, (int)(item.Value * addPer * 0.0001f) + (addNum) + item.Value);
+            strengthenedProps.Add(item.Key, (int)(item.Value * addPer * 0.0001f) + (addNum) + item.Value);
         }
-        return temp;
+        return strengthenedProps;
     }
 
     public Dictionary<int, int> GetAddPropDict(ItemPropertyData itemPropertyData, bool isNext = false)
@@ -130,42 +130,42 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
     /// </summary>
     public List<string> GetEquipStarProp(int equipAscendingStarId)
     {
-        List<string> tt = new List<string>();
-        EquipAscendingStarMeta tempMeta;
+        List<string> starProps = new List<string>();
+        EquipAscendingStarMeta starMeta;
         StringBuilder sb = new StringBuilder();
         for (int i = 2; i <= 10; i++)
         {
             if (equipAscendingStarId != 0)
             {
                 int starId = equipAscendingStarId * 100 + i;
-                tempMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
-                if (tempMeta != null)
+                starMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
+                if (starMeta != null)
                 {
                     sb.Clear();
-                    string[] attrs = tempMeta.AttrList.Split(",");
+                    string[] attrs = starMeta.AttrList.Split(",");
                     for (int j = 0; j < attrs.Length; j++)
                     {
                         if (!string.IsNullOrEmpty(attrs[j]))
                         {
-                            string[] temp = attrs[j].Split(":");
-                            PropCode index = (PropCode)int.Parse(temp[0]);
-                            AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, (int)index) as AttributeDisplayMeta;
-                            sb.Append(meta.Display).Append(':').Append(Singleton<ToolManager>.Instance.GetPropValueById(index, int.Parse(temp[1])));
+                            string[] attrFields = attrs[j].Split(":");
+                            PropCode propCode = (PropCode)int.Parse(attrFields[0]);
+                            AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, (int)propCode) as AttributeDisplayMeta;
+                            sb.Append(meta.Display).Append(':').Append(Singleton<ToolManager>.Instance.GetPropValueById(propCode, int.Parse(attrFields[1])));
                             if (j < attrs.Length - 1)
                             {
                                 sb.Append("  ");
                             }
                         }
                     }
-                    if (tempMeta.AddBuff)
+                    if (starMeta.AddBuff)
                     {
                         sb.Append("  ").Append(LanguageManager.Get("EquipTipCom_07"));
                     }
-                    tt.Add(sb.ToString());
+                    starProps.Add(sb.ToString());
                 }
             }
         }
-        return tt;
+        return starProps;
     }
 
     /// <summary>
@@ -179,10 +179,10 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
             if (equipAscendingStarId != 0)
             {
                 int starId = equipAscendingStarId * 100 + i;
-                EquipAscendingStarMeta tempMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
-                if (tempMeta != null && tempMeta.AddBuff)
+                EquipAscendingStarMeta starMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
+                if (starMeta != null && starMeta.AddBuff)
                 {
-                    addBuff.Add(i, tempMeta.BuffDes);
+                    addBuff.Add(i, starMeta.BuffDes);
                 }
             }
         }
@@ -200,10 +200,10 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
             if (equipAscendingStarId != 0)
             {
                 int starId = equipAscendingStarId * 100 + i;
-                EquipAscendingStarMeta tempMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
-                if (tempMeta != null && tempMeta.AddBuff)
+                EquipAscendingStarMeta starMeta = Singleton<DaoManager>.Instance.Query(DBName.EquipAscendingStarDB, starId, false) as EquipAscendingStarMeta;
+                if (starMeta != null && starMeta.AddBuff)
                 {
-                    des = tempMeta.BuffName;
+                    des = starMeta.BuffName;
                     break;
                 }
             }
@@ -234,16 +234,16 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
                 {
                     if (!string.IsNullOrEmpty(attrs[j]))
                     {
-                        string[] temp = attrs[j].Split(":");
-                        Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(temp[0]));
-                        if (attrDict.ContainsKey(int.Parse(temp[0])))
+                        string[] attrFields = attrs[j].Split(":");
+                        Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, int.Parse(attrFields[0]));
+                        if (attrDict.ContainsKey(int.Parse(attrFields[0])))
                         {
-                            val += int.Parse(temp[1]);
+                            val += int.Parse(attrFields[1]);
                         }
                         else
                         {
-                            attrDict.Add(int.Parse(temp[0]), int.Parse(temp[1]));
-                            val = int.Parse(temp[1]);
+                            attrDict.Add(int.Parse(attrFields[0]), int.Parse(attrFields[1]));
+                            val = int.Parse(attrFields[1]);
                         }
                     }
                 }
@@ -278,9 +278,9 @@ public class EquipStrengthModel : Singleton<EquipStrengthModel> {
                     {
                         if (!string.IsNullOrEmpty(attrs[j]))
                         {
-                            string[] temp = attrs[j].Split(":");
-                            int key = int.Parse(temp[0]);
-                            int val = int.Parse(temp[1]);
+                            string[] attrFields = attrs[j].Split(":");
+                            int key = int.Parse(attrFields[0]);
+                            int val = int.Parse(attrFields[1]);
                             if (attrDict.ContainsKey(key))
                             {
                                 attrDict[key] += val;
