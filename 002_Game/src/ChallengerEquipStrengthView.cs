@@ -137,7 +137,7 @@ public class ChallengerEquipStrengthView : UISubViewBase
         mStrengthTips = levelTip.GetChild("tips").asTextField;
         mPropList = rightProp.GetChild("proplist").asList;
         mPropList.itemRenderer = OnRenderPropItem;
-        mEquipStrengthBtn = mNowCom.GetChild("yes").asButton;
+        mEquipStrengthBtn = rightProp.GetChild("yes").asButton;
         mEquipStrengthBtn.onClick.Add(OnClickEquipBtn);
         mEquipStrengthBtn.GetChild("title").asTextField.text = LanguageManager.Get("EquipStrength");
         InitResonanceTips();

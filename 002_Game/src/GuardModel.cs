@@ -41,10 +41,10 @@ public class GuardModel : Singleton<GuardModel>
         _selSlot = proto.SelectSlot;
         // Cleared first so slots missing from the full snapshot do not linger from earlier data.
         _items.Clear();
-        foreach (var obj in proto.ItemMap)
+        foreach (var entry in proto.ItemMap)
         {
-            ItemPropertyData data = new ItemPropertyData(obj.Value.Objprops, obj.Value.ObjID);
-            _items.Add(obj.Key, data);
+            ItemPropertyData data = new ItemPropertyData(entry.Value.Objprops, entry.Value.ObjID);
+            _items.Add(entry.Key, data);
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GuardRefreshData);
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GuardRefreshDataAll);
@@ -127,10 +127,10 @@ public class GuardModel : Singleton<GuardModel>
     public ItemMeta GetItemMetaBySlot(int slot)
     {
         ItemMeta meta = null;
-        GuardMeta temp = Singleton<DaoManager>.Instance.Query(DBName.GuardDB, slot) as GuardMeta;
-        if (temp != null)
+        GuardMeta guardMeta = Singleton<DaoManager>.Instance.Query(DBName.GuardDB, slot) as GuardMeta;
+        if (guardMeta != null)
         {
-            meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, temp.ItemIdx) as ItemMeta;
+            meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, guardMeta.ItemIdx) as ItemMeta;
         }
 
         return meta;
@@ -141,11 +141,11 @@ public class GuardModel : Singleton<GuardModel>
     {
         // True only when the slot's item has a compose row at level 1 and that row is a
         // GuardComposeMeta.
-        bool _ret = false;
+        bool hasCompose = false;
         GuardMeta guard = Singleton<DaoManager>.Instance.Query(DBName.GuardDB, slot, false) as GuardMeta;
         if (guard != null)
-            _ret = Singleton<DaoManager>.Instance.Query(DBName.GuardComposeDB, GuardComposeDao.ConvertId(guard.ItemIdx, 1), false) is GuardComposeMeta;
-        return _ret;
+            hasCompose = Singleton<DaoManager>.Instance.Query(DBName.GuardComposeDB, GuardComposeDao.ConvertId(guard.ItemIdx, 1), false) is GuardComposeMeta;
+        return hasCompose;
     }
     //获取神兵位置数据
     public List<ItemPropertyData> GetItemList()
@@ -186,10 +186,10 @@ public class GuardModel : Singleton<GuardModel>
     {
         // Linear scan over the cached guard item list.
         bool isGuard = false;
-        List<ItemMeta> itm = Singleton<GuardModel>.Instance.GetGuardItemIdxList();
-        for (int i = 0; i < itm.Count; i++)
+        List<ItemMeta> guardItems = Singleton<GuardModel>.Instance.GetGuardItemIdxList();
+        for (int i = 0; i < guardItems.Count; i++)
         {
-            if (itm[i].ItemIdx == idx)
+            if (guardItems[i].ItemIdx == idx)
             {
                 isGuard = true;
                 break;
@@ -209,11 +209,11 @@ public class GuardModel : Singleton<GuardModel>
         if (_guardIdxs == null)
         {
             _guardIdxs = new List<ItemMeta>();
-            List<IMeta> _guardpos = Singleton<DaoManager>.Instance.QueryAll(DBName.GuardDB);
-            for (int i = 0; i < _guardpos.Count; i++)
+            List<IMeta> guardMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.GuardDB);
+            for (int i = 0; i < guardMetas.Count; i++)
             {
-                GuardMeta m = _guardpos[i] as GuardMeta;
-                ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, m.ItemIdx) as ItemMeta;
+                GuardMeta guardMeta = guardMetas[i] as GuardMeta;
+                ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, guardMeta.ItemIdx) as ItemMeta;
                 if (itemMeta.Kind == EnumItemKind.EQUIP)
                 {
                     ItemEquipMeta equipMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemEquipDB, itemMeta.ItemIdx) as ItemEquipMeta;

@@ -76,16 +76,16 @@ public class LibraMeta : IMeta
         JackpotList = new List<JackpotInfo>();
         // Entries are "min:max:prob:count" separated by ','. "0:100:50:2" gives one JackpotInfo.
         // Every entry needs four numeric parts, or parsing throws.
-        var temp = Jackpot.Split(',');
-        for (int i = 0, len = temp.Length; i < len; i++)
+        var entries = Jackpot.Split(',');
+        for (int i = 0, len = entries.Length; i < len; i++)
         {
-            var temp2 = temp[i].Split(':');
+            var parts = entries[i].Split(':');
 
             JackpotInfo info = new JackpotInfo();
-            info.miniProg = int.Parse(temp2[0]);
-            info.maxProg = int.Parse(temp2[1]);
-            info.prob = int.Parse(temp2[2]);
-            info.rewardNum = int.Parse(temp2[3]);
+            info.miniProg = int.Parse(parts[0]);
+            info.maxProg = int.Parse(parts[1]);
+            info.prob = int.Parse(parts[2]);
+            info.rewardNum = int.Parse(parts[3]);
 
             JackpotList.Add(info);
         }

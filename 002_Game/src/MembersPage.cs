@@ -246,8 +246,8 @@ public class MembersPage : UISubViewBase
 				if (a == null || b == null) return -1;
 				var aValue = a.Property.ContainsKey("seasonpvpscore") ? (int)a.Property["seasonpvpscore"] : 0;
 				var bValue = b.Property.ContainsKey("seasonpvpscore") ? (int)b.Property["seasonpvpscore"] : 0;
-				if (v1 == v2) return 0;
-				return v1 < v2 ? 1 : -1;
+				if (aValue == bValue) return 0;
+				return aValue < bValue ? 1 : -1;
 			}
 		};
 	}

@@ -12,13 +12,13 @@ internal class ObjEquipItem
     public Controller ctType;
     public GTextField name;
     public GTextField power;
-    public ObjEquipItem(GComponent gComponent)
+    public ObjEquipItem(GComponent com)
     {
-        this.com = gComponent;
-        this.ctContrast = gComponent.GetController("ctContrast");
-        this.ctType = gComponent.GetController("ctType");
-        this.name = gComponent.GetChild("name").asTextField;
-        this.power = gComponent.GetChild("power").asTextField;
-        this.equipCom = gComponent.GetChild("equipCom") as CommonEquipCom;
+        this.com = com;
+        this.ctContrast = com.GetController("ctContrast");
+        this.ctType = com.GetController("ctType");
+        this.name = com.GetChild("name").asTextField;
+        this.power = com.GetChild("power").asTextField;
+        this.equipCom = com.GetChild("equipCom") as CommonEquipCom;
     }
 }
