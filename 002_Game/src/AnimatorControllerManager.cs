@@ -36,10 +36,10 @@ public class AnimatorControllerManager
             string path;
             // A transfiguration path for this job takes precedence over the default path built
             // from the job name.
-            var racPath = Constant.TransfigurationControllerPath.TryGetValue(job, out var p);
-            if (racPath)
+            var hasOverride = Constant.TransfigurationControllerPath.TryGetValue(job, out var overridePath);
+            if (hasOverride)
             {
-                path = p;
+                path = overridePath;
             }
             else
             {

@@ -83,28 +83,28 @@ public class UIUnloadManager
             _uiPkgInfos[pkgName].unloadTime = 0f;
             return;
         }
-        UIUnloadInfo value = new UIUnloadInfo
+        UIUnloadInfo uiInfo = new UIUnloadInfo
         {
             pkgName = pkgName,
             name = name
         };
-        _uiInfos[name] = value;
+        _uiInfos[name] = uiInfo;
         if (_uiPkgInfos.ContainsKey(pkgName))
         {
-            UIPkgUnloadInfo uIPkgUnloadInfo = _uiPkgInfos[pkgName];
+            UIPkgUnloadInfo pkgInfo = _uiPkgInfos[pkgName];
             // An unloadTime of 0 means no unload is scheduled.
-            uIPkgUnloadInfo.unloadTime = 0f;
-            uIPkgUnloadInfo.hsShowingName.Add(name);
-            uIPkgUnloadInfo.hsShowedName.Add(name);
+            pkgInfo.unloadTime = 0f;
+            pkgInfo.hsShowingName.Add(name);
+            pkgInfo.hsShowedName.Add(name);
             return;
         }
-        UIPkgUnloadInfo uIPkgUnloadInfo2 = new UIPkgUnloadInfo
+        UIPkgUnloadInfo newPkgInfo = new UIPkgUnloadInfo
         {
             pkgName = pkgName
         };
-        uIPkgUnloadInfo2.hsShowingName.Add(name);
-        uIPkgUnloadInfo2.hsShowedName.Add(name);
-        _uiPkgInfos.Add(pkgName, uIPkgUnloadInfo2);
+        newPkgInfo.hsShowingName.Add(name);
+        newPkgInfo.hsShowedName.Add(name);
+        _uiPkgInfos.Add(pkgName, newPkgInfo);
     }
 
     public static void HideUI(string name)
@@ -113,16 +113,16 @@ public class UIUnloadManager
         {
             return;
         }
-        UIUnloadInfo uIUnloadInfo = _uiInfos[name];
+        UIUnloadInfo uiInfo = _uiInfos[name];
         _uiInfos.Remove(name);
-        if (_uiPkgInfos.ContainsKey(uIUnloadInfo.pkgName))
+        if (_uiPkgInfos.ContainsKey(uiInfo.pkgName))
         {
-            UIPkgUnloadInfo uIPkgUnloadInfo = _uiPkgInfos[uIUnloadInfo.pkgName];
-            uIPkgUnloadInfo.hsShowingName.Remove(name);
-            if (uIPkgUnloadInfo.hsShowingName.Count == 0)
+            UIPkgUnloadInfo pkgInfo = _uiPkgInfos[uiInfo.pkgName];
+            pkgInfo.hsShowingName.Remove(name);
+            if (pkgInfo.hsShowingName.Count == 0)
             {
                 // For example, hiding at 100 seconds of real time schedules the unload at 130.
-                uIPkgUnloadInfo.unloadTime = Time.realtimeSinceStartup + Default_Unload_Delay;
+                pkgInfo.unloadTime = Time.realtimeSinceStartup + Default_Unload_Delay;
             }
         }
     }
@@ -135,25 +135,25 @@ public class UIUnloadManager
         }
         // Due packages are collected first because the dictionary cannot be changed while it is
         // being iterated.
-        List<UIPkgUnloadInfo> list = new List<UIPkgUnloadInfo>();
-        float realtimeSinceStartup = Time.realtimeSinceStartup;
-        foreach (UIPkgUnloadInfo value in _uiPkgInfos.Values)
+        List<UIPkgUnloadInfo> duePkgs = new List<UIPkgUnloadInfo>();
+        float now = Time.realtimeSinceStartup;
+        foreach (UIPkgUnloadInfo pkgInfo in _uiPkgInfos.Values)
         {
-            if (value.unloadTime > 0f && realtimeSinceStartup >= value.unloadTime)
+            if (pkgInfo.unloadTime > 0f && now >= pkgInfo.unloadTime)
             {
-                list.Add(value);
+                duePkgs.Add(pkgInfo);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < duePkgs.Count; i++)
         {
-            _uiPkgInfos.Remove(list[i].pkgName);
-            foreach (string item in list[i].hsShowedName)
+            _uiPkgInfos.Remove(duePkgs[i].pkgName);
+            foreach (string panelName in duePkgs[i].hsShowedName)
             {
                 // hsShowedName includes panels already hidden, so every panel built from the
                 // package is destroyed before the package is removed.
-                MonoSingleton<UIMgr>.Instance.DestroyPanel(item);
+                MonoSingleton<UIMgr>.Instance.DestroyPanel(panelName);
             }
-            UIResManager.UnloadUIPackage(list[i].pkgName);
+            UIResManager.UnloadUIPackage(duePkgs[i].pkgName);
         }
     }
 }
