@@ -100,9 +100,9 @@ using Newtonsoft.Json;
 		{
 			// Settings shared by the whole category (shortcuts, prize preview) come from the
 			// category's first entry.
-			List<OpenRankingMeta> list = _rankMetas[_curRankType];
+			List<OpenRankingMeta> categoryMetas = _rankMetas[_curRankType];
 
-			OpenRankingMeta meta = list[0];
+			OpenRankingMeta meta = categoryMetas[0];
 			if (meta.Jump1 == 0)
 			{
 				_uiMid.btnGo1.visible = false;
@@ -113,9 +113,9 @@ using Newtonsoft.Json;
 				_uiMid.btnGo1.icon = Singleton<FunOpenModule>.Instance.GetIconImg(meta.JumpIcon1);
 				_uiMid.btnGo1.title = meta.JumpText1;
 				_uiMid.btnGo1.data = meta.Jump1;
-				FairyGUI.GTextField tf = _uiMid.btnGo1.GetChild("txtWay").asTextField;
+				FairyGUI.GTextField txtWay = _uiMid.btnGo1.GetChild("txtWay").asTextField;
 				FunctionInterfaceLinkMeta daoMeta = Singleton<DaoManager>.Instance.Query(DBName.FunctionInterfaceLinkDB, meta.Jump1) as FunctionInterfaceLinkMeta;
-				tf.text = daoMeta.TargetName;
+				txtWay.text = daoMeta.TargetName;
 			}
 
 			if (meta.Jump2 == 0)
@@ -128,13 +128,13 @@ using Newtonsoft.Json;
 				_uiMid.btnGo2.icon = Singleton<FunOpenModule>.Instance.GetIconImg(meta.JumpIcon2);
 				_uiMid.btnGo2.title = meta.JumpText2;
 				_uiMid.btnGo2.data = meta.Jump2;
-				FairyGUI.GTextField tf = _uiMid.btnGo2.GetChild("txtWay").asTextField;
+				FairyGUI.GTextField txtWay = _uiMid.btnGo2.GetChild("txtWay").asTextField;
 				FunctionInterfaceLinkMeta daoMeta = Singleton<DaoManager>.Instance.Query(DBName.FunctionInterfaceLinkDB, meta.Jump2) as FunctionInterfaceLinkMeta;
-				tf.text = daoMeta.TargetName;
+				txtWay.text = daoMeta.TargetName;
 			}
 			// The last entry's Points is the lowest score that earns any reward. RefreshRank
 			// compares the player's score with it.
-			_condiTionNeed = list.Last().Points;
+			_condiTionNeed = categoryMetas.Last().Points;
 #pragma warning disable
 			_uiMid.condition.text = LanguageManager.GetFormat("OpenRank_4", _condiTionNeed, null, null, null, null);
 #pragma warning restore  
@@ -183,8 +183,8 @@ using Newtonsoft.Json;
 			// find its start index.
 			OpenRankingMeta meta = _rankMetas.ElementAt(index).Value[0];
 			FairyGUI.GButton typeItem = item as FairyGUI.GButton;
-			FairyGUI.Controller cstate = typeItem.GetController("btnState");
-			FairyGUI.GTextField lab = typeItem.GetChild("title2").asTextField;
+			FairyGUI.Controller btnState = typeItem.GetController("btnState");
+			FairyGUI.GTextField title2 = typeItem.GetChild("title2").asTextField;
 			typeItem.data = meta.Type;
 			int start = 0;
 			int end = 0;
@@ -202,13 +202,13 @@ using Newtonsoft.Json;
 				{
 					typeItem.grayed = false;
 					typeItem.title = LanguageManager.Get($"OpenRankType_{meta.Type}");
-					lab.text = LanguageManager.Get($"OpenRankType_{meta.Type}");
+					title2.text = LanguageManager.Get($"OpenRankType_{meta.Type}");
 				}
 				else
 				{
 					typeItem.grayed = true;
 					typeItem.title = LanguageManager.Get($"OpenRankType_{meta.Type}");
-					lab.text = LanguageManager.Get($"OpenRankType_{meta.Type}");
+					title2.text = LanguageManager.Get($"OpenRankType_{meta.Type}");
 				}
 
 			}
@@ -271,38 +271,38 @@ using Newtonsoft.Json;
 		{
 
 			FairyGUI.GComponent com = item as FairyGUI.GComponent;
-			FairyGUI.Controller cstate = com.GetController("rankState");
-			FairyGUI.Controller cRank = com.GetController("ctRank");
-			FairyGUI.GLoader career = com.GetChild("iconJob").asLoader;
+			FairyGUI.Controller rankState = com.GetController("rankState");
+			FairyGUI.Controller ctRank = com.GetController("ctRank");
+			FairyGUI.GLoader iconJob = com.GetChild("iconJob").asLoader;
 
 			FairyGUI.GTextField labRank = com.GetChild("txtRank").asTextField;
 			FairyGUI.GTextField labScore = com.GetChild("txtsCore").asTextField;
 			FairyGUI.GTextField labCondition = com.GetChild("txtsCondition").asTextField;
 			FairyGUI.GTextField labRoleName = com.GetChild("labRoleName").asTextField;
-			FairyGUI.GList list = com.GetChild("rewardList").asList;
-			FairyGUI.GButton btn = com.GetChild("btnRole").asButton;
+			FairyGUI.GList rewardList = com.GetChild("rewardList").asList;
+			FairyGUI.GButton btnRole = com.GetChild("btnRole").asButton;
 
 			// Rows 0 to 2 use the medal pages of ctRank. Every later row uses page 3 with a
 			// numeric rank.
 			if (index < 3)
 			{
-				cRank.selectedIndex = index;
+				ctRank.selectedIndex = index;
 			}
 			else
 			{
-				cRank.selectedIndex = 3;
+				ctRank.selectedIndex = 3;
 				labRank.text = (index + 1).ToString();
 			}
 
 			OpenRankingMeta meta = GetRankMeta(index + 1);
 			List<ItemInfo> rewards = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(meta.Reward);
-			Singleton<UIHelper>.Instance.SetItemList(list, rewards);
+			Singleton<UIHelper>.Instance.SetItemList(rewardList, rewards);
 
 			RankDataInfo rank;
 			_curRankInfo.TryGetValue(index + 1, out rank);
 			if (rank == null)
 			{
-				cstate.selectedIndex = 1;
+				rankState.selectedIndex = 1;
 				// Type 132 uses its own wording for the points requirement.
 				if (meta.Type == 132)
 				{
@@ -319,14 +319,14 @@ using Newtonsoft.Json;
 				
 				return;
 			}
-			cstate.selectedIndex = 0;
+			rankState.selectedIndex = 0;
 
-			career.url = Singleton<ToolManager>.Instance.GetJobIconUrl((EnumJob)rank.job);
+			iconJob.url = Singleton<ToolManager>.Instance.GetJobIconUrl((EnumJob)rank.job);
 			labScore.text = rank.k1;
 			labRoleName.text = rank.name;
 			// Set replaces the handler left by the row's previous use, because the virtual list
 			// reuses row objects.
-			btn.onClick.Set(() =>
+			btnRole.onClick.Set(() =>
 			{
 				Singleton<ToolManager>.Instance.ShowPlayerTips((EnumJob)rank.job, (EnumSex)rank.sex, rank.name, rank.level);
 			});
@@ -337,12 +337,12 @@ using Newtonsoft.Json;
 		/// </summary>
 		private OpenRankingMeta GetRankMeta(int rank)
 		{
-			List<OpenRankingMeta> list = _rankMetas[_curRankType];
-			for (int i = 0; i < list.Count; i++)
+			List<OpenRankingMeta> categoryMetas = _rankMetas[_curRankType];
+			for (int i = 0; i < categoryMetas.Count; i++)
 			{
-				if (list[i].InRange(rank))
+				if (categoryMetas[i].InRange(rank))
 				{
-					return list[i];
+					return categoryMetas[i];
 				}
 			}
 			return null;
