@@ -6,8 +6,8 @@ using UnityEngine;
 
 public class MagicBoxModel : Singleton<MagicBoxModel>
 {
-    private Dictionary<int, PrayAwardSelete> dicForList1 = new Dictionary<int, PrayAwardSelete>();                              //祈愿数据
-    private Dictionary<int, PrayDrawState> dicForList2 = new Dictionary<int, PrayDrawState>();                                 //抽奖情况
+    private Dictionary<int, PrayAwardSelete> selectedAwards = new Dictionary<int, PrayAwardSelete>();                              //祈愿数据
+    private Dictionary<int, PrayDrawState> drawStates = new Dictionary<int, PrayDrawState>();                                 //抽奖情况
 
     private List<MagicBoxData> prayDatas;                   //祈愿显示数据
     public List<MagicBoxData> PrayDatas
@@ -121,16 +121,16 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
     public List<IMeta> GetAllTotalAwardsForActivityID(int _activityID)
     {
         List<IMeta> source = (Singleton<DaoManager>.Instance.GetDao(DBName.TreviTotalAwardDB) as TreviTotalAwardDao).QueryAll();
-        List<IMeta> list = new List<IMeta>();
+        List<IMeta> awards = new List<IMeta>();
         for (int i = 0; i < source.Count; i++)
         {
             TreviTotalAwardMeta meta = (source[i] as TreviTotalAwardMeta);
             if (meta.activityID == _activityID)
             {
-                list.Add(meta);
+                awards.Add(meta);
             }
         }
-        return list;
+        return awards;
     }
 
     public List<IMeta> GetCurAllTotalAwards()
@@ -143,8 +143,8 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
     public void OnModelPrayData(PrayDate _proto)
     {
         // Each message is a full snapshot, so both maps are replaced rather than merged.
-        dicForList1 = null;
-        dicForList1 = new Dictionary<int, PrayAwardSelete>();
+        selectedAwards = null;
+        selectedAwards = new Dictionary<int, PrayAwardSelete>();
         if (_proto.List1 != null && _proto.List1.Count > 0)
         {
             for (int i = 0; i < _proto.List1.Count; i++)
@@ -155,19 +155,19 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
                 // slot of 100 or more would collide with the next level. Dictionary.Add throws on
                 // a duplicate key.
                 int id = prayAward.Pos2 + prayAward.Pos1 * 100;
-                dicForList1.Add(id, prayAward);
+                selectedAwards.Add(id, prayAward);
             }
         }
 
-        dicForList2 = null;
-        dicForList2 = new Dictionary<int, PrayDrawState>();
+        drawStates = null;
+        drawStates = new Dictionary<int, PrayDrawState>();
         if (_proto.List2 != null && _proto.List2.Count > 0)
         {
             for (int i = 0; i < _proto.List2.Count; i++)
             {
                 PrayDrawState drawState = _proto.List2[i];
                 // Claimed milestones are keyed by their draw Count. A repeated Count throws.
-                dicForList2.Add(drawState.Count, drawState);
+                drawStates.Add(drawState.Count, drawState);
             }
         }
         //通知刷新界面
@@ -194,7 +194,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
     {
         PrayAwardSelete data = null;
         int _id = _sort + _level * 100;
-        dicForList1.TryGetValue(_id, out data);
+        selectedAwards.TryGetValue(_id, out data);
         return data;
     }
     public ItemInfo GetAwardItemInfo(int _activityId, int _id, int _index)
@@ -243,7 +243,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
     public List<int> GetSelectedIndexList(int _level)
     {
         List<int> retData = new List<int>();
-        foreach (var data in dicForList1)
+        foreach (var data in selectedAwards)
         {
             if (data.Value.Pos1 == _level)
             {
@@ -273,7 +273,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
     public bool IsPrayDrawStateGot(int _count)
     {
         PrayDrawState data;
-        bool success = dicForList2.TryGetValue(_count, out data);
+        bool success = drawStates.TryGetValue(_count, out data);
         if (success)
         {
             return true;
@@ -297,7 +297,7 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
         {
             return;
         }
-        foreach (var data in dicForList1)
+        foreach (var data in selectedAwards)
         {
             if (data.Value.Pos1 == _lever)
             {
@@ -338,10 +338,10 @@ public class MagicBoxModel : Singleton<MagicBoxModel>
         List<string> saveCells = saveStr.Split(analysisTab).ToList();
         for (int i = 0; i < saveCells.Count; i++)
         {
-            string[] vs = saveCells[i].Split(analysisOne);
-            int itemId = int.Parse(vs[0]);
-            int itemNum = int.Parse(vs[1]);
-            int time = int.Parse(vs[2]);
+            string[] cellFields = saveCells[i].Split(analysisOne);
+            int itemId = int.Parse(cellFields[0]);
+            int itemNum = int.Parse(cellFields[1]);
+            int time = int.Parse(cellFields[2]);
             string strTime = Singleton<TimeManager>.Instance.ConvertToDateTimeStr(time);
             string color = Singleton<UIHelper>.Instance.GetItemColorNameByItemId(itemId);
             // Each entry becomes the time on one line and then the colour name with the amount,
