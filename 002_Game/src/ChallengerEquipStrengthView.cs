@@ -91,7 +91,7 @@ public class ChallengerEquipStrengthView : UISubViewBase
         mSuccess = costvalue.GetChild("success").asTextField;
         mCostImg = costvalue.GetChild("n54").asImage;
         // Set rather than Add, so only one tip handler stays on the image.
-        mCostImg.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(3); });
+        mCostImg.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin); });
 
         _goEvolve.onClick.Add(OnGoEvolve);
 
@@ -401,7 +401,7 @@ public class ChallengerEquipStrengthView : UISubViewBase
         // no request.
         if (!Singleton<ItemModel>.Instance.CheckItemCount(expendMatId, expendNum)) return;
         // Coins are checked as item 3, the same id whose tip the cost image shows.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, strengthenMeta.ExpendMoney)) return;
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, strengthenMeta.ExpendMoney)) return;
         if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(mEquipPos, _equipGrade) >= strengthenMeta.Max)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("EquipUpgradeMax"));
