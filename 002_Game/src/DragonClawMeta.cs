@@ -89,19 +89,19 @@ public class DragonClawMeta : IMeta
         // An empty Breakthrough leaves BreakthroughList empty, not null.
         if (!string.IsNullOrEmpty(Breakthrough))
         {
-            string[] arr = Breakthrough.Split("|");
-            foreach (var str in arr)
+            string[] parts = Breakthrough.Split("|");
+            foreach (var part in parts)
             {
                 // Each breakthrough part must be "id:count:level". For example, "1001:2:3" gives
                 // ItemID 1001, Count 2 and Level 3. Fewer than three parts throws.
-                string[] arrItemIDCount = str.Split(":");
-                DragonClawBreakItem one = new DragonClawBreakItem()
+                string[] fields = part.Split(":");
+                DragonClawBreakItem breakItem = new DragonClawBreakItem()
                 {
-                    ItemID = int.Parse(arrItemIDCount[0]),
-                    Count = int.Parse(arrItemIDCount[1]),
-                    Level = int.Parse(arrItemIDCount[2])
+                    ItemID = int.Parse(fields[0]),
+                    Count = int.Parse(fields[1]),
+                    Level = int.Parse(fields[2])
                 };
-                BreakthroughList.Add(one);
+                BreakthroughList.Add(breakItem);
             }
         }
         Recycling = (string)(jsonData["Recycling"]);

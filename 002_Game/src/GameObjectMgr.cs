@@ -165,8 +165,8 @@ public class GameObjectMgr : MonoSingleton<GameObjectMgr> {
             if (_dictObjectInfo.TryGetValue(path, out objInfo)) {
                 if (objInfo.go != null) {
                     for (int i = 1; i < count; i++) {
-                        GameObject go2 = Instantiate<GameObject>(objInfo.go);
-                        RecycleGameObject(go2, path);
+                        GameObject extraGo = Instantiate<GameObject>(objInfo.go);
+                        RecycleGameObject(extraGo, path);
                     }
                 }
             }
@@ -245,7 +245,7 @@ public class GameObjectMgr : MonoSingleton<GameObjectMgr> {
             _listLoadInfo[i].CleanUp();
         }
 
-        List<ObjectInfo> listCleanObjInof = new List<ObjectInfo>();
+        List<ObjectInfo> staleInfos = new List<ObjectInfo>();
 
         // Idle instances are destroyed for every loaded path, unClear ones included. unClear keeps
         // only the entry and its prefab reference.
@@ -263,10 +263,10 @@ public class GameObjectMgr : MonoSingleton<GameObjectMgr> {
             // Removal is deferred until after the loop because the dictionary cannot change during
             // foreach. This removes every entry that is not loaded.
             if (!item.Value.loaded) {
-                listCleanObjInof.Add(item.Value);
+                staleInfos.Add(item.Value);
             }
         }
-        foreach (ObjectInfo objInfo in listCleanObjInof) {
+        foreach (ObjectInfo objInfo in staleInfos) {
             _dictObjectInfo.Remove(objInfo.path);
         }
     }

@@ -57,9 +57,9 @@ public class MapWorldCom : GComponent
 
     public void UpdateChars()
     {
-        foreach (var c in _chars.Values)
+        foreach (var point in _chars.Values)
         {
-            c.SetData(null, null);
+            point.SetData(null, null);
         }
     }
 
@@ -78,9 +78,9 @@ public class MapWorldCom : GComponent
     {
         // Old points are disposed before the dictionary is cleared so none stay in the display
         // list.
-        foreach(var m in _chars.Values)
+        foreach(var point in _chars.Values)
         {
-            GObject comp = m;
+            GObject comp = point;
             comp.visible = false;
             comp.Dispose();
         }
@@ -106,23 +106,23 @@ public class MapWorldCom : GComponent
         {
             WorldMapData data = metas[i];
             WorldMapMeta meta = data.mates[^1];
-            MapWorldPointCom go = UIPackage.CreateObject("Map", Constant.WorldChars) as MapWorldPointCom;
-            go.SetData(meta, data);
+            MapWorldPointCom point = UIPackage.CreateObject("Map", Constant.WorldChars) as MapWorldPointCom;
+            point.SetData(meta, data);
             // Dictionary.Add throws on a repeated key, so MapCode must be unique across entries.
-            _chars.Add(meta.MapCode, go);
-            AddChild(go);
-            go.relatedController = _ctPointSelect;
+            _chars.Add(meta.MapCode, point);
+            AddChild(point);
+            point.relatedController = _ctPointSelect;
             // The page id is the index in sorted order, so controller page i selects the i-th
             // point.
-            go.relatedPageId = i.ToString();
+            point.relatedPageId = i.ToString();
         }
     }
     
     public void ClearSelect()
     {
-        foreach(var p in _chars.Values)
+        foreach(var point in _chars.Values)
         {
-            p.HideCall();
+            point.HideCall();
         }
     }
 }
