@@ -125,8 +125,8 @@ public class UIMgr : MonoSingleton<UIMgr>
         //初始化ui组件工厂
         InitPackageItemExtension();
         //缩放比适配宽屏或窄屏
-        var clipVal = GRoot.inst.width / GRoot.inst.height > 16f / 9f ? true : false;
-        if (clipVal)
+        var isWide = GRoot.inst.width / GRoot.inst.height > 16f / 9f ? true : false;
+        if (isWide)
         {
             //横屏
             _uiScale = new Vector2(GRoot.inst.height / 1080f, GRoot.inst.height / 1080f);
@@ -774,7 +774,7 @@ public class UIMgr : MonoSingleton<UIMgr>
         ShowLoadingWait();
         
         //UIPackage对象创建成功的回调
-        UIPackage.CreateObjectCallback _OnCreateObject = view =>
+        UIPackage.CreateObjectCallback onCreateObject = view =>
         {
             // Checked again after the view is created, because a HideAll can run between the
             // package load and the object creation, especially when creation is async.
@@ -829,7 +829,7 @@ public class UIMgr : MonoSingleton<UIMgr>
             }
         };
 
-        Action _OnPackageCreate = () =>
+        Action onPackageCreate = () =>
         {
             if (DeveloperMode.isEnable)
             {
@@ -837,12 +837,12 @@ public class UIMgr : MonoSingleton<UIMgr>
             }
             if (async)
             {
-                UIPackage.CreateObjectAsync(panelType.pkgName, panelType.name, _OnCreateObject); //异步创建对象
+                UIPackage.CreateObjectAsync(panelType.pkgName, panelType.name, onCreateObject); //异步创建对象
             }
             else
             {
                 var view = UIPackage.CreateObject(panelType.pkgName, panelType.name);
-                _OnCreateObject.Invoke(view);
+                onCreateObject.Invoke(view);
             }
         };
         List<string> pkgNames = new List<string>();
@@ -861,7 +861,7 @@ public class UIMgr : MonoSingleton<UIMgr>
                 DestroyPanel(panelType);
                 return;
             }
-            _OnPackageCreate.Invoke();
+            onPackageCreate.Invoke();
         });
     }
 
@@ -1071,7 +1071,7 @@ public class UIMgr : MonoSingleton<UIMgr>
 
     public void HideAllExclude(HashSet<string> excludePanels)
     {
-        List<UIPanelBase> _hideImmediate = new List<UIPanelBase>();
+        List<UIPanelBase> panelsToHide = new List<UIPanelBase>();
         foreach (var p in dictAllPanel)
         {
             // Panels from the GM, Loading and ServerNotice packages, and CommonCheckView, are
@@ -1094,7 +1094,7 @@ public class UIMgr : MonoSingleton<UIMgr>
                     }
                     else
                     {
-                        _hideImmediate.Add(p.Value);
+                        panelsToHide.Add(p.Value);
                     }
                 }
             }
@@ -1103,18 +1103,18 @@ public class UIMgr : MonoSingleton<UIMgr>
         // Panels are hidden only after the dictionary loop ends. If a hide call changed
         // dictAllPanel during enumeration, the loop would throw. The visible check skips panels
         // that are already hidden.
-        for (int i = 0; i < _hideImmediate.Count; i++)
+        for (int i = 0; i < panelsToHide.Count; i++)
         {
-            if (_hideImmediate[i].view != null && _hideImmediate[i].view.visible)
+            if (panelsToHide[i].view != null && panelsToHide[i].view.visible)
             {
-                _hideImmediate[i].HideNoBack();
+                panelsToHide[i].HideNoBack();
             }
         }
     }
 
     public void HideAll(bool isExceptMainView = false, bool isExceptTipLine = false, bool isExceptNoHideView = true)
     {
-        List<UIPanelBase> _hideImmediate = new List<UIPanelBase>();
+        List<UIPanelBase> panelsToHide = new List<UIPanelBase>();
         foreach (var p in dictAllPanel) 
         {
             // Panels from the GM, Loading and ServerNotice packages are always kept.
@@ -1152,17 +1152,17 @@ public class UIMgr : MonoSingleton<UIMgr>
                     }
                     else
                     {
-                        _hideImmediate.Add(p.Value);
+                        panelsToHide.Add(p.Value);
                     }
                 }
             }
         }
         
-        for (int i = 0; i < _hideImmediate.Count; i++)
+        for (int i = 0; i < panelsToHide.Count; i++)
         {
-            if (_hideImmediate[i].view != null && _hideImmediate[i].view.visible)
+            if (panelsToHide[i].view != null && panelsToHide[i].view.visible)
             {
-                _hideImmediate[i].HideNoBack();
+                panelsToHide[i].HideNoBack();
             }
         }
     }
@@ -1177,7 +1177,7 @@ public class UIMgr : MonoSingleton<UIMgr>
     /// <param name="ignore">传panel是带后缀的名字(UIDefine)</param>
     public void HideAllByUIType(UILayerType uILayerType, string[] ignore = null)
     {
-        List<UIPanelBase> _hideImmediate = new List<UIPanelBase>();
+        List<UIPanelBase> panelsToHide = new List<UIPanelBase>();
         foreach (var p in dictAllPanel)
         {
             if (p.Value.panelType.uType != uILayerType)
@@ -1205,16 +1205,16 @@ public class UIMgr : MonoSingleton<UIMgr>
                     }
                     else
                     {
-                        _hideImmediate.Add(p.Value);
+                        panelsToHide.Add(p.Value);
                     }
                 }
             }
         }
-        for (int i = 0; i < _hideImmediate.Count; i++)
+        for (int i = 0; i < panelsToHide.Count; i++)
         {
-            if (_hideImmediate[i].view != null && _hideImmediate[i].view.visible)
+            if (panelsToHide[i].view != null && panelsToHide[i].view.visible)
             {
-                _hideImmediate[i].HideNoBack();
+                panelsToHide[i].HideNoBack();
             }
         }
     }
