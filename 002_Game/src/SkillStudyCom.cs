@@ -64,27 +64,27 @@ public class SkillStudyCom : GComponent
 
         _btnTips.onClick.Add(() =>
         {
-            var cMeta = Singleton<DaoManager>.Instance.Query(DBName.CharacterDB, CharacterDao.ConvertId(
+            var characterMeta = Singleton<DaoManager>.Instance.Query(DBName.CharacterDB, CharacterDao.ConvertId(
                 (int)Singleton<HeroModel>.Instance.GetJob(true),
                 Singleton<HeroModel>.Instance.GetLevel())
             ) as CharacterMeta;
 
-            var glabalMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "SkillPoint") as GlobalTextMeta;
-            var desc = glabalMeta.TalkShow;
+            var globalTextMeta = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, "SkillPoint") as GlobalTextMeta;
+            var desc = globalTextMeta.TalkShow;
 
             Singleton<ToolManager>.Instance.ShowInterfaceHelpById(
                 "",
                 null,
                 string.Format(
                     desc,
-                    cMeta.SkillPoint,
+                    characterMeta.SkillPoint,
                     Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_AddSkillPoint)
                 )
             );
         });
 
-        var itemData = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 31) as ItemMeta;
-        icon = string.Format(icon, itemData.IconId);
+        var skillPointItem = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 31) as ItemMeta;
+        icon = string.Format(icon, skillPointItem.IconId);
     }
 
     public void UpdataUI()
@@ -226,7 +226,7 @@ public class SkillStudyCom : GComponent
         //如果熟练度不够，提示错误
         if (nextLevelMeta.NeedMastery > curFyPoint)
         {
-            var igonId = Singleton<SeasonPrivilegeModel>.Instance.HasBuyCurSeasonPrivilege()
+            var privilegeTip = Singleton<SeasonPrivilegeModel>.Instance.HasBuyCurSeasonPrivilege()
                 ? ""
                 : LanguageManager.Get("SeasonPrivilege_11");
             Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.Get("SkillView_SkillLackSkilled"), () =>
@@ -243,7 +243,7 @@ public class SkillStudyCom : GComponent
                 {
                     MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.SkillAddAttrView, 0, true, new Dictionary<int, int> { { proficiencyGroupId, nextLevelMeta.NeedMastery } });
                 }
-            }, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, "", 0, igonId);
+            }, null, UIParamTipCheck.CtType.OkAndCancel, "", "", 0, UIParamTipCheck.KeepType.Cancel, "", 0, privilegeTip);
             return;
         }
 
@@ -255,8 +255,8 @@ public class SkillStudyCom : GComponent
         }
 
         //如果技能点不够提示错误
-        var needSkillPoint = Singleton<HeroModel>.Instance.GetSkillPoint();
-        if (nextLevelMeta.UpPoint > needSkillPoint)
+        var ownedSkillPoint = Singleton<HeroModel>.Instance.GetSkillPoint();
+        if (nextLevelMeta.UpPoint > ownedSkillPoint)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("SkillView_SkillLackUpPoint");
             return;
@@ -271,10 +271,10 @@ public class SkillStudyCom : GComponent
         Singleton<SkillModule>.Instance.ReqSkillUpgrade(nextLevelMeta.SkillID, nextLevelMeta.Lv); //7）技能升级
 
         //音效
-        var ent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
-        if (ent != null)
+        var heroAgent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
+        if (heroAgent != null)
         {
-            MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/Jard_Success.wav", 0f, true, false, true, ent.GetPos());
+            MonoSingleton<AudioManager>.Instance.Play3DSound("Audio/ui/Jard_Success.wav", 0f, true, false, true, heroAgent.GetPos());
         }
     }
 

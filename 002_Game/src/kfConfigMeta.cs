@@ -33,12 +33,12 @@ public class kfConfigMeta : IMeta
         this.KFArea = (string)jsonData["KFArea"];
         this.IsOpen = (int)jsonData["IsOpen"];
         this.OpenTime = (string)jsonData["OpenTime"];
-        string _serverCamp = (string)jsonData["ServerCamp"];
+        string serverCamp = (string)jsonData["ServerCamp"];
         // An empty cell still gives an empty dictionary rather than null, so lookups need no null
         // check.
-        if (!string.IsNullOrEmpty(_serverCamp))
+        if (!string.IsNullOrEmpty(serverCamp))
         {
-            InitServerCamp(_serverCamp);
+            InitServerCamp(serverCamp);
         }
         else
         {
