@@ -55,11 +55,11 @@ public class RankingRewardDao : DaoBase
     public List<RankingRewardMeta> QueryAllByRewardId(int rewardId) //@
     {
         var list = new List<RankingRewardMeta>();
-        foreach (var meta in _dictData)
+        foreach (var entry in _dictData)
         {
-            if ((int)meta.Key == rewardId)
+            if ((int)entry.Key == rewardId)
             {
-                list.Add(meta.Value);
+                list.Add(entry.Value);
             }
         }
         return list;

@@ -31,9 +31,9 @@ public class ShopGoodsDao: DaoBase
 	public override List<IMeta> QueryAll()
 	{
 		List<IMeta> list = new List<IMeta>();
-		foreach (var ret in _dictData.Values)
+		foreach (var meta in _dictData.Values)
 		{
-			list.Add(ret);
+			list.Add(meta);
 		}
 		return list;
 	}
