@@ -46,7 +46,7 @@ public class ComMove : ComBase
             return _moveType;
         }
     }
-    private EnumMoveType _moveType2 = EnumMoveType.RUN;
+    private EnumMoveType _paceMoveType = EnumMoveType.RUN;
     //寻路NavMeshAgent
     private static NavMeshAgent _navMeshAgent;
     //目标路点列表
@@ -199,8 +199,8 @@ public class ComMove : ComBase
         }
         else if (_moveType == EnumMoveType.STOP)
         {
-            // A path started with STOP keeps the pace stored in _moveType2 by SetTargetPos.
-            if (_moveType2 == EnumMoveType.WALK)
+            // A path started with STOP keeps the pace stored in _paceMoveType by SetTargetPos.
+            if (_paceMoveType == EnumMoveType.WALK)
             {
                 fResult = _speedWalk;
             }
@@ -257,7 +257,7 @@ public class ComMove : ComBase
         }
         _isSendMoveStart = false;
         // Forced and fly motions manage their own animations; other moves loop the pace stored in
-        // _moveType2.
+        // _paceMoveType.
         if (_moveType != EnumMoveType.SHOULDER_CHARGE && _moveType != EnumMoveType.JUMP_BACK && _moveType != EnumMoveType.MOVE_FLY_UP && _moveType != EnumMoveType.MOVE_FLY_DOWN)
         {
             if (_moveType == EnumMoveType.HIT_BACK)
@@ -266,11 +266,11 @@ public class ComMove : ComBase
             }
             else
             {
-                if (_moveType2 == EnumMoveType.RUN || _moveType2 == EnumMoveType.ObRun)
+                if (_paceMoveType == EnumMoveType.RUN || _paceMoveType == EnumMoveType.ObRun)
                 {
                     _comAction.PlayActionByPriority(EnumActionType.Run, WrapMode.Loop, false);
                 }
-                else if (_moveType2 == EnumMoveType.WALK)
+                else if (_paceMoveType == EnumMoveType.WALK)
                 {
                     _comAction.PlayActionByPriority(EnumActionType.Walk, WrapMode.Loop, false);
                 }
@@ -290,11 +290,11 @@ public class ComMove : ComBase
         }
         else if (_moveType != EnumMoveType.SHOULDER_CHARGE && _moveType != EnumMoveType.JUMP_BACK)
         {
-            if (_moveType2 == EnumMoveType.RUN || _moveType2 == EnumMoveType.ObRun)
+            if (_paceMoveType == EnumMoveType.RUN || _paceMoveType == EnumMoveType.ObRun)
             {
                 _comAction.StopActionByPriority(EnumActionType.Run);
             }
-            else if (_moveType2 == EnumMoveType.WALK)
+            else if (_paceMoveType == EnumMoveType.WALK)
             {
                 _comAction.StopActionByPriority(EnumActionType.Walk);
             }
@@ -306,7 +306,7 @@ public class ComMove : ComBase
             HandleProtoEnd();
         }
         // ObRun moves send no STOP, so the stop check in OnSyncStop needs no ObRun case.
-        if (_moveType2 != EnumMoveType.ObRun)
+        if (_paceMoveType != EnumMoveType.ObRun)
         {
             OnSyncStop();
         }
@@ -350,7 +350,7 @@ public class ComMove : ComBase
     public void StartJoyStick(float angle)
     {
         _moveType = EnumMoveType.RUN;
-        _moveType2 = EnumMoveType.RUN;
+        _paceMoveType = EnumMoveType.RUN;
         // Only a changed angle clears the path and auto attack; repeating the same angle keeps the
         // state.
         if (Math.Abs(_angle - angle) > 0)
@@ -429,15 +429,15 @@ public class ComMove : ComBase
             }
             return;
         }
-        // The animation pace is kept in _moveType2; stop and knock-back types fall back to
+        // The animation pace is kept in _paceMoveType; stop and knock-back types fall back to
         // running.
         if (moveType == EnumMoveType.STOP || moveType == EnumMoveType.HIT_BACK || moveType == EnumMoveType.BACK)
         {
-            _moveType2 = EnumMoveType.RUN;
+            _paceMoveType = EnumMoveType.RUN;
         }
         else
         {
-            _moveType2 = moveType;
+            _paceMoveType = moveType;
         }
         if (_moveType == EnumMoveType.HIT_BACK)
         {
