@@ -14,7 +14,7 @@ using Newtonsoft.Json;
 		private int _endTime;
 		private int _selectedIndex;
 		private int _curRankType;
-		private int _condiTionNeed;
+		private int _minRewardPoints;
 
 		private Timer _timer;
 
@@ -22,7 +22,7 @@ using Newtonsoft.Json;
 		private CommonModelCom _comModel;
 		private CommonModelCom _comPetModel;
 		private CommonTitleCom _titleCom;
-		private CommonItemCom _disPlayItem;
+		private CommonItemCom _rewardItem;
 
 		private Dictionary<int, RankDataInfo> _curRankInfo = new Dictionary<int, RankDataInfo>();
 
@@ -51,7 +51,7 @@ using Newtonsoft.Json;
 
 			_comModel = _uiMid.model as CommonModelCom;
 			_comPetModel = _uiMid.displayPet as CommonModelCom;
-			_disPlayItem = _uiMid.rewardItem as CommonItemCom;
+			_rewardItem = _uiMid.rewardItem as CommonItemCom;
 			_titleCom = _uiMid.displayTile as CommonTitleCom;
 
 		}
@@ -134,19 +134,19 @@ using Newtonsoft.Json;
 			}
 			// The last entry's Points is the lowest score that earns any reward. RefreshRank
 			// compares the player's score with it.
-			_condiTionNeed = categoryMetas.Last().Points;
+			_minRewardPoints = categoryMetas.Last().Points;
 #pragma warning disable
-			_uiMid.condition.text = LanguageManager.GetFormat("OpenRank_4", _condiTionNeed, null, null, null, null);
+			_uiMid.condition.text = LanguageManager.GetFormat("OpenRank_4", _minRewardPoints, null, null, null, null);
 #pragma warning restore  
 			if (meta.IconDisplay != 0)
 			{
-				_disPlayItem.visible = true;
-				_disPlayItem.SetData(meta.IconDisplay);
-				_disPlayItem.AddClickShowTip();
+				_rewardItem.visible = true;
+				_rewardItem.SetData(meta.IconDisplay);
+				_rewardItem.AddClickShowTip();
 			}
 			else
 			{
-				_disPlayItem.visible = false;
+				_rewardItem.visible = false;
 			}
 
 			if (meta.TitleDisplay != 0)
@@ -389,7 +389,7 @@ using Newtonsoft.Json;
 			_uiMid.rankList.numItems = 100;
 			_uiMid.rankList.scrollPane.ScrollTop();
 			// int.Parse throws if my_value is not a plain integer.
-			if (!string.IsNullOrEmpty(info.my_value) && int.Parse(info.my_value) >= _condiTionNeed)
+			if (!string.IsNullOrEmpty(info.my_value) && int.Parse(info.my_value) >= _minRewardPoints)
 			{
 				// my_no 0 means the player is not in the list. Rank 101 then looks up the band
 				// past the top 100. Example: score 250, threshold 200, my_no 0 gives the reward of
