@@ -412,8 +412,8 @@ public class AIModel : Singleton<AIModel>
         // The percentages scale the skill range, then the offset is rotated by the camera yaw so
         // the stick direction matches the screen. Example: range 10, percentX 0.5, percentY 0
         // gives an offset of 5 units.
-        var vector2 = new Vector2(percentX * skill.Meta.SkillDistance, percentY * skill.Meta.SkillDistance);
-        var worldTargetPos = new Vector3(vector2.x, 0, vector2.y);
+        var offset = new Vector2(percentX * skill.Meta.SkillDistance, percentY * skill.Meta.SkillDistance);
+        var worldTargetPos = new Vector3(offset.x, 0, offset.y);
         worldTargetPos = Singleton<ToolManager>.Instance.RotateVector3(worldTargetPos, Vector3.up, ComCameraFollow.cameraAngleY);
         
         worldTargetPos = worldTargetPos + _selectStartPos;

@@ -1185,7 +1185,7 @@ public class CharManager : MonoSingleton<CharManager>
         }
 
         int priorityModle = SettingModel.Instance.GetPriorityModelApp(SystemType.PriorityModel);
-        int num = 1000000;
+        int sortOrderWeight = 1000000;
         //判断玩家（不包括主角）
         foreach (var entity in _dictPlayer.Values)
         {
@@ -1247,7 +1247,7 @@ public class CharManager : MonoSingleton<CharManager>
                         // rank dominates any realistic distance. A team member at squared distance
                         // 400 scores 1,000,400 and beats a stranger at squared distance 4, who
                         // scores 9,000,004.
-                        double finalDist = newDist + (entity.sortOrder * num);
+                        double finalDist = newDist + (entity.sortOrder * sortOrderWeight);
                         // Free slots are maxLimit minus the players already kept for sure. This
                         // shrinks as forced and sticky players are added later in the loop, so the
                         // list can briefly hold more than that bound.
@@ -1271,7 +1271,7 @@ public class CharManager : MonoSingleton<CharManager>
                             {
                                 double dist =
                                     ToolManager.Instance.CalcDistanceSquare(_heroAgent.GetPos(),
-                                        entities[i].GetPos()) + (entities[i].sortOrder * num);
+                                        entities[i].GetPos()) + (entities[i].sortOrder * sortOrderWeight);
                                 if (dist > maxDist)
                                 {
                                     maxDist = dist;

@@ -64,11 +64,11 @@ public class ComMapTrajectory : ComBase
             Entity heroAgent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
             if (heroAgent != null)
             {
-                float num = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
+                float distSq = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
                 // There is hysteresis here: entering needs under 1.5 units (squared 2.25) and
                 // leaving needs over 2 units (squared 4). Between those distances the previous
                 // state is kept, so the prompt does not retrigger at the edge.
-                if (num < 2.25f)
+                if (distSq < 2.25f)
                 {
                     // TryPlayTrajectory is checked before showing the 3-second bar and again when
                     // the bar finishes, because conditions can change in between.
@@ -90,7 +90,7 @@ public class ComMapTrajectory : ComBase
                     }
                     this._isInRange = true;
                 }
-                else if (num > 4f)
+                else if (distSq > 4f)
                 {
                     // Leaving the range cancels a progress bar that is still running.
                     if (this._isInRange)

@@ -62,10 +62,10 @@ public class ComMapTrans : ComBase
             Entity heroAgent = MonoSingleton<CharManager>.Instance.GetHeroAgent();
             if (heroAgent != null)
             {
-                float num = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
+                float distSq = Singleton<ToolManager>.Instance.CalcDistanceSquare(_agent.GetPos(), heroAgent.GetPos(), true);
                 // The hero enters within 1.5 units (squared 2.25) and leaves beyond 2 units
                 // (squared 4). Between those distances the previous state is kept.
-                if (num < 2.25f)
+                if (distSq < 2.25f)
                 {
                     if (!_isInRange)
                     {
@@ -76,7 +76,7 @@ public class ComMapTrans : ComBase
                     }
                     _isInRange = true;
                 }
-                else if (num > 4f)
+                else if (distSq > 4f)
                 {
                     _isInRange = false;
                 }

@@ -85,9 +85,9 @@ public class MagicBoxItemCom : GComponent
             string[] strInnerItems = strItems[i].Split(":", StringSplitOptions.None);
             int type = int.Parse(strInnerItems[0]);
             int id = int.Parse(strInnerItems[1]);
-            int num = int.Parse(strInnerItems[2]);
+            int count = int.Parse(strInnerItems[2]);
 
-            ItemInfo itemInfo = new ItemInfo(id, num, true, true);
+            ItemInfo itemInfo = new ItemInfo(id, count, true, true);
             list.Add(itemInfo);
         }
 

@@ -276,8 +276,8 @@ public class PddShopModel : Singleton<PddShopModel>
     /// </summary>
     public int GetLimitNum(int goodsId)
     {
-        if (_limitInfo.TryGetValue((uint)goodsId,out var num))
-            return (int)num;
+        if (_limitInfo.TryGetValue((uint)goodsId,out var limit))
+            return (int)limit;
 
         return 0;
     }
