@@ -48,28 +48,28 @@ public class FestivalWeaponPackModel : Singleton<FestivalWeaponPackModel>
             // SeasonRange allows every season, and an empty array allows none.
             if (discountGiftMeta.timetype == EnumTimeType.DateTime)
             {
-                bool flag = false;
+                bool inSeason = false;
                 int curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
                 if (discountGiftMeta.SeasonRange == null)
                 {
-                    flag = true;
+                    inSeason = true;
                 }
                 else
                 {
                     for (int j = 0; j < discountGiftMeta.SeasonRange.Length; j++)
                     {
-                        int num = discountGiftMeta.SeasonRange[j];
-                        if (curSeason == num)
+                        int season = discountGiftMeta.SeasonRange[j];
+                        if (curSeason == season)
                         {
-                            flag = true;
+                            inSeason = true;
                         }
-                        if (flag)
+                        if (inSeason)
                         {
                             break;
                         }
                     }
                 }
-                if (flag)
+                if (inSeason)
                 {
                     list.Add(discountGiftMeta);
                 }
@@ -121,10 +121,10 @@ public class FestivalWeaponPackModel : Singleton<FestivalWeaponPackModel>
 
     public int GetEndTime()
     {
-        int num = 0;
+        int latestEndTime = 0;
         if (!IsOpen())
         {
-            return num;
+            return latestEndTime;
         }
         List<IMeta> allOpenMetas = GetAllOpenMetas();
         for (int i = 0; i < allOpenMetas.Count; i++)
@@ -138,12 +138,12 @@ public class FestivalWeaponPackModel : Singleton<FestivalWeaponPackModel>
                 continue;
             }
             Singleton<TimeManager>.Instance.ConvertActivityOpenTime(discountGiftMeta.timetype, discountGiftMeta.timevalue, ref begintime, ref endtime);
-            if (endtime > num)
+            if (endtime > latestEndTime)
             {
-                num = endtime;
+                latestEndTime = endtime;
             }
         }
-        return num;
+        return latestEndTime;
     }
 
     /// <summary>

@@ -99,9 +99,9 @@ public class FunOpenModule : Singleton<FunOpenModule>
 
     public bool IsGetPrize(EnumFunctionId unlockid)
     {
-        int num;
+        int count;
         // An id that is missing or whose value is below 1 counts as not claimed.
-        return _rewardlist.TryGetValue(unlockid,out num) && !(num < 1);
+        return _rewardlist.TryGetValue(unlockid,out count) && !(count < 1);
     }
 
     /// <summary>

@@ -642,12 +642,12 @@ public class GuildModel : Singleton<GuildModel>
         {
             _myGuildApplyList.Clear();
             JsonData jsd = JsonMapper.ToObject(proto.ApplyInfo);
-            Dictionary<string, JsonData> temp = new Dictionary<string, JsonData>();
+            Dictionary<string, JsonData> applyList = new Dictionary<string, JsonData>();
             foreach (string key in jsd.Keys)
             {
-                temp.Add(key, jsd[key]);
+                applyList.Add(key, jsd[key]);
             }
-            _myGuildApplyList = temp;
+            _myGuildApplyList = applyList;
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GuildMyGuildApplyChange);
             Singleton<RedManager>.Instance.UpdateRedType((int)RedFunctionType.GuildApply);
         }
@@ -732,7 +732,7 @@ public class GuildModel : Singleton<GuildModel>
 
     public List<GuildMemberData> GetMebsByDinner()
     {
-        List<GuildMemberData> temp = new List<GuildMemberData>();
+        List<GuildMemberData> dinerMebs = new List<GuildMemberData>();
         if (_members != null)
         {
             foreach (GuildMemberData meb in _members)
@@ -743,11 +743,11 @@ public class GuildModel : Singleton<GuildModel>
                 meb.Property["d_p_allvalue"] = value;
                 if (value > 0)
                 {
-                    temp.Add(meb);
+                    dinerMebs.Add(meb);
                 }
             }
             // Sorted by total, highest first. On a tie, the larger d_p_t goes first.
-            temp.Sort((GuildMemberData a, GuildMemberData b) =>
+            dinerMebs.Sort((GuildMemberData a, GuildMemberData b) =>
             {
                 int valueA = (int)a.Property["d_p_allvalue"];
                 int valueB = (int)b.Property["d_p_allvalue"];
@@ -770,7 +770,7 @@ public class GuildModel : Singleton<GuildModel>
                 return 0;
             });
         }
-        return temp;
+        return dinerMebs;
     }
 
     /// <summary>
@@ -1066,21 +1066,21 @@ public class GuildModel : Singleton<GuildModel>
         {
             // This is a partial update: only the keys present in the message overwrite
             // _baseData.Property, and every other key keeps its value.
-            var temp = JsonMapper.ToObject(proto.BaseData.Property);
-            if(temp.ContainsKey("sdstate"))
+            var newProperty = JsonMapper.ToObject(proto.BaseData.Property);
+            if(newProperty.ContainsKey("sdstate"))
             {
                 GuildDungeonState = (DungeonState)dungeonState;
 			}
-            if(temp.ContainsKey("tdstate"))
+            if(newProperty.ContainsKey("tdstate"))
             {
                 KaiHuangState = kaihuangState;
             }
-            foreach (string key in temp.Keys)
+            foreach (string key in newProperty.Keys)
             {
-                _baseData.Property[key] = temp[key];
+                _baseData.Property[key] = newProperty[key];
             }
             // A change of name or flag closes the rename view.
-            if (temp.ContainsKey("flag") || temp.ContainsKey("flagc") || temp.ContainsKey("name"))
+            if (newProperty.ContainsKey("flag") || newProperty.ContainsKey("flagc") || newProperty.ContainsKey("name"))
             {
                 MonoSingleton<UIMgr>.Instance.HidePanel(UIDefine.GuildRenameView);
             }
@@ -1090,7 +1090,7 @@ public class GuildModel : Singleton<GuildModel>
             // With no guild held yet, the whole message becomes the base data.
             _baseData = CreateNewGuildBaseData(proto.BaseData);
         }
-        Dictionary<string, JsonData> temp2 = new Dictionary<string, JsonData>();
+        Dictionary<string, JsonData> applyList = new Dictionary<string, JsonData>();
 
         // "applys" replaces the apply list only when present in the merged data.
         if (_baseData.Property.ContainsKey("applys"))
@@ -1098,9 +1098,9 @@ public class GuildModel : Singleton<GuildModel>
             JsonData jsd = _baseData.Property["applys"];
             foreach (string key in jsd.Keys)
             {
-                temp2.Add(key, jsd[key]);
+                applyList.Add(key, jsd[key]);
             }
-            _myGuildApplyList = temp2;
+            _myGuildApplyList = applyList;
             Singleton<RedManager>.Instance.UpdateRedType((int)RedFunctionType.GuildApply);
         }
 
@@ -1179,16 +1179,16 @@ public class GuildModel : Singleton<GuildModel>
     public void OnMyGuildFullNtf(NewGuildData proto)
     {
         _baseData = CreateNewGuildBaseData(proto.BaseData);
-        Dictionary<string, JsonData> temp2 = new Dictionary<string, JsonData>();
+        Dictionary<string, JsonData> applyList = new Dictionary<string, JsonData>();
         JsonData jsd = _baseData.Property.ContainsKey("applys") ? _baseData.Property["applys"] : null;
 
         if (jsd != null)
         {
             foreach (string key in jsd.Keys)
             {
-                temp2.Add(key, jsd[key]);
+                applyList.Add(key, jsd[key]);
             }
-            _myGuildApplyList = temp2;
+            _myGuildApplyList = applyList;
         }
         else
         {
@@ -1264,18 +1264,18 @@ public class GuildModel : Singleton<GuildModel>
     public (int, List<GVGHoldInfo>) HavePointCount()
     {
         string guildName = GetGuildName();
-        List<GVGHoldInfo> temp = new List<GVGHoldInfo>();
+        List<GVGHoldInfo> heldPoints = new List<GVGHoldInfo>();
         if (_GVGNowStrongHoldInfoList != null)
         {
             foreach (var item in _GVGNowStrongHoldInfoList)
             {
                 if (item.Value.DefName == guildName)
                 {
-                    temp.Add(item.Value);
+                    heldPoints.Add(item.Value);
                 }
             }
         }
-        return (temp.Count, temp);
+        return (heldPoints.Count, heldPoints);
     }
 
     public void EnterGVGMap(int id)
@@ -1305,15 +1305,15 @@ public class GuildModel : Singleton<GuildModel>
     public void OnGetGuildEventListNtf(NewGuildEventList proto)
     {
         GuildEventList = GetGuildEventData(proto.Events);
-        var temp = new List<GuildEvent>();
+        var reversedEvents = new List<GuildEvent>();
         for (int i = GuildEventList.Count - 1; i >= 0; i--)
         {
             if (GuildEventList[i] != null)
             {
-                temp.Add(GuildEventList[i]);
+                reversedEvents.Add(GuildEventList[i]);
             }
         }
-        GuildEventList = temp;
+        GuildEventList = reversedEvents;
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.GuildMyGuildEventChange);
     }
 

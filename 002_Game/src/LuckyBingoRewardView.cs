@@ -62,9 +62,9 @@ public class LuckyBingoRewardView : UIPanelBase
                 _uiMid.textBingoReward.visible = true;
                 _uiMid.itemNum.visible = true;
                 var com = _uiMid.itemNum.asCom;
-                var num = com.GetChild("title").asTextField;
+                var titleText = com.GetChild("title").asTextField;
                 com.GetController("ctSelect").selectedIndex = 1;
-                num.text = score.ToString();
+                titleText.text = score.ToString();
                 _parm._idList.RemoveAt(_parm._idList.Count - 1);
             }
             else
@@ -90,11 +90,11 @@ public class LuckyBingoRewardView : UIPanelBase
     private void OnBingoItemListRender(int index, GObject item)
     {
         var com = item.asCom;
-        var num = com.GetChild("title").asTextField;
+        var titleText = com.GetChild("title").asTextField;
         com.GetController("ctSelect").selectedIndex = 1;
         // Cells are always drawn in the selected state. The value is printed exactly as it sits in
         // the list.
-        num.text = _parm._idList[index].ToString();
+        titleText.text = _parm._idList[index].ToString();
     }
     #endregion
 }

@@ -150,8 +150,8 @@ public class SeasonPrivilegeACView : UIPanelBase
         if (_selectedItemId != 0 )
         {
             // The shown amount is the per-item count times the claimable count, e.g. 5 × 3 = 15.
-            int num = _selectedItemCount * Singleton<SeasonPrivilegeModel>.Instance.GetCanGetACItemsNum();
-            _itemSelected.SetData(_selectedItemId, num);
+            int shownCount = _selectedItemCount * Singleton<SeasonPrivilegeModel>.Instance.GetCanGetACItemsNum();
+            _itemSelected.SetData(_selectedItemId, shownCount);
         }
 
         if (_uiMid.ctState.selectedIndex == 1)

@@ -116,10 +116,10 @@ public class TeamJoinPanel : UIPanelBase
     }
     private void OnBtnSubClick(EventContext context)
     {
-        int tmpVal = int.Parse(_inputNum.text) - 1;
+        int memberCount = int.Parse(_inputNum.text) - 1;
         // Example: "1" gives 0, which is clamped back to 1.
-        tmpVal = Mathf.Max(1, tmpVal); // 创建队伍默认入队人数,注意不要设置为null，不然进队后拿数据显示null报错
-        _inputNum.text = tmpVal.ToString();
+        memberCount = Mathf.Max(1, memberCount); // 创建队伍默认入队人数,注意不要设置为null，不然进队后拿数据显示null报错
+        _inputNum.text = memberCount.ToString();
     }
     private void OnBtnAddClick(EventContext context)
     {
@@ -202,8 +202,8 @@ public class TeamJoinPanel : UIPanelBase
             obj.GetChild("labName").text = task.TypeName;
             obj.GetChild("labLevel").text = "Lv." + cfgLevel.ToString();
 
-            int num = Singleton<TeamModel>.Instance.GetTeamCount(task.Idx);
-            obj.GetChild("labCount").text = LanguageManager.GetFormat("TeamUi_20", num.ToString());
+            int teamCount = Singleton<TeamModel>.Instance.GetTeamCount(task.Idx);
+            obj.GetChild("labCount").text = LanguageManager.GetFormat("TeamUi_20", teamCount.ToString());
         }
     }
 
@@ -306,17 +306,17 @@ public class TeamJoinPanel : UIPanelBase
                 return;
             }
 
-            Dictionary<int, TeamSampleInfo> teams1 = Singleton<TeamModel>.Instance.GetSomeTypeTeams();
+            Dictionary<int, TeamSampleInfo> typeTeams = Singleton<TeamModel>.Instance.GetSomeTypeTeams();
             // The dictionary is keyed by list index.
-            if (teams1 != null && teams1.TryGetValue(index, out TeamSampleInfo teamSampleInfo))
+            if (typeTeams != null && typeTeams.TryGetValue(index, out TeamSampleInfo teamSampleInfo))
             {
                 _listTeamItem[com].SetData(teamSampleInfo);
                 _listTeamItem[com].Show();
             }
 
-            if (teams1 != null)
+            if (typeTeams != null)
             {
-                if (index >= teams1.Count - 1)
+                if (index >= typeTeams.Count - 1)
                 {
                     Singleton<TeamModel>.Instance.SendGetTeamList(_targetIdx, false); // 下拉刷新
                 }
@@ -332,9 +332,9 @@ public class TeamJoinPanel : UIPanelBase
         Singleton<TeamModel>.Instance.GetTitleCfg(out List<TeamMeta> teams, out Dictionary<string, List<TeamMeta>> teamKind);
         for (int j = 0; j < teams.Count; j++)
         {
-            GTreeNode node1 = new GTreeNode(true);
-            node1.data = teams[j];
-            _uiMid.treeType.rootNode.AddChild(node1);
+            GTreeNode kindNode = new GTreeNode(true);
+            kindNode.data = teams[j];
+            _uiMid.treeType.rootNode.AddChild(kindNode);
         }
     }
 
@@ -348,7 +348,7 @@ public class TeamJoinPanel : UIPanelBase
         Singleton<TeamModel>.Instance.GetTitleCfg(out List<TeamMeta> teams, out Dictionary<string, List<TeamMeta>> teamKind);
         for (int j = 0; j < teams.Count; j++)
         {
-            GTreeNode node1 = _uiMid.treeType.rootNode.GetChildAt(j);
+            GTreeNode kindNode = _uiMid.treeType.rootNode.GetChildAt(j);
             string str = teams[j].KindName;
             // A category with an empty KindName gets no child rows.
             if (!string.IsNullOrEmpty(str))
@@ -360,7 +360,7 @@ public class TeamJoinPanel : UIPanelBase
                         TeamMeta cfg = teamMetas[i];
                         GTreeNode node = new GTreeNode(true);
                         node.data = cfg;
-                        node1.AddChild(node);
+                        kindNode.AddChild(node);
                     }
                 }
             }
@@ -372,12 +372,12 @@ public class TeamJoinPanel : UIPanelBase
         Singleton<TeamModel>.Instance.GetTitleCfg(out List<TeamMeta> teams, out Dictionary<string, List<TeamMeta>> teamKind);
         for (int j = 0; j < teams.Count; j++)
         {
-            GTreeNode node1 = _uiMid.treeType.rootNode.GetChildAt(j);
-            int num = node1.numChildren;
-            if (num > 0)
+            GTreeNode kindNode = _uiMid.treeType.rootNode.GetChildAt(j);
+            int childCount = kindNode.numChildren;
+            if (childCount > 0)
             {
                 // Example: 3 children removes indices 0 to 2. The top-level node itself stays.
-                node1.RemoveChildren(0, num - 1);
+                kindNode.RemoveChildren(0, childCount - 1);
             }
         }
     }

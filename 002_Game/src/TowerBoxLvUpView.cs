@@ -64,41 +64,41 @@ public class TowerBoxLvUpView : UIPanelBase
 
     private void OnRenderCostList(int index, GObject item)
     {
-        var item1 = item as GComponent;
+        var cell = item as GComponent;
         var com = (item as GComponent).GetChild("itemCom") as CommonItemCom;
         // A count of -1 is passed; the owned/required figures go in costText instead.
         com.SetData(costItemInfos[index].itemId, -1);
         com.AddClickShowTip();
-        var text1 = item1.GetChild("costText").asTextField;
-        text1.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_2"), Singleton<ItemModel>.Instance.GetItemCount(costItemInfos[index].itemId), costItemInfos[index].itemCount);
+        var costText = cell.GetChild("costText").asTextField;
+        costText.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_2"), Singleton<ItemModel>.Instance.GetItemCount(costItemInfos[index].itemId), costItemInfos[index].itemCount);
     }
 
     private void OnRenderNext(int index, GObject item)
     {
-        var item1 = item as GComponent;
+        var cell = item as GComponent;
         // Even rows get a background to stripe the list.
-        item1.GetChild("bg").asImage.visible = index % 2 == 0;
-        var img = item1.GetChild("moneyIcon").asLoader;
+        cell.GetChild("bg").asImage.visible = index % 2 == 0;
+        var img = cell.GetChild("moneyIcon").asLoader;
         img.url = Singleton<ItemModel>.Instance.GetItemImageById(nextItemInfos[index].itemId);
 
-        var text1 = item1.GetChild("limitText").asTextField;
+        var limitText = cell.GetChild("limitText").asTextField;
 
-        var num = nextItemInfos[index].itemCount;
-        text1.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_1"), num);
+        var itemCount = nextItemInfos[index].itemCount;
+        limitText.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_1"), itemCount);
     }
 
     private void OnRenderCurrent(int index, GObject item)
     {
-        var item1 = item as GComponent;
-        item1.GetChild("bg").asImage.visible = index % 2 == 0;
+        var cell = item as GComponent;
+        cell.GetChild("bg").asImage.visible = index % 2 == 0;
 
-        var img = item1.GetChild("moneyIcon").asLoader;
+        var img = cell.GetChild("moneyIcon").asLoader;
         img.url = Singleton<ItemModel>.Instance.GetItemImageById(curItemInfos[index].itemId);
 
-        var text1 = item1.GetChild("limitText").asTextField;
+        var limitText = cell.GetChild("limitText").asTextField;
 
-        var num = curItemInfos[index].itemCount;
-        text1.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_1"), num);
+        var itemCount = curItemInfos[index].itemCount;
+        limitText.text = string.Format(LanguageManager.Get("TowerBoxLevelUp_1"), itemCount);
     }
 
     private void OnClickLvUpBtn(EventContext context)
@@ -150,25 +150,25 @@ public class TowerBoxLvUpView : UIPanelBase
         nextBoxLev.text = string.Format(LanguageManager.Get("TowerBoxLevelUp"),Mathf.Clamp(prop+1, 1, maxLevel));
 
         // Shows at most 3 limits: 5 entries give 3 rows, 2 entries give 2.
-        var count1 = 0;
+        var curRowCount = 0;
         for (int i = 0; i < 3; i++)
         {
             if (i < curItemInfos.Count)
             {
-                count1 += 1;
+                curRowCount += 1;
             }
         }
         
-        var count2 = 0;
+        var nextRowCount = 0;
         for (int i = 0; i < 3; i++)
         {
             if (i < nextItemInfos.Count)
             {
-                count2 += 1;
+                nextRowCount += 1;
             }
         }
-        currentBoxList.numItems = count1;
-        nextBoxList.numItems = count2;
+        currentBoxList.numItems = curRowCount;
+        nextBoxList.numItems = nextRowCount;
 
         costItemInfos = meta.UpgradeCost;
         costList.numItems = costItemInfos.Count;
