@@ -148,8 +148,8 @@ public class DungeonModule : Singleton<DungeonModule>
         {
             using (zstring.Block())
             {
-                var zz1 = zstring.Concat("TowerQuickFinishAckError_", data.Res);
-                Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get(zz1));
+                var errorKey = zstring.Concat("TowerQuickFinishAckError_", data.Res);
+                Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get(errorKey));
             }
             return;
         }

@@ -126,7 +126,7 @@ public class QksBoxView : UIPanelBase
                         for (int k = 0; k < lstItemInfo.Count; k++)
                         {
                             listItem.Add(lstItemInfo[k]);
-                            if (!dicQksBoxImte.TryGetValue(j, out var b))
+                            if (!dicQksBoxImte.TryGetValue(j, out _))
                             {//list顺序为转盘顺序
                                 dicQksBoxImte.Add(j, item);
                             }
@@ -195,12 +195,12 @@ public class QksBoxView : UIPanelBase
             QksBoxMeta qmeta = _listMetas[i] as QksBoxMeta;
             NetCmd.QikasId qikasId = Singleton<QksBoxModel>.Instance.GetQikasIdForId(qmeta.Id);
             int limitNum = qmeta.CurrentLimitNum;
-            int num = 0;
+            int usedNum = 0;
             if (qikasId != null)
             {
-                num = qikasId.Num;
+                usedNum = qikasId.Num;
             }
-            if (num < limitNum)
+            if (usedNum < limitNum)
             {
                 totalQiks += qmeta.Opp;
                 QksTipsData qd = new QksTipsData();
@@ -233,12 +233,12 @@ public class QksBoxView : UIPanelBase
                 string name = imeta.Name;
                 string count = item.itemCount.ToString();
                 NetCmd.QikasId qikasId = Singleton<QksBoxModel>.Instance.GetQikasIdForId(qmeta.Id);
-                int num = 0;
+                int usedNum = 0;
                 if (qikasId != null)
                 {
-                    num = qikasId.Num;
+                    usedNum = qikasId.Num;
                 }
-                string surplus = Math.Max(qmeta.CurrentLimitNum - num, 0).ToString();
+                string surplus = Math.Max(qmeta.CurrentLimitNum - usedNum, 0).ToString();
                 // The QKS_tips text heads the list. When that text is empty, the first row starts
                 // without a newline. pro is divided by 100 because P2 multiplies by 100, so 10 is
                 // shown as "10.00%".
@@ -278,9 +278,9 @@ public class QksBoxView : UIPanelBase
         // The draw cost is read from the first slot's Consume field, "itemId:count". Red points
         // and SendGetReward read the same field, and all of them need at least one open meta.
         QksBoxMeta qmeta = _listMetas[0] as QksBoxMeta;
-        string[] str = qmeta.Consume.Split(":");
-        int itemid = int.Parse(str[0]);
-        int count = int.Parse(str[1]);
+        string[] consume = qmeta.Consume.Split(":");
+        int itemid = int.Parse(consume[0]);
+        int count = int.Parse(consume[1]);
 
         ItemMeta meta = ((ItemDao)Singleton<DaoManager>.Instance.GetDao(DBName.ItemDB)).Query(itemid) as ItemMeta;
         _uiMid.itemCost_1.icon = meta.IconId;
@@ -310,10 +310,10 @@ public class QksBoxView : UIPanelBase
         int totalround = Singleton<QksBoxModel>.Instance.GetMaxRoud();
         int curRound = Singleton<QksBoxModel>.Instance.GetQikasCurRounds();
         int curMaxRound = Singleton<QksBoxModel>.Instance.GetCurMaxRound();
-        int num = Singleton<QksBoxModel>.Instance.GetCurLeftGiftNum();
+        int leftGiftNum = Singleton<QksBoxModel>.Instance.GetCurLeftGiftNum();
         // Everything is finished only when both round values have reached the total and no gifts
         // are left. In that case the round tips are hidden and the closing text is shown.
-        if (curRound >= totalround && curMaxRound >= totalround && num == 0)
+        if (curRound >= totalround && curMaxRound >= totalround && leftGiftNum == 0)
         {
             _uiMid.textTips_3.visible = false;
             _uiMid.textTips_4.visible = false;
@@ -325,7 +325,7 @@ public class QksBoxView : UIPanelBase
         {
             _uiMid.textTips_3.text = LanguageManager.GetFormat("FestivalQksBox_7", totalround);
             _uiMid.textRank.text = LanguageManager.GetFormat("FestivalQksBox_1", curRound);
-            _uiMid.textTips_5.text = LanguageManager.GetFormat("FestivalQksBox_6", curMaxRound, num);
+            _uiMid.textTips_5.text = LanguageManager.GetFormat("FestivalQksBox_6", curMaxRound, leftGiftNum);
             _uiMid.textTips_3.visible = true;
             _uiMid.textTips_4.visible = true;
             _uiMid.textTips_5.visible = true;
@@ -361,9 +361,9 @@ public class QksBoxView : UIPanelBase
             return;
         }
         QksBoxMeta qmeta = _listMetas[0] as QksBoxMeta;
-        string[] str = qmeta.Consume.Split(":");
-        int itemid = int.Parse(str[0]);
-        int count = int.Parse(str[1]);
+        string[] consume = qmeta.Consume.Split(":");
+        int itemid = int.Parse(consume[0]);
+        int count = int.Parse(consume[1]);
 
         if (Singleton<ItemModel>.Instance.CheckItemCount(itemid, count) == true)
         {
@@ -416,9 +416,9 @@ public class QksBoxView : UIPanelBase
         }
 
         QksBoxMeta qmeta = _listMetas[0] as QksBoxMeta;
-        string[] str = qmeta.Consume.Split(":");
-        int itemid = int.Parse(str[0]);
-        int consumeCount = int.Parse(str[1]);
+        string[] consume = qmeta.Consume.Split(":");
+        int itemid = int.Parse(consume[0]);
+        int consumeCount = int.Parse(consume[1]);
 
         // Worked shortfall: a cost of 1 with a ten-pull and 3 held gives needNum 7. The confirm
         // dialog then shows 7 × oneDiamondPrice.

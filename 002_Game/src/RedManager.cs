@@ -505,9 +505,9 @@ public class RedManager : Singleton<RedManager>
     /// </summary>
     public void Clear()
     {
-        foreach (KeyValuePair<int, RedPointInfo> keyValuePair in _dictRedPoint)
+        foreach (KeyValuePair<int, RedPointInfo> entry in _dictRedPoint)
         {
-            keyValuePair.Value.SetState(false);
+            entry.Value.SetState(false);
         }
     }
 
@@ -584,8 +584,8 @@ public class RedManager : Singleton<RedManager>
 
             if (redHandler != null)
             {
-                bool s = redHandler();
-                SetState(s);
+                bool isRed = redHandler();
+                SetState(isRed);
             }
         }
 
@@ -598,28 +598,28 @@ public class RedManager : Singleton<RedManager>
             }
 
             this.state = state;
-            foreach (var keyValuePair in _dictObject)
+            foreach (var binding in _dictObject)
             {
                 // Destroyed objects are skipped with one log per linked info but stay in the
                 // dictionary.
-                if (keyValuePair.Key == null || keyValuePair.Key.displayObject.gameObject == null)
+                if (binding.Key == null || binding.Key.displayObject.gameObject == null)
                 {
-                    for (int i = 0; i < keyValuePair.Value.Count; i++)
+                    for (int i = 0; i < binding.Value.Count; i++)
                     {
-                        Logger.LogError($"红点绑定元件为null {keyValuePair.Value[i].funId}");
+                        Logger.LogError($"红点绑定元件为null {binding.Value[i].funId}");
                     }
 
                     continue;
                 }
 
-                if (keyValuePair.Value == null)
+                if (binding.Value == null)
                 {
-                    Logger.LogError($"红点绑定数据为null {keyValuePair.Key.name} {keyValuePair.Key.gameObjectName}");
+                    Logger.LogError($"红点绑定数据为null {binding.Key.name} {binding.Key.gameObjectName}");
                     continue;
                 }
 
                 // The dot is visible if any linked info is on, not only this one.
-                keyValuePair.Key.visible = keyValuePair.Value.Find(i => i.state) != null;
+                binding.Key.visible = binding.Value.Find(i => i.state) != null;
             }
         }
 
