@@ -29,25 +29,25 @@ public class RuneModel : Singleton<RuneModel>
     {
          // Builds, per rune Id and level, the upgrade row and its level one equivalent. A repeated
          // Id and Level pair throws from Dictionary.Add.
-         List<IMeta> l = DaoManager.Instance.GetDao<RuneUpLvDao>(DBName.RuneUpLvDB).QueryAll();
-        for (int i = 0; i < l.Count; i++)
+         List<IMeta> upLvMetas = DaoManager.Instance.GetDao<RuneUpLvDao>(DBName.RuneUpLvDB).QueryAll();
+        for (int i = 0; i < upLvMetas.Count; i++)
         {
-            RuneUpLvMeta e = (RuneUpLvMeta)l[i];
-            int id = e.Id;
-            int lv = e.Level;
+            RuneUpLvMeta meta = (RuneUpLvMeta)upLvMetas[i];
+            int id = meta.Id;
+            int lv = meta.Level;
             if (!dicRuneUpLvMetas.TryGetValue(id, out Dictionary<int, RuneUpLvMeta> metaDict))
             {
                 metaDict = new Dictionary<int, RuneUpLvMeta>();
                 dicRuneUpLvMetas.Add(id, metaDict);
             }
-            metaDict.Add(lv, e);
+            metaDict.Add(lv, meta);
 
             if (!dicConvertOneLevelRune.TryGetValue(id, out Dictionary<int, int> convertDict))
             {
                 convertDict = new Dictionary<int, int>();
                 dicConvertOneLevelRune.Add(id, convertDict);
             }
-            int count = CalculateOneLevelRuneCount(e);
+            int count = CalculateOneLevelRuneCount(meta);
             convertDict.Add(lv, count);
         }
     }
@@ -66,11 +66,11 @@ public class RuneModel : Singleton<RuneModel>
         // 2 with Num 1, lowest level 1: n = 1 × 3 = 3, then 3 × 2 = 6 level one runes.
         while (meta.Level > level)
         {
-            int level1 = meta.Level - 1;
+            int prevLevel = meta.Level - 1;
             // Any gap in the level chain gives 0, not a partial count. Init calls this while
             // dicRuneUpLvMetas is still being filled, so a row gets a nonzero cached count only if
             // the rows for its lower levels were read before it.
-            if (!dicRuneUpLvMetas.TryGetValue(meta.Id, out Dictionary<int, RuneUpLvMeta> metaDict) || !metaDict.TryGetValue(level1, out RuneUpLvMeta preMeta))
+            if (!dicRuneUpLvMetas.TryGetValue(meta.Id, out Dictionary<int, RuneUpLvMeta> metaDict) || !metaDict.TryGetValue(prevLevel, out RuneUpLvMeta preMeta))
             {
                 return 0;
             }
@@ -91,9 +91,9 @@ public class RuneModel : Singleton<RuneModel>
             return 0;
         }
         int count = 0;
-        if (dicConvertOneLevelRune.TryGetValue(meta.Id, out Dictionary<int, int> convertDict) && convertDict.TryGetValue(meta.Level, out int c))
+        if (dicConvertOneLevelRune.TryGetValue(meta.Id, out Dictionary<int, int> convertDict) && convertDict.TryGetValue(meta.Level, out int perRuneCount))
         {
-            count = num * c;
+            count = num * perRuneCount;
         }
         return count;
     }
@@ -101,9 +101,9 @@ public class RuneModel : Singleton<RuneModel>
     public RuneUpLvMeta GetRuneUpLvMeta(int id, int level)
     {
         RuneUpLvMeta meta = null;
-        if (dicRuneUpLvMetas.TryGetValue(id, out Dictionary<int, RuneUpLvMeta> metaDict) && metaDict.TryGetValue(level, out RuneUpLvMeta tmp))
+        if (dicRuneUpLvMetas.TryGetValue(id, out Dictionary<int, RuneUpLvMeta> metaDict) && metaDict.TryGetValue(level, out RuneUpLvMeta found))
         {
-            meta = tmp;
+            meta = found;
         }
         return meta;
     }
@@ -122,14 +122,14 @@ public class RuneModel : Singleton<RuneModel>
         string[] levelInfo = vibrationLevel.Split(":");
         int level = int.Parse(levelInfo[0]);
         string quality = levelInfo[1];
-        string[] v1 = vibration.Split(";");
+        string[] pairs = vibration.Split(";");
         List<string> descList = new List<string>();
 
-        for (int i = 0; i < v1.Length; i++)
+        for (int i = 0; i < pairs.Length; i++)
         {
-            string[] v2 = v1[i].Split(":");
-            int propId = int.Parse(v2[0]);
-            int propValue = int.Parse(v2[1]);
+            string[] pair = pairs[i].Split(":");
+            int propId = int.Parse(pair[0]);
+            int propValue = int.Parse(pair[1]);
             AttributeDisplayMeta meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, propId) as AttributeDisplayMeta;
             string desc = meta.Display + ": " + Singleton<ToolManager>.Instance.GetPropValueByMeta(meta, propValue);
             descList.Add(desc);
@@ -572,43 +572,43 @@ public class RuneModel : Singleton<RuneModel>
         //n个当前符文升级所需的次级符文数量
         int willCostNum = GetOneLevelRuneCount(runeMeta);
         //拆卸已装备的符文
-        var num = 0;
+        var fittedCount = 0;
         // The fitted rune is looked up by its own Idx and level, and its level one equivalent is
         // taken off the need. A null runeUnit takes nothing off.
         if (runeUnit != null)
         {
             //需要减去当前符文栏的符文数量
-            var key1 = new GameData
+            var fittedKey = new GameData
             {
                 ["Id"] = runeUnit.Idx,
                 ["Level"] = runeUnit.Level
             };
 
-            var runeMeta1 = Singleton<DaoManager>.Instance.Query(DBName.RuneUpLvDB, key1) as RuneUpLvMeta;
-            if (runeMeta1 != null)
+            var fittedMeta = Singleton<DaoManager>.Instance.Query(DBName.RuneUpLvDB, fittedKey) as RuneUpLvMeta;
+            if (fittedMeta != null)
             {
-                num = GetOneLevelRuneCount(runeMeta1);
+                fittedCount = GetOneLevelRuneCount(fittedMeta);
             }
         }
         //需要升级的符文数量 = MAX(0, 升级所需 - (已持有 + 符文栏))
-        willCostNum -= num;
+        willCostNum -= fittedCount;
         // n个当前符文升级所需的次级符文数量 - n个持有量的次级量
         int haveNum = 0;
         var runeList = GetHasRuneData(runeId, runeLevel);
 
         for (int i = 0; i < runeList.Count; i++)
         {
-            int l = runeList[i].GetRuneLevel();
-            int n = runeList[i].GetItemCount();
+            int heldLevel = runeList[i].GetRuneLevel();
+            int heldCount = runeList[i].GetItemCount();
             // Held runes are converted with runeId's own level table. This includes Type 4 runes
             // of another id returned by GetHasRuneData.
-            var meta = GetRuneUpLvMeta(runeId, l);
+            var meta = GetRuneUpLvMeta(runeId, heldLevel);
             if (meta != null)
             {
                 //单个符文兑换该符文级量
-                int v = GetOneLevelRuneCount(meta);
+                int perRuneCount = GetOneLevelRuneCount(meta);
                 //持有符文转换次级量
-                haveNum += v * n;
+                haveNum += perRuneCount * heldCount;
             }
         }
 
@@ -644,10 +644,10 @@ public class RuneModel : Singleton<RuneModel>
             bool ret = true;
             for (int i = 0; i < vibration.Length; i++)
             {
-                string[] v = vibration[i].Split(":");
+                string[] parts = vibration[i].Split(":");
                 // A bar with no info yet counts as not met. During InitRuneTabData, the recheck of
                 // all bars on each update settles such conditions later.
-                if (mRuneTabInfo.ContainsKey(int.Parse(v[0])) && mRuneTabInfo[int.Parse(v[0])].unLock == false)
+                if (mRuneTabInfo.ContainsKey(int.Parse(parts[0])) && mRuneTabInfo[int.Parse(parts[0])].unLock == false)
                 {
                     ret = false;
                     if (isShowTips)
@@ -656,7 +656,7 @@ public class RuneModel : Singleton<RuneModel>
                     }
                     break;
                 }
-                else if (!mRuneTabInfo.ContainsKey(int.Parse(v[0])))
+                else if (!mRuneTabInfo.ContainsKey(int.Parse(parts[0])))
                 {
                     ret = false;
                     if (isShowTips)
@@ -664,19 +664,19 @@ public class RuneModel : Singleton<RuneModel>
                         var runeStr = GetForwardRuneName(value);
                         // The tip names every bar in the condition but shows only the level of the
                         // failing entry.
-                        Singleton<ToolManager>.Instance.ShowLineTip(string.Format(LanguageManager.Get("ClickRuneTab_3"), runeStr, v[1]));
+                        Singleton<ToolManager>.Instance.ShowLineTip(string.Format(LanguageManager.Get("ClickRuneTab_3"), runeStr, parts[1]));
                     }
                     break;
                 }
                 else
                 {
-                    if (mRuneTabInfo[int.Parse(v[0])].level < int.Parse(v[1]) || mRuneTabInfo[int.Parse(v[0])].quality < int.Parse(v[2]))
+                    if (mRuneTabInfo[int.Parse(parts[0])].level < int.Parse(parts[1]) || mRuneTabInfo[int.Parse(parts[0])].quality < int.Parse(parts[2]))
                     {
                         ret = false;
                         if (isShowTips)
                         {
                             var runeStr = GetForwardRuneName(value);
-                            Singleton<ToolManager>.Instance.ShowLineTip(string.Format(LanguageManager.Get("ClickRuneTab_3"), runeStr, v[1]));
+                            Singleton<ToolManager>.Instance.ShowLineTip(string.Format(LanguageManager.Get("ClickRuneTab_3"), runeStr, parts[1]));
                         }
                         break;
                     }
@@ -697,8 +697,8 @@ public class RuneModel : Singleton<RuneModel>
             {
                 str += ", ";
             }
-            string v1 = vibration[i].Split(":")[0];
-            var rune = Singleton<DaoManager>.Instance.Query(DBName.RuneTabDB, int.Parse(v1)) as RuneTabMeta;
+            string tabId = vibration[i].Split(":")[0];
+            var rune = Singleton<DaoManager>.Instance.Query(DBName.RuneTabDB, int.Parse(tabId)) as RuneTabMeta;
             str += rune.Name;
 
         }
