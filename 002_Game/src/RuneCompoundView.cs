@@ -268,19 +268,19 @@ public class RuneCompoundView : UIPanelBase
                 },
                 funcCancel: () =>
                 {
-                    int ttt = 0;
+                    int tabIndex = 0;
                     for (int i = 0; i < _listRuneCompositeMetas.Count; i++)
                     {
                         if (_listRuneCompositeMetas[i].Level == _curRuneCompositeMeta.Level)
                         {
-                            ttt = i;
+                            tabIndex = i;
                             break;
                         }
                     }
                     // FairyGUI has already moved the selection to the clicked tab. On cancel it
                     // moves back to the tab whose level matches the current meta, or to the first
                     // tab if none matches.
-                    _uiMid.listTab.selectedIndex = ttt;
+                    _uiMid.listTab.selectedIndex = tabIndex;
                 });
             return;
         }
@@ -431,7 +431,7 @@ public class RuneCompoundView : UIPanelBase
         int index = 0;
         for (int i = 0; i < listEmpty.Count; i++)
         {
-            int in2 = listEmpty[i];
+            int emptySlot = listEmpty[i];
             count++;
             // Stops at the first slot for which CheckItemCount rejects count. index then holds how
             // many slots were filled, and it picks which tip is shown.
@@ -439,16 +439,16 @@ public class RuneCompoundView : UIPanelBase
             {
                 break;
             }
-            if (_dicMaterialItemInfo.TryGetValue(in2, out ItemInfo info))
+            if (_dicMaterialItemInfo.TryGetValue(emptySlot, out ItemInfo info))
             {
                 if (info == null)
                 {
-                    _dicMaterialItemInfo[in2] = itemInfo;
+                    _dicMaterialItemInfo[emptySlot] = itemInfo;
                 }
             }
             else
             {
-                _dicMaterialItemInfo.Add(in2, itemInfo);
+                _dicMaterialItemInfo.Add(emptySlot, itemInfo);
             }
             index++;
         }
@@ -481,10 +481,10 @@ public class RuneCompoundView : UIPanelBase
     {
         RuneCompositeMeta fragmentCompositeMeta = _listRuneCompositeMetas[index];
         GComponent com = item as GComponent;
-        GTextField t0 = com.GetChild("title").asTextField;
-        GTextField t1 = com.GetChild("titleDown").asTextField;
-        t0.text = LanguageManager.GetFormat("Guild_Ui_9", fragmentCompositeMeta.Level);
-        t1.text = LanguageManager.GetFormat("Guild_Ui_9", fragmentCompositeMeta.Level);
+        GTextField titleText = com.GetChild("title").asTextField;
+        GTextField titleDownText = com.GetChild("titleDown").asTextField;
+        titleText.text = LanguageManager.GetFormat("Guild_Ui_9", fragmentCompositeMeta.Level);
+        titleDownText.text = LanguageManager.GetFormat("Guild_Ui_9", fragmentCompositeMeta.Level);
     }
 
     void OnListItemRenderer(int index, GObject item)
@@ -505,9 +505,9 @@ public class RuneCompoundView : UIPanelBase
         // The row shows how many slots already use this item next to how many are owned at this
         // level.
         int count = 0;
-        foreach (var item2 in _dicMaterialItemInfo)
+        foreach (var entry in _dicMaterialItemInfo)
         {
-            if (item2.Value.itemId == itemInfo.itemId)
+            if (entry.Value.itemId == itemInfo.itemId)
             {
                 count++;
             }
@@ -677,12 +677,12 @@ public class RuneCompoundView : UIPanelBase
                 int runeCount = Singleton<RuneModel>.Instance.GetRuneCountWithLevel(item.itemId, _curRuneCompositeMeta.Level);
                 //计算原本的
 
-                int ooo = 0;
+                int usedCount = 0;
                 if (uniqueItemWithNum.TryGetValue(item.itemId, out var value))
                 {
-                    ooo = value;
+                    usedCount = value;
                 }
-                if (ooo < runeCount)
+                if (usedCount < runeCount)
                 {
                     if (_dicMaterialItemInfo.TryGetValue(key, out ItemInfo info))
                     {
@@ -733,8 +733,7 @@ public class RuneCompoundView : UIPanelBase
             }
             else
             {
-                ItemInfo ii = new ItemInfo(itemId, count);
-                dicItemCount.Add(itemId, ii);
+                dicItemCount.Add(itemId, new ItemInfo(itemId, count));
             }
         }
 
@@ -857,8 +856,7 @@ public class RuneCompoundView : UIPanelBase
         // Folds the composite level into 1..10 for display: 1 stays 1, 10 stays 10, 11 becomes 1,
         // 23 becomes 3. A value of 0 gives 0, because C# % keeps the sign of the left operand.
         int compositeLevel = (_curRuneCompositeMeta.CompositeLevel - 1) % 10 + 1;
-        string l = LanguageManager.GetFormat("Rune_UI_43", compositeLevel);
-        _uiMid.textItemName.text = l;
+        _uiMid.textItemName.text = LanguageManager.GetFormat("Rune_UI_43", compositeLevel);
     }
 
     void OnClickGoToBag(EventContext context)

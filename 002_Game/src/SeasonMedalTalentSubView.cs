@@ -167,9 +167,9 @@ public class SeasonMedalTalentSubView : UISubViewBase
         // order. numItems is set from the same Count, so every index is in range.
         var id = _dicBuffAttr.ElementAt(index).Key;
         var value = _dicBuffAttr.ElementAt(index).Value;
-        var item1 = item as GLabel;
-        GTextField txtValue = item1.GetChild("txtValue").asTextField;
-        item1.text = Singleton<ToolManager>.Instance.GetPropNameById(id);
+        var label = item as GLabel;
+        GTextField txtValue = label.GetChild("txtValue").asTextField;
+        label.text = Singleton<ToolManager>.Instance.GetPropNameById(id);
         txtValue.text = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)id, value);
 
     }
@@ -321,9 +321,9 @@ public class SeasonMedalTalentSubView : UISubViewBase
               var talentMeta = _dictTalent1[i];
               //根据前置和后置，推断是连续还是单独的
               var isSingleItem = talentMeta.Precondition.Count == 0 && talentMeta.Postposition.Count == 0;
-              var talentMeta1 = GetRelativeTalentMeta(i);
+              var relativeMeta = GetRelativeTalentMeta(i);
               var cellOffset = 0;
-              if (isSingleItem && talentMeta1.IsNormal)
+              if (isSingleItem && relativeMeta.IsNormal)
               {
                 cellOffset = 28;
               }
@@ -334,23 +334,23 @@ public class SeasonMedalTalentSubView : UISubViewBase
                 else
                 {
                     var prefab = talentMeta.IsNormal ? "tallentItem1" : "tallentItem2";
-                    var do1 = UIPackage.CreateObject("SeasonMedal", prefab);
+                    var talentItem = UIPackage.CreateObject("SeasonMedal", prefab);
                     // Inserted at index 0 instead of appended. FairyGUI draws earlier children
                     // first, so this cell renders beneath the ones added after it.
                     if (talentMeta.IsSpecial )
                     {
                         //但技能置顶
-                        comParent1.AddChildAt(do1,0);
+                        comParent1.AddChildAt(talentItem,0);
                     }
                     else
                     {
-                        comParent1.AddChild(do1);
+                        comParent1.AddChild(talentItem);
                     }
 
                     // Position is set only when the cell is first created. A reused cell keeps the
                     // position it was given then.
-                    do1.SetXY(x1 - cellOffset, 0);
-                    _dictTalentItem1[i] = do1;
+                    talentItem.SetXY(x1 - cellOffset, 0);
+                    _dictTalentItem1[i] = talentItem;
                 }
 
 
@@ -423,9 +423,9 @@ public class SeasonMedalTalentSubView : UISubViewBase
               var talentMeta = _dictTalent2[i];
               //根据前置和后置，推断是连续还是单独的
               var isSingleItem = talentMeta.Precondition.Count == 0 && talentMeta.Postposition.Count == 0;
-              var talentMeta1 = GetRelativeTalentMeta(i);
+              var relativeMeta = GetRelativeTalentMeta(i);
               var cellOffset = 0;
-              if (isSingleItem && talentMeta1.IsNormal)
+              if (isSingleItem && relativeMeta.IsNormal)
               {
                 cellOffset = 28;
               }
@@ -436,17 +436,17 @@ public class SeasonMedalTalentSubView : UISubViewBase
                 else
                 {
                     var prefab = talentMeta.IsNormal ? "tallentItem1" : "tallentItem2";
-                    var do2 = UIPackage.CreateObject("SeasonMedal", prefab);
+                    var talentItem = UIPackage.CreateObject("SeasonMedal", prefab);
                     if (talentMeta.IsSpecial)
                     {
-                        comParent2.AddChildAt(do2, 0);
+                        comParent2.AddChildAt(talentItem, 0);
                     }
                     else
                     {
-                        comParent2.AddChild(do2);
+                        comParent2.AddChild(talentItem);
                     }
-                    do2.SetXY(x2 - cellOffset, 0);
-                    _dictTalentItem2[i] = do2;
+                    talentItem.SetXY(x2 - cellOffset, 0);
+                    _dictTalentItem2[i] = talentItem;
                 }
 
                 if (talentMeta.IsNormal)
@@ -475,11 +475,11 @@ public class SeasonMedalTalentSubView : UISubViewBase
             else
             {
                 var talentMeta = _dictTalent3[i];
-                var talentMeta1 = GetRelativeTalentMeta(i);
+                var relativeMeta = GetRelativeTalentMeta(i);
                 //根据前置和后置，推断是连续还是单独的
                 var isSingleItem = talentMeta.Precondition.Count == 0 && talentMeta.Postposition.Count == 0;
                 var cellOffset = 0;
-                if (isSingleItem && talentMeta1.IsNormal)
+                if (isSingleItem && relativeMeta.IsNormal)
                 {
                     cellOffset = 28;
                 }
@@ -494,18 +494,18 @@ public class SeasonMedalTalentSubView : UISubViewBase
                     var prefab = talentMeta.TalentType == TalentType.Normal ||
                                  talentMeta.TalentType == TalentType.Buff  ?
                         "tallentItem1" : "tallentItem2";
-                    var do3 = UIPackage.CreateObject("SeasonMedal", prefab);
+                    var talentItem = UIPackage.CreateObject("SeasonMedal", prefab);
                     if (talentMeta.IsSpecial)
                     {
-                        comParent3.AddChildAt(do3, 0);
+                        comParent3.AddChildAt(talentItem, 0);
                     }
                     else
                     {
-                        comParent3.AddChild(do3);
+                        comParent3.AddChild(talentItem);
                     }
 
-                    do3.SetXY(x3 - cellOffset, 0);
-                    _dictTalentItem3[i] = do3;
+                    talentItem.SetXY(x3 - cellOffset, 0);
+                    _dictTalentItem3[i] = talentItem;
                 }
 
                 if (talentMeta.IsNormal)
@@ -530,8 +530,8 @@ public class SeasonMedalTalentSubView : UISubViewBase
     }
     private void RenderLvItem(GObject lvItem, int lv)
     {
-      var label1 = lvItem as GLabel;
-      label1.text = LanguageManager.GetFormat("TreasureBox_Tips7",lv);
+      var label = lvItem as GLabel;
+      label.text = LanguageManager.GetFormat("TreasureBox_Tips7",lv);
     }
     private void UpdateUI(object obj = null)
     {
@@ -745,34 +745,34 @@ public class SeasonMedalTalentSubView : UISubViewBase
         lastState3 = TalentState.None;
         foreach (var precondition in meta.Precondition)
         {
-            var meta1 = Singleton<DaoManager>.Instance.Query(DBName.TalentDB, precondition) as TalentMeta;
-            var isActive = Singleton<SeasonMedalModel>.Instance.GetIsTalentActive(meta1.PointId);
+            var preMeta = Singleton<DaoManager>.Instance.Query(DBName.TalentDB, precondition) as TalentMeta;
+            var isActive = Singleton<SeasonMedalModel>.Instance.GetIsTalentActive(preMeta.PointId);
             if (isActive)
             {
-                if (meta1.Slot == 1)
+                if (preMeta.Slot == 1)
                 {
                     lastState1 = TalentState.Active;
                 }
-                else if (meta1.Slot == 2)
+                else if (preMeta.Slot == 2)
                 {
                     lastState2 = TalentState.Active;
                 }
-                else if (meta1.Slot == 3)
+                else if (preMeta.Slot == 3)
                 {
                     lastState3 = TalentState.Active;
                 }
             }
             else
             {
-                if (meta1.Slot == 1)
+                if (preMeta.Slot == 1)
                 {
                     lastState1 = TalentState.UnActive;
                 }
-                else if (meta1.Slot == 2)
+                else if (preMeta.Slot == 2)
                 {
                     lastState2 = TalentState.UnActive;
                 }
-                else if (meta1.Slot == 3)
+                else if (preMeta.Slot == 3)
                 {
                     lastState3 = TalentState.UnActive;
                 }
@@ -782,36 +782,36 @@ public class SeasonMedalTalentSubView : UISubViewBase
         nextState1 = TalentState.None;
         nextState2 = TalentState.None;
         nextState3 = TalentState.None;
-        var isActive2 = Singleton<SeasonMedalModel>.Instance.GetIsTalentActive(meta.PointId);
+        var isSelfActive = Singleton<SeasonMedalModel>.Instance.GetIsTalentActive(meta.PointId);
         foreach (var postposition in meta.Postposition)
         {
-            var meta1 = Singleton<DaoManager>.Instance.Query(DBName.TalentDB, postposition) as TalentMeta;
-            if (isActive2)
+            var postMeta = Singleton<DaoManager>.Instance.Query(DBName.TalentDB, postposition) as TalentMeta;
+            if (isSelfActive)
             {
-                if (meta1.Slot == 1)
+                if (postMeta.Slot == 1)
                 {
                     nextState1 = TalentState.Active;
                 }
-                else if (meta1.Slot == 2)
+                else if (postMeta.Slot == 2)
                 {
                     nextState2 = TalentState.Active;
                 }
-                else if (meta1.Slot == 3)
+                else if (postMeta.Slot == 3)
                 {
                     nextState3 = TalentState.Active;
                 }
             }
             else
             {
-                if (meta1.Slot == 1)
+                if (postMeta.Slot == 1)
                 {
                     nextState1 = TalentState.UnActive;
                 }
-                else if (meta1.Slot == 2)
+                else if (postMeta.Slot == 2)
                 {
                     nextState2 = TalentState.UnActive;
                 }
-                else if (meta1.Slot == 3)
+                else if (postMeta.Slot == 3)
                 {
                     nextState3 = TalentState.UnActive;
                 }

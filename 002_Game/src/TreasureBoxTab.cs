@@ -125,21 +125,21 @@ public class TreasureBoxTab
         {
             // One ItemEffectData per list item, keyed by the GObject and shared with
             // OnBoxListItemRender.
-            if (!_itemEffectData.TryGetValue(item,out var temp))
+            if (!_itemEffectData.TryGetValue(item,out var effectData))
             {
             
-                temp = new ItemEffectData(item);
-                _itemEffectData.Add(item,temp);
+                effectData = new ItemEffectData(item);
+                _itemEffectData.Add(item,effectData);
             }
             if (info.Opt == EnumTreasorOp.OpenBoxOk)
             {
-                temp.ShowBoxOpen();                
+                effectData.ShowBoxOpen();                
             }
             else
             {
                 if (info.Opt ==EnumTreasorOp.InsertItem)
                 {
-                    temp.ShowBoxInsert();
+                    effectData.ShowBoxInsert();
                 }
              
             }
@@ -202,18 +202,18 @@ public class TreasureBoxTab
         item.asButton.onClick.Set(OnClickBoxBtn);
         item.data = index;
     
-        if (!_itemEffectData.TryGetValue(item,out var temp))
+        if (!_itemEffectData.TryGetValue(item,out var effectData))
         {
             
-          temp = new ItemEffectData(item);
-            _itemEffectData.Add(item,temp);
+          effectData = new ItemEffectData(item);
+            _itemEffectData.Add(item,effectData);
         }
-        Controller c = gObj.GetController("boxState");
+        Controller ctBoxState = gObj.GetController("boxState");
         // The state value is used directly as the controller page, so TreasurState values must
         // match the page order of boxState.
-        c.selectedIndex = Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType, index);
+        ctBoxState.selectedIndex = Singleton<TreasureBoxModule>.Instance.GetBoxState(boxType, index);
          var info = Singleton<TreasureBoxModule>.Instance.GetBoxInfo(boxType, index);
-        if (c.selectedIndex == TreasurState.LockState)
+        if (ctBoxState.selectedIndex == TreasurState.LockState)
         {
             GTextField tips = gObj.GetChild("lock").asCom.GetChild("lockText").asTextField;
             if (info != null)
@@ -230,7 +230,7 @@ public class TreasureBoxTab
             }
             
         }
-        else if (c.selectedIndex == TreasurState.Wait)
+        else if (ctBoxState.selectedIndex == TreasurState.Wait)
         {
           
             if (info != null)
@@ -241,7 +241,7 @@ public class TreasureBoxTab
                 icon.url = "";
                
                 TreasureWorkshopMeta meta = (TreasureWorkshopMeta)Singleton<DaoManager>.Instance.Query(DBName.TreasureWorkshopDB, info.Id, true);
-                Singleton<RedManager>.Instance.SetBtnRedPointState(lockObj, CheckWaitLockRed(info,c.selectedIndex), 24, 6);
+                Singleton<RedManager>.Instance.SetBtnRedPointState(lockObj, CheckWaitLockRed(info,ctBoxState.selectedIndex), 24, 6);
                 if (meta.LvCondition > 0)
                 {
                     tips.text = String.Format(LanguageManager.Get("TreasureBox_Tips7"), meta.LvCondition);
@@ -267,7 +267,7 @@ public class TreasureBoxTab
                 }
             }
         }
-        else if (c.selectedIndex == TreasurState.OpenedState)
+        else if (ctBoxState.selectedIndex == TreasurState.OpenedState)
         {
             GImage emptyImage = gObj.GetChild("empty").asCom.GetChild("n10").asImage;
             
@@ -281,7 +281,7 @@ public class TreasureBoxTab
                 
             int useTimes =  (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_TreasureWorkshopOpenTimes);
             emptyImage.visible = collection.Count > 0 && useTimes < TreasureBoxModule.MaxUseCount;
-        }else if (c.selectedIndex == TreasurState.Open)
+        }else if (ctBoxState.selectedIndex == TreasurState.Open)
         {
             GComponent jindu = gObj.GetChild("waittime").asCom;
             GTextField boxName = jindu.GetChild("boxname").asTextField;
@@ -300,7 +300,7 @@ public class TreasureBoxTab
                 boxIcon.url = Singleton<ToolManager>.Instance.GetItemIconById(info.ItemId);
             }
 
-        }else if (c.selectedIndex == TreasurState.LoadState)
+        }else if (ctBoxState.selectedIndex == TreasurState.LoadState)
         {
             GComponent jindu = gObj.GetChild("loadtime").asCom;
             GTextField boxName = jindu.GetChild("boxname").asTextField;
@@ -354,10 +354,10 @@ public class TreasureBoxTab
                 int surplustime = openTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
                 int cTime = itemTime - surplustime;
                 timeProcess.value=(100f * cTime / itemTime);
-                temp.ShowProgress();
+                effectData.ShowProgress();
             }
         }
-        else if (c.selectedIndex == TreasurState.GetReward)
+        else if (ctBoxState.selectedIndex == TreasurState.GetReward)
         {
             GComponent jindu = gObj.GetChild("getReward").asCom;
             GTextField boxName = jindu.GetChild("boxname").asTextField;
@@ -372,7 +372,7 @@ public class TreasureBoxTab
                 Singleton<TreasureBoxModule>.Instance.ReqTreasureWorkShopOpt(TreasurOp.LingQu, info.Id,0,1,0);
                 // -1 repeats the transition indefinitely.
                 jindu.GetTransition("t0").SetAutoPlay(true, -1, 0);
-                temp.ShowBoxLingQu();
+                effectData.ShowBoxLingQu();
             }
         }
     }
@@ -484,15 +484,15 @@ public class TreasureBoxTab
             if (!String.IsNullOrEmpty(meta.Consume) && meta.Consume!="")
             {
                 int type = 0;
-                int num = 0;
+                int consumeNum = 0;
                 // A failed parse leaves 0, which skips the confirmation and opens the slot
                 // directly.
                 Int32.TryParse(meta.Consume.Split(":")[0], out type);
-                Int32.TryParse(meta.Consume.Split(":")[1], out num);
-                if (type != 0 && num !=0)
+                Int32.TryParse(meta.Consume.Split(":")[1], out consumeNum);
+                if (type != 0 && consumeNum !=0)
                 {
                     ItemMeta itemMeta = (ItemMeta) Singleton<DaoManager>.Instance.Query(DBName.ItemDB, type, true);
-                    string content = String.Format(LanguageManager.Get("TreasureBox_Tips2"),num,itemMeta.Name);
+                    string content = String.Format(LanguageManager.Get("TreasureBox_Tips2"),consumeNum,itemMeta.Name);
                     Singleton<ToolManager>.Instance.ShowCheck("", content, OnOpenBoxPos);
                 }
                 else
