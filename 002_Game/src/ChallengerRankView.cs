@@ -280,14 +280,14 @@ public class ChallengerRankView : UIPanelBase
     private void OnPersonalItemRender(int index, GObject item)
     {
         (item as GLabel).data = index;
-        GComponent item1 = (GLabel)item;
-        GTextField txtNo = item1.GetChild("txtRank").asTextField;
-        GTextField txtPlayerName = item1.GetChild("txtPlayerName").asTextField;
-        GTextField txtCapacity = item1.GetChild("txtCapacity").asTextField;
-        GTextField txtLv = item1.GetChild("txtLv").asTextField;
-        GTextField txtGuild = item1.GetChild("txtGuild").asTextField;
-        GTextField txtScore = item1.GetChild("txtScore").asTextField;
-        Controller noController = item1.GetController("ctNo");
+        GComponent cell = (GLabel)item;
+        GTextField txtNo = cell.GetChild("txtRank").asTextField;
+        GTextField txtPlayerName = cell.GetChild("txtPlayerName").asTextField;
+        GTextField txtCapacity = cell.GetChild("txtCapacity").asTextField;
+        GTextField txtLv = cell.GetChild("txtLv").asTextField;
+        GTextField txtGuild = cell.GetChild("txtGuild").asTextField;
+        GTextField txtScore = cell.GetChild("txtScore").asTextField;
+        Controller noController = cell.GetController("ctNo");
 
         //申明
         RankDataInfo data = null;

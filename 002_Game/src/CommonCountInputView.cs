@@ -104,11 +104,11 @@ public class CommonCountInputView : UIPanelBase
     {
     }
 
-    private void OnClickNumSet(int num)
+    private void OnClickNumSet(int digit)
     {
         // Appends the tapped digit. Example: 12 then 3 gives 123, or 50 when maxNum is 50. The
         // product stays within int only while maxNum is at most 214748364.
-        var newNum = _curNum * 10 + num;
+        var newNum = _curNum * 10 + digit;
 
         _curNum = Math.Clamp(newNum, _minNum, _maxNum);
         UpdateUI();

@@ -49,7 +49,7 @@ public class GuildActivityPrayerView : UIPanelBase
         int max = Singleton<GuildActivityModule>.Instance.GetPrayerMaxCount();
         // Remaining count is max minus prayers used. It can go to zero or below, and then it is
         // shown in red.
-        long num = max - Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildPrayNum);
+        long remainNum = max - Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildPrayNum);
 
         int tavernNum = Singleton<RechargeModule>.Instance.GetPrivilege("guildpray");
 
@@ -57,13 +57,13 @@ public class GuildActivityPrayerView : UIPanelBase
         // label adds "(base+bonus)". For example, base 3, bonus 2 and 1 used gives "4/5  (3+2)".
         if (tavernNum == 0)
         {
-            if (num <= 0)
+            if (remainNum <= 0)
             {
-                _uiMid.labCount.text = string.Format("[color=#FF0000]{0}[/color]/{1}", num, max);
+                _uiMid.labCount.text = string.Format("[color=#FF0000]{0}[/color]/{1}", remainNum, max);
             }
             else
             {
-                _uiMid.labCount.text = string.Format("[color=#00FF00]{0}[/color]/{1}", num, max);
+                _uiMid.labCount.text = string.Format("[color=#00FF00]{0}[/color]/{1}", remainNum, max);
             }
         }
         else
@@ -72,15 +72,15 @@ public class GuildActivityPrayerView : UIPanelBase
             // 权限拓展
             max += tavernNum;
             // Remaining is recomputed against the raised max.
-            num = max - Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildPrayNum);
+            remainNum = max - Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildPrayNum);
 
-            if (num <= 0)
+            if (remainNum <= 0)
             {
-                _uiMid.labCount.text = string.Format("[color=#FF0000]{0}[/color]/{1}  ({2}+[color=#00FF00]{3}[/color])", num, max, basNum, tavernNum);
+                _uiMid.labCount.text = string.Format("[color=#FF0000]{0}[/color]/{1}  ({2}+[color=#00FF00]{3}[/color])", remainNum, max, basNum, tavernNum);
             }
             else
             {
-                _uiMid.labCount.text = string.Format("[color=#00FF00]{0}[/color]/{1}  ({2}+[color=#00FF00]{3}[/color])", num, max, basNum, tavernNum);
+                _uiMid.labCount.text = string.Format("[color=#00FF00]{0}[/color]/{1}  ({2}+[color=#00FF00]{3}[/color])", remainNum, max, basNum, tavernNum);
             }
         }
     }

@@ -49,8 +49,8 @@ public class GuildChamberView : UIViewBase
             // relies on this data to tell real buffs from padding.
             item.data = data;
 
-            GComponent skill3      = item.GetChild("viewIcon").asCom;
-            Controller cUi         = skill3.GetController("cUi");
+            GComponent iconCom      = item.GetChild("viewIcon").asCom;
+            Controller cUi         = iconCom.GetController("cUi");
             Controller cSelect     = item.GetController("cSelect");
             GImage red             = item.GetChild("imgRed").asImage;
             Controller showLv      = item.GetController("ctShowLv");
@@ -68,7 +68,7 @@ public class GuildChamberView : UIViewBase
                 if(buffData != null)
                 {
                     var iconId = buffData.BigIconId;
-                    skill3.GetChild("imgIcon").asLoader.url = Singleton<SkillModule>.Instance.GetSkillIconPath(iconId);
+                    iconCom.GetChild("imgIcon").asLoader.url = Singleton<SkillModule>.Instance.GetSkillIconPath(iconId);
                     txtNameWrap.SetData(buffData.Name);
                 }
 

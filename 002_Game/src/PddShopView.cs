@@ -100,20 +100,20 @@ public class PddShopView:UIPanelBase
         txtName.SetData(name);
 
         CommonNumberControlCom2 comNum = new CommonNumberControlCom2(comNumCtrl,
-            (int num) =>
+            (int count) =>
             {
                 // A count of 0 removes the entry instead of storing 0, which keeps the Count check
                 // in OnClickSettlement meaningful.
-                if (num>0)
+                if (count>0)
                 {
                     if (!_dicSelectedNum.ContainsKey(meta.ID))
                     {
-                        _dicSelectedNum.Add(meta.ID,new SelectedGoodsInfo(){selectedNum=num, price = meta.Price, goodsId = meta.ID,
+                        _dicSelectedNum.Add(meta.ID,new SelectedGoodsInfo(){selectedNum=count, price = meta.Price, goodsId = meta.ID,
                             itemId = meta.OrdinaryRewards.itemId, goodsNum = meta.OrdinaryRewards.itemCount});
                     }
                     else
                     {
-                        _dicSelectedNum[meta.ID].selectedNum = num;
+                        _dicSelectedNum[meta.ID].selectedNum = count;
                     }
                 }
                 else

@@ -78,7 +78,7 @@ public class PetFormationView : UISubViewBase
     //更新辅助显示
     public void UpdataPetItems()
     {
-        var dic = PetModel.Instance.GetAssistFormationPets();
+        var assistPets = PetModel.Instance.GetAssistFormationPets();
         int nonePetCount =  PetModel.Instance.GetNonePets().Count;
         for (int i = 0;i< _petItems.Count; i++)
         {
@@ -91,7 +91,7 @@ public class PetFormationView : UISubViewBase
             RedManager.Instance.SetBtnRedPointState(item.petCom, (item.ctStyle.selectedIndex==2&&nonePetCount>0) || isLvUp);
         }
 
-        foreach (var pet in dic.Values)
+        foreach (var pet in assistPets.Values)
         {
             if (pet!=null)
             {
@@ -246,10 +246,10 @@ public class PetFormationView : UISubViewBase
             _uiMid.helpAttr.RemoveChildrenToPool(); 
             return;
         }
-        var dic = data.GetBattleAttrs();
+        var battleAttrs = data.GetBattleAttrs();
         int i = 0;
         _uiMid.helpAttr.RemoveChildrenToPool();
-        foreach (var val in dic)
+        foreach (var val in battleAttrs)
         {
             GComponent item =  _uiMid.helpAttr.AddItemFromPool().asCom;
             var attrCfg = DaoManager.Instance.Query(DBName.AttributeDisplayDB, val.Key) as AttributeDisplayMeta;

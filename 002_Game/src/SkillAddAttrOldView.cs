@@ -102,14 +102,14 @@ public class SkillAddAttrOldView : UIPanelBase
         GComponent com = item.asCom;
 
         CharacterPointsSuggestMeta meta = _characterPointsSuggestMetas[index];
-        Controller c1 = com.GetController("cStyle");
+        Controller ctStyle = com.GetController("cStyle");
 
         GTextField name = com.GetChild("name").asTextField;
         GTextField tips1 = com.GetChild("tips1").asTextField;
         GTextField tips2 = com.GetChild("tips2").asTextField;
 
         // SuggestPlan counts from 1, the style controller from 0.
-        c1.selectedIndex = meta.SuggestPlan - 1;
+        ctStyle.selectedIndex = meta.SuggestPlan - 1;
         name.text = meta.SuggestPlanName;
         tips1.text = meta.SuggestPlanLoc;
         tips2.text = meta.SuggestPlanDes;
@@ -300,8 +300,8 @@ public class SkillAddAttrOldView : UIPanelBase
             bg.visible = (index + 1) % 2 == 0;
         }
 
-        Singleton<SkillModule>.Instance.NowSkillSchemeData.dictAttr.TryGetValue((int)propCode, out int num);
-        value.text = string.Format(LanguageManager.Get("SkillView_SkillAddPoint"), num.ToString());
+        Singleton<SkillModule>.Instance.NowSkillSchemeData.dictAttr.TryGetValue((int)propCode, out int points);
+        value.text = string.Format(LanguageManager.Get("SkillView_SkillAddPoint"), points.ToString());
 
         if (_allocation.TryGetValue((int)propCode, out int addTemp))
         {
