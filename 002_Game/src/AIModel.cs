@@ -428,11 +428,11 @@ public class AIModel : Singleton<AIModel>
             for (int i = steps - 1; i >= 0; i--)
             {
                 float t = i * 1.0f / steps;
-                Vector3 tmp = Vector3.Lerp(_hero.GetPos(), worldTargetPos, t);
-                tmp.y = Singleton<MapManager>.Instance.GetHeightFromScene(tmp, 0.5f, 6f);
-                if (tmp.y > 0)
+                Vector3 samplePos = Vector3.Lerp(_hero.GetPos(), worldTargetPos, t);
+                samplePos.y = Singleton<MapManager>.Instance.GetHeightFromScene(samplePos, 0.5f, 6f);
+                if (samplePos.y > 0)
                 {
-                    worldTargetPos = tmp;
+                    worldTargetPos = samplePos;
                     break;
                 }
             }

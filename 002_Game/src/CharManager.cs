@@ -949,8 +949,8 @@ public class CharManager : MonoSingleton<CharManager>
     //创建传送阵
     public void CreateMapTrans(Vector3 pos, int transId)
     {
-        var pos1 = new Vector3(pos.x * 0.0001f, pos.y * 0.0001f, pos.z * 0.0001f);
-        var agent = new Entity(GetNewId(), ObjType.MapTrans, pos1,
+        var spawnPos = new Vector3(pos.x * 0.0001f, pos.y * 0.0001f, pos.z * 0.0001f);
+        var agent = new Entity(GetNewId(), ObjType.MapTrans, spawnPos,
             EnumEntityType.Normal, null);
         agent.SetParent(_tfSceneObjMapTrans);
         agent.GetComponent<ComMapTrans>(true, transId);
@@ -964,8 +964,8 @@ public class CharManager : MonoSingleton<CharManager>
     public void CreateMapTrajectory(Vector3 pos, int transId)
     {
         // Trajectory positions are used unscaled. CreateMapTrans multiplies by 0.0001 instead.
-        var pos1 = new Vector3(pos.x, pos.y, pos.z);
-        var agent = new Entity(GetNewId(), ObjType.Trajectory, pos1,
+        var spawnPos = new Vector3(pos.x, pos.y, pos.z);
+        var agent = new Entity(GetNewId(), ObjType.Trajectory, spawnPos,
             EnumEntityType.Normal, null);
         agent.SetParent(_tfSceneObjMapTrajectory);
         agent.GetComponent<ComMapTrajectory>(true, transId);
@@ -978,8 +978,8 @@ public class CharManager : MonoSingleton<CharManager>
     //创建轨迹落点
     public void CreateMapTrajectoryLanding(Vector3 pos, int transId)
     {
-        var pos1 = new Vector3(pos.x, pos.y, pos.z);
-        var agent = new Entity(GetNewId(), ObjType.TrajectoryLanding, pos1,
+        var spawnPos = new Vector3(pos.x, pos.y, pos.z);
+        var agent = new Entity(GetNewId(), ObjType.TrajectoryLanding, spawnPos,
             EnumEntityType.Normal, null);
         agent.SetParent(_tfSceneObjMapTrajectory);
         agent.GetComponent<ComMapTrajectoryLanding>(true, transId);

@@ -145,13 +145,13 @@ public class ComBuff : ComBase
         int combinationId = buff.GetBuffCombinationId();
         if (combinationId != 0)
         {
-            List<BuffBase> temp;
-            if (!_dictCombination.TryGetValue(combinationId, out temp))
+            List<BuffBase> combinationBuffs;
+            if (!_dictCombination.TryGetValue(combinationId, out combinationBuffs))
             {
-                temp = new List<BuffBase>();
-                _dictCombination.Add(combinationId, temp);
+                combinationBuffs = new List<BuffBase>();
+                _dictCombination.Add(combinationId, combinationBuffs);
             }
-            temp.Add(buff);
+            combinationBuffs.Add(buff);
         }
 
         int actionId = buff.GetActionId();
@@ -167,8 +167,7 @@ public class ComBuff : ComBase
             }
             else
             {
-                List<BuffBase> temp = new List<BuffBase>() {buff};
-                _dictAction.Add(actionId, temp);
+                _dictAction.Add(actionId, new List<BuffBase>() {buff});
                 var actionTypeEnum = (EnumActionType)actionId;
                 
                 // Down plays once, HitFly holds its last frame, and all others loop.
@@ -245,10 +244,10 @@ public class ComBuff : ComBase
             int combinationId = buff.GetBuffCombinationId();
             if (combinationId != 0)
             {
-                if (_dictCombination.TryGetValue(combinationId, out var temp))
+                if (_dictCombination.TryGetValue(combinationId, out var combinationBuffs))
                 {
                     // Empty combination lists are kept, so IsInCombinationId checks Count.
-                    temp.Remove(buff);
+                    combinationBuffs.Remove(buff);
                 }
             }
 

@@ -557,11 +557,11 @@ public class Entity
         // 从遍历列表中查找
         for (int i = 0, imax = _listCompts.Count; i < imax; ++i)
         {
-            T component1 = _listCompts[i] as T;
-            if (component1 != null)
+            T found = _listCompts[i] as T;
+            if (found != null)
             {
-                _comptTypeCache[type] = component1;
-                return component1;
+                _comptTypeCache[type] = found;
+                return found;
             }
         }
 
@@ -577,11 +577,11 @@ public class Entity
             // The component is registered before Initialize runs, so a GetComponent<T> call made
             // during its own initialisation returns this same instance instead of creating
             // another.
-            T component2 = new T();
-            _listCompts.Add(component2);
-            _comptTypeCache.Add(type, component2);
-            component2.Initialize(this, initData);
-            return component2;
+            T newComponent = new T();
+            _listCompts.Add(newComponent);
+            _comptTypeCache.Add(type, newComponent);
+            newComponent.Initialize(this, initData);
+            return newComponent;
         }
 
         return null;
