@@ -661,18 +661,18 @@ public class GuildModel : Singleton<GuildModel>
         // Parses "id:count,id:count". For example, "101:2,205:1" gives {101:2, 205:1} and "105"
         // gives {105:0}. Empty segments are skipped. A repeated id throws from Dictionary.Add, and
         // a non-numeric part throws FormatException.
-        Dictionary<int, int> dic = new Dictionary<int, int>();
+        Dictionary<int, int> idCounts = new Dictionary<int, int>();
         foreach (string item in protoStr.Split(',', StringSplitOptions.None))
         {
             if (!string.IsNullOrEmpty(item))
             {
                 string[] strlist = item.Split(':', StringSplitOptions.None);
                 int id = Convert.ToInt32(strlist[0]);
-                int t = strlist.Length > 1 ? Convert.ToInt32(strlist[1]) : 0;
-                dic.Add(id, t);
+                int count = strlist.Length > 1 ? Convert.ToInt32(strlist[1]) : 0;
+                idCounts.Add(id, count);
             }
         }
-        return dic;
+        return idCounts;
     }
 
     /// <summary>

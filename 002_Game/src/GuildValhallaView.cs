@@ -256,10 +256,10 @@ public class GuildValhallaView : UIViewBase
         // effect.
         gameSdata["skillId"] = _skillId;
         gameSdata["level"] = _skillLevel + 1;
-        SkillPlayerMeta skillPlayerMeta1 = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, gameSdata) as SkillPlayerMeta;
-        if (skillPlayerMeta1 != null)
+        SkillPlayerMeta nextSkillMeta = Singleton<DaoManager>.Instance.Query(DBName.SkillDB, gameSdata) as SkillPlayerMeta;
+        if (nextSkillMeta != null)
         {
-            skillInfo.Append(LanguageManager.GetFormat("Guild_Ui_13", skillPlayerMeta1.SkillText));
+            skillInfo.Append(LanguageManager.GetFormat("Guild_Ui_13", nextSkillMeta.SkillText));
         }
         // Cost and cap use the next level. At level 3 with a max of 3, isMax is true and state 1
         // is shown.

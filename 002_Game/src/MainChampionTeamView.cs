@@ -471,8 +471,7 @@ public class MainChampionTeamView : UIViewBase
             if (_oldSelectObj != null)
             {
                 // Clicking the selected row again only closes its menu and clears the selection.
-                GComponent tempObj = _oldSelectObj;
-                tempObj.GetController("cBtn").selectedIndex = 0;
+                _oldSelectObj.GetController("cBtn").selectedIndex = 0;
                 if (_oldSelectObj == content)
                 {
                     _oldSelectObj = null;

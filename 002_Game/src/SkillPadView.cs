@@ -170,9 +170,9 @@ public class SkillPadView : UIViewBase
 		}
 		public void SetSkillInfo(List<PetPropertyData> petList)
 		{
-			PetPropertyData pl = Singleton<PetModel>.Instance.GetFight();
+			PetPropertyData fightPet = Singleton<PetModel>.Instance.GetFight();
 			pets = petList;
-			if (pets == null || pets.Count == 0 || pl == null || pl.mainSkill == null)
+			if (pets == null || pets.Count == 0 || fightPet == null || fightPet.mainSkill == null)
 			{
 				btnSkill.icon = "";
 				imgCD.fillAmount = 1;
@@ -212,15 +212,15 @@ public class SkillPadView : UIViewBase
 		/// </summary>
 		public void UpdataPetFood()
 		{
-			PetPropertyData ple = Singleton<PetModel>.Instance.GetFight();
+			PetPropertyData fightPet = Singleton<PetModel>.Instance.GetFight();
 			PetSkillData petSkillData = nowPet?.mainSkill;
 			int needFood = 0;
 			if (petSkillData != null)
 			{
 				needFood = (petSkillData.Meta as SkillPetMeta).NeedHunger;
 			}
-			btnSkill.grayed = needFood > ple.GetCurFood();
-			count.text = LanguageManager.GetFormat("Global_UI_1", needFood, ple.GetCurFood()); ;
+			btnSkill.grayed = needFood > fightPet.GetCurFood();
+			count.text = LanguageManager.GetFormat("Global_UI_1", needFood, fightPet.GetCurFood()); ;
 		}
 		/// <summary>
 		/// Keys act independently ("nullData", "funOpen"): the button is visible only when no key
@@ -911,11 +911,11 @@ public class SkillPadView : UIViewBase
 		// Refreshes the "funOpen" key first, so the visibility below takes both keys into account.
 		OnFunOpenChange(EnumFunctionId.PetSkill); //更新一次功能开启状态
 
-		PetPropertyData pl = Singleton<PetModel>.Instance.GetFight();
+		PetPropertyData fightPet = Singleton<PetModel>.Instance.GetFight();
 		List<PetPropertyData> plList = Singleton<PetModel>.Instance.GetFightCombos();
         // The pet button is hidden while battle-flying, and also when there is no fighting pet or
         // it has no main skill.
-        if (pl == null || pl.mainSkill == null|| Singleton<HeroModel>.Instance.IsBattleFlying())
+        if (fightPet == null || fightPet.mainSkill == null|| Singleton<HeroModel>.Instance.IsBattleFlying())
         {
 			_petSkillBtn.SetSkillInfo(null);
 			_petSkillBtn.SetHide("nullData", true);
