@@ -871,8 +871,8 @@ public class CharManager : MonoSingleton<CharManager>
         // owned by others are never tracked, so they cannot be found or picked up.
         if (!_dictEntity.ContainsKey(proto.ObjID))
         {
-            CharPropertyData tmpProperty = new CharPropertyData(proto.Objprops, proto.ObjID);
-            string itemOwner = tmpProperty.GetStrValue(PropCode.Attr_ItemOwner);
+            CharPropertyData dropProperty = new CharPropertyData(proto.Objprops, proto.ObjID);
+            string itemOwner = dropProperty.GetStrValue(PropCode.Attr_ItemOwner);
             string heroPlayerId = HeroModel.Instance.GetPlayerId();
             if (itemOwner == heroPlayerId)
             {
@@ -1145,8 +1145,8 @@ public class CharManager : MonoSingleton<CharManager>
         foreach (var entity in _dictDerivant.Values)
         {
             var comMonster = entity.GetComponent<ComMonster>();
-            var tempIsFollow = comMonster.GetIsFollowerType();
-            if (tempIsFollow == isFollow)
+            var followerType = comMonster.GetIsFollowerType();
+            if (followerType == isFollow)
             {
                 //看看是不是我的垂直召唤箭阵
                 var master = comMonster.GetMaster();
@@ -1170,7 +1170,7 @@ public class CharManager : MonoSingleton<CharManager>
             return;
         }
 
-        HashSet<uint> tempPlayerObjId = new HashSet<uint>();
+        HashSet<uint> shownPlayerIds = new HashSet<uint>();
         List<Entity> entities = new List<Entity>();
         var hurtMe = AISearchTargetModel.Instance.GetAllHurtMePlayers();
         double maxDist = 0.0;
@@ -1197,15 +1197,15 @@ public class CharManager : MonoSingleton<CharManager>
                 // player is hidden, even nearer ones.
                 if (target == entity)
                 {
-                    tempPlayerObjId.Add(entity.objId);
+                    shownPlayerIds.Add(entity.objId);
                     entity.SetHide(false, "Player_Limit");
                 }
                 else if (hurtMe.ContainsKey(entity.objId))
                 {
-                    tempPlayerObjId.Add(entity.objId);
+                    shownPlayerIds.Add(entity.objId);
                     entity.SetHide(false, "Player_Limit");
                 }
-                else if (tempPlayerObjId.Count >= maxLimit)
+                else if (shownPlayerIds.Count >= maxLimit)
                 {
                     entity.SetHide(true, "Player_Limit");
                 }
@@ -1219,7 +1219,7 @@ public class CharManager : MonoSingleton<CharManager>
                     // flickering every second.
                     if (_hsLastShowPlayerObjId.Contains(entity.objId) && newDist < 225f)
                     {
-                        tempPlayerObjId.Add(entity.objId);
+                        shownPlayerIds.Add(entity.objId);
                         entity.SetHide(false, "Player_Limit");
                     }
                     else
@@ -1251,7 +1251,7 @@ public class CharManager : MonoSingleton<CharManager>
                         // Free slots are maxLimit minus the players already kept for sure. This
                         // shrinks as forced and sticky players are added later in the loop, so the
                         // list can briefly hold more than that bound.
-                        if (entities.Count < maxLimit - tempPlayerObjId.Count)
+                        if (entities.Count < maxLimit - shownPlayerIds.Count)
                         {
                             entities.Add(entity);
                             if (finalDist > maxDist)
@@ -1292,7 +1292,7 @@ public class CharManager : MonoSingleton<CharManager>
         // their pets and derivants below can follow them.
         for (int i = 0, len = entities.Count; i < len; i++)
         {
-            tempPlayerObjId.Add(entities[i].objId);
+            shownPlayerIds.Add(entities[i].objId);
             entities[i].SetHide(false, "Player_Limit");
         }
 
@@ -1317,8 +1317,8 @@ public class CharManager : MonoSingleton<CharManager>
                 // GetMaster is compared with the hero's ObjId. The hero's own pet is never hidden
                 // by the player limit, and only the Fly_Battle key follows the hero's
                 // battle-flying state.
-                var tempId = comPet.comProp.propertyData.GetMaster();
-                if (tempId == masterId)
+                var ownerId = comPet.comProp.propertyData.GetMaster();
+                if (ownerId == masterId)
                 {
                     entity.SetHide(false, "Player_Limit");
                     entity.SetHide(HeroModel.Instance.IsBattleFlying(), "Fly_Battle");
@@ -1352,7 +1352,7 @@ public class CharManager : MonoSingleton<CharManager>
 
                 // Another player's pet is shown only if its master is the locked target or a
                 // player kept visible on this pass.
-                if ((target != null && tempId == target.objId) || tempPlayerObjId.Contains(tempId))
+                if ((target != null && ownerId == target.objId) || shownPlayerIds.Contains(ownerId))
                 {
                     entity.SetHide(false, "Player_Limit");
                 }
@@ -1375,14 +1375,14 @@ public class CharManager : MonoSingleton<CharManager>
                 }
 
                 var comMonster = entity.GetComponent<ComMonster>(false);
-                var tempId = comMonster.comProp.propertyData.GetMaster();
-                if (tempId == masterId)
+                var ownerId = comMonster.comProp.propertyData.GetMaster();
+                if (ownerId == masterId)
                 {
                     entity.SetHide(false, "Player_Limit");
                     continue;
                 }
 
-                if ((target != null && tempId == target.objId) || tempPlayerObjId.Contains(tempId))
+                if ((target != null && ownerId == target.objId) || shownPlayerIds.Contains(ownerId))
                 {
                     entity.SetHide(false, "Player_Limit");
                 }
@@ -1394,7 +1394,7 @@ public class CharManager : MonoSingleton<CharManager>
         }
 
         // This pass's kept set becomes the sticky set for the next timer tick.
-        _hsLastShowPlayerObjId = tempPlayerObjId;
+        _hsLastShowPlayerObjId = shownPlayerIds;
     }
 
     private void OnHandleNpcLimit()
@@ -1410,7 +1410,7 @@ public class CharManager : MonoSingleton<CharManager>
             return;
         }
 
-        HashSet<uint> tempNpcObjId = new HashSet<uint>();
+        HashSet<uint> shownNpcIds = new HashSet<uint>();
         List<Entity> entities = new List<Entity>();
         double maxDist = 0.0;
         int maxDistIndex = -1;
@@ -1427,10 +1427,10 @@ public class CharManager : MonoSingleton<CharManager>
                 var comPlayer = entity.GetComponent<ComNpc>(false);
                 if (target == entity)
                 {
-                    tempNpcObjId.Add(entity.objId);
+                    shownNpcIds.Add(entity.objId);
                     entity.SetHide(false, "Player_Limit");
                 }
-                else if (tempNpcObjId.Count >= maxLimit)
+                else if (shownNpcIds.Count >= maxLimit)
                 {
                     entity.SetHide(true, "Player_Limit");
                 }
@@ -1441,13 +1441,13 @@ public class CharManager : MonoSingleton<CharManager>
                             entity.GetPos());
                     if (_hsLastShowPlayerObjId.Contains(entity.objId) && newDist < 225f)
                     {
-                        tempNpcObjId.Add(entity.objId);
+                        shownNpcIds.Add(entity.objId);
                         entity.SetHide(false, "Player_Limit");
                     }
                     else
                     {
                         double finalDist = newDist;
-                        if (entities.Count < maxLimit - tempNpcObjId.Count)
+                        if (entities.Count < maxLimit - shownNpcIds.Count)
                         {
                             entities.Add(entity);
                             if (finalDist > maxDist)
@@ -1486,13 +1486,13 @@ public class CharManager : MonoSingleton<CharManager>
 
         for (int i = 0, len = entities.Count; i < len; i++)
         {
-            tempNpcObjId.Add(entities[i].objId);
+            shownNpcIds.Add(entities[i].objId);
             entities[i].SetHide(false, "Player_Limit");
         }
 
         // This replaces the same last-shown set that OnHandlePlayerLimit wrote just before it in
         // OnTimer. The set is shared between both passes.
-        _hsLastShowPlayerObjId = tempNpcObjId;
+        _hsLastShowPlayerObjId = shownNpcIds;
     }
 
     private void OnHandleHeightLimit()

@@ -210,8 +210,7 @@ public class ComBuff : ComBase
             }
             else
             {
-                var buffList = new List<BuffBase>(){buff};
-                _dictBuffState.Add(state, buffList);
+                _dictBuffState.Add(state, new List<BuffBase>(){buff});
                 // State effects start only when the first buff gains the state and end when the
                 // last buff holding it is removed.
                 OnAddNewState(state);
