@@ -82,8 +82,8 @@ public class FestivalWeaponPackModel : Singleton<FestivalWeaponPackModel>
         // Sorted by ID ascending.
         list.Sort((IMeta a, IMeta b) =>
         {
-            DiscountGiftMeta discountGiftMeta3 = a as DiscountGiftMeta;
-            return discountGiftMeta3.ID - ((b as DiscountGiftMeta)).ID;
+            DiscountGiftMeta metaA = a as DiscountGiftMeta;
+            return metaA.ID - ((b as DiscountGiftMeta)).ID;
         });
         return list;
     }

@@ -72,14 +72,14 @@ public class GuildListView : UIPanelBase
     {
         gComponent.data = data;
         BaseGuildData baseData = data.BaseData;
-        long man = baseData.GetIntValue("num");
+        long memberCount = baseData.GetIntValue("num");
         GuildHallDao dao = Singleton<DaoManager>.Instance.GetDao<GuildHallDao>(DBName.GuildHallDB);
         gComponent.GetChild("labGuildName").text = baseData.GetStrValue("name");
         gComponent.GetChild("labLevel").text = baseData.GetIntValue("lvl").ToString();
         gComponent.GetChild("labBuild").text = baseData.GetIntValue("degree").ToString();
         // Current over maximum members. For example, 8 members at a level capped at 20 reads "8/
         // 20".
-        gComponent.GetChild("labCount").text = string.Format("{0}/ {1}",man, 
+        gComponent.GetChild("labCount").text = string.Format("{0}/ {1}",memberCount, 
             dao.GetMaximumByLevel((int)baseData.GetIntValue("lvl")));
         gComponent.GetChild("labActive").text = Singleton<GuildModel>.Instance
             .GetGuildActiveName((int) baseData.GetIntValue("active"));

@@ -85,13 +85,13 @@ public class WishModule : Singleton<WishModule>
         List<StageItem> list = dbMeta.GetStageRewardList();
         for(int i = 0;i< list.Count;i++)
         {
-            ChangeTypeData obj = new ChangeTypeData();
-            obj.id = list[i].stage;
+            ChangeTypeData stageData = new ChangeTypeData();
+            stageData.id = list[i].stage;
             // pos is the bit index in the daily claim flag. Stages start at 1 because 0 is the
             // normal draw, so the third stage gets pos 3.
-            obj.pos = i+1;
-            obj.stageItem = list[i];
-            exchangeTypeDic.Add(list[i].stage, obj);
+            stageData.pos = i+1;
+            stageData.stageItem = list[i];
+            exchangeTypeDic.Add(list[i].stage, stageData);
         }
     }
 
