@@ -935,9 +935,9 @@ public class CharManager : MonoSingleton<CharManager>
         var entity = new Entity(proto.ObjID, (ObjType)proto.ObjType, pos, EnumEntityType.Normal,
             null);
         entity.SetParent(_tfSceneObjPet);
-        var comdata = entity.GetComponent<ComPet>(true, proto.Objprops);
+        var comPet = entity.GetComponent<ComPet>(true, proto.Objprops);
         entity.SetIsPet();
-        comdata.InitScale();
+        comPet.InitScale();
         entity.SetAngleY(proto.Rotation);
         _dictEntity.Add(entity.objId, entity);
         _dictPet.Add(entity.objId, entity);

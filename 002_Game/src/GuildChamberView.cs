@@ -49,7 +49,7 @@ public class GuildChamberView : UIViewBase
             // relies on this data to tell real buffs from padding.
             item.data = data;
 
-            GComponent iconCom      = item.GetChild("viewIcon").asCom;
+            GComponent iconCom     = item.GetChild("viewIcon").asCom;
             Controller cUi         = iconCom.GetController("cUi");
             Controller cSelect     = item.GetController("cSelect");
             GImage red             = item.GetChild("imgRed").asImage;
@@ -104,10 +104,10 @@ public class GuildChamberView : UIViewBase
         _oldSelectIdx = _listSkill.selectedIndex;
         UpdateSelectView();
 
-        GameData extal = new GameData();
-        extal["isBuff"] = true;
-        extal["buffId"] = data.buffID;
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildSkillTipView, 0, false, extal);
+        GameData tipParam = new GameData();
+        tipParam["isBuff"] = true;
+        tipParam["buffId"] = data.buffID;
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildSkillTipView, 0, false, tipParam);
     }
 
     public void OnItemRender2(int index, GObject gObj)
@@ -153,10 +153,10 @@ public class GuildChamberView : UIViewBase
         }
         UsedBuffData data = (UsedBuffData)uiView.data;
 
-        GameData extal = new GameData();
-        extal["isBuff"] = true;
-        extal["buffId"] = data.buffId;
-        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildSkillTipView, 0, false, extal);
+        GameData tipParam = new GameData();
+        tipParam["isBuff"] = true;
+        tipParam["buffId"] = data.buffId;
+        MonoSingleton<UIMgr>.Instance.ShowPanel(UIDefine.GuildSkillTipView, 0, false, tipParam);
     }
 
     public void OnClickBuy()
@@ -253,10 +253,10 @@ public class GuildChamberView : UIViewBase
             return;
         }
         _sendBuffId         = data.buffID;
-        var bascleanNum     = Singleton<GuildModel>.Instance.GetGuildFund();
+        var guildFund       = Singleton<GuildModel>.Instance.GetGuildFund();
         // Gold when guild funds cover the price, red otherwise. For example, funds of 500 against
         // a price of 600 show red.
-        string color        = bascleanNum >= data.badge ? "EFC979" : "a73939";
+        string color        = guildFund >= data.badge ? "EFC979" : "a73939";
         _labCost.text       = LanguageManager.GetFormat("Guild_Ui_15", color, data.badge);
     }
 

@@ -183,14 +183,14 @@ public class RuneCompoundView : UIPanelBase
         ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfoAdditiv.itemId) as ItemMeta;
         _comItem_4.SetData(itemMeta, 0);
         _comItem_4.AddClickShowTip();
-        int maxProob = 10000;
+        int maxProb = 10000;
         int prob = _curRuneCompositeMeta.Pro;
         int addProb = _curRuneCompositeMeta.AddPro;
         // Probabilities use units where 10000 means certain success. Both operands are int, so the
         // division already truncates before MathF.Floor runs. With Pro 7000 and AddPro 300 the cap
         // is 3000 / 300 = 10 additives; with AddPro 400 it is 7. AddPro must not be zero, because
         // integer division by zero throws.
-        int maxCout = (int)MathF.Floor((maxProob - prob) / addProb);
+        int maxCout = (int)MathF.Floor((maxProb - prob) / addProb);
         int hasCount = (int)Singleton<ItemModel>.Instance.GetItemCount(itemInfoAdditiv.itemId);
         _comNumControl.SetRange(Math.Min(hasCount, maxCout), 0, 0);
     }
@@ -814,10 +814,10 @@ public class RuneCompoundView : UIPanelBase
         var preSelectCount = _comNumControl.value;
         itemInfoAdditiv = _curRuneCompositeMeta.AddId;
         Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfoAdditiv.itemId);
-        int maxProob = 10000;
+        int maxProb = 10000;
         int prob = _curRuneCompositeMeta.Pro;
         int addProb = _curRuneCompositeMeta.AddPro;
-        int maxCout = (int)MathF.Floor((maxProob - prob) / addProb);
+        int maxCout = (int)MathF.Floor((maxProb - prob) / addProb);
         int hasCount = (int)Singleton<ItemModel>.Instance.GetItemCount(itemInfoAdditiv.itemId);
         _comNumControl.SetRange(Math.Min(hasCount, maxCout), Math.Min(hasCount, preSelectCount), 0);
         UpdateInfo();
@@ -832,10 +832,10 @@ public class RuneCompoundView : UIPanelBase
         itemInfoAdditiv = _curRuneCompositeMeta.AddId;
 
         Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfoAdditiv.itemId);
-        int maxProob = 10000;
+        int maxProb = 10000;
         int prob = _curRuneCompositeMeta.Pro;
         int addProb = _curRuneCompositeMeta.AddPro;
-        int maxCout = (int)MathF.Floor((maxProob - prob) / addProb);
+        int maxCout = (int)MathF.Floor((maxProb - prob) / addProb);
         int hasCount = (int)Singleton<ItemModel>.Instance.GetItemCount(itemInfoAdditiv.itemId);
         _comNumControl.SetRange(Math.Min(hasCount, maxCout), Math.Min(hasCount, preSelectCount), 0);
         UpdateInfo();
