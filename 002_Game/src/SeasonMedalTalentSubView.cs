@@ -712,13 +712,13 @@ public class SeasonMedalTalentSubView : UISubViewBase
         var comTalentItem = obj as GLabel;
         GetTalentState(meta, out var lastState1, out var lastState2,
             out var lastState3, out var nextState1, out var nextState2, out var nextState3);
-        var ctLasrState1 = comTalentItem.GetController("ctLastState1");
+        var ctLastState1 = comTalentItem.GetController("ctLastState1");
         var ctLastState2 = comTalentItem.GetController("ctLastState2");
         var ctLastState3 = comTalentItem.GetController("ctLastState3");
         var ctNextState1 = comTalentItem.GetController("ctNextState1");
         var ctNextState2 = comTalentItem.GetController("ctNextState2");
         var ctNextState3 = comTalentItem.GetController("ctNextState3");
-        ctLasrState1.selectedIndex = (int)lastState1;
+        ctLastState1.selectedIndex = (int)lastState1;
         ctLastState2.selectedIndex = (int)lastState2;
         ctLastState3.selectedIndex = (int)lastState3;
         ctNextState1.selectedIndex = (int)nextState1;

@@ -206,8 +206,8 @@ public class TimeManager : Singleton<TimeManager>
     {
         // Seconds since midnight in the server zone. With UTC+8, the timestamp 57600 gives (57600
         // + 28800) % 86400 = 0.
-        var todyTime = (ServerTimeSecInt + _serverTimeZoneSec) % 86400;
-        return todyTime;
+        var todayTime = (ServerTimeSecInt + _serverTimeZoneSec) % 86400;
+        return todayTime;
     }
 
     /// <summary>
