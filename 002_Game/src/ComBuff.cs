@@ -508,9 +508,9 @@ public class ComBuff : ComBase
         var buffDao = Singleton<DaoManager>.Instance.GetDao(DBName.BuffDB) as BuffDao;
         var attributeToBuff = buffDao.GetAttributeBuffData();
         bool isChanged = false;
-        foreach (var p in _properties)
+        foreach (var prop in _properties)
         {
-            int proCode = p.ProperCode;
+            int proCode = prop.ProperCode;
             // Unmapped properties are ignored. A positive value is the overlap count; zero or
             // below removes the buff.
             if (attributeToBuff.TryGetValue(proCode, out var buffMeta))
@@ -518,15 +518,15 @@ public class ComBuff : ComBase
                 isChanged = true;
                 int buffId = buffMeta.Id;
                 BuffBase buff = GetBuff(buffId);
-                if (p.IntValue > 0)
+                if (prop.IntValue > 0)
                 {
                     if (buff == null)
                     {
-                        AddBuff(buffId, (uint)p.IntValue);
+                        AddBuff(buffId, (uint)prop.IntValue);
                     }
                     else
                     {
-                        UpdateBuff(buffId, (uint)p.IntValue);
+                        UpdateBuff(buffId, (uint)prop.IntValue);
                     }
                 }
                 else

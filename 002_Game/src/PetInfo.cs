@@ -541,8 +541,8 @@ public class PetPropertyData : CharPropertyData
     {
         if(GetLevel() > 1) return true;
         if(GetGrade() > GetBaseGrade()) return true;
-        foreach(var skil in _dictSkillData.Values) {
-            if(skil.SkillLevel > 1) return true;
+        foreach(var skill in _dictSkillData.Values) {
+            if(skill.SkillLevel > 1) return true;
         }
         return false;
     }

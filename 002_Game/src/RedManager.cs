@@ -486,11 +486,11 @@ public class RedManager : Singleton<RedManager>
         GObject _red = obj.GetChild(RED_POINT_OBJECT_NAME);
         // A null rTypes unbinds the dot from every type. The dot is then disposed, so the next
         // bind creates a new one.
-        foreach (var mKeyValuePair in _dictRedPoint)
+        foreach (var entry in _dictRedPoint)
         {
-            if (rTypes == null || rTypes.Contains(mKeyValuePair.Key))
+            if (rTypes == null || rTypes.Contains(entry.Key))
             {
-                mKeyValuePair.Value.RemoveObjectBind(_red);
+                entry.Value.RemoveObjectBind(_red);
             }
         }
 

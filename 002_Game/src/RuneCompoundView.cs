@@ -325,19 +325,19 @@ public class RuneCompoundView : UIPanelBase
 
         // Finds the first slot, by key 1, 2 or 3, that holds no item. isEmpty stays true only when
         // all three slots are filled; fistEmptyIndex then stays 0, which no slot key uses.
-        foreach (var b in _dicMaterialCom)
+        foreach (var slot in _dicMaterialCom)
         {
-            if (_dicMaterialItemInfo.TryGetValue(b.Key, out ItemInfo info))
+            if (_dicMaterialItemInfo.TryGetValue(slot.Key, out ItemInfo info))
             {
                 if (info != null)
                 {
                     continue;
                 }
-                fistEmptyIndex = b.Key;
+                fistEmptyIndex = slot.Key;
                 isEmpty = false;
                 break;
             }
-            fistEmptyIndex = b.Key;
+            fistEmptyIndex = slot.Key;
             isEmpty = false;
             break;
         }
@@ -397,18 +397,18 @@ public class RuneCompoundView : UIPanelBase
     {
         ItemInfo itemInfo = new ItemInfo(itemId, 1);
         List<int> listEmpty = new List<int>();
-        foreach (var b in _dicMaterialCom)
+        foreach (var slot in _dicMaterialCom)
         {
-            if (_dicMaterialItemInfo.TryGetValue(b.Key, out ItemInfo info))
+            if (_dicMaterialItemInfo.TryGetValue(slot.Key, out ItemInfo info))
             {
                 if (info == null)
                 {
-                    listEmpty.Add(b.Key);
+                    listEmpty.Add(slot.Key);
                 }
             }
             else
             {
-                listEmpty.Add(b.Key);
+                listEmpty.Add(slot.Key);
             }
         }
 
@@ -630,34 +630,34 @@ public class RuneCompoundView : UIPanelBase
         // Counts how many slots each item already fills. A later empty slot only gets an item
         // while that count stays below the owned count at this level.
         Dictionary<int, int> uniqueItemWithNum = new Dictionary<int, int>();
-        foreach (var b in _dicMaterialItemInfo)
+        foreach (var slot in _dicMaterialItemInfo)
         {
-            if (b.Value != null)
+            if (slot.Value != null)
             {
-                if (uniqueItemWithNum.TryGetValue(b.Value.itemId, out var count))
+                if (uniqueItemWithNum.TryGetValue(slot.Value.itemId, out var count))
                 {
-                    uniqueItemWithNum[b.Value.itemId] = uniqueItemWithNum[b.Value.itemId] + 1;
+                    uniqueItemWithNum[slot.Value.itemId] = uniqueItemWithNum[slot.Value.itemId] + 1;
                 }
                 else
                 {
-                    uniqueItemWithNum.Add(b.Value.itemId, 1);
+                    uniqueItemWithNum.Add(slot.Value.itemId, 1);
                 }
             }
         }
 
         var listEmpty = new List<int>();
-        foreach (var b in _dicMaterialCom)
+        foreach (var slot in _dicMaterialCom)
         {
-            if (_dicMaterialItemInfo.TryGetValue(b.Key, out ItemInfo info))
+            if (_dicMaterialItemInfo.TryGetValue(slot.Key, out ItemInfo info))
             {
                 if (info == null)
                 {
-                    listEmpty.Add(b.Key);
+                    listEmpty.Add(slot.Key);
                 }
             }
             else
             {
-                listEmpty.Add(b.Key);
+                listEmpty.Add(slot.Key);
             }
         }
 
