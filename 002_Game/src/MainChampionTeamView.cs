@@ -289,7 +289,7 @@ public class MainChampionTeamView : UIViewBase
         UpdateOb();
     }
 
-    private void OnTimer(float arg1, bool arg2)
+    private void OnTimer(float leftTime, bool isEnd)
     {
         // The support countdown is refreshed on every tick. HP bars are refreshed only while
         // visible and during a battle.

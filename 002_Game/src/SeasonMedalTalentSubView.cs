@@ -599,7 +599,7 @@ public class SeasonMedalTalentSubView : UISubViewBase
         _uiMid.txttime.text = "";
     }
 
-    private void OnTimer(float arg1, bool arg2)
+    private void OnTimer(float leftTime, bool isEnd)
     {
         // When the end time is reached, the timer stops and the text clears. This also sets
         // _buffEndTime to 0.

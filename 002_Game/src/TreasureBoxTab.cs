@@ -590,7 +590,7 @@ public class TreasureBoxTab
         Singleton<RedManager>.Instance.SetBtnRedPointState(speedBtn, UpdateSpeedRed(),20,0);
     }
 
-    private void OnTimeUpdate(float arg1, bool arg2)
+    private void OnTimeUpdate(float leftTime, bool isEnd)
     {
         var collection = Singleton<TreasureBoxModule>.Instance.GetBoxListData(boxType);
         int alltime = 0;
@@ -630,7 +630,7 @@ public class TreasureBoxTab
 
     }
 
-    private void OnTimeItemUpdate(float arg1, bool arg2)
+    private void OnTimeItemUpdate(float leftTime, bool isEnd)
     {
         
         int surplustime = openTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
