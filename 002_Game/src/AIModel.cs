@@ -120,12 +120,12 @@ public class AIModel : Singleton<AIModel>
                 var charInfo = hit2.collider.GetComponent<CharInfo>();
                 if (charInfo != null)
                 {
-                    Entity ag = MonoSingleton<CharManager>.Instance.GetAgentByObjId(charInfo.GetObjId());
-                    if (ag != null)
+                    Entity clickedAgent = MonoSingleton<CharManager>.Instance.GetAgentByObjId(charInfo.GetObjId());
+                    if (clickedAgent != null)
                     {
                         if (type == EnumEntityType.Normal)
                         {
-                            Singleton<AISearchTargetModel>.Instance.OnClickChar(ag);
+                            Singleton<AISearchTargetModel>.Instance.OnClickChar(clickedAgent);
                         }
                     }
                 }

@@ -518,10 +518,10 @@ public class Entity
     {
         // ChangeFigure is in units of 1/10000. For example, 15000 gives a scale of 1.5, and 0
         // means unchanged, which is 1.
-        var per = (int)GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.ChangeFigure);
-        if (per != 0)
+        var changeFigure = (int)GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.ChangeFigure);
+        if (changeFigure != 0)
         {
-            return per * 0.0001f;
+            return changeFigure * 0.0001f;
         }
         return 1;
     }

@@ -349,11 +349,11 @@ public class TeamJoinPanel : UIPanelBase
         for (int j = 0; j < teams.Count; j++)
         {
             GTreeNode kindNode = _uiMid.treeType.rootNode.GetChildAt(j);
-            string str = teams[j].KindName;
+            string kindName = teams[j].KindName;
             // A category with an empty KindName gets no child rows.
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(kindName))
             {
-                if (teamKind.TryGetValue(str, out List<TeamMeta> teamMetas))
+                if (teamKind.TryGetValue(kindName, out List<TeamMeta> teamMetas))
                 {
                     for (int i = 0; i < teamMetas.Count; i++)
                     {
