@@ -54,13 +54,13 @@ public class DailyChargeDao : DaoBase
         foreach (var item in _dictData.Values)
         {
             meta = item;
-            var flag = false;
+            var isExcluded = false;
             if (meta.timetype == EnumTimeType.OpenServerDay || meta.timetype == EnumTimeType.ServerDayRange)
             {
                 // Rows timed by server day are excluded once the current season is above 1.
-                flag = serverWeeNum > 1;
+                isExcluded = serverWeeNum > 1;
             }
-            if (!flag)
+            if (!isExcluded)
             {
                 // start and end are reused across rows and passed by ref on each call.
                 TimeManager.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref start, ref end);

@@ -209,9 +209,9 @@ public class FestivalActivityModel : Singleton<FestivalActivityModel>
     {
         // The badge needs the recharge draw to be open and a positive count from
         // GetWeekExtractNum.
-        bool b = RechargeModule.Instance.CheckGodMoonOpen(CarnivalOpenType.Recharge);
-        int num = RechargeModule.Instance.GetWeekExtractNum();
-        return b && num > 0;
+        bool isOpen = RechargeModule.Instance.CheckGodMoonOpen(CarnivalOpenType.Recharge);
+        int extractNum = RechargeModule.Instance.GetWeekExtractNum();
+        return isOpen && extractNum > 0;
     }
 
     private bool CheckFestivalActivityDailyChargeRed()

@@ -100,8 +100,8 @@ public class FestivalExchange2View : UIPanelBase
         GButton btnGet = item.asCom.GetChild("btnGet") as GButton;
         // No server record counts as zero exchanges. The remaining count never shows below zero;
         // for example, Maxcont 5 with Num 7 shows 0/5.
-        int num = serverData == null ? 0 : serverData.Num;
-        textDes.text = LanguageManager.GetFormat("FestivalExchange_7", System.Math.Max(0, meta.Maxcont - num), meta.Maxcont);
+        int exchangedNum = serverData == null ? 0 : serverData.Num;
+        textDes.text = LanguageManager.GetFormat("FestivalExchange_7", System.Math.Max(0, meta.Maxcont - exchangedNum), meta.Maxcont);
 
         comItem.SetData(rewardItemInfo, true);
         comItem.AddClickShowTip();

@@ -29,9 +29,9 @@ public class GoldEquipData
         }
 
         SlotUnlockMap = new Dictionary<int, bool>();
-        foreach (var item2 in goldEquipOneGradeBag.SlotUnlockMap)
+        foreach (var slot in goldEquipOneGradeBag.SlotUnlockMap)
         {
-            SlotUnlockMap.Add(item2.Key, item2.Value);
+            SlotUnlockMap.Add(slot.Key, slot.Value);
         }
         Illusion = (int)goldEquipOneGradeBag.Illusion;
         IllusionLv = (int)goldEquipOneGradeBag.IllusionLv;
