@@ -744,8 +744,7 @@ public class AIManager : MonoSingleton<AIManager>
             // 13.69.
             float distance = data.Meta.SkillDistance + radius;
 
-            bool f = SkillCanRelease(data);
-            if (f)
+            if (SkillCanRelease(data))
             {
                 //单位直接距离判断
 
@@ -769,8 +768,7 @@ public class AIManager : MonoSingleton<AIManager>
             {
                 float distance = data.Meta.SkillDistance + radius;
                 maxRange = maxRange < distance ? distance : maxRange;
-                bool f = SkillCanRelease(data);
-                if (f)
+                if (SkillCanRelease(data))
                 {
                     //单位直接距离判断
                     if (Singleton<ToolManager>.Instance.CalcDistanceSquare(_hero.GetPos(), atkTarget.GetPos(), true) < distance * distance
@@ -806,8 +804,7 @@ public class AIManager : MonoSingleton<AIManager>
 
                 maxRange = maxRange < distance ? distance : maxRange;
 
-                var f = SkillCanRelease(data);
-                if (f)
+                if (SkillCanRelease(data))
                 {
 
                     //单位直接距离判断

@@ -220,40 +220,40 @@ public class ComProtoHandler : ComBase
                         }
                         break;
                     case EnumMoveType.JUMP_END:
-                        Vector3 pos2 = Singleton<MapManager>.Instance.FixPosHeight(new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f));
+                        Vector3 landPos = Singleton<MapManager>.Instance.FixPosHeight(new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f));
                         if (_isGMMove2Jump)
                         {
-                            _agent.SetServerPos(pos2, false, true);
+                            _agent.SetServerPos(landPos, false, true);
                         }
                         else
                         {
-                            _agent.SetServerPos(pos2);
+                            _agent.SetServerPos(landPos);
                         }
                         _agent.GetComponent<ComTweenDir>().TurnToAngle(objMove.Rotation);
                         HandleProtoEnd(ServerCmdDef.OBJ_MOVE);
                         break;
                     case EnumMoveType.MOVE_FLY_UP:
-                        Vector3 pos3 = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
-                        _agent.GetComponent<ComSkill>().Fly(pos3);
+                        Vector3 flyUpPos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
+                        _agent.GetComponent<ComSkill>().Fly(flyUpPos);
                         break;
                     case EnumMoveType.MOVE_FLY_DOWN:
-                        Vector3 pos4 = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
+                        Vector3 flyDownPos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
                         if (_agent.GetComponent<ComSkill>().isEnable && _agent.GetComponent<ComSkill>().isSkillCharge())
                         {
-                            _agent.GetComponent<ComSkill>().Down(pos4);
+                            _agent.GetComponent<ComSkill>().Down(flyDownPos);
                         }
                         else
                         {
-                            _agent.GetComponent<ComFlyDown>().StartFlyDown(pos4, objMove.Rotation);
+                            _agent.GetComponent<ComFlyDown>().StartFlyDown(flyDownPos, objMove.Rotation);
                         }
                         break;
                     case EnumMoveType.SHUNYI:
-                        Vector3 pos5 = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
-                        _agent.GetComponent<ComSkill>().Flash(pos5);
+                        Vector3 flashPos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
+                        _agent.GetComponent<ComSkill>().Flash(flashPos);
                         break;
                     case EnumMoveType.SHOULDER_CHARGE:
-                        Vector3 pos6 = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
-                        _agent.GetComponent<ComSkill>().Charge(pos6);
+                        Vector3 chargePos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
+                        _agent.GetComponent<ComSkill>().Charge(chargePos);
                         _isCharging = true;
                         break;
                 }

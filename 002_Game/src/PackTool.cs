@@ -360,15 +360,15 @@ public class PackTool
                             }
                         }
                         // Relies on both paths ending in a backslash, as normalised above.
-                        string fileName2 = fileName.Replace(SourcePath, DestinationPath);
+                        string destFileName = fileName.Replace(SourcePath, DestinationPath);
                         // Bundle names except the two map files become the MD5 of the name plus
                         // ".ab", so loaders must look them up through the same hash.
                         if (suffix.EndsWith(".ab") && suffix != "assetsmap_bytes.ab" && suffix != "variantsmap_bytes.ab")
                         {
                             suffix = AssetBundles.AssetBundleUtility.MD5(suffix) + ".ab";
-                            fileName2 = fileName2.Replace(file.Name, suffix);
+                            destFileName = destFileName.Replace(file.Name, suffix);
                         }
-                        File.WriteAllBytes(fileName2, bytes);
+                        File.WriteAllBytes(destFileName, bytes);
                     }
                 }
                 foreach (string drectoryName in Directory.GetDirectories(SourcePath))
