@@ -85,9 +85,9 @@ public class ChallengerRewardView : UIPanelBase
         }
 
         ChallengerFortressRewardMeta rewardMeta = _rewardMetaList[index];
-        GComponent item1 = item as GComponent;
-        GTextField txtNo = item1.GetChild("txtNo").asTextField;
-        GList itemList = item1.GetChild("itemList").asList;
+        GComponent itemCom = item as GComponent;
+        GTextField txtNo = itemCom.GetChild("txtNo").asTextField;
+        GList itemList = itemCom.GetChild("itemList").asList;
 
         // Rank holds [from, to]. Equal bounds show a single rank with Season_20, e.g. [1,1]; a
         // range like [4,10] uses Season_21.

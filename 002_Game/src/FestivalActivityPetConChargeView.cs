@@ -138,13 +138,13 @@ public class FestivalActivityPetConChargeView : UIPanelBase
         // Not clamped, so 450 against 300 shows "450/300".
         textProcess.text = $"{currValue}/{maxVlaue}";
         listReward.numItems = itemInfos.Count;
-        int flag = Singleton<FestivalActivityPetConChargeModel>.Instance.GetFlag(tempMeta.SectionID);
+        int claimFlag = Singleton<FestivalActivityPetConChargeModel>.Instance.GetFlag(tempMeta.SectionID);
         bool reddot = false;
         // Reached and flag 1 shows the claimed label. Reached otherwise is claimable through
         // btnGet. Not reached shows the not-reached label on btnNoGet.
         if (currValue >= maxVlaue)
         {
-            if (flag == 1)
+            if (claimFlag == 1)
             {
                 cType.selectedIndex = 1;
                 btnNoGet.title = LanguageManager.Get("FestivalLoginRewards_7");

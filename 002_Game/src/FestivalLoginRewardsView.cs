@@ -114,23 +114,23 @@ public class FestivalLoginRewardsView : UIPanelBase
 
         // Progress is one shared value for the whole event; each row differs only in its target,
         // e.g. 3 logins against a target of 5 shows 3/5.
-        var val = Singleton<FestivalLoginRewardsModel>.Instance.GetCurrvalue();
+        var curValue = Singleton<FestivalLoginRewardsModel>.Instance.GetCurrvalue();
         var target = tempMeta.CheckNum;
 
         textDes.text = string.Format(tempMeta.TargText, $"[color=#DE9A49]{tempMeta.CheckNum}[/color]");
         programBar.max = target;
-        programBar.value = val;
-        textProcess.text = $"{val}/{target}";
+        programBar.value = curValue;
+        textProcess.text = $"{curValue}/{target}";
         listReward.numItems = itemInfos.Count;
 
-        var flag = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(tempMeta.SectionID);
+        var claimFlag = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(tempMeta.SectionID);
 
         bool isRed = false;
         // Three states: target reached and flag 1 is claimed with no action; target reached
         // otherwise is claimable; below target is locked.
-        if (val >= target)
+        if (curValue >= target)
         {
-            if (flag == 1)
+            if (claimFlag == 1)
             {
                 ctrlType.selectedIndex = 1;
                 btnNoGet.title = LanguageManager.Get("FestivalLoginRewards_7");

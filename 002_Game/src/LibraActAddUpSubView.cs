@@ -86,13 +86,13 @@ public class LibraActAddUpSubView : UISubViewBase
         List<ItemInfo> itemInfoList = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(tempMeta.Reward );
         Singleton<UIHelper>.Instance.SetItemList(itemList, itemInfoList);
 
-        int flag = Singleton<LibraActModel>.Instance.GetFlag(tempMeta.SectionID, tempMeta.ActivityID);
+        int claimFlag = Singleton<LibraActModel>.Instance.GetFlag(tempMeta.SectionID, tempMeta.ActivityID);
         bool showRed = false;
         // There are three states: below target (disabled), reached and claimed with flag 1
         // (disabled), or reached and unclaimed (enabled with a red dot).
         if(curVal >= allVal)
         {
-            if (flag == 1)
+            if (claimFlag == 1)
             {
                 btn.title = LanguageManager.Get("FestivalLoginRewards_7");
                 btn.enabled = false;

@@ -59,8 +59,8 @@ public class RewardRecoveryView : UIPanelBase
             _items.Add(item, com);
         }
         int key = _keys[index];
-        int num = Singleton<RewardRecoveryModel>.Instance.RewardRetrievalInfo[key];
-        com.SetData(key, num);
+        int retrievalCount = Singleton<RewardRecoveryModel>.Instance.RewardRetrievalInfo[key];
+        com.SetData(key, retrievalCount);
     }
 
     public override void OnUpdate()

@@ -157,7 +157,7 @@ public class TerriKaiHuangInfoView : UIViewBase
         {
             return;
         }
-        var num = Singleton<GuildModel>.Instance.GetGuildRadiance();
+        var radiance = Singleton<GuildModel>.Instance.GetGuildRadiance();
         var count = _meta.PreparationCost;
         _labCost.icon = Constant.MoneyType.RadianceGuild.Icon;
         _costNum.text = _meta.PreparationCost.ToString();
