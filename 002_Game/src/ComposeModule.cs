@@ -508,10 +508,10 @@ public class ComposeModule : Singleton<ComposeModule>
         {
             return true;
         }
-        var count1 = GetTodayComposeCount(meta.ComposeID);
+        var madeCount = GetTodayComposeCount(meta.ComposeID);
         // With a limit of 5 and 3 made, r is 2, so count 2 passes and 3 fails. A server count
         // above the limit makes r negative, and every count fails.
-        var r = meta.MaxDailyMake - count1;
+        var r = meta.MaxDailyMake - madeCount;
         if (count <= r)
         {
             return true;
@@ -523,18 +523,18 @@ public class ComposeModule : Singleton<ComposeModule>
     /// </summary>
     public int GetTodayComposeCount(ComposeMeta meta)
     {
-        int num = 0;
+        int leftCount = 0;
         if (meta.MaxDailyMake == 0)
         {
-            num = -1;
+            leftCount = -1;
         }
         else
         {
             int count = GetTodayComposeCount(meta.ComposeID);
-            num = meta.MaxDailyMake - count;
+            leftCount = meta.MaxDailyMake - count;
         }
         
-        return num;
+        return leftCount;
     }
     /// <summary>
     /// No local condition check is made before sending.

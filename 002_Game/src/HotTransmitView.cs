@@ -79,28 +79,28 @@ public class TransmitView : UIPanelBase
             if (area.Season >season) continue;
             var data = new AreaData();
             data.areaName = area.AreaNane;
-            List<ConveyMeta> metas1 = new List<ConveyMeta>();
+            List<ConveyMeta> areaMetas = new List<ConveyMeta>();
             var conveyDatas = Singleton<DaoManager>.Instance.QueryAll(DBName.ConveyDB);
-            foreach (var item1 in conveyDatas)
+            foreach (var convey in conveyDatas)
             {
-                var meta = (item1 as ConveyMeta);
+                var meta = (convey as ConveyMeta);
                 if (meta.Type != (int) DirverMapType.City) continue;
                 if(meta.Area != area.AreaId)continue;
                 if (context == 1)
                 {
                     if (meta.ShowInBuilding == 1)
                     {
-                        metas1.Add(meta);
+                        areaMetas.Add(meta);
                     }
                 }
                 else
                 {
-                    metas1.Add(meta);
+                    areaMetas.Add(meta);
                 }
             }
-            data.conveyMetas = metas1;
+            data.conveyMetas = areaMetas;
             // Regions with no destinations get no tab.
-            if (metas1.Count > 0)
+            if (areaMetas.Count > 0)
             {
                 areaDatas.Add(data);
             }

@@ -90,10 +90,10 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
             if (meta != null)
             {
                 int npcType = (int) meta.MonsterType;
-                if (!_npcList.TryGetValue(npcType, out var list1))
+                if (!_npcList.TryGetValue(npcType, out var typeList))
                 {
-                    list1 = new List<PvpMonsterPosUnitData>();
-                    _npcList.Add(npcType, list1);
+                    typeList = new List<PvpMonsterPosUnitData>();
+                    _npcList.Add(npcType, typeList);
                 }
 
                 // Expands to one record per unit, so Num = 3 adds three separate records built
@@ -101,7 +101,7 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
                 for (int i = 0; i < monsterData.Num; i++)
                 {
                     var repeatData = new PvpMonsterPosUnitData(monsterData, npcType);
-                    list1.Add(repeatData);
+                    typeList.Add(repeatData);
                     _AllNpcList.Add(repeatData);
                 }
             }
@@ -154,14 +154,14 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
             var meta = DaoManager.Instance.Query(DBName.MonsterInvadeDB, monsterData.MonsterId, true) as MonsterInvadeMeta;
             var npcType = (int)(meta.MonsterType);
 
-            if (!_npcList.TryGetValue(npcType, out var list1))
+            if (!_npcList.TryGetValue(npcType, out var typeList))
             {
-                list1 = new List<PvpMonsterPosUnitData>();
-                _npcList.Add(npcType, list1);
+                typeList = new List<PvpMonsterPosUnitData>();
+                _npcList.Add(npcType, typeList);
             }
 
             var repeatData = new PvpMonsterPosUnitData(monsterData, npcType);
-            list1.Add(repeatData);
+            typeList.Add(repeatData);
             _AllNpcList.Add(repeatData);
         }
 
@@ -194,9 +194,9 @@ public class MonsterSiegeModel : Singleton<MonsterSiegeModel>
             return list == null ? 0 : list.Count;
         }
 
-        if (_NpcCountByType.TryGetValue(type, out var num))
+        if (_NpcCountByType.TryGetValue(type, out var npcCount))
         {
-            return num;
+            return npcCount;
         }
 
         return 0;

@@ -59,9 +59,9 @@ public class TreasureSelectBox
 
 
         //2) 判断是否已经达到当前的最大开启次数
-        int num = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_TreasureWorkshopOpenTimes);
+        int openTimes = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_TreasureWorkshopOpenTimes);
         // Same cap as TreasureBoxView.openBoxMax.
-        if (num >= 30)
+        if (openTimes >= 30)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("TreasureBox_Tips11"));
             return;
@@ -303,13 +303,13 @@ public class TreasureSelectBox
                 {
                     var groupId = int.Parse(_itemMeta.TypeValue.Split(',')[0]);
                 var dropMeta = (Singleton<DaoManager>.Instance.GetDao(DBName.DropCommonDB) as DropCommonDao).GetDictMetasByGroupId(groupId);
-                    var num = dropMeta.Count;
+                    var groupCount = dropMeta.Count;
                     
-                    _rewardList.numItems = num;
+                    _rewardList.numItems = groupCount;
                     // Rows are 170 high with 5 between them. Example: 3 groups give a list of 520
                     // and a preview of 560.
-                    _rewardList.SetSize(408, num*170 + (num-1)*5);
-                    _rewardPreview.SetSize(408,  num*170 + 50);
+                    _rewardList.SetSize(408, groupCount*170 + (groupCount-1)*5);
+                    _rewardPreview.SetSize(408,  groupCount*170 + 50);
                 }
                 
             }
