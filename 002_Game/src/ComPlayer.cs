@@ -101,7 +101,7 @@ public class ComPlayer : ComChar
         Singleton<PropertyObserverManager>.Instance.AddListener(_agent.objId, PropCode.Attr_WingLuster, OnWingLusterChanged);
     }
 
-    private void OnActionChange(PropertyData.Property property, uint arg2)
+    private void OnActionChange(PropertyData.Property property, uint objId)
     {
         if (property == null)
         {
@@ -134,7 +134,7 @@ public class ComPlayer : ComChar
         }
     }
 
-    private void OnSpeedRateChange(PropertyData.Property property, uint arg2)
+    private void OnSpeedRateChange(PropertyData.Property property, uint objId)
     {
 
         // Only a moving player restarts its run loop when the rate changes.
@@ -145,13 +145,13 @@ public class ComPlayer : ComChar
         }
     }
 
-    private void OnConstellationCallOutIDChange(PropertyData.Property property, uint arg2)
+    private void OnConstellationCallOutIDChange(PropertyData.Property property, uint objId)
     {
         if (property == null)
         {
             return;
         }
-        OnApprChange(property, arg2);
+        OnApprChange(property, objId);
         // 1新增 0取消
         if (_agent.isHero && !_agent.isInUI)
         {

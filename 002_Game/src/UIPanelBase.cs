@@ -150,11 +150,11 @@ public class UIPanelBase : UIViewBase
 	{
 		if (visible)
 		{
-			float num = (float)_twOpenClose.value.d;
+			float tweenValue = (float)_twOpenClose.value.d;
 			// The tween scales relative to the global UI scale. For example, a UI scale of 1.2 at
 			// tween value 0.3 gives 0.36.
-			view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale() * num;
-			view.alpha = num;
+			view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale() * tweenValue;
+			view.alpha = tweenValue;
 		}
 	}
 
@@ -188,9 +188,9 @@ public class UIPanelBase : UIViewBase
 			{
 				if (visible)
 				{
-					float num = (float)_twOpenClose.value.d;
-					view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale() * num;
-					view.alpha = num;
+					float tweenValue = (float)_twOpenClose.value.d;
+					view.scale = MonoSingleton<UIMgr>.Instance.GetUIScale() * tweenValue;
+					view.alpha = tweenValue;
 				}
 			});
 			// The actual hide only happens when the close tween completes, so the view stays
