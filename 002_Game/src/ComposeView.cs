@@ -543,18 +543,18 @@ public class ComposeView : UIPanelBase
         // raised to at least 1, so the control never shows 0; CheckCompose decides whether
         // crafting is allowed.
         Int64 maxComposeCount = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy) / _curMeta.CostTili;
-        int num = (int)maxComposeCount;
+        int composeCount = (int)maxComposeCount;
         for (int i = 0; i < _curMeta.CostItemList.Count; i++)
         {
             maxComposeCount = Singleton<ItemModel>.Instance.GetItemCount(_curMeta.CostItemList[i].itemId) / _curMeta.CostItemList[i].itemCount;
-            if (num > maxComposeCount)
+            if (composeCount > maxComposeCount)
             {
-                num = (int)maxComposeCount;
+                composeCount = (int)maxComposeCount;
             }
         }
-        if (num <= 1)
+        if (composeCount <= 1)
         {
-            num = 1;
+            composeCount = 1;
         }
         //计算每日最大次数
         int max = _curMeta.MaxDailyMake;
@@ -563,13 +563,13 @@ public class ComposeView : UIPanelBase
             int times = Singleton<ComposeModule>.Instance.GetTodayComposeCount(_curMeta.ComposeID);
             // max - times is clamped at 0 before the min, so a count made beyond the daily max
             // cannot go negative.
-            num = Mathf.Min(Mathf.Max(max - times, 0), num);
-            if (num <= 1)
+            composeCount = Mathf.Min(Mathf.Max(max - times, 0), composeCount);
+            if (composeCount <= 1)
             {
-                num = 1;
+                composeCount = 1;
             }
         }
-        _comNumControl.value = num;
+        _comNumControl.value = composeCount;
         int count = Singleton<ComposeModule>.Instance.GetTodayComposeCount(_curMeta.ComposeID);
         if(_curMeta.MaxDailyMake > 0)
         {
@@ -621,9 +621,9 @@ public class ComposeView : UIPanelBase
     {
         FairyGUI.GComponent com = item as FairyGUI.GComponent;
         CommonItemCom resultCon = com.GetChild("itemCom") as CommonItemCom;
-        int itemId1 = _curMeta.ResultItem[index].probabilitiesItem.itemId;
-        resultCon.SetData(itemId1, _curMeta.ResultItem[index].probabilitiesItem.itemCount);
-        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemId1) as ItemMeta;
+        int resultItemId = _curMeta.ResultItem[index].probabilitiesItem.itemId;
+        resultCon.SetData(resultItemId, _curMeta.ResultItem[index].probabilitiesItem.itemCount);
+        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, resultItemId) as ItemMeta;
         if (_meta.Kind == EnumItemKind.RUNE)
         {
             resultCon.SetRuneLevel(_curMeta.ResultItem[index].runeLevel);
@@ -646,36 +646,36 @@ public class ComposeView : UIPanelBase
         {
             return;
         }
-        int num = _comNumControl.value;
+        int composeCount = _comNumControl.value;
         Int64 maxComposeCount = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy) / _curMeta.CostTili;
-        if (num > maxComposeCount)
+        if (composeCount > maxComposeCount)
         {
-            num = (int)maxComposeCount;
+            composeCount = (int)maxComposeCount;
         }
         for (int i = 0; i < _curMeta.CostItemList.Count; i++)
         {
             maxComposeCount = Singleton<ItemModel>.Instance.GetItemCount(_curMeta.CostItemList[i].itemId) / _curMeta.CostItemList[i].itemCount;
-            if (num > maxComposeCount)
+            if (composeCount > maxComposeCount)
             {
-                num = (int)maxComposeCount;
+                composeCount = (int)maxComposeCount;
             }
         }
-        if (num <= 1)
+        if (composeCount <= 1)
         {
-            num = 1;
+            composeCount = 1;
         }
         //计算每日最大次数
         int max = _curMeta.MaxDailyMake;
         if (max > 0)
         {
             int times = Singleton<ComposeModule>.Instance.GetTodayComposeCount(_curMeta.ComposeID);
-            num = Mathf.Min(Mathf.Max(max - times, 0), num);
-            if (num <= 1)
+            composeCount = Mathf.Min(Mathf.Max(max - times, 0), composeCount);
+            if (composeCount <= 1)
             {
-                num = 1;
+                composeCount = 1;
             }
         }
-        _comNumControl.OverLimit(_comNumControl.value > num);
+        _comNumControl.OverLimit(_comNumControl.value > composeCount);
         _uiMid.listConsume.numItems = _curMeta.CostItemList.Count;
         _uiMid.txtConsume.text = LanguageManager.GetFormat("ComposeView_3", (_curMeta.CostTili * _comNumControl.value).ToString());
     }
@@ -855,17 +855,17 @@ public class ComposeView : UIPanelBase
 
     private void OnClickAdd(FairyGUI.EventContext context)
     {
-        int num = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy);
+        int curEnergy = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy);
         int limit = GlobalDao.GetGlobal().TiliLimit;
         // The tip is shown only when energy is exactly at the limit.
-        if (num == limit)
+        if (curEnergy == limit)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_7");
             return;
         }
-        long item1 = Singleton<ItemModel>.Instance.GetItemCount(999);
-        long item2 = Singleton<ItemModel>.Instance.GetItemCount(996);
-        if (item1 == 0 && item2 == 0)
+        long haveNormalNum = Singleton<ItemModel>.Instance.GetItemCount(999);
+        long haveSmallNum = Singleton<ItemModel>.Instance.GetItemCount(996);
+        if (haveNormalNum == 0 && haveSmallNum == 0)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_10");
             return;
@@ -1036,57 +1036,57 @@ public class ComposeView : UIPanelBase
     /// </summary>
     private void DoAutoCompose1()
     {
-        int num = Singleton<HeroModel>.Instance.GetEnergy();
+        int curEnergy = Singleton<HeroModel>.Instance.GetEnergy();
         int limit = GlobalDao.GetGlobal().TiliLimit;
-        if (num == limit)
+        if (curEnergy == limit)
         {
             DoAutoCompose();
             return;
         }
-        int item1 = (int)Singleton<ItemModel>.Instance.GetItemCount(999);
-        int item2 = (int)Singleton<ItemModel>.Instance.GetItemCount(996);
-        if (item1 == 0 && item2 == 0)
+        int haveNormalNum = (int)Singleton<ItemModel>.Instance.GetItemCount(999);
+        int haveSmallNum = (int)Singleton<ItemModel>.Instance.GetItemCount(996);
+        if (haveNormalNum == 0 && haveSmallNum == 0)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_10");
             EndAutoCompose();
             return;
         }
-        int energy1 = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 996) as ItemMeta).TypeValue).Split(":")[1]);
-        int energy2 = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 999) as ItemMeta).TypeValue).Split(":")[1]);
-        // Example: limit 100 and energy 30 give a gap of 70. If item 999 restores 50, num1 = 70 /
-        // 50 = 1. The rest is 70 - 50 = 20, and at 10 per item 996 that gives num2 = 2. Integer
+        int smallEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 996) as ItemMeta).TypeValue).Split(":")[1]);
+        int normalEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 999) as ItemMeta).TypeValue).Split(":")[1]);
+        // Example: limit 100 and energy 30 give a gap of 70. If item 999 restores 50, normalUseNum = 70 /
+        // 50 = 1. The rest is 70 - 50 = 20, and at 10 per item 996 that gives smallUseNum = 2. Integer
         // division rounds down, so the gap is never overfilled.
-        int energy = limit - num;
-        int num1 = 0;
-        int num2 = 0;
-        // When item 999 is not held, num1 stays 0 and the whole gap is sized for item 996.
-        if (item1 != 0)
+        int lackEnergy = limit - curEnergy;
+        int normalUseNum = 0;
+        int smallUseNum = 0;
+        // When item 999 is not held, normalUseNum stays 0 and the whole gap is sized for item 996.
+        if (haveNormalNum != 0)
         {
-            num1 = energy / energy2;
+            normalUseNum = lackEnergy / normalEnergy;
         }
-        int res = energy - energy2 * num1;
-        if (res > 0)
+        int restEnergy = lackEnergy - normalEnergy * normalUseNum;
+        if (restEnergy > 0)
         {
-            num2 = res / energy1;
+            smallUseNum = restEnergy / smallEnergy;
         }
-        if (num1 == 0 && (num2 == 0 || item2 == 0))
+        if (normalUseNum == 0 && (smallUseNum == 0 || haveSmallNum == 0))
         {
             EndAutoCompose();
             return;
         }
         // Each use is capped at the stack size found in the bag, so a shortfall simply uses
         // everything that is there.
-        if (num1 > 0 && item1 > 0)
+        if (normalUseNum > 0 && haveNormalNum > 0)
         {
             uint objId = Singleton<ItemModel>.Instance.GetItemObjId(999);
             int itemCount = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(objId).GetItemCount();
-            Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(num1, itemCount));
+            Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(normalUseNum, itemCount));
         }
-        if (num2 > 0 && item2 > 0)
+        if (smallUseNum > 0 && haveSmallNum > 0)
         {
             uint objId = Singleton<ItemModel>.Instance.GetItemObjId(996);
             int itemCount = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(objId).GetItemCount();
-            Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(num2, itemCount));
+            Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(smallUseNum, itemCount));
         }
         // The retry waits 0.5 s and runs only if auto mode is still on. Hiding the panel during
         // the wait calls EndAutoCompose, so nothing is sent.
