@@ -363,8 +363,8 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
                 }
 
 
-                Vector3 pos2 = Singleton<MapManager>.Instance.FixPosHeight(path[i + 1]);
-                Vector3 direction = pos2 - pos;
+                Vector3 nextPos = Singleton<MapManager>.Instance.FixPosHeight(path[i + 1]);
+                Vector3 direction = nextPos - pos;
                 float dis = direction.magnitude;//获取路径长度
                 Vector3 normalized = direction.normalized;
                 totalLen += dis;
@@ -376,9 +376,9 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
                     if (Mathf.Abs(direction.y) > 0.1f)
                         list.Add(Singleton<MapManager>.Instance.FixPosHeight(path[i] + normalized * j));
                 }
-                if (!list.Contains(pos2))
+                if (!list.Contains(nextPos))
                 {
-                    list.Add(pos2);
+                    list.Add(nextPos);
                 }
 
                 arr = list.ToArray();
@@ -737,8 +737,8 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
                 // Runs after the gate is taken. If the new map is not the requested one, the
                 // callback is dropped instead of pathing on the wrong map.
                 Singleton<AIModel>.Instance.SceneChangeCallback = () => {
-                    string mapCode1 = Singleton<MapModel>.Instance.mapCode;
-                    if (mapCode != mapCode1)
+                    string curMapCode = Singleton<MapModel>.Instance.mapCode;
+                    if (mapCode != curMapCode)
                     {
                         Singleton<AIModel>.Instance.SceneChangeCallback = null;
                     }

@@ -186,15 +186,15 @@ public class ChallengerEquipAwakenView : UISubViewBase
         int count = int.Parse(costDatas[index].Split(":")[1]);
         itemCom.SetData(itemId, count, false, true);
         itemCom.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(itemId); });
-        var num = (int)Singleton<ItemModel>.Instance.GetItemCount(itemId);
-        if (num >= count)
+        var haveCount = (int)Singleton<ItemModel>.Instance.GetItemCount(itemId);
+        if (haveCount >= count)
         {
-            itemCom.SetCountText(string.Format(LanguageManager.Get("DragonEquipTips5"), num, count));
+            itemCom.SetCountText(string.Format(LanguageManager.Get("DragonEquipTips5"), haveCount, count));
 
         }
         else
         {
-            itemCom.SetCountText(string.Format(LanguageManager.Get("DragonEquipTips6"), num, count));
+            itemCom.SetCountText(string.Format(LanguageManager.Get("DragonEquipTips6"), haveCount, count));
         }
     }
 
@@ -266,7 +266,7 @@ public class ChallengerEquipAwakenView : UISubViewBase
         int mCupAwakenStar = mPropertyData.GetChallengerAwakenStar();
         // A star of 0 is looked up as the star 1 row.
         int id = ChallengerEquipAwakenDao.ConvertId(job, mCupAwakenStar == 0 ? 1 : mCupAwakenStar, mEquipPos);
-        var meta1 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB, id) as ChallengerEquipAwakenMeta;
+        var curMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB, id) as ChallengerEquipAwakenMeta;
         var cMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipGradeMeta(grade);
         if (mCupAwakenStar >= cMeta.MaxStar)
         {
@@ -366,16 +366,16 @@ public class ChallengerEquipAwakenView : UISubViewBase
         mBaseProp = mPropertyData.GetChallengerEquipAwakenAttrData();
         foreach (var prop in mBaseProp)
         {
-            int id2 = ChallengerEquipAttrDbDao.ConvertId(1, prop.Key, prop.Value);
-            var meta1 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, id2) as ChallengerEquipAttrDbMeta;
+            int curId = ChallengerEquipAttrDbDao.ConvertId(1, prop.Key, prop.Value);
+            var curMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, curId) as ChallengerEquipAttrDbMeta;
             // Row at the grade's level cap; its value is the bar maximum.
-            int newId2 = ChallengerEquipAttrDbDao.ConvertId(1, prop.Key, cMeta.LvMax);
-            var meta2 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, newId2) as ChallengerEquipAttrDbMeta;
-            var propStr1 = meta1.Attribute.Split(":");
-            var propStr2 = meta2.Attribute.Split(":");
-            int propCode = int.Parse(propStr1[0]);
-            int propNow = int.Parse(propStr1[1]);
-            int propNext = int.Parse(propStr2[1]);
+            int maxId = ChallengerEquipAttrDbDao.ConvertId(1, prop.Key, cMeta.LvMax);
+            var maxMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, maxId) as ChallengerEquipAttrDbMeta;
+            var curProp = curMeta.Attribute.Split(":");
+            var maxProp = maxMeta.Attribute.Split(":");
+            int propCode = int.Parse(curProp[0]);
+            int propNow = int.Parse(curProp[1]);
+            int propNext = int.Parse(maxProp[1]);
             var data = new ChallengerEquipAwakePropData();
             var meta = Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, propCode) as AttributeDisplayMeta;
             data.propCode = propCode;
@@ -436,7 +436,7 @@ public class ChallengerEquipAwakenView : UISubViewBase
         int mCupAwakenStar = mPropertyData.GetChallengerAwakenStar();
         int id = ChallengerEquipAwakenDao.ConvertId(jobId, mCupAwakenStar == 0 ? 1 : mCupAwakenStar, mEquipPos);
         var cMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipGradeMeta(grade);
-        var meta1 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB, id) as ChallengerEquipAwakenMeta;
+        var curMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB, id) as ChallengerEquipAwakenMeta;
         // At the max star, next equals the current star, so the cost list is built from the
         // current row but stays hidden.
         var next = Mathf.Clamp(mPropertyData.GetChallengerAwakenStar() + 1, 1, cMeta.MaxStar);
