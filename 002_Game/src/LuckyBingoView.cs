@@ -146,12 +146,12 @@ public class LuckyBingoView : UIPanelBase
                 {
                     idList.Add(bingoData.Idlist[i]);
                     int id = bingoData.Idlist[i].Id;
-                    int num;
+                    int randNum;
                     // numList stays index-aligned with idList. A cell with no known number gets -1
                     // so positions still match.
-                    if (_dicNum.TryGetValue(id, out num))
+                    if (_dicNum.TryGetValue(id, out randNum))
                     {
-                        numList.Add(num);
+                        numList.Add(randNum);
                     }
                     else
                     {
@@ -202,7 +202,7 @@ public class LuckyBingoView : UIPanelBase
                         // cells already rendered.
                         var item = _uiMid.bingoItemList.GetChildAt(id - 1).asCom;
                         var trans = item.GetTransition("bingo");
-                        var num = item.GetChild("title").asTextField;
+                        var titleText = item.GetChild("title").asTextField;
                         var ctSelect = item.GetController("ctSelect");
                         trans.Play(() =>
                         {
@@ -386,7 +386,7 @@ public class LuckyBingoView : UIPanelBase
         for (int i = 0; i < _listBingoAwardItems.Count; i++)
         {
             var item = _listBingoAwardItems[i];
-            var num = item.GetChild("title").asTextField;
+            var titleText = item.GetChild("title").asTextField;
             var icon = item.GetChild("icon").asLoader;
             var ctType = item.GetController("ctType");
             int order = i + 1;
@@ -394,7 +394,7 @@ public class LuckyBingoView : UIPanelBase
             ItemInfo itemInfo = meta.GetBingoAwardItemInfo();
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfo.itemId, true) as ItemMeta;
             icon.url = itemMeta.IconId;
-            num.text = itemInfo.itemCount.ToString();
+            titleText.text = itemInfo.itemCount.ToString();
             BingGo bingGo = Singleton<LuckyBingoModel>.Instance.GetBinggolistData(order);
             int maxRound = Singleton<LuckyBingoModel>.Instance.GetMaxRound();
             // Once the current round is past the last round, every award slot shows the claimed
@@ -420,13 +420,13 @@ public class LuckyBingoView : UIPanelBase
     private void OnBingoItemListRender(int index, GObject item)
     {
         var com = item.asCom;
-        var num = com.GetChild("title").asTextField;
+        var titleText = com.GetChild("title").asTextField;
         var ctSelect = com.GetController("ctSelect");
         int id = index + 1;
         int randNum;
         if (_dicNum.TryGetValue(id, out randNum))
         {
-            num.text = randNum.ToString();
+            titleText.text = randNum.ToString();
         }
         // The marked state comes from the model's id list, not from _dicNum. A cell can show a
         // number without being marked.
@@ -436,11 +436,11 @@ public class LuckyBingoView : UIPanelBase
         if (Singleton<LuckyBingoModel>.Instance.GetCurRound() > maxRound) 
         {
             ctSelect.selectedIndex = 0;
-            num.visible = false;
+            titleText.visible = false;
         }
         else 
         {
-            num.visible = true;
+            titleText.visible = true;
             if (idInfo == null)
             {
                 ctSelect.selectedIndex = 0;
@@ -548,10 +548,10 @@ public class LuckyBingoView : UIPanelBase
             var prce = shopCfg.OriginalPrice.itemCount;//价格
             // Only the shortfall is bought. For example, needing 20 with 13 held buys 7, and the
             // prompt shows 7 times the unit price.
-            var num = needItemNum - hasItemNum;
+            var buyNum = needItemNum - hasItemNum;
             if (_uiMid.btnAutoBuy.selected)
             {
-                Singleton<StoreModule>.Instance.SendBuyMallItem(intPurchase, num, Constant.MoneyType.Diamond.ItemId, shopCfg.Award.itemId);
+                Singleton<StoreModule>.Instance.SendBuyMallItem(intPurchase, buyNum, Constant.MoneyType.Diamond.ItemId, shopCfg.Award.itemId);
                 // The draw is sent on a fixed 0.3 s delay after the purchase request, not on its
                 // reply.
                 Singleton<TimeManager>.Instance.DelayDoByTime(0.3f, () =>
@@ -562,10 +562,10 @@ public class LuckyBingoView : UIPanelBase
             }
             else
             {
-                Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("Store_7", num * prce), 
+                Singleton<ToolManager>.Instance.ShowCheck("", LanguageManager.GetFormat("Store_7", buyNum * prce), 
                     () =>
                 {
-                    Singleton<StoreModule>.Instance.SendBuyMallItem(intPurchase, num, Constant.MoneyType.Diamond.ItemId, shopCfg.Award.itemId);
+                    Singleton<StoreModule>.Instance.SendBuyMallItem(intPurchase, buyNum, Constant.MoneyType.Diamond.ItemId, shopCfg.Award.itemId);
                         Singleton<TimeManager>.Instance.DelayDoByTime(0.3f, () =>
                     {
                         MonoSingleton<UIMgr>.Instance.ShowUILockMask("LuckyBingoSeneRewards", 0.5f);

@@ -1367,7 +1367,7 @@ public class MainTaskView : UIViewBase
     /// Runs once a second while the tower timer lives. A positive countdown refreshes the boss time
     /// and the floor hint. Zero or less stops the timer and shows the TowerTitle_10 text instead.
     /// </summary>
-    private void OnTowerTimer(float arg1, bool arg2)
+    private void OnTowerTimer(float timerLeft, bool isStopped)
     {
         var state = Singleton<DungeonModel>.Instance.GetDungeonState();
         TowerExtData ext = null;
@@ -1667,7 +1667,7 @@ public class MainTaskView : UIViewBase
 
     private void UpdateAoKeLaItemExtra()
     {
-        Singleton<AoKeLaModel>.Instance.GetItemExtraTaskNum(out var num);
-        _txtExtraNum.text = LanguageManager.GetFormat("AoKeLa_5", num);
+        Singleton<AoKeLaModel>.Instance.GetItemExtraTaskNum(out var extraNum);
+        _txtExtraNum.text = LanguageManager.GetFormat("AoKeLa_5", extraNum);
     }
 }
