@@ -1348,11 +1348,11 @@ public class MainView : UIPanelBase {
 			return;
 		}
 
-		var cd2 = Math.Max(0, Singleton<ChallengerModel>.Instance.EndTime - Singleton<TimeManager>.Instance.ServerTimeSecInt);
-		if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerStage.Ready || (cd2 > 0 && cd2 <= 30))
+		var stageCd = Math.Max(0, Singleton<ChallengerModel>.Instance.EndTime - Singleton<TimeManager>.Instance.ServerTimeSecInt);
+		if (Singleton<ChallengerModel>.Instance.Stage == EnumChallengerStage.Ready || (stageCd > 0 && stageCd <= 30))
 		{
 			_uiMid.btnChallengerStage.visible = true;
-			var stime = Singleton<TimeManager>.Instance.ConvertSecToTimeStr(cd2, false);
+			var stime = Singleton<TimeManager>.Instance.ConvertSecToTimeStr(stageCd, false);
 			_uiMid.btnChallengerStage.title = string.Format(LanguageManager.Get("MainView_104"), stime);
 		}
 		else
@@ -1372,11 +1372,11 @@ public class MainView : UIPanelBase {
 		int x = int.Parse(bless.GetTime.Split(":")[0]);
 		int y = int.Parse(bless.GetTime.Split(":")[1]);
 		int dayTime = Singleton<TimeManager>.Instance.GetServerTodayStartStamp();
-		int v1 = dayTime + x * 3600;
-		int v2 = dayTime + y * 3600;
+		int firstStamp = dayTime + x * 3600;
+		int secondStamp = dayTime + y * 3600;
 		int curTime = Singleton<TimeManager>.Instance.ServerTimeSecInt;
 
-		if (curTime == (v1 + 1) || curTime == (v2 + 1))
+		if (curTime == (firstStamp + 1) || curTime == (secondStamp + 1))
 		{
 			Singleton<RedManager>.Instance.UpdateRedType(46);
 		}
@@ -1422,10 +1422,10 @@ public class MainView : UIPanelBase {
 			if (Singleton<MapModel>.Instance.IsAbattoirMap())
 			{
 				_btnDps.visible = true;
-				int leftTime2 = (int)Singleton<SkillDpsModel>.Instance.GetEndTime();
-				if (leftTime2 != 0)
+				int dpsLeftTime = (int)Singleton<SkillDpsModel>.Instance.GetEndTime();
+				if (dpsLeftTime != 0)
 				{
-					_btnDps.text = Singleton<TimeManager>.Instance.ConvertSecToTimeStr(leftTime2, true);
+					_btnDps.text = Singleton<TimeManager>.Instance.ConvertSecToTimeStr(dpsLeftTime, true);
 					_cDpsTitle.selectedIndex = 1;
 				}
 				else
@@ -1930,10 +1930,10 @@ public class MainView : UIPanelBase {
 		{
 		 	// The target is converted into the fly parent's parent space, the space TweenMove
 		 	// moves the parent in.
-		 	Vector2 pos1 = funcBtn.TransformPoint(new Vector2(0, 0),(_flyEffectParent.parent));
-		     Debug.Log("targetPos：" + pos1);
+		 	Vector2 targetPos = funcBtn.TransformPoint(new Vector2(0, 0),(_flyEffectParent.parent));
+		     Debug.Log("targetPos：" + targetPos);
 		     _flyEffectParent
-			    .TweenMove(pos1, 1f);
+			    .TweenMove(targetPos, 1f);
 		     Singleton<TimeManager>.Instance.DelayDoByTime(1f, FlyTweenComple);
 		});
 	}
@@ -2481,25 +2481,25 @@ public class MainView : UIPanelBase {
 		LimitEventData data = _limitEvents[index];
 		if (data == null)
 			return;
-		GButton b = gObject as GButton;
+		GButton btn = gObject as GButton;
 		if (string.IsNullOrEmpty(data.name))
 		{
 			if (data.meta == null)
 			{
 				Logger.LogError(String.Format("限时事件{0}找不到显示名字，跳转id是{1},请检查",data.id,data.jumpId));
-				b.title = "";
+				btn.title = "";
 			}else
 			{
-				b.title = data.meta.Name;
+				btn.title = data.meta.Name;
 			}
 		}
 		else
 		{
-			b.title = data.name;
+			btn.title = data.name;
 		}
 		// Set replaces the handler, so a re-rendered item never stacks clicks. Two meta ids have
 		// dedicated entry paths; all others jump by jumpId and close the list.
-		b.onClick.Set(() =>
+		btn.onClick.Set(() =>
 		{
 			if (data.meta.Id == 11001)
 			{
