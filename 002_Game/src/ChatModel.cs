@@ -588,9 +588,9 @@ public class ChatModel : Singleton<ChatModel>
             return;
         }
         var arr = str.Split(',');
-        foreach (var a in arr)
+        foreach (var part in arr)
         {
-            if(int.TryParse(a, out int wt))
+            if(int.TryParse(part, out int wt))
             {
                 _shieldWarType.Add(wt);
             }
@@ -602,9 +602,9 @@ public class ChatModel : Singleton<ChatModel>
             return;
         }
         arr = str.Split(',');
-        foreach (var a in arr)
+        foreach (var part in arr)
         {
-            if (int.TryParse(a, out int terri))
+            if (int.TryParse(part, out int terri))
             {
                 _shieldTerri.Add(terri);
             }

@@ -379,17 +379,17 @@ public class GuildInfoPage : UISubViewBase
     private void ConfirmChangeNotice()
     {
         var gData = GuildModel.Instance.GetBaseData();
-        var st = gData.GetStrValue("notice");
-        var ct = (int)gData.GetIntValue("ctime");
+        var oldNotice = gData.GetStrValue("notice");
+        var changeTime = (int)gData.GetIntValue("ctime");
 
         // Editing is locked for 259200 seconds (3 days) after ctime; with ctime 1000 and server
         // time 100000, 99000 seconds have passed, so the text is reverted and the tip counts down
         // to 260200.
-        if ((TimeManager.Instance.ServerTimeSecInt - ct) < 259200)
+        if ((TimeManager.Instance.ServerTimeSecInt - changeTime) < 259200)
         {
-            _midGuildInfoPage.labNotice.text = st;
+            _midGuildInfoPage.labNotice.text = oldNotice;
             
-            string str = LanguageManager.GetFormat("Guild_Ui_35", TimeManager.Instance.GetCountdownTime(ct + 259200));
+            string str = LanguageManager.GetFormat("Guild_Ui_35", TimeManager.Instance.GetCountdownTime(changeTime + 259200));
             ToolManager.Instance.ShowLineTip(str);
             return;
         }
@@ -402,7 +402,7 @@ public class GuildInfoPage : UISubViewBase
 
         // Both Enter and focus-out call this; remembering the last sent text keeps the same notice
         // from being sent twice.
-        if (_midGuildInfoPage.labNotice.text.Equals(st) || _midGuildInfoPage.labNotice.text.Equals(_sendedNotice))
+        if (_midGuildInfoPage.labNotice.text.Equals(oldNotice) || _midGuildInfoPage.labNotice.text.Equals(_sendedNotice))
         {
             return;
         }

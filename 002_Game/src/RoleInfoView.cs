@@ -236,18 +236,18 @@ public class RoleInfoView : UIViewBase
         comTarget?.UpdateCurScore(null);
     }
 
-    void OnHpMpUpdateTarget(PropertyData.Property obj, uint objId)
+    void OnHpMpUpdateTarget(PropertyData.Property prop, uint objId)
     {
-        comTarget.UpdateHpMp(obj);
-        if (obj.preIntVal == 0 && obj.propCode == PropCode.Attr_CurHp)
+        comTarget.UpdateHpMp(prop);
+        if (prop.preIntVal == 0 && prop.propCode == PropCode.Attr_CurHp)
         {
             targeBuff.Agent = null;
         }
     }
 
-    void OnCurScoreUpdateTarget(PropertyData.Property obj, uint objId)
+    void OnCurScoreUpdateTarget(PropertyData.Property prop, uint objId)
     {
-        comTarget?.UpdateCurScore(obj);
+        comTarget?.UpdateCurScore(prop);
     }
 
     void OnUpdateLockTarget(object obj)
