@@ -57,8 +57,8 @@ public class BoxCloudPhoneSubView : UISubViewBase
     
     private void OnInfoRenderer(int index, GObject item)
     {
-        int grade_2 = index + 1;
-        int grade = gradeVal[grade_2];
+        int gradeIdx = index + 1;
+        int grade = gradeVal[gradeIdx];
         GComponent comp = item as GComponent;
         GTextField title = comp.GetChild("title").asTextField;
         GTextField unit = comp.GetChild("unit").asTextField;

@@ -106,8 +106,8 @@ public class CloudPhoneView : UIPanelBase
 
     private void OnInfoRenderer(int index, GObject item)
     {
-        int grade_2 = index + 1;
-        int grade = gradeVal[grade_2];
+        int gradeIdx = index + 1;
+        int grade = gradeVal[gradeIdx];
         GComponent comp = item as GComponent;
         GTextField title = comp.GetChild("title").asTextField;
         GTextField unit = comp.GetChild("unit").asTextField;

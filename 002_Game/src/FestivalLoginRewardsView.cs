@@ -71,12 +71,12 @@ public class FestivalLoginRewardsView : UIPanelBase
         // follow this order.
         _listMeta.Sort((a, b) =>
         {
-            var tempMetaa = a as CyclicActivitiesMeta;
-            var tmepMetab = b as CyclicActivitiesMeta;
-            var flaga = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(tempMetaa.SectionID);
-            var flagb = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(tmepMetab.SectionID);
+            var metaA = a as CyclicActivitiesMeta;
+            var metaB = b as CyclicActivitiesMeta;
+            var flaga = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(metaA.SectionID);
+            var flagb = Singleton<FestivalLoginRewardsModel>.Instance.GetFlag(metaB.SectionID);
             if (flaga == flagb)
-                return tempMetaa.ID - tmepMetab.ID;
+                return metaA.ID - metaB.ID;
             return flaga - flagb;
         });
         _uiMid.listItem.numItems = _listMeta.Count;

@@ -151,12 +151,12 @@ public class LuckyBingoShopView : UIPanelBase
         string[] s_reward = marketShopMeta.BuyItem.Split(':');
         if (s_reward.Length > 0)
         {
-            ItemMeta t_iMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Convert.ToInt32(s_reward[0]), true) as ItemMeta;
-            if (t_iMeta != null)
+            ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Convert.ToInt32(s_reward[0]), true) as ItemMeta;
+            if (itemMeta != null)
             {
-                commonItemCom.SetData(t_iMeta, Convert.ToInt32(s_reward[1]), Convert.ToInt32(s_reward[2]) == 1, true);
+                commonItemCom.SetData(itemMeta, Convert.ToInt32(s_reward[1]), Convert.ToInt32(s_reward[2]) == 1, true);
                 commonItemCom.AddClickShowTip();
-                labNameList.SetData(t_iMeta.Name);
+                labNameList.SetData(itemMeta.Name);
             }
         }
 
