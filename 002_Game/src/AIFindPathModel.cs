@@ -291,10 +291,10 @@ public class AIFindPathModel : Singleton<AIFindPathModel>
         {
             for (int i = MonoSingleton<AIManager>.Instance.transform.childCount - 1; i >= 0; i--)
             {
-                Transform c = MonoSingleton<AIManager>.Instance.transform.GetChild(i);
-                if (c.name.StartsWith("NavPathLineRenderer"))
+                Transform child = MonoSingleton<AIManager>.Instance.transform.GetChild(i);
+                if (child.name.StartsWith("NavPathLineRenderer"))
                 {
-                    UnityEngine.Object.Destroy(c.gameObject);
+                    UnityEngine.Object.Destroy(child.gameObject);
                 }
             }
         }

@@ -837,20 +837,20 @@ public class AIManager : MonoSingleton<AIManager>
         if (null == skillData)
             return false;
 
-        var skl = Singleton<SkillModule>.Instance.GetSkillData(skillData.SkillId);
+        var skill = Singleton<SkillModule>.Instance.GetSkillData(skillData.SkillId);
 
         //技能是否CD状态
-        if (null == skl || skl.IsInCd())
+        if (null == skill || skill.IsInCd())
             return false;
 
         if (skillData.Meta.Type == EnumSkillType.Player &&
-            !(skl.Meta as SkillPlayerMeta).WeaponType.Contains(Singleton<SkillModule>.Instance.CurWeaponType))
+            !(skill.Meta as SkillPlayerMeta).WeaponType.Contains(Singleton<SkillModule>.Instance.CurWeaponType))
             return false;
 
         //魔法是否足够
         if (skillData.Meta.Type == EnumSkillType.Player &&
-            !(skl.Meta as SkillPlayerMeta).IsFlySkill &&
-            Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_CurMp) < (skl.Meta as SkillPlayerMeta).NeedMp)
+            !(skill.Meta as SkillPlayerMeta).IsFlySkill &&
+            Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_CurMp) < (skill.Meta as SkillPlayerMeta).NeedMp)
             return false;
 
         //是否悬空（任何技能都能用）
@@ -859,7 +859,7 @@ public class AIManager : MonoSingleton<AIManager>
         {
             //非飞行技能不可用
             if (skillData.Meta.Type != EnumSkillType.Player ||
-                !(skl.Meta as SkillPlayerMeta).IsFlySkill)
+                !(skill.Meta as SkillPlayerMeta).IsFlySkill)
             {
                 return false;
             }
@@ -867,13 +867,13 @@ public class AIManager : MonoSingleton<AIManager>
 
         //是否非悬空（飞行技能不可用）
         if (!isFlying && skillData.Meta.Type == EnumSkillType.Player &&
-            (skl.Meta as SkillPlayerMeta).IsFlySkill)
+            (skill.Meta as SkillPlayerMeta).IsFlySkill)
             return false;
 
         //屠龙翅膀技能限制判断
         if (!isFlying
             && skillData.Meta.Type == EnumSkillType.Player
-            && (skl.Meta as SkillPlayerMeta).IsWingFlySkill
+            && (skill.Meta as SkillPlayerMeta).IsWingFlySkill
             && !Singleton<MapModel>.Instance.IsWingFlySkillArea())
             return false;
 

@@ -35,8 +35,8 @@ public class ComChar : ComBase
                 ComMonster mon = _agent.GetComponent<ComMonster>(false);
                 if (mon != null)
                 {
-                    ComHeadBar comhb = _agent.GetComponent<ComHeadBar>();
-                    comhb.PlayFxWarning();
+                    ComHeadBar headBar = _agent.GetComponent<ComHeadBar>();
+                    headBar.PlayFxWarning();
                 }
             }
             else if (_aiHState == EnumAIHState.eAIHState_Battle && value != EnumAIHState.eAIHState_Aggro)

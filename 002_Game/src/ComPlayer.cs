@@ -693,10 +693,10 @@ public class ComPlayer : ComChar
         else if (apprType == EnumApprType.FishingRod)
         {
             //渔具
-            string ab1 = "Prefab/Weapon/Berserker/Map01_z04_fishing_05.prefab";
+            string prefabPath = "Prefab/Weapon/Berserker/Map01_z04_fishing_05.prefab";
             if (_isFishing)
             {
-                apprInfo.Load(ab1, EnumWeaponType.None, EnumFashionType.No, "");
+                apprInfo.Load(prefabPath, EnumWeaponType.None, EnumFashionType.No, "");
             }
             else
             {
@@ -737,7 +737,7 @@ public class ComPlayer : ComChar
             AppearanceMeta appearanceMeta = GetAppearanceMeta(apprType, out fashionType);
             if (appearanceMeta != null)
             {
-                string ab1 = appearanceMeta.Prefab;
+                string prefabPath = appearanceMeta.Prefab;
                 // Non-hero players whose data is IsLow may switch to another prefab. Reinforce on
                 // a multi-player map turns "X.prefab" into "X_1.prefab"; Acme on a multi-player or
                 // multi-player-ex map gives "X_2.prefab". Replace changes every ".prefab" in the
@@ -749,18 +749,18 @@ public class ComPlayer : ComChar
                     {
                         if (Singleton<MapModel>.Instance.IsMultiPlayerMap())
                         {
-                            ab1 = ab1.Replace(".prefab", "_1.prefab");
+                            prefabPath = prefabPath.Replace(".prefab", "_1.prefab");
                         }
                     }
                     else if (sameMode == EnumSameMode.Acme)
                     {
                         if (Singleton<MapModel>.Instance.IsMultiPlayerMap() || Singleton<MapModel>.Instance.IsMultiPlayerExMap())
                         {
-                            ab1 = ab1.Replace(".prefab", "_2.prefab");
+                            prefabPath = prefabPath.Replace(".prefab", "_2.prefab");
                         }
                     }
                 }
-                apprInfo.Load(ab1, appearanceMeta.WeaponType, fashionType, appearanceMeta.EquipStrLvFxScale, 0, appearanceMeta.Type, appearanceMeta.Grade);
+                apprInfo.Load(prefabPath, appearanceMeta.WeaponType, fashionType, appearanceMeta.EquipStrLvFxScale, 0, appearanceMeta.Type, appearanceMeta.Grade);
             }
             else
             {

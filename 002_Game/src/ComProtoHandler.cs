@@ -302,11 +302,11 @@ public class ComProtoHandler : ComBase
                         target = MonoSingleton<CharManager>.Instance.GetAgentByObjId(objAttack.TargetID);
                     }
 
-                    Vector3 tar = new Vector3(objAttack.TargetX * 0.0001f, objAttack.TargetH * 0.0001f, objAttack.TargetY * 0.0001f);
+                    Vector3 targetPos = new Vector3(objAttack.TargetX * 0.0001f, objAttack.TargetH * 0.0001f, objAttack.TargetY * 0.0001f);
                     _agent.SetAngleY(objAttack.TargetRotation);
                     ComSkill comSkill = _agent.GetComponent<ComSkill>();
                     float speedRate = Singleton<TimeManager>.Instance.GetSpeedRateByServerTime(objAttack.ServerTick);
-                    comSkill.StartSkill(skillData, tar, target, objAttack.AttackIndex, speedRate);
+                    comSkill.StartSkill(skillData, targetPos, target, objAttack.AttackIndex, speedRate);
                     comSkill.PlaySkillStartEffect();
                     // Hurts that DoHurt buffered while the attack was queued are applied only
                     // after the skill starts.
