@@ -329,8 +329,8 @@ public class ComposeView : UIPanelBase
     /// </summary>
     void SelectTopMenu(int mainKind)
     {
-        int temp = -1;
-        temp = _uiMid.listLeftMenu.selectedIndex;
+        int prevLeftIndex = -1;
+        prevLeftIndex = _uiMid.listLeftMenu.selectedIndex;
         List<ComposeMenuMeta> list = Singleton<DaoManager>.Instance.GetDao<ComposeMenuDao>(DBName.ComposeMenuDB).GetMenusByJobAndMainKind(Singleton<HeroModel>.Instance.GetJob(), mainKind);
         List<ComposeMenuMeta> leftListHasLearned = GetHasLearnedLeftMenuList(list);
         _uiMid.listLeftMenu.numItems = leftListHasLearned.Count;
@@ -351,7 +351,7 @@ public class ComposeView : UIPanelBase
             btn.selected = false;
             btn.SetSize(btn.width, _orgHeight);
             int idx = i;
-            if (temp == i)
+            if (prevLeftIndex == i)
             {
                 // An expanded button's height is its base height plus the height of its child
                 // recipe list. Collapsing subtracts the same amount.
@@ -390,9 +390,9 @@ public class ComposeView : UIPanelBase
         {
             _uiMid.listLeftMenu.GetChildAt(leftSelectIndex).asButton.onClick.Call();
         }
-        else if (temp >= 0)
+        else if (prevLeftIndex >= 0)
         {
-            _uiMid.listLeftMenu.selectedIndex = temp;
+            _uiMid.listLeftMenu.selectedIndex = prevLeftIndex;
         }
     }
 
@@ -774,7 +774,7 @@ public class ComposeView : UIPanelBase
     /// </summary>
     public List<ComposeMenuMeta> GetHasLearnedLeftMenuList(List<ComposeMenuMeta> listMenu)
     {
-        List<ComposeMenuMeta> temp = new List<ComposeMenuMeta>();
+        List<ComposeMenuMeta> learnedMenus = new List<ComposeMenuMeta>();
         for (int i = 0; i < listMenu.Count; i++)
         {
             int menuid = listMenu[i].ComposeMenuID;
@@ -782,10 +782,10 @@ public class ComposeView : UIPanelBase
             list.RemoveAll((meta) => { return !Singleton<ComposeModule>.Instance.CheckComposeBook(meta.ComposeID); });
             if ( list.Count > 0)
             {
-                temp.Add(listMenu[i]);
+                learnedMenus.Add(listMenu[i]);
             }
         }
-        return temp;
+        return learnedMenus;
     }
 
     /// <summary>
@@ -794,7 +794,7 @@ public class ComposeView : UIPanelBase
     /// </summary>
     public List<ComposeMenuMeta> GetHasLearnedTopList(List<ComposeMenuMeta> listMenu)
     {
-        List<ComposeMenuMeta> temp = new List<ComposeMenuMeta>();
+        List<ComposeMenuMeta> learnedTops = new List<ComposeMenuMeta>();
         for (int i = 0; i < listMenu.Count; i++)
         {
             int menuid = listMenu[i].MainKind;
@@ -812,10 +812,10 @@ public class ComposeView : UIPanelBase
             }
             if (hasLearnCount > 0)
             {
-                temp.Add(listMenu[i]);
+                learnedTops.Add(listMenu[i]);
             }
         }
-        return temp;
+        return learnedTops;
     }
 
     /// <summary>

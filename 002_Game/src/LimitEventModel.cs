@@ -237,23 +237,23 @@ public class LimitEventModel : Singleton<LimitEventModel>
                   LimitEventModel.Instance._unOpenEvents.TryAdd(900, new LimitEventData { meta = Singleton<DaoManager>.Instance.Query(DBName.TimeLimitNoticeDB, id) as TimeLimitNoticeMeta });
                   return;
              }
-              SeasonStageMeta smeta = Singleton<SeasonModel>.Instance.GetCurStageMeta();
-              if (smeta == null||smeta.TaskId==0)
+              SeasonStageMeta stageMeta = Singleton<SeasonModel>.Instance.GetCurStageMeta();
+              if (stageMeta == null||stageMeta.TaskId==0)
               {
                  LimitEventModel.Instance.RemoveEvent(id);
                  return;
               }
-              GameData keyValue=new GameData();
-              keyValue["taskId"]=smeta.TaskId;
-              keyValue["season"] =smeta.SeasonId;
-              SeasonTaskMeta sumeta = Singleton<DaoManager>.Instance.Query(DBName.SeasonTaskDB, keyValue) as SeasonTaskMeta;
-             if (sumeta == null)
+              GameData taskKey=new GameData();
+              taskKey["taskId"]=stageMeta.TaskId;
+              taskKey["season"] =stageMeta.SeasonId;
+              SeasonTaskMeta taskMeta = Singleton<DaoManager>.Instance.Query(DBName.SeasonTaskDB, taskKey) as SeasonTaskMeta;
+             if (taskMeta == null)
              {
                 LimitEventModel.Instance.RemoveEvent(id);
                 return;
              }
              int startTime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
-             string[] st = sumeta.BeginTime.Split(',');
+             string[] st = taskMeta.BeginTime.Split(',');
              // BeginTime is "day,time". The task only shows on the season day it names.
              if(Singleton<SeasonModel>.Instance.GetCurSeasonDay()!=int.Parse(st[0]))
              {
@@ -290,10 +290,10 @@ public class LimitEventModel : Singleton<LimitEventModel>
                    {
                        LimitEventModel.Instance._seasonTaskPreview = new SeasonTaskPreview();
                    }
-                  string[] pt = sumeta.PreviewTime.Split(',');
+                  string[] pt = taskMeta.PreviewTime.Split(',');
                   int pretime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime() + 86400 * (int.Parse(pt[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(pt[1]) - 18000;
                   LimitEventModel.Instance._seasonTaskPreview.preStartTime = pretime;
-                  LimitEventModel.Instance._seasonTaskPreview.meta = sumeta;
+                  LimitEventModel.Instance._seasonTaskPreview.meta = taskMeta;
                   LimitEventModel.Instance._seasonTaskPreview.preEndTime = startTime;
                   // A preview time still ahead is scheduled. One already reached adds the preview
                   // task now.
@@ -313,7 +313,7 @@ public class LimitEventModel : Singleton<LimitEventModel>
             closeTime = startTime;
 
             startTime = (int)Singleton<SeasonModel>.Instance.GetSeaonBeginTime();
-            string[] et = sumeta.EndTime.Split(',');
+            string[] et = taskMeta.EndTime.Split(',');
             startTime += 86400 * (int.Parse(et[0]) - 1) + Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(et[1])-18000;
             // Between begin and end the task is running. Past the end it is removed, which only
             // clears the running bucket.
@@ -356,9 +356,9 @@ public class LimitEventModel : Singleton<LimitEventModel>
                 // showNext false keeps it out of the shown list.
                 if (curState == EnumTerriModeState.Declare|| curState == EnumTerriModeState.DeclareLock|| curState == EnumTerriModeState.RaidLock)
                 {
-                  TerritoryActivityMeta est= Singleton<TerritoryModel>.Instance.GetCurSeasonTerriActMeta();
+                  TerritoryActivityMeta terriActMeta= Singleton<TerritoryModel>.Instance.GetCurSeasonTerriActMeta();
                   // TerritoryWarHour is split on the comma: index 0 is the start, index 1 the end.
-                  int todaynoktime=Singleton<TimeManager>.Instance.GetServerTodayStartStamp()+Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(est.TerritoryWarHour.Split(",")[0]);
+                  int todaynoktime=Singleton<TimeManager>.Instance.GetServerTodayStartStamp()+Singleton<TimeManager>.Instance.ConvertStringTimeToSecond(terriActMeta.TerritoryWarHour.Split(",")[0]);
                   LimitEventData eventData = new LimitEventData();
                   eventData.id = id;
                   eventData.nextTime = todaynoktime;

@@ -506,12 +506,12 @@ public class MainTaskView : UIViewBase
             {
                 if (!String.IsNullOrEmpty(reward[i]))
                 {
-                    var r = reward[i].Split(":");
-                    var job = int.Parse(r[0]);
+                    var rewardParts = reward[i].Split(":");
+                    var job = int.Parse(rewardParts[0]);
                     if (job == heroJob || job == 0)
                     {
-                        itemId = int.Parse(r[1]);
-                        itemNum = int.Parse(r[2]);
+                        itemId = int.Parse(rewardParts[1]);
+                        itemNum = int.Parse(rewardParts[2]);
                         break;
                     }
                 }
@@ -1420,8 +1420,8 @@ public class MainTaskView : UIViewBase
         {
             if (list[i].MonsterIdx == bossId && list[i].DuplicateId == dupId && list[i].Statues == state)
             {
-                var v = new UnityEngine.Vector3(list[i].X, list[i].H, list[i].Y);
-                floorLevel = Singleton<MapManager>.Instance.GetMapAreaFloorByMapId(v, list[i].MapCode);
+                var bossPos = new UnityEngine.Vector3(list[i].X, list[i].H, list[i].Y);
+                floorLevel = Singleton<MapManager>.Instance.GetMapAreaFloorByMapId(bossPos, list[i].MapCode);
             }
         }
 

@@ -672,8 +672,8 @@ public class SeasonMedalAchieveSubView : UISubViewBase
     void InitCombox()
     {
         // The earliest season offered is the SeasonId of the first AchievementDB row.
-        var an = Singleton<DaoManager>.Instance.QueryAll(DBName.AchievementDB)[0] as AchievementMeta;
-        int firstSeasonId = an.SeasonId;
+        var firstAchieveMeta = Singleton<DaoManager>.Instance.QueryAll(DBName.AchievementDB)[0] as AchievementMeta;
+        int firstSeasonId = firstAchieveMeta.SeasonId;
         _seasonMetas.Clear();
         var allMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.SeasonDB);
         SeasonMeta curSeasonMeta = null;
