@@ -229,8 +229,8 @@ public class ComposeView : UIPanelBase
             List<ItemInfo> itemList = new List<ItemInfo>();
             foreach (NetCmd.RewardItem rewardItem in _data.ItemList)
             {
-                ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, rewardItem.ItemIdx) as ItemMeta;
-                if (_meta.Kind == EnumItemKind.RUNE)
+                ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, rewardItem.ItemIdx) as ItemMeta;
+                if (itemMeta.Kind == EnumItemKind.RUNE)
                 {
                     itemList.Add(new RuneItemInfo(rewardItem.ItemIdx, rewardItem.Num, true, false, rewardItem.ItemType));
                 }
@@ -586,8 +586,8 @@ public class ComposeView : UIPanelBase
         resultList.height = _curMeta.ResultItem.Count * resultList.GetChildAt(0).height;
 
         _comItemCompose.SetData(_curMeta.ResultItem[0].probabilitiesItem.itemId, _curMeta.ResultItem[0].probabilitiesItem.itemCount);
-        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _curMeta.ResultItem[0].probabilitiesItem.itemId) as ItemMeta;
-        if(_meta.Kind == EnumItemKind.RUNE)
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _curMeta.ResultItem[0].probabilitiesItem.itemId) as ItemMeta;
+        if(itemMeta.Kind == EnumItemKind.RUNE)
         {
             _comItemCompose.SetRuneLevel(_curMeta.ResultItem[0].runeLevel);
         }
@@ -623,8 +623,8 @@ public class ComposeView : UIPanelBase
         CommonItemCom resultCon = com.GetChild("itemCom") as CommonItemCom;
         int resultItemId = _curMeta.ResultItem[index].probabilitiesItem.itemId;
         resultCon.SetData(resultItemId, _curMeta.ResultItem[index].probabilitiesItem.itemCount);
-        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, resultItemId) as ItemMeta;
-        if (_meta.Kind == EnumItemKind.RUNE)
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, resultItemId) as ItemMeta;
+        if (itemMeta.Kind == EnumItemKind.RUNE)
         {
             resultCon.SetRuneLevel(_curMeta.ResultItem[index].runeLevel);
         }
@@ -697,8 +697,8 @@ public class ComposeView : UIPanelBase
     {
         CommonItemCostCom com = obj.asCom as CommonItemCostCom;
         RuneItemInfo info = _curMeta.CostItemList[index];
-        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, info.itemId) as ItemMeta;
-        if (_meta.Kind == EnumItemKind.RUNE)
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, info.itemId) as ItemMeta;
+        if (itemMeta.Kind == EnumItemKind.RUNE)
         {
             com.SetRuneData(info.itemId, info.itemCount * _comNumControl.value, info.runeLevel);
         }
@@ -738,8 +738,8 @@ public class ComposeView : UIPanelBase
         resultList.height = _curMeta.ResultItem.Count * resultList.GetChildAt(0).height;
 
         _comItemCompose.SetData(_curMeta.ResultItem[0].probabilitiesItem.itemId, _curMeta.ResultItem[0].probabilitiesItem.itemCount);
-        ItemMeta _meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _curMeta.ResultItem[0].probabilitiesItem.itemId) as ItemMeta;
-        if (_meta.Kind == EnumItemKind.RUNE)
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _curMeta.ResultItem[0].probabilitiesItem.itemId) as ItemMeta;
+        if (itemMeta.Kind == EnumItemKind.RUNE)
         {
             _comItemCompose.SetRuneLevel(_curMeta.ResultItem[0].runeLevel);
         }

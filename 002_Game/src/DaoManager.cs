@@ -173,11 +173,11 @@ public class DaoManager : Singleton<DaoManager>
     /// </summary>
     public void InitSeasonDB()
     {
-        int cur = Singleton<SeasonModel>.Instance.GetCurSeason();
-        if (_season != cur)
+        int curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
+        if (_season != curSeason)
         {
             MonoSingleton<HallConnector>.Instance.PauseHandleReceiveData(true);
-            _season = cur;
+            _season = curSeason;
             for (int i = 0; i < _seasonDB.Count; i++)
             {
                 if (_dictDao.ContainsKey(_seasonDB[i]))

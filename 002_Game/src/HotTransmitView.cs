@@ -152,8 +152,8 @@ public class TransmitView : UIPanelBase
         var index = Mathf.Min(areaDatas.Count - 1, _uiMid.areaList.selectedIndex);
         //设置当前传送阵
         _uiMid.transmitList.numItems = index >= 0 ? areaDatas[index].conveyMetas.Count : 0;
-        var cur = Singleton<MapModel>.Instance.mapmeta;
-        _uiMid.title.text = cur.MapName;
+        var curMapMeta = Singleton<MapModel>.Instance.mapmeta;
+        _uiMid.title.text = curMapMeta.MapName;
     }
     
     private void RefreshListItem()

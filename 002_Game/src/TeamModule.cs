@@ -794,10 +794,10 @@ public class TeamModule : Singleton<TeamModule>
         req.TeamInfo.IsGuild = isGuild ? 1 : 0;
         req.TeamInfo.Pwd = pwd;
         req.Pwd = pwd;
-        TeamInfo _teamInfo = Singleton<TeamModel>.Instance.GetTeamInfo();
-        if (_teamInfo != null)
+        TeamInfo teamInfo = Singleton<TeamModel>.Instance.GetTeamInfo();
+        if (teamInfo != null)
         {
-            req.TeamInfo.Name = _teamInfo.Name;
+            req.TeamInfo.Name = teamInfo.Name;
         }
         // This callback is not cleared after use. OnTeamChange runs it on every later successful
         // change reply until another SendChangeTeam replaces it.
