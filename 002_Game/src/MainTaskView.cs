@@ -313,14 +313,14 @@ public class MainTaskView : UIViewBase
         // A null step-1 meta marks tasks that do not come from the task table: Roll, DailyRoll,
         // Bounty and the season preview. These are filled from their own sources below, and the
         // method returns without the meta-based layout.
-        var t = data.GetTaskMeta(1);
+        var taskMeta = data.GetTaskMeta(1);
         showDes.selectedIndex = 1;
         
         var txtColor = Singleton<TaskModule>.Instance.TypeColor[(TaskTypes)data.TaskType];
         finish.selectedIndex = 0;
         string content;
 
-        if (t == null)
+        if (taskMeta == null)
         {
             if (data.SourceType == TaskSourceType.Roll)
             {
@@ -372,23 +372,23 @@ public class MainTaskView : UIViewBase
             return;
         }
 
-        var taskType = (TaskTypes) t.Type;
+        var taskType = (TaskTypes) taskMeta.Type;
         var isAccept = data.GetTaskIsAccept();
         if(isAccept)
         {
             StopTimer(data.TaskID);
             if(taskType == TaskTypes.Everyday)
             {
-                content = LanguageManager.Get("TaskType_" + t.Type) + LanguageManager.Get("MainTaskView_title");
+                content = LanguageManager.Get("TaskType_" + taskMeta.Type) + LanguageManager.Get("MainTaskView_title");
             }
             else
             {
-                content = LanguageManager.Get("TaskType_" + t.Type) + t.TaskName;
+                content = LanguageManager.Get("TaskType_" + taskMeta.Type) + taskMeta.TaskName;
             }
         }
         else
         {
-            content = LanguageManager.Get("TaskType_" + t.Type) + t.TaskName;
+            content = LanguageManager.Get("TaskType_" + taskMeta.Type) + taskMeta.TaskName;
             // Only unaccepted tasks with both a start time and a duration get a countdown. Left =
             // start + duration − server now, so start 1000, duration 600, now 1300 gives 300 s.
             // When it reaches zero, or is already zero or below, an abandon request is sent.
@@ -481,7 +481,7 @@ public class MainTaskView : UIViewBase
 
         txtTitle.text = Singleton<ToolManager>.Instance.GetColorStr(content, txtColor);
         txtDes.text = data.GetDescription(true);
-        var tarContent = t.Target;
+        var tarContent = taskMeta.Target;
         if (!isAccept && !String.IsNullOrEmpty(tarContent))
         {
             showDes.selectedIndex = 0;
@@ -498,9 +498,9 @@ public class MainTaskView : UIViewBase
         // numeric.
         var itemId = 0;
         var itemNum = 0;
-        if (!String.IsNullOrEmpty(t.ShowReward))
+        if (!String.IsNullOrEmpty(taskMeta.ShowReward))
         {
-            var reward = t.ShowReward.Split(',');
+            var reward = taskMeta.ShowReward.Split(',');
             var heroJob = (int) Singleton<HeroModel>.Instance.GetJob();
             for (var i = 0; i < reward.Length; i++)
             {
@@ -599,10 +599,10 @@ public class MainTaskView : UIViewBase
             {"taskId", Singleton<LimitEventModel>.Instance.SeasonTaskPreview.meta.TaskId},
             {"taskStep", 1}
         };
-        TaskMeta t = Singleton<DaoManager>.Instance.Query(DBName.TaskDB, seasonTaskData) as TaskMeta;
+        TaskMeta taskMeta = Singleton<DaoManager>.Instance.Query(DBName.TaskDB, seasonTaskData) as TaskMeta;
         
         var txtColor = Singleton<TaskModule>.Instance.TypeColor[(TaskTypes)data.TaskType];
-        var content = LanguageManager.Get("TaskType_12") + t.TaskName;
+        var content = LanguageManager.Get("TaskType_12") + taskMeta.TaskName;
         txtTitle.text = Singleton<ToolManager>.Instance.GetColorStr(content, txtColor);
         txtDes.text = Singleton<LimitEventModel>.Instance.SeasonTaskPreview.meta.PreviewText;
 

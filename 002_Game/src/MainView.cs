@@ -2345,13 +2345,13 @@ public class MainView : UIPanelBase {
 			if (tomorrowEvent != null && _comMenuLimitEvent.GetDataId() != tomorrowEvent.id &&
 			    _comMenuLimitEvent.GetDataState() != tomorrowEvent.state)
 			{
-				MenuData md = new MenuData();
-				md.customTxt = LanguageManager.GetFormat("LimitTimeStr_1", tomorrowEvent.showTime);
-				md.icon = tomorrowEvent.meta.IconId;
-				md.title = string.IsNullOrEmpty(tomorrowEvent.name) ? tomorrowEvent.meta.Name : tomorrowEvent.name;
-				md.id = tomorrowEvent.id;
-				md.state = tomorrowEvent.state;
-				_comMenuLimitEvent.SetMenuData(md);
+				MenuData menuData = new MenuData();
+				menuData.customTxt = LanguageManager.GetFormat("LimitTimeStr_1", tomorrowEvent.showTime);
+				menuData.icon = tomorrowEvent.meta.IconId;
+				menuData.title = string.IsNullOrEmpty(tomorrowEvent.name) ? tomorrowEvent.meta.Name : tomorrowEvent.name;
+				menuData.id = tomorrowEvent.id;
+				menuData.state = tomorrowEvent.state;
+				_comMenuLimitEvent.SetMenuData(menuData);
 				_btnLimitEvent.visible = true;
 				return;
 			}else if (tomorrowEvent == null)
