@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ComProtoHandler : ComBase
 {
-    private List<ProtoData> _list = new List<ProtoData>();
+    private List<ProtoData> _protoQueue = new List<ProtoData>();
     /// <summary>
     /// This flag is static and shared by every handler, and nothing here clears it. While it is
     /// set, walks, stops and jumps snap to position instead of animating.
@@ -50,7 +50,7 @@ public class ComProtoHandler : ComBase
         // position and facing, and an attack is dropped.
         if (_agent.isEnable && _agent.isInitFinish)
         {
-            if (_list.Count == 0)
+            if (_protoQueue.Count == 0)
             {
                 AddToList(cmd, proto);
                 if (_isHandlingCmd == ServerCmdDef.NONE)
@@ -109,7 +109,7 @@ public class ComProtoHandler : ComBase
             protoData.goDebug.transform.SetParent(_tfDebug);
         }
 
-        _list.Add(protoData);
+        _protoQueue.Add(protoData);
     }
 
     private void HandleProto()
@@ -119,14 +119,14 @@ public class ComProtoHandler : ComBase
             return;
         }
 
-        if (_list.Count == 0)
+        if (_protoQueue.Count == 0)
             return;
         ComPlayer comPlayer = _agent.GetComponent<ComPlayer>(false);
         // During transfiguration nothing is dequeued. The queue waits for HandleProtoReStart or
         // the stall timeout in CheckSceneObjProto.
         if(comPlayer != null && comPlayer.onTransfiguration)
             return;
-        ProtoData protoData = _list[0];
+        ProtoData protoData = _protoQueue[0];
         if(_isHandlingCmd != ServerCmdDef.NONE && protoData.cmd == ServerCmdDef.OBJ_MOVE && (protoData.proto as ObjMove).MoveType != 19)
         {
             // 只有在处理原地滑动时，可以正常处理下个走路或跳跃 服务器回个19表示原地滑动结束 开始下一个移动 此时客户端还在滑动
@@ -136,7 +136,7 @@ public class ComProtoHandler : ComBase
                 Logger.LogError("只有正在走路时允许再处理走路");
             }
         }
-        _list.RemoveAt(0);
+        _protoQueue.RemoveAt(0);
         if (protoData.goDebug != null)
         {
             Object.Destroy(protoData.goDebug);
@@ -391,7 +391,7 @@ public class ComProtoHandler : ComBase
 
     public void CheckSceneObjProto()
     {
-        if (_list.Count == 0)
+        if (_protoQueue.Count == 0)
         {
             return;
         }
@@ -416,22 +416,22 @@ public class ComProtoHandler : ComBase
         Vector3 buffPos = Vector3.zero;
         ObjDie protoDie = null;
         // 反向遍历 清除掉Move，给出最后一次Move的坐标，供buff释放位移使用
-        for (int i = _list.Count - 1; i >= 0; i--)
+        for (int i = _protoQueue.Count - 1; i >= 0; i--)
         {
-            if (_list[i].cmd == ServerCmdDef.OBJ_MOVE)
+            if (_protoQueue[i].cmd == ServerCmdDef.OBJ_MOVE)
             {
                 // The first move found from the end is the newest one, and its target becomes
                 // buffPos. Every queued move is removed.
                 if (buffPos == Vector3.zero)
                 {
-                    ObjMove objMove = _list[i].proto as ObjMove;
+                    ObjMove objMove = _protoQueue[i].proto as ObjMove;
                     buffPos = new Vector3(objMove.NewX * 0.0001f, objMove.NewH * 0.0001f, objMove.NewY * 0.0001f);
                 }
-                if (_list[i].protoDie != null)
+                if (_protoQueue[i].protoDie != null)
                 {
-                    protoDie = _list[i].protoDie;
+                    protoDie = _protoQueue[i].protoDie;
                 }
-                _list.RemoveAt(i);
+                _protoQueue.RemoveAt(i);
             }
         }
 
@@ -447,11 +447,11 @@ public class ComProtoHandler : ComBase
     public void DoHurt(ObjHurtInfo hurt, bool isBulletHurt)
     {
         bool find = false;
-        for (int i = 0, max = _list.Count; i < max; i++)
+        for (int i = 0, max = _protoQueue.Count; i < max; i++)
         {
             // A hurt goes with the first queued attack that has the same AttackIndex and is
             // applied when that attack plays. Without a match it is applied now.
-            if (_list[i].cmd == ServerCmdDef.OBJ_ATTACK && (_list[i].proto as ObjAttack).AttackIndex == hurt.HpMp.AttackIndex)
+            if (_protoQueue[i].cmd == ServerCmdDef.OBJ_ATTACK && (_protoQueue[i].proto as ObjAttack).AttackIndex == hurt.HpMp.AttackIndex)
             {
                 if (UnityEngine.Application.isEditor)
                 {
@@ -464,9 +464,9 @@ public class ComProtoHandler : ComBase
                         Logger.LogDebugColor($"缓存Hurt包 hurt.HpMp.ObjID:{hurt.HpMp.ObjID} hurt.HpMp.AttackIndex:{hurt.HpMp.AttackIndex}", "#00ffff");
                     }
                 }
-                _list[i].listHurt.Add(hurt);
+                _protoQueue[i].listHurt.Add(hurt);
                 // One flag covers the whole batch, so the last hurt added decides it.
-                _list[i].isBulletHurt = isBulletHurt;
+                _protoQueue[i].isBulletHurt = isBulletHurt;
                 find = true;
                 break;
             }
@@ -487,13 +487,13 @@ public class ComProtoHandler : ComBase
 
     public void AddDie(ObjDie proto)
     {
-        for (int i = 0, max = _list.Count; i < max; i++)
+        for (int i = 0, max = _protoQueue.Count; i < max; i++)
         {
             // A death goes with the queued move that has the same MoveIndex and is applied when
             // that jump starts. Without a match it is applied now.
-            if (_list[i].cmd == ServerCmdDef.OBJ_MOVE && (_list[i].proto as ObjMove).MoveIndex == proto.MoveIndex)
+            if (_protoQueue[i].cmd == ServerCmdDef.OBJ_MOVE && (_protoQueue[i].proto as ObjMove).MoveIndex == proto.MoveIndex)
             {
-                _list[i].protoDie = proto;
+                _protoQueue[i].protoDie = proto;
                 return;
             }
         }
