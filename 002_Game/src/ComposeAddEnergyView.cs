@@ -34,13 +34,13 @@ public class ComposeAddEnergyView : UIPanelBase
         _uiMid.btnMax.onClick.Set(OnClickMax);
         _uiMid.btnOk.onClick.Set(OnClickOk);
         _uiMid.btnCancel.onClick.Set(OnClickCancel);
-        _uiMid.labItem1.icon = Singleton <ToolManager>.Instance.GetItemIconById(999);
-        _uiMid.labItem2.icon = Singleton<ToolManager>.Instance.GetItemIconById(996);
+        _uiMid.labItem1.icon = Singleton <ToolManager>.Instance.GetItemIconById(Constant.ItemId.EnergyNoraml);
+        _uiMid.labItem2.icon = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.EnergySmall);
         _uiMid.labItem1.onClick.Set(()=> {
-            Singleton<ToolManager>.Instance.ShowItemTip(999);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.EnergyNoraml);
         });
         _uiMid.labItem2.onClick.Set(() => {
-            Singleton<ToolManager>.Instance.ShowItemTip(996);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.EnergySmall);
         });
     } 
 
@@ -60,12 +60,12 @@ public class ComposeAddEnergyView : UIPanelBase
         {
             if (_useNormalNum > 0)
             {
-                uint itemObjId = Singleton<ItemModel>.Instance.GetItemObjId(999);
+                uint itemObjId = Singleton<ItemModel>.Instance.GetItemObjId(Constant.ItemId.EnergyNoraml);
                 Singleton<ItemModel>.Instance.UseItem(itemObjId, _useNormalNum);
             }
             if (_useSmallNum > 0)
             {
-                uint itemObjId = Singleton<ItemModel>.Instance.GetItemObjId(996);
+                uint itemObjId = Singleton<ItemModel>.Instance.GetItemObjId(Constant.ItemId.EnergySmall);
                 // The small count is clamped to the bag count read at confirm time.
                 int count = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(itemObjId).GetItemCount();
                 Singleton<ItemModel>.Instance.UseItem(itemObjId, Math.Min(_useSmallNum,count));
@@ -262,14 +262,14 @@ public class ComposeAddEnergyView : UIPanelBase
 
     void UpdateUI()
     {
-        _haveSmallNum = (int)Singleton<ItemModel>.Instance.GetItemCount(996);
-        _haveNormalNum = (int)Singleton<ItemModel>.Instance.GetItemCount(999);
+        _haveSmallNum = (int)Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergySmall);
+        _haveNormalNum = (int)Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergyNoraml);
 
-        ItemMeta meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 996, true) as ItemMeta;
+        ItemMeta meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergySmall, true) as ItemMeta;
         // The energy per item is the integer after the first colon in TypeValue. A value with no
         // colon or a non-integer there throws.
         _perSmallValue = int.Parse(meta.TypeValue.Split(":")[1]);
-        ItemMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 999, true) as ItemMeta;
+        ItemMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergyNoraml, true) as ItemMeta;
         _perNormalValue = int.Parse(meta1.TypeValue.Split(":")[1]);
 
         // curValue is a float, so the fill ratio is not truncated by integer division.

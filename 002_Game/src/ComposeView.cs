@@ -863,8 +863,8 @@ public class ComposeView : UIPanelBase
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_7");
             return;
         }
-        long haveNormalNum = Singleton<ItemModel>.Instance.GetItemCount(999);
-        long haveSmallNum = Singleton<ItemModel>.Instance.GetItemCount(996);
+        long haveNormalNum = Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergyNoraml);
+        long haveSmallNum = Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergySmall);
         if (haveNormalNum == 0 && haveSmallNum == 0)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_10");
@@ -1043,16 +1043,16 @@ public class ComposeView : UIPanelBase
             DoAutoCompose();
             return;
         }
-        int haveNormalNum = (int)Singleton<ItemModel>.Instance.GetItemCount(999);
-        int haveSmallNum = (int)Singleton<ItemModel>.Instance.GetItemCount(996);
+        int haveNormalNum = (int)Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergyNoraml);
+        int haveSmallNum = (int)Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.EnergySmall);
         if (haveNormalNum == 0 && haveSmallNum == 0)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_10");
             EndAutoCompose();
             return;
         }
-        int smallEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 996) as ItemMeta).TypeValue).Split(":")[1]);
-        int normalEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 999) as ItemMeta).TypeValue).Split(":")[1]);
+        int smallEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergySmall) as ItemMeta).TypeValue).Split(":")[1]);
+        int normalEnergy = int.Parse(((Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergyNoraml) as ItemMeta).TypeValue).Split(":")[1]);
         // Example: limit 100 and energy 30 give a gap of 70. If item 999 restores 50, normalUseNum = 70 /
         // 50 = 1. The rest is 70 - 50 = 20, and at 10 per item 996 that gives smallUseNum = 2. Integer
         // division rounds down, so the gap is never overfilled.
@@ -1078,13 +1078,13 @@ public class ComposeView : UIPanelBase
         // everything that is there.
         if (normalUseNum > 0 && haveNormalNum > 0)
         {
-            uint objId = Singleton<ItemModel>.Instance.GetItemObjId(999);
+            uint objId = Singleton<ItemModel>.Instance.GetItemObjId(Constant.ItemId.EnergyNoraml);
             int itemCount = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(objId).GetItemCount();
             Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(normalUseNum, itemCount));
         }
         if (smallUseNum > 0 && haveSmallNum > 0)
         {
-            uint objId = Singleton<ItemModel>.Instance.GetItemObjId(996);
+            uint objId = Singleton<ItemModel>.Instance.GetItemObjId(Constant.ItemId.EnergySmall);
             int itemCount = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(objId).GetItemCount();
             Singleton<ItemModel>.Instance.UseItem(objId, System.Math.Min(smallUseNum, itemCount));
         }

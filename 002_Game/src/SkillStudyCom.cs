@@ -83,7 +83,7 @@ public class SkillStudyCom : GComponent
             );
         });
 
-        var skillPointItem = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 31) as ItemMeta;
+        var skillPointItem = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.SkillPoint) as ItemMeta;
         icon = string.Format(icon, skillPointItem.IconId);
     }
 
