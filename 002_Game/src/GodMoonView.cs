@@ -277,7 +277,7 @@ public class GodMoonView : UIPanelBase {
         } else {
             int fullTurns = 8;
             int jitter = UnityEngine.Random.Range(-15, 15);
-            // Ten full turns plus the slot angle plus a jitter. Slots are 36° apart (10 slots), so
+            // Eight full turns plus the slot angle plus a jitter. Slots are 36° apart (10 slots), so
             // reward 3 gives index 2 and 8*360 + 72 + r = 2952 + r, where r is from -15 to 14
             // because the int Range excludes its max.
             _targetAngle = fullTurns * 360 + awardindex * 36 + jitter;
@@ -287,7 +287,7 @@ public class GodMoonView : UIPanelBase {
                 return;
             }
             // Starting from rotation % 360 keeps the tween within one turn of the current pointer,
-            // so the ten extra turns are always visible.
+            // so the eight extra turns are always visible.
             tw = GTween.To((_uiMid.pointer.rotation % 360), _targetAngle, 7f);
             tw.SetEase(EaseType.CubicInOut);
             // Input is locked under the "CrazyRoll" key, timing out after 1 s. OnComplete releases
