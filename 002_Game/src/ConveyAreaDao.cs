@@ -23,9 +23,8 @@ public class ConveyAreaDao : DaoBase
     public override IMeta Query(int key)
     {
         // An unknown AreaId returns null.
-        int key2 = key;
         ConveyAreaMeta value;
-        _dictData.TryGetValue(key2, out value);
+        _dictData.TryGetValue(key, out value);
         return value;
     }
 

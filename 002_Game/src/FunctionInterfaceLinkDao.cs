@@ -40,9 +40,9 @@ public class FunctionInterfaceLinkDao : DaoBase
     public override List<IMeta> QueryAll()
     {
         List<IMeta> result = new List<IMeta>();
-        foreach (IMeta v in _dictData.Values)
+        foreach (IMeta meta in _dictData.Values)
         {
-            result.Add(v);
+            result.Add(meta);
         }
         return result;
     }

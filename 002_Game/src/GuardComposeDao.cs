@@ -48,10 +48,8 @@ public class GuardComposeDao : DaoBase
     public override IMeta Query(int key)
     {
         // Callers must build the key with ConvertId. A missing key returns null.
-        int key2 = key;
-
         GuardComposeMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

@@ -27,11 +27,9 @@ public class GuardDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int key2 = key;
-
         GuardMeta val = null;
         // A grid with no row leaves val null.
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

@@ -61,10 +61,10 @@ public class GuildHallDao : DaoBase
     /// </summary>
     public int GetMaximumByLevel(int level)
     {
-        IMeta temp = Query(level);
-        if (level < 0 || temp == null)
+        IMeta row = Query(level);
+        if (level < 0 || row == null)
             return 0;
-        GuildHallMeta meta = temp as GuildHallMeta;
+        GuildHallMeta meta = row as GuildHallMeta;
         return meta.Maximum;
     }
 

@@ -28,10 +28,8 @@ public class HangingRewardDao : DaoBase
     public override IMeta Query(int key)
     {
         // A group with no row returns null.
-        int key2 = key;
-
         HangingRewardMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

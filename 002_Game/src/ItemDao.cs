@@ -83,10 +83,8 @@ public class ItemDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        int key2 = key;
-
         ItemMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
         // An unknown id falls back to the row with id 9999999. Null comes back only if that row is
         // also missing.
         if (val == null)

@@ -57,10 +57,8 @@ public class ItemDecomposeDao : DaoBase
     public override IMeta Query(int key)
     {
         // Callers must build the key with ConvertId. A missing combination returns null.
-        int key2 = key;
-
         ItemDecomposeMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

@@ -29,10 +29,8 @@ public class ItemEquipDao : DaoBase
     public override IMeta Query(int key)
     {
         // A missing ItemIdx returns null.
-        int key2 = key;
-
         ItemEquipMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

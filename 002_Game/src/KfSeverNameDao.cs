@@ -28,10 +28,8 @@ public class KfSeverNameDao : DaoBase
     public override IMeta Query(int key)
     {
         // A SeverNum with no row returns null.
-        int key2 = key;
-
         KfSeverNameMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

@@ -28,10 +28,8 @@ public class LibraDao : DaoBase
     public override IMeta Query(int key)
     {
         // A missing ID returns null.
-        int key2 = key;
-
         LibraMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

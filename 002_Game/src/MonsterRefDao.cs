@@ -16,7 +16,7 @@ public class MonsterRefDao : DaoBase
         var jsonData = DaoManager.Instance.GetDB(DBName.MonsterRefDB);
         // Holds each mapped row's monster type, read once here so the sort below does no lookups.
         // Only rows with a MapId get an entry, and only those rows are sorted.
-        var dic = new Dictionary<int, int>();
+        var monsterTypeByIdx = new Dictionary<int, int>();
         if (null != jsonData)
         {
             for (int i = 0, n = jsonData.Count; i < n; ++i)
@@ -36,15 +36,15 @@ public class MonsterRefDao : DaoBase
                     // MonsterIdx must parse as an int or the constructor throws. A monster that
                     // MonsterDB does not return counts as type 0.
                     var monsterMeta = DaoManager.Instance.Query(DBName.MonsterDB, int.Parse(meta.MonsterIdx), false) as MonsterMeta;
-                    if (!dic.ContainsKey(meta.Idx))
+                    if (!monsterTypeByIdx.ContainsKey(meta.Idx))
                     {
                         if (null == monsterMeta)
                         {
-                            dic.Add(meta.Idx, 0);
+                            monsterTypeByIdx.Add(meta.Idx, 0);
                         }
                         else
                         {
-                            dic.Add(meta.Idx, (int)monsterMeta.MonsterType);
+                            monsterTypeByIdx.Add(meta.Idx, (int)monsterMeta.MonsterType);
                         }
                         
                     }
@@ -59,8 +59,8 @@ public class MonsterRefDao : DaoBase
                 // order is the same on every load.
                 mapList.Sort((a, b) =>
                 {
-                    monsterTypeA = dic[a.Idx];
-                    monsterTypeB = dic[b.Idx];
+                    monsterTypeA = monsterTypeByIdx[a.Idx];
+                    monsterTypeB = monsterTypeByIdx[b.Idx];
                     if(monsterTypeA != monsterTypeB)
                     {
                         // BOSS 类型 > 5(残影) > 4(恶魔) > 1(普通> 0
@@ -74,9 +74,9 @@ public class MonsterRefDao : DaoBase
 
     public override IMeta Query(int key)
     {
-        MonsterRefMeta _out = null;
-        _dictData.TryGetValue(key, out _out);
-        return _out;
+        MonsterRefMeta meta = null;
+        _dictData.TryGetValue(key, out meta);
+        return meta;
     }
 
     public override List<IMeta> QueryAll()
