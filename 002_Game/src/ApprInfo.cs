@@ -791,9 +791,9 @@ public class ApprInfo
 					_animator = go.AddComponentWithLog<Animator>();
 				}
 				_animator.keepAnimatorControllerStateOnDisable = true;
-				int _mainAppr = _comChar.comProp.propertyData.GetAppr();
-				ModelMeta modelMeta = Singleton<DaoManager>.Instance.Query(DBName.ModelDB, _mainAppr) as ModelMeta;
-				string _petModelName = modelMeta.Prefab.Substring(modelMeta.Prefab.LastIndexOf('/') + 1).Replace(".prefab", "");
+				int mainAppr = _comChar.comProp.propertyData.GetAppr();
+				ModelMeta modelMeta = Singleton<DaoManager>.Instance.Query(DBName.ModelDB, mainAppr) as ModelMeta;
+				string petModelName = modelMeta.Prefab.Substring(modelMeta.Prefab.LastIndexOf('/') + 1).Replace(".prefab", "");
 
 				AnimatorControllerManager.LoadNpcAnimatorController((ac) =>
 				{
@@ -842,22 +842,22 @@ public class ApprInfo
 	/// </summary>
 	public Transform FindBone(string boneName)
 	{
-		if (_dictBone.TryGetValue(boneName, out var b))
+		if (_dictBone.TryGetValue(boneName, out var cached))
 		{
-			return b;
+			return cached;
 		}
 
-		Transform ret;
+		Transform bone;
 		if (boneName == "root")
 		{
-			ret = _transform;
+			bone = _transform;
 		}
 		else
 		{
-			ret = Singleton<ToolManager>.Instance.FindDeepChild(_transform, boneName);
+			bone = Singleton<ToolManager>.Instance.FindDeepChild(_transform, boneName);
 		}
-		_dictBone.Add(boneName, ret);
-		return ret;
+		_dictBone.Add(boneName, bone);
+		return bone;
 	}
 
 	/// <summary>
@@ -1052,8 +1052,8 @@ public class ApprInfo
 			{
 				for (int i = 0; i < wingLusterEffectId.Count; i++)
 				{
-					int tempEffectId = wingLusterEffectId[i];
-					var effectMeta = Singleton<DaoManager>.Instance.Query(DBName.EffectDB, tempEffectId) as EffectMeta;
+					int effectId = wingLusterEffectId[i];
+					var effectMeta = Singleton<DaoManager>.Instance.Query(DBName.EffectDB, effectId) as EffectMeta;
 					var effectOnAppr = Singleton<EffectManager>.Instance.PlayEffectOnAppr(effectMeta, _agent, this, effectMeta.Color);
 					_listWingLusterEffect.Add(effectOnAppr);
 				}
@@ -1121,92 +1121,92 @@ public class ApprInfo
 				lv = meta.EffectId;
 				lv = Mathf.Max(lv, 0);
 				int appr = (int)_comChar.comProp.propertyData.GetIntValue(PropCode.Attr_WingID);
-				WingMeta wing_meta = Singleton<DaoManager>.Instance.Query(DBName.WingDB, appr, false) as WingMeta;
+				WingMeta wingMeta = Singleton<DaoManager>.Instance.Query(DBName.WingDB, appr, false) as WingMeta;
 				// There is one sample prefab per wing type, and material slot lv - 1 holds the
 				// look for that effect level.
-				MonoSingleton<ResourcesManager>.Instance.LoadAsync<GameObject>("Prefab/Effect/EquipStrength/WingStrengthFxSample_set" + wing_meta.WingTypeIdx + ".prefab", (_prefab) =>
+				MonoSingleton<ResourcesManager>.Instance.LoadAsync<GameObject>("Prefab/Effect/EquipStrength/WingStrengthFxSample_set" + wingMeta.WingTypeIdx + ".prefab", (prefab) =>
 				{
-					if (_prefab == null)
+					if (prefab == null)
 						return;
 
-					Material curMet = null;
+					Material sampleMat = null;
 					if (lv > 0)
 					{
-						curMet = _prefab.GetComponent<MeshRenderer>().sharedMaterials[lv - 1];
+						sampleMat = prefab.GetComponent<MeshRenderer>().sharedMaterials[lv - 1];
 					}
 					else
 					{
-						curMet = _prefab.GetComponent<MeshRenderer>().sharedMaterials[0];
+						sampleMat = prefab.GetComponent<MeshRenderer>().sharedMaterials[0];
 					}
-					var matIndex = Mathf.Min(_prefab.GetComponent<MeshRenderer>().sharedMaterials.Length, maxWingFxLv);
-					foreach (var skm2 in go.GetComponentsInChildren<SkinnedMeshRenderer>())
+					var matIndex = Mathf.Min(prefab.GetComponent<MeshRenderer>().sharedMaterials.Length, maxWingFxLv);
+					foreach (var skinnedRenderer in go.GetComponentsInChildren<SkinnedMeshRenderer>())
 					{
-						for (int j = 0; j < skm2.materials.Length; j++)
+						for (int j = 0; j < skinnedRenderer.materials.Length; j++)
 						{
-							Material mat2 = skm2.materials[j];
-							if (mat2.shader.name.Contains("gardeDor/character_fx"))
+							Material material = skinnedRenderer.materials[j];
+							if (material.shader.name.Contains("gardeDor/character_fx"))
 							{
-								mat2.SetFloat("_UseFx", lv <= 1 ? 0f : 1f);
+								material.SetFloat("_UseFx", lv <= 1 ? 0f : 1f);
 								if (lv <= 1)
 								{
-									mat2.DisableKeyword("_FX_ON");
+									material.DisableKeyword("_FX_ON");
 								}
 								else
 								{
-									mat2.EnableKeyword("_FX_ON");
-									mat2.SetFloat("_Fx_Add_AphalOFON", curMet.GetFloat("_Fx_Add_AphalOFON"));
-									mat2.SetColor("_FxTexColor", curMet.GetColor("_FxTexColor"));
-									mat2.SetFloat("_FxTexColorIntensity", curMet.GetFloat("_FxTexColorIntensity"));
-									mat2.SetFloat("_FxMainTex2UV1", curMet.GetFloat("_FxMainTex2UV1"));
-									mat2.SetFloat("_FxMainTex2UV", curMet.GetFloat("_FxMainTex2UV"));
+									material.EnableKeyword("_FX_ON");
+									material.SetFloat("_Fx_Add_AphalOFON", sampleMat.GetFloat("_Fx_Add_AphalOFON"));
+									material.SetColor("_FxTexColor", sampleMat.GetColor("_FxTexColor"));
+									material.SetFloat("_FxTexColorIntensity", sampleMat.GetFloat("_FxTexColorIntensity"));
+									material.SetFloat("_FxMainTex2UV1", sampleMat.GetFloat("_FxMainTex2UV1"));
+									material.SetFloat("_FxMainTex2UV", sampleMat.GetFloat("_FxMainTex2UV"));
 
-									var spped = curMet.GetVector("_MainTexSpeed");
-									mat2.SetVector("_MainTexSpeed", spped);
-									mat2.SetFloat("_FxMaskwitch", curMet.GetFloat("_FxMaskwitch"));
-									mat2.SetFloat("_FxMainTex2UV2", curMet.GetFloat("_FxMainTex2UV2"));
-									mat2.SetVector("_MaskTexSpeed", curMet.GetVector("_MaskTexSpeed"));
-									mat2.SetFloat("_MaskIntensity", curMet.GetFloat("_MaskIntensity"));
-									mat2.SetFloat("_FxDissolveOFON", curMet.GetFloat("_FxDissolveOFON"));
-									mat2.SetVector("DissolveSpeedUV", curMet.GetVector("DissolveSpeedUV"));
-									mat2.SetFloat("_FxDissolveVertex_OFON", curMet.GetFloat("_FxDissolveVertex_OFON"));
-									mat2.SetFloat("_Dissolve_Intensity", curMet.GetFloat("_Dissolve_Intensity"));
-									mat2.SetFloat("_Dissolve_soft", curMet.GetFloat("_Dissolve_soft"));
-									mat2.SetFloat("_FxTexture2OFON", curMet.GetFloat("_FxTexture2OFON"));
-									mat2.SetVector("_MainTexSpeed1", curMet.GetVector("_MainTexSpeed1"));
-									mat2.SetFloat("_FxTexture2Inten", curMet.GetFloat("_FxTexture2Inten"));
-									mat2.SetFloat("_MainTexUV3", curMet.GetFloat("_MainTexUV3"));
-									mat2.SetVector("_MaskTexSpeed1", curMet.GetVector("_MaskTexSpeed1"));
-									mat2.SetFloat("_MaskIntensity1", curMet.GetFloat("_MaskIntensity1"));
-									mat2.SetVector("_FxTexture2_ST", curMet.GetVector("_FxTexture2_ST"));
-									mat2.SetVector("_FxTexture_ST", curMet.GetVector("_FxTexture_ST"));
-									mat2.SetVector("_FxMaskTexture_ST", curMet.GetVector("_FxMaskTexture_ST"));
-									mat2.SetTexture("_FxTexture", curMet.GetTexture("_FxTexture"));
+									var speed = sampleMat.GetVector("_MainTexSpeed");
+									material.SetVector("_MainTexSpeed", speed);
+									material.SetFloat("_FxMaskwitch", sampleMat.GetFloat("_FxMaskwitch"));
+									material.SetFloat("_FxMainTex2UV2", sampleMat.GetFloat("_FxMainTex2UV2"));
+									material.SetVector("_MaskTexSpeed", sampleMat.GetVector("_MaskTexSpeed"));
+									material.SetFloat("_MaskIntensity", sampleMat.GetFloat("_MaskIntensity"));
+									material.SetFloat("_FxDissolveOFON", sampleMat.GetFloat("_FxDissolveOFON"));
+									material.SetVector("DissolveSpeedUV", sampleMat.GetVector("DissolveSpeedUV"));
+									material.SetFloat("_FxDissolveVertex_OFON", sampleMat.GetFloat("_FxDissolveVertex_OFON"));
+									material.SetFloat("_Dissolve_Intensity", sampleMat.GetFloat("_Dissolve_Intensity"));
+									material.SetFloat("_Dissolve_soft", sampleMat.GetFloat("_Dissolve_soft"));
+									material.SetFloat("_FxTexture2OFON", sampleMat.GetFloat("_FxTexture2OFON"));
+									material.SetVector("_MainTexSpeed1", sampleMat.GetVector("_MainTexSpeed1"));
+									material.SetFloat("_FxTexture2Inten", sampleMat.GetFloat("_FxTexture2Inten"));
+									material.SetFloat("_MainTexUV3", sampleMat.GetFloat("_MainTexUV3"));
+									material.SetVector("_MaskTexSpeed1", sampleMat.GetVector("_MaskTexSpeed1"));
+									material.SetFloat("_MaskIntensity1", sampleMat.GetFloat("_MaskIntensity1"));
+									material.SetVector("_FxTexture2_ST", sampleMat.GetVector("_FxTexture2_ST"));
+									material.SetVector("_FxTexture_ST", sampleMat.GetVector("_FxTexture_ST"));
+									material.SetVector("_FxMaskTexture_ST", sampleMat.GetVector("_FxMaskTexture_ST"));
+									material.SetTexture("_FxTexture", sampleMat.GetTexture("_FxTexture"));
 								}
 								//虹彩控制
-								mat2.SetFloat("_IridPow", lv < 1 ? 0 : 1);
+								material.SetFloat("_IridPow", lv < 1 ? 0 : 1);
 								// Materials whose name contains "body" (in any letter case) never
 								// get iridescence and keep the metallic-gloss map.
-								if (lv >= 1 && !mat2.name.Contains("body", System.StringComparison.OrdinalIgnoreCase))
+								if (lv >= 1 && !material.name.Contains("body", System.StringComparison.OrdinalIgnoreCase))
 								{
-									mat2.EnableKeyword("_USEIRID_ON");
-									mat2.DisableKeyword("_USEMETALLICGLOSSMAP_ON");
-									mat2.SetFloat("_UseMetallicGlossMap", 0f);
+									material.EnableKeyword("_USEIRID_ON");
+									material.DisableKeyword("_USEMETALLICGLOSSMAP_ON");
+									material.SetFloat("_UseMetallicGlossMap", 0f);
 								}
 								else
 								{
-									mat2.DisableKeyword("_USEIRID_ON");
-									mat2.EnableKeyword("_USEMETALLICGLOSSMAP_ON");
-									mat2.SetFloat("_UseMetallicGlossMap", 1f);
+									material.DisableKeyword("_USEIRID_ON");
+									material.EnableKeyword("_USEMETALLICGLOSSMAP_ON");
+									material.SetFloat("_UseMetallicGlossMap", 1f);
 								}
-								mat2.SetFloat("_irad_n1", curMet.GetFloat("_irad_n1"));
-								mat2.SetFloat("_irad_n2", curMet.GetFloat("_irad_n2"));
-								mat2.SetFloat("irad_kp", curMet.GetFloat("irad_kp"));
-								mat2.SetFloat("irad_thick", curMet.GetFloat("irad_thick"));
-								mat2.SetFloat("irad_thick_High", curMet.GetFloat("irad_thick_High"));
-								mat2.SetFloat("_irad_met", curMet.GetFloat("_irad_met"));
-								mat2.SetFloat("_irad_smooth", curMet.GetFloat("_irad_smooth"));
-								mat2.SetFloat("_irad_expo", curMet.GetFloat("_irad_expo"));
-								mat2.SetFloat("_irad_bumpScale", curMet.GetFloat("_irad_bumpScale"));
+								material.SetFloat("_irad_n1", sampleMat.GetFloat("_irad_n1"));
+								material.SetFloat("_irad_n2", sampleMat.GetFloat("_irad_n2"));
+								material.SetFloat("irad_kp", sampleMat.GetFloat("irad_kp"));
+								material.SetFloat("irad_thick", sampleMat.GetFloat("irad_thick"));
+								material.SetFloat("irad_thick_High", sampleMat.GetFloat("irad_thick_High"));
+								material.SetFloat("_irad_met", sampleMat.GetFloat("_irad_met"));
+								material.SetFloat("_irad_smooth", sampleMat.GetFloat("_irad_smooth"));
+								material.SetFloat("_irad_expo", sampleMat.GetFloat("_irad_expo"));
+								material.SetFloat("_irad_bumpScale", sampleMat.GetFloat("_irad_bumpScale"));
 							}
 						}
 					}
@@ -1214,18 +1214,18 @@ public class ApprInfo
 			}
 			else
 			{
-				foreach (var skm2 in go.GetComponentsInChildren<SkinnedMeshRenderer>())
+				foreach (var skinnedRenderer in go.GetComponentsInChildren<SkinnedMeshRenderer>())
 				{
-					for (int j = 0; j < skm2.materials.Length; j++)
+					for (int j = 0; j < skinnedRenderer.materials.Length; j++)
 					{
-						Material mat2 = skm2.materials[j];
-						if (mat2.shader.name.Contains("gardeDor/character_fx"))
+						Material material = skinnedRenderer.materials[j];
+						if (material.shader.name.Contains("gardeDor/character_fx"))
 						{
-							mat2.SetFloat("_UseFx", 0f);
-							mat2.DisableKeyword("_FX_ON");
-							mat2.DisableKeyword("_USEIRID_ON");
-							mat2.EnableKeyword("_USEMETALLICGLOSSMAP_ON");
-							mat2.SetFloat("_UseMetallicGlossMap", 1f);
+							material.SetFloat("_UseFx", 0f);
+							material.DisableKeyword("_FX_ON");
+							material.DisableKeyword("_USEIRID_ON");
+							material.EnableKeyword("_USEMETALLICGLOSSMAP_ON");
+							material.SetFloat("_UseMetallicGlossMap", 1f);
 						}
 					}
 				}
@@ -1297,59 +1297,59 @@ public class ApprInfo
 							return;
 					}
 					//拿到当前强化等级
-					int curStrLvTmp = 0;
+					int curStrLv = 0;
 					// The strengthen level decides which glow applies. For Face it is always 0.
 					// For gold or challenger try-on by the hero, it comes from the try-on grade
 					// instead of the character's properties. Weapon and LeftWeapon share the
 					// Weapon level.
 					if (_apprType == EnumApprType.Face)
 					{
-						curStrLvTmp = 0;
+						curStrLv = 0;
 					}
 					else if (_fashionType == EnumFashionType.GoldEquip && _agent != null && _agent.isHero && _agent.isTry && _type == 1 && _grade > 0)
 					{
 						//金装试穿使用gm的强化等级
-						curStrLvTmp = Singleton<GoldEquipModel>.Instance.GetGridStrengthLv((int)(_apprType == EnumApprType.LeftWeapon ? EnumApprType.Weapon : _apprType), _grade); //武器强化等级来自Weapon
+						curStrLv = Singleton<GoldEquipModel>.Instance.GetGridStrengthLv((int)(_apprType == EnumApprType.LeftWeapon ? EnumApprType.Weapon : _apprType), _grade); //武器强化等级来自Weapon
 					}
 					else if (_fashionType == EnumFashionType.ChallengerEquip && _agent != null && _agent.isHero && _agent.isTry && _type == 2 && _grade > 0)
 					{
 						// Try-on inside a challenger map shows no strengthen glow.
 						if (Singleton<MapModel>.Instance.IsChallengerMap())
 						{
-							curStrLvTmp = 0;
+							curStrLv = 0;
 						}
 						else
 						{
-							curStrLvTmp = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv((int)(_apprType == EnumApprType.LeftWeapon ? EnumApprType.Weapon : _apprType), _grade);
+							curStrLv = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv((int)(_apprType == EnumApprType.LeftWeapon ? EnumApprType.Weapon : _apprType), _grade);
 						}
 					}
 					else
 					{
 						if (_comChar != null && _comChar.comProp != null && _comChar.comProp.propertyData != null)
 						{
-							int prop_type = 0;
+							int propType = 0;
 							if (_fashionType == EnumFashionType.GoldEquip)
 							{
-								prop_type = ApprTypeToGold(_apprType);
+								propType = ApprTypeToGold(_apprType);
 							}
 							else if (_fashionType == EnumFashionType.ChallengerEquip)
 							{
 								if (!Singleton<MapModel>.Instance.IsChallengerMap())
 								{
-									prop_type = ApprTypeToChallenger(_apprType);
+									propType = ApprTypeToChallenger(_apprType);
 								}
 							}
 							else
 							{
-								prop_type = ApprTypeToNew(_apprType);
+								propType = ApprTypeToNew(_apprType);
 							}
 
-							curStrLvTmp = (int)_comChar.comProp.propertyData.GetIntValue((PropCode)prop_type);
+							curStrLv = (int)_comChar.comProp.propertyData.GetIntValue((PropCode)propType);
 						}
 
 					}
 					//从强化特效配置表找到对应的等级特效
-					int tmpStrLv = 0;
+					int fxLevel = 0;
 					EquipStrengthenFxMeta curMeta = null;
 					int matIndex = 0;
 					var metaList = Singleton<DaoManager>.Instance.QueryAll(DBName.EquipStrengthenFxDB);
@@ -1357,13 +1357,13 @@ public class ApprInfo
 					// matIndex counts the rows accepted on the way, so it equals that row's
 					// 1-based material slot only when the rows are sorted by ascending level.
 					// Example: rows with levels 0, 5, 10 and a current level of 7 accept 0 and 5,
-					// giving tmpStrLv 5 and matIndex 2, which means prefab material [1].
+					// giving fxLevel 5 and matIndex 2, which means prefab material [1].
 					for (int i = 0; i < metaList.Count; ++i)
 					{
 						EquipStrengthenFxMeta strengthenFxMeta = metaList[i] as EquipStrengthenFxMeta;
-						if (strengthenFxMeta.level <= curStrLvTmp && strengthenFxMeta.level >= tmpStrLv)
+						if (strengthenFxMeta.level <= curStrLv && strengthenFxMeta.level >= fxLevel)
 						{
-							tmpStrLv = strengthenFxMeta.level;
+							fxLevel = strengthenFxMeta.level;
 							curMeta = strengthenFxMeta;
 							matIndex++;
 						}
@@ -1373,9 +1373,9 @@ public class ApprInfo
 					// renderer instead.
 					if (curMeta != null)
 					{
-						MonoSingleton<ResourcesManager>.Instance.LoadAsync<GameObject>("Prefab/Effect/EquipStrength/EquipStrengthFxSample.prefab", (_prefab) =>
+						MonoSingleton<ResourcesManager>.Instance.LoadAsync<GameObject>("Prefab/Effect/EquipStrength/EquipStrengthFxSample.prefab", (prefab) =>
 						{
-							if (_prefab == null)
+							if (prefab == null)
 								return;
 							// The prefab loads asynchronously and the model may be recycled by
 							// then. Equals(null) also catches a destroyed Unity object that a
@@ -1384,49 +1384,49 @@ public class ApprInfo
 								return;
 
 							//先拆分配置文件
-							string[] sArray = _equipStrLvFxScale.Split("-");
+							string[] scaleParts = _equipStrLvFxScale.Split("-");
 							//贴图速度
 							string[] texSpeedArray = null;
-							if (sArray != null && sArray.Length > 0)
+							if (scaleParts != null && scaleParts.Length > 0)
 							{
-								texSpeedArray = sArray[0].Split(",");
+								texSpeedArray = scaleParts[0].Split(",");
 							}
 							//虹彩强度
 							string[] rainbowIntensity = null;
-							if (sArray != null && sArray.Length > 1)
+							if (scaleParts != null && scaleParts.Length > 1)
 							{
-								rainbowIntensity = sArray[1].Split(",");
+								rainbowIntensity = scaleParts[1].Split(",");
 							}
 							//主颜色
 							string[] mainColor = null;
-							if (sArray != null && sArray.Length > 2)
+							if (scaleParts != null && scaleParts.Length > 2)
 							{
-								mainColor = sArray[2].Split(",");
+								mainColor = scaleParts[2].Split(",");
 							}
 							//亮度
 							string[] brightness = null;
-							if (sArray != null && sArray.Length > 3)
+							if (scaleParts != null && scaleParts.Length > 3)
 							{
-								brightness = sArray[3].Split(",");
+								brightness = scaleParts[3].Split(",");
 							}
 							//金属度
 							string[] glossness = null;
-							if (sArray != null && sArray.Length > 4)
+							if (scaleParts != null && scaleParts.Length > 4)
 							{
-								glossness = sArray[4].Split(",");
+								glossness = scaleParts[4].Split(",");
 							}
 							//优先级
 							string[] priority = null;
-							if (sArray != null && sArray.Length > 5)
+							if (scaleParts != null && scaleParts.Length > 5)
 							{
-								priority = sArray[5].Split(",");
+								priority = scaleParts[5].Split(",");
 							}
 
 							//强度强化
 							string[] FxTexColorIntensity = null;
-							if (sArray != null && sArray.Length > 6)
+							if (scaleParts != null && scaleParts.Length > 6)
 							{
-								FxTexColorIntensity = sArray[6].Split(",");
+								FxTexColorIntensity = scaleParts[6].Split(",");
 							}
 							//配置表优先级，有值时重置材质index
 							if (priority != null && priority.Length > matIndex - 1)
@@ -1442,11 +1442,11 @@ public class ApprInfo
 							//材质加载完成，开始处理层级
 							for (int k = 0; k < renderer.materials.Length; k++)
 							{
-								Material newMat1 = renderer.materials[k];
-								Material curMet = _prefab.GetComponent<MeshRenderer>().sharedMaterials[matIndex - 1];
-								newMat1.SetFloat("_UseFx", 1f);
-								newMat1.EnableKeyword("_FX_ON");
-								newMat1.SetFloat("_Fx_Add_AphalOFON", curMet.GetFloat("_Fx_Add_AphalOFON"));
+								Material material = renderer.materials[k];
+								Material sampleMat = prefab.GetComponent<MeshRenderer>().sharedMaterials[matIndex - 1];
+								material.SetFloat("_UseFx", 1f);
+								material.EnableKeyword("_FX_ON");
+								material.SetFloat("_Fx_Add_AphalOFON", sampleMat.GetFloat("_Fx_Add_AphalOFON"));
 								//主颜色
 								if (mainColor != null && mainColor.Length > matIndex - 1 && !string.IsNullOrEmpty(mainColor[matIndex - 1]))
 								{
@@ -1454,91 +1454,91 @@ public class ApprInfo
 									// 255. Example: "255~128~0~255" becomes (1, 0.502, 0, 1).
 									// Brightness below uses only the first three components.
 									var values = mainColor[matIndex - 1].Split('~');
-									newMat1.SetColor("_FxTexColor", new Color(float.Parse(values[0]) / 255f, float.Parse(values[1])
+									material.SetColor("_FxTexColor", new Color(float.Parse(values[0]) / 255f, float.Parse(values[1])
 										/ 255f, float.Parse(values[2]) / 255f, float.Parse(values[3]) / 255f));
 								}
 								else
 								{
-									newMat1.SetColor("_FxTexColor", curMet.GetColor("_FxTexColor"));
+									material.SetColor("_FxTexColor", sampleMat.GetColor("_FxTexColor"));
 								}
 								//金属度
 								if (glossness != null && glossness.Length > matIndex - 1 && !string.IsNullOrEmpty(glossness[matIndex - 1]))
 								{
-									newMat1.SetFloat("_Metallic", float.Parse(glossness[matIndex - 1], GlobalVar.cultureInfoCN));
+									material.SetFloat("_Metallic", float.Parse(glossness[matIndex - 1], GlobalVar.cultureInfoCN));
 								}
 								//亮度
 								if (brightness != null && brightness.Length > matIndex - 1 && !string.IsNullOrEmpty(brightness[matIndex - 1]))
 								{
 									var values = brightness[matIndex - 1].Split('~');
-									newMat1.SetColor("_BaseColor", new Color(float.Parse(values[0]) / 255f, float.Parse(values[1])
+									material.SetColor("_BaseColor", new Color(float.Parse(values[0]) / 255f, float.Parse(values[1])
 										/ 255f, float.Parse(values[2]) / 255f));
 								}
 								else
 								{
-									newMat1.SetColor("_BaseColor", curMet.GetColor("_BaseColor"));
+									material.SetColor("_BaseColor", sampleMat.GetColor("_BaseColor"));
 								}
 
 								//强度强化
 								if (FxTexColorIntensity != null && FxTexColorIntensity.Length > matIndex - 1 && !string.IsNullOrEmpty(FxTexColorIntensity[matIndex - 1]))
 								{
 									var values = FxTexColorIntensity[matIndex - 1].Split(',');
-									float tempValue = float.Parse(FxTexColorIntensity[matIndex - 1], GlobalVar.cultureInfoCN);
-									newMat1.SetFloat("_FxTexColorIntensity", tempValue);
+									float colorIntensity = float.Parse(FxTexColorIntensity[matIndex - 1], GlobalVar.cultureInfoCN);
+									material.SetFloat("_FxTexColorIntensity", colorIntensity);
 								}
 								else
 								{
-									newMat1.SetFloat("_FxTexColorIntensity", curMet.GetFloat("_FxTexColorIntensity"));
+									material.SetFloat("_FxTexColorIntensity", sampleMat.GetFloat("_FxTexColorIntensity"));
 								}
 
-								newMat1.SetFloat("_FxMainTex2UV1", curMet.GetFloat("_FxMainTex2UV1"));
-								newMat1.SetFloat("_FxMainTex2UV", curMet.GetFloat("_FxMainTex2UV"));
+								material.SetFloat("_FxMainTex2UV1", sampleMat.GetFloat("_FxMainTex2UV1"));
+								material.SetFloat("_FxMainTex2UV", sampleMat.GetFloat("_FxMainTex2UV"));
 
 
 								//贴图速度
-								Vector4 speed = curMet.GetVector("_MainTexSpeed");
+								Vector4 speed = sampleMat.GetVector("_MainTexSpeed");
 								if (texSpeedArray != null && texSpeedArray.Length > matIndex - 1 && !string.IsNullOrEmpty(texSpeedArray[matIndex - 1]))
 								{
-									float tempValue = float.Parse(texSpeedArray[matIndex - 1], GlobalVar.cultureInfoCN);
-									newMat1.SetVector("_MainTexSpeed", new Vector4(tempValue, speed.y, speed.z, speed.w));
+									float texSpeed = float.Parse(texSpeedArray[matIndex - 1], GlobalVar.cultureInfoCN);
+									material.SetVector("_MainTexSpeed", new Vector4(texSpeed, speed.y, speed.z, speed.w));
 								}
 								else
 								{
-									newMat1.SetVector("_MainTexSpeed", speed);
+									material.SetVector("_MainTexSpeed", speed);
 								}
 
-								newMat1.SetFloat("_FxMaskwitch", curMet.GetFloat("_FxMaskwitch"));
-								newMat1.SetFloat("_FxMainTex2UV2", curMet.GetFloat("_FxMainTex2UV2"));
-								newMat1.SetVector("_MaskTexSpeed", curMet.GetVector("_MaskTexSpeed"));
-								newMat1.SetFloat("_MaskIntensity", curMet.GetFloat("_MaskIntensity"));
-								newMat1.SetFloat("_FxDissolveOFON", curMet.GetFloat("_FxDissolveOFON"));
-								newMat1.SetVector("DissolveSpeedUV", curMet.GetVector("DissolveSpeedUV"));
-								newMat1.SetFloat("_FxDissolveVertex_OFON", curMet.GetFloat("_FxDissolveVertex_OFON"));
-								newMat1.SetFloat("_Dissolve_Intensity", curMet.GetFloat("_Dissolve_Intensity"));
-								newMat1.SetFloat("_Dissolve_soft", curMet.GetFloat("_Dissolve_soft"));
-								newMat1.SetFloat("_FxTexture2OFON", curMet.GetFloat("_FxTexture2OFON"));
-								newMat1.SetVector("_MainTexSpeed1", curMet.GetVector("_MainTexSpeed1"));
+								material.SetFloat("_FxMaskwitch", sampleMat.GetFloat("_FxMaskwitch"));
+								material.SetFloat("_FxMainTex2UV2", sampleMat.GetFloat("_FxMainTex2UV2"));
+								material.SetVector("_MaskTexSpeed", sampleMat.GetVector("_MaskTexSpeed"));
+								material.SetFloat("_MaskIntensity", sampleMat.GetFloat("_MaskIntensity"));
+								material.SetFloat("_FxDissolveOFON", sampleMat.GetFloat("_FxDissolveOFON"));
+								material.SetVector("DissolveSpeedUV", sampleMat.GetVector("DissolveSpeedUV"));
+								material.SetFloat("_FxDissolveVertex_OFON", sampleMat.GetFloat("_FxDissolveVertex_OFON"));
+								material.SetFloat("_Dissolve_Intensity", sampleMat.GetFloat("_Dissolve_Intensity"));
+								material.SetFloat("_Dissolve_soft", sampleMat.GetFloat("_Dissolve_soft"));
+								material.SetFloat("_FxTexture2OFON", sampleMat.GetFloat("_FxTexture2OFON"));
+								material.SetVector("_MainTexSpeed1", sampleMat.GetVector("_MainTexSpeed1"));
 
-								newMat1.SetFloat("_FxTexture2Inten", curMet.GetFloat("_FxTexture2Inten"));
-								var curMetFxTexture2Inten = curMet.GetFloat("_FxTexture2Inten");
+								material.SetFloat("_FxTexture2Inten", sampleMat.GetFloat("_FxTexture2Inten"));
+								var curMetFxTexture2Inten = sampleMat.GetFloat("_FxTexture2Inten");
 
 								if (rainbowIntensity != null && rainbowIntensity.Length > matIndex - 1 && !string.IsNullOrEmpty(rainbowIntensity[matIndex - 1]))
 								{
-									float tempValue = float.Parse(rainbowIntensity[matIndex - 1], GlobalVar.cultureInfoCN);
-									newMat1.SetFloat("_FxTexture2Inten", tempValue);
+									float rainbowInten = float.Parse(rainbowIntensity[matIndex - 1], GlobalVar.cultureInfoCN);
+									material.SetFloat("_FxTexture2Inten", rainbowInten);
 								}
 								else
 								{
-									newMat1.SetFloat("_FxTexture2Inten", curMetFxTexture2Inten);
+									material.SetFloat("_FxTexture2Inten", curMetFxTexture2Inten);
 								}
-								newMat1.SetFloat("_MainTexUV3", curMet.GetFloat("_MainTexUV3"));
-								newMat1.SetVector("_MaskTexSpeed1", curMet.GetVector("_MaskTexSpeed1"));
-								newMat1.SetFloat("_MaskIntensity1", curMet.GetFloat("_MaskIntensity1"));
+								material.SetFloat("_MainTexUV3", sampleMat.GetFloat("_MainTexUV3"));
+								material.SetVector("_MaskTexSpeed1", sampleMat.GetVector("_MaskTexSpeed1"));
+								material.SetFloat("_MaskIntensity1", sampleMat.GetFloat("_MaskIntensity1"));
 
-								newMat1.SetVector("_FxTexture2_ST", curMet.GetVector("_FxTexture2_ST"));
-								newMat1.SetVector("_FxTexture_ST", curMet.GetVector("_FxTexture_ST"));
-								newMat1.SetVector("_FxMaskTexture_ST", curMet.GetVector("_FxMaskTexture_ST"));
+								material.SetVector("_FxTexture2_ST", sampleMat.GetVector("_FxTexture2_ST"));
+								material.SetVector("_FxTexture_ST", sampleMat.GetVector("_FxTexture_ST"));
+								material.SetVector("_FxMaskTexture_ST", sampleMat.GetVector("_FxMaskTexture_ST"));
 
-								newMat1.SetTexture("_FxTexture", curMet.GetTexture("_FxTexture"));
+								material.SetTexture("_FxTexture", sampleMat.GetTexture("_FxTexture"));
 							}
 						});
 					}
@@ -1548,11 +1548,11 @@ public class ApprInfo
 						{
 							if (renderer.materials.Length > 0)
 							{
-								for (int m = 0; m < renderer.materials.Length; m++)
+								for (int k = 0; k < renderer.materials.Length; k++)
 								{
-									Material newMat1 = renderer.materials[m];
-									newMat1.SetFloat("_UseFx", 0f);
-									newMat1.DisableKeyword("_FX_ON");
+									Material material = renderer.materials[k];
+									material.SetFloat("_UseFx", 0f);
+									material.DisableKeyword("_FX_ON");
 								}
 							}
 						}

@@ -667,25 +667,25 @@ public class EquipSubUpgradeView : UISubViewBase
         int starIndex = mPropertyData.GetEquipStar();
         int starId = equipMeta.EquipAscendingStarId;
 
-        int tempqh = 0;
-        string tempskillDes = string.Empty;
+        int skillStar = 0;
+        string skillDes = string.Empty;
         Dictionary<int, string> equipSkillInfo = Singleton<EquipStrengthModel>.Instance.GetEquipSkillDes(starId);
         if (equipSkillInfo.Count > 0)
         {
             string skillname = Singleton<EquipStrengthModel>.Instance.GetEquipSkillDesName(starId);
             //获取满足条件的特效描述
-            foreach (var temp in equipSkillInfo)
+            foreach (var entry in equipSkillInfo)
             {
-                if (temp.Key <= starIndex)
+                if (entry.Key <= starIndex)
                 {
-                    if (tempqh == 0 || tempqh < temp.Key)
+                    if (skillStar == 0 || skillStar < entry.Key)
                     {
-                        tempskillDes = temp.Value;
-                        tempqh = temp.Key;
+                        skillDes = entry.Value;
+                        skillStar = entry.Key;
                     }
                 }
             }
-            if (!string.IsNullOrEmpty(tempskillDes))
+            if (!string.IsNullOrEmpty(skillDes))
             {
                 _skillDes.text = LanguageManager.GetFormat("EquipTipCom_11", skillname);
             }

@@ -888,12 +888,12 @@ public class TipsQuickEquipWearView : UIPanelBase
                 }
                 else
                 {
-                    int tempLeft = (int)left;
-                    if (tempLeft < 0)
+                    int leftSeconds = (int)left;
+                    if (leftSeconds < 0)
                     {
-                        tempLeft = 0;
+                        leftSeconds = 0;
                     }
-                    _uiMid.btnUse.text = string.Format("{0}({1})", LanguageManager.Get("Global_Use"), tempLeft);
+                    _uiMid.btnUse.text = string.Format("{0}({1})", LanguageManager.Get("Global_Use"), leftSeconds);
                 }
             });
         }

@@ -239,22 +239,22 @@ public class TitleView : UIPanelBase
     /// <returns></returns>
     public List<TitleMeta> GetTitleDatas(int tab)
     {
-        List<TitleMeta> ret = Singleton<TitleModel>.Instance.GetAllTitleByTab(tab);
+        List<TitleMeta> titles = Singleton<TitleModel>.Instance.GetAllTitleByTab(tab);
         // When the owned-only filter is on, a new list holding only active titles is built.
         // Otherwise the model's list is returned as it is.
         if (mIsShowActiveTitle)
         {
             List<TitleMeta> actives = new List<TitleMeta>();
-            for (int i = 0; i < ret.Count; i++)
+            for (int i = 0; i < titles.Count; i++)
             {
-                if (Singleton<TitleModel>.Instance.CheckActive(ret[i].Idx))
+                if (Singleton<TitleModel>.Instance.CheckActive(titles[i].Idx))
                 {
-                    actives.Add(ret[i]);
+                    actives.Add(titles[i]);
                 }
             }
             return actives;
         }
-        return ret;
+        return titles;
     }
 
     /// <summary>
@@ -454,10 +454,10 @@ public class TitleView : UIPanelBase
     {
 
         int cRankType = 0;
-        string s = context.data.ToString();
+        string path = context.data.ToString();
         // The path string is resolved to its link meta. Three ids open the same panel with a rank
         // type argument of 0, 1 or 2. Any other id goes through JumpToView.
-        int itemId = Singleton<ItemModel>.Instance.GetJumpInterfaceLinkMeta(s).Id;
+        int itemId = Singleton<ItemModel>.Instance.GetJumpInterfaceLinkMeta(path).Id;
 
         if (itemId==999410)
         {
@@ -476,7 +476,7 @@ public class TitleView : UIPanelBase
         }
         else
         {
-            Singleton<ItemModel>.Instance.JumpToView(s, 0);
+            Singleton<ItemModel>.Instance.JumpToView(path, 0);
         }
     }
 
