@@ -26,10 +26,10 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
 
     private void OnChallengerEquipAllDataNtf(IMessage message)
     {
-        var ret = message as NetCmd.ChallengerEquipAllData;
+        var ack = message as NetCmd.ChallengerEquipAllData;
         // The full sync replaces both the equip map and the grade map before the UI is told.
-        Singleton<ChallengerEquipModel>.Instance.SetChallengerEquipMapData(ret.EquipMap);
-        Singleton<ChallengerEquipModel>.Instance.SetChallengerEquipData(ret.GradeMap);
+        Singleton<ChallengerEquipModel>.Instance.SetChallengerEquipMapData(ack.EquipMap);
+        Singleton<ChallengerEquipModel>.Instance.SetChallengerEquipData(ack.GradeMap);
         
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipAllData );
     }
@@ -38,27 +38,27 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
 
     public void ReqEquip(uint objId, uint pos)
     {
-        NetCmd.ChallengerEquipPutOn ret = new NetCmd.ChallengerEquipPutOn();
-        ret.ObjID = objId;
-        ret.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_EQUIP, ret);
+        NetCmd.ChallengerEquipPutOn req = new NetCmd.ChallengerEquipPutOn();
+        req.ObjID = objId;
+        req.Pos = pos;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_EQUIP, req);
         
     }
 
     public void OnEquip(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipPutOn;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipPutOn;
+        if (ack.Ret == 0)
         {
             // The equip is looked up in the bag by ObjID, so the bag update must arrive before
             // this reply. If it is missing, only an error is logged, the model is left unchanged,
             // and the wear event still fires.
-            var equipData = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(ret.ObjID);
+            var equipData = Singleton<ItemModel>.Instance.GetItemPropertyDataInBagByObjId(ack.ObjID);
             if (equipData != null)
             {
-                Singleton<ChallengerEquipModel>.Instance.AddEquipData((int)ret.Pos, equipData);
+                Singleton<ChallengerEquipModel>.Instance.AddEquipData((int)ack.Pos, equipData);
                 // LeftHand plays the weapon sound, and every other slot plays the armor sound.
-                if (ret.Pos == (uint)ChallengerEquipPosType.LeftHand)
+                if (ack.Pos == (uint)ChallengerEquipPosType.LeftHand)
                 {
                     MonoSingleton<AudioManager>.Instance.Play2DSound("Audio/ui/equip_steel_weapon.wav");
                 }
@@ -77,25 +77,25 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         else
         {
             // Failure shows a tip and sends no broadcast.
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
     }
 
     public void ReqUnEquip(uint pos)
     {
-        NetCmd.ChallengerEquipTackOff ret = new NetCmd.ChallengerEquipTackOff();
-        ret.Pos = pos;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_UNEQUIP, ret);
+        NetCmd.ChallengerEquipTackOff req = new NetCmd.ChallengerEquipTackOff();
+        req.Pos = pos;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_UNEQUIP, req);
     }
 
     public void OnUnEquip(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipTackOff;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipTackOff;
+        if (ack.Ret == 0)
         {
             // The slot is cleared without a bag lookup, unlike the equip path.
-            Singleton<ChallengerEquipModel>.Instance.RemoveEquipItem((int)ret.Pos);
-            if (ret.Pos == (uint)ChallengerEquipPosType.LeftHand)
+            Singleton<ChallengerEquipModel>.Instance.RemoveEquipItem((int)ack.Pos);
+            if (ack.Pos == (uint)ChallengerEquipPosType.LeftHand)
             {
                 MonoSingleton<AudioManager>.Instance.Play2DSound("Audio/ui/equip_steel_weapon.wav");
             }
@@ -107,7 +107,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
     }
     #endregion
@@ -128,23 +128,23 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         // Read before sending so the reply can compare old and new levels. A second request sent
         // before the reply overwrites this value.
         _preStrengthLv = Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(pos, grade);
-        NetCmd.ChallengerEquipStrengthen ret = new NetCmd.ChallengerEquipStrengthen();
-        ret.Grade = (uint)grade;
-        ret.Pos = (uint)pos;
-        ret.SuccessRate = successRate;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, ret);
+        NetCmd.ChallengerEquipStrengthen req = new NetCmd.ChallengerEquipStrengthen();
+        req.Grade = (uint)grade;
+        req.Pos = (uint)pos;
+        req.SuccessRate = successRate;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_STRENGTHEN, req);
     }
     private void OnChallengerEquipStrengthen(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipStrengthen;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipStrengthen;
+        if (ack.Ret == 0)
         {
-            Singleton<ChallengerEquipModel>.Instance.UpdateSingeChallengerEquip((int)ret.Grade, (int)ret.Pos, ret.StrengthenLv);
+            Singleton<ChallengerEquipModel>.Instance.UpdateSingeChallengerEquip((int)ack.Grade, (int)ack.Pos, ack.StrengthenLv);
             // A reply with nothing pending shows no tip. A higher level shows "_49", and an equal
             // or lower level shows "_50".
             if (_preStrengthLv != -1)
             {
-                if (_preStrengthLv < ret.StrengthenLv)
+                if (_preStrengthLv < ack.StrengthenLv)
                 {
                     Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("ChallengerEquipUI_49"));
                 }
@@ -156,7 +156,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
 
         }
         // Broadcast and reset happen after every reply, success or failure.
@@ -174,23 +174,23 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
     /// <param name="objID"></param>
     public void ReqChallengerEquipAwaken(int grade, int bagType, uint objID)
     {
-        NetCmd.ChallengerEquipAwaken ret = new NetCmd.ChallengerEquipAwaken();
-        ret.Grade = (uint)grade;
-        ret.BagType = (uint)bagType;
-        ret.ObjID = objID;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_AWAKEN, ret);
+        NetCmd.ChallengerEquipAwaken req = new NetCmd.ChallengerEquipAwaken();
+        req.Grade = (uint)grade;
+        req.BagType = (uint)bagType;
+        req.ObjID = objID;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_AWAKEN, req);
     }
     private void OnChallengerEquipAwaken(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipAwaken;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipAwaken;
+        if (ack.Ret == 0)
         {
             // The illusion value is updated first. The "_13" tip shows only if the awakened equip,
             // found in the model by ObjID, has unlocked attributes at its current awaken star for
             // the hero's job and position.
-            Singleton<ChallengerEquipModel>.Instance.SetIllusionValue((int)ret.Illusion, (int)ret.Grade);
+            Singleton<ChallengerEquipModel>.Instance.SetIllusionValue((int)ack.Illusion, (int)ack.Grade);
             int profession = (int)Singleton<HeroModel>.Instance.GetJob();
-            var equipData = Singleton<ChallengerEquipModel>.Instance.GetEquipDataByObjId(ret.ObjID);
+            var equipData = Singleton<ChallengerEquipModel>.Instance.GetEquipDataByObjId(ack.ObjID);
             if (equipData != null)
             {
                 var tEqMeta = equipData.GetEquipMeta();
@@ -206,7 +206,7 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipAwaken);
     }
@@ -214,38 +214,38 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
 
     public void ReqChallengerEquipIllusionUp(int grade)
     {
-        NetCmd.ChallengerEquipIllusionUpgrade ret = new NetCmd.ChallengerEquipIllusionUpgrade();
-        ret.Grade = (uint) grade;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_ILLUSION_UPGRADE, ret);
+        NetCmd.ChallengerEquipIllusionUpgrade req = new NetCmd.ChallengerEquipIllusionUpgrade();
+        req.Grade = (uint) grade;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_ILLUSION_UPGRADE, req);
     }
     private void OnChallengerEquipIllusionUpgrade(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipIllusionUpgrade;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipIllusionUpgrade;
+        if (ack.Ret == 0)
         {
             // Illusion value and level are both set for the same grade.
-            Singleton<ChallengerEquipModel>.Instance.SetIllusionValue((int)ret.Illusion, (int)ret.Grade);
-            Singleton<ChallengerEquipModel>.Instance.SetIllusionLevel((int)ret.IllusionLv,(int)ret.Grade);
+            Singleton<ChallengerEquipModel>.Instance.SetIllusionValue((int)ack.Illusion, (int)ack.Grade);
+            Singleton<ChallengerEquipModel>.Instance.SetIllusionLevel((int)ack.IllusionLv,(int)ack.Grade);
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipIllusionUpgrade);
     }
 
     public void ReqChallengerEquipSpilit(uint objId)
     {
-        NetCmd.ChallengerEquipSplit ret = new NetCmd.ChallengerEquipSplit();
-        ret.ObjID = objId;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_SPILIT, ret);
+        NetCmd.ChallengerEquipSplit req = new NetCmd.ChallengerEquipSplit();
+        req.ObjID = objId;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_SPILIT, req);
     }
 
     private void OnChallengerEquipSpilit(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipSplit;
+        var ack = data as NetCmd.ChallengerEquipSplit;
         // Uses its own key prefix "ChallengerEquipSpilit_{Ret}", so Ret 0 also shows a tip.
-        Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquipSpilit_{ret.Ret}"));
+        Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquipSpilit_{ack.Ret}"));
     }
 
     /// <summary>
@@ -258,25 +258,25 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
     /// <param name="lockAttrDb2"></param>
     public void ReqChallengerEquipRefine(int grade, int bagType, uint objID, uint lockAttrDb1 = 0, uint lockAttrDb2 = 0)
     {
-        NetCmd.ChallengerEquipRefine ret = new NetCmd.ChallengerEquipRefine();
-        ret.Grade = (uint)grade;
-        ret.BagType = (uint)bagType;
-        ret.ObjID = objID;
-        ret.LockAttrDb1 = lockAttrDb1;
-        ret.LockAttrDb2 = lockAttrDb2;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_REFINE, ret);
+        NetCmd.ChallengerEquipRefine req = new NetCmd.ChallengerEquipRefine();
+        req.Grade = (uint)grade;
+        req.BagType = (uint)bagType;
+        req.ObjID = objID;
+        req.LockAttrDb1 = lockAttrDb1;
+        req.LockAttrDb2 = lockAttrDb2;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_REFINE, req);
     }
 
     private void OnChallengerEquipRefine(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipRefine;
-        if (ret.Ret == 0)
+        var ack = data as NetCmd.ChallengerEquipRefine;
+        if (ack.Ret == 0)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("ChallengerEquipUI_65"));
         }
         else
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipRefine);
     }
@@ -291,20 +291,20 @@ public class ChallengerEquipModule : Singleton<ChallengerEquipModule>
     /// <param name="objID">OBJ ID</param>
     public void ReqChallengerEquipRefineReplace(int grade, int bagType, uint objID)
     {
-        var ret = new NetCmd.ChallengerEquipRefineReplace();
-        ret.Grade = (uint) grade;
-        ret.BagType = (uint) bagType;
-        ret.ObjID = objID;
-        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_REFINE_REPLACE, ret);
+        var req = new NetCmd.ChallengerEquipRefineReplace();
+        req.Grade = (uint) grade;
+        req.BagType = (uint) bagType;
+        req.ObjID = objID;
+        MonoSingleton<HallConnector>.Instance.SendGSMessage(ClientCmdDef.C_CHALLENGEREQUIP_REFINE_REPLACE, req);
     }
 
     private void OnChallengerEquipRefineReplace(IMessage data)
     {
-        var ret = data as NetCmd.ChallengerEquipRefineReplace;
+        var ack = data as NetCmd.ChallengerEquipRefineReplace;
         // Success shows no tip. The UI is refreshed either way.
-        if (ret.Ret != 0)
+        if (ack.Ret != 0)
         {
-            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ret.Ret}"));
+            Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get($"ChallengerEquip_Error_{ack.Ret}"));
         }
         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.ChallengerEquipRefineReplace);
     }

@@ -61,10 +61,10 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
     private bool UpdateEquipFeedRed()
     {
         // True if enhancing, bonus stats or star-up is affordable on any equipped item.
-        bool res = CheckEquipStrengthRed();
-        bool res2 = CheckEquipAddRed();
-        bool res3 = CheckEquipUpgradeRed();
-        return res || res2 || res3;
+        bool strengthRed = CheckEquipStrengthRed();
+        bool addRed = CheckEquipAddRed();
+        bool upgradeRed = CheckEquipUpgradeRed();
+        return strengthRed || addRed || upgradeRed;
     }
 
 
@@ -74,10 +74,10 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
     /// </summary>
     private List<ItemPropertyData> GetEquipLists()
     {
-        Dictionary<int, ItemPropertyData> tmpDatas = Singleton<EquipModel>.Instance.GetEquipDatas();
+        Dictionary<int, ItemPropertyData> equipDatas = Singleton<EquipModel>.Instance.GetEquipDatas();
 
         List<ItemPropertyData> campEquip = new List<ItemPropertyData>();
-        foreach (var data in tmpDatas)
+        foreach (var data in equipDatas)
         {
             if (data.Value.GetEquipMeta().EquipPos == EnumEquipPos.DragonClaw) continue;//龙纹特殊，不做重铸强化
             if (data.Value.GetEquipMeta().Cultivate != 1) continue;//不能培养的装备，不主动在红点中提示
@@ -211,7 +211,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             {
                 for (int j = 0; j < itemList.Count; j++)
                 {
-                    ItemEquipMeta tmpMeta = itemList[j].GetEquipMeta();
+                    ItemEquipMeta fodderMeta = itemList[j].GetEquipMeta();
                     ItemEquipMeta currItemMeta = campEquip[i].GetEquipMeta();
                     // An item never counts as fodder for itself.
                     if (itemList[j].ObjId == campEquip[i].ObjId)
@@ -220,11 +220,11 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
                     }
                     // Fodder must match grade, quality, first required job, slot and weapon type.
                     // The count of matches is then compared with UpstarCost.
-                    if ((tmpMeta.Grade == currItemMeta.Grade) &&
-                        (tmpMeta.Quality == currItemMeta.Quality) &&
-                        (tmpMeta.NeedJob[0] == currItemMeta.NeedJob[0]) &&
-                        (tmpMeta.EquipPos == currItemMeta.EquipPos) &&
-                        (tmpMeta.WeaponType == currItemMeta.WeaponType))
+                    if ((fodderMeta.Grade == currItemMeta.Grade) &&
+                        (fodderMeta.Quality == currItemMeta.Quality) &&
+                        (fodderMeta.NeedJob[0] == currItemMeta.NeedJob[0]) &&
+                        (fodderMeta.EquipPos == currItemMeta.EquipPos) &&
+                        (fodderMeta.WeaponType == currItemMeta.WeaponType))
                     {
                         materialsList.Add(itemList[j]);
                     }
@@ -262,17 +262,17 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
         {
             for (int j = 0; j < itemList.Count; j++)
             {
-                ItemEquipMeta tmpMeta = itemList[j].GetEquipMeta();
+                ItemEquipMeta fodderMeta = itemList[j].GetEquipMeta();
                 ItemEquipMeta currItemMeta = data.GetEquipMeta();
                 if (itemList[j].ObjId == data.ObjId)
                 {
                     continue;
                 }
-                if ((tmpMeta.Grade == currItemMeta.Grade) &&
-                    (tmpMeta.Quality == currItemMeta.Quality) &&
-                    (tmpMeta.NeedJob[0] == currItemMeta.NeedJob[0]) &&
-                    (tmpMeta.EquipPos == currItemMeta.EquipPos) &&
-                    (tmpMeta.WeaponType == currItemMeta.WeaponType))
+                if ((fodderMeta.Grade == currItemMeta.Grade) &&
+                    (fodderMeta.Quality == currItemMeta.Quality) &&
+                    (fodderMeta.NeedJob[0] == currItemMeta.NeedJob[0]) &&
+                    (fodderMeta.EquipPos == currItemMeta.EquipPos) &&
+                    (fodderMeta.WeaponType == currItemMeta.WeaponType))
                 {
                     materialsList.Add(itemList[j]);
                 }
@@ -308,23 +308,23 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
 
     private void OnDragonEquipUpLevelAck(IMessage message)
     {
-        NetCmd.BadgeUp ret = message as NetCmd.BadgeUp;
-        if (ret.Res == 0)
+        NetCmd.BadgeUp ack = message as NetCmd.BadgeUp;
+        if (ack.Res == 0)
         {
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("DragonEquipProto0"));
             // A NewItemObj of 0 means nothing was replaced, so only the success tip is shown.
-            if (ret.NewItemObj != 0)
+            if (ack.NewItemObj != 0)
             {
-                if (ret.BagType == (int)EnumItemLoactionType.BAG)
+                if (ack.BagType == (int)EnumItemLoactionType.BAG)
                 {
                     // In the bag, the old object is removed before the new one is added, so both
                     // never coexist.
-                    Singleton<ItemModel>.Instance.RemoveBagItem(ret.ItemObj);
-                    Singleton<ItemModel>.Instance.AddBagItem(ret.NewItem);
+                    Singleton<ItemModel>.Instance.RemoveBagItem(ack.ItemObj);
+                    Singleton<ItemModel>.Instance.AddBagItem(ack.NewItem);
                 }
-                else if (ret.BagType == (int)EnumItemLoactionType.EQUIP)
+                else if (ack.BagType == (int)EnumItemLoactionType.EQUIP)
                 {                    
-                    ItemPropertyData itemProperty = new ItemPropertyData(ret.NewItem.Objprops, ret.NewItemObj);
+                    ItemPropertyData itemProperty = new ItemPropertyData(ack.NewItem.Objprops, ack.NewItemObj);
                     Singleton<EquipModel>.Instance.AddEquipData(13, itemProperty);
                     // If the upgraded emblem needs a higher hero level than the current one, an
                     // unequip from the DragonClaw slot is requested.
@@ -340,7 +340,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("DragonEquipProto1"));
         }
         // The broadcast and the DragonEquip dot refresh run on both success and failure.
-        MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.DragonEquipLevelUp, ret);
+        MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.DragonEquipLevelUp, ack);
         Singleton<RedManager>.Instance.UpdateRedType(RedEnum.DragonEquip);
     }
 
@@ -435,16 +435,16 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
     /// </summary>
     public void OnEquipLvLupStarAck(IMessage obj)
     {
-        NetCmd.EquipLvlupStar ret = obj as NetCmd.EquipLvlupStar;
-        if (ret != null)
+        NetCmd.EquipLvlupStar ack = obj as NetCmd.EquipLvlupStar;
+        if (ack != null)
         {
-            if (ret.Result == 0)
+            if (ack.Result == 0)
             {
                 // Unlike enhancing, EquipLvup is broadcast only on success.
                 MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.EquipLvup);
 
                 // The tip key carries the result code; for example, 0 gives "eErr_LvlupStar_0".
-                string tips = LanguageManager.Get($"eErr_LvlupStar_{ret.Result.ToString()}");
+                string tips = LanguageManager.Get($"eErr_LvlupStar_{ack.Result.ToString()}");
                 Singleton<ToolManager>.Instance.ShowLineTip(tips);
 
                 if (_sucessAudio != null)
@@ -459,7 +459,7 @@ public class EquipStrengthModule : Singleton<EquipStrengthModule>
             }
             else
             {
-                string tips = LanguageManager.Get($"eErr_LvlupStar_{ret.Result.ToString()}");
+                string tips = LanguageManager.Get($"eErr_LvlupStar_{ack.Result.ToString()}");
                 Singleton<ToolManager>.Instance.ShowLineTip(tips);
 
                 if (_failAudio != null)
