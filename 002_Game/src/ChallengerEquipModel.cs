@@ -767,17 +767,17 @@ public class ChallengerEquipModel : Singleton<ChallengerEquipModel>
 
         HeroModel heroModel = Singleton<HeroModel>.Instance;
         //获取相关职业的nowGrade 一样的装备
-        var res1 = Singleton<DaoManager>.Instance.QueryAll(DBName.ItemEquipDB);
+        var equipMetas = Singleton<DaoManager>.Instance.QueryAll(DBName.ItemEquipDB);
         int jobType = (int) heroModel.GetJob();
         int equipId = 0;
-        foreach (var e in res1)
+        foreach (var row in equipMetas)
         {
-            var meta = e as ItemEquipMeta;
+            var meta = row as ItemEquipMeta;
             if (meta.EquipPos == pos && meta.Grade == nowGrade && meta.NeedJob.Contains(jobType))
             {
                 {
-                    var res2 = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, meta.ItemIdx, true) as ItemMeta;
-                    if (res2 != null && res2.Kind == EnumItemKind.CHALLENGER_EQUIP)
+                    var itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, meta.ItemIdx, true) as ItemMeta;
+                    if (itemMeta != null && itemMeta.Kind == EnumItemKind.CHALLENGER_EQUIP)
                     {
                         equipId = meta.ItemIdx;
                         break;

@@ -60,8 +60,8 @@ public class FestivalFashionPackView : UIPanelBase {
         }
         _endTime = Singleton<FestivalFashionPackModel>.Instance.GetEndTime();
         for(int i = 0; i < _metas.Count; i++) {
-            var tempMeta = _metas[i] as DiscountGiftMeta;
-            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(tempMeta.ID) <= 0) {
+            var giftMeta = _metas[i] as DiscountGiftMeta;
+            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(giftMeta.ID) <= 0) {
                 _curIndex = i;
                 break;
             }
@@ -115,19 +115,19 @@ public class FestivalFashionPackView : UIPanelBase {
     }
 
     private void OnClickBtnGet(EventContext context) {
-        var tempMeta = GetCurDiscountGiftMeta();
+        var giftMeta = GetCurDiscountGiftMeta();
         // Cost is "type:amount". Anything with fewer than two parts does nothing.
-        string[] cost = tempMeta.Cost.Split(':');
+        string[] cost = giftMeta.Cost.Split(':');
         if(cost.Length < 2) {
             return;
         }
 
         // 前置礼包
-        int preGiftId = tempMeta.PreGift;
+        int preGiftId = giftMeta.PreGift;
         IMeta preMeta = Singleton<FestivalFashionPackModel>.Instance.GetMeta(preGiftId);
         if(preMeta != null) {
-            var tempPreMeta = preMeta as DiscountGiftMeta;
-            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(tempPreMeta.ID) < 1) {
+            var preGiftMeta = preMeta as DiscountGiftMeta;
+            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(preGiftMeta.ID) < 1) {
                 Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("FestivalFashionPack_1"));
                 return;
             }
@@ -136,7 +136,7 @@ public class FestivalFashionPackView : UIPanelBase {
         // 背包与保留判空
         bool isCanSkip = false;
         ItemMeta bagItem = null;
-        List<ItemInfo> rewards = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(tempMeta.ID);
+        List<ItemInfo> rewards = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(giftMeta.ID);
         for(int i = 0; i < rewards.Count; i++) {
             ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, rewards[i].itemId) as ItemMeta;
             if(itemMeta.Kind == EnumItemKind.GIFTBAG && itemMeta.Type == 1) {
@@ -198,10 +198,10 @@ public class FestivalFashionPackView : UIPanelBase {
                                                           if(costType == 1) {
                                                               Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(cost[1]),
                                                                   ()=>{ 
-                                                                      Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(tempMeta.ID);
+                                                                      Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(giftMeta.ID);
                                                                   }, null, true);
                                                           } else {
-                                                              Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(tempMeta.ID);
+                                                              Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(giftMeta.ID);
                                                           }
                                                       },
                                                       null,
@@ -212,10 +212,10 @@ public class FestivalFashionPackView : UIPanelBase {
             if(costType == 1) {
                 Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(cost[1]),
                     () => {
-                        Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(tempMeta.ID);
+                        Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(giftMeta.ID);
                     }, null, true);
             } else {
-                Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(tempMeta.ID);
+                Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(giftMeta.ID);
             }
         }
     }
@@ -315,13 +315,13 @@ public class FestivalFashionPackView : UIPanelBase {
     }
 
     private void UpdateRewardItem() {
-        var tempMeta = GetCurDiscountGiftMeta();
-        _uiMid.listReward.numItems = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(tempMeta.ID).Count;
+        var giftMeta = GetCurDiscountGiftMeta();
+        _uiMid.listReward.numItems = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(giftMeta.ID).Count;
     }
 
     private void OnListRewardRenderer(int index, GObject item) {
-        var tempMeta = GetCurDiscountGiftMeta();
-        var itemInfo = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(tempMeta.ID)[index];
+        var giftMeta = GetCurDiscountGiftMeta();
+        var itemInfo = Singleton<FestivalFashionPackModel>.Instance.GetListRewardsItemInfo(giftMeta.ID)[index];
         (item as CommonItemCom).SetData(itemInfo);
         (item as CommonItemCom).AddClickShowTip(); 
     }
@@ -366,8 +366,8 @@ public class FestivalFashionPackView : UIPanelBase {
         IMeta preMeta = Singleton<FestivalFashionPackModel>.Instance.GetMeta(preGiftId);
         // ctrlType 2 (prerequisite not bought) overrides both other states.
         if(preMeta != null) {
-            var tempPreMeta = preMeta as DiscountGiftMeta;
-            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(tempPreMeta.ID) < 1) {
+            var preGiftMeta = preMeta as DiscountGiftMeta;
+            if(Singleton<DiscountGiftModule>.Instance.GetDiscountBuyNum(preGiftMeta.ID) < 1) {
                 _uiMid.ctrlType.selectedIndex = 2;
                 return;
             }

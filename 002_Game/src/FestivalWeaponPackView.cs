@@ -192,8 +192,8 @@ public class FestivalWeaponPackView : UIPanelBase
     private void OnClickBtnGet(EventContext context)
     {
         var meta = GetCurDiscountGiftMeta();
-        var strs = meta.Cost.Split(":");
-        if (strs.Length < 2)
+        var costParts = meta.Cost.Split(":");
+        if (costParts.Length < 2)
         {
             return;
         }
@@ -273,10 +273,10 @@ public class FestivalWeaponPackView : UIPanelBase
             {
                 // Only cost type 1 goes through CheckItemCount, with the buy request passed as its
                 // callback. Other cost types send the buy request directly.
-                int costType = int.Parse(strs[0]);
+                int costType = int.Parse(costParts[0]);
                 if (costType == 1)
                 {
-                    Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(strs[1]), delegate
+                    Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(costParts[1]), delegate
                     {
                         Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(meta.ID);
                     });
@@ -290,10 +290,10 @@ public class FestivalWeaponPackView : UIPanelBase
         else
         {
             // Same cost handling as the confirmed branch, without the dialog.
-            int costType = int.Parse(strs[0]);
+            int costType = int.Parse(costParts[0]);
             if (costType == 1)
             {
-                Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(strs[1]), delegate
+                Singleton<ItemModel>.Instance.CheckItemCount(costType, int.Parse(costParts[1]), delegate
                 {
                     Singleton<DiscountGiftModule>.Instance.SendBuyDiscount(meta.ID);
                 });

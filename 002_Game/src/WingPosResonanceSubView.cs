@@ -457,10 +457,10 @@ public class WingPosResonanceSubView : UISubViewBase
         //预览
         _showData.SetIntValue(PropCode.Attr_WingEquipChooseResonance, heroData.GetIntValue(PropCode.Attr_WingEquipChooseResonance), true);
         _showData.SetIntValue(PropCode.Attr_WingID, heroData.GetIntValue(PropCode.Attr_WingID), true);
-        var tmp = showLv > 0 ? showLv : heroData.GetIntValue(PropCode.Attr_WingEquipChooseResonance);
+        var resonanceLv = showLv > 0 ? showLv : heroData.GetIntValue(PropCode.Attr_WingEquipChooseResonance);
         // Written last, so a preview level given by showLv overrides the hero's chosen level; with
         // showLv 0 the model shows the chosen one.
-        _showData.SetIntValue(PropCode.Attr_WingEquipChooseResonance, tmp, true);
+        _showData.SetIntValue(PropCode.Attr_WingEquipChooseResonance, resonanceLv, true);
 
         _modelCom.ShowModel(ObjType.Player, _showData, false);
         // Touch handlers let the player rotate the model; ClearWingModel removes them again.
