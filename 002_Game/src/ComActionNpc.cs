@@ -39,21 +39,21 @@ public class ComActionNpc : ComAction
         //GetAnimSpeedAndNameByActionType可能会获取到Ex1,2,3的动作
         if (actionType == EnumActionType.Ex1 || actionType == EnumActionType.Ex2 || actionType == EnumActionType.Ex3)
         {
-            var (tempAnimName,tempAnimSpeed) = GetExAnimNameAndSpeed(actionType, animStr);
-            if (string.IsNullOrEmpty(tempAnimName))
+            var (exAnimName,exAnimSpeed) = GetExAnimNameAndSpeed(actionType, animStr);
+            if (string.IsNullOrEmpty(exAnimName))
             {
                 return;
             }
-            actionInfo.animName = tempAnimName;
-            actionInfo.animSpeed = tempAnimSpeed;
+            actionInfo.animName = exAnimName;
+            actionInfo.animSpeed = exAnimSpeed;
         }
         else
         {
             // The config has the form "speed|name" with speed in percent; "120|run" gives name
             // "run" and speed 1.2.
-            string[] temp = animStr.Split('|');
-            actionInfo.animName = temp[1];
-            actionInfo.animSpeed = int.Parse(temp[0]) * 0.01f;
+            string[] speedAndName = animStr.Split('|');
+            actionInfo.animName = speedAndName[1];
+            actionInfo.animSpeed = int.Parse(speedAndName[0]) * 0.01f;
         }
         PlayActionByAnimName(actionInfo);
     }
@@ -62,42 +62,42 @@ public class ComActionNpc : ComAction
     {
         // The config is a comma list of "index:percent" pairs; "1:150,2:80" gives ("ex2", 0.8) for
         // Ex2. A missing index keeps speed 1, and entries without a colon are ignored.
-        string[] animName = cfgStr.Split(",");
-        var dic = new System.Collections.Generic.Dictionary<string, string>();
+        string[] entries = cfgStr.Split(",");
+        var speedByIndex = new System.Collections.Generic.Dictionary<string, string>();
         string resultName = "";
         float resultSpeed = 1f;
-        for (int i = 0; i < animName.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string[] temp = animName[i].Split(":");
-            if (temp.Length > 1)
+            string[] pair = entries[i].Split(":");
+            if (pair.Length > 1)
             {
-                dic[temp[0]] = temp[1];
+                speedByIndex[pair[0]] = pair[1];
             }
         }
 
         if (actionType == EnumActionType.Ex1)
         {
             resultName = "ex1";
-            if (dic.ContainsKey("1"))
+            if (speedByIndex.ContainsKey("1"))
             {
-                resultSpeed = int.Parse(dic["1"]) * 0.01f;
+                resultSpeed = int.Parse(speedByIndex["1"]) * 0.01f;
             }
             
         }
         else if (actionType == EnumActionType.Ex2)
         {
             resultName = "ex2";
-            if (dic.ContainsKey("2"))
+            if (speedByIndex.ContainsKey("2"))
             {
-                resultSpeed = int.Parse(dic["2"]) * 0.01f;
+                resultSpeed = int.Parse(speedByIndex["2"]) * 0.01f;
             }
         }
         else if (actionType == EnumActionType.Ex3)
         {
             resultName = "ex3";
-            if (dic.ContainsKey("3"))
+            if (speedByIndex.ContainsKey("3"))
             {
-                resultSpeed = int.Parse(dic["3"]) * 0.01f;
+                resultSpeed = int.Parse(speedByIndex["3"]) * 0.01f;
             }
         }
 
@@ -329,9 +329,9 @@ public class ComActionNpc : ComAction
             return 0;
         }
 
-        string[] temp = animStr.Split('|');
-        string argAnimName = temp[1];
-        float animSpeed = int.Parse(temp[0]) * 0.01f;
+        string[] speedAndName = animStr.Split('|');
+        string argAnimName = speedAndName[1];
+        float animSpeed = int.Parse(speedAndName[0]) * 0.01f;
         return GetAnimLengthByAnimName(argAnimName) / animSpeed;
     }
 

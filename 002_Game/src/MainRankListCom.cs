@@ -159,26 +159,26 @@ public class MainRankListCom : GComponent {
 			_cacheHate = new List<HateData>();
 		}
 		bool isAdd = true;
-		var len = _cacheHate.Count;
+		var insertIndex = _cacheHate.Count;
 		//替换
 		for (int i = 0; i < _cacheHate.Count; i++) {
-			HateData temp = _cacheHate[i];
-			if (temp.playerid != 0 && temp.playerid == hate.playerid) { 
+			HateData entry = _cacheHate[i];
+			if (entry.playerid != 0 && entry.playerid == hate.playerid) { 
 				_cacheHate[i] = hate;
 				isAdd = false;
-			} else if (temp.objID != 0 && temp.objID == hate.objID) {
+			} else if (entry.objID != 0 && entry.objID == hate.objID) {
 				_cacheHate[i] = hate;
 				isAdd = false;
-			} else if (hate.hate > temp.hate) { //记录下比他仇恨低的第一个
+			} else if (hate.hate > entry.hate) { //记录下比他仇恨低的第一个
 				// Keeps the earliest such index, so the new entry lands above every lower one.
-				if (i < len) {
-					len = i;
+				if (i < insertIndex) {
+					insertIndex = i;
 				}
 			}
 		}
 		//插入
 		if (isAdd) {
-			_cacheHate.Insert(len, hate);
+			_cacheHate.Insert(insertIndex, hate);
 			while (_cacheHate.Count > 3) {
 				_cacheHate.RemoveAt(_cacheHate.Count - 1);
 			}
@@ -224,10 +224,10 @@ public class MainRankListCom : GComponent {
 		}
 		// Removes only the first matching entry.
 		for (int i = 0; i < _cacheHate.Count; i++) {
-			HateData temp = _cacheHate[i];
-			if ((entity.objType == ObjType.Monster && temp.objID == entity.objId)
-			|| (entity.objType == ObjType.Player && temp.playerid.ToString() == entity.GetComponent<ComPlayer>().GetPlayerId())) {
-				_cacheHate.Remove(temp);
+			HateData entry = _cacheHate[i];
+			if ((entity.objType == ObjType.Monster && entry.objID == entity.objId)
+			|| (entity.objType == ObjType.Player && entry.playerid.ToString() == entity.GetComponent<ComPlayer>().GetPlayerId())) {
+				_cacheHate.Remove(entry);
 				break;
 			}
 		}
@@ -294,8 +294,8 @@ public class MainRankListCom : GComponent {
 	void RefashionDamage() {
 		
 		// Both throttle checks use the time before any early return.
-		var b1 = _lastUpdataDamageTime + _intervalDamageTime < TimeManager.Instance.ServerTimeSecDouble;
-		var b2 = _lastUpdataDamageTime2 + _intervalDamageTime2 < TimeManager.Instance.ServerTimeSecDouble;
+		var isFullPassDue = _lastUpdataDamageTime + _intervalDamageTime < TimeManager.Instance.ServerTimeSecDouble;
+		var isTimerRedrawDue = _lastUpdataDamageTime2 + _intervalDamageTime2 < TimeManager.Instance.ServerTimeSecDouble;
 		if (_cacheMonsterMeta == null) {
 			return;
 		}
@@ -329,7 +329,7 @@ public class MainRankListCom : GComponent {
 		// Full pass. It keeps entries whose expiry is still in the future and sorts them by hurt
 		// descending. Then it trims them to HurtRankNum from the global table and sums the rest
 		// for the bar ratios.
-		if (b1) {
+		if (isFullPassDue) {
 			GlobalMeta meta = Singleton<DaoManager>.Instance.Query(DBName.GlobalDB, 0, true) as GlobalMeta;
 			_lastUpdataDamageTime = TimeManager.Instance.ServerTimeSecDouble;
 			_damage.visible = true;
@@ -360,7 +360,7 @@ public class MainRankListCom : GComponent {
 			_listDamage.numItems = _cacheDamage.Count;
 		} else {
 			// Between full passes, only the timers on the existing rows are redrawn.
-			if (b2) {
+			if (isTimerRedrawDue) {
 				_lastUpdataDamageTime2 = TimeManager.Instance.ServerTimeSecDouble;
 				for (int i = 0; i < _listDamage.numChildren; i++) {
 					OnDamageTimeRenderer(i, _listDamage.GetChildAt(i));
