@@ -98,9 +98,9 @@ public class BountyTaskModule : Singleton<BountyTaskModule>
         for (int i = 0; i < info.TaskIds.Count; ++i)
         {
             bool isStatus = false;
-            for (int s = 0; s < _bountyTaskDatas.Count; ++s)
+            for (int j = 0; j < _bountyTaskDatas.Count; ++j)
             {
-                if (info.TaskIds[i].Id == _bountyTaskDatas[s].TaskData.TaskID)
+                if (info.TaskIds[i].Id == _bountyTaskDatas[j].TaskData.TaskID)
                 {
                     isStatus = true;
                     break;
@@ -126,24 +126,24 @@ public class BountyTaskModule : Singleton<BountyTaskModule>
             {
                 int taskId = info.TaskIds[i].Id;
                 int taskStatus = info.TaskIds[i].Status;
-                TaskData _taskData;
+                TaskData task;
                 // Status 255 gets a fresh TaskData instead of the TaskModule lookup. A null lookup
                 // result also falls back to CreateTaskData.
                 if (taskStatus == 255)
                 {
-                    _taskData = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
+                    task = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
                 }
                 else
                 {
-                    _taskData = Singleton<TaskModule>.Instance.GetTaskDataById(taskId);
+                    task = Singleton<TaskModule>.Instance.GetTaskDataById(taskId);
                 }
-                if (_taskData == null) 
+                if (task == null) 
                 {
-                    _taskData = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
+                    task = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
                 }
                 taskData = new BountyTaskData();
                 taskData.TaskStatus = taskStatus;
-                taskData.TaskData = _taskData;
+                taskData.TaskData = task;
                 countList.Add(taskData);
             }
             // Shuffles by moving a random remaining entry each pass. len is captured first because
@@ -162,28 +162,28 @@ public class BountyTaskModule : Singleton<BountyTaskModule>
             // status and TaskData are replaced.
             for (int i = 0; i < info.TaskIds.Count; ++i)
             {
-                for (int s = 0; s < _bountyTaskDatas.Count; ++s)
+                for (int j = 0; j < _bountyTaskDatas.Count; ++j)
                 {
-                    if (info.TaskIds[i].Id == _bountyTaskDatas[s].TaskData.TaskID)
+                    if (info.TaskIds[i].Id == _bountyTaskDatas[j].TaskData.TaskID)
                     {
-                        BountyTaskData result = _bountyTaskDatas[s];
+                        BountyTaskData bountyData = _bountyTaskDatas[j];
                         int taskId = info.TaskIds[i].Id;
                         int taskStatus = info.TaskIds[i].Status;
-                        TaskData _taskData;
+                        TaskData task;
                         if (taskStatus == 255)
                         {
-                            _taskData = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
+                            task = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
                         }
                         else
                         {
-                            _taskData = Singleton<TaskModule>.Instance.GetTaskDataById(taskId);
+                            task = Singleton<TaskModule>.Instance.GetTaskDataById(taskId);
                         }
-                        if (_taskData == null) 
+                        if (task == null) 
                         {
-                            _taskData = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
+                            task = Singleton<TaskModule>.Instance.CreateTaskData(taskId, TaskSourceType.Normal);
                         }
-                        result.TaskStatus = taskStatus;
-                        result.TaskData = _taskData;
+                        bountyData.TaskStatus = taskStatus;
+                        bountyData.TaskData = task;
                         break;
                     }
                 }

@@ -122,35 +122,35 @@ public class ChampionshipsView : UIPanelBase
             return;
         }
 
-        string a = "";
+        string zonesText = "";
         // Servers within a group are joined by "-" and groups by ",". A server id with no name
         // entry adds nothing, but its dash is still written.
         for (int i = 0; i < meta.ZoneArea.Count; i++)
         {
             if (i>0)
             {
-                a += ",";
+                zonesText += ",";
             }
-            List<int> item = meta.ZoneArea[i];
+            List<int> zone = meta.ZoneArea[i];
 
-            string str = "";
-            for (int j = 0; j < item.Count; j++)
+            string zoneText = "";
+            for (int j = 0; j < zone.Count; j++)
             {
-                int id = item[j];
+                int id = zone[j];
                 if (j>0)
                 {
-                    str += "-";
+                    zoneText += "-";
                 }
-                KfSeverNameMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.KfSeverNameDB, id) as KfSeverNameMeta;
-                if (meta1!=null)
+                KfSeverNameMeta nameMeta = Singleton<DaoManager>.Instance.Query(DBName.KfSeverNameDB, id) as KfSeverNameMeta;
+                if (nameMeta!=null)
                 {
-                    str += meta1.Display;
+                    zoneText += nameMeta.Display;
                 }
             }
-            a +=str;
+            zonesText +=zoneText;
         }
 
-        _uiMid.serverTips.text = LanguageManager.GetFormat("NewMonsterInvade9", a);
+        _uiMid.serverTips.text = LanguageManager.GetFormat("NewMonsterInvade9", zonesText);
     }
 
     public override void OnUpdate()

@@ -282,9 +282,9 @@ public class GuardView : UIPanelBase
     void OnClickNull(EventContext context)
     {
         GButton btn = context.sender as GButton;
-        int index2 = _uiMid.equipList.GetChildIndex(btn);
+        int childIndex = _uiMid.equipList.GetChildIndex(btn);
 
-        _uiMid.equipList.AddSelection(index2);
+        _uiMid.equipList.AddSelection(childIndex);
 
         Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.Get("GuardUI_01"));
 

@@ -75,9 +75,9 @@ public class GuildFightNormalView: UIViewBase
 
     private void OnBossItemRender(int index, GObject item)
     {
-        GButton tmpItem = item as GButton;
-        tmpItem.title = LanguageManager.GetFormat("GuildDungeon_35", index + 1);
-        Controller ct = tmpItem.GetController("ctState");
+        GButton bossBtn = item as GButton;
+        bossBtn.title = LanguageManager.GetFormat("GuildDungeon_35", index + 1);
+        Controller ct = bossBtn.GetController("ctState");
 
         var curBossInfos = Singleton<DungeonModel>.Instance.curDungeonInfo.MonList;
         // A boss beyond the server's MonList shows state 0. State 1 appears only once CurKillNum
@@ -97,7 +97,7 @@ public class GuildFightNormalView: UIViewBase
         {
             ct.selectedIndex = 0;
         }
-        tmpItem.data = index;
+        bossBtn.data = index;
 
 
     }
@@ -155,25 +155,25 @@ public class GuildFightNormalView: UIViewBase
             {
                 _comItem = _tarItem as CommonItemCom;
                 DuplicateAssistMeta meta = Singleton<DaoManager>.Instance.Query(DBName.DuplicateAssistDB, Singleton<DungeonModel>.Instance.curDungeonId) as DuplicateAssistMeta;
-                ItemMeta _item = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, meta.ItemId) as ItemMeta;
+                ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, meta.ItemId) as ItemMeta;
                 _txtDes.text = meta.Item0Text;
-                _comItem.SetData(_item);
+                _comItem.SetData(itemMeta);
                 _comItem.AddClickShowTip();
             }
             using (zstring.Block())
             {
-                int m = 0;
-                int n = 0;
+                int killNum = 0;
+                int maxKillNum = 0;
                 var bossinfos = Singleton<DungeonModel>.Instance.curDungeonInfo.MonList;
                 // Kills are summed across all monsters: 3/5 and 5/5 give "8/10" in the second
                 // colour. An empty MonList gives 0/0, which counts as met.
                 for (int i = 0; i < bossinfos.Count; i++)
                 {
-                    m += bossinfos[i].CurKillNum;
-                    n += bossinfos[i].MaxKillNum;
+                    killNum += bossinfos[i].CurKillNum;
+                    maxKillNum += bossinfos[i].MaxKillNum;
                 }
-                zstring color = m >= n ? (zstring)"628d3e" : (zstring)"a73939";
-                _comItem.SetCountText((string)zstring.Format("[color=#{0}]{1}/{2}[/color]", color, (zstring)m, (zstring)n));
+                zstring color = killNum >= maxKillNum ? (zstring)"628d3e" : (zstring)"a73939";
+                _comItem.SetCountText((string)zstring.Format("[color=#{0}]{1}/{2}[/color]", color, (zstring)killNum, (zstring)maxKillNum));
             }
         }
         else if (_ctStage.selectedIndex == 1)

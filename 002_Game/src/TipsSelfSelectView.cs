@@ -176,15 +176,15 @@ public class TipsSelfSelectView : UIPanelBase {
             }, null, UIParamTipCheck.CtType.OkAndCancel, LanguageManager.Get("Global_OKCD"), "", 5, UIParamTipCheck.KeepType.OKHold);
             return;
         }
-        Dictionary<uint, uint> tempUseDic = new Dictionary<uint, uint>();
+        Dictionary<uint, uint> useCounts = new Dictionary<uint, uint>();
         foreach (var item in _dicSelected) {
             if (item.Value > 0) {
                 uint itemId = (uint)_awards[item.Key].itemId;
-                tempUseDic.TryGetValue(itemId, out var prevCount);
-                tempUseDic[itemId] = prevCount + (uint)item.Value;
+                useCounts.TryGetValue(itemId, out var prevCount);
+                useCounts[itemId] = prevCount + (uint)item.Value;
             }
         }
-        Singleton<ItemModule>.Instance.UseSelfSelectItem(_itemData.ObjId, (uint)_itemData.GetItemId(), (uint)_curSelectedNum, tempUseDic);
+        Singleton<ItemModule>.Instance.UseSelfSelectItem(_itemData.ObjId, (uint)_itemData.GetItemId(), (uint)_curSelectedNum, useCounts);
         Hide();
     }
 
@@ -192,12 +192,12 @@ public class TipsSelfSelectView : UIPanelBase {
         var mItem = item as GComponent;
         var itemData = _awards[index];
         var mIcon = mItem.GetChild("comItem").asCom as CommonItemCom;
-        var map = mItem.GetChild("numCtrl").asCom;
+        var numCom = mItem.GetChild("numCtrl").asCom;
         var mTxtName = mItem.GetChild("txtItemName").asTextField;
         var mInput = mItem.GetChild("btnInputNum").asButton;
         // Created only once per row. Later changes to its maximum come from UpdateNum.
         if (!_numCtrls.ContainsKey(index)) {
-            var comNum = new CommonNumberControlCom(map, (value) => {
+            var comNum = new CommonNumberControlCom(numCom, (value) => {
                 _dicSelected[index] = value;
                 UpdateNum();
             });
@@ -212,11 +212,11 @@ public class TipsSelfSelectView : UIPanelBase {
         // The remaining amount counts this row's own value back in. With a maximum of 10 and 7
         // picked in total, 3 of them in this row, up to 6 can be entered.
         mInput.onClick.Set(() => {
-            int tempSele = 0;
+            int selectedTotal = 0;
             foreach (var selected in _dicSelected) {
-                tempSele += selected.Value;
+                selectedTotal += selected.Value;
             }
-            int validNum = _maxSelectNum - tempSele;
+            int validNum = _maxSelectNum - selectedTotal;
             if (_numCtrls.TryGetValue(index, out var hadNum)) {
                 validNum += hadNum.value;
             }
