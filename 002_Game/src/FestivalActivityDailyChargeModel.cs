@@ -77,17 +77,17 @@ public class FestivalActivityDailyChargeModel : Singleton<FestivalActivityDailyC
             var meta = itemlist[i] as DailyChargeV2Meta;
             if (val >= int.Parse(meta.Reward))
             {
-                bool tmp = true;
+                bool notClaimed = true;
                 for (int j = 0; j < this.adduplist.Count; j++)
                 {
                     var serverinfo = this.adduplist[j];
                     if (serverinfo.Num ==int.Parse(meta.Reward))
                     {
-                        tmp = false;
+                        notClaimed = false;
                     }
                 }
                 //没有领取过
-                if (tmp)
+                if (notClaimed)
                 {
                     return true;
                 }

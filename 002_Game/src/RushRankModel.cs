@@ -18,10 +18,10 @@ public class RushRankModel : Singleton<RushRankModel>
     public bool IsOpenServerRushRankOpen()
     {
         var dao = Singleton<DaoManager>.Instance.GetDao(DBName.OpenRankingDB) as OpenRankingDao;
-        var dic = dao.QueryAllTypes();
+        var metasByType = dao.QueryAllTypes();
         int start = 0;
         int end = 0;
-        foreach(var kv in dic)
+        foreach(var kv in metasByType)
         {
             var meta = kv.Value[0];
             try
@@ -46,12 +46,12 @@ public class RushRankModel : Singleton<RushRankModel>
     /// </summary>
     public bool IsSeasonRushRankOpen()
     {
-        var dic = Singleton<DaoManager>.Instance.QueryAll(DBName.SeasonRankingDB);
+        var metas = Singleton<DaoManager>.Instance.QueryAll(DBName.SeasonRankingDB);
         int start = 0;
         int end = 0;
-        for(int i = 0; i < dic.Count; ++i)
+        for(int i = 0; i < metas.Count; ++i)
         {
-            var meta = dic[i] as SeasonRankingMeta;
+            var meta = metas[i] as SeasonRankingMeta;
             Singleton<TimeManager>.Instance.ConvertActivityOpenTime(meta.timetype, meta.timevalue, ref start, ref end);
             if (start <= Singleton<TimeManager>.Instance.ServerTimeSecInt && Singleton<TimeManager>.Instance.ServerTimeSecInt < end)
             {

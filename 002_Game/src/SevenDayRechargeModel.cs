@@ -14,23 +14,23 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
     /// current day has State 1.
     /// </summary>
     public  bool CheckNewSevenDayRedDot() {
-        bool res = false;
-        if (!IsNewSevenDayOpen()) return res;
+        bool hasRed = false;
+        if (!IsNewSevenDayOpen()) return hasRed;
 
         int day = GetNewSevenRechargeCurDay();
         // Day 0 means no entries have been received yet.
-        if (day == 0) return res;
+        if (day == 0) return hasRed;
 
         for (int i = 0; i < newSevenDayRechargeList.Count; i++)
         {
-            NewSevenDayRecharge s = newSevenDayRechargeList[i];
-            if (s.Day == day && s.State == 1)
+            NewSevenDayRecharge recharge = newSevenDayRechargeList[i];
+            if (recharge.Day == day && recharge.State == 1)
             {
-                res = true;
+                hasRed = true;
                 break;
             }
         }
-        return res;
+        return hasRed;
     }
     public override void Dispose()
     {
@@ -42,20 +42,20 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
     /// </summary>
     public int GetNewSevenDayCloseTime()
     {
-        var res = 0;
+        var closeTime = 0;
         
         var metas = GetNewTimeTypeDaoList();
         if (metas.Count > 0) {
             for (int i = 0; i < metas.Count; ++i) {
                 var newTimeMeta = metas[i] as NewTimetypeConChargeMeta;
-                int s = 0, e = 0;
-                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)newTimeMeta.TimeType, newTimeMeta.TimeValue, ref s, ref e);
-                if (e > res) {
-                    res = e;
+                int startTime = 0, endTime = 0;
+                TimeManager.Instance.ConvertActivityOpenTime((EnumTimeType)newTimeMeta.TimeType, newTimeMeta.TimeValue, ref startTime, ref endTime);
+                if (endTime > closeTime) {
+                    closeTime = endTime;
                 }
             }
         }
-        return res;
+        return closeTime;
     }
 
     public NewSevenDayRecharge GetNewSevenDayRecharge(int _day)
@@ -71,13 +71,13 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
     /// Counts the received entries, so the result always equals newSevenDayRechargeList.Count.
     /// </summary>
     public int GetNewSevenRechargeCurDay() {
-        var res = 0;
+        var curDay = 0;
 
         for (int i = 0; i < newSevenDayRechargeList.Count; i++)
         {
-            res++;
+            curDay++;
         }
-        return res;
+        return curDay;
     }
 
     /// <summary>
@@ -118,11 +118,11 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
                 {
                     string[] serverIds = ruleMeta.ServerId.Split('|');
                     int curServerId = GlobalVar.serverInfo.serverId;
-                    for (int s = 0; s < serverIds.Length; s++)
+                    for (int j = 0; j < serverIds.Length; j++)
                     {
-                        if (serverIds[s].Contains('~'))
+                        if (serverIds[j].Contains('~'))
                         {
-                            string[] serverInfo = serverIds[s].Split("~");
+                            string[] serverInfo = serverIds[j].Split("~");
                             int minServerId = int.Parse(serverInfo[0]);
                             int maxServerId = int.Parse(serverInfo[1]);
                             if (curServerId < minServerId || curServerId > maxServerId)
@@ -137,7 +137,7 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
                         }
                         else
                         {
-                            if (int.Parse(serverIds[s]) == curServerId)
+                            if (int.Parse(serverIds[j]) == curServerId)
                             {
                                 bIsJudgeServerId = true;
                                 break;
@@ -157,9 +157,9 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
         }
         // List.Sort is not stable, so rows with the same Day may come in any order.
         metas.Sort((a, b) => {
-            var sourceMeta = a as NewTimetypeConChargeMeta;
-            var tempMeta = b as NewTimetypeConChargeMeta;
-            return sourceMeta.Day.CompareTo(tempMeta.Day);
+            var metaA = a as NewTimetypeConChargeMeta;
+            var metaB = b as NewTimetypeConChargeMeta;
+            return metaA.Day.CompareTo(metaB.Day);
         });
         return metas;
     }
