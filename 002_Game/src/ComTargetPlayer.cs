@@ -50,8 +50,8 @@ public class ComTargetPlayer : ComTargetBase
         if (Singleton<ChallengerModel>.Instance.IsBattle() && playerEntity.isHero == false)
         {
             var id = playerEntity.GetComponent<ComProperty>(true).propertyData.GetStrValue(PropCode.Attr_PlayerID);
-            var s = Singleton<TeamModel>.Instance.GetTeamMebInfoById(id);
-            if (s == null)
+            var teamMember = Singleton<TeamModel>.Instance.GetTeamMebInfoById(id);
+            if (teamMember == null)
             {
                 return; //组队挑战禁止
             }
@@ -130,8 +130,8 @@ public class ComTargetPlayer : ComTargetBase
         if (Singleton<ChallengerModel>.Instance.IsBattle() && playerEntity.isHero == false)
         {
             var id = playerEntity.GetComponent<ComProperty>(true).propertyData.GetStrValue(PropCode.Attr_PlayerID);
-            var s = Singleton<TeamModel>.Instance.GetTeamMebInfoById(id);
-            if (s == null)
+            var teamMember = Singleton<TeamModel>.Instance.GetTeamMebInfoById(id);
+            if (teamMember == null)
             {
                 groupScore.visible = false;
                 return; //组队挑战禁止

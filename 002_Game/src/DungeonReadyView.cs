@@ -39,9 +39,9 @@ public class DungeonReadyView : UIPanelBase
 
     public override void OnShow(object obj = null)
     {
-        var temp = ((uint, List<TeamMemberInfo>))obj;
-        _dungeonId = temp.Item1;
-        _members = temp.Item2;       
+        var showArgs = ((uint, List<TeamMemberInfo>))obj;
+        _dungeonId = showArgs.Item1;
+        _members = showArgs.Item2;       
 
         // Drops any earlier tween, so a reshow never leaves two tweens driving the bar or firing
         // the timeout twice.

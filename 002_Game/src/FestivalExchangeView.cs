@@ -79,19 +79,19 @@ public class FestivalExchangeView : UIPanelBase {
     }
 
     private void OnItemRenderer(int index, FairyGUI.GObject item) {
-        var tempMeta = _listMeta[index] as FestivalExchangeMeta;
-        var tempInfoData = Singleton<FestivalExchangeModel>.Instance.GetServerInfo(tempMeta.Id);
-        var needcontItemInfos = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(tempMeta.Needcont, "|", ":", false);
+        var exchangeMeta = _listMeta[index] as FestivalExchangeMeta;
+        var serverInfo = Singleton<FestivalExchangeModel>.Instance.GetServerInfo(exchangeMeta.Id);
+        var needcontItemInfos = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(exchangeMeta.Needcont, "|", ":", false);
         // Only the first reward entry is shown.
-        var rewardItemInfo = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(tempMeta.Reward, "|", ":", true)[0];
+        var rewardItemInfo = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(exchangeMeta.Reward, "|", ":", true)[0];
         var textDes = item.asCom.GetChild("textDes").asTextField;
         var list = item.asCom.GetChild("listMaterrial") as FairyGUI.GList;
         var comItem = item.asCom.GetChild("comItem") as CommonItemCom;
         var btnGet = item.asCom.GetChild("btnGet") as FairyGUI.GButton;
         // No server record means nothing exchanged yet. For example, Maxcont 5 and sum 7 shows
         // 0/5, because the remainder is floored at 0.
-        var sum = tempInfoData == null ? 0 : tempInfoData.Num;
-        textDes.text = LanguageManager.GetFormat("FestivalExchange_7", Math.Max(0, tempMeta.Maxcont - sum), tempMeta.Maxcont);
+        var sum = serverInfo == null ? 0 : serverInfo.Num;
+        textDes.text = LanguageManager.GetFormat("FestivalExchange_7", Math.Max(0, exchangeMeta.Maxcont - sum), exchangeMeta.Maxcont);
 
         // 固定兑换物品
         comItem.SetData(rewardItemInfo);
@@ -122,7 +122,7 @@ public class FestivalExchangeView : UIPanelBase {
         list.numItems = 4;
         // The flags are captured by the click handler below. They only change when the row is
         // rendered again, for example after FestivalExchangeDataChanged.
-        var (isCanDo, isNotBindButSum, needDCount, isMaxCount) = Singleton<FestivalExchangeModel>.Instance.CanBeExchanged(tempMeta.ActId, tempMeta.Id);
+        var (isCanDo, isNotBindButSum, needDCount, isMaxCount) = Singleton<FestivalExchangeModel>.Instance.CanBeExchanged(exchangeMeta.ActId, exchangeMeta.Id);
         Singleton<RedManager>.Instance.SetBtnRedPointState(btnGet, isCanDo);
 
         // 点击兑换中
@@ -141,7 +141,7 @@ public class FestivalExchangeView : UIPanelBase {
                 Singleton<ToolManager>.Instance.ShowCheck("", 
                                                           LanguageManager.GetFormat("ToolManager_2", needDCount), 
                                                           () => {
-                                                              Singleton<FestivalActivityModule>.Instance.SendGetFestivialExchangeRewards(tempMeta.Id);
+                                                              Singleton<FestivalActivityModule>.Instance.SendGetFestivialExchangeRewards(exchangeMeta.Id);
                                                           },
                                                           null, 
                                                           UIParamTipCheck.CtType.OK_NO_CHECK, "", "", 0, 
@@ -149,7 +149,7 @@ public class FestivalExchangeView : UIPanelBase {
                 return;
             }
             if (isCanDo && !isNotBindButSum) {
-                Singleton<FestivalActivityModule>.Instance.SendGetFestivialExchangeRewards(tempMeta.Id);
+                Singleton<FestivalActivityModule>.Instance.SendGetFestivialExchangeRewards(exchangeMeta.Id);
                 return;
             }
         });

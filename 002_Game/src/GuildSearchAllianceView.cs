@@ -44,21 +44,21 @@ public class GuildSearchAllianceView : UIPanelBase {
         {
             return;
         }
-        uint tempId;
-        if (uint.TryParse(_uiMid.inputFindId.text, out tempId) == false)
+        uint guildId;
+        if (uint.TryParse(_uiMid.inputFindId.text, out guildId) == false)
         {
             return;
         }
 
         // Order of checks: already allied, own guild, then cooldown. A rejected id does not start
         // the cooldown.
-        if (Singleton<GuildModel>.Instance.IsMyGuildFriend(tempId))
+        if (Singleton<GuildModel>.Instance.IsMyGuildFriend(guildId))
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Tishi_68");
             return;
         }
 
-        if (Singleton<GuildModel>.Instance.GetGuildId() == tempId)
+        if (Singleton<GuildModel>.Instance.GetGuildId() == guildId)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Guild_Tishi_67");
             return;

@@ -119,11 +119,11 @@ public class PddShopSettleMentView : UIPanelBase
     {
         var metaCoupons = _couponMetas[index];
         var btn = item as GButton;
-        var c1 = btn.GetController("ctCanUse");
+        var canUseCtrl = btn.GetController("ctCanUse");
         btn.icon = metaCoupons.Icon;
         btn.data = index;
         // Controller ctCanUse: 0 when the total meets QualifyPrice, 1 otherwise.
-        c1.selectedIndex = metaCoupons.QualifyPrice <= _totalPrice ? 0 : 1;
+        canUseCtrl.selectedIndex = metaCoupons.QualifyPrice <= _totalPrice ? 0 : 1;
         btn.onClick.Set(OnClickCouponItem);
     }
     private void ItemRender(int index, GObject item)
