@@ -39,9 +39,9 @@ public class AwakenSheetCom : GComponent {
       
       // Each entry holds a database id at [0] and a weight at [1]. The keys are expected to run
       // 0..Count-1.
-      var temp = _attributeDatabase[index];
+      var entry = _attributeDatabase[index];
       // _wight must be the total weight by the time this runs.
-      _awakenSheetItem.SetData(_job, _equipPos, _grade, temp[0], temp[1], _wight);
+      _awakenSheetItem.SetData(_job, _equipPos, _grade, entry[0], entry[1], _wight);
     }
 
     public void SetData(int job,int grade, int equipPos) {

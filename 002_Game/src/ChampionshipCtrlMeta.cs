@@ -75,8 +75,8 @@ public class ChampionshipCtrlMeta : IMeta
          TimeName = new Dictionary<int, string>();
          for (int i = 0; i < nameData.Length; i++)
          {
-             var temp = nameData[i].Split(":");
-             TimeName.Add(int.Parse(temp[0]), temp[1]);
+             var idAndName = nameData[i].Split(":");
+             TimeName.Add(int.Parse(idAndName[0]), idAndName[1]);
          }
     }
 }

@@ -18,16 +18,16 @@ public class HangingRewardMeta : IMeta
 		GroupId = (int)(jsonData["GroupId"]);
 		Reward = (string)(jsonData["Reward"]);
 		// Groups are separated by ';', and empty segments such as a trailing ';' are skipped.
-		var strs = Reward.Split(';');
+		var groups = Reward.Split(';');
 		RewardDict = new Dictionary<int, List<ItemInfo>>();
-		for (int i = 0; i < strs.Length; i++)
+		for (int i = 0; i < groups.Length; i++)
 		{
-			if (!string.IsNullOrEmpty(strs[i]))
+			if (!string.IsNullOrEmpty(groups[i]))
 			{
 				// Each group is "key|items". A duplicate key makes Dictionary.Add throw, and a
-				// group without '|' fails on s[1].
-				var s = strs[i].Split('|');
-				RewardDict.Add(int.Parse(s[0]), ToolManager.Instance.ConvertStringToItemInfoList(s[1], ",", ":", true));
+				// group without '|' fails on keyAndItems[1].
+				var keyAndItems = groups[i].Split('|');
+				RewardDict.Add(int.Parse(keyAndItems[0]), ToolManager.Instance.ConvertStringToItemInfoList(keyAndItems[1], ",", ":", true));
 			}
 		}
 	}
