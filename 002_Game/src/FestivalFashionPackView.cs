@@ -456,12 +456,12 @@ public class FestivalFashionPackView : UIPanelBase {
     private void OnTimer(float leftTime, bool state) {
         // Uses server time. At exactly zero the text still shows; below zero the timer stops and
         // the text is cleared.
-        int _leftTime = _endTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
-        if(_leftTime < 0) {
+        int secondsLeft = _endTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
+        if(secondsLeft < 0) {
             StopTimer();
             return;
         }
-        _uiMid.textTime.text = LanguageManager.GetFormat("TreviAward_2", Singleton<TimeManager>.Instance.GetCountdownTime(_leftTime, true, true));
+        _uiMid.textTime.text = LanguageManager.GetFormat("TreviAward_2", Singleton<TimeManager>.Instance.GetCountdownTime(secondsLeft, true, true));
     }
 
 }

@@ -94,12 +94,12 @@ public class SevenDayRechargeModel : Singleton<SevenDayRechargeModel>
             int start = 0;
             int end = 0;
             bool bIsSendRefresh = true;
-            int _curseason = Singleton<SeasonModel>.Instance.GetCurSeason();
+            int curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
             // Rows of the Server or Season time type are dropped once the current season is past
             // 1.
             if (ruleMeta.TimeType == (int)EnumTimeType.Server || ruleMeta.TimeType == (int)EnumTimeType.Season)
             {
-                if (_curseason > 1)
+                if (curSeason > 1)
                 {
                     bIsSendRefresh = false;
                 }

@@ -89,9 +89,9 @@ public class SignModel : Singleton<SignModel>
         var metaDatas = Singleton<DaoManager>.Instance.QueryAll(DBName.DailyAttendanceDB);//每日礼包Meta数据
         for (int i = 0; i < metaDatas.Count; i++)
         {
-            DailyAttendanceMeta _meta = metaDatas[i] as DailyAttendanceMeta;
-            if (_meta.Month == month)
-                signDataList.Add(_meta);
+            DailyAttendanceMeta meta = metaDatas[i] as DailyAttendanceMeta;
+            if (meta.Month == month)
+                signDataList.Add(meta);
         }
         return signDataList;
     }

@@ -78,8 +78,8 @@ public class SkillMonsterMeta : SkillMeta
             }
             else
             {
-                var _releaseEffs = releaseEffstr.Split(",");
-                ReleaseEffs = _releaseEffs.Select(q => int.Parse(q)).ToList();
+                var effIds = releaseEffstr.Split(",");
+                ReleaseEffs = effIds.Select(q => int.Parse(q)).ToList();
             }
 
             BeHitEff = (int)jsonData["BeHitEff"];
