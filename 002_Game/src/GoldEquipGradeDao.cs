@@ -28,18 +28,17 @@ public class GoldEquipGradeDao : DaoBase
     /// </summary>
     public override IMeta Query(int key)
     {
-        int key0 = key;
         GoldEquipGradeMeta meta;
-        _dictData.TryGetValue(key0, out meta);
+        _dictData.TryGetValue(key, out meta);
         return meta;
     }
 
     public override List<IMeta> QueryAll()
     {
         List<IMeta> result = new List<IMeta>();
-        foreach (IMeta v in _dictData.Values)
+        foreach (IMeta meta in _dictData.Values)
         {
-            result.Add(v);
+            result.Add(meta);
         }
         return result;
     }

@@ -49,10 +49,8 @@ public class GuildActivityDao : DaoBase
     public override IMeta Query(int key)
     {
         // Callers must pass a ConvertId key. An unknown pair returns null.
-        int key2 = key;
-
         GuildActivityMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

@@ -28,10 +28,8 @@ public class GuildSummonMonsterDao : DaoBase
     public override IMeta Query(int key)
     {
         // A MonsterId with no row returns null.
-        int key2 = key;
-
         GuildSummonMonsterMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }

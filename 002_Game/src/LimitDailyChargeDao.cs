@@ -29,10 +29,8 @@ public class LimitDailyChargeDao : DaoBase
     public override IMeta Query(int key)
     {
         // Callers must build the key with ConvertId. A missing key returns null.
-        int key2 = key;
-
         LimitDailyChargeMeta val = null;
-        _dictData.TryGetValue(key2, out val);
+        _dictData.TryGetValue(key, out val);
 
         return val;
     }
