@@ -19,21 +19,21 @@ public class ChallengerFortressCircleMeta : IMeta
         Space = new Dictionary<int, int[]>();
         // Each "a:b" entry becomes Space[b] = {a, i}, where i is the entry's position. For
         // example, "5:1,7:2" gives {1:[5,0], 2:[7,1]}. A repeated b throws.
-        var tempList = ((string)jsonData["Space"]).Split(",");
-        for (int i = 0; i < tempList.Length; i++)
+        var spaceEntries = ((string)jsonData["Space"]).Split(",");
+        for (int i = 0; i < spaceEntries.Length; i++)
         {
-            var temp = tempList[i].Split(":");
-            Space.Add(int.Parse(temp[1]), new int[] {int.Parse(temp[0]), i});
+            var spaceParts = spaceEntries[i].Split(":");
+            Space.Add(int.Parse(spaceParts[1]), new int[] {int.Parse(spaceParts[0]), i});
         }
 
         CircleTimeNotice = new List<ChallengerStageTimeNoticeData>();
         // Entries are "type:time:tipsKey". An empty column, or an entry with fewer than three
         // parts, throws.
-        var arrInit1 = ((string)jsonData["CircleTimeNotice"]).Split(',');
-        foreach (var item in arrInit1)
+        var noticeEntries = ((string)jsonData["CircleTimeNotice"]).Split(',');
+        foreach (var item in noticeEntries)
         {
-            var temp = item.Split(":");
-            CircleTimeNotice.Add(new ChallengerStageTimeNoticeData(int.Parse(temp[0]), int.Parse(temp[1]), temp[2]));
+            var noticeParts = item.Split(":");
+            CircleTimeNotice.Add(new ChallengerStageTimeNoticeData(int.Parse(noticeParts[0]), int.Parse(noticeParts[1]), noticeParts[2]));
         }
     }
 }

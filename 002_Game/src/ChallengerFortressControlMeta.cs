@@ -29,8 +29,8 @@ public class ChallengerFortressControlMeta : IMeta
         TimeValue = (string) jsonData["TimeValue"];
         // Expects "year-month-day". The result is that date's midnight in Unix seconds minus
         // 10800, which is midnight at UTC+3. DateTime.Subtract ignores Kind.
-        var arr = ((string) jsonData["OpenTimevalue"]).Split("-");
-        var startDateTime = new System.DateTime(int.Parse(arr[0]), int.Parse(arr[1]), int.Parse(arr[2]));
+        var dateParts = ((string) jsonData["OpenTimevalue"]).Split("-");
+        var startDateTime = new System.DateTime(int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(dateParts[2]));
         var ts = startDateTime.Subtract(new System.DateTime(1970, 1, 1));
         OpenTimevalue = (int) ts.TotalSeconds - 10800;
         OpenWeek = Singleton<ToolManager>.Instance.ConvertStringToListInt((string) jsonData["OpenWeek"]);

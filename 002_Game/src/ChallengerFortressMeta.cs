@@ -75,20 +75,20 @@ public class ChallengerFortressMeta : IMeta
         StageTimeNotice = new List<ChallengerStageTimeNoticeData>();
         // Each entry is "type:time:tipsKey". Anything after a third ':' is dropped, and an empty
         // column throws in int.Parse.
-        var arrInit1 = ((string)jsonData["StageTimeNotice"]).Split(',');
-        foreach (var item in arrInit1)
+        var noticeEntries = ((string)jsonData["StageTimeNotice"]).Split(',');
+        foreach (var item in noticeEntries)
         {
-            var arrInit2 = item.Split(":");
-            StageTimeNotice.Add(new ChallengerStageTimeNoticeData(int.Parse(arrInit2[0]),
-                int.Parse(arrInit2[1]), arrInit2[2]));
+            var noticeParts = item.Split(":");
+            StageTimeNotice.Add(new ChallengerStageTimeNoticeData(int.Parse(noticeParts[0]),
+                int.Parse(noticeParts[1]), noticeParts[2]));
         }
         StageTimeBigName = new List<ChallengerStageTimeNoticeData>();
-        var arrInit3 = ((string)jsonData["StageTimeBigName"]).Split(',');
-        foreach (var item in arrInit3)
+        var bigNameEntries = ((string)jsonData["StageTimeBigName"]).Split(',');
+        foreach (var item in bigNameEntries)
         {
-            var arrInit2 = item.Split(":");
-            StageTimeBigName.Add(new ChallengerStageTimeNoticeData(int.Parse(arrInit2[0]),
-                int.Parse(arrInit2[1]), arrInit2[2]));
+            var bigNameParts = item.Split(":");
+            StageTimeBigName.Add(new ChallengerStageTimeNoticeData(int.Parse(bigNameParts[0]),
+                int.Parse(bigNameParts[1]), bigNameParts[2]));
         }
         // This cost item is split on ',', while ChampionshipMeta passes ':' for its own cost item.
         SelectBornCost = Singleton<ToolManager>.Instance.ConvertStringToItemInfo((string) jsonData["SelectBornCost"], ",");
@@ -114,10 +114,10 @@ public class ChallengerFortressMeta : IMeta
             // for each RewardsType is kept.
             for (int i = 0; i < RankRewardID.Count; i++)
             {
-                var temp = _tempDao._dictGroupDic[RankRewardID[i]];
-                if (temp.Count > 0 && !RankRewardMetaDic.ContainsKey((EnumChallengerRewardsType) temp[0].RewardsType))
+                var rewardGroup = _tempDao._dictGroupDic[RankRewardID[i]];
+                if (rewardGroup.Count > 0 && !RankRewardMetaDic.ContainsKey((EnumChallengerRewardsType) rewardGroup[0].RewardsType))
                 {
-                    RankRewardMetaDic.Add((EnumChallengerRewardsType) temp[0].RewardsType, temp);
+                    RankRewardMetaDic.Add((EnumChallengerRewardsType) rewardGroup[0].RewardsType, rewardGroup);
                 }
             }
 

@@ -33,10 +33,10 @@ public class LibraItemMeta : IMeta
         // "500:3" gives rate 500 and rewardNum 3. Text without ':' throws.
         Reward = jsonData["Reward"].ToString();
 
-        var temp = Reward.Split(':');
+        var rewardParts = Reward.Split(':');
         probInfo = new LibraProbInfo();
-        probInfo.rate = int.Parse(temp[0]);
-        probInfo.rewardNum = int.Parse(temp[1]);
+        probInfo.rate = int.Parse(rewardParts[0]);
+        probInfo.rewardNum = int.Parse(rewardParts[1]);
     }
 }
 

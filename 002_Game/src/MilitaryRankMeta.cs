@@ -41,9 +41,9 @@ public class MilitaryRankMeta : IMeta
             string[] props = Attribute.Split(",");
             foreach (var item in props)
             {
-                var strs = item.Split(":");
-                var propId = int.Parse(strs[0]);
-                var propVal = int.Parse(strs[1]);
+                var propParts = item.Split(":");
+                var propId = int.Parse(propParts[0]);
+                var propVal = int.Parse(propParts[1]);
                 PropData pData = new PropData();
                 pData.propId = propId;
                 pData.propVal = propVal;

@@ -49,8 +49,8 @@ public class OpenRankingMeta : IMeta
 
         // Rank must be "low,high". A single number without a comma throws here, and extra parts
         // are ignored.
-        var strs = Rank.Split(",");
-        RankRange = new int[] { int.Parse(strs[0]), int.Parse(strs[1])};
+        var rankParts = Rank.Split(",");
+        RankRange = new int[] { int.Parse(rankParts[0]), int.Parse(rankParts[1])};
     }
 
     /// <summary>

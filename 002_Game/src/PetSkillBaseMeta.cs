@@ -143,16 +143,16 @@ public class PetSkillBaseMeta : IMeta
         ListReleaseAudioInfo = new List<ReleaseAudioInfo>();
         // A comma list of "delayMs|path" entries: "200|a,500|b" gives delays of 0.2 and 0.5.
         // Entries with no '|', including an empty cell, are skipped instead of failing.
-        var strList = ((string)jsonData["ReleaseAudio"]).Split(",");
-        foreach (var s in strList)
+        var audioEntries = ((string)jsonData["ReleaseAudio"]).Split(",");
+        foreach (var audioEntry in audioEntries)
         {
-            var strArr = s.Split("|");
-            if (strArr.Length > 1)
+            var delayAndPath = audioEntry.Split("|");
+            if (delayAndPath.Length > 1)
             {
                 ListReleaseAudioInfo.Add(new ReleaseAudioInfo
                 {
-                    delay = int.Parse(strArr[0]) * 0.001f,
-                    path =  strArr[1]
+                    delay = int.Parse(delayAndPath[0]) * 0.001f,
+                    path =  delayAndPath[1]
                 }) ;
             }
         }
@@ -176,8 +176,8 @@ public class PetSkillBaseMeta : IMeta
         {
             // Any blank part, such as one left by a trailing comma, makes int.Parse throw.
             // ReleaseEffs alone has a public setter, so it can change after load.
-            var arr = releaseEff.Split(",");
-            ReleaseEffs = arr.Select(q => int.Parse(q)).ToList();
+            var releaseEffParts = releaseEff.Split(",");
+            ReleaseEffs = releaseEffParts.Select(q => int.Parse(q)).ToList();
         }
 
         BeHitEff = (int) jsonData["BeHitEff"];

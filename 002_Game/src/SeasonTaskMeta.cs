@@ -33,14 +33,14 @@ public class SeasonTaskMeta : IMeta
 		PreviewText = (string)jsonData["PreviewText"];
 		// PostTask is a comma-separated list of task ids. An empty value gives an empty set
 		// instead of null, and duplicate ids collapse into one entry.
-		string temp = (string)jsonData["PostTask"];
-		if (string.IsNullOrEmpty(temp))
+		string postTaskText = (string)jsonData["PostTask"];
+		if (string.IsNullOrEmpty(postTaskText))
 		{
 			PostTask = new HashSet<int>();
 		}
 		else
 		{
-			PostTask = Singleton<ToolManager>.Instance.ConvertStringToHashSetInt(temp, ",");
+			PostTask = Singleton<ToolManager>.Instance.ConvertStringToHashSetInt(postTaskText, ",");
 		}
 	}
 	

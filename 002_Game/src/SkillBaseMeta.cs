@@ -141,12 +141,12 @@ public class SkillBaseMeta : IMeta
         // WeaponType is a ';'-separated list of enum codes: "1;3" gives two entries. Every entry
         // must parse as an integer.
         WeaponType = new List<EnumWeaponType>();
-        string[] temp = ((string)jsonData["WeaponType"]).Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
-        if (temp.Length > 0)
+        string[] weaponTypeCodes = ((string)jsonData["WeaponType"]).Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+        if (weaponTypeCodes.Length > 0)
         {
-            for (int i = 0, imax = temp.Length; i < imax; i++)
+            for (int i = 0, imax = weaponTypeCodes.Length; i < imax; i++)
             {
-                WeaponType.Add((EnumWeaponType)int.Parse(temp[i]));
+                WeaponType.Add((EnumWeaponType)int.Parse(weaponTypeCodes[i]));
             }
         }
         else

@@ -120,18 +120,18 @@ public class UserGuideMeta : IMeta {
         // ignored.
         var fingerSizeStr = (string)jsonData["FingerSize"];
         if (!string.IsNullOrEmpty(fingerSizeStr)) {
-            var arr = Singleton<ToolManager>.Instance.ConvertStringToListInt(fingerSizeStr);
-            if (arr.Count > 1) {
-                FingerSize = new Vector2(arr[0], arr[1]);
+            var fingerSizeValues = Singleton<ToolManager>.Instance.ConvertStringToListInt(fingerSizeStr);
+            if (fingerSizeValues.Count > 1) {
+                FingerSize = new Vector2(fingerSizeValues[0], fingerSizeValues[1]);
             }
         }
 
         // FingerOffset follows the same rule and keeps (0,0) when the cell is empty or too short.
         var fingerOffsetStr = (string)jsonData["FingerOffset"];
         if (!string.IsNullOrEmpty(fingerOffsetStr)) {
-            var arr = Singleton<ToolManager>.Instance.ConvertStringToListInt(fingerOffsetStr);
-            if (arr.Count > 1) {
-                FingerOffset = new Vector2(arr[0], arr[1]);
+            var fingerOffsetValues = Singleton<ToolManager>.Instance.ConvertStringToListInt(fingerOffsetStr);
+            if (fingerOffsetValues.Count > 1) {
+                FingerOffset = new Vector2(fingerOffsetValues[0], fingerOffsetValues[1]);
             }
         }
 
@@ -139,9 +139,9 @@ public class UserGuideMeta : IMeta {
         if (!string.IsNullOrEmpty(tipOffset)) {
             // TipOffset is split on ':' rather than the default separator, so "10:-20" gives (10,
             // -20).
-            var arr = Singleton<ToolManager>.Instance.ConvertStringToListInt(tipOffset, ":");
-            if (arr.Count > 1) {
-                TipOffset = new Vector2(arr[0], arr[1]);
+            var tipOffsetValues = Singleton<ToolManager>.Instance.ConvertStringToListInt(tipOffset, ":");
+            if (tipOffsetValues.Count > 1) {
+                TipOffset = new Vector2(tipOffsetValues[0], tipOffsetValues[1]);
             }
         }
 
