@@ -79,12 +79,12 @@ public class AutoAttackData
                 ? new List<int>(Singleton<AutoAttackModel>.Instance.AutoItemQuality)
                 : Singleton<ToolManager>.Instance.ConvertStringToListInt(str);
 
-            var el = itemQualityDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemQuality).ToList();
-            if (el.Count > 0)
+            var disallowedQualities = itemQualityDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemQuality).ToList();
+            if (disallowedQualities.Count > 0)
             {
-                foreach (var t in el)
+                foreach (var quality in disallowedQualities)
                 {
-                    itemQualityDatas.Remove(t);
+                    itemQualityDatas.Remove(quality);
                 }
             }
         }
@@ -96,12 +96,12 @@ public class AutoAttackData
                 ? new List<int>(Singleton<AutoAttackModel>.Instance.AutoItemKind)
                 : Singleton<ToolManager>.Instance.ConvertStringToListInt(str);
 
-            var el = itemKindDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemKind).ToList();
-            if (el.Count > 0)
+            var disallowedKinds = itemKindDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemKind).ToList();
+            if (disallowedKinds.Count > 0)
             {
-                foreach (var t in el)
+                foreach (var kind in disallowedKinds)
                 {
-                    itemKindDatas.Remove(t);
+                    itemKindDatas.Remove(kind);
                 }
             }
         }
@@ -121,12 +121,12 @@ public class AutoAttackData
                 ? new List<int>(Singleton<AutoAttackModel>.Instance.AutoItemQuality)
                 : Singleton<ToolManager>.Instance.ConvertStringToListInt(str);
 
-            var el = equipQualityDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemQuality).ToList();
-            if (el.Count > 0)
+            var disallowedQualities = equipQualityDatas.Except(Singleton<AutoAttackModel>.Instance.AutoItemQuality).ToList();
+            if (disallowedQualities.Count > 0)
             {
-                foreach (var t in el)
+                foreach (var quality in disallowedQualities)
                 {
-                    equipQualityDatas.Remove(t);
+                    equipQualityDatas.Remove(quality);
                 }
             }
         }
@@ -161,8 +161,8 @@ public class AutoAttackData
             }
             else
             {
-                var strs = str.Split(',');
-                quickItemDatas = strs.Select(x => int.Parse(x)).ToList();
+                var itemIdTexts = str.Split(',');
+                quickItemDatas = itemIdTexts.Select(x => int.Parse(x)).ToList();
             }
 
             while (quickItemDatas.Count < 5)

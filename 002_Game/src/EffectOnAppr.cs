@@ -63,10 +63,10 @@ public class EffectOnAppr : EffectBase
             return;
         }
 
-        var arr = _tfEff.GetComponentsInChildren<ParticleSystem>();
-        for (int i = 0, count = arr.Length; i < count; i++)
+        var particleSystems = _tfEff.GetComponentsInChildren<ParticleSystem>();
+        for (int i = 0, count = particleSystems.Length; i < count; i++)
         {
-            var main = arr[i].main;
+            var main = particleSystems[i].main;
             main.startColor = Singleton<ToolManager>.Instance.GetColorByCode(_color);
         }
     }

@@ -66,10 +66,10 @@ public class EnterGuildListItem : UIViewBase {
             // "01:30".
             int remainTime = _data.ExpireTime - Singleton<TimeManager>.Instance.ServerTimeSecInt;
             float hour = Mathf.Floor(remainTime / 3600);
-            float mim = Mathf.Floor((remainTime - (hour * 3600)) / 60);
-            string tt = string.Format("{0}:{1}", hour.ToString().PadLeft(2, '0'), mim.ToString().PadLeft(2, '0'));
+            float minute = Mathf.Floor((remainTime - (hour * 3600)) / 60);
+            string remainText = string.Format("{0}:{1}", hour.ToString().PadLeft(2, '0'), minute.ToString().PadLeft(2, '0'));
 
-            _endTimeText.text = tt;
+            _endTimeText.text = remainText;
         }
         else
         {

@@ -41,11 +41,11 @@ public class FogTrigger : MonoBehaviour
         Color color = _enterFog ? color_in : color_out;
         float near = _enterFog ? near_in : near_out;
         float far = _enterFog ? far_in : far_out;
-        float t = _enterFog ? speed_in : speed_out;
+        float speed = _enterFog ? speed_in : speed_out;
         Color cur = RenderSettings.fogColor;
-        RenderSettings.fogColor = new Color(Mathf.Lerp(cur.r, color.r, t), Mathf.Lerp(cur.g, color.g, t), Mathf.Lerp(cur.b, color.b, t), Mathf.Lerp(cur.a, color.a, t));
-        RenderSettings.fogStartDistance = Mathf.Lerp(RenderSettings.fogStartDistance, near, t);
-        RenderSettings.fogEndDistance = Mathf.Lerp(RenderSettings.fogEndDistance, far, t);
+        RenderSettings.fogColor = new Color(Mathf.Lerp(cur.r, color.r, speed), Mathf.Lerp(cur.g, color.g, speed), Mathf.Lerp(cur.b, color.b, speed), Mathf.Lerp(cur.a, color.a, speed));
+        RenderSettings.fogStartDistance = Mathf.Lerp(RenderSettings.fogStartDistance, near, speed);
+        RenderSettings.fogEndDistance = Mathf.Lerp(RenderSettings.fogEndDistance, far, speed);
         //足够接近时直接到位
         if (Mathf.Abs(RenderSettings.fogEndDistance - far) < 0.01f && Mathf.Abs(RenderSettings.fogStartDistance - near) < 0.01f)
         {

@@ -24,8 +24,8 @@ public class HateData
                 else
                 {
                     var agent = MonoSingleton<CharManager>.Instance.GetAgentByObjId(objID);
-                    var m = agent?.GetComponent<ComMonster>();
-                    var mesMaster = m?.GetMaster();
+                    var monster = agent?.GetComponent<ComMonster>();
+                    var mesMaster = monster?.GetMaster();
 
                     // When the agent, monster or master is missing, nothing is cached. The lookup
                     // then repeats on every read.

@@ -20,21 +20,21 @@ public class SpecialEventsDao:DaoBase
 				{
 					_dictData.Add(meta.FunctionId, new Dictionary<int, List<string>>());
 				}
-				var dic = _dictData[meta.FunctionId];
-				if (!dic.ContainsKey(meta.LimitType))
+				var listsByLimitType = _dictData[meta.FunctionId];
+				if (!listsByLimitType.ContainsKey(meta.LimitType))
 				{
-					dic.Add(meta.LimitType, new List<string>());
+					listsByLimitType.Add(meta.LimitType, new List<string>());
 				}
 
 				// Limit types other than these four get an empty list and take no part in the
 				// checks.
 				if (meta.LimitType == (int)ConfigLimitType.Channel || meta.LimitType == (int)ConfigLimitType.WhiteChannel)
 				{
-					dic[meta.LimitType].Add(meta.Channel);
+					listsByLimitType[meta.LimitType].Add(meta.Channel);
 				}
 				else if (meta.LimitType == (int)ConfigLimitType.Apple || meta.LimitType == (int)ConfigLimitType.WhiteApple)
 				{
-					dic[meta.LimitType].Add(meta.Package);
+					listsByLimitType[meta.LimitType].Add(meta.Package);
 				}
 
 			}
