@@ -162,16 +162,16 @@ public class ComSkill : ComBase
             return;
         // These are captured before isEnable is cleared, because the type checks return false once
         // the skill is disabled.
-        var b1 = isSkillCharge();
-        var b2 = isSkillFlash();
-        var b3 = isSkillFly();
+        var isCharge = isSkillCharge();
+        var isFlash = isSkillFlash();
+        var isFly = isSkillFly();
         isEnable = false;
         _agent.GetComponent<ComAction>(false)?.StopActionByPriority(EnumActionType.Skill);
         // For other entities and for replays, the end of the attack proto is handled here. Charge,
         // flash and fly skills and negative skill indexes are excluded.
         if (!_agent.isHero || DeveloperMode.isPlayingRecord)
         {
-            if (!b1 && !b2 && !b3 && skillBase.SkillIndex >= 0)
+            if (!isCharge && !isFlash && !isFly && skillBase.SkillIndex >= 0)
             {
                 _agent.GetComponent<ComProtoHandler>().HandleProtoEnd(ServerCmdDef.OBJ_ATTACK);
             }

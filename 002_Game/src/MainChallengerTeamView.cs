@@ -403,9 +403,9 @@ public partial class MainChallengerTeamView : UIViewBase
     public void UpdataData(ChallengerFortressTeamMember cTeamMember, GComponent com)
     {
         var ctrlType = com.GetController("ctrlType");
-        var rt = cTeamMember.LifeCount;
+        var lifeCount = cTeamMember.LifeCount;
         // State 1 while any life remains, 0 when none do.
-        ctrlType.selectedIndex = rt > 0 ? 1 : 0;
+        ctrlType.selectedIndex = lifeCount > 0 ? 1 : 0;
     }
 
     public void UpdataHp(ChallengerFortressTeamMember cTeamMember, TeamMemberInfo member, GComponent com)
@@ -413,8 +413,8 @@ public partial class MainChallengerTeamView : UIViewBase
         var hp1 = com.GetChild("textHP_1").asTextField;
         var hp2 = com.GetChild("textHP_2").asTextField;
         var proHp = com.GetChild("proHp").asProgress;
-        var rt = cTeamMember.LifeCount;
-        if (rt <= 0)
+        var lifeCount = cTeamMember.LifeCount;
+        if (lifeCount <= 0)
         {
             hp1.text = "";
             hp2.text = "";
@@ -425,7 +425,7 @@ public partial class MainChallengerTeamView : UIViewBase
         // One life is left out of the marks. Up to 3 remaining show as repeated "1"s, more as "1"
         // plus a count. LifeCount 3 gives "11"; LifeCount 6 gives "1" and "X5"; LifeCount 1 gives
         // blank.
-        var left = rt - 1;
+        var left = lifeCount - 1;
         if (left > 3)
         {
             hp1.text = "1";
@@ -433,13 +433,13 @@ public partial class MainChallengerTeamView : UIViewBase
         }
         else
         {
-            var s = "";
+            var marks = "";
             for (int i = 0; i < left; i++)
             {
-                s += "1";
+                marks += "1";
             }
 
-            hp1.text = s;
+            hp1.text = marks;
             hp2.text = "";
         }
 

@@ -57,8 +57,7 @@ public class TotoroTreasuryModel : Singleton<TotoroTreasuryModel>
         if (!IsOpen()) return false;
         // The dot needs both the upgrade count and the open count below their maximums for the
         // current level.
-        bool res = isDengLuRed && (GetUpCount() < GetMaxUp() && GetOpenCount() < GetMaxOpen());
-        return res;
+        return isDengLuRed && (GetUpCount() < GetMaxUp() && GetOpenCount() < GetMaxOpen());
     }
 
     /// <summary>

@@ -137,7 +137,7 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
     public List<ZeroGiftMeta> GetCurOpenList(List<IMeta> metas)
     {
         int curSeason = Singleton<SeasonModel>.Instance.GetCurSeason();
-        List<ZeroGiftMeta> res = new List<ZeroGiftMeta>();
+        List<ZeroGiftMeta> openMetas = new List<ZeroGiftMeta>();
 
         ZeroGiftMeta meta = GetAnyCanGetMeta();
         int actId = -1;
@@ -152,7 +152,7 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
             {
                 if (point.ActID == actId)
                 {
-                    res.Add(point);
+                    openMetas.Add(point);
                 }
                 continue;
             }
@@ -182,7 +182,7 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
                 // are not added a second time below.
                 if (point.timetype == EnumTimeType.OpenServerDay)
                 {
-                    res.Add(point);
+                    openMetas.Add(point);
                 }
                 else if (string.IsNullOrEmpty(point.ServerId))
                 {
@@ -223,11 +223,11 @@ public class ZeroBuyModel:Singleton<ZeroBuyModel>
                 }
                 if (showTimeFlag && showServerFlag)
                 {
-                    res.Add(point);
+                    openMetas.Add(point);
                 }
             }
         }
-        return res;
+        return openMetas;
     }
     //取一个可以购买的活动
     public ZeroGiftMeta GetAnyCanGetMeta()
