@@ -32,9 +32,9 @@ public class ChallengerEquipAwakenSheetCom : GComponent
             var lv = challengerEquipGradeMeta != null ? challengerEquipGradeMeta.LvMax : meta.Lv;
             var idMeta = (ChallengerEquipAttrDbMeta)Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAttrDbDB, ChallengerEquipAttrDbDao.ConvertId(1, databaseId, lv));
             // Attribute is stored as "attrId:value"; int.Parse throws on any other form.
-            var tempData = idMeta.Attribute.Split(":");
-            var attrId = int.Parse(tempData[0]);
-            var val = int.Parse(tempData[1]);
+            var attrParts = idMeta.Attribute.Split(":");
+            var attrId = int.Parse(attrParts[0]);
+            var val = int.Parse(attrParts[1]);
             var metaData = (AttributeDisplayMeta)Singleton<DaoManager>.Instance.Query(DBName.AttributeDisplayDB, attrId);
             _name.text = metaData.Display;
             // Chance is weight over total weight, with three decimals. E.g. 25 of 200 shows
@@ -78,8 +78,8 @@ public class ChallengerEquipAwakenSheetCom : GComponent
 
         // Entries are read by list index, so the keys must run 0..Count-1. Each entry holds the
         // database id followed by the weight.
-        var tempData = _attributeDatabase[index];
-        com.SetData(_grade, tempData[0], tempData[1], _wight);
+        var attributeEntry = _attributeDatabase[index];
+        com.SetData(_grade, attributeEntry[0], attributeEntry[1], _wight);
     }
 
     public void SetData(int job, int grade, int equipPos)

@@ -50,9 +50,9 @@ public class GuildSetApplicationConditionsPanel : UIPanelBase
     {
         // Controller index 1 means the checkbox is ticked, which is sent as first-come auto join.
         bool selectTofirstCome= _checkBoxSelectedIndex.selectedIndex==1;
-        int tempNum = FuncCheckInputText();
+        int needCombat = FuncCheckInputText();
 
-        Singleton<GuildModule>.Instance.SendSetApplicationConditionsReq(selectTofirstCome, tempNum);
+        Singleton<GuildModule>.Instance.SendSetApplicationConditionsReq(selectTofirstCome, needCombat);
         Hide();
 
     }
@@ -90,14 +90,14 @@ public class GuildSetApplicationConditionsPanel : UIPanelBase
             _inputText.text = "0";
         }
 
-        int tempNum ;
-        if (int.TryParse(_inputText.text, out tempNum) == false)
+        int needCombat ;
+        if (int.TryParse(_inputText.text, out needCombat) == false)
         {
             _inputText.text = "0";
             return 0;
         }
 
-        return tempNum;
+        return needCombat;
     }
 
     /// <summary>

@@ -40,14 +40,14 @@ public class MarketModule : Singleton<MarketModule>
 
     private void OnSystemShopBuyRes(IMessage message)
     {
-        var ret = message as NetCmd.BuyDailyShopItem;
+        var proto = message as NetCmd.BuyDailyShopItem;
         // The tip shows for every result, including success (key "NpcShopBuyError_0").
-        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId($"NpcShopBuyError_{ret.Res}");
-        if (ret.Res == 0)
+        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId($"NpcShopBuyError_{proto.Res}");
+        if (proto.Res == 0)
         {
             // Stores the server's Limitbuy as the new bought count rather than adding the
             // requested amount.
-            UpdateShopBuyInfo(ret.Id, ret.Limitbuy);
+            UpdateShopBuyInfo(proto.Id, proto.Limitbuy);
             MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.OnBuyShopRet);
         }
     }

@@ -4,7 +4,7 @@ using FairyGUI;
 public class PetFormationEyeUpView : UIPanelBase
 {
     private MidPetFormationEyeUpView _uiMid;
-    CommmonBgCom3 _commmonBgCom;
+    CommmonBgCom3 _commonBgCom;
 
     FormationOpenMeta formationMetaBefore;
     FormationOpenMeta formationMetaAfter;
@@ -17,8 +17,8 @@ public class PetFormationEyeUpView : UIPanelBase
     public override void OnCreate(object obj = null)
     {
         InitMaskLayer();
-        _commmonBgCom = _uiMid.viewBg as CommmonBgCom3;
-        _commmonBgCom.Init(this, "");
+        _commonBgCom = _uiMid.viewBg as CommmonBgCom3;
+        _commonBgCom.Init(this, "");
 
         // The original label text is stored once at create so each refresh rebuilds the label from
         // it instead of appending to the previous result.
@@ -50,8 +50,8 @@ public class PetFormationEyeUpView : UIPanelBase
         var maxLv = cfg.GetMaxLvByPos(_pos);
         if (level<maxLv)
         {
-            var id2 = FormationOpenDao.ConvertId(_pos, level + 1);
-            formationMetaAfter = DaoManager.Instance.Query(DBName.FormationOpenDB, id2) as FormationOpenMeta;
+            var nextLevelId = FormationOpenDao.ConvertId(_pos, level + 1);
+            formationMetaAfter = DaoManager.Instance.Query(DBName.FormationOpenDB, nextLevelId) as FormationOpenMeta;
             // The cost list and the level requirement come from the current level's meta, not the
             // next one.
             _uiMid.cost.numItems = formationMetaBefore.PosCostItems.Count;
@@ -94,14 +94,14 @@ public class PetFormationEyeUpView : UIPanelBase
     {
         
         GComponent gCom = obj as GComponent;
-        CommonItemCom come = gCom.GetChild("item") as CommonItemCom;
+        CommonItemCom itemCom = gCom.GetChild("item") as CommonItemCom;
         GTextField count = gCom.GetChild("count")as GTextField;
-        var o = formationMetaBefore.PosCostItems[index];
-        come.SetData(o.itemId, o.itemCount);
+        var costItem = formationMetaBefore.PosCostItems[index];
+        itemCom.SetData(costItem.itemId, costItem.itemCount);
 
-        count.text= ToolManager.Instance.GetCostStr(ItemModel.Instance.GetItemCount(o.itemId), o.itemCount, false);
+        count.text= ToolManager.Instance.GetCostStr(ItemModel.Instance.GetItemCount(costItem.itemId), costItem.itemCount, false);
 
-        come.AddClickShowTip();
+        itemCom.AddClickShowTip();
     }
 
     public override void OnAddUIListener()

@@ -46,8 +46,7 @@ public class SkillSelAttrProjectCom
     {
         Update();
 
-        var arr = GetItems();
-        comBox.items = arr;
+        comBox.items = GetItems();
         count = Singleton<SkillModule>.Instance.DictMySkillSchemeData.Count;
         comBox.onFocusIn.Set(() =>
         {
@@ -141,21 +140,21 @@ public class SkillSelAttrProjectCom
         // default name.
         count = Singleton<SkillModule>.Instance.DictMySkillSchemeData.Count;
 
-        var arr = new string[maxCount];
+        var schemeNames = new string[maxCount];
         for (var i = 0; i < maxCount; i++)
         {
             var index = maxCount - i;
             if (index <= count && Singleton<SkillModule>.Instance.DictMySkillSchemeData.TryGetValue(index, out SkillSchemeData _data))
             {
-                arr[i] = GetSchemeName(_data.schemeName);
+                schemeNames[i] = GetSchemeName(_data.schemeName);
             }
             else
             {
-                arr[i] = LanguageManager.Get("SkillView_SkillFactionDefaultName");
+                schemeNames[i] = LanguageManager.Get("SkillView_SkillFactionDefaultName");
             }
         }
 
-        return arr;
+        return schemeNames;
     }
 
     private string GetSchemeName(string name)

@@ -17,12 +17,12 @@ public class WingZoneMeta : IMeta
         Id = (int)jsonData["Id"];
         MapCode = (string)jsonData["MapCode"];
         GotoTargetName = (string)jsonData["GotoTargetName"];
-        float tempx = (int)jsonData["XPos1"];
-        float tempy = (int)jsonData["YPos1"];
-        float temph = (int)jsonData["HPos1"];
+        float xPos = (int)jsonData["XPos1"];
+        float yPos = (int)jsonData["YPos1"];
+        float hPos = (int)jsonData["HPos1"];
 
         // Ten-thousandths, with YPos1 mapped to z and HPos1 to y.
-        Pos = new Vector3(tempx * 0.0001f, temph * 0.0001f, tempy * 0.0001f);
+        Pos = new Vector3(xPos * 0.0001f, hPos * 0.0001f, yPos * 0.0001f);
         // Same scale as Pos, so 50000 gives a range of 5.
         Range = (int)jsonData["Range"] * 0.0001f;
     }
