@@ -85,11 +85,11 @@ public class ComposeAddEnergyView : UIPanelBase
         }
         else
         {
-            int total = GetMaxAddNormalEngery();
-            if (total > 0)
+            int normalTotal = GetMaxAddNormalEngery();
+            if (normalTotal > 0)
             {
 
-                if (total > needNum)
+                if (normalTotal > needNum)
                 {
                     // Large items are filled first and rounded down, so the pick never passes the
                     // cap. Example: need 50 with 20 per large and 5 held (total 100) gives 50/20 =
@@ -98,27 +98,27 @@ public class ComposeAddEnergyView : UIPanelBase
                 }
                 else
                 {
-                    _useNormalNum = total / _perNormalValue;
+                    _useNormalNum = normalTotal / _perNormalValue;
                 }
             }
             else
             {
                 _useNormalNum = 0;
             }
-            int total1 = GetMaxAddSmallEngery();
+            int smallTotal = GetMaxAddSmallEngery();
             // Small items cover only what the large ones left. Continuing the example, 10 remains;
             // with 5 per small and 3 held (total 15), 10/5 = 2 small, which reaches 50.
-            int res = needNum - _useNormalNum * _perNormalValue;
-            if (total1 > 0 && res > 0)
+            int remainNeed = needNum - _useNormalNum * _perNormalValue;
+            if (smallTotal > 0 && remainNeed > 0)
             {
 
-                if (total1 > res)
+                if (smallTotal > remainNeed)
                 {
-                    _useSmallNum = res / _perSmallValue;
+                    _useSmallNum = remainNeed / _perSmallValue;
                 }
                 else
                 {
-                    _useSmallNum = total1 / _perSmallValue;
+                    _useSmallNum = smallTotal / _perSmallValue;
                 }
             }
             else
@@ -127,8 +127,8 @@ public class ComposeAddEnergyView : UIPanelBase
             }
             int newNum = _useNormalNum * _perNormalValue + _useSmallNum * _perSmallValue;
             // True while some held items of that kind are still unselected.
-            bool normal = _useNormalNum * _perNormalValue < total;
-            bool small = _useSmallNum * _perSmallValue < total1;
+            bool normal = _useNormalNum * _perNormalValue < normalTotal;
+            bool small = _useSmallNum * _perSmallValue < smallTotal;
             // Tip 10 means the selection did not change, every held item is already chosen, and
             // the cap is still not reached.
             if (newNum == beforeNum && !normal && !small && newNum < needNum)
@@ -155,22 +155,22 @@ public class ComposeAddEnergyView : UIPanelBase
     {
         int curNum = (int)Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy);
         int needNum = _maxLimit - curNum;
-        int total = GetMaxAddNormalEngery();
-        int total1 = GetMaxAddSmallEngery();
+        int normalTotal = GetMaxAddNormalEngery();
+        int smallTotal = GetMaxAddSmallEngery();
         bool addedNormal = false;
         bool allUsed = false;
         int inputResult = _useNormalNum * _perNormalValue + _useSmallNum * _perSmallValue;
-        bool allgender = false;
-        if (total > 0)
+        bool wouldExceed = false;
+        if (normalTotal > 0)
         {
-            int result = _useNormalNum * _perNormalValue;
-            if (total- result > 0)
+            int usedNormal = _useNormalNum * _perNormalValue;
+            if (normalTotal- usedNormal > 0)
             {
                 // A large item is added only if it keeps the total at or under the need. Otherwise
                 // the click falls through to a small item.
                 if(inputResult+ _perNormalValue > needNum)
                 {
-                    allgender = true;
+                    wouldExceed = true;
                 }
                 else
                 {
@@ -186,21 +186,21 @@ public class ComposeAddEnergyView : UIPanelBase
         inputResult = _useNormalNum * _perNormalValue + _useSmallNum * _perSmallValue;
         if ((needNum - inputResult >0)&&!addedNormal)
         {
-            if (total1 > 0)
+            if (smallTotal > 0)
             {
-                int result1 = _useSmallNum * _perSmallValue;
-                if (total1 - result1 > 0)
+                int usedSmall = _useSmallNum * _perSmallValue;
+                if (smallTotal - usedSmall > 0)
                 {
                     allUsed = false;
                     if (inputResult + _perSmallValue > needNum)
                     {
-                        allgender = true;
+                        wouldExceed = true;
                     }
                     else
                     {
-                        // allgender is cleared here, so a large item that would overshoot does not
+                        // wouldExceed is cleared here, so a large item that would overshoot does not
                         // block a small one that fits.
-                        _useSmallNum++; allgender = false;
+                        _useSmallNum++; wouldExceed = false;
                     }
 
                 }
@@ -210,13 +210,13 @@ public class ComposeAddEnergyView : UIPanelBase
                 }
             }
         }
-        else if(!addedNormal && (total1 - _useSmallNum * _perSmallValue> 0))
+        else if(!addedNormal && (smallTotal - _useSmallNum * _perSmallValue> 0))
         {
             allUsed = false;
-            allgender = true;
+            wouldExceed = true;
         }
 
-        if (allgender)
+        if (wouldExceed)
         {
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("ComposeView_9");
         }
@@ -269,8 +269,8 @@ public class ComposeAddEnergyView : UIPanelBase
         // The energy per item is the integer after the first colon in TypeValue. A value with no
         // colon or a non-integer there throws.
         _perSmallValue = int.Parse(meta.TypeValue.Split(":")[1]);
-        ItemMeta meta1 = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergyNoraml, true) as ItemMeta;
-        _perNormalValue = int.Parse(meta1.TypeValue.Split(":")[1]);
+        ItemMeta normalMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.EnergyNoraml, true) as ItemMeta;
+        _perNormalValue = int.Parse(normalMeta.TypeValue.Split(":")[1]);
 
         // curValue is a float, so the fill ratio is not truncated by integer division.
         float curValue = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_Energy);

@@ -84,13 +84,13 @@ public class RechargeActivityView : UIPanelBase
 			}
 		}
 		
-		var hsType = _isLimitTime ? Singleton<RechargeActivityModel>.Instance.hsLimitTimeSubViewType : Singleton<RechargeActivityModel>.Instance.hsNormalSubViewType;
+		var subViewTypes = _isLimitTime ? Singleton<RechargeActivityModel>.Instance.hsLimitTimeSubViewType : Singleton<RechargeActivityModel>.Instance.hsNormalSubViewType;
 		_listOpenFunc.Clear();
-		foreach (var temp in hsType)
+		foreach (var subViewFuncId in subViewTypes)
 		{
-			if (Singleton<FunOpenManager>.Instance.CheckFunOpen(temp, false))
+			if (Singleton<FunOpenManager>.Instance.CheckFunOpen(subViewFuncId, false))
 			{
-				_listOpenFunc.Add(temp);
+				_listOpenFunc.Add(subViewFuncId);
 			}
 		}
 		// With no open functions the tabs are cleared and this returns before the sub view and
@@ -103,9 +103,9 @@ public class RechargeActivityView : UIPanelBase
 		//排序功能顺序
 		_listOpenFunc.Sort((EnumFunctionId a, EnumFunctionId b) =>
 		{
-			var func1 = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)a, true) as FunctionUnlockMeta;
-			var func2 = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)b, true) as FunctionUnlockMeta;
-			return func1.AreaPosX - func2.AreaPosX;
+			var unlockMetaA = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)a, true) as FunctionUnlockMeta;
+			var unlockMetaB = Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, (int)b, true) as FunctionUnlockMeta;
+			return unlockMetaA.AreaPosX - unlockMetaB.AreaPosX;
 		});
 		_uiMid.listTab.numItems = _listOpenFunc.Count;
 		// When no tab was requested, funcId is None, which is not in the list, so the first tab
@@ -197,19 +197,19 @@ public class RechargeActivityView : UIPanelBase
 		// while creation is pending.
 		_curFuncId = funcId;
 
-        var key2 = _curFuncId;
-        if (key2 == EnumFunctionId.BigMonthCard)
-            key2 = EnumFunctionId.MonthCard;
-        if (key2 == EnumFunctionId.ContinuousRecharge)
-            key2 = EnumFunctionId.MengXinRecharge;
+        var viewKey = _curFuncId;
+        if (viewKey == EnumFunctionId.BigMonthCard)
+            viewKey = EnumFunctionId.MonthCard;
+        if (viewKey == EnumFunctionId.ContinuousRecharge)
+            viewKey = EnumFunctionId.MengXinRecharge;
 
-        if (_dictSubView.ContainsKey(key2))
+        if (_dictSubView.ContainsKey(viewKey))
         {
-            var view = _dictSubView[key2];
+            var view = _dictSubView[viewKey];
 			// A destroyed view is dropped from the cache and created again below.
 			if (view.isDestroy)
 			{
-				_dictSubView.Remove(key2);
+				_dictSubView.Remove(viewKey);
 			}
 			else
 			{
@@ -220,17 +220,17 @@ public class RechargeActivityView : UIPanelBase
 			}
 		}
 
-        // dictSubViewType must contain key2. The panel is added to the cache and container only
+        // dictSubViewType must contain viewKey. The panel is added to the cache and container only
         // when the callback runs.
-        if (_pendingSubView.Contains(key2))
+        if (_pendingSubView.Contains(viewKey))
         {
             return;
         }
-        _pendingSubView.Add(key2);
-        MonoSingleton<UIMgr>.Instance.CreatePanel(Singleton<RechargeActivityModel>.Instance.dictSubViewType[key2], (UIPanelBase uiPanel) =>
+        _pendingSubView.Add(viewKey);
+        MonoSingleton<UIMgr>.Instance.CreatePanel(Singleton<RechargeActivityModel>.Instance.dictSubViewType[viewKey], (UIPanelBase uiPanel) =>
 		{
-            _pendingSubView.Remove(key2);
-            _dictSubView.Add(key2, uiPanel);
+            _pendingSubView.Remove(viewKey);
+            _dictSubView.Add(viewKey, uiPanel);
 			_uiMid.panelContainer.AddChild(uiPanel.view);
 			uiPanel.view.SetXY(0f, 0f);
 			uiPanel.view.scale = Vector3.one;
@@ -239,7 +239,7 @@ public class RechargeActivityView : UIPanelBase
 				curKey = EnumFunctionId.MonthCard;
 			if (curKey == EnumFunctionId.ContinuousRecharge)
 				curKey = EnumFunctionId.MengXinRecharge;
-			if (curKey == key2)
+			if (curKey == viewKey)
 			{
 				uiPanel.Show(0, _curFuncId);
 			}
