@@ -33,20 +33,20 @@ public class RidingModel : Singleton<RidingModel>
         // Collects every item id used as an upgrade cost in any row, with duplicates collapsed. A
         // change in any of these items then re-evaluates both mount badges.
         var metas = Singleton<DaoManager>.Instance.QueryAll(DBName.RidingUpgradeDB);
-        var dic = new Dictionary<int, bool>();
+        var costItemIds = new Dictionary<int, bool>();
         for (int i = 0; i < metas.Count; ++i)
         {
-            var its = (metas[i] as RidingUpgradeMeta).CostItem;
-            var list = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(its);
+            var costItemText = (metas[i] as RidingUpgradeMeta).CostItem;
+            var list = Singleton<ToolManager>.Instance.ConvertStringToItemInfoList(costItemText);
             for (int j = 0; j < list.Count; ++j)
             {
-                if (!dic.TryGetValue(list[j].itemId, out var v))
+                if (!costItemIds.TryGetValue(list[j].itemId, out _))
                 {
-                    dic.Add(list[j].itemId, true);
+                    costItemIds.Add(list[j].itemId, true);
                 }
             }
         }
-        foreach (var item in dic)
+        foreach (var item in costItemIds)
         {
             if(item.Value)
                 redIds.Add(item.Key);
@@ -141,19 +141,19 @@ public class RidingModel : Singleton<RidingModel>
             List<string> attrList = GetUpgradeMetaAttrList(cOneRiding.Id, cOneRiding.OnRiding.Level);
             for (int j = 0; j < attrList.Count; j++)
             {
-                string attStr = attrList[j];
-                int attkey = Convert.ToInt32(attStr.Split(":")[0]);
-                int attvalue = Convert.ToInt32(attStr.Split(":")[1]);
-                if (dict.TryGetValue(attkey, out var data))
+                string attrText = attrList[j];
+                int attrId = Convert.ToInt32(attrText.Split(":")[0]);
+                int attrValue = Convert.ToInt32(attrText.Split(":")[1]);
+                if (dict.TryGetValue(attrId, out var data))
                 {
-                    data.CurValue += attvalue;
+                    data.CurValue += attrValue;
                     // Writing back keeps the sum even if RidingAttr is a value type.
-                    dict[attkey] = data;
+                    dict[attrId] = data;
                 }
                 else
                 {
-                    RidingAttr itemTempInfo = new RidingAttr { AttrID = attkey, CurValue = attvalue };
-                    dict.Add(attkey, itemTempInfo);
+                    RidingAttr newAttr = new RidingAttr { AttrID = attrId, CurValue = attrValue };
+                    dict.Add(attrId, newAttr);
                 }
             }
         }
@@ -174,10 +174,10 @@ public class RidingModel : Singleton<RidingModel>
         _dicFrequentlyRiding.Clear();
         foreach (var item in ridingData.RidingMap)
         {
-            COneRiding temp = new COneRiding();
-            temp.Id = item.Key;
-            temp.OnRiding = item.Value;
-            _dicRidingData.Add(item.Key, temp);
+            COneRiding riding = new COneRiding();
+            riding.Id = item.Key;
+            riding.OnRiding = item.Value;
+            _dicRidingData.Add(item.Key, riding);
         }
         for (int i = 0; i < ridingData.FrequentlyUsed.Count; i++)
         {
@@ -271,12 +271,12 @@ public class RidingModel : Singleton<RidingModel>
     /// <returns></returns>
     public bool IsGotRiding()
     {
-        bool isGoted = false;
+        bool hasGot = false;
         if (GetNetRidingList().Count > 0)
         {
-            isGoted = true;
+            hasGot = true;
         }
-        return isGoted;
+        return hasGot;
     }
 
     /// <summary>
@@ -454,28 +454,28 @@ public class RidingModel : Singleton<RidingModel>
         _isCallingRide = true;
         ComActionPlayer acPlayer = agent.GetComponent<ComActionPlayer>(false);
 
-        TransmitData tData = new TransmitData();
-        tData.time = 3.0f;
-        tData.title = LanguageManager.Get("MainViewTihsi_11");
-        tData.interruptType = 12;
-        tData.isPlayCollectAction = false;
-        tData.finishCb = () =>
+        TransmitData transmitData = new TransmitData();
+        transmitData.time = 3.0f;
+        transmitData.title = LanguageManager.Get("MainViewTihsi_11");
+        transmitData.interruptType = 12;
+        transmitData.isPlayCollectAction = false;
+        transmitData.finishCb = () =>
         {
             _isCallingRide = false;
             // The mount is chosen when the bar finishes, not when it starts. If none is found, no
             // request is sent.
-            var mete = Singleton<RidingModel>.Instance.GetDefRidingMeta();
-            if(mete != null)
-                Singleton<RidingModule>.Instance.SendRidingRide(mete.RidingIdx);
+            var defMeta = Singleton<RidingModel>.Instance.GetDefRidingMeta();
+            if(defMeta != null)
+                Singleton<RidingModule>.Instance.SendRidingRide(defMeta.RidingIdx);
         };
-        tData.interruptCb = () =>
+        transmitData.interruptCb = () =>
         {
             _isCallingRide = false;
         };
 
         // Auto attack stops before the 3-second summon bar is shown.
         MonoSingleton<AIManager>.Instance.StopAutoAttack();
-        Singleton<ToolManager>.Instance.ShowMainViewProgramBar(tData);
+        Singleton<ToolManager>.Instance.ShowMainViewProgramBar(transmitData);
     }
 
     /// <summary>
@@ -495,8 +495,8 @@ public class RidingModel : Singleton<RidingModel>
 
     public RidingUpgradeMeta GetUpgradeMeta(int id, int level)
     {
-        int uniq = RidingUpgradeDao.ConvertId(id, level);
-        return Singleton<DaoManager>.Instance.GetDao<RidingUpgradeDao>(DBName.RidingUpgradeDB).Query(uniq) as RidingUpgradeMeta;
+        int upgradeKey = RidingUpgradeDao.ConvertId(id, level);
+        return Singleton<DaoManager>.Instance.GetDao<RidingUpgradeDao>(DBName.RidingUpgradeDB).Query(upgradeKey) as RidingUpgradeMeta;
     }
 
     /// <summary>
@@ -516,10 +516,10 @@ public class RidingModel : Singleton<RidingModel>
         string attrs = meta.AttrList;
         if (!string.IsNullOrEmpty(attrs))
         {
-            string[] arr = attrs.Split(",");
-            for (int i = 0; i < arr.Length; i++)
+            string[] attrEntries = attrs.Split(",");
+            for (int i = 0; i < attrEntries.Length; i++)
             {
-                attrList.Add(arr[i]);
+                attrList.Add(attrEntries[i]);
             }
         }
         return attrList;
@@ -702,10 +702,10 @@ public class RidingModel : Singleton<RidingModel>
         string attrs = meta.AttrList;
         if (!string.IsNullOrEmpty(attrs))
         {
-            string[] arr = attrs.Split(",");
-            for (int i = 0; i < arr.Length; i++)
+            string[] attrEntries = attrs.Split(",");
+            for (int i = 0; i < attrEntries.Length; i++)
             {
-                attrList.Add(arr[i]);
+                attrList.Add(attrEntries[i]);
             }
         }
         return attrList;
