@@ -362,10 +362,10 @@ public class ActivityBattlePassView : UIPanelBase
         // The phasedDisplayMap indexer throws when activityId has no entry.
         _phasedDisplayMap = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).phasedDisplayMap[activityId];
 
-        var tempList = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).QueryAllBattlePassMeta(Constant.EnumBattlePass.Activity);
-        for (int i = 0; i < tempList.Count; i++)
+        var passMetas = ((PassRewardDao)Singleton<DaoManager>.Instance.GetDao(DBName.PassRewardDB)).QueryAllBattlePassMeta(Constant.EnumBattlePass.Activity);
+        for (int i = 0; i < passMetas.Count; i++)
         {
-            _rewardCfgs.Add(tempList[i]);
+            _rewardCfgs.Add(passMetas[i]);
         }
 
         for (int i = 0; i < _rewardCfgs.Count; i++)

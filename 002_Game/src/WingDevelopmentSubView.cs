@@ -401,9 +401,9 @@ public class WingDevelopmentSubView : UISubViewBase
                 // Only the first pair of the comma-separated list is shown, and each pair is
                 // "type:value". Example: "3:150,5:20" gives type 3 and value 150. A pair without
                 // ':' or a non-numeric part throws.
-                string tempAttrstr = desStr.Split(",")[0];
-                int propTypeId = Convert.ToInt32(tempAttrstr.Split(":")[0]);
-                int propValueId = Convert.ToInt32(tempAttrstr.Split(":")[1]);
+                string firstAttr = desStr.Split(",")[0];
+                int propTypeId = Convert.ToInt32(firstAttr.Split(":")[0]);
+                int propValueId = Convert.ToInt32(firstAttr.Split(":")[1]);
                 string des = LanguageManager.Get("WingText_7");
                 string propValue = ToolManager.Instance.GetPropValueById((PropCode)propTypeId, propValueId);
                 _uiMid.textAttr.text = string.Format("{0}:+{1}", des, propValue);
@@ -462,10 +462,10 @@ public class WingDevelopmentSubView : UISubViewBase
         {
             uint mid = CharManager.Instance.GetNewId();
             Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty> plist = new Google.Protobuf.Collections.RepeatedField<NetCmd.PerProperty>();
-            NetCmd.ObjAppear ret = new NetCmd.ObjAppear();
-            ret.ObjID = mid;
-            ret.ObjType = 0;
-            ret.Rotation = 1;
+            NetCmd.ObjAppear objAppear = new NetCmd.ObjAppear();
+            objAppear.ObjID = mid;
+            objAppear.ObjType = 0;
+            objAppear.Rotation = 1;
             _showData = new PlayerPropertyData(plist, mid);
         }
         else
