@@ -537,23 +537,23 @@ public class ChallengerEquipListCom : GComponent
             // Looks up the next level, clamped to 1..15. Level 0 looks up 1, and level 15 stays 15
             // so a table row exists. The Max check below then clears the dot at the cap.
             int strengthLv = Math.Clamp(Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(showPos, grade) + 1, 1, 15);
-            int id2 = ChallengerEquipStrengthenDao.ConvertId(job, grade, strengthLv, showPos);
-            ChallengerEquipStrengthenMeta meta2 = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, id2, true) as ChallengerEquipStrengthenMeta;
+            int strengthenId = ChallengerEquipStrengthenDao.ConvertId(job, grade, strengthLv, showPos);
+            ChallengerEquipStrengthenMeta strengthenMeta = Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipStrengthenDB, strengthenId, true) as ChallengerEquipStrengthenMeta;
             //消耗道具数量
-            int itemID = Int32.Parse(meta2.ExpendMat.Split(Constants.Colon)[0]);
-            int itemNum = Int32.Parse(meta2.ExpendMat.Split(Constants.Colon)[1]);
+            int itemID = Int32.Parse(strengthenMeta.ExpendMat.Split(Constants.Colon)[0]);
+            int itemNum = Int32.Parse(strengthenMeta.ExpendMat.Split(Constants.Colon)[1]);
             //道具是否足够
             if (!Singleton<ItemModel>.Instance.CheckItemCount(itemID, itemNum, false))
             {
                 result = false;
             }
             //银币是否足够
-            else if(!Singleton<ItemModel>.Instance.CheckItemCount((int)EnumItemType.Sliver, meta2.ExpendMoney, false))
+            else if(!Singleton<ItemModel>.Instance.CheckItemCount((int)EnumItemType.Sliver, strengthenMeta.ExpendMoney, false))
             {
                 result = false;
             }
             //是否达到强化上限
-            else if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(showPos, grade) >= meta2.Max)
+            else if (Singleton<ChallengerEquipModel>.Instance.GetGridStrengthLv(showPos, grade) >= strengthenMeta.Max)
             {
                 result = false;
             }
@@ -615,9 +615,9 @@ public class ChallengerEquipListCom : GComponent
             int oldStarNum = itemData.GetChallengerAwakenStar();
             EnumJob job = Singleton<HeroModel>.Instance.GetJob();
             int grade = itemEquipMeta.Grade;
-            int awakenId2 = ChallengerEquipAwakenDao.ConvertId((int)job, oldStarNum == 0 ? 1 : oldStarNum,
+            int curAwakenId = ChallengerEquipAwakenDao.ConvertId((int)job, oldStarNum == 0 ? 1 : oldStarNum,
                 showPos);
-            Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB,awakenId2, true);
+            Singleton<DaoManager>.Instance.Query(DBName.ChallengerEquipAwakenDB,curAwakenId, true);
             var gradeMeta = Singleton<ChallengerEquipModel>.Instance.GetChallengerEquipGradeMeta(grade);
             // The next star is clamped to 1..MaxStar. Star 0 looks up 1, and a maxed item looks up
             // MaxStar so a row exists. The max check below then excludes it.

@@ -187,8 +187,8 @@ public class FragmentInlaySynSubView : UISubViewBase
         var useCount = _comNumControl.value;
 
         // AddId holds "itemId:count". int.Parse throws if either part is missing or not a number.
-        var strs = _curFragmentCompositeMeta.AddId.Split(":");
-        this.itemInfoAdditiv = new ItemInfo(int.Parse(strs[0]), int.Parse(strs[1]));
+        var addIdParts = _curFragmentCompositeMeta.AddId.Split(":");
+        this.itemInfoAdditiv = new ItemInfo(int.Parse(addIdParts[0]), int.Parse(addIdParts[1]));
 
         Singleton<DaoManager>.Instance.Query(DBName.ItemDB, this.itemInfoAdditiv.itemId);
 
@@ -214,8 +214,8 @@ public class FragmentInlaySynSubView : UISubViewBase
         this.UpdateMaterials();
         var useCount = _comNumControl.value;
 
-        var strs = _curFragmentCompositeMeta.AddId.Split(":");
-        this.itemInfoAdditiv = new ItemInfo(int.Parse(strs[0]), int.Parse(strs[1]));
+        var addIdParts = _curFragmentCompositeMeta.AddId.Split(":");
+        this.itemInfoAdditiv = new ItemInfo(int.Parse(addIdParts[0]), int.Parse(addIdParts[1]));
 
         Singleton<DaoManager>.Instance.Query(DBName.ItemDB, this.itemInfoAdditiv.itemId);
 
@@ -240,10 +240,10 @@ public class FragmentInlaySynSubView : UISubViewBase
 
         // Tabs are compared by Level, so clicking the current tier does nothing.
         int index = _uiMid.listTab.selectedIndex;
-        var tmpFragmentCompositeMeta = _listFragmentCompositeMetas[index];
+        var clickedCompositeMeta = _listFragmentCompositeMetas[index];
         if (_curFragmentCompositeMeta != null)
         {
-            if (tmpFragmentCompositeMeta.Level == _curFragmentCompositeMeta.Level)
+            if (clickedCompositeMeta.Level == _curFragmentCompositeMeta.Level)
             {
                 return;
             }
@@ -266,7 +266,7 @@ public class FragmentInlaySynSubView : UISubViewBase
             var content = LanguageManager.Get("FragmentInlayText_36");
             Singleton<ToolManager>.Instance.ShowCheck(title, content, () =>
             {
-                _curFragmentCompositeMeta = tmpFragmentCompositeMeta;
+                _curFragmentCompositeMeta = clickedCompositeMeta;
                 _dicMaterialItemInfo.Clear();
                 this.UpdateItems();
                 this.UpdateMaterials();
@@ -291,7 +291,7 @@ public class FragmentInlaySynSubView : UISubViewBase
         }
         else
         {
-            _curFragmentCompositeMeta = tmpFragmentCompositeMeta;
+            _curFragmentCompositeMeta = clickedCompositeMeta;
             _dicMaterialItemInfo.Clear();
             this.UpdateItems();
             this.UpdateMaterials();
@@ -647,8 +647,8 @@ public class FragmentInlaySynSubView : UISubViewBase
         }
         else
         {
-            var strs = _curFragmentCompositeMeta.AddId.Split(":");
-            this.itemInfoAdditiv = new ItemInfo(int.Parse(strs[0]), int.Parse(strs[1]));
+            var addIdParts = _curFragmentCompositeMeta.AddId.Split(":");
+            this.itemInfoAdditiv = new ItemInfo(int.Parse(addIdParts[0]), int.Parse(addIdParts[1]));
 
             var itemMeta = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, this.itemInfoAdditiv.itemId) ;
             _comItem_4.SetData(itemMeta);
@@ -746,55 +746,55 @@ public class FragmentInlaySynSubView : UISubViewBase
         // order, since List.Sort is not stable.
         _listItemInfo.Sort((ItemInfo a, ItemInfo b) =>
         {
-            var itemMeta1 = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, a.itemId) ;
-            var itemMeta2 = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, b.itemId) ;
-            var tvList1 = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(itemMeta1.TypeValue);
-            var tvList2 = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(itemMeta2.TypeValue);
-            var t1 = tvList1[2];
-            var t2 = tvList2[2];
-            if (t1 == t2)
+            var itemMetaA = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, a.itemId) ;
+            var itemMetaB = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, b.itemId) ;
+            var tvListA = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(itemMetaA.TypeValue);
+            var tvListB = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(itemMetaB.TypeValue);
+            var levelA = tvListA[2];
+            var levelB = tvListB[2];
+            if (levelA == levelB)
             {
-                int index1 = tvList1[0];
-                int index2 = tvList2[0];
+                int orderA = tvListA[0];
+                int orderB = tvListB[0];
                 if (selfJob == EnumJob.Berserker || selfJob == EnumJob.Dragon || selfJob == EnumJob.Valkyrie)
                 {
-                    if (index1 == 3 || index1 == 13)
+                    if (orderA == 3 || orderA == 13)
                     {
                         // Subtracting 100 moves these ahead of unshifted values from 0 up, e.g. 3
                         // becomes -97 and sorts before 1.
-                        index1 = index1 - 100;
+                        orderA = orderA - 100;
                     }
-                    if (index2 == 3 || index2 == 13)
+                    if (orderB == 3 || orderB == 13)
                     {
-                        index2 = index2 - 100;
+                        orderB = orderB - 100;
                     }
                 }
                 else if (selfJob == EnumJob.Elementalist)
                 {
-                    if (index1 == 2 || index1 == 12)
+                    if (orderA == 2 || orderA == 12)
                     {
-                        index1 = index1 - 100;
+                        orderA = orderA - 100;
                     }
-                    if (index2 == 2 || index2 == 12)
+                    if (orderB == 2 || orderB == 12)
                     {
-                        index2 = index2 - 100;
+                        orderB = orderB - 100;
                     }
                 }
 
-                if (index1 == index2)
+                if (orderA == orderB)
                 {
                     return a.itemId.CompareTo(b.itemId);
                 }
                 else
                 {
-                    return index1.CompareTo(index2);
+                    return orderA.CompareTo(orderB);
                 }
 
 
             }
             else
             {
-                return t1.CompareTo(t2);
+                return levelA.CompareTo(levelB);
             }
         });
         _uiMid.listItem.numItems = _listItemInfo.Count;
@@ -827,7 +827,7 @@ public class FragmentInlaySynSubView : UISubViewBase
         item.data = itemInfo.itemId;
         var itemMeta = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfo.itemId) ;
         var tvList = Singleton<FragmentInlayModel>.Instance.GetFragmentInlayTypeValue(itemMeta.TypeValue);
-        var l = tvList[2];
+        var level = tvList[2];
 
         // Number of slots holding this item, shown on the row icon.
         var count = 0;
@@ -840,7 +840,7 @@ public class FragmentInlaySynSubView : UISubViewBase
         }
         comItem.SetData(itemMeta, count);
         comItem.UpdateItemLock();
-        textDes.text = LanguageManager.GetFormat("FragmentInlayText_12", l);
+        textDes.text = LanguageManager.GetFormat("FragmentInlayText_12", level);
         textName.text = itemMeta.Name;
 
     }
@@ -970,7 +970,7 @@ public class FragmentInlaySynSubView : UISubViewBase
             }
         }
 
-        var alreadysAddCount = 0;
+        var alreadyAddedCount = 0;
         for (int i = 0; i < noDataList.Count; i++)
         {
             var key = noDataList[i];
@@ -992,7 +992,7 @@ public class FragmentInlaySynSubView : UISubViewBase
                 {
                     _dicMaterialItemInfo.Add(key, itemInfo);
                 }
-                alreadysAddCount += 1;
+                alreadyAddedCount += 1;
             }
         }
         {
@@ -1000,9 +1000,9 @@ public class FragmentInlaySynSubView : UISubViewBase
             _uiMid.listItem.numItems = _listItemInfo.Count;
             this.UpdateInfo();
             var itemMeta = (ItemMeta)Singleton<DaoManager>.Instance.Query(DBName.ItemDB, itemInfo.itemId) ;
-            if (alreadysAddCount > 0)
+            if (alreadyAddedCount > 0)
             {
-                Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("FragmentInlayText_37", alreadysAddCount, itemMeta.Name));
+                Singleton<ToolManager>.Instance.ShowLineTip(LanguageManager.GetFormat("FragmentInlayText_37", alreadyAddedCount, itemMeta.Name));
             }
             else
             {
