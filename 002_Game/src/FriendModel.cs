@@ -755,8 +755,8 @@ public class FriendModel : Singleton<FriendModel>
         {
             for (var i = list.Count - 1; i >= 0; i--)
             {
-                var o = list[i];
-                if (o.PlayerName == relationPlayerName)
+                var relation = list[i];
+                if (relation.PlayerName == relationPlayerName)
                 {
                     list.RemoveAt(i);
                     return;
@@ -778,8 +778,8 @@ public class FriendModel : Singleton<FriendModel>
         {
             for (var i = list.Count - 1; i >= 0; i--)
             {
-                var o = list[i];
-                if (o.PlayerName == relationPlayerName)
+                var relation = list[i];
+                if (relation.PlayerName == relationPlayerName)
                 {
                     list.RemoveAt(i);
                     return;

@@ -34,10 +34,10 @@ public class GuildStorePageView : UIPanelBase
     {
         int level = Singleton<GuildModel>.Instance.GetMyMuseumLevel();
         // The museum level is used directly as the GuildShopDB key.
-        var DBValue = Singleton<DaoManager>.Instance.Query(DBName.GuildShopDB, level);
-        GuildShopMeta tempMeta = DBValue as GuildShopMeta;
+        var dbValue = Singleton<DaoManager>.Instance.Query(DBName.GuildShopDB, level);
+        GuildShopMeta shopMeta = dbValue as GuildShopMeta;
 
-        if (tempMeta == null)
+        if (shopMeta == null)
         {
             // Returning before Clear keeps the previous table and tabs.
             return;
@@ -47,11 +47,11 @@ public class GuildStorePageView : UIPanelBase
 
         // Entry layout matches the shop config: [item id, limit type, limit count, cost, tag
         // index, stack count].
-        JsonData StoreList = Singleton<ToolManager>.Instance.GetDecodeJsonData(tempMeta.Shop);
-        for (int i = 0; i < StoreList.Count; ++i)
+        JsonData storeList = Singleton<ToolManager>.Instance.GetDecodeJsonData(shopMeta.Shop);
+        for (int i = 0; i < storeList.Count; ++i)
         {
-            JsonData each = StoreList[i];
-            var temp = new GuildShopData
+            JsonData each = storeList[i];
+            var shopData = new GuildShopData
             {
                 Idx = (int)each[0],
                 Type = (EnumLimitBuyType)(int)each[1],
@@ -61,13 +61,13 @@ public class GuildStorePageView : UIPanelBase
                 Num = (int)each[5]
             };
 
-            if (_itemTbl.ContainsKey(temp.TagIndex))
+            if (_itemTbl.ContainsKey(shopData.TagIndex))
             {
-                _itemTbl[temp.TagIndex].Add(temp);
+                _itemTbl[shopData.TagIndex].Add(shopData);
             }
             else
             {
-                _itemTbl.Add(temp.TagIndex, new List<GuildShopData>() { temp });
+                _itemTbl.Add(shopData.TagIndex, new List<GuildShopData>() { shopData });
             }
 
             // Runs once per entry inside the loop; the values left after the last entry are the

@@ -61,34 +61,34 @@ public class PetInstallTipsView : UIPanelBase
 
             if (_pos== 1)
             {
-                var c = b.GetBattlePower().CompareTo(a.GetBattlePower());//从高到低
-                if (c != 0)
-                    return c;
+                var powerCmp = b.GetBattlePower().CompareTo(a.GetBattlePower());//从高到低
+                if (powerCmp != 0)
+                    return powerCmp;
             }
             else
             {
-                var c = b.GetHelpPower(1).CompareTo(a.GetHelpPower(1));//从高到低
-                if (c != 0)
-                    return c;
+                var powerCmp = b.GetHelpPower(1).CompareTo(a.GetHelpPower(1));//从高到低
+                if (powerCmp != 0)
+                    return powerCmp;
             }
            
-            var c1 = b.GetQuality().CompareTo(a.GetQuality());//稀有度从高到低
+            var qualityCmp = b.GetQuality().CompareTo(a.GetQuality());//稀有度从高到低
 
-            if (c1 != 0)
-                return c1;
-            var c2 = b.GetPetLevel().CompareTo(a.GetPetLevel());
+            if (qualityCmp != 0)
+                return qualityCmp;
+            var levelCmp = b.GetPetLevel().CompareTo(a.GetPetLevel());
 
-            if (c2 != 0)
-                return c2;
-            var c3 = ((int)a.GetMeta().ElementProperty).CompareTo((int)b.GetMeta().ElementProperty);
+            if (levelCmp != 0)
+                return levelCmp;
+            var elementCmp = ((int)a.GetMeta().ElementProperty).CompareTo((int)b.GetMeta().ElementProperty);
 
-            if (c3 != 0)
-                return c3;
+            if (elementCmp != 0)
+                return elementCmp;
 
-            var c4 = a.GetMeta().PetIdx.CompareTo(b.GetMeta().PetIdx);
+            var petIdxCmp = a.GetMeta().PetIdx.CompareTo(b.GetMeta().PetIdx);
 
-            if (c4 != 0)
-                return c4;
+            if (petIdxCmp != 0)
+                return petIdxCmp;
             return a.GetPetId().CompareTo(b.GetPetId());
         });
 
