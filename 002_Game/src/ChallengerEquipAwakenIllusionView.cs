@@ -268,9 +268,9 @@ public class ChallengerEquipAwakenIllusionView : UIPanelBase
                 // RewardId is read in step with ApprId, so it needs at least as many entries.
                 for (int j = 0; j < meta.ApprId.Count; j++)
                 {
-                    var v = meta.ApprId[j];
-                    var apprid = v;
-                    var itemMeta = (ItemMeta) Singleton<DaoManager>.Instance.Query(DBName.ItemDB, v);
+                    var apprItemId = meta.ApprId[j];
+                    var apprid = apprItemId;
+                    var itemMeta = (ItemMeta) Singleton<DaoManager>.Instance.Query(DBName.ItemDB, apprItemId);
                     // TypeValue is parsed with "|" and ":" separators, and its first value is used
                     // as the fashion id. Without it, the item id itself is used.
                     if (!string.IsNullOrEmpty(itemMeta.TypeValue))
@@ -408,7 +408,7 @@ public class ChallengerEquipAwakenIllusionView : UIPanelBase
         {
             var id = MonoSingleton<CharManager>.Instance.GetNewId();
 
-            var pp = new RepeatedField<PerProperty>();
+            var properties = new RepeatedField<PerProperty>();
 
             // 创建objAppear信息并设置角色
             var objInfo = new ObjAppear();
@@ -416,7 +416,7 @@ public class ChallengerEquipAwakenIllusionView : UIPanelBase
             objInfo.ObjType = 0;
             objInfo.Rotation = 1;
 
-            _showData = new PlayerPropertyData(pp, id);
+            _showData = new PlayerPropertyData(properties, id);
         }
 
         var data = Singleton<HeroModel>.Instance.heroData;

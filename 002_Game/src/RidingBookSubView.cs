@@ -188,26 +188,26 @@ public class RidingBookSubView : UISubViewBase
         // A mount without a COneRiding is unowned: its icon is grayed and its stars are looked up
         // with level 0.
         RidingMeta meta = _allRidingMeta[index] as RidingMeta;
-        COneRiding coneRiding = Singleton<RidingModel>.Instance.GetCOneRiding(meta.RidingIdx);
+        COneRiding ridingData = Singleton<RidingModel>.Instance.GetCOneRiding(meta.RidingIdx);
         
         loaderBg.url = _dicItemBgForQuality[meta.Quality];
         loaderIcon.url = string.Format(_bookIconPath, meta.RidingBookname);
         // RidingAttrList holds "id:value" pairs split by commas, and only the first pair is shown.
         // A malformed pair throws from Convert.ToInt32.
-        string attrAatr = meta.RidingAttrList.Split(",")[0];
+        string firstAttr = meta.RidingAttrList.Split(",")[0];
 
-        int attrId = Convert.ToInt32(attrAatr.Split(":")[0]);
-        int attrNum = Convert.ToInt32(attrAatr.Split(":")[1]);
+        int attrId = Convert.ToInt32(firstAttr.Split(":")[0]);
+        int attrNum = Convert.ToInt32(firstAttr.Split(":")[1]);
         string attrName = LanguageManager.Get("RidingText_7");
         string attrValue = Singleton<ToolManager>.Instance.GetPropValueById((PropCode)attrId,attrNum);
         textAttrSpeed.text = $"{attrName}:+{attrValue}";
 
         int curStar = 0;
-        loaderIcon.grayed = coneRiding == null;
+        loaderIcon.grayed = ridingData == null;
 
-        if (coneRiding != null)
+        if (ridingData != null)
         {
-            curStar = coneRiding.OnRiding.Level;
+            curStar = ridingData.OnRiding.Level;
         }
 
         int starNum = Singleton<RidingModel>.Instance.GetUpgradeMetaStar(meta.RidingIdx, curStar);
@@ -225,7 +225,7 @@ public class RidingBookSubView : UISubViewBase
             Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("RidingText_18");
         });
         
-        bool state = Singleton<RidingModel>.Instance.CheckRidingCanUpLevel(coneRiding);
+        bool state = Singleton<RidingModel>.Instance.CheckRidingCanUpLevel(ridingData);
 
         //更换坐骑红点判定
         Singleton<RedManager>.Instance.SetBtnRedPointState(btnTraining,state,20);
@@ -271,9 +271,9 @@ public class RidingBookSubView : UISubViewBase
         // up. Within the next list, the last match for an id wins.
         for (int i = 0; i < curLevelStr.Count; i++)
         {
-            string temp = curLevelStr[i];
-            int attrId = Convert.ToInt32(temp.Split(":")[0]);
-            int curValue = Convert.ToInt32(temp.Split(":")[1]);
+            string curAttr = curLevelStr[i];
+            int attrId = Convert.ToInt32(curAttr.Split(":")[0]);
+            int curValue = Convert.ToInt32(curAttr.Split(":")[1]);
             int nextValue = 0;
 
             for (int j = 0; j < nextLevelStr.Count; j++)
@@ -308,9 +308,9 @@ public class RidingBookSubView : UISubViewBase
         // are left unchanged.
         for (int i = 0; i < nextLevelStr.Count; i++)
         {
-            string temp = nextLevelStr[i];
-            int attrId = Convert.ToInt32(temp.Split(":")[0]);
-            int nextValue = Convert.ToInt32(temp.Split(":")[1]);
+            string nextAttr = nextLevelStr[i];
+            int attrId = Convert.ToInt32(nextAttr.Split(":")[0]);
+            int nextValue = Convert.ToInt32(nextAttr.Split(":")[1]);
             int curValue = 0;
             if (dicBookAttrChange.TryGetValue(attrId, out var attrChange))
             {
