@@ -524,10 +524,10 @@ public class SeasonSubView : UISubViewBase
         // when present, overrides it.
         int terriWarOpenDay = (Singleton<DaoManager>.Instance.Query(DBName.FunctionUnlockDB, 100028, true) as FunctionUnlockMeta).OpenDay;
         long key = SeasonFunctionUnlockDao.ConvertId(Singleton<SeasonModel>.Instance.GetCurSeason(), 100028);
-        SeasonFunctionUnlockMeta meta1 = DaoManager.Instance.Query(DBName.SeasonFunctionUnlockDB, key, false) as SeasonFunctionUnlockMeta;
-        if (meta1 != null)
+        SeasonFunctionUnlockMeta seasonUnlockMeta = DaoManager.Instance.Query(DBName.SeasonFunctionUnlockDB, key, false) as SeasonFunctionUnlockMeta;
+        if (seasonUnlockMeta != null)
         {
-            terriWarOpenDay = meta1.SeasonDay;
+            terriWarOpenDay = seasonUnlockMeta.SeasonDay;
         }
         if (minTime <= terriWarOpenDay && terriWarOpenDay < maxTime)
         {
@@ -746,8 +746,7 @@ public class SeasonSubView : UISubViewBase
                 task = Singleton<DaoManager>.Instance.Query(DBName.TaskDB, gameData, true) as TaskMeta;
                 if (!string.IsNullOrEmpty(task.Reward))
                 {
-                    var rr = Singleton<ToolManager>.Instance.GetAwardData(task.Reward);
-                    rewards.AddRange(rr);
+                    rewards.AddRange(Singleton<ToolManager>.Instance.GetAwardData(task.Reward));
                 }
             }
         }
@@ -850,8 +849,8 @@ public class SeasonSubView : UISubViewBase
     void UpdateMatchShow(SeasonStageMeta meta)
     {
         int time = GetLastJiesuanTime();
-        string t = "[color=#628d3e]" + Singleton<TimeManager>.Instance.ConvertToDateTimeStr(time, "yyyy-MM-dd HH:mm:ss") + "[/color]";
-        _txtMatchDes.text = string.Format(meta.EndText, t);
+        string timeText = "[color=#628d3e]" + Singleton<TimeManager>.Instance.ConvertToDateTimeStr(time, "yyyy-MM-dd HH:mm:ss") + "[/color]";
+        _txtMatchDes.text = string.Format(meta.EndText, timeText);
     }
 
     /// <summary>
@@ -860,9 +859,9 @@ public class SeasonSubView : UISubViewBase
     void UpdatePublicShow(SeasonStageMeta meta)
     {
         int time = GetLastJiesuanTime();
-        string t = "[color=#628d3e]" + Singleton<TimeManager>.Instance.ConvertToDateTimeStr(time, "yyyy-MM-dd HH:mm:ss") + "[/color]";
+        string timeText = "[color=#628d3e]" + Singleton<TimeManager>.Instance.ConvertToDateTimeStr(time, "yyyy-MM-dd HH:mm:ss") + "[/color]";
         string[] realStr = meta.EndText.Split('|');
-        _txtPublicDes.text = string.Format(meta.EndText, t);
+        _txtPublicDes.text = string.Format(meta.EndText, timeText);
         List<string> servers = Singleton<SeasonModel>.Instance.GetNextSeaonMatchServer();
         // With no matched servers, ctCross falls back to state 0, and the joined server text is
         // empty.
