@@ -141,24 +141,24 @@ public class ActivityBattlePassView : UIPanelBase
         Controller simpleRewardStatusCtrl = gCom.GetController("cSimpleRewaredStatus");
         Controller proRewardStatusCtrl = gCom.GetController("cProRewaredStatus");
         ItemInfo simpleReward = rewardCfg.OrdinaryRewards.Count > 0 ? rewardCfg.OrdinaryRewards[0] : null;
-        ItemInfo proReward1 = rewardCfg.AdvancedRewards.Count > 0 ? rewardCfg.AdvancedRewards[0] : null;
-        ItemInfo proReward3 = rewardCfg.AdvancedRewards.Count > 1 ? rewardCfg.AdvancedRewards[1] : null;
+        ItemInfo firstProRewardInfo = rewardCfg.AdvancedRewards.Count > 0 ? rewardCfg.AdvancedRewards[0] : null;
+        ItemInfo secondProRewardInfo = rewardCfg.AdvancedRewards.Count > 1 ? rewardCfg.AdvancedRewards[1] : null;
 
         levelNum.SetVar("level", rewardCfg.Level.ToString()).FlushVars();
 
         simpleRewardReward.SetData(simpleReward);
-        proReward.SetData(proReward1);
+        proReward.SetData(firstProRewardInfo);
 
         // cProRewardNum is 0 for one advanced reward and 1 for two. reward3 is filled only in the
         // second case.
-        if(proReward3 == null)
+        if(secondProRewardInfo == null)
         {
             proRewardNumCtrl.selectedIndex = 0;
         }
         else
         {
             proRewardNumCtrl.selectedIndex = 1;
-            proReward2.SetData(proReward3);
+            proReward2.SetData(secondProRewardInfo);
         }
 
         // Handlers below are added, not set, so the list is cleared first or recycled rows would
@@ -233,12 +233,12 @@ public class ActivityBattlePassView : UIPanelBase
         if(proRewardStatusCtrl.selectedIndex == 0 || proRewardStatusCtrl.selectedIndex == 2)
         {
             proReward.onClick.Add(() => {
-                Singleton<ToolManager>.Instance.ShowItemTip(proReward1.itemId);
+                Singleton<ToolManager>.Instance.ShowItemTip(firstProRewardInfo.itemId);
             });
-            if (proReward3 != null)
+            if (secondProRewardInfo != null)
             {
                 proReward2.onClick.Add(() => {
-                    Singleton<ToolManager>.Instance.ShowItemTip(proReward3.itemId);
+                    Singleton<ToolManager>.Instance.ShowItemTip(secondProRewardInfo.itemId);
                 });
             }
         }else if (proRewardStatusCtrl.selectedIndex == 1)

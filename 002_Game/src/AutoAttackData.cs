@@ -27,9 +27,9 @@ public class AutoAttackData
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    var analog = new ItemInfoSetting {index = i, value = baseValue[i]};
-                    analog.itemType = (AutoAttackItemType) (i < 3 ? 0 : 1);
-                    settings.Add(analog);
+                    var setting = new ItemInfoSetting {index = i, value = baseValue[i]};
+                    setting.itemType = (AutoAttackItemType) (i < 3 ? 0 : 1);
+                    settings.Add(setting);
                 }
 
                 return;

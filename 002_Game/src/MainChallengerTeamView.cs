@@ -170,10 +170,10 @@ public partial class MainChallengerTeamView : UIViewBase
         if (!ChallengerModel.Instance.IsBattle())
             return;
 
-        var cfmtList = ChallengerModel.Instance.MemberInfoList;
-        for (int i = 0; i < cfmtList.Count; i++)
+        var memberInfos = ChallengerModel.Instance.MemberInfoList;
+        for (int i = 0; i < memberInfos.Count; i++)
         {
-            if (cfmtList[i] != null)
+            if (memberInfos[i] != null)
             {
                 if (i >= 0 && i < _listCTTeams.numChildren)
                 {

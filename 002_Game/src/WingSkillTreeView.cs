@@ -38,11 +38,11 @@ public class WingSkillTreeView : UISubViewBase
         int newId = skillMetas[index].SkillID;
         // The tree scrolls back to the top only when the selected main skill changes. A refresh
         // for the same skill keeps the scroll and only resets the message panel.
-        bool istoTop = selMainSkillId != newId;
+        bool isToTop = selMainSkillId != newId;
 
         _uiMid.skillList.AddSelection(index, false);
         selMainSkillId = skillMetas[index].SkillID;
-        SetTree(istoTop);
+        SetTree(isToTop);
 
     }
 
@@ -67,9 +67,9 @@ public class WingSkillTreeView : UISubViewBase
     private void OnItemClick(EventContext context)
     {
         int newId = (int)(context.sender as GObject).data;
-        bool istoTop = selMainSkillId != newId;
+        bool isToTop = selMainSkillId != newId;
         selMainSkillId = newId;
-        SetTree(istoTop);
+        SetTree(isToTop);
     }
     private void SetTree(bool moveToTop = false)
     {
