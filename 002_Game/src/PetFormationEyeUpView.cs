@@ -75,8 +75,8 @@ public class PetFormationEyeUpView : UIPanelBase
         for (int i = 0; i < formationMetaBefore.PosCostItems.Count; i++)
         {
             var itemInfo = formationMetaBefore.PosCostItems[i];
-            bool isCan = ItemModel.Instance.CheckItemCount(itemInfo.itemId, itemInfo.itemCount);
-            if (isCan == false)
+            bool hasEnough = ItemModel.Instance.CheckItemCount(itemInfo.itemId, itemInfo.itemCount);
+            if (hasEnough == false)
             {
                 return;//材料不足
             }

@@ -171,17 +171,17 @@ public class SkillBaseMeta : IMeta
         // example, "200|a,500|b" gives delays 0.2 and 0.5. Entries without '|', including an empty
         // column, are skipped, which leaves the list empty.
         string[] audios = ((string) jsonData["ReleaseAudio"]).Split(",");
-        foreach (string ss in audios)
+        foreach (string audioEntry in audios)
         {
-            var ts = ss.Split("|");
-            if (ts.Length > 1)
+            var delayAndPath = audioEntry.Split("|");
+            if (delayAndPath.Length > 1)
             {
                 // The struct is built without new, so both fields must be assigned before Add.
                 // This compiles only while ReleaseAudioInfo has no other fields.
-                ReleaseAudioInfo i;
-                i.delay = int.Parse(ts[0]) * 0.001f;
-                i.path = ts[1];
-                ListReleaseAudioInfo.Add(i);
+                ReleaseAudioInfo audioInfo;
+                audioInfo.delay = int.Parse(delayAndPath[0]) * 0.001f;
+                audioInfo.path = delayAndPath[1];
+                ListReleaseAudioInfo.Add(audioInfo);
             }
         }
 
@@ -194,8 +194,8 @@ public class SkillBaseMeta : IMeta
         }
         else
         {
-            var _releaseEffs = releaseEffstr.Split(",");
-            ReleaseEffs = _releaseEffs.Select(q => int.Parse(q)).ToList();
+            var releaseEffParts = releaseEffstr.Split(",");
+            ReleaseEffs = releaseEffParts.Select(q => int.Parse(q)).ToList();
         }
 
         string bulleteffStr = (string)jsonData["BulletEff"];
