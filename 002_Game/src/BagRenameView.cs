@@ -38,7 +38,7 @@ public class BagRenameView : UIPanelBase
         /// </summary>
         private void OnClickBtnRename(object obj)
         {
-            if (!Singleton<ItemModel>.Instance.CheckItemCount(997, 1))
+            if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.Rename, 1))
             {
                 return;
             }

@@ -104,7 +104,7 @@ public class BagScoreSubview : UISubViewBase
         _uimid.labContribute.title = Singleton<SeasonModel>.Instance.GetMyGuildContribute().ToString();
         _uimid.labHisContribute.title = Singleton<SeasonModel>.Instance.GetMyHisContribute().ToString();
         // This is the count of item 4001, matching the icon that labRadiance got in OnCreate.
-        _uimid.labRadiance.title = Singleton<ItemModel>.Instance.GetItemCount(4001).ToString();
+        _uimid.labRadiance.title = Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.Radiance_Self).ToString();
         
         _uimid.labPVPScore.title = Singleton<SeasonModel>.Instance.GetPVPScore().ToString();
         _uimid.labPVPHisScore.title = Singleton<SeasonModel>.Instance.GetPVPHisScore().ToString();

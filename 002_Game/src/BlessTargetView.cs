@@ -28,7 +28,7 @@ public class BlessTargetView : UIPanelBase
         icon1 = view.GetChild("icon1").asLoader;
         icon1.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(99);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.WillPower);
         });
     }
 

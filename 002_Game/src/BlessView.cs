@@ -72,7 +72,7 @@ public class BlessView : UIPanelBase
 
     private void ShowItemTips()
     {
-        Singleton<ToolManager>.Instance.ShowItemTip(99);
+        Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.WillPower);
     }
 
     public override void OnClickMask()
@@ -340,7 +340,7 @@ public class BlessView : UIPanelBase
         var extraMax = int.Parse(hangingMeta.GetTime.Split(":")[1]);
         // The hours are shown as whole hours. For example, 12 and 14 give "12:00-14:00".
         gText.text = string.Format("{0}:00-{1}:00", extraMin, extraMax);
-        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, 99) as ItemMeta;
+        ItemMeta itemMeta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, Constant.ItemId.WillPower) as ItemMeta;
         var extraBlessPersent = Singleton<BlessModule>.Instance.GetPrivilegeAddGetValue();
         if (extraBlessPersent > 0)
         {

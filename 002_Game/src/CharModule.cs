@@ -210,7 +210,7 @@ public class CharModule : Singleton<CharModule>
     {
         CChangeOfName Proto = new CChangeOfName()
         {
-            ItemObj = (int)Singleton<ItemModel>.Instance.GetItemObjId(997),
+            ItemObj = (int)Singleton<ItemModel>.Instance.GetItemObjId(Constant.ItemId.Rename),
             NewName = newName
         };
         HallConnector.Instance.SendGSMessage(ClientCmdDef.C_CHANGE_OF_NAME, Proto);

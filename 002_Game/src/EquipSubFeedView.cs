@@ -69,7 +69,7 @@ public class EquipSubFeedView : UISubViewBase
         mCostImg = costvalue.GetChild("n54").asImage;
         mCostImg.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(3);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin);
         });
         rightprop.GetChild("equipTitle").asTextField.text = LanguageManager.Get("EquipAddTitle");
 

@@ -95,7 +95,7 @@ public class EquipSubUpgradeView : UISubViewBase
         mCostImg = costvalue.GetChild("n54").asImage;
         mCostImg.onClick.Set(delegate()
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(3);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin);
         });
         GButton btn = costvalue.GetChild("needitem").asButton;
         btn.onClick.Add(delegate()
@@ -419,7 +419,7 @@ public class EquipSubUpgradeView : UISubViewBase
 
         // Item id 3 is the same id whose tip the cost icon opens. NeedMoney comes from the star
         // row loaded in InitProperData.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, NeedMoney))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, NeedMoney))
         {
             return;
         }

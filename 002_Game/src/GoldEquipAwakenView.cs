@@ -108,7 +108,7 @@ public class GoldEquipAwakenView : UISubViewBase
         mCostImg = costvalue.GetChild("n54").asImage;
         mCostImg.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(3);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin);
         });
         mGList = costvalue.GetChild("costList").asList;
         mGList.itemRenderer = OnGListItemRender;
@@ -316,7 +316,7 @@ public class GoldEquipAwakenView : UISubViewBase
 
         // Item 3 is the currency that ExpendMoney is checked against. The same id is shown by the
         // cost icon's tip.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, nextMeta.ExpendMoney))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, nextMeta.ExpendMoney))
         {
             return;
         }

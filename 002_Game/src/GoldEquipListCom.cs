@@ -459,7 +459,7 @@ public class GoldEquipListCom : GComponent
             {
                 isShow = false;
             }
-            else if (!Singleton<ItemModel>.Instance.CheckItemCount(3, strengthenMeta.ExpendMoney, false))
+            else if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, strengthenMeta.ExpendMoney, false))
             {
                 isShow = false;
             }
@@ -509,7 +509,7 @@ public class GoldEquipListCom : GComponent
             {
                 isShow = false;
             }
-            else if (!Singleton<ItemModel>.Instance.CheckItemCount(3, awakenNextMeta.ExpendMoney, false))
+            else if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, awakenNextMeta.ExpendMoney, false))
             {
                 isShow = false;
             }

@@ -169,7 +169,7 @@ public class GoldEquipRefineView : UISubViewBase
             }
         }
         // The coin cost is checked as the count of item id 3 against ExpendMoney.
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, refineMeta.ExpendMoney))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, refineMeta.ExpendMoney))
         {
             return;
         }

@@ -106,7 +106,7 @@ public class GoldEquipStrengthView : UISubViewBase
         mCostImg.onClick.Set(() =>
         {
             // Item id 3 is the same id that OnClickEquipBtn checks for the coin cost.
-            Singleton<ToolManager>.Instance.ShowItemTip(3, null, ItemEquipTipSource.Preview);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GoldCoin, null, ItemEquipTipSource.Preview);
         });
 
         _goEvolve.onClick.Add(OnGoEvolve);
@@ -385,7 +385,7 @@ public class GoldEquipStrengthView : UISubViewBase
         }
 
 
-        if (!Singleton<ItemModel>.Instance.CheckItemCount(3, goldEquipStrengthenMeta.ExpendMoney, true))
+        if (!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.GoldCoin, goldEquipStrengthenMeta.ExpendMoney, true))
         {
             return;
         }

@@ -116,7 +116,7 @@ public class GuildCallACBossView : UIPanelBase
         MonsterMeta monsterMeta = Singleton<DaoManager>.Instance.Query(DBName.MonsterDB, meta.MonsterId) as MonsterMeta;
         name.text = monsterMeta.MonsterName;
         txtPrice.text = meta.CostKingGoldNum.ToString();
-        icnPrice.url = Singleton<ToolManager>.Instance.GetItemIconById(4002);
+        icnPrice.url = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.Radiance_Guild);
 
         ctrMonsterType.selectedIndex = (int)monsterMeta.MonsterType;
         btnCall.data = meta;

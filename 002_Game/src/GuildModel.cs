@@ -271,7 +271,7 @@ public class GuildModel : Singleton<GuildModel>
     public bool HasDonationRed()
     {
         long playerDonationNum = Singleton<HeroModel>.Instance.GetIntProp(PropCode.Attr_NewGuildDonateNum);
-        long itemNum = Singleton<ItemModel>.Instance.GetItemCount(4001, false);
+        long itemNum = Singleton<ItemModel>.Instance.GetItemCount(Constant.ItemId.Radiance_Self, false);
         // Shows only before any donation today and while at least one item 4001 is held.
         return playerDonationNum == 0 && itemNum>0;
     }

@@ -42,7 +42,7 @@ public class GuildMuseumView : UIViewBase {
         _textLimit = view.GetChild("TextLimit") as CommonScrollingTextCom;
         _txtName = view.GetChild("txtName") as CommonScrollingTextCom;
         _costIcon = view.GetChild("costIcon").asLoader;
-        _costIcon.onClick.Set((() => { Singleton<ToolManager>.Instance.ShowItemTip(7); })) ;
+        _costIcon.onClick.Set((() => { Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.Contribute); })) ;
         _btnBuy.onClick.Set(OnBuyBtnClick);
         _showItemsList.onClickItem.Set(OnShowItemsListClick);
       
@@ -221,7 +221,7 @@ public class GuildMuseumView : UIViewBase {
         var Bg = _nowShowGird.GetChild("loader_quality").asLoader;
         var icon = _nowShowGird.GetChild("loader_icon").asLoader;
         var textNum = _nowShowGird.GetChild("txt_count").asTextField;
-        _costIcon.url = Singleton<ToolManager>.Instance.GetItemIconById(7);
+        _costIcon.url = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.Contribute);
 
         if (_selectItem != null) {
             var meta = Singleton<DaoManager>.Instance.Query(DBName.ItemDB, _selectItem.Idx) as ItemMeta;

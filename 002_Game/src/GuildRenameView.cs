@@ -27,10 +27,10 @@ public class GuildRenameView : UIPanelBase
         _viewFlag = new CommonGuildFlagView();
         _viewFlag.Awake(_uiMid.viewFlag);
         _uiMid.txtCostItem.text = "1";
-        _uiMid.itemIcon.url = Singleton<ToolManager>.Instance.GetItemIconById(995);
+        _uiMid.itemIcon.url = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.GuildRename);
         _uiMid.itemIcon.onClick.Set(()=>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(995);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.GuildRename);
         });
         // Five choices each, so the ids compared and sent range from 1 to 5.
         _uiMid.listColor.numItems = 5;

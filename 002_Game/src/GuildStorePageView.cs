@@ -168,7 +168,7 @@ public class GuildStorePageView : UIPanelBase
             btn_item.AddClickShowTip();
 
             itemNum.text = (meta != null) ? meta.Name : "";
-            icon.url = Singleton<ToolManager>.Instance.GetItemIconById(7);
+            icon.url = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.Contribute);
             // Centres icon and price together. With a row of 300, an icon of 40 and a price of 60,
             // x = 100.
             icon.x = (row.width - icon.width - ResNum.width) / 2;

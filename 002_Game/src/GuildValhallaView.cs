@@ -58,10 +58,10 @@ public class GuildValhallaView : UIViewBase
         _listSkill.onClickItem.Add(onClickItem);
 
         // The cost icon and its tip both use item id 7, so they have to change together.
-        _imgCost.url = Singleton<ToolManager>.Instance.GetItemIconById(7);
+        _imgCost.url = Singleton<ToolManager>.Instance.GetItemIconById(Constant.ItemId.Contribute);
         _imgCost.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(7);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.Contribute);
         });
     }
 

@@ -594,7 +594,7 @@ public class PetPropertyData : CharPropertyData
                     }
                 }
             }
-            if(!Singleton<ItemModel>.Instance.CheckItemCount(14, upExp, false)) {
+            if(!Singleton<ItemModel>.Instance.CheckItemCount(Constant.ItemId.PetExp, upExp, false)) {
                 // 升级所需经验不足
                 return false;
             }

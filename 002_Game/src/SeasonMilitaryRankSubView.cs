@@ -216,7 +216,7 @@ public class SeasonMilitaryRankSubView : UISubViewBase
     {
         // Ways to earn come from the jump list of item 11. An empty list leaves the previous
         // entries in place.
-        var meta = DaoManager.Instance.Query(DBName.ItemDB, 11) as ItemMeta;
+        var meta = DaoManager.Instance.Query(DBName.ItemDB, Constant.ItemId.PVPScoreTop) as ItemMeta;
         var list = ItemModel.Instance.GetJumpStrList(meta);
         if (list.Count <= 0) return;
         _getWayList = list;

@@ -45,7 +45,7 @@ public class TerriKaiHuangInfoView : UIViewBase
 
         _labCost.GetChild("icon").asLoader.onClick.Set(() =>
         {
-            Singleton<ToolManager>.Instance.ShowItemTip(4002);
+            Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.Radiance_Guild);
         });
 
         _btnHelp = view.GetChild("btnHelp").asButton;

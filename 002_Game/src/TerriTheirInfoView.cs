@@ -54,9 +54,9 @@ public class TerriTheirInfoView : UIViewBase
         _loaderCost1 = view.GetChild("loaderCost1").asLoader;
         _loaderCost2 = view.GetChild("loaderCost2").asLoader;
         _loaderCost1.url = Constant.MoneyType.RadianceGuild.Icon;
-        _loaderCost1.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(4002); });
+        _loaderCost1.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.Radiance_Guild); });
         _loaderCost2.url = Constant.MoneyType.RadianceGuild.Icon;
-        _loaderCost2.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(4002); });
+        _loaderCost2.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowItemTip(Constant.ItemId.Radiance_Guild); });
 
         _btnHelp = view.GetChild("btnHelp").asButton;
         _btnHelp.onClick.Set(() => { Singleton<ToolManager>.Instance.ShowInterfaceHelpById("Territory_Tip11"); });
