@@ -212,7 +212,7 @@ namespace FairyGUI
             List<EventDispatcher> capturers = new List<EventDispatcher>(_touchCapturers);
             _touchCapturers.Clear();
             List<EventDispatcher> chain = new List<EventDispatcher>();
-            for (EventDispatcher d = target != null ? (EventDispatcher)target : this; d != null; d = d.bubbleParent)
+            for (EventDispatcher d = target != null ? target : this; d != null; d = d.bubbleParent)
                 chain.Add(d);
             if (target != null)
                 target.BubbleEvent("onTouchEnd", evt, evt, null);

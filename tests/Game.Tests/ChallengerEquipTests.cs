@@ -76,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void RefinePageListsTheRefineAttributes()
         {
-            MainView main = World.Enter(81, ((PropCode)1016, (object)1000)); // 81 级：第一赛季末阶段的等级之上，二阶（ChallengerEquipGradeDB 第 2 赛季）也开了
+            MainView main = World.Enter(81, ((PropCode)1016, 1000)); // 81 级：第一赛季末阶段的等级之上，二阶（ChallengerEquipGradeDB 第 2 赛季）也开了
             GameHarness.Push(ServerCmdDef.S_GOLDEQUIP_ALLDATA, new GoldEquipAllData()); // 服务器：黄金装备（没有穿的），背包一变就算它的红点
             var bag = new PakageItem { CurPage = 1, TotalPage = 1 };
             bag.PakageItem_.Add(BagTests.Item(971, 23111, 1)); // 精炼的材料（ChallengerEquipRefineDB）

@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.NotEqual("--", mid.txtBestTime.text);
 
             // 挑战券（ItemDB 里 TypeValue 为这个副本的 DUP_TICKET）打开加次数界面
-            var btnAdd = ((GComponent)mid.labRewardTimes).GetChild("btnAdd");
+            var btnAdd = mid.labRewardTimes.GetChild("btnAdd");
             Assert.True(btnAdd.visible);
             Assert.True(Stage.inst.SimulateClick(btnAdd));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.DungeonAddTimesView), 100, 1));

@@ -31,11 +31,11 @@ namespace Game.Tests
         public void GoldEquipRechecksEvolutionOnLevelUp()
         {
             World.Enter(1);
-            RedManager.Instance.SetRedState((int)RedType.GoldEquipEvolution, true);
+            RedManager.Instance.SetRedState(RedType.GoldEquipEvolution, true);
             var change = new ObjProperty { ObjID = World.HeroId };
             change.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Level, IntValue = 2 });
             GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, change);
-            Assert.False(RedManager.Instance.GetRedState((int)RedType.GoldEquipEvolution)); // 没有金装：重查后熄灭
+            Assert.False(RedManager.Instance.GetRedState(RedType.GoldEquipEvolution)); // 没有金装：重查后熄灭
         }
 
         /// <summary>地图上的入侵怪按 MonsterInvadeDB 的 MonsterType（从 1 起，如 MonsterSiegeMsgCom 的 index + 1）显示它那一种的点。</summary>

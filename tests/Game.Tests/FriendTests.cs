@@ -111,7 +111,7 @@ namespace Game.Tests
                 Assert.Equal("bob", ack.RelationList[0].PlayerName);
                 Assert.Equal((int)EnumTicketStatus.Ticket_Agree, ack.Status);
 
-                ((GTextInput)find.inputFindName).SimulateInput("cat");
+                find.inputFindName.SimulateInput("cat");
                 Assert.True(Stage.inst.SimulateClick(find.btnFind));
                 Assert.Equal("cat", GameHarness.Expect(ClientCmdDef.C_RELATION_FIND, RelationData.Parser).PlayerName);
                 GameHarness.Push(ServerCmdDef.S_RELATION_FIND, new RelationData { PlayerName = "cat", PlayerID = 60, Level = 20, Job = 1, Sex = 1 });

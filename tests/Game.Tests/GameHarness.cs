@@ -329,7 +329,7 @@ namespace Game.Tests
         /// <summary>输入账号，点登录（服务器先在选服列表里选好）。</summary>
         public static void Login(MidLoginView mid, string account)
         {
-            ((GTextInput)mid.txtAccount).SimulateInput(account);
+            mid.txtAccount.SimulateInput(account);
             Assert.True(Stage.inst.SimulateClick(mid.btnLogin));
         }
 

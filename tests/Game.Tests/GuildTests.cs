@@ -52,7 +52,7 @@ namespace Game.Tests
                 var create = new MidGuildCreateView(panel.viewCreate);
                 Assert.True(Stage.inst.SimulateClick(create.listFalg.GetChildAt(1))); // 第二面旗：GuildBadgeDB 2 的名字
                 Assert.Equal("苍鹰", create.labFalgName.text);
-                ((GTextInput)create.inputName).SimulateInput("凤阁");
+                create.inputName.SimulateInput("凤阁");
                 Assert.True(Stage.inst.SimulateClick(create.listColor.GetChildAt(2))); // 选第三种颜色
                 Assert.True(Stage.inst.SimulateClick(create.btnCreate));
                 NewCreateGuild created = GameHarness.Expect(ClientCmdDef.C_NEWGUILD_CREATE, NewCreateGuild.Parser);
@@ -115,7 +115,7 @@ namespace Game.Tests
                 Assert.True(Stage.inst.SimulateClick(panel.GuildAllianceView.GetChild("btnInvite")));
                 Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildSearchAllianceView)));
                 var search = new MidGuildSearchAllianceView(UIMgr.Instance.GetPanel(UIDefine.GuildSearchAllianceView.name).view);
-                ((GTextInput)search.inputFindId).SimulateInput("888");
+                search.inputFindId.SimulateInput("888");
                 GameHarness.Drain();
                 Assert.True(Stage.inst.SimulateClick(search.btnFind));
                 GuildFriend find = GameHarness.Expect(ClientCmdDef.C_GUILD_FRIEND_OPT_REQ, GuildFriend.Parser);

@@ -140,7 +140,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(join.listTeams.GetChildAt(1).asCom.GetChild("btnYes")));
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.TeamApplyEnterPanel)));
             var enter = new MidTeamApplyEnterPanel(UIMgr.Instance.GetPanel(UIDefine.TeamApplyEnterPanel.name).view);
-            ((GTextInput)enter.inputPassward).SimulateInput("1234");
+            enter.inputPassward.SimulateInput("1234");
             Assert.True(Stage.inst.SimulateClick(enter.btnYes));
             NewTeamApplyReq apply = GameHarness.Expect(ClientCmdDef.C_NEWTEAM_APPLY, NewTeamApplyReq.Parser);
             Assert.Equal(32u, apply.TeamInfo.Id);

@@ -84,7 +84,7 @@ namespace Game.Tests
                     Singleton<AIFindPathModel>.Instance.StopFindPath();
 
                     var gold = new ObjProperty { ObjID = World.HeroId };
-                    gold.Objprops.Add(new PerProperty { ProperCode = (int)Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
+                    gold.Objprops.Add(new PerProperty { ProperCode = Constant.MoneyType.GoldCoin.PropId, IntValue = 1000 });
                     GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, gold);
                     // 战场的增益商人（NpcListDB 60001，类型 107）在主角身旁出现，点它（NpcModule.SendNPCTell）
                     var trader = new ObjAppear { ObjID = 705, ObjType = (int)ObjType.NPC };

@@ -269,7 +269,7 @@ namespace Game.Tests
                 GameHarness.Push(ServerCmdDef.ATTACK_ACK, new UseSkillAck { Ret = 36 }); // 攻击的应答：目标已死（36），ComSkill 把锁定的怪判死
                 Assert.True(monster.GetComponent<ComDie>(true).isEnable);
                 Assert.True(Talks("我还会回来的……"));
-                Assert.True(((CharPropertyData)monster.GetComponent<ComProperty>().propertyData).GetIsDie()); // Attr_Status 1，如 OBJ_DIE
+                Assert.True(monster.GetComponent<ComProperty>().propertyData.GetIsDie()); // Attr_Status 1，如 OBJ_DIE
 
                 // 怪打死主角：服务器报主角死（凶手是怪），死亡随怪的致死伤害（带 DieInfo）播
                 var die = new ObjDie { ObjID = World.HeroId, KillerID = 601 };
