@@ -135,13 +135,15 @@ public class ComNpcInteractive : ComBase
             {
                 if (go != null)
                 {
-                    // The component or agent may have been destroyed during the async load. The
-                    // object then goes back to the pool instead of being attached.
-                    if (isDestroy || _agent.isDestroy)
+                    // The component or agent may have been destroyed during the async load, or the
+                    // state may have changed since it started. The object is then pooled under its
+                    // own path, or destroyed when the current state has no effect, instead of being
+                    // attached.
+                    if (isDestroy || _agent.isDestroy || state != _curState)
                     {
                         if (Constant.TaskStateEffect.ContainsKey(_curState))
                         {
-                            MonoSingleton<GameObjectMgr>.Instance.RecycleGameObject(go, Constant.TaskStateEffect[_curState]);
+                            MonoSingleton<GameObjectMgr>.Instance.RecycleGameObject(go, path);
                         }
                         else
                         {

@@ -417,6 +417,36 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>任务 13 与 16：NPC 头顶的任务状态特效跟着最新的状态：可接的特效还在载入时状态已没有特效（不可接），或已换成进行中，载完的可接特效不挂上；之后换成可交，挂上可交的特效。</summary>
+        [Fact]
+        public void NpcTaskStateEffectFollowsTheLatestState()
+        {
+            World.Enter();
+            GameHarness.Clean(() =>
+            {
+                var appear = new ObjAppear { ObjID = 702, ObjType = (int)ObjType.NPC, X = 10000, Y = 10000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_NpcId, ValType = 8, StrValue = Google.Protobuf.ByteString.CopyFromUtf8("20001") });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Entity npc = CharManager.Instance.GetAgentByObjId(702);
+                Assert.True(GameHarness.RunUntil(() => npc.GetComponent<ComNpcInteractive>(false) != null, 5));
+                string Effects() => string.Join(",", Enumerable.Range(0, npc.tfAppr.childCount).Select(i => npc.tfAppr.GetChild(i))
+                    .Where(t => t.gameObject.activeSelf && t.name.StartsWith("fx_Task")).Select(t => t.name.Replace("(Clone)", "")));
+
+                Singleton<NpcModule>.Instance.UpdateNpcStateEff("20001", TaskState.Accept);
+                Singleton<NpcModule>.Instance.UpdateNpcStateEff("20001", TaskState.None);
+                GameHarness.RunFramesUntil(() => false, 5);
+                Assert.Equal("", Effects());
+                Singleton<NpcModule>.Instance.UpdateNpcStateEff("20001", TaskState.Submit);
+                Assert.True(GameHarness.RunFramesUntil(() => Effects() == "fx_TaskSubmission", 5));
+
+                Singleton<NpcModule>.Instance.UpdateNpcStateEff("20001", TaskState.Accept);
+                Singleton<NpcModule>.Instance.UpdateNpcStateEff("20001", TaskState.Unfinish);
+                GameHarness.RunFramesUntil(() => false, 5);
+                Assert.Equal("fx_TaskNotSubmission", Effects());
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 702 });
+            });
+        }
+
         /// <summary>进世界，点主界面的挂机，挂机条上的战斗设置打开 AutoAttackView。</summary>
         internal static MidAutoAttackView OpenAutoAttackView()
         {
