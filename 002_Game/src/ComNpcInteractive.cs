@@ -88,17 +88,18 @@ public class ComNpcInteractive : ComBase
                 {
                     if (!_isInRange)
                     {
-                        _isInRange = true;
-                        // _isInRange is set even when the NPC is force-hidden, so the entry event
-                        // is sent only once. Visibility is reported separately.
+                        _isInRange = !_foreHide;
+                        // _isInRange stays false while the NPC is force-hidden, so the entry event
+                        // is sent once it shows while the hero is still in range.
                         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NpcInteractiveChange, new UIEventParm.NpcInteractiveChange(_agent, _agent.GetName(), _isInRange && !_foreHide, _isACBoxNpc, _isShowGather));
                         return;
                     }
 
-                    // While in range and force-hidden, false is broadcast again on every check.
-                    // This covers the NPC becoming hidden after the hero arrived.
+                    // The NPC became hidden after the hero arrived. It counts as out of range
+                    // again, so false goes on being broadcast on every check until it shows.
                     if (_foreHide)
                     {
+                        _isInRange = false;
                         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.NpcInteractiveChange, new UIEventParm.NpcInteractiveChange(_agent, _agent.GetName(), false, _isACBoxNpc, _isShowGather));
                         return;
                     }
