@@ -238,7 +238,7 @@ public class RoleInfoView : UIViewBase
 
     void OnHpMpUpdateTarget(PropertyData.Property prop, uint objId)
     {
-        comTarget.UpdateHpMp(prop);
+        comTarget?.UpdateHpMp(prop);
         if (prop.preIntVal == 0 && prop.propCode == PropCode.Attr_CurHp)
         {
             targeBuff.Agent = null;

@@ -291,6 +291,28 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>任务 11：锁定的目标是宠物（目标条只有玩家、怪、NPC 三种）：服务器报它的蓝量变化，属性照改，不出错。</summary>
+        [Fact]
+        public void LockedPetTakesItsPropertyChanges()
+        {
+            World.Enter();
+            GameHarness.Clean(() =>
+            {
+                var appear = new ObjAppear { ObjID = 902, ObjType = (int)ObjType.Pet, X = 10000, Y = 10000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Pet_Idx, IntValue = 101 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3101 });
+                appear.Objprops.Add(new PerProperty { ProperCode = 11, IntValue = World.HeroId }); // 主人
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Entity pet = CharManager.Instance.GetAgentByObjId(902);
+                Singleton<AISearchTargetModel>.Instance.OnClickChar(pet);
+                Assert.Same(pet, Singleton<AISearchTargetModel>.Instance.GetLockTarget());
+                GameHarness.Push(ServerCmdDef.HP_MP_CHANGE, new ObjHpMp { ObjID = 902, MpChange = -10, CurMP = 40, MaxMP = 50 });
+                Assert.Equal(40, pet.GetComponent<ComProperty>().propertyData.GetIntValue(PropCode.Attr_CurMp));
+                Singleton<AISearchTargetModel>.Instance.ClearTarget();
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 902 });
+            });
+        }
+
         /// <summary>任务 11 技能盘：进世界时服务器的技能方案把起始技能 10101 布在第一格；按下它向锁定的怪放这个技能（发出攻击）。</summary>
         [Fact]
         public void SkillPadButtonCastsItsDeployedSkill()
