@@ -1627,6 +1627,14 @@ public class ApprInfo
 				_listDragonClawEffect[i] = null;
 			}
 		}
+		for (int i = 0, length = _listStarEffect.Count; i < length; i++)
+		{
+			if (_listStarEffect[i] != null)
+			{
+				_listStarEffect[i].OnDestroy();
+				_listStarEffect[i] = null;
+			}
+		}
 		for (int i = 0, length = _listRidingEffect.Count; i < length; i++)
 		{
 			if (_listRidingEffect[i] != null)
