@@ -292,6 +292,7 @@ public class PackTool
             SourcePath = SourcePath.EndsWith("\\") ? SourcePath : SourcePath + "\\";
             DestinationPath = DestinationPath.EndsWith("\\") ? DestinationPath : DestinationPath + "\\";
 
+            ret = true;
             if (Directory.Exists(SourcePath))
             {
                 if (Directory.Exists(DestinationPath) == false)
@@ -314,7 +315,6 @@ public class PackTool
                     }
                 }
             }
-            ret = true;
         }
         catch (Exception)
         {
@@ -331,6 +331,7 @@ public class PackTool
             SourcePath = SourcePath.EndsWith("\\") ? SourcePath : SourcePath + "\\";
             DestinationPath = DestinationPath.EndsWith("\\") ? DestinationPath : DestinationPath + "\\";
 
+            ret = true;
             if (Directory.Exists(SourcePath))
             {
                 if (Directory.Exists(DestinationPath) == false)
@@ -380,7 +381,6 @@ public class PackTool
                     }
                 }
             }
-            ret = true;
         }
         catch (Exception ex)
         {
