@@ -200,15 +200,15 @@ public class TitleModel : Singleton<TitleModel>
         foreach (var data in mTitleInfos)
         {
             TitleMeta title = Singleton<DaoManager>.Instance.Query(DBName.TitleDB, data.Value.Titleid, true) as TitleMeta;
-            // Unexpired titles add their active attributes; expired ones add only their wear
-            // attributes.
+            // Unexpired titles add their active attributes, and the worn one its wear attributes too;
+            // expired ones add nothing.
             if (!CheckOutTime(data.Key))
             {
                 ComBine(map, title.GetActiveAttributeList());
-            }
-            else
-            {
-                ComBine(map, title.GetWearAttributeList());
+                if (CheckWear(data.Key))
+                {
+                    ComBine(map, title.GetWearAttributeList());
+                }
             }
         }
         List<TitleAttrData> attrs = new List<TitleAttrData>();
