@@ -65,12 +65,12 @@ public class UIHelper : Singleton<UIHelper>
     }
 
     /// <summary>
-    /// Colours the localized quality label, not itemName; itemName is returned only when quality is
-    /// outside QUALIRY_COLOR.
+    /// Colours the localized quality label, not itemName; itemName is returned only when quality has
+    /// no label in qualityName or is outside QUALIRY_COLOR.
     /// </summary>
     public string GetQualityColorName(string itemName, int quality)
     {
-        if (quality >= 0 && quality < Constant.QUALIRY_COLOR.Length)
+        if (qualityName.ContainsKey(quality) && quality < Constant.QUALIRY_COLOR.Length)
         {
             return string.Format("[color={0}]{1}[/color]", Constant.QUALIRY_COLOR[quality], LanguageManager.Get(qualityName[quality]));
         }

@@ -89,5 +89,12 @@ namespace Game.Tests
             Assert.True(GameHarness.RunFramesUntil(() => Line() != null, 600)); // 排在别的测试留下的提示后面（每 0.3 秒出一条）
             Assert.True(GameHarness.RunFramesUntil(() => Line() == null, 120)); // 约 1.25 秒后收起
         }
+
+        [Fact]
+        public void QualityColorNameKeepsTheNameForAQualityWithoutALabel()
+        {
+            Assert.Equal("木剑", UIHelper.Instance.GetQualityColorName("木剑", 0)); // 品质 0 有颜色但没有品质名
+            Assert.StartsWith("[color=" + Constant.QUALIRY_COLOR[2] + "]", UIHelper.Instance.GetQualityColorName("木剑", 2));
+        }
     }
 }
