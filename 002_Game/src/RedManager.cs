@@ -484,17 +484,22 @@ public class RedManager : Singleton<RedManager>
         }
 
         GObject _red = obj.GetChild(RED_POINT_OBJECT_NAME);
-        // A null rTypes unbinds the dot from every type. The dot is then disposed, so the next
-        // bind creates a new one.
+        // A null rTypes unbinds the dot from every type. Once no type binds the dot it is
+        // disposed, so the next bind creates a new one.
+        bool isBind = false;
         foreach (var entry in _dictRedPoint)
         {
             if (rTypes == null || rTypes.Contains(entry.Key))
             {
                 entry.Value.RemoveObjectBind(_red);
             }
+            else if (entry.Value.IsObjectBind(_red))
+            {
+                isBind = true;
+            }
         }
 
-        if (null != _red)
+        if (null != _red && !isBind)
         {
             _red.Dispose();
         }
@@ -636,6 +641,11 @@ public class RedManager : Singleton<RedManager>
             {
                 Logger.LogError("红点重复绑定元件");
             }
+        }
+
+        public bool IsObjectBind(GObject obj)
+        {
+            return null != obj && _dictObject.ContainsKey(obj);
         }
 
         public void RemoveObjectBind(GObject obj)

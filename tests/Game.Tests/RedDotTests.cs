@@ -131,5 +131,20 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(map.bagpage)); // MapView 记住所在页：回到本地图页再关
             BagTests.CloseView(UIDefine.MapView);
         }
+
+        /// <summary>一个按钮绑了两种红点，只解绑其中一种：红点留着，另一种亮起时按钮照样亮。</summary>
+        [Fact]
+        public void UnbindingOneTypeKeepsTheDotOfTheOther()
+        {
+            GameHarness.Boot();
+            var btn = new GComponent();
+            RedManager.Instance.AddObjectBind(btn, 990001);
+            RedManager.Instance.AddObjectBind(btn, 990002);
+            RedManager.Instance.RemoveObjectBind(btn, new System.Collections.Generic.HashSet<int> { 990001 });
+            RedManager.Instance.SetRedState(990002, true);
+            Assert.True(Red(btn));
+            RedManager.Instance.RemoveObjectBind(btn);
+            Assert.Null(btn.GetChild("redPoint"));
+        }
     }
 }
