@@ -135,13 +135,13 @@ public class ComposeModule : Singleton<ComposeModule>
     /// </summary>
     private void OnComposeData(IMessage data)
     {
+        // Taken before the local refresh and the list are applied. On the first sync the set is
+        // empty, so server-added recipes are not flagged as new.
+        bool hadData = _hSetMyComposeId.Count > 0;
         // The local level and job refresh runs before the message is applied, so this message's
         // Add and Remove entries win.
         InitMyComposeId();
         UpdateRedPoint();
-        // Taken before the list is applied. On the first sync the set is empty, so server-added
-        // recipes are not flagged as new.
-        bool hadData = _hSetMyComposeId.Count > 0;
         var netData = data as NetCmd.TechData;
         for (int i = 0; i < netData.List.Count; i++)
         {

@@ -76,5 +76,37 @@ namespace Game.Tests
 
             BagTests.CloseView(UIDefine.ComposeView);
         }
+
+        /// <summary>登录后第一次工艺同步：服务器发来的配方（Init 0，本地不带）不算新学的，没有红点；之后再学到的才算。</summary>
+        [Fact]
+        public void FirstTechSyncMarksNoRecipeAsNew()
+        {
+            GameHarness.EnterGame();
+            Singleton<ComposeModule>.Instance.Clear(); // 如重新登录（GameManager.Clear）
+            var meta = (ComposeMeta)Singleton<DaoManager>.Instance.Query(DBName.ComposeDB, 2001);
+            meta.HasInit = 0; // 强化石配方由服务器下发
+            try
+            {
+                BagTests.HeroEnters();
+                GameHarness.Push(ServerCmdDef.S_TECH_DATA_NTF, Tech(ETechInfoUpdateType.Add, 2001));
+                Assert.True(Singleton<ComposeModule>.Instance.CheckComposeBook(2001));
+                Assert.False(Singleton<ComposeModule>.Instance.CheckRedPointByComposeId(2001));
+
+                GameHarness.Push(ServerCmdDef.S_TECH_DATA_NTF, Tech(ETechInfoUpdateType.Remove, 2001));
+                GameHarness.Push(ServerCmdDef.S_TECH_DATA_NTF, Tech(ETechInfoUpdateType.Add, 2001));
+                Assert.True(Singleton<ComposeModule>.Instance.CheckRedPointByComposeId(2001));
+            }
+            finally
+            {
+                meta.HasInit = 1;
+            }
+        }
+
+        private static TechData Tech(ETechInfoUpdateType type, int id)
+        {
+            var data = new TechData { Type = (int)type };
+            data.List.Add(new TechUnit { Id = id });
+            return data;
+        }
     }
 }
