@@ -124,16 +124,19 @@ public class DropCommonDao : DaoBase
 
     public bool IsConformJob(DropCommonMeta meta)
     {
-        // Only the first comma-separated entry is compared, so Job "3,5" matches class 3 only. A
-        // non-numeric first entry makes int.Parse throw.
+        // Every comma-separated entry is compared, so Job "3,5" matches classes 3 and 5, and -1
+        // matches every class. A non-numeric entry makes int.Parse throw.
         string[] jobs = meta.Job.Split(",");
-        if (!string.IsNullOrEmpty(jobs[0]))
+        for (int i = 0; i < jobs.Length; i++)
         {
-            int jobValue = int.Parse(jobs[0]);
-            EnumJob job = HeroModel.Instance.GetJob(isOri: false);
-            if (jobValue == (int)job)
+            if (!string.IsNullOrEmpty(jobs[i]))
             {
-                return true;
+                int jobValue = int.Parse(jobs[i]);
+                EnumJob job = HeroModel.Instance.GetJob(isOri: false);
+                if (jobValue == (int)job || jobValue == -1)
+                {
+                    return true;
+                }
             }
         }
         return false;

@@ -139,6 +139,24 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>掉落行的职业（宝箱奖励预览按它筛）：逗号分隔的几个职业里有主角的（1 狂战）就算；-1 是通用职业。</summary>
+        [Fact]
+        public void DropRowsForSeveralJobsOrEveryJob()
+        {
+            World.Enter(10);
+            var dao = (DropCommonDao)Singleton<DaoManager>.Instance.GetDao(DBName.DropCommonDB);
+            Assert.True(dao.IsConformJob(DropRow("3,1")));
+            Assert.True(dao.IsConformJob(DropRow("-1")));
+            Assert.False(dao.IsConformJob(DropRow("3,5")));
+        }
+
+        private static DropCommonMeta DropRow(string job)
+        {
+            var meta = new DropCommonMeta();
+            meta.Init(LitJson.JsonMapper.ToObject("{\"UniqueID\":9,\"Id\":1,\"Index\":4,\"ItemId\":10001,\"Num\":1,\"Group\":2,\"Opp\":100,\"Job\":\"" + job + "\"}"));
+            return meta;
+        }
+
         private static (int, int) Opt()
         {
             TreasureWorkshopOpt req = GameHarness.Expect(ClientCmdDef.C_TREASURE_WORKSHOP_OPT, TreasureWorkshopOpt.Parser);
