@@ -179,8 +179,7 @@ public class CommonItemCom : GComponent
         // "owned/needed".
         SetData(itemMeta, itemCount, itemBind, convertNum,false,0);
 
-        // This runs after the inner SetData because UpdateUI ends in UpdateIconLv, which hides the
-        // level loader when IconLv is 0. It also stores _runeLevel, which the tooltip uses.
+        // SetRuneLevel also stores _runeLevel, which the tooltip uses.
         if (itemData.GetItemKind() == EnumItemKind.RUNE)
         {
             SetRuneLevel(itemData.GetRuneLevel());
@@ -854,9 +853,6 @@ public class CommonItemCom : GComponent
         {
             _runeLevelload.url = Singleton<UIHelper>.Instance.GetRuneLevelIcon(_itemMeta.IconLv);
             _runeLevelload.visible = true;
-        } else
-        {
-            _runeLevelload.visible = false;
         }
     }
 }

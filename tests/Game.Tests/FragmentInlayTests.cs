@@ -58,6 +58,7 @@ namespace Game.Tests
             Assert.True(Stage.inst.SimulateClick(mainView.listTab.GetChild("tabSynSub")));
             Assert.Equal(1, mainView.ctrlPage.selectedIndex);
             Assert.Equal(1, mainView.FragmentInlaySynSubView.GetChild("listItem").asList.numItems);
+            Assert.True(mainView.FragmentInlaySynSubView.GetChild("listItem").asList.GetChildAt(0).asCom.GetChild("itemCom").asCom.GetChild("loader_runeLevel").visible); // 力量碎片的等级（TypeValue 1:1:10 的 1）
             GameHarness.Push(ServerCmdDef.S_FRAGMENT_PKG, Fragments(3)); // 背包里还有三块力量碎片
             Assert.True(Stage.inst.SimulateClick(mainView.FragmentInlaySynSubView.GetChild("btnOneClickAdd")));
             Assert.True(Stage.inst.SimulateClick(mainView.FragmentInlaySynSubView.GetChild("btnCraft")));
