@@ -72,17 +72,17 @@ namespace HotUpdate.Scripts.Modules
                 switch (response.Ret)
                 {
                     case 0:
-                        Singleton<ToolManager>.Instance.ShowLineTip("LevelReward_1");
+                        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("LevelReward_1");
                         MonoSingleton<UIMgr>.Instance.Broadcast(UIEventType.REFRESH_LEVELREWARDVIEW);
                         break;
                     case 1:
-                        Singleton<ToolManager>.Instance.ShowLineTip("Carnival_Error_3");
+                        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("Carnival_Error_3");
                         break;
                     case 2:
-                        Singleton<ToolManager>.Instance.ShowLineTip("LevelReward_2");
+                        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("LevelReward_2");
                         break;
                     case 3:
-                        Singleton<ToolManager>.Instance.ShowLineTip("LevelReward_3");
+                        Singleton<ToolManager>.Instance.ShowTipLineByLanguageId("LevelReward_3");
                         break;
                     default:
                         break;
