@@ -143,13 +143,13 @@ public class ComDie : ComBase
                 {
                     // This handle is what lets OnHeroDieAniEnd continue once the clip length has
                     // passed.
-                    _playDieAniHandel = TimeManager.Instance.DelayDoByTime(acLen, OnHeroDieAniEnd);
+                    _playDieAniHandel = TimeManager.Instance.DelayDoByTime(acLen, () => OnHeroDieAniEnd(true));
                 });
         }
         else
         {
             comAction?.PlayActionByPriority(EnumActionType.Die, WrapMode.Default, isForce: false);
-            OnHeroDieAniEnd();
+            OnHeroDieAniEnd(false);
         }
         // A monster with a configured death line shows that line and keeps its head bar for 2
         // seconds before hiding it. Any other agent hides its bar at once.
@@ -176,12 +176,12 @@ public class ComDie : ComBase
     }
 
     /// <summary>
-    /// Continues only while the die-animation handle is still set. A live hero that is no longer in
-    /// the dead state only hides the death UI.
+    /// A call from the die-animation timer continues only while its handle is still set. A live hero
+    /// that is no longer in the dead state only hides the death UI.
     /// </summary>
-    private void OnHeroDieAniEnd()
+    private void OnHeroDieAniEnd(bool isByTimer)
     {
-        if (_playDieAniHandel == null)
+        if (isByTimer && _playDieAniHandel == null)
         {
             return;
         }

@@ -393,6 +393,28 @@ namespace Game.Tests
             Assert.False(UIMgr.Instance.PanelIsShow(UIDefine.ReliveAutoView));
         }
 
+        /// <summary>任务 11 与 77：出现时已死的怪（Attr_Status 1）模型载完就摆出死的样子（不播死亡动作），界面收到它的死讯（OnCharDie）。</summary>
+        [Fact]
+        public void AMonsterThatAppearsDeadIsAnnouncedDead()
+        {
+            World.Enter();
+            GameHarness.Clean(() =>
+            {
+                object dead = null;
+                System.Action<object> onDie = id => dead = id;
+                UIMgr.Instance.AddListener(UIEventType.OnCharDie, onDie);
+                var appear = new ObjAppear { ObjID = 613, ObjType = (int)ObjType.Monster, X = 20000, Y = 20000 };
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_MonsterIdx, IntValue = 1203 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 3001 });
+                appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Status, IntValue = 1 });
+                GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+                Assert.True(GameHarness.RunUntil(() => CharManager.Instance.GetAgentByObjId(613).isInitFinish, 5));
+                UIMgr.Instance.RemoveListener(UIEventType.OnCharDie, onDie);
+                GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 613 });
+                Assert.Equal(613u, dead);
+            });
+        }
+
         /// <summary>任务 13、16 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。
         /// 接着的对话以任务动作开头（TaskActionDB 1，进行中的委托 10002）：它一句、主角一句，点遮罩翻过，最后列出动作的按钮，点了发出 NPC 命令。</summary>
         [Fact]
