@@ -242,8 +242,8 @@ public class ComDie : ComBase
             (actionLen) =>
             {
                 // After the clip length, the dead flag is cleared and the Relive action stops,
-                // unless the agent was destroyed in the meantime.
-                TimeManager.Instance.DelayDoByTime(actionLen, () =>
+                // unless the agent was destroyed or this timer was stopped in the meantime.
+                _playReliveAniHandel = TimeManager.Instance.DelayDoByTime(actionLen, () =>
                 {
                     if (_agent.isDestroy)
                     {
