@@ -271,8 +271,10 @@ public class BuffBase
 
     public void UpdateInfo(BuffOrStatus buffData)
     {
-        // This re-bases the end time on the fresh TimeRemain. _timeRemain itself keeps its
-        // constructor value.
+        // This re-bases the end time on the fresh TimeRemain, which is kept with the time it
+        // arrived.
+        _timeRemain = buffData.TimeRemain;
+        _addTime = Singleton<TimeManager>.Instance.ServerTimeSecDouble;
         if (_buffMeta.Duration > 0)
         {
             _endTime = buffData.TimeRemain * 0.001f + Singleton<TimeManager>.Instance.ServerTimeSecDouble;
@@ -314,11 +316,11 @@ public class BuffBase
         }
         if (_buffMeta != null)
         {
-            if (_buffMeta.Duration > 0)
+            // A buff built without server timing (_timeRemain -1) keeps no expiry.
+            if (_buffMeta.Duration > 0 && _timeRemain >= 0)
             {
-                // _timeRemain is the value received at construction, counted from the current
-                // server time.
-                _endTime = _timeRemain * 0.001f + Singleton<TimeManager>.Instance.ServerTimeSecDouble;
+                // _timeRemain is the value last received, counted from the time it arrived.
+                _endTime = _timeRemain * 0.001f + _addTime;
             }
             else
             {

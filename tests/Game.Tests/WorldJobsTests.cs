@@ -415,6 +415,29 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>任务 9 与 77：换图时主角的模型还在载，服务器给它 buff（BuffDB 3001，剩 60 秒）又刷新成剩 30 秒；模型载完时结束时间仍是收到刷新时的 30 秒之后。</summary>
+        [Fact]
+        public void ABuffOnAHeroStillLoadingKeepsItsEndTime()
+        {
+            World.Enter();
+            GameHarness.Clean(() =>
+            {
+                World.SwitchMap(new AppearMapProperty { MapCode = "1002" }, () =>
+                {
+                    var hero = new ObjAppear { ObjID = World.HeroId, ObjType = 0 };
+                    hero.Objprops.Add(World.Props(1));
+                    GameHarness.Send(GameHarness.GameFrame((int)ServerCmdDef.OBJ_APPEAR, hero));
+                    GameHarness.Send(GameHarness.GameFrame((int)ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 1, BuffId = 3001, ObjID = World.HeroId, TimeRemain = 60000, BuffOverlapCount = 1 }));
+                    GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 3, BuffId = 3001, ObjID = World.HeroId, TimeRemain = 30000, BuffOverlapCount = 1 });
+                    Assert.False(CharManager.Instance.GetHeroAgent().isInitFinish);
+                }, () => CharManager.Instance.GetHeroAgent().isInitFinish);
+                BuffBase buff = CharManager.Instance.GetHeroAgent().GetComponent<ComBuff>().GetBuffList()[0];
+                Assert.Equal(buff.GetAddTime() + 30, buff.GetEndTime(), 3);
+                GameHarness.Push(ServerCmdDef.BODYSTATUS, new BuffOrStatus { AddOrDel = 2, BuffId = 3001, ObjID = World.HeroId });
+                Arrive("1001", 0, 0);
+            });
+        }
+
         /// <summary>任务 13、16 与 77：主城出现 NpcListDB 的杂货商人（头顶条）；点它（场景点选之后的 OnClickChar）发出点 NPC，服务器的 NPC 对话打开 DialogView 列出它的功能；点商店功能发出 NPC 命令。
         /// 接着的对话以任务动作开头（TaskActionDB 1，进行中的委托 10002）：它一句、主角一句，点遮罩翻过，最后列出动作的按钮，点了发出 NPC 命令。</summary>
         [Fact]
