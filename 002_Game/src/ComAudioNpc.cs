@@ -73,6 +73,10 @@ public class ComAudioNpc : ComBase
 	            _audioEffect = null;
                 _audioEffect = MonoSingleton<AudioManager>.Instance.Play3DSound(soundMeta.Sound, 0, true, isLoop, true, _agent.GetPos(), null, 1f);
             }
+        else if (soundMeta != null)
+        {
+            MonoSingleton<AudioManager>.Instance.Play3DSound(soundMeta.Sound, 0, true, isLoop, true, _agent.GetPos(), null, 1f);
+        }
         // A stopped mover never keeps a loop running.
         if (_agent.GetComponent<ComMove>(false)?.isEnable == false && _audioEffect != null)
         {
