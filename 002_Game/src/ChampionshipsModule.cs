@@ -160,19 +160,17 @@ public class ChampionshipsModule : Singleton<ChampionshipsModule>
                 }
             }
 
-            if (hitStage == null)
+            if (hitStage != null)
             {
-                return;
-            }
-
-            _stageNoticeTime = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
+                _stageNoticeTime = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
             
-            var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
-            ChatInfo chat = new ChatInfo();
-            chat.ChatType = (int)ChatType.System;
-            chat.ChatMsg = globalText.TalkShow;
-            Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap, globalText.TalkShow, EnumSceneType.Normal);
-            Singleton<ChatModule>.Instance.OnChatMsg(chat);
+                var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
+                ChatInfo chat = new ChatInfo();
+                chat.ChatType = (int)ChatType.System;
+                chat.ChatMsg = globalText.TalkShow;
+                Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap, globalText.TalkShow, EnumSceneType.Normal);
+                Singleton<ChatModule>.Instance.OnChatMsg(chat);
+            }
         }
 
         // Title banners have their own cooldown, separate from the chat notice above.
