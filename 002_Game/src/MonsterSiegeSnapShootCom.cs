@@ -98,9 +98,10 @@ public class MonsterSiegeSnapShootCom : GComponent
         Timers.inst.Remove(OnActOpen);
         _reqedRank = false;
 
-        // The interval is timeLeft with one repeat, so the timer fires once at the end with isEnd
-        // true. The direct call draws the text now with isEnd false.
-        Timers.inst.Add(timeLeft, 1, OnActOpen, (timeLeft, countType, true));
+        // timeLeft is the end time stamp, so the interval is the seconds from now to it, with one
+        // repeat: the timer fires once at the end with isEnd true. The direct call draws the text
+        // now with isEnd false.
+        Timers.inst.Add(timeLeft - TimeManager.Ins.ServerTimeSecInt, 1, OnActOpen, (timeLeft, countType, true));
         this.OnActOpen((timeLeft, countType, false));
     }
 
