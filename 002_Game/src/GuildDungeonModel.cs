@@ -15,7 +15,7 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
     private List<NetCmd.DupDirectInfo> _newDirect = new List<NetCmd.DupDirectInfo>();
 
     /// <summary>
-    /// Set through SetRemindState. While true, the remaining-preparation badge stays off.
+    /// Set through SetRemindState. While true, the preparation badges stay off.
     /// </summary>
     private bool _hasRemindTimes = false;
     /// <summary>
@@ -47,6 +47,7 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
         _directList.Clear();
         _newDirect.Clear();
         LasCllTime = 0;
+        _hasRemindTimes = false;
     }
     private bool UpdateRemainTimeRedPoint()
     {
@@ -79,8 +80,9 @@ public class GuildDungeonModel : Singleton<GuildDungeonModel>
     public bool GetChallengeRed()
     {
         DungeonState state = GetDungeonState();
-        // Lit during preparation whether or not a challenge has already been recorded.
-        return state == DungeonState.Prepare || state == DungeonState.PrepareAfterFail;
+        // Lit during preparation whether or not a challenge has already been recorded, until the
+        // player has opened the dungeon (SetRemindState).
+        return (state == DungeonState.Prepare || state == DungeonState.PrepareAfterFail) && !_hasRemindTimes;
     }
 
     public int GetRemainTimes()

@@ -325,6 +325,26 @@ namespace Game.Tests
             GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
         }
 
+        /// <summary>行会副本在准备中（行会属性没有 sdstate，即 0）：信息页的副本按钮亮着；点它开过详情后，按钮与行会副本的红点都熄了。</summary>
+        [Fact]
+        public void DungeonBadgeGoesOffOnceOpened()
+        {
+            MainView main = World.Enter(30);
+            Singleton<GuildDungeonModel>.Instance.Clear(); // 这个角色还没点过副本按钮
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_MYGUILD_NTF, Guild(503, "凤阁", 30)); // GlobalDB 的 GuildDupOpenLv：行会 30 级开副本
+            MeAsLeader();
+            var panel = OpenMyGuild(main);
+            GButton dungeon = new MidGuildInfoPage(panel.GuildInfoPage).listBtn.GetChild("btnDungeon").asButton;
+            Assert.Equal(2, dungeon.GetController("ctRemind").selectedIndex); // 还有准备次数（GuildDuplicateDB 1 的 PreparationNum）
+            Assert.True(Stage.inst.SimulateClick(dungeon));
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.GuildDungeonDetailView)));
+            UIMgr.Instance.HidePanel(UIDefine.GuildDungeonDetailView);
+            Assert.False(Singleton<RedManager>.Instance.GetRedState(RedTypes.GUILD_DUNGEON_REMAIN));
+            Assert.Equal(0, dungeon.GetController("ctRemind").selectedIndex);
+            UIMgr.Instance.HidePanel(UIDefine.GuildMembersManagedPanel);
+            GameHarness.Push(ServerCmdDef.S_NEWGUILD_DELGUILD_NTF, new NewGuildDelGuild());
+        }
+
         /// <summary>任务 46：会长从行会副本详情开启（确认后发开启请求）；服务器说行会在挑战中，确认前往发传送；进了副本地图（地图号_3001），
         /// 战斗中主界面的行会副本条按服务器的副本信息显示能量怪进度，前往让主角寻路；副本菜单列出快捷指令（DuplicateAssistDB），点一条发出；
         /// 指挥在地图上点位置输入指令发出，服务器的指令列表进菜单。</summary>
