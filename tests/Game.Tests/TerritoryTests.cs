@@ -214,6 +214,26 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>领地战时段里本行会的领土 1 受赤炎进攻：限时事件按 TimeLimitNoticeDB 的领地战（11001）列进这块领土的一条。</summary>
+        [Fact]
+        public void TerritoryWarLimitEvent()
+        {
+            var main = World.Enter(level: 30);
+            try
+            {
+                GameHarness.ServerClockAt(20, 30);
+                MyGuild(0);
+                var map = OpenWorldMap(main, new TerritoryInfo { Id = 1, OwnerId = 503, OwnerName = "凤阁", AttackerId = 700 });
+                Assert.True(Singleton<LimitEventModel>.Instance.GetIsLimitEventOpen(1));
+                map.type.selectedIndex = 0;
+                UIMgr.Instance.HidePanel(UIDefine.MapView);
+            }
+            finally
+            {
+                World.Leave();
+            }
+        }
+
         /// <summary>他人领土页的战略（TerriStrategyView）：赤炎有两块领土，点轰击开 MapTerriStrategyOptView，显示 TerritoryStrategyCostDB 这块领土的花费；
         /// 行会积分不足时确认只提示“积分不足”；积分够时确认后发 C_TERRITORY_STRATEGY_USE_REQ（领土、战略、花费），服务器的回复把轰击记进这块领土，
         /// 界面关上，生效中的战略列出它。</summary>
