@@ -363,20 +363,18 @@ public class ChallengerModule : Singleton<ChallengerModule>
                 }
             }
 
-            if (hitStage == null)
+            if (hitStage != null)
             {
-                return;
+                _stageNoticeTime = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
+
+                var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
+                var chat = new ChatInfo();
+                chat.ChatType = (int)ChatType.System;
+                chat.ChatMsg = globalText.TalkShow;
+                Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap,
+                    globalText.TalkShow, EnumSceneType.Normal);
+                Singleton<ChatModule>.Instance.OnChatMsg(chat);
             }
-
-            _stageNoticeTime = Singleton<TimeManager>.Instance.ServerTimeSecInt + 5;
-
-            var globalText = Singleton<DaoManager>.Instance.Query(DBName.GlobalTextDB, hitStage.tipsKey, true) as GlobalTextMeta;
-            var chat = new ChatInfo();
-            chat.ChatType = (int)ChatType.System;
-            chat.ChatMsg = globalText.TalkShow;
-            Singleton<ChatModule>.Instance.AddHorseRaceLamp(ChatModel.EnumHorseRaceLampType.ActMap,
-                globalText.TalkShow, EnumSceneType.Normal);
-            Singleton<ChatModule>.Instance.OnChatMsg(chat);
         }
 
         if (Singleton<TimeManager>.Instance.ServerTimeSecInt - _stageTimeBigNameTime > 0)

@@ -90,6 +90,8 @@ namespace Game.Tests
 
                 // 结算阶段（阶段 1，ChallengerFortressDB 的 StageTime 给它 60 秒）里来的结算：结算页显示退出按钮，倒计时读本阶段剩下的秒数
                 GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SELECT_STAGE_DATA, new ChallengerFortressStage { Stage = 1, ActivityID = 1, BeginTime = TimeManager.Instance.ServerTimeSecInt });
+                // 阶段开头的大标题（StageTimeBigName 1:0），这一秒没有聊天公告也要出
+                Assert.True(GameHarness.RunFramesUntil(() => main.view.GetChild("bigTips").visible && main.view.GetChild("bigTips").text == "要塞争夺开始", 100, 1));
                 GameHarness.Push(ServerCmdDef.S_CHALLENGER_FORTRESS_SETTLEMENT, new ChallengerFortressSettlement { Rank = 3, Score = 80 });
                 Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.ChallengerRankView), 100, 1));
                 rank = new MidChallengerRankView(UIMgr.Instance.GetPanel(UIDefine.ChallengerRankView.name).view);
