@@ -2154,5 +2154,9 @@ public partial class LanguageText {
         dictText["EquipPos_102"] = "翼羽";
         dictText["EquipPos_103"] = "翼冠";
         dictText["EquipPos_104"] = "翼心";
+        dictText["LevelReward_1"] = "领取成功";
+        dictText["LevelReward_2"] = "等级不足，无法领取";
+        dictText["LevelReward_3"] = "该奖励已领取";
+        dictText["Carnival_Error_3"] = "操作失败";
     }
 }

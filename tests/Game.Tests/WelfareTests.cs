@@ -158,18 +158,10 @@ namespace Game.Tests
         public void LevelRewardReplyTipsTheLanguageText()
         {
             World.Enter(10);
-            LanguageText.dictText["LevelReward_1"] = "领取成功"; // 这里的语言表没有这一行
-            try
-            {
-                GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_ACK, new LevelGifts { Level = 5, Ret = 0 });
-                Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
-                GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
-                Assert.True(GameHarness.RunFramesUntil(() => System.Linq.Enumerable.Any(tips.GetChildren(), l => l.visible && l.text == "领取成功"), 600));
-            }
-            finally
-            {
-                LanguageText.dictText.Remove("LevelReward_1");
-            }
+            GameHarness.Push(ServerCmdDef.S_LEVEL_GIFT_ACK, new LevelGifts { Level = 5, Ret = 0 });
+            Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonTipLineView), 100, 2));
+            GComponent tips = UIMgr.Instance.GetPanel(UIDefine.CommonTipLineView.name).view;
+            Assert.True(GameHarness.RunFramesUntil(() => System.Linq.Enumerable.Any(tips.GetChildren(), l => l.visible && l.text == "领取成功"), 600));
         }
 
         [Fact]
