@@ -409,9 +409,6 @@ public class RoleInfoView : UIViewBase
     private void OnUpdataHurtLine(object obj)
     {
         var data = (HurtLineData)obj;
-        // Stored before the early return, so OnClickOwn always uses the latest owner name, even
-        // when the button is hidden.
-        objOwn.data = data.name;
         // Hidden when nothing is locked, when the data belongs to another object, or when there is
         // neither a line text nor a player id.
         if (target == null || data.objId != target.objId || (string.IsNullOrEmpty(data.strLine) && data.playerId == 0))
@@ -420,6 +417,9 @@ public class RoleInfoView : UIViewBase
             return;
         }
         objOwn.visible = true;
+        // Stored after the early return, so OnClickOwn only uses the owner name of the current
+        // target, never one from another object's data.
+        objOwn.data = data.name;
         // The countdown shows only for 1 to 30. For example, endtime 12 shows "12" with the mask,
         // while 45 or 0 hides both.
         if (data.endtime <= 30 && data.endtime != 0)
