@@ -234,9 +234,14 @@ public class TimeManager : Singleton<TimeManager>
     /// <returns></returns>
     public int GetServerToNextDayTime()
     {
-        // This always targets tomorrow's 05:00 reset. Before 05:00 the result is more than 86400;
-        // at 03:00 it is 26 hours.
-        return GetServerTodayStartStamp() + SERVER_TIME_RESET + 86400 - ServerTimeSecInt;
+        // Targets the next 05:00 reset: today's before 05:00 (at 03:00 it is 2 hours), tomorrow's
+        // from 05:00 on.
+        int resetTime = GerServerTodayResetTime();
+        if (ServerTimeSecInt >= resetTime)
+        {
+            resetTime += 86400;
+        }
+        return resetTime - ServerTimeSecInt;
     }
 
     /// <summary>

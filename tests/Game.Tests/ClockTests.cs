@@ -1,3 +1,4 @@
+using FairyGUI;
 using System;
 using NetCmd;
 using UnityEngine;
@@ -58,6 +59,17 @@ namespace Game.Tests
             Assert.Equal(10, TimeManager.Instance.GetServerOpenDayCount());
             Assert.True(GameHarness.RunFramesUntil(() => UIMgr.Instance.PanelIsShow(UIDefine.CommonCheckView), 100, 2));
             UIMgr.Instance.HidePanel(UIDefine.CommonCheckView);
+        }
+
+        [Fact]
+        public void RewardRecoveryCountsDownToTodaysResetBeforeFive()
+        {
+            // 03:00：今天 05:00 的刷新还没到，奖励找回的倒计时是到它的 2 小时，而非到明天 05:00 的 26 小时
+            GameHarness.ServerClockAt(3, 0);
+            BagTests.OpenFromMenu((MainView)UIMgr.Instance.GetPanel(UIDefine.MainView.name), EnumFunctionId.RewardRecovery);
+            var mid = new MidRewardRecoveryView(UIMgr.Instance.GetPanel(UIDefine.RewardRecoveryView.name).view);
+            Assert.Matches(@"02:00:00|01:59:\d\d", mid.time.parsedText);
+            UIMgr.Instance.HidePanel(UIDefine.RewardRecoveryView);
         }
     }
 }
