@@ -380,7 +380,7 @@ public class ApprInfo
 
 	public void UpdateDragonClawPos()
 	{
-		if (_apprType == EnumApprType.DragonClaw && _tfDragonClawBone != null)
+		if (_apprType == EnumApprType.DragonClaw && _tfDragonClawBone != null && _transform != null)
 		{
 			_transform.SetPositionAndRotation(_tfDragonClawBone.position, _tfDragonClawBone.rotation);
 		}
@@ -398,7 +398,7 @@ public class ApprInfo
 	/// </summary>
 	public void UpdateStarPos()
 	{
-		if (_apprType != EnumApprType.Star)
+		if (_apprType != EnumApprType.Star || _transform == null)
 		{
 			return;
 		}
@@ -1613,7 +1613,9 @@ public class ApprInfo
 			MonoSingleton<GameObjectMgr>.Instance.RecycleGameObject(_gameObject, _loadedPath);
 		}
 		_gameObject = null;
+		_transform = null;
 		_animator = null;
+		_mr = null;
 		_smr = null;
 		_loadingPath = string.Empty;
 		_loadedPath = string.Empty;

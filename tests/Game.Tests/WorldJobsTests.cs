@@ -728,6 +728,34 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>任务 10 与 77 变龙：龙职业的主角骑上坐骑 1 又下来，坐骑模型回到对象池，旁边骑着坐骑的玩家（同模外观下别人都显示坐骑 1）用上池里这只；
+        /// 主角之后变龙（龙盖住主角的所有部位），那个玩家的坐骑不被当成主角的坐骑挪到远处藏起。</summary>
+        [Fact]
+        public void MountGotOffAndRiddenByAnotherPlayerStaysShownWhenTheHeroTurnsIntoADragon()
+        {
+            World.Enter(1, (PropCode.Attr_Job, 2));
+            Entity hero = CharManager.Instance.GetHeroAgent();
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 1));
+            Assert.True(GameHarness.RunUntil(() => hero.isInitFinish && hero.GetComponent<ComPlayer>().GetApprInfo(EnumApprType.Riding) != null, 5));
+            UnityEngine.GameObject mount = hero.GetComponent<ComPlayer>().GetApprInfo(EnumApprType.Riding).gameObject;
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Appr, 0));
+
+            var appear = new ObjAppear { ObjID = 631, ObjType = (int)ObjType.Player, X = 1000, Y = 1000 };
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Job, IntValue = 1 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Sex, IntValue = 1 });
+            appear.Objprops.Add(new PerProperty { ProperCode = (int)PropCode.Attr_Appr, IntValue = 1 });
+            GameHarness.Push(ServerCmdDef.OBJ_APPEAR, appear);
+            ComPlayer other = CharManager.Instance.GetAgentByObjId(631).GetComponent<ComPlayer>();
+            Assert.True(GameHarness.RunUntil(() => other.GetApprInfo(EnumApprType.Riding) != null, 5));
+            Assert.Same(mount, other.GetApprInfo(EnumApprType.Riding).gameObject); // 池里那只
+            UnityEngine.Vector3 ridden = mount.transform.localPosition;
+
+            GameHarness.Push(ServerCmdDef.HERO_PROPERTY_CHANGE, HeroProp(PropCode.Attr_Transformation, 1));
+            Assert.True(GameHarness.RunUntil(() => hero.GetComponent<ComPlayer>().GetJob(false) == EnumJob.ChangeToDragon, 5));
+            Assert.Equal(ridden, mount.transform.localPosition);
+            GameHarness.Push(ServerCmdDef.OBJ_DISAPPEAR, new ObjDisappear { ObjID = 631 });
+        }
+
         /// <summary>任务 78 自动吃药：挂机设置的药品页给第一格（血量 90% 以下）选上背包里的药水；主角掉血到一半，挂机循环用掉一瓶（USE_ITEM 那格药水）。</summary>
         [Fact]
         public void AutoPotionIsUsedWhenHpFallsBelowItsSetting()
